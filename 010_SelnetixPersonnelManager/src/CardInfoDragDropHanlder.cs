@@ -1,0 +1,48 @@
+using Selnetix.CustomControl;
+using Selnetix.DataStructure;
+using Selnetix.Comm;
+using System.Windows;
+
+namespace Selnetix.PersonnelManager
+{
+    /// <summary>
+    /// Drag handler for moving people onto tree nodes; only Personnel is accepted as a drop target
+    /// type.
+    /// </summary>
+    public class CardInfoDragDropHanlder : BaseDragDropHandler
+    {
+        private ObjectType[] m_DropTypes = new ObjectType[] { ObjectType.Personnel };
+
+        public CardInfoDragDropHanlder(BaseDataGrid source, BaseTreeView target, string iconName)
+            : base(source, target, iconName)
+        {
+            this.GetDragRecordAction = this.GetDragRecordProcess;
+        }
+
+        public override ObjectType[] DropTypes { get { return m_DropTypes; } }
+
+        public override DragDropHandlerType DragDropHandler { get { return DragDropHandlerType.Move; } }
+
+        public override DragType DragType { get { return DragType.Custom; } }
+
+        
+
+        private BaseNotifyPropertyChanged GetDragRecordProcess(Point downPoint)
+        {
+            BaseDataGrid sourceElement = SourceElement as BaseDataGrid;
+            BaseNotifyPropertyChanged item2 = null;
+            // GetRow is passed a screen coordinate here, whereas the context menu passes a point
+            // relative to the grid.
+            Point p = this.SourceElement.PointToScreen(downPoint);
+            var record = sourceElement.GetRow(sourceElement,p);
+            if (record != null)
+            {
+                // Selecting the hit row first makes the dragged item match what the grid
+                // highlights; returns null when no row is under the point, which cancels the drag.
+                sourceElement.SelectedItem = record;
+                item2 = sourceElement.SelectedItem as BaseNotifyPropertyChanged;
+            }
+            return item2;
+        }
+    }
+}

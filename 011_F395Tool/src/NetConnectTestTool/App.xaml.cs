@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace NetConnectTestTool {
+    public class App : Application {
+        /// <summary>
+        /// Empty constructor, so the application starts with default Application behaviour.
+        /// </summary>
+        public App() {
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using Selnetix.Comm;
+using Selnetix.DataStructure;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Selnetix.Cloud.Cmd
+{
+    public class MsgAnalyze_0x00000009 : IMsgAnalyze
+    {
+        /// <summary>
+        /// Message 9 has an empty body: nothing is written and nothing read, so offSet is left
+        /// unchanged.
+        /// </summary>
+        public int MsgID { get { return 9; } }
+
+        public MsgType MsgType { get { return MsgType.LongTcp; } }
+
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+        }
+    }
+
+}

@@ -1,0 +1,78 @@
+using Selnetix.Comm;
+using Selnetix.DataStructure;
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Selnetix.Cloud.Cmd
+{
+    /// <summary>
+    /// 解析答复报文 按对象类型分组的BaseObject列表
+    /// </summary>
+    public class MsgAnalyze_0x0001000D : IMsgAnalyze
+    {
+        public int MsgID
+        {
+            get { return 0x0001000D; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.AnswerReport; }
+        }
+
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+            Dictionary<ObjectType, List<BaseObject>> objectTypeDict = msgDataList[0] as Dictionary<ObjectType, List<BaseObject>>;
+            // Layout is group count, then per group the type, an object count and the objects; a
+            // null group list is written as count 0.
+            BaseParseUtility.WriteObject(stream, objectTypeDict.Count);
+            foreach (var item1 in objectTypeDict)
+            {
+                BaseParseUtility.WriteObject<ObjectType>(stream, item1.Key);
+                if (item1.Value != null)
+                {
+                    BaseParseUtility.WriteObject(stream, item1.Value.Count);
+                    foreach (var item2 in item1.Value)
+                    {
+                        BaseParseUtility.WriteClassEx<BaseObject>(stream, item2);
+                    }
+                }
+                else
+                {
+                    BaseParseUtility.WriteObject(stream, 0);
+                }
+            }
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            // A type with zero objects never gets a key, so an empty or null group sent by ToBytes
+            // is absent after decoding.
+            Dictionary<ObjectType, List<BaseObject>> objectTypeDict = new Dictionary<ObjectType, List<BaseObject>>();
+            int count = BaseParseUtility.ReadInt32(bytes, ref offSet);
+            for (int i = 0; i < count; i++)
+            {
+                // The type is read as Int32, so ObjectType must be written by WriteObject as four
+                // bytes for the offsets to stay aligned.
+                ObjectType objectType = (ObjectType)BaseParseUtility.ReadInt32(bytes, ref offSet);
+                int dataCount = BaseParseUtility.ReadInt32(bytes, ref offSet);
+                for (int j = 0; j < dataCount; j++)
+                {
+                    BaseObject baseObject = BaseParseUtility.ReadClassEx<BaseObject>(bytes, ref offSet, BaseObject.InstanceCreator.CreateInstance<BaseObject>);
+                    // If the same type appears in several groups, their objects are merged into
+                    // one list in arrival order.
+                    if (!objectTypeDict.ContainsKey(objectType))
+                    {
+                        objectTypeDict.Add(objectType, new List<BaseObject>() { baseObject });
+                    }
+                    else
+                    {
+                        objectTypeDict[objectType].Add(baseObject);
+                    }
+                }
+            }
+            msgDataList.Add(objectTypeDict);
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using System.IO;
+using Selnetix.Comm;
+using Selnetix.Mellatro.Struct;
+
+namespace Selnetix.Mellatro.Command
+{
+    /// <summary>
+    /// 软输出时段1.
+    /// </summary>
+    class Response_0x00000058 : IMsgAnalyze
+    {
+        public int MsgID
+        {
+            get { return 0x58; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.Response; }
+        }
+
+        /// <summary>
+        /// Body is one door-index byte followed by one time-group byte, each read as a single byte.
+        /// </summary>
+        public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
+        {
+            SDIDType doorIndex = (SDIDType)BaseParseUtility.ReadByte(bodyByteArray, ref offSet);
+
+            GroupIndex timeGroupIndex = (GroupIndex)BaseParseUtility.ReadByte(bodyByteArray, ref offSet);
+
+            // The door index is added before the group index, matching the positional order the
+            // caller expects.
+            paramDatas.Add(doorIndex);
+            paramDatas.Add(timeGroupIndex);
+        }
+
+        public void ToBytes(Stream stream, List<object> paramDatas)
+        {
+
+        }
+    }
+}

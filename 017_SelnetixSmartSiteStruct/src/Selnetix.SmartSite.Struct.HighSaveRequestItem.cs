@@ -1,0 +1,14 @@
+using Selnetix.Comm;
+
+namespace Selnetix.SmartSite.Struct
+{
+    /// <summary>
+    /// Value and status for one measuring point, both sent as strings.
+    /// </summary>
+    public class HighSaveRequestItem : IStructSerializable
+    {
+        public string point { get; set; }
+        public string status { get; set; }
+        public string value { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using Selnetix.Comm;
+using System.Collections.Generic;
+
+namespace Selnetix.SmartSite.Struct
+{
+    /// <summary>
+    /// Attendance upload that carries many worker records in one request.
+    /// </summary>
+    public class LabourSaveWorkRequest : IStructSerializable
+    {
+        public List<LabourSaveWorkRequestItem> items { get; set; }
+    }
+}

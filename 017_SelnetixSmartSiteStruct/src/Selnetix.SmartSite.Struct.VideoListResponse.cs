@@ -1,0 +1,15 @@
+using Selnetix.Comm;
+using System.Collections.Generic;
+
+namespace Selnetix.SmartSite.Struct
+{
+    /// <summary>
+    /// Video list response; its status is a string.
+    /// </summary>
+    public class VideoListResponse : IStructSerializable
+    {
+        public string msg { get; set; }
+        public List<VideoListResponseItem> result { get; set; }
+        public string status { get; set; }
+    }
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.IO;
+using Selnetix.Comm;
+using Selnetix.FC8800.Struct;
+
+namespace Selnetix.BM.Command
+{
+    #region 消防报警类型 0x0000000E
+    /// <summary>消防报警类型 0x0000000E </summary>
+    class Request_0x0000000E : IMsgAnalyze
+    {
+        /// <summary>报文ID</summary>
+        public int MsgID
+        {
+            get { return 0x0E; }
+        }
+
+        /// <summary>报文类型</summary>
+        public MsgType MsgType
+        {
+            get { return MsgType.Request; }
+        }
+
+        /// <summary>将报文体的字节数组解析成参数数据集合</summary>
+        /// <param name="paramDatas">参数数据集合</param>
+        /// <param name="bodyByteArray">报文体的字节数组</param>
+        /// <param name="offSet">字节数组位移</param>
+        public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
+        {
+
+        }
+
+        /// <summary>参数数据序列化成报文体的字节数组</summary>
+        /// <param name="stream">可以写入的字节流</param>
+        /// <param name="paramDatas">参数数据</param>
+        public void ToBytes(Stream stream, List<object> paramDatas)
+        {
+            // paramDatas[0] must hold a FireFightingAlarmType; the body is that value truncated to
+            // one byte.
+            FireFightingAlarmType type = (FireFightingAlarmType)paramDatas[0];
+            stream.WriteByte((byte)type);
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using Selnetix.Comm;
+
+namespace Selnetix.BM.Command
+{
+    /// <summary>
+    /// 请求编码     0x34
+    /// 功能描述     复位请求
+    /// </summary>
+    class Request_0x00000034 : IMsgAnalyze
+    {
+        #region IMsgAnalyze
+        /// <summary>
+        /// Command code for this request. It carries no payload, so the code alone tells the device
+        /// what to do.
+        /// </summary>
+        public int MsgID
+        {
+            get { return 0x00000034; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.请求命令; }
+        }
+
+        public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
+        {
+
+        }
+
+        /// <summary>
+        /// Writes nothing, so the message body is empty.
+        /// </summary>
+        public void ToBytes(System.IO.Stream stream, List<object> paramDatas)
+        {
+            
+        }
+        #endregion
+    }
+}

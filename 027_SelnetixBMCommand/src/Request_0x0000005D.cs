@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using System.IO;
+using Selnetix.Comm;
+using Selnetix.FC8800.Struct;
+
+namespace Selnetix.BM.Command
+{
+    /// <summary>
+    /// Request 0x5D. The body is one byte: the door number from the first parameter.
+    /// </summary>
+    class Request_0x0000005D : IMsgAnalyze
+    {
+        #region IMsgAnalyze 成员
+
+        public int MsgID
+        {
+            get { return 0x5D; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.Request; }
+        }
+
+        public void ToBody(System.Collections.Generic.List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
+        {
+            
+        }
+
+        public void ToBytes(System.IO.Stream stream, System.Collections.Generic.List<object> paramDatas)
+        {
+            // The first parameter must be boxed as byte exactly, or this cast throws
+            // InvalidCastException.
+            byte DoorNum = (byte)paramDatas[0];
+          
+            stream.WriteByte(DoorNum);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.IO;
+using Selnetix.Comm;
+using Selnetix.FC8800.Struct;
+
+namespace Selnetix.BM.Command
+{
+     /// <summary>
+     /// Decodes two reversed-order 16-bit holiday values: a bit value followed by a count.
+     /// </summary>
+     class Response_0x0000006F : IMsgAnalyze
+    {
+        public int MsgID { get { return 4207; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
+
+        /// <summary>
+        /// 业务层转换乡包体为业务数据
+        /// </summary>
+        /// <param name="paramDatas">业务数据</param>
+        /// <param name="bodyByteArray">包体</param>
+        /// <param name="offSet">偏移量，如果包体还有数据要读取，需要移动偏移量，以便通用业务直接访问包体数据</param>
+        public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
+        {
+            // The two reads must stay in this order because each one advances offSet by 2.
+            ushort holidayintervalBit = BaseParseUtility.ReadUInt16Rev(bodyByteArray, ref offSet);
+            ushort holidayCount = BaseParseUtility.ReadUInt16Rev(bodyByteArray, ref offSet);
+           
+
+            paramDatas.Add((object)holidayintervalBit);
+            paramDatas.Add((object)holidayCount);
+        }
+
+        /// <summary>
+        /// 业务数据 --> 包
+        /// </summary>
+        /// <param name="stream"></param>
+        /// <param name="paramDatas"></param> 
+        public void ToBytes(System.IO.Stream stream , List<object> paramDatas)
+        {
+        }
+    }
+}

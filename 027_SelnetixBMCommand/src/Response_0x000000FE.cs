@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.IO;
+using Selnetix.Comm;
+
+namespace Selnetix.BM.Command
+{
+    #region 获取报警的分区信息 0x000000FE
+    /// <summary>获取报警的分区信息 0x000000FE </summary>
+    class Response_0x000000FE : IMsgAnalyze
+    {
+        public int MsgID
+        {
+            // Nothing is decoded for 0x10FE; offSet is unchanged and paramDatas stays empty.
+            get { return 0x10FE; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.Response; }
+        }
+
+        public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
+        {
+
+        }
+
+        /// <summary>参数数据序列化成报文体的字节数组</summary>
+        /// <param name="stream">可以写入的字节流</param>
+        /// <param name="paramDatas">参数数据</param>
+        public void ToBytes(Stream stream, List<object> paramDatas)
+        {
+
+        }
+    }
+    #endregion
+}

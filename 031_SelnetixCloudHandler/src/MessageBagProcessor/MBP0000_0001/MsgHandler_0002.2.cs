@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using Selnetix.Cloud.Protocol;
+using Selnetix.Cloud.Comm;
+using Selnetix.Comm;
+using Selnetix.DataStructure;
+using Selnetix.Comm.Helper;
+using Selnetix.Cloud.DBManager;
+using Selnetix.Communication;
+
+namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
+{
+    public class MsgHandler_0002 : BaseMessageBagProcessor
+    {
+        public override int MsgID
+        {
+            get 
+            {
+                return 2;
+            }
+        }
+
+        public override string Descript
+        {
+            get
+            {
+                return "注册云服务";
+            }
+        }
+
+        public override void ProcessMessageBag(YKTServiceHandler yktServiceHandler, CloudCommunication communicator, CloudMessageBag messageBag, OperatorLog operatorLog)
+        {
+            if (communicator != null && messageBag != null)
+            {
+                int rndMsgID = (int)CloudMsgType.RequestActiveClient;
+                YKTService service = ((List<Object>)messageBag.MessageData)[0] as YKTService;
+                if (yktServiceHandler.HasLogin)
+                {
+                    yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.Repeat, messageBag.Head.OrderID, operatorLog);
+                }
+                else
+                {
+                    YKTService.GetServiceByServiceGuid(service.ServiceGuid,
+                        (result, getService) =>
+                        {
+                            if (result)
+                            {
+                                if (getService == null)
+                                {
+                                    yktServiceHandler.CreateServiceObject(service, delegate (CloudResultCode createResultCode, BaseObject createEntity)
+                                    {
+                                        if (CloudResultCodeHelper.IsOK(createResultCode))
+                                        {
+                                            YKTService tmpService = createEntity as YKTService;
+
+                                            BaseObjectManagerCloud.InitServiceObject(tmpService,
+                                                (isOK3, errorMsg3) =>
+                                                {
+                                                    if (isOK3)
+                                                    {
+                                                        BaseObjectManagerCloud.InitOrganizeObject(tmpService, (isOK4, errorMsg4) =>
+                                                        {
+                                                            if (isOK4)
+                                                            {
+                                                                BaseObjectManagerCloud.InitAdministratorToCloud(tmpService, (isOK5, errorMsg5) =>
+                                                                {
+                                                                    if (isOK5)
+                                                                    {
+                                                                        yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                                                            CloudResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<Object> { createEntity });
+                                                                    }
+                                                                    else
+                                                                    {
+                                                                        yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                                                        CloudResultCode.InitAdministratorError, messageBag.Head.OrderID, operatorLog);
+                                                                        Log.WriteLog(string.Format("初始化一卡通管理员对象失败 原因：{0}", errorMsg5), LogLevel.Error);
+                                                                    }
+                                                                });
+                                                            }
+                                                            else
+                                                            {
+                                                                yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                                                    CloudResultCode.InitOrganizeError, messageBag.Head.OrderID, operatorLog);
+                                                                Log.WriteLog(string.Format("初始化一卡通组织对象失败 原因：{0}", errorMsg4), LogLevel.Error);
+                                                            }
+                                                        });
+                                                    }
+                                                    else
+                                                    {
+                                                        yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                                        CloudResultCode.InitServiceError, messageBag.Head.OrderID, operatorLog);
+                                                        Log.WriteLog(string.Format("初始化一卡通服务对象失败 原因：{0}", errorMsg3), LogLevel.Error);
+                                                    }
+                                                });
+                                        }
+                                        else
+                                        {
+                                            yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                            CloudResultCode.DBOperatorError, messageBag.Head.OrderID, operatorLog);
+                                        }
+                                    });
+                                }
+                                else
+                                {
+                                    yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                    CloudResultCode.ThisServiceRepeat, messageBag.Head.OrderID, operatorLog);
+                                }
+                            }
+                            else
+                            {
+                                yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                CloudResultCode.DBOperatorError, messageBag.Head.OrderID, operatorLog);
+                            }
+                    });
+                }
+                
+                
+            }
+        }
+    }
+}

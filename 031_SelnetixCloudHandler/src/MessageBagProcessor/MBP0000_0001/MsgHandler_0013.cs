@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using Selnetix.Cloud;
+using Selnetix.Cloud.Comm;
+using Selnetix.Cloud.Protocol;
+using Selnetix.Config;
+using Selnetix.Communication;
+using Selnetix.Comm;
+using Selnetix.Comm.Helper;
+using Selnetix.DataBase;
+using Selnetix.DataStructure;
+using Selnetix.Language;
+
+namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
+{
+    public class MsgHandler_0013 : BaseMessageBagProcessor
+    {
+        public override int MsgID
+        {
+            get { return (int)CloudMessageID.GetBeijingTime; }
+        }
+
+        public override string Descript
+        {
+            get { return "获取服务器时间"; }
+        }
+
+        public override void ProcessMessageBag(YKTServiceHandler yktClientHandler, 
+            CloudCommunication communicator, 
+            CloudMessageBag messageBag, 
+            OperatorLog operatorLog)
+        {
+            if (communicator != null && messageBag != null)
+            {
+                #region 处理逻辑
+                //构造响应消息包
+                int rndMsgID = (int)CloudMessageID.GetBeijingTimeRespond;
+
+                if (!yktClientHandler.HasLogin)
+                {
+                    return;
+                }
+
+                DateTime date = NetHelper.GetBeijingTime();
+
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.Succeed, messageBag.Head.OrderID,
+                    operatorLog, new List<object>() { date }, 0);
+                #endregion
+            }
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using Selnetix.Communication.WrapMessage;
+using Selnetix.Comm;
+using System.IO;
+
+namespace Selnetix.Communication.WrapMessage
+{
+    /// <summary>
+    /// 通用请求和返回的请求解析器, 限于: 心跳请求，解析非业务类
+    /// </summary>
+    internal class NormalWrapMessageBagParser : IWrapMessageBagParser
+    {
+        /// <summary>
+        /// 本类能解析的消息ID范围
+        /// </summary>
+        public int[] ParsingMsgIDs
+        {
+            get
+            {
+                return new int[]
+                {
+                    WrapMessageID.WM_0x00000002 , WrapMessageID.WM_0x00010002
+                };
+            }
+        }
+
+        /// <summary>
+        /// 将消息体对象分析成字节流
+        /// </summary>
+        /// <param name="stream">字节流对象</param>
+        /// <param name="pwMessageBagData">传送的消息体数据</param>
+        public void ToBytes(Stream stream, List<object> pwMessageBagData)
+        {
+           if (stream != null && pwMessageBagData != null)
+           {
+               foreach (var item in pwMessageBagData)
+               {
+                   BaseParseUtility.WriteObject(stream, item);
+               }
+           } 
+        }
+
+        /// <summary>
+        /// 将消息体字节流分析成消息体对象
+        /// </summary>
+        /// <param name="pwMessageBagData">解析出的消息体数据</param>
+        /// <param name="bodyByteArray">承载数据的字节流, 已经包括校验码</param>
+        /// <param name="offSet">指示当前校验的偏移地址, 返回时的偏移量</param>
+        public void ToBody(List<object> pwMessageBagData, byte[] bodyByteArray, ref int offSet)
+        {
+            int datalength = bodyByteArray.Length;
+            while (offSet < datalength)
+            {
+                byte[] TMessageBagData = BaseParseUtility.ReadByteArray(bodyByteArray, ref offSet);
+                pwMessageBagData.Add(TMessageBagData);
+            }
+        }
+    }
+}

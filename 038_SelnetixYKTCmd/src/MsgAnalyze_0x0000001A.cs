@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using Selnetix.Comm;
+using System.IO;
+using Selnetix.DataStructure;
+
+namespace Selnetix.YKT.Cmd
+{
+    public class MsgAnalyze_0x0000001A : IMsgAnalyze
+    {
+        #region IMsgAnalyze Members
+
+        public int MsgID
+        {
+            get
+            {
+                return (int)CmdData.GetYKTClassesIDs;
+            }
+        }
+
+        public MsgType MsgType
+        {
+            get
+            {
+                return MsgType.ServerMsg;
+            }
+        }
+
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+            // The body is one list of class ids at index 0, and ToBody adds the list it reads back
+            // as the only item.
+            List<int> listClassIDs = msgDataList[0] as List<int>;
+            BaseParseUtility.WriteObject<List<int>, int>(stream, listClassIDs);
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            List<int> list = BaseParseUtility.ReadObject<List<int>,int>(bytes, ref offSet);
+            msgDataList.Add(list);
+        }
+      
+        #endregion
+    }
+}

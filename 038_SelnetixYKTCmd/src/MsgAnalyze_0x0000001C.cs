@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using Selnetix.Comm;
+using System.IO;
+using Selnetix.DataStructure;
+
+namespace Selnetix.YKT.Cmd
+{
+    public class MsgAnalyze_0x0000001C : IMsgAnalyze
+    {
+        #region IMsgAnalyze Members
+
+        public int MsgID
+        {
+            get
+            {
+                return (int)CmdData.GetTripRecords;
+            }
+        }
+
+        public MsgType MsgType
+        {
+            get
+            {
+                return MsgType.ServerMsg;
+            }
+        }
+
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+            // The command type comes first, followed by the trip record list. ToBody reads the
+            // type as an Int32, so the two fields must keep this order.
+            CmdType type = (CmdType)msgDataList[0];
+            List<TripRecord> persRecordList = msgDataList[1] as List<TripRecord>;
+            BaseParseUtility.WriteObject(stream, type);
+            BaseParseUtility.WriteClassList<List<TripRecord>, TripRecord>(stream, persRecordList);
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            // Reads the Int32 that WriteObject wrote for the type, and only then reads the list.
+            CmdType type = (CmdType)BaseParseUtility.ReadInt32(bytes,ref offSet);
+            List<TripRecord> persRecordList = BaseParseUtility.ReadClassList<List<TripRecord>, TripRecord>(bytes, ref offSet);
+            msgDataList.Add(type);
+            msgDataList.Add(persRecordList);
+        }
+      
+        #endregion
+    }
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using Selnetix.DataStructure;
+using Selnetix.Comm;
+using System.IO;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// Message 0x2011 has no body. Both methods write and read nothing, so offSet stays where it
+    /// was.
+    /// </summary>
+    public class MsgAnalyze_0x00002011 : IMsgAnalyze
+    {
+        #region IMsgAnalyze 成员
+
+        public int MsgID
+        {
+            get { return 0x2011; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.XML; }
+        }
+
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+        }
+
+        #endregion
+    }
+}

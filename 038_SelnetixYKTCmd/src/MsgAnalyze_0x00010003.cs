@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+
+using Selnetix.DataStructure;
+using Selnetix.Comm;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// 设置远程设备控制信息
+    /// </summary>
+    public class MsgAnalyze_0x00010003 : IMsgAnalyze
+    {
+        public int MsgID
+        {
+            get
+            {
+                return 0x00010003;
+            }
+        }
+
+        /// <summary>
+        /// 数据包类型
+        /// </summary>
+        public MsgType MsgType
+        {
+            get
+            {
+                return MsgType.ReqAck;
+            }
+        }
+
+        /// <summary>
+        /// The body is one BaseObject written through WriteClassEx; this must match the read in
+        /// ToBody.
+        /// </summary>
+        public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
+        {
+            BaseObject byo = msgDataList[0] as BaseObject;
+            stream.WriteClassEx<BaseObject>(byo);
+        }
+
+        /// <summary>
+        /// Reads the BaseObject through the shared factory and appends it as the only item.
+        /// </summary>
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            BaseObject byo = bytes.ReadClassEx<BaseObject>(ref offSet, BaseObject.InstanceCreator.CreateInstance<BaseObject>);
+            msgDataList.Add(byo);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using System.IO;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// 收到M1梯控开启M1权限指令
+    /// </summary>
+    public class MsgAnalyze_0x00010025 : Comm.IMsgAnalyze
+    {
+        /// <summary>
+        /// This message carries no body; both directions are no-ops and offSet is not advanced.
+        /// </summary>
+        public int MsgID
+        {
+            get
+            {
+                return 0x00010025;
+            }
+        }
+
+        public Comm.MsgType MsgType
+        {
+            get
+            {
+                return Comm.MsgType.Send;
+            }
+        }
+
+        /// <summary>
+        /// Nothing is written, so msgDataList is ignored and may be empty.
+        /// </summary>
+        public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
+        {
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.IO;
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// 收到M1梯控控制器状态发送请求
+    /// </summary>
+    public class MsgAnalyze_0x0001002F : Comm.IMsgAnalyze
+    {
+        /// <summary>
+        /// This message carries no body; both directions are no-ops and offSet is not advanced.
+        /// </summary>
+        public int MsgID
+        {
+            get
+            {
+                return 0x0001002F;
+            }
+        }
+
+        public Comm.MsgType MsgType
+        {
+            get
+            {
+                return Comm.MsgType.Send;
+            }
+        }
+
+        /// <summary>
+        /// Nothing is written, so msgDataList is ignored and may be empty.
+        /// </summary>
+        public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
+        {
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using Selnetix.Comm;
+using Selnetix.DataStructure;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// 0x000S701E 发送"从社保卡读参保人员照片"消息，并接收返回信息
+    /// </summary>
+    public class MsgAnalyze_0x000S701E : IMsgAnalyze
+    {
+        public int MsgID
+        {
+            get
+            {
+                return 0x0006021E;
+            }
+        }
+
+
+        /// <summary>
+        /// 数据包类型
+        /// </summary>
+        public MsgType MsgType
+        {
+            get
+            {
+                return MsgType.OneWay;
+            }
+        }
+
+        /// <summary>
+        /// Writes the S7CommInfo at index 0 as the whole body, using the same flag as the read in
+        /// ToBody.
+        /// </summary>
+        public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
+        {
+            S7CommInfo s7CommInfo = msgDataList[0] as S7CommInfo;
+            stream.WriteClass<S7CommInfo>(s7CommInfo, true);
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            S7CommInfo s7CommInfo = bytes.ReadClass<S7CommInfo>(ref offSet, true);
+            msgDataList.Add(s7CommInfo);
+        }
+    }
+}

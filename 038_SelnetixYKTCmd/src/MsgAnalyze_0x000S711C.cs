@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using Selnetix.Comm;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// 回复启用值机更新
+    /// </summary>
+    public class MsgAnalyze_0x000S711C : IMsgAnalyze
+    {
+        public int MsgID
+        {
+            get { return 459292; }
+        }
+        public MsgType MsgType
+        {
+            get { return MsgType.Up; }
+        }
+
+        /// <summary>
+        /// This message carries no body. Nothing is written to the stream, and it is typed Up.
+        /// </summary>
+        public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
+        { }
+
+        /// <summary>
+        /// Nothing is read, so offSet is left unchanged and no list entries are added.
+        /// </summary>
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        { }
+    }
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.IO;
+using Selnetix.Comm;
+using Selnetix.F396.Struct;
+using Selnetix.YKT.Comm;
+
+namespace Selnetix.YKT.Cmd
+{
+    //设置显示人员信息
+    public class MsgAnalyze_0x00496005 : IMsgAnalyze
+    {
+        /// <summary>
+        /// Reply message 0x00496005, whose body is a single method string.
+        /// </summary>
+        public int MsgID
+        {
+            get
+            {
+                return 0x00496005;
+            }
+        }
+
+
+        /// <summary>
+        /// Index 0 must hold a string, or the cast throws.
+        /// </summary>
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+            string method = (string)msgDataList[0];
+
+            BaseParseUtility.WriteObject(stream, method);
+
+        }
+
+        /// <summary>
+        /// Reads the one string that ToBytes writes, and moves offSet past it.
+        /// </summary>
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            string method = BaseParseUtility.ReadString(bytes, ref offSet);
+
+            msgDataList.Add(method);
+
+        }
+
+
+        public MsgType MsgType
+        {
+            get { return global::Selnetix.Comm.MsgType.ACK; }
+        }
+
+    }
+}

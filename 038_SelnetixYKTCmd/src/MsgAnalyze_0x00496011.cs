@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.IO;
+using Selnetix.Comm;
+using Selnetix.FC8800.Struct;
+using Selnetix.F396.Struct;
+using Selnetix.F370_390.SDK;
+using Selnetix.F398.Struct;
+using Selnetix.YKT.Cmd;
+using Selnetix.YKT.Comm;
+using Selnetix.Search;
+using Selnetix.DataStructure;
+using Selnetix.F398;
+using Selnetix.Config;
+
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// Send-only command with no body: both methods are empty, so the message is the header alone
+    /// and msgDataList is ignored.
+    /// </summary>
+    public class MsgAnalyze_0x00496011 : IMsgAnalyze
+    {
+        #region IMsgAnalyze 成员
+        public int MsgID
+        {
+            get { return 0x00496011; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.Send_NoReply; }
+        }
+
+        /// <summary>
+        /// Writes nothing. Adding fields here requires the same reads in ToBody so the two stay
+        /// symmetric.
+        /// </summary>
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+            //强制恢复副控锁定指令使用的公共操作指令集合，只是通讯上只做发送，不做接收，则MsgAnalyze中，定义编解码时为空操作
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            //强制恢复副控锁定指令使用的公共操作指令集合，只是通讯上只做发送，不做接收，则MsgAnalyze中，定义编解码时为空操作
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using Selnetix.Comm;
+using Selnetix.DataStructure;
+using Selnetix.FC8800.Struct;
+using System.IO;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// Codec for a door action, carrying the entity and then the BHCommDoor, both through the Ex
+    /// class format.
+    /// </summary>
+    public class MsgAnalyze_0x005816016 : IMsgAnalyze
+    {
+        #region IMsgAnalyze 成员
+
+        public int MsgID
+        {
+            get { return (int)0x005816016; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.Write; }
+        }
+        /// <summary>
+        /// Out
+        /// //包含信息
+        ///BaseObject entity  -- 数据库对象
+        /// BHCommDoor door
+        ///Void
+        /// </summary>
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+            BaseObject obj = msgDataList[0] as BaseObject;
+            // A wrong type at index 1 becomes null through "as".
+            BHCommDoor door = msgDataList[1] as BHCommDoor;
+
+            BaseParseUtility.WriteClassEx<BaseObject>(stream, obj);
+            // The door uses WriteClassEx like the entity, so ToBody must read it with ReadClassEx
+            // rather than ReadClass.
+            BaseParseUtility.WriteClassEx<BHCommDoor>(stream, door);
+        }
+
+        /// <summary>
+        ///In
+        //包含信息
+        ///BaseObject entity  -- 数据库对象
+        /// BHCommDoor door
+        ///Void
+        /// </summary>
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            BaseObject obj = BaseParseUtility.ReadClassEx<BaseObject>(bytes, ref offSet, p => BaseObject.InstanceCreator.CreateInstance<BaseObject>(p));
+            // The door is rebuilt through the same InstanceCreator factory as the entity, typed as
+            // BHCommDoor.
+            BHCommDoor door = BaseParseUtility.ReadClassEx<BHCommDoor>(bytes, ref offSet, p => BaseObject.InstanceCreator.CreateInstance<BHCommDoor>(p));
+
+            msgDataList.Add(obj);
+            msgDataList.Add(door);
+
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using Selnetix.Comm;
+using Selnetix.DataStructure;
+using Selnetix.FC8800.Struct;
+using System.IO;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// Same wire layout as the other door-action codecs: the entity followed by a BHCommDoor. Only
+    /// the message ID distinguishes it.
+    /// </summary>
+    public class MsgAnalyze_0x005816018 : IMsgAnalyze
+    {
+        #region IMsgAnalyze 成员
+
+        public int MsgID
+        {
+            get { return (int)0x005816018; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.Write; }
+        }
+        /// <summary>
+        /// Out
+        /// //包含信息
+        ///BaseObject entity  -- 数据库对象
+        /// BHCommDoor door
+        ///Void
+        /// </summary>
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+            BaseObject obj = msgDataList[0] as BaseObject;
+            // A wrong type at index 1 becomes null through "as".
+            BHCommDoor door = msgDataList[1] as BHCommDoor;
+
+            BaseParseUtility.WriteClassEx<BaseObject>(stream, obj);
+            // The Ex format is used for both fields, and ToBody mirrors it with ReadClassEx.
+            BaseParseUtility.WriteClassEx<BHCommDoor>(stream, door);
+        }
+
+        /// <summary>
+        ///In
+        //包含信息
+        ///BaseObject entity  -- 数据库对象
+        /// BHCommDoor door
+        ///Void
+        /// </summary>
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            BaseObject obj = BaseParseUtility.ReadClassEx<BaseObject>(bytes, ref offSet, p => BaseObject.InstanceCreator.CreateInstance<BaseObject>(p));
+            // Read in write order, with the door built by the InstanceCreator factory.
+            BHCommDoor door = BaseParseUtility.ReadClassEx<BHCommDoor>(bytes, ref offSet, p => BaseObject.InstanceCreator.CreateInstance<BHCommDoor>(p));
+
+            msgDataList.Add(obj);
+            msgDataList.Add(door);
+
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using Selnetix.Comm;
+using Selnetix.DataStructure;
+using Selnetix.FC8800.Struct;
+using System.IO;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// Codec whose body is only the entity. The message ID alone tells the receiver which action is
+    /// meant.
+    /// </summary>
+    public class MsgAnalyze_0x005816019 : IMsgAnalyze
+    {
+        #region IMsgAnalyze 成员
+
+        public int MsgID
+        {
+            get { return (int)0x005816019; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.Write; }
+        }
+        /// <summary>
+        /// Out
+        /// //包含信息
+        ///BaseObject entity  -- 数据库对象
+        ///Void
+        /// </summary>
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+            // A wrong type at index 0 becomes null through "as".
+            BaseObject obj = msgDataList[0] as BaseObject;
+
+            BaseParseUtility.WriteClassEx<BaseObject>(stream, obj);
+        }
+
+        /// <summary>
+        ///In
+        //包含信息
+        ///BaseObject entity  -- 数据库对象
+        ///Void
+        /// </summary>
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            // Reads only the entity and advances offSet past it.
+            BaseObject obj = BaseParseUtility.ReadClassEx<BaseObject>(bytes, ref offSet, p => BaseObject.InstanceCreator.CreateInstance<BaseObject>(p));
+
+            msgDataList.Add(obj);
+
+        }
+        #endregion
+    }
+}

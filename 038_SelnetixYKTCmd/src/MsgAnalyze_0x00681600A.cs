@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.IO;
+using Selnetix.Comm;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// Service2App message with an empty body. Both methods do nothing, so the stream and offSet
+    /// stay unchanged.
+    /// </summary>
+    public class MsgAnalyze_0x00681600A : IMsgAnalyze
+    {
+        #region 公共接口实现
+        public int MsgID
+        {
+            get { return 0x00681600A; }
+        }
+
+        public Selnetix.Comm.MsgType MsgType
+        {
+            get
+            {
+                return Selnetix.Comm.MsgType.Service2App;
+            }
+        }
+
+        public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
+        {
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.IO;
+using Selnetix.Comm;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// Command with no data: both methods leave the stream and offset unchanged.
+    /// </summary>
+    public class MsgAnalyze_0x006816015 : IMsgAnalyze
+    {
+        public int MsgID
+        {
+            get { return 0x06816015; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.TCP_Request; }
+        }
+
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Selnetix.Comm;
+using Selnetix.FC8800.Struct;
+
+namespace Selnetix.YKT.Cmd
+{
+    public class MsgAnalyze_0x00681601A : IMsgAnalyze
+    {
+        public int MsgID
+        {
+            get { return 0x0681601A; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.TCP_Request; }
+        }
+
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+            // Layout: an Int32 count, then for each entry an Int32 door index and the result code
+            // cast to Int32, for example count 2 gives 4 + 2×8 = 20 bytes.
+            var dic = msgDataList[0] as Dictionary<int, YKT.Comm.YKTResultCode>;
+            BaseParseUtility.WriteObject(stream, dic.Count);
+            foreach (var item in dic)
+            {
+                BaseParseUtility.WriteObject(stream, item.Key);
+                BaseParseUtility.WriteObject(stream, (int)item.Value);
+            }
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            var dic = new Dictionary<int, YKT.Comm.YKTResultCode>();
+            var dicCount = BaseParseUtility.ReadInt32(bytes, ref offSet);
+            for (int i = 0; i < dicCount; i++)
+            {
+                var doorIndex = BaseParseUtility.ReadInt32(bytes, ref offSet);
+                var value = BaseParseUtility.ReadInt32(bytes, ref offSet);
+                // A repeated door index keeps its first value. Both Int32 values are still read,
+                // so the offset stays in step with the data.
+                if (!dic.ContainsKey(doorIndex))
+                {
+                    dic.Add(doorIndex, (YKT.Comm.YKTResultCode)value);
+                }
+            }
+            msgDataList.Add(dic);
+        }
+    }
+}

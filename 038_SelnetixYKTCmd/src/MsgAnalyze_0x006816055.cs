@@ -1,0 +1,39 @@
+namespace Selnetix.YKT.Cmd
+{
+    using Selnetix.Comm;
+    using System.Collections.Generic;
+    using System.IO;
+
+    public class MsgAnalyze_0x006816055 : IMsgAnalyze
+    {
+        /// <summary>
+        /// 0x006816055 模块应答(扫描失败 + 任务超时)
+        /// </summary>
+        public int MsgID {
+            get {
+                return 0x006816055;
+            }
+        }
+
+        public MsgType MsgType
+        {
+            get {
+                return MsgType.CONTROL_APART;
+            }
+        }
+
+        /// <summary>
+        /// No payload for this code: nothing is written to the stream, and ToBody reads nothing
+        /// from bytes.
+        /// </summary>
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,42 @@
+namespace Selnetix.YKT.Cmd
+{
+    using Selnetix.Comm;
+    using Selnetix.DataStructure;
+    using System.Collections.Generic;
+    using System.IO;
+
+    public class MsgAnalyze_0x00804021 : IMsgAnalyze
+    {
+        public int MsgID {
+            get {
+                return 0x00804021;
+            }
+        }
+
+        public MsgType MsgType {
+            get {
+                return MsgType.CONTROL_DOOR;
+            }
+        }
+
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+            // Needs a BaseObject at index 0 and a BHCommDoor at index 1; the as-casts give null
+            // for other types, and a shorter list throws.
+            BaseObject mBaseObject = msgDataList[0] as BaseObject;
+            BHCommDoor mCommDoor = msgDataList[1] as BHCommDoor;
+            BaseParseUtility.WriteClassEx(stream, mBaseObject);
+            BaseParseUtility.WriteClassEx(stream, mCommDoor);
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            // The read order must match the write order. Both are read before either is added, so
+            // a failing read adds nothing to msgDataList.
+            BaseObject mBaseObject = BaseParseUtility.ReadClassEx<BaseObject>(bytes, ref offSet, BaseObject.InstanceCreator.CreateInstance<BaseObject>);
+            BHCommDoor mCommDoor = BaseParseUtility.ReadClassEx<BHCommDoor>(bytes, ref offSet, BaseObject.InstanceCreator.CreateInstance<BHCommDoor>);
+            msgDataList.Add(mBaseObject);
+            msgDataList.Add(mCommDoor);
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using Selnetix.Comm;
+using System.IO;
+using Selnetix.DataStructure;
+using Selnetix.FC8800.Struct;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// Message 0x00804034 has the same layout as 0x00804035: a base object followed by an AreaType.
+    /// </summary>
+    public class MsgAnalyze_0x00804034 : IMsgAnalyze
+    {
+
+        public int MsgID
+        {
+            get { return 0x00804034; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.Command; }
+        }
+
+        public void ToBytes(System.IO.Stream stream, List<Object> msgDataList)
+        {
+            BaseObject resp;
+            AreaType type = new AreaType();
+
+            resp = msgDataList[0] as BaseObject;
+            type = (AreaType)msgDataList[1];
+
+            BaseParseUtility.WriteClassEx<BaseObject>(stream, resp);
+            BaseParseUtility.WriteObject<AreaType>(stream, type);
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            BaseObject resp;
+            AreaType type;
+
+            resp = BaseParseUtility.ReadClassEx<BaseObject>(bytes, ref offSet, BaseObject.InstanceCreator.CreateInstance<BaseObject>);
+            // The enum is read as Int32, matching the width WriteObject produces for AreaType.
+            type = (AreaType)BaseParseUtility.ReadInt32(bytes, ref offSet);
+
+            msgDataList.Add(resp);
+            msgDataList.Add(type);
+        }
+
+    }
+}

@@ -1,0 +1,40 @@
+using Selnetix.Comm;
+using Selnetix.FC8800.Struct;
+using System.Collections.Generic;
+using System.IO;
+namespace Selnetix.YKT.Cmd
+{
+	public class MsgAnalyze_0x0080403A : IMsgAnalyze
+	{
+		public int MsgID
+		{
+			get
+			{
+				// 8405050 is 0x0080403A in decimal, matching the class name.
+				return 8405050;
+			}
+		}
+		public MsgType MsgType
+		{
+			get
+			{
+				return MsgType.NormalMsg;
+			}
+		}
+		public void ToBytes(Stream stream, List<object> msgDataList)
+		{
+			string value = msgDataList[0].ToString();
+			IPInfo o = msgDataList[1] as IPInfo;
+			BaseParseUtility.WriteObject(stream, value);
+			// The true flag passed to WriteClass must match the one given to ReadClass in ToBody.
+			BaseParseUtility.WriteClass<IPInfo>(stream, o, true);
+		}
+		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+		{
+			string item = BaseParseUtility.ReadString(bytes, ref offSet);
+			IPInfo item2 = BaseParseUtility.ReadClass<IPInfo>(bytes, ref offSet, true);
+			msgDataList.Add(item);
+			msgDataList.Add(item2);
+		}
+	}
+}

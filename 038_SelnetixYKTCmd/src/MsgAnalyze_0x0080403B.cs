@@ -1,0 +1,39 @@
+using Selnetix.Comm;
+using System.Collections.Generic;
+using System.IO;
+namespace Selnetix.YKT.Cmd
+{
+	public class MsgAnalyze_0x0080403B : IMsgAnalyze
+	{
+		public int MsgID
+		{
+			get
+			{
+				// 8405051 is 0x0080403B in decimal, matching the class name.
+				return 8405051;
+			}
+		}
+		public MsgType MsgType
+		{
+			get
+			{
+				return MsgType.NormalMsg;
+			}
+		}
+		public void ToBytes(Stream stream, List<object> msgDataList)
+		{
+			// Both items are sent as ToString text and read back as two strings in the same order.
+			string value = msgDataList[0].ToString();
+			string value2 = msgDataList[1].ToString();
+			BaseParseUtility.WriteObject(stream, value);
+			BaseParseUtility.WriteObject(stream, value2);
+		}
+		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+		{
+			string item = BaseParseUtility.ReadString(bytes, ref offSet);
+			string item2 = BaseParseUtility.ReadString(bytes, ref offSet);
+			msgDataList.Add(item);
+			msgDataList.Add(item2);
+		}
+	}
+}

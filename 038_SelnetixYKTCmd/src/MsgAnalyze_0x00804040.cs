@@ -1,0 +1,34 @@
+using Selnetix.Comm;
+using System.Collections.Generic;
+using System.IO;
+namespace Selnetix.YKT.Cmd
+{
+	public class MsgAnalyze_0x00804040 : IMsgAnalyze
+	{
+		public int MsgID
+		{
+			get
+			{
+				// 8405056 is 0x00804040 in decimal; the body is a single string.
+				return 8405056;
+			}
+		}
+		public MsgType MsgType
+		{
+			get
+			{
+				return MsgType.NormalMsg;
+			}
+		}
+		public void ToBytes(Stream stream, List<object> msgDataList)
+		{
+			string value = (string)msgDataList[0];
+			BaseParseUtility.WriteObject(stream, value);
+		}
+		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+		{
+			string item = BaseParseUtility.ReadString(bytes, ref offSet);
+			msgDataList.Add(item);
+		}
+	}
+}

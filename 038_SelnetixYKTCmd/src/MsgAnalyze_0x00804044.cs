@@ -1,0 +1,40 @@
+using Selnetix.Comm;
+using Selnetix.FC8800.Struct;
+using System.Collections.Generic;
+using System.IO;
+namespace Selnetix.YKT.Cmd
+{
+	public class MsgAnalyze_0x00804044 : IMsgAnalyze
+	{
+		public int MsgID
+		{
+			get
+			{
+				// 8405060 is 0x00804044 in decimal, matching the class name.
+				return 8405060;
+			}
+		}
+		public MsgType MsgType
+		{
+			get
+			{
+				return MsgType.NormalMsg;
+			}
+		}
+		public void ToBytes(Stream stream, List<object> msgDataList)
+		{
+			string value = (string)msgDataList[0];
+			RecordHandleInfoV2 o = msgDataList[1] as RecordHandleInfoV2;
+			BaseParseUtility.WriteObject(stream, value);
+			// The true flag passed to WriteClass must match the one given to ReadClass in ToBody.
+			BaseParseUtility.WriteClass<RecordHandleInfoV2>(stream, o, true);
+		}
+		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+		{
+			string item = BaseParseUtility.ReadString(bytes, ref offSet);
+			RecordHandleInfoV2 item2 = BaseParseUtility.ReadClass<RecordHandleInfoV2>(bytes, ref offSet, true);
+			msgDataList.Add(item);
+			msgDataList.Add(item2);
+		}
+	}
+}

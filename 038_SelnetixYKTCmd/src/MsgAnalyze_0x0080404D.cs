@@ -1,0 +1,42 @@
+using Selnetix.Comm;
+using System;
+using System.Collections.Generic;
+using System.IO;
+namespace Selnetix.YKT.Cmd
+{
+	public class MsgAnalyze_0x0080404D : IMsgAnalyze
+	{
+		public int MsgID
+		{
+			get
+			{
+				// 8405069 is 0x0080404D in decimal; the body layout is the same as 0x00804027.
+				return 8405069;
+			}
+		}
+		public MsgType MsgType
+		{
+			get
+			{
+				return MsgType.NormalMsg;
+			}
+		}
+		/// <summary>
+		/// Writes a BaseObject and then a BHCommDoor; ToBody must read them back in that order.
+		/// </summary>
+		public void ToBytes(Stream stream, List<object> msgDataList)
+		{
+			Selnetix.DataStructure.BaseObject o = msgDataList[0] as Selnetix.DataStructure.BaseObject;
+			Selnetix.DataStructure.BHCommDoor o2 = msgDataList[1] as Selnetix.DataStructure.BHCommDoor;
+			BaseParseUtility.WriteClassEx<Selnetix.DataStructure.BaseObject>(stream, o);
+			BaseParseUtility.WriteClassEx<Selnetix.DataStructure.BHCommDoor>(stream, o2);
+		}
+		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+		{
+			Selnetix.DataStructure.BaseObject item = BaseParseUtility.ReadClassEx<Selnetix.DataStructure.BaseObject>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BaseObject>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BaseObject>));
+			Selnetix.DataStructure.BHCommDoor item2 = BaseParseUtility.ReadClassEx<Selnetix.DataStructure.BHCommDoor>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BHCommDoor>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BHCommDoor>));
+			msgDataList.Add(item);
+			msgDataList.Add(item2);
+		}
+	}
+}

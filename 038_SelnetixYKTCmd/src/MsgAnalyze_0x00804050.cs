@@ -1,0 +1,47 @@
+using Selnetix.Comm;
+using System;
+using System.Collections.Generic;
+using System.IO;
+namespace Selnetix.YKT.Cmd
+{
+	public class MsgAnalyze_0x00804050 : IMsgAnalyze
+	{
+		public int MsgID
+		{
+			get
+			{
+				// 8405072 is 0x00804050 in decimal, matching the class name.
+				return 8405072;
+			}
+		}
+		public MsgType MsgType
+		{
+			get
+			{
+				return MsgType.NormalMsg;
+			}
+		}
+		/// <summary>
+		/// Expects a BHCommDevice and then a List of BHCommDoor; other list types become null
+		/// through the "as" cast.
+		/// </summary>
+		public void ToBytes(Stream stream, List<object> msgDataList)
+		{
+			Selnetix.DataStructure.BHCommDevice o = msgDataList[0] as Selnetix.DataStructure.BHCommDevice;
+			List<Selnetix.DataStructure.BHCommDoor> o2 = msgDataList[1] as List<Selnetix.DataStructure.BHCommDoor>;
+			BaseParseUtility.WriteClassEx<Selnetix.DataStructure.BHCommDevice>(stream, o);
+			// The door list is written after the device, so the reader must take the device before
+			// the list.
+			BaseParseUtility.WriteClassListEx<List<Selnetix.DataStructure.BHCommDoor>, Selnetix.DataStructure.BHCommDoor>(stream, o2);
+		}
+		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+		{
+			Selnetix.DataStructure.BHCommDevice item = BaseParseUtility.ReadClassEx<Selnetix.DataStructure.BHCommDevice>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BHCommDevice>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BHCommDevice>));
+			// The door list is rebuilt through the same InstanceCreator factory that the single
+			// objects use.
+			List<Selnetix.DataStructure.BHCommDoor> item2 = BaseParseUtility.ReadClassListEx<List<Selnetix.DataStructure.BHCommDoor>, Selnetix.DataStructure.BHCommDoor>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BHCommDoor>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BHCommDoor>));
+			msgDataList.Add(item);
+			msgDataList.Add(item2);
+		}
+	}
+}

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using Selnetix.Comm;
+using Selnetix.DataStructure;
+using System.IO;
+using Selnetix.YKT.Comm;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// 向消费机接口请求班次模式
+    /// </summary>
+    public class MsgAnalyze_0x00904032 : IMsgAnalyze
+    {
+        #region IMsgAnalyze 成员
+
+        /// <summary>
+        /// This reply has no body. Both methods neither write nor read anything, and offSet is left
+        /// unchanged.
+        /// </summary>
+        public int MsgID
+        {
+            get { return 0x00904032; }
+        }
+
+        public Selnetix.Comm.MsgType MsgType
+        {
+            get { return Selnetix.Comm.MsgType.MT_Reply; }
+        }
+
+        public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
+        {
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+        }
+
+        #endregion
+    }
+}

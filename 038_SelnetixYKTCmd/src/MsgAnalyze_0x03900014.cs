@@ -1,0 +1,48 @@
+using System.IO;
+using System.Collections.Generic;
+using Selnetix.Comm;
+using Selnetix.F370_390.SDK;
+
+namespace Selnetix.YKT.Cmd
+{
+	/// <summary>
+	/// Codec for notice 0x390014. The payload is only the key string.
+	/// </summary>
+	public class MsgAnalyze_0x03900014 : IMsgAnalyze
+	{
+		public int MsgID
+		{
+			get
+			{
+				return 0x390014;
+			}
+		}
+
+		public MsgType MsgType
+		{
+			get
+			{
+				return MsgType.Notice;
+			}
+		}
+
+		public void ToBytes(Stream stream, List<object> msgDataList)
+		{
+			string key = string.Empty;
+			
+			key = (string)msgDataList[0];
+			
+			BaseParseUtility.WriteObject(stream, key);
+		}
+
+		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+		{
+			string key = string.Empty;
+			
+            // Exactly one string is consumed, and offSet is advanced past it.
+            key = BaseParseUtility.ReadString(bytes, ref offSet);
+			
+			msgDataList.Add(key);
+		}
+	}
+}

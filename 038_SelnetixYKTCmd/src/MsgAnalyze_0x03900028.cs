@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.IO;
+using Selnetix.F370_390.SDK;
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// 批量添加用户
+    /// </summary>
+    public class MsgAnalyze_0x03900028 : Comm.IMsgAnalyze
+    {
+        /// <summary>
+        /// The body is strSN2, a list of DevToPersonnelRecord and then addCardMethod as an Int32.
+        /// </summary>
+        public int MsgID
+        {
+            get
+            {
+                return 0x00390028;
+            }
+        }
+
+        public Comm.MsgType MsgType
+        {
+            get
+            {
+                return Comm.MsgType.Request;
+            }
+        }
+
+
+        public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
+        {
+            string strSN2 = string.Empty;
+            List<DevToPersonnelRecord> recordList = null;
+            int addCardMethod = -1;
+            strSN2 = (string)msgDataList[0];
+            // A wrong list type becomes null through the as cast, but addCardMethod must be a
+            // boxed int or the cast throws.
+            recordList = msgDataList[1] as List<DevToPersonnelRecord>;
+            addCardMethod = (int)msgDataList[2];
+            Comm.BaseParseUtility.WriteObject(stream, strSN2);
+            Comm.BaseParseUtility.WriteClassList(stream, recordList);
+            Comm.BaseParseUtility.WriteObject(stream, addCardMethod);
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            string strSN2 = string.Empty;
+            List<DevToPersonnelRecord> recordList = null;
+            int addCardMethod = -1;
+
+            // The list sits between the two scalars, so it must be read completely before
+            // addCardMethod can be read.
+            strSN2 = Comm.BaseParseUtility.ReadString(bytes, ref offSet);
+            recordList = Comm.BaseParseUtility.ReadClassList<List<DevToPersonnelRecord>, DevToPersonnelRecord>(bytes, ref offSet);
+            addCardMethod = Comm.BaseParseUtility.ReadInt32(bytes, ref offSet);
+            msgDataList.Add(strSN2);
+            msgDataList.Add(recordList);
+            msgDataList.Add(addCardMethod);
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.IO;
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// 下发模板
+    /// </summary>
+    public class MsgAnalyze_0x0390002A : Comm.IMsgAnalyze
+    {
+        /// <summary>
+        /// The body is two strings, strSN2 and then templateSN.
+        /// </summary>
+        public int MsgID
+        {
+            get
+            {
+                return 0x0039002A;
+            }
+        }
+
+        public Comm.MsgType MsgType
+        {
+            get
+            {
+                return Comm.MsgType.Request;
+            }
+        }
+
+
+        public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
+        {
+            string strSN2 = string.Empty;
+            string templateSN = string.Empty;
+            // Direct casts: an element that is not a string throws, and a list with fewer than two
+            // elements throws.
+            strSN2 = (string)msgDataList[0];
+            templateSN = (string)msgDataList[1];
+            Comm.BaseParseUtility.WriteObject(stream, strSN2);
+            Comm.BaseParseUtility.WriteObject(stream, templateSN);
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+            string strSN2 = string.Empty;
+            string templateSN = string.Empty;
+            // The reads follow the write order, and the values are appended to msgDataList in that
+            // order.
+            strSN2 = Comm.BaseParseUtility.ReadString(bytes, ref offSet);
+            templateSN = Comm.BaseParseUtility.ReadString(bytes, ref offSet);
+            msgDataList.Add(strSN2);
+            msgDataList.Add(templateSN);
+        }
+    }
+}

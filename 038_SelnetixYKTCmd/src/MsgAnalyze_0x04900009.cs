@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.IO;
+using Selnetix.Comm;
+using Selnetix.YKT.Comm;
+using Selnetix.F370_390.SDK;
+
+namespace Selnetix.YKT.Cmd
+{
+    public class MsgAnalyze_0x04900009 : IMsgAnalyze
+    {
+        public int MsgID
+        {
+            get
+            {
+                return 0x00490009;
+            }
+        }
+        public MsgType MsgType
+        {
+            get
+            {
+                return MsgType.Request;
+            }
+        }
+        /// <summary>
+        /// Codec for 0x00490009 with an empty payload; neither method touches the list or the
+        /// stream.
+        /// </summary>
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+        }
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+        }
+    }
+}

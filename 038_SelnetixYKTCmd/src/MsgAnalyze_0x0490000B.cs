@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Data.SqlClient;
+using Selnetix.Comm;
+
+using Selnetix.DataStructure;
+using Selnetix.F370_390.SDK;
+using Selnetix.HCC;
+using Selnetix.YKT.Comm;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// 后台获取业务信息请求
+    /// </summary>
+    public class MsgAnalyze_0x0490000B: IMsgAnalyze
+    {
+        #region IMsgAnalysis接口 成员
+
+        public int MsgID
+        {
+            get { return 0x0049000B; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.DownStream; }
+        }
+
+        /// <summary>
+        /// This message has no body, so both methods leave the stream and offSet untouched.
+        /// </summary>
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+
+
+        }
+
+        #endregion
+    }
+}

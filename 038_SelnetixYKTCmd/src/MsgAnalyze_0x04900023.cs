@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Data.SqlClient;
+using Selnetix.Comm;
+
+using Selnetix.DataStructure;
+using Selnetix.F370_390.SDK;
+using Selnetix.HCC;
+using Selnetix.YKT.Comm;
+
+namespace Selnetix.YKT.Cmd
+{
+    /// <summary>
+    /// 输出交易结果请求
+    /// </summary>
+    public class MsgAnalyze_0x04900023: IMsgAnalyze
+    {
+        #region IMsgAnalysis接口 成员
+
+        public int MsgID
+        {
+            get { return 0x00490023; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.DownStream; }
+        }
+
+        /// <summary>
+        /// This message carries no body fields; both methods are no-ops.
+        /// </summary>
+        public void ToBytes(Stream stream, List<object> msgDataList)
+        {
+        }
+
+        public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,135 @@
+using Selnetix.Comm;
+using Selnetix.HCC;
+using System;
+
+namespace Selnetix.YKT.Handler
+{
+    public class HCCHelper
+    {
+        private static HCCHelper m_Single;
+
+        public static HCCHelper Single
+        {
+            get
+            {
+                if (m_Single == null)
+                    m_Single = new HCCHelper();
+                return m_Single;
+            }
+        }
+
+        public HCCHanlder HCC
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Leaves HCC null when any setting is blank, so callers must handle a missing handler.
+        /// Each check stops at the first blank setting and logs its name.
+        /// </summary>
+        public void InitHCC()
+        {
+            if (string.IsNullOrWhiteSpace(SystemSettingHelper.Single.Config.HCCUserName))
+            {
+                Log.WriteLog("住建委对接：用户名为空！", Comm.LogLevel.Full);
+                return;
+            }
+            if (string.IsNullOrWhiteSpace(SystemSettingHelper.Single.Config.HCCPwd))
+            {
+                Log.WriteLog("住建委对接：密码为空！", Comm.LogLevel.Full);
+                return;
+            }
+            if (string.IsNullOrWhiteSpace(SystemSettingHelper.Single.Config.HCCServiceID))
+            {
+                Log.WriteLog("住建委对接：服务ID为空！", Comm.LogLevel.Full);
+                return;
+            }
+            if (string.IsNullOrWhiteSpace(SystemSettingHelper.Single.Config.HCCServiceName))
+            {
+                Log.WriteLog("住建委对接：服务名称为空！", Comm.LogLevel.Full);
+                return;
+            }
+            if (string.IsNullOrWhiteSpace(SystemSettingHelper.Single.Config.HCCServiceAddr))
+            {
+                Log.WriteLog("住建委对接：服务地址为空！", Comm.LogLevel.Full);
+                return;
+            }
+            HCC = new HCCHanlder(SystemSettingHelper.Single.Config.HCCUserName, SystemSettingHelper.Single.Config.HCCPwd, SystemSettingHelper.Single.Config.HCCServiceID, SystemSettingHelper.Single.Config.HCCServiceName, SystemSettingHelper.Single.Config.HCCServiceAddr);
+        }
+
+        /// <summary>
+        /// 将记录转换成住建委考勤记录
+        /// </summary>
+        /// <param name="record"></param>
+        /// <returns></returns>
+        public HCCKQRecord Convert(DataStructure.SwingCardInfo record)
+        {
+            try
+            {
+                HCCKQRecord m_HCCRecord = new HCCKQRecord();
+                m_HCCRecord.ID_CARD = record.CredentialsNum;
+                m_HCCRecord.CHECK_DATE = record.CreateDateTime;
+                // A positive AccessSign is cast directly to the direction enum. Zero or a negative
+                // value defaults to Entry.
+                if (record.AccessSign > 0)
+                {
+                    m_HCCRecord.DIRECTION = (AccessSignType)record.AccessSign;
+                }
+                else
+                {
+                    m_HCCRecord.DIRECTION = AccessSignType.Entry;
+                }
+                // Card controllers of these families all count as the card attendance type.
+                if ((DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.BL_BASE) || DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.SB_BLBase) || DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.BH_BASE)))
+                {
+                    m_HCCRecord.ATTEND_TYPE = ATTEND_TYPE.BOSHI;
+                }
+                else if (DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.FM_BASE))
+                {
+                    // Only FM385_NEW derives the type from its verify mode. Other FM devices leave
+                    // ATTEND_TYPE at its default value.
+                    if (record.DeviceGuid.TypeID == DataStructure.ObjectType.FM385_NEW)
+                    {
+                        // State is read as the device's verify mode. Any mode involving a finger
+                        // counts as fingerprint, card-only counts as card, and everything else
+                        // counts as guard system.
+                        F370_390.SDK.VerifyMode reocrdState = (F370_390.SDK.VerifyMode)record.State;
+                        switch (reocrdState)
+                        {
+                            case F370_390.SDK.VerifyMode.Finger:
+                            case F370_390.SDK.VerifyMode.PwdOrFinger:
+                            case F370_390.SDK.VerifyMode.CardOrFinger:
+                            case F370_390.SDK.VerifyMode.CardOrFingerOrPwd:
+                            case F370_390.SDK.VerifyMode.FingerAndPwd:
+                            case F370_390.SDK.VerifyMode.ClusterFinger:
+                                m_HCCRecord.ATTEND_TYPE = ATTEND_TYPE.FINGERPRINT;
+                                break;
+                            case F370_390.SDK.VerifyMode.Card:
+                                m_HCCRecord.ATTEND_TYPE = ATTEND_TYPE.BOSHI;
+                                break;
+                            default:
+                                m_HCCRecord.ATTEND_TYPE = ATTEND_TYPE.GUARD_SYSTEM;
+                                break;
+                        }
+                    }
+                }
+                else if (DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.F398_BASE))
+                {
+                    m_HCCRecord.ATTEND_TYPE = ATTEND_TYPE.FINGERPRINT;
+                }
+                else
+                {
+                    m_HCCRecord.ATTEND_TYPE = ATTEND_TYPE.OTHER;
+                }
+
+                return m_HCCRecord;
+            }
+            catch (Exception ex)
+            {
+                Log.WriteLog("转换数据异常 原因：" + ex.Message, LogLevel.Full);
+                return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Selnetix.YKT.DBManager;
+using Selnetix.YKT.Protocol;
+using Selnetix.Comm;
+using Selnetix.Language;
+using Selnetix.YKT.Comm;
+using Selnetix.YKT.Devices;
+using Selnetix.DataStructure;
+using Selnetix.F370_390.SDK;
+
+namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
+{
+    /// <summary>
+    /// Handles a reset of group records on one F390 terminal, keyed by integer index.
+    /// </summary>
+    public class MsgHandler_F390001B : BaseMessageBagProcessor
+    {
+        public override int MsgID
+        {
+            get
+            {
+                return (int)YKTMsgTypeEnum.EbusGroupResetRequest;
+            }
+        }
+
+        public override string Descript
+        {
+            get
+            {
+                return LanguageManager.GetString(CommKey.Comm_Key2179);
+            }
+        }
+
+        /// <summary>
+        /// 处理MessageBag
+        /// </summary>
+        /// <param name="yktClientHandler"></param>
+        /// <param name="communicator"></param>
+        /// <param name="messageBag"></param>
+        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
+        {
+            if (null != communicator && null != messageBag)
+            {
+                int rndMsgID = (int)YKTMsgTypeEnum.EbusGroupResetRespond;
+                string id = (string)messageBag.MessageData[0];
+                // The cast uses "as", so a payload of the wrong type gives null, which is passed
+                // on to the device handler.
+                Dictionary<int, TimeIntervalF390GroupRecord> dic = messageBag.MessageData[1] as Dictionary<int, TimeIntervalF390GroupRecord>;
+                // Requests from a client that has not logged in are ignored without a reply.
+                if (yktClientHandler.HasLogin)
+                {
+                    F390ServerHandler mHander = DeviceServerManager.Single
+                        .GetServerHander<F390ServerHandler>(id);
+                    // The log detail is set only when the device record is known.
+                    if (null != mHander && null != mHander.Device)
+                    {
+                        operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), mHander.Device.Name, mHander.Device.ObjectType, mHander.Device.ID);
+                    }
+                    // An unknown ID and a disconnected terminal both get the disconnected code.
+                    if (null != mHander && mHander.IsConnect)
+                    {
+                        mHander.Msg0x0000001BHandler(dic,
+                            (resultCode, resultDic) =>
+                            {
+                                // The per-group results from the device go back as a single reply
+                                // item.
+                                List<object> respondContent = new List<object>() { resultDic };
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, respondContent);
+                            });
+                    }
+                    else
+                    {
+                        // 设备未连接
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Ebus_Call_HCC_DeviceDisconnect, messageBag.Head.OrderID, operatorLog);
+                    }
+                }
+            }
+        }
+    }
+}

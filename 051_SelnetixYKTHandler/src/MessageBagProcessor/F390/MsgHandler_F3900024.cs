@@ -1,0 +1,69 @@
+using Selnetix.Comm;
+using Selnetix.Language;
+using Selnetix.YKT.Comm;
+using Selnetix.YKT.Devices;
+using Selnetix.YKT.Protocol;
+using System.Collections.Generic;
+using System.Ex;
+
+namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
+{
+	/// <summary>
+	/// 下层控制机上传用户记录到管控终端
+	/// </summary>
+	/// <remarks>
+	///  消息内容：
+	///	 1	xs.dev_id  				Char[32] 		目标控制机编码
+	/// </remarks>
+	public class MsgHandler_F3900024 : BaseMessageBagProcessor
+	{
+		public override int MsgID => (int)CmdType.e_F3900024;
+
+		public override string Descript => LanguageManager.GetString(CommKey.Comm_Key2188);
+
+		/// <summary>
+		/// 消息处理
+		/// </summary>
+		/// <param name="yktClientHandler">客户端处理对象</param>
+		/// <param name="communicator">会话对象</param>
+		/// <param name="messageBag">消息包</param>
+		/// <param name="operatorLog">操作日志</param>
+		public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
+		{
+			// A null session or message ends the request with no reply.
+			if (communicator != null && messageBag != null)
+			{
+				int rndMsgID = 0x490024;
+				string machineNo = (string)messageBag.MessageData[0];
+				// Index 1 is the identity string passed on to the device handler.
+				string identity = (string)messageBag.MessageData[1];
+				// A client that is not logged in gets no reply.
+				if (yktClientHandler.HasLogin)
+				{
+					F390ServerHandler serverHandler = DeviceServerManager.Single.GetServerHander<F390ServerHandler>(machineNo);
+
+					if (serverHandler != null && serverHandler.Device != null)
+					{
+						operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), serverHandler.Device.Name, serverHandler.Device.ObjectType, serverHandler.Device.ID);
+					}
+
+					//处理业务
+					if (serverHandler != null)
+					{
+						serverHandler.Msg0x00000024Handler(identity, (resultCode, resultDic) =>
+						{
+							// The reply carries the result code and the result dictionary as its
+							// only payload item.
+							yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>() { resultDic });
+						});
+					}
+					else
+					{
+						//查找设备失败
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ConnectExceptionOrCommunicationAnomaly, messageBag.Head.OrderID, operatorLog);
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Selnetix.Comm;
+using Selnetix.YKT.Comm;
+using Selnetix.YKT.Protocol;
+using Selnetix.Communication;
+using Selnetix.YKT.DBManager;
+using Selnetix.DataStructure;
+using Selnetix.DataBase;
+using Selnetix.YKT.Devices;
+
+namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
+{
+    /// <summary>
+    /// Asks the terminal to check the photo of the given user and returns the check result to the
+    /// client.
+    /// </summary>
+    public class MsgHandler_F3980013 : BaseMessageBagProcessor
+    {
+        public override int MsgID
+        {
+            get { return 0x398013; }/**< 消息ID */
+        }
+
+        public override string Descript
+        {
+            get
+            {
+                return Language.LanguageManager.GetString(Language.CommKey.Comm_Key2482);
+            }/**< 消息描述 */
+        }
+
+        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
+        {
+            if (communicator != null && messageBag != null)
+            {
+                //回复消息ID
+                int rndMsgID = 0x498013;
+
+                string externalDeviceId = (string)(((List<object>)messageBag.MessageData)[0]);
+                // Index 1 must hold the user id as a string, or null; any other type throws an
+                // invalid cast.
+                string userId = (string)(((List<object>)messageBag.MessageData)[1]);
+
+                // No reply is sent when the client has not logged in.
+                if (yktClientHandler.HasLogin)
+                {
+                    Selnetix.YKT.Devices.F398ServerHandler f398ServerHandler = Selnetix.YKT.Devices.DeviceServerManager.Single.GetServerHander<Selnetix.YKT.Devices.F398ServerHandler>(externalDeviceId);
+                    if (f398ServerHandler != null && f398ServerHandler.Device != null)
+                    {
+                        operatorLog.DetailContent = string.Format(Language.LanguageManager.GetString(Language.CommKey.Comm_Key1989), f398ServerHandler.Device.Name, f398ServerHandler.Device.ObjectType, f398ServerHandler.Device.ID);
+                    }
+
+                    if (f398ServerHandler != null && f398ServerHandler.IsConnect)
+                    {
+                        // The photo-check result from the terminal goes back as the only data
+                        // item, with the result code alongside it.
+                        f398ServerHandler.Msg0x00000013Handler(userId ,(resultCode, photoCheck)  =>
+                            {
+                                //发送回复消息总包
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                resultCode,//结果代码
+                                messageBag.Head.OrderID,
+                                operatorLog,
+                                new List<object>()
+                                {
+                                    photoCheck
+                                },
+                                timeoutMilliseconds: 0);
+                            });
+                    }
+                    else
+                    {
+                        //发送回复消息总包
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
+                        YKTResultCode.GeneralFaliure,//结果代码
+                        messageBag.Head.OrderID,
+                        operatorLog,
+                        null,
+                        timeoutMilliseconds: 0);
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Text;
+using Selnetix.YKT.Protocol;
+using Selnetix.YKT.Comm;
+using Selnetix.Comm;
+using Selnetix.Language;
+using Selnetix.YKT.DBManager;
+using Selnetix.YKT.Devices;
+using Selnetix.DataStructure;
+using Selnetix.CustomControl;
+using Selnetix.YKT.Handler;
+using System.Data;
+using Selnetix.HCC;
+
+namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
+{
+    public class MsgHandler_0039 : BaseMessageBagProcessor
+    {
+        public override int MsgID
+        {
+            get
+            {
+                return 57;
+            }
+        }
+
+        public override string Descript
+        {
+            get
+            {
+                return LanguageManager.GetString(CommKey.Comm_Key2896);
+            }
+        }
+
+        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
+        {
+            //删除记录
+            if (communicator == null || messageBag == null) return;
+
+            int rndMsgID = (int)YKTCommandCode.DelteHCCRecordPackage;
+
+            if (!yktClientHandler.HasLogin)
+            {
+                return;
+            }
+
+            DataSet ds = messageBag.MessageData[0] as DataSet;
+            bool executeOK = HCCHelper.Single.HCC.DeleData(ds);
+
+            if (executeOK)
+            {
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_00_0000,
+                     messageBag.Head.OrderID, operatorLog);
+            }
+            else
+            {
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_01_0201,
+                     messageBag.Head.OrderID, operatorLog);
+            }
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Selnetix.YKT.Comm;
+using Selnetix.Comm;
+using Selnetix.YKT.Protocol;
+using Selnetix.Language;
+using Selnetix.YKT.Devices;
+using Selnetix.DataStructure;
+using Selnetix.SmartSite.Struct;
+using Selnetix.Communication;
+using Selnetix.FC8800.Struct;
+
+
+namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
+{
+    /// <summary>
+    /// 校时
+    /// </summary>
+    public class MsgHandler_3002 : BaseMessageBagProcessor
+    {
+
+        /// <summary>
+        /// 消息ID
+        /// </summary>
+        public override int MsgID
+        {
+            get
+            {
+                return 0x3002;
+            }
+        }
+
+        /// <summary>
+        /// 描述
+        /// </summary>
+        public override string Descript
+        {
+            get
+            {
+                return LanguageManager.GetString(CommKey.Comm_Key2194); //"校时";
+            }
+        }
+
+        /// <summary>
+        /// 响应客户端消息
+        /// </summary>
+        /// <param name="yktClientHandler">客户端对象</param>
+        /// <param name="communicator">通讯对象</param>
+        /// <param name="messageBag">具体的消息内容对象</param>
+        /// <param name="operatorLog">操作日志对象</param>
+        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
+        {
+            if ((null == communicator) || (null == messageBag))
+            {
+                return;
+            }
+
+            // The reply ID 0x4002 is the request ID 0x3002 with its leading 3 raised to 4.
+            int rndMsgID = 0x4002;//设备返回的消息ID
+
+            // Clients that are not logged in get no reply.
+            if (false == yktClientHandler.HasLogin)
+            {
+                return;
+            }
+
+            // Item 0 must be the LED whose clock is to be set. Any other type becomes null and
+            // leads to DeviceNotFound.
+            LED led = ((List<Object>)messageBag.MessageData)[0] as LED;
+            // AdjustSystemTime gives no result back to this method, so NoError is sent once the
+            // call returns.
+            if (null != led)
+            {
+                //设置LED
+                LEDHelper.Single.AdjustSystemTime(led);
+                //响应客户端消息。
+                yktClientHandler.SendRespondMessageBag(communicator,
+                                                             rndMsgID,
+                                                             YKTResultCode.NoError,
+                                                             messageBag.Head.OrderID,
+                                                             operatorLog,
+                                                             new List<Object>()
+                                                        );
+            }
+            else
+            {
+                // A missing or wrongly typed LED is reported as DeviceNotFound, with no payload.
+                yktClientHandler.SendRespondMessageBag(communicator,
+                                                           rndMsgID,
+                                                           YKTResultCode.DeviceNotFound,
+                                                           messageBag.Head.OrderID,
+                                                           operatorLog
+                                                       );
+            }
+        }
+    }
+}

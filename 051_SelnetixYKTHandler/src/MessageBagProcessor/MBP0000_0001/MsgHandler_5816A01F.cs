@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using Selnetix.Comm;
+using Selnetix.Communication;
+using Selnetix.DataStructure;
+using Selnetix.Language;
+using Selnetix.YKT.Comm;
+using Selnetix.YKT.Devices;
+using Selnetix.YKT.Protocol;
+
+namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
+{
+    /// <summary>
+    /// 读取一批门设备基本配置信息，应答消息处理类
+    /// </summary>
+    public class MsgHandler_5816A01F : BaseMessageBagProcessor
+    {
+        public override int MsgID
+        {
+            get
+            {
+                // The dispatcher routes a client message here when its type matches this value.
+                return (int)YKTMessageType.CU5816A_GetDoorList;
+            }
+        }
+
+        public override string Descript
+        {
+            get
+            {
+                return LanguageManager.GetString(CommKey.Comm_Key2016);
+            }
+        }
+
+        /// <summary>
+        /// 消息处理
+        /// </summary>
+        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
+        {
+            // With no communicator or message bag, nothing is processed and no reply is sent.
+            if (communicator != null && messageBag != null)
+            {
+                int rndMsgID = (int)YKTMessageType.CU5816A_GetDoorListRsp;
+
+                // MessageData layout is positional: 0 device IP, 1 list of doors to read.
+                string deviceIP = (string)messageBag.MessageData[0];
+                // The "as" cast yields null rather than throwing if index 1 holds another type.
+                List<CU5816ADoor> doorObjList = messageBag.MessageData[1] as List<CU5816ADoor>;
+
+                // A client that is not logged in gets no reply at all.
+                if (yktClientHandler.HasLogin)
+                {
+                    CU5816AServerHandler cU5816AServerHandler =
+                        DeviceServerManager.Single.GetServerHander<CU5816AServerHandler>(deviceIP);
+                    if (cU5816AServerHandler != null && cU5816AServerHandler.Device != null)
+                    {
+                        // The log detail is filled whenever the device is known, even if offline,
+                        // so reads are logged against the device too.
+                        operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
+                            cU5816AServerHandler.Device.Name, cU5816AServerHandler.Device.ObjectType, cU5816AServerHandler.Device.ID);
+                    }
+
+                    if (cU5816AServerHandler != null && cU5816AServerHandler.IsConnect)
+                    {
+                        // The reply is sent only from the callback, once the controller has
+                        // answered with the doors read.
+                        cU5816AServerHandler.Msg0xCU5816021Handler(doorObjList,
+                            (YKTResultCode resultCode,List<CU5816ADoor> resultDoorObj) =>
+                            {
+                                if (YKTResultCodeHelper.IsOK(resultCode))
+                                {
+                                    // On success the doors read from the controller are the single
+                                    // payload item.
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_OK,
+                                        messageBag.Head.OrderID, operatorLog,
+                                        new List<object> { resultDoorObj });
+                                }
+                                else
+                                {
+                                    // On failure only the code is returned, with a null payload.
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode,
+                                        messageBag.Head.OrderID, operatorLog, null);
+                                }
+                            });
+                    }
+                    else
+                    {
+                        // This covers both an unknown IP and a known but disconnected device.
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffLineErr,
+                            messageBag.Head.OrderID, operatorLog, null);
+                    }
+                }
+            }
+        }
+    }
+}

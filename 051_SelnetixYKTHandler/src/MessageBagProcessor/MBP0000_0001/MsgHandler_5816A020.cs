@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using Selnetix.Comm;
+using Selnetix.Communication;
+using Selnetix.DataStructure;
+using Selnetix.Language;
+using Selnetix.YKT.Comm;
+using Selnetix.YKT.Devices;
+using Selnetix.YKT.Protocol;
+
+namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
+{
+    /// <summary>
+    /// 设置单个门设备配置信息，应答消息处理类
+    /// </summary>
+    public class MsgHandler_5816A020 : BaseMessageBagProcessor
+    {
+        public override int MsgID
+        {
+            get
+            {
+                // The dispatcher routes a client message here when its type matches this value.
+                return (int)YKTMessageType.CU5816A_SetDoorObj;
+            }
+        }
+
+        public override string Descript
+        {
+            get
+            {
+                return LanguageManager.GetString(CommKey.Comm_Key2017);
+            }
+        }
+
+        /// <summary>
+        /// 消息处理
+        /// </summary>
+        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
+        {
+            // With no communicator or message bag, nothing is processed and no reply is sent.
+            if (communicator != null && messageBag != null)
+            {
+                int rndMsgID = (int)YKTMessageType.CU5816A_SetDoorObjRsp;
+
+                // The single door object carries its own target IP, so MessageData holds just this
+                // one item.
+                CU5816A cU5816A00CObj = messageBag.MessageData[0] as CU5816A;
+
+                // A client that is not logged in gets no reply at all.
+                if (yktClientHandler.HasLogin)
+                {
+                    // The controller is looked up by the IP stored on the door object itself.
+                    CU5816AServerHandler cU5816AServerHandler =
+                        DeviceServerManager.Single.GetServerHander<CU5816AServerHandler>(cU5816A00CObj.IP);
+                    if (cU5816AServerHandler != null && cU5816AServerHandler.Device != null)
+                    {
+                        // The log detail is filled whenever the device is known, even if offline.
+                        operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
+                            cU5816AServerHandler.Device.Name, cU5816AServerHandler.Device.ObjectType, cU5816AServerHandler.Device.ID);
+                    }
+
+                    if (cU5816AServerHandler != null && cU5816AServerHandler.IsConnect)
+                    {
+                        // The reply is sent only from the callback, once the controller answers.
+                        cU5816AServerHandler.Msg0xCU5816022Handler(cU5816A00CObj,
+                            (YKTResultCode resultCode) =>
+                            {
+                                if (YKTResultCodeHelper.IsOK(resultCode))
+                                {
+                                    // On success the payload is an empty list, not null, because a
+                                    // set returns no data.
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_OK,
+                                        messageBag.Head.OrderID, operatorLog,
+                                        new List<object> ());
+                                }
+                                else
+                                {
+                                    // On failure only the code is returned, with a null payload.
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode,
+                                        messageBag.Head.OrderID, operatorLog, null);
+                                }
+                            });
+                    }
+                    else
+                    {
+                        // This covers both an unknown IP and a known but disconnected device.
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffLineErr,
+                            messageBag.Head.OrderID, operatorLog, null);
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using Selnetix.FC8800.Struct;
+using Selnetix.Language;
+using Selnetix.YKT.Comm;
+using Selnetix.YKT.DBManager;
+using Selnetix.YKT.Devices;
+using Selnetix.YKT.Protocol;
+using System;
+using System.Collections.Generic;
+
+namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
+{
+    /// <summary>
+    /// 获取IP地址
+    /// </summary>
+    public class MsgHandler_5816A03C : BaseMessageBagProcessor
+    {
+        public override int MsgID
+        {
+            get
+            {
+                return 0x5816A03C;
+            }
+        }
+        public override string Descript
+        {
+            get
+            {
+                return LanguageManager.GetString(CommKey.Comm_Key2042);
+            }
+        }
+        /// <summary>
+        /// Reads the network settings of one device and returns them as the single data item on
+        /// success.
+        /// </summary>
+        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, Selnetix.Comm.OperatorLog operatorLog)
+        {
+            if (communicator != null && messageBag != null)
+            {
+                int rndMsgID = 0x6814117C;
+                // MessageData[0] must be the device IP as a string, otherwise the cast throws.
+                var devIp = (string)messageBag.MessageData[0];
+                if (yktClientHandler.HasLogin)//判断是否已经登录
+                {
+                    //查找指定IP服务器设备是否存在
+                    var CU5816AServerHandler = DeviceServerManager.Single.GetServerHander<CU5816AServerHandler>(devIp);
+                    if (CU5816AServerHandler != null && CU5816AServerHandler.Device != null)
+                    {
+                        // Log details are filled in whenever the device is known, even if it is
+                        // offline.
+                        operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
+CU5816AServerHandler.Device.Name,
+CU5816AServerHandler.Device.ObjectType,
+CU5816AServerHandler.Device.ID
+);
+                    }
+                    // A missing or disconnected device is never contacted, and the client receives
+                    // System482.
+                    if (CU5816AServerHandler != null && CU5816AServerHandler.IsConnect)//判断设备服务对象是否存在并且连接
+                    {
+                        CU5816AServerHandler.Msg0xCU5816003Handler((resultCode, resultIPInfo) =>//设备连接事务操作发送数据给设备
+                        {
+                            if (YKTResultCodeHelper.IsOK(resultCode))
+                            {
+                                // resultIPInfo is passed through exactly as the device handler
+                                // returned it.
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>() { resultIPInfo });
+                            }
+                            else
+                            {
+                                // On failure the device's own result code is returned with null
+                                // data.
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                            }
+                        });
+                    }
+                    else
+                    {
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.System482, messageBag.Head.OrderID, operatorLog, null);
+                    }
+                }
+            }
+        }
+    }
+}

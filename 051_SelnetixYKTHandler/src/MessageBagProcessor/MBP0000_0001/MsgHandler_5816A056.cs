@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Selnetix.Comm;
+using Selnetix.YKT.Protocol;
+using Selnetix.YKT.Devices;
+using Selnetix.FC8800.Struct;
+using Selnetix.Communication;
+using Selnetix.DataStructure;
+using Selnetix.YKT.Comm;
+using Selnetix.Config;
+using Selnetix.YKT.DBManager;
+using Selnetix.DataBase;
+using Selnetix.Language;
+
+namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
+{
+    /// <summary>
+    /// A056 布撤防
+    /// </summary>
+    public class MsgHandler_5816A056 : BaseMessageBagProcessor
+    {
+        public override int MsgID
+        {
+            get
+            {
+                return 0x05816056;
+            }
+        }
+        public override string Descript
+        {
+            get
+            {
+                return LanguageManager.GetString(CommKey.Comm_Key180);
+            }
+        }
+
+        /// <summary>
+        /// Runs only when both the connection and the message exist; otherwise it returns without
+        /// replying.
+        /// </summary>
+        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
+        {
+            if (communicator == null || messageBag == null)
+            {
+                return;
+            }
+            // The reply ID is the request ID plus 0x01000000: 0x05816056 becomes 0x06816056.
+            int rndMsgID = 0x06816056;
+
+            MJNetDevice ip = (messageBag.MessageData as List<object>)[0] as MJNetDevice;
+            // Index 1 is unboxed straight to the enum, so it must arrive as that enum type or its
+            // exact underlying integer type.
+            DeviceAlarmType alarmType = (DeviceAlarmType)(messageBag.MessageData as List<object>)[1];
+            // Clients that are not logged in get no reply at all, not even an error code.
+            if (yktClientHandler.HasLogin)
+            {
+                CU5816AServerHandler handler = DeviceServerManager.Single.GetServerHander<CU5816AServerHandler>(ip.IP);
+                // The log detail is set before the connection check, so a not-connected reply is
+                // still logged against the named device.
+                if (handler != null && handler.Device != null)
+                {
+                    operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
+                                                    handler.Device.Name,
+                                                    handler.Device.ObjectType,
+                                                    handler.Device.ID);
+                }
+
+                if (handler != null && handler.IsConnect)
+                {
+                    // The callback runs when the controller answers, so the reply is sent from
+                    // inside it.
+                    handler.Msg0xCU5816054Handler(alarmType, (resultCode) =>
+                    {
+                        // A success reply carries an empty data list and 0; a failure passes the
+                        // controller's result code through unchanged.
+                        if (resultCode.IsOK())
+                        {
+                            yktClientHandler.SendRespondMessageBag(communicator,
+                                                                        rndMsgID,
+                                                                        YKTResultCode.OK,
+                                                                        messageBag.Head.OrderID,
+                                                                        operatorLog,
+                                                                        new List<object>(),
+                                                                        0);
+                        }
+                        else
+                        {
+                            yktClientHandler.SendRespondMessageBag(communicator,
+                                                                        rndMsgID,
+                                                                       resultCode,
+                                                                        messageBag.Head.OrderID,
+                                                                        operatorLog);
+                        }
+                    });
+                }
+                else
+                {
+                    yktClientHandler.SendRespondMessageBag(communicator,
+                                                                rndMsgID,
+                                                                YKTResultCode.DeviceNotConnect,
+                                                                messageBag.Head.OrderID,
+                                                                operatorLog);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using Selnetix.YKT.Devices;
+using Selnetix.YKT.Protocol;
+using Selnetix.YKT.Comm;
+using Selnetix.Comm;
+using System.Windows.Controls;
+using Selnetix.Language;
+using System.Collections.Generic;
+
+namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
+{
+	/// <summary>
+	/// Handles request 0x804021 by calling the controller's 0x804036 command and returning the door
+	/// object it reports.
+	/// </summary>
+	public class MsgHandler_804021 : BaseMessageBagProcessor
+	{
+		public override int MsgID
+		{
+			get { return 0x804021; }
+		}
+
+		public override string Descript
+		{
+			get { return LanguageManager.GetString(CommKey.Comm_Key2018); }
+		}
+
+		public override void ProcessMessageBag(YKTClientHandler yktClientHandler,
+			YKTCommunication communicator,YKTMessageBag messageBag,OperatorLog operatorLog)
+		{
+			if (communicator != null && messageBag != null)
+			{
+				// The reply ID is the request ID with 8 changed to 9: 0x804021 becomes 0x904021.
+				int rndMsgID = 0x904021;
+				// Index 0 holds the controller and index 1 holds the door.
+				var device = messageBag.MessageData[0] as
+					Selnetix.DataStructure.MJNetDevice;
+				var irDoor=messageBag.MessageData[1] as  Selnetix.DataStructure.BHCommDoor;
+
+				// A client that is not logged in receives no reply.
+				if (yktClientHandler.HasLogin)
+				{
+					var serverHander = DeviceServerManager
+						.Single.GetServerHander<BH804ServerHandler>(device.IP);
+					if (serverHander != null&&serverHander.Device!=null)
+					{
+						operatorLog.DetailContent = String.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
+							serverHander.Device.Name,serverHander.Device.ObjectType,
+							serverHander.Device.ID);
+					}
+					if (serverHander != null && serverHander.IsConnect)
+					{
+
+						// The callback supplies the result code and a door object.
+						serverHander.Msg0xBL804036Handler(irDoor,
+							(resultCode,resultDoorObj) =>
+							{
+								if (YKTResultCodeHelper.IsOK(resultCode))
+								{
+									// On success the door object is the single element of the
+									// reply data.
+									yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
+										YKTResultCode.OK,
+										messageBag.Head.OrderID, operatorLog,new List<Object>() { resultDoorObj});
+
+								}
+								else
+								{
+									// On failure only the controller's code is returned.
+									yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
+										resultCode,
+										messageBag.Head.OrderID, operatorLog);
+								}
+
+						});
+					}
+					else
+					{
+						// The client is told the controller is not connected when its handler is
+						// missing or offline.
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
+					YKTResultCode.Device_Not_Connect,
+					messageBag.Head.OrderID, operatorLog);
+					}
+				}
+
+			}
+		}
+	}
+}

@@ -1,0 +1,89 @@
+using System;
+using Selnetix.YKT.Devices;
+using Selnetix.YKT.Protocol;
+using Selnetix.YKT.Comm;
+using Selnetix.Comm;
+using System.Windows.Controls;
+using Selnetix.Language;
+using System.Collections.Generic;
+
+namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
+{
+	/// <summary>
+	/// Handles request 0x804022 by passing the door to the controller's 0x804037 command and
+	/// replying with only a result.
+	/// </summary>
+	public class MsgHandler_804022 : BaseMessageBagProcessor
+	{
+		public override int MsgID
+		{
+			get { return 0x804022; }
+		}
+
+		public override string Descript
+		{
+			get { return LanguageManager.GetString(CommKey.Comm_Key2019); }
+		}
+
+		public override void ProcessMessageBag(YKTClientHandler yktClientHandler,
+			YKTCommunication communicator,YKTMessageBag messageBag,OperatorLog operatorLog)
+		{
+			if (communicator != null && messageBag != null)
+			{
+				// The reply ID is the request ID with 8 changed to 9: 0x804022 becomes 0x904022.
+				int rndMsgID = 0x904022;
+				// The controller is read from index 0 and the door from index 1.
+				var device = messageBag.MessageData[0] as
+					Selnetix.DataStructure.MJNetDevice;
+				var irDoor=messageBag.MessageData[1] as  Selnetix.DataStructure.BHCommDoor;
+
+				if (yktClientHandler.HasLogin)
+				{
+					var serverHander = DeviceServerManager
+						.Single.GetServerHander<BH804ServerHandler>(device.IP);
+					// The log names the device even when it is not connected.
+					if (serverHander != null&&serverHander.Device!=null)
+					{
+						operatorLog.DetailContent = String.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
+							serverHander.Device.Name,serverHander.Device.ObjectType,
+							serverHander.Device.ID);
+					}
+					if (serverHander != null && serverHander.IsConnect)
+					{
+
+						// The reply is sent only after the controller answers, from inside this
+						// callback.
+						serverHander.Msg0xBL804037Handler(irDoor,
+							(resultCode) =>
+							{
+								if (YKTResultCodeHelper.IsOK(resultCode))
+								{
+									// Success sends an empty list because the command returns no
+									// data.
+									yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
+										YKTResultCode.OK,
+										messageBag.Head.OrderID, operatorLog,new List<Object>());
+
+								}
+								else
+								{
+									yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
+										resultCode,
+										messageBag.Head.OrderID, operatorLog);
+								}
+
+						});
+					}
+					else
+					{
+						// This reply is sent when the handler is missing or not connected.
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
+					YKTResultCode.Device_Not_Connect,
+					messageBag.Head.OrderID, operatorLog);
+					}
+				}
+
+			}
+		}
+	}
+}

@@ -1,0 +1,84 @@
+using Selnetix.YKT.Protocol;
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Selnetix.Language;
+using Selnetix.Comm;
+using Selnetix.Communication;
+using Selnetix.YKT.Devices;
+using Selnetix.YKT.Comm;
+using Selnetix.FC8800.Struct;
+using Selnetix.YKT.Handler;
+
+namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
+{
+    /// <summary>
+    /// Reads the voice settings with 804014 and returns them as the only payload item of the
+    /// 0x904049 reply.
+    /// </summary>
+    public class MsgHandler_804049 : BaseMessageBagProcessor
+    {
+        #region 公共属性
+
+        public override int MsgID
+        {
+            get { return 0x804049; }
+        }
+
+        public override string Descript
+        {
+            get { return LanguageManager.GetString(CommKey.Comm_Key2055); }
+        }
+        #endregion
+
+        #region 构造函数
+        public MsgHandler_804049()
+        {
+        }
+        #endregion
+    
+        #region 公共方法
+
+        override public void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
+        {
+            if (communicator == null || messageBag == null)
+            {
+                return;
+            }
+
+            // Reply ID: 0x804049 with its top byte changed to 0x90.
+            int rndMsgID = 0x904049;
+
+            string devIP = (string)messageBag.MessageData[0];
+
+            // Requests from clients that are not logged in are dropped without any reply.
+            if (!yktClientHandler.HasLogin)
+            {
+                return;
+            }
+             
+            #region
+            BH804ServerHandler devHandler = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(devIP);
+            if (devHandler != null && devHandler.Device != null)
+            {
+                operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
+                    devHandler.Device.Name, devHandler.Device.ObjectType, devHandler.Device.ID);
+            }
+            if (devHandler != null && devHandler.IsConnect)
+            {
+                devHandler.Msg0xBL804014Handler((resultCode, soundInfo) =>
+                {
+                    // soundInfo is sent whatever the result code, so the client must check the
+                    // code first.
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>() { soundInfo });
+                });
+                // Returning here keeps the callback's reply as the only one sent.
+                return;
+            }
+            #endregion
+            // No handler for the IP, or it is not connected: the reply is Device_IsNotConnect.
+            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Device_IsNotConnect, messageBag.Head.OrderID, operatorLog, new List<object>());
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,85 @@
+using Selnetix.YKT.Protocol;
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Selnetix.Language;
+using Selnetix.Comm;
+using Selnetix.Communication;
+using Selnetix.YKT.Devices;
+using Selnetix.YKT.Comm;
+using Selnetix.DataStructure;
+
+namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
+{
+    /// <summary>
+    /// Forwards a door command (804073) to the device at netDevice.IP. The device's result code
+    /// goes back as 0x90404D with no payload.
+    /// </summary>
+    public class MsgHandler_80404D : BaseMessageBagProcessor
+    {
+        #region 公共属性
+
+        public override int MsgID
+        {
+            get { return 0x80404D; }
+        }
+
+        public override string Descript
+        {
+            get { return LanguageManager.GetString(CommKey.Comm_Key2059); }
+        }
+        #endregion
+
+        #region 构造函数
+        public MsgHandler_80404D()
+        {
+        }
+        #endregion
+    
+        #region 公共方法
+
+        override public void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
+        {
+            if (communicator == null || messageBag == null)
+            {
+                return;
+            }
+
+            // Reply ID: 0x80404D with its top byte changed to 0x90.
+            int rndMsgID = 0x90404D;
+
+            MJNetDevice netDevice = messageBag.MessageData[0] as MJNetDevice;
+            BHCommDoor doorObj = messageBag.MessageData[1] as BHCommDoor;
+
+            // Requests from clients that are not logged in are dropped without any reply.
+            if (!yktClientHandler.HasLogin)
+            {
+                return;
+            }
+             
+            #region
+            BH804ServerHandler devHandler = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(netDevice.IP);
+            if (devHandler != null && devHandler.Device != null)
+            {
+                operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
+                    devHandler.Device.Name, devHandler.Device.ObjectType, devHandler.Device.ID);
+            }
+            // The reply is sent asynchronously from the device callback. Returning here keeps the
+            // not-connected reply from being sent as well.
+            if (devHandler != null && devHandler.IsConnect)
+            {
+                devHandler.Msg0xBL804073Handler(doorObj,
+                    (resultCode) =>
+                    {
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
+                            resultCode, messageBag.Head.OrderID, operatorLog, new List<object>());
+                    });
+                return;
+            }
+            #endregion
+            // No handler for the IP, or it is not connected: the reply is Device_IsNotConnect.
+            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Device_IsNotConnect, messageBag.Head.OrderID, operatorLog, new List<object>());
+        }
+        #endregion
+    }
+}

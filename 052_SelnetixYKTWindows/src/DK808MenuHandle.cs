@@ -1,0 +1,26 @@
+using System;
+
+using Selnetix.DataStructure;
+using Selnetix.CustomControl;
+using Selnetix.YKT.Struct;
+
+namespace Selnetix.YKT.Windows
+{
+    /// <summary>
+    /// Menu handler for ObjectType.Console nodes; Modify currently opens nothing.
+    /// </summary>
+    public class DK808MenuHandle : YKTMenuHandler
+    {
+        public override ObjectType TID
+        {
+            get
+            {
+                return ObjectType.Console;
+            }
+        }
+
+        public void OnModify()
+        {
+        }
+    }
+}

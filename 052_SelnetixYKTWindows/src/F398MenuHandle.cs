@@ -1,0 +1,81 @@
+using Selnetix.CustomControl;
+using Selnetix.DataStructure;
+using Selnetix.Language;
+using Selnetix.YKT.Comm;
+using System;
+
+namespace Selnetix.YKT.Windows
+{
+    /// <summary>
+    /// F398菜单处理器
+    /// </summary>
+    public class F398MenuHandle : YKTMenuHandler
+    {
+        /// <summary>
+        /// Menu entries on tree nodes of this object type are dispatched to this handler.
+        /// </summary>
+        public override ObjectType TID
+        {
+            get
+            {
+                return ObjectType.F398;
+            }
+        }
+        /// <summary>
+        /// Shows the edit dialog for the focused device, but only after the modify-privilege check
+        /// passes.
+        /// </summary>
+        public void OnModify()
+        {
+            //输入管理权限验证小窗口
+            if ((!PrivilegeHelper.Single.CheckPrivilege(base.ModuleType, PrivilegeTag.CORRECT, true)))
+            {
+                return;
+            }
+            // TID tells the shared device dialog which device type it edits.
+            EditMJNetDeviceDialog editDialog = new EditMJNetDeviceDialog(BusinessType.UPDATE, base.FocusNode, TID);
+            editDialog.ShowDialog(null);
+        }
+        /// <summary>
+        /// Sends a remote-open command to the IP of the focused communication device.
+        /// </summary>
+        public void OnRemoteOpenDoor()
+        {
+
+            // Root nodes and an empty focus are ignored, so nothing is sent.
+            if ((object)base.FocusNode != null && base.FocusNode.Parent != null)
+            {
+                var info = base.FocusNode.ObjectInfo as Selnetix.DataStructure.F398CommDevice;
+
+                // The result arrives in the callback. A failure message adds the localised result
+                // code.
+                YKTCmdHelper.Cmd0xF398000F(info.IP, delegate (YKTResultCode resultCode)
+                {
+                    if (resultCode.IsOK())
+                    {
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1341));
+                    }
+                    else
+                    {
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1362) + LanguageManager.GetString(resultCode));
+                    }
+                });
+            }
+        }
+
+        /// <summary>
+        /// The video wall opens only if the user confirms the prompt with OK.
+        /// </summary>
+        public void OnVideoWall()
+        {
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1337), MessageBoxButtons.OKCancel, delegate (DialogResultEx dialogResult)
+            {
+                if (dialogResult == DialogResultEx.OK)
+                {
+                    VideoWallDialog setting = new VideoWallDialog(base.FocusNode);
+                    setting.ShowDialog();
+                }
+            });
+        }
+    }
+}

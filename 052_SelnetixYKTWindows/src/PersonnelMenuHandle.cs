@@ -1,0 +1,61 @@
+using System;
+using Selnetix.CustomControl;
+using Selnetix.YKT.Communication;
+using Selnetix.YKT.Protocol;
+using Selnetix.YKT.Comm;
+using Selnetix.Language;
+using Selnetix.DataStructure;
+
+namespace Selnetix.YKT.Windows
+{
+    /// <summary>
+    /// Menu handler for active personnel nodes.
+    /// </summary>
+    public class PersonnelMenuHandle : YKTMenuHandler
+    {
+        #region 重写属性
+
+        public override ObjectType TID
+        {
+            get
+            {
+                return ObjectType.Person_Active;
+            }
+        }
+
+        #endregion
+
+        #region 事件
+
+        /// <summary>
+        /// 修改人员
+        /// </summary>
+        public void OnModify()
+        {
+            // Passing true lets the helper report the denial itself, so this method just returns.
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.AttendernceManagement, true))
+            {
+                return;
+            }
+
+            EditPersonnelDialog dlg = new EditPersonnelDialog(BusinessType.Update, FocusNode);
+            dlg.ShowDialog();
+        }
+
+        /// <summary>
+        /// 删除授权
+        /// </summary>
+        public void OnRemoveAuthorize()
+        {
+        }
+
+        /// <summary>
+        /// 删除所有授权
+        /// </summary>
+        public void OnRemoveAllAuthorize()
+        {
+        }
+
+        #endregion
+    }
+}

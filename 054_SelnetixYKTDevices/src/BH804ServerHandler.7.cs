@@ -1,0 +1,439 @@
+using System;
+using System.Collections.Generic;
+using Selnetix.Communication;
+using Selnetix.Comm;
+using Selnetix.YKT.Comm;
+using Selnetix.FC8800.Protocol;
+using Selnetix.DataStructure;
+using Selnetix.FC8800.Struct;
+
+namespace Selnetix.YKT.Devices
+{
+	public partial class BH804ServerHandler : BaseDeviceServerHandler
+	{
+		/// <summary>
+		/// 自报消息0xBL804048
+		/// </summary>
+		/// <param name="doorObj"></param>
+		/// <param name="resultAction"></param>
+		public virtual void Msg0xBL804048Handler(BHCommDoor doorObj, Action<YKTResultCode, BHCommDoor> resultAction)
+		{
+			if (this.IsConnect)
+			{
+				var cmd = new MessageBagFC8800(139, SN, Password);
+				cmd.MessageData.Add((byte)doorObj.Tag);
+				// The door's Tag is sent as a single byte, so it has to fit in 0 to 255.
+				this.CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				{
+					if (msgRnd != null && msgRnd.MessageData.Count > 3)
+					{
+						// Only bytes 1 to 3 are read; the length check above keeps this to replies
+						// carrying at least four data items, and any shorter or missing reply is
+						// reported as TimeExpired.
+						doorObj.OpenDoorValidMode = (int)msgRnd.MessageData[1];//开门有效方式
+						doorObj.BrushCardCountToA = Convert.ToUInt32(msgRnd.MessageData[2]);//刷卡次数转门A
+						doorObj.BrushCardCountToB = Convert.ToUInt32(msgRnd.MessageData[3]);//刷卡次数转门B
+						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), doorObj);
+					}
+					else
+						resultAction(YKTResultCode.TimeExpired, doorObj);
+				}, TimeOutMillSec);
+			}
+			else
+				resultAction(YKTResultCode.NetworkBroken, doorObj);
+		}
+
+		/// <summary>
+		/// 更新分区门互相启用消息0xBL804049
+		/// </summary>
+		/// <param name="isAdd"></param>
+		/// <param name="mainDev"></param>
+		/// <param name="mainDoorIdentity"></param>
+		/// <param name="doorList"></param>
+		/// <param name="resultAction"></param>
+		public virtual void Msg0xBL804049Handler(bool isAdd, BHCommDevice mainDev, IdentityGUID mainDoorIdentity, List<BHCommDoor> doorList, Action<YKTResultCode> resultAction)
+		{
+			if (this.IsConnect)
+			{
+				// Doors are sent one at a time: the next request starts only after the previous
+				// one returns a success code, and the first failure ends the sequence by passing
+				// its code to resultAction.
+				doorList.AsynForeachList((item, nextAction) =>
+				{
+					AreaFQHFunctionInfo fh = new AreaFQHFunctionInfo();
+					if (isAdd)
+					{
+						fh.Identity = (byte)item.Tag;
+						fh.IsUse = isAdd;
+						// The door whose identity matches mainDoorIdentity becomes the parent and
+						// every other door in the list becomes a child of the main device.
+						fh.Hypotaxis = (item.Identity == mainDoorIdentity) ? HypotaxisType.Parent : HypotaxisType.Child;
+						fh.SN = mainDev.SN;
+						fh.IP = mainDev.IP;
+						fh.Port = mainDev.UdpListenPort;
+					}
+					else
+					{
+						fh.Identity = (byte)item.Tag;
+						fh.IsUse = isAdd;
+						fh.Hypotaxis = HypotaxisType.Child;
+						fh.SN = "0000000000000000";
+						fh.IP = "0.0.0.0";
+						// The port still comes from the main device on removal, so mainDev must
+						// not be null in either branch.
+						fh.Port = mainDev.UdpListenPort;
+					}
+					var cmd = new MessageBagFC8800(142, SN, Password);
+					cmd.MessageData.Add(fh);
+					CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+					{
+						YKTResultCode result = ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode);
+						if (result.IsOK())
+							nextAction();
+						else
+							resultAction(result);
+					}, TimeOutMillSec);
+				}, () =>
+				{
+					// This runs only after every door has been accepted, so an empty doorList
+					// reports Success without sending anything.
+					resultAction(YKTResultCode.Success);
+				});
+			}
+			else
+				resultAction(YKTResultCode.NetworkBroken);
+		}
+
+		/// <summary>
+		/// 域绑定门消息0xBL804050
+		/// </summary>
+		/// <param name="isAdd"></param>
+		/// <param name="mainDev"></param>
+		/// <param name="mainDoorIdentity"></param>
+		/// <param name="doorList"></param>
+		/// <param name="resultAction"></param>
+		public virtual void Msg0xBL804050Handler(bool isAdd, BHCommDevice mainDev, IdentityGUID mainDoorIdentity, List<BHCommDoor> doorList, Action<YKTResultCode> resultAction)
+		{
+			if (this.IsConnect)
+			{
+				doorList.AsynForeachList((item, nextAction) =>
+				{
+					AreaFQHFunctionInfo fh = new AreaFQHFunctionInfo();
+					fh.Identity = (byte)item.Tag;
+					fh.IsUse = isAdd;
+					fh.Hypotaxis = (item.Identity == mainDoorIdentity) ? HypotaxisType.Parent : HypotaxisType.Child;
+					fh.SN = mainDev.SN;
+					fh.IP = mainDev.IP;
+					fh.Port = mainDev.UdpListenPort;
+					var cmd = new MessageBagFC8800(144, SN, Password);
+					cmd.MessageData.Add(fh);
+					CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+					{
+						YKTResultCode result = ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode);
+						if (result.IsOK())
+							nextAction();
+						else
+							resultAction(result);
+					}, TimeOutMillSec);
+				}, () =>
+				{
+					resultAction(YKTResultCode.Success);
+				});
+			}
+			else
+				resultAction(YKTResultCode.NetworkBroken);
+		}
+
+		/// <summary>
+		/// 维PC配置权限消息0xBL804051
+		/// </summary>
+		/// <param name="device"></param>
+		/// <param name="resultAction"></param>
+		public virtual void Msg0xBL804051Handler(BHCommDevice device, Action<YKTResultCode, BHCommDevice> resultAction)
+		{
+			if (this.IsConnect)
+			{
+				List<PwdInfo> pwdList = new List<PwdInfo>();
+				var cmd = new MessageBagFC8800(113, SN, Password);
+				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				{
+					if (msgRnd != null && msgRnd.MessageData.Count > 1)
+					{
+						var advancedAuthorizedCount = (int)msgRnd.MessageData[1];
+						var singleAuthorizedCount = (int)msgRnd.MessageData[2];
+						var advancedAuthorizedList = msgRnd.MessageData[3] as List<PwdInfo>;
+						var singleAuthorizedList = msgRnd.MessageData[4] as List<PwdInfo>;
+						if (advancedAuthorizedList != null && advancedAuthorizedList.Count > 0)
+						{
+							foreach (var pwd in advancedAuthorizedList)
+								pwdList.Add(pwd);
+						}
+						if (singleAuthorizedList != null && singleAuthorizedList.Count > 0)
+						{
+							foreach (var pwd in singleAuthorizedList)
+								pwdList.Add(pwd);
+						}
+						// The device's password list is replaced, not merged, with the advanced
+						// entries first and then the single entries.
+						device.PasswordList = new List<PasswordInfo>();
+						// Passwords arrive as numbers and are stored as decimal strings, the same
+						// form the update handlers parse back with uint.Parse.
+						pwdList.ForEach(c => device.PasswordList.Add(new PasswordInfo() { Authorize = (BHAuthorizeCode)c.Authority, Password = c.Password.ToString() }));
+						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), device);
+					}
+					else
+						resultAction(YKTResultCode.OperationFailed, device);
+				}, 12 * 1000);
+			}
+			else
+				resultAction(YKTResultCode.NetworkBroken, device);
+		}
+
+		/// <summary>
+		/// 更新维 PC 配置权限消息0xBL804052
+		/// </summary>
+		/// <param name="devObj"></param>
+		/// <param name="resultAction"></param>
+		public virtual void Msg0xBL804052Handler(BHCommDevice devObj, Action<YKTResultCode> resultAction)
+		{
+			if (this.IsConnect)
+			{
+				List<PwdInfo> pwdInfo = new List<PwdInfo>();
+				// Each stored password must be a decimal string that fits in a uint, or uint.Parse
+				// throws before anything is sent.
+				devObj.PasswordList.ForEach(c => pwdInfo.Add(new PwdInfo() { Authority = (byte)c.Authorize, Password = uint.Parse(c.Password) }));
+				var cmd = new MessageBagFC8800(112, SN, Password);
+				var setCmd = new MessageBagFC8800(115, SN, Password);
+				setCmd.MessageData.Add(pwdInfo);
+				// Command 112 is sent and awaited first, for at most five seconds; the password
+				// list in command 115 is sent only if the device reports success.
+				var rstMsg = CmdHandler.SendMessageBagWait(cmd, 5 * 1000, true);
+
+				if (rstMsg != null && rstMsg.Head.IsSucceeded)
+				{
+					CmdHandler.SendMessageBag(setCmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+					{
+						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+					}, TimeOutMillSec);
+				}
+			}
+			else
+			{
+				resultAction(YKTResultCode.NetworkBroken);
+			}
+		}
+
+		/// <summary>
+		/// 下发密码消息0xBL804054
+		/// </summary>
+		/// <param name="devObj"></param>
+		/// <param name="resultAction"></param>
+		public virtual void Msg0xBL804054Handler(BHCommDevice devObj, Action<YKTResultCode> resultAction)
+		{
+			if (this.IsConnect)
+			{
+				List<PwdInfo> pwdInfo = new List<PwdInfo>();
+				// Each password string must parse as a uint; for example "123456" is sent as the
+				// number 123456 with its authority byte.
+				devObj.PasswordList.ForEach(c => pwdInfo.Add(new PwdInfo() { Authority = (byte)c.Authorize, Password = uint.Parse(c.Password) }));
+				var cmd = new MessageBagFC8800(116, SN, Password);
+				cmd.MessageData.Add(pwdInfo);
+				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				{
+					// A timeout is reported as TimeExpired, and only a reply received in time is
+					// turned into a result code.
+					if (!timeout)
+						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+					else
+						resultAction(YKTResultCode.TimeExpired);
+				}, TimeOutMillSec);
+			}
+			else
+				resultAction(YKTResultCode.NetworkBroken);
+		}
+
+		/// <summary>
+		/// 远程开关锁消息0xBL804055
+		/// </summary>
+		/// <param name="doorAction"></param>
+		/// <param name="doorState"></param>
+		/// <param name="devObj"></param>
+		/// <param name="resultAction"></param>
+		public virtual void Msg0xBL804055Handler(DoorAction doorAction, List<byte> doorState, BHCommDevice devObj, Action<YKTResultCode> resultAction)
+		{
+			if (this.IsConnect)
+			{
+				#region switch doorAction
+				// Zero marks an action with no matching command, so any DoorAction not listed
+				// below is answered with CommandNotSupport.
+				int cmdTag = 0;
+				switch (doorAction)
+				{
+					case DoorAction.Close:
+						// Each door action maps to its own command number: Close is 62, Open 64,
+						// LongOpen 65, and the watchman open and close are 66 and 67.
+						cmdTag = 62;
+						break;
+					case DoorAction.Open:
+						cmdTag = 64;
+						break;
+					case DoorAction.LongOpen:
+						cmdTag = 65;
+						break;
+					case DoorAction.OpenByWatchman:
+						cmdTag = 66;
+						break;
+					case DoorAction.CloseByWatchman:
+						cmdTag = 67;
+						break;
+				}
+				#endregion
+				if (cmdTag != 0)
+				{
+					var cmd = new MessageBagFC8800((byte)cmdTag, SN, Password);
+					// The door state bytes go out as given, so the caller decides which doors the
+					// command applies to.
+					cmd.MessageData.Add(doorState);
+					CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+					{
+						if (!timeout)
+							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+						else
+							resultAction(YKTResultCode.TimeExpired);
+					}, TimeOutMillSec);
+				}
+				else
+					resultAction(YKTResultCode.CommandNotSupport);
+			}
+			else
+				resultAction(YKTResultCode.NetworkBroken);
+		}
+
+		/// <summary>
+		/// 门禁授权能力信息1消息0xBL804056
+		/// </summary>
+		/// <param name="resultAction"></param>
+		public virtual void Msg0xBL804056Handler(Action<YKTResultCode, AuthorizeCapacityInfo> resultAction)
+		{
+			if (this.IsConnect)
+			{
+				var cmd = new MessageBagFC8800(120, SN, Password);
+				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				{
+					if (!timeout)
+					{
+						if (msgRnd != null)
+						{
+							// The capacity record is the first data item of the reply; if the
+							// reply holds another type the callback receives null with the
+							// device's result code.
+							AuthorizeCapacityInfo item = msgRnd.MessageData[0] as AuthorizeCapacityInfo;
+							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), item);
+						}
+						else
+							resultAction(YKTResultCode.OperationFailed, null);
+					}
+					else
+						resultAction(YKTResultCode.TimeExpired, null);
+				}, TimeOutMillSec);
+			}
+			else
+				resultAction(YKTResultCode.NetworkBroken, null);
+		}
+
+		/// <summary>
+		/// 读取授权总数0xBL804057
+		/// </summary>
+		/// <param name="areaType"></param>
+		/// <param name="resultAction"></param>
+		public virtual void Msg0xBL804057Handler(AreaType areaType, Action<YKTResultCode> resultAction)
+		{
+			if (this.IsConnect)
+			{
+				var cmd = new MessageBagFC8800(121, SN, Password);
+				// The area type selects which authorization total the device counts; only the
+				// result code comes back to the caller.
+				cmd.MessageData.Add(areaType);
+				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				{
+					if (!timeout)
+						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+					else
+						resultAction(YKTResultCode.TimeExpired);
+				}, TimeOutMillSec);
+			}
+			else
+				resultAction(YKTResultCode.NetworkBroken);
+		}
+
+		/// <summary>
+		/// 读取授权019消息0xBL804058
+		/// </summary>
+		/// <param name="areaType"></param>
+		/// <param name="resultAction"></param>
+		public virtual void Msg0xBL804058Handler(AreaType areaType, Action<YKTResultCode, List<AuthorizeCardInfo>> resultAction)
+		{
+			if (this.IsConnect)
+			{
+				List<AuthorizeCardInfo> authorizeList = new List<AuthorizeCardInfo>();
+				var cmd = new MessageBagFC8800(122, SN, Password);
+				cmd.MessageData.Add(areaType);
+				int index = 0;
+				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				{
+					if (!timeout)
+					{
+						if (msgRnd != null)
+						{
+							// Only the first item of the reply is collected, and resultAction runs
+							// once per reply with the list gathered so far.
+							AuthorizeCardInfo item = ((List<object>)msgRnd.MessageData)[0] as AuthorizeCardInfo;
+							authorizeList.Add(item);
+							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), authorizeList);
+						}
+						else
+							resultAction(YKTResultCode.OperationFailed, null);
+					}
+					else
+					{
+						//超时未结束
+						resultAction(YKTResultCode.TimeExpired, null);
+					}
+				}, TimeOutMillSec);
+			}
+			else
+			{
+				resultAction(YKTResultCode.NetworkBroken, null);
+			}
+		}
+
+		/// <summary>
+		/// 读取授权 019 卡信息消息0xBL804059
+		/// </summary>
+		/// <param name="cardNo"></param>
+		/// <param name="resultAction"></param>
+		public virtual void Msg0xBL804059Handler(string cardNo, Action<YKTResultCode, AuthorizeCardInfo> resultAction)
+		{
+			if (this.IsConnect)
+			{
+				var cmd = new MessageBagFC8800(124, SN, Password);
+				cmd.MessageData.Add(cardNo);
+				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				{
+					if (!timeout)
+					{
+						// The card record is taken from the first data item of any reply received
+						// in time; a reply of another type yields null with the device's result
+						// code.
+						AuthorizeCardInfo item = msgRnd.MessageData[0] as AuthorizeCardInfo;
+						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), item);
+					}
+					else
+						resultAction(YKTResultCode.TimeExpired, null);
+				}, TimeOutMillSec);
+			}
+			else
+				resultAction(YKTResultCode.NetworkBroken, null);
+		}
+	}
+}

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using Selnetix.Communication.Sockets;
+using Selnetix.Config;
+using Selnetix.FC8800.Protocol;
+using Selnetix.Comm;
+using Selnetix.DataStructure;
+using Selnetix.YKT.Handler;
+
+namespace Selnetix.YKT.Devices
+{
+    /// <summary>
+    /// Tracks FC8800 controllers and lists only those that have reported a valid model and serial
+    /// number.
+    /// </summary>
+    public class BHClientManager : IDeviceClientManager
+    {
+        private BHClientManager()
+        {
+            this.BHClientDic = new ConcurrentDictionary<TcpClientFC8800, BHClientHandler>();
+        }
+
+        /// <summary>
+        /// Lazily created with no lock, so a race at first use can construct two instances.
+        /// </summary>
+        public static BHClientManager Single
+        {
+            get
+            {
+                if (m_Single == null)
+                {
+                    m_Single = new BHClientManager();
+                }
+                return m_Single;
+            }
+        }
+        private static BHClientManager m_Single;
+        public TcpClientManagerFC8800 TcpClientManagerFC8800 { get; private set; }
+        public ConcurrentDictionary<TcpClientFC8800, BHClientHandler> BHClientDic { get; private set; }
+        /// <summary>
+        /// Guards the check-then-add on connect and the remove on disconnect.
+        /// </summary>
+        public object ClientHandlerLock = new object();
+        /// <summary>
+        /// 获取连接列表
+        /// </summary>
+        public HashSet<BaseControllerParams> DeviceClientList
+        {
+            get
+            {
+                HashSet<BaseControllerParams> clientList = new HashSet<BaseControllerParams>();
+
+                foreach (KeyValuePair<TcpClientFC8800, BHClientHandler> keyPair in BHClientDic)
+                {
+                    // Clients that have not yet sent a recognised serial request are left out, so
+                    // a new connection only shows up after that exchange.
+                    if (!string.IsNullOrWhiteSpace(keyPair.Value.Model) && !string.IsNullOrWhiteSpace(keyPair.Value.SN))
+                    {
+                        BaseControllerParams newController = new BaseControllerParams();
+                        newController.IP = keyPair.Key.IPAddress;
+                        newController.Model = keyPair.Value.Model;
+                        newController.SerialNumber = keyPair.Value.SN;
+                        clientList.Add(newController);
+                    }
+                }
+
+                return clientList;
+            }
+        }
+
+        public int ListenPort
+        {
+            get
+            {
+                return SystemSettingConfig.Single.BHListenPort;
+            }
+        }
+
+        public DeviceClientType ClientType
+        {
+            get
+            {
+                return DeviceClientType.BH;
+            }
+        }
+
+        public void StartListen()
+        {
+            TcpClientManagerFC8800 = new TcpClientManagerFC8800();
+            this.TcpClientManagerFC8800.BHTcpClientConnected += new EventHandler<TcpClientConnectedEventArgs>(m_TcpClientManagerFC8800_BHTcpClientConnected);
+            this.TcpClientManagerFC8800.BHTcpClientDisConnected += new EventHandler<TcpClientDisConnectedEventArgs>(m_TcpClientManagerFC8800_BHTcpClientDisConnected);
+
+            string msg;
+            // Listens on all interfaces; a failure is only logged, so the caller is not told
+            // listening failed.
+            if (!this.TcpClientManagerFC8800.StartListen("0.0.0.0", SystemSettingConfig.Single.BHListenPort, out msg, 10))
+            {
+                Log.WriteLog("监听BH端口失败 原因：" + msg, LogLevel.Exception);
+            }
+        }
+
+        public void StopListen()
+        {
+            string msg;
+            // Throws if StartListen was never called, since TcpClientManagerFC8800 is only created
+            // there.
+            this.TcpClientManagerFC8800.StopListen(out msg);
+            if (!string.IsNullOrWhiteSpace(msg))
+            {
+                Log.WriteLog("停止监听BH端口失败 原因：" + msg, LogLevel.Exception);
+            }
+        }
+
+        private void m_TcpClientManagerFC8800_BHTcpClientConnected(object sender, TcpClientConnectedEventArgs e)
+        {
+            lock (ClientHandlerLock)
+            {
+                // A repeated connect event for the same client keeps the first handler and its
+                // subscription.
+                if (!BHClientDic.ContainsKey(e.TcpClientFC8800))
+                {
+                    BHClientHandler newClientHandler = new BHClientHandler(e.TcpClientFC8800);
+                    this.BHClientDic.TryAdd(e.TcpClientFC8800, newClientHandler);
+                }
+            }
+        }
+
+        private void m_TcpClientManagerFC8800_BHTcpClientDisConnected(object sender, TcpClientDisConnectedEventArgs e)
+        {
+            lock (ClientHandlerLock)
+            {
+                BHClientHandler outClientHandler;
+                // Dropping the handler removes the client from the list; the handler itself stays
+                // subscribed to the client's messages.
+                this.BHClientDic.TryRemove(e.TcpClientFC8800, out outClientHandler);
+            }
+        }
+
+        /// <summary>
+        /// Looks up by serial number, the 8 characters after the model, so two models sharing a
+        /// serial return whichever is found first.
+        /// </summary>
+        public ServerComHandlerFC8800 GetCommHandler(string sn)
+        {
+
+            if (!string.IsNullOrWhiteSpace(sn))
+            {
+                // Locks the dictionary object, not ClientHandlerLock, so this does not wait on
+                // connects or disconnects.
+                lock (BHClientDic)
+                {
+                    foreach (KeyValuePair<TcpClientFC8800, BHClientHandler> keyPair in this.BHClientDic)
+                    {
+                        if (keyPair.Value.SN == sn)
+                        {
+                            return keyPair.Value.ComHandler;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+    }
+}

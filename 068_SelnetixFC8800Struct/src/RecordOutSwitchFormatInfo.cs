@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using Selnetix.Comm;
+
+namespace Selnetix.FC8800.Struct
+{
+    /// <summary>
+    /// 出门开关记录信息
+    /// </summary>
+    public class RecordOutSwitchFormatInfo : BaseRecordHandle
+    {
+        /// <summary>
+        /// 模块类型
+        /// </summary>
+        public override RecordModuleType ModuleType
+        {
+            get { return RecordModuleType.GoOutSwitch; }
+        }
+
+        /// <summary>
+        /// 门编号。 1~4
+        /// </summary>
+        public byte DoorNum { get; set; }
+
+        /// <summary>
+        /// 时间
+        /// </summary>
+        public DateTime DTime { get; set; }
+
+        /// <summary>
+        ///出门开关状态
+        /// </summary>
+        public RecordGoOutDoorSwitchType State { get; set; }
+
+
+        /// <summary>
+        /// 写内容
+        /// </summary>
+        /// <returns>
+        /// 记录数据
+        /// </returns>
+        public override byte[] OnWrite()
+        {
+            // Eight bytes: door number, six BCD time bytes, then state.
+            MemoryStream ms = new MemoryStream();
+            ms.WriteByte(DoorNum);
+            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(DTime, DateTimeType.yyMMddHHmmss));
+            ms.WriteByte((byte)State);
+            return ms.ToArray();
+        }
+
+
+        /// <summary>
+        /// 读内容
+        /// </summary>
+        /// <param name="buffer">
+        /// </param>
+        /// <param name="offSet">
+        /// </param>
+        /// <returns>
+        /// </returns>
+        public override void OnRead(byte[] buffer, ref int offSet)
+        {
+            DoorNum = BaseParseUtility.ReadByte(buffer, ref offSet);
+            var date = BaseParseUtility.ReadByteArray(buffer, ref offSet, 6);
+            // Packed BCD is decoded, so 0x23 becomes hour 23.
+            date = BaseParseUtility.ByteToBCDArray(date);
+            // Years run from 2000 to 2099. An all-zero time is not a valid date and throws.
+            DTime = new DateTime(2000 + date[0], date[1], date[2], date[3], date[4], date[5]);
+            State = (RecordGoOutDoorSwitchType)BaseParseUtility.ReadByte(buffer, ref offSet);
+        }
+    }
+}

@@ -1,0 +1,77 @@
+namespace Selnetix.FC8800.Struct
+{
+    /// <summary>
+    /// 开门时间段组
+    /// </summary>
+    public enum TimeIntervalGroup
+    {
+        /// <summary>
+        /// Groups are numbered 1 to 64 with no zero member, so a default value is not a named
+        /// group.
+        /// </summary>
+        Group1=1,
+        Group2=2,
+        Group3 =3,
+        Group4 =4,
+        Group5 = 5,
+        Group6 = 6,
+        Group7 = 7,
+        Group8 = 8,
+        Group9 = 9,
+        Group10 = 10,
+        Group11 = 11,
+        Group12 = 12,
+        Group13 = 13,
+        Group14 = 14,
+        Group15 = 15,
+        Group16 = 16,
+        Group17 = 17,
+        Group18 = 18,
+        Group19 = 19,
+        Group20 = 20,
+        Group21 = 21,
+        Group22 = 22,
+        Group23 = 23,
+        Group24 = 24,
+        Group25 = 25,
+        Group26 = 26,
+        Group27 = 27,
+        Group28 = 28,
+        Group29 = 29,
+        Group30 = 30,
+        Group31 = 31,
+        Group32 = 32,
+        Group33 = 33,
+        Group34 = 34,
+        Group35 = 35,
+        Group36 = 36,
+        Group37 = 37,
+        Group38 = 38,
+        Group39 = 39,
+        Group40 = 40,
+        Group41 = 41,
+        Group42 = 42,
+        Group43 = 43,
+        Group44 = 44,
+        Group45 = 45,
+        Group46 = 46,
+        Group47 = 47,
+        Group48 = 48,
+        Group49 = 49,
+        Group50 = 50,
+        Group51 = 51,
+        Group52 = 52,
+        Group53 = 53,
+        Group54 = 54,
+        Group55 = 55,
+        Group56 = 56,
+        Group57 = 57,
+        Group58 = 58,
+        Group59 = 59,
+        Group60 = 60,
+        Group61 = 61,
+        Group62 = 62,
+        Group63 = 63,
+        Group64 = 64
+    }
+}

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using Selnetix.Comm;
+using System.IO;
+
+namespace Selnetix.FC8864.Command
+{
+    /// <summary>
+    /// Command 0x2B sends a single enable byte: 1 when the parameter is true, 0 when it is false.
+    /// </summary>
+    class Request_0x0000002B : IMsgAnalyze
+    {
+        public int MsgID
+        {
+            get { return 0x2B; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.NORMAL; }
+        }
+
+        public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
+        {
+        }
+
+        public void ToBytes(Stream stream, List<object> paramDatas)
+        {
+            // The first parameter must be a boxed bool, otherwise the cast throws
+            // InvalidCastException.
+            bool enable = (bool)paramDatas[0];
+            stream.WriteByte((byte)(enable ? 1 : 0));
+        }
+    }
+}

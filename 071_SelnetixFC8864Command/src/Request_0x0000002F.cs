@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using Selnetix.Comm;
+using System.IO;
+using Selnetix.FC8800.Struct;
+
+namespace Selnetix.FC8864.Command
+{
+    /// <summary>
+    /// Command 0x2F carries no data. ToBytes writes nothing, so the request body stays empty.
+    /// </summary>
+    class Request_0x0000002F : IMsgAnalyze
+    {
+        public int MsgID
+        {
+            get { return 0x2F; }
+        }
+
+        public MsgType MsgType
+        {
+            get { return MsgType.NORMAL; }
+        }
+
+        public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
+        {
+        }
+
+        public void ToBytes(Stream stream, List<object> paramDatas)
+        {
+            
+        }
+    }
+}

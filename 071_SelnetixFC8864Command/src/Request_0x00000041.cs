@@ -1,0 +1,28 @@
+using Selnetix.Comm;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Selnetix.FC8864.Command
+{
+    class Request_0x00000041 : IMsgAnalyze
+    {
+        #region IMsgAnalyze 成员
+
+        public int MsgID { get { return 65; } }
+
+        public MsgType MsgType { get { return MsgType.请求AskData; } }
+
+        public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
+        {
+        }
+
+        public void ToBytes(Stream stream, List<object> paramDatas)
+        {
+            // The door number must be a boxed byte; it forms the entire one-byte body.
+            var doorNum = (byte)paramDatas[0];
+            stream.WriteByte(doorNum);
+        }
+
+        #endregion
+    }
+}

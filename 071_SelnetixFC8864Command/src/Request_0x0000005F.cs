@@ -1,0 +1,29 @@
+using Selnetix.Comm;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Selnetix.FC8864.Command
+{
+    class Request_0x0000005F : IMsgAnalyze
+    {
+		#region IMsgAnalyze 成员
+		 
+		public int MsgID { get { return 95; } } 
+		 
+		public MsgType MsgType { get{ return MsgType.请求AskData; } } 
+
+		public void ToBody(List                                         <object>                                  paramDatas, byte[] bodyByteArray, ref int offSet)
+		{
+		}
+
+        /// <summary>
+        /// Message 95 has an empty body; any parameters passed in are ignored and only the message
+        /// number identifies the request.
+        /// </summary>
+        public void ToBytes(Stream stream, List                                          <object>                                  paramDatas)
+		{
+		}
+
+		#endregion
+	}
+}
