@@ -16,7 +16,7 @@ namespace Selnetix.MelnoNex.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.request; }
+            get { return MsgType.Request; }
         }
 
         public byte[] ToBytes(int orderID, List<object> paramsList)

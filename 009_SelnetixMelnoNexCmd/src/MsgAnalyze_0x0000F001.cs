@@ -16,7 +16,7 @@ namespace Selnetix.MelnoNex.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.respose; }
+            get { return MsgType.Response; }
         }
 
         public byte[] ToBytes(int orderID, List<object> paramsList)

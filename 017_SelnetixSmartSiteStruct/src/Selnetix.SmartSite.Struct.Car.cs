@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Alarm report for a vehicle, sent as a serializable request to the service.
     /// </summary>
-    public class CarSaveAlarmRequest : IStructSerializable
+    public class CarSaveAlarmRequest
     {
         public string address { get; set; }
         public string alarmType { get; set; }

@@ -1,4 +1,3 @@
-using Selnetix.Comm;
 using System.Collections.Generic;
 
 namespace Selnetix.SmartSite.Struct
@@ -6,7 +5,7 @@ namespace Selnetix.SmartSite.Struct
     /// <summary>
     /// Registration details for a vehicle, together with its attached video streams.
     /// </summary>
-    public class CarSaveCarInfoRequest : IStructSerializable
+    public class CarSaveCarInfoRequest
     {
         public string carNumber { get; set; }
         public string carType { get; set; }

@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Report of one carrying trip, including the load point and the driver's contact details.
     /// </summary>
-    public class CarSaveCarryRequest : IStructSerializable
+    public class CarSaveCarryRequest
     {
         public string carNumber { get; set; }
         public string driver { get; set; }

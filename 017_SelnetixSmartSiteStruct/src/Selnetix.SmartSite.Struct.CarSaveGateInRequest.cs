@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Record of a vehicle entering through a gate.
     /// </summary>
-    public class CarSaveGateInRequest : IStructSerializable
+    public class CarSaveGateInRequest
     {
         public string carNumber { get; set; }
         public string carType { get; set; }

@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Record of a vehicle leaving through a gate; inTime pairs this exit with the earlier entry.
     /// </summary>
-    public class CarSaveGateOutRequest : IStructSerializable
+    public class CarSaveGateOutRequest
     {
         public string carNumber { get; set; }
         public string carType { get; set; }

@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Periodic location and engine telemetry for a vehicle.
     /// </summary>
-    public class CarSaveLocationRequest : IStructSerializable
+    public class CarSaveLocationRequest
     {
         public string address { get; set; }
         public string ambientTemp { get; set; }

@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Report of a completed transport, with both its load and unload points.
     /// </summary>
-    public class CarSaveTransportRequest : IStructSerializable
+    public class CarSaveTransportRequest
     {
         public string carNumber { get; set; }
         public string driver { get; set; }

@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Deep-pit sensor reading; the field prefixes group the values by the kind of instrument.
     /// </summary>
-    public class DeepSaveRequest : IStructSerializable
+    public class DeepSaveRequest
     {
         /// <summary>
         /// Battery voltage is an int, so fractional readings cannot be represented.

@@ -1,4 +1,3 @@
-using Selnetix.Comm;
 using System.Collections.Generic;
 
 namespace Selnetix.SmartSite.Struct
@@ -7,7 +6,7 @@ namespace Selnetix.SmartSite.Struct
     /// Response listing environment devices; its status is a string rather than
     /// ResultCodeSmartSite.
     /// </summary>
-    public class EnvironmentParameterListResponse : IStructSerializable
+    public class EnvironmentParameterListResponse
     {
         public string msg { get; set; }
         public List<EnvironmentParameterListResponseItem> result { get; set; }

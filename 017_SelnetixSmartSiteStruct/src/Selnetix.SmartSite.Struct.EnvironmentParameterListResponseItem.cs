@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// One environment device, along with the project and section it belongs to.
     /// </summary>
-    public class EnvironmentParameterListResponseItem : IStructSerializable
+    public class EnvironmentParameterListResponseItem
     {
         public string deviceName { get; set; }
         public string deviceSerial { get; set; }

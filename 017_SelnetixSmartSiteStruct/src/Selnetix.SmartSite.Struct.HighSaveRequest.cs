@@ -1,4 +1,3 @@
-using Selnetix.Comm;
 using System.Collections.Generic;
 
 namespace Selnetix.SmartSite.Struct
@@ -6,7 +5,7 @@ namespace Selnetix.SmartSite.Struct
     /// <summary>
     /// Formwork reading, with one item for each measuring point.
     /// </summary>
-    public class HighSaveRequest : IStructSerializable
+    public class HighSaveRequest
     {
         public string deviceSerial { get; set; }
         /// <summary>

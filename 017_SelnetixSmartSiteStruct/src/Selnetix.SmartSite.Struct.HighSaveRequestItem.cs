@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Value and status for one measuring point, both sent as strings.
     /// </summary>
-    public class HighSaveRequestItem : IStructSerializable
+    public class HighSaveRequestItem
     {
         public string point { get; set; }
         public string status { get; set; }

@@ -1,4 +1,3 @@
-using Selnetix.Comm;
 using System.Collections.Generic;
 
 namespace Selnetix.SmartSite.Struct
@@ -6,7 +5,7 @@ namespace Selnetix.SmartSite.Struct
     /// <summary>
     /// Start message for formwork monitoring, defining the points and their thresholds.
     /// </summary>
-    public class HighSaveStartRequest : IStructSerializable
+    public class HighSaveStartRequest
     {
         public string deviceSerial { get; set; }
         public string deviceType { get; set; }

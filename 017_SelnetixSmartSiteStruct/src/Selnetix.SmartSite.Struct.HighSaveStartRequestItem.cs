@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Threshold settings for one point; alarm, warning and init are all strings.
     /// </summary>
-    public class HighSaveStartRequestItem : IStructSerializable
+    public class HighSaveStartRequestItem
     {
         public string alarm { get; set; }
         public string init { get; set; }

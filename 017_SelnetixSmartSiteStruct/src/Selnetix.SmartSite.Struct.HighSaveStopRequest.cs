@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Stop message for formwork monitoring on a device.
     /// </summary>
-    public class HighSaveStopRequest : IStructSerializable
+    public class HighSaveStopRequest
     {
         public string deviceSerial { get; set; }
         public string localTime { get; set; }

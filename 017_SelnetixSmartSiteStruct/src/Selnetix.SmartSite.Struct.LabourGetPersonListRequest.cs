@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Person-list query filtered by the LT field.
     /// </summary>
-    public class LabourGetPersonListRequest : IStructSerializable
+    public class LabourGetPersonListRequest
     {
         public string LT { get; set; }
     }

@@ -1,4 +1,3 @@
-using Selnetix.Comm;
 using System.Collections.Generic;
 
 namespace Selnetix.SmartSite.Struct
@@ -6,7 +5,7 @@ namespace Selnetix.SmartSite.Struct
     /// <summary>
     /// Person-list response; its status is a string.
     /// </summary>
-    public class LabourGetPersonListResponse : IStructSerializable
+    public class LabourGetPersonListResponse
     {
         public string msg { get; set; }
         public List<LabourGetPersonListResponseItem> result { get; set; }

@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// A person from the list; it has both Phone and phone properties.
     /// </summary>
-    public class LabourGetPersonListResponseItem : IStructSerializable
+    public class LabourGetPersonListResponseItem
     {
         public string ClassID { get; set; }
         public string Flag { get; set; }

@@ -1,4 +1,3 @@
-using Selnetix.Comm;
 using System.Collections.Generic;
 
 namespace Selnetix.SmartSite.Struct
@@ -6,7 +5,7 @@ namespace Selnetix.SmartSite.Struct
     /// <summary>
     /// Person-list response that includes face data; its status is a string.
     /// </summary>
-    public class LabourPersonListResponse : IStructSerializable
+    public class LabourPersonListResponse
     {
         public string msg { get; set; }
         public List<LabourPersonListResponseItem> result { get; set; }

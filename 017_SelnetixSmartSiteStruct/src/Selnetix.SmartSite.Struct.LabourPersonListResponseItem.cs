@@ -1,9 +1,8 @@
-using Selnetix.Comm;
 using System.Collections.Generic;
 
 namespace Selnetix.SmartSite.Struct
 {
-    public class LabourPersonListResponseItem : IStructSerializable
+    public class LabourPersonListResponseItem
     {
         /// <summary>
         /// The faces list can be null or empty.

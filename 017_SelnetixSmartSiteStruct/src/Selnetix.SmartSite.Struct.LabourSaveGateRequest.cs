@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Gate passage record for a worker, keyed by card number and ID card.
     /// </summary>
-    public class LabourSaveGateRequest : IStructSerializable
+    public class LabourSaveGateRequest
     {
         public string CardNo { get; set; }
         public string FName { get; set; }

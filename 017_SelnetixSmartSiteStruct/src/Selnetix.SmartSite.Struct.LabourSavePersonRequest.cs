@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Registers or updates a worker's personal details.
     /// </summary>
-    public class LabourSavePersonRequest : IStructSerializable
+    public class LabourSavePersonRequest
     {
         public string IDCard { get; set; }
         public string IDPhoto { get; set; }

@@ -1,4 +1,3 @@
-using Selnetix.Comm;
 using System.Collections.Generic;
 
 namespace Selnetix.SmartSite.Struct
@@ -6,7 +5,7 @@ namespace Selnetix.SmartSite.Struct
     /// <summary>
     /// Attendance upload that carries many worker records in one request.
     /// </summary>
-    public class LabourSaveWorkRequest : IStructSerializable
+    public class LabourSaveWorkRequest
     {
         public List<LabourSaveWorkRequestItem> items { get; set; }
     }

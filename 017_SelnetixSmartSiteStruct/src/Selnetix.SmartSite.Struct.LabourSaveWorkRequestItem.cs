@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Monthly attendance for one worker; Year and Month are ints, Days is a string.
     /// </summary>
-    public class LabourSaveWorkRequestItem : IStructSerializable
+    public class LabourSaveWorkRequestItem
     {
         public string CardNo { get; set; }
         public string ClassID { get; set; }

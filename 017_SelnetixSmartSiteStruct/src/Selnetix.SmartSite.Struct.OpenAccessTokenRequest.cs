@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Requests an access token using the app key.
     /// </summary>
-    public class OpenAccessTokenRequest : IStructSerializable
+    public class OpenAccessTokenRequest
     {
         public string appKey { get; set; }
     }

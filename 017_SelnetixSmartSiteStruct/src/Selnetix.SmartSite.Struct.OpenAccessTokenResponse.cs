@@ -1,4 +1,3 @@
-using Selnetix.Comm;
 using System.Collections.Generic;
 
 namespace Selnetix.SmartSite.Struct
@@ -6,7 +5,7 @@ namespace Selnetix.SmartSite.Struct
     /// <summary>
     /// Token response; the token is carried as the first list item.
     /// </summary>
-    public class OpenAccessTokenResponse : IStructSerializable
+    public class OpenAccessTokenResponse
     {
         public string appKey { get; set; }
         public string msg { get; set; }

@@ -1,4 +1,3 @@
-using Selnetix.Comm;
 using System;
 
 namespace Selnetix.SmartSite.Struct
@@ -6,7 +5,7 @@ namespace Selnetix.SmartSite.Struct
     /// <summary>
     /// Token data plus a local DTime, used to track when the token expires.
     /// </summary>
-    public class OpenAccessTokenResponseItemEx : IStructSerializable
+    public class OpenAccessTokenResponseItemEx
     {
         public string accessToken { get; set; }
         public long expireTime { get; set; }

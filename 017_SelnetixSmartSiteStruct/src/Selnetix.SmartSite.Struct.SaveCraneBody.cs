@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Crane reading in which every field is a string, including the numeric ones.
     /// </summary>
-    public class SaveCraneBody : IStructSerializable
+    public class SaveCraneBody
     {
         public string AlertFlag { get; set; }
         public string Amplitude { get; set; }

@@ -1,8 +1,6 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
-    public class SmartCraneSaveRequest : IStructSerializable
+    public class SmartCraneSaveRequest
     {
         public string app_type { get; set; }
         /// <summary>

@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Weather and dust reading keyed by the STN and LT fields; every value is a string.
     /// </summary>
-    public class SmartWeatherSaveRequest : IStructSerializable
+    public class SmartWeatherSaveRequest
     {
         public string LT { get; set; }
         public string NVH { get; set; }

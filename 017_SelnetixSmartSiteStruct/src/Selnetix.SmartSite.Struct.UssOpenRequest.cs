@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// Open request with no fields; it serializes as an empty object.
     /// </summary>
-    public class UssOpenRequest : IStructSerializable
+    public class UssOpenRequest
     {
     }
 }

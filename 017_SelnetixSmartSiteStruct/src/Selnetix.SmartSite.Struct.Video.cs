@@ -1,11 +1,9 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
     /// <summary>
     /// A stream entry offering both HLS and RTMP URLs.
     /// </summary>
-    public class Video : IStructSerializable
+    public class Video
     {
         public string hlsUrl { get; set; }
 

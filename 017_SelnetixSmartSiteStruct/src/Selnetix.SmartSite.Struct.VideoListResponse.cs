@@ -1,4 +1,3 @@
-using Selnetix.Comm;
 using System.Collections.Generic;
 
 namespace Selnetix.SmartSite.Struct
@@ -6,7 +5,7 @@ namespace Selnetix.SmartSite.Struct
     /// <summary>
     /// Video list response; its status is a string.
     /// </summary>
-    public class VideoListResponse : IStructSerializable
+    public class VideoListResponse
     {
         public string msg { get; set; }
         public List<VideoListResponseItem> result { get; set; }

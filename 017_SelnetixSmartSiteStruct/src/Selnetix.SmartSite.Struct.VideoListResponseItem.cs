@@ -1,8 +1,6 @@
-using Selnetix.Comm;
-
 namespace Selnetix.SmartSite.Struct
 {
-    public class VideoListResponseItem : IStructSerializable
+    public class VideoListResponseItem
     {
         public string deviceName { get; set; }
         public string deviceSerial { get; set; }

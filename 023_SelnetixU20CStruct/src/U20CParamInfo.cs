@@ -307,10 +307,10 @@ namespace Selnetix.U20C.Struct
         {
             MemoryStream ms = new MemoryStream();
 
-            // Both times use the same Hms conversion, so each period's wire size is the size of
+            // Both times use the same HMS conversion, so each period's wire size is the size of
             // two such encodings.
-            byte[] startTimeArray = FormatConvertHelper.ConvertToByteArrayV2(this.StartTime, DateTimeType.Hms); //开始时间
-            byte[] endTimeArray = FormatConvertHelper.ConvertToByteArrayV2(this.EndTime, DateTimeType.Hms); //结束时间
+            byte[] startTimeArray = FormatConvertHelper.ConvertToByteArrayV2(this.StartTime, DateTimeType.HMS); //开始时间
+            byte[] endTimeArray = FormatConvertHelper.ConvertToByteArrayV2(this.EndTime, DateTimeType.HMS); //结束时间
 
             // Start is written before end. Read consumes them in that order, so the two must
             // change together.
@@ -326,8 +326,8 @@ namespace Selnetix.U20C.Struct
         /// </summary>
         public void Read(byte[] buffer, ref int offSet)
         {
-            this.StartTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.Hms, ref offSet);
-            this.EndTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.Hms, ref offSet);
+            this.StartTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.HMS, ref offSet);
+            this.EndTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.HMS, ref offSet);
         }
     }
 }

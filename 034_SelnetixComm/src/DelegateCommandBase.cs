@@ -1,13 +1,18 @@
 namespace Selnetix.Comm {
     using System;
 
-    public partial class DelegateCommand<T> : DelegateCommandBase {
+    public partial class DelegateCommand<T> : DelegateCommand {
         /// <summary>
         /// 构造方法
         /// </summary>
         /// <param name="executeMethod"></param>
         public DelegateCommand(Action<T> executeMethod)
             : this(executeMethod, (o) => { return true; }) {
+        }
+
+        public DelegateCommand(Action<T> executeMethod, Func<T, bool> canExecuteMethod)
+            : base((o) => executeMethod((T)o)) {
+            CanExecuteFunc = (o) => canExecuteMethod((T)o);
         }
 
         public bool CanExecute(T parameter) {

@@ -301,8 +301,7 @@ namespace Selnetix.Comm {
             string iniVersion = string.Empty;
             string verFilePath = AppDomain.CurrentDomain.BaseDirectory + "Config\\Version.ini";
             if (File.Exists(verFilePath)) {
-                IniFile tInifile = new IniFile(verFilePath);
-                iniVersion = tInifile.ReadInivalue("VersionInfo", "Version") + "\r\n";
+                iniVersion = INIHelper.IniReadValue("VersionInfo", "Version", verFilePath) + "\r\n";
             }
 
             info = string.Format("软件版本信息:{0}", iniVersion);

@@ -22,7 +22,7 @@ namespace Selnetix.U20W.Struct
             MemoryStream ntMessage = new MemoryStream();
             // The two-byte date form is used here, so this layout is shorter than the manager
             // variant.
-            byte[] dateBuffer = FormatConvertHelper.ConvertToByteArrayV2(this.ValidityTime, DateTimeType.TwoByteDate);
+            byte[] dateBuffer = FormatConvertHelper.ConvertToByteArrayV2(this.ValidityTime, DateTimeType.YM);
             ntMessage.WriteByte((byte)this.Type);
             ntMessage.WriteByte((byte)this.Level);
             BaseParseUtility.WriteByteArrayV2(ntMessage, dateBuffer);

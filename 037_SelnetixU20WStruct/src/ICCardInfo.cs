@@ -60,7 +60,7 @@ namespace Selnetix.U20W.Struct
             this.Floor = BaseParseUtility.ReadByte(buffer, ref offSet);
             this.Room = BaseParseUtility.ReadByte(buffer, ref offSet);
             this.AuthorizeCode = BaseParseUtility.ReadInt32(buffer, ref offSet);
-            this.ValidityTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.FourByteDate, ref offSet);
+            this.ValidityTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.YMDH, ref offSet);
             this.Number = BaseParseUtility.ReadByte(buffer, ref offSet);
         }
 

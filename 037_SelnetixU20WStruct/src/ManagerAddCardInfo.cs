@@ -28,7 +28,7 @@ namespace Selnetix.U20W.Struct
 
 
             // The four-byte date form differs from the two-byte form used by AddCardInfo.
-            byte[] dateBuffer = FormatConvertHelper.ConvertToByteArrayV2(this.ValidityTime, DateTimeType.FourByteDate);
+            byte[] dateBuffer = FormatConvertHelper.ConvertToByteArrayV2(this.ValidityTime, DateTimeType.YMDH);
             BaseParseUtility.WriteObject(ntMessage, this.AuthorizeCode);
             ntMessage.WriteByte((byte)this.Level);
             BaseParseUtility.WriteByteArrayV2(ntMessage, dateBuffer);

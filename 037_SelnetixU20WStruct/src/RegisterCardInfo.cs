@@ -32,7 +32,7 @@ namespace Selnetix.U20W.Struct
             BaseParseUtility.WriteObject(ntMessage, (byte)this.Level);
             BaseParseUtility.WriteClassV2(ntMessage, this.Location);
             BaseParseUtility.WriteObject(ntMessage, this.Authorize);
-            BaseParseUtility.WriteByteArrayV2(ntMessage, FormatConvertHelper.ConvertToByteArrayV2(this.ValidityTime, DateTimeType.FourByteDate));
+            BaseParseUtility.WriteByteArrayV2(ntMessage, FormatConvertHelper.ConvertToByteArrayV2(this.ValidityTime, DateTimeType.YMDH));
             BaseParseUtility.WriteObject(ntMessage, this.Number);
             BaseParseUtility.WriteByteArrayV2(ntMessage, TimeList);
             return ntMessage.ToArray();

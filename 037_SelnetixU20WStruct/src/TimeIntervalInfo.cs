@@ -5,7 +5,7 @@ using Selnetix.Comm;
 namespace Selnetix.U20W.Struct
 {
     /// <summary>
-    /// An interval is a start and end time of day, each written in the TimeSpane form.
+    /// An interval is a start and end time of day, each written in the HM form.
     /// </summary>
     public class TimeIntervalInfo : IStructSerializable
     {
@@ -30,8 +30,8 @@ namespace Selnetix.U20W.Struct
         {
             System.IO.MemoryStream ntMessage = new System.IO.MemoryStream();
 
-            byte[] tStart = FormatConvertHelper.ConvertToByteArrayV2(this.StartTime, DateTimeType.TimeSpane);
-            byte[] tEnd = FormatConvertHelper.ConvertToByteArrayV2(this.EndTime, DateTimeType.TimeSpane);
+            byte[] tStart = FormatConvertHelper.ConvertToByteArrayV2(this.StartTime, DateTimeType.HM);
+            byte[] tEnd = FormatConvertHelper.ConvertToByteArrayV2(this.EndTime, DateTimeType.HM);
             BaseParseUtility.WriteByteArrayV2(ntMessage, tStart);
             BaseParseUtility.WriteByteArrayV2(ntMessage, tEnd);
             return ntMessage.ToArray();
@@ -43,8 +43,8 @@ namespace Selnetix.U20W.Struct
         /// </summary>
         public void Read(byte[] buffer, ref int offSet)
         {
-            this.StartTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.TimeSpane, ref offSet);
-            this.EndTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.TimeSpane, ref offSet);
+            this.StartTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.HM, ref offSet);
+            this.EndTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.HM, ref offSet);
         }
     }
 }

@@ -1,7 +1,7 @@
 using System.Xml.Linq;
 using System.IO;
 using Selnetix.Comm;
-using WelneTro.Services;
+using Selnetix.Comm.Helper;
 
 namespace WelneTro.MAXInfoManageService.Config
 {
@@ -9,7 +9,7 @@ namespace WelneTro.MAXInfoManageService.Config
     /// Singleton holding the outgoing e-mail account, stored under a "Config" root in
     /// NotificationConfig.xml in the service configuration folder.
     /// </summary>
-    public class NotificationConfig : XmlConfigHelper
+    public class NotificationConfig : BaseXmlConfig
     {
         private static NotificationConfig s_notificationConfig;
         public static NotificationConfig SingleInstance
@@ -28,14 +28,14 @@ namespace WelneTro.MAXInfoManageService.Config
     
         private NotificationConfig()
         {
-            string sConfigFileName = Path.Combine(UiServices.Path.ServiceConfigPath, "NotificationConfig.xml");
+            string sConfigFileName = Path.Combine(PathHelper.GetPath(PathType.Config), "NotificationConfig.xml");
             // EMailConfigItem must exist before Init, because parsing writes into it and saving
             // reads from it.
             this.EMailConfigItem = new EMailConfig();
             this.Init(sConfigFileName, "Config");
         }
 
-        protected override void FillRoot(XElement xRoot)
+        protected override void WriteConfig(XElement xRoot)
         {
             if (xRoot != null)
             {
@@ -47,12 +47,12 @@ namespace WelneTro.MAXInfoManageService.Config
                 xRoot.Add(configNode);
                 configNode.SetElementValue("SMTPType", this.EMailConfigItem.SMTPType);
                 configNode.SetElementValue("FromEMailAddress", this.EMailConfigItem.FromEMailAddress);
-                // Only the password is stored encrypted; ParseRoot must decrypt with the matching
-                // EncryptClass.Decrypt or the stored value is read back as-is.
-                configNode.SetElementValue("Password", EncryptClass.Encrypt(this.EMailConfigItem.Password));
+                // Only the password is stored encrypted; ReadConfig must decrypt with the matching
+                // EncryptDecryptHelper.Decrypt or the stored value is read back as-is.
+                configNode.SetElementValue("Password", EncryptDecryptHelper.Encrypt(this.EMailConfigItem.Password));
             }
         }
-        protected override void ParseRoot(XElement xRoot)
+        protected override void ReadConfig(XElement xRoot)
         {
             if (xRoot != null)
             {
@@ -70,7 +70,7 @@ namespace WelneTro.MAXInfoManageService.Config
                     if (configNode.Element("FromEMailAddress") != null)
                     { this.EMailConfigItem.FromEMailAddress = configNode.Element("FromEMailAddress").Value; }
                     if (configNode.Element("Password") != null)
-                    { this.EMailConfigItem.Password = EncryptClass.Decrypt(configNode.Element("Password").Value); }
+                    { this.EMailConfigItem.Password = EncryptDecryptHelper.Decrypt(configNode.Element("Password").Value); }
                 }
                 else
                 {

@@ -5,7 +5,7 @@ using System.Xml.Linq;
 using System.Xml;
 using System.IO;
 using Selnetix.Comm;
-using WelneTro.Services;
+using Selnetix.Comm.Helper;
 
 namespace WelneTro.MAXInfoManageService.Config
 {
@@ -46,7 +46,7 @@ namespace WelneTro.MAXInfoManageService.Config
             // folder or file is missing or fails to parse.
             LowlayerServiceGuidSet = new HashSet<string>();
             //得到服务的配置目录
-            string serviceConfigPath = UiServices.Path.ServiceConfigPath;
+            string serviceConfigPath = PathHelper.GetPath(PathType.Config);
             // With no configuration folder or file, loading is skipped and PersonelInsurancePath
             // stays null.
             if (!string.IsNullOrEmpty(serviceConfigPath) && Directory.Exists(serviceConfigPath))
@@ -123,7 +123,7 @@ namespace WelneTro.MAXInfoManageService.Config
                  }
                  xRoot.AppendChild(xLowlayerServiceGuidSet);
 
-                 string serviceConfigFilePath = UiServices.Path.ServiceConfigPath;
+                 string serviceConfigFilePath = PathHelper.GetPath(PathType.Config);
                  if (!Directory.Exists(serviceConfigFilePath))
                  {
                      Directory.CreateDirectory(serviceConfigFilePath);

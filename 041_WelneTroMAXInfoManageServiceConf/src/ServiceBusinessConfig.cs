@@ -5,7 +5,7 @@ using System.Xml;
 using System.Xml.Linq;
 using Selnetix.Comm;
 using System.Collections.Generic;
-using WelneTro.Services;
+using Selnetix.Comm.Helper;
 
 namespace WelneTro.MAXInfoManageService.Config
 {
@@ -130,7 +130,7 @@ namespace WelneTro.MAXInfoManageService.Config
         private void InitConfig()
         {
             // 服务配置文件路径
-            var serviceConfigPath = UiServices.Path.ServiceConfigPath;
+            var serviceConfigPath = PathHelper.GetPath(PathType.Config);
 
             if (!string.IsNullOrEmpty(serviceConfigPath) && Directory.Exists(serviceConfigPath))
             {
@@ -323,7 +323,7 @@ namespace WelneTro.MAXInfoManageService.Config
                 node.InnerText = WxPayNotifyIP;
                 root.AppendChild(node);
 
-                var serviceConfigPath = UiServices.Path.ServiceConfigPath;
+                var serviceConfigPath = PathHelper.GetPath(PathType.Config);
                 // The path is not checked for null or empty here as it is in InitConfig;
                 // Directory.CreateDirectory throws on such a value, and the catch below then logs
                 // it.

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Xml;
 using Selnetix.Comm;
-using WelneTro.Services;
+using Selnetix.Comm.Helper;
 
 namespace WelneTro.MAXInfoManageService.Config
 {
@@ -126,7 +126,7 @@ namespace WelneTro.MAXInfoManageService.Config
                 child.AppendChild(subChild);
                 subChild = xmlDocument.CreateElement("Password");
                 // Only the database password is encrypted; the user name is stored in plain text.
-                subChild.InnerText = EncryptClass.Encrypt(this.DataBaseConfig.Password);
+                subChild.InnerText = EncryptDecryptHelper.Encrypt(this.DataBaseConfig.Password);
                 child.AppendChild(subChild);
                 subChild = xmlDocument.CreateElement("TrustedConnection");
                 subChild.InnerText = this.DataBaseConfig.TrustedConnection.ToString();
@@ -147,7 +147,7 @@ namespace WelneTro.MAXInfoManageService.Config
                 subChild.InnerText = this.MCServicePort.ToString();
                 child.AppendChild(subChild);
 
-                string serviceConfigFilePath = UiServices.Path.ServiceConfigPath;
+                string serviceConfigFilePath = PathHelper.GetPath(PathType.Config);
                 if (!Directory.Exists(serviceConfigFilePath))
                  {
                      Directory.CreateDirectory(serviceConfigFilePath);

@@ -153,7 +153,7 @@ namespace Selnetix.DataBase
                     // After a failure the connection is null, so IsOpened and State report closed.
                     m_mySqlConnection = null;
                     isSucess = false;
-                    Log.WriteLog(string.Format("连接数据库失败, 原因: {0}", ex.Message), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("连接数据库失败, 原因: {0}", ex.Message), LogLevel.Error);
                 }
             }
             return isSucess;
@@ -180,7 +180,7 @@ namespace Selnetix.DataBase
                     catch (Exception ex)
                     {
                         m_mySqlConnection = null;
-                        Log.WriteLog(string.Format("数据库连接失败, 原因: {0}", ex.Message), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("数据库连接失败, 原因: {0}", ex.Message), LogLevel.Error);
                     }
                 }
             }
@@ -204,7 +204,7 @@ namespace Selnetix.DataBase
             catch (Exception ex)
             {
                 isSucess = false;
-                Log.WriteLog(string.Format("关闭数据库连接失败, 原因: {0}", ex.Message), LogLevel.ERROR);
+                Log.WriteLog(string.Format("关闭数据库连接失败, 原因: {0}", ex.Message), LogLevel.Error);
             }
             return isSucess;
         }
@@ -272,7 +272,7 @@ namespace Selnetix.DataBase
                 catch (Exception ex)
                 {
                     // Failures are only logged; the caller sees a null transaction.
-                    Selnetix.Comm.Log.WriteLog(string.Format("开启MySql事失败, 原因: {0}", ex.Message), LogLevel.ERROR);
+                    Selnetix.Comm.Log.WriteLog(string.Format("开启MySql事失败, 原因: {0}", ex.Message), LogLevel.Error);
                 }
             }
             return myTran;
@@ -333,7 +333,7 @@ namespace Selnetix.DataBase
                     // The failure is logged together with the SQL text.
                     if (mySqlCommand != null && !string.IsNullOrEmpty(mySqlCommand.CommandText) && ex.Message != null)
                     {
-                        Log.WriteLog(string.Format("执行Sql异常, 语句: {0}, 原因: {1}", mySqlCommand.CommandText, ex.Message), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("执行Sql异常, 语句: {0}, 原因: {1}", mySqlCommand.CommandText, ex.Message), LogLevel.Error);
                     }
                 }
             }
@@ -389,7 +389,7 @@ namespace Selnetix.DataBase
                     }
                     if (mySqlCommand != null && !string.IsNullOrEmpty(mySqlCommand.CommandText) && ex.Message != null)
                     {
-                        Log.WriteLog(string.Format("执行Sql异常, 语句: {0}, 原因: {1}", mySqlCommand.CommandText, ex.Message), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("执行Sql异常, 语句: {0}, 原因: {1}", mySqlCommand.CommandText, ex.Message), LogLevel.Error);
                     }
                 }
             }
@@ -445,7 +445,7 @@ namespace Selnetix.DataBase
                     }
                     if (mySqlCommand != null && !string.IsNullOrEmpty(mySqlCommand.CommandText) && ex.Message != null)
                     {
-                        Log.WriteLog(string.Format("执行Sql异常, 语句: {0}, 原因: {1}", mySqlCommand.CommandText, ex.Message), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("执行Sql异常, 语句: {0}, 原因: {1}", mySqlCommand.CommandText, ex.Message), LogLevel.Error);
                     }
                 }
             }
@@ -501,7 +501,7 @@ namespace Selnetix.DataBase
                     }
                     if (mySqlCommand != null && !string.IsNullOrEmpty(mySqlCommand.CommandText) && ex.Message != null)
                     {
-                        Log.WriteLog(string.Format("执行Sql异常, 语句: {0}, 原因: {1}", mySqlCommand.CommandText, ex.Message), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("执行Sql异常, 语句: {0}, 原因: {1}", mySqlCommand.CommandText, ex.Message), LogLevel.Error);
                     }
                 }
             }

@@ -115,7 +115,7 @@ namespace Selnetix.DataBase
                 catch (Exception ex)
                 {
                     m_oleDbConnection = null;
-                    Log.WriteLog(string.Format("连接Access数据库失败 原因：{0}", ex.Message), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("连接Access数据库失败 原因：{0}", ex.Message), LogLevel.Error);
                 }
             }
             return isSucess;
@@ -140,7 +140,7 @@ namespace Selnetix.DataBase
                     catch (Exception ex)
                     {
                         m_oleDbConnection = null;
-                        Log.WriteLog(string.Format("打开数据库连接失败, 原因: {0}", ex.Message), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("打开数据库连接失败, 原因: {0}", ex.Message), LogLevel.Error);
                     }
                 }
             }
@@ -164,7 +164,7 @@ namespace Selnetix.DataBase
             catch (Exception ex)
             {
                 isSucess = false;
-                Log.WriteLog(string.Format("关闭数据库失败, 原因: {0}", ex.Message), LogLevel.ERROR);
+                Log.WriteLog(string.Format("关闭数据库失败, 原因: {0}", ex.Message), LogLevel.Error);
             }
             return isSucess;
         } 
@@ -217,7 +217,7 @@ namespace Selnetix.DataBase
                 }
                 catch (Exception ex)
                 {
-                    Log.WriteLog(string.Format("开启数据库事失败, 原因: {0}", ex.Message), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("开启数据库事失败, 原因: {0}", ex.Message), LogLevel.Error);
                 }
             }
             return oleDbTransaction;

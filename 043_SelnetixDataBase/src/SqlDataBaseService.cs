@@ -364,7 +364,7 @@ namespace Selnetix.DataBase
                 catch (Exception ex)
                 {
                     m_sqlConnection = null;
-                    Log.WriteLog(String.Format("连接数据库失败 服务器：{0} 库：{1} 失败原因：{2}", server, dataBaseName, ex.Message), LogLevel.ERROR);
+                    Log.WriteLog(String.Format("连接数据库失败 服务器：{0} 库：{1} 失败原因：{2}", server, dataBaseName, ex.Message), LogLevel.Error);
                 }
             }
             return bIsSuccess;
@@ -394,7 +394,7 @@ namespace Selnetix.DataBase
                     catch (Exception ex)
                     {
                         m_sqlConnection = null;
-                        Log.WriteLog(String.Format("打开数据库连接失败, 原因: {0}", ex.Message), LogLevel.ERROR);
+                        Log.WriteLog(String.Format("打开数据库连接失败, 原因: {0}", ex.Message), LogLevel.Error);
                     }
                 }
             }
@@ -417,7 +417,7 @@ namespace Selnetix.DataBase
             catch (Exception ex)
             {
                 bIsSuccess = false;
-                Log.WriteLog(String.Format("关闭数据库失败, 原因: {0}", ex.Message), LogLevel.ERROR);
+                Log.WriteLog(String.Format("关闭数据库失败, 原因: {0}", ex.Message), LogLevel.Error);
             }
             return bIsSuccess;
 
@@ -468,7 +468,7 @@ namespace Selnetix.DataBase
                 }
                 catch (Exception ex)
                 {
-                    Log.WriteLog(String.Format("开启sql数据库事失败, 原因: {0}", ex.Message), LogLevel.ERROR);
+                    Log.WriteLog(String.Format("开启sql数据库事失败, 原因: {0}", ex.Message), LogLevel.Error);
                 }
             }
             return sqlTransaction;
@@ -524,7 +524,7 @@ namespace Selnetix.DataBase
                     }
                     if (sqlCommand != null && !string.IsNullOrEmpty(sqlCommand.CommandText) && ex != null)
                     {
-                        Log.WriteLog(String.Format("执行Sql异常, 语句: {0}, 原因: {1}", sqlCommand.CommandText, ex.Message), LogLevel.ERROR);
+                        Log.WriteLog(String.Format("执行Sql异常, 语句: {0}, 原因: {1}", sqlCommand.CommandText, ex.Message), LogLevel.Error);
                     }
                 }
 
@@ -574,7 +574,7 @@ namespace Selnetix.DataBase
                     }
                     if (sqlCommand != null && !string.IsNullOrEmpty(sqlCommand.CommandText) && ex != null)
                     {
-                        Log.WriteLog(String.Format("执行Sql异常, 语句: {0}, 原因: {1}", sqlCommand.CommandText, ex.Message), LogLevel.ERROR);
+                        Log.WriteLog(String.Format("执行Sql异常, 语句: {0}, 原因: {1}", sqlCommand.CommandText, ex.Message), LogLevel.Error);
                     }
                 }
 
@@ -622,7 +622,7 @@ namespace Selnetix.DataBase
                     }
                     if (sqlCommand != null && !string.IsNullOrEmpty(sqlCommand.CommandText) && ex != null)
                     {
-                        Log.WriteLog(String.Format("执行Sql异常, 语句: {0}, 原因: {1}", sqlCommand.CommandText, ex.Message), LogLevel.ERROR);
+                        Log.WriteLog(String.Format("执行Sql异常, 语句: {0}, 原因: {1}", sqlCommand.CommandText, ex.Message), LogLevel.Error);
                     }
                 }
 
@@ -671,7 +671,7 @@ namespace Selnetix.DataBase
                     }
                     if (sqlCommand != null && !string.IsNullOrEmpty(sqlCommand.CommandText) && ex != null)
                     {
-                        Log.WriteLog(String.Format("执行Sql异常, 语句: {0}, 原因: {1}", sqlCommand.CommandText, ex.Message), LogLevel.ERROR);
+                        Log.WriteLog(String.Format("执行Sql异常, 语句: {0}, 原因: {1}", sqlCommand.CommandText, ex.Message), LogLevel.Error);
                     }
                 }
 

@@ -10,19 +10,6 @@ namespace Selnetix.Language
     /// </summary>
     public static partial class CommKey
     {
-        #region Language ComponentResourceKey Dic
-        /// <summary>
-        /// 語系字典鍵值 ComponentResourceKey
-        /// </summary>
-        public static Dictionary<string, ComponentResourceKey> LanguageDic
-        {
-            // Returns the backing dictionary itself, not a copy, so any caller that adds, removes
-            // or replaces an entry changes what every CommKey property returns. Dictionary allows
-            // several readers at once only while nothing writes to it.
-            get { return commKeyDic; }
-        }
-        #endregion
-
         #region CommKey Property
         /// <summary>
         /// 「儲存並輸出」

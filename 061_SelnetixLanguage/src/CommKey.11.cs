@@ -10,23 +10,6 @@ namespace Selnetix.Language
 	public static partial class CommKey
 	{
 		/// <summary>
-		/// Resolved afresh on every read, since no field keeps the result. Whatever
-		/// StartUpInfo.ProjectName holds at that moment decides which dictionary answers, so a
-		/// change of project takes effect on the next access with nothing here to reset.
-		/// </summary>
-		public static Dictionary<string, System.Windows.ComponentResourceKey> LanguageDic
-		{
-			get
-			{
-				// Each Comm_Key getter below repeats this singleton fetch and project lookup. Code
-				// that reads many keys in a row can copy LanguageDic into a local once and index
-				// that instead. This is equivalent only while the project name stays the same
-				// between those reads.
-				return Selnetix.Language.LanguageManage.GetInstance().GetDic(StartUpInfo.ProjectName);
-			}
-		}
-
-		/// <summary>
 		/// Every property in this class follows one rule. The string literal passed to the indexer
 		/// is the key looked up, not the property name, and the two are kept identical by hand.
 		/// Renaming a property leaves its lookup unchanged, and editing only the literal makes the

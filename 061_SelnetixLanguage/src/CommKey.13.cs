@@ -9,15 +9,6 @@ namespace Selnetix.Language
     {
         //Language Key
 
-        public static Dictionary<string, ComponentResourceKey> LanguageDic
-        {
-            // Returns the field itself, not a copy. Any entry added, removed or replaced through
-            // this property changes what every Comm_Key getter below returns for the rest of the
-            // process. Every getter reads through here, so languageDic must be assigned before the
-            // first Comm_Key property is read.
-            get { return languageDic; }
-        }
-
         /// <summary>
         /// Each property from here to the end returns the ComponentResourceKey stored under a
         /// string equal to its own name. For example, Comm_Key2923 reads the entry "Comm_Key2923".

@@ -6,18 +6,6 @@ namespace Selnetix.Language
     public static partial class CommKey
     {
         /// <summary>
-        /// The one table behind every Comm_Key property below. A getter-only auto-property can be
-        /// assigned only by a static field initializer or by the static constructor of this class,
-        /// so the reference cannot change once the type is initialized. The dictionary itself stays
-        /// mutable, though. Any caller can add, remove or replace entries, and every property below
-        /// sees such a change on its next read, because none of them caches its result. Lookups use
-        /// the default string comparer, which is ordinal and case-sensitive, so "comm_key3147" does
-        /// not match "Comm_Key3147". Dictionary supports several readers at once only while no
-        /// write happens; it gives no guarantee for a write made during reads on other threads.
-        /// </summary>
-        public static Dictionary<string, ComponentResourceKey> LanguageDic { get; }
-
-        /// <summary>
         /// Each property looks up the entry whose string key is spelled exactly like the property
         /// name. Renaming the property does not rename the string. If only one side changes, the
         /// indexer throws KeyNotFoundException on the first read instead of returning null. If

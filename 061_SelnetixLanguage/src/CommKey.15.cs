@@ -4,12 +4,6 @@ using System.Windows;
 namespace Selnetix.Language {
     public static partial class CommKey {
         /// <summary>
-        /// Every key property below reads through this dictionary, so it must be filled before any
-        /// of them is read. While it is unassigned, each read throws NullReferenceException.
-        /// </summary>
-        public static Dictionary<string, ComponentResourceKey> LanguageDic { get; }
-
-        /// <summary>
         /// The string literal is matched against the dictionary only at run time. If it differs
         /// from the stored key, this property still compiles, and its first read throws
         /// KeyNotFoundException.

@@ -6,20 +6,6 @@ namespace Selnetix.Language
     public static partial class CommKey
     {
         /// <summary>
-        /// Every property in this class reads from this one dictionary, and nothing in this class
-        /// adds to it. Each getter therefore works only once an entry with its exact name has been
-        /// stored. The static initializer creates the dictionary before any member of the class is
-        /// first used, but it starts out empty. The property has only a getter, so the dictionary
-        /// object itself is never replaced. Its entries can still be added, replaced or removed
-        /// through the returned reference, and every getter sees such changes on its next call. The
-        /// default string comparer is used, so names match ordinally and case-sensitively:
-        /// "comm_key3819" would not find the entry stored as "Comm_Key3819". A Dictionary must not
-        /// be written by one thread while another reads it, so entries need to be in place before
-        /// readers on other threads start.
-        /// </summary>
-        static public Dictionary<string, ComponentResourceKey> LanguageDic { get; } = new Dictionary<string, ComponentResourceKey>();
-
-        /// <summary>
         /// Every property from here to the end follows one pattern: its getter returns the
         /// dictionary entry whose name is the property's own name. The two spellings are kept in
         /// step only by hand. Renaming a property without changing its string, or the reverse,

@@ -6,20 +6,6 @@ namespace Selnetix.Language
     public static partial class CommKey
     {
         /// <summary>
-        /// Every property below reads through this dictionary on each call, so it must be assigned
-        /// and filled before any screen or code reads a Comm_Key property. Until it is assigned it
-        /// holds null, and every getter then throws NullReferenceException. The setter is private,
-        /// so only code inside CommKey can replace the dictionary. The dictionary object itself is
-        /// still handed out, though, so any caller can add, remove or overwrite entries through it.
-        /// Nothing is cached: a replaced dictionary or a replaced entry shows up on the very next
-        /// property read. Dictionary is not built for one thread writing while others read, so
-        /// filling or changing it should finish before other threads start reading keys. Names are
-        /// unique in a Dictionary. Filling it with Add throws ArgumentException on a repeated name,
-        /// while assigning through the indexer keeps the last value without error.
-        /// </summary>
-        public static Dictionary<string, ComponentResourceKey> LanguageDic { get; private set; }
-
-        /// <summary>
         /// Each property looks itself up by a string that repeats its own name, so the property
         /// name and the dictionary entry must match character for character. The compiler does not
         /// check the string. A renamed property keeps looking up the old text, and a property whose

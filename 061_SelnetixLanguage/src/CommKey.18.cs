@@ -6,21 +6,6 @@ namespace Selnetix.Language
     public static partial class CommKey
     {
         /// <summary>
-        /// The single table every key property in this class reads from. It is read from
-        /// Selnetix.Comm on each access and not copied or cached here, so if that table is
-        /// replaced, the next access to any key property sees the new one. It is a public, mutable
-        /// Dictionary, so any caller can add, remove or overwrite entries, and that change reaches
-        /// every property below. Dictionary allows many readers at once only while nothing is
-        /// writing to it, so entries should not be changed while screens may still be reading keys.
-        /// </summary>
-        public static Dictionary<string, ComponentResourceKey> LanguageDic
-        {
-            // Nothing here guards against a null table. If Selnetix.Comm.LanguageDic is null when
-            // a key property is read, that read fails with a NullReferenceException rather than
-            // returning a null key.
-            get {  return Selnetix.Comm.LanguageDic; }
-        }
-        /// <summary>
         /// Every property in this block follows the same fixed pattern. The property name and the
         /// string literal in its getter are the same text, and the getter returns whatever
         /// ComponentResourceKey the shared table holds under that string. The numbers in this part

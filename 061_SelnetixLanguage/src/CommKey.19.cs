@@ -5,17 +5,6 @@ namespace Selnetix.Language
 {
     public static partial class CommKey
     {
-        /// <summary>
-        /// Every getter below indexes this dictionary, so it must be assigned and filled before the
-        /// first key is read. Until then it is null and any getter throws NullReferenceException.
-        /// The setter is private, so only code inside CommKey, in any part of this partial class,
-        /// can replace it. A getter reads the property on each call, so a replacement affects only
-        /// later reads; keys already handed out stay as they were. Dictionary&lt;TKey, TValue&gt;
-        /// tolerates many readers only while nobody writes, so filling or changing it while screens
-        /// are reading keys is outside that rule.
-        /// </summary>
-        public static Dictionary<string, ComponentResourceKey> LanguageDic { get; private set; }
-
         #region 4491
         /// <summary>
         /// 공통

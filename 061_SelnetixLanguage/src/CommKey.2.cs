@@ -5,19 +5,6 @@ using System.Collections.Generic;
 namespace Selnetix.Language {
     public static partial class CommKey {
         /// <summary>
-        /// Shared table behind every Comm_KeyNNN property in this class, keyed by the exact
-        /// property name. A get-only static auto-property can be assigned only in a static
-        /// initializer or static constructor of this class, and the partial class may hold that
-        /// code in any of its parts. The getter hands out the dictionary itself, so any caller can
-        /// add, remove or replace entries, and every accessor below will then return the changed
-        /// entry. Dictionary&lt;String, ...&gt; uses ordinal, case-sensitive comparison by default,
-        /// so "comm_key207" and "Comm_Key207" are different entries. Dictionary is not safe for
-        /// reads that overlap writes, so finish filling the table before any screen reads it.
-        /// </summary>
-        public static Dictionary<String, System.Windows.ComponentResourceKey> LanguageDic {
-            get;
-        }
-        /// <summary>
         /// Every accessor from here to Comm_Key438 follows one rule: the string literal must match
         /// the property name character for character. Each read is a fresh lookup with no caching,
         /// so an entry added or replaced later is seen by the next read. A missing entry makes the

@@ -8,17 +8,6 @@ namespace Selnetix.Language
     public static partial class CommKey
     {
         /// <summary>
-        /// All getters read from LanguageDic, and the private setter means only code inside CommKey
-        /// can fill or replace it. Because the class is static and partial, these keys are shared
-        /// by the whole process, and other parts of the class may declare more of them. A property
-        /// name can be declared only once across all parts. Until the dictionary is assigned it
-        /// holds null, so reading any Comm_Key property before then throws NullReferenceException
-        /// rather than returning a fallback. If the dictionary is assigned but empty, every getter
-        /// throws KeyNotFoundException.
-        /// </summary>
-        public static Dictionary<string, ComponentResourceKey> LanguageDic { get; private set; }
-
-        /// <summary>
         /// Each property indexes with a string that repeats its own name, and the two must be kept
         /// in step by hand. If a property is renamed without changing its literal, or the other way
         /// round, the code still compiles but the lookup hits a different or absent entry. For

@@ -8,22 +8,6 @@ namespace Selnetix.Language
     /// </summary>
     public static partial class CommKey
     {
-        #region 字段和属性
-        /// <summary>
-        /// 资源字符键表key=资源字符串value=资源字符串key.
-        /// </summary>
-        public static Dictionary<string, ComponentResourceKey> LanguageDic
-        {
-            // Only code inside CommKey (any part of this partial class) can assign the table.
-            // Until it is assigned, every key property below throws NullReferenceException.
-            get;
-            // Every getter reads this property on each call and nothing is cached. Replacing the
-            // whole dictionary therefore changes every key returned afterwards, and code already
-            // holding an older ComponentResourceKey keeps that instance.
-            private set;
-        }
-        #endregion
-
         #region 方法
 
         #region Comm.CS

@@ -6,11 +6,6 @@ namespace Selnetix.Language
 	/// <summary>정적 리소스 키를 모아 놓은 클래스</summary>
 	public static partial class CommKey
 	{
-		/// <summary>
-		/// 메시지 명칭과 리소스키를 담아 놓은 Dictionary
-		/// </summary>
-		public static Dictionary<string, ComponentResourceKey> LanguageDic { get; }
-
 		/// <summary>이미 존재하는 검사 종목명입니다!</summary>
 		public static ComponentResourceKey Comm_Key439 { get { return LanguageDic["Comm_Key439"]; } }
 		/// <summary>이미 존재하는 검사 그룹명입니다!</summary>

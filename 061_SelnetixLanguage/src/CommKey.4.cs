@@ -1,25 +1,12 @@
 using System.Collections.Generic;
 using System.Windows;
 using Selnetix.Comm;
-using Selnetix.Comm.Log;
 
 
 namespace Selnetix.Language
 {
     public static partial class CommKey
     {
-        /// <summary>
-        /// Shared lookup from key name to resource key, read by every Comm_KeyNNN property below.
-        /// The setter is private, so only code inside CommKey, including its other partial parts,
-        /// can assign or replace it. Until it is assigned it is null, and reading any Comm_KeyNNN
-        /// property before then throws NullReferenceException rather than returning null. Each
-        /// property reads this property again on every access, so replacing the whole dictionary
-        /// takes effect for every key at once. The Dictionary is handed out as is, so outside code
-        /// can still add, remove or overwrite entries through it. Those changes are seen by every
-        /// later read.
-        /// </summary>
-        public static Dictionary<string, ComponentResourceKey> LanguageDic { get; private set; }
-
         #region Page 671 - 730
         /// <summary>
         /// Each property name matches, character for character, the string it looks up. Renaming a

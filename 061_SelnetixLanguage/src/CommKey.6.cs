@@ -7,16 +7,6 @@ namespace Selnetix.Language
     public static partial class CommKey
     {
         /// <summary>
-        /// Shared table behind every Comm_KeyNNNN property in this class. Each property is only a
-        /// named lookup into it, so a property resolves only once an entry with exactly that string
-        /// is present here. The property has no setter, so the table reference cannot be swapped
-        /// from outside. The dictionary itself stays mutable, though: adding or replacing an entry
-        /// changes what the matching property returns on its next read, because no property caches
-        /// its result.
-        /// </summary>
-        public static Dictionary<string, ComponentResourceKey> LanguageDic { get; }
-
-        /// <summary>
         /// Returns the ComponentResourceKey stored under "Comm_Key1131". The same pattern repeats
         /// for every number from 1131 to 1354, which is 224 properties (1354 - 1131 + 1), and each
         /// string literal spells its own property's name. If a property is renamed without its

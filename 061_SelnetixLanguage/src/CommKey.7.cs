@@ -7,15 +7,6 @@ namespace Selnetix.Language
 	public static partial class CommKey
 	{
 		/// <summary>
-		/// Get-only static auto-property: it can be assigned only by a static initializer or the
-		/// static constructor of CommKey, which may sit in any part of this partial class. If it
-		/// was never assigned, every getter below throws NullReferenceException rather than
-		/// KeyNotFoundException. Callers get the live Dictionary reference, so entries added,
-		/// removed or replaced through it are seen by the next read of any property here.
-		/// </summary>
-		public static Dictionary<string, ComponentResourceKey> LanguageDic { get; }
-
-		/// <summary>
 		/// Every property in this file follows one pattern: a static getter that indexes
 		/// LanguageDic with a string literal equal to its own name. The value is a WPF resource
 		/// key, not the display text. The text comes from resolving the key against the loaded

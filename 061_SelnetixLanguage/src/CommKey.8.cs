@@ -10,24 +10,6 @@ namespace Selnetix.Language
     public static partial class  CommKey
     {
         /// <summary>
-        /// CommKey maps each fixed text name to the ComponentResourceKey stored under that name in
-        /// the loaded language table. Screens use these keys to find their labels and messages.
-        /// This is a partial class, so other parts may declare more keys. A property name declared
-        /// twice across parts fails to compile.
-        /// </summary>
-        public static Dictionary<String, ComponentResourceKey> LanguageDic
-        {
-            get
-            {
-                // This reads Language.Instance on every access and stores nothing here. A key
-                // property read after the instance or its LanguageKey table has been replaced
-                // therefore looks up in the new table. If Instance or LanguageKey is null at that
-                // moment, every key property in this class throws NullReferenceException.
-                return Language.Instance.LanguageKey;
-            }
-        }
-
-        /// <summary>
         /// Keys in this part run without gaps from Comm_Key1803 to Comm_Key2026. Each property
         /// looks up the string equal to its own name. That string is a separate literal, so
         /// renaming the property leaves the lookup string unchanged. The two must be kept in step

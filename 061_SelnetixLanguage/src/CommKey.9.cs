@@ -8,11 +8,6 @@ namespace Selnetix.Language
     /// </summary>
     public static partial class CommKey
     {
-        /// <summary>
-        /// 国际化使用的键
-        /// </summary>
-        public static Dictionary<string, ComponentResourceKey> LanguageDic { get; }
-
         #region 键定义
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Windows;
 using Selnetix.Comm;
 
@@ -24,6 +25,22 @@ namespace Selnetix.Language
         /// no thread writes to it, so filling must finish before screens start reading keys.
         /// </summary>
         public static Dictionary<String, ComponentResourceKey> LanguageDic { get; private set; }
+
+        /// <summary>
+        /// 填充LanguageDic：以m_LanguageDic的转换项为底，再为每个键属性加一项，键与ResourceId
+        /// 都取属性名（如"Comm_Key1"）。
+        /// </summary>
+        static CommKey()
+        {
+            LanguageDic = m_LanguageDic;
+            foreach (PropertyInfo keyProperty in typeof(CommKey).GetProperties(BindingFlags.Public | BindingFlags.Static))
+            {
+                if (keyProperty.PropertyType == typeof(ComponentResourceKey))
+                {
+                    LanguageDic.Add(keyProperty.Name, new ComponentResourceKey(typeof(CommKey), keyProperty.Name));
+                }
+            }
+        }
 
         /// <summary>
         /// Adds one entry to fillDic for each member of enum Key1. The struct constraint does not

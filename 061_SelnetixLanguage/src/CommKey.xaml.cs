@@ -6,20 +6,6 @@ namespace Selnetix.Language
     public static partial class CommKey
     {
         /// <summary>
-        /// Every Comm_Key property below reads from this dictionary, so it has to be assigned and
-        /// filled before the first of them is read. While it is null, any of those getters throws
-        /// NullReferenceException. A name with no entry throws KeyNotFoundException; the getter
-        /// does not return null. The setter is private, so only CommKey can replace the dictionary.
-        /// The getter still hands out the live instance, though, so any caller can add, replace or
-        /// remove entries through it, and each property sees the change on its next read. Lookups
-        /// use Dictionary's default string comparer, which is ordinal and case-sensitive:
-        /// "comm_key3371" will not find "Comm_Key3371". Dictionary makes no promise when one thread
-        /// writes while another reads, so filling or changing it should be finished before other
-        /// threads start reading these properties.
-        /// </summary>
-        public static Dictionary<string, ComponentResourceKey> LanguageDic { get; private set; }
-
-        /// <summary>
         /// Each property looks up its entry on every read and keeps no copy, so it returns whatever
         /// key object is stored under its name at that moment. The string literal must match the
         /// dictionary entry exactly. The compiler does not tie the property name to the literal, so

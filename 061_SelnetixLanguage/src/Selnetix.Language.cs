@@ -6,18 +6,6 @@ namespace Selnetix.Language
     public static partial class CommKey
     {
         /// <summary>
-        /// Every Comm_Key property reads through this one dictionary, so it must be assigned before
-        /// any of them is read. While it is null, each getter throws NullReferenceException instead
-        /// of returning a key. The setter is private, but that covers every part of the partial
-        /// class CommKey, so any of its files can replace the whole table. The getter hands out the
-        /// dictionary object itself, so entries added or replaced by any caller are seen by all the
-        /// Comm_Key properties. Dictionary supports concurrent readers only while nothing is
-        /// writing to it. Filling or changing it on one thread while screens read keys on another
-        /// is outside what the type allows.
-        /// </summary>
-        public static Dictionary<string, ComponentResourceKey> LanguageDic { get; private set; }
-
-        /// <summary>
         /// Each getter looks its key up again on every read and keeps nothing, so a later change to
         /// LanguageDic or its entries shows up on the next read. The string literal has to match
         /// the property name exactly, under whatever comparer the dictionary uses. If you rename

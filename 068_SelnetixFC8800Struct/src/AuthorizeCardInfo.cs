@@ -139,7 +139,7 @@ namespace Selnetix.FC8800.Struct
                 FormatConvertHelper.PasswordToBCD(stream, "FFFFFFFF");
             else
                 FormatConvertHelper.PasswordToBCD(stream, Password);
-            byte[] dateBuffer = FormatConvertHelper.ConvertToByteArrayV2(TermOfValidity, DateTimeType.YYMMDDHHSS);
+            byte[] dateBuffer = FormatConvertHelper.ConvertToByteArrayV2(TermOfValidity, DateTimeType.YMDHM);
             stream.WriteByteArrayV2(dateBuffer);
             stream.WriteByteArrayV2(OpenDoorTimeInterval.ToArray());
             stream.WriteObjectRev(Frequency);
@@ -186,7 +186,7 @@ namespace Selnetix.FC8800.Struct
 
             this.Password = FormatConvertHelper.BCDToPassword(buffer, ref offSet, 4, "F");
 
-            this.TermOfValidity = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.YYMMDDHHSS, ref offSet);
+            this.TermOfValidity = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.YMDHM, ref offSet);
             this.OpenDoorTimeInterval = BaseParseUtility.ReadByteArray(buffer, ref offSet, 4).ToList();
             this.Frequency = BaseParseUtility.ReadUInt16Rev(buffer, ref offSet);
 
@@ -211,7 +211,7 @@ namespace Selnetix.FC8800.Struct
             InOutSignList.Add((InOutSignType)(((vlaue & 0xf0) & (~0X0C))));
 
             // The last read time uses a different date layout from the validity date.
-            this.LastReadCardTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.MMDDHMHHSS, ref offSet);
+            this.LastReadCardTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.YMDHMS, ref offSet);
         }
     }
 }

@@ -138,7 +138,7 @@ namespace Selnetix.FC8800.Struct
                 FormatConvertHelper.PasswordToBCD(stream, Password);
             }
 
-            byte[] termOfValid = FormatConvertHelper.ConvertToByteArrayV2(TermOfValidity, DateTimeType.Date);
+            byte[] termOfValid = FormatConvertHelper.ConvertToByteArrayV2(TermOfValidity, DateTimeType.YMDHM);
 
             BaseParseUtility.WriteByteArrayV2(stream, termOfValid);
             BaseParseUtility.WriteByteArrayV2(stream, OpenDoorTimeInterval.ToArray());
@@ -180,9 +180,9 @@ namespace Selnetix.FC8800.Struct
 
             CardNo = FormatConvertHelper.ByteArrayToCardNo(buffer, ref offSet, 5);
 
-            Password = FormatConvertHelper.BCDToPassword(buffer, ref offSet, 4);
+            Password = FormatConvertHelper.BCDToPassword(buffer, ref offSet, 4, "F");
 
-            TermOfValidity = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.Date, ref offSet);
+            TermOfValidity = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.YMDHM, ref offSet);
             OpenDoorTimeInterval = BaseParseUtility.ReadByteArray(buffer, ref offSet, 64).ToList();
             Frequency = BaseParseUtility.ReadUInt16Rev(buffer, ref offSet);
             AuthorizeList = BaseParseUtility.ReadByteArray(buffer, ref offSet, 9).ToList();
@@ -200,7 +200,7 @@ namespace Selnetix.FC8800.Struct
             Status = (AuthorizeStatus)BaseParseUtility.ReadByte(buffer, ref offSet);
             this.Holday = BaseParseUtility.ReadUInt32Rev(buffer, ref offSet);
 
-            LastReadCardTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.Date_Time, ref offSet);
+            LastReadCardTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.YMDHMS, ref offSet);
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace Selnetix.FC8800.Struct
             }
 
             //卡有效期
-            byte[] termOfValidity = FormatConvertHelper.ConvertToByteArrayV2(TermOfValidity, DateTimeType.YY);
+            byte[] termOfValidity = FormatConvertHelper.ConvertToByteArrayV2(TermOfValidity, DateTimeType.Y);
             ms.WriteByteArrayV2(termOfValidity);
 
             //开门时段
@@ -211,7 +211,7 @@ namespace Selnetix.FC8800.Struct
             Password = FormatConvertHelper.BCDToPassword(buffer, ref offSet, 4, "F");
 
             //有效期
-            TermOfValidity = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.YY, ref offSet);
+            TermOfValidity = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.Y, ref offSet);
 
             //开门时段
             OpenDoorTimeInterval = BaseParseUtility.ReadByteArray(buffer, ref offSet, 4).ToList();
@@ -247,7 +247,7 @@ namespace Selnetix.FC8800.Struct
             InOutSignList.Add((InOutSignType)((InOutSign & 0xF0) & ~(1 << 3)));
 
             // The last read time is parsed from the bytes that follow the in/out flag byte.
-            LastReadCardTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.yyMM, ref offSet);
+            LastReadCardTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.YMDHMS, ref offSet);
         }
 
         /// <summary>

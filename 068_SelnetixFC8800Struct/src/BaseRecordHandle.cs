@@ -51,15 +51,15 @@ namespace Selnetix.FC8800.Struct
             {
                 case RecordModuleType.ReadCard:
                     return new RecordReadCardFormatInfo();
-                case RecordModuleType.OutSwitch:
+                case RecordModuleType.GoOutSwitch:
                     return new RecordOutSwitchFormatInfo();
                 case RecordModuleType.DoorSensor:
                     return new RecordDoorSensorFormatInfo();
-                case RecordModuleType.RemoteOpen:
+                case RecordModuleType.SoftwareOperator:
                     return new RecordRemoteOpenDoorFormatInfo();
                 case RecordModuleType.Alarm:
                     return new RecordAlarmFormatInfo();
-                case RecordModuleType.OpenClosCheck:
+                case RecordModuleType.System:
                     return new RecordSystemFormatInfo();
                 default:
                     // Module types not listed return null, so callers must check before calling

@@ -126,8 +126,8 @@ namespace Selnetix.FC8800.Struct
             ms.WriteByte(SoundStatus ? (byte)1 : (byte)0);
             ms.WriteByte((byte)MsgOrder);
 
-            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(StartTime, DateTimeType.yymmddhhmm));
-            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(EndTime, DateTimeType.yymmddhhmm));
+            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(StartTime, DateTimeType.YMDHM));
+            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(EndTime, DateTimeType.YMDHM));
 
             return ms.ToArray();
         }
@@ -136,8 +136,8 @@ namespace Selnetix.FC8800.Struct
         {
             SoundStatus = BaseParseUtility.ReadByte(buffer, ref offSet) == 1;
             MsgOrder = (SoundMsgType)BaseParseUtility.ReadByte(buffer, ref offSet);
-            StartTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.yymmddhhmm, ref offSet);
-            EndTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.yymmddhhmm, ref offSet);
+            StartTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.YMDHM, ref offSet);
+            EndTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.YMDHM, ref offSet);
         }
     }
 

@@ -39,7 +39,7 @@ namespace Selnetix.FC8800.Struct
         public void Read(byte[] buffer, ref int offSet)
         {
             Authority = BaseParseUtility.ReadByteArray(buffer, ref offSet, 9).ToList();
-            Password = FormatConvertHelper.BCDToPassword(buffer, ref offSet, 4);
+            Password = FormatConvertHelper.BCDToPassword(buffer, ref offSet, 4, "F");
         }
     }
 }

@@ -53,7 +53,7 @@ namespace Selnetix.FC8800.Struct
             ms.WriteObjectRev(Frequency);
 
             //卡有效期
-            byte[] termOfValidity = FormatConvertHelper.ConvertToByteArrayV2(TermOfValidity, DateTimeType.YY);
+            byte[] termOfValidity = FormatConvertHelper.ConvertToByteArrayV2(TermOfValidity, DateTimeType.Y);
             ms.WriteByteArrayV2(termOfValidity);
             return ms.ToArray();
         }
@@ -69,7 +69,7 @@ namespace Selnetix.FC8800.Struct
             Frequency = BaseParseUtility.ReadUInt16Rev(buffer, ref offSet);
 
             //有效期
-            this.TermOfValidity = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.YY, ref offSet);
+            this.TermOfValidity = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.Y, ref offSet);
         }
     }
 }

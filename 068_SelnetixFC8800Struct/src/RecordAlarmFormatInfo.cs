@@ -46,7 +46,7 @@ namespace Selnetix.FC8800.Struct
             // state.
             MemoryStream ms = new MemoryStream();
             ms.WriteByte(DoorNum);
-            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(DTime, DateTimeType.yyMMddHHmmss));
+            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(DTime, DateTimeType.YMDHMS));
             ms.WriteByte((byte)State);
             return ms.ToArray();
         }

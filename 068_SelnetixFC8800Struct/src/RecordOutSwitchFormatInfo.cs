@@ -44,7 +44,7 @@ namespace Selnetix.FC8800.Struct
             // Eight bytes: door number, six BCD time bytes, then state.
             MemoryStream ms = new MemoryStream();
             ms.WriteByte(DoorNum);
-            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(DTime, DateTimeType.yyMMddHHmmss));
+            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(DTime, DateTimeType.YMDHMS));
             ms.WriteByte((byte)State);
             return ms.ToArray();
         }

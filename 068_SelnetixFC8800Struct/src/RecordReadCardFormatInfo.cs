@@ -70,7 +70,7 @@ namespace Selnetix.FC8800.Struct
                 CardNo = "0";
             }
             FormatConvertHelper.CardNoToByteArray(ms, CardNo);
-            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(DTime, DateTimeType.yyMMddHHmmss));
+            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(DTime, DateTimeType.YMDHMS));
             // Only DoorTag is written. DoorNum and AccessSign are not serialized and are rebuilt
             // from it on read.
             ms.WriteByte(DoorTag);
@@ -99,7 +99,7 @@ namespace Selnetix.FC8800.Struct
             DoorTag = BaseParseUtility.ReadByte(buffer, ref offSet);
             // Odd tags mean exit and even tags mean entry. For example, tag 3 is Out and tag 4 is
             // In.
-            AccessSign = DoorTag % 2 != 0 ? AccessSignType.Out : AccessSignType.In;
+            AccessSign = DoorTag % 2 != 0 ? AccessSignType.Out : AccessSignType.IN;
             // Both branches map tags 2n-1 and 2n to door n. Tag 3 gives (3+1)/2 = 2 and tag 4
             // gives 4/2 = 2. Tag 0 gives door 0.
             DoorNum = (byte)(DoorTag % 2 == 1 ? (DoorTag + 1) / 2 : DoorTag / 2);

@@ -70,7 +70,7 @@ namespace Selnetix.FC8800.Struct
             FormatConvertHelper.CardNoToByteArrayBM(ms, CardNo);
 
             //卡日期
-            byte[] dateTime = FormatConvertHelper.ConvertToByteArrayV2(DTime, DateTimeType.yyMM);
+            byte[] dateTime = FormatConvertHelper.ConvertToByteArrayV2(DTime, DateTimeType.YMDHMS);
             ms.WriteByteArrayV2(dateTime);
             // DoorNum and AccessSign are not written; DoorTag carries both of them.
             ms.WriteByte(DoorTag);
@@ -102,7 +102,7 @@ namespace Selnetix.FC8800.Struct
                 DoorTag = BaseParseUtility.ReadByte(buffer, ref offSet);
                 // Odd tags are entries and even tags are exits, so each door takes two consecutive
                 // tag values.
-                this.AccessSign = DoorTag % 2 != 0 ? AccessSignType.InDoor : AccessSignType.OutDoor;
+                this.AccessSign = DoorTag % 2 != 0 ? AccessSignType.IN : AccessSignType.Out;
 
                 if (DoorTag % 2 == 1)
                 {

@@ -45,7 +45,7 @@ namespace Selnetix.FC8800.Struct
             // the door-sensor and alarm records.
             MemoryStream ms = new MemoryStream();
             ms.WriteByte(DoorNum);
-            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(DTime, DateTimeType.yyMMddHHmmss));
+            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(DTime, DateTimeType.YMDHMS));
             ms.WriteByte((byte)State);
             return ms.ToArray();
         }

@@ -46,7 +46,7 @@ namespace Selnetix.FC8800.Struct
             // byte comes last.
             MemoryStream ms = new MemoryStream();
             ms.WriteByte((byte)State);
-            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(DTime, DateTimeType.yyMMddHHmmss));
+            BaseParseUtility.WriteByteArrayV2(ms, FormatConvertHelper.ConvertToByteArrayV2(DTime, DateTimeType.YMDHMS));
             ms.WriteByte(Persist);
             return ms.ToArray();
         }

@@ -50,8 +50,8 @@ namespace Selnetix.FC8800.Struct
         {
             // Same as the V2 interval record plus one trailing mode byte.
             MemoryStream stream = new MemoryStream();
-            byte[] startTimeBuffer = FormatConvertHelper.ConvertToByteArrayV2(StartTime, DateTimeType.HHSS);
-            byte[] endTimeBuffer = FormatConvertHelper.ConvertToByteArrayV2(EndTime, DateTimeType.HHSS);
+            byte[] startTimeBuffer = FormatConvertHelper.ConvertToByteArrayV2(StartTime, DateTimeType.HM);
+            byte[] endTimeBuffer = FormatConvertHelper.ConvertToByteArrayV2(EndTime, DateTimeType.HM);
             stream.WriteByteArrayV2(startTimeBuffer);
             stream.WriteByteArrayV2(endTimeBuffer);
             // Mode is a flag set that must fit in one byte; combined flags such as
@@ -67,8 +67,8 @@ namespace Selnetix.FC8800.Struct
         public void Read(byte[] buffer, ref int offSet)
         {
             // Field order must match Write: start, end, then mode.
-            this.StartTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.HHSS, ref offSet);
-            this.EndTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.HHSS, ref offSet);
+            this.StartTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.HM, ref offSet);
+            this.EndTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.HM, ref offSet);
             this.Mode = (ReadCardValidataMode)BaseParseUtility.ReadByte(buffer, ref offSet);
         }
     }

@@ -44,8 +44,8 @@ namespace Selnetix.FC8800.Struct
             // Record is start time then end time, each in the HHSS layout; Read consumes them in
             // the same order.
             MemoryStream stream = new MemoryStream();
-            byte[] startTimeBuffer = FormatConvertHelper.ConvertToByteArrayV2(StartTime, DateTimeType.HHSS);
-            byte[] endTimeBuffer = FormatConvertHelper.ConvertToByteArrayV2(EndTime, DateTimeType.HHSS);
+            byte[] startTimeBuffer = FormatConvertHelper.ConvertToByteArrayV2(StartTime, DateTimeType.HM);
+            byte[] endTimeBuffer = FormatConvertHelper.ConvertToByteArrayV2(EndTime, DateTimeType.HM);
             stream.WriteByteArrayV2(startTimeBuffer);
             stream.WriteByteArrayV2(endTimeBuffer);
             return stream.ToArray();
@@ -59,8 +59,8 @@ namespace Selnetix.FC8800.Struct
         {
 
             // Start must be read before end because both advance the shared offset.
-            this.StartTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.HHSS, ref offSet);
-            this.EndTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.HHSS, ref offSet);
+            this.StartTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.HM, ref offSet);
+            this.EndTime = FormatConvertHelper.ConvertToTimeSpan(buffer, DateTimeType.HM, ref offSet);
         }
     }
 }

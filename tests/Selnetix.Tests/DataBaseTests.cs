@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Threading.Tasks;
+using MySql.Data.MySqlClient;
+using Selnetix.DataBase;
+using Xunit;
+
+namespace Selnetix.Tests
+{
+    /// <summary>
+    /// 043 MySql path as 069's DBHandler uses it: Open on the service, then queued
+    /// ExcuteSqlNonQuery / ExcuteSqlQuery with callbacks run by the executor threads.
+    /// </summary>
+    public class DataBaseTests
+    {
+        private static Tuple<T, Exception> Wait<T>(Action<Action<T, Exception>> run)
+        {
+            var tcs = new TaskCompletionSource<Tuple<T, Exception>>();
+            run((r, e) => tcs.TrySetResult(Tuple.Create(r, e)));
+            Assert.True(tcs.Task.Wait(TimeSpan.FromSeconds(30)), "callback not called");
+            return tcs.Task.Result;
+        }
+
+        private static void WithService(string prefix, Action<MySqlDataBaseService> body)
+        {
+            string db = MariaDb.CreateDatabase(prefix);
+            var service = MySqlDataBaseService.NewInstance();
+            try
+            {
+                Assert.True(service.Open(MariaDb.Host, db, MariaDb.User, MariaDb.Password, int.Parse(MariaDb.Port), true));
+                body(service);
+            }
+            finally
+            {
+                service.Close();
+                MariaDb.DropDatabase(db);
+            }
+        }
+
+        [Fact]
+        public void NonQueryAndQueryRunWithParameters()
+        {
+            WithService("dbt_param", s =>
+            {
+                Assert.Null(Wait<int>(cb => s.ExcuteSqlNonQuery("CREATE TABLE Card (Id INT, Name VARCHAR(20))", cb)).Item2);
+                var insert = s.GetDbDbParameterArrayFrom(new List<ParamsInfo> { new ParamsInfo("@id", 7), new ParamsInfo("@name", "张三'); --") });
+                var inserted = Wait<int>(cb => s.ExcuteSqlNonQuery("INSERT INTO Card (Id, Name) VALUES (@id, @name)", insert, cb));
+                Assert.Null(inserted.Item2);
+                Assert.Equal(1, inserted.Item1);
+
+                var select = s.GetDbDbParameterArrayFrom(new List<ParamsInfo> { new ParamsInfo("@id", 7, (int)MySqlDbType.Int32) });
+                var rows = Wait<DataTable>(cb => s.ExcuteSqlQuery("SELECT Name FROM Card WHERE Id = @id", select, cb));
+                Assert.Null(rows.Item2);
+                Assert.Equal(1, rows.Item1.Rows.Count);
+                Assert.Equal("张三'); --", rows.Item1.Rows[0]["Name"]);
+            });
+        }
+
+        [Fact]
+        public void BadSqlReportsErrorThroughCallback()
+        {
+            WithService("dbt_bad", s =>
+            {
+                var result = Wait<int>(cb => s.ExcuteSqlNonQuery("INSERT INTO NoSuchTable VALUES (1)", cb));
+                Assert.Equal(-1, result.Item1);
+                Assert.IsType<MySqlException>(result.Item2);
+
+                // The executor keeps running after the failure.
+                Assert.Null(Wait<DataTable>(cb => s.ExcuteSqlQuery("SELECT 1", cb)).Item2);
+            });
+        }
+    }
+}
