@@ -1,5 +1,4 @@
 using UpdateApp;
-using Selnetix.Zip;
 
 namespace UpdateApp
 {

@@ -96,7 +96,7 @@ namespace UpdateApp
                 //读取文件
                 XElement EntireNode = XElement.Load(path);
                 //计算
-                CurrentDBType = DataBaseType.Undefined;
+                CurrentDBType = DataBaseType.Unknown;
                 XElement eleService = EntireNode.Element("Service");
                 if (eleService == null)
                 {
@@ -155,7 +155,7 @@ namespace UpdateApp
                 if (eleService.Attribute("ValidType") != null && eleService.Attribute("ValidType").Value != null && int.TryParse(eleService.Attribute("ValidType").Value, out tempDBType))
                 {
                     ValidType = (SqlValidType)tempDBType;
-                    IsUseUserName = ValidType == SqlValidType.SqlServerValid ? true : false;
+                    IsUseUserName = ValidType == SqlValidType.SqlServer ? true : false;
                 }
 
                 if (eleService.Attribute("UserName") != null)

@@ -25,8 +25,8 @@ namespace Selnetix.Mellatro.Command
         public void ToBytes(System.IO.Stream stream, List<object> paramDatas)
         {
             SDIDType sdid = (SDIDType)paramDatas[0];
-            byte[] bStartDT = FormatConvertHelper.ConvertToByteArray((DateTime)paramDatas[1], DateTimeType.yyyyMMdd);
-            byte[] bEndDT = FormatConvertHelper.ConvertToByteArray((DateTime)paramDatas[2], DateTimeType.yyyyMMdd);
+            byte[] bStartDT = FormatConvertHelper.ConvertToByteArray((DateTime)paramDatas[1], DateTimeType.YMD);
+            byte[] bEndDT = FormatConvertHelper.ConvertToByteArray((DateTime)paramDatas[2], DateTimeType.YMD);
             BaseParseUtility.WriteObject(stream, (byte)sdid);
             BaseParseUtility.WriteObject(stream, bStartDT);
             BaseParseUtility.WriteObject(stream, bEndDT);

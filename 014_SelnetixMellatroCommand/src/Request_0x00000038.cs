@@ -23,7 +23,7 @@ namespace Selnetix.Mellatro.Command
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet) { }
         public void ToBytes(System.IO.Stream stream, List<object> paramDatas)
         {
-            byte[] bDT = FormatConvertHelper.ConvertToByteArray((DateTime)paramDatas[0], DateTimeType.yyyyMMdd);
+            byte[] bDT = FormatConvertHelper.ConvertToByteArray((DateTime)paramDatas[0], DateTimeType.YMD);
             BaseParseUtility.WriteObject(stream, bDT);
         }
         #endregion

@@ -34,8 +34,8 @@ namespace Selnetix.Mellatro.Command
         {
             SDIDType sdt = (SDIDType)paramDatas[0];
             GroupIndex gi = (GroupIndex)paramDatas[1];
-            byte[] timeSpanStart = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[2], DateTimeType.HHmm);
-            byte[] timeSpanEnd = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[3], DateTimeType.HHmm);
+            byte[] timeSpanStart = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[2], DateTimeType.HM);
+            byte[] timeSpanEnd = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[3], DateTimeType.HM);
             // The order is fixed on the wire: SDID byte, group byte, start HHmm, end HHmm.
             BaseParseUtility.WriteObject(stream, (byte)sdt);
             BaseParseUtility.WriteObject(stream, (byte)gi);

@@ -28,8 +28,8 @@ namespace Selnetix.Mellatro.Command
             GroupIndex grpNo = (GroupIndex)paramDatas[1];
             // Only the time of day is used; a TimeSpan of a day or more is left to
             // FormatConvertHelper to handle.
-            byte[] startTime= FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[2], DateTimeType.HHmmss);
-            byte[] endTime = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[3], DateTimeType.HHmmss);
+            byte[] startTime= FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[2], DateTimeType.HMS);
+            byte[] endTime = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[3], DateTimeType.HMS);
             BaseParseUtility.WriteObject(stream, (byte)sdid);
             BaseParseUtility.WriteObject(stream, (byte)grpNo);
             BaseParseUtility.WriteObject(stream, startTime);

@@ -28,8 +28,8 @@ namespace Selnetix.Mellatro.Command
             SDIDType sdid = (SDIDType)paramDatas[0];
             OpenDoorMode odm = (OpenDoorMode)paramDatas[1];
             GroupIndex gi = (GroupIndex)paramDatas[2];
-            byte[] timeSpanStart = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[3], DateTimeType.HHmm);
-            byte[] timeSpanEnd = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[4], DateTimeType.HHmm);
+            byte[] timeSpanStart = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[3], DateTimeType.HM);
+            byte[] timeSpanEnd = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[4], DateTimeType.HM);
 
             //高4位为开门模式，低4位为组号
             string strMode = Convert.ToString((byte)odm, 2).PadLeft(4, '0');

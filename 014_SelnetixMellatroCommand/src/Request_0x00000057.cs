@@ -31,8 +31,8 @@ namespace Selnetix.Mellatro.Command
         {
             SDIDType sdid = (SDIDType)paramDatas[0];
             GroupIndex gi = (GroupIndex)paramDatas[1];
-            byte[] timeSpanStart = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[2], DateTimeType.HHmm);
-            byte[] timeSpanEnd = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[3], DateTimeType.HHmm);
+            byte[] timeSpanStart = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[2], DateTimeType.HM);
+            byte[] timeSpanEnd = FormatConvertHelper.ConvertToByteArray((TimeSpan)paramDatas[3], DateTimeType.HM);
 
             BaseParseUtility.WriteObject(stream, (byte)sdid);
             BaseParseUtility.WriteObject(stream, (byte)gi);

@@ -37,8 +37,8 @@ namespace Selnetix.Mellatro.Command
             Array.Copy(bodyByteArray, offSet, beginTimeArray, 0, beginTimeArray.Length);
             Array.Copy(bodyByteArray, offSet + beginTimeArray.Length, endTimeArray, 0, endTimeArray.Length);
 
-            TimeSpan beginTime = FormatConvertHelper.ConvertToTimeV2(beginTimeArray, DateTimeType.Normal);
-            TimeSpan endTime = FormatConvertHelper.ConvertToTimeV2(endTimeArray, DateTimeType.Normal);
+            TimeSpan beginTime = FormatConvertHelper.ConvertToTimeV2(beginTimeArray, DateTimeType.HM);
+            TimeSpan endTime = FormatConvertHelper.ConvertToTimeV2(endTimeArray, DateTimeType.HM);
 
             // The list order is door, group, begin, end.
             paramDatas.Add(doorIndex);

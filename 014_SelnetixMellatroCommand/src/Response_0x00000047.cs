@@ -36,8 +36,8 @@ namespace Selnetix.Mellatro.Command
             Array.Copy(bodyByteArray, offSet, beginTimeArray, 0, beginTimeArray.Length);
             Array.Copy(bodyByteArray, offSet + beginTimeArray.Length, endTimeArray, 0, endTimeArray.Length);
 
-            TimeSpan beginTime = FormatConvertHelper.ConvertToTimeV2(beginTimeArray, DateTimeType.Normal);
-            TimeSpan endTime = FormatConvertHelper.ConvertToTimeV2(endTimeArray, DateTimeType.Normal);
+            TimeSpan beginTime = FormatConvertHelper.ConvertToTimeV2(beginTimeArray, DateTimeType.HM);
+            TimeSpan endTime = FormatConvertHelper.ConvertToTimeV2(endTimeArray, DateTimeType.HM);
 
             // The byte is padded to eight binary digits so the split always lands on the nibble
             // boundary. The high nibble is the open-door mode and the low nibble is the time

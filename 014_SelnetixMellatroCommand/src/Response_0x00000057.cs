@@ -38,9 +38,9 @@ namespace Selnetix.Mellatro.Command
             Array.Copy(bodyByteArray, offSet, beginTimeArray, 0, beginTimeArray.Length);
             Array.Copy(bodyByteArray, offSet + beginTimeArray.Length, endTimeArray, 0, endTimeArray.Length);
 
-            // Both times use the Normal format. The results are times of day, not full dates.
-            TimeSpan beginTime = FormatConvertHelper.ConvertToTimeV2(beginTimeArray, DateTimeType.Normal);
-            TimeSpan endTime = FormatConvertHelper.ConvertToTimeV2(endTimeArray, DateTimeType.Normal);
+            // Both times use the HM format. The results are times of day, not full dates.
+            TimeSpan beginTime = FormatConvertHelper.ConvertToTimeV2(beginTimeArray, DateTimeType.HM);
+            TimeSpan endTime = FormatConvertHelper.ConvertToTimeV2(endTimeArray, DateTimeType.HM);
 
             // The list order is door, group, begin, end.
             paramDatas.Add(doorIndex);

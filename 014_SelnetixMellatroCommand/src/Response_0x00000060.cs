@@ -31,7 +31,7 @@ namespace Selnetix.Mellatro.Command
             StateType stateType = (StateType)BaseParseUtility.ReadByte(bodyByteArray, ref offSet);
             string verisonTime = BaseParseUtility.ReadASCII(bodyByteArray,ref offSet,6);
             // ConvertToDateV2 advances offSet past the date field itself.
-            DateTime nowTime = FormatConvertHelper.ConvertToDateV2(bodyByteArray, DateTimeType.HourMinFullChinese, ref offSet);
+            DateTime nowTime = FormatConvertHelper.ConvertToDateV2(bodyByteArray, DateTimeType.YMDHM, ref offSet);
             // The device sends no seconds, so the local clock's second and millisecond fill them
             // in. The result is therefore not exactly repeatable for the same bytes.
             nowTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, nowTime.Hour, nowTime.Minute, DateTime.Now.Second, DateTime.Now.Millisecond);

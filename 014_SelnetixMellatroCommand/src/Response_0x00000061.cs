@@ -31,7 +31,7 @@ namespace Selnetix.Mellatro.Command
             StateType stateType = (StateType)BaseParseUtility.ReadByte(bodyByteArray, ref offSet);
             string verisonTime = BaseParseUtility.ReadASCII(bodyByteArray, ref offSet, 6);
             // ConvertToDateV2 advances offSet past the date field itself.
-            DateTime nowTime = FormatConvertHelper.ConvertToDateV2(bodyByteArray, DateTimeType.HourMinFullChinese, ref offSet);
+            DateTime nowTime = FormatConvertHelper.ConvertToDateV2(bodyByteArray, DateTimeType.YMDHM, ref offSet);
             // The seconds and milliseconds come from the local clock, because the message carries
             // only hours and minutes.
             nowTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, nowTime.Hour, nowTime.Minute, DateTime.Now.Second, DateTime.Now.Millisecond);

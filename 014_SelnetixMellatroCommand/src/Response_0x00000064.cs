@@ -22,13 +22,13 @@ namespace Selnetix.Mellatro.Command
         }
 
         /// <summary>
-        /// Layout is a host index byte followed by a date in HourMinFullChinese form that ends at
+        /// Layout is a host index byte followed by a date in YMDHM form that ends at
         /// the minute.
         /// </summary>
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
         {
             SDIDType mainHostIndex = (SDIDType)BaseParseUtility.ReadByte(bodyByteArray, ref offSet);
-            DateTime nowTime = FormatConvertHelper.ConvertToDateV2(bodyByteArray, DateTimeType.HourMinFullChinese, ref offSet);
+            DateTime nowTime = FormatConvertHelper.ConvertToDateV2(bodyByteArray, DateTimeType.YMDHM, ref offSet);
             // The seconds and milliseconds are taken from DateTime.Now, so two decodes of the same
             // bytes can differ.
             nowTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, nowTime.Hour, nowTime.Minute, DateTime.Now.Second, DateTime.Now.Millisecond);

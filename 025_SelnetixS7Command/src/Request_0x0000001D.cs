@@ -22,7 +22,7 @@ namespace Selnetix.S7.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.eRequest; }
+            get { return MsgType.Request; }
         }
 
         /// <summary>

@@ -36,9 +36,9 @@ namespace Selnetix.S7.Command
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
         {
             // Only number and name are read, 20 bytes in all, so offSet moves by exactly 20; the
-            // card type is fixed to IDCard rather than read.
+            // card type is fixed to Main rather than read.
             CardInfo userInfo = new CardInfo();
-            userInfo.CardType = UserCardTypeS7.IDCard;
+            userInfo.CardType = UserCardTypeS7.Main;
             // Number and name use different readers, ReadASCII and ReadASCIIV2, which may trim
             // padding differently; keep each as is when changing field widths.
             userInfo.CardNo = BaseParseUtility.ReadASCII(bodyByteArray, ref offSet, 10);       //用户编号.

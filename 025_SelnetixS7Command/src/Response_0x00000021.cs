@@ -39,9 +39,9 @@ namespace Selnetix.S7.Command
             // name, one byte holiday flag, one byte door rights, then the expiry; each read
             // advances offSet past its field.
             CardInfo userInfo = new CardInfo();
-            // This reply always reports a Password card type; the body carries no type byte of its
+            // This reply always reports a User card type; the body carries no type byte of its
             // own.
-            userInfo.CardType = UserCardTypeS7.Password;
+            userInfo.CardType = UserCardTypeS7.User;
             userInfo.CardNo = BaseParseUtility.ReadASCII(bodyByteArray, ref offSet, 10);       //用户编号.
             userInfo.Name = BaseParseUtility.ReadASCIIV2(bodyByteArray, ref offSet, 10);       //用户持卡人姓名.
             // The raw byte is cast to UseType without a range check, so an unknown value passes
@@ -49,7 +49,7 @@ namespace Selnetix.S7.Command
             userInfo.UseHolidayLimit = (UseType)BaseParseUtility.ReadByte(bodyByteArray, ref offSet);
             userInfo.PassAuthority = BaseParseUtility.ReadByte(bodyByteArray, ref offSet);                          //通门权限
             // Expiry is read last, so offSet ends after it and the caller continues from there.
-            userInfo.ValidityTime = FormatConvertHelper.ConvertToDateV2(bodyByteArray, DateTimeType.HHMM, ref offSet);   //有效期至
+            userInfo.ValidityTime = FormatConvertHelper.ConvertToDateV2(bodyByteArray, DateTimeType.HM, ref offSet);   //有效期至
             paramDatas.Add(userInfo);
         }
         /// <summary>

@@ -19,7 +19,7 @@ namespace Selnetix.S7.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.eResponse; }
+            get { return MsgType.Response; }
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace Selnetix.S7.Command
 
                 StateType stateType = (StateType)BaseParseUtility.ReadByte(bodyByteArray, ref offSet);
                 cardNo = BaseParseUtility.ReadASCII(bodyByteArray, ref offSet, 10);
-                dateTimeByuAnalysis = FormatConvertHelper.ConvertToDateV2(bodyByteArray, DateTimeType.YYYYMMddHHmm, ref offSet);
+                dateTimeByuAnalysis = FormatConvertHelper.ConvertToDateV2(bodyByteArray, DateTimeType.YMDHM, ref offSet);
                  
                 paramDatas.Add(stateType);
                 paramDatas.Add(cardNo);

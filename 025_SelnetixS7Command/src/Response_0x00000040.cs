@@ -19,11 +19,11 @@ namespace Selnetix.S7.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.eResponse; }
+            get { return MsgType.Response; }
         }
 
         /// <summary>
-        /// Layout is an index byte, then two 4-byte HHmmssfff times.
+        /// Layout is an index byte, then two 4-byte HHmm times.
         /// </summary>
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
         {
@@ -37,8 +37,8 @@ namespace Selnetix.S7.Command
             Array.Copy(bodyByteArray, offSet, startTimeByteArray, 0, startTimeByteArray.Length);
             Array.Copy(bodyByteArray, offSet + startTimeByteArray.Length, endTimeByteArray, 0, endTimeByteArray.Length);
 
-            TimeSpan startTime = FormatConvertHelper.ConvertToTimeV2(startTimeByteArray, DateTimeType.HHmmssfff);
-            TimeSpan endTime = FormatConvertHelper.ConvertToTimeV2(endTimeByteArray, DateTimeType.HHmmssfff);
+            TimeSpan startTime = FormatConvertHelper.ConvertToTimeV2(startTimeByteArray, DateTimeType.HM);
+            TimeSpan endTime = FormatConvertHelper.ConvertToTimeV2(endTimeByteArray, DateTimeType.HM);
 
             paramDatas.Add(passTimeIdx);
             paramDatas.Add(startTime);

@@ -20,11 +20,11 @@ namespace Selnetix.S7.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.eResponse; }
+            get { return MsgType.Response; }
         }
 
         /// <summary>
-        /// Takes 4 bytes at offSet and converts them to a TimeSpan in HHmmssfff layout. offSet is
+        /// Takes 4 bytes at offSet and converts them to a TimeSpan in HHmm layout. offSet is
         /// not advanced.
         /// </summary>
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -34,7 +34,7 @@ namespace Selnetix.S7.Command
             // Throws if fewer than 4 bytes remain after offSet.
             Array.Copy(bodyByteArray, offSet, timeByteArray, 0, timeByteArray.Length);
 
-         TimeSpan timeSpan= FormatConvertHelper.ConvertToTimeV2(timeByteArray, DateTimeType.HHmmssfff);
+         TimeSpan timeSpan= FormatConvertHelper.ConvertToTimeV2(timeByteArray, DateTimeType.HM);
 
             paramDatas.Add(timeSpan);
          

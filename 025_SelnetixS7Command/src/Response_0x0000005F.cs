@@ -18,7 +18,7 @@ namespace Selnetix.S7.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.eResponse; }
+            get { return MsgType.Response; }
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace Selnetix.S7.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.eResponse; }
+            get { return MsgType.Response; }
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Selnetix.S7.Command
 
             StateType type = (StateType)BaseParseUtility.ReadByte(bodyByteArray, ref offSet);
             string cardNo = BaseParseUtility.ReadASCII(bodyByteArray, ref offSet, 10);
-            DateTime dateTime = FormatConvertHelper.ConvertToDateV2(bodyByteArray,DateTimeType.YYYYMMddHHmm,ref offSet);
+            DateTime dateTime = FormatConvertHelper.ConvertToDateV2(bodyByteArray,DateTimeType.YMDHM,ref offSet);
 
             if (!string.IsNullOrWhiteSpace(cardNo))
             {

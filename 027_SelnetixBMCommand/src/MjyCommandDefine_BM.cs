@@ -20,7 +20,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -89,7 +89,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -122,7 +122,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -154,7 +154,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -187,7 +187,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -218,7 +218,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -252,7 +252,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -282,7 +282,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -316,7 +316,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -345,7 +345,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -376,7 +376,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -405,7 +405,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -436,7 +436,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -465,7 +465,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -496,7 +496,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -525,7 +525,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -554,7 +554,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -585,7 +585,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -618,7 +618,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -649,7 +649,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -679,7 +679,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -713,7 +713,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -745,7 +745,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -775,7 +775,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -824,7 +824,7 @@ namespace Selnetix.BM.Command
         {
             get
             {
-                return MsgType.Normal;
+                return MsgType.Request;
             }
         }
 
@@ -873,7 +873,7 @@ namespace Selnetix.BM.Command
         {
             get
             {
-                return MsgType.Normal;
+                return MsgType.Request;
             }
         }
 
@@ -911,7 +911,7 @@ namespace Selnetix.BM.Command
         {
             get
             {
-                return MsgType.Normal;
+                return MsgType.Request;
             }
         }
 
@@ -947,7 +947,7 @@ namespace Selnetix.BM.Command
         {
             get
             {
-                return MsgType.Normal;
+                return MsgType.Request;
             }
         }
 
@@ -981,7 +981,7 @@ namespace Selnetix.BM.Command
         {
             get
             {
-                return MsgType.Normal;
+                return MsgType.Request;
             }
         }
 
@@ -1013,7 +1013,7 @@ namespace Selnetix.BM.Command
         {
             get
             {
-                return MsgType.Normal;
+                return MsgType.Request;
             }
         }
 
@@ -1044,7 +1044,7 @@ namespace Selnetix.BM.Command
         {
             get
             {
-                return MsgType.Normal;
+                return MsgType.Request;
             }
         }
 
@@ -1076,7 +1076,7 @@ namespace Selnetix.BM.Command
         {
             get
             {
-                return MsgType.Normal;
+                return MsgType.Request;
             }
         }
 
@@ -1119,7 +1119,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -1147,7 +1147,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -1185,7 +1185,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -1222,7 +1222,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -1251,7 +1251,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -1281,7 +1281,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -1311,7 +1311,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -1339,7 +1339,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -1377,7 +1377,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -1405,7 +1405,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
@@ -1433,7 +1433,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)

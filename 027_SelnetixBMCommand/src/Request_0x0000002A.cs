@@ -21,7 +21,7 @@ namespace Selnetix.BM.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.请求命令; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)

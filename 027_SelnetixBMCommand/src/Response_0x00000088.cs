@@ -40,13 +40,13 @@ namespace Selnetix.BM.Command
                     case RecordModuleType.ReadCard:
                         baseRecordHandle = BaseParseUtility.ReadClassV2<RecordReadCardFormatInfoBM>(bodyByteArray, ref offSet);
                         break;
-                    case RecordModuleType.OpenDoorResult:
+                    case RecordModuleType.GoOutSwitch:
                         baseRecordHandle = BaseParseUtility.ReadClassV2<RecordOutSwitchFormatInfo>(bodyByteArray, ref offSet);
                         break;
-                    case RecordModuleType.DoorSsenor:
+                    case RecordModuleType.DoorSensor:
                         baseRecordHandle = BaseParseUtility.ReadClassV2<RecordDoorSensorFormatInfo>(bodyByteArray, ref offSet);
                         break; 
-                    case RecordModuleType.Remote:
+                    case RecordModuleType.SoftwareOperator:
                         baseRecordHandle = BaseParseUtility.ReadClassV2<RecordRemoteOpenDoorFormatInfo>(bodyByteArray, ref offSet);
                         break;
                     case RecordModuleType.Alarm:

@@ -18,7 +18,7 @@ namespace Selnetix.FC8864.Command
 
         public MsgType MsgType
         {
-            get { return MsgType.NORMAL; }
+            get { return MsgType.Request; }
         }
 
         public void ToBody(List<object> paramDatas, byte[] bodyByteArray, ref int offSet)

@@ -11,7 +11,7 @@ namespace Selnetix.FC8864.Command
 
         public int MsgID { get{ return 0x4F; } }
 
-        public MsgType MsgType { get { return MsgType.请求AskData; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
          
         /// <summary>
         /// Message 0x4F carries no body: ToBytes writes nothing, so the request is the message

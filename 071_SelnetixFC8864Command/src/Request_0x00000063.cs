@@ -10,7 +10,7 @@ namespace Selnetix.FC8864.Command
 		 
 		public int MsgID { get { return 99; } } 
 		 
-		public MsgType MsgType { get{ return MsgType.请求AskData; } } 
+		public MsgType MsgType { get{ return MsgType.Request; } } 
 
 		public void ToBody(List                                         <object>                                  paramDatas, byte[] bodyByteArray, ref int offSet)
 		{
