@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Selnetix.Comm;
-using Selnetix.Comm.Event;
 using Selnetix.Comm.Helper;
 using Selnetix.Language;
 

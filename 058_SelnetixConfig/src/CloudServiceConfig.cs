@@ -55,8 +55,8 @@ namespace Selnetix.Config
             try
             {
                 // This is reset on every read, so a file without DBType, or without a Service
-                // element, yields DataBaseType.None.
-                CurrentDBType = DataBaseType.None;
+                // element, yields DataBaseType.Unknown.
+                CurrentDBType = DataBaseType.Unknown;
                 XElement xService = xRoot.Element("Service");
 
                 if (xService == null)
@@ -109,7 +109,7 @@ namespace Selnetix.Config
                     ValidType = (SqlValidType)p;
                     // IsUseUserName follows ValidType only when ValidType parses; otherwise it
                     // keeps its previous value.
-                    IsUseUserName = ValidType == SqlValidType.Mode_SqlServer;
+                    IsUseUserName = ValidType == SqlValidType.SqlServer;
                 }
                 if (xService.Attribute("UserName") != null && xService.Attribute("UserName").Value != null)
                 {

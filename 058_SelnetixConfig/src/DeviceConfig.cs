@@ -4,7 +4,6 @@ using System.Linq;
 using System.Security.Cryptography;
 
 using Selnetix.Comm;
-using Selnetix.Comm.Event;
 using Selnetix.Comm.Helper;
 using Selnetix.Language;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 
 using Selnetix.Comm;
-using Selnetix.Comm.Event;
 using Selnetix.Comm.Helper;
 using Selnetix.Language;
 

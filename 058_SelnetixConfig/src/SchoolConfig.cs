@@ -1,7 +1,6 @@
 using System;
 
 using Selnetix.Comm;
-using Selnetix.Comm.Event;
 using Selnetix.Comm.Helper;
 using Selnetix.Language;
 

@@ -97,8 +97,8 @@ namespace Selnetix.Config
             try
             {
                 // CurrentDBType is reset before reading so that a missing or unparsable DBType
-                // attribute leaves it as Unknow rather than a value from an earlier load.
-                this.CurrentDBType = DataBaseType.Unknow;
+                // attribute leaves it as Unknown rather than a value from an earlier load.
+                this.CurrentDBType = DataBaseType.Unknown;
                 XElement xDbElement = xRoot.Element("Service");
 
                 if (xDbElement == null)
@@ -141,7 +141,7 @@ namespace Selnetix.Config
                     this.ValidType = (SqlValidType)iSet;
                     // IsUseUserName is derived only when ValidType parses; otherwise both keep
                     // their previous values.
-                    this.IsUseUserName = this.ValidType == SqlValidType.IsUserName;
+                    this.IsUseUserName = this.ValidType == SqlValidType.SqlServer;
                 }
                 if (xDbElement.Attribute("UserName") != null && xDbElement.Attribute("UserName").Value != null)
                 {
