@@ -203,12 +203,12 @@ namespace Selnetix.Communication
                     }
                     catch (System.Exception ex)
                     {
-                        Selnetix.Comm.Log.WriteLog(string.Format("在主线程上回调了消息委托异常, 原因: {0}", ex.Message), LogLevel.ERROR);
+                        Selnetix.Comm.Log.WriteLog(string.Format("在主线程上回调了消息委托异常, 原因: {0}", ex.Message), LogLevel.Error);
                     }
                 }
                 else
                 {
-                    Selnetix.Comm.Log.WriteLog(string.Format("在主线程上回调方法时既没有重写InvokeAsyncProcessCommMethod方法也没有设置CommunicatorHelper.AsyncProcessCommMethod委托, 连接类型({0})", this.GetType()), LogLevel.ERROR);
+                    Selnetix.Comm.Log.WriteLog(string.Format("在主线程上回调方法时既没有重写InvokeAsyncProcessCommMethod方法也没有设置CommunicatorHelper.AsyncProcessCommMethod委托, 连接类型({0})", this.GetType()), LogLevel.Error);
                 }
             }
         }
@@ -218,7 +218,7 @@ namespace Selnetix.Communication
         /// </summary>
         protected virtual void Reconnect()
         {
-            Log.WriteLog("重连方法未在子类中重写, 所以不支持自动重连!", LogLevel.ERROR);
+            Log.WriteLog("重连方法未在子类中重写, 所以不支持自动重连!", LogLevel.Error);
         }
 
         #region Reconnect
@@ -479,7 +479,7 @@ namespace Selnetix.Communication
         /// </summary>
         void m_wrapMessageHandler_MessageBagParsedFailed(object sender, EventArgs e)
         {
-            Log.WriteLog(string.Format("连接({0})解析包装协议失败", this.ToString()), LogLevel.ERROR);
+            Log.WriteLog(string.Format("连接({0})解析包装协议失败", this.ToString()), LogLevel.Error);
             this.CloseCore();
         }
 
@@ -541,7 +541,7 @@ namespace Selnetix.Communication
                 }
                 catch (System.Exception ex)
                 {
-                    Log.WriteLog(string.Format("触发超时回调委托异常, 原因: {0}", ex.Message), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("触发超时回调委托异常, 原因: {0}", ex.Message), LogLevel.Error);
                 }
                 finally
                 {
@@ -563,6 +563,42 @@ namespace Selnetix.Communication
                     m_timeoutChecker.Elapsed -= m_timeoutChecker_Elapsed;
                     m_timeoutChecker.Dispose();
                     m_timeoutChecker = null;
+                }
+            }
+        }
+        /// <summary>
+        /// 引发超时回调: 已超过超时时长的请求(或isAll为true时全部待回调请求)以超时方式回调;
+        /// IsRemoveCallback为false的请求超时后保留回调并重新计时(isAll时一律移除)
+        /// </summary>
+        /// <param name="isAll">是否将全部待回调请求视为超时(关闭连接时)</param>
+        private void TriggerCallbackTimeout(bool isAll)
+        {
+            var timeoutList = new List<MessageBagInteractiveData<TMessageBagHead, TMessageBag>>();
+            lock (m_msgBagCallbackLock)
+            {
+                DateTime now = DateTime.Now;
+                foreach (var key in m_messageBagInteractiveDataDic.Keys.ToList())
+                {
+                    var data = m_messageBagInteractiveDataDic[key];
+                    if (isAll || (data.ApplyTimeOut && (now - data.RequestTime).TotalMilliseconds >= data.TimeOutInterval))
+                    {
+                        if (isAll || data.IsRemoveCallback)
+                        {
+                            m_messageBagInteractiveDataDic.Remove(key);
+                        }
+                        else
+                        {
+                            data.RequestTime = now;
+                        }
+                        timeoutList.Add(data);
+                    }
+                }
+            }
+            foreach (var data in timeoutList)
+            {
+                if (data.ResponseCallback != null)
+                {
+                    FireResponseCallBack(data.ResponseCallback, data.MessageBagRequester, null, data.RequestMessageBag, true, data.UserData);
                 }
             }
         }
@@ -672,7 +708,7 @@ namespace Selnetix.Communication
             }
             catch (System.Exception ex)
             {
-                Log.WriteLog(string.Format("心跳包异常, 原因: {0}", ex.Message), LogLevel.ERROR);
+                Log.WriteLog(string.Format("心跳包异常, 原因: {0}", ex.Message), LogLevel.Error);
             }
             finally
             {
@@ -854,7 +890,7 @@ namespace Selnetix.Communication
                     // A message that serializes to nothing is not sent and not registered, and the
                     // caller gets 0 back.
                     orderID = 0;
-                    Log.WriteLog(string.Format("解析消息包{0}出错, 解析出的字节数组为空或长度为0", messageBag), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("解析消息包{0}出错, 解析出的字节数组为空或长度为0", messageBag), LogLevel.Error);
                 }
             }
             return orderID;
@@ -1077,7 +1113,7 @@ namespace Selnetix.Communication
                                                 }
                                                 catch (Exception ex)
                                                 {
-                                                    Log.WriteLog(string.Format("调用消息完成委托出现错误，原因：{0}", ex.Message), LogLevel.ERROR);
+                                                    Log.WriteLog(string.Format("调用消息完成委托出现错误，原因：{0}", ex.Message), LogLevel.Error);
                                                 }
                                             }
                                         }
@@ -1117,11 +1153,11 @@ namespace Selnetix.Communication
             {
                 if (msgRequest == null)
                 {
-                    Selnetix.Comm.Log.WriteLog("引发超时回调委托", LogLevel.ERROR);
+                    Selnetix.Comm.Log.WriteLog("引发超时回调委托", LogLevel.Error);
                 }
                 else
                 {
-                    Selnetix.Comm.Log.WriteLog(string.Format("引发超时回调委托消息(事务号: {0}, 命令号: 0x{1:X}, 类型: {2})", msgRequest.OrderID, msgRequest.Head.MsgID, msgRequest.GetType()), LogLevel.ERROR);
+                    Selnetix.Comm.Log.WriteLog(string.Format("引发超时回调委托消息(事务号: {0}, 命令号: 0x{1:X}, 类型: {2})", msgRequest.OrderID, msgRequest.Head.MsgID, msgRequest.GetType()), LogLevel.Error);
                 }
                 if (IsOpen)
                 {
@@ -1131,7 +1167,7 @@ namespace Selnetix.Communication
                     m_timeoutMsgBagCount++;
                     if (UseTimeoutAutoClose && m_timeoutMsgBagCount >= MAX_TIMEOUT_MSGBAG_COUNT)
                     {
-                        Selnetix.Comm.Log.WriteLog(string.Format("超时的消息己超时过最大的{0}包, 将断开连接", MAX_TIMEOUT_MSGBAG_COUNT), LogLevel.ERROR);
+                        Selnetix.Comm.Log.WriteLog(string.Format("超时的消息己超时过最大的{0}包, 将断开连接", MAX_TIMEOUT_MSGBAG_COUNT), LogLevel.Error);
                         //OPC通讯不需要关闭底层通道,机器人及运控系统要关闭
                         CloseCore();
                     }
@@ -1156,8 +1192,8 @@ namespace Selnetix.Communication
                     }
                     catch (System.Exception ex)
                     {
-                        Log.WriteLog(string.Format("在工作线程上回调了消息委托异常1, 原因: {0}", ex.Message), LogLevel.ERROR);
-                        Log.WriteLog(string.Format("在工作线程上回调了消息委托异常1, 堆栈: {0}", ex.StackTrace), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("在工作线程上回调了消息委托异常1, 原因: {0}", ex.Message), LogLevel.Error);
+                        Log.WriteLog(string.Format("在工作线程上回调了消息委托异常1, 堆栈: {0}", ex.StackTrace), LogLevel.Error);
                     }
                 };
                 // Timeout callbacks run inline on the thread that detected the timeout. They do
@@ -1193,8 +1229,8 @@ namespace Selnetix.Communication
                     }
                     catch (System.Exception ex)
                     {
-                        Log.WriteLog(string.Format("在工作线程上回调了消息委托异常2, 原因: {0}", ex.Message), LogLevel.ERROR);
-                        Log.WriteLog(string.Format("在工作线程上回调了消息委托异常2, 堆栈: {0}", ex.StackTrace), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("在工作线程上回调了消息委托异常2, 原因: {0}", ex.Message), LogLevel.Error);
+                        Log.WriteLog(string.Format("在工作线程上回调了消息委托异常2, 堆栈: {0}", ex.StackTrace), LogLevel.Error);
                     }
                 };
                 if (isTimeout)
@@ -1277,14 +1313,14 @@ namespace Selnetix.Communication
                                         }
                                         catch (System.Exception ex)
                                         {
-                                            Log.WriteLog(string.Format("引发消息回调异常, 原因: {0}", ex.Message), LogLevel.ERROR);
+                                            Log.WriteLog(string.Format("引发消息回调异常, 原因: {0}", ex.Message), LogLevel.Error);
                                         }
                                     }
                                 }
                             }
                             catch (System.Exception ex)
                             {
-                                Log.WriteLog(string.Format("引发消息回调异常2, 原因: {0}", ex.Message), LogLevel.ERROR);
+                                Log.WriteLog(string.Format("引发消息回调异常2, 原因: {0}", ex.Message), LogLevel.Error);
                             }
                         });
                     }
@@ -1295,7 +1331,7 @@ namespace Selnetix.Communication
         #region MessagePackager
         void m_messagePackager_PackageFailed(object sender, MessagePackageEventArgs e)
         {
-            Log.WriteLog(e.PackageLog, LogLevel.ERROR);
+            Log.WriteLog(e.PackageLog, LogLevel.Error);
         }
         void m_messagePackager_PackageSucceeded(object sender, MessagePackagSuceededEventArgs<TMessageBagHead> e)
         {
@@ -1350,7 +1386,7 @@ namespace Selnetix.Communication
                                         }
                                         catch (Exception ex)
                                         {
-                                            Log.WriteLog(string.Format("引发消息包回调出错, 原因: {0}", ex.Message), LogLevel.ERROR);
+                                            Log.WriteLog(string.Format("引发消息包回调出错, 原因: {0}", ex.Message), LogLevel.Error);
                                         }
                                     }
                                     // Only one pending request is served per incoming message,
@@ -1381,7 +1417,7 @@ namespace Selnetix.Communication
                             }
                             catch (Exception ex)
                             {
-                                Log.WriteLog(string.Format("引发消息包回调出错, 原因: {0}", ex.Message), LogLevel.ERROR);
+                                Log.WriteLog(string.Format("引发消息包回调出错, 原因: {0}", ex.Message), LogLevel.Error);
                             }
                         }
                     }
@@ -1400,7 +1436,7 @@ namespace Selnetix.Communication
                 }
                 catch (Exception ex)
                 {
-                    Log.WriteLog(string.Format("引发消息包(类型: {1}; 消息ID: 0x{2:X})接收事件出错, 原因: {0}", ex.StackTrace, messageBag, messageBag.Head.MsgID), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("引发消息包(类型: {1}; 消息ID: 0x{2:X})接收事件出错, 原因: {0}", ex.StackTrace, messageBag, messageBag.Head.MsgID), LogLevel.Error);
                 }
             }
         }
@@ -1522,7 +1558,7 @@ namespace Selnetix.Communication
                         catch (Exception ex)
                         {
                             TMessageBag messageBag = e.MessageBag;
-                            Log.WriteLog(string.Format("({0})处理消息(类型: {1}消息ID: 0x{2:X}, 事务号: {3}, 处理方法类类型: {4}, 方法: {5})发生异常: {6}", this, messageBag.GetType(), messageBag.Head.MsgID, messageBag.Head.OrderID, handler.Method.DeclaringType, handler.Method, ex.Message), LogLevel.ERROR);
+                            Log.WriteLog(string.Format("({0})处理消息(类型: {1}消息ID: 0x{2:X}, 事务号: {3}, 处理方法类类型: {4}, 方法: {5})发生异常: {6}", this, messageBag.GetType(), messageBag.Head.MsgID, messageBag.Head.OrderID, handler.Method.DeclaringType, handler.Method, ex.Message), LogLevel.Error);
                         }
                     }
                 }
@@ -1535,7 +1571,7 @@ namespace Selnetix.Communication
                 // and an error is logged.
                 if (IsOpen)
                 {
-                    Log.WriteLog(string.Format("引发消息包接收事件时没有监听器, HashCode: {0}", GetHashCode()), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("引发消息包接收事件时没有监听器, HashCode: {0}", GetHashCode()), LogLevel.Error);
                     lock (m_pendingMsgEventArgsListLock)
                     {
                         if (!m_pendingMsgEventArgsList.Contains(e))
@@ -1570,7 +1606,7 @@ namespace Selnetix.Communication
                                         {
                                             if (m_pendingMsgEventArgsList.Count > 0)
                                             {
-                                                Log.WriteLog(string.Format("引发Pending消息包接收事件, HashCode: {0}", GetHashCode()), LogLevel.ERROR);
+                                                Log.WriteLog(string.Format("引发Pending消息包接收事件, HashCode: {0}", GetHashCode()), LogLevel.Error);
                                                 foreach (var arg in m_pendingMsgEventArgsList)
                                                 {
                                                     // Cached messages are replayed through the context
@@ -1595,7 +1631,7 @@ namespace Selnetix.Communication
                         
                                 if (processingPendingMsg && m_pendingMsgEventArgsList.Count > 0)
                                 {
-                                    Selnetix.Comm.Log.WriteLog(string.Format("Pending消息包没有被处理, HashCode: {0}", GetHashCode()), LogLevel.ERROR);
+                                    Selnetix.Comm.Log.WriteLog(string.Format("Pending消息包没有被处理, HashCode: {0}", GetHashCode()), LogLevel.Error);
                                 }
                             });
                     }
@@ -1622,7 +1658,7 @@ namespace Selnetix.Communication
                 string connectDescription = this.StringFormat;
                 if (!string.IsNullOrEmpty(connectDescription))
                 {
-                    Selnetix.Comm.Log.WriteLog(string.Format("{0}断开连接", connectDescription), LogLevel.ERROR);
+                    Selnetix.Comm.Log.WriteLog(string.Format("{0}断开连接", connectDescription), LogLevel.Error);
                 }
                 Closed(this, e);
             }

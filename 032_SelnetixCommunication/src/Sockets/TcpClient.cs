@@ -161,13 +161,13 @@ namespace Selnetix.Communication.Sockets
                         m_clientSocketHandler = new SAEA.ClientSocketHandlerSAEA<TMessageBagHead, TMessageBag>(socket);
                         break;
                     default:
-                        Log.WriteLog(string.Format("实例化Tcp客户端的时候使用了未实现的Socket模式: {0}", socketImpMode), LogLevel.UsefulMessage);
+                        Log.WriteLog(string.Format("实例化Tcp客户端的时候使用了未实现的Socket模式: {0}", socketImpMode), LogLevel.Error);
                         break;
                 }
                 // Rewires the Communicator events to the new handler.
                 AttachClientSocketHandlerEvents();
 
-                Log.WriteLog(string.Format("{0}(IP地址: {1};端口: {2})将Socket模式设置为{3}", this, this.IPAddress, this.Port, this.ImpMode), LogLevel.UsefulMessage);
+                Log.WriteLog(string.Format("{0}(IP地址: {1};端口: {2})将Socket模式设置为{3}", this, this.IPAddress, this.Port, this.ImpMode), LogLevel.Info);
             }
         }
 
@@ -202,7 +202,7 @@ namespace Selnetix.Communication.Sockets
                     m_clientSocketHandler = new SAEA.ClientSocketHandlerSAEA<TMessageBagHead, TMessageBag>(ipAddress, port);
                     break;
                 default:
-                    Log.WriteLog(string.Format("实例化Tcp客户端的时候使用了未实现的Socket模式: {0}", socketImpMode), LogLevel.UsefulMessage);
+                    Log.WriteLog(string.Format("实例化Tcp客户端的时候使用了未实现的Socket模式: {0}", socketImpMode), LogLevel.Error);
                     // An unknown mode leaves the handler null. All members below then return
                     // defaults or do nothing, except Connect, which throws.
                     break;

@@ -35,7 +35,7 @@ namespace Selnetix.Communication.WrapMessage
            {
                foreach (var item in pwMessageBagData)
                {
-                   BaseParseUtility.WriteObject(stream, item);
+                   BaseParseUtility.WriteByteArray(stream, item as byte[]);
                }
            } 
         }

@@ -12,7 +12,7 @@ namespace Selnetix.Communication.WrapMessage
     /// Frame format: 16-byte head, body from the parser registered for Head.MsgID, then a uint
     /// checksum summed over head and body.
     /// </summary>
-    internal class WrapMessageBag : MessageBag<WrapMessageHead>
+    internal partial class WrapMessageBag : MessageBag<WrapMessageHead>
     {
         public WrapMessageBag(WrapMessageHead pwMessageHead)
             : base(pwMessageHead)

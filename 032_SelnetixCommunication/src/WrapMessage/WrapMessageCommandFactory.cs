@@ -1,6 +1,4 @@
-using Selnetix.Comm.Impls.MessageBag;
 using Selnetix.Comm;
-using Selnetix.Comm.Impls;
 
 namespace Selnetix.Communication.WrapMessage
 {

@@ -96,7 +96,7 @@ namespace Selnetix.Communication.Sockets.SAEA
                     if (m_socket == null)
                     {
                         IPAddress ipAddr = null;
-                        if (IPAddress.TryParse(this.IPAddress, out ipAddr))
+                        if (System.Net.IPAddress.TryParse(this.IPAddress, out ipAddr))
                         {
                             IPEndPoint localEndPoint = new IPEndPoint(ipAddr, ListenPort);
                             m_socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -121,7 +121,7 @@ namespace Selnetix.Communication.Sockets.SAEA
                     m_socket = null;
                     errMsg = ex.Message;
                     
-                    Log.WriteLog(string.Format("开始监听SAEA失败, 原因: {0}", ex.Message), LogLevel.UsefulMessage);
+                    Log.WriteLog(string.Format("开始监听SAEA失败, 原因: {0}", ex.Message), LogLevel.Error);
                 }
             }
 
@@ -169,7 +169,7 @@ namespace Selnetix.Communication.Sockets.SAEA
                 {
                     errMsg = ex.Message;
                    
-                    Log.WriteLog(string.Format("停止监听SAEA失败, 原因: {0}", ex.Message), LogLevel.UsefulMessage);
+                    Log.WriteLog(string.Format("停止监听SAEA失败, 原因: {0}", ex.Message), LogLevel.Error);
                 }
                 finally
                 {
@@ -198,7 +198,7 @@ namespace Selnetix.Communication.Sockets.SAEA
             m_socketIOTokenPool.InitPool(CLIENT_INCREMENT, MAX_CLIENT_COUNT);
             m_maxNumberAcceptedClients = new Semaphore(MAX_CLIENT_COUNT, MAX_CLIENT_COUNT);
 
-            Log.WriteLog(string.Format("端口最多允许{0}个连接", MAX_CLIENT_COUNT), LogLevel.UsefulMessage);
+            Log.WriteLog(string.Format("端口最多允许{0}个连接", MAX_CLIENT_COUNT), LogLevel.Info);
         }
 
         /// <summary>
@@ -265,7 +265,7 @@ namespace Selnetix.Communication.Sockets.SAEA
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("开启接受Tcp客户端(类型: {2})失败, 原因: {0}, 异常: {1}", ex.Message, ex, typeof(TTcpClient)), LogLevel.UsefulMessage);
+                Log.WriteLog(string.Format("开启接受Tcp客户端(类型: {2})失败, 原因: {0}, 异常: {1}", ex.Message, ex, typeof(TTcpClient)), LogLevel.Error);
             }
 
             return resultAsync;
@@ -320,7 +320,7 @@ namespace Selnetix.Communication.Sockets.SAEA
                                 tcpClient = tcpClientInfo.Invoke(new[] { acceptedSocket }) as TTcpClient;
                             if (tcpClient == null)
                             {
-                                Log.WriteLog(string.Format("类型{0}未实现保护的构造函数({1}(Socket socket))", tTcpClientType, tTcpClientType.Name), LogLevel.UsefulMessage);
+                                Log.WriteLog(string.Format("类型{0}未实现保护的构造函数({1}(Socket socket))", tTcpClientType, tTcpClientType.Name), LogLevel.Error);
                                 if (m_maxNumberAcceptedClients != null)
                                     m_maxNumberAcceptedClients.Release();
                             }
@@ -356,14 +356,14 @@ namespace Selnetix.Communication.Sockets.SAEA
                                                 }
                                                 else
                                                 {
-                                                    Log.WriteLog(string.Format("IO令牌己用完, 新接受的连接没法接收或发送数据", tTcpClientType.Name), Comm.LogLevel.UsefulMessage);
+                                                    Log.WriteLog(string.Format("IO令牌己用完, 新接受的连接没法接收或发送数据", tTcpClientType.Name), Comm.LogLevel.Error);
                                                 }
                                             }
                                         }
                                     }
                                     else
                                     {
-                                        Log.WriteLog(string.Format("IO令牌己用完, 新接受的连接没法接收或发送数据2", tTcpClientType.Name), Comm.LogLevel.UsefulMessage);
+                                        Log.WriteLog(string.Format("IO令牌己用完, 新接受的连接没法接收或发送数据2", tTcpClientType.Name), Comm.LogLevel.Error);
                                     }
                                 }
                             }
@@ -381,7 +381,7 @@ namespace Selnetix.Communication.Sockets.SAEA
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("接受Tcp客户端(类型: {2})失败, 原因: {0}, 异常: {1}", ex.Message, ex, typeof(TTcpClient)), LogLevel.UsefulMessage);
+                Log.WriteLog(string.Format("接受Tcp客户端(类型: {2})失败, 原因: {0}, 异常: {1}", ex.Message, ex, typeof(TTcpClient)), LogLevel.Error);
             }
 
             return tcpClient;
