@@ -49,7 +49,7 @@ namespace Selnetix.Cloud.DBManager
             {
                 // The file path matches the one DBHandler.Open and IsExistByDataBase build, so all
                 // three agree on which .mdb file they mean.
-                var dbFile = Path.Combine(PathHelper.GetPath(PathType.Db), CloudServiceConfig.Single.DBName + ".mdb");
+                var dbFile = Path.Combine(PathHelper.GetPath(PathType.Service), CloudServiceConfig.Single.DBName + ".mdb");
                 return string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source= {0}", dbFile);
             }
         }
@@ -61,7 +61,7 @@ namespace Selnetix.Cloud.DBManager
         {
             get
             {
-                var dbFile = Path.Combine(PathHelper.GetPath(PathType.Db), CloudServiceConfig.Single.DBName + ".mdb");
+                var dbFile = Path.Combine(PathHelper.GetPath(PathType.Service), CloudServiceConfig.Single.DBName + ".mdb");
                 // Engine Type=5 is given only with a password, so a database created without a
                 // password is built with the provider's default engine format.
                 return string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source= {0} ;Jet OLEDB:Database Password={1};Jet OLEDB:Engine Type=5", dbFile, "<ACCESS_DB_PASSWORD>");
@@ -76,7 +76,7 @@ namespace Selnetix.Cloud.DBManager
         {
             try
             {
-                var dbFile = Path.Combine(PathHelper.GetPath(PathType.Db), CloudServiceConfig.Single.DBName + ".mdb");
+                var dbFile = Path.Combine(PathHelper.GetPath(PathType.Service), CloudServiceConfig.Single.DBName + ".mdb");
                 // Create runs only when the file is missing. An existing file is never replaced,
                 // even if it was made with the other password setting.
                 if (!File.Exists(dbFile))

@@ -75,7 +75,7 @@ namespace Selnetix.Cloud.DBManager
                 m_CurrentDBType = value;
                 switch (m_CurrentDBType)
                 {
-                    case DataBaseType.MSSQL:
+                    case DataBaseType.SqlServer:
                         DBService = SqlDataBaseService.Single;
                         break;
                     case DataBaseType.Access:
@@ -108,14 +108,14 @@ namespace Selnetix.Cloud.DBManager
         {
             switch (CloudServiceConfig.Single.CurrentDBType)
             {
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                     return DBService.Open(CloudServiceConfig.Single.DBServiceName,
                                         CloudServiceConfig.Single.DBName,
                                         CloudServiceConfig.Single.UserName,
                                         CloudServiceConfig.Single.Pwd,
                                         CloudServiceConfig.Single.IsUseUserName);
                 case DataBaseType.Access:
-                    var dbFile = Path.Combine(PathHelper.GetPath(PathType.Db), CloudServiceConfig.Single.DBName + ".mdb");
+                    var dbFile = Path.Combine(PathHelper.GetPath(PathType.Service), CloudServiceConfig.Single.DBName + ".mdb");
                     return DBService.Open(dbFile,
                                             CloudServiceConfig.Single.Pwd);
                 default:
@@ -302,7 +302,7 @@ namespace Selnetix.Cloud.DBManager
                 {
                     var sql = string.Empty;
                     var version = EscapeSqlLiteral(CloudServiceConfig.Single.Version);
-                    if (CurrentDBType == DataBaseType.MSSQL)
+                    if (CurrentDBType == DataBaseType.SqlServer)
                     {
                         sql = string.Format(@"
                         IF EXISTS (SELECT 1 FROM System WHERE [Key] = 'Version')
@@ -410,7 +410,7 @@ namespace Selnetix.Cloud.DBManager
             // For any type other than MSSQL or Access, resultAction is never called.
             switch (CurrentDBType)
             {
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                     sql = string.Format("select count(*) from sys.databases where name='{0}'", EscapeSqlLiteral(CloudServiceConfig.Single.DBName));
                     Single.DBService.ExcuteSqlQuery(sql, (table, excepction) =>
                     {
@@ -424,7 +424,7 @@ namespace Selnetix.Cloud.DBManager
                     });
                     break;
                 case DataBaseType.Access:
-                    var dbFile = Path.Combine(PathHelper.GetPath(PathType.Db), CloudServiceConfig.Single.DBName + ".mdb");
+                    var dbFile = Path.Combine(PathHelper.GetPath(PathType.Service), CloudServiceConfig.Single.DBName + ".mdb");
                     var isExist = File.Exists(dbFile);
                     resultAction(isExist);
                     break;

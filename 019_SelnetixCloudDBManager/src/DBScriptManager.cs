@@ -49,7 +49,7 @@ namespace Selnetix.Cloud.DBManager
             var cmdList = new List<string>();
             switch (m_DataBaseType)
             {
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                     // MSSQL scripts are split on a line break followed by GO. Access scripts are
                     // split on semicolons.
                     return GetScript(".sql", "\r\nGO");
@@ -69,7 +69,7 @@ namespace Selnetix.Cloud.DBManager
         {
             switch (m_DataBaseType)
             {
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                     return GetSqlCreateDBScript();
                 default:
                     break;

@@ -7,6 +7,7 @@ using Selnetix.Comm.Helper;
 using System.IO;
 using Selnetix.Language;
 using Selnetix.Config;
+using Selnetix.FC8800.Struct;
 
 namespace Selnetix.HCC
 {
@@ -23,7 +24,7 @@ namespace Selnetix.HCC
         private string m_ID_CARD;//身份证号
         private DateTime m_CHECK_DATE = DateTime.Now;//考勤时间
         private AccessSignType m_DIRECTION = AccessSignType.IN;//考勤类别
-        private ATTEND_TYPE m_ATTEND_TYPE = ATTEND_TYPE.Other;//类型
+        private ATTEND_TYPE m_ATTEND_TYPE = ATTEND_TYPE.OTHER;//类型
         private string m_SYS_PROJECTCODE;//登记到哪个住建委项目
         private int m_VALID;
         private string m_CJR;//创建人

@@ -44,7 +44,7 @@ namespace Selnetix.YKT.DBManager
             {
                 // The file name is always the configured DBName plus ".mdb" under the server path.
                 // Open and IsExistByDataBase build the same path and must stay in step with it.
-                string dbPath = Path.Combine(PathHelper.GetPath(PathType.ServerPath), $"{YKTServiceConfig.Single.DBName}.mdb");
+                string dbPath = Path.Combine(PathHelper.GetPath(PathType.Service), $"{YKTServiceConfig.Single.DBName}.mdb");
 
                 return $"Provider=Microsoft.Jet.OLEDB.4.0;Data Source= {dbPath}";
             }
@@ -57,7 +57,7 @@ namespace Selnetix.YKT.DBManager
         {
             get
             {
-                string dbPath = Path.Combine(PathHelper.GetPath(PathType.ServerPath), $"{YKTServiceConfig.Single.DBName}.mdb");
+                string dbPath = Path.Combine(PathHelper.GetPath(PathType.Service), $"{YKTServiceConfig.Single.DBName}.mdb");
 
                 return $"Provider=Microsoft.Jet.OLEDB.4.0;Data Source= {dbPath} ;Jet OLEDB:Database Password={"<ACCESS_DB_PASSWORD>"};Jet OLEDB:Engine Type=5";
             }
@@ -73,7 +73,7 @@ namespace Selnetix.YKT.DBManager
             {
                 // An existing file is never overwritten or checked, so switching usePwd later does
                 // not add or remove a password on a file that already exists.
-                string dbPath = Path.Combine(PathHelper.GetPath(PathType.ServerPath), $"{YKTServiceConfig.Single.DBName}.mdb");
+                string dbPath = Path.Combine(PathHelper.GetPath(PathType.Service), $"{YKTServiceConfig.Single.DBName}.mdb");
 
                 if (!File.Exists(dbPath))
                 {

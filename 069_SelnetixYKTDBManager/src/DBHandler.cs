@@ -51,18 +51,18 @@ namespace Selnetix.YKT.DBManager
 
                 switch (m_CurrentDBType)
                 {
-                    case DataBaseType.SqlDb:
+                    case DataBaseType.SqlServer:
 
                         DBService = SqlDataBaseService.Single;
 
                         break;
 
-                    case DataBaseType.OleDb:
+                    case DataBaseType.Access:
 
                         DBService = OleDBDataBaseService.Single;
 
                         break;
-                    case DataBaseType.MySqlDB:
+                    case DataBaseType.MySql:
                         DBService = MySqlDataBaseService.Single;
 
                         break;
@@ -90,21 +90,21 @@ namespace Selnetix.YKT.DBManager
                 // two differ, the service gets arguments meant for another engine.
                 switch (YKTServiceConfig.Single.CurrentDBType)
                 {
-                    case DataBaseType.SqlDb:
+                    case DataBaseType.SqlServer:
 
                         this.DBService.Open(YKTServiceConfig.Single.DBServiceName, YKTServiceConfig.Single.DBName, YKTServiceConfig.Single.UserName
                         , YKTServiceConfig.Single.Pwd, YKTServiceConfig.Single.IsUseUserName);
 
                         break;
-                    case DataBaseType.MySqlDB:
+                    case DataBaseType.MySql:
                         this.DBService.Open(YKTServiceConfig.Single.IP, YKTServiceConfig.Single.DBName, YKTServiceConfig.Single.UserName,
                             YKTServiceConfig.Single.Pwd, YKTServiceConfig.Single.IsUseUserName);
                         break;
-                    case DataBaseType.OleDb:
+                    case DataBaseType.Access:
 
                         // Access receives a file path and password instead of a server name. It
                         // must match the path AccessHelper creates.
-                        this.DBService.Open(Path.Combine(PathHelper.GetPath(PathType.ServerPath), $"{YKTServiceConfig.Single.DBName}.mdb"), YKTServiceConfig.Single.Pwd);
+                        this.DBService.Open(Path.Combine(PathHelper.GetPath(PathType.Service), $"{YKTServiceConfig.Single.DBName}.mdb"), YKTServiceConfig.Single.Pwd);
 
                         break;
                     default:
@@ -355,7 +355,7 @@ namespace Selnetix.YKT.DBManager
         {
             //获取版本号
             string fileBVersion = INIHelper.IniReadValue("VersionInfo", "DBVersion",
-                 Path.Combine(PathHelper.GetPath(PathType.StartPath), "Version.ini"));
+                 Path.Combine(PathHelper.GetPath(PathType.ExecutingPath), "Version.ini"));
 
             // A missing or empty DBVersion in Version.ini skips the update entirely, and
             // resultAction is never invoked.
@@ -369,7 +369,7 @@ namespace Selnetix.YKT.DBManager
 
                     switch (this.CurrentDBType)
                     {
-                        case DataBaseType.SqlDb:
+                        case DataBaseType.SqlServer:
                             {
                                 sql = $@"
                         IF EXISTS (SELECT 1 FROM System WHERE [Key] = 'Version')
@@ -383,7 +383,7 @@ namespace Selnetix.YKT.DBManager
                                 DBService.ExcuteSqlNonQuery(sql, resultAction);
                             }
                             break;
-                        case DataBaseType.MySqlDB:
+                        case DataBaseType.MySql:
                             {
                                 sql = "select count(*) from System where `Key` = 'Version'";
                                 // MySQL and Access query first and then choose UPDATE or INSERT
@@ -460,19 +460,19 @@ namespace Selnetix.YKT.DBManager
             try
             {
                 string fileBVersion = INIHelper.IniReadValue("VersionInfo", "DBVersion",
-                    Path.Combine(PathHelper.GetPath(PathType.StartPath), "Version.ini"));
+                    Path.Combine(PathHelper.GetPath(PathType.ExecutingPath), "Version.ini"));
 
                 string sql = string.Empty;
 
                 switch (this.CurrentDBType)
                 {
-                    case DataBaseType.SqlDb:
+                    case DataBaseType.SqlServer:
                     // default shares the bracketed SQL Server form, so Access uses [Key] too.
-                    case DataBaseType.OleDb:
+                    case DataBaseType.Access:
                     default:
                         sql = "select Value from System where [Key] = 'Version'";
                         break;
-                    case DataBaseType.MySqlDB:
+                    case DataBaseType.MySql:
                         sql = "select Value from System where `Key` = 'Version'";
                         break;
                 }
@@ -516,16 +516,14 @@ namespace Selnetix.YKT.DBManager
         {
             switch (CurrentDBType)
             {
-                case DataBaseType.SqlDb:
-                    // The SQL Server branch counts matching databases, but a count query always
-                    // returns one row. As a result, result is true whenever the query succeeds,
-                    // even when the count is 0.
+                case DataBaseType.SqlServer:
+                    // The SQL Server branch counts matching databases; it exists when the count is above 0.
                     string sql = $"select count(*) from sys.databases where name='{EscapeSqlValue(YKTServiceConfig.Single.DBName)}'";
                     Single.DBService.ExcuteSqlQuery(sql, (table, excepction) =>
                     {
                         if (null == excepction)
                         {
-                            bool result = table != null && table.Rows.Count > 0;
+                            bool result = table != null && table.Rows.Count > 0 && Convert.ToInt32(table.Rows[0][0]) > 0;
 
                             resultAction.Invoke(result);
                         }
@@ -535,16 +533,16 @@ namespace Selnetix.YKT.DBManager
                         }
                     });
                     break;
-                case DataBaseType.OleDb:
+                case DataBaseType.Access:
 
-                    string dbPath = Path.Combine(PathHelper.GetPath(PathType.ServerPath), $"{YKTServiceConfig.Single.DBName}.mdb");
+                    string dbPath = Path.Combine(PathHelper.GetPath(PathType.Service), $"{YKTServiceConfig.Single.DBName}.mdb");
 
                     var isDBExist = File.Exists(dbPath);
 
                     resultAction.Invoke(isDBExist);
 
                     break;
-                case DataBaseType.MySqlDB:
+                case DataBaseType.MySql:
                     // SHOW DATABASES LIKE returns one row per match, so the row count reflects
                     // existence. '_' and '%' in DBName act as wildcards.
                     sql = $"show databases like '{EscapeSqlValue(YKTServiceConfig.Single.DBName)}';";

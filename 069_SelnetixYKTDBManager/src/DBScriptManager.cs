@@ -35,17 +35,17 @@ namespace Selnetix.YKT.DBManager
 
             switch (m_DataBaseType)
             {
-                case DataBaseType.SqlDb:
+                case DataBaseType.SqlServer:
 
                     // SQL Server splits on a newline followed by GO, so GO must start its own
                     // line. MySQL and Access split on every ';', including any semicolons inside
                     // string literals.
                     return GetSqlServerScript(".sql", "\r\nGO");
 
-                case DataBaseType.MySqlDB:
+                case DataBaseType.MySql:
                     return GetScript(".mysql", ";");
 
-                case DataBaseType.OleDb:
+                case DataBaseType.Access:
 
                     return GetScript(".access", ";");
             }
@@ -57,11 +57,11 @@ namespace Selnetix.YKT.DBManager
         {
             switch (m_DataBaseType)
             {
-                case DataBaseType.SqlDb:
+                case DataBaseType.SqlServer:
                     return GetSqlCreateDBScript(".sql");
-                case DataBaseType.MySqlDB:
+                case DataBaseType.MySql:
                     return GetSqlCreateDBScript(".mysql");
-                case DataBaseType.OleDb:
+                case DataBaseType.Access:
                     break;
             }
 
@@ -90,7 +90,7 @@ namespace Selnetix.YKT.DBManager
             var manNames = resultNames.ToList().FindAll(c => c.Substring(c.LastIndexOf('.')) == suffix);
 
             //创建数据库脚本 需要单独处理
-            var createDbIndex = manNames.FindIndex(c => c.Contains(YKTServiceConfig.Single.DBName));
+            var createDbIndex = manNames.FindIndex(c => c.Contains("SelnetixYKT"));
 
             if(createDbIndex != -1)
             {

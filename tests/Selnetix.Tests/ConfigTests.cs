@@ -12,6 +12,7 @@ namespace Selnetix.Tests
     /// 058 configs: the service's database settings file (YKTServiceConfig, fixed under the test host's
     /// app folder, removed afterwards) and the service settings block sent to clients (SystemSettingConfig).
     /// </summary>
+    [Collection("YKTServiceConfig")]
     public class ConfigTests : IDisposable
     {
         static readonly string Dir = PathHelper.GetPath(PathType.ExecutingPath);

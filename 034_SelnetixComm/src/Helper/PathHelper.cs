@@ -46,7 +46,7 @@ namespace Selnetix.Comm.Helper
         public static string GetStartUpPath(PathType m_PathDefine)
         {
             //供公共组件使用
-            string compPath = Regex.Replace(Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location), @"^.*\.", "");
+            string compPath = Regex.Replace(Path.GetFileNameWithoutExtension((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).Location), @"^.*\.", "");
             // The regex keeps only the text after the last dot of the entry file name:
             // "Suite.Viewer.exe" gives "Viewer", and "App.exe" gives "App".
             if (!string.IsNullOrEmpty(compPath))
