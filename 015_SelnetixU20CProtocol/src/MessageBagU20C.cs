@@ -42,10 +42,10 @@ namespace Selnetix.U20C.Protocol
             var parseManager = MsgParserManagerU20C.SingleInstance;
             Selnetix.Comm.IMsgAnalyze msgParser;
             MemoryStream bodyStream = new MemoryStream();
-            // Outgoing bodies use CommandMsg parsers. A failed head or an unknown ID gives an
+            // Outgoing bodies use Request parsers. A failed head or an unknown ID gives an
             // empty body.
             if (this.Head.IsSucceeded &&
-                parseManager.TryGetMsgParser(Comm.MsgType.CommandMsg, this.Head.MsgID, out msgParser))
+                parseManager.TryGetMsgParser(Comm.MsgType.Request, this.Head.MsgID, out msgParser))
             {
 
                 msgParser.ToBytes(bodyStream, this.MessageData);
@@ -55,13 +55,13 @@ namespace Selnetix.U20C.Protocol
 
         public override void ToBody(byte[] bodyByteArray)
         {
-            // Incoming bodies use AnswerMsg parsers, reading from position 0 and appending to
+            // Incoming bodies use Response parsers, reading from position 0 and appending to
             // MessageData.
             if (this.Head.IsSucceeded)
             {
                 var parseManager = MsgParserManagerU20C.SingleInstance;
                 Selnetix.Comm.IMsgAnalyze msgParser;
-                if (parseManager.TryGetMsgParser(Comm.MsgType.AnswerMsg, this.Head.MsgID, out msgParser))
+                if (parseManager.TryGetMsgParser(Comm.MsgType.Response, this.Head.MsgID, out msgParser))
                 {
                     int pos = 0;
                     msgParser.ToBody(this.MessageData, bodyByteArray, ref pos);

@@ -83,7 +83,7 @@ namespace Selnetix.U20C.Protocol
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("加载命令集失败 原因：{0}", ex.Message), LogLevel.VERBOSE);
+                Log.WriteLog(string.Format("加载命令集失败 原因：{0}", ex.Message), LogLevel.Debug);
             }
 
 
@@ -142,7 +142,7 @@ namespace Selnetix.U20C.Protocol
                 {
                     // The try covers the whole loop, so one constructor that throws stops
                     // registration of every type after it; those already added are kept.
-                    Log.WriteLog(string.Format("注册消息解析器失败, 原因: {0}", ex.Message), LogLevel.VERBOSE);
+                    Log.WriteLog(string.Format("注册消息解析器失败, 原因: {0}", ex.Message), LogLevel.Debug);
                 }
             }
         }

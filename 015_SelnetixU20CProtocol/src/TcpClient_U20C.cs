@@ -31,7 +31,7 @@ namespace Selnetix.U20C.Protocol
         /// <param name="port">端口号</param>
         /// <returns>连接后的通讯连接对象</returns>
         public TcpClient_U20C(string ipAddress, int port)
-            : base(ipAddress, port, SocketImpMode.SEND_RECEIVE)
+            : base(ipAddress, port, SocketImpMode.APM)
         {
 
         }
@@ -50,8 +50,8 @@ namespace Selnetix.U20C.Protocol
         protected override void InitMessagePacker()
         {
             // The framing matches the serial communicator: a 5-byte head and 2 check bytes placed
-            // in front.
-            base.InitMessagePacker(5, 2, CheckCodePosition.Front);
+            // after the body.
+            base.InitMessagePacker(5, 2, CheckCodePosition.End);
             MessagePackager.PackageFailed += new EventHandler<MessagePackageEventArgs>(MessagePackager_PackageFailed);
             MessagePackager.HeadChecker = HeadChecker;
             MessagePackager.BodyLengthParser = BodyLengthParser;
@@ -73,7 +73,7 @@ namespace Selnetix.U20C.Protocol
 
         private void MessagePackager_PackageFailed(object sender, MessagePackageEventArgs e)
         {
-            Log.WriteLog(e.PackageLog, LogLevel.VERBOSE);
+            Log.WriteLog(e.PackageLog, LogLevel.Debug);
         }
 
 
@@ -158,7 +158,7 @@ namespace Selnetix.U20C.Protocol
             }
             else
             {
-                Log.WriteLog("401型号校验消息包失败 ，XOR与SUM不一致", LogLevel.VERBOSE);
+                Log.WriteLog("401型号校验消息包失败 ，XOR与SUM不一致", LogLevel.Debug);
                 return false;
             }
         }

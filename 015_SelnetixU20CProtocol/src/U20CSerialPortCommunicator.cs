@@ -11,7 +11,7 @@ namespace Selnetix.U20C.Protocol
 {
     /// <summary>
     /// Serial-port communicator for the U20C protocol at 38400 baud; frames have a 5-byte head and
-    /// 2 check bytes placed before the body.
+    /// 2 check bytes placed after the body.
     /// </summary>
     public class U20CSerialPortCommunicator : SerialPortCommunicator<MessageHeadU20C, MessageBagU20C>
     {
@@ -71,7 +71,7 @@ namespace Selnetix.U20C.Protocol
         {
             // Head length 5 and check length 2 must match what MessageBagU20C.ToBytes writes, or
             // incoming frames will not split correctly.
-            base.InitMessagePacker(5, 2, CheckCodePosition.Front);
+            base.InitMessagePacker(5, 2, CheckCodePosition.End);
             MessagePackager.PackageFailed += new EventHandler<MessagePackageEventArgs>(MessagePackager_PackageFailed);
             MessagePackager.HeadChecker = HeadChecker;
             MessagePackager.BodyLengthParser = BodyLengthParser;
@@ -94,7 +94,7 @@ namespace Selnetix.U20C.Protocol
         }
         protected void MessagePackager_PackageFailed(object sender, MessagePackageEventArgs e)
         {
-            Log.WriteLog(e.PackageLog, LogLevel.VERBOSE);
+            Log.WriteLog(e.PackageLog, LogLevel.Debug);
         }
         protected override void InvokeAsyncProcessCommMethod(Delegate method, params object[] param)
         {
@@ -158,7 +158,7 @@ namespace Selnetix.U20C.Protocol
             {
 
                 // This log is reached only on null or empty input, not when the checks disagree.
-                Log.WriteLog("K58校验消息包失败 ，XOR与SUM不一致", LogLevel.VERBOSE);
+                Log.WriteLog("K58校验消息包失败 ，XOR与SUM不一致", LogLevel.Debug);
                 return false;
             }
 

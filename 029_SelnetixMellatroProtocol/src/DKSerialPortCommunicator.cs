@@ -43,7 +43,7 @@ namespace Selnetix.Mellatro.Protocol
         {
             // 4 is the head length read before the body length is known and 2 is the XOR plus SUM
             // check bytes, placed after the body.
-            this.InitMessagePacker(4, 2, CheckCodePosition.Behind);
+            this.InitMessagePacker(4, 2, CheckCodePosition.End);
 
             this.MessagePackager.PackageFailed += new EventHandler<MessagePackageEventArgs>(MessagePackager_PackageFailed);
 

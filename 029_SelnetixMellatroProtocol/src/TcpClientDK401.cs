@@ -23,7 +23,7 @@ namespace Selnetix.Mellatro.Protocol
         }
 
         public TcpClientDK401(String ipAddress, int port)
-            : base(ipAddress, port, SocketImpMode.Final)
+            : base(ipAddress, port, SocketImpMode.APM)
         {
 
         }
@@ -41,7 +41,7 @@ namespace Selnetix.Mellatro.Protocol
 
         protected override void InitMessagePacker()
         {
-            this.InitMessagePacker(4, 2, CheckCodePosition.Behind);
+            this.InitMessagePacker(4, 2, CheckCodePosition.End);
 
             this.MessagePackager.PackageFailed += new EventHandler<MessagePackageEventArgs>(MessagePackager_PackageFailed);
 

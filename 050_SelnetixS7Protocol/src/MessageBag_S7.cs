@@ -55,7 +55,7 @@ namespace Selnetix.S7.Protocol
             MemoryStream pMemoryStream = new MemoryStream();
             // A bag whose head did not parse, or with no Request parser for its ID, serialises
             // with an empty body.
-            if (base.Head.IsSucceeded && msgParserManager.TryGetMsgParser(MsgType.Request_S7,base.Head.MsgID, out messageBagParser))
+            if (base.Head.IsSucceeded && msgParserManager.TryGetMsgParser(MsgType.Request,base.Head.MsgID, out messageBagParser))
             {
                 messageBagParser.ToBytes(pMemoryStream, MessageData);
             }
@@ -69,7 +69,7 @@ namespace Selnetix.S7.Protocol
                 var msgParserManager = MsgParserManagerS7.SingleInstance;
                 IMsgAnalyze messageBagParser;
                 // Incoming bodies use the Response parser table, outgoing ones the Request table.
-                if (msgParserManager.TryGetMsgParser(MsgType.Response_S7, base.Head.MsgID, out messageBagParser))
+                if (msgParserManager.TryGetMsgParser(MsgType.Response, base.Head.MsgID, out messageBagParser))
                 {
                     int iStartIndex = 0;
                     messageBagParser.ToBody(MessageData, bodyByteArray, ref iStartIndex);

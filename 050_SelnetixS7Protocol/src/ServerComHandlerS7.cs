@@ -1,5 +1,4 @@
 using Selnetix.Communication;
-using Selnetix.Communication.Logging;
 using Selnetix.Communication.Sockets;
 using Selnetix.Comm;
 using System.Collections.Generic;

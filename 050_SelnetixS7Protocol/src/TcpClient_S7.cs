@@ -1,6 +1,4 @@
 using Selnetix.Communication;
-using Selnetix.Communication.Logging;
-using Selnetix.Communication.Scheduling;
 using Selnetix.Communication.Sockets;
 using Selnetix.Comm;
 using Selnetix.Comm.Helper;
@@ -19,10 +17,10 @@ namespace Selnetix.S7.Protocol
         }
 
         /// <summary>
-        /// Outgoing connection that runs the socket synchronously.
+        /// Outgoing connection in the APM socket mode.
         /// </summary>
         public TcpClient_S7(String ipAddress, Int32 port)
-            : base(ipAddress, port, SocketImpMode.Synchronous)
+            : base(ipAddress, port, SocketImpMode.APM)
         {
 
         }
@@ -52,7 +50,7 @@ namespace Selnetix.S7.Protocol
         {
             // Head is 6 bytes and two check bytes follow; these must agree with the 6 and 2 used
             // in MessageBag_S7.ToBytes.
-            base.InitMessagePacker(6, 2, CheckCodePosition.BeforeBag);
+            base.InitMessagePacker(6, 2, CheckCodePosition.End);
             base.MessagePackager.PackageFailed += MessagePackager_PackageFailed;
             base.MessagePackager.HeadChecker = HeadChecker;
             base.MessagePackager.BodyLengthParser = BodyLengthParser;
