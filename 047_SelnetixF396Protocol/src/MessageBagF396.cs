@@ -52,7 +52,7 @@ namespace Selnetix.F396.Protocol
             IMsgAnalyzeV2 iMAMessageBagParser;
 
             System.IO.MemoryStream pwMemoryStream = new System.IO.MemoryStream();
-            if (Head.IsSucceeded && msgParserManagerF396.TryGetMsgParser(MsgType.REQUEST, Head.Cmd, out iMAMessageBagParser))
+            if (Head.IsSucceeded && msgParserManagerF396.TryGetMsgParser(MsgType.Request, Head.Cmd, out iMAMessageBagParser))
             {
                 iMAMessageBagParser.ToBytes(pwMemoryStream, MessageData);
             }
@@ -81,7 +81,7 @@ namespace Selnetix.F396.Protocol
                 Head.Cmd = resultJson.cmd;
                 Head.ResultCode = (ResultCodeF396)resultJson.result_code;
 
-                if (msgParserManagerF396.TryGetMsgParser(MsgType.RESPONSE, Head.Cmd, out iMAMessageBagParser))
+                if (msgParserManagerF396.TryGetMsgParser(MsgType.Response, Head.Cmd, out iMAMessageBagParser))
                 {
                     // The response MsgID comes from the parser, not the wire. Pending requests are
                     // matched through this ID and FollowMsgID.

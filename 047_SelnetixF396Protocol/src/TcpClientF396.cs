@@ -19,7 +19,7 @@ namespace Selnetix.F396.Protocol
         {
         }
 
-        public TcpClientF396(string ipAddress, int port) : base(ipAddress, port, SocketImpMode.Asynchronous)
+        public TcpClientF396(string ipAddress, int port) : base(ipAddress, port, SocketImpMode.APM)
         {
         }
 
@@ -44,7 +44,7 @@ namespace Selnetix.F396.Protocol
         protected override void InitMessagePacker()
         {
             // Head length 32, body length at head offset 0, and the checksum bytes after the body.
-            this.InitMessagePacker(MessageHeadF396.MSG_HEAD_LENGTH, 0, CheckCodePosition.TAIL);
+            this.InitMessagePacker(MessageHeadF396.MSG_HEAD_LENGTH, 0, CheckCodePosition.End);
             this.MessagePackager.PackageFailed += MessagePackager_PackageFailed;
             this.MessagePackager.HeadChecker = HeadChecker;
             this.MessagePackager.BodyLengthParser = BodyLengthParser;

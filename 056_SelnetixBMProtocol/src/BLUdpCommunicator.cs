@@ -18,7 +18,7 @@ namespace Selnetix.BM.Protocol
        }
        protected override void InitMessagePacker()
         {
-           base.InitMessagePacker(32, 2, CheckCodePosition.Head);
+           base.InitMessagePacker(32, 2, CheckCodePosition.End);
             this.MessagePackager.PackageFailed += MessagePackager_PackageFailed;
             this.MessagePackager.HeadChecker = this.HeadChecker;
             this.MessagePackager.BodyLengthParser = this.BodyLengthParser;

@@ -94,7 +94,7 @@ namespace Selnetix.BM.Protocol
                             break;
                         case 4349:
                             Log.WriteLog("和校验错误");
-                            Head.ResultCode = ResultCodeFC8800.CheckSumError;
+                            Head.ResultCode = ResultCodeFC8800.校验码错误;
                             break;
                         case 4348:
                             Log.WriteLog("IP设置错误");

@@ -157,7 +157,7 @@ namespace Selnetix.BM.Protocol
                         // 序列号
                         string sn = bytes.ReadASCII(ref offset, 16);
                         // 访问密码：下位机发送的密码可以全F或与设备存储密码相同.
-                        string password = FormatConvertHelper.BCDToPassword(bytes, ref offset);
+                        string password = FormatConvertHelper.BCDToPassword(bytes, ref offset, 4);
                         // 命令类型
                         byte cmdType = bytes.ReadByte(ref offset);
                         // 命令参数

@@ -62,7 +62,7 @@ namespace Selnetix.BM.Protocol
             catch (Exception ex)
             {
                 Log.WriteLog(string.Format("加载命令集失败 原因：{0}", ex.Message),
-                             LogLevel.Exception);
+                             LogLevel.Error);
             }
         }
 
@@ -101,7 +101,7 @@ namespace Selnetix.BM.Protocol
                 catch (Exception e)
                 {
                     Log.WriteLog(String.Format("注册消息解析器失败, 原因: {0}",
-                    e.Message), LogLevel.Exception);
+                    e.Message), LogLevel.Error);
                 }
             }
         }

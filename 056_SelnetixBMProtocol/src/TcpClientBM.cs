@@ -24,7 +24,7 @@ namespace Selnetix.BM.Protocol
         /// Always uses the asynchronous socket mode.
         /// </summary>
         public TcpClientBM(string ipAddress, int port)
-            : base(ipAddress, port, SocketImpMode.Async)
+            : base(ipAddress, port, SocketImpMode.APM)
         {
         }
 
@@ -55,7 +55,7 @@ namespace Selnetix.BM.Protocol
         {
             // 2 check-code bytes follow the body. BodyLengthParser adds the same 2, so both values
             // must change together.
-            base.InitMessagePacker(32, 2, CheckCodePosition.AfterBody);
+            base.InitMessagePacker(32, 2, CheckCodePosition.End);
             MessagePackager.PackageFailed += MessagePackager_PackageFailed;
             MessagePackager.HeadChecker = HeadChecker;
             MessagePackager.BodyLengthParser = BodyLengthParser;
@@ -82,7 +82,7 @@ namespace Selnetix.BM.Protocol
 
         void MessagePackager_PackageFailed(object sender, MessagePackageEventArgs e)
         {
-            Log.WriteLog(e.PackageLog, LogLevel.Exception);
+            Log.WriteLog(e.PackageLog, LogLevel.Error);
         }
 
         #endregion

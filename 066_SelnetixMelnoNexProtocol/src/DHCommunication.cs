@@ -63,7 +63,7 @@ namespace Selnetix.MelnoNex.Protocol {
         /// <summary>
         /// 底层通讯模式
         /// </summary>
-        private MsgBagSSLMode m_mode = MsgBagSSLMode.MSSLM_NoSecurity;
+        private MsgBagSSLMode m_mode = MsgBagSSLMode.NotEncryption;
 
         /// <summary>
         /// 是否应该将消息包的回调函数在工作线程调用
@@ -106,7 +106,7 @@ namespace Selnetix.MelnoNex.Protocol {
             }
             else
             {
-                Log.WriteLog(string.Format("创建数据通讯对象失败, 原因: 底层通讯对象为空: {0}, 通讯对象工厂为空: {1}", null == uiOverlappedSocket, null == uiOverlappedSocketFactory), LogLevel.ERROR);
+                Log.WriteLog(string.Format("创建数据通讯对象失败, 原因: 底层通讯对象为空: {0}, 通讯对象工厂为空: {1}", null == uiOverlappedSocket, null == uiOverlappedSocketFactory), LogLevel.Error);
             }    
         }
 
@@ -231,7 +231,7 @@ namespace Selnetix.MelnoNex.Protocol {
                 int port = ServerInfo.ServerPort;
 				// Setting the mode here makes sure m_uiOverlappedSocketFactory is set before
 				// CreateSocket; with a null factory the setter always assigns one.
-				Mode = MsgBagSSLMode.MSSLM_NoSecurity;
+				Mode = MsgBagSSLMode.NotEncryption;
                 if (!string.IsNullOrEmpty(ip) && port > 0)
                 {
                     m_uiOverlappedSocketComm = m_uiOverlappedSocketFactory.CreateSocket(this, 0U, "0.0.0.0");
@@ -252,13 +252,13 @@ namespace Selnetix.MelnoNex.Protocol {
                 }
                 else
                 {
-                    Log.WriteLog(string.Format("连接到远端电脑失败, IP地址: {0}, 端口: {1}", ip, port), LogLevel.ERROR);                    
+                    Log.WriteLog(string.Format("连接到远端电脑失败, IP地址: {0}, 端口: {1}", ip, port), LogLevel.Error);                    
                     OnClosed(new System.EventArgs());
                 }
             }
             else
             {
-                Log.WriteLog(string.Format(string.Format("连接到远端电脑失败, 服务器信息对象为空!")), LogLevel.ERROR);
+                Log.WriteLog(string.Format(string.Format("连接到远端电脑失败, 服务器信息对象为空!")), LogLevel.Error);
                 OnClosed(new System.EventArgs());
             }  
         }
@@ -285,7 +285,7 @@ namespace Selnetix.MelnoNex.Protocol {
                 if(!Regex.IsMatch(ip, @"^(\d{1,3}\.){3}\d{1,3}$"))
                 {
                     //IP地址校验失败时仅记录日志
-                    Log.WriteLog(string.Format("开始监听失败, IP地址: {0}, 端口: {1}", ip, port), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("开始监听失败, IP地址: {0}, 端口: {1}", ip, port), LogLevel.Error);
                 }
 
                 if (port > 0)
@@ -318,13 +318,13 @@ namespace Selnetix.MelnoNex.Protocol {
                 }
                 else
                 {
-                    Log.WriteLog(string.Format("开始监听失败, IP地址: {0}, 端口: {1}", ip, port), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("开始监听失败, IP地址: {0}, 端口: {1}", ip, port), LogLevel.Error);
                     OnClosed(new System.EventArgs());
                 }
             }
             else
             {
-                Log.WriteLog(string.Format(string.Format("开始监听失败, 服务器信息对象为空!")), LogLevel.ERROR);
+                Log.WriteLog(string.Format(string.Format("开始监听失败, 服务器信息对象为空!")), LogLevel.Error);
                 OnClosed(new System.EventArgs());
             }
         }
@@ -342,7 +342,7 @@ namespace Selnetix.MelnoNex.Protocol {
 
         public bool SetMaxSendBufferSize(ulong bufferSize)
         {
-            Log.WriteLog(string.Format(string.Format("新接口未提供SetMaxSendBufferSize的实现")), LogLevel.ERROR);
+            Log.WriteLog(string.Format(string.Format("新接口未提供SetMaxSendBufferSize的实现")), LogLevel.Error);
             return false;
         }
 
@@ -376,11 +376,11 @@ namespace Selnetix.MelnoNex.Protocol {
 							if(isTimeout)
 							{
 								// On timeout a placeholder reply with message ID 0 carries the
-								// request's OrderID and CODE_ERRORPARAM so callers can match and
+								// request's OrderID and ParamsError so callers can match and
 								// reject it.
 								DHMessageBag newMsgRnd = new DHMessageBag(0);
 								newMsgRnd.Head.OrderID = msgRst.Head.OrderID;
-								newMsgRnd.Head.ResultCode = DHResultCode.CODE_ERRORPARAM;
+								newMsgRnd.Head.ResultCode = DHResultCode.ParamsError;
 
 								if(null != errorCallback)
 								{
@@ -415,7 +415,7 @@ namespace Selnetix.MelnoNex.Protocol {
 				{
 					DHMessageBag newMsgRnd = new DHMessageBag(0);
 					newMsgRnd.Head.OrderID = bag.Head.OrderID;
-					newMsgRnd.Head.ResultCode = DHResultCode.CODE_ERRORPARAM;
+					newMsgRnd.Head.ResultCode = DHResultCode.ParamsError;
 
 					callback.Invoke(this, newMsgRnd, bag);
 				}
@@ -476,10 +476,10 @@ namespace Selnetix.MelnoNex.Protocol {
                             if (isTimeout)
                             {
                                 // A timeout reaches callback as a reply with ID 0, the request's
-                                // OrderID and CODE_ERRORPARAM, the same shape SendMessageBag uses.
+                                // OrderID and ParamsError, the same shape SendMessageBag uses.
                                 DHMessageBag msgRndTemp = new DHMessageBag(0);
                                 msgRndTemp.Head.OrderID = msgRst.Head.OrderID;
-                                msgRndTemp.Head.ResultCode = DHResultCode.CODE_ERRORPARAM;
+                                msgRndTemp.Head.ResultCode = DHResultCode.ParamsError;
                                 callback(comm as DHCommunication, msgRndTemp, msgRst);
                             }
                             else
@@ -711,15 +711,15 @@ namespace Selnetix.MelnoNex.Protocol {
 
                     switch(m_mode)
                     {
-                    case MsgBagSSLMode.MSSLM_SCT1:
-						case MsgBagSSLMode.MSSLM_SCT2:
-						case MsgBagSSLMode.MSSLM_ECT2:
+                    case MsgBagSSLMode.ClientEncryption:
+						case MsgBagSSLMode.ServerEncryption:
+						case MsgBagSSLMode.NotSet:
 							{
 								SetSocketFactory(GetSocketFactory(UiOverlappedSocketFactory.SocketType.SSL, 0));
 							}
 							break;
 
-						case MsgBagSSLMode.MSSLM_NoSecurity:
+						case MsgBagSSLMode.NotEncryption:
 							{
 								SetSocketFactory(GetSocketFactory(UiOverlappedSocketFactory.SocketType.TCP, 0));
 							}
@@ -919,9 +919,9 @@ namespace Selnetix.MelnoNex.Protocol {
         /// </summary>
         protected override void InitMessagePacker()
         {
-            // Header length 12, matching MsgHeadLength, and CheckCodePosition.Before, matching the
+            // Header length 12, matching MsgHeadLength, and CheckCodePosition.Begin, matching the
             // property below.
-            InitMessagePacker(12, 0, CheckCodePosition.Before);
+            InitMessagePacker(12, 0, CheckCodePosition.Begin);
 
             MessagePackager.ProtocolPackaging = "大华通讯管理协议";
             MessagePackager.PackageFailed += MessagePackager_PackageFailed;
@@ -942,7 +942,7 @@ namespace Selnetix.MelnoNex.Protocol {
             // Any framing failure drops the connection, since the stream can no longer be split
             // into messages.
             Close();
-            Log.WriteLog(string.Format("因打包失败主动断开客户端的连接, 原因: {0}", e.PackageLog), LogLevel.ERROR);
+            Log.WriteLog(string.Format("因打包失败主动断开客户端的连接, 原因: {0}", e.PackageLog), LogLevel.Error);
         }
 
         public override int MsgHeadLength
@@ -957,7 +957,7 @@ namespace Selnetix.MelnoNex.Protocol {
         {
             get 
             {
-                return CheckCodePosition.Before;
+                return CheckCodePosition.Begin;
             }
         }
 
@@ -1005,7 +1005,7 @@ namespace Selnetix.MelnoNex.Protocol {
 				isMatch = (messageCheckCode == receivedCheckCode);
 				if(!isMatch)
 				{
-					Log.WriteLog(string.Format("验证校验码出错!(计算的校验码: {0:X};接收的校验码: {1:X})", messageCheckCode, receivedCheckCode), LogLevel.ERROR);
+					Log.WriteLog(string.Format("验证校验码出错!(计算的校验码: {0:X};接收的校验码: {1:X})", messageCheckCode, receivedCheckCode), LogLevel.Error);
 				}
 			}
 
@@ -1033,7 +1033,7 @@ namespace Selnetix.MelnoNex.Protocol {
 				}
 				catch (Exception exception)
 				{
-					Log.WriteLog(string.Format("解析消息包(消息头: {1})失败, 原因: {0}", exception, messageHead), LogLevel.ERROR);
+					Log.WriteLog(string.Format("解析消息包(消息头: {1})失败, 原因: {0}", exception, messageHead), LogLevel.Error);
 				}
 			}
 
@@ -1099,12 +1099,12 @@ namespace Selnetix.MelnoNex.Protocol {
                     }
                     else
                     {
-                        Log.WriteLog(string.Format("创建数据通讯连接类型不与当前实例类型一致, 请检查是否重写了CreateDataCommunication方法!"), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("创建数据通讯连接类型不与当前实例类型一致, 请检查是否重写了CreateDataCommunication方法!"), LogLevel.Error);
                     }
                 }
                 else
                 {
-                    Log.WriteLog(string.Format("创建数据通讯连接失败, 请检查CreateDataCommunication方法!"), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("创建数据通讯连接失败, 请检查CreateDataCommunication方法!"), LogLevel.Error);
                 }
             }
         }

@@ -87,19 +87,19 @@ namespace Selnetix.MelnoNex.Protocol
                 }
                 else
                 {
-                    Log.WriteLog(string.Format("没找到指定的消息解析器(0x{0:X})", Head.MsgID), LogLevel.Normal);
+                    Log.WriteLog(string.Format("没找到指定的消息解析器(0x{0:X})", Head.MsgID), LogLevel.Info);
 
                     // Flagging the head here lets callers see through IsSucceeded that nothing was
                     // encoded.
-                    this.Head.ResultCode = DHResultCode.UnknownError;
+                    this.Head.ResultCode = DHResultCode.Unkown;
                 }
             }
 
             System.String xmlString = this.XmlEncoding.GetString(_memoryStream.ToArray(), 0,
                                                  (System.Int32)(_memoryStream.Length));
-            Log.WriteLog("-------------------发包--------------------", LogLevel.Normal);
+            Log.WriteLog("-------------------发包--------------------", LogLevel.Info);
 
-            Log.WriteLog(xmlString, LogLevel.Normal);
+            Log.WriteLog(xmlString, LogLevel.Info);
             return _memoryStream.ToArray();
         }
         #endregion 将消息包转成字节数据
@@ -124,22 +124,22 @@ namespace Selnetix.MelnoNex.Protocol
                     {
                         switch (commandType)
                         {
-                            case CmdType.Auth:
+                            case CmdType.AUTH:
                                 chdCommandConfig = new AuthConfig(bodyByteArray, XmlEncoding, "MESSAGE");
                                 break;
-                            case CmdType.KeepAlive:
+                            case CmdType.ACTIVE:
                                 chdCommandConfig = new KeepAliveConfig(bodyByteArray, XmlEncoding, "MESSAGE");
                                 break;
-                            case CmdType.DoorList:
+                            case CmdType.DOORLIST:
                                 chdCommandConfig = new DoorListConfig(bodyByteArray, XmlEncoding, "MESSAGE");
                                 break;
-                            case CmdType.RemoteAffirmOpenDoor:
+                            case CmdType.OPENDOOR:
                                 chdCommandConfig = new RemoteAffirmOpenDoorConfig(bodyByteArray, XmlEncoding, "MESSAGE");
                                 break;
-                            case CmdType.RemoteOpenDoor:
+                            case CmdType.DOORCMD:
                                 chdCommandConfig = new RemoteOpenDoorCmdConfig(bodyByteArray, XmlEncoding, "MESSAGE");
                                 break;
-                            case CmdType.DoorEvent:
+                            case CmdType.DOOREVENT:
                                 chdCommandConfig = new DoorEventConfig(bodyByteArray, XmlEncoding, "MESSAGE");
                                 break;
                             default:
@@ -150,9 +150,9 @@ namespace Selnetix.MelnoNex.Protocol
                     }
                 }
 
-                Log.WriteLog("-------------------收包--------------------", LogLevel.Normal);
+                Log.WriteLog("-------------------收包--------------------", LogLevel.Info);
 
-                Log.WriteLog(xmlString, LogLevel.Normal);
+                Log.WriteLog(xmlString, LogLevel.Info);
 
                 // If the XML names no known command, MsgID and OrderID stay unset and MessageData
                 // stays empty. The result code stays OK.
@@ -178,9 +178,9 @@ namespace Selnetix.MelnoNex.Protocol
                 }
                 else
                 {
-                    Log.WriteLog(string.Format("没找到指定的消息解析器(0x{0:X})", Head.MsgID), LogLevel.Normal);
+                    Log.WriteLog(string.Format("没找到指定的消息解析器(0x{0:X})", Head.MsgID), LogLevel.Info);
 
-                    this.Head.ResultCode = DHResultCode.UnknownError;
+                    this.Head.ResultCode = DHResultCode.Unkown;
                 }
             }
         }
@@ -189,7 +189,7 @@ namespace Selnetix.MelnoNex.Protocol
         #region ToBytes
         /// <summary>
         /// The body is built before the header because the header text embeds the body length.
-        /// BodyToBytes may also change ResultCode to UnknownError.
+        /// BodyToBytes may also change ResultCode to Unkown.
         /// </summary>
         public override byte[] ToBytes()
         {
@@ -236,7 +236,7 @@ namespace Selnetix.MelnoNex.Protocol
                     if (_messageHead.BodyLength > messageFullBytes.Length - _currentIndex)
                     {
                         Log.WriteLog(string.Format("消息体长度超出收到的数据长度, 消息体长度: {0}; 剩余数据长度: {1}",
-                                                   _messageHead.BodyLength, messageFullBytes.Length - _currentIndex), LogLevel.Normal);
+                                                   _messageHead.BodyLength, messageFullBytes.Length - _currentIndex), LogLevel.Info);
 
                         return null;
                     }
@@ -274,16 +274,16 @@ namespace Selnetix.MelnoNex.Protocol
                         DHMessageBag _parsedBag = new DHMessageBag(_messageHead);
 
                         // A body that fails to parse still returns a bag, with ResultCode set to
-                        // UnknownError, so the caller can tell a bad body from a bad frame.
+                        // Unkown, so the caller can tell a bad body from a bad frame.
                         try
                         {
                             _parsedBag.ToBody(_messageBodyBytes);
                         }
                         catch (Exception ex)
                         {
-                            Log.WriteLog(string.Format("从完整的消息数据中解析消息包出错, 原因: {0}", ex.Message), LogLevel.Normal);
+                            Log.WriteLog(string.Format("从完整的消息数据中解析消息包出错, 原因: {0}", ex.Message), LogLevel.Info);
 
-                            _messageHead.ResultCode = DHResultCode.UnknownError;
+                            _messageHead.ResultCode = DHResultCode.Unkown;
                         }
 
                         _messageBag = _parsedBag;

@@ -40,7 +40,7 @@ namespace Selnetix.MelnoNex.Protocol
         public DHMessageHead(int messageID)
             : base(messageID)
         {
-            ResultCode = DHResultCode.SucceedMessageProcess;
+            ResultCode = DHResultCode.OK;
         }
 
         public DHMessageHead()
@@ -111,18 +111,18 @@ namespace Selnetix.MelnoNex.Protocol
                     }
                     else
                     {
-                        Log.WriteLog(string.Format("消息协议头不正确, 收到的协议头: {0:X}", _head), LogLevel.Normal);
+                        Log.WriteLog(string.Format("消息协议头不正确, 收到的协议头: {0:X}", _head), LogLevel.Info);
                     }
                 }
                 else
                 {
                     Log.WriteLog(string.Format("消息头组包里数据字节长度不等于消息头固有长度, 数据长度: {0}; 消息头固有长度: {1}",
-                                               bytes.Length, MSG_HEAD_LENGTH), LogLevel.Normal);
+                                               bytes.Length, MSG_HEAD_LENGTH), LogLevel.Info);
                 }
             }
             else
             {
-                Log.WriteLog("消息头组包里数据字节为空", LogLevel.Normal);
+                Log.WriteLog("消息头组包里数据字节为空", LogLevel.Info);
             }
 
             return _messageHead;

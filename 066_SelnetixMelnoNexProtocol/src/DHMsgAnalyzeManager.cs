@@ -65,7 +65,7 @@ namespace Selnetix.MelnoNex.Protocol
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("加载命令集失败 原因：{0}", ex.Message), LogLevel.Normal);
+                Log.WriteLog(string.Format("加载命令集失败 原因：{0}", ex.Message), LogLevel.Info);
             }
         }
 
@@ -112,7 +112,7 @@ namespace Selnetix.MelnoNex.Protocol
                 }
                 catch (Exception ex)
                 {
-                    Log.WriteLog(string.Format("注册消息解析器失败, 原因: {0}", ex.Message), LogLevel.Normal);
+                    Log.WriteLog(string.Format("注册消息解析器失败, 原因: {0}", ex.Message), LogLevel.Info);
                 }
             }
         }
