@@ -34,8 +34,11 @@ namespace Selnetix.Tests
         }
 
         /// <summary>Puts a command set's dll beside the program (PathHelper.AppPath), where the protocols' parser managers load it from.</summary>
-        static void Install(string assembly) =>
-            File.Copy(System.Reflection.Assembly.Load(assembly).Location, Path.Combine(Directory.CreateDirectory(PathHelper.AppPath).FullName, assembly + ".dll"), true);
+        static void Install(string assembly)
+        {
+            string from = System.Reflection.Assembly.Load(assembly).Location, to = Path.Combine(Directory.CreateDirectory(PathHelper.AppPath).FullName, assembly + ".dll");
+            if (!string.Equals(Path.GetFullPath(from), Path.GetFullPath(to))) File.Copy(from, to, true);
+        }
 
         static byte[] Corrupt(byte[] frame) { var f = (byte[])frame.Clone(); f[f.Length - 1] ^= 0x01; return f; }
 
