@@ -34,29 +34,26 @@ namespace Selnetix.Tests
         }
 
         /// <summary>Puts a command set's dll beside the program (PathHelper.AppPath), where the protocols' parser managers load it from.</summary>
-        static void Install(string assembly)
-        {
-            string from = System.Reflection.Assembly.Load(assembly).Location, to = Path.Combine(Directory.CreateDirectory(PathHelper.AppPath).FullName, assembly + ".dll");
-            if (!string.Equals(Path.GetFullPath(from), Path.GetFullPath(to))) File.Copy(from, to, true);
-        }
+        static void Install(string assembly) => LogicTests.Install(assembly);
 
         static byte[] Corrupt(byte[] frame) { var f = (byte[])frame.Clone(); f[f.Length - 1] ^= 0x01; return f; }
 
-        // U20C: the command part (067) is not in the build, so 0x30 goes out body-less and its reply's body (a result byte) stays undecoded.
-        static byte[] U20CReply(byte[] request) => Sealed(MessageHeadU20C.RND_HEAD, new[] { (byte)(request[2] + 1), request[3], request[4], (byte)0 });
+        // U20C: request 0x30 carries its two bytes, and its reply (0x30 answered with a result count) is decoded by 067.
+        static byte[] U20CRequest() { Install("Selnetix.U20C.Command"); var bag = new MessageBagU20C(0x30); bag.MessageData.Add(new byte[] { 0x12, 0x34 }); return bag.ToBytes(); }
+        static byte[] U20CReply(byte[] request) => Sealed(MessageHeadU20C.RND_HEAD, new byte[] { 8, request[3], request[4], 0, 0, 0, 7 });
 
         [Fact]
         public void U20C_RequestFrame_ReadsBackAsReplyWithSameHead()
         {
-            byte[] request = new MessageBagU20C(0x30).ToBytes();
-            Assert.Equal(Sealed(new byte[] { 0xA4, 0x19, 4, 0x9D, 0x30 }), request);
+            byte[] request = U20CRequest();
+            Assert.Equal(Sealed(new byte[] { 0xA4, 0x19, 6, 0x9D, 0x30, 0x12, 0x34 }), request);
 
             var bag = Receive(new U20CSerialPortCommunicator("COM_TEST"), U20CReply(request));
             Assert.NotNull(bag);
             Assert.Equal(0x30, bag.Head.MsgID);
-            Assert.Equal(5, bag.Head.CheckLength);
+            Assert.Equal(8, bag.Head.CheckLength);
             Assert.Equal(0x9D, bag.Head.Type);
-            Assert.Empty(bag.MessageData);
+            Assert.Equal(7u, Assert.Single(bag.MessageData));
         }
 
         // 401: bodies come from the command sets listed in Config/MessageConfig.xml; set time 0x11 is answered by time reply 0x18 with the same body.
@@ -64,10 +61,7 @@ namespace Selnetix.Tests
 
         static byte[] Request401()
         {
-            Install("Selnetix.Mellatro.Command");
-            string config = Path.Combine(Directory.CreateDirectory(PathHelper.GetPath(PathType.Config)).FullName, "MessageConfig.xml");
-            if (!File.Exists(config))
-                File.WriteAllText(config, "<Config><DLL FileName=\"Selnetix.Mellatro.Command.dll\" ProtocolType=\"4096\" /></Config>");
+            LogicTests.Install401();
             var bag = new MessageBag401(0x11);
             bag.MessageData.Add(Time401);
             return bag.ToBytes();
@@ -115,7 +109,7 @@ namespace Selnetix.Tests
         [Fact]
         public void EachProtocol_RefusesReplyWhoseSumByteIsWrong()
         {
-            Assert.Null(Receive(new U20CSerialPortCommunicator("COM_TEST"), Corrupt(U20CReply(new MessageBagU20C(0x30).ToBytes()))));
+            Assert.Null(Receive(new U20CSerialPortCommunicator("COM_TEST"), Corrupt(U20CReply(U20CRequest()))));
             Assert.Null(Receive(new DKSerialPortCommunicator("COM_TEST"), Corrupt(Reply401(Request401()))));
             Assert.Null(Receive(new TcpClient_S7("127.0.0.1", 1), Corrupt(ReplyS7())));
         }
