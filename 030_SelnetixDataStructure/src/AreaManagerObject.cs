@@ -118,9 +118,8 @@ namespace Selnetix.DataStructure
             string sql;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.ACCESS:
-                case DataBaseType.KingBase:
+                case DataBaseType.SqlServer:
+                case DataBaseType.Access:
                 default:
                     strData = BitConverter.ToString(byt).Replace("-", "");
                     sql = string.Format(@"  
@@ -131,7 +130,7 @@ namespace Selnetix.DataStructure
                         ('{0}'
                         ,0x{1})", EscapeSql(this.Name, false), strData);
                     break;
-                case DataBaseType.MYSQL:
+                case DataBaseType.MySql:
                     // For MySQL an empty serialization becomes a single zero byte, because 0x with
                     // no digits is not a valid literal.
                     if (byt != null && byt.Length == 0)
@@ -176,9 +175,8 @@ namespace Selnetix.DataStructure
             string sql;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.ACCESS:
-                case DataBaseType.KingBase:
+                case DataBaseType.SqlServer:
+                case DataBaseType.Access:
                 default:
                      // Update skips the empty-data guard used in Insert, so an empty door list
                      // gives a bare 0x here.
@@ -189,7 +187,7 @@ namespace Selnetix.DataStructure
                     [Name] = '{2}'
             WHERE [ID]={0}", this.ID, strData, EscapeSql(this.Name, false));
                     break;
-                case DataBaseType.MYSQL:
+                case DataBaseType.MySql:
                      strData = BitConverter.ToString(byt).Replace("-", "");
                     sql = string.Format(@"
             UPDATE `AreaManager`
@@ -222,14 +220,13 @@ namespace Selnetix.DataStructure
             string sql;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.ACCESS:
-                case DataBaseType.KingBase:
+                case DataBaseType.SqlServer:
+                case DataBaseType.Access:
                 default:
                     // Deletion matches ID alone.
                     sql = string.Format("DELETE FROM [AreaManager] WHERE [ID] = {0}", this.ID);
                     break;
-                case DataBaseType.MYSQL:
+                case DataBaseType.MySql:
                     sql = string.Format("DELETE FROM `AreaManager` WHERE `ID` = {0}", this.ID);
                     break;
             }

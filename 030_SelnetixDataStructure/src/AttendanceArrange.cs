@@ -5,7 +5,6 @@ using System.Data;
 using Selnetix.Comm;
 using Selnetix.Comm.Helper;
 using System.IO;
-using Selnetix.DataBase.Manager;
 using Selnetix.DataBase;
 
 namespace Selnetix.DataStructure
@@ -98,8 +97,7 @@ namespace Selnetix.DataStructure
             System.String sql = String.Empty;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.SQLite:
+                case DataBaseType.SqlServer:
                 default:
                 // TOP 1 reads only the first matching row if several share the PersonnelID.
                 sql = String.Format("SELECT TOP 1 Data FROM AttendanceArrange WHERE PersonnelID={0}", personnelID);
@@ -151,8 +149,7 @@ namespace Selnetix.DataStructure
             Byte[] content = Write();
             switch (DBServiceHelper.CurrentDBType)
             {
-                case Selnetix.DataBase.DataBaseType.MSSQL:
-                case Selnetix.DataBase.DataBaseType.SQLite:
+                case Selnetix.DataBase.DataBaseType.SqlServer:
                 default:
                 // The blob is inlined as a hex literal: BitConverter gives "0A-FF", and removing
                 // the dashes gives 0x0AFF.
@@ -209,8 +206,7 @@ namespace Selnetix.DataStructure
             Byte[] content = Write();
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.SQLite:
+                case DataBaseType.SqlServer:
                 default:
                 // Placeholder {1} is the hex blob and {0} the ID, so the argument order differs
                 // from the SQL text order.
@@ -254,8 +250,7 @@ namespace Selnetix.DataStructure
             String sql = String.Empty;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case Selnetix.DataBase.DataBaseType.MSSQL:
-                case Selnetix.DataBase.DataBaseType.SQLite:
+                case Selnetix.DataBase.DataBaseType.SqlServer:
                 default:
                 sql = String.Format("DELETE FROM [AttendanceArrange] WHERE [PersonnelID] = {0}", PersonnelID);
                 break;

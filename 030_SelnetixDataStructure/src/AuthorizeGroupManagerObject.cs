@@ -101,8 +101,7 @@ namespace Selnetix.DataStructure
 
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLite:
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                 default:
                     sql = string.Format(@"  
                     INSERT INTO [AuthorizeGroupManager]
@@ -115,7 +114,7 @@ namespace Selnetix.DataStructure
 
                 // An empty buffer would format as a bare "0x", which MySQL rejects, so one zero
                 // byte is stored instead.
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     //空二进制 mysql不支持 
                     if (buffer != null && buffer.Length == 0)
                         buffer = new byte[1];
@@ -159,8 +158,7 @@ namespace Selnetix.DataStructure
 
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLite:
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                 default:
                     // Placeholders are numbered out of order: {0} is ID, {1} the hex door data,
                     // {2} the name.
@@ -173,7 +171,7 @@ namespace Selnetix.DataStructure
 
                 // Unlike Insert, an empty buffer is not padded here, so an empty door set would
                 // produce a bare "0x".
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"
             UPDATE `AuthorizeGroupManager`
             SET `Data` = 0x{1},
@@ -206,13 +204,12 @@ namespace Selnetix.DataStructure
             string sql;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLite:
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                 default:
                     sql = string.Format(@"DELETE FROM [AuthorizeGroupManager] WHERE [ID] = {0}", this.ID);
                     break;
 
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"DELETE FROM `AuthorizeGroupManager` WHERE `ID` = {0}", this.ID);
                     break;
             }

@@ -112,13 +112,13 @@ namespace Selnetix.DataStructure
                 if (DeviceConfig.Single.DeviceInfoDic.TryGetValue(m_Model, out temp) && temp != null)
                 {
                     // The callback is the fallback lookup. It applies only when the type is a
-                    // Device subtype, takes entry 100's default-status icon, and gives an empty
+                    // Device subtype, takes entry 100's Normal-status icon, and gives an empty
                     // string otherwise so that Icon stays unchanged.
                     string icon = TreeIconConfig.Single.GetResource(temp.TypeID, treeIconDic =>
                     {
                         TreeIconStruct objTreeIconStruct;
-                        return BaseObject.IsSubclassOf((ObjectType)temp.TypeID, ObjectType.Device) && treeIconDic.TryGetValue(100, out objTreeIconStruct) ? objTreeIconStruct.StatusList[TreeIconStatus.Default].Icon : string.Empty;
-                    }, TreeIconStatus.Default);
+                        return BaseObject.IsSubclassOf((ObjectType)temp.TypeID, ObjectType.Device) && treeIconDic.TryGetValue(100, out objTreeIconStruct) ? objTreeIconStruct.StatusList[TreeIconStatus.Normal].Icon : string.Empty;
+                    }, TreeIconStatus.Normal);
 
                     if (!string.IsNullOrWhiteSpace(icon))
                     {

@@ -583,7 +583,7 @@ namespace Selnetix.DataStructure
                                     {
                                         if (!insertResult)
                                         {
-                                            Log.WriteLog(string.Format("预设数据库数据失败 原因：{0}", errMsg), LogLevel.ERROR);
+                                            Log.WriteLog(string.Format("预设数据库数据失败 原因：{0}", errMsg), LogLevel.Error);
                                         }
                                     });
                                 }
@@ -594,11 +594,10 @@ namespace Selnetix.DataStructure
                             string typeExSql = string.Empty;
                             switch (DBServiceHelper.CurrentDBType)
                             {
-                                case DataBaseType.MSSQL:
-                                case DataBaseType.SQLITE:
+                                case DataBaseType.SqlServer:
                                 default:
                                     // Type 1 receives two names and type 2 receives five; MSSQL
-                                    // and SQLite share bracket quoting, and MySQL below uses
+                                    // uses bracket quoting, and MySQL below uses
                                     // backticks with the same rows.
                                     typeExSql = string.Format(@"INSERT INTO TypeEx ([Type] ,[Name]) VALUES (1 ,'{0}');
                                                                                   INSERT INTO TypeEx ([Type] ,[Name]) VALUES (1 ,'{1}');
@@ -615,7 +614,7 @@ namespace Selnetix.DataStructure
                                                                                   , escapeSqlText(LanguageManager.GetString(CommKey.Comm_Key1842))
                                                                                   , escapeSqlText(LanguageManager.GetString(CommKey.Comm_Key1843)));
                                     break;
-                                case DataBaseType.MYSQL:
+                                case DataBaseType.MySql:
                                     typeExSql = string.Format(@"INSERT INTO `TypeEx` (`Type` ,`Name`) VALUES (1 ,'{0}');
                                                                                   INSERT INTO `TypeEx` (`Type` ,`Name`) VALUES (1 ,'{1}');
                                                                                   INSERT INTO `TypeEx` (`Type` ,`Name`) VALUES (2 ,'{2}');
@@ -652,8 +651,7 @@ namespace Selnetix.DataStructure
                             string relationSql4 = string.Empty;
                             switch (DBServiceHelper.CurrentDBType)
                             {
-                                case DataBaseType.MSSQL:
-                                case DataBaseType.SQLITE:
+                                case DataBaseType.SqlServer:
                                 default:
                                     relationSql = string.Format(@"INSERT INTO [Relation]
                                                                                ([ParentTypeID]
@@ -730,7 +728,7 @@ namespace Selnetix.DataStructure
                                                                                ,{4}
                                                                                ,{5});", organize.TypeID, organize.ID, organize.ServiceID, privilege.TypeID, privilege.ID, privilege.ServiceID);
                                     break;
-                                case DataBaseType.MYSQL:
+                                case DataBaseType.MySql:
                                     relationSql = string.Format(@"INSERT INTO `Relation`
                                                                                (`ParentTypeID`
                                                                                ,`ParentID`
@@ -897,7 +895,7 @@ namespace Selnetix.DataStructure
             // override GetInitSql stops InitInstanceManagers at that point.
             if (string.IsNullOrEmpty(sql))
             {
-                Log.WriteLog(string.Format("实例管理器({0})初始化失败, 原因: 初始化实例sql语句为空!", this), LogLevel.ERROR);
+                Log.WriteLog(string.Format("实例管理器({0})初始化失败, 原因: 初始化实例sql语句为空!", this), LogLevel.Error);
                 if (resultAction != null)
                 {
                     resultAction(false, "初始化实例sql语句为空!");
@@ -1034,7 +1032,7 @@ namespace Selnetix.DataStructure
                     {
                         // A null list from GetAllRecordSql stops the walk here: nextActionX is
                         // never called, so the remaining types are not visited.
-                        Log.WriteLog(string.Format("获取所有(TypeID: {0})信息失败, 原因: 获取所有实例的Sql语句为空!", tempEntityID), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("获取所有(TypeID: {0})信息失败, 原因: 获取所有实例的Sql语句为空!", tempEntityID), LogLevel.Error);
                         if (resultAction != null)
                         {
                             resultAction(false, new List<BaseObject>());
@@ -1100,7 +1098,7 @@ namespace Selnetix.DataStructure
                                     // On a query error the callback gets null instead of a list,
                                     // and nextSqlAction is not called, so any remaining statements
                                     // and types are abandoned.
-                                    Log.WriteLog(string.Format("获取所有{1}失败, 原因: {0}", exception.Message,tempEntityID), LogLevel.ERROR);
+                                    Log.WriteLog(string.Format("获取所有{1}失败, 原因: {0}", exception.Message,tempEntityID), LogLevel.Error);
                                     if (resultAction != null)
                                     {
                                         resultAction(false,null);
@@ -1157,7 +1155,7 @@ namespace Selnetix.DataStructure
             string sql = GetSingleSql(new IdentityGUID(typeID, entityID, 0));
             if (string.IsNullOrEmpty(sql))
             {
-                Log.WriteLog(string.Format("刷新(TypeID: {0}; ID: {1})信息失败, 原因: 获取单体实例的Sql语句为空!", typeID, entityID), LogLevel.ERROR);
+                Log.WriteLog(string.Format("刷新(TypeID: {0}; ID: {1})信息失败, 原因: 获取单体实例的Sql语句为空!", typeID, entityID), LogLevel.Error);
                 if (resultAction!=null)
                 {
                     resultAction(tKey1, tKey2);

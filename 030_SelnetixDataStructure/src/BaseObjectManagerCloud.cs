@@ -292,7 +292,7 @@ namespace Selnetix.DataStructure
         {
             BaseObjectManager objectManager;
             // 找ObjectManager
-            if (BaseObjectManager.TryGetInstanceManager(Selnetix.Config.ObjectType.SuperAdministrator, out objectManager))
+            if (BaseObjectManager.TryGetInstanceManager(ObjectType.SuperAdministrator, out objectManager))
             {
                 // 根据姓名查找Operator
                 string fullName = "admin";
@@ -309,7 +309,7 @@ namespace Selnetix.DataStructure
                             int administratorID;
                             if (ObjectIDManagerCloud.Single.TryGetObjectID(ObjectType.Operator, out administratorID))
                             {
-                                SuperAdministrator administrator = BaseObject.Create(Selnetix.Config.ObjectType.SuperAdministrator) as SuperAdministrator;
+                                SuperAdministrator administrator = BaseObject.Create(ObjectType.SuperAdministrator) as SuperAdministrator;
                                 administrator.ID = administratorID;
                                 administrator.Name = "admin";
                                 administrator.Password = "admin";
@@ -475,7 +475,7 @@ namespace Selnetix.DataStructure
                             {
                                 if (!insertResult)
                                 {
-                                    Log.WriteLog(string.Format("预设数据库数据失败 原因：{0}", errMsg), LogLevel.ERROR);
+                                    Log.WriteLog(string.Format("预设数据库数据失败 原因：{0}", errMsg), LogLevel.Error);
                                 }
                             });
                     }
@@ -616,7 +616,7 @@ namespace Selnetix.DataStructure
             // fails initialisation.
             if (string.IsNullOrEmpty(initEntitySql))
             {
-                Log.WriteLog(string.Format("实例管理器({0})初始化失败, 原因: 初始化实例sql语句为空!", this), LogLevel.ERROR);
+                Log.WriteLog(string.Format("实例管理器({0})初始化失败, 原因: 初始化实例sql语句为空!", this), LogLevel.Error);
 
                 if (resultAction != null)
                 {
@@ -779,7 +779,7 @@ namespace Selnetix.DataStructure
                                      }
                                      else
                                      {
-                                         Log.WriteLog(string.Format("获取所有{1}失败, 原因: {0}", exception.Message, tempEntityID), LogLevel.ERROR);
+                                         Log.WriteLog(string.Format("获取所有{1}失败, 原因: {0}", exception.Message, tempEntityID), LogLevel.Error);
                                          if (resultAction != null)
                                          {
                                              resultAction(false, null);
@@ -796,7 +796,7 @@ namespace Selnetix.DataStructure
                     }
                     else
                     {
-                        Log.WriteLog(string.Format("获取所有(TypeID: {0})信息失败, 原因: 获取所有实例的Sql语句为空!", tempEntityID), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("获取所有(TypeID: {0})信息失败, 原因: 获取所有实例的Sql语句为空!", tempEntityID), LogLevel.Error);
                         // A type without SQL reports failure and never calls nextActionX, so the
                         // remaining types are not read.
                         if (resultAction != null)
@@ -846,7 +846,7 @@ namespace Selnetix.DataStructure
             string sql = GetSingleSql(new IdentityGUID(typeID, id, 0));
             if (string.IsNullOrEmpty(sql))
             {
-                Log.WriteLog(string.Format("刷新(TypeID: {0}; ID: {1};)信息失败, 原因: 获取单体实例的Sql语句为空!", typeID, id), LogLevel.ERROR);
+                Log.WriteLog(string.Format("刷新(TypeID: {0}; ID: {1};)信息失败, 原因: 获取单体实例的Sql语句为空!", typeID, id), LogLevel.Error);
                 if (resultAction != null)
                 {
                     resultAction(tKey1, tKey2);

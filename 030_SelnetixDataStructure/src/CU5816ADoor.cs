@@ -22,14 +22,14 @@ namespace Selnetix.DataStructure
         private double m_OpenDoorTime;
         private RelayOutputType m_RelayOutputType;
         private bool m_UseLock;
-        private OpenDoorMode m_OpenDoorMode = OpenDoorMode.Standard;
+        private OpenDoorMode m_OpenDoorMode = OpenDoorMode.Normal;
         private ObservableCollection<BLTimeIntervalInfo> m_DoorWorkModeTimeList;
         private bool m_UseOutputDoorSwitch;
         private ObservableCollection<BLTimeIntervalInfo> m_OutputDoorSwitchTimeList;
         private bool m_UseTimingLockedDoor;
         private ObservableCollection<BLTimeIntervalInfo> m_TimingLockedDoorTimeList;
         private bool m_IsChecked;
-        private NormallyOpenMode m_NormallyOpenMode = NormallyOpenMode.Inputless;
+        private NormallyOpenMode m_NormallyOpenMode = NormallyOpenMode.Mode3;
         private bool m_UseNormallyOpen;
         private bool m_UseDoorWorkMode;
 
@@ -107,7 +107,7 @@ namespace Selnetix.DataStructure
         {
             get
             {
-                return RelayOutputType == RelayOutputType.Opening
+                return RelayOutputType == RelayOutputType.Output
                            ? System.Windows.Media.Brushes.Lime
                            : System.Windows.Media.Brushes.Red;
             }
@@ -167,12 +167,10 @@ namespace Selnetix.DataStructure
             {
                 switch (OpenDoorMode)
                 {
-                    case OpenDoorMode.Standard:
+                    case OpenDoorMode.Normal:
                         return Brushes.White;
-                    case OpenDoorMode.Open:
+                    case OpenDoorMode.NormallyOpen:
                         return Brushes.Lime;
-                    case OpenDoorMode.Close:
-                        return Brushes.Orange;
 
                     default:
                         return System.Windows.Media.Brushes.White;

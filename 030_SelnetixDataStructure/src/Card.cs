@@ -137,7 +137,6 @@ namespace Selnetix.DataStructure
                 switch (DBServiceHelper.CurrentDBType)
                 {
                     case DataBaseType.SqlServer:
-                    case DataBaseType.SqlServerByODBC:
                     default:
                         // The SQL Server form is also the default for any database type not
                         // listed.
@@ -163,7 +162,7 @@ namespace Selnetix.DataStructure
                                     (time).ToString("yyyy-MM-dd HH:mm:ss"), time.ToString("yyyy-MM-dd HH:mm:ss"), this.ServiceID);
                         break;
 
-                    case DataBaseType.MySQL:
+                    case DataBaseType.MySql:
                         sqlStr = string.Format(@"
                         INSERT INTO `CardInfo`
                                    (`ID`
@@ -222,7 +221,6 @@ namespace Selnetix.DataStructure
                 switch (DBServiceHelper.CurrentDBType)
                 {
                     case DataBaseType.SqlServer:
-                    case DataBaseType.SqlServerByODBC:
                     default:
                         // Placeholder {6} is ModifyDateTime; {4} and {5} are the key columns in
                         // the WHERE clause.
@@ -238,7 +236,7 @@ UPDATE [CardInfo]
             this.ID, this.ServiceID, time.ToString("yyyy-MM-dd HH:mm:ss"));
                         break;
 
-                    case DataBaseType.MySQL:
+                    case DataBaseType.MySql:
                         sqlStr = string.Format(@"
 UPDATE `CardInfo`
    SET 
@@ -283,12 +281,11 @@ UPDATE `CardInfo`
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.SqlServer:
-                case DataBaseType.SqlServerByODBC:
                 default:
                     sqlStr = string.Format(@"DELETE FROM [CardInfo] Where [ID] = {0} and [ServiceID] = {1}", this.ID, this.ServiceID);
                     break;
 
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sqlStr = string.Format(@"DELETE FROM `CardInfo` Where `ID` = {0} and `ServiceID` = {1}", this.ID, this.ServiceID);
                     break;
             }
@@ -323,12 +320,11 @@ UPDATE `CardInfo`
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.SqlServer:
-                case DataBaseType.SqlServerByODBC:
                 default:
                     sqlStr = string.Format("SELECT TOP 1 [ID] ,[PersonnelID] ,[CardNo],[ServiceID] FROM [CardInfo] WHERE CardNo = '{0}'", safeCardNo);
                     break;
 
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     // MySQL also treats a backslash as an escape inside string literals, so
                     // backslashes are doubled here as well.
                     sqlStr = string.Format("SELECT ID ,PersonnelID ,CardNo,ServiceID FROM CardInfo WHERE CardNo = '{0}' limit 1", safeCardNo.Replace("\\", "\\\\"));

@@ -682,12 +682,11 @@ namespace Selnetix.DataStructure
                         alex.ID = objectID;
                     }
                 }
-                // SQL Server, SQLite and any other type get one complete INSERT per item, each
+                // SQL Server and any other type get one complete INSERT per item, each
                 // ending with ';', all sent as one batch.
                 switch (DBServiceHelper.CurrentDBType)
                 {
-                    case DataBaseType.SQLServer:
-                    case DataBaseType.SQLite:
+                    case DataBaseType.SqlServer:
                     default:
                         foreach (var alex in m_CardAuthorize)
                         {
@@ -1071,8 +1070,7 @@ namespace Selnetix.DataStructure
             byte[] dataBytes = AuthorizeParams.Write();
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
-                case DataBaseType.SQLite:
+                case DataBaseType.SqlServer:
                 default:
                     strSQL = string.Format(@"
                 INSERT INTO [CardAuthorize]
@@ -1209,7 +1207,7 @@ namespace Selnetix.DataStructure
             byte[] dataBytes = AuthorizeParams.Write();
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
+                case DataBaseType.SqlServer:
                     // The {n} indices are not in column order. 0 to 3 are the WHERE key, 4 to 8
                     // the SET values, and 9 and 10 the ServiceID and ID, so arguments have to be
                     // kept in that order.
@@ -1282,8 +1280,7 @@ UPDATE `CardAuthorize`
             string strSQL = string.Empty;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
-                case DataBaseType.SQLite:
+                case DataBaseType.SqlServer:
                 default:
 
                     if (this.ID > 0)
@@ -1337,8 +1334,7 @@ UPDATE `CardAuthorize`
             byte[] dataBytes = AuthorizeParams.Write();
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
-                case DataBaseType.SQLite:
+                case DataBaseType.SqlServer:
                 default:
                     strSQL = string.Format(@"
                 INSERT INTO [CardAuthorize]

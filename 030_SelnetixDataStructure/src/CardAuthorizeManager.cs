@@ -71,14 +71,13 @@ namespace Selnetix.DataStructure
                             {
                                 // SQL Server, SQL Mobile and any unlisted database type use the
                                 // top-based form.
-                                case DataBaseType.SQLMobile:
-                                case DataBaseType.SQLServer:
+                                case DataBaseType.SqlServer:
                                 default:
                                     sql = string.Format(@"select top {0} u1.[ID] from CardAuthorize u1 where u1.[ID] >= 
                                         ( select min(u2.[ID]) from CardAuthorize u2 where u2.[ID] not in (
                                           select top {1} u3.[ID] from CardAuthorize u3 order by u3.[ID]))", 200, 200 * hadGetNumber);
                                     break;
-                                case DataBaseType.MySQL:
+                                case DataBaseType.MySql:
                                     // MySQL uses limit instead of top, and wraps the inner limit
                                     // in a derived table because it is used inside an in clause.
                                     sql = string.Format(@"select u1.ID from CardAuthorize u1 where u1.ID >= 

@@ -64,7 +64,7 @@ namespace Selnetix.DataStructure
                             //生成语句
                             switch (DBServiceHelper.CurrentDBType)
                             {
-                                case DataBase.DataBaseType.Mysql:
+                                case DataBase.DataBaseType.MySql:
                                     // MySQL cannot use limit directly inside an "in" subquery. The
                                     // extra derived table u3 works around this.
                                     sql = string.Format(@"select u1.ID from CardInfo u1 where u1.ID >= 

@@ -30,7 +30,7 @@ namespace Selnetix.DataStructure
             // Only MsSql, Access and MySql build a query; any other type passes a null SQL string.
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MsSql:
+                case DataBaseType.SqlServer:
                 case DataBaseType.Access:
                     {
                         // TOP 1 here and LIMIT 1 below keep the lookup to a single row on each

@@ -161,8 +161,7 @@ namespace Selnetix.DataStructure
 
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLite:
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                 default:
                     // Binary columns are written as 0x hex literals: bytes 01-0A-FF become
                     // "010AFF". An empty list still yields its serialized count, so the literal is
@@ -185,7 +184,7 @@ namespace Selnetix.DataStructure
            ,'{6}')"
            , EscapeSqlText(this.Name, false), EscapeSqlText(this.RGB, false), BitConverter.ToString(dateListStream.ToArray()).Replace("-", ""), BitConverter.ToString(pListStream.ToArray()).Replace("-", ""), EscapeSqlText(this.Remark, false), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"INSERT INTO `CommHoliday`
                        (`Name`
                        ,`Brush`
@@ -243,8 +242,7 @@ namespace Selnetix.DataStructure
 
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLite:
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                 default:
                     // CreateTime is left out so the original creation stamp survives an update.
                     sql = string.Format(@"
@@ -257,7 +255,7 @@ namespace Selnetix.DataStructure
           ,[ModifyTime] = '{5}'
      WHERE [ID] = {6}", EscapeSqlText(Name, false), EscapeSqlText(this.RGB, false), BitConverter.ToString(dateListStream.ToArray()).Replace("-", ""), BitConverter.ToString(pListStream.ToArray()).Replace("-", ""), EscapeSqlText(Remark, false), ModifyTime.ToString("yyyy-MM-dd HH:mm:ss"), ID);
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"
     UPDATE `CommHoliday`
        SET `Name` = '{0}'
@@ -297,12 +295,11 @@ namespace Selnetix.DataStructure
             string sql;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLite:
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                 default:
                     sql = string.Format(@"DELETE FROM [CommHoliday] WHERE [ID] = {0}", this.ID);
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"DELETE FROM `CommHoliday` WHERE `ID` = {0}", this.ID);
                     break;
             }

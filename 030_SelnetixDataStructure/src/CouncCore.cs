@@ -139,7 +139,7 @@ namespace Selnetix.DataStructure
         internal static string EscapeSqlText(string value)
         {
             if (value == null) return null;
-            if (DBServiceHelper.CurrentDBType == DataBaseType.MySQL)
+            if (DBServiceHelper.CurrentDBType == DataBaseType.MySql)
             {
                 // The backslash step has to come before the quote step. Otherwise the backslashes
                 // would be doubled a second time after the quotes were already handled.
@@ -211,8 +211,8 @@ namespace Selnetix.DataStructure
 
                 switch (DBServiceHelper.CurrentDBType)
                 {
-                    case DataBaseType.SQLServer:
-                    case DataBaseType.OleDb:
+                    case DataBaseType.SqlServer:
+                    case DataBaseType.Access:
                     default:
                         {
                             tmpContentLis.ForEach(c =>
@@ -239,7 +239,7 @@ namespace Selnetix.DataStructure
                                 tmpSb.AppendLine(tmpSql);
                             });
                         } break;
-                    case DataBaseType.MySQL:
+                    case DataBaseType.MySql:
                         {
                             tmpContentLis.ForEach(c =>
                             {
@@ -510,8 +510,8 @@ namespace Selnetix.DataStructure
             string tmpSql = string.Empty;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
-                case DataBaseType.OleDb:
+                case DataBaseType.SqlServer:
+                case DataBaseType.Access:
                 default:
                     {
                         // ID is not inserted, so the database is expected to generate it.
@@ -542,7 +542,7 @@ namespace Selnetix.DataStructure
                         );
                     }
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     {
                         tmpSql = string.Format(@"INSERT INTO `AskForLeaveRecord`
                        (`PersonnelID`
@@ -594,8 +594,8 @@ namespace Selnetix.DataStructure
             this.Write();
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
-                case DataBaseType.OleDb:
+                case DataBaseType.SqlServer:
+                case DataBaseType.Access:
                 default:
                     {
                         // CreateTime is left out of the SET list, so editing a record never
@@ -614,7 +614,7 @@ namespace Selnetix.DataStructure
                         this.TimeDuration, this.ModifyTime.ToString("yyyy-MM-dd HH:mm:ss"), OperatorLogInfo.EscapeSqlText(this.Cause), this.ID);
                     }
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     {
                         tmpSql = string.Format(@"
     UPDATE `AskForLeaveRecord`
@@ -652,8 +652,8 @@ namespace Selnetix.DataStructure
             string tmpSql = string.Empty;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
-                case DataBaseType.OleDb:
+                case DataBaseType.SqlServer:
+                case DataBaseType.Access:
                 default:
                     {
                         // The row is matched by ID alone. If ID is 0 or was never loaded, no row
@@ -661,7 +661,7 @@ namespace Selnetix.DataStructure
                         tmpSql = string.Format(@"DELETE FROM [AskForLeaveRecord] WHERE [ID] = {0}", this.ID);
                     }
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     {
                         tmpSql = string.Format(@"DELETE FROM `AskForLeaveRecord` WHERE `ID` = {0}", this.ID);
                     }

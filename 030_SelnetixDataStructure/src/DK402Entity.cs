@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 
 using Selnetix.Comm;
-using Selnetix.DataStructure.VersionData;
 using Selnetix.DataBase;
 
 namespace Selnetix.DataStructure

@@ -29,13 +29,12 @@ namespace Selnetix.DataStructure
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.SqlServer:
-                case DataBaseType.SqlServerByODBC:
                 default:
                     // Without ORDER BY, the row picked among several is not defined.
                     sqlStr = string.Format("select top 1 [ID] from ObjectInfo where TypeID = {0}", (int)ObjectType.DeviceServer);
                     break;
 
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sqlStr = string.Format("select ID from ObjectInfo where TypeID = {0} limit 1", (int)ObjectType.DeviceServer);
                     break;
             }
@@ -96,12 +95,11 @@ namespace Selnetix.DataStructure
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.SqlServer:
-                case DataBaseType.SqlServerByODBC:
                 default:
                     sqlStr = string.Format("select top 1 [ID] from ObjectInfo where TypeID = {0} and ServiceID = {1}", (int)ObjectType.DeviceServer, serviceID);
                     break;
 
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sqlStr = string.Format("select ID from ObjectInfo where TypeID = {0} and ServiceID = {1} limit 1", (int)ObjectType.DeviceServer, serviceID);
                     break;
             }

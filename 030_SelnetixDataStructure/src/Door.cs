@@ -142,7 +142,7 @@ namespace Selnetix.DataStructure
             // as an empty string.
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
+                case DataBaseType.SqlServer:
                     sql = string.Format(@"
 INSERT INTO [Door]
            ([ID]
@@ -167,7 +167,7 @@ INSERT INTO [Door]
                         );
                     break;
 
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"
 INSERT INTO `Door`
            (`ID`
@@ -224,8 +224,7 @@ INSERT INTO `Door`
             // Server syntax.
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
-                case DataBaseType.Excel:
+                case DataBaseType.SqlServer:
                 default:
                     sql = string.Format(@"
 UPDATE [Door]
@@ -242,7 +241,7 @@ UPDATE [Door]
                         );
                     break;
 
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"
 UPDATE `Door`
    SET `Name` = '{0}'
@@ -284,14 +283,13 @@ UPDATE `Door`
             string sql = string.Empty;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
-                case DataBaseType.Excel:
+                case DataBaseType.SqlServer:
                 default:
                     // Only the numeric keys go into the statement, so no text needs escaping here.
                     sql = string.Format("DELETE FROM [Door] Where [ID] = {0} AND TypeID={1} AND ServiceID = {2}", this.ID, this.TypeID, this.ServiceID);
                     break;
 
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format("DELETE FROM `Door` Where `ID` = {0} AND TypeID={1} AND ServiceID = {2}", this.ID, this.TypeID, this.ServiceID);
                     break;
             }

@@ -58,7 +58,7 @@ namespace Selnetix.DataStructure
                             //生成语句
                             switch (DBServiceHelper.CurrentDBType)
                             {
-                                case DataBase.DataBaseType.Mysql:
+                                case DataBase.DataBaseType.MySql:
                                     // MySQL rejects limit inside "in", so the inner select is
                                     // wrapped as the derived table u3.
                                     sql = string.Format(@"select u1.ID from Door u1 where u1.ID >= 

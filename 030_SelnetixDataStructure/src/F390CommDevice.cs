@@ -18,7 +18,7 @@ namespace Selnetix.DataStructure
         public F390CommDevice()
             :base()
         {
-            AccessSignType = AccessSignType.RFIDAndSign;
+            AccessSignType = AccessSignType.IN;
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace Selnetix.DataStructure
             // without them still loads and keeps the constructor defaults.
             if (fullData.Length > offSet)
                 UseReadCardMachine = BaseParseUtility.ReadBoolean(fullData, ref offSet);
-            // If data ends after UseReadCardMachine, AccessSignType keeps its RFIDAndSign default.
+            // If data ends after UseReadCardMachine, AccessSignType keeps its IN default.
             if (fullData.Length > offSet)
                 AccessSignType = (AccessSignType)BaseParseUtility.ReadInt32(fullData, ref offSet);
         }

@@ -16,9 +16,9 @@ namespace Selnetix.DataStructure
         /// </summary>
         public F396Device()
         {
-            // New devices default to the card direction, so TotalAccessRecord and
+            // New devices default to the IN direction, so TotalAccessRecord and
             // TotalAccessPeople filtering has a value before anyone sets one.
-            this.AccessSignType = Selnetix.FC8800.Struct.AccessSignType.Card;
+            this.AccessSignType = Selnetix.FC8800.Struct.AccessSignType.IN;
             // BrightLed and AdminPwd are created here so that WriteRestData has an object to write
             // even when no one has assigned them.
             this.BrightLed = new BrightLed();

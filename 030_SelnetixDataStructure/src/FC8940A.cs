@@ -3,7 +3,6 @@ using System;
 using Selnetix.Comm;
 using Selnetix.Language;
 using System.IO;
-using Selnetix.DataStructure.VersionData;
 
 namespace Selnetix.DataStructure
 {

@@ -154,8 +154,7 @@ namespace Selnetix.DataStructure
             byte[] writeData = Write();
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.Microsoft_SQLServer:
-                case DataBaseType.Microsoft_SQLServerCe:
+                case DataBaseType.SqlServer:
                 default:
                     sql = string.Format(@"
 INSERT INTO [NetDevice]
@@ -194,7 +193,7 @@ INSERT INTO [NetDevice]
            ,{15})"
 , ID, TypeID, EscapeSql(Name, false), EscapeSql(IP, false), EscapeSql(Model, false), EscapeSql(SubMask, false), EscapeSql(Gateway, false), EscapeSql(MAC, false), EscapeSql(SerialNumber, false), EscapeSql(DNS, false), TcpListenPort, UdpListenPort, BitConverter.ToString(writeData).Replace("-", ""), dt.ToString("yyyy-MM-dd HH:mm:ss"), dt.ToString("yyyy-MM-dd HH:mm:ss"), ServiceID);
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"
 INSERT INTO `NetDevice`
            (`ID`
@@ -256,8 +255,7 @@ INSERT INTO `NetDevice`
             byte[] writeData = Write();
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.Microsoft_SQLServer:
-                case DataBaseType.Microsoft_SQLServerCe:
+                case DataBaseType.SqlServer:
                 default:
                     sql = string.Format(@"
 UPDATE [NetDevice]
@@ -276,7 +274,7 @@ UPDATE [NetDevice]
  WHERE [ID]={11} AND [TypeID]={12} AND [ServiceID] = {13}"
 , EscapeSql(Name, false), EscapeSql(IP, false), EscapeSql(Model, false), EscapeSql(SubMask, false), EscapeSql(Gateway, false), EscapeSql(MAC, false), EscapeSql(SerialNumber, false), EscapeSql(DNS, false), TcpListenPort, UdpListenPort, BitConverter.ToString(writeData).Replace("-", ""), ID, TypeID, ServiceID, dt.ToString("yyyy-MM-dd HH:mm:ss"));
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"
 UPDATE `NetDevice`
    SET `Name` = '{0}'
@@ -316,12 +314,11 @@ UPDATE `NetDevice`
             string sql = string.Empty;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.Microsoft_SQLServer:
-                case DataBaseType.Microsoft_SQLServerCe:
+                case DataBaseType.SqlServer:
                 default:
                     sql = string.Format("DELETE FROM [NetDevice] Where [ID] = {0} AND TypeID={1} AND ServiceID={2}", ID, TypeID, ServiceID);
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format("DELETE FROM `NetDevice` Where `ID` = {0} AND TypeID={1} AND ServiceID={2}", ID, TypeID, ServiceID);
                     break;
             }

@@ -156,9 +156,8 @@ namespace Selnetix.DataStructure
             byte[] fullData = this.Write();
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.ACCESS:
-                case DataBaseType.KingBase:
+                case DataBaseType.SqlServer:
+                case DataBaseType.Access:
                 // Any unlisted database type falls back to the bracket-quoted syntax.
                 default:
                     // The hex is written with the 0x prefix and no dashes, so bytes {0x0A,0xFF}
@@ -195,7 +194,7 @@ INSERT INTO [SPDevice]
                     break;
                 // MySQL needs backtick identifiers and backslash escaping but otherwise the same
                 // statement.
-                case DataBaseType.MYSQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"
 INSERT INTO `SPDevice`
            (`ID`
@@ -254,9 +253,8 @@ INSERT INTO `SPDevice`
             byte[] fullData = this.Write();
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.ACCESS:
-                case DataBaseType.KingBase:
+                case DataBaseType.SqlServer:
+                case DataBaseType.Access:
                 default:
                     sql = string.Format(@"
 UPDATE [SPDevice]
@@ -274,7 +272,7 @@ UPDATE [SPDevice]
                         EscapeSql(this.SerialNumber, false), EscapeSql(this.MAC, false), curDT.ToString("yyyy-MM-dd HH:mm:ss")
                         );
                     break;
-                case DataBaseType.MYSQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"
 UPDATE `SPDevice`
    SET `Name` = '{0}'
@@ -312,15 +310,14 @@ UPDATE `SPDevice`
             string sql = string.Empty;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.ACCESS:
-                case DataBaseType.KingBase:
+                case DataBaseType.SqlServer:
+                case DataBaseType.Access:
                 default:
                     // The row is keyed by ID together with TypeID and ServiceID, so the same ID
                     // may exist under another type or service.
                     sql = string.Format("DELETE FROM [SPDevice] Where [ID] = {0} AND TypeID={1} AND ServiceID={2}", this.ID,this.TypeID, this.ServiceID);
                     break;
-                case DataBaseType.MYSQL:
+                case DataBaseType.MySql:
                     sql = string.Format("DELETE FROM `SPDevice` Where `ID` = {0} AND TypeID={1} AND ServiceID={2}", this.ID,this.TypeID, this.ServiceID);
                     break;
             }

@@ -70,7 +70,7 @@ namespace Selnetix.DataStructure
                             //生成语句
                             switch (DBServiceHelper.CurrentDBType)
                             {
-                                case DataBase.DataBaseType.Mysql:
+                                case DataBase.DataBaseType.MySql:
                                     // The derived table u3 is needed because MySQL will not accept
                                     // limit directly inside an "in" subquery.
                                     sql = string.Format(@"select u1.ID from NetDevice u1 where u1.ID >= 

@@ -96,17 +96,16 @@ namespace Selnetix.DataStructure
                             {
                                 switch (DBServiceHelper.CurrentDBType)
                                 {
-                                    case DataBaseType.SQLite:
-                                    case DataBaseType.SQLServer:
+                                    case DataBaseType.SqlServer:
                                         // Each page skips the first 200*page IDs of this type in
                                         // ID order and then takes 200 rows from the smallest
-                                        // remaining ID. SQLite shares this TOP form.
+                                        // remaining ID.
                                         sql = string.Format(@"select top {0} u1.[TypeID],u1.[ID] from ObjectCloud u1 where u1.[ID] >= 
                                 ( select min(u2.[ID]) from ObjectCloud u2 where u2.[ID] not in (
                                   select top {1} u3.[ID] from ObjectCloud u3 where u3.TypeID = {2} order by u3.[ID])
                                   and u2.TypeID = {2}) and u1.TypeID = {2}", 200, 200 * page, (int)objType);
                                         break;
-                                    case DataBaseType.MySQL:
+                                    case DataBaseType.MySql:
                                         // MySQL does not accept LIMIT directly inside an IN
                                         // subquery, so the limited list is wrapped in a derived
                                         // table.

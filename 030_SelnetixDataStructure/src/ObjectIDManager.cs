@@ -82,7 +82,7 @@ namespace Selnetix.DataStructure
                     authSql = @"select isnull(max([ID]),0) maxID from CardAuthorize";
                     serialPortDevSql = @"select isnull(max([ID]),0) maxID from SPDevice";
                     break;
-                case DataBaseType.Oracle:
+                case DataBaseType.MySql:
                     objectInfoSql = @"select ifnull(max(ID),0) maxID,TypeID from ObjectInfo where TypeID >= 0 group by TypeID";
                     operatorSql = @"select ifnull(max(ID),0) maxID from Operator";
                     netDeviceSql = @"select ifnull(max(ID),0) maxID from NetDevice";
@@ -92,7 +92,7 @@ namespace Selnetix.DataStructure
                     authSql = @"select ifnull(max(ID),0) maxID from CardAuthorize";
                     serialPortDevSql = @"select ifnull(max(ID),0) maxID from SPDevice";
                     break;
-                case DataBaseType.ODBC:
+                case DataBaseType.Access:
                     objectInfoSql = @"select iif(isnull(max([ID])),0,max([ID])) as maxID,TypeID from ObjectInfo where TypeID >= 0 group by TypeID";
                     operatorSql = @"select iif(isnull(max([ID])),0,max([ID])) as  maxID from Operator";
                     netDeviceSql = @"select iif(isnull(max([ID])),0,max([ID])) as  maxID from NetDevice";

@@ -67,14 +67,14 @@ namespace Selnetix.DataStructure
             // strings stay empty and are still passed on.
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
+                case DataBaseType.SqlServer:
                     // isnull turns an empty table into 0, so the first ID handed out is 1. Rows
                     // with a negative TypeID are left out.
                     sqlString = "select isnull(max([ID]),0) maxID,TypeID from ObjectCloud where TypeID >= 0 group by TypeID";
                     strSqlOperator = "select isnull(max([ID]),0) maxID from Operator";
                     strSqlYKTService = "select isnull(max([ID]),0) maxID from YKTService";
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sqlString = "select ifnull(max(ID),0) maxID,TypeID from ObjectCloud where TypeID >= 0 group by TypeID";
                     strSqlOperator = "select ifnull(max(ID),0) maxID from Operator";
                     strSqlYKTService = "select ifnull(max(ID),0) maxID from YKTService";

@@ -91,7 +91,6 @@ namespace Selnetix.DataStructure
                             switch (DBServiceHelper.CurrentDBType)
                             {
                                 case DataBaseType.SqlServer:
-                                case DataBaseType.SqlServerByODBC:
                                 default:
                                     // Finds the smallest ID after the first 200*times IDs of this
                                     // type, then takes 200 rows from that point. There is no ORDER
@@ -102,7 +101,7 @@ namespace Selnetix.DataStructure
                                   and u2.TypeID = {2}) and u1.TypeID = {2}", 200, 200 * times, (int)objType);
                                     break;
 
-                                case DataBaseType.MySQL:
+                                case DataBaseType.MySql:
                                     // The MySQL form does not filter by TypeID and selects only
                                     // ID, so its batches and columns differ from the SQL Server
                                     // form.
@@ -124,7 +123,7 @@ namespace Selnetix.DataStructure
                 }
                 else
                 {
-                    Log.WriteLog(string.Format("生成获取所有对象的Sql语句异常, 原因: {0}", exception.Message), LogLevel.Normal);
+                    Log.WriteLog(string.Format("生成获取所有对象的Sql语句异常, 原因: {0}", exception.Message), LogLevel.Info);
                     resultAction.Invoke(null);
                 }
             });

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Selnetix.Comm;
-using Selnetix.Comm.Control;
 using Selnetix.Comm.Helper;
-using Selnetix.Comm.JK;
 using Selnetix.DataBase;
-using Selnetix.Struct.F398;
 using System.Collections.Concurrent;
 
 
@@ -96,7 +93,7 @@ namespace Selnetix.DataStructure
                                  switch (DBServiceHelper.CurrentDBType)
                                  {
                                      //SqlServer 与 Access 分页方式一致
-                                     case DataBaseType.SQLLocalDB:
+                                     case DataBaseType.SqlServer:
                                      case DataBaseType.Access:
                                      // Any engine not listed falls through to the TOP syntax, so a
                                      // new engine type must be added here if it does not support
@@ -114,7 +111,7 @@ namespace Selnetix.DataStructure
                                              break;
                                          }
                                      //Mysql 分页方式不同
-                                     case DataBaseType.Mysql:
+                                     case DataBaseType.MySql:
                                          {
                                              // MySQL does not accept LIMIT directly inside an IN
                                              // subquery, so the inner LIMIT list is wrapped in a
@@ -251,7 +248,7 @@ namespace Selnetix.DataStructure
                                  switch (DBServiceHelper.CurrentDBType)
                                  {
                                      //SqlServer 与 Access 分页方式一致
-                                     case DataBaseType.SQLLocalDB:
+                                     case DataBaseType.SqlServer:
                                      case DataBaseType.Access:
                                      default:
                                          {
@@ -264,7 +261,7 @@ namespace Selnetix.DataStructure
                                              break;
                                          }
                                      //Mysql 分页方式不同
-                                     case DataBaseType.Mysql:
+                                     case DataBaseType.MySql:
                                          {
                                              // This uses the same derived-table workaround as the
                                              // SPDevice MySQL query.

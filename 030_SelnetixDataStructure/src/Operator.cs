@@ -291,7 +291,7 @@ namespace Selnetix.DataStructure
             // SQL null when it is handed to the executor.
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MsSql:
+                case DataBaseType.SqlServer:
                 case DataBaseType.Access:
                     {
                         deleteOperator = string.Format("delete from Operator where [TypeID] = {0} and [ID] = {1}", (int)identity.TypeID, identity.ID);
@@ -468,7 +468,7 @@ namespace Selnetix.DataStructure
             // MsSql/Access and backticks for MySQL.
             switch (dataBaseType)
             {
-                case DataBaseType.MsSql:
+                case DataBaseType.SqlServer:
                 case DataBaseType.Access:
                     {
                         insertSql = string.Format(@"
@@ -623,7 +623,7 @@ INSERT INTO `Operator`
             DataBaseType dataBaseType = DBServiceHelper.CurrentDBType;
             switch (dataBaseType)
             {
-                case DataBaseType.MsSql:
+                case DataBaseType.SqlServer:
                 case DataBaseType.Access:
                     {
                         updateSql = string.Format(@"
@@ -732,7 +732,7 @@ UPDATE `Operator`
             string deleteSql = string.Empty;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MsSql:
+                case DataBaseType.SqlServer:
                 case DataBaseType.Access:
                     {
                         deleteSql = string.Format("DELETE FROM [Operator] Where [ID] = {0} AND [TypeID] = {1} AND [ServiceID] = {2}", this.ID, this.TypeID, this.ServiceID);

@@ -65,7 +65,7 @@ namespace Selnetix.DataStructure
                                         ( select min(u2.[index]) from Operator u2 where u2.[ID] not in (
                                           select top {1} u3.[ID] from Operator u3 order by u3.[ID]))", 200, 200 * index);
                                     break;
-                                case DataBaseType.Oracle:
+                                case DataBaseType.MySql:
                                     sql = String.Format(@"select u1.ID from Operator u1 where u1.ID >= 
                                         ( select min(u2.ID) from Operator u2 where u2.ID not in (
                                           select * from (select ID from Operator order by ID limit {1}) as u3)) limit {0}", 200, 200 * index);

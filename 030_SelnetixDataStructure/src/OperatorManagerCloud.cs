@@ -75,15 +75,14 @@ namespace Selnetix.DataStructure
                         {
                             switch (DBServiceHelper.CurrentDBType)
                             {
-                                case DataBaseType.SQLite:
-                                case DataBaseType.SQLServer:
+                                case DataBaseType.SqlServer:
                                         // Skips the first 200*page IDs in ID order and takes 200
                                         // rows from the smallest remaining ID.
                                         sql = string.Format(@"select top {0} u1.[ID] from Operator u1 where u1.[ID] >= 
                                 ( select min(u2.[ID]) from Operator u2 where u2.[ID] not in (
                                   select top {1} u3.[ID] from Operator u3 order by u3.[ID]))", 200, 200 * page);
                                     break;
-                                case DataBaseType.MySQL:
+                                case DataBaseType.MySql:
                                         sql = string.Format(@"select u1.ID from Operator u1 where u1.ID >= 
                                         ( select min(u2.ID) from Operator u2 where u2.ID not in (
                                           select * from (select ID from Operator order by ID limit {1}) as u3)) limit {0}", 200, 200 * page);

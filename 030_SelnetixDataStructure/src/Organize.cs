@@ -30,14 +30,13 @@ namespace Selnetix.DataStructure
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.SqlServer:
-                case DataBaseType.SqlServerByODBC:
                 default:
                     // TOP 1 is taken without ORDER BY, so which row comes back is not defined when
                     // several exist.
                     sqlStr = string.Format("select top 1 [ID] from ObjectInfo where TypeID = {0}", (int)ObjectType.Organize);
                     break;
 
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sqlStr = string.Format("select ID from ObjectInfo where TypeID = {0} limit 1", (int)ObjectType.Organize);
                     break;
             }
@@ -99,12 +98,11 @@ namespace Selnetix.DataStructure
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.SqlServer:
-                case DataBaseType.SqlServerByODBC:
                 default:
                     sqlStr = string.Format("select top 1 [ID] from ObjectInfo where TypeID = {0} and ServiceID = {1}", (int)ObjectType.Organize, serviceID);
                     break;
 
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sqlStr = string.Format("select ID from ObjectInfo where TypeID = {0} and ServiceID = {1} limit 1", (int)ObjectType.Organize, serviceID);
                     break;
             }

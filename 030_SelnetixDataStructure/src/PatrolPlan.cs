@@ -136,7 +136,7 @@ namespace Selnetix.DataStructure
             BaseParseUtility.WriteObject(ms, ID);
             BaseParseUtility.WriteObject(ms, Name);
             BaseParseUtility.WriteObject(ms, UserGroup);
-            BaseParseUtility.WriteClassList(ms, RouteLineList.ToList());
+            BaseParseUtility.WriteClassList<List<PatrolRouteLinePlan>, PatrolRouteLinePlan>(ms, RouteLineList.ToList());
             BaseParseUtility.WriteObject(ms, Remark);
             return ms.ToArray();
         }
@@ -181,13 +181,13 @@ namespace Selnetix.DataStructure
             string sql;
 
             MemoryStream ms = new MemoryStream();
-            BaseParseUtility.WriteClassList(ms, RouteLineList.ToList());
+            BaseParseUtility.WriteClassList<List<PatrolRouteLinePlan>, PatrolRouteLinePlan>(ms, RouteLineList.ToList());
             var data = ms.ToArray();
             // The route list is inlined as a hex literal, e.g. bytes 01 0A become 0x010A.
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.Access:
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                 default:
                     sql = string.Format(
                         @"  
@@ -249,13 +249,13 @@ namespace Selnetix.DataStructure
             string sql;
 
             MemoryStream ms = new MemoryStream();
-            BaseParseUtility.WriteClassList(ms, RouteLineList.ToList());
+            BaseParseUtility.WriteClassList<List<PatrolRouteLinePlan>, PatrolRouteLinePlan>(ms, RouteLineList.ToList());
             var data = ms.ToArray();
 
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.Access:
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                 default:
                     // Arguments are ordered with ID first, so {0} is the WHERE key and the SET
                     // values start at {1}.
@@ -301,7 +301,7 @@ namespace Selnetix.DataStructure
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.Access:
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                 default:
                     // The row is matched by ID alone.
                     sql = string.Format("DELETE FROM [PatrolPlan] WHERE [ID] = {0}", ID);

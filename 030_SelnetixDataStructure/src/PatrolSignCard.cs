@@ -313,7 +313,7 @@ namespace Selnetix.DataStructure
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.Access:
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                 // Any database type other than MySql uses the bracket-quoted form shared with
                 // Access and SQL Server.
                 default:
@@ -396,7 +396,7 @@ namespace Selnetix.DataStructure
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.Access:
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                 default:
                     sql = string.Format(@"
                     UPDATE [PatrolSignCard]
@@ -449,7 +449,7 @@ namespace Selnetix.DataStructure
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.Access:
-                case DataBaseType.MSSQL:
+                case DataBaseType.SqlServer:
                 default:
                     // With an ID that matches no row the statement deletes nothing and still
                     // reports success.

@@ -589,9 +589,7 @@ namespace Selnetix.DataStructure
             DateTime curDateTime = DateTime.Now;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLiteDB:
-                case DataBaseType.MYCATDB:
-                case DataBaseType.MSSQLDB:
+                case DataBaseType.SqlServer:
                 default:
                     sql = @"
 INSERT INTO [Personnel]
@@ -690,7 +688,7 @@ INSERT INTO [Personnel]
                     BitConverter.ToString(CardNoData).Replace("-", ""), FeatureType, BitConverter.ToString(FingerDataTmp).Replace("-", ""), BitConverter.ToString(FaceData).Replace("-", ""),
                     EscapeSql(PCode, false), BitConverter.ToString(ExData).Replace("-", ""));
                     break;
-                case DataBaseType.MYSQLDB:
+                case DataBaseType.MySql:
                     if (HeadPortraitBuff != null && HeadPortraitBuff.Length == 0) HeadPortraitBuff = new byte[] { 0 };
                     if (PasswordData != null && PasswordData.Length == 0) PasswordData = new byte[] { 0 };
                     if (CardNoData != null && CardNoData.Length == 0) CardNoData = new byte[] { 0 };
@@ -817,9 +815,7 @@ INSERT INTO `Personnel`
             if (HeadPortraitBuff != null && HeadPortraitBuff.Length == 0) HeadPortraitBuff = new byte[] { 0 };
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLiteDB:
-                case DataBaseType.MYCATDB:
-                case DataBaseType.MSSQLDB:
+                case DataBaseType.SqlServer:
                 default:
                     sql = @"
 UPDATE [Personnel]
@@ -871,7 +867,7 @@ UPDATE [Personnel]
                     UseCardPwd ? 1 : 0, UseAttendance ? 1 : 0, EscapeSql(Password, false), ClassesID, curDateTime.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSql(Remark, false), BitConverter.ToString(HeadPortraitBuff).Replace("-", ""),
                     UseFaceRecognition ? 1 : 0, EscapeSql(FaceID, false), MachineID, MachinePrivilege, BitConverter.ToString(PasswordData).Replace("-", ""), BitConverter.ToString(CardNoData).Replace("-", ""), FeatureType, BitConverter.ToString(FingerDataTmp).Replace("-", ""), BitConverter.ToString(FaceData).Replace("-", ""), EscapeSql(PCode, false), BitConverter.ToString(ExData).Replace("-", ""), ID, ServiceID);
                     break;
-                case DataBaseType.MYSQLDB:
+                case DataBaseType.MySql:
                     sql = @"
 UPDATE `Personnel`
    SET 
@@ -945,13 +941,11 @@ UPDATE `Personnel`
             string sql = string.Empty;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.SQLiteDB:
-                case DataBaseType.MYCATDB:
-                case DataBaseType.MSSQLDB:
+                case DataBaseType.SqlServer:
                 default:
                     sql = string.Format("DELETE FROM [Personnel] Where [ID] = {0} AND [ServiceID] = {1}", ID, ServiceID);
                     break;
-                case DataBaseType.MYSQLDB:
+                case DataBaseType.MySql:
                     sql = string.Format("DELETE FROM `Personnel` Where `ID` = {0} AND `ServiceID` = {1}", ID, ServiceID);
                     break;
             }

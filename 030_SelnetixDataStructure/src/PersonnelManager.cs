@@ -163,13 +163,11 @@ namespace Selnetix.DataStructure
                         // skipping 0, 200 and 400 IDs.
                         for (int index = 0; tempCount > 0; tempCount -= 200, index++)
                         {
-                            // Every type except Sqlite falls through to the TOP form with
-                            // bracketed names. Sqlite gets the LIMIT form.
+                            // Every type except MySql falls through to the TOP form with
+                            // bracketed names. MySql gets the LIMIT form.
                             switch (DBServiceHelper.CurrentDBType)
                             {
                                 case DataBase.DataBaseType.SqlServer:
-                                case DataBase.DataBaseType.Mysql:
-                                case DataBase.DataBaseType.Oracle:
                                 default:
                                     // {0} is the page size and {1} is the number of IDs to skip.
                                     // The page starts at the smallest ID not among the first {1}
@@ -179,8 +177,8 @@ namespace Selnetix.DataStructure
                                           select top {1} u3.[ID] from Personnel u3 order by u3.[ID]))",
                                         200, index * 200);
                                     break;
-                                case DataBase.DataBaseType.Sqlite:
-                                    // Same paging as above in Sqlite syntax. The skipped IDs are
+                                case DataBase.DataBaseType.MySql:
+                                    // Same paging as above in MySQL syntax. The skipped IDs are
                                     // wrapped in a derived table u3 so that LIMIT can be used
                                     // inside NOT IN.
                                     sql = string.Format(@"select u1.ID from Personnel u1 where u1.ID >= 

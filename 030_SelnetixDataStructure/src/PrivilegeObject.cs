@@ -61,8 +61,8 @@ namespace Selnetix.DataStructure
                 BaseParseUtility.WriteObject(stream, pair.Key);
                 BaseParseUtility.WriteObject(stream, pair.Value);
             }
-            BaseParseUtility.WriteClassList(stream, DepartmentDic);
-            BaseParseUtility.WriteClassList(stream, DevDic);
+            BaseParseUtility.WriteClassList<HashSet<IdentityGUID>, IdentityGUID>(stream, DepartmentDic);
+            BaseParseUtility.WriteClassList<HashSet<IdentityGUID>, IdentityGUID>(stream, DevDic);
         }
 
         /// <summary>

@@ -8,7 +8,6 @@ using Selnetix.FC8800.Struct;
 using Selnetix.F396.Struct;
 using Selnetix.F398.Struct;
 using Selnetix.DataBase;
-using Selnetix.DataBase.Manager;
 
 namespace Selnetix.DataStructure
 {

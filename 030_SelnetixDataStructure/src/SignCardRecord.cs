@@ -136,12 +136,11 @@ namespace Selnetix.DataStructure
             // Write() runs before the SQL is built, independently of the result of the insert.
             Write();
             string sql = "";
-            // SQLite and SQL Server share bracket quoting. MySQL needs backticks and backslash
+            // SQL Server uses bracket quoting. MySQL needs backticks and backslash
             // escaping. For any other type, sql stays empty.
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.Sqlite:
-                case DataBaseType.MsSQL:
+                case DataBaseType.SqlServer:
                     // Values are placed into the text directly, so Cause must go through
                     // EscapeSqlText. The times use a fixed "yyyy-MM-dd HH:mm:ss" format that each
                     // of these databases can parse.
@@ -160,7 +159,7 @@ namespace Selnetix.DataStructure
                        ,'{4}'
                        ,'{5}')", new object[] { PersonnelID, (int)Type, SignCardTime.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSqlText(Cause, false) });
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"INSERT INTO `SignCardRecord`
                       (`PersonnelID`
                        ,`Type`
@@ -207,8 +206,7 @@ namespace Selnetix.DataStructure
             Write();
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.Sqlite:
-                case DataBaseType.MsSQL:
+                case DataBaseType.SqlServer:
                     sql = string.Format(@"
 UPDATE [SignCardRecord]
    SET [PersonnelID] = {0}
@@ -218,7 +216,7 @@ UPDATE [SignCardRecord]
       ,[Cause] = '{4}'
  WHERE [ID] = {5}", PersonnelID, (int)Type, SignCardTime.ToString("yyyy-MM-dd HH:mm:ss"), ModifyTime.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSqlText(Cause, false), ID);
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"
 UPDATE `SignCardRecord`
    SET `PersonnelID` = {0}
@@ -255,11 +253,10 @@ UPDATE `SignCardRecord`
             string sql = "";
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.Sqlite:
-                case DataBaseType.MsSQL:
+                case DataBaseType.SqlServer:
                     sql = string.Format(@"DELETE FROM [SignCardRecord] WHERE [ID] = {0}", ID);
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"DELETE FROM `SignCardRecord` WHERE `ID` = {0}", ID);
                     break;
             }

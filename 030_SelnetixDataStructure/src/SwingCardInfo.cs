@@ -6,9 +6,7 @@ using Selnetix.Comm;
 using Selnetix.Comm.Helper;
 using System.Data;
 using System.IO;
-using Selnetix.Comm.MemoryOptimize;
 using Selnetix.Language;
-using Selnetix.Config.SettingConfig;
 using System.Windows.Media;
 
 namespace Selnetix.DataStructure
@@ -438,7 +436,7 @@ namespace Selnetix.DataStructure
                             }
                         }
                     });
-                });
+                }, resultAction);
             }
         }
 
@@ -538,7 +536,7 @@ namespace Selnetix.DataStructure
 
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBase.DataBaseType.SqlLite:
+                case DataBase.DataBaseType.SqlServer:
                     {
                         sqlStr = string.Format(@"INSERT INTO [SwingCard]
                    ([Name]
@@ -688,8 +686,7 @@ namespace Selnetix.DataStructure
 
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBase.DataBaseType.SqlLite:
-                case DataBase.DataBaseType.MSSQL:
+                case DataBase.DataBaseType.SqlServer:
                     {
                         sqlStr = string.Format(@"INSERT INTO [SwingCard]
            ([Name]

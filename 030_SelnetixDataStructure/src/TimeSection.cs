@@ -550,7 +550,7 @@ namespace Selnetix.DataStructure
             BaseParseUtility.WriteObject(stream, HolidayColorB);
             // The observable collection is copied to a list only for writing; Read builds a fresh
             // observable collection.
-            BaseParseUtility.WriteClassList(stream, TimeList.ToList());
+            BaseParseUtility.WriteClassList<List<ClassesTimeInterval>, ClassesTimeInterval>(stream, TimeList.ToList());
         }
 
         /// <summary>

@@ -126,8 +126,7 @@ namespace Selnetix.DataStructure
             string sql = "";
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.Sqlite:
-                case DataBaseType.MsSQL:
+                case DataBaseType.SqlServer:
                     // TimeDuration goes in unquoted through string.Format, which uses the current
                     // culture. A culture with a comma decimal separator would turn 1.5 into 1,5
                     // inside the VALUES list.
@@ -148,7 +147,7 @@ namespace Selnetix.DataStructure
                    ,'{5}'
                    ,'{6}')", PersonnelID, BeginTime.ToString("yyyy-MM-dd HH:mm:ss"), EndTime.ToString("yyyy-MM-dd HH:mm:ss"), TimeDuration, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSqlText(Cause, false));
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"INSERT INTO `TripRecord`
                    (`PersonnelID`
                    ,`BeginTime`
@@ -196,8 +195,7 @@ namespace Selnetix.DataStructure
             Write();
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.Sqlite:
-                case DataBaseType.MsSQL:
+                case DataBaseType.SqlServer:
                     sql = string.Format(@"
 UPDATE [TripRecord]
    SET [PersonnelID] = {0}
@@ -208,7 +206,7 @@ UPDATE [TripRecord]
       ,[Cause] = '{5}'
  WHERE [ID] = {6}", PersonnelID, BeginTime.ToString("yyyy-MM-dd HH:mm:ss"), EndTime.ToString("yyyy-MM-dd HH:mm:ss"), TimeDuration, ModifyTime.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSqlText(Cause, false), ID);
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"
 UPDATE `TripRecord`
    SET `PersonnelID` = {0}
@@ -245,11 +243,10 @@ UPDATE `TripRecord`
             string sql = "";
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.Sqlite:
-                case DataBaseType.MsSQL:
+                case DataBaseType.SqlServer:
                     sql = string.Format(@"DELETE FROM [TripRecord] WHERE [ID] = {0}", ID);
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"DELETE FROM `TripRecord` WHERE `ID` = {0}", ID);
                     break;
             }

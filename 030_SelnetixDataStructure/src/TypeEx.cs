@@ -109,9 +109,8 @@ namespace Selnetix.DataStructure
             string sql;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.ACCESS:
-                case DataBaseType.KingBase:
+                case DataBaseType.SqlServer:
+                case DataBaseType.Access:
                 default:
                     sql = string.Format(@"  
                     INSERT INTO [TypeEx]
@@ -121,7 +120,7 @@ namespace Selnetix.DataStructure
                         ({0}
                         ,'{1}')", (int)this.Type, EscapeSql(this.Name, false));
                     break;
-                case DataBaseType.MYSQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"  
                     INSERT INTO `TypeEx`
                         (`Type`
@@ -153,9 +152,8 @@ namespace Selnetix.DataStructure
             string sql;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.ACCESS:
-                case DataBaseType.KingBase:
+                case DataBaseType.SqlServer:
+                case DataBaseType.Access:
                 default:
                     // Only the name can change; the type stays fixed after insert.
                     sql = string.Format(@"
@@ -163,7 +161,7 @@ namespace Selnetix.DataStructure
             SET [Name] = '{1}'
             WHERE [ID]={0}", this.ID, EscapeSql(this.Name, false));
                     break;
-                case DataBaseType.MYSQL:
+                case DataBaseType.MySql:
                     sql = string.Format(@"
             UPDATE `TypeEx`
             SET  `Name` = '{1}'
@@ -193,14 +191,13 @@ namespace Selnetix.DataStructure
             string sql;
             switch (DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.ACCESS:
-                case DataBaseType.KingBase:
+                case DataBaseType.SqlServer:
+                case DataBaseType.Access:
                 default:
                     // Deletion matches ID alone.
                     sql = string.Format("DELETE FROM [TypeEx] WHERE [ID] = {0}", this.ID);
                     break;
-                case DataBaseType.MYSQL:
+                case DataBaseType.MySql:
                     sql = string.Format("DELETE FROM `TypeEx` WHERE `ID` = {0}", this.ID);
                     break;
             }

@@ -6,7 +6,6 @@ using Selnetix.Comm;
 using Selnetix.Comm.Helper;
 
 using Selnetix.DataBase;
-using Selnetix.DataBase.Manager;
 
 namespace Selnetix.DataStructure
 {
@@ -232,8 +231,7 @@ namespace Selnetix.DataStructure
             DataBaseType currentType = DBServiceHelper.CurrentDBType;
             switch (currentType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.SQLite:
+                case DataBaseType.SqlServer:
                 default:
                 // The IF EXISTS/BEGIN/END form is T-SQL syntax.
                 sql = String.Format(@"
@@ -342,8 +340,7 @@ END
             DataBaseType currentType = DBServiceHelper.CurrentDBType;
             switch (currentType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.SQLite:
+                case DataBaseType.SqlServer:
                 default:
                 // {6} is the ID and {7} the ParentID, following the argument order rather than the
                 // order they appear in the SQL.
@@ -398,8 +395,7 @@ UPDATE `YKTService`
             String sql = String.Empty;
             switch(DBServiceHelper.CurrentDBType)
             {
-                case DataBaseType.MSSQL:
-                case DataBaseType.SQLite:
+                case DataBaseType.SqlServer:
                 default:
                     sql = String.Format("DELETE FROM [YKTService] Where [ID] = {0}", ID);
                     break;

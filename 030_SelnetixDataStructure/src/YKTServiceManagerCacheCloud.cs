@@ -55,15 +55,13 @@ namespace Selnetix.DataStructure
                         {
                             switch (DBServiceHelper.CurrentDBType)
                             {
-                                case DataBaseType.SQLite:
-                                case DataBaseType.SQLServer:
-                                        // Same page form as Operator, with TOP for SQL Server and
-                                        // SQLite.
+                                case DataBaseType.SqlServer:
+                                        // Same page form as Operator, with TOP for SQL Server.
                                         sql = string.Format(@"select top {0} u1.[ID] from YKTService u1 where u1.[ID] >= 
                                         ( select min(u2.[ID]) from YKTService u2 where u2.[ID] not in (
                                           select top {1} u3.[ID] from YKTService u3 order by u3.[ID]))", 200, 200 * page);
                                     break;
-                                case DataBaseType.MySQL:
+                                case DataBaseType.MySql:
                                         sql = string.Format(@"select u1.ID from YKTService u1 where u1.ID >= 
                                         ( select min(u2.ID) from YKTService u2 where u2.ID not in (
                                           select * from (select ID from YKTService order by ID limit {1}) as u3)) limit {0}", 200, 200 * page);

@@ -49,8 +49,8 @@ namespace Selnetix.YKT.Protocol
                 {
                     // A missing parser is recorded in the head's result code rather than thrown,
                     // so the message can still be framed.
-                    Log.WriteLog(string.Format("没找到指定的消息解析器(0x{0:X})", this.Head.MsgID), LogLevel.ERROR);
-                    this.Head.ResultCode = YKTResultCode.ERR_PROTOCOL;
+                    Log.WriteLog(string.Format("没找到指定的消息解析器(0x{0:X})", this.Head.MsgID), LogLevel.Error);
+                    this.Head.ResultCode = YKTResultCode.MsgError;
                 }
             }
             return ms.ToArray();
@@ -76,8 +76,8 @@ namespace Selnetix.YKT.Protocol
             }
             else
             {
-                Log.WriteLog(string.Format("没找到指定的消息解析器(0x{0:X})", this.Head.MsgID), LogLevel.ERROR);
-                this.Head.ResultCode = YKTResultCode.ERR_PROTOCOL;
+                Log.WriteLog(string.Format("没找到指定的消息解析器(0x{0:X})", this.Head.MsgID), LogLevel.Error);
+                this.Head.ResultCode = YKTResultCode.MsgError;
             }        
         }
         #endregion
@@ -165,8 +165,8 @@ namespace Selnetix.YKT.Protocol
                         }
                         catch (Exception ex)
                         {
-                            Log.WriteLog(string.Format("从完整的消息数据中解析消息包出错, 原因: {0}", ex.Message), LogLevel.ERROR);
-                            msgHead.ResultCode = YKTResultCode.ERR_PROTOCOL;
+                            Log.WriteLog(string.Format("从完整的消息数据中解析消息包出错, 原因: {0}", ex.Message), LogLevel.Error);
+                            msgHead.ResultCode = YKTResultCode.MsgError;
                         }
                         rMessageBag = messageBag;
                     }

@@ -55,7 +55,7 @@ namespace Selnetix.YKT.Protocol
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("加载命令集失败 原因：{0}", ex.Message), LogLevel.ERROR);
+                Log.WriteLog(string.Format("加载命令集失败 原因：{0}", ex.Message), LogLevel.Error);
             }
 
         }
@@ -97,7 +97,7 @@ namespace Selnetix.YKT.Protocol
                 }
                 catch (Exception ex)
                 {
-                    Log.WriteLog(string.Format("注册消息解析器失败, 原因: {0}", ex.Message), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("注册消息解析器失败, 原因: {0}", ex.Message), LogLevel.Error);
                 }
 
 
