@@ -129,7 +129,7 @@ namespace Selnetix.Cloud.Protocol
         /// <summary>
         /// 模式
         /// </summary>
-        MsgBagSSLMode m_mode = MsgBagSSLMode.Traffic;
+        MsgBagSSLMode m_mode = MsgBagSSLMode.NotSet;
 
         /// <summary>
         /// 是否把回调放到子线程中的判断方法
@@ -305,13 +305,13 @@ namespace Selnetix.Cloud.Protocol
 
                     switch (m_mode)
                     {
-                        case MsgBagSSLMode.SSL:
-                        case MsgBagSSLMode.SSLTraffic:
-                        case MsgBagSSLMode.Traffic:
-                            SetSocketFactory(GetSocketFactory(UiOverlappedSocketFactory.SocketType.SC_SOCK_TRAFFIC, 0));
+                        case MsgBagSSLMode.ClientEncryption:
+                        case MsgBagSSLMode.ServerEncryption:
+                        case MsgBagSSLMode.NotSet:
+                            SetSocketFactory(GetSocketFactory(UiOverlappedSocketFactory.SocketType.SSL, 0));
                             break;
-                        case MsgBagSSLMode.Extend:
-                            SetSocketFactory(GetSocketFactory(UiOverlappedSocketFactory.SocketType.SC_SOCK_EXTEND, 0));
+                        case MsgBagSSLMode.NotEncryption:
+                            SetSocketFactory(GetSocketFactory(UiOverlappedSocketFactory.SocketType.TCP, 0));
                             break;
                         default:
                             // An unknown mode has already been stored in m_mode, but the current
@@ -601,8 +601,8 @@ namespace Selnetix.Cloud.Protocol
                 int port = ServerInfo.ServerPort;
 
                 // Setting Mode here makes sure a socket factory exists before CreateSocket is
-                // called. SSL maps to the traffic socket type.
-                Mode = MsgBagSSLMode.SSL;
+                // called. ClientEncryption maps to the SSL socket type.
+                Mode = MsgBagSSLMode.ClientEncryption;
                 if (!string.IsNullOrEmpty(serverAddress) && port > 0)
                 {
                     m_uiOverlappedSocketComm = m_uiOverlappedSocketFactory.CreateSocket(this, 0, "0.0.0.0");
@@ -787,13 +787,13 @@ namespace Selnetix.Cloud.Protocol
                         if (callback != null)
                         {
                             // On timeout the callback is given a made-up reply that carries the
-                            // request's OrderID and ResultIsTimeout, so callers can treat a
+                            // request's OrderID and CloudResultCode.Timeout, so callers can treat a
                             // timeout like an ordinary response.
                             if (isTimeout)
                             {
                                 CloudMessageBag recvBag = new CloudMessageBag();
                                 recvBag.Head.OrderID = msgRst.Head.OrderID;
-                                recvBag.Head.ResultCode = CloudResultCode.ResultIsTimeout;
+                                recvBag.Head.ResultCode = CloudResultCode.Timeout;
                                 callback.Invoke(comm as CloudCommunication, recvBag, msgRst);
                             }
                             else
@@ -846,7 +846,7 @@ namespace Selnetix.Cloud.Protocol
                                 {
                                     CloudMessageBag recvBag = new CloudMessageBag();
                                     recvBag.Head.OrderID = msgRst.Head.OrderID;
-                                    recvBag.Head.ResultCode = CloudResultCode.ResultIsTimeout;
+                                    recvBag.Head.ResultCode = CloudResultCode.Timeout;
 
                                     // When an error callback is supplied, a timeout goes only to
                                     // it. The plain callback gets the made-up timeout reply only
@@ -883,7 +883,7 @@ namespace Selnetix.Cloud.Protocol
                 {
                     CloudMessageBag recvBag = new CloudMessageBag();
                     recvBag.Head.OrderID = bag.Head.OrderID;
-                    recvBag.Head.ResultCode = CloudResultCode.ResultIsTimeout;
+                    recvBag.Head.ResultCode = CloudResultCode.Timeout;
                     callback(this, recvBag, bag);
                 }
             }
@@ -1003,7 +1003,7 @@ namespace Selnetix.Cloud.Protocol
             // The header is 28 bytes and the check code is 4 bytes placed after the body. These
             // values must stay equal to MsgHeadLength, CheckCodePosition and the +4 in
             // BodyLengthParser, or frames will be cut at the wrong offsets.
-            InitMessagePacker(28, 4, CheckCodePosition.After);
+            InitMessagePacker(28, 4, CheckCodePosition.End);
 
             base.MessagePackager.ProtocolPackaging = "一卡通管理协议";
             base.MessagePackager.PackageFailed += MessagePackager_PackageFailed;
@@ -1034,7 +1034,7 @@ namespace Selnetix.Cloud.Protocol
         /// </summary>
         public override CheckCodePosition CheckCodePosition
         {
-            get { return CheckCodePosition.After; }
+            get { return CheckCodePosition.End; }
         }
 
         protected override void Reconnect()

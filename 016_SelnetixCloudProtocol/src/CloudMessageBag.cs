@@ -69,10 +69,10 @@ namespace Selnetix.Cloud.Protocol
                 }
                 else
                 {
-                    Log.WriteLog( string.Format( "没找到指定的消息解析器(0x{0:X})", this.Head.MsgID ), LogLevel.ERROR );
+                    Log.WriteLog( string.Format( "没找到指定的消息解析器(0x{0:X})", this.Head.MsgID ), LogLevel.Error );
                     // Changing the code here makes the header written afterwards by ToBytes carry
-                    // CODE_NO_HANDLE with a zero-length body.
-                    this.Head.ResultCode = CloudResultCode.CODE_NO_HANDLE;
+                    // MsgUnsupported with a zero-length body.
+                    this.Head.ResultCode = CloudResultCode.MsgUnsupported;
                 }
             }
 
@@ -101,10 +101,10 @@ namespace Selnetix.Cloud.Protocol
                 }
                 else
                 {
-                    Log.WriteLog( string.Format( "没找到指定的消息解析器(0x{0:X})", this.Head.MsgID ), LogLevel.ERROR );
+                    Log.WriteLog( string.Format( "没找到指定的消息解析器(0x{0:X})", this.Head.MsgID ), LogLevel.Error );
                     // Parsing fails soft: the bag is kept and its result code is set instead of
                     // throwing.
-                    this.Head.ResultCode = CloudResultCode.CODE_NO_HANDLE;
+                    this.Head.ResultCode = CloudResultCode.MsgUnsupported;
                 }
             }
         }
@@ -178,7 +178,7 @@ namespace Selnetix.Cloud.Protocol
                 // 10 in a 40-byte message allows at most 8. A negative length is not caught here.
                 if (pwMessageHead != null && pwMessageHead.BodyLength > messageFullBytes.Length - CloudMessageHead.MSG_HEAD_LENGTH - CloudMessageHead.CHECK_CODE_LENGTH)
                 {
-                    Log.WriteLog( string.Format( "消息体长度超出消息数据长度, 消息体长度: {0}; 消息数据长度: {1}", pwMessageHead.BodyLength, messageFullBytes.Length ), LogLevel.ERROR );
+                    Log.WriteLog( string.Format( "消息体长度超出消息数据长度, 消息体长度: {0}; 消息数据长度: {1}", pwMessageHead.BodyLength, messageFullBytes.Length ), LogLevel.Error );
                     // A null head ends the parse, and the method returns null.
                     pwMessageHead = null;
                 }
@@ -215,14 +215,14 @@ namespace Selnetix.Cloud.Protocol
                         try
                         {
                             // Parser exceptions are caught, so a message that passes the checksum
-                            // always returns a bag, possibly marked CODE_NO_HANDLE.
+                            // always returns a bag, possibly marked MsgUnsupported.
                             pwMessageBag.ToBody( messageBodyBytes );
                         }
                         catch (Exception ex)
                         {
-                            Log.WriteLog( string.Format( "从完整的消息数据中解析消息包出错, 原因: {0}", ex.Message ), LogLevel.ERROR );
+                            Log.WriteLog( string.Format( "从完整的消息数据中解析消息包出错, 原因: {0}", ex.Message ), LogLevel.Error );
                             
-                            pwMessageHead.ResultCode = CloudResultCode.CODE_NO_HANDLE;
+                            pwMessageHead.ResultCode = CloudResultCode.MsgUnsupported;
                         }
 
                         pwMessageBagResult = pwMessageBag;

@@ -59,7 +59,7 @@ namespace Selnetix.Cloud.Protocol
         {
             // New heads start as success, so BodyToBytes serializes the body unless the code is
             // changed.
-            this.ResultCode = CloudResultCode.CODE_OK;
+            this.ResultCode = CloudResultCode.OK;
         }
 
         /// <summary>
@@ -141,17 +141,17 @@ namespace Selnetix.Cloud.Protocol
                     }
                     else
                     {
-                        Log.WriteLog( string.Format( "消息协议头不正确, 收到的协议头: {0:X}", fixHead ), LogLevel.ERROR );
+                        Log.WriteLog( string.Format( "消息协议头不正确, 收到的协议头: {0:X}", fixHead ), LogLevel.Error );
                     }
                 }
                 else
                 {
-                    Log.WriteLog( string.Format( "消息头组包里数据字节长度不等于消息头固有长度, 数据长度: {0}; 消息头固有长度: {1}", bytes.Length, MSG_HEAD_LENGTH ), LogLevel.ERROR );
+                    Log.WriteLog( string.Format( "消息头组包里数据字节长度不等于消息头固有长度, 数据长度: {0}; 消息头固有长度: {1}", bytes.Length, MSG_HEAD_LENGTH ), LogLevel.Error );
                 }
             }
             else
             {
-                Log.WriteLog( string.Format( "消息头组包里数据字节为空" ), LogLevel.ERROR );
+                Log.WriteLog( string.Format( "消息头组包里数据字节为空" ), LogLevel.Error );
             }
 
             return head;

@@ -62,7 +62,7 @@ namespace Selnetix.Cloud.Protocol
             try
             {
                 // With the library absent, the dictionary stays empty and every lookup fails,
-                // leading to CODE_NO_HANDLE.
+                // leading to MsgUnsupported.
                 if (File.Exists( dllFile ))
                 {
                     var assembly = System.Reflection.Assembly.LoadFile( dllFile );
@@ -76,7 +76,7 @@ namespace Selnetix.Cloud.Protocol
             catch (System.Exception ex)
             {
                 // Load errors are only logged, so startup continues with no parsers.
-                Log.WriteLog( string.Format( "加载命令集失败 原因：{0}", ex.Message ), LogLevel.ERROR );
+                Log.WriteLog( string.Format( "加载命令集失败 原因：{0}", ex.Message ), LogLevel.Error );
             }
         }
 
@@ -122,7 +122,7 @@ namespace Selnetix.Cloud.Protocol
                 }
                 catch (System.Exception ex)
                 {
-                    Log.WriteLog( string.Format( "注册消息解析器失败, 原因: {0}", ex.Message ), LogLevel.ERROR );
+                    Log.WriteLog( string.Format( "注册消息解析器失败, 原因: {0}", ex.Message ), LogLevel.Error );
                 }
             }
         }

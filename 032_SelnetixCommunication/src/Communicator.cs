@@ -339,7 +339,7 @@ namespace Selnetix.Communication
             }
         }
 
-        public bool IsManualClosed { get; private set; }
+        public bool IsManualClosed { get; protected set; }
         /// <summary>
         /// 自动重连(用于自动断开连接时重连)
         /// </summary>

@@ -15,7 +15,7 @@ namespace Selnetix.Cloud.Cmd
         /// </summary>
         public int MsgID { get { return 4; } }
 
-        public MsgType MsgType { get { return MsgType.LongTcp; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {

@@ -12,7 +12,7 @@ namespace Selnetix.Cloud.Cmd
     {
         public int MsgID { get { return 22; } }
 
-        public MsgType MsgType { get { return MsgType.LongTcp; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {

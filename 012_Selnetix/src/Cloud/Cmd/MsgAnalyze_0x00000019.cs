@@ -11,7 +11,7 @@ namespace Selnetix.Cloud.Cmd
     {
         public int MsgID { get { return 25; } }
 
-        public MsgType MsgType { get { return MsgType.LongTcp; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {

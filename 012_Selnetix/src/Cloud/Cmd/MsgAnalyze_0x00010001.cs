@@ -11,7 +11,7 @@ namespace Selnetix.Cloud.Cmd
     {
         public int MsgID { get { return 0x00010001; } }
 
-        public MsgType MsgType { get { return MsgType.CS_Tcp; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {

@@ -10,12 +10,12 @@ namespace Selnetix.Cloud.Cmd
     public class MsgAnalyze_0x00010002 : IMsgAnalyze
     {
         /// <summary>
-        /// Message 0x00010002 uses the same single-YKTService body as message 2, but goes over
-        /// CS_Tcp.
+        /// Message 0x00010002 uses the same single-YKTService body as message 2, as its reply
+        /// (MsgType.Response).
         /// </summary>
         public int MsgID { get { return 0x00010002; } }
 
-        public MsgType MsgType { get { return MsgType.CS_Tcp; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {

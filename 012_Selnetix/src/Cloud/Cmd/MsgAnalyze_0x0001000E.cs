@@ -15,7 +15,7 @@ namespace Selnetix.Cloud.Cmd
         /// </summary>
         public int MsgID { get { return 0x0001000E; } }
 
-        public MsgType MsgType { get { return MsgType.CS_Tcp; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
