@@ -308,13 +308,13 @@ namespace Selnetix.DataStructure
         {
             base.WriteRestData(stream);
 
-            BaseParseUtility.WriteObject(stream, Password ?? string.Empty);
-            BaseParseUtility.WriteObject(stream, DNS_Reserve ?? string.Empty);
+            BaseParseUtility.WriteObject(stream, Password);
+            BaseParseUtility.WriteObject(stream, DNS_Reserve);
             BaseParseUtility.WriteObject(stream, TcpMode);
             BaseParseUtility.WriteObject(stream, TargetPort);
-            BaseParseUtility.WriteObject(stream, TargetIP ?? string.Empty);
+            BaseParseUtility.WriteObject(stream, TargetIP);
             BaseParseUtility.WriteObject(stream, UseAutoIP);
-            BaseParseUtility.WriteObject(stream, TargetDomainName ?? string.Empty);
+            BaseParseUtility.WriteObject(stream, TargetDomainName);
 
             BaseParseUtility.WriteObject(stream, SaveRecordMode);
             BaseParseUtility.WriteObject(stream, FQHMode);
@@ -343,7 +343,7 @@ namespace Selnetix.DataStructure
             foreach (var item in TimeIntervalNameDic)
             {
                 BaseParseUtility.WriteObject(stream, item.Key);
-                BaseParseUtility.WriteObject(stream, item.Value ?? string.Empty);
+                BaseParseUtility.WriteObject(stream, item.Value);
             }
             BaseParseUtility.WriteClassList<List<BLHoliday>, BLHoliday>(stream, HolidayList);
 

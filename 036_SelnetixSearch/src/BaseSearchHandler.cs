@@ -112,12 +112,12 @@ namespace Selnetix.Search
                 }
                 else
                 {
-                    Log.WriteLog(string.Format("搜索设备异常 原因：Udp通讯为空"), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("搜索设备异常 原因：Udp通讯为空"), LogLevel.Error);
                 }
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("发送搜索命令时异常 原因：{0}", ex.Message), LogLevel.ERROR);
+                Log.WriteLog(string.Format("发送搜索命令时异常 原因：{0}", ex.Message), LogLevel.Error);
             }
         }
 
@@ -158,7 +158,7 @@ namespace Selnetix.Search
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("初始化搜索器异常 原因：{0}，搜索端口：{1}", ex.Message, Port), LogLevel.ERROR);
+                Log.WriteLog(string.Format("初始化搜索器异常 原因：{0}，搜索端口：{1}", ex.Message, Port), LogLevel.Error);
             }
         }
 

@@ -128,7 +128,7 @@ namespace Selnetix.Search
                     }
                     catch (Exception e)
                     {
-                        Log.WriteLog(string.Format("接收搜索控制器时异常 原因：{0}", e.Message), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("接收搜索控制器时异常 原因：{0}", e.Message), LogLevel.Error);
                     }
                 }
             });

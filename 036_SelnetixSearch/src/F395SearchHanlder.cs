@@ -8,15 +8,6 @@ using System.Threading.Tasks;
 
 namespace Selnetix.Search
 {
-    public class F395SearchInfo
-    {
-        public string type { get; set; }
-        public string version { get; set; }
-        public string ip { get; set; }
-        public string mac { get; set; }
-        public string uuid { get; set; }
-    }
-
     /// <summary>
     /// F395 search: replies are ASCII JSON and are received on the bound port 13209.
     /// </summary>
@@ -90,7 +81,7 @@ namespace Selnetix.Search
                     }
                     catch (Exception e)
                     {
-                        Log.WriteLog(string.Format("接收搜索控制器时异常 原因：{0}", e.Message), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("接收搜索控制器时异常 原因：{0}", e.Message), LogLevel.Error);
                     }
                 }
             });

@@ -49,7 +49,7 @@ namespace Selnetix.Search
 
             // The TCP port comes from local config, not from the reply; it stays 0 if no config
             // entry exists.
-            DeviceStruct deviceStruct = DeviceConfig.Single.GetDeviceStruct(DeviceFirstCorver.F397);
+            DeviceStruct deviceStruct = DeviceConfig.Single.GetDeviceStruct((int)ObjectType.F397);
             if (deviceStruct != null)
             {
                 params397.LocalTcpPort = deviceStruct.ListenPort;

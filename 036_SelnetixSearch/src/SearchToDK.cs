@@ -197,8 +197,8 @@ namespace Selnetix.Search
 
                 // The gateway is not validated here; a non-numeric part makes Convert.ToByte throw
                 // out of this method.
-                if (newParams.MAC.CheckMAC() &&
-                    newParams.IP.CheckIPAddress() && newParams.SubMask.CheckIPAddress())
+                if (RegexHelper.CheckMAC(newParams.MAC) &&
+                    RegexHelper.CheckIPAddress(newParams.IP) && RegexHelper.CheckIPAddress(newParams.SubMask))
                 {
                     TempList.AddRange(FixHeadBy);//固定名字
                     // Header followed by these five command bytes, then MAC, IP, mask and gateway
