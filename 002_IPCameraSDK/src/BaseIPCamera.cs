@@ -43,9 +43,9 @@ namespace IPCameraSDK
         {
             switch (video.Brand)
             {
-                case VideoBrand.MelnoNex:
+                case VideoBrand.MELNONEX:
                     return new DHIPCamera(video, ctrHandle);
-                case VideoBrand.HiKi:
+                case VideoBrand.HIK_VISON:
                     return new HIKIPCamera(video, ctrHandle);
                 default:
                     return null;

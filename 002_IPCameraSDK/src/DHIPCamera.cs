@@ -11,7 +11,7 @@ namespace IPCameraSDK
 
         public DHIPCamera(Video video, IntPtr ctrHandle) : base(video, ctrHandle) { }
 
-        public override VideoBrand Brand => VideoBrand.MelnoNex;
+        public override VideoBrand Brand => VideoBrand.MELNONEX;
 
         public override bool Init()
         {

@@ -8,7 +8,7 @@ namespace IPCameraSDK
     {
         public HIKIPCamera(Video video, IntPtr ctrHandle) : base(video, ctrHandle) { }
 
-        public override VideoBrand Brand => VideoBrand.HiKi;
+        public override VideoBrand Brand => VideoBrand.HIK_VISON;
 
         public override bool Init()
         {

@@ -118,7 +118,7 @@ namespace Selnetix.Face.SDK
         /// </summary>
         public virtual VideoBrand Brand
         {
-            get { return VideoBrand.None; }
+            get { return VideoBrand.Unknown; }
         }
 
         /// <summary>

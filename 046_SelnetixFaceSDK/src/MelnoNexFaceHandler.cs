@@ -19,7 +19,7 @@ namespace Selnetix.Face.SDK
             get
             {
                 // Used by callers to pick the RTSP URL and handler type for this camera brand.
-                return VideoBrand.DH;
+                return VideoBrand.MELNONEX;
             }
         }
         public MelnoNexFaceHandler(Video video) : base(video)

@@ -165,13 +165,13 @@ namespace Selnetix.Face.SDK
                         switch (video.Brand)
                         {
                             //hk
-                            case VideoBrand.HK:
+                            case VideoBrand.HIK_VISON:
                                 {
                                     captureObj = new HIKFaceHandler(video);
                                     break;
                                 }
                             //dh
-                            case VideoBrand.DH:
+                            case VideoBrand.MELNONEX:
                                 {
                                     captureObj = new MelnoNexFaceHandler(video);
                                     break;
@@ -214,13 +214,13 @@ namespace Selnetix.Face.SDK
                     switch (video.Brand)
                     {
                         //hk
-                        case VideoBrand.HK:
+                        case VideoBrand.HIK_VISON:
                             {
                                 captureObj = new HIKFaceHandler(video, pictureBox);
                                 break;
                             }
                         //dh
-                        case VideoBrand.DH:
+                        case VideoBrand.MELNONEX:
                             {
                                 captureObj = new MelnoNexFaceHandler(video, pictureBox);
                                 break;

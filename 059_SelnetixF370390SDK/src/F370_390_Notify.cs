@@ -94,16 +94,16 @@ namespace Selnetix.F370_390.SDK
                 // build the log text. Failure is only logged, and Init does not throw.
                 if (nErrCode == 1)
                 {
-                    Log.WriteLog("初始化指纹机通知成功", LogLevel.DEBUG);
+                    Log.WriteLog("初始化指纹机通知成功", LogLevel.Debug);
                 }
                 else
                 {
-                    Log.WriteLog("初始化指纹机通知错误 原因：" + LanguageManager.GetString((ErrorCode)nErrCode), LogLevel.DEBUG);
+                    Log.WriteLog("初始化指纹机通知错误 原因：" + LanguageManager.GetString((ErrorCode)nErrCode), LogLevel.Debug);
                 }
             }
             catch (Exception ex)
             {
-                Log.WriteLog("初始化指纹机通知异常 原因：" + ex.Message, LogLevel.DEBUG);
+                Log.WriteLog("初始化指纹机通知异常 原因：" + ex.Message, LogLevel.Debug);
             }
         }
 
@@ -120,11 +120,11 @@ namespace Selnetix.F370_390.SDK
                 
                 if (nErrCode == 1)
                 {
-                    Log.WriteLog("释放指纹机通知成功", LogLevel.DEBUG);
+                    Log.WriteLog("释放指纹机通知成功", LogLevel.Debug);
                 }
                 else
                 {
-                    Log.WriteLog("释放指纹机通知错误 原因：" + LanguageManager.GetString((ErrorCode)nErrCode), LogLevel.DEBUG);
+                    Log.WriteLog("释放指纹机通知错误 原因：" + LanguageManager.GetString((ErrorCode)nErrCode), LogLevel.Debug);
                 }
             }
         }

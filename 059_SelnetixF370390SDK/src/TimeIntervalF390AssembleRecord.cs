@@ -171,7 +171,7 @@ namespace Selnetix.F370_390.SDK
         {
             MemoryStream stream = new MemoryStream();
             BaseParseUtility.WriteObject(stream, this.IsChecked);
-            BaseParseUtility.WriteClassList(stream, AssembleList.ToList());
+            BaseParseUtility.WriteClassList<List<AssembleRecord>, AssembleRecord>(stream, AssembleList.ToList());
             return stream.ToArray();
         }
 

@@ -4,7 +4,6 @@ using Selnetix.Config;
 using Emgu.CV;
 using Emgu.CV.CvEnum;
 using Emgu.CV.Structure;
-using Emgu.CV.Util;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
