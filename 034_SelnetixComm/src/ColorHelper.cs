@@ -17,7 +17,7 @@ namespace Selnetix.Comm
         /// <param name="color">颜色对象</param>
         /// <param name="scale">例：0.3则为增加30%亮度，-0.3则为减少30%亮度（变暗）</param>
         /// <returns></returns>
-        public static System.Windows.Media.Color ChangeColor(System.Windows.Media.Color color, float scale)
+        public static System.Windows.Media.Color ChangeColor(this System.Windows.Media.Color color, float scale)
         {
 
             // Each channel is scaled by a factor depending on its rank: smallest by 0.7, largest

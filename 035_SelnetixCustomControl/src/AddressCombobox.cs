@@ -7,7 +7,6 @@ using Selnetix.Comm;
 using System.Collections.ObjectModel;
 using System.Windows.Interactivity;
 using Selnetix.Config;
-using Selnetix.Comm.Interface;
 using System.Linq;
 using Selnetix.Language;
 

@@ -37,10 +37,10 @@ namespace Selnetix.CustomControl
                 {
                     // Any subtype of Controller borrows the Controller entry's Normal icon, so new
                     // controller types need no icon entry of their own.
-                    if (BaseObject.IsSubclassOf((ObjectType)typeID, ObjectType.Controller))
+                    if (BaseObject.IsSubclassOf((ObjectType)typeID, ObjectType.MJNetDevice))
                     {
                         var tempIcon = new TreeIconStruct();
-                        if (treeIconDic.TryGetValue((int)ObjectType.Controller, out tempIcon))
+                        if (treeIconDic.TryGetValue((int)ObjectType.MJNetDevice, out tempIcon))
                         {
                             return tempIcon.StatusList[TreeIconStatus.Normal].Icon;
                         }

@@ -23,13 +23,13 @@ namespace Selnetix.CustomControl
         /// Like ConnectStr below, this default text is read once, at type initialization, in the
         /// language current then.
         /// </summary>
-        public static readonly DependencyProperty LogoProperty = System.Windows.DependencyProperty.Register("Logo", typeof(string), typeof(BaseFrameworkWindow), new PropertyMetadata(Language.LanguageManager.GetString(Language.CommKey.Comm_Key2811)));
+        public static readonly DependencyProperty LogoProperty = System.Windows.DependencyProperty.Register("Logo", typeof(string), typeof(BaseFrameworkWindow), new PropertyMetadata(LanguageManager.GetString(CommKey.Comm_Key2811)));
         // 背景模糊半径
         public static readonly DependencyProperty BlurRadiusProperty = System.Windows.DependencyProperty.Register("BlurRadius", typeof(int), typeof(BaseFrameworkWindow), new PropertyMetadata(0));
         //连接状态图标颜色
         public static readonly DependencyProperty ConnectColorProperty = System.Windows.DependencyProperty.Register("ConnectColor", typeof(System.Windows.Media.Color), typeof(BaseFrameworkWindow), new PropertyMetadata(System.Windows.Media.Colors.Red));
         //连接状态字串
-        public static readonly DependencyProperty ConnectStrProperty = System.Windows.DependencyProperty.Register("ConnectStr", typeof(string), typeof(BaseFrameworkWindow), new PropertyMetadata(Language.LanguageManager.GetString(Language.CommKey.Comm_UnConnected)));
+        public static readonly DependencyProperty ConnectStrProperty = System.Windows.DependencyProperty.Register("ConnectStr", typeof(string), typeof(BaseFrameworkWindow), new PropertyMetadata(LanguageManager.GetString(CommKey.Comm_UnConnected)));
         //服务器IP
         public static readonly DependencyProperty ServiceIPProperty = System.Windows.DependencyProperty.Register("ServiceIP", typeof(string), typeof(BaseFrameworkWindow), new PropertyMetadata(string.Empty));
         //服务器名称
@@ -40,7 +40,7 @@ namespace Selnetix.CustomControl
 
         public static RoutedUICommand HelpCommand = new RoutedUICommand("Help", "HelpCommand", typeof(BaseFrameworkWindow));
         public static RoutedUICommand LockCommand = new RoutedUICommand("Lock", "LockCommand", typeof(BaseFrameworkWindow));
-        public static RoutedUICommand SkinCommand = new RoutedUICommand(Language.LanguageManager.GetString(Language.CommKey.Comm_Key1430), "SkinCommand", typeof(BaseFrameworkWindow));
+        public static RoutedUICommand SkinCommand = new RoutedUICommand(LanguageManager.GetString(CommKey.Comm_Key1430), "SkinCommand", typeof(BaseFrameworkWindow));
         public static RoutedUICommand LogoCommand = new RoutedUICommand("Logo", "LogoCommand", typeof(BaseFrameworkWindow));
         public BaseFrameworkWindow()
         {
@@ -254,7 +254,7 @@ namespace Selnetix.CustomControl
             // state: when locked it shows the unlock icon and text.
             IsLock = !IsLock;
             LockBtn.Icon = IsLock ? "path_unlock" : "path_lock";
-            LockBtn.Content = IsLock ? "解锁" : Language.LanguageManager.GetString(Language.CommKey.Comm_Key1429);
+            LockBtn.Content = IsLock ? "解锁" : LanguageManager.GetString(CommKey.Comm_Key1429);
         }
         protected virtual void HelpHandler(object sender, ExecutedRoutedEventArgs e)
         { }
@@ -347,7 +347,7 @@ namespace Selnetix.CustomControl
                 {
                     case Config.MenuItemType.MenuItem:
                         item = new MenuItem();
-                        item.Header = Language.LanguageManager.GetString(record.Header);
+                        item.Header = LanguageManager.GetString(record.Header);
                         item.Icon = record.GetIcon();
                         item.IsCheckable = record.IsCheckable;
                         // The Click value travels in Tag, and the handler is attached only when it
@@ -371,7 +371,7 @@ namespace Selnetix.CustomControl
                         // The language submenu must list its children in the order of the language
                         // type's numeric values, starting at 1. For a value of 2, the second child
                         // is checked.
-                        int index = (int)Language.LanguageManager.CurrentLanguageType;
+                        int index = (int)LanguageManager.CurrentLanguageType;
                         if (record.Icon == "path_language" && null != item.Items && item.Items.Count >= index)
                         {
                             (item.Items[index - 1] as MenuItem).IsChecked = true;

@@ -11,7 +11,7 @@ namespace Selnetix.CustomControl
         /// The label is looked up once, when the type is first used, so a later language switch
         /// does not change it.
         /// </summary>
-        public static RoutedUICommand SettingCommand = new RoutedUICommand(Language.LanguageManager.GetString(Language.CommKey.Comm_Key141), "SettingCommand", typeof(BaseLoginWindow));
+        public static RoutedUICommand SettingCommand = new RoutedUICommand(Selnetix.Language.LanguageManager.GetString(Selnetix.Language.CommKey.Comm_Key141), "SettingCommand", typeof(BaseLoginWindow));
         public BaseLoginWindow()
         {
             // The command is bound on the window itself, so only elements inside this window can

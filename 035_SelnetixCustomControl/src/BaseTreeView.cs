@@ -160,7 +160,7 @@ namespace Selnetix.CustomControl
             Point position = new Point();
 
             // When the mouse position cannot be read, the result is null.
-            if (MouseHelper.GetOnScreenPoint(ref position))
+            if (MouseHelper.GetOnScreenPoint(out position))
             {
                 result = this.GetTreeViewItem(position);
             }

@@ -506,9 +506,9 @@ namespace Selnetix.CustomControl
                 while (parent != null)
                 {
                     path = path.Insert(0, $"{parent.NodeName}/");
-                    // The path stops after the first Root or DataBase ancestor, so the names above
+                    // The path stops after the first DeviceServer or Organize ancestor, so the names above
                     // it are left out; for example "DB/Group/Item".
-                    if (parent.TypeID == (int)ObjectType.Root || parent.TypeID == (int)ObjectType.DataBase)
+                    if (parent.TypeID == (int)ObjectType.DeviceServer || parent.TypeID == (int)ObjectType.Organize)
                         parent = null;
                     else
                         parent = parent.Parent;
@@ -817,11 +817,11 @@ namespace Selnetix.CustomControl
 
         private string GetTreeIcon(Dictionary<int, TreeIconStruct> treeIconDic, TreeIconStatus status)
         {
-            // Only the Object and Group icon entries are used; a type under neither, or with no
+            // Only the BaseObject and Group icon entries are used; a type under neither, or with no
             // entry, gets an empty string.
-            if (BaseObject.IsSubclassOf((ObjectType)TypeID, ObjectType.Object))
+            if (BaseObject.IsSubclassOf((ObjectType)TypeID, ObjectType.BaseObject))
             {
-                if (treeIconDic.TryGetValue((int)ObjectType.Object, out var treeIconStruct))
+                if (treeIconDic.TryGetValue((int)ObjectType.BaseObject, out var treeIconStruct))
                     return treeIconStruct.StatusList[status].Icon;
             }
             else if (BaseObject.IsSubclassOf((ObjectType)TypeID, ObjectType.Group))

@@ -8,8 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Selnetix.Config;
 using Selnetix.Comm;
-using Selnetix.Const;
-using Selnetix.Common;
 using System.Windows.Shapes;
 
 #endregion

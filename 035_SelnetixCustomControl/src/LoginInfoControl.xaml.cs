@@ -1,5 +1,4 @@
 using Selnetix.Comm;
-using Selnetix.Comm.Common;
 using Selnetix.Comm.Helper;
 using Selnetix.Config;
 using Selnetix.Language;
@@ -127,7 +126,7 @@ namespace Selnetix.CustomControl
                         }
                         catch (Exception ex)
                         {
-                            Log.WriteLog("解密登录密码异常 原因：" + ex.Message, LogLevel.ERR);
+                            Log.WriteLog("解密登录密码异常 原因：" + ex.Message, LogLevel.Error);
                             this.Password = loginInfo.Password;
                         }
                     }
@@ -135,7 +134,7 @@ namespace Selnetix.CustomControl
             }
             catch (Exception ex)
             {
-                Log.WriteLog("初始化登录框异常 原因：" + ex.Message, LogLevel.ERR);
+                Log.WriteLog("初始化登录框异常 原因：" + ex.Message, LogLevel.Error);
             }
         }
 

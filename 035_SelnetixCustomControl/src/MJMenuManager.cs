@@ -8,7 +8,6 @@ using System.Reflection;
 using Selnetix.DataStructure;
 using System.Windows;
 using Selnetix.Language;
-using Selnetix.CustomControl.MenuHandle;
 using System.IO;
 using Selnetix.Comm;
 
@@ -122,10 +121,10 @@ namespace Selnetix.CustomControl
                                 MethodInfo findInfo = tmpInfos.Item2.Find(c => c.Name == record.Click);
                                 if (findInfo != null)
                                 {
-                                    // Items whose device type is not under MJNodeDevice call a
+                                    // Items whose device type is not under MJNetDevice call a
                                     // parameterless handler; node-device items pass the item's Tag
                                     // as the single argument, so the handler signature must match.
-                                    if (!BaseObject.IsSubclassOf((ObjectType)record.DeviceType, ObjectType.MJNodeDevice))
+                                    if (!BaseObject.IsSubclassOf((ObjectType)record.DeviceType, ObjectType.MJNetDevice))
                                     {
                                         itemMenu.Click += (o, e) =>
                                         {
@@ -153,7 +152,7 @@ namespace Selnetix.CustomControl
                                     MethodInfo findInfo = tmpInfos.Item2.Find(c => c.Name == record.Click);
                                     if (findInfo != null)
                                     {
-                                        if (!BaseObject.IsSubclassOf((ObjectType)record.DeviceType, ObjectType.MJNodeDevice))
+                                        if (!BaseObject.IsSubclassOf((ObjectType)record.DeviceType, ObjectType.MJNetDevice))
                                         {
                                             itemMenu.Click += (o, e) =>
                                             {
@@ -186,7 +185,7 @@ namespace Selnetix.CustomControl
                         }
                     }
                     return itemMenu;
-                case MenuItemType.Separator:
+                case MenuItemType.MenuSeparator:
                     return new Separator();
             }
             return null;

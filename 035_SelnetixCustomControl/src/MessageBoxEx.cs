@@ -1,5 +1,4 @@
 using Selnetix.Comm;
-using Selnetix.Comm.BaseInterface;
 using Selnetix.Language;
 using System;
 using System.Text;

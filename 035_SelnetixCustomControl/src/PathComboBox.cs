@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Selnetix.Comm;
 using System.Windows.Media.Effects;
-using Selnetix.Comm.Interface;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Selnetix.Language;

@@ -32,15 +32,6 @@ namespace Selnetix.CustomControl
         Multi,
     }
 
-    public enum IconPlacement
-    {
-        Unknown,
-        Left,
-        Right,
-        Top,
-        Bottom
-    }
-
     public enum TimeLanguage
     {
         English,
@@ -52,19 +43,6 @@ namespace Selnetix.CustomControl
         BackgroundBrush,
         ForegroundBrush,
         HighBackgroundBrush
-    }
-
-    /// <summary>
-    /// Background is zero and therefore the default for an unset show mode.
-    /// </summary>
-    public enum ShowMode
-    {
-        Background,
-        NoBackground,
-        Border,
-        MouseBorder,
-        MouseBackground,
-        MouseBorderBackground
     }
 
     public enum DisplayType
