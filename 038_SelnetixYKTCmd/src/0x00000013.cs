@@ -219,7 +219,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Notify;
+				return MsgType.Request;
 			}
 		}
 		
@@ -282,7 +282,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Notify;
+				return MsgType.Request;
 			}
 		}
 		
@@ -343,7 +343,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Notify;
+				return MsgType.Request;
 			}
 		}
 		
@@ -402,7 +402,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Notify;
+				return MsgType.Request;
 			}
 		}
 		
@@ -461,7 +461,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Notify;
+				return MsgType.Request;
 			}
 		}
 		

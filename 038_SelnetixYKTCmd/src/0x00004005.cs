@@ -28,7 +28,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -69,7 +69,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -110,7 +110,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -151,7 +151,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -192,7 +192,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		

@@ -29,7 +29,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -70,7 +70,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -111,7 +111,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -152,7 +152,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -215,7 +215,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -256,7 +256,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -297,7 +297,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -338,7 +338,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -379,7 +379,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -425,7 +425,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -466,7 +466,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -512,7 +512,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -553,7 +553,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -610,7 +610,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -681,7 +681,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -728,7 +728,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -774,7 +774,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		
@@ -815,7 +815,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Serial;
+				return MsgType.Response;
 			}
 		}
 		

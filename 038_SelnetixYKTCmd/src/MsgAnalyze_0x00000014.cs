@@ -24,7 +24,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.ServerMsg;
+                return MsgType.Request;
             }
         }
         //UI -> 后台数据传送

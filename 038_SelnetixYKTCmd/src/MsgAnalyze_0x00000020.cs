@@ -23,7 +23,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.ServerMsg;
+                return MsgType.Request;
             }
         }
 

@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.Service; }
+            get { return MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, System.Collections.Generic.List<object> msgDataList)

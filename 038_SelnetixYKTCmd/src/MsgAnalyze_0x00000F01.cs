@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.Struct; }
+            get { return MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> pwMessageBagData)

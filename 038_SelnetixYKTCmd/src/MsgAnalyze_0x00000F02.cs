@@ -24,7 +24,7 @@ namespace Selnetix.YKT.Cmd
 
         public Selnetix.Comm.MsgType MsgType
         {
-            get { return Selnetix.Comm.MsgType.Push; }
+            get { return Selnetix.Comm.MsgType.Request; }
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace Selnetix.YKT.Cmd
         /// 清除控制器信息
         /// </summary>
         public int MsgID { get { return 0x00001001; } }
-        public MsgType MsgType { get { return MsgType.Data; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         /// <summary>
         /// 将一个指令按照将要发送的顺序 封装成byte数组

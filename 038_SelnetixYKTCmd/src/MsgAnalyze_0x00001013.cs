@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Cmd
         /// 邀请成员就是注册的门铃以及指定的几路号码
         /// </summary>
         public int MsgID { get { return 0x00001013; } }
-        public MsgType MsgType { get { return MsgType.Data; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         /// <summary>
         /// 将一个指令按照将要发送的顺序 封装成byte数组

@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.XML; }
+            get { return MsgType.Response; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)

@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.ServerMsg;
+                return MsgType.Request;
             }
         }
 

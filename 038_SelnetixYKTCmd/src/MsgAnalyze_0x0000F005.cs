@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.发送接收命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.ReqAck;
+                return MsgType.Response;
             }
         }
 

@@ -26,7 +26,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.ReqAck;
+                return MsgType.Response;
             }
         }
 

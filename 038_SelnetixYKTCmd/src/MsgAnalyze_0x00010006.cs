@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.ReqAck;
+                return MsgType.Response;
             }
         }
 

@@ -27,7 +27,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.ReqAck;
+                return MsgType.Response;
             }
         }
 

@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.Send;
+                return MsgType.Response;
             }
         }
 
@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Cmd
             // before it is written.
             List<AreaManagerObject> groupList =
                 msgDataList[0] as List<AreaManagerObject>;
-            BaseParseUtility.WriteClassList(stream, groupList);
+            BaseParseUtility.WriteClassList<List<AreaManagerObject>, AreaManagerObject>(stream, groupList);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)

@@ -5,7 +5,7 @@ namespace Selnetix.YKT.Cmd
     /// <summary>
     /// 收到M1梯控查询采集器在线状态指令
     /// </summary>
-    public class MsgAnalyze_0x00010027 : Comm.IMsgAnalyze
+    public class MsgAnalyze_0x00010027 : Selnetix.Comm.IMsgAnalyze
     {
         /// <summary>
         /// This message carries no body; both directions are no-ops and offSet is not advanced.
@@ -18,11 +18,11 @@ namespace Selnetix.YKT.Cmd
             }
         }
 
-        public Comm.MsgType MsgType
+        public Selnetix.Comm.MsgType MsgType
         {
             get
             {
-                return Comm.MsgType.Send;
+                return Selnetix.Comm.MsgType.Response;
             }
         }
 

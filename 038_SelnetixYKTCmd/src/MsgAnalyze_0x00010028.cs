@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.Send;
+                return MsgType.Response;
             }
         }
 
@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Cmd
             // written.
             List<TypeEx> typeList =
                 msgDataList[0] as List<TypeEx>;
-            BaseParseUtility.WriteClassList(stream, typeList);
+            BaseParseUtility.WriteClassList<List<TypeEx>, TypeEx>(stream, typeList);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)

@@ -5,7 +5,7 @@ namespace Selnetix.YKT.Cmd
     /// <summary>
     /// 收到亿康通中断终端命令
     /// </summary>
-    public class MsgAnalyze_0x0001002A : Comm.IMsgAnalyze
+    public class MsgAnalyze_0x0001002A : Selnetix.Comm.IMsgAnalyze
     {
         /// <summary>
         /// This message carries no body; both directions are no-ops and offSet is not advanced.
@@ -18,11 +18,11 @@ namespace Selnetix.YKT.Cmd
             }
         }
 
-        public Comm.MsgType MsgType
+        public Selnetix.Comm.MsgType MsgType
         {
             get
             {
-                return Comm.MsgType.Send;
+                return Selnetix.Comm.MsgType.Response;
             }
         }
 

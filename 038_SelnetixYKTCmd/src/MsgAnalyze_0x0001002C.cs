@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.Send;
+                return MsgType.Response;
             }
         }
 
@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Cmd
             // before it is written.
             List<BaseControllerParams> controllerList =
                 msgDataList[0] as List<BaseControllerParams>;
-            BaseParseUtility.WriteClassList(stream, controllerList);
+            BaseParseUtility.WriteClassList<List<BaseControllerParams>, BaseControllerParams>(stream, controllerList);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)

@@ -26,7 +26,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.Send;
+                return MsgType.Response;
             }
         }
 

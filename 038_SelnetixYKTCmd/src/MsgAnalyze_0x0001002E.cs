@@ -26,7 +26,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.Send;
+                return MsgType.Response;
             }
         }
 
@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Cmd
         {
             List<AuthorizeGroupManagerObject> groupList =
                 msgDataList[0] as List<AuthorizeGroupManagerObject>;
-            BaseParseUtility.WriteClassList(stream, groupList);
+            BaseParseUtility.WriteClassList<List<AuthorizeGroupManagerObject>, AuthorizeGroupManagerObject>(stream, groupList);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)

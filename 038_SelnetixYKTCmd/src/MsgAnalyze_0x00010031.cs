@@ -5,7 +5,7 @@ namespace Selnetix.YKT.Cmd
     /// <summary>
     /// 收到M1梯控关闭M1指令
     /// </summary>
-    public class MsgAnalyze_0x00010031 : Comm.IMsgAnalyze
+    public class MsgAnalyze_0x00010031 : Selnetix.Comm.IMsgAnalyze
     {
         /// <summary>
         /// This message carries no body; both directions are no-ops and offSet is not advanced.
@@ -18,11 +18,11 @@ namespace Selnetix.YKT.Cmd
             }
         }
 
-        public Comm.MsgType MsgType
+        public Selnetix.Comm.MsgType MsgType
         {
             get
             {
-                return Comm.MsgType.Send;
+                return Selnetix.Comm.MsgType.Response;
             }
         }
 

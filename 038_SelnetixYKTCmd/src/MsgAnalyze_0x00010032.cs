@@ -6,7 +6,7 @@ namespace Selnetix.YKT.Cmd
     /// <summary>
     /// 收到获取M1梯控版本请求
     /// </summary>
-    public class MsgAnalyze_0x00010032 : Comm.IMsgAnalyze
+    public class MsgAnalyze_0x00010032 : Selnetix.Comm.IMsgAnalyze
     {
         /// <summary>
         /// This message carries no body; both directions are no-ops and offSet is not advanced.
@@ -19,11 +19,11 @@ namespace Selnetix.YKT.Cmd
             }
         }
 
-        public Comm.MsgType MsgType
+        public Selnetix.Comm.MsgType MsgType
         {
             get
             {
-                return Comm.MsgType.Send;
+                return Selnetix.Comm.MsgType.Response;
             }
         }
 

@@ -5,7 +5,7 @@ namespace Selnetix.YKT.Cmd
     /// <summary>
     /// 收到M1梯控控制器状态发送请求
     /// </summary>
-    public class MsgAnalyze_0x00010033 : Comm.IMsgAnalyze
+    public class MsgAnalyze_0x00010033 : Selnetix.Comm.IMsgAnalyze
     {
         /// <summary>
         /// This message has no body: ToBytes writes nothing and ToBody reads nothing, leaving
@@ -19,11 +19,11 @@ namespace Selnetix.YKT.Cmd
             }
         }
 
-        public Comm.MsgType MsgType
+        public Selnetix.Comm.MsgType MsgType
         {
             get
             {
-                return Comm.MsgType.Send;
+                return Selnetix.Comm.MsgType.Response;
             }
         }
 

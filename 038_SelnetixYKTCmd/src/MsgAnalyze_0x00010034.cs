@@ -26,7 +26,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.AsyncSomething; }
+            get { return MsgType.Response; }
         }
 
         public void ToBytes(System.IO.Stream pStream, System.Collections.Generic.List<object> pcp)

@@ -24,7 +24,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.AsyncSomething; }
+            get { return MsgType.Response; }
         }
 
         public void ToBytes(Stream pStream, System.Collections.Generic.List<object> pcp)

@@ -28,7 +28,7 @@ namespace Selnetix.YKT.Cmd
         /// </summary>
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
 
@@ -74,7 +74,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
@@ -103,7 +103,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -130,7 +130,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
 
@@ -166,7 +166,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
@@ -196,7 +196,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         /// <summary>
@@ -231,7 +231,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
@@ -259,7 +259,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
@@ -288,7 +288,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
@@ -317,7 +317,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
@@ -345,7 +345,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
@@ -374,7 +374,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
@@ -402,7 +402,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
@@ -430,7 +430,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
@@ -459,7 +459,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
@@ -487,7 +487,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         /// <summary>
@@ -519,7 +519,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
@@ -547,7 +547,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
@@ -576,7 +576,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)

@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Selnetix.YKT.Cmd
         }
         public global::Selnetix.Comm.MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.单向命令; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)

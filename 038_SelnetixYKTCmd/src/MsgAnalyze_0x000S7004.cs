@@ -15,7 +15,7 @@ namespace Selnetix.YKT.Cmd
         }
         public MsgType MsgType
         {
-            get { return MsgType.Down; }
+            get { return MsgType.Request; }
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Selnetix.YKT.Cmd
             foreach (var item in cardAuthorizeList)
             {
                 BaseParseUtility.WriteObject(stream, item.Key);
-                BaseParseUtility.WriteClassList(stream, item.Value);
+                BaseParseUtility.WriteClassList<List<CardAuthorize>, CardAuthorize>(stream, item.Value);
             }
         }
 

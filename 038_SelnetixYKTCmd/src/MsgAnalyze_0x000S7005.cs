@@ -16,7 +16,7 @@ namespace Selnetix.YKT.Cmd
         }
         public MsgType MsgType
         {
-            get { return MsgType.Down; }
+            get { return MsgType.Request; }
         }
 
         /// <summary>

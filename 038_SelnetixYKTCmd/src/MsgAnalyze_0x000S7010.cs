@@ -16,7 +16,7 @@ namespace Selnetix.YKT.Cmd
         }
         public MsgType MsgType
         {
-            get { return MsgType.Down; }
+            get { return MsgType.Request; }
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Selnetix.YKT.Cmd
         public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
         {
             List<S7CommInfo> ticketInfo = msgDataList[0] as List<S7CommInfo>;
-            BaseParseUtility.WriteClassList(stream, ticketInfo);
+            BaseParseUtility.WriteClassList<List<S7CommInfo>, S7CommInfo>(stream, ticketInfo);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.OneWay;
+                return MsgType.Request;
             }
         }
 

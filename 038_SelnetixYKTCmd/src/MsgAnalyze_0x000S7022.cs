@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.OneWay;
+                return MsgType.Request;
             }
         }
 

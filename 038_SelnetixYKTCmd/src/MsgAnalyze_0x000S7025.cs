@@ -29,7 +29,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.OneWay;
+                return MsgType.Request;
             }
         }
 

@@ -14,7 +14,7 @@ namespace Selnetix.YKT.Cmd
         }
         public MsgType MsgType
         {
-            get { return MsgType.Up; }
+            get { return MsgType.Response; }
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace Selnetix.YKT.Cmd
 
         public Selnetix.Comm.MsgType MsgType
         {
-            get { return Selnetix.Comm.MsgType.RequestAndResponse; }
+            get { return Selnetix.Comm.MsgType.Response; }
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.REQ; }
+            get { return global::Selnetix.Comm.MsgType.Request; }
         }
     }
 }

@@ -9,7 +9,6 @@ using Selnetix.YKT.Cmd;
 using Selnetix.YKT.Comm;
 using Selnetix.Search;
 using Selnetix.DataStructure;
-using Selnetix.F398;
 using Selnetix.Config;
 
 
@@ -29,7 +28,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.Send_GetDev; }
+            get { return MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)

@@ -74,7 +74,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.ACK; }
+            get { return global::Selnetix.Comm.MsgType.Response; }
         }
 
     }

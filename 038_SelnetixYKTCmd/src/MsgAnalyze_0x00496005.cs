@@ -46,7 +46,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return global::Selnetix.Comm.MsgType.ACK; }
+            get { return global::Selnetix.Comm.MsgType.Response; }
         }
 
     }

@@ -24,7 +24,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.SwitchMsg;
+                return MsgType.Response;
             }
         }
         //UI -> 后台数据传送

@@ -28,7 +28,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.SwitchMsg;
+                return MsgType.Response;
             }
         }
         //UI -> 后台数据传送

@@ -5,7 +5,7 @@ namespace Selnetix.YKT.Cmd
     /// <summary>
     /// 收到数据同步指定
     /// </summary>
-    public class MsgAnalyze_0x005816003 : Comm.IMsgAnalyze
+    public class MsgAnalyze_0x005816003 : Selnetix.Comm.IMsgAnalyze
     {
         /// <summary>
         /// This is a Request message whose body is one BaseObject.
@@ -18,11 +18,11 @@ namespace Selnetix.YKT.Cmd
             }
         }
 
-        public Comm.MsgType MsgType
+        public Selnetix.Comm.MsgType MsgType
         {
             get
             {
-                return Comm.MsgType.Request;
+                return Selnetix.Comm.MsgType.Request;
             }
         }
 
@@ -32,14 +32,14 @@ namespace Selnetix.YKT.Cmd
             object dataObject = msgDataList[0];
             // Anything that is not a BaseObject becomes null here through the as cast.
             DataStructure.BaseObject dataInfo = dataObject as DataStructure.BaseObject;
-            Comm.BaseParseUtility.WriteClassEx(stream, dataInfo);
+            Selnetix.Comm.BaseParseUtility.WriteClassEx(stream, dataInfo);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
         {
             // The InstanceCreator callback rebuilds the concrete subclass while the object is
             // read.
-            DataStructure.BaseObject dataInfo = Comm.BaseParseUtility.ReadClassEx<DataStructure.BaseObject>(bytes, ref offSet, DataStructure.BaseObject.InstanceCreator.CreateInstance<DataStructure.BaseObject>);
+            DataStructure.BaseObject dataInfo = Selnetix.Comm.BaseParseUtility.ReadClassEx<DataStructure.BaseObject>(bytes, ref offSet, DataStructure.BaseObject.InstanceCreator.CreateInstance<DataStructure.BaseObject>);
             msgDataList.Add(dataInfo);
         }
     }

@@ -23,7 +23,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.Write; }
+            get { return MsgType.Request; }
         }
         /// <summary>
         /// Out

@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.Write; }
+            get { return MsgType.Request; }
         }
         /// <summary>
         /// Out

@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.Normal; }
+            get { return MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)

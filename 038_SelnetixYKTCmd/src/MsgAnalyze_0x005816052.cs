@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return Selnetix.Comm.MsgType.App2Service;
+                return Selnetix.Comm.MsgType.Request;
             }
         }
 

@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.App2Service;
+                return MsgType.Request;
             }
         }
 

@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return Selnetix.Comm.MsgType.App2Service;
+                return Selnetix.Comm.MsgType.Request;
             }
         }
 

@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.App2Service;
+                return MsgType.Request;
             }
         }
 

@@ -5,7 +5,7 @@ namespace Selnetix.YKT.Cmd
     /// <summary>
     /// 数据同步指令回复
     /// </summary>
-    public class MsgAnalyze_0x006816003 : Comm.IMsgAnalyze
+    public class MsgAnalyze_0x006816003 : Selnetix.Comm.IMsgAnalyze
     {
         /// <summary>
         /// This message carries no body; both directions are no-ops and offSet is not advanced.
@@ -18,11 +18,11 @@ namespace Selnetix.YKT.Cmd
             }
         }
 
-        public Comm.MsgType MsgType
+        public Selnetix.Comm.MsgType MsgType
         {
             get
             {
-                return Comm.MsgType.Send;
+                return Selnetix.Comm.MsgType.Response;
             }
         }
 

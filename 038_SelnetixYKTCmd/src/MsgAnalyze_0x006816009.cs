@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return Selnetix.Comm.MsgType.Service2App;
+                return Selnetix.Comm.MsgType.Response;
             }
         }
 

@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return Selnetix.Comm.MsgType.Service2App;
+                return Selnetix.Comm.MsgType.Response;
             }
         }
 

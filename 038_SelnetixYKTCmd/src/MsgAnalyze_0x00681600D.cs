@@ -15,7 +15,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.TCP_Request; }
+            get { return MsgType.Response; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)

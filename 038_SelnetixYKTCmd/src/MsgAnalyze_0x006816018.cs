@@ -13,7 +13,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.TCP_Request; }
+            get { return MsgType.Response; }
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace Selnetix.YKT.Cmd
 
             // The list is written in the BaseParseUtility class-list format, so ToBody must read
             // it with ReadClassList over the same element type.
-            BaseParseUtility.WriteClassList(stream, modes);
+            BaseParseUtility.WriteClassList<List<AuthorizeCardInfo64>, AuthorizeCardInfo64>(stream, modes);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)

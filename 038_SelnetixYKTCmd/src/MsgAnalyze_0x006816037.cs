@@ -39,8 +39,8 @@ namespace Selnetix.YKT.Cmd
             // no field tags.
             BaseParseUtility.WriteObject(stream, isFormat);
             BaseParseUtility.WriteObject(stream, cntrlID);
-            BaseParseUtility.WriteClassList(stream, mode);
-            BaseParseUtility.WriteClassList(stream, mode1);
+            BaseParseUtility.WriteClassList<List<CardAuthorize>, CardAuthorize>(stream, mode);
+            BaseParseUtility.WriteClassList<List<CardAuthorize>, CardAuthorize>(stream, mode1);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)

@@ -32,7 +32,7 @@ namespace Selnetix.YKT.Cmd
             //解析参数
             List<AuthorizeCardInfo64> modes = msgDataList[1] as List<AuthorizeCardInfo64>;
 
-            BaseParseUtility.WriteClassList(stream, modes);
+            BaseParseUtility.WriteClassList<List<AuthorizeCardInfo64>, AuthorizeCardInfo64>(stream, modes);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)

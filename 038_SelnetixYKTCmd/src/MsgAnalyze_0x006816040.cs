@@ -32,7 +32,7 @@ namespace Selnetix.YKT.Cmd
             //解析参数
             List<RecordHandleInfo> infos = msgDataList[0] as List<RecordHandleInfo>;
 
-            BaseParseUtility.WriteClassList(stream, infos);
+            BaseParseUtility.WriteClassList<List<RecordHandleInfo>, RecordHandleInfo>(stream, infos);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)

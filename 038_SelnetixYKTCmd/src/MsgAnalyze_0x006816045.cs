@@ -49,22 +49,22 @@ namespace Selnetix.YKT.Cmd
                 // and what gets written depends on WriteClass.
                 switch (c.ModuleType)
                 {
-                    case RecordModuleType.READ_CARD:
+                    case RecordModuleType.ReadCard:
                         BaseParseUtility.WriteClass(stream, c as RecordReadCardFormatInfo, true);
                         break;
-                    case RecordModuleType.GENERAL_OUTPUT:
+                    case RecordModuleType.GoOutSwitch:
                         BaseParseUtility.WriteClass(stream, c as RecordOutSwitchFormatInfo, true);
                         break;
-                    case RecordModuleType.DOOR_SENSOR:
+                    case RecordModuleType.DoorSensor:
                         BaseParseUtility.WriteClass(stream, c as RecordDoorSensorFormatInfo, true);
                         break;
-                    case RecordModuleType.REMOTE_OPEN_DOOR:
+                    case RecordModuleType.SoftwareOperator:
                         BaseParseUtility.WriteClass(stream, c as RecordRemoteOpenDoorFormatInfo, true);
                         break;
-                    case RecordModuleType.ALARM:
+                    case RecordModuleType.Alarm:
                         BaseParseUtility.WriteClass(stream, c as RecordAlarmFormatInfo, true);
                         break;
-                    case RecordModuleType.SYSTEM:
+                    case RecordModuleType.System:
                         BaseParseUtility.WriteClass(stream, c as RecordSystemFormatInfo, true);
                         break;
                     default:
@@ -93,22 +93,22 @@ namespace Selnetix.YKT.Cmd
                 // the offset does not move past any body bytes.
                 switch (moduleType)
                 {
-                    case RecordModuleType.READ_CARD:
+                    case RecordModuleType.ReadCard:
                         info = BaseParseUtility.ReadClass<RecordReadCardFormatInfo>(bytes, ref offSet, true);
                         break;
-                    case RecordModuleType.GENERAL_OUTPUT:
+                    case RecordModuleType.GoOutSwitch:
                         info = BaseParseUtility.ReadClass<RecordOutSwitchFormatInfo>(bytes, ref offSet, true);
                         break;
-                    case RecordModuleType.DOOR_SENSOR:
+                    case RecordModuleType.DoorSensor:
                         info = BaseParseUtility.ReadClass<RecordDoorSensorFormatInfo>(bytes, ref offSet, true);
                         break;
-                    case RecordModuleType.REMOTE_OPEN_DOOR:
+                    case RecordModuleType.SoftwareOperator:
                         info = BaseParseUtility.ReadClass<RecordRemoteOpenDoorFormatInfo>(bytes, ref offSet, true);
                         break;
-                    case RecordModuleType.ALARM:
+                    case RecordModuleType.Alarm:
                         info = BaseParseUtility.ReadClass<RecordAlarmFormatInfo>(bytes, ref offSet, true);
                         break;
-                    case RecordModuleType.SYSTEM:
+                    case RecordModuleType.System:
                         info = BaseParseUtility.ReadClass<RecordSystemFormatInfo>(bytes, ref offSet, true);
                         break;
                 }

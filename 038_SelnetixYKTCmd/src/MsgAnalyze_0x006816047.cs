@@ -32,7 +32,7 @@ namespace Selnetix.YKT.Cmd
             List<HolidayInfo> holidayInfos = msgDataList[0] as List<HolidayInfo>;
             bool isTXXHoliday = (bool)msgDataList[1];
 
-            BaseParseUtility.WriteClassList(stream, holidayInfos);
+            BaseParseUtility.WriteClassList<List<HolidayInfo>, HolidayInfo>(stream, holidayInfos);
             BaseParseUtility.WriteObject(stream, isTXXHoliday);
         }
 

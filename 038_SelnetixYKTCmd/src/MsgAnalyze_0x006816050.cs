@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Cmd
             // Device first, then doors. ToBody reads them in the same order with the matching Ex
             // readers.
             BaseParseUtility.WriteClassEx(stream, device);
-            BaseParseUtility.WriteClassListEx(stream, doors);
+            BaseParseUtility.WriteClassListEx<List<BHCommDoor>, BHCommDoor>(stream, doors);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)

@@ -14,7 +14,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType {
             get {
-                return MsgType.CONTROL_APART;
+                return MsgType.Response;
             }
         }
 

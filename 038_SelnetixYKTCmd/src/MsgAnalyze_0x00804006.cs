@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Cmd
             foreach (var item in timeInfo)
             {
                 BaseParseUtility.WriteObject(stream, item.Key);
-                BaseParseUtility.WriteClassList(stream, item.Value);
+                BaseParseUtility.WriteClassList<List<TimeIntervalInfoV2>, TimeIntervalInfoV2>(stream, item.Value);
             }
         }
 

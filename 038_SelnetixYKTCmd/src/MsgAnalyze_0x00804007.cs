@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Cmd
             List<HolidayInfo> holidayInfos = msgDataList[1] as List<HolidayInfo>;
 
             BaseParseUtility.WriteObject(stream, holidayGroupUID);
-            BaseParseUtility.WriteClassList(stream, holidayInfos);
+            BaseParseUtility.WriteClassList<List<HolidayInfo>, HolidayInfo>(stream, holidayInfos);
         }
 
         /// <summary>

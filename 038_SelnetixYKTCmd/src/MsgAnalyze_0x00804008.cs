@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Cmd
             List<HolidayInfo> holidayInfos = msgDataList[1] as List<HolidayInfo>;
 
             BaseParseUtility.WriteClassEx(stream, action);
-            BaseParseUtility.WriteClassList(stream, holidayInfos);
+            BaseParseUtility.WriteClassList<List<HolidayInfo>, HolidayInfo>(stream, holidayInfos);
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.ToServer; }
+            get { return MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)

@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType {
             get {
-                return MsgType.CONTROL_DOOR;
+                return MsgType.Request;
             }
         }
 

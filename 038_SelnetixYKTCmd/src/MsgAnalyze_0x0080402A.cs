@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.Command; }
+            get { return MsgType.Request; }
         }
 
         public void ToBytes(System.IO.Stream stream, List<Object> msgDataList)

@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.NormalMsg;
+				return MsgType.Request;
 			}
 		}
 		public void ToBytes(Stream stream, List<object> msgDataList)

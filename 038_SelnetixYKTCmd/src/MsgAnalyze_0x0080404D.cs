@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.NormalMsg;
+				return MsgType.Request;
 			}
 		}
 		/// <summary>

@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Cmd
             string ymd = (string)msgDataList[1];
             int totalPoints = (int)msgDataList[2]; 
 
-            BaseParseUtility.WriteClassListEx(stream, commDeviceInfoList);
+            BaseParseUtility.WriteClassListEx<List<BHCommDevice>, BHCommDevice>(stream, commDeviceInfoList);
             BaseParseUtility.WriteObject(stream, ymd);
             BaseParseUtility.WriteObject(stream, totalPoints);
         }

@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Cmd
 
         public Selnetix.Comm.MsgType MsgType
         {
-            get { return Selnetix.Comm.MsgType.MT_Reply; }
+            get { return Selnetix.Comm.MsgType.Response; }
         }
 
         public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
@@ -29,7 +29,7 @@ namespace Selnetix.YKT.Cmd
             // msgDataList[0] must hold a List of AuthorizeCardInfo. It is written with the list
             // helper that ReadClassList reverses.
             List<AuthorizeCardInfo> cards = msgDataList[0] as List<AuthorizeCardInfo>;
-            BaseParseUtility.WriteClassList(stream, cards);
+            BaseParseUtility.WriteClassList<List<AuthorizeCardInfo>, AuthorizeCardInfo>(stream, cards);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)

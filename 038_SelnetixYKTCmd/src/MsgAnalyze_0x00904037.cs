@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Cmd
 
         public Selnetix.Comm.MsgType MsgType
         {
-            get { return Selnetix.Comm.MsgType.MT_Reply; }
+            get { return Selnetix.Comm.MsgType.Response; }
         }
 
         public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
@@ -36,8 +36,8 @@ namespace Selnetix.YKT.Cmd
             // The GUID is written between the flag and the lists, so every later field depends on
             // its encoded length.
             BaseParseUtility.WriteObject(stream, guid);
-            BaseParseUtility.WriteClassList(stream, updateList);
-            BaseParseUtility.WriteClassList(stream, delList);
+            BaseParseUtility.WriteClassList<List<CardAuthorize>, CardAuthorize>(stream, updateList);
+            BaseParseUtility.WriteClassList<List<CardAuthorize>, CardAuthorize>(stream, delList);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)

@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Cmd
 
         public Selnetix.Comm.MsgType MsgType
         {
-            get { return Selnetix.Comm.MsgType.MT_Reply; }
+            get { return Selnetix.Comm.MsgType.Response; }
         }
 
         public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
@@ -28,7 +28,7 @@ namespace Selnetix.YKT.Cmd
             // The card list is taken from msgDataList[1], not index 0, so the caller has to place
             // it second.
             List<AuthorizeCardInfo> cards = msgDataList[1] as List<AuthorizeCardInfo>;
-            BaseParseUtility.WriteClassList(stream, cards);
+            BaseParseUtility.WriteClassList<List<AuthorizeCardInfo>, AuthorizeCardInfo>(stream, cards);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)

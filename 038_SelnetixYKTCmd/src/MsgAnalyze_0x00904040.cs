@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Cmd
 
         public Selnetix.Comm.MsgType MsgType
         {
-            get { return Selnetix.Comm.MsgType.MT_Reply; }
+            get { return Selnetix.Comm.MsgType.Response; }
         }
 
         public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
@@ -29,7 +29,7 @@ namespace Selnetix.YKT.Cmd
             // msgDataList[0] must hold a List of RecordHandleInfo. The list helper writes it in
             // the form that ReadClassList reads back.
             List<RecordHandleInfo> recordHandleInfoList = msgDataList[0] as List<RecordHandleInfo>;
-            BaseParseUtility.WriteClassList(stream, recordHandleInfoList);
+            BaseParseUtility.WriteClassList<List<RecordHandleInfo>, RecordHandleInfo>(stream, recordHandleInfoList);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)

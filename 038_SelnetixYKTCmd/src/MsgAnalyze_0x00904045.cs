@@ -24,7 +24,7 @@ namespace Selnetix.YKT.Cmd
 
         public Selnetix.Comm.MsgType MsgType
         {
-            get { return Selnetix.Comm.MsgType.MT_Reply; }
+            get { return Selnetix.Comm.MsgType.Response; }
         }
 
         public void ToBytes(System.IO.Stream stream, List<object> msgDataList)
@@ -53,13 +53,13 @@ namespace Selnetix.YKT.Cmd
                             BaseParseUtility.WriteClass(stream, record as RecordReadCardFormatInfoBM);
                         }
                         break;
-                    case RecordModuleType.OutSwitch:
+                    case RecordModuleType.GoOutSwitch:
                         BaseParseUtility.WriteClass(stream, record as RecordOutSwitchFormatInfo);
                         break;
                     case RecordModuleType.DoorSensor:
                         BaseParseUtility.WriteClass(stream, record as RecordDoorSensorFormatInfo);
                         break;
-                    case RecordModuleType.RemoteOpenDoor:
+                    case RecordModuleType.SoftwareOperator:
                         BaseParseUtility.WriteClass(stream, record as RecordRemoteOpenDoorFormatInfo);
                         break;
                     case RecordModuleType.Alarm:
@@ -90,13 +90,13 @@ namespace Selnetix.YKT.Cmd
                     case RecordModuleType.ReadCard:
                         record = BaseParseUtility.ReadClass<RecordReadCardFormatInfo>(bytes, ref offSet);
                         break;
-                    case RecordModuleType.OutSwitch:
+                    case RecordModuleType.GoOutSwitch:
                         record = BaseParseUtility.ReadClass<RecordOutSwitchFormatInfo>(bytes, ref offSet);
                         break;
                     case RecordModuleType.DoorSensor:
                         record = BaseParseUtility.ReadClass<RecordDoorSensorFormatInfo>(bytes, ref offSet);
                         break;
-                    case RecordModuleType.RemoteOpenDoor:
+                    case RecordModuleType.SoftwareOperator:
                         record = BaseParseUtility.ReadClass<RecordRemoteOpenDoorFormatInfo>(bytes, ref offSet);
                         break;
                     case RecordModuleType.Alarm:

@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.Binary; }
+            get { return MsgType.Request; }
         }
 
 

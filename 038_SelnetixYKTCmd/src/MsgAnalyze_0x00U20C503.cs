@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.Receive;
+                return MsgType.Request;
             }
         }
 

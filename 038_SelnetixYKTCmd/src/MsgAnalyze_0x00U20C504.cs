@@ -33,7 +33,7 @@ namespace Selnetix.YKT.Cmd
         {
             get
             {
-                return MsgType.Receive;
+                return MsgType.Request;
             }
         }
 

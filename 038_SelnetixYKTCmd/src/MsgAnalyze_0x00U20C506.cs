@@ -6,6 +6,7 @@ using System.IO;
 
 namespace Selnetix.YKT.Cmd
 {
+    using U20C = Selnetix.DataStructure.U20C;
     /// <summary>
     /// Binary message 0x5006: a U20C record followed by a UInt64. The record is read first, then
     /// the UInt64.
@@ -21,7 +22,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.Binary; }
+            get { return MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)

@@ -5,6 +5,7 @@ using System.IO;
 
 namespace Selnetix.YKT.Cmd
 {
+    using U20C = Selnetix.DataStructure.U20C;
     /// <summary>
     /// Binary message 0x5007: the body is one U20C record. msgDataList[0] must be a U20C, or the
     /// cast throws.
@@ -20,7 +21,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.Binary; }
+            get { return MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)

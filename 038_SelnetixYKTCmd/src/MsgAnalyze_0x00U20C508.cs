@@ -5,6 +5,7 @@ using System.IO;
 
 namespace Selnetix.YKT.Cmd
 {
+    using U20C = Selnetix.DataStructure.U20C;
     /// <summary>
     /// Binary message 0x5008: a U20C record followed by a single byte. msgDataList must hold both,
     /// in that order.
@@ -20,7 +21,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.Binary; }
+            get { return MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)

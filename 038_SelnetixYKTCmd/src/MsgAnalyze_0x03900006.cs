@@ -24,7 +24,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.UpStream; }
+            get { return MsgType.Request; }
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Cmd
 		{
 			get
 			{
-				return MsgType.Notice;
+				return MsgType.Request;
 			}
 		}
 

@@ -6,7 +6,7 @@ namespace Selnetix.YKT.Cmd
     /// <summary>
     /// 获取特征码
     /// </summary>
-    public class MsgAnalyze_0x03900026 : Comm.IMsgAnalyze
+    public class MsgAnalyze_0x03900026 : Selnetix.Comm.IMsgAnalyze
     {
         /// <summary>
         /// The body is a single string, strSN2.
@@ -19,11 +19,11 @@ namespace Selnetix.YKT.Cmd
             }
         }
 
-        public Comm.MsgType MsgType
+        public Selnetix.Comm.MsgType MsgType
         {
             get
             {
-                return Comm.MsgType.Request;
+                return Selnetix.Comm.MsgType.Request;
             }
         }
 
@@ -33,14 +33,14 @@ namespace Selnetix.YKT.Cmd
             string strSN2 = string.Empty;
             // msgDataList[0] must be a string; the direct cast throws on any other type.
             strSN2 = (string)msgDataList[0];
-            Comm.BaseParseUtility.WriteObject(stream, strSN2);
+            Selnetix.Comm.BaseParseUtility.WriteObject(stream, strSN2);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
         {
             string strSN2 = string.Empty;
             // The value read is appended as the only element that ToBody adds.
-            strSN2 = Comm.BaseParseUtility.ReadString(bytes, ref offSet);
+            strSN2 = Selnetix.Comm.BaseParseUtility.ReadString(bytes, ref offSet);
             msgDataList.Add(strSN2);
         }
     }

@@ -6,7 +6,7 @@ namespace Selnetix.YKT.Cmd
     /// <summary>
     /// 批量添加用户
     /// </summary>
-    public class MsgAnalyze_0x03900028 : Comm.IMsgAnalyze
+    public class MsgAnalyze_0x03900028 : Selnetix.Comm.IMsgAnalyze
     {
         /// <summary>
         /// The body is strSN2, a list of DevToPersonnelRecord and then addCardMethod as an Int32.
@@ -19,11 +19,11 @@ namespace Selnetix.YKT.Cmd
             }
         }
 
-        public Comm.MsgType MsgType
+        public Selnetix.Comm.MsgType MsgType
         {
             get
             {
-                return Comm.MsgType.Request;
+                return Selnetix.Comm.MsgType.Request;
             }
         }
 
@@ -38,9 +38,9 @@ namespace Selnetix.YKT.Cmd
             // boxed int or the cast throws.
             recordList = msgDataList[1] as List<DevToPersonnelRecord>;
             addCardMethod = (int)msgDataList[2];
-            Comm.BaseParseUtility.WriteObject(stream, strSN2);
-            Comm.BaseParseUtility.WriteClassList(stream, recordList);
-            Comm.BaseParseUtility.WriteObject(stream, addCardMethod);
+            Selnetix.Comm.BaseParseUtility.WriteObject(stream, strSN2);
+            Selnetix.Comm.BaseParseUtility.WriteClassList<List<DevToPersonnelRecord>, DevToPersonnelRecord>(stream, recordList);
+            Selnetix.Comm.BaseParseUtility.WriteObject(stream, addCardMethod);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
@@ -51,9 +51,9 @@ namespace Selnetix.YKT.Cmd
 
             // The list sits between the two scalars, so it must be read completely before
             // addCardMethod can be read.
-            strSN2 = Comm.BaseParseUtility.ReadString(bytes, ref offSet);
-            recordList = Comm.BaseParseUtility.ReadClassList<List<DevToPersonnelRecord>, DevToPersonnelRecord>(bytes, ref offSet);
-            addCardMethod = Comm.BaseParseUtility.ReadInt32(bytes, ref offSet);
+            strSN2 = Selnetix.Comm.BaseParseUtility.ReadString(bytes, ref offSet);
+            recordList = Selnetix.Comm.BaseParseUtility.ReadClassList<List<DevToPersonnelRecord>, DevToPersonnelRecord>(bytes, ref offSet);
+            addCardMethod = Selnetix.Comm.BaseParseUtility.ReadInt32(bytes, ref offSet);
             msgDataList.Add(strSN2);
             msgDataList.Add(recordList);
             msgDataList.Add(addCardMethod);

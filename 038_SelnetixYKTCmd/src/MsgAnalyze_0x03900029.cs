@@ -5,7 +5,7 @@ namespace Selnetix.YKT.Cmd
     /// <summary>
     /// 设置访客权限类型
     /// </summary>
-    public class MsgAnalyze_0x03900029 : Comm.IMsgAnalyze
+    public class MsgAnalyze_0x03900029 : Selnetix.Comm.IMsgAnalyze
     {
         /// <summary>
         /// The body is two strings, strSN2 and then visitorTypeSN.
@@ -18,11 +18,11 @@ namespace Selnetix.YKT.Cmd
             }
         }
 
-        public Comm.MsgType MsgType
+        public Selnetix.Comm.MsgType MsgType
         {
             get
             {
-                return Comm.MsgType.Request;
+                return Selnetix.Comm.MsgType.Request;
             }
         }
 
@@ -35,8 +35,8 @@ namespace Selnetix.YKT.Cmd
             // elements throws.
             strSN2 = (string)msgDataList[0];
             visitorTypeSN = (string)msgDataList[1];
-            Comm.BaseParseUtility.WriteObject(stream, strSN2);
-            Comm.BaseParseUtility.WriteObject(stream, visitorTypeSN);
+            Selnetix.Comm.BaseParseUtility.WriteObject(stream, strSN2);
+            Selnetix.Comm.BaseParseUtility.WriteObject(stream, visitorTypeSN);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
@@ -45,8 +45,8 @@ namespace Selnetix.YKT.Cmd
             string visitorTypeSN = string.Empty;
             // The reads follow the write order, and the values are appended to msgDataList in that
             // same order.
-            strSN2 = Comm.BaseParseUtility.ReadString(bytes, ref offSet);
-            visitorTypeSN = Comm.BaseParseUtility.ReadString(bytes, ref offSet);
+            strSN2 = Selnetix.Comm.BaseParseUtility.ReadString(bytes, ref offSet);
+            visitorTypeSN = Selnetix.Comm.BaseParseUtility.ReadString(bytes, ref offSet);
             msgDataList.Add(strSN2);
             msgDataList.Add(visitorTypeSN);
         }

@@ -5,7 +5,7 @@ namespace Selnetix.YKT.Cmd
     /// <summary>
     /// 下发模板
     /// </summary>
-    public class MsgAnalyze_0x0390002A : Comm.IMsgAnalyze
+    public class MsgAnalyze_0x0390002A : Selnetix.Comm.IMsgAnalyze
     {
         /// <summary>
         /// The body is two strings, strSN2 and then templateSN.
@@ -18,11 +18,11 @@ namespace Selnetix.YKT.Cmd
             }
         }
 
-        public Comm.MsgType MsgType
+        public Selnetix.Comm.MsgType MsgType
         {
             get
             {
-                return Comm.MsgType.Request;
+                return Selnetix.Comm.MsgType.Request;
             }
         }
 
@@ -35,8 +35,8 @@ namespace Selnetix.YKT.Cmd
             // elements throws.
             strSN2 = (string)msgDataList[0];
             templateSN = (string)msgDataList[1];
-            Comm.BaseParseUtility.WriteObject(stream, strSN2);
-            Comm.BaseParseUtility.WriteObject(stream, templateSN);
+            Selnetix.Comm.BaseParseUtility.WriteObject(stream, strSN2);
+            Selnetix.Comm.BaseParseUtility.WriteObject(stream, templateSN);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
@@ -45,8 +45,8 @@ namespace Selnetix.YKT.Cmd
             string templateSN = string.Empty;
             // The reads follow the write order, and the values are appended to msgDataList in that
             // order.
-            strSN2 = Comm.BaseParseUtility.ReadString(bytes, ref offSet);
-            templateSN = Comm.BaseParseUtility.ReadString(bytes, ref offSet);
+            strSN2 = Selnetix.Comm.BaseParseUtility.ReadString(bytes, ref offSet);
+            templateSN = Selnetix.Comm.BaseParseUtility.ReadString(bytes, ref offSet);
             msgDataList.Add(strSN2);
             msgDataList.Add(templateSN);
         }

@@ -7,7 +7,7 @@ namespace Selnetix.YKT.Cmd
     /// <summary>
     /// 收到设备添加用户
     /// </summary>
-    public class MsgAnalyze_0x0390002C : Comm.IMsgAnalyze
+    public class MsgAnalyze_0x0390002C : Selnetix.Comm.IMsgAnalyze
     {
         /// <summary>
         /// The body is strSN2, a DevToPersonnelRecord, a FeatureType and a CardAuthorize, in that
@@ -21,11 +21,11 @@ namespace Selnetix.YKT.Cmd
             }
         }
 
-        public Comm.MsgType MsgType
+        public Selnetix.Comm.MsgType MsgType
         {
             get
             {
-                return Comm.MsgType.Request;
+                return Selnetix.Comm.MsgType.Request;
             }
         }
 
@@ -34,7 +34,7 @@ namespace Selnetix.YKT.Cmd
         {
             string strSN2 = string.Empty;
             DevToPersonnelRecord record = null;
-            FeatureType featureType = FeatureType.MODEL_FEATURE_INVALID;
+            FeatureType featureType = FeatureType.None;
             CardAuthorize cardAuthorize = null;
             strSN2 = (string)msgDataList[0];
             // The as casts give null for record or cardAuthorize when the type does not match. The
@@ -42,25 +42,25 @@ namespace Selnetix.YKT.Cmd
             record = msgDataList[1] as DevToPersonnelRecord;
             featureType = (FeatureType)msgDataList[2];
             cardAuthorize = msgDataList[3] as CardAuthorize;
-            Comm.BaseParseUtility.WriteObject(stream, strSN2);
-            Comm.BaseParseUtility.WriteClass(stream, record, true);
-            Comm.BaseParseUtility.WriteObject(stream, featureType);
-            Comm.BaseParseUtility.WriteClass(stream, cardAuthorize, true);
+            Selnetix.Comm.BaseParseUtility.WriteObject(stream, strSN2);
+            Selnetix.Comm.BaseParseUtility.WriteClass(stream, record, true);
+            Selnetix.Comm.BaseParseUtility.WriteObject(stream, featureType);
+            Selnetix.Comm.BaseParseUtility.WriteClass(stream, cardAuthorize, true);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
         {
             string strSN2 = string.Empty;
             DevToPersonnelRecord record = null;
-            FeatureType featureType = FeatureType.MODEL_FEATURE_INVALID;
+            FeatureType featureType = FeatureType.None;
             CardAuthorize cardAuthorize = null;
 
-            strSN2 = Comm.BaseParseUtility.ReadString(bytes, ref offSet);
-            record = Comm.BaseParseUtility.ReadClass<DevToPersonnelRecord>(bytes, ref offSet, true);
+            strSN2 = Selnetix.Comm.BaseParseUtility.ReadString(bytes, ref offSet);
+            record = Selnetix.Comm.BaseParseUtility.ReadClass<DevToPersonnelRecord>(bytes, ref offSet, true);
             // featureType is read as an Int32, so the writer must emit the enum as four bytes.
-            featureType = (FeatureType)Comm.BaseParseUtility.ReadInt32(bytes, ref offSet);
+            featureType = (FeatureType)Selnetix.Comm.BaseParseUtility.ReadInt32(bytes, ref offSet);
             // Both ReadClass calls pass true, the same flag that WriteClass used.
-            cardAuthorize = Comm.BaseParseUtility.ReadClass<CardAuthorize>(bytes, ref offSet, true);
+            cardAuthorize = Selnetix.Comm.BaseParseUtility.ReadClass<CardAuthorize>(bytes, ref offSet, true);
             msgDataList.Add(strSN2);
             msgDataList.Add(record);
             msgDataList.Add(featureType);

@@ -5,7 +5,7 @@ namespace Selnetix.YKT.Cmd
     /// <summary>
     /// 收到设备添加用户
     /// </summary>
-    public class MsgAnalyze_0x0390002D : Comm.IMsgAnalyze
+    public class MsgAnalyze_0x0390002D : Selnetix.Comm.IMsgAnalyze
     {
         /// <summary>
         /// The body is a string followed by three Int32 values, in the order strSN2, personnelID,
@@ -19,11 +19,11 @@ namespace Selnetix.YKT.Cmd
             }
         }
 
-        public Comm.MsgType MsgType
+        public Selnetix.Comm.MsgType MsgType
         {
             get
             {
-                return Comm.MsgType.Request;
+                return Selnetix.Comm.MsgType.Request;
             }
         }
 
@@ -40,10 +40,10 @@ namespace Selnetix.YKT.Cmd
             personnelID = (int)msgDataList[1];
             groupID = (int)msgDataList[2];
             addCardMethod = (int)msgDataList[3];
-            Comm.BaseParseUtility.WriteObject(stream, strSN2);
-            Comm.BaseParseUtility.WriteObject(stream, personnelID);
-            Comm.BaseParseUtility.WriteObject(stream, groupID);
-            Comm.BaseParseUtility.WriteObject(stream, addCardMethod);
+            Selnetix.Comm.BaseParseUtility.WriteObject(stream, strSN2);
+            Selnetix.Comm.BaseParseUtility.WriteObject(stream, personnelID);
+            Selnetix.Comm.BaseParseUtility.WriteObject(stream, groupID);
+            Selnetix.Comm.BaseParseUtility.WriteObject(stream, addCardMethod);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
@@ -55,10 +55,10 @@ namespace Selnetix.YKT.Cmd
 
             // The reads follow the write order exactly; ToBody appends the values to msgDataList
             // in that same order.
-            strSN2 = Comm.BaseParseUtility.ReadString(bytes, ref offSet);
-            personnelID = Comm.BaseParseUtility.ReadInt32(bytes, ref offSet);
-            groupID = Comm.BaseParseUtility.ReadInt32(bytes, ref offSet);
-            addCardMethod = Comm.BaseParseUtility.ReadInt32(bytes, ref offSet);
+            strSN2 = Selnetix.Comm.BaseParseUtility.ReadString(bytes, ref offSet);
+            personnelID = Selnetix.Comm.BaseParseUtility.ReadInt32(bytes, ref offSet);
+            groupID = Selnetix.Comm.BaseParseUtility.ReadInt32(bytes, ref offSet);
+            addCardMethod = Selnetix.Comm.BaseParseUtility.ReadInt32(bytes, ref offSet);
 
             msgDataList.Add(strSN2);
             msgDataList.Add(personnelID);

@@ -26,7 +26,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.DownStream; }
+            get { return MsgType.Response; }
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.DownStream; }
+            get { return MsgType.Response; }
         }
 
         /// <summary>

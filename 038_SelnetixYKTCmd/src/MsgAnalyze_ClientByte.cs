@@ -14,7 +14,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00010008; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00010009; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x0001000A; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -81,7 +81,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x0005022E; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -109,7 +109,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00050230; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -135,7 +135,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x0005022F; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -160,7 +160,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x000502FE; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -185,7 +185,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x000502FF; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -205,7 +205,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00050203; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -226,7 +226,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00050204; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -245,7 +245,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00050205; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -264,7 +264,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00050206; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -284,7 +284,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00050228; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         /// <summary>
         /// Empty body. The command is identified by its ID alone.
@@ -304,7 +304,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00050229; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -319,7 +319,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x0005022A; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -339,7 +339,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x0005022B; } }
 
-        public MsgType MsgType { get { return MsgType.Client; } }
+        public MsgType MsgType { get { return MsgType.Response; } }
 
         /// <summary>
         /// Empty body, and ToBody adds nothing to the list, so consumers must not index into it.

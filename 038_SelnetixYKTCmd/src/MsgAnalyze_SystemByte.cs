@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Cmd
         /// </summary>
         public int MsgID { get { return 0x0000F003; } }
 
-        public MsgType MsgType { get { return MsgType.Common; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> pwMessageBagData)
         {
@@ -51,7 +51,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00000008; } }
 
-        public MsgType MsgType { get { return MsgType.System; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -74,7 +74,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00000009; } }
 
-        public MsgType MsgType { get { return MsgType.System; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         /// <summary>
         /// The body is empty for this ID. The message carries meaning only through its ID, and
@@ -93,7 +93,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x0000000A; } }
 
-        public MsgType MsgType { get { return MsgType.System; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -113,7 +113,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x0000000F; } }
 
-        public MsgType MsgType { get { return MsgType.System; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         /// <summary>
         /// Empty body on both sides, so nothing is read and offSet stays where it was.
@@ -131,7 +131,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x0000000B; } }
 
-        public MsgType MsgType { get { return MsgType.System; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -159,7 +159,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00000007; } }
 
-        public MsgType MsgType { get { return MsgType.System; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -193,7 +193,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00000006; } }
 
-        public MsgType MsgType { get { return MsgType.System; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -214,7 +214,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00000005; } }
 
-        public MsgType MsgType { get { return MsgType.System; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -234,7 +234,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00000004; } }
 
-        public MsgType MsgType { get { return MsgType.System; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -253,7 +253,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00000003; } }
 
-        public MsgType MsgType { get { return MsgType.System; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -278,7 +278,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00000002; } }
 
-        public MsgType MsgType { get { return MsgType.System; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
@@ -303,7 +303,7 @@ namespace Selnetix.YKT.Cmd
     {
         public int MsgID { get { return 0x00000001; } }
 
-        public MsgType MsgType { get { return MsgType.System; } }
+        public MsgType MsgType { get { return MsgType.Request; } }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
         {

@@ -23,7 +23,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.NOOP; }
+            get { return MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<Object> msgDataList)
@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.NOOP; }
+            get { return MsgType.Request; }
         }
 
         public void ToBytes(Stream stream, List<Object> msgDataList)

@@ -113,12 +113,12 @@ namespace Selnetix.YKT.Cmd
                         default: return;
                         // If a handle's ModuleType does not match its runtime class, the "as" cast
                         // passes null to WriteClass.
-                        case RecordModuleType.读卡: BaseParseUtility.WriteClass<RecordReadCardFormatInfoBM>(stream, c as RecordReadCardFormatInfoBM, true); break;
-                        case RecordModuleType.门锁开闭: BaseParseUtility.WriteClass<RecordOutSwitchFormatInfo>(stream, c as RecordOutSwitchFormatInfo, true); break;
-                        case RecordModuleType.门磁状态: BaseParseUtility.WriteClass<RecordDoorSensorFormatInfo>(stream, c as RecordDoorSensorFormatInfo, true); break;
-                        case RecordModuleType.出门开关: BaseParseUtility.WriteClass<RecordRemoteOpenDoorFormatInfo>(stream, c as RecordRemoteOpenDoorFormatInfo, true); break;
-                        case RecordModuleType.防区报警: BaseParseUtility.WriteClass<RecordAlarmFormatInfo>(stream, c as RecordAlarmFormatInfo, true); break;
-                        case RecordModuleType.系统: BaseParseUtility.WriteClass<RecordSystemFormatInfo>(stream, c as RecordSystemFormatInfo, true); break;
+                        case RecordModuleType.ReadCard: BaseParseUtility.WriteClass<RecordReadCardFormatInfoBM>(stream, c as RecordReadCardFormatInfoBM, true); break;
+                        case RecordModuleType.GoOutSwitch: BaseParseUtility.WriteClass<RecordOutSwitchFormatInfo>(stream, c as RecordOutSwitchFormatInfo, true); break;
+                        case RecordModuleType.DoorSensor: BaseParseUtility.WriteClass<RecordDoorSensorFormatInfo>(stream, c as RecordDoorSensorFormatInfo, true); break;
+                        case RecordModuleType.SoftwareOperator: BaseParseUtility.WriteClass<RecordRemoteOpenDoorFormatInfo>(stream, c as RecordRemoteOpenDoorFormatInfo, true); break;
+                        case RecordModuleType.Alarm: BaseParseUtility.WriteClass<RecordAlarmFormatInfo>(stream, c as RecordAlarmFormatInfo, true); break;
+                        case RecordModuleType.System: BaseParseUtility.WriteClass<RecordSystemFormatInfo>(stream, c as RecordSystemFormatInfo, true); break;
                     }
                 }
                 );
@@ -139,12 +139,12 @@ namespace Selnetix.YKT.Cmd
                 RecordModuleType type = (RecordModuleType)BaseParseUtility.ReadInt32(bytes, ref offSet);
                 switch (type)
                 {
-                    case RecordModuleType.读卡: handle = BaseParseUtility.ReadClass<RecordReadCardFormatInfoBM>(bytes, ref offSet, true); break;
-                    case RecordModuleType.门锁开闭: handle = BaseParseUtility.ReadClass<RecordOutSwitchFormatInfo>(bytes, ref offSet, true); break;
-                    case RecordModuleType.门磁状态: handle = BaseParseUtility.ReadClass<RecordDoorSensorFormatInfo>(bytes, ref offSet, true); break;
-                    case RecordModuleType.出门开关: handle = BaseParseUtility.ReadClass<RecordRemoteOpenDoorFormatInfo>(bytes, ref offSet, true); break;
-                    case RecordModuleType.防区报警: handle = BaseParseUtility.ReadClass<RecordAlarmFormatInfo>(bytes, ref offSet, true); break;
-                    case RecordModuleType.系统: handle = BaseParseUtility.ReadClass<RecordSystemFormatInfo>(bytes, ref offSet, true); break;
+                    case RecordModuleType.ReadCard: handle = BaseParseUtility.ReadClass<RecordReadCardFormatInfoBM>(bytes, ref offSet, true); break;
+                    case RecordModuleType.GoOutSwitch: handle = BaseParseUtility.ReadClass<RecordOutSwitchFormatInfo>(bytes, ref offSet, true); break;
+                    case RecordModuleType.DoorSensor: handle = BaseParseUtility.ReadClass<RecordDoorSensorFormatInfo>(bytes, ref offSet, true); break;
+                    case RecordModuleType.SoftwareOperator: handle = BaseParseUtility.ReadClass<RecordRemoteOpenDoorFormatInfo>(bytes, ref offSet, true); break;
+                    case RecordModuleType.Alarm: handle = BaseParseUtility.ReadClass<RecordAlarmFormatInfo>(bytes, ref offSet, true); break;
+                    case RecordModuleType.System: handle = BaseParseUtility.ReadClass<RecordSystemFormatInfo>(bytes, ref offSet, true); break;
                 }
                 if (handle != null)
                 {

@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Cmd
 
         public MsgType MsgType
         {
-            get { return MsgType.AnswerReport; }
+            get { return MsgType.Response; }
         }
 
         public void ToBytes(Stream stream, List<object> msgDataList)
