@@ -157,6 +157,21 @@ namespace Selnetix.DataStructure
         }
 
         /// <summary>
+        /// 获取实体对象缓存项, 缓存对象属于指定服务(ServiceID)时才算找到
+        /// </summary>
+        public void TryGetCacheItem<TKey1, TKey2>(TKey1 tKey1, TKey2 tKey2, int serviceID, Action<bool, BaseObject> resultAction)
+        {
+            TryGetCacheItem<TKey1, TKey2, BaseObject>(tKey1, tKey2, (result, item) =>
+            {
+                result = result && item.ServiceID == serviceID;
+                if (resultAction != null)
+                {
+                    resultAction(result, result ? item : null);
+                }
+            });
+        }
+
+        /// <summary>
         /// 按键删除缓存项
         /// </summary>
         public virtual void DeleteCacheItem<TKey1, TKey2>(TKey1 tKey1, TKey2 tKey2)

@@ -112,7 +112,7 @@ namespace Selnetix.Cloud.Handler
                                 serverInfo.ServerAddress = ipString;
                                 serverInfo.ServerPort = ListenPort;
                                 m_serverComm = new CloudCommunication(serverInfo);
-                                m_serverComm.Mode = MsgBagSSLMode.use_ssl;
+                                m_serverComm.Mode = MsgBagSSLMode.ClientEncryption;
                                 m_serverComm.Errored += new EventHandler<CommunicationErrorEventArgs>(m_serverComm_Errored);
                                 m_serverComm.ClientConnected += new EventHandler<CommConnectedEventArgs>(m_serverComm_ClientConnected);
                             }

@@ -10,7 +10,6 @@ using Selnetix.Language;
 using Selnetix.DataStructure;
 using System.Net.Sockets;
 using Selnetix.Cloud.DBManager;
-using Selnetix.DataStructure.Cloud;
 using Selnetix.Cloud.Comm;
 using System.Security.Cryptography;
 namespace Selnetix.Cloud.Handler

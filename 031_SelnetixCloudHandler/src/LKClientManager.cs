@@ -12,7 +12,6 @@ using Selnetix.DataStructure;
 using System.Threading;
 using System.Collections.Concurrent;
 using Selnetix.DataBase;
-using Selnetix.DataStructure.Cloud;
 
 namespace Selnetix.Cloud.Handler
 {

@@ -147,14 +147,14 @@ namespace Selnetix.Cloud.Handler
                     {
                         if (exception != null)
                         {
-                            Log.WriteLog(string.Format("插入数据失败 原因：{0}", exception.Message), LogLevel.Warning);
+                            Log.WriteLog(string.Format("插入数据失败 原因：{0}", exception.Message), LogLevel.Warn);
                         }
                     },false);
                 }
             }
             catch(Exception x)
             {
-                Log.WriteLog(string.Format("插入失败, 原因: {0}", x.Message), LogLevel.Warning);
+                Log.WriteLog(string.Format("插入失败, 原因: {0}", x.Message), LogLevel.Warn);
             }
         }
     }

@@ -5,14 +5,12 @@ using System.Text;
 using System.Windows;
 
 using Selnetix.Comm;
-using Selnetix.Comm.Event;
 using Selnetix.Comm.Helper;
 using Selnetix.DataBase;
 using Selnetix.DataStructure;
 using Selnetix.Language;
 
 using Selnetix.Cloud.Comm;
-using Selnetix.Cloud.Config;
 using Selnetix.Cloud.DBManager;
 using Selnetix.Cloud.Protocol;
 using Selnetix.Cloud.Handler.MessageBagProcessor;
@@ -97,7 +95,7 @@ namespace Selnetix.Cloud.Handler
         public void KeepAlive()
         {
             // The heartbeat carries no data; only its message ID matters.
-            var keepAliveBag = new CloudMessageBag((int)CloudMessageID.KeepAlive);
+            var keepAliveBag = new CloudMessageBag((int)CloudMessageID.Cloud_0x00000018);
             var communicator = this.Communicator;
             if (communicator != null)
             {
@@ -107,7 +105,7 @@ namespace Selnetix.Cloud.Handler
                     // Any other result code leaves the connection open.
                     communicator.SendMessageBag(keepAliveBag, (comm, msgRnd, msgRst) =>
                         {
-                            if (msgRnd.Head.ResultCode == CloudResultCode.CannotReceiveData)
+                            if (msgRnd.Head.ResultCode == CloudResultCode.Timeout)
                             {
                                 // The connection is closed before logging. The log then includes
                                 // the service identity when the session belongs to a logged-in
@@ -269,7 +267,7 @@ namespace Selnetix.Cloud.Handler
             return retListList;
         }
         /// <summary>
-        /// Sends a query result as GetDBData replies. A table of up to 50 rows goes as a single
+        /// Sends a query result as 0x10008 replies. A table of up to 50 rows goes as a single
         /// packet with order 0. Larger tables go as 50-row sub-tables numbered from 1, with the
         /// sign bit set on every packet except the last. Example: 120 rows gives packets of
         /// 50|MinValue, 50|MinValue, then 20 with order 3. Nothing is sent when orderID is 0.
@@ -279,7 +277,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (communicator != null && dataTable != null && orderID != 0)
             {
-                int rspMsgID = (int)CloudMessageID.GetDBData;
+                int rspMsgID = (int)CloudMessageID.Cloud_0x00010008;
                 // Result code 0 is sent for every packet of a query reply.
                 var resultCode = (CloudResultCode)0;
 
@@ -379,7 +377,7 @@ namespace Selnetix.Cloud.Handler
             {
                 // On SQL Server the insert is guarded by "if not exists", so adding the same link
                 // twice leaves a single row and still reports success.
-                case DataBaseType.MsSql:
+                case DataBaseType.SqlServer:
                     sqlString = string.Format(@"
                         if not exists (select 1 from {5} where ParentTypeID={0} and ParentID={1} and ParentServiceID={2} and ChildTypeID={3} and ChildID={4} and ChildServiceID={6})
                         begin
@@ -674,13 +672,13 @@ namespace Selnetix.Cloud.Handler
         private void CheckCreateObj(BaseObject baseObject, Action<CloudResultCode> resultAction)
         {
             //20 人员管理功能模块 下不允许同名
-            if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.PersonManageModule))
+            if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.Operator))
             {
                 string typeIDStrList = string.Empty;
                 HashSet<ObjectType> childEntityTypeList = null;
                 // The type list becomes a comma-separated IN list. If the module has no registered
                 // child types, only the module's own type ID is checked.
-                if (BaseObject.TryGetChildEntityID(ObjectType.PersonManageModule, ref childEntityTypeList))
+                if (BaseObject.TryGetChildEntityID(ObjectType.Operator, out childEntityTypeList))
                 {
                     foreach (var tmpType in childEntityTypeList)
                     {
@@ -693,7 +691,7 @@ namespace Selnetix.Cloud.Handler
                 }
                 else
                 {
-                    typeIDStrList = ((int)ObjectType.PersonManageModule).ToString();
+                    typeIDStrList = ((int)ObjectType.Operator).ToString();
                 }
                
                 // Single quotes in the name are doubled so the name stays inside the SQL string
@@ -711,11 +709,11 @@ namespace Selnetix.Cloud.Handler
                            {
                                count = DBHelper.GetData<Int32>(table.Rows[0][0]);
                            }
-                           resultAction(count > 0 ? CloudResultCode.ExistedObject : CloudResultCode.OK);
+                           resultAction(count > 0 ? CloudResultCode.OperatorNameExist : CloudResultCode.OK);
                        }
                        else
                        {
-                           resultAction(CloudResultCode.OprDBErr);
+                           resultAction(CloudResultCode.DBError);
                        }
                    }, false);                
             }
@@ -727,7 +725,7 @@ namespace Selnetix.Cloud.Handler
 
         /// <summary>
         /// Deletes the object first, then all of its relation rows. If removing the relations
-        /// fails, the object is already deleted even though OprDBErr is reported.
+        /// fails, the object is already deleted even though DBError is reported.
         /// </summary>
         internal void DeleteObject(BaseObject baseObj, Action<CloudResultCode> resultAction, int messageID)
         {
@@ -741,7 +739,7 @@ namespace Selnetix.Cloud.Handler
                         if (!deleteResult)
                         {
                             Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})数据库中的容器关系失败", identityGuid.TypeID, identityGuid.ID), LogLevel.Error);
-                            resultAction(CloudResultCode.OprDBErr);
+                            resultAction(CloudResultCode.DBError);
                         }
                         else
                         {
@@ -751,14 +749,14 @@ namespace Selnetix.Cloud.Handler
                 }
                 else
                 {
-                    resultAction(CloudResultCode.OprDBErr);
+                    resultAction(CloudResultCode.DBError);
                 }
             });
         }
 
         /// <summary>
-        /// Saves an existing object's changes. A null object gives SetInexist, and an empty name
-        /// gives CreateEmptyName, both without touching storage. On success the same instance is
+        /// Saves an existing object's changes. A null object gives ObjectNotFound, and an empty name
+        /// gives NameIsNull, both without touching storage. On success the same instance is
         /// passed as both the old and the new object.
         /// </summary>
         internal void ModifyObject(BaseObject obj, Action<CloudResultCode, BaseObject, BaseObject> resultAction, byte[] entityData = null)
@@ -767,7 +765,7 @@ namespace Selnetix.Cloud.Handler
             {
                 if (resultAction != null)
                 {
-                    resultAction(CloudResultCode.SetInexist, null, null);
+                    resultAction(CloudResultCode.ObjectNotFound, null, null);
                 }
                 return;
             }
@@ -776,7 +774,7 @@ namespace Selnetix.Cloud.Handler
                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", obj.TypeID, obj.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(CloudResultCode.CreateEmptyName, null, null);
+                    resultAction(CloudResultCode.NameIsNull, null, null);
                 }
                 return;
             }
@@ -795,7 +793,7 @@ namespace Selnetix.Cloud.Handler
                     Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", obj.TypeID, obj.ID, obj.Name, errMsg2), LogLevel.Error);
                     if (resultAction != null)
                     {
-                        resultAction(CloudResultCode.OprDBErr, null, null);
+                        resultAction(CloudResultCode.DBError, null, null);
                     }
                 }
             });
@@ -803,7 +801,7 @@ namespace Selnetix.Cloud.Handler
 
         /// <summary>
         /// Inserts the object, then links it under containerIdentity. If the link can't be written,
-        /// the just-inserted object is deleted again without waiting for the result, and OprDBErr
+        /// the just-inserted object is deleted again without waiting for the result, and DBError
         /// is reported. The object must already carry its ID.
         /// </summary>
         internal void CreateObject(IdentityGUID containerIdentity, BaseObject baseObject, Action<CloudResultCode, BaseObject> resultAction)
@@ -813,7 +811,7 @@ namespace Selnetix.Cloud.Handler
                 Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(CloudResultCode.CreateEmptyName, null);
+                    resultAction(CloudResultCode.NameIsNull, null);
                 }
                 return;
             }
@@ -835,7 +833,7 @@ namespace Selnetix.Cloud.Handler
                                                         baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                             if (resultAction != null)
                             {
-                                resultAction(CloudResultCode.OprDBErr, null);
+                                resultAction(CloudResultCode.DBError, null);
                             }
                         }
                     });
@@ -846,14 +844,14 @@ namespace Selnetix.Cloud.Handler
                                                 baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Error);
                     if (resultAction != null)
                     {
-                        resultAction(CloudResultCode.OprDBErr, null);
+                        resultAction(CloudResultCode.DBError, null);
                     }
                 }
             });
         }
 
         /// <summary>
-        /// Same as the identity-only overload, but rejects the request with OprHasNoLogin when no
+        /// Same as the identity-only overload, but rejects the request with HasNotLogin when no
         /// operator is logged in. A null callback ends the call silently.
         /// </summary>
         internal void GetObject(Operator opt,
@@ -865,7 +863,7 @@ namespace Selnetix.Cloud.Handler
             }
             if (opt == null)
             {
-                resultAction(CloudResultCode.OprHasNoLogin, null);
+                resultAction(CloudResultCode.HasNotLogin, null);
                 return;
             }
             this.GetObject(identityGuid, resultAction);
@@ -873,7 +871,7 @@ namespace Selnetix.Cloud.Handler
 
         /// <summary>
         /// Looks up the object by type, ID and ServiceID. The caller receives the result of
-        /// SaveDataAsObject on the cached item, not the cached item itself.
+        /// SaveDataAsEntity on the cached item, not the cached item itself.
         /// </summary>
         internal void GetObject(IdentityGUID identityGuid, Action<CloudResultCode, BaseObject> resultAction)
         {
@@ -884,18 +882,18 @@ namespace Selnetix.Cloud.Handler
                 {
                     if (result)
                     {
-                        resultAction(CloudResultCode.OK, this.SaveDataAsObject(getObject));
+                        resultAction(CloudResultCode.OK, getObject.SaveDataAsEntity());
                     }
                     else
                     {
-                        resultAction(CloudResultCode.GetObjInDBErr, null);
+                        resultAction(CloudResultCode.ObjectNotFound, null);
                     }
                 });
             }
             else
             {
                 Log.WriteLog(string.Format("获取对象失败, 原因: 没有找到对象类型为({0})的对象实例管理器", identityGuid.TypeID), LogLevel.Error);
-                resultAction(CloudResultCode.SetInexist, null);
+                resultAction(CloudResultCode.ObjectNotFound, null);
             }
         }
 
@@ -911,18 +909,18 @@ namespace Selnetix.Cloud.Handler
                 {
                     if (result)
                     {
-                        resultAction(CloudResultCode.OK, this.SaveDataAsObject(getObject));
+                        resultAction(CloudResultCode.OK, getObject.SaveDataAsEntity());
                     }
                     else
                     {
-                        resultAction(CloudResultCode.GetObjInDBErr, null);
+                        resultAction(CloudResultCode.ObjectNotFound, null);
                     }
                 });
             }
             else
             {
                 Log.WriteLog(string.Format("获取对象失败, 原因: 没有找到对象类型为({0})的对象实例管理器", identityGuid.TypeID), LogLevel.Error);
-                resultAction(CloudResultCode.SetInexist, null);
+                resultAction(CloudResultCode.ObjectNotFound, null);
             }
         }
 
@@ -939,7 +937,7 @@ namespace Selnetix.Cloud.Handler
                     baseObject.TypeID, baseObject.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(CloudResultCode.CreateEmptyName, null);
+                    resultAction(CloudResultCode.NameIsNull, null);
                 }
                 return;
             }
@@ -952,7 +950,7 @@ namespace Selnetix.Cloud.Handler
                     baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(CloudResultCode.SetInexist, null);
+                    resultAction(CloudResultCode.ObjectNotFound, null);
                 }
                 return;
             }
@@ -963,7 +961,7 @@ namespace Selnetix.Cloud.Handler
                     baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(CloudResultCode.SetInexist, null);
+                    resultAction(CloudResultCode.ObjectNotFound, null);
                 }
                 return;
             }
@@ -973,7 +971,7 @@ namespace Selnetix.Cloud.Handler
             {
                 if (rlt)
                 {
-                    var newObj = this.SaveDataAsObject(baseObject);
+                    var newObj = baseObject.SaveDataAsEntity();
                     // Builds the address hierarchy for the new service. The address result code is
                     // ignored: once the insert succeeds, the caller always gets OK with the
                     // snapshot taken before address creation.
@@ -988,7 +986,7 @@ namespace Selnetix.Cloud.Handler
                         baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Error);
                     if (resultAction != null)
                     {
-                        resultAction(CloudResultCode.OprDBErr, null);
+                        resultAction(CloudResultCode.DBError, null);
                     }
                 }
             });
@@ -1003,11 +1001,11 @@ namespace Selnetix.Cloud.Handler
         {
             // Builds the chain of Group containers under the root (Root, 1) from a dotted Address
             // and a matching dotted AddressCode. Both need the same number of non-empty parts;
-            // otherwise the result is CreateObjErr. Levels that already exist are reused, and only
+            // otherwise the result is ObjectDataInvalid. Levels that already exist are reused, and only
             // missing levels are created.
             if (service != null && !string.IsNullOrWhiteSpace(service.Address) && !string.IsNullOrWhiteSpace(service.AddressCode))
             {
-                IdentityGUID containerIdentity = new IdentityGUID(ObjectType.Root, 1, 0);
+                IdentityGUID containerIdentity = new IdentityGUID(ObjectType.CloudService, 1, 0);
                 int index = 0;  //当前处理的编码和名字的索引
                 string tmpAddress = string.Empty;//存储拼接的地址
                 string tmpExtCode = string.Empty;
@@ -1080,7 +1078,7 @@ namespace Selnetix.Cloud.Handler
                                          else
                                          {
                                              Log.WriteLog(string.Format("插入地址扩展数据失败 原因：{0}", errorStr), LogLevel.Error);
-                                             resultAction(CloudResultCode.OprDBErr);
+                                             resultAction(CloudResultCode.DBError);
                                          }
                                      });
                                 }
@@ -1097,12 +1095,12 @@ namespace Selnetix.Cloud.Handler
                 }
                 else
                 {
-                    resultAction(CloudResultCode.CreateObjErr);
+                    resultAction(CloudResultCode.ObjectDataInvalid);
                 }
             }
             else
             {
-                resultAction(CloudResultCode.CreateObjErr);
+                resultAction(CloudResultCode.ObjectDataInvalid);
             }
         }
 
@@ -1118,7 +1116,7 @@ namespace Selnetix.Cloud.Handler
                 Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(CloudResultCode.CreateEmptyName, null);
+                    resultAction(CloudResultCode.NameIsNull, null);
                 }
                 return;
             }
@@ -1149,7 +1147,7 @@ namespace Selnetix.Cloud.Handler
                                                             baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                 if (resultAction != null)
                                 {
-                                    resultAction(CloudResultCode.OprDBErr, null);
+                                    resultAction(CloudResultCode.DBError, null);
                                 }
                             }
                         });
@@ -1160,7 +1158,7 @@ namespace Selnetix.Cloud.Handler
                                                     baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Error);
                         if (resultAction != null)
                         {
-                            resultAction(CloudResultCode.OprDBErr, null);
+                            resultAction(CloudResultCode.DBError, null);
                         }
                     }
                 });
@@ -1188,7 +1186,7 @@ namespace Selnetix.Cloud.Handler
             {
                 // Only SQL Server is handled here, and the "if not exists" guard keeps a repeated
                 // call from adding a duplicate row.
-                case DataBaseType.MsSql:
+                case DataBaseType.SqlServer:
                     sqlString = string.Format(@"
                         if not exists (select 1 from RelationCloud where ParentTypeID={0} and ParentID={1} and ChildTypeID={2} and ChildID={3})
                         begin
@@ -1331,7 +1329,7 @@ namespace Selnetix.Cloud.Handler
                         if (!deleteResult)
                         {
                             Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})数据库中的容器关系失败", identityGuid.TypeID, identityGuid.ID), LogLevel.Error);
-                            resultAction(CloudResultCode.OprDBErr);
+                            resultAction(CloudResultCode.DBError);
                         }
                         else
                         {
@@ -1343,7 +1341,7 @@ namespace Selnetix.Cloud.Handler
                 }
                 else
                 {
-                    resultAction(CloudResultCode.OprDBErr);
+                    resultAction(CloudResultCode.DBError);
                 }
             });
         }
@@ -1359,7 +1357,7 @@ namespace Selnetix.Cloud.Handler
             {
                 if (resultAction != null)
                 {
-                    resultAction(CloudResultCode.SetInexist, null, null);
+                    resultAction(CloudResultCode.ObjectNotFound, null, null);
                 }
                 return;
             }
@@ -1368,7 +1366,7 @@ namespace Selnetix.Cloud.Handler
                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", obj.TypeID, obj.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(CloudResultCode.CreateEmptyName, null, null);
+                    resultAction(CloudResultCode.NameIsNull, null, null);
                 }
                 return;
             }
@@ -1388,7 +1386,7 @@ namespace Selnetix.Cloud.Handler
                                  {
                                      if (resultAction != null)
                                      {
-                                         BaseObject newObj = this.SaveDataAsObject(objCopy);
+                                         BaseObject newObj = objCopy.SaveDataAsEntity();
                                          LKNotificationManager.SingleInstance.NotifyModified(oldObject, newObj);
 
                                          resultAction(CloudResultCode.OK, obj, obj);
@@ -1399,7 +1397,7 @@ namespace Selnetix.Cloud.Handler
                                      Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", objCopy.TypeID, objCopy.ID, objCopy.Name, errMsg2), LogLevel.Error);
                                      if (resultAction != null)
                                      {
-                                         resultAction(CloudResultCode.OprDBErr, null, null);
+                                         resultAction(CloudResultCode.DBError, null, null);
                                      }
                                  }
                              });
@@ -1421,14 +1419,14 @@ namespace Selnetix.Cloud.Handler
             }
             if (opt == null)
             {
-                resultAction(CloudResultCode.OprHasNoLogin, null);
+                resultAction(CloudResultCode.HasNotLogin, null);
                 return;
             }
             this.GetObjectToCloud(identityGuid, resultAction);
         }
 
         /// <summary>
-        /// Looks up by type, ID and ServiceID, and returns a SaveDataAsObject snapshot rather than
+        /// Looks up by type, ID and ServiceID, and returns a SaveDataAsEntity snapshot rather than
         /// the cached instance.
         /// </summary>
         internal void GetObjectToCloud(IdentityGUID identityGuid, Action<CloudResultCode, BaseObject> resultAction)
@@ -1440,18 +1438,18 @@ namespace Selnetix.Cloud.Handler
                 {
                     if (result)
                     {
-                        resultAction(CloudResultCode.OK, this.SaveDataAsObject(getObject));
+                        resultAction(CloudResultCode.OK, getObject.SaveDataAsEntity());
                     }
                     else
                     {
-                        resultAction(CloudResultCode.GetObjInDBErr, null);
+                        resultAction(CloudResultCode.ObjectNotFound, null);
                     }
                 });
             }
             else
             {
                 Log.WriteLog(string.Format("获取对象失败, 原因: 没有找到对象类型为({0})的对象实例管理器", identityGuid.TypeID), LogLevel.Error);
-                resultAction(CloudResultCode.SetInexist, null);
+                resultAction(CloudResultCode.ObjectNotFound, null);
             }
         }
     }

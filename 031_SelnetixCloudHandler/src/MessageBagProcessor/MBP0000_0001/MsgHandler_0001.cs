@@ -12,7 +12,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)CloudMessageCodeType.Login;
+                return (int)CloudMessageID.Cloud_0x00000001;
             }
         }
 
@@ -27,11 +27,11 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                var rndMsgID = (int)CloudMessageCodeType.ResponseLogin;
+                var rndMsgID = (int)CloudMessageID.Cloud_0x00010001;
                 var serviceGuid = messageBag.MessageData[0] as string;
                 if(yktServiceHandler.HasLogin)
                 {
-                    yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.ResultCode_AlreadyLogin, 
+                    yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.LoginTooMuch, 
                         messageBag.Head.OrderID, operatorLog);
                     return;
                 }
@@ -55,18 +55,18 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                             communicator.LoginType = CloudLoginType.YKTService;
                             communicator.CurrentService = service;
 
-                            yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.ResultCode_OK, 
+                            yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.OK, 
                                 messageBag.Head.OrderID, operatorLog, lstData);
                         }
                         else
                         {
                             yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID, 
-                                CloudResultCode.ResultCode_AccountBindingExceeded, messageBag.Head.OrderID, operatorLog);
+                                CloudResultCode.NoRegister, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                     else
                     {
-                        yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.ResultCode_Failed, 
+                        yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBError, 
                             messageBag.Head.OrderID, operatorLog);
                     }
                 });

@@ -32,11 +32,11 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMsgType.RequestActiveClient;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x00010002;
                 YKTService service = ((List<Object>)messageBag.MessageData)[0] as YKTService;
                 if (yktServiceHandler.HasLogin)
                 {
-                    yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.Repeat, messageBag.Head.OrderID, operatorLog);
+                    yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.ServiceExist, messageBag.Head.OrderID, operatorLog);
                 }
                 else
                 {
@@ -80,7 +80,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                                                             else
                                                             {
                                                                 yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                                    CloudResultCode.InitOrganizeError, messageBag.Head.OrderID, operatorLog);
+                                                                    CloudResultCode.InitOrganize, messageBag.Head.OrderID, operatorLog);
                                                                 Log.WriteLog(string.Format("初始化一卡通组织对象失败 原因：{0}", errorMsg4), LogLevel.Error);
                                                             }
                                                         });
@@ -88,7 +88,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                                                     else
                                                     {
                                                         yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                        CloudResultCode.InitServiceError, messageBag.Head.OrderID, operatorLog);
+                                                        CloudResultCode.InitService, messageBag.Head.OrderID, operatorLog);
                                                         Log.WriteLog(string.Format("初始化一卡通服务对象失败 原因：{0}", errorMsg3), LogLevel.Error);
                                                     }
                                                 });
@@ -96,20 +96,20 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                                         else
                                         {
                                             yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                            CloudResultCode.DBOperatorError, messageBag.Head.OrderID, operatorLog);
+                                            CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                         }
                                     });
                                 }
                                 else
                                 {
                                     yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                    CloudResultCode.ThisServiceRepeat, messageBag.Head.OrderID, operatorLog);
+                                    CloudResultCode.ServiceExist, messageBag.Head.OrderID, operatorLog);
                                 }
                             }
                             else
                             {
                                 yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                CloudResultCode.DBOperatorError, messageBag.Head.OrderID, operatorLog);
+                                CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                             }
                     });
                 }

@@ -69,7 +69,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                     return;
                 var serviceList = new List<Tuple<IdentityGUID, YKTService>>();
 
-                string sql = string.Format(@"select s.*,obj.TypeID,obj.ID as exID from YKTService as s left join ObjectCloud as obj on obj.ID = s.ParentID and obj.TypeID = {0}", (int)ObjectType.YKTExchangeService);
+                string sql = string.Format(@"select s.*,obj.TypeID,obj.ID as exID from YKTService as s left join ObjectCloud as obj on obj.ID = s.ParentID and obj.TypeID = {0}", (int)ObjectType.Police);
 
                 DBHandler.Single.DBService.ExcuteSqlQuery(sql, (System.Data.DataTable dataTable, Exception exception) =>
                 {
@@ -92,7 +92,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { serviceList });
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.EXCUTESQLERROR, messageBag.Head.OrderID, operatorLog, new List<object>() { serviceList });
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog, new List<object>() { serviceList });
 
                 }, false);
 

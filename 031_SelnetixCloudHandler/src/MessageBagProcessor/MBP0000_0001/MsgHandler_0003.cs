@@ -31,7 +31,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null)
             {
-                int rndMsgID = (int)CloudMsgType.CreateObject;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x00010003;
                 operatorLog.Content = string.Format("创建对象");
                 if (yktClientHandler.HasLogin)
                 {
@@ -44,7 +44,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                         createObject.ObjectType, createObject.Name ?? "", parentIdentity.TypeID, parentIdentity.ID);
                     if (string.IsNullOrEmpty(createObject.Name))
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.MustHaveName, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.NameIsNull, messageBag.Head.OrderID, operatorLog);
                         return;
                     }
 

@@ -29,7 +29,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMsgType.DeleteObject;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x00010004;
                 if (!yktClientHandler.HasLogin)
                 {
                     return;

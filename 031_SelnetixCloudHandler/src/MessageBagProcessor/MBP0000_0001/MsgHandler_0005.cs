@@ -31,7 +31,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMsgType.UpdateObject;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x00010005;
                 if (!yktClientHandler.HasLogin)
                 {
                     return;

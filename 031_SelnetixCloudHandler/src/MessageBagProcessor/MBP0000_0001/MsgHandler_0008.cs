@@ -30,7 +30,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMsgType.ExcuteSqlQuery;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x00010008;
                 if (!yktClientHandler.HasLogin)
                 {
                     return;
@@ -43,7 +43,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
 
                     if (exception != null)
                     {
-                        errorCode = CloudResultCode.DBOperatorError;
+                        errorCode = CloudResultCode.DBError;
                         operatorLog.DetailContent = string.Format("{0}--------{1}", sql, exception.Message);
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, errorCode,
                             messageBag.Head.OrderID, operatorLog);

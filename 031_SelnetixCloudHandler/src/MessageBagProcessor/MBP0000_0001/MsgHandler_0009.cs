@@ -34,7 +34,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMsgType.ReqYKTServiceList;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x00010009;
                 if (!yktClientHandler.HasLogin)
                 {
                     return;
@@ -71,7 +71,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBOperatorError,
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBError,
                                                 messageBag.Head.OrderID, operatorLog, new List<object>() { serviceList});
                     }
                 }, false);

@@ -40,7 +40,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMessageID.Cloud_Resp_10;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x0001000A;
 
                 List<BaseObject> serviceList = new List<BaseObject>();
 
@@ -88,7 +88,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         yktClientHandler.SendRespondMessageBag(communicator,
                                 rndMsgID,
-                                CloudResultCode.DBQueryError,
+                                CloudResultCode.DBError,
                                 messageBag.Head.OrderID,
                                 operatorLog,
                             new List<object>() { serviceList });

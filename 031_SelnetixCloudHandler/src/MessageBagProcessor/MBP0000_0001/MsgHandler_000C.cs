@@ -41,7 +41,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null)
             {
-                int rndMsgID = (int)CloudMessageID.Cloud_Resp_12;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x0001000C;
 
                 operatorLog.Content = string.Format("获取某容器的所有子对象");
 
@@ -95,11 +95,11 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                                     {
                                         sqlItem = string.Format("select * from Personnel where ID in ({0}) and serviceID = {1}",ids, item.Value.First().ServiceID);
                                     }
-                                    else if (BaseObject.IsSubclassOf(item.Key, ObjectType.CardInfo))
+                                    else if (BaseObject.IsSubclassOf(item.Key, ObjectType.Card))
                                     {
                                         sqlItem = string.Format("select * from CardInfo where ID in ({0}) and serviceID = {1}", ids, item.Value.First().ServiceID);
                                     }
-                                    else if (BaseObject.IsSubclassOf(item.Key, ObjectType.NetDevice))
+                                    else if (BaseObject.IsSubclassOf(item.Key, ObjectType.MJNetDevice))
                                     {
                                         sqlItem = string.Format("select * from NetDevice where ID in ({0}) and serviceID = {1} and TypeID = {2}", ids, item.Value.First().ServiceID, (int)item.Value.First().TypeID);
                                     }
@@ -182,7 +182,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             yktClientHandler.SendRespondMessageBag(communicator,
                                         rndMsgID,
-                                        CloudResultCode.DBQueryError,
+                                        CloudResultCode.DBError,
                                         messageBag.Head.OrderID,
                                         operatorLog,
                                     new List<object>() { childObjDic });

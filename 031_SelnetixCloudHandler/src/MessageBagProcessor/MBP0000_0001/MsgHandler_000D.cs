@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using Selnetix.Cloud;
 using Selnetix.Cloud.Comm;
 using Selnetix.Cloud.Protocol;
 using Selnetix.Config;
@@ -20,7 +19,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.GetChildObjects; }
+            get { return (int)CloudMessageID.Cloud_0x0000000D; }
         }
 
         public override string Descript
@@ -42,7 +41,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                 #region 处理逻辑
 
                 //构造响应消息包
-                int rndMsgID = (int)CloudMessageID.GetChildObjectRespond;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x0001000D;
                 operatorLog.Content = string.Format("获取某容器的所有子对象（云对象）");
 
                 if (yktClientHandler.HasLogin)
@@ -158,7 +157,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     yktClientHandler.SendRespondMessageBag(communicator, 
                                         rndMsgID, 
-                                        CloudResultCode.Succeed, 
+                                        CloudResultCode.OK, 
                                         messageBag.Head.OrderID,
                                         operatorLog,
                                         new List<object>() { childObjDic }, 0);
@@ -168,7 +167,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                             {
                                 yktClientHandler.SendRespondMessageBag(communicator,
                                         rndMsgID,
-                                        CloudResultCode.Succeed,
+                                        CloudResultCode.OK,
                                         messageBag.Head.OrderID,
                                         operatorLog,
                                         new List<object>() { childObjDic }, 0);
@@ -178,7 +177,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             yktClientHandler.SendRespondMessageBag(communicator, 
                                 rndMsgID, 
-                                CloudResultCode.HandlerError, 
+                                CloudResultCode.DBError, 
                                 messageBag.Head.OrderID,
                                 operatorLog,
                                 new List<object>() { childObjDic }, 0);

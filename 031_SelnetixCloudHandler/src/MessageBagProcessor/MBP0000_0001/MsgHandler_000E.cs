@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Selnetix.Cloud;
 using Selnetix.Cloud.Comm;
 using Selnetix.Cloud.Protocol;
 using Selnetix.Config;
@@ -17,7 +16,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.GetLocation; }
+            get { return (int)CloudMessageID.Cloud_0x0000000E; }
         }
 
         public override string Descript
@@ -34,14 +33,14 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             {
                 #region 处理逻辑
                 //构造响应消息包
-                int rndMsgID = (int)CloudMessageID.GetLocationRespond;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x0001000E;
 
                 if (!yktClientHandler.HasLogin)
                 {
                     return;
                 }
 
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.Succeed, messageBag.Head.OrderID,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.OK, messageBag.Head.OrderID,
                         operatorLog,
                         new List<object>() { LocationManager.Single.LocationDic }, 0);
                 #endregion

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Selnetix.Cloud;
 using Selnetix.Cloud.Comm;
 using Selnetix.Cloud.Protocol;
 using Selnetix.Config;
@@ -16,7 +15,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.UpdateOperator; }
+            get { return (int)CloudMessageID.Cloud_0x00000012; }
         }
 
         public override string Descript
@@ -33,7 +32,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             {
                 #region 处理逻辑
                 //构造响应消息包
-                int rndMsgID = (int)CloudMessageID.UpdateOperatorRespond;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x00010012;
 
                 if (!yktClientHandler.HasLogin)
                 {
@@ -58,12 +57,12 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     instanceManager.UpdateCacheItem(obj.Identity.TypeID, obj.Identity.ID, operatorObj, true);
 
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.Succeed, messageBag.Head.OrderID,
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.OK, messageBag.Head.OrderID,
                                         operatorLog, new List<object>() { operatorObj }, 0);
                                 }
                                 else
                                 {
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.HandlerError, messageBag.Head.OrderID,
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBError, messageBag.Head.OrderID,
                                         operatorLog, null, 0);
                                 }
                             });

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Selnetix.Cloud;
 using Selnetix.Cloud.Comm;
 using Selnetix.Cloud.Protocol;
 using Selnetix.Config;
@@ -17,7 +16,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.GetBeijingTime; }
+            get { return (int)CloudMessageID.Cloud_0x00000013; }
         }
 
         public override string Descript
@@ -34,7 +33,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             {
                 #region 处理逻辑
                 //构造响应消息包
-                int rndMsgID = (int)CloudMessageID.GetBeijingTimeRespond;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x00010013;
 
                 if (!yktClientHandler.HasLogin)
                 {
@@ -43,7 +42,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
 
                 DateTime date = NetHelper.GetBeijingTime();
 
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.Succeed, messageBag.Head.OrderID,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.OK, messageBag.Head.OrderID,
                     operatorLog, new List<object>() { date }, 0);
                 #endregion
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Selnetix.Cloud;
 using Selnetix.Cloud.Comm;
 using Selnetix.Cloud.Protocol;
 using Selnetix.Config;
@@ -17,7 +16,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.GetRemoteLoginInfo; }
+            get { return (int)CloudMessageID.Cloud_0x00000015; }
         }
 
         public override string Descript
@@ -33,7 +32,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 //构造响应消息包
-                int rndMsgID = (int)CloudMessageID.GetRemoteLoginInfoRespond;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x00010015;
 
                 if (!yktClientHandler.HasLogin)
                 {
@@ -47,7 +46,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
 
                 yktClientHandler.SendRespondMessageBag(communicator, 
                     rndMsgID, 
-                    CloudResultCode.Succeed, 
+                    CloudResultCode.OK, 
                     messageBag.Head.OrderID,
                     operatorLog, 
                     valueList, 0);

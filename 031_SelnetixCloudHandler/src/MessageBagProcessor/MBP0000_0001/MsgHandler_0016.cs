@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using Selnetix.Cloud;
 using Selnetix.Cloud.Comm;
 using Selnetix.Cloud.Protocol;
 using Selnetix.Config;
@@ -20,7 +19,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.DataSynchronizeExchangeServiceExt; }
+            get { return (int)CloudMessageID.Cloud_0x00000016; }
         }
 
         public override string Descript
@@ -36,7 +35,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 #region 处理逻辑
-                int rndMsgID = (int)CloudMessageID.DataSynchronizeExchangeServiceExtRespond;
+                int rndMsgID = (int)CloudMessageID.Cloud_0x00010016;
 
                 if (!yktClientHandler.HasLogin)
                 {
@@ -60,12 +59,12 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             if (isOK)
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.Succeed, messageBag.Head.OrderID,
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.OK, messageBag.Head.OrderID,
                                     operatorLog, new List<object>(), 0);
                             }
                             else
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.HandlerError, messageBag.Head.OrderID,
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBError, messageBag.Head.OrderID,
                                     operatorLog, null, 0);
                             }
                         });
@@ -73,7 +72,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                     else
                     {
                         yktClientHandler.SendRespondMessageBag(communicator,
-                            rndMsgID, CloudResultCode.HandlerError, messageBag.Head.OrderID, operatorLog, null, 0);
+                            rndMsgID, CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog, null, 0);
                     }
                 }, false);
                 #endregion

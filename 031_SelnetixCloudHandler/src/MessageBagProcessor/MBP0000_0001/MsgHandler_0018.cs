@@ -1,4 +1,3 @@
-using Selnetix.Cloud;
 using Selnetix.Cloud.Comm;
 using Selnetix.Cloud.Protocol;
 using Selnetix.Config;
@@ -15,7 +14,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.HeartBeat; }
+            get { return (int)CloudMessageID.Cloud_0x00000018; }
         }
 
         public override string Descript

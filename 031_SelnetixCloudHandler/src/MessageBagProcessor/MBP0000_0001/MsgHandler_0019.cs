@@ -1,5 +1,4 @@
 using System;
-using Selnetix.Cloud;
 using Selnetix.Cloud.Comm;
 using Selnetix.Cloud.Protocol;
 using Selnetix.Config;
@@ -16,7 +15,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.AddSwingCardRecord; }
+            get { return (int)CloudMessageID.Cloud_0x00000019; }
         }
 
         public override string Descript

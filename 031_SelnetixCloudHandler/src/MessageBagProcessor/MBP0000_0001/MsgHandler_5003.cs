@@ -52,7 +52,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     yktClientHandler.SendRespondMessageBag(communicator,
                                                            rndMsgID,
-                                                           CloudResultCode.ParamError,
+                                                           CloudResultCode.ParamsError,
                                                            messageBag.Head.OrderID,
                                                            operatorLog);
                     return;
@@ -67,7 +67,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         yktClientHandler.SendRespondMessageBag(communicator,
                                                                rndMsgID,
-                                                               CloudResultCode.Success,
+                                                               CloudResultCode.OK,
                                                                messageBag.Head.OrderID,
                                                                operatorLog,
                                                                new List<object>() { createEntity });

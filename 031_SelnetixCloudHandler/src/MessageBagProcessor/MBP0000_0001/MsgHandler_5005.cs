@@ -34,7 +34,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     if (Comm.CloudResultCodeHelper.IsOK(resultCode))
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, Comm.CloudResultCode.Succeed,
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, Comm.CloudResultCode.OK,
                         messageBag.Head.OrderID, operatorLog, new List<object>() { newObj });
                     }
                     else

@@ -46,12 +46,12 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                                 });
                             }
                         }
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, Comm.CloudResultCode.Succeed,
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, Comm.CloudResultCode.OK,
                             messageBag.Head.OrderID, operatorLog, new List<object>() { resultBaseObjectList });
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, Comm.CloudResultCode.OperateDataBaseFail,
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, Comm.CloudResultCode.DBError,
                            messageBag.Head.OrderID, operatorLog, new List<object>() { resultBaseObjectList });
 
                     }

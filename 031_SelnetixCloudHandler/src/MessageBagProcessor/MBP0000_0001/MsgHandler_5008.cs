@@ -61,7 +61,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                         ChildTypeID
                         ,ChildID
                         from RelationCloud 
-                        where ParentTypeID = {0} and ParentID = {1} and ChildType in ({2})",
+                        where ParentTypeID = {0} and ParentID = {1} and ChildTypeID in ({2})",
                                     (int)identity.TypeID, identity.ID, ids2);
                 }
                 else
@@ -166,7 +166,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                             {
                                 yktClientHandler.SendRespondMessageBag(communicator,
                                                                rndMsgID,
-                                                               CloudResultCode.Success,
+                                                               CloudResultCode.OK,
                                                                messageBag.Head.OrderID,
                                                                operatorLog,
                                                                new List<object>() { childObjDic });
@@ -176,7 +176,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             yktClientHandler.SendRespondMessageBag(communicator,
                                                                rndMsgID,
-                                                               CloudResultCode.Success,
+                                                               CloudResultCode.OK,
                                                                messageBag.Head.OrderID,
                                                                operatorLog,
                                                                new List<object>() { childObjDic });
@@ -186,7 +186,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         yktClientHandler.SendRespondMessageBag(communicator,
                                                                rndMsgID,
-                                                               CloudResultCode.NetworkException,
+                                                               CloudResultCode.DBError,
                                                                messageBag.Head.OrderID,
                                                                operatorLog,
                                                                new List<object>() { childObjDic });

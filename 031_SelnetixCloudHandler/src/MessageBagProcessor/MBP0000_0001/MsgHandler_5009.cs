@@ -39,7 +39,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                 BaseObject sourceObj = messageBag.MessageData[0] as BaseObject;
                 BaseObject targetObj = messageBag.MessageData[1] as BaseObject;
                 YKTService yktService = messageBag.MessageData[2] as YKTService;
-                if (targetObj.TypeID == (int)ObjectType.PoliceStation)
+                if (targetObj.TypeID == (int)ObjectType.Police)
                 {
                     yktService.ParentID = targetObj.ID;
                     yktService.Update((isOK, errStr) => 
@@ -48,7 +48,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             yktClientHandler.SendRespondMessageBag(communicator,
                                                                    rndMsgID,
-                                                                   CloudResultCode.Success,
+                                                                   CloudResultCode.OK,
                                                                    messageBag.Head.OrderID,
                                                                    operatorLog,
                                                                    new List<object>());
@@ -58,7 +58,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             yktClientHandler.SendRespondMessageBag(communicator,
                                                                    rndMsgID,
-                                                                   CloudResultCode.NetworkException,
+                                                                   CloudResultCode.DBError,
                                                                    messageBag.Head.OrderID,
                                                                    operatorLog,
                                                                    new List<object>());
@@ -69,7 +69,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     yktClientHandler.SendRespondMessageBag(communicator,
                                                            rndMsgID,
-                                                           CloudResultCode.ServiceNoPoliceStationCanNotBindPegasusSoldier,
+                                                           CloudResultCode.ParamsError,
                                                            messageBag.Head.OrderID,
                                                            operatorLog,
                                                            new List<object>());

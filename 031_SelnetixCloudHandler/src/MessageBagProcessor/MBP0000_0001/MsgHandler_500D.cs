@@ -132,7 +132,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.EXCUTESQLERROR, messageBag.Head.OrderID, operatorLog, new List<object>() { childObjDic });
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog, new List<object>() { childObjDic });
                         }
                     }, false);
                 }, () =>

@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                     if (string.IsNullOrEmpty(operatorObj.Name))
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.FORCEDERROR, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.NameIsNull, messageBag.Head.OrderID, operatorLog);
                         return;
                     }
 
@@ -89,7 +89,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         }
                                                         else
                                                         {
-                                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.EXCUTESQLERROR, messageBag.Head.OrderID, operatorLog, new List<object>() { operatorObj });
+                                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog, new List<object>() { operatorObj });
                                                         }
                                                     }, false);
 
@@ -97,14 +97,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 }
                                                 else
                                                 {
-                                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.EXCUTESQLERROR, messageBag.Head.OrderID, operatorLog);
+                                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                                 }
                                             });
                                     }
                                 }
                                 else
                                 {
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.ADDOPERATOREXISTED, messageBag.Head.OrderID, operatorLog, new List<object>() { operatorObj });
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.OperatorNameExist, messageBag.Head.OrderID, operatorLog, new List<object>() { operatorObj });
                                 }
                             }
                         });
@@ -159,14 +159,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 }
                                                 else
                                                 {
-                                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.EXCUTESQLERROR, messageBag.Head.OrderID, operatorLog, new List<object>() { operatorObj });
+                                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog, new List<object>() { operatorObj });
                                                 }
                                             },false);
 
                                         }
                                         else
                                         {
-                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.EXCUTESQLERROR, messageBag.Head.OrderID, operatorLog);
+                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                         }
                                     });
                                 }

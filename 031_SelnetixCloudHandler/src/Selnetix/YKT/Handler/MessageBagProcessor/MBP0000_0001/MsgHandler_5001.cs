@@ -29,7 +29,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                 if (lkClientHandler.HasLogin)
                 {
-                    lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.AlreadyLogin,
+                    lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.LoginTooMuch,
                         messageBag.Head.OrderID, operatorLog);
                     return;
                 }
@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             if (password != Comm.Helper.EncryptDecryptHelper.Decrypt(opt.Password))
                             {
-                                lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.PasswordMismatch,
+                                lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.PasswordError,
                                     messageBag.Head.OrderID, operatorLog);
                                 return;
                             }
@@ -56,18 +56,18 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             communicator.LoginType = loginType;
                             communicator.CurrentOperator = opt;
 
-                            lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.Succeed,
+                            lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.OK,
                                     messageBag.Head.OrderID, operatorLog, messageData);
                         }
                         else
                         {
-                            lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.UserNoExist,
+                            lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.AccountNotFound,
                                     messageBag.Head.OrderID, operatorLog);
                         }
                     }
                     else
                     {
-                        lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.OperateDataBaseFail,
+                        lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.DBError,
                                     messageBag.Head.OrderID, operatorLog);
                     }
                 });

@@ -33,12 +33,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             servicIDHashSet.Add(item.Key.CurrentService.ID);
                         }
                     }
-                    lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.Succeed,
+                    lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.OK,
                         messageBag.Head.OrderID, operatorLog, new List<object>() { servicIDHashSet });
                 }
                 else
                 {
-                    lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.StateErr,
+                    lkClientHandler.SendRespondMessageBag(communicator, rndMsgID, Cloud.Comm.CloudResultCode.HasNotLogin,
                         messageBag.Head.OrderID, operatorLog, new List<object>() { });
                 }
             }

@@ -93,7 +93,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         {
                                             yktClientHandler.SendRespondMessageBag(communicator,
                                                                         rndMsgID,
-                                                                        CloudResultCode.Success,
+                                                                        CloudResultCode.OK,
                                                                         messageBag.Head.OrderID,
                                                                         operatorLog,
                                                                         new List<object>() { operatorObj });
@@ -102,7 +102,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         {
                                             yktClientHandler.SendRespondMessageBag(communicator,
                                                                              rndMsgID,
-                                                                             CloudResultCode.NetworkException,
+                                                                             CloudResultCode.DBError,
                                                                              messageBag.Head.OrderID,
                                                                              operatorLog,
                                                                              new List<object>() { operatorObj });
@@ -115,7 +115,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     yktClientHandler.SendRespondMessageBag(communicator,
                                                                            rndMsgID,
-                                                                           CloudResultCode.NetworkException,
+                                                                           CloudResultCode.DBError,
                                                                            messageBag.Head.OrderID,
                                                                            operatorLog);
                                 }

@@ -1,0 +1,120 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using MySql.Data.MySqlClient;
+using Selnetix.Cloud.Comm;
+using Selnetix.Cloud.Handler;
+using Selnetix.Cloud.Protocol;
+using Selnetix.Config;
+using Selnetix.DataBase;
+using Selnetix.DataStructure;
+using Xunit;
+using YktDB = Selnetix.YKT.DBManager;
+
+namespace Selnetix.Tests
+{
+    /// <summary>
+    /// 031's cloud handler over a loopback socket: YKTServiceManager listens on CloudServiceConfig's
+    /// port and gives each connection a YKTServiceHandler, which hands every bag to the processor it
+    /// found for the bag's MsgID. Under Mono a processor's reply is not sent (SendRespondMessageBag
+    /// logs the result through 061's WPF-based LanguageManager), so the tests read the handler's state.
+    /// </summary>
+    [Collection("YKTServiceConfig")]
+    public class CloudHandlerTests
+    {
+        /// <summary>
+        /// Runs body with a fresh database (made by 069's DBHandler) holding the services 3 "north gate"
+        /// (guid-3) and 4 (guid-4), and one socket connected to the manager; login(guid) writes a login
+        /// bag (0x00000001) on it and returns once the connection has dispatched it.
+        /// </summary>
+        static void WithConnection(Action<Action<string>, YKTServiceHandler> body)
+        {
+            LogicTests.Install("Selnetix.Cloud.Cmd");
+            string db = MariaDb.CreateDatabase("cloud");
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var manager = YKTServiceManager.Single;
+            CloudCommunication accepted = null;
+            int dispatched = 0;
+            EventHandler<YKTServiceManager.ConnectStateEventArgs> onConnect = (s, e) =>
+            {
+                e.Comm.MessageBagReceived += (s2, e2) => Interlocked.Increment(ref dispatched);
+                accepted = e.Comm;
+            };
+            CloudCommunication.AsyncProcessCommMethod = (m, a) => m.DynamicInvoke(a);
+            manager.ClientConnect += onConnect;
+            var socket = new TcpClient();
+            var dbHandler = YktDB.DBHandler.Single;
+            try
+            {
+                dbHandler.CurrentDBType = DataBaseType.MySql;
+                Assert.True(dbHandler.DBService.Open(MariaDb.Host, db, MariaDb.User, MariaDb.Password, true));
+                var made = new ManualResetEventSlim();
+                dbHandler.ExcuteScript((total, cur, next) => next(), made.Set);
+                Assert.True(made.Wait(60000), "schema not made");
+                DBServiceHelper.DBService = dbHandler.DBService;
+                DBServiceHelper.CurrentDBType = DataBaseType.MySql;
+                using (var conn = new MySqlConnection(MariaDb.ConnectionString(db)))
+                using (var cmd = new MySqlCommand("INSERT INTO YKTService (ID, Name, ServiceGuid, ParentID) VALUES (3, @n3, 'guid-3', 0), (4, @n4, 'guid-4', 0)", conn))
+                {
+                    conn.Open();
+                    cmd.Parameters.AddWithValue("@n3", "north gate");
+                    cmd.Parameters.AddWithValue("@n4", "south gate");
+                    cmd.ExecuteNonQuery();
+                }
+
+                CloudServiceConfig.Single.ListenPort = port;
+                manager.StartListen();
+                socket.Connect(IPAddress.Loopback, port);
+                Assert.True(SpinWait.SpinUntil(() => accepted != null, 5000), "connection not accepted");
+                body(guid =>
+                {
+                    int before = dispatched;
+                    var bag = new CloudMessageBag(CloudMessageID.Cloud_0x00000001);
+                    bag.MessageData.Add(guid);
+                    byte[] frame = bag.ToBytes();
+                    socket.GetStream().Write(frame, 0, frame.Length);
+                    Assert.True(SpinWait.SpinUntil(() => dispatched > before, 5000), "login not dispatched");
+                }, manager.m_yktClientHandlerDic[accepted]);
+            }
+            finally
+            {
+                socket.Close();
+                manager.StopListen();
+                manager.ClientConnect -= onConnect;
+                CloudCommunication.AsyncProcessCommMethod = null;
+                dbHandler.DBService.Close();
+                MariaDb.DropDatabase(db);
+            }
+        }
+
+        [Fact]
+        public void Login_ReachesTheLoginProcessor_WhichLogsTheServiceInFromTheDatabase()
+        {
+            WithConnection((login, handler) =>
+            {
+                login("guid-3");
+                Assert.True(SpinWait.SpinUntil(() => handler.LoginService != null, 5000), "service not logged in");
+                Assert.Equal(3, handler.LoginService.ID);
+                Assert.Equal("north gate", handler.LoginService.Name);
+                Assert.Equal(CloudLoginType.YKTService, handler.LoginType);
+                Assert.Equal(3, handler.Communicator.ServiceID);
+            });
+        }
+
+        [Fact]
+        public void SecondLogin_OnALoggedInConnection_IsRefused()
+        {
+            WithConnection((login, handler) =>
+            {
+                login("guid-3");
+                Assert.True(SpinWait.SpinUntil(() => handler.LoginService != null, 5000), "service not logged in");
+                login("guid-4");
+                Assert.False(SpinWait.SpinUntil(() => handler.LoginService.ID != 3, 1000), "second login taken");
+            });
+        }
+    }
+}
