@@ -123,13 +123,17 @@ namespace Selnetix.Tests
             try
             {
                 server.BeginListen();
-                client.BeginConnect(() =>
+                var connected = new System.Threading.ManualResetEventSlim();
+                client.BeginConnect(() => connected.Set());
+                Assert.True(connected.Wait(5000), "the client did not connect");
+                // the listener hands the new connection on as it starts reading it: send again until its handler has the bag
+                for (int i = 0; i < 10 && !got.Task.Wait(500); i++)
                 {
                     var bag = new DHMessageBag(1);
                     bag.MessageData.Add("8888");
                     client.SendMessageBag(bag);
-                });
-                Assert.True(got.Task.Wait(5000), "no bag reached the listener");
+                }
+                Assert.True(got.Task.Wait(1000), "no bag reached the listener");
                 Assert.Equal(1, got.Task.Result.Head.MsgID);
                 Assert.Equal("8888", Assert.Single(got.Task.Result.MessageData));
             }

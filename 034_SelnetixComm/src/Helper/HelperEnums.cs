@@ -29,6 +29,7 @@ namespace Selnetix.Comm.Helper
         ExecutingPath,
         File,
         Service,
-        Image
+        Image,
+        Help
     }
 }
