@@ -2,7 +2,7 @@ using Selnetix.Comm;
 using Selnetix.Communication;
 using Selnetix.Config;
 using Selnetix.DataStructure;
-using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.YKT.Comm;
 using System;
@@ -28,7 +28,7 @@ namespace Selnetix.YKT.Devices
 
                 // Message 138 carries the door number, open mode and the two card-count values in
                 // that order. The order is the one the device reads the fields in.
-                MessageBagFC8800 m_MsgBag0x008A = new MessageBagFC8800(138, SN, Password);
+                MessageBagBM m_MsgBag0x008A = new MessageBagBM(138, SN, Password);
                 m_MsgBag0x008A.MessageData.Add((byte)doorObj.Tag);
                 m_MsgBag0x008A.MessageData.Add((OpenDoorValidMode)doorObj.OpenDoorValidMode);
                 m_MsgBag0x008A.MessageData.Add(doorObj.BrushCardCountToA);
@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Devices
 
                 // Message 104 carries the door number, card-reading mode and FQHCheck in that
                 // order.
-                MessageBagFC8800 m_MsgBag0x0068 = new MessageBagFC8800(104, SN, Password);
+                MessageBagBM m_MsgBag0x0068 = new MessageBagBM(104, SN, Password);
                 m_MsgBag0x0068.MessageData.Add((byte)doorObj.Tag);
                 m_MsgBag0x0068.MessageData.Add((BrushCardMode)doorObj.BrushCardMode);
                 m_MsgBag0x0068.MessageData.Add((FQHCheck)doorObj.FQHCheck);
@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Devices
                 {
                     // In this mode only message 104 is sent after the first step, then
                     // Msg0xBL804037Handler gives the final result.
-                    case OpenDoorValidMode.Swipecard_Button:
+                    case OpenDoorValidMode.Enabled:
                         Msg0xBL804029Handler(doorObj, resultCode1 =>
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode1))
@@ -75,7 +75,7 @@ namespace Selnetix.YKT.Devices
                     // In this mode messages 138 and 104 are sent in order, and each is sent only
                     // if the one before succeeded. Msg0xBL804071Handler runs last and supplies the
                     // final code.
-                    case OpenDoorValidMode.Button:
+                    case OpenDoorValidMode.AAndBValid:
                         Msg0xBL804029Handler(doorObj, resultCode1 =>
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode1))
@@ -110,7 +110,7 @@ namespace Selnetix.YKT.Devices
                         break;
                     // Same order as the button mode, but no extra handler runs. The result of
                     // message 104 is returned directly, successful or not.
-                    case OpenDoorValidMode.Swipecard:
+                    case OpenDoorValidMode.FixedValid:
                         Msg0xBL804029Handler(doorObj, resultCode1 =>
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode1))
@@ -160,7 +160,7 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 // Message 52 is sent with no data. Each send waits up to 12000 ms for a reply.
-                MessageBagFC8800 m_MsgBag0x0034 = new MessageBagFC8800(52, SN, Password);
+                MessageBagBM m_MsgBag0x0034 = new MessageBagBM(52, SN, Password);
                 CmdHandler.SendMessageBag(m_MsgBag0x0034, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     // A timeout is reported as 65537 and msgRnd is not read. Otherwise the
@@ -206,42 +206,42 @@ namespace Selnetix.YKT.Devices
                 // relies on both running in the same callback sequence for this request.
                 Dictionary<int, List<TimeIntervalInfoV2>> openDoorTimeIntervalDic = new Dictionary<int, List<TimeIntervalInfoV2>>();
                 #region 报文
-                MessageBagFC8800 m_AllFunctionInfoMsgBag = new MessageBagFC8800(7, SN, Password);
+                MessageBagBM m_AllFunctionInfoMsgBag = new MessageBagBM(7, SN, Password);
 
-                MessageBagFC8800 m_MainFirmwareVersionMsgBag = new MessageBagFC8800(5, SN, Password);//主程序版本
+                MessageBagBM m_MainFirmwareVersionMsgBag = new MessageBagBM(5, SN, Password);//主程序版本
 
-                MessageBagFC8800 m_IsCardExpireMsgBag = new MessageBagFC8800(35, SN, Password);  //卡有效期到期提示
+                MessageBagBM m_IsCardExpireMsgBag = new MessageBagBM(35, SN, Password);  //卡有效期到期提示
 
-                MessageBagFC8800 m_MonitorMsgBag = new MessageBagFC8800(42, SN, Password);//监控
+                MessageBagBM m_MonitorMsgBag = new MessageBagBM(42, SN, Password);//监控
 
-                MessageBagFC8800 m_IsSurveyMsgBag = new MessageBagFC8800(149, SN, Password);
+                MessageBagBM m_IsSurveyMsgBag = new MessageBagBM(149, SN, Password);
 
-                MessageBagFC8800 m_Is485MsgBag = new MessageBagFC8800(151, SN, Password);
+                MessageBagBM m_Is485MsgBag = new MessageBagBM(151, SN, Password);
 
-                MessageBagFC8800 m_FireStateMsgBag = new MessageBagFC8800(153, SN, Password);
+                MessageBagBM m_FireStateMsgBag = new MessageBagBM(153, SN, Password);
 
-                MessageBagFC8800 m_BlacklistAlarmMsgBag = new MessageBagFC8800(45, SN, Password);
+                MessageBagBM m_BlacklistAlarmMsgBag = new MessageBagBM(45, SN, Password);
 
-                MessageBagFC8800 m_SmogStateMsgBag = new MessageBagFC8800(48, SN, Password);//烟雾报警状态
+                MessageBagBM m_SmogStateMsgBag = new MessageBagBM(48, SN, Password);//烟雾报警状态
 
-                MessageBagFC8800 m_HolidayInfoMsgBag = new MessageBagFC8800(118, SN, Password);
+                MessageBagBM m_HolidayInfoMsgBag = new MessageBagBM(118, SN, Password);
 
                 #endregion 报文
 
                 //所有功能配置
-                MessageBagFC8800 m_AllFunctionInfoMessageBox = CmdHandler.SendMessageBagWait(m_AllFunctionInfoMsgBag, 5000, true);
+                MessageBagBM m_AllFunctionInfoMessageBox = CmdHandler.SendMessageBagWait(m_AllFunctionInfoMsgBag, 5000, true);
                 //主程序版本
-                MessageBagFC8800 m_MainFirmwareVersionMessageBox = CmdHandler.SendMessageBagWait(m_MainFirmwareVersionMsgBag, 5000, true);
+                MessageBagBM m_MainFirmwareVersionMessageBox = CmdHandler.SendMessageBagWait(m_MainFirmwareVersionMsgBag, 5000, true);
                 //卡有效期到期提示
-                MessageBagFC8800 m_IsCardExpireMessageBox = CmdHandler.SendMessageBagWait(m_IsCardExpireMsgBag, 5000, true);
+                MessageBagBM m_IsCardExpireMessageBox = CmdHandler.SendMessageBagWait(m_IsCardExpireMsgBag, 5000, true);
                 //监控功能
-                MessageBagFC8800 m_MonitorMessageBox = CmdHandler.SendMessageBagWait(m_MonitorMsgBag, 5000, true);
-                MessageBagFC8800 m_IsSurveyMessageBox = CmdHandler.SendMessageBagWait(m_IsSurveyMsgBag, 5000, true);
-                MessageBagFC8800 m_Is485MessageBox = CmdHandler.SendMessageBagWait(m_Is485MsgBag, 5000, true);
-                MessageBagFC8800 m_FireStateMessageBox = CmdHandler.SendMessageBagWait(m_FireStateMsgBag, 5000, true);
-                MessageBagFC8800 m_BlacklistAlarmMessageBox = CmdHandler.SendMessageBagWait(m_BlacklistAlarmMsgBag, 5000, true);
+                MessageBagBM m_MonitorMessageBox = CmdHandler.SendMessageBagWait(m_MonitorMsgBag, 5000, true);
+                MessageBagBM m_IsSurveyMessageBox = CmdHandler.SendMessageBagWait(m_IsSurveyMsgBag, 5000, true);
+                MessageBagBM m_Is485MessageBox = CmdHandler.SendMessageBagWait(m_Is485MsgBag, 5000, true);
+                MessageBagBM m_FireStateMessageBox = CmdHandler.SendMessageBagWait(m_FireStateMsgBag, 5000, true);
+                MessageBagBM m_BlacklistAlarmMessageBox = CmdHandler.SendMessageBagWait(m_BlacklistAlarmMsgBag, 5000, true);
                 //烟雾报警
-                MessageBagFC8800 m_SmogStateMessageBox = CmdHandler.SendMessageBagWait(m_SmogStateMsgBag, 5000, true);
+                MessageBagBM m_SmogStateMessageBox = CmdHandler.SendMessageBagWait(m_SmogStateMsgBag, 5000, true);
 
                 #region 解析数据
 

@@ -2,6 +2,7 @@ using Selnetix.Comm;
 using Selnetix.Communication;
 using Selnetix.DataStructure;
 using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.Language;
 using Selnetix.U20C.Struct;
@@ -24,9 +25,9 @@ namespace Selnetix.YKT.Devices
         {
             // Only door types 205, 206 and 207 run the 804048 and 804072 steps. Every other type
             // takes the shorter chain in the else branch.
-            if (Device.ObjectType == Selnetix.DataStructure.ObjectType.BHCommDoor205 ||
-                Device.ObjectType == Selnetix.DataStructure.ObjectType.BHCommDoor206 ||
-                Device.ObjectType == Selnetix.DataStructure.ObjectType.BHCommDoor207)
+            if (Device.ObjectType == Selnetix.DataStructure.ObjectType.BH801 ||
+                Device.ObjectType == Selnetix.DataStructure.ObjectType.BH802 ||
+                Device.ObjectType == Selnetix.DataStructure.ObjectType.BH804)
             {
                 Msg0xBL804026Handler(doorObj, (resultCode, newDoor1) =>
                 {
@@ -72,69 +73,69 @@ namespace Selnetix.YKT.Devices
                                                                                             // must check the code.
                                                                                             if (!YKTResultCodeHelper.IsOK(resultCode10))
                                                                                             {
-                                                                                                Log.WriteLog(string.Format("下载门的其它参数信息失败 原因：{0}", LanguageManager.GetString(resultCode10)), LogLevel.ERROR);
+                                                                                                Log.WriteLog(string.Format("下载门的其它参数信息失败 原因：{0}", LanguageManager.GetString(resultCode10)), LogLevel.Error);
                                                                                             }
                                                                                             resultAction.Invoke(resultCode10, newDoor10);
                                                                                         });
                                                                                     }
                                                                                     else
                                                                                     {
-                                                                                        Log.WriteLog(string.Format("下载门磁报警信息失败 原因：{0}", LanguageManager.GetString(resultCode9)), LogLevel.ERROR);
+                                                                                        Log.WriteLog(string.Format("下载门磁报警信息失败 原因：{0}", LanguageManager.GetString(resultCode9)), LogLevel.Error);
                                                                                         resultAction.Invoke(resultCode9, newDoor9);
                                                                                     }
                                                                                 });
                                                                             }
                                                                             else {
-                                                                                Log.WriteLog(string.Format("下载出门开关信息失败 原因：{0}", LanguageManager.GetString(resultCode8)), LogLevel.ERROR);
+                                                                                Log.WriteLog(string.Format("下载出门开关信息失败 原因：{0}", LanguageManager.GetString(resultCode8)), LogLevel.Error);
                                                                                 resultAction.Invoke(resultCode8, newDoor8);
                                                                             }
                                                                         });
                                                                     }
                                                                     else
                                                                     {
-                                                                        Log.WriteLog(string.Format("下载定时锁定门信息失败 原因：{0}", LanguageManager.GetString(resultCode7)), LogLevel.ERROR);
+                                                                        Log.WriteLog(string.Format("下载定时锁定门信息失败 原因：{0}", LanguageManager.GetString(resultCode7)), LogLevel.Error);
                                                                         resultAction.Invoke(resultCode7, newDoor7);
                                                                     }
                                                                 });
                                                             }
                                                             else
                                                             {
-                                                                Log.WriteLog(string.Format("下载多卡开门AB组信息失败 原因：{0}", LanguageManager.GetString(resultCode6)), LogLevel.ERROR);
+                                                                Log.WriteLog(string.Format("下载多卡开门AB组信息失败 原因：{0}", LanguageManager.GetString(resultCode6)), LogLevel.Error);
                                                                 resultAction.Invoke(resultCode6, newDoor6);
                                                             }
                                                         });
                                                     }
                                                     else
                                                     {
-                                                        Log.WriteLog(string.Format("下载多卡开门信息失败 原因：{0}", LanguageManager.GetString(resultCode5)), LogLevel.ERROR);
+                                                        Log.WriteLog(string.Format("下载多卡开门信息失败 原因：{0}", LanguageManager.GetString(resultCode5)), LogLevel.Error);
                                                         resultAction.Invoke(resultCode5, newDoor5);
                                                     }
                                                 });
                                             }
                                             else
                                             {
-                                                Log.WriteLog(string.Format("下载门多卡开门验证失败 原因：{0}", LanguageManager.GetString(resultCode4)), LogLevel.ERROR);
+                                                Log.WriteLog(string.Format("下载门多卡开门验证失败 原因：{0}", LanguageManager.GetString(resultCode4)), LogLevel.Error);
                                                resultAction.Invoke(resultCode4, newDoor4);
                                             }
                                         });
                                     }
                                     else
                                     {
-                                        Log.WriteLog(string.Format("下载门工作方式失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.ERROR);
+                                        Log.WriteLog(string.Format("下载门工作方式失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                         resultAction.Invoke(resultCode3, newDoor3);
                                     }
                                 });
                             }
                             else
                             {
-                                Log.WriteLog(string.Format("下载门读卡认证方式失败 原因：{0}", LanguageManager.GetString(resultCode2)), LogLevel.ERROR);
+                                Log.WriteLog(string.Format("下载门读卡认证方式失败 原因：{0}", LanguageManager.GetString(resultCode2)), LogLevel.Error);
                                 resultAction.Invoke(resultCode2, newDoor2);
                             }
                         });
                     }
                     else
                     {
-                        Log.WriteLog(string.Format("下载门的基本参数失败 原因：{0}", LanguageManager.GetString(resultCode)), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("下载门的基本参数失败 原因：{0}", LanguageManager.GetString(resultCode)), LogLevel.Error);
                         resultAction.Invoke(resultCode, newDoor1);
                     }
                 });
@@ -181,56 +182,56 @@ namespace Selnetix.YKT.Devices
                                                                             // last result is passed through even when it failed.
                                                                             if (!YKTResultCodeHelper.IsOK(resultCode10))
                                                                             {
-                                                                                Log.WriteLog(string.Format("下载门的其它参数信息失败 原因：{0}", LanguageManager.GetString(resultCode10)), LogLevel.ERROR);
+                                                                                Log.WriteLog(string.Format("下载门的其它参数信息失败 原因：{0}", LanguageManager.GetString(resultCode10)), LogLevel.Error);
                                                                             }
                                                                             resultAction.Invoke(resultCode10, newDoor10);
                                                                         });
                                                                     }
                                                                     else
                                                                     {
-                                                                        Log.WriteLog(string.Format("下载门磁报警信息失败 原因：{0}", LanguageManager.GetString(resultCode9)), LogLevel.ERROR);
+                                                                        Log.WriteLog(string.Format("下载门磁报警信息失败 原因：{0}", LanguageManager.GetString(resultCode9)), LogLevel.Error);
                                                                         resultAction.Invoke(resultCode9, newDoor9);
                                                                     }
                                                                 });
                                                             }
                                                             else
                                                             {
-                                                                Log.WriteLog(string.Format("下载出门开关信息失败 原因：{0}", LanguageManager.GetString(resultCode8)), LogLevel.ERROR);
+                                                                Log.WriteLog(string.Format("下载出门开关信息失败 原因：{0}", LanguageManager.GetString(resultCode8)), LogLevel.Error);
                                                                 resultAction.Invoke(resultCode8, newDoor8);
                                                             }
                                                         });
                                                     }
                                                     else
                                                     {
-                                                        Log.WriteLog(string.Format("下载定时锁定门信息失败 原因：{0}", LanguageManager.GetString(resultCode7)), LogLevel.ERROR);
+                                                        Log.WriteLog(string.Format("下载定时锁定门信息失败 原因：{0}", LanguageManager.GetString(resultCode7)), LogLevel.Error);
                                                         resultAction.Invoke(resultCode7, newDoor7);
                                                     }
                                                 });
                                             }
                                             else
                                             {
-                                                Log.WriteLog(string.Format("下载多卡开门信息失败 原因：{0}", LanguageManager.GetString(resultCode5)), LogLevel.ERROR);
+                                                Log.WriteLog(string.Format("下载多卡开门信息失败 原因：{0}", LanguageManager.GetString(resultCode5)), LogLevel.Error);
                                                 resultAction.Invoke(resultCode5, newDoor5);
                                             }
                                         });
                                     }
                                     else
                                     {
-                                        Log.WriteLog(string.Format("下载门工作方式失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.ERROR);
+                                        Log.WriteLog(string.Format("下载门工作方式失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                         resultAction.Invoke(resultCode3, newDoor3);
                                     }
                                 });
                             }
                             else
                             {
-                                Log.WriteLog(string.Format("下载门读卡认证方式失败 原因：{0}", LanguageManager.GetString(resultCode2)), LogLevel.ERROR);
+                                Log.WriteLog(string.Format("下载门读卡认证方式失败 原因：{0}", LanguageManager.GetString(resultCode2)), LogLevel.Error);
                                 resultAction.Invoke(resultCode2, newDoor2);
                             }
                         });
                     }
                     else
                     {
-                        Log.WriteLog(string.Format("下载门的基本参数失败 原因：{0}", LanguageManager.GetString(resultCode)), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("下载门的基本参数失败 原因：{0}", LanguageManager.GetString(resultCode)), LogLevel.Error);
                         resultAction.Invoke(resultCode, newDoor1);
                     }
                 });
@@ -253,20 +254,20 @@ namespace Selnetix.YKT.Devices
                     {
                         // The reset is sent with the current password, before any password change
                         // in this method.
-                        MessageBagFC8800 msg2Init = new MessageBagFC8800((short)FC8800.Protocol.CommandCodesFC8800.___INIT, SN, Password);
-                        MessageBagFC8800 rstInit = CmdHandler.SendMessageBagWait(msg2Init);
+                        MessageBagBM msg2Init = new MessageBagBM(MessageIDBM.RST_BM_0x00000034, SN, Password);
+                        MessageBagBM rstInit = CmdHandler.SendMessageBagWait(msg2Init);
                         if (rstInit != null && SUResultCodeHelper.IsError(rstInit.Head.ResultCode))
                         {
-                            Log.WriteLog("预初始化BL/BH设备失败 原因：" + LanguageManager.GetString(rstInit.Head.ResultCode),LogLevel.ERROR);                            
+                            Log.WriteLog("预初始化BL/BH设备失败 原因：" + LanguageManager.GetString(rstInit.Head.ResultCode),LogLevel.Error);                            
                         }
                     }
 
 
                     if (bLInitDeviceInfo.UseDefaultPwd)
                     {
-                        MessageBagFC8800 msg2SetPwd = new MessageBagFC8800((short)FC8800.Protocol.CommandCodesFC8800.___PASSWORD, SN, Password);
+                        MessageBagBM msg2SetPwd = new MessageBagBM(MessageIDBM.RST_BM_0x00000002, SN, Password);
                         msg2SetPwd.MessageData.Add("FFFFFFFF");
-                        MessageBagFC8800 rstSetPwd = CmdHandler.SendMessageBagWait(msg2SetPwd);
+                        MessageBagBM rstSetPwd = CmdHandler.SendMessageBagWait(msg2SetPwd);
                         // Password is only replaced after the controller confirms the change. If
                         // there is no reply or an error comes back, later messages keep the old
                         // password.
@@ -278,13 +279,13 @@ namespace Selnetix.YKT.Devices
 
                     if (bLInitDeviceInfo.UseValidTime)
                     {
-                        MessageBagFC8800 msg2SetValidTime = new MessageBagFC8800((short)FC8800.Protocol.CommandCodesFC8800.___SYSTIME, SN, Password);
+                        MessageBagBM msg2SetValidTime = new MessageBagBM(MessageIDBM.RST_BM_0x00000036, SN, Password);
                         // Sends the local time of this machine, not UTC.
                         msg2SetValidTime.MessageData.Add(DateTime.Now);
-                        MessageBagFC8800 rstValidTime = CmdHandler.SendMessageBagWait(msg2SetValidTime);
+                        MessageBagBM rstValidTime = CmdHandler.SendMessageBagWait(msg2SetValidTime);
                         if (rstValidTime != null && SUResultCodeHelper.IsError(rstValidTime.Head.ResultCode))
                         {
-                            Log.WriteLog("预设置BL/BH设备校准时间失败 原因：" + LanguageManager.GetString(rstValidTime.Head.ResultCode),LogLevel.ERROR);
+                            Log.WriteLog("预设置BL/BH设备校准时间失败 原因：" + LanguageManager.GetString(rstValidTime.Head.ResultCode),LogLevel.Error);
                         }
                     }
 
@@ -299,11 +300,11 @@ namespace Selnetix.YKT.Devices
                     // relock messages, and still reports success.
                     for (int i = 0; i < bLInitDeviceInfo.DoorList.Count; i++)
                     {
-                        // The entry defaults to None and is only replaced when the door names a
+                        // The entry defaults to Wiegand26Byte3 and is only replaced when the door names a
                         // reader type.
-                        readCardTypeList.Add(FC8800.Struct.ReadCardType.None);
+                        readCardTypeList.Add(FC8800.Struct.ReadCardType.Wiegand26Byte3);
 
-                        if (bLInitDeviceInfo.DoorList.Count > i && bLInitDeviceInfo.DoorList[i].WGType != FC8800.Struct.ReadCardType.None)
+                        if (bLInitDeviceInfo.DoorList.Count > i && bLInitDeviceInfo.DoorList[i].WGType != FC8800.Struct.ReadCardType.Wiegand26Byte3)
                         {
                             readCardTypeList[i] = bLInitDeviceInfo.DoorList[i].WGType;
                         }
@@ -311,7 +312,7 @@ namespace Selnetix.YKT.Devices
                         backLockDoorPortsOutAlarmDictionary.Add(i + 1, bLInitDeviceInfo.DoorList[i].Second);
                     }
 
-                    MessageBagFC8800 msg2SetReadCardType = new MessageBagFC8800((short)FC8800.Protocol.CommandCodesFC8800.__SPECIALIN_, SN, Password);
+                    MessageBagBM msg2SetReadCardType = new MessageBagBM(MessageIDBM.RST_BM_0x0000003B, SN, Password);
                     msg2SetReadCardType.MessageData.Add(readCardTypeList);
                     // The reply is not checked, so a controller that rejects the reader types does
                     // not stop the relock step.
@@ -323,7 +324,7 @@ namespace Selnetix.YKT.Devices
                     // after the wait for the previous reply, and each reply is ignored.
                     CommFunction.AsynForeachList(backLockDoorPortsOutAlarmDictionaryList, (item, nextAction) =>
                     {
-                        MessageBagFC8800 msg2BackLockDoors = new MessageBagFC8800((short)FC8800.Protocol.CommandCodesFC8800.__BACKLOCK, SN, Password);
+                        MessageBagBM msg2BackLockDoors = new MessageBagBM(MessageIDBM.RST_BM_0x0000004B, SN, Password);
                         // The port number goes as a byte and the time as a ushort. These casts are
                         // unchecked, so a time above 65535 wraps; for example, 70000 is sent as
                         // 4464.
@@ -335,20 +336,20 @@ namespace Selnetix.YKT.Devices
                     {
                         // This is reached whenever the loop finishes, whatever the individual
                         // relock replies were.
-                        resultAction.Invoke(YKTResultCode.包解析成功);
+                        resultAction.Invoke(YKTResultCode.OK);
                     });
                 }
                 else
                 {
                     // A null init info is reported with this code; no message is sent in that
                     // case.
-                    resultAction.Invoke(YKTResultCode.初始化同步设备时间超时);
+                    resultAction.Invoke(YKTResultCode.Timeout);
                 }
             }
             else
             {
                 // When the connection is down, nothing is sent and only this code is returned.
-                resultAction.Invoke(YKTResultCode.控制器连接已断开);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -362,7 +363,7 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8800 msgSnd = new MessageBagFC8800((short)(FC8800.Protocol.CommandCodesFC8800.__DOORLOCK),
+                MessageBagBM msgSnd = new MessageBagBM(MessageIDBM.RST_BM_0x00000032,
                     SN, Password);
                 CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -380,22 +381,22 @@ namespace Selnetix.YKT.Devices
                         {
                             // The IP is read through MJNetDevice, so this log line needs Device to
                             // be that type.
-                            Log.WriteLog(string.Format("未获取到参数 IP：{0}", (Device as MJNetDevice).IP),LogLevel.ERROR);
-                            resultAction.Invoke(YKTResultCode.包解析成功, null);
+                            Log.WriteLog(string.Format("未获取到参数 IP：{0}", (Device as MJNetDevice).IP),LogLevel.Error);
+                            resultAction.Invoke(YKTResultCode.OK, null);
                         }
                     }
                     else
                     {
                         // A timeout is mapped through the controller's own timeout code, so
                         // callers see the same code as for other controller timeouts.
-                        resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.NG超时), null);
+                        resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答), null);
                     }
 
                 }, TimeOutMillSec);
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.控制器连接已断开, null);
+                resultAction.Invoke(YKTResultCode.DeviceOffline, null);
             }
         }
         #endregion 
@@ -409,7 +410,7 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8800 msg = new MessageBagFC8800(((short)FC8800.Protocol.CommandCodesFC8800.___GetOutputDealInfo2010),
+                MessageBagBM msg = new MessageBagBM(MessageIDBM.RST_BM_0x0000009D,
                 SN, Password);
                 msg.MessageData.Add(time);
                 CmdHandler.SendMessageBag(msg, (comm, msgRnd, msgRst, timeout, data) =>
@@ -420,14 +421,14 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction.Invoke(YKT.Comm.YKTResultCode.发送超时);
+                        resultAction.Invoke(YKT.Comm.YKTResultCode.Timeout);
                     }
 
                 }, 12 * 1000);
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.控制器连接已断开);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
         #endregion

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Selnetix.Communication;
 using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.YKT.Comm;
 
 namespace Selnetix.YKT.Devices
@@ -10,13 +11,13 @@ namespace Selnetix.YKT.Devices
     {
         public virtual void Msg0xBL80409EHandler(Action<Selnetix.YKT.Comm.YKTResultCode, ushort> resultAction)
         {
-            MessageBagFC8800 messageBag;
+            MessageBagBM messageBag;
             if (IsConnect)
             {
-                messageBag = new MessageBagFC8800(158, SN, Password);
+                messageBag = new MessageBagBM(158, SN, Password);
                 // The callback runs when the reply or the 12000 ms timeout arrives, not inside
                 // this call.
-                CmdHandler.SendMessageBag(messageBag, delegate(Communicator<Selnetix.FC8800.Protocol.MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+                CmdHandler.SendMessageBag(messageBag, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
                 {
                     if (!timeout)
                     {
@@ -41,18 +42,18 @@ namespace Selnetix.YKT.Devices
             else
             {
                 // Not connected: nothing is sent and the callback runs immediately.
-                resultAction(YKTResultCode.NotConnected, 0);
+                resultAction(YKTResultCode.DeviceOffline, 0);
             }
         }
 
         public virtual void Msg0xBL8040FFHandler(ushort days, Action<Selnetix.YKT.Comm.YKTResultCode> resultAction, int timeOutMillSec = 3000)
         {
-            MessageBagFC8800 messageBag;
+            MessageBagBM messageBag;
             if (IsConnect)
             {
-                messageBag = new MessageBagFC8800(156, SN, Password);
+                messageBag = new MessageBagBM(156, SN, Password);
                 messageBag.MessageData.Add(days);
-                CmdHandler.SendMessageBag(messageBag, delegate(Communicator<Selnetix.FC8800.Protocol.MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+                CmdHandler.SendMessageBag(messageBag, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
                 {
                     if (!timeout)
                     {
@@ -62,13 +63,13 @@ namespace Selnetix.YKT.Devices
                     {
                         // Unlike the read handler, the timeout code goes through the FC8800
                         // converter rather than YKTResultCode.Timeout directly.
-                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.Timeout));
+                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答));
                     }
                 }, timeOutMillSec, null);
             }
             else
             {
-                resultAction(YKTResultCode.NotConnected);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
     }

@@ -1,5 +1,6 @@
 using Selnetix.Communication;
 using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.YKT.Comm;
 using System;
@@ -13,7 +14,7 @@ namespace Selnetix.YKT.Devices
 		/// Maps each incoming event message ID to one SwingCardEventArgs, with the MonitorType set
 		/// by the ID.
 		/// </summary>
-		private void TcpClient_MessageBagReceived(object sender, MessageBagEventArgs<MessageHeadFC8800, MessageBagFC8800> e)
+		private void TcpClient_MessageBagReceived(object sender, MessageBagEventArgs<MessageHeadBM, MessageBagBM> e)
 		{
 			// A null bag is ignored. Each case uses only the first record and ignores a bag with
 			// no data.
@@ -40,18 +41,18 @@ namespace Selnetix.YKT.Devices
 								RecordAlarmFormatType state;
 								if (SWINGCARD_DISPOSABLECARD_CODE == 2290649224uL || SWINGCARD_DISPOSABLECARD_CODE == 8947848)
 								{
-									state = RecordAlarmFormatType.B4URANGECARD;
+									state = RecordAlarmFormatType.TamperAlarm;
 								}
 								else
 								{
-									state = RecordAlarmFormatType.NOTREASCARD;
+									state = RecordAlarmFormatType.RelieveTamperAlarm;
 								}
 								scInfo = new Selnetix.DataStructure.SwingCardInfo();
 								scInfo.SDID = recordInfo.DoorNum;
 								scInfo.CreateDateTime = recordInfo.DTime;
 								scInfo.DeviceGuid = base.Device.Identity;
 								scInfo.State = (int)state;
-								scInfo.MonitorType = Selnetix.DataStructure.MonitorType.ALARM;
+								scInfo.MonitorType = Selnetix.DataStructure.MonitorType.Alarm;
 								this.OnDeviceActualTimeState(new SwingCardEventArgs(this, scInfo.DoorGuid, scInfo));
 							}
 							else
@@ -62,14 +63,14 @@ namespace Selnetix.YKT.Devices
 								scInfo.CreateDateTime = recordInfo.DTime;
 								scInfo.DeviceGuid = base.Device.Identity;
 								scInfo.State = (int)recordInfo.State;
-								scInfo.MonitorType = Selnetix.DataStructure.MonitorType.SWINGCARD;
-								scInfo.AccessSign = recordInfo.AccessSign;
+								scInfo.MonitorType = Selnetix.DataStructure.MonitorType.Device;
+								scInfo.AccessSign = (int)recordInfo.AccessSign;
 								this.OnDeviceActualTimeState(new SwingCardEventArgs(this, scInfo.DoorGuid, scInfo));
 							}
 						}
 						else
 						{
-							Selnetix.Comm.Log.WriteLog("BLBH接收到刷卡通知转换卡号格式不对！", Selnetix.Comm.LogLevel.WARN);
+							Selnetix.Comm.Log.WriteLog("BLBH接收到刷卡通知转换卡号格式不对！", Selnetix.Comm.LogLevel.Warn);
 						}
 					}
 					break;
@@ -82,7 +83,7 @@ namespace Selnetix.YKT.Devices
 						scInfo.CreateDateTime = flag.DTime;
 						scInfo.DeviceGuid = base.Device.Identity;
 						scInfo.State = (int)flag.State;
-						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.EXIT;
+						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.OutDoorSwitch;
 						// Exit-button opens always carry access sign 2, while card swipes pass on
 						// the sign from the record.
 						scInfo.AccessSign = 2;
@@ -98,30 +99,30 @@ namespace Selnetix.YKT.Devices
 						scInfo.CreateDateTime = flag2.DTime;
 						scInfo.DeviceGuid = base.Device.Identity;
 						scInfo.State = (int)flag2.State;
-						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.DOORSENSOR;
+						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.DoorSensor;
 						this.OnDeviceActualTimeState(new SwingCardEventArgs(this, scInfo.DoorGuid, scInfo));
 						// DoorNum is 1-based, so door 1 is stored at index 0. A door number above
 						// the list count leaves the cached sensor state unchanged, but the event
 						// above has already been raised.
 						if (flag2.DoorNum <= this.StateInfo.DoorSensorList.Count)
 						{
-							// Both closed states map to CLOSE. Any other sensor state is reported
+							// Both closed states map to Close. Any other sensor state is reported
 							// in the event but not written into the cached list.
 							switch (flag2.State)
 							{
-							case RecordDoorSensorType.CLOSE:
-							case RecordDoorSensorType.CLOSEATHOME:
-								this.StateInfo.DoorSensorList[flag2.DoorNum - 1] = Selnetix.DataStructure.DoorSensorState.CLOSE;
+							case RecordDoorSensorType.CloseDoor:
+							case RecordDoorSensorType.DoorIsNotProperlyClosed:
+								this.StateInfo.DoorSensorList[flag2.DoorNum - 1] = Selnetix.DataStructure.DoorSensorState.Close;
 								break;
-							case RecordDoorSensorType.OPEN:
-								this.StateInfo.DoorSensorList[flag2.DoorNum - 1] = Selnetix.DataStructure.DoorSensorState.OPEN;
+							case RecordDoorSensorType.OpenDoor:
+								this.StateInfo.DoorSensorList[flag2.DoorNum - 1] = Selnetix.DataStructure.DoorSensorState.Open;
 								break;
 							}
 						}
 						// A door-sensor message is taken as proof the device is online. The
 						// door-state event is raised after the list and state are updated, so
 						// listeners see the new values.
-						this.StateInfo.State = Selnetix.DataStructure.DeviceState.ONLINE;
+						this.StateInfo.State = Selnetix.DataStructure.DeviceState.Online;
 						this.OnDoorState(new DeviceEventArgs(this));
 					}
 					break;
@@ -134,7 +135,7 @@ namespace Selnetix.YKT.Devices
 						scInfo.CreateDateTime = flag3.DTime;
 						scInfo.DeviceGuid = base.Device.Identity;
 						scInfo.State = (int)flag3.State;
-						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.REMOTEOPEN;
+						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.Software;
 						this.OnDeviceActualTimeState(new SwingCardEventArgs(this, scInfo.DoorGuid, scInfo));
 					}
 					break;
@@ -147,7 +148,7 @@ namespace Selnetix.YKT.Devices
 						scInfo.CreateDateTime = flag4.DTime;
 						scInfo.DeviceGuid = base.Device.Identity;
 						scInfo.State = (int)flag4.State;
-						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.ALARM;
+						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.Alarm;
 						this.OnDeviceActualTimeState(new SwingCardEventArgs(this, scInfo.DoorGuid, scInfo));
 					}
 					break;
@@ -160,7 +161,7 @@ namespace Selnetix.YKT.Devices
 						scInfo.CreateDateTime = flag5.DTime;
 						scInfo.DeviceGuid = base.Device.Identity;
 						scInfo.State = (int)flag5.State;
-						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.SYSTEM;
+						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.System;
 						this.OnDeviceActualTimeState(new SwingCardEventArgs(this, scInfo.DoorGuid, scInfo));
 					}
 					break;
@@ -170,14 +171,14 @@ namespace Selnetix.YKT.Devices
 
 		/// <summary>
 		/// Reads the serial number. The reply's first data item is passed on as a string. A timeout
-		/// reports SYSTEMFAILE, and no connection reports TCPError without sending.
+		/// reports the converted 无应答 code, and no connection reports DeviceOffline without sending.
 		/// </summary>
 		public virtual void Msg0xBL804001Handler(Action<YKTResultCode, string> resultAction, int timeOutMillSec = 5000)
 		{
 			if (this.IsConnect)
 			{
-				MessageBagFC8800 msgSnd = new MessageBagFC8800(1, this.SN, this.Password);
-				this.CmdHandler.SendMessageBag(msgSnd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				MessageBagBM msgSnd = new MessageBagBM(1, this.SN, this.Password);
+				this.CmdHandler.SendMessageBag(msgSnd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 				{
 					if (!timeout)
 					{
@@ -188,13 +189,13 @@ namespace Selnetix.YKT.Devices
 					}
 					else
 					{
-						resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.SYSTEMFAILE), null);
+						resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答), null);
 					}
 				}, timeOutMillSec);
 			}
 			else
 			{
-				resultAction(YKTResultCode.TCPError, null);
+				resultAction(YKTResultCode.DeviceOffline, null);
 			}
 		}
 
@@ -205,9 +206,9 @@ namespace Selnetix.YKT.Devices
 		{
 			if (this.IsConnect)
 			{
-				MessageBagFC8800 msgSnd = new MessageBagFC8800(2, this.SN, this.Password);
+				MessageBagBM msgSnd = new MessageBagBM(2, this.SN, this.Password);
 				msgSnd.MessageData.Add(pwd);
-				this.CmdHandler.SendMessageBag(msgSnd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				this.CmdHandler.SendMessageBag(msgSnd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 				{
 					if (!timeout)
 					{
@@ -222,13 +223,13 @@ namespace Selnetix.YKT.Devices
 					}
 					else
 					{
-						resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.SYSTEMFAILE));
+						resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答));
 					}
 				}, 12000);
 			}
 			else
 			{
-				resultAction(YKTResultCode.TCPError);
+				resultAction(YKTResultCode.DeviceOffline);
 			}
 		}
 
@@ -239,8 +240,8 @@ namespace Selnetix.YKT.Devices
 		{
 			if (this.IsConnect)
 			{
-				MessageBagFC8800 msgSnd = new MessageBagFC8800(3, this.SN, this.Password);
-				this.CmdHandler.SendMessageBag(msgSnd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				MessageBagBM msgSnd = new MessageBagBM(3, this.SN, this.Password);
+				this.CmdHandler.SendMessageBag(msgSnd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 				{
 					if (!timeout)
 					{
@@ -258,13 +259,13 @@ namespace Selnetix.YKT.Devices
 					}
 					else
 					{
-						resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.SYSTEMFAILE), null);
+						resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答), null);
 					}
 				}, 12000);
 			}
 			else
 			{
-				resultAction(YKTResultCode.TCPError, null);
+				resultAction(YKTResultCode.DeviceOffline, null);
 			}
 		}
 
@@ -275,18 +276,18 @@ namespace Selnetix.YKT.Devices
 		{
 			if (this.IsConnect)
 			{
-				MessageBagFC8800 msgSnd = new MessageBagFC8800(4, this.SN, this.Password);
+				MessageBagBM msgSnd = new MessageBagBM(4, this.SN, this.Password);
 				msgSnd.MessageData.Add(info);
 				byte[] data = msgSnd.ToBytes();
 				// Network settings go out through the search channel rather than the command
 				// connection. Success is reported as soon as the bytes are handed off, with no
 				// reply awaited.
 				Selnetix.Search.SearchToBL.Single.Send(data);
-				resultAction(YKTResultCode.Success);
+				resultAction(YKTResultCode.OK);
 			}
 			else
 			{
-				resultAction(YKTResultCode.TCPError);
+				resultAction(YKTResultCode.DeviceOffline);
 			}
 		}
 
@@ -297,8 +298,8 @@ namespace Selnetix.YKT.Devices
 		{
 			if (this.IsConnect)
 			{
-				MessageBagFC8800 msgSnd = new MessageBagFC8800(6, this.SN, this.Password);
-				this.CmdHandler.SendMessageBag(msgSnd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				MessageBagBM msgSnd = new MessageBagBM(6, this.SN, this.Password);
+				this.CmdHandler.SendMessageBag(msgSnd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 				{
 					if (!timeout)
 					{
@@ -309,13 +310,13 @@ namespace Selnetix.YKT.Devices
 					}
 					else
 					{
-						resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.SYSTEMFAILE), null);
+						resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答), null);
 					}
 				}, 12000);
 			}
 			else
 			{
-				resultAction(YKTResultCode.TCPError, null);
+				resultAction(YKTResultCode.DeviceOffline, null);
 			}
 		}
 
@@ -336,27 +337,27 @@ namespace Selnetix.YKT.Devices
 				bool fireState = false;
 				bool smogState = false;
 				AllFunctionInfo m_AllFunctionInfo = null;
-				MessageBagFC8800 msgSnd = new MessageBagFC8800(7, this.SN, this.Password);
-				MessageBagFC8800 subServerMsgSnd = new MessageBagFC8800(5, this.SN, this.Password);
-				MessageBagFC8800 isCardExpireMsgSnd = new MessageBagFC8800(35, this.SN, this.Password);
-				MessageBagFC8800 isMonitorMsgSnd = new MessageBagFC8800(42, this.SN, this.Password);
-				MessageBagFC8800 blacklistAlarmMsgSnd = new MessageBagFC8800(149, this.SN, this.Password);
-				MessageBagFC8800 isSurveyMsgSnd = new MessageBagFC8800(151, this.SN, this.Password);
-				MessageBagFC8800 is485MsgSnd = new MessageBagFC8800(153, this.SN, this.Password);
-				MessageBagFC8800 fireStateMsgSnd = new MessageBagFC8800(45, this.SN, this.Password);
-				MessageBagFC8800 smogStateMsgSnd = new MessageBagFC8800(48, this.SN, this.Password);
-				MessageBagFC8800 smogTimeIntervalMsgSnd = new MessageBagFC8800(118, this.SN, this.Password);
+				MessageBagBM msgSnd = new MessageBagBM(7, this.SN, this.Password);
+				MessageBagBM subServerMsgSnd = new MessageBagBM(5, this.SN, this.Password);
+				MessageBagBM isCardExpireMsgSnd = new MessageBagBM(35, this.SN, this.Password);
+				MessageBagBM isMonitorMsgSnd = new MessageBagBM(42, this.SN, this.Password);
+				MessageBagBM blacklistAlarmMsgSnd = new MessageBagBM(149, this.SN, this.Password);
+				MessageBagBM isSurveyMsgSnd = new MessageBagBM(151, this.SN, this.Password);
+				MessageBagBM is485MsgSnd = new MessageBagBM(153, this.SN, this.Password);
+				MessageBagBM fireStateMsgSnd = new MessageBagBM(45, this.SN, this.Password);
+				MessageBagBM smogStateMsgSnd = new MessageBagBM(48, this.SN, this.Password);
+				MessageBagBM smogTimeIntervalMsgSnd = new MessageBagBM(118, this.SN, this.Password);
 				// Each of these requests blocks for up to 5000 ms in turn, so a silent device can
 				// hold this call for about 45 seconds before the final request is sent.
-				MessageBagFC8800 msgRst = this.CmdHandler.SendMessageBagWait(msgSnd, 5000, true);
-				MessageBagFC8800 subServerMsgRst = this.CmdHandler.SendMessageBagWait(subServerMsgSnd, 5000, true);
-				MessageBagFC8800 isCardExpireMsgRst = this.CmdHandler.SendMessageBagWait(isCardExpireMsgSnd, 5000, true);
-				MessageBagFC8800 isMonitorMsgRst = this.CmdHandler.SendMessageBagWait(isMonitorMsgSnd, 5000, true);
-				MessageBagFC8800 blacklistAlarmMsgRst = this.CmdHandler.SendMessageBagWait(blacklistAlarmMsgSnd, 5000, true);
-				MessageBagFC8800 isSurveyMsgRst = this.CmdHandler.SendMessageBagWait(isSurveyMsgSnd, 5000, true);
-				MessageBagFC8800 is485MsgRst = this.CmdHandler.SendMessageBagWait(is485MsgSnd, 5000, true);
-				MessageBagFC8800 fireStateMsgRst = this.CmdHandler.SendMessageBagWait(fireStateMsgSnd, 5000, true);
-				MessageBagFC8800 smogStateMsgRst = this.CmdHandler.SendMessageBagWait(smogStateMsgSnd, 5000, true);
+				MessageBagBM msgRst = this.CmdHandler.SendMessageBagWait(msgSnd, 5000, true);
+				MessageBagBM subServerMsgRst = this.CmdHandler.SendMessageBagWait(subServerMsgSnd, 5000, true);
+				MessageBagBM isCardExpireMsgRst = this.CmdHandler.SendMessageBagWait(isCardExpireMsgSnd, 5000, true);
+				MessageBagBM isMonitorMsgRst = this.CmdHandler.SendMessageBagWait(isMonitorMsgSnd, 5000, true);
+				MessageBagBM blacklistAlarmMsgRst = this.CmdHandler.SendMessageBagWait(blacklistAlarmMsgSnd, 5000, true);
+				MessageBagBM isSurveyMsgRst = this.CmdHandler.SendMessageBagWait(isSurveyMsgSnd, 5000, true);
+				MessageBagBM is485MsgRst = this.CmdHandler.SendMessageBagWait(is485MsgSnd, 5000, true);
+				MessageBagBM fireStateMsgRst = this.CmdHandler.SendMessageBagWait(fireStateMsgSnd, 5000, true);
+				MessageBagBM smogStateMsgRst = this.CmdHandler.SendMessageBagWait(smogStateMsgSnd, 5000, true);
 				List<HolidayInfo> holidayInfoList = new List<HolidayInfo>();
 				Dictionary<int, List<TimeIntervalInfoV2>> openDoorTimeIntervalDic = new Dictionary<int, List<TimeIntervalInfoV2>>();
 				// A missing or empty reply leaves that value at its default: null for the function
@@ -400,12 +401,12 @@ namespace Selnetix.YKT.Devices
 				// Only this last request is asynchronous. Its 10000 ms limit covers the whole
 				// multi-reply exchange, and resultAction runs from the callback, not before this
 				// method returns.
-				this.CmdHandler.SendMessageBag(smogTimeIntervalMsgSnd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst2, bool timeout, object data)
+				this.CmdHandler.SendMessageBag(smogTimeIntervalMsgSnd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst2, bool timeout, object data)
 				{
 					// This callback may run more than once for one request. Reply 4213 adds one
 					// door's time intervals, keeping only the first list seen for a door, and
 					// reply 4214 delivers the collected result. An empty or null reply reports
-					// DataError.
+					// MsgError.
 					if (msgRnd != null && msgRnd.MessageData.Count > 0)
 					{
 						switch (msgRnd.Head.MsgID)
@@ -423,19 +424,19 @@ namespace Selnetix.YKT.Devices
 						case 4214:
 							// The collected holiday list is always empty here, and the sub-server
 							// address read above is not passed on.
-							resultAction(YKTResultCode.Success, m_AllFunctionInfo, isCardExpire, isMonitor, blacklistAlarm, isSurvey, is485, fireState, smogState, openDoorTimeIntervalDic, holidayInfoList);
+							resultAction(YKTResultCode.OK, m_AllFunctionInfo, isCardExpire, isMonitor, blacklistAlarm, isSurvey, is485, fireState, smogState, openDoorTimeIntervalDic, holidayInfoList);
 							break;
 						}
 					}
 					else
 					{
-						resultAction(YKTResultCode.DataError, null, false, false, false, false, false, false, false, null, null);
+						resultAction(YKTResultCode.MsgError, null, false, false, false, false, false, false, false, null, null);
 					}
 				}, 10000);
 			}
 			else
 			{
-				resultAction(YKTResultCode.TCPError, null, false, false, false, false, false, false, false, null, null);
+				resultAction(YKTResultCode.DeviceOffline, null, false, false, false, false, false, false, false, null, null);
 			}
 		}
 
@@ -448,14 +449,14 @@ namespace Selnetix.YKT.Devices
 			if (this.IsConnect)
 			{
 				AllFunctionInfo m_AllFunctionInfo = null;
-				MessageBagFC8800 msgSnd = new MessageBagFC8800(7, this.SN, this.Password);
-				MessageBagFC8800 msgRst = this.CmdHandler.SendMessageBagWait(msgSnd, 5000, true);
+				MessageBagBM msgSnd = new MessageBagBM(7, this.SN, this.Password);
+				MessageBagBM msgRst = this.CmdHandler.SendMessageBagWait(msgSnd, 5000, true);
 				if (msgRst != null && msgRst.MessageData.Count > 0)
 				{
 					m_AllFunctionInfo = (msgRst.MessageData[0] as AllFunctionInfo);
 				}
 				// A null reply means the blocking wait produced nothing, and it is reported as
-				// SYSTEMFAILE. A reply that arrives carries its own result code even when it holds
+				// the converted 无应答 code. A reply that arrives carries its own result code even when it holds
 				// no function info.
 				if (msgRst != null)
 				{
@@ -463,12 +464,12 @@ namespace Selnetix.YKT.Devices
 				}
 				else
 				{
-					resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.SYSTEMFAILE), m_AllFunctionInfo);
+					resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答), m_AllFunctionInfo);
 				}
 			}
 			else
 			{
-				resultAction(YKTResultCode.TCPError, null);
+				resultAction(YKTResultCode.DeviceOffline, null);
 			}
 		}
 	}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Selnetix.BM.Protocol;
 using Selnetix.FC8800.Protocol;
 using Selnetix.Communication;
 using Selnetix.FC8800.Struct;
@@ -32,59 +33,59 @@ namespace Selnetix.YKT.Devices
         /// <param name="resultAction">读取结果回调</param>
         public virtual void Msg0xBL804008Handler(SaveRecordMode m_SaveRecordMode, FQHMode m_FQHMode, UInt16 readCardIntervalSec, ReadCardDataValidataMode readCardValidata, Boolean mainBoardBuzzer, Boolean isCardExpire, Boolean isMonitor, Boolean blacklistAlarm, Boolean isSurvey, Boolean is485, Action<Dictionary<Int32, YKTResultCode>> resultAction)
         {
-            // Every command key starts as ReqDeviceTimeOut, so a command that gets no reply keeps
+            // Every command key starts as Timeout, so a command that gets no reply keeps
             // that code. When the device is not connected, the callback receives all ten keys
             // still marked as timeout.
             var resultDic = new Dictionary<Int32, YKTResultCode>();
-            resultDic.Add(0x08, YKTResultCode.ReqDeviceTimeOut);
-            resultDic.Add(0x20, YKTResultCode.ReqDeviceTimeOut);
-            resultDic.Add(0x4D, YKTResultCode.ReqDeviceTimeOut);
-            resultDic.Add(0x16, YKTResultCode.ReqDeviceTimeOut);
-            resultDic.Add(0x18, YKTResultCode.ReqDeviceTimeOut);
-            resultDic.Add(0x22, YKTResultCode.ReqDeviceTimeOut);
-            resultDic.Add(0x26, YKTResultCode.ReqDeviceTimeOut);
-            resultDic.Add(0x94, YKTResultCode.ReqDeviceTimeOut);
-            resultDic.Add(0x96, YKTResultCode.ReqDeviceTimeOut);
-            resultDic.Add(0x98, YKTResultCode.ReqDeviceTimeOut);
+            resultDic.Add(0x08, YKTResultCode.Timeout);
+            resultDic.Add(0x20, YKTResultCode.Timeout);
+            resultDic.Add(0x4D, YKTResultCode.Timeout);
+            resultDic.Add(0x16, YKTResultCode.Timeout);
+            resultDic.Add(0x18, YKTResultCode.Timeout);
+            resultDic.Add(0x22, YKTResultCode.Timeout);
+            resultDic.Add(0x26, YKTResultCode.Timeout);
+            resultDic.Add(0x94, YKTResultCode.Timeout);
+            resultDic.Add(0x96, YKTResultCode.Timeout);
+            resultDic.Add(0x98, YKTResultCode.Timeout);
             if (IsConnect)
             {
-                var readSaveMode = new MessageBagFC8800(0x08, SN, Password);
+                var readSaveMode = new MessageBagBM(0x08, SN, Password);
                 readSaveMode.MessageData.Add(m_SaveRecordMode);
 
-                var readFQHMode = new MessageBagFC8800(0x20, SN, Password);
+                var readFQHMode = new MessageBagBM(0x20, SN, Password);
                 readFQHMode.MessageData.Add(m_FQHMode);
 
-                var readCardInt = new MessageBagFC8800(0x12, SN, Password);
+                var readCardInt = new MessageBagBM(0x12, SN, Password);
                 readCardInt.MessageData.Add(readCardIntervalSec);
 
-                var readCardCheck = new MessageBagFC8800(0x16, SN, Password);
+                var readCardCheck = new MessageBagBM(0x16, SN, Password);
                 readCardCheck.MessageData.Add(readCardValidata);
 
-                var readMainBuzzer = new MessageBagFC8800(0x18, SN, Password);
+                var readMainBuzzer = new MessageBagBM(0x18, SN, Password);
                 readMainBuzzer.MessageData.Add(mainBoardBuzzer);
 
-                var readCardExipre = new MessageBagFC8800(0x22, SN, Password);
+                var readCardExipre = new MessageBagBM(0x22, SN, Password);
                 readCardExipre.MessageData.Add(isCardExpire);
 
                 // Monitoring on and off are two different command ids with no payload, not one id
                 // carrying a flag.
-                MessageBagFC8800 readMonitor;
+                MessageBagBM readMonitor;
                 if (isMonitor)
                 {
-                    readMonitor = new MessageBagFC8800(0x26, SN, Password);
+                    readMonitor = new MessageBagBM(0x26, SN, Password);
                 }
                 else
                 {
-                    readMonitor = new MessageBagFC8800(0x28, SN, Password);
+                    readMonitor = new MessageBagBM(0x28, SN, Password);
                 }
 
-                var readBlackList = new MessageBagFC8800(0x94, SN, Password);
+                var readBlackList = new MessageBagBM(0x94, SN, Password);
                 readBlackList.MessageData.Add(blacklistAlarm);
 
-                var ReadSurvey = new MessageBagFC8800(0x96, SN, Password);
+                var ReadSurvey = new MessageBagBM(0x96, SN, Password);
                 ReadSurvey.MessageData.Add(isSurvey);
 
-                var readUse485 = new MessageBagFC8800(0x98, SN, Password);
+                var readUse485 = new MessageBagBM(0x98, SN, Password);
                 readUse485.MessageData.Add(is485);
 
                 // Each send blocks until a reply arrives or 5000 ms pass, one after another. Ten
@@ -164,19 +165,19 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 var resultDic = new Dictionary<Int32, YKTResultCode>();
-                resultDic.Add(0x7, YKTResultCode.ReqDeviceTimeOut);
-                resultDic.Add(0x2a, YKTResultCode.ReqDeviceTimeOut);
-                resultDic.Add(0x95, YKTResultCode.ReqDeviceTimeOut);
-                resultDic.Add(0x97, YKTResultCode.ReqDeviceTimeOut);
-                resultDic.Add(0x99, YKTResultCode.ReqDeviceTimeOut);
+                resultDic.Add(0x7, YKTResultCode.Timeout);
+                resultDic.Add(0x2a, YKTResultCode.Timeout);
+                resultDic.Add(0x95, YKTResultCode.Timeout);
+                resultDic.Add(0x97, YKTResultCode.Timeout);
+                resultDic.Add(0x99, YKTResultCode.Timeout);
 
                 AllFunctionInfo info = null;
 
-                var paramSet = new MessageBagFC8800(0x07, SN, Password);
-                var paramRealMonitor = new MessageBagFC8800(0x2A, SN, Password);
-                var paramBlacklist = new MessageBagFC8800(0x95, SN, Password);
-                var paramAntiDetection = new MessageBagFC8800(0x97, SN, Password);
-                var paramUse485 = new MessageBagFC8800(0x99, SN, Password);
+                var paramSet = new MessageBagBM(0x07, SN, Password);
+                var paramRealMonitor = new MessageBagBM(0x2A, SN, Password);
+                var paramBlacklist = new MessageBagBM(0x95, SN, Password);
+                var paramAntiDetection = new MessageBagBM(0x97, SN, Password);
+                var paramUse485 = new MessageBagBM(0x99, SN, Password);
 
                 // These five reads run one after another with a 5000 ms wait each, so the worst
                 // case is about 25 s.
@@ -187,7 +188,7 @@ namespace Selnetix.YKT.Devices
                 var paramUse485Result = CmdHandler.SendMessageBagWait(paramUse485, 5000);
 
                 // The code is recorded and commDevice updated only when the reply carries data. A
-                // reply with no data keeps ReqDeviceTimeOut, and that device field keeps its
+                // reply with no data keeps Timeout, and that device field keeps its
                 // previous value.
                 if (paramSetResult != null && paramSetResult.MessageData.Count > 0)
                 {
@@ -245,20 +246,20 @@ namespace Selnetix.YKT.Devices
         public virtual void Msg0xBL804009Handler(FireFightingAlarmType fireType, SmogAlarmType somgType, BanditAlarmType bangitType, Action<Dictionary<Int32, YKTResultCode>> resultAction)
         {
             // All three alarm keys start as timeout, so a missing reply or no connection reports
-            // ReqDeviceTimeOut for that signal.
+            // Timeout for that signal.
             var resultDic = new Dictionary<Int32, YKTResultCode>();
-            resultDic.Add(0x0E, YKTResultCode.ReqDeviceTimeOut);
-            resultDic.Add(0x1A, YKTResultCode.ReqDeviceTimeOut);
-            resultDic.Add(0x10, YKTResultCode.ReqDeviceTimeOut);
+            resultDic.Add(0x0E, YKTResultCode.Timeout);
+            resultDic.Add(0x1A, YKTResultCode.Timeout);
+            resultDic.Add(0x10, YKTResultCode.Timeout);
             if (IsConnect)
             {
-                var setFireAlarm = new MessageBagFC8800(0x0E, SN, Password);
+                var setFireAlarm = new MessageBagBM(0x0E, SN, Password);
                 setFireAlarm.MessageData.Add(fireType);
 
-                var setSmokeAlarm = new MessageBagFC8800(0x1A, SN, Password);
+                var setSmokeAlarm = new MessageBagBM(0x1A, SN, Password);
                 setSmokeAlarm.MessageData.Add(somgType);
 
-                var setBanditAlarm = new MessageBagFC8800(0x10, SN, Password);
+                var setBanditAlarm = new MessageBagBM(0x10, SN, Password);
                 setBanditAlarm.MessageData.Add(bangitType);
 
                 // Sent in order fire, smoke, bandit, each waiting up to 5000 ms, so the worst case
@@ -300,12 +301,12 @@ namespace Selnetix.YKT.Devices
             {
                 // Payload order is the group as a single byte, then the time period list. The
                 // message builder reads the items in that order.
-                var sendMessage = new MessageBagFC8800(0x77, SN, Password);
+                var sendMessage = new MessageBagBM(0x77, SN, Password);
                 sendMessage.MessageData.Add((Byte)group);
                 sendMessage.MessageData.Add(openDoorTimeIntervalList);
                 // The send does not block. The callback runs once, when the reply arrives or after
                 // the 12000 ms wait.
-                CmdHandler.SendMessageBag(sendMessage, new MessageBagResponseCallback<MessageHeadFC8800, MessageBagFC8800>(
+                CmdHandler.SendMessageBag(sendMessage, new MessageBagResponseCallback<MessageHeadBM, MessageBagBM>(
                 (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     // An error code is logged in the configured language, and the code is still
@@ -319,9 +320,9 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                // When not connected, the caller is told right away with ReqDeviceConnectError and
+                // When not connected, the caller is told right away with DeviceOffline and
                 // nothing is sent.
-                resultAction.Invoke(YKTResultCode.ReqDeviceConnectError);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -332,17 +333,17 @@ namespace Selnetix.YKT.Devices
                 var openDoorTimeIntervalDic = new Dictionary<int, List<TimeIntervalInfoV2>>();
                 // This read takes no payload. The device answers with a series of messages on the
                 // same callback.
-                var sendMessage = new MessageBagFC8800(0x76, SN, Password);
-                CmdHandler.SendMessageBag(sendMessage, new MessageBagResponseCallback<MessageHeadFC8800, MessageBagFC8800>((comm, msgRnd, msgRst, timeout, data) =>
+                var sendMessage = new MessageBagBM(0x76, SN, Password);
+                CmdHandler.SendMessageBag(sendMessage, new MessageBagResponseCallback<MessageHeadBM, MessageBagBM>((comm, msgRnd, msgRst, timeout, data) =>
                 {
                     // The callback can fire many times: once per time period group, then once for
-                    // the completion message. A reply with no data is reported as ReqDeviceTimeOut
+                    // the completion message. A reply with no data is reported as Timeout
                     // with a null dictionary.
                     if (msgRnd != null && msgRnd.MessageData.Count > 0)
                     {
                         switch (msgRnd.Head.MsgID)
                         {
-                            case (UInt16)FC8800MessageId.ReadTimeIntervalDataMessage:
+                            case (UInt16)MessageIDBM.RND_BM_0x00001075:
                                 // Item 0 is the group number, unboxed as UInt16 and widened to
                                 // Int32 to serve as the dictionary key.
                                 Int32 key = (UInt16)msgRnd.MessageData[0];
@@ -352,24 +353,24 @@ namespace Selnetix.YKT.Devices
                                 if (!openDoorTimeIntervalDic.ContainsKey(key))
                                     openDoorTimeIntervalDic.Add(key, value);
                                 break;
-                            case (UInt16)FC8800MessageId.ReadTimeIntervalCompleteMessage:
+                            case (UInt16)MessageIDBM.RND_BM_0x00001076:
                                 // The dictionary holds only the groups received before the
                                 // completion message. A device with no groups yields Ok with an
                                 // empty dictionary.
-                                resultAction.Invoke(YKTResultCode.Ok, openDoorTimeIntervalDic);
+                                resultAction.Invoke(YKTResultCode.OK, openDoorTimeIntervalDic);
                                 break;
 
                         }
                     }
                     else
                     {
-                        resultAction.Invoke(YKTResultCode.ReqDeviceTimeOut, null);
+                        resultAction.Invoke(YKTResultCode.Timeout, null);
                     }
                 }), 10000);
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.ReqDeviceConnectError, null);
+                resultAction.Invoke(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -428,9 +429,9 @@ namespace Selnetix.YKT.Devices
             {
                 // Command 0x6D adds the whole holiday list in one message. The single result code
                 // covers the entire list.
-                var downloadHoliday = new MessageBagFC8800(0x6D, SN, Password);
+                var downloadHoliday = new MessageBagBM(0x6D, SN, Password);
                 downloadHoliday.MessageData.Add(holidayList);
-                CmdHandler.SendMessageBag(downloadHoliday, new MessageBagResponseCallback<MessageHeadFC8800, MessageBagFC8800>(
+                CmdHandler.SendMessageBag(downloadHoliday, new MessageBagResponseCallback<MessageHeadBM, MessageBagBM>(
                 (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     // The error is only logged here. The caller still gets the mapped code and
@@ -445,7 +446,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.ReqDeviceConnectError);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -455,8 +456,8 @@ namespace Selnetix.YKT.Devices
             {
                 // Query with no payload. The reply carries two UInt16 values: the holiday count
                 // and the remaining count.
-                var queryNumMessage = new MessageBagFC8800(0x69, SN, Password);
-                CmdHandler.SendMessageBag(queryNumMessage, new MessageBagResponseCallback<MessageHeadFC8800, MessageBagFC8800>(
+                var queryNumMessage = new MessageBagBM(0x69, SN, Password);
+                CmdHandler.SendMessageBag(queryNumMessage, new MessageBagResponseCallback<MessageHeadBM, MessageBagBM>(
                 (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     // Both counts default to 0, so a failed query reports 0 and 0 alongside the
@@ -481,8 +482,8 @@ namespace Selnetix.YKT.Devices
             else
             {
                 // When not connected, the counts are reported as 0 and 0 with
-                // ReqDeviceConnectError.
-                resultAction.Invoke(YKTResultCode.ReqDeviceConnectError, 0, 0);
+                // DeviceOffline.
+                resultAction.Invoke(YKTResultCode.DeviceOffline, 0, 0);
             }
         }
 
@@ -497,9 +498,9 @@ namespace Selnetix.YKT.Devices
             {
                 // Command 0x6E deletes the listed holidays in one message, with one result code
                 // for the whole list.
-                var downloadHoliday = new MessageBagFC8800(0x6E, SN, Password);
+                var downloadHoliday = new MessageBagBM(0x6E, SN, Password);
                 downloadHoliday.MessageData.Add(holidayList);
-                CmdHandler.SendMessageBag(downloadHoliday, new MessageBagResponseCallback<MessageHeadFC8800, MessageBagFC8800>(
+                CmdHandler.SendMessageBag(downloadHoliday, new MessageBagResponseCallback<MessageHeadBM, MessageBagBM>(
                 (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     // Failures are logged with the device's reason text, and the mapped code is
@@ -514,7 +515,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.ReqDeviceConnectError);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Timers;
+using Selnetix.BM.Protocol;
 using Selnetix.FC8800.Protocol;
 using Selnetix.Communication;
 using Selnetix.FC8800.Struct;
@@ -27,7 +28,7 @@ namespace Selnetix.YKT.Devices
             // has returned.
             if (IsConnect)
             {
-                var msgBag = new MessageBagFC8800(107, this.SN, this.Password);
+                var msgBag = new MessageBagBM(107, this.SN, this.Password);
                 CmdHandler.SendMessageBag(msgBag, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     if (!msgRnd.Head.IsSucceeded)
@@ -76,7 +77,7 @@ namespace Selnetix.YKT.Devices
             {
                 // When the device is not connected, the last flag is false, the same value as a
                 // normal 4203 reply. Callers must check the result code before using the list.
-                resultAction(YKTResultCode.YKT_NOT_CONNECT, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
         /// <summary>
@@ -89,7 +90,7 @@ namespace Selnetix.YKT.Devices
             {
                 // This sync overload sends no holiday data. It reports only the result code of the
                 // device's reply.
-                var msgBag = new MessageBagFC8800(106, this.SN, this.Password);
+                var msgBag = new MessageBagBM(106, this.SN, this.Password);
                 CmdHandler.SendMessageBag(msgBag, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     // The result code is passed on with no check of its own. Nothing is logged on
@@ -99,7 +100,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.YKT_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         /// <summary>
@@ -109,37 +110,37 @@ namespace Selnetix.YKT.Devices
         public virtual void Msg0xBL804013Handler(KeyboardInfo keyboardInfo, InterlockingInfo interlockInfo, 
             PersonnelCountInfo perCountInfo, MainEngineInfo mainInfo, ReadCardSoundInfo soundInfo, Action<Dictionary<int, YKTResultCode>> resultAction)
         {
-            // Every setting starts as YKT_ERROR, so any setting that gets no reply is reported to
+            // Every setting starts as Unkown, so any setting that gets no reply is reported to
             // the caller as an error. The keys are the command codes of the five messages sent
             // below.
             Dictionary<int, YKTResultCode> dictResult = new Dictionary<int, YKTResultCode>();
-            dictResult.Add(10, YKTResultCode.YKT_ERROR);
-            dictResult.Add(12, YKTResultCode.YKT_ERROR);
-            dictResult.Add(28, YKTResultCode.YKT_ERROR);
-            dictResult.Add(30, YKTResultCode.YKT_ERROR);
-            dictResult.Add(36, YKTResultCode.YKT_ERROR);
+            dictResult.Add(10, YKTResultCode.Unkown);
+            dictResult.Add(12, YKTResultCode.Unkown);
+            dictResult.Add(28, YKTResultCode.Unkown);
+            dictResult.Add(30, YKTResultCode.Unkown);
+            dictResult.Add(36, YKTResultCode.Unkown);
 
             if (IsConnect)
             {
-                var msgBagKeyboard = new MessageBagFC8800(10, this.SN, this.Password);
+                var msgBagKeyboard = new MessageBagBM(10, this.SN, this.Password);
                 msgBagKeyboard.MessageData.Add(keyboardInfo);
-                var msgBagInterlock = new MessageBagFC8800(12, this.SN, this.Password);
+                var msgBagInterlock = new MessageBagBM(12, this.SN, this.Password);
                 msgBagInterlock.MessageData.Add(interlockInfo);
-                var msgBagPercount = new MessageBagFC8800(28, this.SN, this.Password);
+                var msgBagPercount = new MessageBagBM(28, this.SN, this.Password);
                 msgBagPercount.MessageData.Add(perCountInfo);
-                var msgBagMain = new MessageBagFC8800(30, this.SN, this.Password);
+                var msgBagMain = new MessageBagBM(30, this.SN, this.Password);
                 msgBagMain.MessageData.Add(mainInfo);
-                var msgBagSound = new MessageBagFC8800(36, this.SN, this.Password);
+                var msgBagSound = new MessageBagBM(36, this.SN, this.Password);
                 msgBagSound.MessageData.Add(soundInfo);
 
                 // The five sends are synchronous and run one after another, each waiting up to
                 // 5000 ms. If the device does not respond at all, this call can block the caller
-                // for about 25 seconds. A null return leaves that key at YKT_ERROR.
-                MessageBagFC8800 rtKeyboard = CmdHandler.SendMessageBagWait(msgBagKeyboard, 5000, true);
-                MessageBagFC8800 rtInterlock = CmdHandler.SendMessageBagWait(msgBagInterlock, 5000, true);
-                MessageBagFC8800 rtPercount = CmdHandler.SendMessageBagWait(msgBagPercount, 5000, true);
-                MessageBagFC8800 rtMain = CmdHandler.SendMessageBagWait(msgBagMain, 5000, true);
-                MessageBagFC8800 rtSound= CmdHandler.SendMessageBagWait(msgBagSound, 5000, true);
+                // for about 25 seconds. A null return leaves that key at Unkown.
+                MessageBagBM rtKeyboard = CmdHandler.SendMessageBagWait(msgBagKeyboard, 5000, true);
+                MessageBagBM rtInterlock = CmdHandler.SendMessageBagWait(msgBagInterlock, 5000, true);
+                MessageBagBM rtPercount = CmdHandler.SendMessageBagWait(msgBagPercount, 5000, true);
+                MessageBagBM rtMain = CmdHandler.SendMessageBagWait(msgBagMain, 5000, true);
+                MessageBagBM rtSound= CmdHandler.SendMessageBagWait(msgBagSound, 5000, true);
 
                 if(rtKeyboard != null) dictResult[10] = ResultCodeConverter.ToYKTResultCode(rtKeyboard.Head.ResultCode);
                 if (rtInterlock != null) dictResult[12] = ResultCodeConverter.ToYKTResultCode(rtInterlock.Head.ResultCode);
@@ -168,7 +169,7 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                var msgBag = new MessageBagFC8800(20, this.SN, this.Password);
+                var msgBag = new MessageBagBM(20, this.SN, this.Password);
                 msgBag.MessageData.Add(info);
                 CmdHandler.SendMessageBag(msgBag, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
@@ -177,7 +178,7 @@ namespace Selnetix.YKT.Devices
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
                         Log.WriteLog(string.Format("设备语音播报开关失败 原因：{0}", LanguageManager.GetString(msgRnd.Head.ResultCode)),
-                            LogLevel.Critical);
+                            LogLevel.Error);
                     }
 
                     resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
@@ -185,7 +186,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.YKT_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         /// <summary>
@@ -196,13 +197,13 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                var msgBag = new MessageBagFC8800(21, this.SN, this.Password);
+                var msgBag = new MessageBagBM(21, this.SN, this.Password);
                 CmdHandler.SendMessageBag(msgBag, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
                         Log.WriteLog(string.Format("读取设备语音播报开关失败 原因：{0}", LanguageManager.GetString(msgRnd.Head.ResultCode)),
-                            LogLevel.Critical);
+                            LogLevel.Error);
 
                         // The error is logged at Critical level before the callback runs. The
                         // callback gets null in place of the switch settings.
@@ -219,7 +220,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.YKT_NOT_CONNECT, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
         /// <summary>
@@ -231,16 +232,16 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8800 msgBag = null;
-                // Only ALARM_INPUT and FIREALARM_INPUT map to a command. Any other DeviceAlarmType
-                // leaves msgBag null and is reported as YKT_ERROR without sending anything.
+                MessageBagBM msgBag = null;
+                // Only BanditAlarm and FireFighting map to a command. Any other DeviceAlarmType
+                // leaves msgBag null and is reported as Unkown without sending anything.
                 switch(deviceAlarmType)
                 {
-                    case DeviceAlarmType.ALARM_INPUT:
-                        msgBag = new MessageBagFC8800(43, this.SN, this.Password);
+                    case DeviceAlarmType.BanditAlarm:
+                        msgBag = new MessageBagBM(43, this.SN, this.Password);
                         break;
-                    case DeviceAlarmType.FIREALARM_INPUT:
-                        msgBag = new MessageBagFC8800(46, this.SN, this.Password);
+                    case DeviceAlarmType.FireFighting:
+                        msgBag = new MessageBagBM(46, this.SN, this.Password);
                         break;
                 }
                 if (msgBag != null)
@@ -250,7 +251,7 @@ namespace Selnetix.YKT.Devices
                         if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                         {
                             Log.WriteLog(string.Format("触发报警失败 原因：{0}", LanguageManager.GetString(msgRnd.Head.ResultCode)),
-                                LogLevel.Critical);
+                                LogLevel.Error);
                         }
 
                         resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
@@ -260,12 +261,12 @@ namespace Selnetix.YKT.Devices
                 {
                     // This code means an unsupported alarm type, not a device failure. The request
                     // never reached the device.
-                    resultAction(YKTResultCode.YKT_ERROR);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.YKT_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         /// <summary>
@@ -278,13 +279,13 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8800 msgBag = null;
-                msgBag = new MessageBagFC8800(49, this.SN, this.Password);
+                MessageBagBM msgBag = null;
+                msgBag = new MessageBagBM(49, this.SN, this.Password);
                 msgBag.MessageData.Add(port);
                 // The port is sent as one byte, followed by the alarm type cast to a ushort. The
                 // cast keeps only the low 16 bits of the enum value.
                 msgBag.MessageData.Add((ushort) alarmType);
-                // msgBag was assigned just above, so this test always passes and the YKT_ERROR
+                // msgBag was assigned just above, so this test always passes and the Unkown
                 // branch below never runs.
                 if (msgBag != null)
                 {
@@ -293,7 +294,7 @@ namespace Selnetix.YKT.Devices
                         if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                         {
                             Log.WriteLog(string.Format("解除报警失败 原因：{0}", LanguageManager.GetString(msgRnd.Head.ResultCode)),
-                                LogLevel.Critical);
+                                LogLevel.Error);
                         }
 
                         resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
@@ -301,12 +302,12 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.YKT_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         /// <summary>
@@ -318,16 +319,16 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8800 msgBag = null;
+                MessageBagBM msgBag = null;
                 // The same two alarm types are supported here as in the trigger method, but they
                 // use the clear commands 44 and 47 instead of 43 and 46.
                 switch (deviceAlarmType)
                 {
-                    case DeviceAlarmType.ALARM_INPUT:
-                        msgBag = new MessageBagFC8800(44, this.SN, this.Password);
+                    case DeviceAlarmType.BanditAlarm:
+                        msgBag = new MessageBagBM(44, this.SN, this.Password);
                         break;
-                    case DeviceAlarmType.FIREALARM_INPUT:
-                        msgBag = new MessageBagFC8800(47, this.SN, this.Password);
+                    case DeviceAlarmType.FireFighting:
+                        msgBag = new MessageBagBM(47, this.SN, this.Password);
                         break;
                 }
                 if (msgBag != null)
@@ -337,7 +338,7 @@ namespace Selnetix.YKT.Devices
                         if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                         {
                             Log.WriteLog(string.Format("解除报警失败 原因：{0}", LanguageManager.GetString(msgRnd.Head.ResultCode)),
-                                LogLevel.Critical);
+                                LogLevel.Error);
                         }
 
                         resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
@@ -345,14 +346,14 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    // An unsupported alarm type is reported as YKT_ERROR and nothing is sent to
+                    // An unsupported alarm type is reported as Unkown and nothing is sent to
                     // the device.
-                    resultAction(YKTResultCode.YKT_ERROR);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.YKT_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         /// <summary>
@@ -367,14 +368,14 @@ namespace Selnetix.YKT.Devices
                 // This sends the same command code 10 that the combined parameter setter uses for
                 // the keyboard. Unlike that setter, it replies through an async callback with a
                 // 12000 ms timeout.
-                var msgBag = new MessageBagFC8800(10, this.SN, this.Password);
+                var msgBag = new MessageBagBM(10, this.SN, this.Password);
                 msgBag.MessageData.Add(keyboardInfo);
                 CmdHandler.SendMessageBag(msgBag, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
                         Log.WriteLog(string.Format("设置键盘参数失败 原因：{0}", LanguageManager.GetString(msgRnd.Head.ResultCode)),
-                            LogLevel.Critical);
+                            LogLevel.Error);
                     }
 
                     resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
@@ -382,7 +383,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.YKT_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         /// <summary>
@@ -395,14 +396,14 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 // Command 12 is the same interlock command that the combined setter sends.
-                var msgBag = new MessageBagFC8800(12, this.SN, this.Password);
+                var msgBag = new MessageBagBM(12, this.SN, this.Password);
                 msgBag.MessageData.Add(interlockingInfo);
                 CmdHandler.SendMessageBag(msgBag, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
                         Log.WriteLog(string.Format("设置门互锁参数失败 原因：{0}", LanguageManager.GetString(msgRnd.Head.ResultCode)),
-                            LogLevel.Critical);
+                            LogLevel.Error);
                     }
 
                     resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
@@ -410,7 +411,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.YKT_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         /// <summary>
@@ -423,21 +424,21 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 // Command 28 is the same headcount limit command that the combined setter sends.
-                var msgBag = new MessageBagFC8800(28, this.SN, this.Password);
+                var msgBag = new MessageBagBM(28, this.SN, this.Password);
                 msgBag.MessageData.Add(personnelCountInfo);
                 CmdHandler.SendMessageBag(msgBag, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
                         Log.WriteLog(string.Format("设置全局上限人数失败 原因：{0}", LanguageManager.GetString(msgRnd.Head.ResultCode)),
-                            LogLevel.Critical);
+                            LogLevel.Error);
                     }
                     resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                 }, 12000);
             }
             else
             {
-                resultAction(YKTResultCode.YKT_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
     }

@@ -5,6 +5,7 @@ using System.Text;
 using Selnetix.Comm;
 using Selnetix.Communication;
 using Selnetix.DataStructure;
+using Selnetix.BM.Protocol;
 using Selnetix.FC8800.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.Language;
@@ -16,23 +17,8 @@ namespace Selnetix.YKT.Devices
     /// Talks to one controller, named by SN and Password, and turns each device reply into a
     /// YKTResultCode passed to the caller's callback instead of throwing.
     /// </summary>
-    public class BH804ServerHandler : BaseDeviceServerHandler
+    public partial class BH804ServerHandler : BaseDeviceServerHandler
     {
-        public ServerComHandlerFC8800 CmdHandler { get; set; }
-
-        public string SN { get; set; }
-
-        public string Password { get; set; }
-
-        /// <summary>
-        /// This always returns true, so the DeviceNotConnected branches below run only if a
-        /// subclass overrides it.
-        /// </summary>
-        public override bool IsConnect
-        {
-            get { return true; }
-        }
-
         /// <summary>
         /// Asynchronous: resultAction is called from the send callback once the reply arrives or
         /// the 12000 ms wait ends, not before this method returns.
@@ -41,23 +27,23 @@ namespace Selnetix.YKT.Devices
         {
             if(IsConnect)
             {
-                MessageBagFC8800 messageBagFC8800 = new MessageBagFC8800(30, SN, Password);
+                MessageBagBM messageBagFC8800 = new MessageBagBM(30, SN, Password);
                 messageBagFC8800.MessageData.Add(mainEngineInfo);
-                CmdHandler.SendMessageBag(messageBagFC8800, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool isTimeout, object userData)
+                CmdHandler.SendMessageBag(messageBagFC8800, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool isTimeout, object userData)
                 {
                     // The result code is taken from the reply's head and passed on whether or not
                     // it is an error. Errors are also logged with a localized reason.
-                    ResultCode resultCode = msgRnd.Head.ResultCode;
+                    ResultCodeFC8800 resultCode = msgRnd.Head.ResultCode;
                     if (SUResultCodeHelper.IsError(resultCode))
                     {
-                        Log.WriteLog(string.Format("设置防盗主机参数失败 原因：{0}", LanguageManager.GetString(resultCode)),LogLevel.ERROR);
+                        Log.WriteLog(string.Format("设置防盗主机参数失败 原因：{0}", LanguageManager.GetString(resultCode)),LogLevel.Error);
                     }
                     resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(resultCode));
                 }, 12000, (object)null);
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnected);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -69,21 +55,21 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8800 messageBagFC8800 = new MessageBagFC8800(36, SN, Password);
+                MessageBagBM messageBagFC8800 = new MessageBagBM(36, SN, Password);
                 messageBagFC8800.MessageData.Add(readCardSoundInfo);
-                CmdHandler.SendMessageBag(messageBagFC8800, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool isTimeout, object userData)
+                CmdHandler.SendMessageBag(messageBagFC8800, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool isTimeout, object userData)
                 {
-                    ResultCode resultCode = msgRnd.Head.ResultCode;
+                    ResultCodeFC8800 resultCode = msgRnd.Head.ResultCode;
                     if (SUResultCodeHelper.IsError(resultCode))
                     {
-                        Log.WriteLog(string.Format("定时读卡播报语音消息失败 原因：{0}", LanguageManager.GetString(resultCode)), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("定时读卡播报语音消息失败 原因：{0}", LanguageManager.GetString(resultCode)), LogLevel.Error);
                     }
                     resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(resultCode));
                 }, 12000, (object)null);
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnected);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -94,21 +80,21 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8800 messageBagFC8800 = new MessageBagFC8800(14, SN, Password);
+                MessageBagBM messageBagFC8800 = new MessageBagBM(14, SN, Password);
                 messageBagFC8800.MessageData.Add(fireType);
-                CmdHandler.SendMessageBag(messageBagFC8800, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool isTimeout, object userData)
+                CmdHandler.SendMessageBag(messageBagFC8800, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool isTimeout, object userData)
                 {
-                    ResultCode resultCode = msgRnd.Head.ResultCode;
+                    ResultCodeFC8800 resultCode = msgRnd.Head.ResultCode;
                     if (SUResultCodeHelper.IsError(resultCode))
                     {
-                        Log.WriteLog(string.Format("设置消防报警模式失败 原因：{0}", LanguageManager.GetString(resultCode)),LogLevel.ERROR);
+                        Log.WriteLog(string.Format("设置消防报警模式失败 原因：{0}", LanguageManager.GetString(resultCode)),LogLevel.Error);
                     }
                     resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(resultCode));
                 }, 12000, (object)null);
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnected);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -119,21 +105,21 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8800 messageBagFC8800 = new MessageBagFC8800(26, SN, Password);
+                MessageBagBM messageBagFC8800 = new MessageBagBM(26, SN, Password);
                 messageBagFC8800.MessageData.Add(smogType);
-                CmdHandler.SendMessageBag(messageBagFC8800, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool isTimeout, object userData)
+                CmdHandler.SendMessageBag(messageBagFC8800, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool isTimeout, object userData)
                 {
-                    ResultCode resultCode = msgRnd.Head.ResultCode;
+                    ResultCodeFC8800 resultCode = msgRnd.Head.ResultCode;
                     if (SUResultCodeHelper.IsError(resultCode))
                     {
-                        Log.WriteLog(string.Format("设置烟雾报警模式失败 原因：{0}", LanguageManager.GetString(resultCode)),LogLevel.ERROR);
+                        Log.WriteLog(string.Format("设置烟雾报警模式失败 原因：{0}", LanguageManager.GetString(resultCode)),LogLevel.Error);
                     }
                     resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(resultCode));
                 }, 12000, (object)null);
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnected);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -144,21 +130,21 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8800 messageBagFC8800 = new MessageBagFC8800(16, SN, Password);
+                MessageBagBM messageBagFC8800 = new MessageBagBM(16, SN, Password);
                 messageBagFC8800.MessageData.Add(banditType);
-                CmdHandler.SendMessageBag(messageBagFC8800, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool isTimeout, object userData)
+                CmdHandler.SendMessageBag(messageBagFC8800, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool isTimeout, object userData)
                 {
-                    ResultCode resultCode = msgRnd.Head.ResultCode;
+                    ResultCodeFC8800 resultCode = msgRnd.Head.ResultCode;
                     if (SUResultCodeHelper.IsError(resultCode))
                     {
-                        Log.WriteLog(string.Format("设置匪警报警模式失败 原因：{0}", LanguageManager.GetString(resultCode)),LogLevel.ERROR);
+                        Log.WriteLog(string.Format("设置匪警报警模式失败 原因：{0}", LanguageManager.GetString(resultCode)),LogLevel.Error);
                     }
                     resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(resultCode));
                 }, 12000, (object)null);
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnected);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -172,24 +158,24 @@ namespace Selnetix.YKT.Devices
             // that gets no reply within its wait still shows up as Failed in the result.
             Dictionary<int, YKTResultCode> dictionary = new Dictionary<int, YKTResultCode>
             {
-                {59,YKTResultCode.Failed},
-                {61,YKTResultCode.Failed},
-                {75,YKTResultCode.Failed},
-                {78,YKTResultCode.Failed},
-                {83,YKTResultCode.Failed},
-                {94,YKTResultCode.Failed},
-                {96,YKTResultCode.Failed},
-                {98,YKTResultCode.Failed},
+                {59,YKTResultCode.Unkown},
+                {61,YKTResultCode.Unkown},
+                {75,YKTResultCode.Unkown},
+                {78,YKTResultCode.Unkown},
+                {83,YKTResultCode.Unkown},
+                {94,YKTResultCode.Unkown},
+                {96,YKTResultCode.Unkown},
+                {98,YKTResultCode.Unkown},
             };
             if (IsConnect)
             {
-                MessageBagFC8800 messageBagFC8800_1 = new MessageBagFC8800(58, SN, Password);
-                MessageBagFC8800 messageBagFC8800_2 = new MessageBagFC8800(60, SN, Password);
+                MessageBagBM messageBagFC8800_1 = new MessageBagBM(58, SN, Password);
+                MessageBagBM messageBagFC8800_2 = new MessageBagBM(60, SN, Password);
                 // The read-card and relay settings are kept as lists for all doors and written
                 // back whole. Both lists are read first so that only this door's entry changes and
                 // the other doors keep their current values.
-                MessageBagFC8800 messageBagFC8800_3 = CmdHandler.SendMessageBagWait(messageBagFC8800_1, 5000, true);
-                MessageBagFC8800 messageBagFC8800_4 = CmdHandler.SendMessageBagWait(messageBagFC8800_2, 5000, true);
+                MessageBagBM messageBagFC8800_3 = CmdHandler.SendMessageBagWait(messageBagFC8800_1, 5000, true);
+                MessageBagBM messageBagFC8800_4 = CmdHandler.SendMessageBagWait(messageBagFC8800_2, 5000, true);
                 // The lists are changed and sent back only if both reads returned data. If either
                 // read failed, no write is sent at all.
                 if (messageBagFC8800_3 != null && messageBagFC8800_4 != null && (messageBagFC8800_3.MessageData.Count > 0 && messageBagFC8800_4.MessageData.Count > 0))
@@ -200,43 +186,43 @@ namespace Selnetix.YKT.Devices
                     // method, this path does not check Tag against the list length.
                     rcst[doorObj.Tag - 1] = (ReadCardType)doorObj.ReadCardType;
                     rlt[doorObj.Tag - 1] = (RelayOutputType)doorObj.RelayOutputType;
-                    MessageBagFC8800 messageBagFC8800_5 = new MessageBagFC8800(59, SN, Password);
+                    MessageBagBM messageBagFC8800_5 = new MessageBagBM(59, SN, Password);
                     messageBagFC8800_5.MessageData.Add(rcst);
-                    MessageBagFC8800 messageBagFC8800_6 = new MessageBagFC8800(61, SN, Password);
+                    MessageBagBM messageBagFC8800_6 = new MessageBagBM(61, SN, Password);
                     messageBagFC8800_6.MessageData.Add(rlt);
-                    MessageBagFC8800 messageBagFC8800_7 = new MessageBagFC8800(75, SN, Password);
+                    MessageBagBM messageBagFC8800_7 = new MessageBagBM(75, SN, Password);
                     // Per-door commands carry the door number as a single byte ahead of the value,
                     // so Tag must fit in 0..255.
                     messageBagFC8800_7.MessageData.Add((byte)doorObj.Tag);
                     // The wire value is 16 bits, so OpenDoorSecond must stay within 0..65535 to be
                     // sent unchanged.
                     messageBagFC8800_7.MessageData.Add((ushort)doorObj.OpenDoorSecond);
-                    MessageBagFC8800 messageBagFC8800_8 = new MessageBagFC8800(78, SN, Password);
+                    MessageBagBM messageBagFC8800_8 = new MessageBagBM(78, SN, Password);
                     messageBagFC8800_8.MessageData.Add((byte)doorObj.Tag);
                     messageBagFC8800_8.MessageData.Add(doorObj.UseIllegalCardReadAlarm);
-                    MessageBagFC8800 messageBagFC8800_9 = new MessageBagFC8800(83, SN, Password);
+                    MessageBagBM messageBagFC8800_9 = new MessageBagBM(83, SN, Password);
                     messageBagFC8800_9.MessageData.Add((byte)doorObj.Tag);
                     messageBagFC8800_9.MessageData.Add(doorObj.UseFQH);
-                    MessageBagFC8800 messageBagFC8800_10 = new MessageBagFC8800(94, SN, Password);
+                    MessageBagBM messageBagFC8800_10 = new MessageBagBM(94, SN, Password);
                     messageBagFC8800_10.MessageData.Add((byte)doorObj.Tag);
                     messageBagFC8800_10.MessageData.Add(doorObj.UseSoundMsg);
-                    MessageBagFC8800 messageBagFC8800_11 = new MessageBagFC8800(96, SN, Password);
+                    MessageBagBM messageBagFC8800_11 = new MessageBagBM(96, SN, Password);
                     messageBagFC8800_11.MessageData.Add((byte)doorObj.Tag);
                     messageBagFC8800_11.MessageData.Add(doorObj.UseTogetherReadCardOpenDoor);
-                    MessageBagFC8800 messageBagFC8800_12 = new MessageBagFC8800(98, SN, Password);
+                    MessageBagBM messageBagFC8800_12 = new MessageBagBM(98, SN, Password);
                     messageBagFC8800_12.MessageData.Add((byte)doorObj.Tag);
                     messageBagFC8800_12.MessageData.Add(doorObj.UseKeyboardManager);
                     // The writes go one after another, and each blocks for up to 5000 ms. If the
                     // controller stops answering, all eight can take up to 40 s on the calling
                     // thread.
-                    MessageBagFC8800 messageBagFC8800_13 = CmdHandler.SendMessageBagWait(messageBagFC8800_5, 5000, true);
-                    MessageBagFC8800 messageBagFC8800_14 = CmdHandler.SendMessageBagWait(messageBagFC8800_6, 5000, true);
-                    MessageBagFC8800 messageBagFC8800_15 = CmdHandler.SendMessageBagWait(messageBagFC8800_7, 5000, true);
-                    MessageBagFC8800 messageBagFC8800_16 = CmdHandler.SendMessageBagWait(messageBagFC8800_8, 5000, true);
-                    MessageBagFC8800 messageBagFC8800_17 = CmdHandler.SendMessageBagWait(messageBagFC8800_9, 5000, true);
-                    MessageBagFC8800 messageBagFC8800_18 = CmdHandler.SendMessageBagWait(messageBagFC8800_10, 5000, true);
-                    MessageBagFC8800 messageBagFC8800_19 = CmdHandler.SendMessageBagWait(messageBagFC8800_11, 5000, true);
-                    MessageBagFC8800 messageBagFC8800_20 = CmdHandler.SendMessageBagWait(messageBagFC8800_12, 5000, true);
+                    MessageBagBM messageBagFC8800_13 = CmdHandler.SendMessageBagWait(messageBagFC8800_5, 5000, true);
+                    MessageBagBM messageBagFC8800_14 = CmdHandler.SendMessageBagWait(messageBagFC8800_6, 5000, true);
+                    MessageBagBM messageBagFC8800_15 = CmdHandler.SendMessageBagWait(messageBagFC8800_7, 5000, true);
+                    MessageBagBM messageBagFC8800_16 = CmdHandler.SendMessageBagWait(messageBagFC8800_8, 5000, true);
+                    MessageBagBM messageBagFC8800_17 = CmdHandler.SendMessageBagWait(messageBagFC8800_9, 5000, true);
+                    MessageBagBM messageBagFC8800_18 = CmdHandler.SendMessageBagWait(messageBagFC8800_10, 5000, true);
+                    MessageBagBM messageBagFC8800_19 = CmdHandler.SendMessageBagWait(messageBagFC8800_11, 5000, true);
+                    MessageBagBM messageBagFC8800_20 = CmdHandler.SendMessageBagWait(messageBagFC8800_12, 5000, true);
                     if (messageBagFC8800_13 != null)
                         dictionary[59] = ResultCodeConverter.ToYKTResultCode(messageBagFC8800_13.Head.ResultCode);
                     if (messageBagFC8800_14 != null)
@@ -255,18 +241,18 @@ namespace Selnetix.YKT.Devices
                         dictionary[98] = ResultCodeConverter.ToYKTResultCode(messageBagFC8800_20.Head.ResultCode);
                     // Success here only means the two reads worked. The caller has to check each
                     // dictionary entry, because individual writes may have failed or timed out.
-                    resultAction.Invoke(YKTResultCode.Success, dictionary);
+                    resultAction.Invoke(YKTResultCode.OK, dictionary);
                 }
                 else
                 {
                     // Either read returned nothing or an empty payload, so nothing was written and
                     // no per-command results exist.
-                    resultAction.Invoke(YKTResultCode.InternalError, null);
+                    resultAction.Invoke(YKTResultCode.Unkown, null);
                 }
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnected, null);
+                resultAction.Invoke(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -278,30 +264,30 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8800 messageBagFC8800_1 = new MessageBagFC8800(58, SN, Password);
-                MessageBagFC8800 messageBagFC8800_2 = new MessageBagFC8800(60, SN, Password);
-                MessageBagFC8800 messageBagFC8800_3 = new MessageBagFC8800(74, SN, Password);
+                MessageBagBM messageBagFC8800_1 = new MessageBagBM(58, SN, Password);
+                MessageBagBM messageBagFC8800_2 = new MessageBagBM(60, SN, Password);
+                MessageBagBM messageBagFC8800_3 = new MessageBagBM(74, SN, Password);
                 messageBagFC8800_3.MessageData.Add((byte)doorObj.Tag);
-                MessageBagFC8800 messageBagFC8800_4 = new MessageBagFC8800(79, SN, Password);
+                MessageBagBM messageBagFC8800_4 = new MessageBagBM(79, SN, Password);
                 messageBagFC8800_4.MessageData.Add((byte)doorObj.Tag);
-                MessageBagFC8800 messageBagFC8800_5 = new MessageBagFC8800(82, SN, Password);
+                MessageBagBM messageBagFC8800_5 = new MessageBagBM(82, SN, Password);
                 messageBagFC8800_5.MessageData.Add((byte)doorObj.Tag);
-                MessageBagFC8800 messageBagFC8800_6 = new MessageBagFC8800(95, SN, Password);
+                MessageBagBM messageBagFC8800_6 = new MessageBagBM(95, SN, Password);
                 messageBagFC8800_6.MessageData.Add((byte)doorObj.Tag);
-                MessageBagFC8800 messageBagFC8800_7 = new MessageBagFC8800(97, SN, Password);
+                MessageBagBM messageBagFC8800_7 = new MessageBagBM(97, SN, Password);
                 messageBagFC8800_7.MessageData.Add((byte)doorObj.Tag);
-                MessageBagFC8800 messageBagFC8800_8 = new MessageBagFC8800(99, SN, Password);
+                MessageBagBM messageBagFC8800_8 = new MessageBagBM(99, SN, Password);
                 messageBagFC8800_8.MessageData.Add((byte)doorObj.Tag);
                 // The eight reads block one after another, each for up to 5000 ms, which is 40 s
                 // at worst.
-                MessageBagFC8800 messageBagFC8800_9 = CmdHandler.SendMessageBagWait(messageBagFC8800_1, 5000, true);
-                MessageBagFC8800 messageBagFC8800_10 = CmdHandler.SendMessageBagWait(messageBagFC8800_2, 5000, true);
-                MessageBagFC8800 messageBagFC8800_11 = CmdHandler.SendMessageBagWait(messageBagFC8800_3, 5000, true);
-                MessageBagFC8800 messageBagFC8800_12 = CmdHandler.SendMessageBagWait(messageBagFC8800_4, 5000, true);
-                MessageBagFC8800 messageBagFC8800_13 = CmdHandler.SendMessageBagWait(messageBagFC8800_5, 5000, true);
-                MessageBagFC8800 messageBagFC8800_14 = CmdHandler.SendMessageBagWait(messageBagFC8800_6, 5000, true);
-                MessageBagFC8800 messageBagFC8800_15 = CmdHandler.SendMessageBagWait(messageBagFC8800_7, 5000, true);
-                MessageBagFC8800 messageBagFC8800_16 = CmdHandler.SendMessageBagWait(messageBagFC8800_8, 5000, true);
+                MessageBagBM messageBagFC8800_9 = CmdHandler.SendMessageBagWait(messageBagFC8800_1, 5000, true);
+                MessageBagBM messageBagFC8800_10 = CmdHandler.SendMessageBagWait(messageBagFC8800_2, 5000, true);
+                MessageBagBM messageBagFC8800_11 = CmdHandler.SendMessageBagWait(messageBagFC8800_3, 5000, true);
+                MessageBagBM messageBagFC8800_12 = CmdHandler.SendMessageBagWait(messageBagFC8800_4, 5000, true);
+                MessageBagBM messageBagFC8800_13 = CmdHandler.SendMessageBagWait(messageBagFC8800_5, 5000, true);
+                MessageBagBM messageBagFC8800_14 = CmdHandler.SendMessageBagWait(messageBagFC8800_6, 5000, true);
+                MessageBagBM messageBagFC8800_15 = CmdHandler.SendMessageBagWait(messageBagFC8800_7, 5000, true);
+                MessageBagBM messageBagFC8800_16 = CmdHandler.SendMessageBagWait(messageBagFC8800_8, 5000, true);
                 // The type check protects the cast below if the reply holds some other kind of
                 // payload.
                 if (messageBagFC8800_9 != null && messageBagFC8800_9.MessageData.Count > 0 && messageBagFC8800_9.MessageData[0] is List<ReadCardType>)
@@ -353,12 +339,12 @@ namespace Selnetix.YKT.Devices
                 }
                 // Success is reported even when some or all reads failed, in which case doorObj
                 // still has its incoming values.
-                resultAction.Invoke(YKTResultCode.Success, doorObj);
+                resultAction.Invoke(YKTResultCode.OK, doorObj);
             }
             else
             {
                 // doorObj is returned unchanged so the caller still has an object to work with.
-                resultAction.Invoke(YKTResultCode.DeviceNotConnected, doorObj);
+                resultAction.Invoke(YKTResultCode.DeviceOffline, doorObj);
             }
         }
 
@@ -388,27 +374,27 @@ namespace Selnetix.YKT.Devices
                                 (ReadCardValidataMode) item.Mode));
                         }
                     }
-                    MessageBagFC8800 messageBagFC8800 = new MessageBagFC8800(69, SN, Password);
+                    MessageBagBM messageBagFC8800 = new MessageBagBM(69, SN, Password);
                     messageBagFC8800.MessageData.Add((byte)doorObj.Tag);
                     messageBagFC8800.MessageData.Add(readCardValidataInfo);
-                    CmdHandler.SendMessageBag(messageBagFC8800, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+                    CmdHandler.SendMessageBag(messageBagFC8800, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
                     {
                         // Unlike the other asynchronous handlers, this one checks the timeout flag
-                        // and reports InternalError on timeout. It also logs nothing on failure.
+                        // and reports Unkown on timeout. It also logs nothing on failure.
                         if (!timeout)
                             resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                         else
-                            resultAction.Invoke(YKTResultCode.InternalError);
+                            resultAction.Invoke(YKTResultCode.Unkown);
                     }, 12000, (object)null);
                 }
                 else
                 {
-                    resultAction.Invoke(YKTResultCode.NoTimeIntervalInfoConfig);
+                    resultAction.Invoke(YKTResultCode.ParamsError);
                 }
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnected);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
     }

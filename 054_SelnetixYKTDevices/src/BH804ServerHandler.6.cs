@@ -1,13 +1,11 @@
 using Selnetix.Config;
-using Selnetix.Config.Guid.Tables;
 using Selnetix.Mellatro.Struct;
-using Selnetix.Mellatro.Struct.SyncData;
 using Selnetix.DataStructure;
 using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.YKT;
 using Selnetix.YKT.Comm;
-using Selnetix.YKT.Comm.Message;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -22,7 +20,7 @@ namespace Selnetix.YKT.Devices
         {
             if (this.IsConnect)
             {
-                var msg = new FC8800.Protocol.MessageBagFC8800(93, this.SN, this.Password);
+                var msg = new MessageBagBM(93, this.SN, this.Password);
                 msg.MessageData.Add((byte)doorObj.Tag);
 
                 this.CmdHandler.SendMessageBag(msg, (comm, msgRnd, msgRst, timeout, data) =>
@@ -57,15 +55,15 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        // A timeout is reported as a converted Failed code, while a real reply
+                        // A timeout is reported as the converted 无应答 code, while a real reply
                         // passes on the device's own result code.
-                        resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.Failed), doorObj);
+                        resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答), doorObj);
                     }
                 }, 12000);
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnect, doorObj);
+                resultAction.Invoke(YKTResultCode.DeviceOffline, doorObj);
             }
         }
         #endregion
@@ -94,7 +92,7 @@ namespace Selnetix.YKT.Devices
                 info02.AutoRegisterOrder = (byte)doorObj.UseAutoRegisterOrder;
 
                 //消防联动开门间隔 校验方式
-                var msg = new FC8800.Protocol.MessageBagFC8800(77, this.SN, this.Password);
+                var msg = new MessageBagBM(77, this.SN, this.Password);
                 // The door is addressed by Tag cast to a byte; a Tag above 255 wraps and would
                 // select a different door.
                 msg.MessageData.Add((byte)doorObj.Tag);
@@ -102,28 +100,28 @@ namespace Selnetix.YKT.Devices
                 msg.MessageData.Add((FC8800.Struct.CheckMode)doorObj.CheckMode);
 
                 //胁迫码使用 胁迫报警再入 报警方式
-                var msg2 = new FC8800.Protocol.MessageBagFC8800(80, this.SN, this.Password);
+                var msg2 = new MessageBagBM(80, this.SN, this.Password);
                 msg2.MessageData.Add((byte)doorObj.Tag);
                 msg2.MessageData.Add(doorObj.UseDuressAlarmPassword);
                 msg2.MessageData.Add(doorObj.DuressPasswrod);
                 msg2.MessageData.Add((FC8800.Struct.AlarmMode)doorObj.DuressAlarmMode);
 
                 //超时 继电器类型
-                var msg3 = new FC8800.Protocol.MessageBagFC8800(85, this.SN, this.Password);
+                var msg3 = new MessageBagBM(85, this.SN, this.Password);
                 // The timeout and relay settings go as one struct whose Port field carries the
                 // door, not as a leading door byte as in the other commands.
                 msg3.MessageData.Add(info01);
 
                 //全卡 自动再入 反潜回
-                var msg4 = new FC8800.Protocol.MessageBagFC8800(90, this.SN, this.Password);
+                var msg4 = new MessageBagBM(90, this.SN, this.Password);
                 msg4.MessageData.Add(info02);
 
-                // Each command code starts as ParamError, so a send that returns null (no reply
-                // within 5000 ms) shows up as ParamError for that code in the dictionary.
-                dic.Add(77, YKTResultCode.ParamError);
-                dic.Add(80, YKTResultCode.ParamError);
-                dic.Add(85, YKTResultCode.ParamError);
-                dic.Add(90, YKTResultCode.ParamError);
+                // Each command code starts as ParamsError, so a send that returns null (no reply
+                // within 5000 ms) shows up as ParamsError for that code in the dictionary.
+                dic.Add(77, YKTResultCode.ParamsError);
+                dic.Add(80, YKTResultCode.ParamsError);
+                dic.Add(85, YKTResultCode.ParamsError);
+                dic.Add(90, YKTResultCode.ParamsError);
 
                 // The four writes are sent one after another and each blocks for up to 5000 ms, so
                 // a device that never answers holds this call for about 20 seconds.
@@ -152,12 +150,12 @@ namespace Selnetix.YKT.Devices
                 // The overall code is Success whenever the device is connected, even if some or
                 // all sub-commands failed; callers must check each entry in the dictionary to
                 // learn which settings were applied.
-                resultAction.Invoke(YKTResultCode.Success, dic);
+                resultAction.Invoke(YKTResultCode.OK, dic);
 
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnect, null);
+                resultAction.Invoke(YKTResultCode.DeviceOffline, null);
             }
         }
         #endregion
@@ -165,30 +163,30 @@ namespace Selnetix.YKT.Devices
         #region  获取访问控制器某扇门的超时，继电器类型和全卡出门等索引为52
         public virtual void Msg0xBL804040Handler(BHCommDoor doorObj, System.Action<YKTResultCode, BHCommDoor> resultAction)
         {
-            // Every sub-command starts as ParamError and is overwritten only when its reply
+            // Every sub-command starts as ParamsError and is overwritten only when its reply
             // arrives with enough fields, so a missing or short reply keeps the whole read marked
             // as failed.
             Dictionary<int, YKTResultCode> dic = new Dictionary<int, YKTResultCode>();
-            dic.Add(76, YKTResultCode.ParamError);
-            dic.Add(81, YKTResultCode.ParamError);
-            dic.Add(84, YKTResultCode.ParamError);
-            dic.Add(91, YKTResultCode.ParamError);
+            dic.Add(76, YKTResultCode.ParamsError);
+            dic.Add(81, YKTResultCode.ParamsError);
+            dic.Add(84, YKTResultCode.ParamsError);
+            dic.Add(91, YKTResultCode.ParamsError);
             if (this.IsConnect)
             {
                 //消防联动开门间隔 校验方式
-                var msg = new FC8800.Protocol.MessageBagFC8800(76, this.SN, this.Password);
+                var msg = new MessageBagBM(76, this.SN, this.Password);
                 msg.MessageData.Add((byte)doorObj.Tag);
 
                 //胁迫码使用 胁迫报警再入 报警方式
-                var msg2 = new FC8800.Protocol.MessageBagFC8800(81, this.SN, this.Password);
+                var msg2 = new MessageBagBM(81, this.SN, this.Password);
                 msg2.MessageData.Add((byte)doorObj.Tag);
 
                 //超时 继电器类型
-                var msg3 = new FC8800.Protocol.MessageBagFC8800(84, this.SN, this.Password);
+                var msg3 = new MessageBagBM(84, this.SN, this.Password);
                 msg3.MessageData.Add((byte)doorObj.Tag);
 
                 //全卡 自动再入 反潜回
-                var msg4 = new FC8800.Protocol.MessageBagFC8800(91, this.SN, this.Password);
+                var msg4 = new MessageBagBM(91, this.SN, this.Password);
                 msg4.MessageData.Add((byte)doorObj.Tag);
 
                 // Same sequential blocking as the write path: up to four waits of 5000 ms each
@@ -256,21 +254,21 @@ namespace Selnetix.YKT.Devices
 
                 }
                 // The caller gets Success only when none of the four sub-results is an error;
-                // otherwise ParamError is reported even if some fields were already filled into
+                // otherwise ParamsError is reported even if some fields were already filled into
                 // doorObj.
                 if (dic.Values.Count(c => YKTResultCodeHelper.IsError(c)) == 0)
                 {
-                    resultAction.Invoke(YKTResultCode.Success, doorObj);
+                    resultAction.Invoke(YKTResultCode.OK, doorObj);
                 }
                 else
                 {
-                    resultAction.Invoke(YKTResultCode.ParamError, doorObj);
+                    resultAction.Invoke(YKTResultCode.ParamsError, doorObj);
                 }
                 
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnect, doorObj);
+                resultAction.Invoke(YKTResultCode.DeviceOffline, doorObj);
             }
         }
         #endregion
@@ -281,7 +279,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect)
             {
                 //消防联动开门间隔 校验方式
-                var msg = new FC8800.Protocol.MessageBagFC8800(77, this.SN, this.Password);
+                var msg = new MessageBagBM(77, this.SN, this.Password);
                 msg.MessageData.Add((byte)doorObj.Tag);
                 msg.MessageData.Add(doorObj.UseRepeatCardInterval);
                 msg.MessageData.Add((FC8800.Struct.CheckMode)doorObj.CheckMode);
@@ -295,7 +293,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnect);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -306,7 +304,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect)
             {
                 //胁迫码使用 胁迫报警再入 报警方式
-                var msg = new FC8800.Protocol.MessageBagFC8800(80, this.SN, this.Password);
+                var msg = new MessageBagBM(80, this.SN, this.Password);
                 msg.MessageData.Add((byte)doorObj.Tag);
                 msg.MessageData.Add(doorObj.UseDuressAlarmPassword);
                 msg.MessageData.Add(doorObj.DuressPasswrod);
@@ -319,7 +317,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnect);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -337,7 +335,7 @@ namespace Selnetix.YKT.Devices
                 info.TimeoutSecond = (ushort)doorObj.TimeoutSecond;
                 info.RelayOutput = (FC8800.Struct.RelayOutputTypeV2)doorObj.RelayOutputTypeV2;
 
-                var msg = new FC8800.Protocol.MessageBagFC8800(85, this.SN, this.Password);
+                var msg = new MessageBagBM(85, this.SN, this.Password);
                 msg.MessageData.Add(info); ;
                 this.CmdHandler.SendMessageBag(msg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -346,7 +344,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnect);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -363,7 +361,7 @@ namespace Selnetix.YKT.Devices
                 info.UseAutoRegister = doorObj.UseAutoRegister;
                 info.AutoRegisterOrder = (byte)doorObj.UseAutoRegisterOrder;
 
-                var msg = new FC8800.Protocol.MessageBagFC8800(90, this.SN, this.Password);
+                var msg = new MessageBagBM(90, this.SN, this.Password);
                 msg.MessageData.Add(info); ;
                 this.CmdHandler.SendMessageBag(msg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -372,7 +370,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnect);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -382,7 +380,7 @@ namespace Selnetix.YKT.Devices
         {
             if (this.IsConnect)
             {
-                var msg = new FC8800.Protocol.MessageBagFC8800(100, this.SN, this.Password);
+                var msg = new MessageBagBM(100, this.SN, this.Password);
                 msg.MessageData.Add((byte)doorObj.Tag);
                 // The manager password travels with the door number; the device's result code is
                 // passed on unchanged.
@@ -395,7 +393,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnect);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -405,7 +403,7 @@ namespace Selnetix.YKT.Devices
         {
             if (this.IsConnect)
             {
-                var msg = new FC8800.Protocol.MessageBagFC8800(102, this.SN, this.Password);
+                var msg = new MessageBagBM(102, this.SN, this.Password);
                 msg.MessageData.Add((byte)doorObj.Tag);
                 // The int settings are cast to protocol enums so the message builder can encode
                 // them by type; an int with no matching member is still passed on as that raw
@@ -420,7 +418,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnect);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -430,7 +428,7 @@ namespace Selnetix.YKT.Devices
         {
             if (this.IsConnect)
             {
-                var msg = new FC8800.Protocol.MessageBagFC8800(104, this.SN, this.Password);
+                var msg = new MessageBagBM(104, this.SN, this.Password);
                 msg.MessageData.Add((byte)doorObj.Tag);
                 msg.MessageData.Add((FC8800.Struct.BrushCardMode)doorObj.BrushCardMode);
                 msg.MessageData.Add((FC8800.Struct.FQHCheck)doorObj.FQHCheck);
@@ -442,7 +440,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnect);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -452,7 +450,7 @@ namespace Selnetix.YKT.Devices
         {
             if (this.IsConnect)
             {
-                var msg = new FC8800.Protocol.MessageBagFC8800(138, this.SN, this.Password);
+                var msg = new MessageBagBM(138, this.SN, this.Password);
                 msg.MessageData.Add((byte)doorObj.Tag);
                 // The mode is followed by the two swipe counts, A then B, and this order fixes
                 // where each value goes in the message.
@@ -467,7 +465,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.DeviceNotConnect);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
         #endregion

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Selnetix.Communication;
 using Selnetix.Comm;
 using Selnetix.YKT.Comm;
-using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.DataStructure;
 using Selnetix.FC8800.Struct;
 
@@ -20,27 +20,27 @@ namespace Selnetix.YKT.Devices
 		{
 			if (this.IsConnect)
 			{
-				var cmd = new MessageBagFC8800(139, SN, Password);
+				var cmd = new MessageBagBM(139, SN, Password);
 				cmd.MessageData.Add((byte)doorObj.Tag);
 				// The door's Tag is sent as a single byte, so it has to fit in 0 to 255.
-				this.CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				this.CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 				{
 					if (msgRnd != null && msgRnd.MessageData.Count > 3)
 					{
 						// Only bytes 1 to 3 are read; the length check above keeps this to replies
 						// carrying at least four data items, and any shorter or missing reply is
-						// reported as TimeExpired.
+						// reported as Timeout.
 						doorObj.OpenDoorValidMode = (int)msgRnd.MessageData[1];//开门有效方式
 						doorObj.BrushCardCountToA = Convert.ToUInt32(msgRnd.MessageData[2]);//刷卡次数转门A
 						doorObj.BrushCardCountToB = Convert.ToUInt32(msgRnd.MessageData[3]);//刷卡次数转门B
 						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), doorObj);
 					}
 					else
-						resultAction(YKTResultCode.TimeExpired, doorObj);
+						resultAction(YKTResultCode.Timeout, doorObj);
 				}, TimeOutMillSec);
 			}
 			else
-				resultAction(YKTResultCode.NetworkBroken, doorObj);
+				resultAction(YKTResultCode.DeviceOffline, doorObj);
 		}
 
 		/// <summary>
@@ -67,7 +67,7 @@ namespace Selnetix.YKT.Devices
 						fh.IsUse = isAdd;
 						// The door whose identity matches mainDoorIdentity becomes the parent and
 						// every other door in the list becomes a child of the main device.
-						fh.Hypotaxis = (item.Identity == mainDoorIdentity) ? HypotaxisType.Parent : HypotaxisType.Child;
+						fh.Hypotaxis = (item.Identity == mainDoorIdentity) ? HypotaxisType.MainEngine : HypotaxisType.Slave;
 						fh.SN = mainDev.SN;
 						fh.IP = mainDev.IP;
 						fh.Port = mainDev.UdpListenPort;
@@ -76,16 +76,16 @@ namespace Selnetix.YKT.Devices
 					{
 						fh.Identity = (byte)item.Tag;
 						fh.IsUse = isAdd;
-						fh.Hypotaxis = HypotaxisType.Child;
+						fh.Hypotaxis = HypotaxisType.Slave;
 						fh.SN = "0000000000000000";
 						fh.IP = "0.0.0.0";
 						// The port still comes from the main device on removal, so mainDev must
 						// not be null in either branch.
 						fh.Port = mainDev.UdpListenPort;
 					}
-					var cmd = new MessageBagFC8800(142, SN, Password);
+					var cmd = new MessageBagBM(142, SN, Password);
 					cmd.MessageData.Add(fh);
-					CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+					CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 					{
 						YKTResultCode result = ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode);
 						if (result.IsOK())
@@ -97,11 +97,11 @@ namespace Selnetix.YKT.Devices
 				{
 					// This runs only after every door has been accepted, so an empty doorList
 					// reports Success without sending anything.
-					resultAction(YKTResultCode.Success);
+					resultAction(YKTResultCode.OK);
 				});
 			}
 			else
-				resultAction(YKTResultCode.NetworkBroken);
+				resultAction(YKTResultCode.DeviceOffline);
 		}
 
 		/// <summary>
@@ -121,13 +121,13 @@ namespace Selnetix.YKT.Devices
 					AreaFQHFunctionInfo fh = new AreaFQHFunctionInfo();
 					fh.Identity = (byte)item.Tag;
 					fh.IsUse = isAdd;
-					fh.Hypotaxis = (item.Identity == mainDoorIdentity) ? HypotaxisType.Parent : HypotaxisType.Child;
+					fh.Hypotaxis = (item.Identity == mainDoorIdentity) ? HypotaxisType.MainEngine : HypotaxisType.Slave;
 					fh.SN = mainDev.SN;
 					fh.IP = mainDev.IP;
 					fh.Port = mainDev.UdpListenPort;
-					var cmd = new MessageBagFC8800(144, SN, Password);
+					var cmd = new MessageBagBM(144, SN, Password);
 					cmd.MessageData.Add(fh);
-					CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+					CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 					{
 						YKTResultCode result = ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode);
 						if (result.IsOK())
@@ -137,11 +137,11 @@ namespace Selnetix.YKT.Devices
 					}, TimeOutMillSec);
 				}, () =>
 				{
-					resultAction(YKTResultCode.Success);
+					resultAction(YKTResultCode.OK);
 				});
 			}
 			else
-				resultAction(YKTResultCode.NetworkBroken);
+				resultAction(YKTResultCode.DeviceOffline);
 		}
 
 		/// <summary>
@@ -154,8 +154,8 @@ namespace Selnetix.YKT.Devices
 			if (this.IsConnect)
 			{
 				List<PwdInfo> pwdList = new List<PwdInfo>();
-				var cmd = new MessageBagFC8800(113, SN, Password);
-				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				var cmd = new MessageBagBM(113, SN, Password);
+				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 				{
 					if (msgRnd != null && msgRnd.MessageData.Count > 1)
 					{
@@ -178,15 +178,15 @@ namespace Selnetix.YKT.Devices
 						device.PasswordList = new List<PasswordInfo>();
 						// Passwords arrive as numbers and are stored as decimal strings, the same
 						// form the update handlers parse back with uint.Parse.
-						pwdList.ForEach(c => device.PasswordList.Add(new PasswordInfo() { Authorize = (BHAuthorizeCode)c.Authority, Password = c.Password.ToString() }));
+						pwdList.ForEach(c => device.PasswordList.Add(new PasswordInfo() { Authorize = (int)c.Authority, Password = c.Password.ToString() }));
 						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), device);
 					}
 					else
-						resultAction(YKTResultCode.OperationFailed, device);
+						resultAction(YKTResultCode.OperatorFaild, device);
 				}, 12 * 1000);
 			}
 			else
-				resultAction(YKTResultCode.NetworkBroken, device);
+				resultAction(YKTResultCode.DeviceOffline, device);
 		}
 
 		/// <summary>
@@ -202,8 +202,8 @@ namespace Selnetix.YKT.Devices
 				// Each stored password must be a decimal string that fits in a uint, or uint.Parse
 				// throws before anything is sent.
 				devObj.PasswordList.ForEach(c => pwdInfo.Add(new PwdInfo() { Authority = (byte)c.Authorize, Password = uint.Parse(c.Password) }));
-				var cmd = new MessageBagFC8800(112, SN, Password);
-				var setCmd = new MessageBagFC8800(115, SN, Password);
+				var cmd = new MessageBagBM(112, SN, Password);
+				var setCmd = new MessageBagBM(115, SN, Password);
 				setCmd.MessageData.Add(pwdInfo);
 				// Command 112 is sent and awaited first, for at most five seconds; the password
 				// list in command 115 is sent only if the device reports success.
@@ -211,7 +211,7 @@ namespace Selnetix.YKT.Devices
 
 				if (rstMsg != null && rstMsg.Head.IsSucceeded)
 				{
-					CmdHandler.SendMessageBag(setCmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+					CmdHandler.SendMessageBag(setCmd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 					{
 						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
 					}, TimeOutMillSec);
@@ -219,7 +219,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction(YKTResultCode.NetworkBroken);
+				resultAction(YKTResultCode.DeviceOffline);
 			}
 		}
 
@@ -236,20 +236,20 @@ namespace Selnetix.YKT.Devices
 				// Each password string must parse as a uint; for example "123456" is sent as the
 				// number 123456 with its authority byte.
 				devObj.PasswordList.ForEach(c => pwdInfo.Add(new PwdInfo() { Authority = (byte)c.Authorize, Password = uint.Parse(c.Password) }));
-				var cmd = new MessageBagFC8800(116, SN, Password);
+				var cmd = new MessageBagBM(116, SN, Password);
 				cmd.MessageData.Add(pwdInfo);
-				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 				{
-					// A timeout is reported as TimeExpired, and only a reply received in time is
+					// A timeout is reported as Timeout, and only a reply received in time is
 					// turned into a result code.
 					if (!timeout)
 						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
 					else
-						resultAction(YKTResultCode.TimeExpired);
+						resultAction(YKTResultCode.Timeout);
 				}, TimeOutMillSec);
 			}
 			else
-				resultAction(YKTResultCode.NetworkBroken);
+				resultAction(YKTResultCode.DeviceOffline);
 		}
 
 		/// <summary>
@@ -265,48 +265,48 @@ namespace Selnetix.YKT.Devices
 			{
 				#region switch doorAction
 				// Zero marks an action with no matching command, so any DoorAction not listed
-				// below is answered with CommandNotSupport.
+				// below is answered with MsgUnsupported.
 				int cmdTag = 0;
 				switch (doorAction)
 				{
-					case DoorAction.Close:
-						// Each door action maps to its own command number: Close is 62, Open 64,
-						// LongOpen 65, and the watchman open and close are 66 and 67.
+					case DoorAction.OpenDoor:
+						// Each door action maps to its own command number: OpenDoor is 62,
+						// NormallyOpen 64, CloseDoor 65, and Lock and Unlock are 66 and 67.
 						cmdTag = 62;
 						break;
-					case DoorAction.Open:
+					case DoorAction.NormallyOpen:
 						cmdTag = 64;
 						break;
-					case DoorAction.LongOpen:
+					case DoorAction.CloseDoor:
 						cmdTag = 65;
 						break;
-					case DoorAction.OpenByWatchman:
+					case DoorAction.Lock:
 						cmdTag = 66;
 						break;
-					case DoorAction.CloseByWatchman:
+					case DoorAction.Unlock:
 						cmdTag = 67;
 						break;
 				}
 				#endregion
 				if (cmdTag != 0)
 				{
-					var cmd = new MessageBagFC8800((byte)cmdTag, SN, Password);
+					var cmd = new MessageBagBM((byte)cmdTag, SN, Password);
 					// The door state bytes go out as given, so the caller decides which doors the
 					// command applies to.
 					cmd.MessageData.Add(doorState);
-					CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+					CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 					{
 						if (!timeout)
 							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
 						else
-							resultAction(YKTResultCode.TimeExpired);
+							resultAction(YKTResultCode.Timeout);
 					}, TimeOutMillSec);
 				}
 				else
-					resultAction(YKTResultCode.CommandNotSupport);
+					resultAction(YKTResultCode.MsgUnsupported);
 			}
 			else
-				resultAction(YKTResultCode.NetworkBroken);
+				resultAction(YKTResultCode.DeviceOffline);
 		}
 
 		/// <summary>
@@ -317,8 +317,8 @@ namespace Selnetix.YKT.Devices
 		{
 			if (this.IsConnect)
 			{
-				var cmd = new MessageBagFC8800(120, SN, Password);
-				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				var cmd = new MessageBagBM(120, SN, Password);
+				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 				{
 					if (!timeout)
 					{
@@ -331,14 +331,14 @@ namespace Selnetix.YKT.Devices
 							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), item);
 						}
 						else
-							resultAction(YKTResultCode.OperationFailed, null);
+							resultAction(YKTResultCode.OperatorFaild, null);
 					}
 					else
-						resultAction(YKTResultCode.TimeExpired, null);
+						resultAction(YKTResultCode.Timeout, null);
 				}, TimeOutMillSec);
 			}
 			else
-				resultAction(YKTResultCode.NetworkBroken, null);
+				resultAction(YKTResultCode.DeviceOffline, null);
 		}
 
 		/// <summary>
@@ -350,20 +350,20 @@ namespace Selnetix.YKT.Devices
 		{
 			if (this.IsConnect)
 			{
-				var cmd = new MessageBagFC8800(121, SN, Password);
+				var cmd = new MessageBagBM(121, SN, Password);
 				// The area type selects which authorization total the device counts; only the
 				// result code comes back to the caller.
 				cmd.MessageData.Add(areaType);
-				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 				{
 					if (!timeout)
 						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
 					else
-						resultAction(YKTResultCode.TimeExpired);
+						resultAction(YKTResultCode.Timeout);
 				}, TimeOutMillSec);
 			}
 			else
-				resultAction(YKTResultCode.NetworkBroken);
+				resultAction(YKTResultCode.DeviceOffline);
 		}
 
 		/// <summary>
@@ -376,10 +376,10 @@ namespace Selnetix.YKT.Devices
 			if (this.IsConnect)
 			{
 				List<AuthorizeCardInfo> authorizeList = new List<AuthorizeCardInfo>();
-				var cmd = new MessageBagFC8800(122, SN, Password);
+				var cmd = new MessageBagBM(122, SN, Password);
 				cmd.MessageData.Add(areaType);
 				int index = 0;
-				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 				{
 					if (!timeout)
 					{
@@ -392,18 +392,18 @@ namespace Selnetix.YKT.Devices
 							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), authorizeList);
 						}
 						else
-							resultAction(YKTResultCode.OperationFailed, null);
+							resultAction(YKTResultCode.OperatorFaild, null);
 					}
 					else
 					{
 						//超时未结束
-						resultAction(YKTResultCode.TimeExpired, null);
+						resultAction(YKTResultCode.Timeout, null);
 					}
 				}, TimeOutMillSec);
 			}
 			else
 			{
-				resultAction(YKTResultCode.NetworkBroken, null);
+				resultAction(YKTResultCode.DeviceOffline, null);
 			}
 		}
 
@@ -416,9 +416,9 @@ namespace Selnetix.YKT.Devices
 		{
 			if (this.IsConnect)
 			{
-				var cmd = new MessageBagFC8800(124, SN, Password);
+				var cmd = new MessageBagBM(124, SN, Password);
 				cmd.MessageData.Add(cardNo);
-				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data)
+				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 				{
 					if (!timeout)
 					{
@@ -429,11 +429,11 @@ namespace Selnetix.YKT.Devices
 						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), item);
 					}
 					else
-						resultAction(YKTResultCode.TimeExpired, null);
+						resultAction(YKTResultCode.Timeout, null);
 				}, TimeOutMillSec);
 			}
 			else
-				resultAction(YKTResultCode.NetworkBroken, null);
+				resultAction(YKTResultCode.DeviceOffline, null);
 		}
 	}
 }

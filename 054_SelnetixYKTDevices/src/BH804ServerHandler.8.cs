@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selnetix.Communication;
 using Selnetix.Comm;
-using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.YKT.Comm;
 using Selnetix.DataStructure;
@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Devices
                 // sequence stalls and finishedAction never fires.
                 CommFunction.AsynForeachList(tmpAuthorizeList, (item10AuthorizeList, nextAction) =>
                 {
-                    MessageBagFC8800 authorizeMsg = new MessageBagFC8800(0x7D, SN, Password);
+                    MessageBagBM authorizeMsg = new MessageBagBM(0x7D, SN, Password);
                     authorizeMsg.MessageData.Add(item10AuthorizeList);
                     CmdHandler.SendMessageBag(authorizeMsg, (comm, msgRnd, msgRst, timeout, data) =>
                     {
@@ -75,7 +75,7 @@ namespace Selnetix.YKT.Devices
                                 // The result code comes from the reply header, so a batch the
                                 // controller refused is still reported here and the loop still
                                 // moves on.
-                                resultAction(ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadFC8800>)msgRnd).Head.ResultCode), item10AuthorizeList, errorList);
+                                resultAction(ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadBM>)msgRnd).Head.ResultCode), item10AuthorizeList, errorList);
                                 nextAction();
                             }
                             else
@@ -92,7 +92,7 @@ namespace Selnetix.YKT.Devices
                             // controller gave no per-card answer.
                             errorList.AddRange(item10AuthorizeList);
                             Log.WriteLog(String.Format("授权失败个数 {0}", errorList.Count), LogLevel.Error);
-                            resultAction(YKTResultCode.YKTERR_DEVICE_TIMEOUT, item10AuthorizeList, errorList);
+                            resultAction(YKTResultCode.Timeout, item10AuthorizeList, errorList);
                             nextAction();
                         }
                     }, TimeOutMillSec);
@@ -100,15 +100,24 @@ namespace Selnetix.YKT.Devices
                 {
                     // Reports success once all batches are done, even when some failed; callers
                     // must check errorList for the cards that did not take.
-                    finishedAction(YKTResultCode.YKTR_SUCCESS, errorList);
+                    finishedAction(YKTResultCode.OK, errorList);
                 });
             }
             else
             {
                 // Not connected: nothing is sent and the error list passed is null, not empty.
-                finishedAction(YKTResultCode.YKTERR_DEVICE_NOTCONNECT, null);
+                finishedAction(YKTResultCode.DeviceOffline, null);
             }
         }
+        /// <summary>
+        /// 脱网授权(10条分包): the V3 send without source records; resultAction gets the final
+        /// code and the cards the controller rejected.
+        /// </summary>
+        public virtual void Msg0xBL804060Handler(List<AuthorizeCardInfo> authorizeList, Action<YKTResultCode, List<AuthorizeCardInfo>> resultAction)
+        {
+            Msg0xBL804060HandlerV3(new List<CardAuthorize>(), authorizeList, resultAction);
+        }
+
         /// <summary>
         /// Same batched send as Msg0xBL804060HandlerV2 without per-batch callbacks; only the final
         /// error list is reported.
@@ -129,7 +138,7 @@ namespace Selnetix.YKT.Devices
 
                 CommFunction.AsynForeachList(tmpAuthorizeList, (item10AuthorizeList, nextAction) =>
                 {
-                    MessageBagFC8800 authorizeMsg = new MessageBagFC8800(0x7D, SN, Password);
+                    MessageBagBM authorizeMsg = new MessageBagBM(0x7D, SN, Password);
                     authorizeMsg.MessageData.Add(item10AuthorizeList);
                     CmdHandler.SendMessageBag(authorizeMsg, (comm, msgRnd, msgRst, timeout, data) =>
                     {
@@ -170,13 +179,13 @@ namespace Selnetix.YKT.Devices
                     }, TimeOutMillSec);
                 }, () =>
                 {
-                    finishedAction(YKTResultCode.YKTR_SUCCESS, errorList);
+                    finishedAction(YKTResultCode.OK, errorList);
                 });
             }
             else
             {
                 // Not connected: the error list passed is null, not empty.
-                finishedAction(YKTResultCode.YKTERR_DEVICE_NOTCONNECT, null);
+                finishedAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -188,7 +197,7 @@ namespace Selnetix.YKT.Devices
             // Sends the whole card list in one message with no batching.
             if (IsConnect)
             {
-                MessageBagFC8800 authorizeMsg = new MessageBagFC8800(0x7E, SN, Password);
+                MessageBagBM authorizeMsg = new MessageBagBM(0x7E, SN, Password);
                 authorizeMsg.MessageData.Add(cardList);
                 CmdHandler.SendMessageBag(authorizeMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -196,17 +205,17 @@ namespace Selnetix.YKT.Devices
                     {
                         // The reply is cast without a null check, so a non-timeout reply must
                         // carry a message.
-                        resultAction(ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadFC8800>)msgRnd).Head.ResultCode));
+                        resultAction(ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadBM>)msgRnd).Head.ResultCode));
                     }
                     else
                     {
-                        resultAction(YKTResultCode.YKTERR_DEVICE_TIMEOUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, TimeOutMillSec);
             }
             else
             {
-                resultAction(YKTResultCode.YKTERR_DEVICE_NOTCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -239,7 +248,7 @@ namespace Selnetix.YKT.Devices
 
                 // File download is three steps in order: 0x7F starts it, 0x80 sends each batch,
                 // 0x82 stores the file. If the start step times out, no batch is sent.
-                MessageBagFC8800 bagPartOne = new MessageBagFC8800(0x7F, SN, Password);
+                MessageBagBM bagPartOne = new MessageBagBM(0x7F, SN, Password);
                 CmdHandler.SendMessageBag(bagPartOne, (comm, msgRnd, msgRst, timeout, data) =>
                     {
                         if (!timeout)
@@ -251,7 +260,7 @@ namespace Selnetix.YKT.Devices
                                 // Unlike the direct send, the error list is fresh for each batch,
                                 // so resultAction receives only this batch's failures.
                                 List<AuthorizeCardInfo> errorAuthorizeList = new List<AuthorizeCardInfo>();
-                                MessageBagFC8800 bagPartTwo = new MessageBagFC8800(0x80, SN, Password);
+                                MessageBagBM bagPartTwo = new MessageBagBM(0x80, SN, Password);
                                 bagPartTwo.MessageData.Add(index);
                                 bagPartTwo.MessageData.Add(item10AuthorizeList);
                                 CmdHandler.SendMessageBag(bagPartTwo, (comm2, msgRnd2, msgRst2, timeout2, data2) =>
@@ -276,29 +285,29 @@ namespace Selnetix.YKT.Devices
 
                                     // The result code comes from the start reply (msgRnd), not
                                     // this batch's reply, so it is the same for every batch.
-                                    resultAction(ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadFC8800>)msgRnd).Head.ResultCode), item10AuthorizeList, errorAuthorizeList);
+                                    resultAction(ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadBM>)msgRnd).Head.ResultCode), item10AuthorizeList, errorAuthorizeList);
 
                                     nextAction();
                                 }, TimeOutMillSec);
                             }, () =>
                             {
                                 //第三部分 转储
-                                MessageBagFC8800 bagPartThree = new MessageBagFC8800(0x82, SN, Password);
+                                MessageBagBM bagPartThree = new MessageBagBM(0x82, SN, Password);
                                 // Waits up to 5000 ms for the store step, but its result is not
                                 // checked; success is reported whatever the controller answers.
                                 CmdHandler.SendMessageBagWait(bagPartThree, 5000, true);
-                                finishedAction(YKTResultCode.YKTR_SUCCESS);
+                                finishedAction(YKTResultCode.OK);
                             });
                         }
                         else
                         {
-                            finishedAction(YKTResultCode.YKTERR_DEVICE_TIMEOUT);
+                            finishedAction(YKTResultCode.Timeout);
                         }
                     }, TimeOutMillSec);
             }
             else
             {
-                finishedAction(YKTResultCode.YKTERR_DEVICE_NOTCONNECT);
+                finishedAction(YKTResultCode.DeviceOffline);
             }
         }
         /// <summary>
@@ -328,7 +337,7 @@ namespace Selnetix.YKT.Devices
                     tmpAuthorizeList.Add(authorizeItemList);
                 }
 
-                MessageBagFC8800 bagPartOne = new MessageBagFC8800(0x7F, SN, Password);
+                MessageBagBM bagPartOne = new MessageBagBM(0x7F, SN, Password);
                 CmdHandler.SendMessageBag(bagPartOne, (comm, msgRnd, msgRst, timeout, data) =>
                     {
                         if (!timeout)
@@ -338,7 +347,7 @@ namespace Selnetix.YKT.Devices
                             CommFunction.AsynForeachList(tmpAuthorizeList, (item10AuthorizeList, nextAction) =>
                             {
                                 List<AuthorizeCardInfo> errorAuthorizeList = new List<AuthorizeCardInfo>();
-                                MessageBagFC8800 bagPartTwo = new MessageBagFC8800(0x80, SN, Password);
+                                MessageBagBM bagPartTwo = new MessageBagBM(0x80, SN, Password);
                                 bagPartTwo.MessageData.Add(index);
                                 bagPartTwo.MessageData.Add(item10AuthorizeList);
                                 CmdHandler.SendMessageBag(bagPartTwo, (comm2, msgRnd2, msgRst2, timeout2, data2) =>
@@ -363,22 +372,22 @@ namespace Selnetix.YKT.Devices
                             }, () =>
                             {
                                 //第三部分 转储
-                                MessageBagFC8800 bagPartThree = new MessageBagFC8800(0x82, SN, Password);
+                                MessageBagBM bagPartThree = new MessageBagBM(0x82, SN, Password);
                                 // Store step result is not checked; success is always reported
                                 // once the start step did not time out.
                                 CmdHandler.SendMessageBagWait(bagPartThree, 5000, true);
-                                finishedAction(YKTResultCode.YKTR_SUCCESS);
+                                finishedAction(YKTResultCode.OK);
                             });
                         }
                         else
                         {
-                            finishedAction(YKTResultCode.YKTERR_DEVICE_TIMEOUT);
+                            finishedAction(YKTResultCode.Timeout);
                         }
                     }, TimeOutMillSec);
             }
             else
             {
-                finishedAction(YKTResultCode.YKTERR_DEVICE_NOTCONNECT);
+                finishedAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -390,7 +399,7 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 // Waits 2000 ms rather than TimeOutMillSec for the clock reply.
-                MessageBagFC8800 authorizeMsg = new MessageBagFC8800(0x35, SN, Password);
+                MessageBagBM authorizeMsg = new MessageBagBM(0x35, SN, Password);
                 CmdHandler.SendMessageBag(authorizeMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (!timeout)
@@ -400,24 +409,24 @@ namespace Selnetix.YKT.Devices
                             // The first data item is cast straight to DateTime, so the reply
                             // parser must put a DateTime there.
                             DateTime dt = (DateTime)msgRnd.MessageData[0];
-                            resultAction(ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadFC8800>)msgRnd).Head.ResultCode), dt);
+                            resultAction(ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadBM>)msgRnd).Head.ResultCode), dt);
                         }
                         else
                         {
                             // An empty reply returns DateTime.MinValue with the header's result
                             // code, so callers must check the time as well as the code.
-                            resultAction(ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadFC8800>)msgRnd).Head.ResultCode), DateTime.MinValue);
+                            resultAction(ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadBM>)msgRnd).Head.ResultCode), DateTime.MinValue);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.YKTERR_DEVICE_TIMEOUT, DateTime.MinValue);
+                        resultAction(YKTResultCode.Timeout, DateTime.MinValue);
                     }
                 }, 2000);
             }
             else
             {
-                resultAction(YKTResultCode.YKTERR_DEVICE_NOTCONNECT, DateTime.MinValue);
+                resultAction(YKTResultCode.DeviceOffline, DateTime.MinValue);
             }
         }
 
@@ -428,7 +437,7 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8800 authorizeMsg = new MessageBagFC8800(0x36, SN, Password);
+                MessageBagBM authorizeMsg = new MessageBagBM(0x36, SN, Password);
                 // Sets the controller's clock to this machine's local time at the moment of
                 // sending.
                 authorizeMsg.MessageData.Add(System.DateTime.Now);
@@ -436,17 +445,17 @@ namespace Selnetix.YKT.Devices
                 {
                     if (!timeout)
                     {
-                        resultAction(ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadFC8800>)msgRnd).Head.ResultCode));
+                        resultAction(ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadBM>)msgRnd).Head.ResultCode));
                     }
                     else
                     {
-                        resultAction(YKTResultCode.YKTERR_DEVICE_TIMEOUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, TimeOutMillSec);
             }
             else
             {
-                resultAction(YKTResultCode.YKTERR_DEVICE_NOTCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
     }

@@ -1,6 +1,7 @@
 using Selnetix.Communication;
 using Selnetix.Comm;
 using Selnetix.DataStructure;
+using Selnetix.BM.Protocol;
 using Selnetix.FC8800.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.YKT.Comm;
@@ -10,7 +11,7 @@ using System.Linq;
 
 namespace Selnetix.YKT.Devices
 {
-    public class BH804ServerHandler : BaseDeviceServerHandler
+    public partial class BH804ServerHandler : BaseDeviceServerHandler
     {
         private const ushort MsgIdGetSyncTime = 38;
         private const ushort MsgIdGetRecordHandleInfoList = 131;
@@ -24,45 +25,19 @@ namespace Selnetix.YKT.Devices
         private const ushort MsgIdGetRecordHandleInfoAck = 4232;
         private const ushort MsgIdGetRecordHandleInfoFinishAck = 4233;
 
-        public ServerComHandlerFC8800 CmdHandler { get; set; }
-
-        /// <summary>
-        /// 12000 ms is the wait applied to each command. Most handlers below pass the same literal,
-        /// so changing it here changes only the sync-time command.
-        /// </summary>
-        protected override int TimeOutMillSec
-        {
-            get
-            {
-                return 12000;
-            }
-        }
-
-        public string SN { get; set; }
-
-        public string Password { get; set; }
-
-        public override bool IsConnect
-        {
-            get
-            {
-                return base.IsConnect;
-            }
-        }
-
         public virtual void Msg0xBL804065Handler(Action<YKTResultCode> resultAction)
         {
-            // Every command checks the connection first and reports DEVICE_CLOSE at once, without
+            // Every command checks the connection first and reports DeviceOffline at once, without
             // sending anything.
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DEVICE_CLOSE);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
 
-            MessageBagFC8800 msgRnd = new MessageBagFC8800(MsgIdGetSyncTime,
+            MessageBagBM msgRnd = new MessageBagBM(MsgIdGetSyncTime,
                 SN, Password);
-            // A timeout is reported as DEVICE_REMOTE_NO_RESPONSE. Any answer is passed through as
+            // A timeout is reported as Timeout. Any answer is passed through as
             // the device's own result code.
             CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
                 if (!timeout)
@@ -71,9 +46,9 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DEVICE_REMOTE_NO_RESPONSE);
+                    resultAction(YKTResultCode.Timeout);
                 }
-            }, TimeOutMillSec);
+            }, 12000);
         }
 
         public virtual void Msg0xBL804066Handler(Action<YKTResultCode, List<RecordHandleInfo>> resultAction)
@@ -81,14 +56,14 @@ namespace Selnetix.YKT.Devices
             if (!IsConnect)
             {
                 // When the connection is closed, the list passed back is null rather than empty.
-                resultAction(YKTResultCode.DEVICE_CLOSE, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
                 return;
             }
 
             // The list starts empty, not null, so a reply or timeout with no data still returns an
             // empty list.
             List<RecordHandleInfo> handleInfoList = new List<RecordHandleInfo>();
-            MessageBagFC8800 msgRnd = new MessageBagFC8800(MsgIdGetRecordHandleInfoList,
+            MessageBagBM msgRnd = new MessageBagBM(MsgIdGetRecordHandleInfoList,
                 SN, Password);
             CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
                 if (!timeout)
@@ -103,7 +78,7 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DEVICE_REMOTE_NO_RESPONSE, handleInfoList);
+                    resultAction(YKTResultCode.Timeout, handleInfoList);
                 }
             }, 12000);
         }
@@ -112,11 +87,11 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DEVICE_CLOSE);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
 
-            MessageBagFC8800 msgRnd = new MessageBagFC8800(MsgIdClearAllRecordHandleInfo,
+            MessageBagBM msgRnd = new MessageBagBM(MsgIdClearAllRecordHandleInfo,
                 SN, Password);
             CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
                 if (!timeout)
@@ -125,7 +100,7 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DEVICE_REMOTE_NO_RESPONSE);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, 12000);
         }
@@ -138,11 +113,11 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DEVICE_CLOSE);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
 
-            MessageBagFC8800 msgRnd = new MessageBagFC8800(MsgIdClearRecordHandleInfo,
+            MessageBagBM msgRnd = new MessageBagBM(MsgIdClearRecordHandleInfo,
                 SN, Password);
 
             msgRnd.MessageData.Add(moduleType);
@@ -154,7 +129,7 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DEVICE_REMOTE_NO_RESPONSE);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, 12000);
         }
@@ -167,11 +142,11 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DEVICE_CLOSE);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
 
-            MessageBagFC8800 msgRnd = new MessageBagFC8800(MsgIdClearRecordHandleInfoV2,
+            MessageBagBM msgRnd = new MessageBagBM(MsgIdClearRecordHandleInfoV2,
                 SN, Password);
 
             msgRnd.MessageData.Add(moduleType);
@@ -184,7 +159,7 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DEVICE_REMOTE_NO_RESPONSE);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, 12000);
         }
@@ -196,11 +171,11 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DEVICE_CLOSE);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
 
-            MessageBagFC8800 msgRnd = new MessageBagFC8800(MsgIdClearAllRecordHandleInfoV2,
+            MessageBagBM msgRnd = new MessageBagBM(MsgIdClearAllRecordHandleInfoV2,
                 SN, Password);
             msgRnd.MessageData.Add(handleInfo);
             CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
@@ -210,7 +185,7 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DEVICE_REMOTE_NO_RESPONSE);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, 12000);
         }
@@ -223,7 +198,7 @@ namespace Selnetix.YKT.Devices
                 // IsBusy is cleared here too, so a handler that was busy from an earlier transfer
                 // does not stay busy when the link is down.
                 IsBusy = false;
-                resultAction(YKTResultCode.DEVICE_CLOSE, null, true);
+                resultAction(YKTResultCode.DeviceOffline, null, true);
                 return;
             }
 
@@ -233,7 +208,7 @@ namespace Selnetix.YKT.Devices
             // transfer as finished.
             bool isReceiveFinish = true;
             List<BaseRecordHandle> resultList = new List<BaseRecordHandle>();
-            MessageBagFC8800 msgRnd = new MessageBagFC8800(MsgIdGetRecordHandleInfo,
+            MessageBagBM msgRnd = new MessageBagBM(MsgIdGetRecordHandleInfo,
                 SN, Password);
             // moduleType, order and count are added in this order. The list passed to the message
             // keeps this order.
@@ -282,7 +257,7 @@ namespace Selnetix.YKT.Devices
                 else
                 {
                     this.IsBusy = false;
-                    resultAction(YKTResultCode.DEVICE_REMOTE_NO_RESPONSE, null, isReceiveFinish);
+                    resultAction(YKTResultCode.Timeout, null, isReceiveFinish);
                 }
             }, 12000);
         }
@@ -291,7 +266,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DEVICE_CLOSE);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
 
@@ -301,7 +276,7 @@ namespace Selnetix.YKT.Devices
             for (var groupNum = 1; groupNum <= 5; groupNum++)
             {
                 var openDoorInfo = new MutilCardOpenDoorInfoByAB();
-                openDoorInfo.GroupType = GroupType.MJKZQ_A;
+                openDoorInfo.GroupType = GroupType.GroupA;
                 openDoorInfo.GroupNum = (byte)groupNum;
                 openDoorInfo.CardNoList = new List<uint>();
                 infoList.Add(openDoorInfo);
@@ -310,7 +285,7 @@ namespace Selnetix.YKT.Devices
             for (var groupNum = 1; groupNum <= 20; groupNum++)
             {
                 var openDoorInfo = new MutilCardOpenDoorInfoByAB();
-                openDoorInfo.GroupType = GroupType.MJKZQ_B;
+                openDoorInfo.GroupType = GroupType.GroupB;
                 openDoorInfo.GroupNum = (byte)groupNum;
                 openDoorInfo.CardNoList = new List<uint>();
                 infoList.Add(openDoorInfo);
@@ -343,7 +318,7 @@ namespace Selnetix.YKT.Devices
             // accepts the previous one.
             infoList.AsynForeachList(
                 (MutilCardOpenDoorInfoByAB item, Action next) => {
-                    MessageBagFC8800 msgRnd = new MessageBagFC8800(MsgIdSetMutilOpenDoorInfoByAB,
+                    MessageBagBM msgRnd = new MessageBagBM(MsgIdSetMutilOpenDoorInfoByAB,
                          SN, Password);
                     msgRnd.MessageData.Add(item);
                     CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
@@ -361,7 +336,7 @@ namespace Selnetix.YKT.Devices
                         }
                     }, 12000);
                 }, () => {
-                    resultAction(YKTResultCode.Successfully);
+                    resultAction(YKTResultCode.OK);
                 });
         }
 
@@ -370,7 +345,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DEVICE_CLOSE, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
                 return;
             }
 
@@ -378,13 +353,13 @@ namespace Selnetix.YKT.Devices
 
             // Reads cover groups 1–5 of each type, so 10 requests are made in total.
             Dictionary<byte, List<byte>> groupDict = new Dictionary<byte, List<byte>>();
-            groupDict.Add((byte)GroupType.MJKZQ_A, new List<byte>() {1,2,3,4,5});
-            groupDict.Add((byte)GroupType.MJKZQ_B, new List<byte>() { 1, 2, 3, 4, 5 });
+            groupDict.Add((byte)GroupType.GroupA, new List<byte>() {1,2,3,4,5});
+            groupDict.Add((byte)GroupType.GroupB, new List<byte>() { 1, 2, 3, 4, 5 });
 
 
             Action<byte, byte, Action<YKTResultCode, BLMutilCardOpenDoorInfoByAB>> excuteAction =
                 (byte groupType, byte groupNum, Action<YKTResultCode, BLMutilCardOpenDoorInfoByAB> resultInfoAction) => {
-                MessageBagFC8800 msgRnd = new MessageBagFC8800(MsgIdGetMutilOpenDoorInfoByAB,
+                MessageBagBM msgRnd = new MessageBagBM(MsgIdGetMutilOpenDoorInfoByAB,
                     SN, Password);
                 msgRnd.MessageData.Add(groupType);
                 msgRnd.MessageData.Add(groupNum);
@@ -406,7 +381,7 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultInfoAction(YKTResultCode.DEVICE_REMOTE_NO_RESPONSE, null);
+                        resultInfoAction(YKTResultCode.Timeout, null);
                     }
                 }, 12000);
             };
@@ -438,7 +413,7 @@ namespace Selnetix.YKT.Devices
                     // The door's group list is replaced as a whole, not merged, so the door keeps
                     // only the groups read here.
                     doorObj.MutilCardOpenDoorInfoByABList = resultInfoList;
-                    resultAction(YKTResultCode.Successfully, doorObj);
+                    resultAction(YKTResultCode.OK, doorObj);
                 });
         }
     }

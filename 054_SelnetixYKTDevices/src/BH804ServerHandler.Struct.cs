@@ -6,6 +6,7 @@ using Selnetix.DataStructure;
 using Selnetix.YKT.Comm;
 using Selnetix.FC8800.Struct;
 using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 
 namespace Selnetix.YKT.Devices
 {
@@ -24,7 +25,7 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 //构建交互包
-                MessageBagFC8800 Msg = new MessageBagFC8800(FC8800CmdTag.ReadReaderVerifyTime_Ask, SN, Password);
+                MessageBagBM Msg = new MessageBagBM(MessageIDBM.RST_BM_0x00000044, SN, Password);
 
                 // The door's Tag is cast to byte and sent as the port number, so it is expected to
                 // fit in 0 to 255.
@@ -33,7 +34,7 @@ namespace Selnetix.YKT.Devices
                 // The reply wait is 12 seconds (1000 * 12 ms). Both the timeout path and the reply
                 // path run inside this callback.
                 CmdHandler.SendMessageBag(Msg,
-                (Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data) =>
+                (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data) =>
                 {
 
                     if (!timeout)
@@ -71,14 +72,14 @@ namespace Selnetix.YKT.Devices
                                 list.Add(convert);
                             }
                             doorObj.ReadCardValidataTimeList = list;
-                            resultAction(YKTResultCode.Normal, doorObj);
+                            resultAction(YKTResultCode.OK, doorObj);
                         }
                     }
                     else
                     {
-                        // A timeout is reported as the converted Unknow code. The door object is
+                        // A timeout is reported as the converted 无应答 code. The door object is
                         // returned without its list being changed.
-                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.Unknow), doorObj);
+                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答), doorObj);
                     }
                 },
                 1000 * 12, null);
@@ -87,7 +88,7 @@ namespace Selnetix.YKT.Devices
             {
                 // When not connected, nothing is sent and the callback runs at once on the
                 // caller's thread.
-                resultAction(YKTResultCode.NotConnect, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
         #endregion
@@ -121,10 +122,10 @@ namespace Selnetix.YKT.Devices
                     tiInfo.EndTime = info.EndTime;
                     doorWorkModeInfo.TimeIntervalList.Add(tiInfo);
                 }
-                MessageBagFC8800 Msg = new MessageBagFC8800(FC8800CmdTag.WriteDoorWorkTimeRange_Ask, SN, Password);
+                MessageBagBM Msg = new MessageBagBM(MessageIDBM.RST_BM_0x00000047, SN, Password);
                 Msg.MessageData.Add(doorWorkModeInfo);
                 CmdHandler.SendMessageBag(Msg,
-                (Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data) =>
+                (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data) =>
                 {
                     // The device result code in the reply header is passed through unchanged in
                     // meaning. The timeout flag is not checked separately here.
@@ -134,7 +135,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NotConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -151,12 +152,12 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 //构建交互包
-                MessageBagFC8800 Msg = new MessageBagFC8800(FC8800CmdTag.ReadDoorWorkTimeRange_Ask, SN, Password);
+                MessageBagBM Msg = new MessageBagBM(MessageIDBM.RST_BM_0x00000046, SN, Password);
 
                 Msg.MessageData.Add((byte)doorObj.Tag);
 
                 CmdHandler.SendMessageBag(Msg,
-                (Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data) =>
+                (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data) =>
                 {
 
                     if (!timeout)
@@ -202,14 +203,14 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.Unknow), doorObj);
+                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答), doorObj);
                     }
                 },
                 1000 * 12, null);
             }
             else
             {
-                resultAction(YKTResultCode.NotConnect, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
         #endregion
@@ -238,10 +239,10 @@ namespace Selnetix.YKT.Devices
                     tiInfo.EndTime = info.EndTime;
                     lockedInfo.TimeIntervalList.Add(tiInfo);
                 }
-                MessageBagFC8800 Msg = new MessageBagFC8800(FC8800CmdTag.WriteLockDoorTimeRange_Ask, SN, Password);
+                MessageBagBM Msg = new MessageBagBM(MessageIDBM.RST_BM_0x00000048, SN, Password);
                 Msg.MessageData.Add(lockedInfo);
                 CmdHandler.SendMessageBag(Msg,
-                (Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data) =>
+                (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data) =>
                 {
                     resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                 },
@@ -249,7 +250,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NotConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -266,10 +267,10 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 //构建交互包
-                MessageBagFC8800 Msg = new MessageBagFC8800(FC8800CmdTag.ReadLockDoorTimeRange_Ask, SN, Password);
+                MessageBagBM Msg = new MessageBagBM(MessageIDBM.RST_BM_0x00000049, SN, Password);
                 Msg.MessageData.Add((byte)doorObj.Tag);
                 CmdHandler.SendMessageBag(Msg,
-                (Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data) =>
+                (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data) =>
                 {
                     if (!timeout)
                     {
@@ -307,14 +308,14 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.Unknow), doorObj);
+                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答), doorObj);
                     }
                 },
                 1000 * 12, null);
             }
             else
             {
-                resultAction(YKTResultCode.NotConnect, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
         #endregion
@@ -346,10 +347,10 @@ namespace Selnetix.YKT.Devices
                     tiInfo.EndTime = info.EndTime;
                     goOutDoorSwitchInfo.IntervalTimeInfoList.Add(tiInfo);
                 }
-                MessageBagFC8800 Msg = new MessageBagFC8800(FC8800CmdTag.WriteExitButtonTimeRange_Ask, SN, Password);
+                MessageBagBM Msg = new MessageBagBM(MessageIDBM.RST_BM_0x00000057, SN, Password);
                 Msg.MessageData.Add(goOutDoorSwitchInfo);
                 CmdHandler.SendMessageBag(Msg,
-                (Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data) =>
+                (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data) =>
                 {
                     resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                 },
@@ -357,7 +358,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NotConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -374,12 +375,12 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 //构建交互包
-                MessageBagFC8800 Msg = new MessageBagFC8800(FC8800CmdTag.ReadExitButtonTimeRange_Ask, SN, Password);
+                MessageBagBM Msg = new MessageBagBM(MessageIDBM.RST_BM_0x00000056, SN, Password);
 
                 Msg.MessageData.Add((byte)doorObj.Tag);
 
                 CmdHandler.SendMessageBag(Msg,
-                (Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data) =>
+                (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data) =>
                 {
 
                     if (!timeout)
@@ -418,14 +419,14 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.Unknow), doorObj);
+                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答), doorObj);
                     }
                 },
                 1000 * 12, null);
             }
             else
             {
-                resultAction(YKTResultCode.NotConnect, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
         #endregion
@@ -454,10 +455,10 @@ namespace Selnetix.YKT.Devices
                     tiInfo.EndTime = info.EndTime;
                     doorSensorAlarmInfo.IntervalTimeInfoList.Add(tiInfo);
                 }
-                MessageBagFC8800 Msg = new MessageBagFC8800(FC8800CmdTag.WriteDoorInductorTimeRange_Ask, SN, Password);
+                MessageBagBM Msg = new MessageBagBM(MessageIDBM.RST_BM_0x00000059, SN, Password);
                 Msg.MessageData.Add(doorSensorAlarmInfo);
                 CmdHandler.SendMessageBag(Msg,
-                (Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data) =>
+                (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data) =>
                 {
                     resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                 },
@@ -465,7 +466,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NotConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -482,10 +483,10 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 //构建交互包
-                MessageBagFC8800 Msg = new MessageBagFC8800(FC8800CmdTag.ReadDoorInductorTimeRange_Ask, SN, Password);
+                MessageBagBM Msg = new MessageBagBM(MessageIDBM.RST_BM_0x00000058, SN, Password);
                 Msg.MessageData.Add((byte)doorObj.Tag);
                 CmdHandler.SendMessageBag(Msg,
-                (Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data) =>
+                (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data) =>
                 {
                     if (!timeout)
                     {
@@ -525,14 +526,14 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.Unknow), doorObj);
+                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答), doorObj);
                     }
                 },
                 1000 * 12, null);
             }
             else
             {
-                resultAction(YKTResultCode.NotConnect, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
         #endregion
@@ -571,7 +572,7 @@ namespace Selnetix.YKT.Devices
                     mutilCards.Add(household);
                 }
                 // The device is given all ten groups. Any group number from 1 to 10 that the
-                // caller did not supply is added with Mode None, so that group is cleared on the
+                // caller did not supply is added with Mode 0, so that group is cleared on the
                 // device. If the caller already has ten or more entries, no padding is done.
                 if (mutilCards.Count < 10)
                 {
@@ -585,7 +586,7 @@ namespace Selnetix.YKT.Devices
                         {
                             var add = new MutilCardOpenDoorInfo();
                             add.GroupNum = (byte)i;
-                            add.Mode = MutilCardMode.None;
+                            add.Mode = (MutilCardMode)0;
                             mutilCards.Add(add);
                         }
                     }
@@ -595,10 +596,10 @@ namespace Selnetix.YKT.Devices
                 {
                     // A new message is built for each group because each write carries exactly one
                     // group.
-                    MessageBagFC8800 Msg = new MessageBagFC8800(FC8800CmdTag.WriteDoorCombinaMember_Ask, SN, Password);
+                    MessageBagBM Msg = new MessageBagBM(MessageIDBM.RST_BM_0x0000005C, SN, Password);
                     Msg.MessageData.Add(t);
                     CmdHandler.SendMessageBag(Msg,
-                    (Communicator<MessageHeadFC8800, MessageBagFC8800> comm, MessageBagFC8800 msgRnd, MessageBagFC8800 msgRst, bool timeout, object data) =>
+                    (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data) =>
                     {
                         // This must be called on every reply path, or the sequence stops and
                         // resultAction never fires.
@@ -606,11 +607,11 @@ namespace Selnetix.YKT.Devices
 
                     },
                     1000 * 12, null);
-                }, () => { resultAction(YKTResultCode.Normal); });
+                }, () => { resultAction(YKTResultCode.OK); });
             }
             else
             {
-                resultAction(YKTResultCode.NotConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion

@@ -3,7 +3,7 @@ using System.Text;
 using Selnetix.YKT;
 using Selnetix.Comm;
 using Selnetix.YKT.Comm;
-using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.DataStructure;
 using Selnetix.Config;
@@ -58,7 +58,7 @@ namespace Selnetix.YKT.Devices
         /// <summary>
         /// 命令行的服务管理
         /// </summary>
-        public ServerComHandlerFC8800 CmdHandler { get; set; }
+        public ServerComHandlerBM CmdHandler { get; set; }
 
         /// <summary>
         /// 保活时间
@@ -132,10 +132,10 @@ namespace Selnetix.YKT.Devices
                 {
 
                     if (!CmdHandler.IsTcpOpen)
-                        return DeviceState.DownLine;
-                    return DeviceState.Normal;
+                        return DeviceState.Offline;
+                    return DeviceState.Online;
                 }
-                return DeviceState.DownLine;
+                return DeviceState.Offline;
 
             }
         }
@@ -149,7 +149,7 @@ namespace Selnetix.YKT.Devices
             //清除之前绑定的这个处理程序的方法
             if (CmdHandler != null)
             {
-                CmdHandler.TcpClient.MessageBagReceived -= new EventHandler<MessageBagEventArgs<MessageHeadFC8800, MessageBagFC8800>>(TcpClient_MessageBagReceived);
+                CmdHandler.TcpClient.MessageBagReceived -= new EventHandler<MessageBagEventArgs<MessageHeadBM, MessageBagBM>>(TcpClient_MessageBagReceived);
                 CmdHandler.TcpClient.Closed -= new EventHandler<EventArgs>(TcpClient_Closed);
                 CmdHandler.TcpClient.Opened -= new EventHandler<EventArgs>(TcpClient_Opened);
             }
@@ -158,7 +158,7 @@ namespace Selnetix.YKT.Devices
             BHCommDevice tmpBLDevice = device as BHCommDevice;
             // Only device types 205, 206 and 207 with TcpMode 1 take the already-open handler from
             // BHClientManager by serial number; every other device dials out through
-            // ServerManagerFC8800 by IP and ServerPort.
+            // ServerManagerBM by IP and ServerPort.
             if (tmpBLDevice.TcpMode == 1 && ((int)device.ObjectType == 205 ||  //梯禁模块
                                              (int)device.ObjectType == 206 || //开关量模块
                                              (int)device.ObjectType == 207))  //BL410T微型卡读写器
@@ -171,8 +171,8 @@ namespace Selnetix.YKT.Devices
                 {
                     // Removing before adding keeps exactly one subscription, so a repeated Connect
                     // on the same handler does not deliver each message twice.
-                    CmdHandler.TcpClient.MessageBagReceived -= new EventHandler<MessageBagEventArgs<MessageHeadFC8800, MessageBagFC8800>>(TcpClient_MessageBagReceived);
-                    CmdHandler.TcpClient.MessageBagReceived += new EventHandler<MessageBagEventArgs<MessageHeadFC8800, MessageBagFC8800>>(TcpClient_MessageBagReceived);
+                    CmdHandler.TcpClient.MessageBagReceived -= new EventHandler<MessageBagEventArgs<MessageHeadBM, MessageBagBM>>(TcpClient_MessageBagReceived);
+                    CmdHandler.TcpClient.MessageBagReceived += new EventHandler<MessageBagEventArgs<MessageHeadBM, MessageBagBM>>(TcpClient_MessageBagReceived);
 
                     OnDeviceConnect(new DeviceEventArgs(this));
                     StartKeepAliveTime();
@@ -181,7 +181,7 @@ namespace Selnetix.YKT.Devices
                     // not re-enabled after a reconnect.
                     Msg0xBL804065Handler((resultCode) =>
                     {
-                        IsMonitor = resultCode == YKTResultCode.Normal;
+                        IsMonitor = resultCode == YKTResultCode.OK;
                         Log.WriteLog(string.Format("开启设备：{0} 实时监控：{1}", Device.Name, LanguageManager.GetString(resultCode)));                       
                     });
                 }
@@ -200,7 +200,7 @@ namespace Selnetix.YKT.Devices
             }
 
             Log.WriteLog(string.Format("BL/BH正在连接：{0}", (Device as MJNetDevice).IP));
-            ServerManagerFC8800.Single.GetServerComHandler((Device as MJNetDevice).IP, ServerPort, serverComHandler =>
+            ServerManagerBM.Single.GetServerComHandler((Device as MJNetDevice).IP, ServerPort, serverComHandler =>
             {
                 CmdHandler = serverComHandler;
                 bool bt = serverComHandler != null && serverComHandler.IsTcpOpen;
@@ -208,8 +208,8 @@ namespace Selnetix.YKT.Devices
                     Log.WriteLog(string.Format("BL/BH设备IP：{0} 是否连接：{1}", (Device as MJNetDevice).IP, bt));
                 if (bt)
                 {
-                    CmdHandler.TcpClient.MessageBagReceived -= new EventHandler<MessageBagEventArgs<MessageHeadFC8800, MessageBagFC8800>>(TcpClient_MessageBagReceived);
-                    CmdHandler.TcpClient.MessageBagReceived += new EventHandler<MessageBagEventArgs<MessageHeadFC8800, MessageBagFC8800>>(TcpClient_MessageBagReceived);
+                    CmdHandler.TcpClient.MessageBagReceived -= new EventHandler<MessageBagEventArgs<MessageHeadBM, MessageBagBM>>(TcpClient_MessageBagReceived);
+                    CmdHandler.TcpClient.MessageBagReceived += new EventHandler<MessageBagEventArgs<MessageHeadBM, MessageBagBM>>(TcpClient_MessageBagReceived);
 
                     CmdHandler.TcpClient.Closed -= new EventHandler<EventArgs>(TcpClient_Closed);
                     CmdHandler.TcpClient.Closed += new EventHandler<EventArgs>(TcpClient_Closed);
@@ -223,7 +223,7 @@ namespace Selnetix.YKT.Devices
                     //实时监控
                     Msg0xBL804065Handler((resultCode) =>
                     {
-                        IsMonitor = resultCode == YKTResultCode.Normal;
+                        IsMonitor = resultCode == YKTResultCode.OK;
                         Log.WriteLog(string.Format("开启设备：{0} 实时监控：{1}", Device.Name, LanguageManager.GetString(resultCode)));
                         // The port-state query runs only after the monitoring request has
                         // answered, so the two commands are sent one after the other on the same
@@ -272,14 +272,14 @@ namespace Selnetix.YKT.Devices
         {
             if (CmdHandler != null)
             {
-                CmdHandler.TcpClient.MessageBagReceived -= new EventHandler<MessageBagEventArgs<MessageHeadFC8800, MessageBagFC8800>>(TcpClient_MessageBagReceived);
+                CmdHandler.TcpClient.MessageBagReceived -= new EventHandler<MessageBagEventArgs<MessageHeadBM, MessageBagBM>>(TcpClient_MessageBagReceived);
                 // The handler is closed first; if the link still shows open, it is fetched again
                 // and the result reports true only when no open link comes back.
-                ServerManagerFC8800.Single.CloseComHandler(CmdHandler.IP);
+                ServerManagerBM.Single.CloseComHandler(CmdHandler.IP);
 
                 if (CmdHandler.IsTcpOpen)
                 {
-                    ServerManagerFC8800.Single.GetServerComHandler(CmdHandler.IP, (serverComHandler) =>
+                    ServerManagerBM.Single.GetServerComHandler(CmdHandler.IP, (serverComHandler) =>
                         {
                             CmdHandler = serverComHandler;
                             if (resultAction != null)
@@ -301,7 +301,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (CmdHandler.TcpClient != null)
                 {
-                    CmdHandler.TcpClient.MessageBagReceived -= new EventHandler<MessageBagEventArgs<MessageHeadFC8800, MessageBagFC8800>>(TcpClient_MessageBagReceived);
+                    CmdHandler.TcpClient.MessageBagReceived -= new EventHandler<MessageBagEventArgs<MessageHeadBM, MessageBagBM>>(TcpClient_MessageBagReceived);
                     CmdHandler.TcpClient.Close();
                 }
             }
@@ -348,13 +348,13 @@ namespace Selnetix.YKT.Devices
                             newIp.LocalTcpPort = blDevice.TcpListenPort;
                             newIp.LocalUdpPort = blDevice.UdpListenPort;
                             newIp.MAC = device.MAC;
-                            newIp.Mode = (byte)ConnectMode.UdpServer;
+                            newIp.Mode = 1; // UDP
                             newIp.SubMask = device.SubMask;
                             newIp.TargetDomainName = string.Empty;
                             newIp.TargetIP = "0.0.0.0";
                             newIp.TargetPort = 0;
 
-                            MessageBagFC8800 tmpMsg0xBL804004 = new MessageBagFC8800(4, 
+                            MessageBagBM tmpMsg0xBL804004 = new MessageBagBM(4, 
                                 (device as BHCommDevice).SN, 
                                 (device as BHCommDevice).Password);
                             tmpMsg0xBL804004.MessageData.Add(newIp);
@@ -374,7 +374,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (CmdHandler.TcpClient != null)
                 {
-                    CmdHandler.TcpClient.MessageBagReceived -= new EventHandler<MessageBagEventArgs<MessageHeadFC8800, MessageBagFC8800>>(TcpClient_MessageBagReceived);
+                    CmdHandler.TcpClient.MessageBagReceived -= new EventHandler<MessageBagEventArgs<MessageHeadBM, MessageBagBM>>(TcpClient_MessageBagReceived);
                 }
             }
             // The base is disposed first; afterwards the handler is dropped without being closed,
@@ -401,15 +401,15 @@ namespace Selnetix.YKT.Devices
                             {
                                 // A failed time query marks the device offline, but the TCP link
                                 // is left as it is.
-                                StateInfo.State = DeviceState.DownLine;
+                                StateInfo.State = DeviceState.Offline;
                                 OnDoorState(new DeviceEventArgs(this));
                             }
                             else
                             {
                                 CheckValidTime(getTime);
-                                if (StateInfo.State == DeviceState.DownLine)
+                                if (StateInfo.State == DeviceState.Offline)
                                 {
-                                    StateInfo.State = DeviceState.Normal;
+                                    StateInfo.State = DeviceState.Online;
                                     OnDoorState(new DeviceEventArgs(this));
                                 }
                             }
@@ -432,7 +432,7 @@ namespace Selnetix.YKT.Devices
                 else
                 {
                     if (StateInfo != null)
-                        StateInfo.State = DeviceState.DownLine;
+                        StateInfo.State = DeviceState.Offline;
 
                     OnDeviceDisConnect(new DeviceEventArgs(this));
                     Log.WriteLog(string.Format("门状态通知失败 IP地址：{0}", (Device as MJNetDevice).IP));
@@ -477,7 +477,7 @@ namespace Selnetix.YKT.Devices
                         // reconnect does not repeat a request that succeeded.
                         Msg0xBL804065Handler((resultCode2) =>
                         {
-                            IsMonitor = resultCode2 == YKTResultCode.Normal;
+                            IsMonitor = resultCode2 == YKTResultCode.OK;
                             Log.WriteLog(string.Format("重连时 开启设备：{0} 实时监控：{1}", Device.Name, LanguageManager.GetString(resultCode2)));
                         });
                     }

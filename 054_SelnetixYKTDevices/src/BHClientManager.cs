@@ -5,7 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using Selnetix.Communication.Sockets;
 using Selnetix.Config;
-using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.Comm;
 using Selnetix.DataStructure;
 using Selnetix.YKT.Handler;
@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Devices
     {
         private BHClientManager()
         {
-            this.BHClientDic = new ConcurrentDictionary<TcpClientFC8800, BHClientHandler>();
+            this.BHClientDic = new ConcurrentDictionary<TcpClientBM, BHClientHandler>();
         }
 
         /// <summary>
@@ -38,8 +38,8 @@ namespace Selnetix.YKT.Devices
             }
         }
         private static BHClientManager m_Single;
-        public TcpClientManagerFC8800 TcpClientManagerFC8800 { get; private set; }
-        public ConcurrentDictionary<TcpClientFC8800, BHClientHandler> BHClientDic { get; private set; }
+        public TcpClientManagerBM TcpClientManagerBM { get; private set; }
+        public ConcurrentDictionary<TcpClientBM, BHClientHandler> BHClientDic { get; private set; }
         /// <summary>
         /// Guards the check-then-add on connect and the remove on disconnect.
         /// </summary>
@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Devices
             {
                 HashSet<BaseControllerParams> clientList = new HashSet<BaseControllerParams>();
 
-                foreach (KeyValuePair<TcpClientFC8800, BHClientHandler> keyPair in BHClientDic)
+                foreach (KeyValuePair<TcpClientBM, BHClientHandler> keyPair in BHClientDic)
                 {
                     // Clients that have not yet sent a recognised serial request are left out, so
                     // a new connection only shows up after that exchange.
@@ -89,53 +89,53 @@ namespace Selnetix.YKT.Devices
 
         public void StartListen()
         {
-            TcpClientManagerFC8800 = new TcpClientManagerFC8800();
-            this.TcpClientManagerFC8800.BHTcpClientConnected += new EventHandler<TcpClientConnectedEventArgs>(m_TcpClientManagerFC8800_BHTcpClientConnected);
-            this.TcpClientManagerFC8800.BHTcpClientDisConnected += new EventHandler<TcpClientDisConnectedEventArgs>(m_TcpClientManagerFC8800_BHTcpClientDisConnected);
+            TcpClientManagerBM = new TcpClientManagerBM();
+            this.TcpClientManagerBM.BHTcpClientConnected += new EventHandler<TcpClientConnectedEventArgsBM>(m_TcpClientManagerFC8800_BHTcpClientConnected);
+            this.TcpClientManagerBM.BHTcpClientDisConnected += new EventHandler<TcpClientDisConnectedEventArgsBM>(m_TcpClientManagerFC8800_BHTcpClientDisConnected);
 
             string msg;
             // Listens on all interfaces; a failure is only logged, so the caller is not told
             // listening failed.
-            if (!this.TcpClientManagerFC8800.StartListen("0.0.0.0", SystemSettingConfig.Single.BHListenPort, out msg, 10))
+            if (!this.TcpClientManagerBM.StartListen("0.0.0.0", SystemSettingConfig.Single.BHListenPort, out msg, 10))
             {
-                Log.WriteLog("监听BH端口失败 原因：" + msg, LogLevel.Exception);
+                Log.WriteLog("监听BH端口失败 原因：" + msg, LogLevel.Error);
             }
         }
 
         public void StopListen()
         {
             string msg;
-            // Throws if StartListen was never called, since TcpClientManagerFC8800 is only created
+            // Throws if StartListen was never called, since TcpClientManagerBM is only created
             // there.
-            this.TcpClientManagerFC8800.StopListen(out msg);
+            this.TcpClientManagerBM.StopListen(out msg);
             if (!string.IsNullOrWhiteSpace(msg))
             {
-                Log.WriteLog("停止监听BH端口失败 原因：" + msg, LogLevel.Exception);
+                Log.WriteLog("停止监听BH端口失败 原因：" + msg, LogLevel.Error);
             }
         }
 
-        private void m_TcpClientManagerFC8800_BHTcpClientConnected(object sender, TcpClientConnectedEventArgs e)
+        private void m_TcpClientManagerFC8800_BHTcpClientConnected(object sender, TcpClientConnectedEventArgsBM e)
         {
             lock (ClientHandlerLock)
             {
                 // A repeated connect event for the same client keeps the first handler and its
                 // subscription.
-                if (!BHClientDic.ContainsKey(e.TcpClientFC8800))
+                if (!BHClientDic.ContainsKey(e.TcpClientBM))
                 {
-                    BHClientHandler newClientHandler = new BHClientHandler(e.TcpClientFC8800);
-                    this.BHClientDic.TryAdd(e.TcpClientFC8800, newClientHandler);
+                    BHClientHandler newClientHandler = new BHClientHandler(e.TcpClientBM);
+                    this.BHClientDic.TryAdd(e.TcpClientBM, newClientHandler);
                 }
             }
         }
 
-        private void m_TcpClientManagerFC8800_BHTcpClientDisConnected(object sender, TcpClientDisConnectedEventArgs e)
+        private void m_TcpClientManagerFC8800_BHTcpClientDisConnected(object sender, TcpClientDisConnectedEventArgsBM e)
         {
             lock (ClientHandlerLock)
             {
                 BHClientHandler outClientHandler;
                 // Dropping the handler removes the client from the list; the handler itself stays
                 // subscribed to the client's messages.
-                this.BHClientDic.TryRemove(e.TcpClientFC8800, out outClientHandler);
+                this.BHClientDic.TryRemove(e.TcpClientBM, out outClientHandler);
             }
         }
 
@@ -143,7 +143,7 @@ namespace Selnetix.YKT.Devices
         /// Looks up by serial number, the 8 characters after the model, so two models sharing a
         /// serial return whichever is found first.
         /// </summary>
-        public ServerComHandlerFC8800 GetCommHandler(string sn)
+        public ServerComHandlerBM GetCommHandler(string sn)
         {
 
             if (!string.IsNullOrWhiteSpace(sn))
@@ -152,7 +152,7 @@ namespace Selnetix.YKT.Devices
                 // connects or disconnects.
                 lock (BHClientDic)
                 {
-                    foreach (KeyValuePair<TcpClientFC8800, BHClientHandler> keyPair in this.BHClientDic)
+                    foreach (KeyValuePair<TcpClientBM, BHClientHandler> keyPair in this.BHClientDic)
                     {
                         if (keyPair.Value.SN == sn)
                         {

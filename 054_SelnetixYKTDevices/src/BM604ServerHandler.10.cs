@@ -28,27 +28,27 @@ namespace Selnetix.YKT.Devices
                 // Card-list items per group type, keyed by group number, kept parallel to
                 // setMsgRndBody.
                 Dictionary<GroupType, List<Tuple<byte, MutilCardOpenDoorInfoByABCardBM>>> m_MutilCardOpenDoorInfoListByCardABDic = new Dictionary<GroupType, List<Tuple<byte, MutilCardOpenDoorInfoByABCardBM>>>();
-                m_MutilCardOpenDoorInfoListByCardABDic.Add(GroupType.A, new List<Tuple<byte, MutilCardOpenDoorInfoByABCardBM>>());
-                m_MutilCardOpenDoorInfoListByCardABDic.Add(GroupType.B, new List<Tuple<byte, MutilCardOpenDoorInfoByABCardBM>>());
+                m_MutilCardOpenDoorInfoListByCardABDic.Add(GroupType.GroupA, new List<Tuple<byte, MutilCardOpenDoorInfoByABCardBM>>());
+                m_MutilCardOpenDoorInfoListByCardABDic.Add(GroupType.GroupB, new List<Tuple<byte, MutilCardOpenDoorInfoByABCardBM>>());
                 // Fill the five A slots with empty defaults so unlisted groups get cleared.
                 for (int i = 1; i <= 5; i++)
                 {
                     MutilCardOpenDoorInfoByABBM tmpItem = new MutilCardOpenDoorInfoByABBM();
-                    tmpItem.GroupType = GroupType.A;
+                    tmpItem.GroupType = GroupType.GroupA;
                     tmpItem.GroupNum = (byte)i;
                     setMsgRndBody.Add(tmpItem);
                     MutilCardOpenDoorInfoByABCardBM tmpCardBM = new MutilCardOpenDoorInfoByABCardBM();
-                    m_MutilCardOpenDoorInfoListByCardABDic[GroupType.A].Add(new Tuple<byte, MutilCardOpenDoorInfoByABCardBM>((byte)i, tmpCardBM));
+                    m_MutilCardOpenDoorInfoListByCardABDic[GroupType.GroupA].Add(new Tuple<byte, MutilCardOpenDoorInfoByABCardBM>((byte)i, tmpCardBM));
                 }
                 // Fill the twenty B slots with empty defaults.
                 for (int i = 1; i <= 20; i++)
                 {
                     MutilCardOpenDoorInfoByABBM tmpItem = new MutilCardOpenDoorInfoByABBM();
-                    tmpItem.GroupType = GroupType.B;
+                    tmpItem.GroupType = GroupType.GroupB;
                     tmpItem.GroupNum = (byte)i;
                     setMsgRndBody.Add(tmpItem);
                     MutilCardOpenDoorInfoByABCardBM tmpCardBM = new MutilCardOpenDoorInfoByABCardBM();
-                    m_MutilCardOpenDoorInfoListByCardABDic[GroupType.B].Add(new Tuple<byte, MutilCardOpenDoorInfoByABCardBM>((byte)i, tmpCardBM));
+                    m_MutilCardOpenDoorInfoListByCardABDic[GroupType.GroupB].Add(new Tuple<byte, MutilCardOpenDoorInfoByABCardBM>((byte)i, tmpCardBM));
                 }
                 // Overlay the door's own groups onto the default slots. A group whose type/number
                 // matches no slot is dropped silently, so A numbers above 5, B numbers above 20,
@@ -123,7 +123,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.ClientComNotConnectError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -138,7 +138,7 @@ namespace Selnetix.YKT.Devices
                 // Only numbers 1–5 are queried for B here, although the upload writes B slots up
                 // to 20.
                 Dictionary<byte, List<byte>> groupDic = new Dictionary<byte, List<byte>>()
-                    { { (byte)GroupType.A, new List<byte>(){ 1, 2, 3, 4, 5 } }, { (byte)GroupType.B, new List<byte>(){ 1, 2, 3, 4, 5 } } };
+                    { { (byte)GroupType.GroupA, new List<byte>(){ 1, 2, 3, 4, 5 } }, { (byte)GroupType.GroupB, new List<byte>(){ 1, 2, 3, 4, 5 } } };
                 List<BLMutilCardOpenDoorInfoByAB> resultInfoList = new List<BLMutilCardOpenDoorInfoByAB>();
                 // Queries one group. The reply arrives either as a header alone (when the group
                 // has no cards) or as a header followed by a separate card-list reply.
@@ -194,7 +194,7 @@ namespace Selnetix.YKT.Devices
                         {
                             // A timeout yields null, and the caller leaves that group out of the
                             // result list instead of failing the read.
-                            resultInfoAction(YKTResultCode.ClientComSendMsgTimeOut, null);
+                            resultInfoAction(YKTResultCode.Timeout, null);
                         }
                     });
                 };
@@ -223,7 +223,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.ClientComNotConnectError, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
 
@@ -248,12 +248,12 @@ namespace Selnetix.YKT.Devices
                 m_MsgBag0x0068.MessageData.Add((byte)doorObj.Tag);
                 m_MsgBag0x0068.MessageData.Add((BrushCardMode)doorObj.BrushCardMode);
                 m_MsgBag0x0068.MessageData.Add((FQHCheck)doorObj.FQHCheck);
-                // A mode value that matches no case sends nothing and reports CommParametersError.
+                // A mode value that matches no case sends nothing and reports ParamsError.
                 switch (doorObj.OpenDoorValidMode)
                 {
                     // Plain card mode sends step 029, then the swipe mode, then step 037. The
                     // validation-mode message is not sent in this case.
-                    case (int)OpenDoorValidMode.BrushCardOpenDoor:
+                    case (int)OpenDoorValidMode.Enabled:
                         this.Msg0xBL804029Handler(doorObj, resultCode1 =>
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode1))
@@ -283,7 +283,7 @@ namespace Selnetix.YKT.Devices
                         break;
                     // ID-card mode sends step 029, the validation mode, and the swipe mode, then
                     // uploads the A/B groups. The result of that upload becomes the final result.
-                    case (int)OpenDoorValidMode.IDCardOpenDoor:
+                    case (int)OpenDoorValidMode.AAndBValid:
                         this.Msg0xBL804029Handler(doorObj, resultCode1 =>
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode1))
@@ -325,7 +325,7 @@ namespace Selnetix.YKT.Devices
                         break;
                     // Combined mode sends the same three steps as ID-card mode but does not upload
                     // A/B groups. It reports the swipe-mode reply code either way.
-                    case (int)OpenDoorValidMode.IDBrushCardOpenDoor:
+                    case (int)OpenDoorValidMode.FixedValid:
                         this.Msg0xBL804029Handler(doorObj, resultCode1 =>
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode1))
@@ -363,13 +363,13 @@ namespace Selnetix.YKT.Devices
                         });
                         break;
                     default:
-                        resultAction(YKTResultCode.CommParametersError);
+                        resultAction(YKTResultCode.ParamsError);
                         break;
                 }
             }
             else
             {
-                resultAction(YKTResultCode.ClientComNotConnectError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -391,13 +391,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.ClientComSendMsgTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 });
             }
             else
             {
-                resultAction(YKTResultCode.ClientComNotConnectError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
     }

@@ -13,24 +13,14 @@ namespace Selnetix.YKT.Devices
     /// Handler for the BM604 controller. It reuses the BH804 server handler and sends its own
     /// requests through CmdHandler.
     /// </summary>
-    public class BM604ServerHandler : BH804ServerHandler
+    public partial class BM604ServerHandler : BH804ServerHandler
     {
         #region 发包
-        public ServerComHandlerBM CmdHandler { get; set; }
-
-        public override bool IsConnect
-        {
-            get
-            {
-                return base.IsConnect;
-            }
-        }
-
         #region 0x804075 读取主机参数
         /// <summary>
         /// Reads the controller's settings into comDevice, then refreshes the device and each door
         /// in doorList. resultAction reports the outcome: Disconnect when there is no link,
-        /// ReadMainInfoFail when a reply carries no data, otherwise the code from the device or
+        /// READ_FAIL when a reply carries no data, otherwise the code from the device or
         /// door refresh.
         /// </summary>
         public override void Msg0xBL804075Handler(BHCommDevice comDevice, List<BHCommDoor> doorList, Action<YKTResultCode, BHCommDevice, List<BHCommDoor>> resultAction)
@@ -47,16 +37,16 @@ namespace Selnetix.YKT.Devices
                 bool smogState = false;
                 AllFunctionInfo m_AllFunctionInfo = null;
 
-                MessageBagBM clsFuncInfoBag = new MessageBagBM((ushort)YKTMessageType.ReadClsFuncInfo, SN, Password);
-                MessageBagBM routerAppVersionBag = new MessageBagBM((ushort)YKTMessageType.ReadRouterAppVersion, SN, Password);
-                MessageBagBM readCardExpireBag = new MessageBagBM((ushort)YKTMessageType.ReadCardExpire, SN, Password);
-                MessageBagBM readMonitorBag = new MessageBagBM((ushort)YKTMessageType.ReadMonitor, SN, Password);
-                MessageBagBM readBlacklistAlarmBag = new MessageBagBM((ushort)YKTMessageType.ReadBlacklistAlarm, SN, Password);
-                MessageBagBM readSurveyBag = new MessageBagBM((ushort)YKTMessageType.ReadSurvey, SN, Password);
-                MessageBagBM readSwitchBag = new MessageBagBM((ushort)YKTMessageType.ReadSwitch, SN, Password);
-                MessageBagBM readFireFightingBag = new MessageBagBM((ushort)YKTMessageType.ReadFireFighting, SN, Password);
-                MessageBagBM readSmogBag = new MessageBagBM((ushort)YKTMessageType.ReadSmog, SN, Password);
-                MessageBagBM readHolidayBag = new MessageBagBM((ushort)YKTMessageType.ReadHoliday, SN, Password);
+                MessageBagBM clsFuncInfoBag = new MessageBagBM(MessageIDBM.RST_BM_0x00000007, SN, Password);
+                MessageBagBM routerAppVersionBag = new MessageBagBM(MessageIDBM.RST_BM_0x00000005, SN, Password);
+                MessageBagBM readCardExpireBag = new MessageBagBM(MessageIDBM.RST_BM_0x00000023, SN, Password);
+                MessageBagBM readMonitorBag = new MessageBagBM(MessageIDBM.RST_BM_0x0000002A, SN, Password);
+                MessageBagBM readBlacklistAlarmBag = new MessageBagBM(MessageIDBM.RST_BM_0x00000095, SN, Password);
+                MessageBagBM readSurveyBag = new MessageBagBM(MessageIDBM.RST_BM_0x00000097, SN, Password);
+                MessageBagBM readSwitchBag = new MessageBagBM(MessageIDBM.RST_BM_0x00000099, SN, Password);
+                MessageBagBM readFireFightingBag = new MessageBagBM(MessageIDBM.RST_BM_0x0000002D, SN, Password);
+                MessageBagBM readSmogBag = new MessageBagBM(MessageIDBM.RST_BM_0x00000030, SN, Password);
+                MessageBagBM readHolidayBag = new MessageBagBM(MessageIDBM.RST_BM_0x00000076, SN, Password);
                 // Each of these requests blocks for up to 5000 ms in turn, so a silent controller
                 // can hold this thread for about 45 s before the holiday read starts. A request
                 // with no reply leaves its local at its default: empty string, false or null.
@@ -117,7 +107,7 @@ namespace Selnetix.YKT.Devices
                         int msgID = msgRnd.Head.MsgID;
                         switch (msgID)
                         {
-                            case (int)YKTMessageType.ReadHolidayResult://读取节假日返回
+                            case MessageIDBM.RND_BM_0x00001075://读取节假日返回
                                 // The index comes back as a ushort and must be unboxed as ushort
                                 // before it is widened to int. Unboxing straight to int would
                                 // throw.
@@ -130,7 +120,7 @@ namespace Selnetix.YKT.Devices
                                     openDoorTimeIntervalDic.Add(controllerIndex, list);
                                 }
                                 break;
-                            case (int)YKTMessageType.ReadClsFuncInfoResult://读取功能信息返回
+                            case MessageIDBM.RND_BM_0x00001076://读取功能信息返回
                                 comDevice.UseCardBecomeDueRemind = isCardExpire;
                                 comDevice.UseMonitor = isMonitor;
                                 comDevice.UseBlackListAlarm = blacklistAlarm;
@@ -249,7 +239,7 @@ namespace Selnetix.YKT.Devices
                                         {
                                             // The device passed to resultAction is the one
                                             // returned by the refresh, not comDevice.
-                                            resultAction(YKTResultCode.Success, newDevice, doorList);
+                                            resultAction(YKTResultCode.OK, newDevice, doorList);
                                         });
                                     }
                                     else
@@ -265,15 +255,15 @@ namespace Selnetix.YKT.Devices
                     else
                     {
                         // A reply with no data, including a timeout where msgRnd is null, ends the
-                        // whole read with ReadMainInfoFail.
-                        resultAction(YKTResultCode.ReadMainInfoFail, comDevice, doorList);
+                        // whole read with READ_FAIL.
+                        resultAction(YKTResultCode.READ_FAIL, comDevice, doorList);
                     }
                 }, 15000, null);
                 // With a link, resultAction is called only from the callback. The return keeps the
                 // Disconnect report below from also firing.
                 return;
             }
-            resultAction(YKTResultCode.Disconnect, comDevice, doorList);
+            resultAction(YKTResultCode.DeviceOffline, comDevice, doorList);
         }
         #endregion
         #endregion

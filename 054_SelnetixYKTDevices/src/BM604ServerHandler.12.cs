@@ -27,7 +27,7 @@ namespace Selnetix.YKT.Devices
             // BM601, BM602 and BM604 servers run the longer chain, which adds multi-card
             // validation (0xBL804048) and the AB group download (0xBL804072). Every other device
             // type takes the shorter chain below.
-            if (Device.ObjectType == ObjectType.BM601Server || Device.ObjectType == ObjectType.BM602Server || Device.ObjectType == ObjectType.BM604Server)
+            if (Device.ObjectType == ObjectType.BM601 || Device.ObjectType == ObjectType.BM602 || Device.ObjectType == ObjectType.BM604)
             {
                 //指令从上往下执行
                 //下载门的基本参数
@@ -177,9 +177,9 @@ namespace Selnetix.YKT.Devices
                                         // the multi-card step, because the 0xBL804048 validation
                                         // download that the BM601/602/604 branch runs is skipped
                                         // here.
-                                        if (newDoor3.OpenDoorMode == (int)DoorOpenMode.MultiCardUnlock)
+                                        if (newDoor3.OpenDoorMode == (int)FC8800.Struct.OpenDoorMode.MutilCard)
                                         {
-                                            newDoor3.OpenDoorValidMode = (int)OpenDoorValidMode.MultiCardUnlockWithMoreToUnlock;
+                                            newDoor3.OpenDoorValidMode = (int)OpenDoorValidMode.CountValid;
                                         }
                                         //下载门多卡开门验证
                                         this.Msg0xBL804038Handler(newDoor3, (resultCode5, newDoor5) =>
@@ -324,7 +324,7 @@ namespace Selnetix.YKT.Devices
                     //设置门的读卡器类型
                     Dictionary<int, int> doorSecondList = new Dictionary<int, int>();
                     // The list holds one reader type per door, in DoorList order, so the
-                    // controller maps entries to doors by position. WG026 is the default unless
+                    // controller maps entries to doors by position. Wiegand26Byte3 is the default unless
                     // the door specifies another type.
                     List<ReadCardType> WGLists = new List<ReadCardType>();
                     // DoorList is used without a null check. An empty list still sends 0x3B with
@@ -332,8 +332,8 @@ namespace Selnetix.YKT.Devices
                     // callback.
                     for (int i = 0; i < bLInitDeviceInfo.DoorList.Count; i++)
                     {
-                        WGLists.Add(ReadCardType.WG026);
-                        if (bLInitDeviceInfo.DoorList.Count > i && bLInitDeviceInfo.DoorList[i].WGType != ReadCardType.WG026)
+                        WGLists.Add(ReadCardType.Wiegand26Byte3);
+                        if (bLInitDeviceInfo.DoorList.Count > i && bLInitDeviceInfo.DoorList[i].WGType != ReadCardType.Wiegand26Byte3)
                         {
                             WGLists[i] = bLInitDeviceInfo.DoorList[i].WGType;
                         }
@@ -369,14 +369,14 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    // A null init object is reported with PortsInfoIsNull, and nothing is sent to
+                    // A null init object is reported with ParamsError, and nothing is sent to
                     // the controller.
-                    resultAction(YKTResultCode.PortsInfoIsNull);
+                    resultAction(YKTResultCode.ParamsError);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.DeviceLost);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -413,15 +413,15 @@ namespace Selnetix.YKT.Devices
                         else
                         {
                             // A timeout here is mapped from the protocol's timeout code, whereas
-                            // the door-open-timeout get and set methods report DeviceNoResponse
+                            // the door-open-timeout get and set methods report Timeout
                             // instead.
-                            resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.SU_RESULT_TIMEOUT), null);
+                            resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答), null);
                         }
                     }, TimeOutMillSec, null);
             }
             else
             {
-                resultAction(YKTResultCode.DeviceLost, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -446,13 +446,13 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            resultAction(YKTResultCode.DeviceNoResponse);
+                            resultAction(YKTResultCode.Timeout);
                         }
                     }, 12000, null);
             }
             else
             {
-                resultAction(YKTResultCode.DeviceLost);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -484,13 +484,13 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            resultAction(YKTResultCode.DeviceNoResponse, 0);
+                            resultAction(YKTResultCode.Timeout, 0);
                         }
                     }, 12000, null);
             }
             else
             {
-                resultAction(YKTResultCode.DeviceLost, 0);
+                resultAction(YKTResultCode.DeviceOffline, 0);
             }
         }
     }

@@ -32,15 +32,15 @@ namespace Selnetix.YKT.Devices
                      }
                      else
                      {
-                         // On timeout there is no reply to read, so msgRnd is not used and a
-                         // generic failure code is reported instead.
-                         resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.SUFAIL));
+                         // On timeout there is no reply to read, so msgRnd is not used and the
+                         // converted 无应答 (no answer) code is reported instead.
+                         resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答));
                      }
                  }, timeOutMillSec);
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.Unconnected);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
     }

@@ -5,7 +5,6 @@ using Selnetix.DataStructure;
 using Selnetix.FC8800.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.Search;
-using Selnetix.U20C.Protocol;
 using Selnetix.YKT.Comm;
 using Newtonsoft.Json;
 using System;
@@ -31,7 +30,7 @@ namespace Selnetix.YKT.Devices
             {
                 // The bag is signed with the old Password. Msg0xBL804002Handler sets this.Password
                 // only in the reply handler, so it is never updated early.
-                MessageBagBM backBM = new MessageBagBM(CouBMCmdID.SetPassword, SN, Password);
+                MessageBagBM backBM = new MessageBagBM(MessageIDBM.RST_BM_0x00000002, SN, Password);
                 backBM.MessageData.Add(pwd);
 
                 this.CmdHandler.SendMessageBag(backBM,
@@ -53,9 +52,9 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            // Timeouts use the FC8800 LocalTimeOut code run through the same
+                            // Timeouts use the FC8800 无应答 code run through the same
                             // converter, so all handlers report one timeout value.
-                            resultAction(ResultCodeConverter.ToYKTResultCode(FC8800.Protocol.ResultCodeFC8800.LocalTimeOut));
+                            resultAction(ResultCodeConverter.ToYKTResultCode(FC8800.Protocol.ResultCodeFC8800.无应答));
                         }
                     }
                 );
@@ -63,7 +62,7 @@ namespace Selnetix.YKT.Devices
             else
             {
                 // The callback runs synchronously when not connected. No message is sent.
-                resultAction(YKTResultCode.LocalNoneConnected);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -75,7 +74,7 @@ namespace Selnetix.YKT.Devices
         {
             if (this.IsConnect)
             {
-                MessageBagBM backBM = new MessageBagBM(CouBMCmdID.GetNetworkAndServerInfo, 
+                MessageBagBM backBM = new MessageBagBM(MessageIDBM.RST_BM_0x00000003, 
                     SN, Password);
                 this.CmdHandler.SendMessageBag(backBM,
                     delegate(Communication.Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, Object data)
@@ -98,14 +97,14 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            resultAction(ResultCodeConverter.ToYKTResultCode(FC8800.Protocol.ResultCodeFC8800.LocalTimeOut), null);
+                            resultAction(ResultCodeConverter.ToYKTResultCode(FC8800.Protocol.ResultCodeFC8800.无应答), null);
                         }
                     }
                 );
             }
             else
             {
-                resultAction(YKTResultCode.LocalNoneConnected, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -117,19 +116,19 @@ namespace Selnetix.YKT.Devices
         {
             if (this.IsConnect)
             {
-                MessageBagBM backBM = new MessageBagBM(CouBMCmdID.SetNetworkAndServerInfo,
+                MessageBagBM backBM = new MessageBagBM(MessageIDBM.RST_BM_0x00000004,
                     SN, Password);
                 backBM.MessageData.Add(info);
 
                 byte[] buff = backBM.ToBytes();
                 SearchToBL.Single.Send(buff);
-                resultAction(YKTResultCode.Success);
+                resultAction(YKTResultCode.OK);
 
 
             }
             else
             {
-                resultAction(YKTResultCode.LocalNoneConnected);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -141,7 +140,7 @@ namespace Selnetix.YKT.Devices
         {
             if (this.IsConnect)
             {
-                MessageBagBM backBM = new MessageBagBM(CouBMCmdID.GetRunInfo,
+                MessageBagBM backBM = new MessageBagBM(MessageIDBM.RST_BM_0x00000006,
                    SN, Password);
                 this.CmdHandler.SendMessageBag(backBM,
                     delegate(Communication.Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, Object data)
@@ -155,14 +154,14 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            resultAction(ResultCodeConverter.ToYKTResultCode(FC8800.Protocol.ResultCodeFC8800.LocalTimeOut), null);
+                            resultAction(ResultCodeConverter.ToYKTResultCode(FC8800.Protocol.ResultCodeFC8800.无应答), null);
                         }
                     }
                 );
             }
             else
             {
-                resultAction(YKTResultCode.LocalNoneConnected, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -189,26 +188,26 @@ namespace Selnetix.YKT.Devices
 
                 // The bags are all built first, then sent in the order below. The opening-time bag
                 // goes out last and is the only one sent asynchronously, with a 10000 wait.
-                MessageBagBM backBM_AllFunctionInfo = new MessageBagBM(CouBMCmdID.GetAllInfo, SN, Password);
-                MessageBagBM backBM_103 = new MessageBagBM(CouBMCmdID.GetEncryptCardNo, SN, Password);
-                MessageBagBM backBM_35 = new MessageBagBM(CouBMCmdID.GetCardExpiry, 
+                MessageBagBM backBM_AllFunctionInfo = new MessageBagBM(MessageIDBM.RST_BM_0x00000007, SN, Password);
+                MessageBagBM backBM_103 = new MessageBagBM(MessageIDBM.RST_BM_0x00000067, SN, Password);
+                MessageBagBM backBM_35 = new MessageBagBM(MessageIDBM.RST_BM_0x00000023, 
                    SN, Password);
-                MessageBagBM backBM_42 = new MessageBagBM(CouBMCmdID.GetAntiDetectionMonState, 
+                MessageBagBM backBM_42 = new MessageBagBM(MessageIDBM.RST_BM_0x0000002A, 
                     SN, Password);
 
-                MessageBagBM backBM_149 = new MessageBagBM(CouBMCmdID.GetWhiteListAlarmConfig,
+                MessageBagBM backBM_149 = new MessageBagBM(MessageIDBM.RST_BM_0x00000095,
                      SN, Password);
-                MessageBagBM backBM_151 = new MessageBagBM(CouBMCmdID.GetSurvey, 
+                MessageBagBM backBM_151 = new MessageBagBM(MessageIDBM.RST_BM_0x00000097, 
                     SN, Password);
 
-                MessageBagBM backBM_153 = new MessageBagBM(CouBMCmdID.IsOpenRs485, 
+                MessageBagBM backBM_153 = new MessageBagBM(MessageIDBM.RST_BM_0x00000099, 
                     SN, Password);
 
-                MessageBagBM backBM_45 = new MessageBagBM(CouBMCmdID.GetWarnConfig, 
+                MessageBagBM backBM_45 = new MessageBagBM(MessageIDBM.RST_BM_0x0000002D, 
                     SN, Password);
-                MessageBagBM backBM_48 = new MessageBagBM(CouBMCmdID.GetVehicleLockConfig, 
+                MessageBagBM backBM_48 = new MessageBagBM(MessageIDBM.RST_BM_0x00000030, 
                     SN, Password);
-                MessageBagBM backBM_118 = new MessageBagBM(CouBMCmdID.GetOpenTimePeriods, SN, Password);
+                MessageBagBM backBM_118 = new MessageBagBM(MessageIDBM.RST_BM_0x00000076, SN, Password);
 
 
                 // These reads run synchronously, one after another, before the opening-time
@@ -302,7 +301,7 @@ namespace Selnetix.YKT.Devices
                             // Message IDs other than ReturnMessage and SendOver are ignored here.
                             switch (msgRnd.Head.MsgID)
                             {
-                                case CouBMCmdID.ReturnMessage:
+                                case MessageIDBM.RND_BM_0x00001075:
                                 {
                                     // The first payload item is a ushort period index. It widens
                                     // to the int key of the dictionary.
@@ -316,10 +315,10 @@ namespace Selnetix.YKT.Devices
                                     }
                                 }
                                 break;
-                                case CouBMCmdID.SendOver:
+                                case MessageIDBM.RND_BM_0x00001076:
                                 // The dictionary handed out here is the one the callback filled,
                                 // so it holds every period received before SendOver.
-                                resultAction(YKTResultCode.Success, m_AllFunctionInfo,
+                                resultAction(YKTResultCode.OK, m_AllFunctionInfo,
                                         isCardExpire, isMonitor, blacklistAlarm, isSurvey, is485, fireState, smogState, openDoorTimeIntervalDic, holidayInfoList);
 
                                 break;
@@ -327,9 +326,9 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            // A null or empty reply is reported as LocalTimeOut, with null
+                            // A null or empty reply is reported as Timeout, with null
                             // collections and every flag false.
-                            resultAction(YKTResultCode.LocalTimeOut, null, false, false, false, false, false, false, false, null, null);
+                            resultAction(YKTResultCode.Timeout, null, false, false, false, false, false, false, false, null, null);
 
                         }
                     },
@@ -339,7 +338,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.LocalNoneConnected, null, false, false, false, false, false, false, false,null, null);
+                resultAction(YKTResultCode.DeviceOffline, null, false, false, false, false, false, false, false,null, null);
             }
         }
         /// <summary>
@@ -350,13 +349,13 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect)
             {
                 AllFunctionInfo m_AllFunctionInfo = null;
-                MessageBagBM backBM_AllFunctionInfo = new MessageBagBM(CouBMCmdID.GetAllInfo,
+                MessageBagBM backBM_AllFunctionInfo = new MessageBagBM(MessageIDBM.RST_BM_0x00000007,
                      SN, Password);
 
 
 
 
-                // This overload waits for a single reply. A null reply becomes LocalTimeOut, and
+                // This overload waits for a single reply. A null reply becomes Timeout, and
                 // any other reply passes on the device code even when the info is null.
                 MessageBagBM backBM_AllFunctionInfo_Rnd = this.CmdHandler.SendMessageBagWait(backBM_AllFunctionInfo);
 
@@ -368,11 +367,11 @@ namespace Selnetix.YKT.Devices
 
                 }
 
-                resultAction(backBM_AllFunctionInfo_Rnd != null ? ResultCodeConverter.ToYKTResultCode(backBM_AllFunctionInfo_Rnd.Head.ResultCode) : YKTResultCode.LocalTimeOut, m_AllFunctionInfo);
+                resultAction(backBM_AllFunctionInfo_Rnd != null ? ResultCodeConverter.ToYKTResultCode(backBM_AllFunctionInfo_Rnd.Head.ResultCode) : YKTResultCode.Timeout, m_AllFunctionInfo);
             }
             else
             {
-                resultAction(YKTResultCode.LocalNoneConnected, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
         /// <summary>
@@ -383,45 +382,45 @@ namespace Selnetix.YKT.Devices
                                             Selnetix.FC8800.Struct.ReadCardDataValidataMode readCardValidata, bool mainBoardBuzzer, bool isCardExpire, bool isMonitor, bool blacklistAlarm,
                                             bool isSurvey, bool is485, Action<Dictionary<int, YKTResultCode>> resultAction)
         {
-            // Every setting starts as LocalTimeOut. A command with no reply keeps that code, and a
+            // Every setting starts as Timeout. A command with no reply keeps that code, and a
             // disconnected device returns the whole dictionary unchanged.
             Dictionary<int, YKTResultCode> resultDic = new Dictionary<int, YKTResultCode>();
-            resultDic.Add(CouBMCmdID.SetSaveRecordMode, YKTResultCode.LocalTimeOut);
-            resultDic.Add(CouBMCmdID.SetFQHMode, YKTResultCode.LocalTimeOut);
+            resultDic.Add(MessageIDBM.RST_BM_0x00000008, YKTResultCode.Timeout);
+            resultDic.Add(MessageIDBM.RST_BM_0x00000020, YKTResultCode.Timeout);
             // The interval result sits under ReadCardIntervalResultKey, not under
-            // SetReadCardTimeIntervalSecond. Callers must look it up with the same constant.
-            resultDic.Add(ReadCardIntervalResultKey, YKTResultCode.LocalTimeOut);
-            resultDic.Add(CouBMCmdID.SetUseReadCardValidata, YKTResultCode.LocalTimeOut);
-            resultDic.Add(CouBMCmdID.SetMainBoardBuzzer, YKTResultCode.LocalTimeOut);
-            resultDic.Add(CouBMCmdID.SetCardExpiry, YKTResultCode.LocalTimeOut);
-            resultDic.Add(CouBMCmdID.SetAntiDetectionMonState, YKTResultCode.LocalTimeOut);
-            resultDic.Add(CouBMCmdID.SetWhiteListAlarmConfig, YKTResultCode.LocalTimeOut);
-            resultDic.Add(CouBMCmdID.SetSurvey, YKTResultCode.LocalTimeOut);
-            resultDic.Add(CouBMCmdID.OpenRs485, YKTResultCode.LocalTimeOut);
+            // the 0x12 command ID. Callers must look it up with the same constant.
+            resultDic.Add(ReadCardIntervalResultKey, YKTResultCode.Timeout);
+            resultDic.Add(MessageIDBM.RST_BM_0x00000016, YKTResultCode.Timeout);
+            resultDic.Add(MessageIDBM.RST_BM_0x00000018, YKTResultCode.Timeout);
+            resultDic.Add(MessageIDBM.RST_BM_0x00000022, YKTResultCode.Timeout);
+            resultDic.Add(MessageIDBM.RST_BM_0x00000026, YKTResultCode.Timeout);
+            resultDic.Add(MessageIDBM.RST_BM_0x00000094, YKTResultCode.Timeout);
+            resultDic.Add(MessageIDBM.RST_BM_0x00000096, YKTResultCode.Timeout);
+            resultDic.Add(MessageIDBM.RST_BM_0x00000098, YKTResultCode.Timeout);
 
             if (this.IsConnect)
             {
-                MessageBagBM bagBackBM_SetSaveRecordMode = new MessageBagBM(CouBMCmdID.SetSaveRecordMode, 
+                MessageBagBM bagBackBM_SetSaveRecordMode = new MessageBagBM(MessageIDBM.RST_BM_0x00000008, 
                     SN, Password);
                 bagBackBM_SetSaveRecordMode.MessageData.Add(m_SaveRecordMode);
 
-                MessageBagBM bagBackBM_SetFQHMode = new MessageBagBM(CouBMCmdID.SetFQHMode, 
+                MessageBagBM bagBackBM_SetFQHMode = new MessageBagBM(MessageIDBM.RST_BM_0x00000020, 
                     SN, Password);
                 bagBackBM_SetFQHMode.MessageData.Add(m_FQHMode);
 
-                MessageBagBM bagBackBM_SetReadCardTimeInterval = new MessageBagBM(CouBMCmdID.SetReadCardTimeIntervalSecond, 
+                MessageBagBM bagBackBM_SetReadCardTimeInterval = new MessageBagBM(MessageIDBM.RST_BM_0x00000012, 
                      SN, Password);
                 bagBackBM_SetReadCardTimeInterval.MessageData.Add(readCardIntervalSec);
 
-                MessageBagBM bagBackBM_SetUseReadCardValidata = new MessageBagBM(CouBMCmdID.SetUseReadCardValidata, 
+                MessageBagBM bagBackBM_SetUseReadCardValidata = new MessageBagBM(MessageIDBM.RST_BM_0x00000016, 
                     SN, Password);
                 bagBackBM_SetUseReadCardValidata.MessageData.Add(readCardValidata);
 
-                MessageBagBM bagBackBM_SetMainBoardBuzzer = new MessageBagBM(CouBMCmdID.SetMainBoardBuzzer, 
+                MessageBagBM bagBackBM_SetMainBoardBuzzer = new MessageBagBM(MessageIDBM.RST_BM_0x00000018, 
                     SN, Password);
                 bagBackBM_SetMainBoardBuzzer.MessageData.Add(mainBoardBuzzer);
 
-                MessageBagBM bagBackBM_SetCardExpiry = new MessageBagBM(CouBMCmdID.SetCardExpiry, 
+                MessageBagBM bagBackBM_SetCardExpiry = new MessageBagBM(MessageIDBM.RST_BM_0x00000022, 
                    SN, Password);
                 bagBackBM_SetCardExpiry.MessageData.Add(isCardExpire);
 
@@ -430,24 +429,24 @@ namespace Selnetix.YKT.Devices
                 MessageBagBM bagBackBM_SetAntiDetectionMonState;
                 if (isMonitor)
                 {
-                    bagBackBM_SetAntiDetectionMonState = new MessageBagBM(CouBMCmdID.OpenAntiDetection, 
+                    bagBackBM_SetAntiDetectionMonState = new MessageBagBM(MessageIDBM.RST_BM_0x00000026, 
                         SN, Password);
                 }
                 else
                 {
-                    bagBackBM_SetAntiDetectionMonState = new MessageBagBM(CouBMCmdID.CloseAntiDetection, 
+                    bagBackBM_SetAntiDetectionMonState = new MessageBagBM(MessageIDBM.RST_BM_0x00000028, 
                         SN, Password);
                 }
 
-                MessageBagBM bagBackBM_SetWhiteListAlarmConfig = new MessageBagBM(CouBMCmdID.SetWhiteListAlarmConfig,
+                MessageBagBM bagBackBM_SetWhiteListAlarmConfig = new MessageBagBM(MessageIDBM.RST_BM_0x00000094,
                      SN, Password);
                 bagBackBM_SetWhiteListAlarmConfig.MessageData.Add(blacklistAlarm);
 
-                MessageBagBM bagBackBM_SetSurvey = new MessageBagBM(CouBMCmdID.SetSurvey, 
+                MessageBagBM bagBackBM_SetSurvey = new MessageBagBM(MessageIDBM.RST_BM_0x00000096, 
                     SN, Password);
                 bagBackBM_SetSurvey.MessageData.Add(isSurvey);
 
-                MessageBagBM bagBackBM_OpenRs485 = new MessageBagBM(CouBMCmdID.OpenRs485, 
+                MessageBagBM bagBackBM_OpenRs485 = new MessageBagBM(MessageIDBM.RST_BM_0x00000098, 
                     SN, Password);
                 bagBackBM_OpenRs485.MessageData.Add(is485);
 
@@ -475,16 +474,16 @@ namespace Selnetix.YKT.Devices
 
                 MessageBagBM backBM_OpenRs485_Rnd = this.CmdHandler.SendMessageBagWait(bagBackBM_OpenRs485);
 
-                // A null reply means the command got no answer, so that entry stays LocalTimeOut.
+                // A null reply means the command got no answer, so that entry stays Timeout.
                 // Any reply, success or failure, replaces it with the converted device code.
                 if (backBM_SetSaveRecordMode_Rnd != null)
                 {
-                    resultDic[CouBMCmdID.SetSaveRecordMode] = ResultCodeConverter.ToYKTResultCode(backBM_SetSaveRecordMode_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000008] = ResultCodeConverter.ToYKTResultCode(backBM_SetSaveRecordMode_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_SetFQHMode_Rnd != null)
                 {
-                    resultDic[CouBMCmdID.SetFQHMode] = ResultCodeConverter.ToYKTResultCode(backBM_SetFQHMode_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000020] = ResultCodeConverter.ToYKTResultCode(backBM_SetFQHMode_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_SetReadCardTimeInterval_Rnd != null)
@@ -494,37 +493,37 @@ namespace Selnetix.YKT.Devices
 
                 if (backBM_SetUseReadCardValidata_Rnd != null)
                 {
-                    resultDic[CouBMCmdID.SetUseReadCardValidata] = ResultCodeConverter.ToYKTResultCode(backBM_SetUseReadCardValidata_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000016] = ResultCodeConverter.ToYKTResultCode(backBM_SetUseReadCardValidata_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_SetMainBoardBuzzer_Rnd != null)
                 {
-                    resultDic[CouBMCmdID.SetMainBoardBuzzer] = ResultCodeConverter.ToYKTResultCode(backBM_SetMainBoardBuzzer_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000018] = ResultCodeConverter.ToYKTResultCode(backBM_SetMainBoardBuzzer_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_SetCardExpiry_Rnd != null)
                 {
-                    resultDic[CouBMCmdID.SetCardExpiry] = ResultCodeConverter.ToYKTResultCode(backBM_SetCardExpiry_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000022] = ResultCodeConverter.ToYKTResultCode(backBM_SetCardExpiry_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_SetAntiDetectionMonState_Rnd != null)
                 {
-                    resultDic[CouBMCmdID.SetAntiDetectionMonState] = ResultCodeConverter.ToYKTResultCode(backBM_SetAntiDetectionMonState_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000026] = ResultCodeConverter.ToYKTResultCode(backBM_SetAntiDetectionMonState_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_SetWhiteListAlarmConfig_Rnd != null)
                 {
-                    resultDic[CouBMCmdID.SetWhiteListAlarmConfig] = ResultCodeConverter.ToYKTResultCode(backBM_SetWhiteListAlarmConfig_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000094] = ResultCodeConverter.ToYKTResultCode(backBM_SetWhiteListAlarmConfig_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_SetSurvey_Rnd != null)
                 {
-                    resultDic[CouBMCmdID.SetSurvey] = ResultCodeConverter.ToYKTResultCode(backBM_SetSurvey_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000096] = ResultCodeConverter.ToYKTResultCode(backBM_SetSurvey_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_OpenRs485_Rnd != null)
                 {
-                    resultDic[CouBMCmdID.OpenRs485] = ResultCodeConverter.ToYKTResultCode(backBM_OpenRs485_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000098] = ResultCodeConverter.ToYKTResultCode(backBM_OpenRs485_Rnd.Head.ResultCode);
                 }
 
 
@@ -546,30 +545,30 @@ namespace Selnetix.YKT.Devices
         {
             if (this.IsConnect)
             {
-                // Entries start as LocalTimeOut. An entry is overwritten only when its reply
+                // Entries start as Timeout. An entry is overwritten only when its reply
                 // carries data, so a reply with no data also reads as a timeout.
                 Dictionary<int, YKTResultCode> resultDic = new Dictionary<int, YKTResultCode>();
 
-                resultDic.Add(CouBMCmdID.GetDefaultSetting, YKTResultCode.LocalTimeOut);
+                resultDic.Add(MessageIDBM.RST_BM_0x00000007, YKTResultCode.Timeout);
 
-                resultDic.Add(CouBMCmdID.GetMonitor, YKTResultCode.LocalTimeOut);
-                resultDic.Add(CouBMCmdID.GetWhiteListAlarmConfig, YKTResultCode.LocalTimeOut);
-                resultDic.Add(CouBMCmdID.GetSurvey, YKTResultCode.LocalTimeOut);
-                resultDic.Add(CouBMCmdID.IsOpenRs485, YKTResultCode.LocalTimeOut);
+                resultDic.Add(MessageIDBM.RST_BM_0x0000002A, YKTResultCode.Timeout);
+                resultDic.Add(MessageIDBM.RST_BM_0x00000095, YKTResultCode.Timeout);
+                resultDic.Add(MessageIDBM.RST_BM_0x00000097, YKTResultCode.Timeout);
+                resultDic.Add(MessageIDBM.RST_BM_0x00000099, YKTResultCode.Timeout);
 
                 AllFunctionInfo m_AllFunctionInfo = null;
 
 
-                MessageBagBM backBM_GetDefaultSetting = new MessageBagBM(CouBMCmdID.GetDefaultSetting,
+                MessageBagBM backBM_GetDefaultSetting = new MessageBagBM(MessageIDBM.RST_BM_0x00000007,
                      SN, Password);
 
-                MessageBagBM backBM_GetMonitor = new MessageBagBM(CouBMCmdID.GetMonitor, 
+                MessageBagBM backBM_GetMonitor = new MessageBagBM(MessageIDBM.RST_BM_0x0000002A, 
                     SN, Password);
-                MessageBagBM backBM_GetWhiteListAlarmConfig = new MessageBagBM(CouBMCmdID.GetWhiteListAlarmConfig,
+                MessageBagBM backBM_GetWhiteListAlarmConfig = new MessageBagBM(MessageIDBM.RST_BM_0x00000095,
                      SN, Password);
-                MessageBagBM backBM_GetAntiDetectionMonState = new MessageBagBM(CouBMCmdID.GetSurvey,
+                MessageBagBM backBM_GetAntiDetectionMonState = new MessageBagBM(MessageIDBM.RST_BM_0x00000097,
                      SN, Password);
-                MessageBagBM backBM_IsOpenRs485 = new MessageBagBM(CouBMCmdID.IsOpenRs485, 
+                MessageBagBM backBM_IsOpenRs485 = new MessageBagBM(MessageIDBM.RST_BM_0x00000099, 
                     SN, Password);
 
 
@@ -599,19 +598,19 @@ namespace Selnetix.YKT.Devices
                     commDevice.UseReadCardValidata = (Int32)m_AllFunctionInfo.ReadCardValidata;
                     commDevice.UseMainBoardBuzzer = m_AllFunctionInfo.MainBoardBuzzer;
                     commDevice.UseCardBecomeDueRemind = m_AllFunctionInfo.CardBecomeDueRemind;
-                    resultDic[CouBMCmdID.GetDefaultSetting] = ResultCodeConverter.ToYKTResultCode(backBM_GetDefaultSetting_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000007] = ResultCodeConverter.ToYKTResultCode(backBM_GetDefaultSetting_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_GetMonitor_Rnd != null && backBM_GetMonitor_Rnd.MessageData.Count > 0)
                 {
                     commDevice.UseMonitor = (bool)backBM_GetMonitor_Rnd.MessageData[0];
-                    resultDic[CouBMCmdID.GetMonitor] = ResultCodeConverter.ToYKTResultCode(backBM_GetMonitor_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x0000002A] = ResultCodeConverter.ToYKTResultCode(backBM_GetMonitor_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_GetWhiteListAlarmConfig_Rnd != null && backBM_GetWhiteListAlarmConfig_Rnd.MessageData.Count > 0)
                 {
                     commDevice.UseBlackListAlarm = (bool)backBM_GetWhiteListAlarmConfig_Rnd.MessageData[0];
-                    resultDic[CouBMCmdID.GetWhiteListAlarmConfig] = ResultCodeConverter.ToYKTResultCode(backBM_GetWhiteListAlarmConfig_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000095] = ResultCodeConverter.ToYKTResultCode(backBM_GetWhiteListAlarmConfig_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_GetAntiDetectionMonState_Rnd != null && backBM_GetAntiDetectionMonState_Rnd.MessageData.Count > 0)
@@ -619,13 +618,13 @@ namespace Selnetix.YKT.Devices
                     // The survey read fills UseAntiDetection, and its result is keyed by
                     // GetSurvey.
                     commDevice.UseAntiDetection = (bool)backBM_GetAntiDetectionMonState_Rnd.MessageData[0];
-                    resultDic[CouBMCmdID.GetSurvey] = ResultCodeConverter.ToYKTResultCode(backBM_GetAntiDetectionMonState_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000097] = ResultCodeConverter.ToYKTResultCode(backBM_GetAntiDetectionMonState_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_IsOpenRs485_Rnd != null && backBM_IsOpenRs485_Rnd.MessageData.Count > 0)
                 {
                     commDevice.UseChecked485 = (bool)backBM_IsOpenRs485_Rnd.MessageData[0];
-                    resultDic[CouBMCmdID.IsOpenRs485] = ResultCodeConverter.ToYKTResultCode(backBM_IsOpenRs485_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000099] = ResultCodeConverter.ToYKTResultCode(backBM_IsOpenRs485_Rnd.Head.ResultCode);
                 }
 
                 resultAction(resultDic, commDevice);
@@ -643,22 +642,22 @@ namespace Selnetix.YKT.Devices
         /// </summary>
         public override void Msg0xBL804009Handler(FireFightingAlarmType fireType, SmogAlarmType somgType, BanditAlarmType bangitType, Action<Dictionary<int, YKTResultCode>> resultAction)
         {
-            // All three alarm results start as LocalTimeOut. Each stays that way unless its own
+            // All three alarm results start as Timeout. Each stays that way unless its own
             // reply arrives.
             Dictionary<int, YKTResultCode> resultDic = new Dictionary<int, YKTResultCode>();
-            resultDic.Add(CouBMCmdID.SetFireAlarmSupport, YKTResultCode.LocalTimeOut);
-            resultDic.Add(CouBMCmdID.SetSmogAlarmSupport, YKTResultCode.LocalTimeOut);
-            resultDic.Add(CouBMCmdID.SetBanditAlarmSupport, YKTResultCode.LocalTimeOut);
+            resultDic.Add(MessageIDBM.RST_BM_0x0000000E, YKTResultCode.Timeout);
+            resultDic.Add(MessageIDBM.RST_BM_0x0000001A, YKTResultCode.Timeout);
+            resultDic.Add(MessageIDBM.RST_BM_0x00000010, YKTResultCode.Timeout);
 
             if (this.IsConnect)
             {
-                MessageBagBM bagBackBM_SetFireAlarmSupport = new MessageBagBM(CouBMCmdID.SetFireAlarmSupport, SN, Password);
+                MessageBagBM bagBackBM_SetFireAlarmSupport = new MessageBagBM(MessageIDBM.RST_BM_0x0000000E, SN, Password);
                 bagBackBM_SetFireAlarmSupport.MessageData.Add(fireType);
 
-                MessageBagBM bagBackBM_SetSmogAlarmSupport = new MessageBagBM(CouBMCmdID.SetSmogAlarmSupport, SN, Password);
+                MessageBagBM bagBackBM_SetSmogAlarmSupport = new MessageBagBM(MessageIDBM.RST_BM_0x0000001A, SN, Password);
                 bagBackBM_SetSmogAlarmSupport.MessageData.Add(somgType);
 
-                MessageBagBM bagBackBM_SetBanditAlarmSupport = new MessageBagBM(CouBMCmdID.SetBanditAlarmSupport, SN, Password);
+                MessageBagBM bagBackBM_SetBanditAlarmSupport = new MessageBagBM(MessageIDBM.RST_BM_0x00000010, SN, Password);
                 bagBackBM_SetBanditAlarmSupport.MessageData.Add(bangitType);
 
                 // The three alarm settings are sent in sequence, each waiting for its reply before
@@ -671,23 +670,23 @@ namespace Selnetix.YKT.Devices
 
                 if (backBM_SetFireAlarmSupport_Rnd != null)
                 {
-                    resultDic[CouBMCmdID.SetFireAlarmSupport] = ResultCodeConverter.ToYKTResultCode(backBM_SetFireAlarmSupport_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x0000000E] = ResultCodeConverter.ToYKTResultCode(backBM_SetFireAlarmSupport_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_SetSmogAlarmSupport_Rnd != null)
                 {
-                    resultDic[CouBMCmdID.SetSmogAlarmSupport] = ResultCodeConverter.ToYKTResultCode(backBM_SetSmogAlarmSupport_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x0000001A] = ResultCodeConverter.ToYKTResultCode(backBM_SetSmogAlarmSupport_Rnd.Head.ResultCode);
                 }
 
                 if (backBM_SetBanditAlarmSupport_Rnd != null)
                 {
-                    resultDic[CouBMCmdID.SetBanditAlarmSupport] = ResultCodeConverter.ToYKTResultCode(backBM_SetBanditAlarmSupport_Rnd.Head.ResultCode);
+                    resultDic[MessageIDBM.RST_BM_0x00000010] = ResultCodeConverter.ToYKTResultCode(backBM_SetBanditAlarmSupport_Rnd.Head.ResultCode);
                 }
                 resultAction(resultDic);
             }
             else
             {
-                // When not connected, all three entries are LocalTimeOut, not LocalNoneConnected.
+                // When not connected, all three entries are Timeout, not DeviceOffline.
                 resultAction(resultDic);
             }
         }

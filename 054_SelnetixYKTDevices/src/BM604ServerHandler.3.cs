@@ -47,7 +47,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.ConnectFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -86,21 +86,21 @@ namespace Selnetix.YKT.Devices
                                 break;
 
                             case 0x1076: //读取结束帧 
-                                resultAction(YKTResultCode.Success, openDoorTimeIntervalDic);
+                                resultAction(YKTResultCode.OK, openDoorTimeIntervalDic);
                                 break;
                         }
                     }
                     else
                     {
-                        // An empty or missing frame reports XmlError with a null dictionary. Any
+                        // An empty or missing frame reports MsgError with a null dictionary. Any
                         // frames that come after it can still call resultAction again.
-                        resultAction(YKTResultCode.XmlError, null);
+                        resultAction(YKTResultCode.MsgError, null);
                     }
                 }, 10000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectFail, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -166,7 +166,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.ConnectFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -200,7 +200,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.ConnectFail, 0, 0);
+                resultAction(YKTResultCode.DeviceOffline, 0, 0);
             }
         }
         /// <summary>
@@ -224,7 +224,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.ConnectFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         /// <summary>
@@ -272,7 +272,7 @@ namespace Selnetix.YKT.Devices
             {
                 // The not-connected case passes isEnd false, unlike a device failure, which passes
                 // true.
-                resultAction(YKTResultCode.ConnectFail, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
 
@@ -293,7 +293,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.ConnectFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -311,15 +311,15 @@ namespace Selnetix.YKT.Devices
         public override void Msg0xBL804013Handler(KeyboardInfo keyboardInfo, InterlockingInfo interlockInfo, PersonnelCountInfo perCountInfo,
             MainEngineInfo mainInfo, ReadCardSoundInfo soundInfo, Action<Dictionary<Int32, YKTResultCode>> resultAction)
         {
-            // Every setting starts as XmlError and is overwritten only when its reply arrives. A
-            // setting whose wait returns null keeps XmlError, so the caller can tell which of the
+            // Every setting starts as MsgError and is overwritten only when its reply arrives. A
+            // setting whose wait returns null keeps MsgError, so the caller can tell which of the
             // five got no answer.
             Dictionary<Int32, YKTResultCode> resultDic = new Dictionary<Int32, YKTResultCode>();
-            resultDic.Add(0x0A, YKTResultCode.XmlError);
-            resultDic.Add(0x0C, YKTResultCode.XmlError);
-            resultDic.Add(0x1C, YKTResultCode.XmlError);
-            resultDic.Add(0x1E, YKTResultCode.XmlError);
-            resultDic.Add(0x24, YKTResultCode.XmlError);
+            resultDic.Add(0x0A, YKTResultCode.MsgError);
+            resultDic.Add(0x0C, YKTResultCode.MsgError);
+            resultDic.Add(0x1C, YKTResultCode.MsgError);
+            resultDic.Add(0x1E, YKTResultCode.MsgError);
+            resultDic.Add(0x24, YKTResultCode.MsgError);
             if (IsConnect)
             {
                 MessageBagBM msgKprd = new MessageBagBM(0x0A, SN, Password);
@@ -395,7 +395,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.ConnectFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -423,7 +423,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.ConnectFail, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
         #endregion
@@ -439,14 +439,14 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 MessageBagBM realmsg = null;
-                // Only Hijack and Fire map to a command. Any other alarm type sends nothing and is
-                // reported as XmlError without contacting the device.
+                // Only BanditAlarm and FireFighting map to a command. Any other alarm type sends nothing and is
+                // reported as MsgError without contacting the device.
                 switch (deviceAlarmType)
                 {
-                    case DeviceAlarmType.Hijack:
+                    case DeviceAlarmType.BanditAlarm:
                         realmsg = new MessageBagBM(0x2B, SN, Password);
                         break;
-                    case DeviceAlarmType.Fire:
+                    case DeviceAlarmType.FireFighting:
                         realmsg = new MessageBagBM(0x2E, SN, Password);
                         break;
                     default:
@@ -466,12 +466,12 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(YKTResultCode.XmlError);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.ConnectFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion

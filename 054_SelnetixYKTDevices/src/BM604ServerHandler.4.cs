@@ -28,11 +28,11 @@ namespace Selnetix.YKT.Devices
             // this class checks this first.
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.ERROR_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagBM msgRost = null;
-            // msgRost is always set here, so the ERROR_PARAM branch below is never taken in this
+            // msgRost is always set here, so the ParamsError branch below is never taken in this
             // overload.
             msgRost = new MessageBagBM(0x31, SN, Password);
             msgRost.MessageData.Add(port);
@@ -54,35 +54,35 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.ERROR_PARAM);
+                resultAction(YKTResultCode.ParamsError);
             }
         }
 
         /// <summary>
-        /// Releases a device-level alarm, choosing the command by device type: SU401 uses 0x2C and
-        /// SU402 uses 0x2F.
+        /// Releases a device-level alarm, choosing the command by alarm type: BanditAlarm uses 0x2C and
+        /// FireFighting uses 0x2F.
         /// </summary>
         public override void Msg0xBL804016Handler(DeviceAlarmType deviceAlarmType, Action<YKTResultCode> resultAction)
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.ERROR_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagBM msgRost = null;
 
             switch (deviceAlarmType)
             {
-                case DeviceAlarmType.SU401:
+                case DeviceAlarmType.BanditAlarm:
                     msgRost = new MessageBagBM(0x2C, SN, Password);
                     break;
-                case DeviceAlarmType.SU402:
+                case DeviceAlarmType.FireFighting:
                     msgRost = new MessageBagBM(0x2F, SN, Password);
                     break;
             }
 
             // Any other device type leaves msgRost null. Nothing is sent and the caller gets
-            // ERROR_PARAM.
+            // ParamsError.
             if (msgRost != null)
             {
                 CmdHandler.SendMessageBag(msgRost, (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool isTimeout, object userData) =>
@@ -96,7 +96,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.ERROR_PARAM);
+                resultAction(YKTResultCode.ParamsError);
             }
         }
 
@@ -112,7 +112,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.ERROR_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagBM msgRost;
@@ -142,7 +142,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.ERROR_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagBM msgRost;
@@ -171,7 +171,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.ERROR_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagBM msgRost;
@@ -200,7 +200,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.ERROR_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagBM msgRost;
@@ -229,7 +229,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.ERROR_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagBM msgRost;
@@ -259,7 +259,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.ERROR_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagBM msgRost;
@@ -288,7 +288,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.ERROR_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagBM msgRost;
@@ -317,7 +317,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.ERROR_NOT_CONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagBM msgRost;
@@ -339,7 +339,7 @@ namespace Selnetix.YKT.Devices
 
         /// <summary>
         /// Pushes one door's settings as eight separate device commands and reports each command's
-        /// outcome in a map keyed by command code. The top-level code is ERROR_NONE whenever the
+        /// outcome in a map keyed by command code. The top-level code is OK whenever the
         /// two reads succeed, even if some writes fail, so callers must inspect the map. On a lost
         /// connection or failed read, the map passed back is null.
         /// </summary>
@@ -347,22 +347,22 @@ namespace Selnetix.YKT.Devices
         {
             Dictionary<int, YKTResultCode> subMsg = new Dictionary<int, YKTResultCode>();
 
-            // Every write starts as ERROR_PARAM, so a write that gets no reply within its wait
+            // Every write starts as ParamsError, so a write that gets no reply within its wait
             // keeps that code rather than being reported as success.
-            subMsg.Add(0x3B, YKTResultCode.ERROR_PARAM);
-            subMsg.Add(0x3D, YKTResultCode.ERROR_PARAM);
-            subMsg.Add(0x4B, YKTResultCode.ERROR_PARAM);
-            subMsg.Add(0x4E, YKTResultCode.ERROR_PARAM);
-            subMsg.Add(0x53, YKTResultCode.ERROR_PARAM);
-            subMsg.Add(0x5E, YKTResultCode.ERROR_PARAM);
-            subMsg.Add(0x60, YKTResultCode.ERROR_PARAM);
-            subMsg.Add(0x62, YKTResultCode.ERROR_PARAM);
+            subMsg.Add(0x3B, YKTResultCode.ParamsError);
+            subMsg.Add(0x3D, YKTResultCode.ParamsError);
+            subMsg.Add(0x4B, YKTResultCode.ParamsError);
+            subMsg.Add(0x4E, YKTResultCode.ParamsError);
+            subMsg.Add(0x53, YKTResultCode.ParamsError);
+            subMsg.Add(0x5E, YKTResultCode.ParamsError);
+            subMsg.Add(0x60, YKTResultCode.ParamsError);
+            subMsg.Add(0x62, YKTResultCode.ParamsError);
 
             // The map is built before the connection check but is not handed back on this path;
             // the caller receives null instead.
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.ERROR_NOT_CONNECT, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
                 return;
             }
 
@@ -378,7 +378,7 @@ namespace Selnetix.YKT.Devices
             MessageBagBM rstGetRelayOutputType = CmdHandler.SendMessageBagWait(getRelayOutputType, 5000, true);
 
             // Both reads must return data. If either is missing, no write is sent and the caller
-            // gets ERROR_OTHER.
+            // gets Unkown.
             if (rstGetReadCardType != null &&
                 rstGetRelayOutputType != null &&
                 rstGetReadCardType.MessageData.Count > 0 &&
@@ -450,11 +450,11 @@ namespace Selnetix.YKT.Devices
                 if (rstSetTogetherReadCard != null) subMsg[0x60] = ResultCodeConverter.ToYKTResultCode(rstSetTogetherReadCard.Head.ResultCode);
                 if (rstSetKeyboardManager != null) subMsg[0x62] = ResultCodeConverter.ToYKTResultCode(rstSetKeyboardManager.Head.ResultCode);
 
-                resultAction(YKTResultCode.ERROR_NONE, subMsg);
+                resultAction(YKTResultCode.OK, subMsg);
             }
             else
             {
-                resultAction(YKTResultCode.ERROR_OTHER, null);
+                resultAction(YKTResultCode.Unkown, null);
             }
         }
     }

@@ -98,11 +98,11 @@ namespace Selnetix.YKT.Devices
                 {
                     doorObj.UseKeyboardManager = (bool)resultMsgGetKeyboardManager.MessageData[1];
                 }
-                resultAction(YKTResultCode.Success, doorObj);
+                resultAction(YKTResultCode.OK, doorObj);
             }
             else
             {
-                resultAction(YKTResultCode.DeviceNotConnect, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
 
@@ -136,7 +136,7 @@ namespace Selnetix.YKT.Devices
                     msgSetPortReg.MessageData.Add((byte)doorObj.Tag);
                     msgSetPortReg.MessageData.Add(info);
                     // The reply is awaited for up to 12000 ms. A timeout is reported as
-                    // BaseDevDeviceFail, and otherwise the device's own result code is passed on.
+                    // DevError, and otherwise the device's own result code is passed on.
                     CmdHandler.SendMessageBag(msgSetPortReg, (comm, msgRnd, msgRst, timeout, data) =>
                     {
                         if (!timeout)
@@ -145,18 +145,18 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            resultAction(YKTResultCode.BaseDevDeviceFail);
+                            resultAction(YKTResultCode.DevError);
                         }
                     }, 12000);
                 }
                 else
                 {
-                    resultAction(YKTResultCode.NoReadCardValidataTimeList);
+                    resultAction(YKTResultCode.ParamsError);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.DeviceNotConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -205,20 +205,20 @@ namespace Selnetix.YKT.Devices
                                 tmp.Add(t);
                             }
                             doorObj.ReadCardValidataTimeList = tmp;
-                            resultAction(YKTResultCode.Success, doorObj);
+                            resultAction(YKTResultCode.OK, doorObj);
                         }
                     }
                     else
                     {
-                        // A timeout is reported as the unknown-error result code, with doorObj
+                        // A timeout is reported as the converted 无应答 (no answer) code, with doorObj
                         // returned as it was.
-                        resultAction(FC8800.Protocol.ResultCodeFC8800.RC_NOT_SPEC_UNKNOWN.ToYKTResultCode(), doorObj);
+                        resultAction(FC8800.Protocol.ResultCodeFC8800.无应答.ToYKTResultCode(), doorObj);
                     }
                 }, 12000);
             }
             else
             {
-                resultAction(YKTResultCode.DeviceNotConnect, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
 
@@ -257,7 +257,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceNotConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -310,13 +310,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(FC8800.Protocol.ResultCodeFC8800.RC_NOT_SPEC_UNKNOWN.ToYKTResultCode(), doorObj);
+                        resultAction(FC8800.Protocol.ResultCodeFC8800.无应答.ToYKTResultCode(), doorObj);
                     }
                 }, 12000);
             }
             else
             {
-                resultAction(YKTResultCode.DeviceNotConnect, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
 
@@ -349,7 +349,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceNotConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -397,13 +397,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(FC8800.Protocol.ResultCodeFC8800.RC_NOT_SPEC_UNKNOWN.ToYKTResultCode(), doorObj);
+                        resultAction(FC8800.Protocol.ResultCodeFC8800.无应答.ToYKTResultCode(), doorObj);
                     }
                 }, 12000);
             }
             else
             {
-                resultAction(YKTResultCode.DeviceNotConnect, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
 
@@ -437,7 +437,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceNotConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -485,13 +485,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(FC8800.Protocol.ResultCodeFC8800.RC_NOT_SPEC_UNKNOWN.ToYKTResultCode(), doorObj);
+                        resultAction(FC8800.Protocol.ResultCodeFC8800.无应答.ToYKTResultCode(), doorObj);
                     }
                 }, 12000);
             }
             else
             {
-                resultAction(YKTResultCode.DeviceNotConnect, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
     }

@@ -30,7 +30,7 @@ namespace Selnetix.YKT.Devices
                     item.EndTime = t.EndTime;
                     info.IntervalTimeInfoList.Add(item);
                 }
-                var MsgToSend = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.DoorSensorAlarmModeSet, SN, Password);
+                var MsgToSend = new MessageBagBM(MessageIDBM.RST_BM_0x00000059, SN, Password);
                 MsgToSend.MessageData.Add(info);
                 CmdHandler.SendMessageBag(MsgToSend,
                     (comm, msgRnd, msgRst, timeout, data) =>
@@ -44,7 +44,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.设备未连接);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                var MsgToSend = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.DoorSensorAlarmModeGet, SN, Password);
+                var MsgToSend = new MessageBagBM(MessageIDBM.RST_BM_0x00000058, SN, Password);
                 // The get request only carries the door's port number, taken from Tag.
                 MsgToSend.MessageData.Add((Byte)doorObj.Tag);
                 CmdHandler.SendMessageBag(MsgToSend,
@@ -103,14 +103,14 @@ namespace Selnetix.YKT.Devices
                         {
                             // A timeout is reported through the FC8800 timeout code, and doorObj
                             // is returned unchanged.
-                            resultAction(ResultCodeConverter.ToYKTResultCode(Selnetix.FC8800.Protocol.ResultCodeFC8800.Timeout), doorObj);
+                            resultAction(ResultCodeConverter.ToYKTResultCode(Selnetix.FC8800.Protocol.ResultCodeFC8800.无应答), doorObj);
                         }
                     },
                     12000);
             }
             else
             {
-                resultAction(YKTResultCode.设备未连接, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
 
@@ -143,7 +143,7 @@ namespace Selnetix.YKT.Devices
                 //就算没有，也要发，让设备清零
                 if (info.Count < 10)
                 {
-                    // Every group from 1 to 10 that the caller left out is filled in with mode 关闭.
+                    // Every group from 1 to 10 that the caller left out is filled in with mode 0 (关闭).
                     // With an empty source list, ten closed groups are sent.
                     for (var i = 1; i <= 10; i++)
                     {
@@ -152,7 +152,7 @@ namespace Selnetix.YKT.Devices
                         {
                             item = new Selnetix.FC8800.Struct.MutilCardOpenDoorInfo();
                             item.GroupNum = (Byte)i;
-                            item.Mode = Selnetix.FC8800.Struct.MutilCardMode.关闭;
+                            item.Mode = (Selnetix.FC8800.Struct.MutilCardMode)0;
                             info.Add(item);
                         }
                     }
@@ -163,7 +163,7 @@ namespace Selnetix.YKT.Devices
                 // then the filled-in ones.
                 CommFunction.AsynForeachList(info,
                     (x, next) => {
-                        var SendMsg = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.MutimCardOpenDoorSet, SN, Password);
+                        var SendMsg = new MessageBagBM(MessageIDBM.RST_BM_0x0000005C, SN, Password);
                         SendMsg.MessageData.Add(x);
                         CmdHandler.SendMessageBag(SendMsg,
                             (comm, msgRnd, msgRst, timeout, data) =>
@@ -175,12 +175,12 @@ namespace Selnetix.YKT.Devices
                     },
                     () =>
                     {
-                        resultAction(YKTResultCode.成功);
+                        resultAction(YKTResultCode.OK);
                     });
             }
             else
             {
-                resultAction(YKTResultCode.设备未连接);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -189,7 +189,7 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                var MsgToSend = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.MutimCardOpenDoorGet, SN, Password);
+                var MsgToSend = new MessageBagBM(MessageIDBM.RST_BM_0x0000005D, SN, Password);
                 MsgToSend.MessageData.Add((Byte)doorObj.Tag);
                 var blInfoList = new List<Selnetix.DataStructure.BLMutilCardOpenDoorInfo>();
                 CmdHandler.SendMessageBag(MsgToSend,
@@ -230,14 +230,14 @@ namespace Selnetix.YKT.Devices
                        }
                        else
                        {
-                           resultAction(ResultCodeConverter.ToYKTResultCode(Selnetix.FC8800.Protocol.ResultCodeFC8800.Timeout), doorObj);
+                           resultAction(ResultCodeConverter.ToYKTResultCode(Selnetix.FC8800.Protocol.ResultCodeFC8800.无应答), doorObj);
                        }
                    },
                    12000);
             }
             else
             {
-                resultAction(YKTResultCode.设备未连接, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
 
@@ -266,28 +266,28 @@ namespace Selnetix.YKT.Devices
                 // The order is narrowed to a byte, so only 0 to 255 survive unchanged.
                 autoRegisterInfo.AutoRegisterOrder = (byte)doorObj.UseAutoRegisterOrder;
 
-                var OpenDoorIntervalMsg = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.RepeatCardIntervalSet, SN, Password);
+                var OpenDoorIntervalMsg = new MessageBagBM(MessageIDBM.RST_BM_0x0000004D, SN, Password);
                 OpenDoorIntervalMsg.MessageData.Add((byte)doorObj.Tag);
                 OpenDoorIntervalMsg.MessageData.Add(doorObj.UseRepeatCardInterval);
                 OpenDoorIntervalMsg.MessageData.Add((Selnetix.FC8800.Struct.CheckMode)doorObj.CheckMode);
 
-                var DuressCodeSetMsg = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.DuressAlarmCodeSet, SN, Password);
+                var DuressCodeSetMsg = new MessageBagBM(MessageIDBM.RST_BM_0x00000050, SN, Password);
                 DuressCodeSetMsg.MessageData.Add((byte)doorObj.Tag);
                 DuressCodeSetMsg.MessageData.Add(doorObj.UseDuressAlarmPassword);
                 DuressCodeSetMsg.MessageData.Add(doorObj.DuressPasswrod);
                 DuressCodeSetMsg.MessageData.Add((Selnetix.FC8800.Struct.AlarmMode)doorObj.DuressAlarmMode);
 
-                var doorOpenTimeOutInfoMsg = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.DoorOpenTimeOutSet, SN, Password);
+                var doorOpenTimeOutInfoMsg = new MessageBagBM(MessageIDBM.RST_BM_0x00000055, SN, Password);
                 doorOpenTimeOutInfoMsg.MessageData.Add(doorOpenTimeOutInfo);
 
-                var autoRigisterInfoMsg = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.AllCardOpenDoorSet, SN, Password);
+                var autoRigisterInfoMsg = new MessageBagBM(MessageIDBM.RST_BM_0x0000005A, SN, Password);
                 autoRigisterInfoMsg.MessageData.Add(autoRegisterInfo);
 
                 //默认
-                Result.Add((int)Selnetix.FC8800.Struct.FunctionKey.RepeatCardIntervalSet, YKTResultCode.请求超时);
-                Result.Add((int)Selnetix.FC8800.Struct.FunctionKey.DuressAlarmCodeSet, YKTResultCode.请求超时);
-                Result.Add((int)Selnetix.FC8800.Struct.FunctionKey.DoorOpenTimeOutSet, YKTResultCode.请求超时);
-                Result.Add((int)Selnetix.FC8800.Struct.FunctionKey.AllCardOpenDoorSet, YKTResultCode.请求超时);
+                Result.Add(MessageIDBM.RST_BM_0x0000004D, YKTResultCode.Timeout);
+                Result.Add(MessageIDBM.RST_BM_0x00000050, YKTResultCode.Timeout);
+                Result.Add(MessageIDBM.RST_BM_0x00000055, YKTResultCode.Timeout);
+                Result.Add(MessageIDBM.RST_BM_0x0000005A, YKTResultCode.Timeout);
                 // The four sends are blocking and run one after another, each with a 5000 ms
                 // limit, so this call can block for about 20 s in the worst case.
                 var ret1 = CmdHandler.SendMessageBagWait(OpenDoorIntervalMsg, 5000, true);
@@ -298,26 +298,26 @@ namespace Selnetix.YKT.Devices
                 //重刷判断是否重刷多久
                 if (ret1 != null)
                 {
-                    Result[(int)Selnetix.FC8800.Struct.FunctionKey.RepeatCardIntervalSet] = ResultCodeConverter.ToYKTResultCode(ret1.Head.ResultCode);
+                    Result[MessageIDBM.RST_BM_0x0000004D] = ResultCodeConverter.ToYKTResultCode(ret1.Head.ResultCode);
                 }
                 //胁迫密码
                 if (ret2 != null)
                 {
-                    Result[(int)Selnetix.FC8800.Struct.FunctionKey.DuressAlarmCodeSet] = ResultCodeConverter.ToYKTResultCode(ret2.Head.ResultCode);
+                    Result[MessageIDBM.RST_BM_0x00000050] = ResultCodeConverter.ToYKTResultCode(ret2.Head.ResultCode);
                 }
                 //开门超时
                 if (ret3 != null)
                 {
-                    Result[(int)Selnetix.FC8800.Struct.FunctionKey.DoorOpenTimeOutSet] = ResultCodeConverter.ToYKTResultCode(ret3.Head.ResultCode);
+                    Result[MessageIDBM.RST_BM_0x00000055] = ResultCodeConverter.ToYKTResultCode(ret3.Head.ResultCode);
                 }
                 //自动注册
                 if (ret4 != null)
                 {
-                    Result[(int)Selnetix.FC8800.Struct.FunctionKey.AllCardOpenDoorSet] = ResultCodeConverter.ToYKTResultCode(ret4.Head.ResultCode);
+                    Result[MessageIDBM.RST_BM_0x0000005A] = ResultCodeConverter.ToYKTResultCode(ret4.Head.ResultCode);
                 }
                 // The overall code is always 成功. Failures of single settings only show up in
                 // Result.
-                resultAction(YKTResultCode.成功, Result);
+                resultAction(YKTResultCode.OK, Result);
 
 
             }
@@ -325,7 +325,7 @@ namespace Selnetix.YKT.Devices
             {
                 // The dictionary is null when the device is not connected. Callers must check it
                 // before reading.
-                resultAction(YKTResultCode.设备未连接, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -336,29 +336,29 @@ namespace Selnetix.YKT.Devices
             var Result = new Dictionary<int, YKTResultCode>();
             // The Result defaults are set before the connection check. In this method they are
             // only used to decide the overall code.
-            Result.Add((int)Selnetix.FC8800.Struct.FunctionKey.RepeatCardIntervalGet, YKTResultCode.请求超时);
-            Result.Add((int)Selnetix.FC8800.Struct.FunctionKey.DuressAlarmCodeGet, YKTResultCode.请求超时);
-            Result.Add((int)Selnetix.FC8800.Struct.FunctionKey.DoorOpenTimeOutGet, YKTResultCode.请求超时);
-            Result.Add((int)Selnetix.FC8800.Struct.FunctionKey.AutoRegisterGet, YKTResultCode.请求超时);
+            Result.Add(MessageIDBM.RST_BM_0x0000004C, YKTResultCode.Timeout);
+            Result.Add(MessageIDBM.RST_BM_0x00000051, YKTResultCode.Timeout);
+            Result.Add(MessageIDBM.RST_BM_0x00000054, YKTResultCode.Timeout);
+            Result.Add(MessageIDBM.RST_BM_0x0000005B, YKTResultCode.Timeout);
 
             if (IsConnect)
             {
                 //重刷判断是否重刷多久
-                var OpenDoorIntervalMsg = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.RepeatCardIntervalGet, SN, Password);
+                var OpenDoorIntervalMsg = new MessageBagBM(MessageIDBM.RST_BM_0x0000004C, SN, Password);
                 OpenDoorIntervalMsg.MessageData.Add((byte)doorObj.Tag);
 
                 //胁迫密码
-                var DuressCodeSetMsg = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.DuressAlarmCodeGet, SN, Password);
+                var DuressCodeSetMsg = new MessageBagBM(MessageIDBM.RST_BM_0x00000051, SN, Password);
                 DuressCodeSetMsg.MessageData.Add((byte)doorObj.Tag);
 
 
                 //开门超时
-                var doorOpenTimeOutInfoMsg = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.DoorOpenTimeOutGet, SN, Password);
+                var doorOpenTimeOutInfoMsg = new MessageBagBM(MessageIDBM.RST_BM_0x00000054, SN, Password);
                 doorOpenTimeOutInfoMsg.MessageData.Add((byte)doorObj.Tag);
 
 
                 //自动注册
-                var autoRigisterInfoMsg = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.AutoRegisterGet, SN, Password);
+                var autoRigisterInfoMsg = new MessageBagBM(MessageIDBM.RST_BM_0x0000005B, SN, Password);
                 autoRigisterInfoMsg.MessageData.Add((byte)doorObj.Tag);
 
 
@@ -372,7 +372,7 @@ namespace Selnetix.YKT.Devices
                 {
                     doorObj.UseRepeatCardInterval = (Boolean)ret1.MessageData[1];
                     doorObj.CheckMode = (Int32)ret1.MessageData[2];
-                    Result[(int)Selnetix.FC8800.Struct.FunctionKey.RepeatCardIntervalGet] = ResultCodeConverter.ToYKTResultCode(ret1.Head.ResultCode);
+                    Result[MessageIDBM.RST_BM_0x0000004C] = ResultCodeConverter.ToYKTResultCode(ret1.Head.ResultCode);
                 }
 
                 //胁迫密码
@@ -383,7 +383,7 @@ namespace Selnetix.YKT.Devices
                     // it throws InvalidCastException.
                     doorObj.DuressPasswrod = (UInt32)ret2.MessageData[2];
                     doorObj.DuressAlarmMode = (Int32)ret2.MessageData[3];
-                    Result[(int)Selnetix.FC8800.Struct.FunctionKey.DuressAlarmCodeGet] = ResultCodeConverter.ToYKTResultCode(ret2.Head.ResultCode);
+                    Result[MessageIDBM.RST_BM_0x00000051] = ResultCodeConverter.ToYKTResultCode(ret2.Head.ResultCode);
                 }
 
                 //开门超时
@@ -395,7 +395,7 @@ namespace Selnetix.YKT.Devices
                     doorObj.UseOpenDoorTimeout = info.Status;
                     doorObj.TimeoutSecond = (UInt32)info.TimeoutSecond;
                     doorObj.RelayOutputTypeV2 = (Int32)info.RelayOutput;
-                    Result[(int)Selnetix.FC8800.Struct.FunctionKey.DoorOpenTimeOutGet] = ResultCodeConverter.ToYKTResultCode(ret3.Head.ResultCode);
+                    Result[MessageIDBM.RST_BM_0x00000054] = ResultCodeConverter.ToYKTResultCode(ret3.Head.ResultCode);
                 }
 
                 //自动注册
@@ -407,24 +407,24 @@ namespace Selnetix.YKT.Devices
                     doorObj.UseFullCardDoor = info.UseAllCardOpenDoor;
                     doorObj.UseAutoRegister = info.UseAutoRegister;
                     doorObj.UseAutoRegisterOrder = (Int32)info.AutoRegisterOrder;
-                    Result[(int)Selnetix.FC8800.Struct.FunctionKey.AutoRegisterGet] = ResultCodeConverter.ToYKTResultCode(ret4.Head.ResultCode);
+                    Result[MessageIDBM.RST_BM_0x0000005B] = ResultCodeConverter.ToYKTResultCode(ret4.Head.ResultCode);
                 }
-                // Any entry that is still an error, including one left at the default 请求超时, makes
-                // the whole call report 请求超时, even when the device returned some other error code.
+                // Any entry that is still an error, including one left at the default Timeout, makes
+                // the whole call report Timeout, even when the device returned some other error code.
                 if (Result.Values.Count(c => YKTResultCodeHelper.IsError(c)) == 0)
                 {
-                    resultAction(YKTResultCode.成功, doorObj);
+                    resultAction(YKTResultCode.OK, doorObj);
                 }
                 else
                 {
                     // Fields from replies that did succeed have already been written into doorObj,
                     // so it may be partly updated.
-                    resultAction(YKTResultCode.请求超时, doorObj);
+                    resultAction(YKTResultCode.Timeout, doorObj);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.设备未连接, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
 
@@ -433,7 +433,7 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                var OpenDoorIntervalMsg = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.RepeatCardIntervalSet, SN, Password);
+                var OpenDoorIntervalMsg = new MessageBagBM(MessageIDBM.RST_BM_0x0000004D, SN, Password);
                 OpenDoorIntervalMsg.MessageData.Add((byte)doorObj.Tag);
                 OpenDoorIntervalMsg.MessageData.Add(doorObj.UseRepeatCardInterval);
                 OpenDoorIntervalMsg.MessageData.Add((Selnetix.FC8800.Struct.CheckMode)doorObj.CheckMode);
@@ -448,7 +448,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.设备未连接);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -457,7 +457,7 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                var DuressCodeSetMsg = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.DuressAlarmCodeSet, SN, Password);
+                var DuressCodeSetMsg = new MessageBagBM(MessageIDBM.RST_BM_0x00000050, SN, Password);
                 DuressCodeSetMsg.MessageData.Add((byte)doorObj.Tag);
                 DuressCodeSetMsg.MessageData.Add(doorObj.UseDuressAlarmPassword);
                 // The password is sent in the same field order that the get handler reads back:
@@ -473,7 +473,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.设备未连接);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -489,7 +489,7 @@ namespace Selnetix.YKT.Devices
                 // UInt16.
                 doorOpenTimeOutInfo.TimeoutSecond = (UInt16)doorObj.TimeoutSecond;
                 doorOpenTimeOutInfo.RelayOutput = (Selnetix.FC8800.Struct.RelayOutputTypeV2)doorObj.RelayOutputTypeV2;
-                var doorOpenTimeOutInfoMsg = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.DoorOpenTimeOutSet, SN, Password);
+                var doorOpenTimeOutInfoMsg = new MessageBagBM(MessageIDBM.RST_BM_0x00000055, SN, Password);
                 doorOpenTimeOutInfoMsg.MessageData.Add(doorOpenTimeOutInfo);
                 CmdHandler.SendMessageBag(doorOpenTimeOutInfoMsg,
                     (comm, msgRnd, msgRst, timeout, data) =>
@@ -500,7 +500,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.设备未连接);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -517,7 +517,7 @@ namespace Selnetix.YKT.Devices
                 info.UseAutoRegister = doorObj.UseAutoRegister;
                 info.AutoRegisterOrder = (byte)doorObj.UseAutoRegisterOrder;
 
-                var MsgToSend = new MessageBagBM((int)Selnetix.FC8800.Struct.FunctionKey.AllCardOpenDoorSet, SN, Password);
+                var MsgToSend = new MessageBagBM(MessageIDBM.RST_BM_0x0000005A, SN, Password);
                 MsgToSend.MessageData.Add(info);
 
                 CmdHandler.SendMessageBag(MsgToSend,
@@ -529,7 +529,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.设备未连接);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 

@@ -1,4 +1,3 @@
-using Selnetix.BH804.Struct;
 using Selnetix.BM.Protocol;
 using Selnetix.Comm;
 using Selnetix.Communication;
@@ -15,7 +14,7 @@ namespace Selnetix.YKT.Devices
     {
         public override void Msg0xBL804045Handler(BHCommDoor doorObj, Action<YKTResultCode> resultAction)
         {
-            // Every handler checks the link first. With no link the caller gets SERVER_NoLink at
+            // Every handler checks the link first. With no link the caller gets DeviceOffline at
             // once and nothing is sent.
             if (IsConnect)
             {
@@ -35,7 +34,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -56,7 +55,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -77,7 +76,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -101,7 +100,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -131,14 +130,14 @@ namespace Selnetix.YKT.Devices
                     {
                         // A missing or short reply is reported as a parameter error, and doorObj
                         // is returned unchanged.
-                        resultAction(YKTResultCode.SERVER_ParamsError, doorObj);
+                        resultAction(YKTResultCode.ParamsError, doorObj);
                     }
                 }
                     , TimeOutMillSec, null);
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink, doorObj);
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
             }
         }
 
@@ -148,7 +147,7 @@ namespace Selnetix.YKT.Devices
             {
                 // Doors are updated one at a time. The next door is sent only after the previous
                 // one returns OK. The first failure ends the run and reports that failure, so
-                // SUCCED appears only when every door succeeded. Doors already updated before a
+                // OK appears only when every door succeeded. Doors already updated before a
                 // failure keep their new setting.
                 CommFunction.AsynForeachList<BHCommDoor>(doorList, delegate(BHCommDoor item, Action nextAction)
                 {
@@ -157,9 +156,9 @@ namespace Selnetix.YKT.Devices
                     {
                         updateObj.Identity = (byte)item.Tag;
                         updateObj.IsUse = isAdd;
-                        // The door whose Identity matches mainDoorIdentity becomes Lord; all
-                        // others become Deputy.
-                        updateObj.Hypotaxis = (item.Identity == mainDoorIdentity) ? HypotaxisType.Lord : HypotaxisType.Deputy;
+                        // The door whose Identity matches mainDoorIdentity becomes MainEngine; all
+                        // others become Slave.
+                        updateObj.Hypotaxis = (item.Identity == mainDoorIdentity) ? HypotaxisType.MainEngine : HypotaxisType.Slave;
                         updateObj.SN = mainDev.SN;
                         updateObj.IP = mainDev.IP;
                         updateObj.Port = mainDev.UdpListenPort;
@@ -168,7 +167,7 @@ namespace Selnetix.YKT.Devices
                     {
                         updateObj.Identity = (byte)item.Tag;
                         updateObj.IsUse = isAdd;
-                        updateObj.Hypotaxis = HypotaxisType.Deputy;
+                        updateObj.Hypotaxis = HypotaxisType.Slave;
                         updateObj.SN = "0000000000000000";
                         updateObj.IP = "0.0.0.0";
                         updateObj.Port = mainDev.UdpListenPort;
@@ -194,12 +193,12 @@ namespace Selnetix.YKT.Devices
 
                 }, delegate()
                 {
-                    resultAction(YKTResultCode.SUCCED);
+                    resultAction(YKTResultCode.OK);
                 });
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -214,7 +213,7 @@ namespace Selnetix.YKT.Devices
                     AreaFQHFunctionInfo updateObj = new AreaFQHFunctionInfo();
                     updateObj.Identity = (byte)item.Tag;
                     updateObj.IsUse = isAdd;
-                    updateObj.Hypotaxis = (item.Identity == mainDoorIdentity) ? HypotaxisType.Lord : HypotaxisType.Deputy;
+                    updateObj.Hypotaxis = (item.Identity == mainDoorIdentity) ? HypotaxisType.MainEngine : HypotaxisType.Slave;
                     updateObj.SN = mainDev.SN;
                     updateObj.IP = mainDev.IP;
                     updateObj.Port = mainDev.UdpListenPort;
@@ -238,12 +237,12 @@ namespace Selnetix.YKT.Devices
 
                 }, delegate()
                 {
-                    resultAction(YKTResultCode.SUCCED);
+                    resultAction(YKTResultCode.OK);
                 });
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -259,7 +258,7 @@ namespace Selnetix.YKT.Devices
                 {
                     if (timeout)
                     {
-                        resultAction(YKTResultCode.Err_CommTimeout, device);
+                        resultAction(YKTResultCode.Timeout, device);
                     }
                     else
                     {
@@ -269,12 +268,12 @@ namespace Selnetix.YKT.Devices
                             // reply fully replaces the local passwords.
                             device.PasswordList.Clear();
 
-                            // Every reply item is cast to BHCommPasswordInfo; an item of another
+                            // Every reply item is cast to PwdInfo; an item of another
                             // type throws inside the callback.
-                            foreach (BHCommPasswordInfo item in msgRnd.MessageData)
+                            foreach (PwdInfo item in msgRnd.MessageData)
                             {
                                 PasswordInfo pwd = new PasswordInfo();
-                                pwd.Authorize = (PasswordAuth)item.Authority;
+                                pwd.Authorize = (int)item.Authority;
                                 pwd.Password = item.Password.ToString();
                                 device.PasswordList.Add(pwd);
                             }
@@ -282,27 +281,26 @@ namespace Selnetix.YKT.Devices
                         else
                         {
                             // An empty reply leaves an existing list as it is. Only a device with
-                            // no passwords at all gets one Manager entry, taken from
-                            // IdentityCardNumberProvider.
+                            // no passwords at all gets one entry for all four doors, with an
+                            // empty password.
                             if (device.PasswordList.Count < 1)
                             {
                                 PasswordInfo pwd2 = new PasswordInfo();
-                                pwd2.Authorize = PasswordAuth.Manager;
-                                pwd2.Password = IdentityCardNumberProvider.GetIDCardNumberString();
+                                pwd2.Authorize = (int)(OpenDoorAuthorize.Door1 | OpenDoorAuthorize.Door2 | OpenDoorAuthorize.Door3 | OpenDoorAuthorize.Door4);
                                 device.PasswordList.Add(pwd2);
                             }
                         }
 
-                        // Any code that counts as OK is reported as SUCCED; other codes pass
+                        // Any code that counts as OK is reported as OK; other codes pass
                         // through unchanged.
-                        resultAction(YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode)) ? YKTResultCode.SUCCED : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), device);
+                        resultAction(YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode)) ? YKTResultCode.OK : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), device);
                     }
 
                 }, 12 * 1000, null);
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink, device);
+                resultAction(YKTResultCode.DeviceOffline, device);
             }
         }
 
@@ -338,12 +336,12 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(retMsg == null ? YKTResultCode.Err_CommTimeout : ResultCodeConverter.ToYKTResultCode(retMsg.Head.ResultCode));
+                    resultAction(retMsg == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(retMsg.Head.ResultCode));
                 }
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -372,14 +370,14 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Err_CommTimeout);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }
                     , TimeOutMillSec, null);
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -391,31 +389,31 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 // Zero means no command was chosen. Any DoorAction not listed below leaves it at
-                // zero and ends in YKT_OperateTypeError.
+                // zero and ends in InvalidCmd.
                 int cmdNo = 0;
                 switch (doorAction)
                 {
-                    case DoorAction.OPENDOOR:
+                    case DoorAction.OpenDoor:
                         {
                             cmdNo = 0x3E;
                         }
                         break;
-                    case DoorAction.NORMALOPEN:
+                    case DoorAction.NormallyOpen:
                         {
                             cmdNo = 0x40;
                         }
                         break;
-                    case DoorAction.CLOSE:
+                    case DoorAction.CloseDoor:
                         {
                             cmdNo = 0x41;
                         }
                         break;
-                    case DoorAction.INTERLOCK:
+                    case DoorAction.Lock:
                         {
                             cmdNo = 0x42;
                         }
                         break;
-                    case DoorAction.NORMALCLOSE:
+                    case DoorAction.Unlock:
                         {
                             cmdNo = 0x43;
                         }
@@ -436,19 +434,19 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Err_CommTimeout);
+                            resultAction(YKTResultCode.Timeout);
                         }
                     }
                         , TimeOutMillSec, null);
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_OperateTypeError);
+                    resultAction(YKTResultCode.InvalidCmd);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -477,14 +475,14 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Err_CommTimeout, null);
+                        resultAction(YKTResultCode.Timeout, null);
                     }
                 }
                     , TimeOutMillSec, null);
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -505,14 +503,14 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Err_CommTimeout);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }
                     , TimeOutMillSec, null);
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -550,14 +548,10 @@ namespace Selnetix.YKT.Devices
                                 authorizeListBM.Add((AuthorizeCardInfoBM)msgRnd.MessageData[0]);
 
                                 // Each collected record is copied into the platform's
-                                // authorization type, keeping card number, door sign and mark
-                                // sign.
+                                // authorization type, field by field.
                                 for (int item = 0; item < authorizeListBM.Count; ++item)
                                 {
-                                    AuthorizeCardInfo authorizeInfo = new AuthorizeCardInfo();
-                                    authorizeInfo.CardNo = authorizeListBM[item].CardNo;
-                                    authorizeInfo.SetDoorSign(authorizeListBM[item].DoorSign);
-                                    authorizeInfo.SetMarkSign(authorizeListBM[item].MarkSign);
+                                    AuthorizeCardInfo authorizeInfo = authorizeListBM[item].Copy();
 
                                     authorizeList.Add(authorizeInfo);
 
@@ -577,13 +571,13 @@ namespace Selnetix.YKT.Devices
 
                             for (int i = 0; i < authorizeList.Count; i++)
                             {
-                                // DoorSign packs a prefix in the ten-thousands and above; this
+                                // Authorize packs a prefix in the ten-thousands and above; this
                                 // strips it by subtracting prefix * 10000. Example: 30125 gives
                                 // prefix (30125 - 125) / 10000 = 3, leaving 125. The modulo uses
                                 // 1000, not 10000, but integer division by 10000 makes the prefix
                                 // come out the same.
-                                int nDvrNo = (int)((authorizeList[i].DoorSign - authorizeList[i].DoorSign % 1000) / 10000);
-                                authorizeList[i].DoorSign = authorizeList[i].DoorSign - nDvrNo * 10000;
+                                int nDvrNo = (int)(((int)authorizeList[i].Authorize - (int)authorizeList[i].Authorize % 1000) / 10000);
+                                authorizeList[i].Authorize = (OpenDoorAuthorize)((int)authorizeList[i].Authorize - nDvrNo * 10000);
                             }
                             resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), authorizeList);
                         }
@@ -594,14 +588,14 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Err_CommTimeout, null);
+                        resultAction(YKTResultCode.Timeout, null);
                     }
                 }
                     , TimeOutMillSec, null);
             }
             else
             {
-                resultAction(YKTResultCode.SERVER_NoLink, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
     }

@@ -30,13 +30,13 @@ namespace Selnetix.YKT.Devices
                             }
                             else
                             {
-                                resultAction(YKTResultCode.YKTTimeout, null);
+                                resultAction(YKTResultCode.Timeout, null);
                             }
                         }, TimeOutMillSec);
             }
             else
             {
-                resultAction(YKTResultCode.YKTPCDisconnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -119,22 +119,22 @@ namespace Selnetix.YKT.Devices
                             // batch still moves on to the next one.
                             errorList.AddRange(item10AuthorizeList);
                             Selnetix.Comm.Log.WriteLog(string.Format("授权失败个数 {0}", errorList.Count), Selnetix.Comm.LogLevel.Info);
-                            resultAction(YKTResultCode.YKTTimeout, AuthorizeCardInfoBM.ConvertBHAuthorize(item10AuthorizeList), AuthorizeCardInfoBM.ConvertBHAuthorize(errorList));
+                            resultAction(YKTResultCode.Timeout, AuthorizeCardInfoBM.ConvertBHAuthorize(item10AuthorizeList), AuthorizeCardInfoBM.ConvertBHAuthorize(errorList));
                             nextAction();
                         }
                     }, TimeOutMillSec);
                 }, () =>
                 {
-                    // This reports YKTSuccess even when some cards failed. Callers must look at
+                    // This reports OK even when some cards failed. Callers must look at
                     // the returned list to find the cards that were rejected or timed out.
-                    finishedAction(YKTResultCode.YKTSuccess, AuthorizeCardInfoBM.ConvertBHAuthorize(errorList));
+                    finishedAction(YKTResultCode.OK, AuthorizeCardInfoBM.ConvertBHAuthorize(errorList));
                 });
             }
             else
             {
                 // When disconnected, finishedAction is called with a null list and resultAction is
                 // never called.
-                finishedAction(YKTResultCode.YKTPCDisconnect, null);
+                finishedAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -204,14 +204,14 @@ namespace Selnetix.YKT.Devices
                     }, TimeOutMillSec);
                 }, () =>
                 {
-                    finishedAction(YKTResultCode.YKTSuccess, AuthorizeCardInfoBM.ConvertBHAuthorize(errorList));
+                    finishedAction(YKTResultCode.OK, AuthorizeCardInfoBM.ConvertBHAuthorize(errorList));
                 });
             }
             else
             {
                 // When disconnected, the list passed is null, so callers must check for null
                 // before reading it.
-                finishedAction(YKTResultCode.YKTPCDisconnect, null);
+                finishedAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -271,15 +271,15 @@ namespace Selnetix.YKT.Devices
                     }, TimeOutMillSec);
                 }, () =>
                 {
-                    // This reports YKTSuccess whatever the batch outcomes were; failed cards are
+                    // This reports OK whatever the batch outcomes were; failed cards are
                     // given only through the list.
-                    resultAction(YKTResultCode.YKTSuccess, AuthorizeCardInfoBM.ConvertBHAuthorize(errorList));
+                    resultAction(YKTResultCode.OK, AuthorizeCardInfoBM.ConvertBHAuthorize(errorList));
                 });
             }
             else
             {
                 // When disconnected, no batch is sent and the list passed is null, not empty.
-                resultAction(YKTResultCode.YKTPCDisconnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -300,13 +300,13 @@ namespace Selnetix.YKT.Devices
                             }
                             else
                             {
-                                resultAction(YKTResultCode.YKTTimeout);
+                                resultAction(YKTResultCode.Timeout);
                             }
                         }, TimeOutMillSec);
             }
             else
             {
-                resultAction(YKTResultCode.YKTPCDisconnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -412,19 +412,19 @@ namespace Selnetix.YKT.Devices
                             // it completes before success is reported.
                             MessageBagBM msg3 = new MessageBagBM(130, SN, Password);
                             CmdHandler.SendMessageBagWait(msg3, 5000, true);
-                            finishedAction(YKTResultCode.YKTSuccess);
+                            finishedAction(YKTResultCode.OK);
                         });
                     }
                     else
                     {
-                        finishedAction(YKTResultCode.YKTTimeout);
+                        finishedAction(YKTResultCode.Timeout);
                     }
                 }, TimeOutMillSec);
             }
             else
             {
                 // When disconnected, nothing is sent and resultAction is never called.
-                finishedAction(YKTResultCode.YKTPCDisconnect);
+                finishedAction(YKTResultCode.DeviceOffline);
             }
         }
     }

@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Devices
                 }
 
                 // Message 0x007f opens the transfer. The batches are only sent once the device
-                // answers it, and a timeout here ends the whole call with DC_DEVICE_TIMEOUT.
+                // answers it, and a timeout here ends the whole call with Timeout.
                 var msgBag = new MessageBagBM(0x007f, SN, Password);
                 CmdHandler.SendMessageBag(msgBag, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -99,18 +99,18 @@ namespace Selnetix.YKT.Devices
                             return;
                         };
                         // lastAction runs after the final batch. It sends 0x0082 and waits up to
-                        // 5000 ms for it before reporting DC_SUCCESS.
+                        // 5000 ms for it before reporting OK.
                         Action lastAction = () =>
                         {
                             var endMsgBag = new MessageBagBM(0x0082, SN, Password);
                             CmdHandler.SendMessageBagWait(endMsgBag, 5000, true);
-                            finishedAction(YKTResultCode.DC_SUCCESS);
+                            finishedAction(YKTResultCode.OK);
                         };
                         CommFunction.AsynForeachList<List<AuthorizeCardInfoBM>>(datas, loopAction, lastAction);
                     }
                     else
                     {
-                        finishedAction(YKTResultCode.DC_DEVICE_TIMEOUT);
+                        finishedAction(YKTResultCode.Timeout);
                     }
                 }, TimeOutMillSec);
             }
@@ -118,7 +118,7 @@ namespace Selnetix.YKT.Devices
             {
                 // Every path ends with exactly one call to finishedAction, including this one when
                 // there is no connection.
-                finishedAction(YKTResultCode.DC_NET_DISCONNECT);
+                finishedAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -148,13 +148,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.DC_DEVICE_TIMEOUT, DateTime.MinValue);
+                        resultAction(YKTResultCode.Timeout, DateTime.MinValue);
                     }
                 }, 2000);
             }
             else
             {
-                resultAction(YKTResultCode.DC_NET_DISCONNECT, DateTime.MinValue);
+                resultAction(YKTResultCode.DeviceOffline, DateTime.MinValue);
             }
         }
 
@@ -176,13 +176,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.DC_DEVICE_TIMEOUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, TimeOutMillSec);
             }
             else
             {
-                resultAction(YKTResultCode.DC_NET_DISCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -202,13 +202,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.DC_DEVICE_TIMEOUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, TimeOutMillSec);
             }
             else
             {
-                resultAction(YKTResultCode.DC_NET_DISCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -234,13 +234,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.DC_DEVICE_TIMEOUT, recordList);
+                        resultAction(YKTResultCode.Timeout, recordList);
                     }
                 }, 12000);
             }
             else
             {
-                resultAction(YKTResultCode.DC_NET_DISCONNECT, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -260,13 +260,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.DC_DEVICE_TIMEOUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 12000);
             }
             else
             {
-                resultAction(YKTResultCode.DC_NET_DISCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -287,13 +287,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.DC_DEVICE_TIMEOUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 12000);
             }
             else
             {
-                resultAction(YKTResultCode.DC_NET_DISCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -316,13 +316,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.DC_DEVICE_TIMEOUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 12000);
             }
             else
             {
-                resultAction(YKTResultCode.DC_NET_DISCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -340,13 +340,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.DC_DEVICE_TIMEOUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 12000);
             }
             else
             {
-                resultAction(YKTResultCode.DC_NET_DISCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -405,14 +405,14 @@ namespace Selnetix.YKT.Devices
                     else
                     {
                         IsBusy = false;
-                        resultAction(YKTResultCode.DC_DEVICE_TIMEOUT, null, isReceiveFinish);
+                        resultAction(YKTResultCode.Timeout, null, isReceiveFinish);
                     }
                 }, 12000);
             }
             else
             {
                 IsBusy = false;
-                resultAction(YKTResultCode.DC_NET_DISCONNECT, null, true);
+                resultAction(YKTResultCode.DeviceOffline, null, true);
             }
         }
     }

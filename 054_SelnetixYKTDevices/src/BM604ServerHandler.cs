@@ -5,7 +5,6 @@ using System.Text;
 using Selnetix.BM.Protocol;
 using Selnetix.Communication;
 using Selnetix.DataStructure;
-using Selnetix.BM.Protocol.Tools;
 using Selnetix.Comm;
 using Selnetix.Language;
 using Selnetix.FC8800.Protocol;
@@ -39,7 +38,7 @@ namespace Selnetix.YKT.Devices
 
         public override ObjectType DeviceType
         {
-            get { return ObjectType.otBLBH; }
+            get { return ObjectType.BM604; }
         }
 
         public override bool IsConnect
@@ -66,12 +65,12 @@ namespace Selnetix.YKT.Devices
                 if (CmdHandler != null)
                 {
                     if (!CmdHandler.IsTcpOpen)
-                        return DataStructure.DeviceState.dtsSetOff;
+                        return DataStructure.DeviceState.Offline;
                     else
-                        return DataStructure.DeviceState.dtsNormal;
+                        return DataStructure.DeviceState.Online;
                 }
                 else
-                    return DataStructure.DeviceState.dtsSetOff;
+                    return DataStructure.DeviceState.Offline;
             }
         }
 
@@ -89,13 +88,13 @@ namespace Selnetix.YKT.Devices
                 (CmdHandler as TcpClientHandler<MessageHeadBM, MessageBagBM>).TcpClient.Closed -= new EventHandler<EventArgs>(TcpClient_Closed);
                 (CmdHandler as TcpClientHandler<MessageHeadBM, MessageBagBM>).TcpClient.Opened -= new EventHandler<EventArgs>(TcpClient_Opened);
             }
-            Log.WriteLog("BL/BH正在连接：" + (this.Device as MJNetDevice).IP, LogLevel.llDebug);
+            Log.WriteLog("BL/BH正在连接：" + (this.Device as MJNetDevice).IP, LogLevel.Debug);
             ServerManagerBM.Single.GetServerComHandler(addDevice.IP, ServerPort, serverComHandler =>
             {
                 this.CmdHandler = serverComHandler;
                 var isConnect = serverComHandler != null && serverComHandler.IsTcpOpen;
 
-                Log.WriteLog("BL/BH设备IP：" + (this.Device as MJNetDevice).IP + " 是否连接：" + isConnect, LogLevel.llDebug);
+                Log.WriteLog("BL/BH设备IP：" + (this.Device as MJNetDevice).IP + " 是否连接：" + isConnect, LogLevel.Debug);
                 // Each handler is removed before being added so repeated connects on the same
                 // client keep exactly one subscription.
                 if (isConnect)
@@ -118,7 +117,7 @@ namespace Selnetix.YKT.Devices
                     {
                         // IsMonitor records whether monitoring was enabled, so the reopen handler
                         // only retries it when this step failed.
-                        this.IsMonitor = resultCode == YKTResultCode.ycOK;
+                        this.IsMonitor = resultCode == YKTResultCode.OK;
                         Log.WriteLog("开启设备：" + Device.Name + " 实时监控：" + LanguageManager.GetString(resultCode));
                         Msg0xBL804032Handler((resultCode2, getPortInfo) =>
                         {
@@ -135,7 +134,7 @@ namespace Selnetix.YKT.Devices
                                 {
                                     if (getPortInfo.DoorStatusList.Count > i)
                                     {
-                                        info.DoorSensorList.Add(getPortInfo.DoorStatusList[i].DoorSensorStatus ? DoorSensorState.dssON : DoorSensorState.dssOff);
+                                        info.DoorSensorList.Add(getPortInfo.DoorStatusList[i].DoorSensorStatus ? DoorSensorState.Open : DoorSensorState.Close);
                                     }
                                 }
                                 this.StateInfo = info;
@@ -304,7 +303,7 @@ namespace Selnetix.YKT.Devices
                             //将设备状态设置为未连接
                             if (!YKTResultCodeHelper.IsOK(resultCode))
                             {
-                                this.StateInfo.State = DataStructure.DeviceState.dtsSetOff;
+                                this.StateInfo.State = DataStructure.DeviceState.Offline;
                                 this.OnDoorState(new DeviceEventArgs(this));
                             }
                             else
@@ -315,9 +314,9 @@ namespace Selnetix.YKT.Devices
                            
                                 // Only a transition from off to normal raises a door-state event,
                                 // so a healthy link does not notify on every tick.
-                                if (this.StateInfo.State == DataStructure.DeviceState.dtsSetOff)
+                                if (this.StateInfo.State == DataStructure.DeviceState.Offline)
                                 {
-                                    this.StateInfo.State = DataStructure.DeviceState.dtsNormal;
+                                    this.StateInfo.State = DataStructure.DeviceState.Online;
                                     this.OnDoorState(new DeviceEventArgs(this));
                                 }
                             }
@@ -336,7 +335,7 @@ namespace Selnetix.YKT.Devices
                         }
                         ++Number;
                         this.StartKeepAliveTime();
-                        Log.WriteLog("设备：" + Device.Name + " 繁忙，重试次数：" + Number, LogLevel.llDebug);
+                        Log.WriteLog("设备：" + Device.Name + " 繁忙，重试次数：" + Number, LogLevel.Debug);
                     }
                 }
                 else
@@ -345,16 +344,16 @@ namespace Selnetix.YKT.Devices
                     // until it reconnects.
                     if (this.StateInfo != null)
                     {
-                        this.StateInfo.State = DataStructure.DeviceState.dtsSetOff;
+                        this.StateInfo.State = DataStructure.DeviceState.Offline;
                     }
                     this.OnDeviceDisConnect(new DeviceEventArgs(this));
-                    Log.WriteLog("门状态通知失败 IP地址：" + (this.Device as MJNetDevice).IP, LogLevel.llDebug);
+                    Log.WriteLog("门状态通知失败 IP地址：" + (this.Device as MJNetDevice).IP, LogLevel.Debug);
                     this.StartKeepAliveTime();
                 }
             }
             catch (Exception ex)
             {
-                Log.WriteLog("设备型号：" + this.DeviceType.ToString() + " 心跳包接收异常 原因:" + ex.Message, LogLevel.llDebug);
+                Log.WriteLog("设备型号：" + this.DeviceType.ToString() + " 心跳包接收异常 原因:" + ex.Message, LogLevel.Debug);
                 this.StartKeepAliveTime();
             }
         }
@@ -380,7 +379,7 @@ namespace Selnetix.YKT.Devices
                     {
                         if (getPortInfo.DoorStatusList.Count > i)
                         {
-                            info.DoorSensorList.Add(getPortInfo.DoorStatusList[i].DoorSensorStatus ? DoorSensorState.dssON : DoorSensorState.dssOff);
+                            info.DoorSensorList.Add(getPortInfo.DoorStatusList[i].DoorSensorStatus ? DoorSensorState.Open : DoorSensorState.Close);
                         }
                     }
                     this.StateInfo = info;
@@ -390,7 +389,7 @@ namespace Selnetix.YKT.Devices
                     {
                         this.Msg0xBL804065Handler(resultCode2 =>
                         {
-                            this.IsMonitor = resultCode2 == YKTResultCode.ycOK;
+                            this.IsMonitor = resultCode2 == YKTResultCode.OK;
                             Log.WriteLog("重连时 开启设备：" + Device.Name + " 实时监控：" + LanguageManager.GetString(resultCode2));
                         });
                     }
@@ -426,18 +425,18 @@ namespace Selnetix.YKT.Devices
                                     RecordAlarmFormatType type;
                                     if (numUlong == 2290649224 || numUlong == 8947848)
                                     {
-                                        type = RecordAlarmFormatType.EXIT_BUTTON;
+                                        type = RecordAlarmFormatType.TamperAlarm;
                                     }
                                     else
                                     {
-                                        type = RecordAlarmFormatType.PASSWORD;
+                                        type = RecordAlarmFormatType.RelieveTamperAlarm;
                                     }
                                     info = new SwingCardInfo();
                                     info.SDID = readCardInfo.DoorNum;
                                     info.CreateDateTime = readCardInfo.DTime;
                                     info.DeviceGuid = Device.Identity;
                                     info.State = (int)type;
-                                    info.MonitorType = Selnetix.DataStructure.MonitorType.mtAlarm;
+                                    info.MonitorType = Selnetix.DataStructure.MonitorType.Alarm;
                                     this.OnDeviceActualTimeState(new SwingCardEventArgs(this, info.DoorGuid, info));
 
                                 }
@@ -449,7 +448,7 @@ namespace Selnetix.YKT.Devices
                                     info.CreateDateTime = readCardInfo.DTime;
                                     info.DeviceGuid = Device.Identity;
                                     info.State = (int)readCardInfo.State;
-                                    info.MonitorType = Selnetix.DataStructure.MonitorType.mtReadCard;
+                                    info.MonitorType = Selnetix.DataStructure.MonitorType.Device;
                                     info.AccessSign = (int)readCardInfo.AccessSign;
                                     this.OnDeviceActualTimeState(new SwingCardEventArgs(this, info.DoorGuid, info));
 
@@ -470,7 +469,7 @@ namespace Selnetix.YKT.Devices
                             info.CreateDateTime = openInfo.DTime;
                             info.DeviceGuid = Device.Identity;
                             info.State = (int)openInfo.State;
-                            info.MonitorType = Selnetix.DataStructure.MonitorType.mtSwitch;
+                            info.MonitorType = Selnetix.DataStructure.MonitorType.OutDoorSwitch;
                             // Switch openings always carry access sign 2, whatever the record
                             // holds.
                             info.AccessSign = 2;
@@ -486,7 +485,7 @@ namespace Selnetix.YKT.Devices
                             info.CreateDateTime = info2.DTime;
                             info.DeviceGuid = Device.Identity;
                             info.State = (int)info2.State;
-                            info.MonitorType = Selnetix.DataStructure.MonitorType.mtDoor;
+                            info.MonitorType = Selnetix.DataStructure.MonitorType.DoorSensor;
                             this.OnDeviceActualTimeState(new SwingCardEventArgs(this, info.DoorGuid, info));
 
                             // DoorNum is 1-based, so door 1 maps to index 0. The upper bound check
@@ -495,21 +494,21 @@ namespace Selnetix.YKT.Devices
                             if (info2.DoorNum <= this.StateInfo.DoorSensorList.Count)
                             {
 
-                                // OPEN and CLOSE_OR_BUTTON both mark the sensor as on; only CLOSE
+                                // OpenDoor and DoorIsNotProperlyClosed both mark the sensor as on; only CloseDoor
                                 // marks it off, and any other state leaves the cached sensor value
                                 // unchanged while still raising the event.
-                                if (info2.State == RecordDoorSensorType.OPEN || info2.State == RecordDoorSensorType.CLOSE_OR_BUTTON)
+                                if (info2.State == RecordDoorSensorType.OpenDoor || info2.State == RecordDoorSensorType.DoorIsNotProperlyClosed)
                                 {
-                                    this.StateInfo.DoorSensorList[info2.DoorNum - 1] = DoorSensorState.dssON;
+                                    this.StateInfo.DoorSensorList[info2.DoorNum - 1] = DoorSensorState.Open;
                                 }
-                                else if (info2.State == RecordDoorSensorType.CLOSE)
+                                else if (info2.State == RecordDoorSensorType.CloseDoor)
                                 {
-                                    this.StateInfo.DoorSensorList[info2.DoorNum - 1] = DoorSensorState.dssOff;
+                                    this.StateInfo.DoorSensorList[info2.DoorNum - 1] = DoorSensorState.Close;
                                 }
                             }
                             // Any door-sensor push proves the link is alive, so the device is
                             // marked normal even if the keep-alive had set it off.
-                            this.StateInfo.State = DataStructure.DeviceState.dtsNormal;
+                            this.StateInfo.State = DataStructure.DeviceState.Online;
                             this.OnDoorState(new DeviceEventArgs(this));
 
                         }
@@ -524,7 +523,7 @@ namespace Selnetix.YKT.Devices
                             info.CreateDateTime = openInfo.DTime;
                             info.DeviceGuid = Device.Identity;
                             info.State = (int)openInfo.State;
-                            info.MonitorType = MonitorType.mtRemote;
+                            info.MonitorType = MonitorType.Software;
                             this.OnDeviceActualTimeState(new SwingCardEventArgs(this, info.DoorGuid, info));
                         }
                         break;
@@ -537,7 +536,7 @@ namespace Selnetix.YKT.Devices
                             info.CreateDateTime = alarmInfo.DTime;
                             info.DeviceGuid = Device.Identity;
                             info.State = (int)alarmInfo.State;
-                            info.MonitorType = Selnetix.DataStructure.MonitorType.mtAlarm;
+                            info.MonitorType = Selnetix.DataStructure.MonitorType.Alarm;
                             this.OnDeviceActualTimeState(new SwingCardEventArgs(this, info.DoorGuid, info));
                         }
                         break;
@@ -550,7 +549,7 @@ namespace Selnetix.YKT.Devices
                             info.CreateDateTime = sysInfo.DTime;
                             info.DeviceGuid = Device.Identity;
                             info.State = (int)sysInfo.State;
-                            info.MonitorType = Selnetix.DataStructure.MonitorType.mtSys;
+                            info.MonitorType = Selnetix.DataStructure.MonitorType.System;
                             this.OnDeviceActualTimeState(new SwingCardEventArgs(this, info.DoorGuid, info));
                         }
                         break;
@@ -586,7 +585,7 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            resultAction((YKTResultCode)ResultCodeConverter.ToYKTResultCode(FC8800.Protocol.ResultCodeFC8800.rcTimeout), null);
+                            resultAction((YKTResultCode)ResultCodeConverter.ToYKTResultCode(FC8800.Protocol.ResultCodeFC8800.无应答), null);
                         }
                     },
                     timeOutMillSec);
@@ -595,7 +594,7 @@ namespace Selnetix.YKT.Devices
             {
                 // When not connected the callback runs right away with a null value instead of
                 // sending anything.
-                resultAction(YKTResultCode.ycIsNotConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
     }

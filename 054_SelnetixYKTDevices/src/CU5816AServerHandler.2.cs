@@ -1,14 +1,11 @@
 using Selnetix.Communication;
 using Selnetix.Comm;
 using Selnetix.Mellatro.Logic;
-using Selnetix.Mellatro.Protocol;
 using Selnetix.DataStructure;
-using Selnetix.FC8800.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.FC8864.Protocol;
 using Selnetix.Language;
 using Selnetix.Search;
-using Selnetix.U20C.Protocol;
 using Selnetix.YKT.Comm;
 using System;
 using System.Collections.Generic;
@@ -38,7 +35,7 @@ namespace Selnetix.YKT.Devices
                      // null IPInfo are returned.
                      if (timeout)
                      {
-                         resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.COMMUNICATION_TIMEOUT), null);
+                         resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答), null);
                      }
                      else if (!SUResultCodeHelper.IsOK(msgRnd.Head.ResultCode))
                      {
@@ -57,7 +54,7 @@ namespace Selnetix.YKT.Devices
             else
             {
                 // Not connected: the caller is answered immediately and nothing is sent.
-                resultAction.Invoke(YKTResultCode.COMMUNICATION_ERROR, null);
+                resultAction.Invoke(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -80,11 +77,11 @@ namespace Selnetix.YKT.Devices
                 // CmdHandler, so no reply is awaited. SUCCESS only means the packet was handed
                 // off, not that the device applied the settings.
                 SearchToBL.Single.Send(data);
-                resultAction.Invoke(YKTResultCode.SUCCESS);
+                resultAction.Invoke(YKTResultCode.OK);
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.COMMUNICATION_ERROR);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -103,7 +100,7 @@ namespace Selnetix.YKT.Devices
                  {
                      if (timeout)
                      {
-                         resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.COMMUNICATION_TIMEOUT), null);
+                         resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答), null);
                      }
                      else if (msgRnd.MessageData.Count > 0)
                      {
@@ -117,7 +114,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.COMMUNICATION_ERROR, null);
+                resultAction.Invoke(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -152,7 +149,7 @@ namespace Selnetix.YKT.Devices
                 });
                 return;
             }
-            resultAction.Invoke(YKTResultCode.COMMUNICATION_ERROR);
+            resultAction.Invoke(YKTResultCode.DeviceOffline);
         }
 
         public void Msg0xCU5816006Handler(Action<YKTResultCode, Dictionary<int, List<TimeIntervalInfoV2>>> resultAction)
@@ -192,7 +189,7 @@ namespace Selnetix.YKT.Devices
                                 // The end packet delivers everything collected so far. If no
                                 // result packets came before it, the dictionary is empty rather
                                 // than null.
-                                resultAction.Invoke(YKTResultCode.SUCCESS, openDoorTimeIntervalDic);
+                                resultAction.Invoke(YKTResultCode.OK, openDoorTimeIntervalDic);
                                 break;
                         }
                     }
@@ -200,12 +197,12 @@ namespace Selnetix.YKT.Devices
                     {
                         // A missing reply or one with no data items is reported as a return-data
                         // error with a null dictionary.
-                        resultAction.Invoke(YKTResultCode.COMMUNICATION_RETURN_DATA_ERROR, null);
+                        resultAction.Invoke(YKTResultCode.MsgError, null);
                     }
                 }, 10000);
                 return;
             }
-            resultAction.Invoke(YKTResultCode.COMMUNICATION_ERROR, null);
+            resultAction.Invoke(YKTResultCode.DeviceOffline, null);
         }
 
         /// <summary>
@@ -276,7 +273,7 @@ namespace Selnetix.YKT.Devices
                 });
                 return;
             }
-            resultAction.Invoke(YKTResultCode.COMMUNICATION_ERROR);
+            resultAction.Invoke(YKTResultCode.DeviceOffline);
         }
 
         /// <summary>
@@ -310,7 +307,7 @@ namespace Selnetix.YKT.Devices
                 });
                 return;
             }
-            resultAction.Invoke(YKTResultCode.COMMUNICATION_ERROR, 0, 0);
+            resultAction.Invoke(YKTResultCode.DeviceOffline, 0, 0);
         }
 
         #endregion
@@ -342,7 +339,7 @@ namespace Selnetix.YKT.Devices
                 });
                 return;
             }
-            resultAction.Invoke(YKTResultCode.COMMUNICATION_ERROR);
+            resultAction.Invoke(YKTResultCode.DeviceOffline);
         }
 
         #endregion
@@ -379,7 +376,7 @@ namespace Selnetix.YKT.Devices
                                 resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode),
                                     holidayDic, false);
                                 break;
-                            case (ushort)MessageIdFC8864.READ_HOLIDY_OVER:
+                            case (ushort)MessageIdFC8864.READ_HOLIDAY_OVER:
                                 // The end packet carries no holidays. An empty list is passed so
                                 // that callers can append it without a null check.
                                 resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode),
@@ -395,7 +392,7 @@ namespace Selnetix.YKT.Devices
                 return;
             }
             // When not connected, finished is passed as false, unlike the error branch above.
-            resultAction.Invoke(YKTResultCode.COMMUNICATION_ERROR, null, false);
+            resultAction.Invoke(YKTResultCode.DeviceOffline, null, false);
         }
 
         #endregion
@@ -420,7 +417,7 @@ namespace Selnetix.YKT.Devices
                 });
                 return;
             }
-            resultAction.Invoke(YKTResultCode.COMMUNICATION_ERROR);
+            resultAction.Invoke(YKTResultCode.DeviceOffline);
         }
 
         #endregion
@@ -450,7 +447,7 @@ namespace Selnetix.YKT.Devices
                 });
                 return;
             }
-            resultAction.Invoke(YKTResultCode.COMMUNICATION_ERROR);
+            resultAction.Invoke(YKTResultCode.DeviceOffline);
         }
 
         public void Msg0xCU5816009Handler(Action<YKTResultCode, SpeechSoundSwitchInfo> resultAction)
@@ -476,7 +473,7 @@ namespace Selnetix.YKT.Devices
                 });
                 return;
             }
-            resultAction.Invoke(YKTResultCode.COMMUNICATION_ERROR, null);
+            resultAction.Invoke(YKTResultCode.DeviceOffline, null);
         }
 
         #endregion

@@ -1,7 +1,6 @@
 using Selnetix.Comm;
 using Selnetix.Communication;
 using Selnetix.DataStructure;
-using Selnetix.FC8800.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.FC8864.Protocol;
 using Selnetix.YKT.Comm;
@@ -26,16 +25,16 @@ namespace Selnetix.YKT.Devices
         /// <param name="resultAction"></param>
         public void Msg0xCU5816010Handler(AlarmType alarmType, Action<YKTResultCode> resultAction)
         {
-            // Every handler checks the connection first and reports DeviceNotListenToPort
+            // Every handler checks the connection first and reports DeviceOffline
             // synchronously, without sending anything.
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DeviceNotListenToPort);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagFC8864 cmdMsg = null;
             // The message is created right here, so it is never null when the check below runs.
-            // The ParseDataFailed branch is never reached.
+            // The MsgError branch is never reached.
             cmdMsg = new MessageBagFC8864(0x28, SN, Password);
             // The alarm type is sent as a UInt16, so the enum value must fit in 16 bits.
             cmdMsg.MessageData.Add((UInt16)alarmType);
@@ -47,7 +46,7 @@ namespace Selnetix.YKT.Devices
                     // way, so every reply reaches the caller once.
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
-                        Log.WriteLog(string.Format("解除报警失败 原因：{0}", Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("解除报警失败 原因：{0}", Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.Error);
                     }
                     resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                 },
@@ -55,7 +54,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.ParseDataFailed);
+                resultAction(YKTResultCode.MsgError);
             }
         }
 
@@ -72,7 +71,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DeviceNotListenToPort);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagFC8864 cmdMsg = new MessageBagFC8864(0x0a, SN, Password);
@@ -81,7 +80,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                 {
-                    Log.WriteLog(string.Format("设置键盘参数失败 原因：{0}", Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("设置键盘参数失败 原因：{0}", Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.Error);
                 }
                 resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
             },
@@ -101,7 +100,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DeviceNotListenToPort);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagFC8864 cmdMsg = new MessageBagFC8864(0x20, SN, Password);
@@ -110,7 +109,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                 {
-                    Log.WriteLog(string.Format("定时读卡播报语音消息失败 原因：{0}", Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("定时读卡播报语音消息失败 原因：{0}", Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.Error);
                 }
                 resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
             },
@@ -130,7 +129,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DeviceNotListenToPort);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             MessageBagFC8864 cmdMsg = new MessageBagFC8864(0x0C, SN, Password);
@@ -139,7 +138,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                 {
-                    Log.WriteLog(string.Format("设置消防报警模式失败 原因：{0}", Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("设置消防报警模式失败 原因：{0}", Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.Error);
                 }
                 resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
             },
@@ -159,14 +158,14 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DeviceNotListenToPort);
+                resultAction(YKTResultCode.DeviceOffline);
                 return;
             }
             // A null or empty schedule is rejected before anything is sent, so the device never
             // receives an empty interval list from this call.
             if (devObj.ReadCardValidataTimeList == null || devObj.ReadCardValidataTimeList.Count <= 0)
             {
-                resultAction(YKTResultCode.CommandParameterError);
+                resultAction(YKTResultCode.ParamsError);
                 return;
             }
             ReadCardValidataInfo cardValidata = new ReadCardValidataInfo();
@@ -195,7 +194,7 @@ namespace Selnetix.YKT.Devices
                     // through the converter without being logged, unlike the other setters.
                     if (timeout)
                     {
-                        resultAction(YKTResultCode.CommResponseTimeout);
+                        resultAction(YKTResultCode.Timeout);
                     }
                     else
                     {
@@ -218,7 +217,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DeviceNotListenToPort, devObj);
+                resultAction(YKTResultCode.DeviceOffline, devObj);
                 return;
             }
             var cmdMsg = new MessageBagFC8864(0x19, SN, Password);
@@ -260,14 +259,14 @@ namespace Selnetix.YKT.Devices
                                 timeList.Add(newItem);
                             }
                             devObj.ReadCardValidataTimeList = timeList;
-                            resultAction(YKTResultCode.Success, devObj);
+                            resultAction(YKTResultCode.OK, devObj);
                         }
                     }
                     else
                     {
-                        // A timeout is reported as the converted FAIL code, not as
-                        // CommResponseTimeout as in the set call. devObj is passed back unchanged.
-                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.FAIL), devObj);
+                        // A timeout is reported as the converted 无应答 code, not as
+                        // Timeout as in the set call. devObj is passed back unchanged.
+                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答), devObj);
                     }
                 },
                 12000);
@@ -292,7 +291,7 @@ namespace Selnetix.YKT.Devices
             Dictionary<int, YKTResultCode> resultDic = new Dictionary<int, YKTResultCode>();
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DeviceNotListenToPort, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
                 return;
             }
             // Doors are sent one at a time. The next door's command goes out only after the
@@ -326,7 +325,7 @@ namespace Selnetix.YKT.Devices
                             // so a timeout is recorded as whatever code that head carries.
                             if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                             {
-                                Log.WriteLog("梯控上传门的工作方式失败 原因：" + Language.LanguageManager.GetString(msgRnd.Head.ResultCode), LogLevel.ERROR);
+                                Log.WriteLog("梯控上传门的工作方式失败 原因：" + Language.LanguageManager.GetString(msgRnd.Head.ResultCode), LogLevel.Error);
                             }
                             // If a door Index appears more than once in the list, only the first
                             // result is kept. Later sends for the same port still happen, but
@@ -343,7 +342,7 @@ namespace Selnetix.YKT.Devices
                 {
                     // The overall code is always Success. Callers must read resultDic to find the
                     // doors that failed.
-                    resultAction(YKTResultCode.Success, resultDic);
+                    resultAction(YKTResultCode.OK, resultDic);
                 });
         }
 
@@ -360,7 +359,7 @@ namespace Selnetix.YKT.Devices
         {
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DeviceNotListenToPort, doorObjList);
+                resultAction(YKTResultCode.DeviceOffline, doorObjList);
                 return;
             }
             CommFunction.AsynForeachList(doorObjList,
@@ -414,7 +413,7 @@ namespace Selnetix.YKT.Devices
                 {
                     // This always reports Success once every door has been visited, even if some
                     // queries timed out. There is no per-door status.
-                    resultAction(YKTResultCode.Success, doorObjList);
+                    resultAction(YKTResultCode.OK, doorObjList);
                 });
         }
 
@@ -435,7 +434,7 @@ namespace Selnetix.YKT.Devices
             Dictionary<int, YKTResultCode> resultDic = new Dictionary<int, YKTResultCode>();
             if (!IsConnect)
             {
-                resultAction(YKTResultCode.DeviceNotListenToPort, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
                 return;
             }
             CommFunction.AsynForeachList(doorObjList,
@@ -458,7 +457,7 @@ namespace Selnetix.YKT.Devices
                         {
                             if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                             {
-                                Log.WriteLog("梯控上传门的定时锁定门失败 原因：" + Language.LanguageManager.GetString(msgRnd.Head.ResultCode), LogLevel.ERROR);
+                                Log.WriteLog("梯控上传门的定时锁定门失败 原因：" + Language.LanguageManager.GetString(msgRnd.Head.ResultCode), LogLevel.Error);
                             }
                             if (!resultDic.ContainsKey(doorItem.Index))
                             {
@@ -472,7 +471,7 @@ namespace Selnetix.YKT.Devices
                 {
                     // Success only means every door was tried. The per-door outcomes are in
                     // resultDic.
-                    resultAction(YKTResultCode.Success, resultDic);
+                    resultAction(YKTResultCode.OK, resultDic);
                 });
         }
 

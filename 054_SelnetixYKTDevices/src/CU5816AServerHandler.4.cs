@@ -5,17 +5,12 @@ using Selnetix.Mellatro.Struct;
 using Selnetix.DataStructure;
 using Selnetix.FC8800.Struct;
 using Selnetix.FC8864.Protocol;
-using Selnetix.Sm2Util;
 using Selnetix.YKT.Comm;
-using Selnetix.YKT.YKTDevices;
 using System.Collections.Generic;
-using Selnetix.YKT.BaseModule;
 using Selnetix.Mellatro.Logic;
 using Selnetix.Language;
 using Selnetix.SmartSite.Struct;
-using Selnetix.YKT.Device;
 using System.Linq;
-using Selnetix.YKT.BlackList;
 using System.Collections.ObjectModel;
 
 namespace Selnetix.YKT.Devices
@@ -75,12 +70,12 @@ namespace Selnetix.YKT.Devices
                     }, 4000);
                 }, () =>
                 {
-                    resultAction(YKTResultCode.Success, doorObjList);
+                    resultAction(YKTResultCode.OK, doorObjList);
                 });
             }
             else
             {
-                resultAction(YKTResultCode.UnConnect, doorObjList);
+                resultAction(YKTResultCode.DeviceOffline, doorObjList);
             }
         }
 
@@ -121,7 +116,7 @@ namespace Selnetix.YKT.Devices
                         // must check each entry.
                         if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                         {
-                            Log.WriteLog("梯控上传出门开关信息失败 原因：" + LanguageManager.GetString(msgRnd.Head.ResultCode), LogLevel.错误);
+                            Log.WriteLog("梯控上传出门开关信息失败 原因：" + LanguageManager.GetString(msgRnd.Head.ResultCode), LogLevel.Error);
                         }
                         if (!resultDic.ContainsKey(doorItem.Index))
                         {
@@ -131,12 +126,12 @@ namespace Selnetix.YKT.Devices
                     }, 4000);
                 }, () =>
                 {
-                    resultAction(YKTResultCode.Success, resultDic);
+                    resultAction(YKTResultCode.OK, resultDic);
                 });
             }
             else
             {
-                resultAction(YKTResultCode.UnConnect, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
             }
         }
 
@@ -186,12 +181,12 @@ namespace Selnetix.YKT.Devices
                     }, 12000);
                 }, () =>
                 {
-                    resultAction(YKTResultCode.Success, doorObjList);
+                    resultAction(YKTResultCode.OK, doorObjList);
                 });
             }
             else
             {
-                resultAction(YKTResultCode.UnConnect, doorObjList);
+                resultAction(YKTResultCode.DeviceOffline, doorObjList);
             }
         }
 
@@ -232,7 +227,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -257,7 +252,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -285,7 +280,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -308,7 +303,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -329,20 +324,16 @@ namespace Selnetix.YKT.Devices
                     {
                         if (mesRnd.Head.IsSucceeded)
                         {
-                            // The reply is copied into an array of packages, each holding one
-                            // Authority and a list of users. Every user password becomes one
-                            // PwdInfo that carries its package's Authority.
-                            PasswordListPackage[] passPackage = CopyUtil.CopyObjectTToObjectY<PasswordListPackage[]>(mesRnd.MessageData[0]);
+                            // The reply is a list of PwdInfo64. Every password becomes one PwdInfo
+                            // that carries the first byte of its Authority.
+                            List<PwdInfo64> passPackage = mesRnd.MessageData[0] as List<PwdInfo64>;
                             foreach (var i in passPackage)
                             {
-                                foreach (var j in i.UserIdList)
-                                {
                                     pwdList.Add(new PwdInfo()
                                      {
-                                         Authority = i.Authority,
-                                         Password = j.PassWord
+                                         Authority = i.Authority[0],
+                                         Password = i.Password
                                      });
-                                }
                             }
                             // The device's list is cleared before addData runs, so passwords
                             // already on the object are dropped, not merged. On a failed reply or
@@ -360,14 +351,23 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.WaitTimeout, device);
+                        resultAction(YKTResultCode.Timeout, device);
                     }
                 }, 12000);
             }
             else
             {
-                resultAction(YKTResultCode.UnConnect, device);
+                resultAction(YKTResultCode.DeviceOffline, device);
             }
+        }
+
+        /// <summary>
+        /// 把设备读回的开门密码加入密码列表(授权取门位), 然后报告成功
+        /// </summary>
+        private void addData(List<PwdInfo> pwdList, List<PasswordInfo> passwordList, Action<YKTResultCode, CU5816A> resultAction)
+        {
+            pwdList.ForEach(c => passwordList.Add(new PasswordInfo() { Authorize = (int)c.Authority, Password = c.Password.ToString() }));
+            resultAction(YKTResultCode.OK, Device as CU5816A);
         }
 
         /// <summary>
@@ -405,12 +405,12 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(msg == null ? YKTResultCode.WaitTimeout : msg.Head.ResultCode.ToYKTResultCode());
+                    resultAction(msg == null ? YKTResultCode.Timeout : msg.Head.ResultCode.ToYKTResultCode());
                 }
             }
             else
             {
-                resultAction(YKTResultCode.UnConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -443,13 +443,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.WaitTimeout);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, TimeOutMillSec);
             }
             else
             {
-                resultAction(YKTResultCode.UnConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -461,23 +461,23 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 // A state of 0 means no command was matched. Any DoorAction outside the five
-                // listed leaves it at 0 and gets InvalidParam without sending anything.
+                // listed leaves it at 0 and gets ParamsError without sending anything.
                 int state = 0;
                 switch (doorAction)
                 {
-                    case DoorAction.AlwayOpen:
+                    case DoorAction.OpenDoor:
                         state = 53;
                         break;
-                    case DoorAction.AlwayClose:
+                    case DoorAction.NormallyOpen:
                         state = 55;
                         break;
-                    case DoorAction.NoLimit:
+                    case DoorAction.CloseDoor:
                         state = 56;
                         break;
-                    case DoorAction.RestrictedMode:
+                    case DoorAction.Lock:
                         state = 57;
                         break;
-                    case DoorAction.Logout:
+                    case DoorAction.Unlock:
                         state = 58;
                         break;
                 }
@@ -495,18 +495,18 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            resultAction(YKTResultCode.WaitTimeout);
+                            resultAction(YKTResultCode.Timeout);
                         }
                     }, TimeOutMillSec);
                 }
                 else
                 {
-                    resultAction(YKTResultCode.InvalidParam);
+                    resultAction(YKTResultCode.ParamsError);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.UnConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -538,13 +538,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.WaitTimeout, null);
+                        resultAction(YKTResultCode.Timeout, null);
                     }
                 }, TimeOutMillSec);
             }
             else
             {
-                resultAction(YKTResultCode.UnConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
     }

@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Devices
             // caller's thread.
             if (IsConnect)
             {
-                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(CommunicateCode.GET_ADD_AREA, SN, Password);
+                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(0x59, SN, Password);
                 sndMsgBag.MessageData.Add(areaType);
                 CmdHandler.SendMessageBag(sndMsgBag, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Devices
                     else
                     {
                         // 超时
-                        resultAction(YKTResultCode.TIME_OUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
 
                 }, TimeOutMillSec);
@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Devices
             else
             {
                 // 调用DLL失败
-                resultAction(YKTResultCode.EXE_ERROR);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -54,7 +54,7 @@ namespace Selnetix.YKT.Devices
             {
                 List<AuthorizeCardInfo64> authorizeList = new List<AuthorizeCardInfo64>();
 
-                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(CommunicateCode.GET_AUTHORIZE_ALL_CARD, SN, Password);
+                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(0x5A, SN, Password);
                 sndMsgBag.MessageData.Add(areaType);
 
                 int index = 0;
@@ -77,13 +77,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.TIME_OUT, null);
+                        resultAction(YKTResultCode.Timeout, null);
                     }
                 }, TimeOutMillSec);
             }
             else
             {
-                resultAction(YKTResultCode.EXE_ERROR, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -94,7 +94,7 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(CommunicateCode.GET_AUTHORIZE_CARD, SN, Password);
+                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(0x5C, SN, Password);
                 sndMsgBag.MessageData.Add(cardNo);
                 
                 CmdHandler.SendMessageBag(sndMsgBag, (comm, msgRnd, msgRst, timeout, data) =>
@@ -108,13 +108,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.TIME_OUT, null);
+                        resultAction(YKTResultCode.Timeout, null);
                     }
                 }, TimeOutMillSec);
             }
             else
             {
-                resultAction(YKTResultCode.EXE_ERROR, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -145,7 +145,7 @@ namespace Selnetix.YKT.Devices
                 // called from the reply handler, so every branch below must call it.
                 CommFunction.AsynForeachList<List<AuthorizeCardInfo64>>(tmpAuthorizeCardList, (item3AuthorizeList, nextAction) =>
                 {
-                    MessageBagFC8864 sndMsgBag = new MessageBagFC8864(CommunicateCode.SET_AUTHORIZE_CARD, SN, Password);
+                    MessageBagFC8864 sndMsgBag = new MessageBagFC8864(0x5D, SN, Password);
                     sndMsgBag.MessageData.Add(item3AuthorizeList);
 
                     CmdHandler.SendMessageBag(sndMsgBag, (comm, msgRnd, msgRst, timeout, data) =>
@@ -196,9 +196,9 @@ namespace Selnetix.YKT.Devices
                             // On a timeout every card in the frame counts as failed, because the
                             // controller gave no per-card answer.
                             errorList.AddRange(item3AuthorizeList);
-                            Log.WriteLog(string.Format("授权失败个数 {0}", errorList.Count), LogLevel.ERROR);
+                            Log.WriteLog(string.Format("授权失败个数 {0}", errorList.Count), LogLevel.Error);
                             // 下发授权数据超时
-                            resultAction(YKTResultCode.TIME_OUT, item3AuthorizeList, errorList);
+                            resultAction(YKTResultCode.Timeout, item3AuthorizeList, errorList);
                             nextAction();
                         }
                     }, TimeOutMillSec);
@@ -212,7 +212,7 @@ namespace Selnetix.YKT.Devices
             else
             {
                 // 调用DLL失败
-                finishedAction(YKTResultCode.EXE_ERROR, null);
+                finishedAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -237,7 +237,7 @@ namespace Selnetix.YKT.Devices
 
                 CommFunction.AsynForeachList<List<AuthorizeCardInfo64>>(tmpAuthorizeCardList, (authorizeCardInfoList, nextAction) =>
                 {
-                    MessageBagFC8864 sndMsgBag = new MessageBagFC8864(CommunicateCode.SET_AUTHORIZE_CARD, SN, Password);
+                    MessageBagFC8864 sndMsgBag = new MessageBagFC8864(0x5D, SN, Password);
                     sndMsgBag.MessageData.Add(authorizeCardInfoList);
 
                     CmdHandler.SendMessageBag(sndMsgBag, (comm, msgRnd, msgRst, timeout, data) =>
@@ -261,7 +261,7 @@ namespace Selnetix.YKT.Devices
                             // so errorList keeps the cards.
                             errorList.AddRange(authorizeCardInfoList);
                             authorizeCardInfoList.Clear();
-                            Log.WriteLog(string.Format("授权失败个数 {0}", errorList.Count), LogLevel.ERROR);
+                            Log.WriteLog(string.Format("授权失败个数 {0}", errorList.Count), LogLevel.Error);
                             // 下发授权数据超时
                             nextAction();
                         }
@@ -277,7 +277,7 @@ namespace Selnetix.YKT.Devices
             else
             {
                 // 调用DLL失败
-                resultAction(YKTResultCode.EXE_ERROR, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -287,7 +287,7 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
 
-                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(CommunicateCode.DELETE_AUTHORIZE_CARD, SN, Password);
+                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(0x5E, SN, Password);
                 // All card numbers go in a single frame. They are not split into groups of three
                 // like the downloads.
                 sndMsgBag.MessageData.Add(cardList);
@@ -300,13 +300,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.TIME_OUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, TimeOutMillSec);
             }
             else
             {
-                resultAction(YKTResultCode.EXE_ERROR);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -356,7 +356,7 @@ namespace Selnetix.YKT.Devices
                     tmpAuthorizeList.Add(item3List);
                 }
 
-                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(CommunicateCode.GET_AUTHORIZE_BATCH_START, SN, Password);
+                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(0x5F, SN, Password);
                 CmdHandler.SendMessageBag(sndMsgBag, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (!timeout)
@@ -371,7 +371,7 @@ namespace Selnetix.YKT.Devices
                             List<AuthorizeCardInfo64> errorAuthorizeList = new List<AuthorizeCardInfo64>();
                             //1. 组卡下发区域规则数据开始
                             //2. index为起始卡地址码（置为1），每帧下发后按卡数递增
-                            MessageBagFC8864 sndMsgBag2 = new MessageBagFC8864(CommunicateCode.GET_AUTHORIZE_BATCH, SN, Password);
+                            MessageBagFC8864 sndMsgBag2 = new MessageBagFC8864(0x60, SN, Password);
                             sndMsgBag2.MessageData.Add(index);
                             sndMsgBag2.MessageData.Add(item3AuthorizeList);
                             CmdHandler.SendMessageBag(sndMsgBag2, (comm2, msgRnd2, msgRst2, timeout2, data2) =>
@@ -403,7 +403,7 @@ namespace Selnetix.YKT.Devices
                         }, () =>
                         {
                             //3. 组卡下发区域规则数据结束
-                            MessageBagFC8864 sndMsgBag2 = new MessageBagFC8864(CommunicateCode.GET_AUTHORIZE_BATCH_END, SN, Password);
+                            MessageBagFC8864 sndMsgBag2 = new MessageBagFC8864(0x62, SN, Password);
                             // Waits up to 5 s for the end frame. Its reply is not inspected, and
                             // finishedAction reports OK whatever the individual frames returned.
                             CmdHandler.SendMessageBagWait(sndMsgBag2, 5 * 1000, true);
@@ -416,14 +416,14 @@ namespace Selnetix.YKT.Devices
                     {
                         // Only a timeout on the start frame lands here. In that case no card
                         // frames are sent at all.
-                        finishedAction(YKTResultCode.TIME_OUT);
+                        finishedAction(YKTResultCode.Timeout);
                     }
                 }, TimeOutMillSec, null);
 
             }
             else
             {
-                finishedAction(YKTResultCode.EXE_ERROR);
+                finishedAction(YKTResultCode.DeviceOffline);
             }
 
         }
@@ -433,7 +433,7 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(CommunicateCode.READ_MODULE_TIME, SN, Password);
+                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(0x2F, SN, Password);
                 // Uses a fixed 2 s timeout instead of TimeOutMillSec.
                 CmdHandler.SendMessageBag(sndMsgBag, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -455,13 +455,13 @@ namespace Selnetix.YKT.Devices
                     else // 超时
                     {
                         // DateTime.MinValue marks that no time was read.
-                        resultAction(YKTResultCode.TIME_OUT, DateTime.MinValue);                    
+                        resultAction(YKTResultCode.Timeout, DateTime.MinValue);                    
                     }
                 }, 2 * 1000);
             }
             else
             {
-                resultAction(YKTResultCode.EXE_ERROR, DateTime.MinValue); 
+                resultAction(YKTResultCode.DeviceOffline, DateTime.MinValue); 
             }
         }
 
@@ -470,7 +470,7 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(CommunicateCode.SET_DEVICE_TIME, SN, Password);
+                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(0x30, SN, Password);
                 // The PC's local time is taken when the frame is built, not when it is sent, so
                 // send delay shows up as clock offset.
                 sndMsgBag.MessageData.Add(DateTime.Now);
@@ -482,13 +482,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else // 超时
                     {
-                        resultAction(YKTResultCode.TIME_OUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, TimeOutMillSec);
             }
             else
             {
-                resultAction(YKTResultCode.EXE_ERROR);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -499,7 +499,7 @@ namespace Selnetix.YKT.Devices
             {
                 // Takes no arguments. Every module node is created from the controller's own area
                 // data.
-                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(CommunicateCode.CREATE_DEVICE_NODE_ALL, SN, Password);
+                MessageBagFC8864 sndMsgBag = new MessageBagFC8864(0x58, SN, Password);
                 CmdHandler.SendMessageBag(sndMsgBag, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (!timeout) // 没超时
@@ -508,13 +508,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else // 超时
                     {
-                        resultAction(YKTResultCode.TIME_OUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, TimeOutMillSec);
             }
             else
             {
-                resultAction(YKTResultCode.EXE_ERROR);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 

@@ -1,7 +1,6 @@
 using Selnetix.Comm;
 using Selnetix.Communication;
 using Selnetix.DataStructure;
-using Selnetix.FC8800.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.FC8864.Protocol;
 using Selnetix.Language;
@@ -45,13 +44,13 @@ namespace Selnetix.YKT.Devices
                     {
                         // On timeout the caller gets the empty list created before sending, not
                         // null; when disconnected it gets null instead.
-                        resultAction(YKTResultCode.YKT_TIMEOUT, handleInfoList);
+                        resultAction(YKTResultCode.Timeout, handleInfoList);
                     }
                 }), 12000, null);
             }
             else
             {
-                resultAction(YKTResultCode.YKT_ERROR_STATE_DISCONNECT, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -72,13 +71,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.YKT_TIMEOUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }), 12000, null);
             }
             else
             {
-                resultAction(YKTResultCode.YKT_ERROR_STATE_DISCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -102,13 +101,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.YKT_TIMEOUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }), 12000, null);
             }
             else
             {
-                resultAction(YKTResultCode.YKT_ERROR_STATE_DISCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -133,13 +132,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.YKT_TIMEOUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }), 12000, null);
             }
             else
             {
-                resultAction(YKTResultCode.YKT_ERROR_STATE_DISCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -161,13 +160,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.YKT_TIMEOUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }), 12000, null);
             }
             else
             {
-                resultAction(YKTResultCode.YKT_ERROR_STATE_DISCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -228,14 +227,14 @@ namespace Selnetix.YKT.Devices
                     else
                     {
                         IsBusy = false;
-                        resultAction(YKTResultCode.YKT_TIMEOUT, null, isReceiveFinish);
+                        resultAction(YKTResultCode.Timeout, null, isReceiveFinish);
                     }
                 }), 12000, null);
             }
             else
             {
                 IsBusy = false;
-                resultAction(YKTResultCode.YKT_ERROR_STATE_DISCONNECT, null, true);
+                resultAction(YKTResultCode.DeviceOffline, null, true);
             }
         }
         #endregion
@@ -258,13 +257,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction(YKTResultCode.YKT_TIMEOUT);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }), 12000, null);
             }
             else
             {
-                resultAction(YKTResultCode.YKT_ERROR_STATE_DISCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         /// <summary>
@@ -382,16 +381,16 @@ namespace Selnetix.YKT.Devices
                     // The result is always OK once the sequence finishes, even if a step above
                     // failed or timed out; only the init, password and clock steps log their
                     // errors.
-                    resultAction(YKTResultCode.YKT_OK);
+                    resultAction(YKTResultCode.OK);
 
                 }
                 else {
-                    resultAction(YKTResultCode.YKT_ERROR_PARAMETER_NULL);
+                    resultAction(YKTResultCode.ParamsError);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.YKT_ERROR_STATE_DISCONNECT);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         /// <summary>
@@ -447,20 +446,20 @@ namespace Selnetix.YKT.Devices
                             Log.WriteLog(string.Format("未获取设备状态信息 IP：{0}", (Device as MJNetDevice).IP), LogLevel.Error);
                             // No status data still reports OK, with both the status and the unlock
                             // times null.
-                            resultAction(YKTResultCode.YKT_OK, null, null);
+                            resultAction(YKTResultCode.OK, null, null);
                         }
                     }
                     else
                     {
-                        // The timeout is mapped from the FC8800 timeout code, unlike the other
-                        // handlers, which pass YKT_TIMEOUT directly.
-                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.IDS_ERROR_TIMEOUT), null, null);
+                        // The timeout is mapped from the FC8864 timeout code, unlike the other
+                        // handlers, which pass Timeout directly.
+                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答), null, null);
                     }
                 }), TimeOutMillSec, null);
             }
             else
             {
-                resultAction(YKTResultCode.YKT_ERROR_STATE_DISCONNECT, null, null);
+                resultAction(YKTResultCode.DeviceOffline, null, null);
             }
         }
 
@@ -471,11 +470,11 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.IDS_OK), null);
+                resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.一切正确), null);
             }
             else
             {
-                resultAction(YKTResultCode.YKT_ERROR_STATE_DISCONNECT, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 

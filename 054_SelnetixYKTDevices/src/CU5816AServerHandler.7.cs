@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using Selnetix.Communication;
 using Selnetix.DataStructure;
-using Selnetix.FC8800.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.FC8864.Protocol;
 using ResultCode = Selnetix.YKT.Comm.YKTResultCode;
@@ -19,7 +18,7 @@ namespace Selnetix.YKT.Devices
         public void Msg0xCU5816052Handler(CU5816A device, int cmd, Action<ResultCode> resultAction)
         {
             // A null device is rejected before cmd is looked at, so a bad cmd with a null device
-            // reports ERROR_PARAM_ERROR.
+            // reports ParamsError.
             if(device!=null)
             {
                 MessageBagFC8864 msgBag = null;
@@ -91,7 +90,7 @@ namespace Selnetix.YKT.Devices
                         msgBag.MessageData.Add(readSoundInfo);
                         break;
                     // Any cmd with no case, including 11, leaves msgBag null and reports
-                    // ERROR_SELECT_CMD_ERROR below without sending anything.
+                    // InvalidCmd below without sending anything.
                     default:
                         break;
                 }
@@ -101,24 +100,24 @@ namespace Selnetix.YKT.Devices
                         // A timeout is reported as its own code and is never passed through the
                         // result-code converter.
                         if (timeout)
-                            resultAction(ResultCode.ERROR_TIMEOUT);
+                            resultAction(ResultCode.Timeout);
                         else
                             resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                     }), 12000);
                 else
                 {
-                    resultAction(ResultCode.ERROR_SELECT_CMD_ERROR);
+                    resultAction(ResultCode.InvalidCmd);
                 }
             }
             else
             {
-                resultAction(ResultCode.ERROR_PARAM_ERROR);
+                resultAction(ResultCode.ParamsError);
             }
         }
 
         /// <summary>
         /// Raises the alarm with command 37, which carries no data. When there is no connection,
-        /// the method reports ERROR_NET_CLOSED without sending.
+        /// the method reports DeviceOffline without sending.
         /// </summary>
         public void Msg0xCU5816053Handler(DeviceAlarmType deviceAlarmType, Action<ResultCode> resultAction)
         {
@@ -129,13 +128,13 @@ namespace Selnetix.YKT.Devices
                 CmdHandler.SendMessageBag(msgBag, new MessageBagResponseCallback<MessageHeadFC8864, MessageBagFC8864>((comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
-                        Selnetix.Comm.Log.WriteLog(String.Format("触发报警失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), Selnetix.Comm.LogLevel.ERROR);
+                        Selnetix.Comm.Log.WriteLog(String.Format("触发报警失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), Selnetix.Comm.LogLevel.Error);
                     resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                 }), 12000);
             }
             else
             {
-                resultAction(ResultCode.ERROR_NET_CLOSED);
+                resultAction(ResultCode.DeviceOffline);
             }
             
         }
@@ -153,13 +152,13 @@ namespace Selnetix.YKT.Devices
                 CmdHandler.SendMessageBag(msgBag, new MessageBagResponseCallback<MessageHeadFC8864, MessageBagFC8864>((comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
-                        Selnetix.Comm.Log.WriteLog(String.Format("解除消防报警失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), Selnetix.Comm.LogLevel.ERROR);
+                        Selnetix.Comm.Log.WriteLog(String.Format("解除消防报警失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), Selnetix.Comm.LogLevel.Error);
                     resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                 }), 12000);
             }
             else
             {
-                resultAction(ResultCode.ERROR_NET_CLOSED);
+                resultAction(ResultCode.DeviceOffline);
             }
         }
 
@@ -176,7 +175,7 @@ namespace Selnetix.YKT.Devices
                 {
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
-                        Selnetix.Comm.Log.WriteLog(String.Format("获取开锁时长失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), Selnetix.Comm.LogLevel.ERROR);
+                        Selnetix.Comm.Log.WriteLog(String.Format("获取开锁时长失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), Selnetix.Comm.LogLevel.Error);
                         return;
                     }
                     List<ushort> timeList = new List<ushort>();
@@ -199,22 +198,22 @@ namespace Selnetix.YKT.Devices
                     msgBag1.MessageData.Add(timeList);
                     CmdHandler.SendMessageBag(msgBag1, new MessageBagResponseCallback<MessageHeadFC8864, MessageBagFC8864>((comm2, msgRnd2, msgRst2, isTimeout2, userData2) =>
                     {
-                        // Only a timeout of the write is reported as ERROR_TIMEOUT. Otherwise the
+                        // Only a timeout of the write is reported as Timeout. Otherwise the
                         // device's write result code is converted and reported.
                         if (isTimeout2)
                         {
-                            resultAction(ResultCode.ERROR_TIMEOUT);
+                            resultAction(ResultCode.Timeout);
                             return;
                         }
                         if (SUResultCodeHelper.IsError(msgRnd2.Head.ResultCode))
-                            Selnetix.Comm.Log.WriteLog(String.Format("设置开锁时长失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd2.Head.ResultCode)), Selnetix.Comm.LogLevel.ERROR);
+                            Selnetix.Comm.Log.WriteLog(String.Format("设置开锁时长失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd2.Head.ResultCode)), Selnetix.Comm.LogLevel.Error);
                         resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                     }), 12000);
                 }), 12000);
             }
             else
             {
-                resultAction(ResultCode.ERROR_NET_CLOSED);
+                resultAction(ResultCode.DeviceOffline);
             }
         }
 
@@ -231,7 +230,7 @@ namespace Selnetix.YKT.Devices
                 {
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
-                        Selnetix.Comm.Log.WriteLog(String.Format("获取继电器状态失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), Selnetix.Comm.LogLevel.ERROR);
+                        Selnetix.Comm.Log.WriteLog(String.Format("获取继电器状态失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), Selnetix.Comm.LogLevel.Error);
                         return;
                     }
                     // Unlike the duration reply, all relay modes arrive as one
@@ -250,18 +249,18 @@ namespace Selnetix.YKT.Devices
                     {
                         if (isTimeout2)
                         {
-                            resultAction(ResultCode.ERROR_TIMEOUT);
+                            resultAction(ResultCode.Timeout);
                             return;
                         }
                         if (SUResultCodeHelper.IsError(msgRnd2.Head.ResultCode))
-                            Selnetix.Comm.Log.WriteLog(String.Format("设置继电器状态失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd2.Head.ResultCode)), Selnetix.Comm.LogLevel.ERROR);
+                            Selnetix.Comm.Log.WriteLog(String.Format("设置继电器状态失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd2.Head.ResultCode)), Selnetix.Comm.LogLevel.Error);
                         resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                     }), 12000);
                 }), 12000);
             }
             else
             {
-                resultAction(ResultCode.ERROR_NET_CLOSED);
+                resultAction(ResultCode.DeviceOffline);
             }
         }
 
@@ -277,17 +276,17 @@ namespace Selnetix.YKT.Devices
                 msgBag.MessageData.Add(days);
                 CmdHandler.SendMessageBag(msgBag, new MessageBagResponseCallback<MessageHeadFC8864, MessageBagFC8864>((comm, msgRnd, msgRst, timeout, data) =>
                 {
-                    // A timeout here is reported as the converted ERROR_UNKOWN code, not as
-                    // ERROR_TIMEOUT, so callers cannot tell it apart from an unknown device error.
+                    // A timeout here is reported as the converted 无应答 code, not as
+                    // Timeout.
                     if (timeout)
-                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.ERROR_UNKOWN));
+                        resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答));
                     else
                         resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                 }), timeOutMillSec);
             }
             else
             {
-                resultAction(ResultCode.ERROR_NET_CLOSED);
+                resultAction(ResultCode.DeviceOffline);
             }
             
         }

@@ -2,7 +2,6 @@ using Selnetix.Communication;
 using Selnetix.Config;
 using Selnetix.Comm;
 using Selnetix.DataStructure;
-using Selnetix.FC8800.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.FC8864.Protocol;
 using Selnetix.Language;
@@ -60,7 +59,7 @@ namespace Selnetix.YKT.Devices
 
         public override ObjectType DeviceType
         {
-            get { return DataStructure.ObjectType.CU5816; }
+            get { return DataStructure.ObjectType.CU5816A; }
         }
 
         public override bool IsConnect
@@ -96,16 +95,16 @@ namespace Selnetix.YKT.Devices
                 {
                     if (this.CmdHandler.IsTcpOpen)
                     {
-                        return Selnetix.DataStructure.DeviceState.Normal;
+                        return Selnetix.DataStructure.DeviceState.Online;
                     }
                     else
                     {
-                        return Selnetix.DataStructure.DeviceState.ConnectFail;
+                        return Selnetix.DataStructure.DeviceState.Offline;
                     }
                 }
                 else
                 {
-                    return Selnetix.DataStructure.DeviceState.ConnectFail;
+                    return Selnetix.DataStructure.DeviceState.Offline;
                 }
             }
         }
@@ -125,7 +124,7 @@ namespace Selnetix.YKT.Devices
                 CmdHandler.TcpClient.Opened -= new EventHandler<EventArgs>(this.TcpClient_Opened);
             }
 
-            Log.WriteLog(string.Format("CU5816正在连接：{0}", (this.Device as MJNetDevice).IP), LogLevel.Alarm);
+            Log.WriteLog(string.Format("CU5816正在连接：{0}", (this.Device as MJNetDevice).IP), LogLevel.Warn);
 
             // The lookup result arrives in a callback; CmdHandler is replaced even when the result
             // is null, which makes IsConnect false afterwards.
@@ -135,7 +134,7 @@ namespace Selnetix.YKT.Devices
 
                     bool isConncect = serverComHandler != null && serverComHandler.IsTcpOpen;
 
-                    Log.WriteLog(string.Format("CU5816设备IP：{0} 是否连接：{1}", (this.Device as MJNetDevice).IP, isConncect), LogLevel.Alarm);
+                    Log.WriteLog(string.Format("CU5816设备IP：{0} 是否连接：{1}", (this.Device as MJNetDevice).IP, isConncect), LogLevel.Warn);
 
                     if (isConncect)
                     {
@@ -151,9 +150,9 @@ namespace Selnetix.YKT.Devices
                         this.CmdHandler.TcpClient.Opened += new EventHandler<EventArgs>(this.TcpClient_Opened);
 
                         this.StateInfo.State = State;
-                        this.OnDeviceConnect(new Selnetix.DataStructure.DeviceEventArgs(this));
+                        this.OnDeviceConnect(new DeviceEventArgs(this));
 
-                        this.OnDoorState(new Selnetix.DataStructure.DeviceEventArgs(this));
+                        this.OnDoorState(new DeviceEventArgs(this));
 
                         // Real-time monitoring is requested only after the connect events are
                         // raised; IsMonitor is true only when the device answers OK.
@@ -161,12 +160,12 @@ namespace Selnetix.YKT.Devices
                         {
                             this.IsMonitor = (resultCode == YKTResultCode.OK) ? true : false;
 
-                            Log.WriteLog(string.Format("开启设备：{0} 实时监控：{1}", this.Device.Name, LanguageManager.GetString(resultCode)), LogLevel.Alarm);
+                            Log.WriteLog(string.Format("开启设备：{0} 实时监控：{1}", this.Device.Name, LanguageManager.GetString(resultCode)), LogLevel.Warn);
                         });
                     }
                     else
                     {
-                        this.OnDeviceDisConnect(new Selnetix.DataStructure.DeviceEventArgs(this));
+                        this.OnDeviceDisConnect(new DeviceEventArgs(this));
                     }
 
                     // The keep-alive timer starts whether or not the connection succeeded, so a
@@ -345,20 +344,20 @@ namespace Selnetix.YKT.Devices
                         // from zero.
                         this.Number = 0;
 
-                        // A failed heartbeat marks the device ConnectFail; a successful one brings
-                        // it back to Normal only when it was ConnectFail, so a Normal state raises
+                        // A failed heartbeat marks the device Offline; a successful one brings
+                        // it back to Online only when it was Offline, so an Online state raises
                         // no repeated event.
                         Msg0xCU5816039Handler((resultCode, getTime) =>
                         {
                             if (!YKTResultCodeHelper.IsOK(resultCode))
                             {
-                                this.StateInfo.State = Selnetix.DataStructure.DeviceState.ConnectFail;
-                                this.OnDoorState(new Selnetix.DataStructure.DeviceEventArgs(this));
+                                this.StateInfo.State = Selnetix.DataStructure.DeviceState.Offline;
+                                this.OnDoorState(new DeviceEventArgs(this));
                             }
-                            else if (this.StateInfo.State == Selnetix.DataStructure.DeviceState.ConnectFail)
+                            else if (this.StateInfo.State == Selnetix.DataStructure.DeviceState.Offline)
                             {
-                                this.StateInfo.State = Selnetix.DataStructure.DeviceState.Normal;
-                                this.OnDoorState(new Selnetix.DataStructure.DeviceEventArgs(this));
+                                this.StateInfo.State = Selnetix.DataStructure.DeviceState.Online;
+                                this.OnDoorState(new DeviceEventArgs(this));
                             }
 
                             // The next beat is scheduled only after the reply or timeout arrives,
@@ -377,7 +376,7 @@ namespace Selnetix.YKT.Devices
 
                         this.StartKeepAliveTime();
 
-                        Log.WriteLog(string.Format("设备：{0} 繁忙，重试次数：{1}", this.Device.Name, this.Number), LogLevel.Alarm);
+                        Log.WriteLog(string.Format("设备：{0} 繁忙，重试次数：{1}", this.Device.Name, this.Number), LogLevel.Warn);
                     }
                 }
                 else
@@ -386,19 +385,19 @@ namespace Selnetix.YKT.Devices
                     // succeeds.
                     if (this.StateInfo != null)
                     {
-                        this.StateInfo.State = Selnetix.DataStructure.DeviceState.ConnectFail;
+                        this.StateInfo.State = Selnetix.DataStructure.DeviceState.Offline;
                     }
 
-                    this.OnDeviceDisConnect(new Selnetix.DataStructure.DeviceEventArgs(this));
+                    this.OnDeviceDisConnect(new DeviceEventArgs(this));
 
-                    Log.WriteLog(string.Format("门状态通知失败 IP地址：{0}", (this.Device as MJNetDevice).IP), LogLevel.Alarm);
+                    Log.WriteLog(string.Format("门状态通知失败 IP地址：{0}", (this.Device as MJNetDevice).IP), LogLevel.Warn);
 
                     this.StartKeepAliveTime();
                 }
             }
             catch (Exception e)
             {
-                Log.WriteLog(string.Format("设备型号：{0} 心跳包接收异常 原因:{1}", this.DeviceType.ToString(), e.Message), LogLevel.Alarm);
+                Log.WriteLog(string.Format("设备型号：{0} 心跳包接收异常 原因:{1}", this.DeviceType.ToString(), e.Message), LogLevel.Warn);
 
                 this.StartKeepAliveTime();
             }
@@ -423,17 +422,17 @@ namespace Selnetix.YKT.Devices
             }
 
             this.StateInfo.State = this.State;
-            this.OnDoorState(new Selnetix.DataStructure.DeviceEventArgs(this));
-            Log.WriteLog(string.Format("设备：{0} 断开连接", this.Device.Name), LogLevel.Alarm);
+            this.OnDoorState(new DeviceEventArgs(this));
+            Log.WriteLog(string.Format("设备：{0} 断开连接", this.Device.Name), LogLevel.Warn);
         }
 
         // 链接打开
         private void TcpClient_Opened(object sender, EventArgs e)
         {
-            Log.WriteLog(string.Format("设备：{0} 重新连接", this.Device.Name), LogLevel.Alarm);
+            Log.WriteLog(string.Format("设备：{0} 重新连接", this.Device.Name), LogLevel.Warn);
             this.StateInfo.State = this.State;
 
-            this.OnDoorState(new Selnetix.DataStructure.DeviceEventArgs(this));
+            this.OnDoorState(new DeviceEventArgs(this));
 
             // Monitoring is requested again on reconnect only if it was never confirmed, so a
             // successful earlier request is not repeated.
@@ -443,7 +442,7 @@ namespace Selnetix.YKT.Devices
                    {
                        this.IsMonitor = (resultCode == YKTResultCode.OK) ? true : false;
 
-                       Log.WriteLog(string.Format("重连时 开启设备：{0} 实时监控：{1}", this.Device.Name, LanguageManager.GetString(resultCode)), LogLevel.Alarm);
+                       Log.WriteLog(string.Format("重连时 开启设备：{0} 实时监控：{1}", this.Device.Name, LanguageManager.GetString(resultCode)), LogLevel.Warn);
                    });
             }
         }
@@ -470,8 +469,8 @@ namespace Selnetix.YKT.Devices
                             swingCardInfo.CreateDateTime = bag.DTime;
                             swingCardInfo.DeviceGuid = this.Device.Identity;
                             swingCardInfo.State = (int)bag.State;
-                            swingCardInfo.MonitorType = Selnetix.DataStructure.MonitorType.SwingCard;
-                            swingCardInfo.AccessSign = bag.AccessSign;
+                            swingCardInfo.MonitorType = Selnetix.DataStructure.MonitorType.Device;
+                            swingCardInfo.AccessSign = (int)bag.AccessSign;
                             // 加入拍照队列
                             CaptureManager.Single.AddCaptureTask(this.Device, swingCardInfo);
 
@@ -490,7 +489,7 @@ namespace Selnetix.YKT.Devices
                             swingCardInfo.CreateDateTime = bag.DTime;
                             swingCardInfo.DeviceGuid = this.Device.Identity;
                             swingCardInfo.State = (int)bag.State;
-                            swingCardInfo.MonitorType = Selnetix.DataStructure.MonitorType.Exit;
+                            swingCardInfo.MonitorType = Selnetix.DataStructure.MonitorType.OutDoorSwitch;
                             // Exit-button records carry no access sign of their own, so 2 is
                             // written here for every exit event.
                             swingCardInfo.AccessSign = 2;
@@ -509,7 +508,7 @@ namespace Selnetix.YKT.Devices
                             swingCardInfo.CreateDateTime = bag.DTime;
                             swingCardInfo.DeviceGuid = this.Device.Identity;
                             swingCardInfo.State = (int)bag.State;
-                            swingCardInfo.MonitorType = Selnetix.DataStructure.MonitorType.Door;
+                            swingCardInfo.MonitorType = Selnetix.DataStructure.MonitorType.DoorSensor;
                             // 加入拍照队列
                             CaptureManager.Single.AddCaptureTask(this.Device, swingCardInfo);
 
@@ -520,25 +519,25 @@ namespace Selnetix.YKT.Devices
                             // index Count - 1; a DoorNum of 0 would index -1 and throw.
                             if (bag.DoorNum <= this.StateInfo.DoorSensorList.Count)
                             {
-                                // Both DoorSensorMessageFail and DoorSensorClose mark the door
+                                // Both DoorIsNotProperlyClosed and CloseDoor mark the door
                                 // closed; any other sensor state leaves the stored value as it
                                 // was.
                                 switch (bag.State)
                                 {
-                                    case RecordDoorSensorType.DoorSensorClose:
-                                    case RecordDoorSensorType.DoorSensorMessageFail:
+                                    case RecordDoorSensorType.CloseDoor:
+                                    case RecordDoorSensorType.DoorIsNotProperlyClosed:
                                         this.StateInfo.DoorSensorList[bag.DoorNum - 1] = Selnetix.DataStructure.DoorSensorState.Close;
                                         break;
-                                    case RecordDoorSensorType.DoorSensorOpen:
+                                    case RecordDoorSensorType.OpenDoor:
                                         this.StateInfo.DoorSensorList[bag.DoorNum - 1] = Selnetix.DataStructure.DoorSensorState.Open;
                                         break;
                                 }
                             }
 
                             // A door-contact report counts as proof of a live link, so the device
-                            // state goes back to Normal even if the heartbeat had set ConnectFail.
-                            this.StateInfo.State = Selnetix.DataStructure.DeviceState.Normal;
-                            this.OnDoorState(new Selnetix.DataStructure.DeviceEventArgs(this));
+                            // state goes back to Online even if the heartbeat had set Offline.
+                            this.StateInfo.State = Selnetix.DataStructure.DeviceState.Online;
+                            this.OnDoorState(new DeviceEventArgs(this));
                         }
                         break;
                     case 0xF004: // 远程开门
@@ -550,7 +549,7 @@ namespace Selnetix.YKT.Devices
                             swingCardInfo.CreateDateTime = bag.DTime;
                             swingCardInfo.DeviceGuid = this.Device.Identity;
                             swingCardInfo.State = (int)bag.State;
-                            swingCardInfo.MonitorType = Selnetix.DataStructure.MonitorType.OpenDoorRecord;
+                            swingCardInfo.MonitorType = Selnetix.DataStructure.MonitorType.Software;
                             this.OnDeviceActualTimeState(new SwingCardEventArgs(this, swingCardInfo.DoorGuid, swingCardInfo));
                         }
                         break;
@@ -575,7 +574,7 @@ namespace Selnetix.YKT.Devices
                             swingCardInfo.CreateDateTime = bag.DTime;
                             swingCardInfo.DeviceGuid = this.Device.Identity;
                             swingCardInfo.State = (int)bag.State;
-                            swingCardInfo.MonitorType = Selnetix.DataStructure.MonitorType.OtherEvent;
+                            swingCardInfo.MonitorType = Selnetix.DataStructure.MonitorType.System;
                             this.OnDeviceActualTimeState(new SwingCardEventArgs(this, swingCardInfo.DoorGuid, swingCardInfo));
 
                         }
@@ -609,14 +608,14 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            // A timeout is reported as LocalTimeOut with a null string.
-                            resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.LocalTimeOut), null);
+                            // A timeout is reported as the converted 无应答 code with a null string.
+                            resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答), null);
                         }
                     }, timeOutMillSec);
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.Ex_BusServerNotOpened, null);
+                resultAction.Invoke(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -649,13 +648,13 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.LocalTimeOut));
+                            resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答));
                         }
                     }, 12000);
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.Ex_BusServerNotOpened);
+                resultAction.Invoke(YKTResultCode.DeviceOffline);
             }
         }
         #endregion

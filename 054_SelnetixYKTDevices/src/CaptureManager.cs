@@ -196,7 +196,7 @@ namespace Selnetix.YKT.Devices
                         {
                             // A failure on one entry is logged and the walk goes on, so one bad
                             // entry does not block the rest.
-                            Log.WriteLog("抓拍异常 原因：" + e_1.Message, LogLevel.Exception);
+                            Log.WriteLog("抓拍异常 原因：" + e_1.Message, LogLevel.Error);
 
                             nextAction();
                         }
@@ -205,7 +205,7 @@ namespace Selnetix.YKT.Devices
             }
             catch (System.Exception ex)
             {
-                Log.WriteLog(string.Format("延迟抓拍时异常 原因：{0}", ex.Message), LogLevel.Exception);
+                Log.WriteLog(string.Format("延迟抓拍时异常 原因：{0}", ex.Message), LogLevel.Error);
             }
             finally
             {

@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Devices
 
         public override VideoBrand Brand
         {
-            get { return VideoBrand.DH; }
+            get { return VideoBrand.MELNONEX; }
         }
 
         public override bool IsConnect
@@ -75,7 +75,7 @@ namespace Selnetix.YKT.Devices
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("摄像头连接异常 原因：{0}", ex.Message), LogLevel.Exception);
+                Log.WriteLog(string.Format("摄像头连接异常 原因：{0}", ex.Message), LogLevel.Error);
             }
         }
 
@@ -188,7 +188,7 @@ namespace Selnetix.YKT.Devices
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("摄像头：{0} 心跳包接收异常 原因:{1}", CurrentVideo.Name.ToString(), ex.Message), LogLevel.Exception);
+                Log.WriteLog(string.Format("摄像头：{0} 心跳包接收异常 原因:{1}", CurrentVideo.Name.ToString(), ex.Message), LogLevel.Error);
                 StartKeepAliveTime();
             }
         }

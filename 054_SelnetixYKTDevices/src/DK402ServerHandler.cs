@@ -278,24 +278,24 @@ namespace Selnetix.YKT.Devices
                 cardInfo.Password = info.Password;
                 MessageBag401 msgSnd = new MessageBag401(0x20, 0x20);
                 msgSnd.MessageData.Add(cardInfo);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     resultAction(resultCode);
                 }, 0x3e8, null);
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
         /// <summary>
         /// Revokes a card by SDID, type and number. Only reply IDs 0x29 or 0x2a count as Success;
-        /// any other reply leaves UnDefineError.
+        /// any other reply leaves ParamsError.
         /// </summary>
         public void Msg0x00040202Handler(CardAuthorize info, Action<YKTResultCode> resultAction)
         {
@@ -313,11 +313,11 @@ namespace Selnetix.YKT.Devices
                 msgSnd.MessageData.Add(cardInfo.SDID);
                 msgSnd.MessageData.Add(cardInfo.CardType);
                 msgSnd.MessageData.Add(cardInfo.CardNo);
-                YKTResultCode resultCode = YKTResultCode.UnDefineError;
+                YKTResultCode resultCode = YKTResultCode.ParamsError;
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -325,7 +325,7 @@ namespace Selnetix.YKT.Devices
                         {
                             case 0x29:
                             case 0x2a:
-                                resultCode = YKTResultCode.Success;
+                                resultCode = YKTResultCode.OK;
                                 break;
 
                             default:
@@ -337,12 +337,12 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
         /// <summary>
-        /// Only reply IDs 0x2b or 0x2c count as Success; any other reply leaves UnDefineError.
+        /// Only reply IDs 0x2b or 0x2c count as Success; any other reply leaves ParamsError.
         /// </summary>
         public void Msg0x00040203Handler(DK402CommInfo info, Action<YKTResultCode> resultAction)
         {
@@ -350,11 +350,11 @@ namespace Selnetix.YKT.Devices
             {
                 MessageBag401 msgSnd = new MessageBag401(0x2b, 0x20);
                 msgSnd.MessageData.Add(info.CardNo1);
-                YKTResultCode resultCode = YKTResultCode.UnDefineError;
+                YKTResultCode resultCode = YKTResultCode.ParamsError;
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -362,7 +362,7 @@ namespace Selnetix.YKT.Devices
                         {
                             case 0x2b:
                             case 0x2c:
-                                resultCode = YKTResultCode.Success;
+                                resultCode = YKTResultCode.OK;
                                 break;
 
                             default:
@@ -374,7 +374,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -390,11 +390,11 @@ namespace Selnetix.YKT.Devices
                 MessageBag401 msgSnd = new MessageBag401(0x2d, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.CardNo1);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 1)
                     {
@@ -406,7 +406,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -416,18 +416,18 @@ namespace Selnetix.YKT.Devices
             {
                 MessageBag401 msgSnd = new MessageBag401(0x2e, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     resultAction(resultCode);
                 }, 0x3e8, null);
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -443,12 +443,12 @@ namespace Selnetix.YKT.Devices
                 DK402CommInfo tmpInfo = null;
                 MessageBag401 msgSnd = new MessageBag401(0x31, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 List<DK402CommInfo> resultList = new List<DK402CommInfo>();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -500,7 +500,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
 
@@ -514,12 +514,12 @@ namespace Selnetix.YKT.Devices
                 MessageBag401 msgSnd = new MessageBag401(50, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.CardNo1);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 List<DK402CommInfo> resultList = new List<DK402CommInfo>();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -557,7 +557,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
 
@@ -574,12 +574,12 @@ namespace Selnetix.YKT.Devices
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.StartTime);
                 msgSnd.MessageData.Add(info.EndTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 List<DK402CommInfo> resultList = new List<DK402CommInfo>();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -617,7 +617,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
 
@@ -631,11 +631,11 @@ namespace Selnetix.YKT.Devices
                 int count = 0;
                 MessageBag401 msgSnd = new MessageBag401(0x38, 0x20);
                 msgSnd.MessageData.Add(info.StartTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 0)
                     {
@@ -646,7 +646,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -656,11 +656,11 @@ namespace Selnetix.YKT.Devices
             {
                 int count = 0;
                 MessageBag401 msgSnd = new MessageBag401(0x3a, 0x20);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 0)
                     {
@@ -671,7 +671,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -688,12 +688,12 @@ namespace Selnetix.YKT.Devices
                 msgSnd.MessageData.Add(info.Group);
                 msgSnd.MessageData.Add(startTime);
                 msgSnd.MessageData.Add(endTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 3)
                     {
@@ -711,7 +711,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -722,12 +722,12 @@ namespace Selnetix.YKT.Devices
                 MessageBag401 msgSnd = new MessageBag401(0x41, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.Group);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 1)
                     {
@@ -739,7 +739,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -753,7 +753,7 @@ namespace Selnetix.YKT.Devices
             {
                 MessageBag401 msgSnd = new MessageBag401(0x42, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 List<DK402CommInfo> infoList = new List<DK402CommInfo>();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
@@ -777,14 +777,14 @@ namespace Selnetix.YKT.Devices
                         // without reporting again.
                         if (infoList.Count == 8)
                         {
-                            resultAction(YKTResultCode.Success, infoList);
+                            resultAction(YKTResultCode.OK, infoList);
                         }
                     }
                 }, 0x1388, null);
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -799,12 +799,12 @@ namespace Selnetix.YKT.Devices
                 msgSnd.MessageData.Add(info.Group);
                 msgSnd.MessageData.Add(startTime);
                 msgSnd.MessageData.Add(endTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 3)
                     {
@@ -820,7 +820,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -831,12 +831,12 @@ namespace Selnetix.YKT.Devices
                 MessageBag401 msgSnd = new MessageBag401(0x45, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.Group);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 1)
                     {
@@ -848,7 +848,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -862,7 +862,7 @@ namespace Selnetix.YKT.Devices
             {
                 MessageBag401 msgSnd = new MessageBag401(70, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 List<DK402CommInfo> infoList = new List<DK402CommInfo>();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
@@ -884,14 +884,14 @@ namespace Selnetix.YKT.Devices
                         }
                         if (infoList.Count == 8)
                         {
-                            resultAction(YKTResultCode.Success, infoList);
+                            resultAction(YKTResultCode.OK, infoList);
                         }
                     }
                 }, 0x1388, null);
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -907,12 +907,12 @@ namespace Selnetix.YKT.Devices
                 msgSnd.MessageData.Add(info.Group);
                 msgSnd.MessageData.Add(startTime);
                 msgSnd.MessageData.Add(endTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 4)
                     {
@@ -929,7 +929,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -940,12 +940,12 @@ namespace Selnetix.YKT.Devices
                 MessageBag401 msgSnd = new MessageBag401(0x48, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.Group);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 1)
                     {
@@ -957,7 +957,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -971,12 +971,12 @@ namespace Selnetix.YKT.Devices
             {
                 MessageBag401 msgSnd = new MessageBag401(0x49, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 List<DK402CommInfo> infoList = new List<DK402CommInfo>();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = (infoList.Count > 0) ? YKTResultCode.Success : YKTResultCode.Fail;
+                        resultCode = (infoList.Count > 0) ? YKTResultCode.OK : YKTResultCode.Unkown;
                         resultAction(resultCode, infoList);
                     }
                     else if (msgRnd.MessageData.Count > 4)
@@ -995,7 +995,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1010,12 +1010,12 @@ namespace Selnetix.YKT.Devices
                 msgSnd.MessageData.Add(info.Group);
                 msgSnd.MessageData.Add(startTime);
                 msgSnd.MessageData.Add(endTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 3)
                     {
@@ -1031,7 +1031,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1042,12 +1042,12 @@ namespace Selnetix.YKT.Devices
                 MessageBag401 msgSnd = new MessageBag401(0x58, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.Group);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 1)
                     {
@@ -1059,7 +1059,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1073,12 +1073,12 @@ namespace Selnetix.YKT.Devices
             {
                 MessageBag401 msgSnd = new MessageBag401(0x59, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 List<DK402CommInfo> infoList = new List<DK402CommInfo>();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = (infoList.Count > 0) ? YKTResultCode.Success : YKTResultCode.Fail;
+                        resultCode = (infoList.Count > 0) ? YKTResultCode.OK : YKTResultCode.Unkown;
                         resultAction(resultCode, infoList);
                     }
                     else
@@ -1096,14 +1096,14 @@ namespace Selnetix.YKT.Devices
                         }
                         if (infoList.Count > 0)
                         {
-                            resultAction(YKTResultCode.Success, infoList);
+                            resultAction(YKTResultCode.OK, infoList);
                         }
                     }
                 }, 0x1388, null);
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1116,12 +1116,12 @@ namespace Selnetix.YKT.Devices
                 msgSnd.MessageData.Add(info.Group);
                 msgSnd.MessageData.Add(info.CardNo1);
                 msgSnd.MessageData.Add(info.CardNo2);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 3)
                     {
@@ -1135,7 +1135,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1146,12 +1146,12 @@ namespace Selnetix.YKT.Devices
                 MessageBag401 msgSnd = new MessageBag401(0x5c, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.Group);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 1)
                     {
@@ -1163,7 +1163,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1177,12 +1177,12 @@ namespace Selnetix.YKT.Devices
             {
                 MessageBag401 msgSnd = new MessageBag401(0x5d, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 List<DK402CommInfo> infoList = new List<DK402CommInfo>();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = (infoList.Count > 0) ? YKTResultCode.Success : YKTResultCode.Fail;
+                        resultCode = (infoList.Count > 0) ? YKTResultCode.OK : YKTResultCode.Unkown;
                         resultAction(resultCode, infoList);
                     }
                     else
@@ -1198,14 +1198,14 @@ namespace Selnetix.YKT.Devices
                         }
                         if (infoList.Count > 0)
                         {
-                            resultAction(YKTResultCode.Success, infoList);
+                            resultAction(YKTResultCode.OK, infoList);
                         }
                     }
                 }, 0x5dc, null);
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1216,12 +1216,12 @@ namespace Selnetix.YKT.Devices
                 MessageBag401 msgSnd = new MessageBag401(0x4a, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.State);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 1)
                     {
@@ -1233,7 +1233,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1244,12 +1244,12 @@ namespace Selnetix.YKT.Devices
                 MessageBag401 msgSnd = new MessageBag401(0x4c, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.StartTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 1)
                     {
@@ -1261,7 +1261,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1272,12 +1272,12 @@ namespace Selnetix.YKT.Devices
                 MessageBag401 msgSnd = new MessageBag401(0x4d, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.StartTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 1)
                     {
@@ -1288,7 +1288,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1302,12 +1302,12 @@ namespace Selnetix.YKT.Devices
             {
                 MessageBag401 msgSnd = new MessageBag401(0x4e, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 List<DK402CommInfo> infoList = new List<DK402CommInfo>();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = (infoList.Count > 0) ? YKTResultCode.Success : YKTResultCode.Fail;
+                        resultCode = (infoList.Count > 0) ? YKTResultCode.OK : YKTResultCode.Unkown;
                         resultAction(resultCode, infoList);
                     }
                     else if (msgRnd.MessageData.Count > 1)
@@ -1321,7 +1321,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1332,12 +1332,12 @@ namespace Selnetix.YKT.Devices
                 MessageBag401 msgSnd = new MessageBag401(0x4f, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.WeekendList);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1358,7 +1358,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1370,12 +1370,12 @@ namespace Selnetix.YKT.Devices
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.OpenDoorSecond);
                 msgSnd.MessageData.Add(info.AlarmSecond);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402SysInfo resultInfo = new DK402SysInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 2)
                     {
@@ -1388,7 +1388,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1404,12 +1404,12 @@ namespace Selnetix.YKT.Devices
                 msgSnd.MessageData.Add(info.PreventShadow);
                 msgSnd.MessageData.Add(info.InvalidCardAlarm);
                 msgSnd.MessageData.Add(info.ErrorPwdAlarm);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402SysInfo resultInfo = new DK402SysInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 6)
                     {
@@ -1426,7 +1426,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1439,12 +1439,12 @@ namespace Selnetix.YKT.Devices
                 msgSnd.MessageData.Add(info.SaveKeyOpenDoorRecord);
                 msgSnd.MessageData.Add(info.SavePwdOpenDoorRecord);
                 msgSnd.MessageData.Add(info.SaveAlarmRecord);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402SysInfo resultInfo = new DK402SysInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 3)
                     {
@@ -1458,7 +1458,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1468,12 +1468,12 @@ namespace Selnetix.YKT.Devices
             {
                 MessageBag401 msgSnd = new MessageBag401(0x54, 0x20);
                 msgSnd.MessageData.Add((int) info.OutputSignal);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402SysInfo resultInfo = new DK402SysInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 0)
                     {
@@ -1484,7 +1484,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1497,12 +1497,12 @@ namespace Selnetix.YKT.Devices
                 // Second goes through its string form into a byte. A value outside 0 to 255 throws
                 // OverflowException before anything is sent.
                 msgSnd.MessageData.Add(byte.Parse(info.Second.ToString()));
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402SysInfo resultInfo = new DK402SysInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 1)
                     {
@@ -1514,7 +1514,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1530,7 +1530,7 @@ namespace Selnetix.YKT.Devices
                 MessageBag401 msgSnd = new MessageBag401(90, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
                 msgSnd.MessageData.Add(info.NewPasswod);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DK402SysInfo resultInfo = new DK402SysInfo();
                 Log.WriteLog(string.Format("SDID：{0}", info.SDID), LogLevel.Error);
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
@@ -1538,7 +1538,7 @@ namespace Selnetix.YKT.Devices
                     Log.WriteLog(string.Format("is TimeOut :{0}", timeout), LogLevel.Error);
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 1)
                     {
@@ -1554,7 +1554,7 @@ namespace Selnetix.YKT.Devices
             else
             {
                 base.IsBusy = false;
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1564,12 +1564,12 @@ namespace Selnetix.YKT.Devices
             {
                 MessageBag401 msgSnd = new MessageBag401(0x74, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 DevBaseInfo resultInfo = new DevBaseInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 0)
                     {
@@ -1580,7 +1580,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1589,18 +1589,18 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect == true)
             {
                 MessageBag401 msgSnd = new MessageBag401(120, 0x20);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     resultAction(resultCode);
                 }, 0x3e8, null);
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -1609,18 +1609,18 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect == true)
             {
                 MessageBag401 msgSnd = new MessageBag401(0x79, 0x20);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     resultAction(resultCode);
                 }, 0x3e8, null);
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -1629,18 +1629,18 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect == true)
             {
                 MessageBag401 msgSnd = new MessageBag401(0x7a, 0x20);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     resultAction(resultCode);
                 }, 0x3e8, null);
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -1651,11 +1651,11 @@ namespace Selnetix.YKT.Devices
                 string tmpInfo = string.Empty;
                 MessageBag401 msgSnd = new MessageBag401(0x7a, 0x20);
                 msgSnd.MessageData.Add(info.SignalNum);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 0)
                     {
@@ -1666,7 +1666,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1684,11 +1684,11 @@ namespace Selnetix.YKT.Devices
                 };
                 MessageBag401 msgSnd = new MessageBag401(0x11, 0x20);
                 msgSnd.MessageData.Add(dateTimeInfo);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 0)
                     {
@@ -1700,7 +1700,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1713,11 +1713,11 @@ namespace Selnetix.YKT.Devices
             {
                 DK402CommInfo resultInfo = new DK402CommInfo();
                 MessageBag401 msgSnd = new MessageBag401(0x18, 0x20);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else if (msgRnd.MessageData.Count > 0)
                     {
@@ -1729,7 +1729,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1743,7 +1743,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect == true)
             {
                 int index = 0;
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 List<DK402CommInfo> getCardList = new List<DK402CommInfo>();
                 MessageBag401 msgSnd = new MessageBag401(0x23, 0x20);
                 msgSnd.MessageData.Add(info.SDID);
@@ -1753,7 +1753,7 @@ namespace Selnetix.YKT.Devices
                     bool isReceiveFinish = true;
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1817,7 +1817,7 @@ namespace Selnetix.YKT.Devices
                                 break;
                         }
                     }
-                    if (resultCode == YKTResultCode.Success)
+                    if (resultCode == YKTResultCode.OK)
                     {
                         // index counts over the whole query, not per batch. It is never reset, so
                         // once QueryCount cards have been taken, later cards are not added.
@@ -1842,7 +1842,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
 
@@ -1855,7 +1855,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect == true)
             {
                 int index = 0;
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 List<VisitorCardInfo> getCardList = new List<VisitorCardInfo>();
                 MessageBag401 msgSnd = new MessageBag401(0x27, 0x20);
                 msgSnd.MessageData.Add(sdid);
@@ -1864,7 +1864,7 @@ namespace Selnetix.YKT.Devices
                     bool isReceiveFinish = true;
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1894,7 +1894,7 @@ namespace Selnetix.YKT.Devices
                                 break;
                         }
                     }
-                    if (resultCode == YKTResultCode.Success)
+                    if (resultCode == YKTResultCode.OK)
                     {
                         if ((tmpInfo != null) && (index < base.QueryCount))
                         {
@@ -1914,7 +1914,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
 
@@ -1927,7 +1927,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect == true)
             {
                 int index = 0;
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 List<CardInfo> getCardList = new List<CardInfo>();
                 MessageBag401 msgSnd = new MessageBag401(40, 0x20);
                 msgSnd.MessageData.Add(sdid);
@@ -1936,7 +1936,7 @@ namespace Selnetix.YKT.Devices
                     bool isReceiveFinish = true;
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.TimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1964,7 +1964,7 @@ namespace Selnetix.YKT.Devices
                                 break;
                         }
                     }
-                    if (resultCode == YKTResultCode.Success)
+                    if (resultCode == YKTResultCode.OK)
                     {
                         if ((tmpInfo != null) && (index < base.QueryCount))
                         {
@@ -1984,7 +1984,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
 
@@ -1998,12 +1998,12 @@ namespace Selnetix.YKT.Devices
             {
                 msgSnd = new MessageBag401(0x5f, 0x20);
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {
-                    resultAction(YKTResultCode.Success);
+                    resultAction(YKTResultCode.OK);
                 }, 0x3e8, null);
             }
             else
             {
-                resultAction(YKTResultCode.NoConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -2033,7 +2033,7 @@ namespace Selnetix.YKT.Devices
                             info.SDID = (int) e.MessageBag.MessageData[0];
                             info.CreateDateTime = (DateTime) e.MessageBag.MessageData[1];
                             info.DeviceGuid = base.Device.Identity;
-                            info.MonitorType = MonitorType.MJNetSDK;
+                            info.MonitorType = MonitorType.Device;
                             if (e.MessageBag.Head.MsgID == 100)
                             {
                                 info.State = 52;
@@ -2057,7 +2057,7 @@ namespace Selnetix.YKT.Devices
                             info.CardNo = (string) e.MessageBag.MessageData[2];
                             info.CreateDateTime = (DateTime) e.MessageBag.MessageData[3];
                             info.DeviceGuid = base.Device.Identity;
-                            info.MonitorType = MonitorType.MJNetSDK;
+                            info.MonitorType = MonitorType.Device;
                             // The state range decides AccessSign: 0x30 to 0x3f gives 1, 0x40 to
                             // 0x4f gives 2, and anything else gives 0. Example: state 0x45 gives
                             // AccessSign 2.

@@ -25,13 +25,13 @@ namespace Selnetix.YKT.Devices
         {
             string msg = string.Empty;
             this.Comm = new DKSerialPortCommunicator(string.Format("COM{0}", com)); //实例化接收器
-            this.Comm.OpenSerialPort(ref msg);
+            this.Comm.OpenSerialPort(out msg);
         }
         #endregion
         #region 属性
         public override ObjectType TypeID
         {
-            get { return ObjectType.DK402SPDevice; }
+            get { return ObjectType.DK402_SP; }
         }
         #endregion
         #region 获取门状态
@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Devices
                     if (this.Comm.IsOpen)
                     {
                         //发送
-                        MessageBag401 msgSend = new MessageBag401((int)MessageNo.ReadState, (byte)(devItem.Device as MJSerialPortDevice).Address);
+                        MessageBag401 msgSend = new MessageBag401(MessageID401.RST_401_0x0000000A, (byte)(devItem.Device as MJSerialPortDevice).Address);
                         this.Comm.SendMessageBag(msgSend, (comm, msgRnd, msgRst, timeout, data) =>
                         {
                             if (!timeout)
@@ -70,7 +70,7 @@ namespace Selnetix.YKT.Devices
                                         int doorSensorCount = tuple.Item1;
 
                                         DeviceStateInfo m_StateInfo = new DeviceStateInfo();
-                                        m_StateInfo.State = DeviceState.Connected;
+                                        m_StateInfo.State = DeviceState.Online;
                                         m_StateInfo.DoorSensorList.Clear();
                                         m_StateInfo.ValueTuple = tuple;
                                         // A reported count of 6 is reduced to 2 sensors; any other
@@ -87,12 +87,12 @@ namespace Selnetix.YKT.Devices
                                             {
                                                 // Character '0' means shut; any other character
                                                 // counts as open.
-                                                m_StateInfo.DoorSensorList.Add(tuple.Item2[i] == '0' ? DoorSensorState.Shut : DoorSensorState.Open);
+                                                m_StateInfo.DoorSensorList.Add(tuple.Item2[i] == '0' ? DoorSensorState.Close : DoorSensorState.Open);
                                             }
                                         }
                                         //属性
                                         devItem.StateInfo = m_StateInfo;
-                                        (devItem as SP_DK402ServerHandler).tmpState = DeviceState.Connected;
+                                        (devItem as SP_DK402ServerHandler).tmpState = DeviceState.Online;
                                         //事件处理
                                         devItem.OnDoorState(new DeviceEventArgs(devItem));
                                     }
@@ -101,7 +101,7 @@ namespace Selnetix.YKT.Devices
                             else
                             {
                                 //属性
-                                (devItem as SP_DK402ServerHandler).tmpState = DeviceState.Disconnected;
+                                (devItem as SP_DK402ServerHandler).tmpState = DeviceState.Offline;
 
                                 //事件
                                 devItem.OnDeviceDisConnect(new DeviceEventArgs(devItem));
@@ -117,11 +117,11 @@ namespace Selnetix.YKT.Devices
                         // left as it was.
                         m_StateInfo.DoorSensorList.ForEach(c =>
                         {
-                            c = DoorSensorState.Shut;
+                            c = DoorSensorState.Close;
                         });
                         //属性
                         devItem.StateInfo = m_StateInfo;
-                        (devItem as SP_DK402ServerHandler).tmpState = DeviceState.Disconnected;
+                        (devItem as SP_DK402ServerHandler).tmpState = DeviceState.Offline;
 
                         //事件
                         devItem.OnDoorState(new DeviceEventArgs(devItem));
@@ -161,7 +161,7 @@ namespace Selnetix.YKT.Devices
                     SerialPortDeviceInfo m_SerialPortDeviceInfo = null;
                     m_SerialPortDeviceInfo = new SerialPortDeviceInfo();
                     //发送
-                    MessageBag401 msgSend1 = new MessageBag401((int)MessageNo.ReadState, (byte)address);
+                    MessageBag401 msgSend1 = new MessageBag401(MessageID401.RST_401_0x0000000A, (byte)address);
                     this.Comm.SendMessageBag(msgSend1, (comm2, msgRnd, msgRst, timeout, data) =>
                     {
                         // A reply is accepted only if its DID matches the probed address, so a
@@ -169,18 +169,18 @@ namespace Selnetix.YKT.Devices
                         if (!timeout && msgRnd.Head.DID == address)
                         {
                             //硬件序列号
-                            MessageBag401 msgSend11 = new MessageBag401((int)MessageNo.ConfigQuery, (byte)address);
+                            MessageBag401 msgSend11 = new MessageBag401(MessageID401.RST_401_0x00000076, (byte)address);
                             msgSend11.MessageData.Add(ReadInfoType.SerialNumber);
                             // Blocking waits of 300 ms each run inside the send callback, so a
                             // found device adds up to 600 ms before the next address is probed.
                             MessageBag401 rst11 = this.Comm.SendMessageBagWait(msgSend11, 300, true);
                             //主板版本
-                            MessageBag401 msgSend12 = new MessageBag401((int)MessageNo.ConfigQuery, (byte)address);
-                            msgSend12.MessageData.Add(ReadInfoType.SerialVersion);
+                            MessageBag401 msgSend12 = new MessageBag401(MessageID401.RST_401_0x00000076, (byte)address);
+                            msgSend12.MessageData.Add(ReadInfoType.Version);
                             MessageBag401 rst12 = this.Comm.SendMessageBagWait(msgSend12, 300, true);
                             m_SerialPortDeviceInfo = new SerialPortDeviceInfo();
                             m_SerialPortDeviceInfo.Address = (int)address;
-                            m_SerialPortDeviceInfo.TypeID = ObjectType.DK402SPDevice;
+                            m_SerialPortDeviceInfo.TypeID = ObjectType.DK402_SP;
                             m_SerialPortDeviceInfo.Model = "CU-DK402";
                             if (rst11 != null)
                             {
@@ -222,11 +222,11 @@ namespace Selnetix.YKT.Devices
             {
                 switch (e.MessageBag.Head.MsgID)
                 {
-                    case (int)MessageNo.ReaderConfig:
-                    case (int)MessageNo.ReaderConfigOK:
-                    case (int)MessageNo.ReadCardResult:
-                    case (int)MessageNo.ReadCardResultOK:
-                    case (int)MessageNo.EventReport:
+                    case MessageID401.RND_401_0x00000060:
+                    case MessageID401.RND_401_0x00000061:
+                    case MessageID401.RND_401_0x00000064:
+                    case MessageID401.RND_401_0x00000065:
+                    case MessageID401.RND_401_0x0000006E:
                         BaseDeviceServerHandler device;
                         SwingCardInfo swingCardInfo = null;
                         // Reports are routed by the sender's DID; one from an address not in
@@ -241,19 +241,19 @@ namespace Selnetix.YKT.Devices
                                 swingCardInfo.SDID = (int)e.MessageBag.MessageData[0];
                                 swingCardInfo.CreateDateTime = (DateTime)e.MessageBag.MessageData[1];
                                 swingCardInfo.DeviceGuid = device.Device.Identity;
-                                swingCardInfo.MonitorType = MonitorType.DK402;
+                                swingCardInfo.MonitorType = MonitorType.Device;
 
-                                if (e.MessageBag.Head.MsgID == (int)MessageNo.ReadCardResult)
+                                if (e.MessageBag.Head.MsgID == MessageID401.RND_401_0x00000064)
                                 {
-                                    swingCardInfo.State = (int)VoiceID.Tm_Succeed1;
+                                    swingCardInfo.State = (int)StateType.InButtonToDoor;
                                 }
-                                else if (e.MessageBag.Head.MsgID == (int)MessageNo.ReadCardResultOK)
+                                else if (e.MessageBag.Head.MsgID == MessageID401.RND_401_0x00000065)
                                 {
-                                    swingCardInfo.State = (int)VoiceID.Tm_Failed2;
+                                    swingCardInfo.State = (int)StateType.InPasswordToDoor;
                                 }
-                                else if (e.MessageBag.Head.MsgID == (int)MessageNo.EventReport)
+                                else if (e.MessageBag.Head.MsgID == MessageID401.RND_401_0x0000006E)
                                 {
-                                    // Event reports get state 62 directly, not a VoiceID value.
+                                    // Event reports get state 62 directly, not a StateType value.
                                     swingCardInfo.State = 62;
                                 }
                             }
@@ -261,18 +261,18 @@ namespace Selnetix.YKT.Devices
                             if (e.MessageBag.MessageData.Count > 3)
                             {
                                 swingCardInfo = new SwingCardInfo();
-                                swingCardInfo.MonitorType = MonitorType.DK402;
+                                swingCardInfo.MonitorType = MonitorType.Device;
                                 swingCardInfo.SDID = (int)e.MessageBag.MessageData[0];
                                 swingCardInfo.State = (int)e.MessageBag.MessageData[1];
                                 swingCardInfo.CardNo = (string)e.MessageBag.MessageData[2];
                                 swingCardInfo.CreateDateTime = (DateTime)e.MessageBag.MessageData[3];
                                 swingCardInfo.DeviceGuid = device.Device.Identity;
 
-                                if (swingCardInfo.State >= (int)VoiceID.Tm_NotRedirectExits && swingCardInfo.State <= (int)VoiceID.Tm_NoInDevice)
+                                if (swingCardInfo.State >= (int)StateType.InMainUserToDoor && swingCardInfo.State <= (int)StateType.InIllegalCard)
                                 {
                                     swingCardInfo.AccessSign = 1; //进
                                 }
-                                else if (swingCardInfo.State>= (int)VoiceID.Tm_CardExpired && swingCardInfo.State <= (int)VoiceID.Tm_InOut)
+                                else if (swingCardInfo.State>= (int)StateType.OutMainUserToDoor && swingCardInfo.State <= (int)StateType.OutIllegalCard)
                                 {
                                     swingCardInfo.AccessSign = 2; //出
                                 }

@@ -3,13 +3,9 @@ using Selnetix.FC8864.Protocol;
 using Selnetix.Mellatro.Protocol;
 using Selnetix.S7.Protocol;
 using Selnetix.U20C.Protocol;
-using Selnetix.S7.Model;
-using Selnetix.YKT.Devices.BH;
 
 using Selnetix.Search;
 using Selnetix.Comm;
-using Selnetix.DataStructClass.BE;
-using Selnetix.Config.Language;
 
 using System.Windows;
 using System.Windows.Controls;

@@ -5,7 +5,7 @@ using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.F370_390.SDK;
 using Selnetix.F396.Protocol;
-using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.FC8864.Protocol;
 using Selnetix.Language;
@@ -108,7 +108,7 @@ namespace Selnetix.YKT.Devices
         public void Init()
         {
             BaseObjectManager ethDevMgr;
-            if (BaseObjectManager.TryGetInstanceManager(ObjectType.MJ_ETH_DEV, out ethDevMgr))
+            if (BaseObjectManager.TryGetInstanceManager(ObjectType.MJNetDevice, out ethDevMgr))
             {
                 ethDevMgr.ForeachCacheItem((object getObject) =>
                 {
@@ -119,7 +119,7 @@ namespace Selnetix.YKT.Devices
                         {
                             // Keeps only entries whose type derives from the network device type,
                             // so other types held by the same manager are ignored.
-                            return BaseObject.IsSubclassOf(c.Key, ObjectType.MJ_ETH_DEV);
+                            return BaseObject.IsSubclassOf(c.Key, ObjectType.MJNetDevice);
                         }).ToList();
                         if ((deviceTypeDic == null) || (deviceTypeDic.Count == 0))
                         {
@@ -144,7 +144,7 @@ namespace Selnetix.YKT.Devices
                 });
             }
             BaseObjectManager serialPortDevMgr;
-            if (BaseObjectManager.TryGetInstanceManager(ObjectType.MJ_SP_DEV, out serialPortDevMgr))
+            if (BaseObjectManager.TryGetInstanceManager(ObjectType.MJSerialPortDevice, out serialPortDevMgr))
             {
                 serialPortDevMgr.ForeachCacheItem((object getObject) =>
                 {
@@ -154,7 +154,7 @@ namespace Selnetix.YKT.Devices
                         var deviceTypeDic = deviceDic.Where((c) =>
                         {
                             // Keeps only entries whose type derives from the serial device type.
-                            return BaseObject.IsSubclassOf(c.Key, ObjectType.MJ_SP_DEV);
+                            return BaseObject.IsSubclassOf(c.Key, ObjectType.MJSerialPortDevice);
                         }).ToList();
                         if ((deviceTypeDic == null) || (deviceTypeDic.Count == 0))
                         {
@@ -295,7 +295,7 @@ namespace Selnetix.YKT.Devices
         public T GetServerHander<T>(Device devObj) where T : BaseDeviceServerHandler
         {
             T serverHander = default(T);
-            if (BaseObject.IsSubclassOf(devObj.ObjectType, ObjectType.MJ_ETH_DEV))
+            if (BaseObject.IsSubclassOf(devObj.ObjectType, ObjectType.MJNetDevice))
             {
                 if ((DeviceServerManagerDic != null) && (DeviceServerManagerDic.Count > 0))
                 {
@@ -309,7 +309,7 @@ namespace Selnetix.YKT.Devices
                     }
                 }
             }
-            else if (BaseObject.IsSubclassOf(devObj.ObjectType, ObjectType.MJ_SP_DEV))
+            else if (BaseObject.IsSubclassOf(devObj.ObjectType, ObjectType.MJSerialPortDevice))
             {
                 MJSerialPortDevice tmpDevice = devObj as MJSerialPortDevice;
                 Dictionary<int, BaseDeviceServerHandler> outDic;
@@ -402,8 +402,8 @@ namespace Selnetix.YKT.Devices
         /// <param name="newDevice"></param>
         public void ModifyDevice(MJNetDevice oldDevice, MJNetDevice newDevice)
         {
-            if (BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.MJ_CTR_BH_DEV) ||
-                BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.MJ_CU))
+            if (BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.BHCommDevice) ||
+                BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.CU5816A))
             {
 
                 BHCommDevice tmpNewDev = newDevice as BHCommDevice;
@@ -430,7 +430,7 @@ namespace Selnetix.YKT.Devices
                      info.TargetPort = (ushort)tmpNewDev.TargetPort;
                      info.UseAutoIP = tmpNewDev.UseAutoIP;
                      byte[] tempArr;
-                     if (objType == ObjectType.MJ_CU)
+                     if (objType == ObjectType.CU5816A)
                      {
                          // CU types use the FC8864 message format. All other BH types use FC8800.
                          tempArr = new MessageBagFC8864(4, (newDevice as CU5816A).SN, (newDevice as CU5816A).Password)
@@ -440,7 +440,7 @@ namespace Selnetix.YKT.Devices
                      }
                      else
                      {
-                         tempArr = new MessageBagFC8800(4, (newDevice as BHCommDevice).SN, (newDevice as BHCommDevice).Password)
+                         tempArr = new MessageBagBM(4, (newDevice as BHCommDevice).SN, (newDevice as BHCommDevice).Password)
                          {
                              MessageData = { info }
                          }.ToBytes();
@@ -452,10 +452,10 @@ namespace Selnetix.YKT.Devices
                          SearchToBL.Single.Send(tempArr);
                      }
                  };
-                if (BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.MJ_CTR_BH_505_1) ||
-                    BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.MJ_CTR_BH_505_2) ||
-                    BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.MJ_CTR_BH_505_3) ||
-                    BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.MJ_CU))
+                if (BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.BH801) ||
+                    BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.BH802) ||
+                    BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.BH804) ||
+                    BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.CU5816A))
                 {
                     // These types also carry TCP mode and target settings, so a change in any of
                     // them triggers a write as well.
@@ -488,7 +488,7 @@ namespace Selnetix.YKT.Devices
                     tmpParams.Gateway = newDevice.Gateway;
                     // F390 and F396 devices are not written this way. F390 machine number changes
                     // go through its handler below.
-                    if (!BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.DEVICE_F390) && !BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.DEVICE_F396))
+                    if (!BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.F390CommDevice) && !BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.F396Device))
                     {
                         SearchToDK.Single.Set(tmpParams);
                     }
@@ -525,12 +525,12 @@ namespace Selnetix.YKT.Devices
                             int machineNum;
                             if (int.TryParse(newDevice.SerialNumber, out machineNum))
                             {
-                                if (BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.DEVICE_F390))
+                                if (BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.F390CommDevice))
                                 {
                                     var f390Handler = tmpBaseDeviceServerHandler as F390ServerHandler;
                                     if (f390Handler != null)
                                     {
-                                        f390Handler.Msg0x00000021Handler(Selnetix.F370_390.SDK.DeviceInfoIndex.MachineNumber, machineNum, new Action<YKTResultCode>(resultCode =>
+                                        f390Handler.Msg0x00000021Handler(Selnetix.F370_390.SDK.DeviceInfoIndex.DI_MACHINENUM, machineNum, new Action<YKTResultCode>(resultCode =>
                                         {
                                             if (YKTResultCodeHelper.IsError(resultCode))
                                             {
@@ -568,65 +568,65 @@ namespace Selnetix.YKT.Devices
             BaseDeviceServerHandler tmpBaseDeviceServerHandler = null;
             switch (device.ObjectType)
             {
-                case ObjectType.MJ_CTR_BH_401:
+                case ObjectType.DK402:
                     tmpBaseDeviceServerHandler = new DK402ServerHandler(device);
                     break;
-                case ObjectType.MJ_CTR_OS_S7:
+                case ObjectType.S7:
                     tmpBaseDeviceServerHandler = new OS_S7ServerHandler(device);
                     break;
-                case ObjectType.MJ_CTR_BH_505_1:
-                case ObjectType.MJ_CTR_BH_505_2:
-                case ObjectType.MJ_CTR_BH_505_3:
-                case ObjectType.MJ_CTR_BH_505_E:
-                case ObjectType.MJ_CTR_BH_505_F:
-                case ObjectType.MJ_CTR_BH_505_G:
-                case ObjectType.MJ_CTR_BH_505_H:
-                case ObjectType.MJ_CTR_BH_505_E1:
-                case ObjectType.MJ_CTR_BH_505_E2:
-                case ObjectType.MJ_CTR_BH_505_E3:
-                case ObjectType.MJ_CTR_BH_505_E4:
-                case ObjectType.MJ_CTR_BH_505_F1:
-                case ObjectType.MJ_CTR_BH_505_F2:
-                case ObjectType.MJ_CTR_BH_505_F3:
-                case ObjectType.MJ_CTR_BH_505_G1:
-                case ObjectType.MJ_CTR_BH_505_G2:
-                case ObjectType.MJ_CTR_BH_505_G3:
-                case ObjectType.MJ_CTR_BH_505_H1:
-                case ObjectType.MJ_CTR_BH_505_H2:
-                case ObjectType.MJ_CTR_BH_505_H3:
-                case ObjectType.MJ_CTR_BH_505_H4:
+                case ObjectType.BH801:
+                case ObjectType.BH802:
+                case ObjectType.BH804:
+                case ObjectType.BL101:
+                case ObjectType.BL201:
+                case ObjectType.BL401:
+                case ObjectType.BR101:
+                case ObjectType.BR201:
+                case ObjectType.BR401:
+                case ObjectType.FC8810A:
+                case ObjectType.FC8820A:
+                case ObjectType.FC8840A:
+                case ObjectType.MC5812T:
+                case ObjectType.MC5824T:
+                case ObjectType.MC5848T:
+                case ObjectType.MC5812R:
+                case ObjectType.MC5824R:
+                case ObjectType.MC5848R:
+                case ObjectType.FC8910A:
+                case ObjectType.FC8920A:
+                case ObjectType.FC8940A:
                     tmpBaseDeviceServerHandler = new BH804ServerHandler(device);
                     break;
-                case ObjectType.MJ_CTR_BM:
-                case ObjectType.MJ_CTR_BM_V2:
-                case ObjectType.MJ_CTR_BM_V3:
+                case ObjectType.BM601:
+                case ObjectType.BM602:
+                case ObjectType.BM604:
                     tmpBaseDeviceServerHandler = new BM604ServerHandler(device);
                     break;
-                case ObjectType.DEVICE_F390:
-                case ObjectType.DEVICE_F390_P:
-                case ObjectType.DEVICE_F250_P:
-                case ObjectType.DEVICE_F260_P:
+                case ObjectType.F390:
+                case ObjectType.F380:
+                case ObjectType.F360:
+                case ObjectType.F371:
                     tmpBaseDeviceServerHandler = new F390ServerHandler(device);
                     break;
-                case ObjectType.DEVICE_F370A:
+                case ObjectType.F370:
                     tmpBaseDeviceServerHandler = new F370AServerHandler(device);
                     break;
-                case ObjectType.MJ_CTR_BM_V2_P:
+                case ObjectType.F392:
                     tmpBaseDeviceServerHandler = new F392ServerHandler(device);
                     break;
-                case ObjectType.DEVICE_F370:
+                case ObjectType.F372:
                     tmpBaseDeviceServerHandler = new F372ServerHandler(device);
                     break;
-                case ObjectType.MJ_CTR_BM_V3A:
-                case ObjectType.MJ_CTR_BM_V3B:
-                case ObjectType.MJ_CTR_BM_V3C:
+                case ObjectType.F395:
+                case ObjectType.F397:
+                case ObjectType.F398:
                     tmpBaseDeviceServerHandler = new F398ServerHandler(device);
                     break;
-                case ObjectType.MJ_CU:
+                case ObjectType.CU5816A:
                     tmpBaseDeviceServerHandler = new CU5816AServerHandler(device);
                     break;
-                case ObjectType.DEVICE_F396:
-                case ObjectType.DEVICE_F396_P:
+                case ObjectType.F396Device:
+                case ObjectType.F394Device:
                     tmpBaseDeviceServerHandler = new F396ServerHandler(device);
                     break;
                 default:
@@ -667,9 +667,9 @@ namespace Selnetix.YKT.Devices
                     // 505_1/2/3 controllers in TcpMode 1 are registered but not connected here;
                     // success is reported right away. The ping timer connects them later when
                     // IsConnect is false.
-                    if (((device.ObjectType == ObjectType.MJ_CTR_BH_505_1) ||
-                        (device.ObjectType == ObjectType.MJ_CTR_BH_505_2) ||
-                        (device.ObjectType == ObjectType.MJ_CTR_BH_505_3)) &&
+                    if (((device.ObjectType == ObjectType.BH801) ||
+                        (device.ObjectType == ObjectType.BH802) ||
+                        (device.ObjectType == ObjectType.BH804)) &&
                         tmpParams.TcpMode == 1) // Server 需要外部设置为UDP才能UDP联网
                     {
                         if (resultAction != null)
@@ -803,10 +803,10 @@ namespace Selnetix.YKT.Devices
             BaseDeviceServerHandler tmpBaseDeviceServerHandler = null;
             switch (device.ObjectType)
             {
-                case ObjectType.MJ_SP_DK402:
+                case ObjectType.DK402_SP:
                     tmpBaseDeviceServerHandler = new SP_DK402ServerHandler(device);
                     break;
-                case ObjectType.MJ_SP_U20C:
+                case ObjectType.U20C:
                     tmpBaseDeviceServerHandler = new SP_U20CServerHandler(device);
                     break;
                 default:
@@ -847,14 +847,14 @@ namespace Selnetix.YKT.Devices
                     // The first device on a port decides which communicator class is used for it.
                     switch ((ObjectType)device.TypeID)
                     {
-                        case ObjectType.MJ_SP_DK402:
+                        case ObjectType.DK402_SP:
                             if (SerialDeviceServerManagerDic.ContainsKey(device.COM))
                             {
                                 var spCommunicator = new DKSPCommunicatorHelper(device.COM, SerialDeviceServerManagerDic[device.COM]);
                                 SerialPortCommDic.Add(device.COM, spCommunicator);
                             }
                             break;
-                        case ObjectType.MJ_SP_U20C:
+                        case ObjectType.U20C:
                             if (SerialDeviceServerManagerDic.ContainsKey(device.COM))
                             {
                                 var spCommunicator = new U20CSPCommunicatorHelper(device.COM, SerialDeviceServerManagerDic[device.COM]);
@@ -869,7 +869,7 @@ namespace Selnetix.YKT.Devices
                     // current per-COM map again. U20C helpers keep the map they were given.
                     switch ((ObjectType)device.TypeID)
                     {
-                        case ObjectType.MJ_SP_DK402:
+                        case ObjectType.DK402_SP:
                             if (SerialDeviceServerManagerDic.ContainsKey(device.COM))
                             {
                                 var spCommunicator = SerialPortCommDic[device.COM] as DKSPCommunicatorHelper;
@@ -945,7 +945,7 @@ namespace Selnetix.YKT.Devices
         {
             try
             {
-                if (BaseObject.IsSubclassOf(type, ObjectType.MJ_SP_DEV))
+                if (BaseObject.IsSubclassOf(type, ObjectType.MJSerialPortDevice))
                 {
                     if (SerialPortCommDic.ContainsKey(com))
                     {
@@ -955,7 +955,7 @@ namespace Selnetix.YKT.Devices
                     {
                         switch (type)
                         {
-                            case ObjectType.MJ_SP_DK402:
+                            case ObjectType.DK402_SP:
                                 // Creates the empty per-COM map first, so the communicator and
                                 // later Connect calls share the same dictionary instance.
                                 if (!SerialDeviceServerManagerDic.ContainsKey(com))
@@ -1026,10 +1026,10 @@ namespace Selnetix.YKT.Devices
                             MJNetDevice tmpDev = eachItem.Value.Device as MJNetDevice;
                             // Non-BH devices are reconnected when they answer ping and either
                             // state shows DisConnect.
-                            if (!BaseObject.IsSubclassOf(tmpDev.ObjectType, ObjectType.MJ_CTR_BH_DEV))
+                            if (!BaseObject.IsSubclassOf(tmpDev.ObjectType, ObjectType.BHCommDevice))
                             {
                                 if (NetHelper.CheckIP(tmpDev.IP) && NetHelper.Ping(tmpDev.IP) &&
-                                    ((eachItem.Value.State == DeviceState.DisConnect) || (eachItem.Value.StateInfo.State == DeviceState.DisConnect)))
+                                    ((eachItem.Value.State == DeviceState.Offline) || (eachItem.Value.StateInfo.State == DeviceState.Offline)))
                                 {
                                     eachItem.Value.Connect();
                                 }

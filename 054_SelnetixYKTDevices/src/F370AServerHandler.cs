@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Selnetix.F370_390.SDK;
 using Selnetix.Language;
-using Selnetix.Http;
 using Selnetix.Comm;
 using Selnetix.DataStructure;
 using Selnetix.YKT.Comm;
@@ -41,7 +40,7 @@ namespace Selnetix.YKT.Devices
 
         /// <summary>
         /// Derived only from StateInfo.State. A valid handle with an Offline state still counts as
-        /// not connected, and every handler then answers _65550.
+        /// not connected, and every handler then answers DeviceOffline.
         /// </summary>
         public override bool IsConnect
         {
@@ -75,13 +74,13 @@ namespace Selnetix.YKT.Devices
                         // after a network error, which makes the next Connect open a fresh link.
                         if (AnHandleIndex <= 0)
                         {
-                            Log.WriteLog($"正在连接F371 IP：{deviceSetting.IP}", LogLevel.DEBUG);
+                            Log.WriteLog($"正在连接F371 IP：{deviceSetting.IP}", LogLevel.Debug);
 
                             int nOverTime = 1261;
 
                             // The returned value is stored as the session handle for every later
-                            // F370A_SDK call. Any value of 0 or below means the connect failed.
-                            AnHandleIndex = F370A_SDK.FK_ConnectNet((int)MachineNum, deviceSetting.IP, ServerPort, 3000, 0, 0, nOverTime);
+                            // F392SDK call. Any value of 0 or below means the connect failed.
+                            AnHandleIndex = F392SDK.FK_ConnectNet((int)MachineNum, deviceSetting.IP, ServerPort, 3000, 0, 0, nOverTime);
 
                         }
 
@@ -186,14 +185,14 @@ namespace Selnetix.YKT.Devices
                                     //重新开启心跳包
                                     StartKeepAliveTime();
                                 }
-                                else if (YKTResultCode.NetWorkError == result)//网络异常，表示长时间没操作则需要断开网络
+                                else if (YKTResultCode.DeviceOffline == result)//网络异常，表示长时间没操作则需要断开网络
                                 {
                                     if (null != StateInfo)
                                     {
                                         StateInfo.State = DeviceState.Offline;
                                     }
                                     //断开网络
-                                    F370A_SDK.FK_DisConnect(AnHandleIndex);
+                                    F392SDK.FK_DisConnect(AnHandleIndex);
                                     // Sets the handle to a non-positive value so that Connect's
                                     // AnHandleIndex <= 0 test makes it reconnect.
                                     if (0 < AnHandleIndex)
@@ -263,7 +262,7 @@ namespace Selnetix.YKT.Devices
             IsBusy = true;
             if (IsConnect)
             {
-                F370A_SDK.FK_EnableDevice(AnHandleIndex, 0);
+                F392SDK.FK_EnableDevice(AnHandleIndex, 0);
             }
         }
 
@@ -275,7 +274,7 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                F370A_SDK.FK_EnableDevice(AnHandleIndex, 1);
+                F392SDK.FK_EnableDevice(AnHandleIndex, 1);
             }
             IsBusy = false;
         }
@@ -292,13 +291,13 @@ namespace Selnetix.YKT.Devices
                 int result = 0;
                 // The native call writes the device clock into machineTime through the ref
                 // argument.
-                result = F370A_SDK.FK_GetDeviceTime(AnHandleIndex, ref machineTime);
+                result = F392SDK.FK_GetDeviceTime(AnHandleIndex, ref machineTime);
 
                 resultAction(machineTime, ((ErrorCode)result).ToYKTResultCode());
             }
             else
             {
-                resultAction(DateTime.MinValue, YKTResultCode._65550);
+                resultAction(DateTime.MinValue, YKTResultCode.DeviceOffline);
             }
 
         }
@@ -314,13 +313,13 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 Msg0x00000001Handler();
-                int result = F370A_SDK.FK_SetDeviceTime(AnHandleIndex, dTime);
+                int result = F392SDK.FK_SetDeviceTime(AnHandleIndex, dTime);
                 Msg0x00000002Handler();
                 resultAction(((ErrorCode)result).ToYKTResultCode());
             }
             else
             {
-                resultAction(YKTResultCode._65550);
+                resultAction(YKTResultCode.DeviceOffline);
             }
 
         }
@@ -339,9 +338,9 @@ namespace Selnetix.YKT.Devices
                 int count = 0;
                 Msg0x00000001Handler();
                 //调用接口
-                int result = F370A_SDK.FK_GetBellTime(AnHandleIndex, ref count, buffer);
+                int result = F392SDK.FK_GetBellTime(AnHandleIndex, ref count, buffer);
                 //错误
-                if ((ErrorCode)result != ErrorCode.Right)
+                if ((ErrorCode)result != ErrorCode.OK)
                 {
                     Log.WriteLog($"下载闹钟失败 原因：{LanguageManager.GetString((ErrorCode)result)}");
                 }
@@ -351,7 +350,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode._65550, buffer);
+                resultAction(YKTResultCode.DeviceOffline, buffer);
             }
         }
 
@@ -370,9 +369,9 @@ namespace Selnetix.YKT.Devices
                 Msg0x00000001Handler();
 
                 //调用接口
-                int result = F370A_SDK.FK_SetBellTime(AnHandleIndex, nCount, buffer);
+                int result = F392SDK.FK_SetBellTime(AnHandleIndex, nCount, buffer);
                 //错误
-                if ((ErrorCode)result != ErrorCode.Right)
+                if ((ErrorCode)result != ErrorCode.OK)
                 {
                     Log.WriteLog($"下载闹钟失败 原因：{LanguageManager.GetString((ErrorCode)result)}");
                 }
@@ -382,7 +381,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode._65550);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -427,35 +426,35 @@ namespace Selnetix.YKT.Devices
                             // error code.
                             switch (tmpGetAmountType)
                             {
-                                case GetAmountType.AdminCount://管理员数量
-                                    result = F370A_SDK.FK_GetDeviceStatus(AnHandleIndex, 1, ref TmpValue);
+                                case GetAmountType.Admin://管理员数量
+                                    result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 1, ref TmpValue);
                                     break;
-                                case GetAmountType.UserCount://用户数量
-                                    result = F370A_SDK.FK_GetDeviceStatus(AnHandleIndex, 2, ref TmpValue);
+                                case GetAmountType.Personnel://用户数量
+                                    result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 2, ref TmpValue);
                                     break;
-                                case GetAmountType.FingerCount://指纹数量
-                                    result = F370A_SDK.FK_GetDeviceStatus(AnHandleIndex, 3, ref TmpValue);
+                                case GetAmountType.Finger://指纹数量
+                                    result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 3, ref TmpValue);
                                     break;
-                                case GetAmountType.PasswordCount://密码数量
-                                    result = F370A_SDK.FK_GetDeviceStatus(AnHandleIndex, 4, ref TmpValue);
+                                case GetAmountType.Password://密码数量
+                                    result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 4, ref TmpValue);
                                     break;
-                                case GetAmountType.CardCount://卡号数量
-                                    result = F370A_SDK.FK_GetDeviceStatus(AnHandleIndex, 5, ref TmpValue);
+                                case GetAmountType.RegisterCard://卡号数量
+                                    result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 5, ref TmpValue);
                                     break;
-                                case GetAmountType.GeneralLogCount://新增记录数量
-                                    result = F370A_SDK.FK_GetDeviceStatus(AnHandleIndex, 7, ref TmpValue);
+                                case GetAmountType.UnreadNormalRecord://新增记录数量
+                                    result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 7, ref TmpValue);
                                     break;
-                                case GetAmountType.OldGeneralLogCount://历史记录数量
-                                    result = F370A_SDK.FK_GetDeviceStatus(AnHandleIndex, 6, ref TmpValue);
+                                case GetAmountType.AllNormalRecord://历史记录数量
+                                    result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 6, ref TmpValue);
                                     break;
-                                case GetAmountType.FaceCount://人脸数量
-                                    result = F370A_SDK.FK_GetDeviceStatus(AnHandleIndex, 8, ref TmpValue);
+                                case GetAmountType.Face://人脸数量
+                                    result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 8, ref TmpValue);
                                     break;
-                                case GetAmountType.ManagerFingerCount://管理员指纹数量
-                                    result = F370A_SDK.FK_GetDeviceStatus(AnHandleIndex, 9, ref TmpValue);
+                                case GetAmountType.UnreadAdminRecord://管理员指纹数量
+                                    result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 9, ref TmpValue);
                                     break;
-                                case GetAmountType.ManagerFaceCount://管理员人脸数量
-                                    result = F370A_SDK.FK_GetDeviceStatus(AnHandleIndex, 10, ref TmpValue);
+                                case GetAmountType.AllAdminRecord://管理员人脸数量
+                                    result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 10, ref TmpValue);
                                     break;
                             }
 
@@ -509,11 +508,11 @@ namespace Selnetix.YKT.Devices
                 int apnMachinePrivilege = 0;
                 int dataLength = 0;
                 //调用接口
-                BackupNumber machineBackupNumber = type == 0 ? BackupNumber.Password : BackupNumber.Card_14byte_EN;
-                F370A_SDK.FK_GetEnrollData(AnHandleIndex, (int)MachineNum, (int)machineBackupNumber, ref apnMachinePrivilege, enrollData, ref dataLength);
+                BackupNumber machineBackupNumber = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
+                F392SDK.FK_GetEnrollData(AnHandleIndex, (int)MachineNum, (int)machineBackupNumber, ref apnMachinePrivilege, enrollData, ref dataLength);
                 return;
             }
-            resultAction(YKTResultCode._65550, enrollData);
+            resultAction(YKTResultCode.DeviceOffline, enrollData);
         }
 
         /// <summary>
@@ -528,7 +527,7 @@ namespace Selnetix.YKT.Devices
             {
                 return;
             }
-            resultAction(YKTResultCode._65550);
+            resultAction(YKTResultCode.DeviceOffline);
         }
 
         /// <summary>
@@ -545,7 +544,7 @@ namespace Selnetix.YKT.Devices
             {
                 return;
             }
-            resultAction(YKTResultCode._65550, buffer);
+            resultAction(YKTResultCode.DeviceOffline, buffer);
         }
 
         /// <summary>
@@ -560,7 +559,7 @@ namespace Selnetix.YKT.Devices
             {
                 return;
             }
-            resultAction(YKTResultCode._65550);
+            resultAction(YKTResultCode.DeviceOffline);
         }
 
         /// <summary>
@@ -578,7 +577,7 @@ namespace Selnetix.YKT.Devices
             {
                 return;
             }
-            resultAction(YKTResultCode._65550, buffDic);
+            resultAction(YKTResultCode.DeviceOffline, buffDic);
         }
 
         /// <summary>
@@ -592,7 +591,7 @@ namespace Selnetix.YKT.Devices
             {
                 return;
             }
-            resultAction(YKTResultCode._65550);
+            resultAction(YKTResultCode.DeviceOffline);
         }
 
         /// <summary>
@@ -619,7 +618,7 @@ namespace Selnetix.YKT.Devices
                 int tmpValue = 0;
                 // Loads the device's enrollment index into the SDK. FK_GetAllUserID then walks it
                 // one entry per call, returning 1 while entries remain.
-                result = F370A_SDK.FK_ReadAllUserID(AnHandleIndex);
+                result = F392SDK.FK_ReadAllUserID(AnHandleIndex);
                 if (result == 1)
                 {
                     int dwRet = 1;
@@ -631,7 +630,7 @@ namespace Selnetix.YKT.Devices
                         // Each entry is one user/backup-number pair, so one person appears once
                         // for each enrolled credential. The record is created on the first entry
                         // and extended on later ones.
-                        dwRet = F370A_SDK.FK_GetAllUserID(AnHandleIndex, ref tmpPersonnelID, ref tmpBackupNumber, ref apnMachinePrivilege, ref tmpValue);
+                        dwRet = F392SDK.FK_GetAllUserID(AnHandleIndex, ref tmpPersonnelID, ref tmpBackupNumber, ref apnMachinePrivilege, ref tmpValue);
                         if (dwRet != 1)
                         {
                             break;
@@ -648,18 +647,18 @@ namespace Selnetix.YKT.Devices
                             // value counts as one fingerprint.
                             switch ((BackupNumber)tmpBackupNumber)
                             {
-                                case BackupNumber.Password:
-                                    userInfoDic[tmpPersonnelID].Feature |= FeatureType.Password;
+                                case BackupNumber.BACKUP_PSW:
+                                    userInfoDic[tmpPersonnelID].Feature |= FeatureType.Pwd;
                                     break;
-                                case BackupNumber.Card_14byte_EN:
-                                    userInfoDic[tmpPersonnelID].Feature |= FeatureType.Card;
+                                case BackupNumber.BACKUP_CARD:
+                                    userInfoDic[tmpPersonnelID].Feature |= FeatureType.IDCard;
                                     break;
-                                case BackupNumber.BlackListFace:
+                                case BackupNumber.BACKUP_Face:
                                     userInfoDic[tmpPersonnelID].Feature |= FeatureType.Face;
                                     userInfoDic[tmpPersonnelID].FaceCount += 1;
                                     break;
                                 default:
-                                    userInfoDic[tmpPersonnelID].Feature = userInfoDic[tmpPersonnelID].Feature + (int)FeatureType.Finger;
+                                    userInfoDic[tmpPersonnelID].Feature = userInfoDic[tmpPersonnelID].Feature + (int)FeatureType.Fingerprint;
                                     userInfoDic[tmpPersonnelID].FingerCount += 1;
                                     break;
                             }
@@ -678,7 +677,7 @@ namespace Selnetix.YKT.Devices
                         // or card when flagged. The cost grows with both user count and credential
                         // count.
                         string userName = String.Empty;
-                        result = F370A_SDK.FK_GetUserName(AnHandleIndex, item.Key, ref userName);
+                        result = F392SDK.FK_GetUserName(AnHandleIndex, item.Key, ref userName);
                         //成功
                         if (result == 1)
                         {
@@ -695,15 +694,15 @@ namespace Selnetix.YKT.Devices
                         ExtCmd_USERDOORINFO userdoorinfo;
                         userdoorinfo = default(ExtCmd_USERDOORINFO);
                         userdoorinfo.Init("ECMD_GetUserDoorInfo", (uint)item.Key);
-                        F370A_SDK.ConvertStructureToByteArray(userdoorinfo, lpinBuffer);
+                        F392SDK.ConvertStructureToByteArray(userdoorinfo, lpinBuffer);
 
                         // The reply is written back into the same buffer it was sent in, so it is
                         // decoded from lpinBuffer.
-                        int Ret = F370A_SDK.FK_ExtCommand(AnHandleIndex, lpinBuffer);
+                        int Ret = F392SDK.FK_ExtCommand(AnHandleIndex, lpinBuffer);
 
                         if (Ret == 1)
                         {
-                            userdoorinfo = (ExtCmd_USERDOORINFO)F370A_SDK.ConvertByteArrayToStructure(lpinBuffer, typeof(ExtCmd_USERDOORINFO));
+                            userdoorinfo = (ExtCmd_USERDOORINFO)F392SDK.ConvertByteArrayToStructure(lpinBuffer, typeof(ExtCmd_USERDOORINFO));
                             item.Value.WeekPassTimeBuffer = userdoorinfo.WeekPassTime;
                             // Unset fields come back as 0, and a string like "0-0-0" fails to
                             // parse, so StartTime and EndTime keep their previous values.
@@ -718,13 +717,13 @@ namespace Selnetix.YKT.Devices
                         }
 
                         //密码
-                        if (((int)item.Value.Feature & (int)FeatureType.Password) == (int)FeatureType.Password)
+                        if (((int)item.Value.Feature & (int)FeatureType.Pwd) == (int)FeatureType.Pwd)
                         {
                             // 40-byte buffer for password or card enrollment data. The raw bytes
                             // are kept in PasswordData even when the text is not a valid UInt32.
                             byte[] passwordData = new byte[40];
                             //调用接口
-                            result = F370A_SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (Int32)BackupNumber.Password, ref apnMachinePrivilege, passwordData, ref tmpValue);
+                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (Int32)BackupNumber.BACKUP_PSW, ref apnMachinePrivilege, passwordData, ref tmpValue);
                             //成功
                             if (result == 1)
                             {
@@ -748,11 +747,11 @@ namespace Selnetix.YKT.Devices
                         }
 
                         //卡号
-                        if (((int)item.Value.Feature & (int)FeatureType.Card) == (int)FeatureType.Card)
+                        if (((int)item.Value.Feature & (int)FeatureType.IDCard) == (int)FeatureType.IDCard)
                         {
                             byte[] cardData = new byte[40];
                             //调用接口
-                            result = F370A_SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (Int32)BackupNumber.Card_14byte_EN, ref apnMachinePrivilege, cardData, ref tmpValue);
+                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (Int32)BackupNumber.BACKUP_CARD, ref apnMachinePrivilege, cardData, ref tmpValue);
                             //成功
                             if (result == 1)
                             {
@@ -790,7 +789,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode._65550, null, true);
+                resultAction(YKTResultCode.DeviceOffline, null, true);
             }
         }
 
@@ -808,7 +807,7 @@ namespace Selnetix.YKT.Devices
             {
                 return;
             }
-            resultAction(YKTResultCode._65550, userID);
+            resultAction(YKTResultCode.DeviceOffline, userID);
         }
         #endregion
 
@@ -833,7 +832,7 @@ namespace Selnetix.YKT.Devices
                 int nInOut = 0;
                 DateTime machineTime = DateTime.MinValue;
                 //加载通用记录数据
-                int result = F370A_SDK.FK_LoadGeneralLogData(AnHandleIndex, readMark);
+                int result = F392SDK.FK_LoadGeneralLogData(AnHandleIndex, readMark);
 
                 if (result == 1)
                 {
@@ -842,7 +841,7 @@ namespace Selnetix.YKT.Devices
                     // end of data or an error, ends the loop the same way.
                     while (count == 1)
                     {
-                        count = F370A_SDK.FK_GetGeneralLogData(AnHandleIndex, ref nPersonalId, ref nIsValid, ref nInOut, ref machineTime);
+                        count = F392SDK.FK_GetGeneralLogData(AnHandleIndex, ref nPersonalId, ref nIsValid, ref nInOut, ref machineTime);
                         if (count == 1)//操作成功
                         {
                             oldCount++;
@@ -883,7 +882,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode._65550, cardRecordDic, true);
+                resultAction(YKTResultCode.DeviceOffline, cardRecordDic, true);
             }
         }
 
@@ -900,7 +899,7 @@ namespace Selnetix.YKT.Devices
             {
                 return;
             }
-            resultAction(YKTResultCode._65550, cardRecordList);
+            resultAction(YKTResultCode.DeviceOffline, cardRecordList);
         }
         #endregion
 
@@ -911,7 +910,7 @@ namespace Selnetix.YKT.Devices
             {
                 return;
             }
-            resultAction(YKTResultCode._65550);
+            resultAction(YKTResultCode.DeviceOffline);
         }
 
         /// <summary>
@@ -925,18 +924,18 @@ namespace Selnetix.YKT.Devices
                 Msg0x00000001Handler();
 
                 //清除设备上的全部登记数据
-                int result = F370A_SDK.FK_EmptyEnrollData(AnHandleIndex);
+                int result = F392SDK.FK_EmptyEnrollData(AnHandleIndex);
 
                 Msg0x00000002Handler();
                 //错误
-                if ((ErrorCode)result != ErrorCode.Right)
+                if ((ErrorCode)result != ErrorCode.OK)
                 {
                     Log.WriteLog($"清除所有用户失败 原因：{LanguageManager.GetString((ErrorCode)result)}");
                 }
                 resultAction(((ErrorCode)result).ToYKTResultCode());
                 return;
             }
-            resultAction(YKTResultCode._65550);
+            resultAction(YKTResultCode.DeviceOffline);
         }
 
         /// <summary>
@@ -950,18 +949,18 @@ namespace Selnetix.YKT.Devices
                 Msg0x00000001Handler();
 
                 //清除设备上的通用记录数据
-                int result = F370A_SDK.FK_EmptyGeneralLogData(AnHandleIndex);
+                int result = F392SDK.FK_EmptyGeneralLogData(AnHandleIndex);
 
                 Msg0x00000002Handler();
                 //错误
-                if ((ErrorCode)result != ErrorCode.Right)
+                if ((ErrorCode)result != ErrorCode.OK)
                 {
                     Log.WriteLog($"清除所有记录失败 原因：{LanguageManager.GetString((ErrorCode)result)}");
                 }
                 resultAction(((ErrorCode)result).ToYKTResultCode());
                 return;
             }
-            resultAction(YKTResultCode._65550);
+            resultAction(YKTResultCode.DeviceOffline);
         }
         #endregion
 
@@ -980,23 +979,23 @@ namespace Selnetix.YKT.Devices
 
                 // The command result is taken from this call. The follow-up call below is not
                 // checked.
-                int result = F370A_SDK.FK_SetDoorStatus(AnHandleIndex, (int)state);
+                int result = F392SDK.FK_SetDoorStatus(AnHandleIndex, (int)state);
 
                 Msg0x00000002Handler();
 
                 // After the requested action the door status is set back to 0. This runs after the
                 // device has been re-enabled.
-                F370A_SDK.FK_SetDoorStatus(AnHandleIndex, 0);
+                F392SDK.FK_SetDoorStatus(AnHandleIndex, 0);
 
                 //错误
-                if ((ErrorCode)result != ErrorCode.Right)
+                if ((ErrorCode)result != ErrorCode.OK)
                 {
                     Log.WriteLog($"执行门指令失败 动作：{state} 原因：{LanguageManager.GetString((ErrorCode)result)}");
                 }
                 resultAction(((ErrorCode)result).ToYKTResultCode());
                 return;
             }
-            resultAction(YKTResultCode._65550);
+            resultAction(YKTResultCode.DeviceOffline);
         }
 
         /// <summary>
@@ -1018,9 +1017,9 @@ namespace Selnetix.YKT.Devices
                     // Each entry is converted using its key as the time-zone index and then
                     // serialized for FK_HS_SetTimeZone.
                     byte[] sett = item.Value.Convert(item.Key).Write();
-                    result = F370A_SDK.FK_HS_SetTimeZone(AnHandleIndex, sett);
+                    result = F392SDK.FK_HS_SetTimeZone(AnHandleIndex, sett);
                     ErrorCode wResul = (ErrorCode)result;
-                    if (wResul != ErrorCode.Right)
+                    if (wResul != ErrorCode.OK)
                     {
                         Log.WriteLog($"上传门禁时段失败 原因：{LanguageManager.GetString((ErrorCode)result)}");
                     }
@@ -1057,9 +1056,9 @@ namespace Selnetix.YKT.Devices
                     s.Init(svalue);
                     var d = new byte[SIZE_TIME_ZONE_STRUCT];
                     ConvertStructureToByteArray(s, d);
-                    result = F370A_SDK.FK_HS_GetTimeZone(AnHandleIndex, d);
+                    result = F392SDK.FK_HS_GetTimeZone(AnHandleIndex, d);
                     ErrorCode rResult = (ErrorCode)result;
-                    if (rResult != ErrorCode.Right)
+                    if (rResult != ErrorCode.OK)
                     {
                         Log.WriteLog($"下载门禁时段失败 原因：{LanguageManager.GetString((ErrorCode)result)}");
                     }
@@ -1068,7 +1067,7 @@ namespace Selnetix.YKT.Devices
                     NoEntryTimeIntervalV2 nList = new NoEntryTimeIntervalV2();
                     nList.Read(d, ref index);
                     // Adds an extra all-zero interval after the parsed slots, before conversion.
-                    nList.Items.Add(new TimeInterval(TimeSpan.Zero, TimeSpan.Zero));
+                    nList.Items.Add(new Selnetix.F370_390.SDK.TimeInterval(TimeSpan.Zero, TimeSpan.Zero));
                     // HashSet input means each index is unique, so Add cannot throw on a duplicate
                     // key.
                     timeIntervalDic.Add(svalue, nList.Convert());
@@ -1078,7 +1077,7 @@ namespace Selnetix.YKT.Devices
                 resultAction(YKTResultCode.OK, timeIntervalDic);
                 return;
             }
-            resultAction(YKTResultCode._65550, timeIntervalDic);
+            resultAction(YKTResultCode.DeviceOffline, timeIntervalDic);
         }
 
         /// <summary>
@@ -1114,9 +1113,9 @@ namespace Selnetix.YKT.Devices
                             byte[] fpBuffer = new byte[1680];
                             //用于获取单条登记数据（一次获取一个用户的一种登记数据）。
                             //索引号为备份号
-                            result = F370A_SDK.FK_GetEnrollData(AnHandleIndex, record.PersonnelID, fingerFrequency, ref machinePrivilege, fpBuffer, ref tmpValue);
+                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, record.PersonnelID, fingerFrequency, ref machinePrivilege, fpBuffer, ref tmpValue);
                             ErrorCode wResult = (ErrorCode)result;
-                            if (wResult == ErrorCode.Right)
+                            if (wResult == ErrorCode.OK)
                             {
                                 // An existing template for the same backup number is kept, not
                                 // overwritten.
@@ -1143,9 +1142,9 @@ namespace Selnetix.YKT.Devices
                         // Face templates use a 20080-byte buffer, the same size the USB import
                         // uses.
                         byte[] faceBuffer = new byte[20080];
-                        result = F370A_SDK.FK_GetEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BlackListFace, ref machinePrivilege, faceBuffer, ref tmpValue);
+                        result = F392SDK.FK_GetEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BACKUP_Face, ref machinePrivilege, faceBuffer, ref tmpValue);
                         ErrorCode indexresultCode = (ErrorCode)result;
-                        if (indexresultCode == ErrorCode.Right)
+                        if (indexresultCode == ErrorCode.OK)
                         {
                             record.FaceBuffer = faceBuffer;
                         }
@@ -1160,9 +1159,9 @@ namespace Selnetix.YKT.Devices
                     Msg0x00000001Handler();
 
                     List<FeatureType> featureTypeList = new List<FeatureType>();
-                    if (((int)m_FeatureType & (int)FeatureType.Finger) == (int)FeatureType.Finger)
+                    if (((int)m_FeatureType & (int)FeatureType.Fingerprint) == (int)FeatureType.Fingerprint)
                     {
-                        featureTypeList.Add(FeatureType.Finger);
+                        featureTypeList.Add(FeatureType.Fingerprint);
                     }
 
                     if (((int)m_FeatureType & (int)FeatureType.Face) == (int)FeatureType.Face)
@@ -1174,7 +1173,7 @@ namespace Selnetix.YKT.Devices
                     {
                         switch (item)
                         {
-                            case FeatureType.Finger:
+                            case FeatureType.Fingerprint:
                                 getFingerAction(personnelObj, (resultCode) =>
                                 {
                                     nextAction2();
@@ -1182,9 +1181,9 @@ namespace Selnetix.YKT.Devices
 
                                 break;
                             case FeatureType.Face:
-                                // Face data is exchanged only with PhoenixNest257x2_Plus devices.
+                                // Face data is exchanged only with F370 devices.
                                 // For any other model the face step is skipped silently.
-                                if (((MJNetDevice)Device).ObjectType == AnDeviceType.PhoenixNest257x2_Plus)
+                                if (((MJNetDevice)Device).ObjectType == ObjectType.F370)
                                 {
                                     getFaceAction(personnelObj, (resultCode) =>
                                     {
@@ -1204,10 +1203,10 @@ namespace Selnetix.YKT.Devices
                     });
                     return;
                 }
-                resultAction(YKTResultCode._65561, personnelObj);
+                resultAction(YKTResultCode.ParamsError, personnelObj);
                 return;
             }
-            resultAction(YKTResultCode._65550, personnelObj);
+            resultAction(YKTResultCode.DeviceOffline, personnelObj);
         }
 
         /// <summary>
@@ -1228,12 +1227,12 @@ namespace Selnetix.YKT.Devices
                         CommFunction.AsynForeachList(record.FingerBuffer.ToList(), (keyPair, nextAction) =>
                         {
                             //先删掉原有指纹数据，再重新上传
-                            result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key);
+                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key);
                             //调用接口
-                            result = F370A_SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key, (int)record.MachinePrivilege, keyPair.Value, tmpValue);
+                            result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key, (int)record.MachinePrivilege, keyPair.Value, tmpValue);
                             ErrorCode sepResult = (ErrorCode)result;
                             //成功
-                            if (sepResult == ErrorCode.Right)
+                            if (sepResult == ErrorCode.OK)
                             {
                                 nextAction();
                             }
@@ -1252,17 +1251,17 @@ namespace Selnetix.YKT.Devices
 
                     Action<DevToPersonnelRecord, Action<YKTResultCode>> setFaceAction = (record, callback) =>
                     {
-                        //删除主索引号为:BackupNumber.BlackListFace的登记数据
-                        result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BlackListFace);
+                        //删除主索引号为:BackupNumber.BACKUP_Face的登记数据
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face);
                         // A face buffer of length 0 or 1 means the person has no face. The old
                         // face stays deleted and the step counts as OK. A null FaceBuffer is not
                         // handled here.
                         if (record.FaceBuffer.Length > 1)
                         {
                             //调用接口  								
-                            result = F370A_SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BlackListFace, (int)record.MachinePrivilege, record.FaceBuffer, tmpValue);
+                            result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face, (int)record.MachinePrivilege, record.FaceBuffer, tmpValue);
                             ErrorCode sepResult = (ErrorCode)result;
-                            if (sepResult != ErrorCode.Right)
+                            if (sepResult != ErrorCode.OK)
                             {
                                 Log.WriteLog($"F370~390 上传人脸数据失败 人员登记ID：{record.PersonnelID}  原因：{LanguageManager.GetString(sepResult.ToYKTResultCode())}");
                             }
@@ -1276,11 +1275,11 @@ namespace Selnetix.YKT.Devices
                     Action<DevToPersonnelRecord, int, Action<YKTResultCode>> setPwdorCardAction = (record, type, callback) =>
                     {
                         // In this method type selects password only when it equals the numeric
-                        // value of FeatureType.Password. Any other value selects the card.
-                        BackupNumber machineBackupNumber = type == (int)FeatureType.Password ? BackupNumber.Password : BackupNumber.Card_14byte_EN;
-                        byte[] pwsOrCardData = type == (int)FeatureType.Password ? record.PasswordData : record.CardNoData;
+                        // value of FeatureType.Pwd. Any other value selects the card.
+                        BackupNumber machineBackupNumber = type == (int)FeatureType.Pwd ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
+                        byte[] pwsOrCardData = type == (int)FeatureType.Pwd ? record.PasswordData : record.CardNoData;
                         //先删掉原有密码或卡号数据，再重新上传
-                        result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)machineBackupNumber);
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)machineBackupNumber);
                         // Data of length 0 or 1 means "none": the old entry stays deleted and
                         // nothing is written. The inner Length != 1 check always passes inside
                         // this branch.
@@ -1288,14 +1287,14 @@ namespace Selnetix.YKT.Devices
                         {
                             if (pwsOrCardData.Length != 1)
                             {
-                                result = F370A_SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, (int)machineBackupNumber, (int)record.MachinePrivilege, pwsOrCardData, tmpValue);
+                                result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, (int)machineBackupNumber, (int)record.MachinePrivilege, pwsOrCardData, tmpValue);
                             }
 
                             // result may still hold the delete's result if no put ran, so the
                             // reported code follows the last native call.
                             ErrorCode sepResult = (ErrorCode)result;
                             //错误
-                            if (sepResult != ErrorCode.Right)
+                            if (sepResult != ErrorCode.OK)
                             {
                                 Log.WriteLog($"F370~390 上传人员密码或卡号失败 登记ID：{record.PersonnelID}  原因：{LanguageManager.GetString(sepResult.ToYKTResultCode())}");
                             }
@@ -1314,27 +1313,27 @@ namespace Selnetix.YKT.Devices
         // overwritten.
         YKTResultCode resultCode2 = YKTResultCode.OK;
         var tmpFeatureTypeList = new List<FeatureType>();
-        if (((int)m_FeatureType & (int)FeatureType.Finger) == (int)FeatureType.Finger)
+        if (((int)m_FeatureType & (int)FeatureType.Fingerprint) == (int)FeatureType.Fingerprint)
         {
-            tmpFeatureTypeList.Add(FeatureType.Finger);
+            tmpFeatureTypeList.Add(FeatureType.Fingerprint);
         }
         if (((int)m_FeatureType & (int)FeatureType.Face) == (int)FeatureType.Face)
         {
             tmpFeatureTypeList.Add(FeatureType.Face);
         }
-        if (((int)m_FeatureType & (int)FeatureType.Password) == (int)FeatureType.Password)
+        if (((int)m_FeatureType & (int)FeatureType.Pwd) == (int)FeatureType.Pwd)
         {
-            tmpFeatureTypeList.Add(FeatureType.Password);
+            tmpFeatureTypeList.Add(FeatureType.Pwd);
         }
-        if (((int)m_FeatureType & (int)FeatureType.Card) == (int)FeatureType.Card)
+        if (((int)m_FeatureType & (int)FeatureType.IDCard) == (int)FeatureType.IDCard)
         {
-            tmpFeatureTypeList.Add(FeatureType.Card);
+            tmpFeatureTypeList.Add(FeatureType.IDCard);
         }
         CommFunction.AsynForeachList(tmpFeatureTypeList, new Action<FeatureType, Action>((featureType, nextAction2) =>
         {
             switch (featureType)
             {
-                case FeatureType.Finger:
+                case FeatureType.Fingerprint:
                     setFingerAction(record, (resultCode) =>
                     {
                         if (YKTResultCodeHelper.IsError(resultCode))
@@ -1345,7 +1344,7 @@ namespace Selnetix.YKT.Devices
                     });
                     break;
                 case FeatureType.Face:
-                    if (((MJNetDevice)Device).ObjectType == AnDeviceType.PhoenixNest257x2_Plus)
+                    if (((MJNetDevice)Device).ObjectType == ObjectType.F370)
                     {
                         setFaceAction(record, (resultCode) =>
                         {
@@ -1361,7 +1360,7 @@ namespace Selnetix.YKT.Devices
                         nextAction2();
                     }
                     break;
-                case FeatureType.Password:
+                case FeatureType.Pwd:
                     setPwdorCardAction(record, 1, (resultCode) =>
                     {
                         if (YKTResultCodeHelper.IsError(resultCode))
@@ -1371,7 +1370,7 @@ namespace Selnetix.YKT.Devices
                         nextAction2();
                     });
                     break;
-                case FeatureType.Card:
+                case FeatureType.IDCard:
                     setPwdorCardAction(record, 0, (resultCode) =>
                     {
                         if (YKTResultCodeHelper.IsError(resultCode))
@@ -1386,7 +1385,7 @@ namespace Selnetix.YKT.Devices
         {
             // Name and door info are written after the credentials. Their results are not folded
             // into the user's reported code.
-            result = F370A_SDK.FK_SetUserName(AnHandleIndex, record.PersonnelID, record.Name);
+            result = F392SDK.FK_SetUserName(AnHandleIndex, record.PersonnelID, record.Name);
             //直接用ExtCmd_USERDOORINFO
             int dwinBufferCount = 84;
             byte[] lpinBuffer = new byte[dwinBufferCount];
@@ -1421,8 +1420,8 @@ namespace Selnetix.YKT.Devices
                 userdoorinfo.EndDay = 0;
             }
 
-            F370A_SDK.ConvertStructureToByteArray(userdoorinfo, lpinBuffer);
-            F370A_SDK.FK_ExtCommand(AnHandleIndex, lpinBuffer);
+            F392SDK.ConvertStructureToByteArray(userdoorinfo, lpinBuffer);
+            F392SDK.FK_ExtCommand(AnHandleIndex, lpinBuffer);
 
             resultAction(record.PersonnelID, resultCode2, false);
             nextAction();
@@ -1432,16 +1431,16 @@ namespace Selnetix.YKT.Devices
                         // The upload is committed once, after all users, before the device is
                         // re-enabled. Entries written before it are not confirmed on the device
                         // until it runs.
-                        result = F370A_SDK.FK_SaveEnrollData(AnHandleIndex);
+                        result = F392SDK.FK_SaveEnrollData(AnHandleIndex);
                         Msg0x00000002Handler();
                         resultAction(0, YKTResultCode.OK, true);
                     });
                     return;
                 }
-                resultAction(0, YKTResultCode._65561, true);
+                resultAction(0, YKTResultCode.ParamsError, true);
                 return;
             }
-            resultAction(0, YKTResultCode._65550, true);
+            resultAction(0, YKTResultCode.DeviceOffline, true);
         }
 
         /// <summary>
@@ -1460,10 +1459,10 @@ namespace Selnetix.YKT.Devices
                         CommFunction.AsynForeachList(record.FingerBuffer.ToList(), (keyPair, nextAction) =>
                         {
                             //先删掉原有指纹数据，再重新上传
-                            result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key);
-                            result = F370A_SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key, (int)record.MachinePrivilege, keyPair.Value, tmpValue);
+                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key);
+                            result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key, (int)record.MachinePrivilege, keyPair.Value, tmpValue);
                             ErrorCode sepResult = (ErrorCode)result;
-                            if (sepResult == ErrorCode.Right)
+                            if (sepResult == ErrorCode.OK)
                             {
                                 nextAction();
                             }
@@ -1480,12 +1479,12 @@ namespace Selnetix.YKT.Devices
 
                     Action<DevToPersonnelRecord, Action<YKTResultCode>> setFaceAction = (record, callback) =>
                     {
-                        result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BlackListFace);
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face);
                         if (record.FaceBuffer.Length > 1)
                         {
-                            result = F370A_SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BlackListFace, (int)record.MachinePrivilege, record.FaceBuffer, tmpValue);
+                            result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face, (int)record.MachinePrivilege, record.FaceBuffer, tmpValue);
                             ErrorCode sepResult = (ErrorCode)result;
-                            if (sepResult != ErrorCode.Right)
+                            if (sepResult != ErrorCode.OK)
                             {
                                 Log.WriteLog($"F370~390 上传人脸数据失败 人员登记ID：{record.PersonnelID}  原因：{LanguageManager.GetString(sepResult.ToYKTResultCode())}");
                             }
@@ -1499,19 +1498,19 @@ namespace Selnetix.YKT.Devices
                     {
                         // In this method 0 selects the password and any other value the card. The
                         // callers below pass 0 for password and 1 for card.
-                        BackupNumber machineBackupNumber = type == 0 ? BackupNumber.Password : BackupNumber.Card_14byte_EN;
+                        BackupNumber machineBackupNumber = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                         byte[] pwsOrCardData = type == 0 ? record.PasswordData : record.CardNoData;
                         //先删掉原有密码或卡号数据，再重新上传
-                        result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)machineBackupNumber);
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)machineBackupNumber);
                         if (pwsOrCardData.Length > 1)
                         {
                             if (pwsOrCardData.Length != 1)
                             {
-                                result = F370A_SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, (int)machineBackupNumber, (int)record.MachinePrivilege, pwsOrCardData, tmpValue);
+                                result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, (int)machineBackupNumber, (int)record.MachinePrivilege, pwsOrCardData, tmpValue);
                             }
 
                             ErrorCode sepResult = (ErrorCode)result;
-                            if (sepResult != ErrorCode.Right)
+                            if (sepResult != ErrorCode.OK)
                             {
                                 Log.WriteLog($"F370~390 上传人员密码或卡号失败 登记ID：{record.PersonnelID}  原因：{LanguageManager.GetString(sepResult.ToYKTResultCode())}");
                             }
@@ -1524,21 +1523,21 @@ namespace Selnetix.YKT.Devices
                     Msg0x00000001Handler();
 
                     var tmpFeatureTypeList = new List<FeatureType>();
-                    if (((int)m_FeatureType & (int)FeatureType.Finger) == (int)FeatureType.Finger)
+                    if (((int)m_FeatureType & (int)FeatureType.Fingerprint) == (int)FeatureType.Fingerprint)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.Finger);
+                        tmpFeatureTypeList.Add(FeatureType.Fingerprint);
                     }
                     if (((int)m_FeatureType & (int)FeatureType.Face) == (int)FeatureType.Face)
                     {
                         tmpFeatureTypeList.Add(FeatureType.Face);
                     }
-                    if (((int)m_FeatureType & (int)FeatureType.Password) == (int)FeatureType.Password)
+                    if (((int)m_FeatureType & (int)FeatureType.Pwd) == (int)FeatureType.Pwd)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.Password);
+                        tmpFeatureTypeList.Add(FeatureType.Pwd);
                     }
-                    if (((int)m_FeatureType & (int)FeatureType.Card) == (int)FeatureType.Card)
+                    if (((int)m_FeatureType & (int)FeatureType.IDCard) == (int)FeatureType.IDCard)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.Card);
+                        tmpFeatureTypeList.Add(FeatureType.IDCard);
                     }
 
                     YKTResultCode resultCode2 = YKTResultCode.OK;
@@ -1546,7 +1545,7 @@ namespace Selnetix.YKT.Devices
                     {
                         switch (featureType)
                         {
-                            case FeatureType.Finger:
+                            case FeatureType.Fingerprint:
                                 setFingerAction(personnel, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -1557,7 +1556,7 @@ namespace Selnetix.YKT.Devices
                                 });
                                 break;
                             case FeatureType.Face:
-                                if (((MJNetDevice)Device).ObjectType == AnDeviceType.PhoenixNest257x2_Plus)
+                                if (((MJNetDevice)Device).ObjectType == ObjectType.F370)
                                 {
                                     setFaceAction(personnel, (resultCode) =>
                                     {
@@ -1573,7 +1572,7 @@ namespace Selnetix.YKT.Devices
                                     nextAction2();
                                 }
                                 break;
-                            case FeatureType.Password:
+                            case FeatureType.Pwd:
                                 setPwdorCardAction(personnel, 0, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -1583,7 +1582,7 @@ namespace Selnetix.YKT.Devices
                                     nextAction2();
                                 });
                                 break;
-                            case FeatureType.Card:
+                            case FeatureType.IDCard:
                                 setPwdorCardAction(personnel, 1, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -1596,7 +1595,7 @@ namespace Selnetix.YKT.Devices
                         }
                     }), () =>
                     {
-                        result = F370A_SDK.FK_SetUserName(AnHandleIndex, personnel.PersonnelID, personnel.Name);
+                        result = F392SDK.FK_SetUserName(AnHandleIndex, personnel.PersonnelID, personnel.Name);
                         //直接用ExtCmd_USERDOORINFO
                         int dwinBufferCount = 84;
                         byte[] lpinBuffer = new byte[dwinBufferCount];
@@ -1629,20 +1628,20 @@ namespace Selnetix.YKT.Devices
                             userdoorinfo.EndDay = 0;
                         }
 
-                        F370A_SDK.ConvertStructureToByteArray(userdoorinfo, lpinBuffer);
-                        F370A_SDK.FK_ExtCommand(AnHandleIndex, lpinBuffer);
+                        F392SDK.ConvertStructureToByteArray(userdoorinfo, lpinBuffer);
+                        F392SDK.FK_ExtCommand(AnHandleIndex, lpinBuffer);
 
                         // Committed here for the single user before the device is re-enabled.
-                        result = F370A_SDK.FK_SaveEnrollData(AnHandleIndex);
+                        result = F392SDK.FK_SaveEnrollData(AnHandleIndex);
                         Msg0x00000002Handler();
                         resultAction(personnel.PersonnelID, resultCode2);
                     });
                     return;
                 }
-                resultAction(0, YKTResultCode._65561);
+                resultAction(0, YKTResultCode.ParamsError);
                 return;
             }
-            resultAction(0, YKTResultCode._65550);
+            resultAction(0, YKTResultCode.DeviceOffline);
         }
 
         /// <summary>
@@ -1665,9 +1664,9 @@ namespace Selnetix.YKT.Devices
                     {
                         // The buffer length passed must stay 3, the size of the buffer allocated
                         // above.
-                        result = F370A_SDK.FK_GetGroupPassTime(AnHandleIndex, item, pTimeSegBuf, nTimeSegLength);
+                        result = F392SDK.FK_GetGroupPassTime(AnHandleIndex, item, pTimeSegBuf, nTimeSegLength);
                         ErrorCode indexResult = (ErrorCode)result;
-                        if (indexResult != ErrorCode.Right)
+                        if (indexResult != ErrorCode.OK)
                         {
                             Log.WriteLog($"下载时间组失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
                         }
@@ -1686,10 +1685,10 @@ namespace Selnetix.YKT.Devices
                     resultAction(YKTResultCode.OK, indexDic);
                     return;
                 }
-                resultAction(YKTResultCode._65561, indexDic);
+                resultAction(YKTResultCode.ParamsError, indexDic);
                 return;
             }
-            resultAction(YKTResultCode._65550, indexDic);
+            resultAction(YKTResultCode.DeviceOffline, indexDic);
         }
 
         /// <summary>
@@ -1713,9 +1712,9 @@ namespace Selnetix.YKT.Devices
                         pTimeSegBuf[0] = (byte)item.Value.SelectedTimeInterval1;
                         pTimeSegBuf[1] = (byte)item.Value.SelectedTimeInterval2;
                         pTimeSegBuf[2] = (byte)item.Value.SelectedTimeInterval3;
-                        result = F370A_SDK.FK_SetGroupPassTime(AnHandleIndex, item.Key, pTimeSegBuf, nTimeSegLength);
+                        result = F392SDK.FK_SetGroupPassTime(AnHandleIndex, item.Key, pTimeSegBuf, nTimeSegLength);
                         ErrorCode indexResult = (ErrorCode)result;
-                        if (indexResult != ErrorCode.Right)
+                        if (indexResult != ErrorCode.OK)
                         {
                             Log.WriteLog($"上传时间组失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
                         }
@@ -1728,10 +1727,10 @@ namespace Selnetix.YKT.Devices
                     resultAction(YKTResultCode.OK, indexDic);
                     return;
                 }
-                resultAction(YKTResultCode._65561, indexDic);
+                resultAction(YKTResultCode.ParamsError, indexDic);
                 return;
             }
-            resultAction(YKTResultCode._65550, indexDic);
+            resultAction(YKTResultCode.DeviceOffline, indexDic);
         }
 
         /// <summary>
@@ -1756,9 +1755,9 @@ namespace Selnetix.YKT.Devices
                     {
                         // nGroupNumber and the buffer carry over between users. Failed users are
                         // skipped before the values are read, so stale data is never stored.
-                        result = F370A_SDK.FK_GetUserPassTime(AnHandleIndex, item, ref nGroupNumber, pTimeSegBuf, nTimeSegLength);
+                        result = F392SDK.FK_GetUserPassTime(AnHandleIndex, item, ref nGroupNumber, pTimeSegBuf, nTimeSegLength);
                         ErrorCode indexResult = (ErrorCode)result;
-                        if (indexResult != ErrorCode.Right)
+                        if (indexResult != ErrorCode.OK)
                         {
                             Log.WriteLog($"下载用户时间段失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
                         }
@@ -1779,10 +1778,10 @@ namespace Selnetix.YKT.Devices
                     resultAction(YKTResultCode.OK, indexDic);
                     return;
                 }
-                resultAction(YKTResultCode._65561, indexDic);
+                resultAction(YKTResultCode.ParamsError, indexDic);
                 return;
             }
-            resultAction(YKTResultCode._65550, indexDic);
+            resultAction(YKTResultCode.DeviceOffline, indexDic);
 
         }
 
@@ -1808,9 +1807,9 @@ namespace Selnetix.YKT.Devices
                         pTimeSegBuf[1] = (byte)item.Value.SelectedTimeInterval2;
                         pTimeSegBuf[2] = (byte)item.Value.SelectedTimeInterval3;
                         // The user's group number is sent alongside the three segment bytes.
-                        result = F370A_SDK.FK_SetUserPassTime(AnHandleIndex, item.Key, item.Value.SelectedTimeIntervalGroup, pTimeSegBuf, nTimeSegLength);
+                        result = F392SDK.FK_SetUserPassTime(AnHandleIndex, item.Key, item.Value.SelectedTimeIntervalGroup, pTimeSegBuf, nTimeSegLength);
                         ErrorCode indexResult = (ErrorCode)result;
-                        if (indexResult != ErrorCode.Right)
+                        if (indexResult != ErrorCode.OK)
                         {
                             Log.WriteLog($"上传用户时间段失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
                         }
@@ -1821,10 +1820,10 @@ namespace Selnetix.YKT.Devices
                     resultAction(YKTResultCode.OK, indexResultCode);
                     return;
                 }
-                resultAction(YKTResultCode._65561, indexResultCode);
+                resultAction(YKTResultCode.ParamsError, indexResultCode);
                 return;
             }
-            resultAction(YKTResultCode._65550, indexResultCode);
+            resultAction(YKTResultCode.DeviceOffline, indexResultCode);
         }
 
         /// <summary>
@@ -1843,9 +1842,9 @@ namespace Selnetix.YKT.Devices
                 int lengh = 20;
                 byte[] dwGroupTwoOpendoor = new byte[lengh];
                 Msg0x00000001Handler();
-                result = F370A_SDK.FK_GetGroupMatch(AnHandleIndex, dwGroupTwoOpendoor, lengh);
+                result = F392SDK.FK_GetGroupMatch(AnHandleIndex, dwGroupTwoOpendoor, lengh);
                 ErrorCode indexResult = (ErrorCode)result;
-                if (indexResult != ErrorCode.Right)
+                if (indexResult != ErrorCode.OK)
                 {
                     Log.WriteLog($"下载组合开门失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
                 }
@@ -1879,7 +1878,7 @@ namespace Selnetix.YKT.Devices
                 resultAction(YKTResultCode.OK, indexDic);
                 return;
             }
-            resultAction(YKTResultCode._65550, indexDic);
+            resultAction(YKTResultCode.DeviceOffline, indexDic);
 
         }
 
@@ -1900,9 +1899,9 @@ namespace Selnetix.YKT.Devices
                 // still what gets passed to the SDK.
                 dwGroupTwoOpendoor = TimeIntervalF390AssembleRecord.GetByte(assembleList).ToArray();
                 Msg0x00000001Handler();
-                result = F370A_SDK.FK_SetGroupMatch(AnHandleIndex, dwGroupTwoOpendoor, lengh);
+                result = F392SDK.FK_SetGroupMatch(AnHandleIndex, dwGroupTwoOpendoor, lengh);
                 ErrorCode indexResult = (ErrorCode)result;
-                if (indexResult != ErrorCode.Right)
+                if (indexResult != ErrorCode.OK)
                 {
                     Log.WriteLog($"上传组合开门失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
                 }
@@ -1936,7 +1935,7 @@ namespace Selnetix.YKT.Devices
                 resultAction(indexResult.ToYKTResultCode());
                 return;
             }
-            resultAction(YKTResultCode._65550);
+            resultAction(YKTResultCode.DeviceOffline);
         }
         #endregion
 
@@ -1955,9 +1954,9 @@ namespace Selnetix.YKT.Devices
 
                 // m_DeviceInfoIndex is passed as the raw selector. PtrValue stays 0 when the call
                 // fails.
-                result = F370A_SDK.FK_GetDeviceInfo(AnHandleIndex, (int)m_DeviceInfoIndex, ref PtrValue);
+                result = F392SDK.FK_GetDeviceInfo(AnHandleIndex, (int)m_DeviceInfoIndex, ref PtrValue);
                 ErrorCode indexResultCode = (ErrorCode)result;
-                if (indexResultCode != ErrorCode.Right)
+                if (indexResultCode != ErrorCode.OK)
                 {
                     Log.WriteLog($"获取系统参数失败 原因：{LanguageManager.GetString((ErrorCode)indexResultCode)}");
                 }
@@ -1968,7 +1967,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode._65550, PtrValue);
+                resultAction(YKTResultCode.DeviceOffline, PtrValue);
             }
         }
 
@@ -1981,9 +1980,9 @@ namespace Selnetix.YKT.Devices
             {
                 Msg0x00000001Handler();
 
-                int result = F370A_SDK.FK_SetDeviceInfo(AnHandleIndex, (int)m_DeviceInfoIndex, tmpValue);
+                int result = F392SDK.FK_SetDeviceInfo(AnHandleIndex, (int)m_DeviceInfoIndex, tmpValue);
                 ErrorCode indexResult = (ErrorCode)result;
-                if (indexResult != ErrorCode.Right)
+                if (indexResult != ErrorCode.OK)
                 {
                     Log.WriteLog($"设置系统参数失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
                 }
@@ -1992,7 +1991,7 @@ namespace Selnetix.YKT.Devices
                 resultAction(indexResult.ToYKTResultCode());
                 return;
             }
-            resultAction(YKTResultCode._65550);
+            resultAction(YKTResultCode.DeviceOffline);
         }
 
         /// <summary>
@@ -2011,9 +2010,9 @@ namespace Selnetix.YKT.Devices
 
                 // The SDK fills the IP, port and mode through ref arguments. They stay empty or 0
                 // on failure.
-                result = F370A_SDK.FK_GetServerNetInfo(AnHandleIndex, ref strIpAddress, ref port, ref mode);
+                result = F392SDK.FK_GetServerNetInfo(AnHandleIndex, ref strIpAddress, ref port, ref mode);
                 ErrorCode indexResult = (ErrorCode)result;
-                if (indexResult != ErrorCode.Right)
+                if (indexResult != ErrorCode.OK)
                 {
                     Log.WriteLog($"获取服务器信息失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
                 }
@@ -2023,7 +2022,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode._65550, strIpAddress, port, mode);
+                resultAction(YKTResultCode.DeviceOffline, strIpAddress, port, mode);
             }
         }
 
@@ -2036,9 +2035,9 @@ namespace Selnetix.YKT.Devices
             {
                 Msg0x00000001Handler();
 
-                int result = F370A_SDK.FK_SetServerNetInfo(AnHandleIndex, ip, port, serverMode);
+                int result = F392SDK.FK_SetServerNetInfo(AnHandleIndex, ip, port, serverMode);
                 ErrorCode indexResult = (ErrorCode)result;
-                if (indexResult != ErrorCode.Right)
+                if (indexResult != ErrorCode.OK)
                 {
                     Log.WriteLog($"设置服务器信息失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
                 }
@@ -2047,7 +2046,7 @@ namespace Selnetix.YKT.Devices
                 resultAction(indexResult.ToYKTResultCode());
                 return;
             }
-            resultAction(YKTResultCode._65550);
+            resultAction(YKTResultCode.DeviceOffline);
         }
 
         /// <summary>
@@ -2060,11 +2059,11 @@ namespace Selnetix.YKT.Devices
             //获取登记数据
             Dictionary<Int32, DevToPersonnelRecord> dic = new Dictionary<Int32, DevToPersonnelRecord>();
             //设置U盘文件的FK模块号
-            result = F370A_SDK.FK_SetUDiskFileFKModel(AnHandleIndex, "FOW638FFi3");
+            result = F392SDK.FK_SetUDiskFileFKModel(AnHandleIndex, "FOW638FFi3");
             //导入全部登记数据  仅限于设备具有USB存储功能才能正常使用  
-            result = F370A_SDK.FK_USBReadAllEnrollDataFromFile(AnHandleIndex, path);
+            result = F392SDK.FK_USBReadAllEnrollDataFromFile(AnHandleIndex, path);
             ErrorCode indexResult = (ErrorCode)result;
-            if (indexResult != ErrorCode.Right)
+            if (indexResult != ErrorCode.OK)
             {
                 Log.WriteLog($"导入文件失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
             }
@@ -2083,7 +2082,7 @@ namespace Selnetix.YKT.Devices
                 uint p_Passworld = 0;
                 // Pre-sized to 256 spaces so the native side has room to write the name.
                 string p_UserName = new string(' ', 256);
-                result = F370A_SDK.FK_USBGetOneEnrollData(AnHandleIndex, ref p_UserID, ref p_BackupNumber, ref p_MachinePrivilege, p_Template, ref p_Passworld, ref p_IsOnlyValid, ref p_UserName);
+                result = F392SDK.FK_USBGetOneEnrollData(AnHandleIndex, ref p_UserID, ref p_BackupNumber, ref p_MachinePrivilege, p_Template, ref p_Passworld, ref p_IsOnlyValid, ref p_UserName);
 
                 if (result == 1)
                 {
@@ -2102,7 +2101,7 @@ namespace Selnetix.YKT.Devices
                             // The numeric password is taken first. When it is 0, the value is
                             // parsed from the 40-byte text up to the first NUL, for example
                             // "1234\0\0…" gives 1234.
-                            case BackupNumber.Password:
+                            case BackupNumber.BACKUP_PSW:
                                 byte[] paswNum = new byte[40];
                                 Array.Copy(p_Template, paswNum, 40);
                                 record.Password = p_Passworld;
@@ -2129,9 +2128,9 @@ namespace Selnetix.YKT.Devices
                                         }
                                     }
                                 }
-                                record.Feature |= FeatureType.Password;
+                                record.Feature |= FeatureType.Pwd;
                                 break;
-                            case BackupNumber.Card_14byte_EN:
+                            case BackupNumber.BACKUP_CARD:
                                 byte[] cardNum = new byte[40];
                                 Array.Copy(p_Template, cardNum, 40);
                                 // UInt32.Parse throws on non-numeric card text. The exception is
@@ -2146,9 +2145,9 @@ namespace Selnetix.YKT.Devices
                                         record.CardNo = UInt32.Parse(cardStr);
                                     }
                                 }
-                                record.Feature |= FeatureType.Card;
+                                record.Feature |= FeatureType.IDCard;
                                 break;
-                            case BackupNumber.BlackListFace:
+                            case BackupNumber.BACKUP_Face:
                                 // The whole 20080-byte buffer is kept as the face template.
                                 record.FaceBuffer = p_Template;
                                 record.Feature |= FeatureType.Face;
@@ -2167,7 +2166,7 @@ namespace Selnetix.YKT.Devices
                                 }
                                 record.FingerCount += 1;
                                 record.FingerBuffer.Add(index, FpNum);
-                                record.Feature = record.Feature + (int)FeatureType.Finger;
+                                record.Feature = record.Feature + (int)FeatureType.Fingerprint;
                                 break;
                         }
                         dic.Add(p_UserID, record);
@@ -2178,7 +2177,7 @@ namespace Selnetix.YKT.Devices
                     DevToPersonnelRecord devObj = dic[p_UserID];
                     switch ((BackupNumber)p_BackupNumber)
                     {
-                        case BackupNumber.Password:
+                        case BackupNumber.BACKUP_PSW:
                             byte[] paswNum = new byte[40];
                             Array.Copy(p_Template, paswNum, 40);
                             devObj.Password = p_Passworld;
@@ -2205,9 +2204,9 @@ namespace Selnetix.YKT.Devices
                                     }
                                 }
                             }
-                            devObj.Feature |= FeatureType.Password;
+                            devObj.Feature |= FeatureType.Pwd;
                             break;
-                        case BackupNumber.Card_14byte_EN:
+                        case BackupNumber.BACKUP_CARD:
                             byte[] cardNum = new byte[40];
                             Array.Copy(p_Template, cardNum, 40);
                             devObj.CardNo = p_Passworld;
@@ -2220,9 +2219,9 @@ namespace Selnetix.YKT.Devices
                                     devObj.CardNo = UInt32.Parse(cardStr);
                                 }
                             }
-                            devObj.Feature |= FeatureType.Card;
+                            devObj.Feature |= FeatureType.IDCard;
                             break;
-                        case BackupNumber.BlackListFace:
+                        case BackupNumber.BACKUP_Face:
                             devObj.FaceBuffer = p_Template;
                             devObj.Feature |= FeatureType.Face;
                             break;
@@ -2236,7 +2235,7 @@ namespace Selnetix.YKT.Devices
                             }
                             devObj.FingerCount += 1;
                             devObj.FingerBuffer.Add(index, FpNum);
-                            devObj.Feature = devObj.Feature + (int)FeatureType.Finger;
+                            devObj.Feature = devObj.Feature + (int)FeatureType.Fingerprint;
                             break;
                     }
                 }
@@ -2260,7 +2259,7 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 //设置U盘文件的FK模块号
-                result = F370A_SDK.FK_SetUDiskFileFKModel(AnHandleIndex, "FOW638FFi3");
+                result = F392SDK.FK_SetUDiskFileFKModel(AnHandleIndex, "FOW638FFi3");
                 Action<DevToPersonnelRecord, Action<YKTResultCode>> setFingerAction = (record, callback) =>
                 {
                     // A blank name is replaced with 256 spaces before export, which also changes
@@ -2273,10 +2272,10 @@ namespace Selnetix.YKT.Devices
                     {
                         //0~9 为1~10个一般登记数据，10为条件登记数据(密码数据,不论是16个字符也好，8个字符也好，都需要50字节长)，
                         //11为条件登记数据(卡号)
-                        result = F370A_SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key, (Int32)record.MachinePrivilege, keyPair.Value, (Int32)record.Password, record.IsUse ? 1 : 0, record.Name);
+                        result = F392SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key, (Int32)record.MachinePrivilege, keyPair.Value, (Int32)record.Password, record.IsUse ? 1 : 0, record.Name);
                         ErrorCode sepResult = (ErrorCode)result;
                         //成功
-                        if (sepResult == ErrorCode.Right)
+                        if (sepResult == ErrorCode.OK)
                         {
                             nextAction();
                             return;
@@ -2297,13 +2296,13 @@ namespace Selnetix.YKT.Devices
                     {
                         record.Name = new string(' ', 256);
                     }
-                    //删除主索引号为:BackupNumber.BlackListFace的登记数据
-                    result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BlackListFace);
+                    //删除主索引号为:BackupNumber.BACKUP_Face的登记数据
+                    result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face);
                     if (record.FaceBuffer.Length > 1)
                     {
-                        result = F370A_SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BlackListFace, (Int32)record.MachinePrivilege, record.FaceBuffer, (Int32)record.Password, record.IsUse ? 1 : 0, record.Name);
+                        result = F392SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face, (Int32)record.MachinePrivilege, record.FaceBuffer, (Int32)record.Password, record.IsUse ? 1 : 0, record.Name);
                         ErrorCode sepResult = (ErrorCode)result;
-                        if (sepResult != ErrorCode.Right)
+                        if (sepResult != ErrorCode.OK)
                         {
                             Log.WriteLog($"F370~390 上传人脸数据失败 人员登记ID：{record.PersonnelID}  原因：{LanguageManager.GetString(sepResult.ToYKTResultCode())}");
                         }
@@ -2318,18 +2317,18 @@ namespace Selnetix.YKT.Devices
                     {
                         record.Name = new string(' ', 256);
                     }
-                    BackupNumber machineBackupNumber = type == 0 ? BackupNumber.Password : BackupNumber.Card_14byte_EN;
+                    BackupNumber machineBackupNumber = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                     byte[] pwsOrCardData = type == 0 ? record.PasswordData : record.CardNoData;
                     if (pwsOrCardData.Length > 1)
                     {
                         if (pwsOrCardData.Length != 1)
                         {
-                            result = F370A_SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, (Int32)machineBackupNumber, (Int32)record.MachinePrivilege, pwsOrCardData, (Int32)record.Password, record.IsUse ? 1 : 0, record.Name);
+                            result = F392SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, (Int32)machineBackupNumber, (Int32)record.MachinePrivilege, pwsOrCardData, (Int32)record.Password, record.IsUse ? 1 : 0, record.Name);
                         }
 
                         ErrorCode sepResult = (ErrorCode)result;
                         //错误
-                        if (sepResult != ErrorCode.Right)
+                        if (sepResult != ErrorCode.OK)
                         {
                             Log.WriteLog($"F370~390 上传人员密码或卡号失败 登记ID：{record.PersonnelID}  原因：{LanguageManager.GetString(sepResult.ToYKTResultCode())}");
                         }
@@ -2345,27 +2344,27 @@ namespace Selnetix.YKT.Devices
                     var tmpFeatureTypeList = new List<FeatureType>();
                     // Unlike the upload paths, the features are taken from the record's own
                     // Feature flags. Face is exported regardless of device model.
-                    if (((int)record.Feature & (int)FeatureType.Finger) == (int)FeatureType.Finger)
+                    if (((int)record.Feature & (int)FeatureType.Fingerprint) == (int)FeatureType.Fingerprint)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.Finger);
+                        tmpFeatureTypeList.Add(FeatureType.Fingerprint);
                     }
                     if (((int)record.Feature & (int)FeatureType.Face) == (int)FeatureType.Face)
                     {
                         tmpFeatureTypeList.Add(FeatureType.Face);
                     }
-                    if (((int)record.Feature & (int)FeatureType.Password) == (int)FeatureType.Password)
+                    if (((int)record.Feature & (int)FeatureType.Pwd) == (int)FeatureType.Pwd)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.Password);
+                        tmpFeatureTypeList.Add(FeatureType.Pwd);
                     }
-                    if (((int)record.Feature & (int)FeatureType.Card) == (int)FeatureType.Card)
+                    if (((int)record.Feature & (int)FeatureType.IDCard) == (int)FeatureType.IDCard)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.Card);
+                        tmpFeatureTypeList.Add(FeatureType.IDCard);
                     }
                     CommFunction.AsynForeachList(tmpFeatureTypeList, new Action<FeatureType, Action>((featureType, nextAction2) =>
                     {
                         switch (featureType)
                         {
-                            case FeatureType.Finger:
+                            case FeatureType.Fingerprint:
                                 setFingerAction(record, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -2385,7 +2384,7 @@ namespace Selnetix.YKT.Devices
                                     nextAction2();
                                 });
                                 break;
-                            case FeatureType.Password:
+                            case FeatureType.Pwd:
                                 setPwdorCardAction(record, 0, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -2395,7 +2394,7 @@ namespace Selnetix.YKT.Devices
                                     nextAction2();
                                 });
                                 break;
-                            case FeatureType.Card:
+                            case FeatureType.IDCard:
                                 setPwdorCardAction(record, 1, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -2419,9 +2418,9 @@ namespace Selnetix.YKT.Devices
                 }), () =>
                 {
                     //导出全部登记数据  仅限于设备具有USB存储功能才能正常使用
-                    result = F370A_SDK.FK_USBWriteAllEnrollDataToFile(AnHandleIndex, path);
+                    result = F392SDK.FK_USBWriteAllEnrollDataToFile(AnHandleIndex, path);
                     ErrorCode indexResultCode = (ErrorCode)result;
-                    if (indexResultCode != ErrorCode.Right)
+                    if (indexResultCode != ErrorCode.OK)
                     {
                         Log.WriteLog($"F370~390 导出人员信息文件失败  原因：{LanguageManager.GetString(indexResultCode.ToYKTResultCode())}");
                     }
@@ -2432,7 +2431,7 @@ namespace Selnetix.YKT.Devices
             }
             Msg0x00000002Handler();
 
-            resultAction(YKTResultCode._65550, resultDic);
+            resultAction(YKTResultCode.DeviceOffline, resultDic);
         }
 
         /// <summary>
@@ -2446,10 +2445,10 @@ namespace Selnetix.YKT.Devices
 
 
                 //调用接口 清除所有用户和所有出入记录
-                int result = F370A_SDK.FK_ClearKeeperData(AnHandleIndex);
+                int result = F392SDK.FK_ClearKeeperData(AnHandleIndex);
                 Msg0x00000002Handler();
                 ErrorCode indexResult = (ErrorCode)result;
-                if (indexResult != ErrorCode.Right)
+                if (indexResult != ErrorCode.OK)
                 {
                     Log.WriteLog($"清除所有用户与出入记录失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
                 }
@@ -2457,7 +2456,7 @@ namespace Selnetix.YKT.Devices
                 resultAction(indexResult.ToYKTResultCode());
                 return;
             }
-            resultAction(YKTResultCode._65550);
+            resultAction(YKTResultCode.DeviceOffline);
         }
 
         /// <summary>
@@ -2475,14 +2474,14 @@ namespace Selnetix.YKT.Devices
                         CommFunction.AsynForeachList(new List<int>() { 0, 1, 2 }, (index, nextAction) =>
                         {
                             //删除指定备份号的指纹登记数据
-                            result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, index);
+                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, index);
                             // Each delete moves on regardless of its result.
                             nextAction();
                         }, () =>
                         {
-                            result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.Password);
-                            result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.Card_14byte_EN);
-                            callback(ErrorCode.Right.ToYKTResultCode());
+                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BACKUP_PSW);
+                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BACKUP_CARD);
+                            callback(ErrorCode.OK.ToYKTResultCode());
 
                         });
                     };
@@ -2491,24 +2490,24 @@ namespace Selnetix.YKT.Devices
                         CommFunction.AsynForeachList(new List<int>() { 0, 1, 2 }, (index, nextAction) =>
                         {
                             //删除指定备份号的指纹登记数据
-                            result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, index);
+                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, index);
                             nextAction();
                         }, () =>
                         {
-                            callback(ErrorCode.Right.ToYKTResultCode());
+                            callback(ErrorCode.OK.ToYKTResultCode());
 
                         });
                     };
                     Action<DevToPersonnelRecord, Action<YKTResultCode>> setFaceAction = (record, callback) =>
                     {
-                        result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BlackListFace);
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BACKUP_Face);
                         ErrorCode indexResult = (ErrorCode)result;
                         callback(indexResult.ToYKTResultCode());
                     };
                     Action<DevToPersonnelRecord, Int32, Action<YKTResultCode>> setPwdorCardAction = (record, type, callback) =>
                     {
-                        BackupNumber machineBackupNumber = type == 0 ? BackupNumber.Password : BackupNumber.Card_14byte_EN;
-                        result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)machineBackupNumber);
+                        BackupNumber machineBackupNumber = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)machineBackupNumber);
                         ErrorCode indexResult = (ErrorCode)result;
                         callback(indexResult.ToYKTResultCode());
                     };
@@ -2522,7 +2521,7 @@ namespace Selnetix.YKT.Devices
                         // come.
                         switch (m_RemoveBackupNumber)
                         {
-                            case (int)RemoveBackupNumber.All://所有
+                            case 0://所有
                                 setAllAction(record, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -2533,7 +2532,7 @@ namespace Selnetix.YKT.Devices
                                     nextAction();
                                 });
                                 break;
-                            case (int)RemoveBackupNumber.Finger://指纹
+                            case 1://指纹
                                 setFingerAction(record, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -2544,7 +2543,7 @@ namespace Selnetix.YKT.Devices
                                     nextAction();
                                 });
                                 break;
-                            case (int)RemoveBackupNumber.Card://卡
+                            case 2://卡
                                 setPwdorCardAction(record, 1, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -2555,7 +2554,7 @@ namespace Selnetix.YKT.Devices
                                     nextAction();
                                 });
                                 break;
-                            case (int)RemoveBackupNumber.Password://密码
+                            case 3://密码
                                 setPwdorCardAction(record, 0, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -2566,8 +2565,8 @@ namespace Selnetix.YKT.Devices
                                     nextAction();
                                 });
                                 break;
-                            case (int)RemoveBackupNumber.Face://人脸
-                                if (((MJNetDevice)Device).ObjectType == AnDeviceType.PhoenixNest257x2_Plus)
+                            case 4://人脸
+                                if (((MJNetDevice)Device).ObjectType == ObjectType.F370)
                                 {
                                     setFaceAction(record, (resultCode) =>
                                     {
@@ -2593,10 +2592,10 @@ namespace Selnetix.YKT.Devices
                     });
                     return;
                 }
-                resultAction(0, YKTResultCode._65561, true);
+                resultAction(0, YKTResultCode.ParamsError, true);
                 return;
             }
-            resultAction(0, YKTResultCode._65550, true);
+            resultAction(0, YKTResultCode.DeviceOffline, true);
         }
 
         /// <summary>
@@ -2613,13 +2612,13 @@ namespace Selnetix.YKT.Devices
                     CommFunction.AsynForeachList(BackupNumberList, (index, nextAction) =>
                     {
                         //删除指定备份号的指纹登记数据
-                        result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, index);
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, index);
                         nextAction();
                     }, () =>
                     {
-                        result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)BackupNumber.Password);
-                        result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)BackupNumber.Card_14byte_EN);
-                        callback(ErrorCode.Right.ToYKTResultCode());
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)BackupNumber.BACKUP_PSW);
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)BackupNumber.BACKUP_CARD);
+                        callback(ErrorCode.OK.ToYKTResultCode());
 
                     });
                 };
@@ -2629,24 +2628,24 @@ namespace Selnetix.YKT.Devices
                     CommFunction.AsynForeachList(BackupNumberList, (index, nextAction) =>
                     {
                         //删除指定备份号的指纹登记数据
-                        result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, index);
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, index);
                         nextAction();
                     }, () =>
                     {
-                        callback(ErrorCode.Right.ToYKTResultCode());
+                        callback(ErrorCode.OK.ToYKTResultCode());
 
                     });
                 };
                 Action<Action<YKTResultCode>> setFaceAction = (callback) =>
                 {
-                    result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)BackupNumber.BlackListFace);
+                    result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)BackupNumber.BACKUP_Face);
                     ErrorCode indexResult = (ErrorCode)result;
                     callback(indexResult.ToYKTResultCode());
                 };
                 Action<Int32, Action<YKTResultCode>> setPwdorCardAction = (type, callback) =>
                 {
-                    BackupNumber machineBackupNumber = type == 0 ? BackupNumber.Password : BackupNumber.Card_14byte_EN;
-                    result = F370A_SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)machineBackupNumber);
+                    BackupNumber machineBackupNumber = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
+                    result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)machineBackupNumber);
                     ErrorCode indexResult = (ErrorCode)result;
                     callback(indexResult.ToYKTResultCode());
                 };
@@ -2655,7 +2654,7 @@ namespace Selnetix.YKT.Devices
                 YKTResultCode resultCode2 = YKTResultCode.OK;
                 switch (m_RemoveBackupNumber)
                 {
-                    case (int)RemoveBackupNumber.All://取消所有特别权限
+                    case 0://取消所有特别权限
                         setAllAction((resultCode) =>
                         {
                             if (YKTResultCodeHelper.IsError(resultCode))
@@ -2668,7 +2667,7 @@ namespace Selnetix.YKT.Devices
                             Msg0x00000002Handler();
                         });
                         break;
-                    case (int)RemoveBackupNumber.Finger://指纹
+                    case 1://指纹
                         setFingerAction((resultCode) =>
                         {
                             if (YKTResultCodeHelper.IsError(resultCode))
@@ -2679,7 +2678,7 @@ namespace Selnetix.YKT.Devices
                             Msg0x00000002Handler();
                         });
                         break;
-                    case (int)RemoveBackupNumber.Card://卡
+                    case 2://卡
                         setPwdorCardAction(1, (resultCode) =>
                         {
                             if (YKTResultCodeHelper.IsError(resultCode))
@@ -2690,7 +2689,7 @@ namespace Selnetix.YKT.Devices
                             Msg0x00000002Handler();
                         });
                         break;
-                    case (int)RemoveBackupNumber.Password://密码
+                    case 3://密码
                         setPwdorCardAction(0, (resultCode) =>
                         {
                             if (YKTResultCodeHelper.IsError(resultCode))
@@ -2701,8 +2700,8 @@ namespace Selnetix.YKT.Devices
                             Msg0x00000002Handler();
                         });
                         break;
-                    case (int)RemoveBackupNumber.Face://人脸
-                        if (((MJNetDevice)Device).ObjectType == AnDeviceType.PhoenixNest257x2_Plus)
+                    case 4://人脸
+                        if (((MJNetDevice)Device).ObjectType == ObjectType.F370)
                         {
                             setFaceAction((resultCode) =>
                             {
@@ -2723,7 +2722,7 @@ namespace Selnetix.YKT.Devices
                 }
                 return;
             }
-            resultAction(0, YKTResultCode._65550);
+            resultAction(0, YKTResultCode.DeviceOffline);
         }
 
         /// <summary>
@@ -2737,7 +2736,7 @@ namespace Selnetix.YKT.Devices
                 Action<DevToPersonnelRecord, Action<YKTResultCode>> setPrivilegeAction = (record, callback) =>
                 {
                     //修改人员权限
-                    result = F370A_SDK.FK_ModifyPrivilege(AnHandleIndex, record.PersonnelID, 0, m_PersonnelNumber);
+                    result = F392SDK.FK_ModifyPrivilege(AnHandleIndex, record.PersonnelID, 0, m_PersonnelNumber);
                     ErrorCode indexResult = (ErrorCode)result;
                     callback(indexResult.ToYKTResultCode());
                 };
@@ -2764,12 +2763,12 @@ namespace Selnetix.YKT.Devices
                     });
                     return;
                 }
-                resultAction(0, YKTResultCode._65561, true);
+                resultAction(0, YKTResultCode.ParamsError, true);
 
             }
             else
             {
-                resultAction(0, YKTResultCode._65550, true);
+                resultAction(0, YKTResultCode.DeviceOffline, true);
             }
         }
 
@@ -2787,7 +2786,7 @@ namespace Selnetix.YKT.Devices
             List<SwingRecord> swingRecordList = new List<SwingRecord>();
 
             //加载通用记录数据
-            nResult = F370A_SDK.FK_USBLoadGeneralLogDataFromFile(AnHandleIndex, path);//old_generalrecord_(temp).txt
+            nResult = F392SDK.FK_USBLoadGeneralLogDataFromFile(AnHandleIndex, path);//old_generalrecord_(temp).txt
 
             // The machine number comes from the file name between the last '_' and the last '.'.
             // For example "old_generalrecord_12.txt" gives 12. A name without a '.' makes
@@ -2798,7 +2797,7 @@ namespace Selnetix.YKT.Devices
             if (int.TryParse(numStr, out int nMachineNumber))
             {
                 ErrorCode indexResult = (ErrorCode)nResult;
-                if (indexResult != ErrorCode.Right)
+                if (indexResult != ErrorCode.OK)
                 {
                     Log.WriteLog($"导入通行记录文件失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
                 }
@@ -2807,7 +2806,7 @@ namespace Selnetix.YKT.Devices
                     //从机器记录中读取出有关进出记录数据
                     while (true)
                     {
-                        nResult = F370A_SDK.FK_GetGeneralLogData(AnHandleIndex, ref read_UserID, ref read_IsValid, ref read_InOut, ref machineTime);
+                        nResult = F392SDK.FK_GetGeneralLogData(AnHandleIndex, ref read_UserID, ref read_IsValid, ref read_InOut, ref machineTime);
 
                         if (nResult == 1)//操作成功
                         {
@@ -2838,7 +2837,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(ErrorCode.VISIT_FILE_ERROR.ToYKTResultCode(), swingRecordList);
+                resultAction(ErrorCode.INVALID_PARAM.ToYKTResultCode(), swingRecordList);
             }
         }
 
@@ -2852,13 +2851,13 @@ namespace Selnetix.YKT.Devices
                 int maxLength = 102400;// 1024 * 100;
                 StringBuilder sb = new StringBuilder(maxLength);
                 sb.Append(json);
-                ErrorCode code = (ErrorCode)F370A_SDK.FK_HS_ExecJsonCmd(AnHandleIndex, ref sb);
+                ErrorCode code = (ErrorCode)F392SDK.FK_HS_ExecJsonCmd(AnHandleIndex, ref sb);
 
                 var result = code.ToYKTResultCode();
                 resultAction(result);
                 return;
             }
-            resultAction(YKTResultCode._65550);
+            resultAction(YKTResultCode.DeviceOffline);
         }
 
         public void Msg0x0000002BHandler(String json, Action<YKTResultCode, String> resultAction)
@@ -2868,7 +2867,7 @@ namespace Selnetix.YKT.Devices
                 int maxLength = 102400;// 1024 * 100;
                 StringBuilder sb = new StringBuilder(maxLength);
                 sb.Append(json);
-                ErrorCode code = (ErrorCode)F370A_SDK.FK_HS_ExecJsonCmd(AnHandleIndex, ref sb);
+                ErrorCode code = (ErrorCode)F392SDK.FK_HS_ExecJsonCmd(AnHandleIndex, ref sb);
 
                 var result = code.ToYKTResultCode();
 
@@ -2876,7 +2875,7 @@ namespace Selnetix.YKT.Devices
                 resultAction(result, sb.ToString());
                 return;
             }
-            resultAction(YKTResultCode._65550, String.Empty);
+            resultAction(YKTResultCode.DeviceOffline, String.Empty);
         }
         #endregion
 

@@ -244,7 +244,7 @@ namespace Selnetix.YKT.Devices
                                 {
                                     //校准设备时间
                                     CheckValidTime(dateTime);
-                                    var stateInfo = new DeviceStateInfo() { State = DeviceState.OK };
+                                    var stateInfo = new DeviceStateInfo() { State = DeviceState.Online };
                                     StateInfo = stateInfo;
                                     //门状态查询完成
                                     OnDoorState(new DeviceEventArgs(this));
@@ -255,7 +255,7 @@ namespace Selnetix.YKT.Devices
                                 {
                                     if (StateInfo != null)
                                     {
-                                        StateInfo.State = DeviceState.CanotConnected;
+                                        StateInfo.State = DeviceState.Offline;
                                     }
                                     this.DisConnect((result) =>
                                     {
@@ -284,7 +284,7 @@ namespace Selnetix.YKT.Devices
                     {
                         if (!IsConnect && StateInfo != null)
                         {
-                            StateInfo.State = DeviceState.CanotConnected;
+                            StateInfo.State = DeviceState.Offline;
                         }
                         // 开启心跳
                         StartKeepAliveTime();
@@ -345,7 +345,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(DateTime.MinValue, YKTResultCode.NetWorkError);
+                resultAction(DateTime.MinValue, YKTResultCode.DeviceOffline);
             }
         }
 
@@ -367,7 +367,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -386,7 +386,7 @@ namespace Selnetix.YKT.Devices
                 Msg0x00000001Handler();
                 var errorCode = F392SDK.FK_GetBellTime(AnHandleIndex, ref bellCount, result);
                 ErrorCode errMsg = (ErrorCode)errorCode;
-                if (errMsg != ErrorCode.SUCCESS)
+                if (errMsg != ErrorCode.OK)
                 {
                     Log.WriteLog($"下载闹钟失败 原因：{LanguageManager.GetString(errMsg)}");
                 }
@@ -395,7 +395,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, result);
+                resultAction(YKTResultCode.DeviceOffline, result);
             }
         }
 
@@ -415,7 +415,7 @@ namespace Selnetix.YKT.Devices
                 Msg0x00000001Handler();
                 int result = F392SDK.FK_SetBellTime(AnHandleIndex, bellCount, buffer);
                 ErrorCode errMsg = (ErrorCode)result;
-                if (errMsg != ErrorCode.SUCCESS)
+                if (errMsg != ErrorCode.OK)
                 {
                     Log.WriteLog($"下载闹钟失败 原因：{LanguageManager.GetString(errMsg)}");
                 }
@@ -424,7 +424,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -457,31 +457,31 @@ namespace Selnetix.YKT.Devices
                         int result = 0;
                         switch (sItem)
                         {
-                            case GetAmountType.LogCount:
+                            case GetAmountType.Admin:
                                 result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 1, ref count);
                                 break;
-                            case GetAmountType.NewLogCount:
+                            case GetAmountType.Personnel:
                                 result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 2, ref count);
                                 break;
-                            case GetAmountType.ManagerCount:
+                            case GetAmountType.Finger:
                                 result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 3, ref count);
                                 break;
-                            case GetAmountType.PwdCount:
+                            case GetAmountType.Password:
                                 result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 4, ref count);
                                 break;
-                            case GetAmountType.ManCount:
+                            case GetAmountType.RegisterCard:
                                 result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 5, ref count);
                                 break;
-                            case GetAmountType.AuthorityCount:
+                            case GetAmountType.UnreadNormalRecord:
                                 result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 7, ref count);
                                 break;
-                            case GetAmountType.BELLCount:
+                            case GetAmountType.AllNormalRecord:
                                 result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 6, ref count);
                                 break;
-                            case GetAmountType.FingerCount:
+                            case GetAmountType.Face:
                                 result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 8, ref count);
                                 break;
-                            case GetAmountType.CardCount:
+                            case GetAmountType.UnreadAdminRecord:
                                 result = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 9, ref count);
                                 break;
                         }
@@ -529,12 +529,12 @@ namespace Selnetix.YKT.Devices
                 byte[] pwdOrCardBuff = null;
                 int pwdOrCardSize = 0;
                 //获取密码
-                BackupNumber num = (type == 0) ? BackupNumber.Password : BackupNumber.CardNumber;
+                BackupNumber num = (type == 0) ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                 F392SDK.FK_GetEnrollData(AnHandleIndex, (int)MachineNum, (int)num, ref privilage, pwdOrCardBuff, ref pwdOrCardSize);
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, imgBuffer);
+                resultAction(YKTResultCode.DeviceOffline, imgBuffer);
             }
         }
 
@@ -553,7 +553,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -566,7 +566,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, retBuff);
+                resultAction(YKTResultCode.DeviceOffline, retBuff);
             }
         }
 
@@ -584,7 +584,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -598,7 +598,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, retDic);
+                resultAction(YKTResultCode.DeviceOffline, retDic);
             }
         }
 
@@ -610,7 +610,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -657,16 +657,16 @@ namespace Selnetix.YKT.Devices
                         }
                         switch ((BackupNumber)backupNumber)
                         {
-                            case BackupNumber.Password:
+                            case BackupNumber.BACKUP_PSW:
                                 DevToPersonnelRecords[personnelID].Feature |= FeatureType.Pwd;
                                 break;
-                            case BackupNumber.CardNumber:
-                                DevToPersonnelRecords[personnelID].Feature |= FeatureType.CardNo;
+                            case BackupNumber.BACKUP_CARD:
+                                DevToPersonnelRecords[personnelID].Feature |= FeatureType.IDCard;
                                 break;
                             // Any backup number other than password or card is counted as a
                             // fingerprint, and FingerCount increases once per entry.
                             default:
-                                DevToPersonnelRecords[personnelID].Feature |= FeatureType.Finger;
+                                DevToPersonnelRecords[personnelID].Feature |= FeatureType.Fingerprint;
                                 DevToPersonnelRecords[personnelID].FingerCount += 1;
                                 break;
                         }
@@ -719,7 +719,7 @@ namespace Selnetix.YKT.Devices
                             byte[] pwdDataBuff = new byte[40];
                             // This reuses the privilege and value variables from the user-list
                             // loop; their previous contents are overwritten.
-                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (int)BackupNumber.Password, ref apnMachinePrivilege, pwdDataBuff, ref tmpValue);
+                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (int)BackupNumber.BACKUP_PSW, ref apnMachinePrivilege, pwdDataBuff, ref tmpValue);
                             if (result == 1)
                             {
                                 uint pwd;
@@ -739,10 +739,10 @@ namespace Selnetix.YKT.Devices
                             }
                         }
 
-                        if ((item.Value.Feature & FeatureType.CardNo) == FeatureType.CardNo)
+                        if ((item.Value.Feature & FeatureType.IDCard) == FeatureType.IDCard)
                         {
                             byte[] cardDataBuff = new byte[40];
-                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (int)BackupNumber.CardNumber, ref apnMachinePrivilege, cardDataBuff, ref tmpValue);
+                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (int)BackupNumber.BACKUP_CARD, ref apnMachinePrivilege, cardDataBuff, ref tmpValue);
                             if (result == 1)
                             {
                                 uint cardNo;
@@ -781,7 +781,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, null, true);
+                resultAction(YKTResultCode.DeviceOffline, null, true);
             }
         }
 
@@ -794,7 +794,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, faceImgPath);
+                resultAction(YKTResultCode.DeviceOffline, faceImgPath);
             }
         }
 
@@ -829,15 +829,15 @@ namespace Selnetix.YKT.Devices
                             // every other value is treated as fingerprint.
                             if (verifyType == 0x20000000)
                             {
-                                record.VerifyMode = VerifyMode.Pwd;
+                                record.VerifyMode = VerifyMode.LOG_PASSVERIFY;
                             }
                             else if (verifyType == 0x30000000)
                             {
-                                record.VerifyMode = VerifyMode.Card;
+                                record.VerifyMode = VerifyMode.LOG_CARDVERIFY;
                             }
                             else
                             {
-                                record.VerifyMode = VerifyMode.Finger;
+                                record.VerifyMode = VerifyMode.LOG_FPVERIFY;
                             }
                             if (!DevToCardRecords.ContainsKey(record.PersonnelID))
                             {
@@ -880,7 +880,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, DevToCardRecords, true);
+                resultAction(YKTResultCode.DeviceOffline, DevToCardRecords, true);
             }
         }
 
@@ -899,7 +899,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, DevToCardRecords);
+                resultAction(YKTResultCode.DeviceOffline, DevToCardRecords);
             }
         }
 
@@ -911,7 +911,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -927,7 +927,7 @@ namespace Selnetix.YKT.Devices
                 var result = F392SDK.FK_EmptyEnrollData(AnHandleIndex);
                 Msg0x00000002Handler();
                 ErrorCode errMsg = (ErrorCode)result;
-                if (errMsg != ErrorCode.SUCCESS)
+                if (errMsg != ErrorCode.OK)
                 {
                     Log.WriteLog($"清除所有用户失败 原因：{LanguageManager.GetString(errMsg)}");
                 }
@@ -935,7 +935,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         /// <summary>
@@ -952,7 +952,7 @@ namespace Selnetix.YKT.Devices
                 var result = F392SDK.FK_EmptyGeneralLogData(AnHandleIndex);
                 Msg0x00000002Handler();
                 ErrorCode errMsg = (ErrorCode)result;
-                if (errMsg != ErrorCode.SUCCESS)
+                if (errMsg != ErrorCode.OK)
                 {
                     Log.WriteLog($"清除所有记录失败 原因：{LanguageManager.GetString(errMsg)}");
                 }
@@ -960,7 +960,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -980,7 +980,7 @@ namespace Selnetix.YKT.Devices
                 // is not checked. The reported code comes from the first call.
                 F392SDK.FK_SetDoorStatus(AnHandleIndex, 0);
                 ErrorCode errMsg = (ErrorCode)result;
-                if (errMsg != ErrorCode.SUCCESS)
+                if (errMsg != ErrorCode.OK)
                 {
                     Log.WriteLog($"执行门指令失败 动作：{state} 原因：{LanguageManager.GetString(errMsg)}");
                 }
@@ -988,7 +988,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -1015,7 +1015,7 @@ namespace Selnetix.YKT.Devices
 
                     result = F392SDK.FK_HS_SetTimeZone(AnHandleIndex, TimeArea);
                     ErrorCode errMsg = (ErrorCode)result;
-                    if (errMsg != ErrorCode.SUCCESS)
+                    if (errMsg != ErrorCode.OK)
                     {
                         Log.WriteLog($"上传门禁时段失败 原因：{LanguageManager.GetString(errMsg)}");
                     }
@@ -1063,7 +1063,7 @@ namespace Selnetix.YKT.Devices
                     ErrorCode errMsg = (ErrorCode)result;
                     // A failed read is only logged; the zone is still decoded from the request
                     // buffer and returned, and the overall result is OK.
-                    if (errMsg != ErrorCode.SUCCESS)
+                    if (errMsg != ErrorCode.OK)
                     {
                         Log.WriteLog($"下载门禁时段失败 原因：{LanguageManager.GetString(errMsg)}");
                     }
@@ -1073,7 +1073,7 @@ namespace Selnetix.YKT.Devices
 
                     // A zero-length interval is appended after reading each zone before converting
                     // it. The Convert step for NoEntryTimeIntervalV2 expects this extra slot.
-                    timeZoneImp.Items.Add(new TimeInterval(TimeSpan.Zero, TimeSpan.Zero));
+                    timeZoneImp.Items.Add(new Selnetix.F370_390.SDK.TimeInterval(TimeSpan.Zero, TimeSpan.Zero));
                     resultDic.Add(index, timeZoneImp.Convert());
                 }
                 Msg0x00000002Handler();
@@ -1081,7 +1081,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
             }
         }
 
@@ -1118,7 +1118,7 @@ namespace Selnetix.YKT.Devices
                             // first successful read per slot is kept.
                             result = F392SDK.FK_GetEnrollData(AnHandleIndex, record.PersonnelID, fingerFrequency, ref apnMachinePrivilege, enrollDataBuffer, ref tmpValue);
                             var errMsg = (ErrorCode)result;
-                            if (errMsg == ErrorCode.SUCCESS)
+                            if (errMsg == ErrorCode.OK)
                             {
                                 if (!record.FingerBuffer.ContainsKey(fingerFrequency))
                                 {
@@ -1144,15 +1144,15 @@ namespace Selnetix.YKT.Devices
                     var featureTypeList = new List<FeatureType>();
                     // Only fingerprints are fetched. Password and card flags in the feature type
                     // are ignored here.
-                    if ((m_FeatureType & FeatureType.Finger) == FeatureType.Finger)
+                    if ((m_FeatureType & FeatureType.Fingerprint) == FeatureType.Fingerprint)
                     {
-                        featureTypeList.Add(FeatureType.Finger);
+                        featureTypeList.Add(FeatureType.Fingerprint);
                     }
                     CommFunction.AsynForeachList(featureTypeList, (type, nextAction2) =>
                     {
                         switch (type)
                         {
-                            case FeatureType.Finger:
+                            case FeatureType.Fingerprint:
                                 getFingerAction(personnelObj, (resultCode) =>
                                 {
                                     nextAction2();
@@ -1166,11 +1166,11 @@ namespace Selnetix.YKT.Devices
                     });
                     return;
                 }
-                resultAction(YKTResultCode.PersonnelError, personnelObj);
+                resultAction(YKTResultCode.ParamsError, personnelObj);
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, personnelObj);
+                resultAction(YKTResultCode.DeviceOffline, personnelObj);
             }
         }
 
@@ -1204,7 +1204,7 @@ namespace Selnetix.YKT.Devices
                             // password or card backup number.
                             result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key, (int)record.MachinePrivilege, keyPair.Value, tmpValue);
                             ErrorCode errMsg = (ErrorCode)result;
-                            if (errMsg == ErrorCode.SUCCESS)
+                            if (errMsg == ErrorCode.OK)
                             {
                                 nextAction();
                             }
@@ -1220,7 +1220,7 @@ namespace Selnetix.YKT.Devices
                     };
                     setPwdorCardAction = (record, type, callback) =>
                     {
-                        BackupNumber num = (type == 0) ? BackupNumber.Password : BackupNumber.CardNumber;
+                        BackupNumber num = (type == 0) ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                         var buffer = (type == 0) ? record.PasswordData : record.CardNoData;
                         // The old password or card entry is deleted before putting the new one, so
                         // a failed put leaves the user with none.
@@ -1256,7 +1256,7 @@ namespace Selnetix.YKT.Devices
                             }
 
                             var errMsg = (ErrorCode)result;
-                            if (errMsg != ErrorCode.SUCCESS)
+                            if (errMsg != ErrorCode.OK)
                             {
                                 Log.WriteLog($"F392 上传人员密码或卡号失败 登记ID：{record.PersonnelID}  原因：{LanguageManager.GetString(errMsg.ToYKTResultCode())}");
                             }
@@ -1269,17 +1269,17 @@ namespace Selnetix.YKT.Devices
                     };
                     Msg0x00000001Handler();
                     var tmpFeatureTypeList = new List<FeatureType>();
-                    if ((m_FeatureType & FeatureType.Finger) == FeatureType.Finger)
+                    if ((m_FeatureType & FeatureType.Fingerprint) == FeatureType.Fingerprint)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.Finger);
+                        tmpFeatureTypeList.Add(FeatureType.Fingerprint);
                     }
                     if ((m_FeatureType & FeatureType.Pwd) == FeatureType.Pwd)
                     {
                         tmpFeatureTypeList.Add(FeatureType.Pwd);
                     }
-                    if ((m_FeatureType & FeatureType.CardNo) == FeatureType.CardNo)
+                    if ((m_FeatureType & FeatureType.IDCard) == FeatureType.IDCard)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.CardNo);
+                        tmpFeatureTypeList.Add(FeatureType.IDCard);
                     }
                     CommFunction.AsynForeachList(personnelList, (record, nextAction) =>
                     {
@@ -1290,7 +1290,7 @@ namespace Selnetix.YKT.Devices
                         {
                             switch (featureType)
                             {
-                                case FeatureType.Finger:
+                                case FeatureType.Fingerprint:
                                     setFingerAction(record, (resultCode) =>
                                     {
                                         if (resultCode.IsError())
@@ -1300,7 +1300,7 @@ namespace Selnetix.YKT.Devices
                                         nextAction2();
                                     });
                                     break;
-                                case FeatureType.CardNo:
+                                case FeatureType.IDCard:
                                     setPwdorCardAction(record, 1, (resultCode) =>
                                     {
                                         if (resultCode.IsError())
@@ -1377,11 +1377,11 @@ namespace Selnetix.YKT.Devices
                     });
                     return;
                 }
-                resultAction(0, YKTResultCode.PersonnelError, true);
+                resultAction(0, YKTResultCode.ParamsError, true);
             }
             else
             {
-                resultAction(0, YKTResultCode.NetWorkError, true);
+                resultAction(0, YKTResultCode.DeviceOffline, true);
             }
         }
 
@@ -1411,7 +1411,7 @@ namespace Selnetix.YKT.Devices
                             result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key);
                             result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key, (int)record.MachinePrivilege, keyPair.Value, tmpValue);
                             ErrorCode errMsg = (ErrorCode)result;
-                            if (errMsg == ErrorCode.SUCCESS)
+                            if (errMsg == ErrorCode.OK)
                             {
                                 nextAction();
                             }
@@ -1427,7 +1427,7 @@ namespace Selnetix.YKT.Devices
                     };
                     setPwdorCardAction = (record, type, callback) =>
                     {
-                        BackupNumber num = (type == 0) ? BackupNumber.Password : BackupNumber.CardNumber;
+                        BackupNumber num = (type == 0) ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                         var buffer = (type == 0) ? record.PasswordData : record.CardNoData;
                         result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)num);
                         if (buffer.Length > 1)
@@ -1454,7 +1454,7 @@ namespace Selnetix.YKT.Devices
                                 }
                             }
                             var errMsg = (ErrorCode)result;
-                            if (errMsg != ErrorCode.SUCCESS)
+                            if (errMsg != ErrorCode.OK)
                             {
                                 Log.WriteLog($"F392 上传人员密码或卡号失败 登记ID：{record.PersonnelID}  原因：{LanguageManager.GetString(errMsg.ToYKTResultCode())}");
                             }
@@ -1469,23 +1469,23 @@ namespace Selnetix.YKT.Devices
                     // This is shared across all features of the one person; the last error wins.
                     var resultCode2 = YKTResultCode.OK;
                     var tmpFeatureTypeList = new List<FeatureType>();
-                    if ((m_FeatureType & FeatureType.Finger) == FeatureType.Finger)
+                    if ((m_FeatureType & FeatureType.Fingerprint) == FeatureType.Fingerprint)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.Finger);
+                        tmpFeatureTypeList.Add(FeatureType.Fingerprint);
                     }
                     if ((m_FeatureType & FeatureType.Pwd) == FeatureType.Pwd)
                     {
                         tmpFeatureTypeList.Add(FeatureType.Pwd);
                     }
-                    if ((m_FeatureType & FeatureType.CardNo) == FeatureType.CardNo)
+                    if ((m_FeatureType & FeatureType.IDCard) == FeatureType.IDCard)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.CardNo);
+                        tmpFeatureTypeList.Add(FeatureType.IDCard);
                     }
                     CommFunction.AsynForeachList(tmpFeatureTypeList, (featureType, nextAction2) =>
                     {
                         switch (featureType)
                         {
-                            case FeatureType.Finger:
+                            case FeatureType.Fingerprint:
                                 setFingerAction(personnel, (resultCode) =>
                                 {
                                     if (resultCode.IsError())
@@ -1495,7 +1495,7 @@ namespace Selnetix.YKT.Devices
                                     nextAction2();
                                 });
                                 break;
-                            case FeatureType.CardNo:
+                            case FeatureType.IDCard:
                                 setPwdorCardAction(personnel, 1, (resultCode) =>
                                 {
                                     if (resultCode.IsError())
@@ -1561,11 +1561,11 @@ namespace Selnetix.YKT.Devices
                     });
                     return;
                 }
-                resultAction(0, YKTResultCode.PersonnelError);
+                resultAction(0, YKTResultCode.ParamsError);
             }
             else
             {
-                resultAction(0, YKTResultCode.NetWorkError);
+                resultAction(0, YKTResultCode.DeviceOffline);
             }
         }
 
@@ -1588,7 +1588,7 @@ namespace Selnetix.YKT.Devices
                     {
                         result = F392SDK.FK_GetGroupPassTime(AnHandleIndex, item, groupNum, count);
                         ErrorCode errMsg = (ErrorCode)result;
-                        if (errMsg != ErrorCode.SUCCESS)
+                        if (errMsg != ErrorCode.OK)
                         {
                             Log.WriteLog($"下载时间组失败 原因：{LanguageManager.GetString(errMsg)}");
                             // Failed groups are logged and left out of the result, yet the overall
@@ -1608,14 +1608,14 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    // An empty or null group list is reported as PersonnelError, and the terminal
+                    // An empty or null group list is reported as ParamsError, and the terminal
                     // is not disabled in that case.
-                    resultAction(YKTResultCode.PersonnelError, resultDic);
+                    resultAction(YKTResultCode.ParamsError, resultDic);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
             }
         }
 
@@ -1644,7 +1644,7 @@ namespace Selnetix.YKT.Devices
                         // overwrite all of them.
                         result = F392SDK.FK_SetGroupPassTime(AnHandleIndex, item.Key, groupNum, count);
                         ErrorCode errMsg = (ErrorCode)result;
-                        if (errMsg != ErrorCode.SUCCESS)
+                        if (errMsg != ErrorCode.OK)
                         {
                             Log.WriteLog($"上传时间组失败 原因：{LanguageManager.GetString(errMsg)}");
                         }
@@ -1655,12 +1655,12 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(YKTResultCode.PersonnelError, resultDic);
+                    resultAction(YKTResultCode.ParamsError, resultDic);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
             }
         }
 
@@ -1685,7 +1685,7 @@ namespace Selnetix.YKT.Devices
                     {
                         result = F392SDK.FK_GetUserPassTime(AnHandleIndex, item, ref timeIntervalGroup, groupNum, count);
                         ErrorCode errMsg = (ErrorCode)result;
-                        if (errMsg != ErrorCode.SUCCESS)
+                        if (errMsg != ErrorCode.OK)
                         {
                             Log.WriteLog($"下载用户时间段失败 原因：{LanguageManager.GetString(errMsg)}");
                             continue;
@@ -1704,12 +1704,12 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(YKTResultCode.PersonnelError, resultDic);
+                    resultAction(YKTResultCode.ParamsError, resultDic);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
             }
         }
 
@@ -1736,7 +1736,7 @@ namespace Selnetix.YKT.Devices
                         groupNum[2] = (byte)item.Value.SelectedTimeInterval3;
                         result = F392SDK.FK_SetUserPassTime(AnHandleIndex, item.Key, item.Value.SelectedTimeIntervalGroup, groupNum, count);
                         ErrorCode errMsg = (ErrorCode)result;
-                        if (errMsg != ErrorCode.SUCCESS)
+                        if (errMsg != ErrorCode.OK)
                         {
                             Log.WriteLog($"上传用户时间段失败 原因：{LanguageManager.GetString(errMsg)}");
                         }
@@ -1747,12 +1747,12 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(YKTResultCode.PersonnelError, resultDic);
+                    resultAction(YKTResultCode.ParamsError, resultDic);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
             }
         }
 
@@ -1770,7 +1770,7 @@ namespace Selnetix.YKT.Devices
                 Msg0x00000001Handler();
                 result = F392SDK.FK_GetGroupMatch(AnHandleIndex, groupmatch, count);
                 ErrorCode errMsg = (ErrorCode)result;
-                if (errMsg != ErrorCode.SUCCESS)
+                if (errMsg != ErrorCode.OK)
                 {
                     Log.WriteLog($"下载组合开门失败 原因：{LanguageManager.GetString(errMsg)}");
                 }
@@ -1807,7 +1807,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
             }
         }
 
@@ -1831,7 +1831,7 @@ namespace Selnetix.YKT.Devices
 
                 result = F392SDK.FK_SetGroupMatch(AnHandleIndex, groupmatch, count);
                 ErrorCode errMsg = (ErrorCode)result;
-                if (errMsg != ErrorCode.SUCCESS)
+                if (errMsg != ErrorCode.OK)
                 {
                     Log.WriteLog($"上传组合开门失败 原因：{LanguageManager.GetString(errMsg)}");
                 }
@@ -1864,7 +1864,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -1882,7 +1882,7 @@ namespace Selnetix.YKT.Devices
                 Msg0x00000001Handler();
                 result = F392SDK.FK_GetDeviceInfo(AnHandleIndex, (int)m_DeviceInfoIndex, ref value);
                 ErrorCode errMsg = (ErrorCode)result;
-                if (errMsg != ErrorCode.SUCCESS)
+                if (errMsg != ErrorCode.OK)
                 {
                     Log.WriteLog($"获取系统参数失败 原因：{LanguageManager.GetString(errMsg)}");
                 }
@@ -1891,7 +1891,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, value);
+                resultAction(YKTResultCode.DeviceOffline, value);
             }
         }
 
@@ -1908,7 +1908,7 @@ namespace Selnetix.YKT.Devices
                 Msg0x00000001Handler();
                 var result = F392SDK.FK_SetDeviceInfo(AnHandleIndex, (int)m_DeviceInfoIndex, tmpValue);
                 ErrorCode errMsg = (ErrorCode)result;
-                if (errMsg != ErrorCode.SUCCESS)
+                if (errMsg != ErrorCode.OK)
                 {
                     Log.WriteLog($"设置系统参数失败 原因：{LanguageManager.GetString(errMsg)}");
                 }
@@ -1917,7 +1917,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -1938,7 +1938,7 @@ namespace Selnetix.YKT.Devices
                 sb.Append("{\"cmd\":\"cs_serverinfo_get\"}");
                 var result = F392SDK.FK_HS_ExecJsonCmd(AnHandleIndex, ref sb);
                 ErrorCode errMsg = (ErrorCode)result;
-                if (errMsg != ErrorCode.SUCCESS)
+                if (errMsg != ErrorCode.OK)
                 {
                     Log.WriteLog($"获取服务器信息失败 原因：{LanguageManager.GetString(errMsg)}");
                 }
@@ -1957,7 +1957,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, serverIp, serverPort, serverMode);
+                resultAction(YKTResultCode.DeviceOffline, serverIp, serverPort, serverMode);
             }
         }
 
@@ -1983,7 +1983,7 @@ namespace Selnetix.YKT.Devices
                 sb.Append(jsonConfig);
                 var result = F392SDK.FK_HS_ExecJsonCmd(AnHandleIndex, ref sb);
                 ErrorCode errMsg = (ErrorCode)result;
-                if (errMsg != ErrorCode.SUCCESS)
+                if (errMsg != ErrorCode.OK)
                 {
                     Log.WriteLog($"设置服务器信息失败 原因：{LanguageManager.GetString(errMsg)}");
                 }
@@ -1993,7 +1993,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -2015,7 +2015,7 @@ namespace Selnetix.YKT.Devices
 
             result = F392SDK.FK_USBReadAllEnrollDataFromFile(AnHandleIndex, path);
             ErrorCode errorCode = (ErrorCode)result;
-            if (errorCode != ErrorCode.SUCCESS)
+            if (errorCode != ErrorCode.OK)
             {
                 Log.WriteLog($"导入文件失败 原因：{LanguageManager.GetString(errorCode)}");
             }
@@ -2050,7 +2050,7 @@ namespace Selnetix.YKT.Devices
                         var backupType = (BackupNumber)iBackupNumber;
                         switch (backupType)
                         {
-                            case BackupNumber.Password:
+                            case BackupNumber.BACKUP_PSW:
                                 var pwdBuff = new byte[40];
                                 Array.Copy(memBufferValue, pwdBuff, 40);
                                 // The SDK's enroll date/value output is used as the numeric
@@ -2086,7 +2086,7 @@ namespace Selnetix.YKT.Devices
                                 }
                                 record.Feature |= FeatureType.Pwd;
                                 break;
-                            case BackupNumber.CardNumber:
+                            case BackupNumber.BACKUP_CARD:
                                 var cardBuff = new byte[40];
                                 Array.Copy(memBufferValue, cardBuff, 40);
                                 record.CardNo = dwEnrolldateValue;
@@ -2102,7 +2102,7 @@ namespace Selnetix.YKT.Devices
                                         record.CardNo = uint.Parse(cardStr);
                                     }
                                 }
-                                record.Feature |= FeatureType.CardNo;
+                                record.Feature |= FeatureType.IDCard;
                                 break;
                             default:
                                 // Backup numbers outside 0 to 9 that are neither password nor card
@@ -2121,7 +2121,7 @@ namespace Selnetix.YKT.Devices
                                 record.FingerBuffer.Add(fingerIndex, fingerBuffer);
                                 // Feature is added to here rather than OR-ed, so a second
                                 // fingerprint for the same user adds the Finger bit again.
-                                record.Feature += (int)FeatureType.Finger;
+                                record.Feature += (int)FeatureType.Fingerprint;
                                 record.FingerCount += 1;
                                 break;
                         }
@@ -2133,7 +2133,7 @@ namespace Selnetix.YKT.Devices
                         var record = resultDic[iEnrollNumber];
                         switch ((BackupNumber)iBackupNumber)
                         {
-                            case BackupNumber.Password:
+                            case BackupNumber.BACKUP_PSW:
                                 var pwdBuff = new byte[40];
                                 Array.Copy(memBufferValue, pwdBuff, 40);
                                 record.Password = dwEnrolldateValue;
@@ -2163,7 +2163,7 @@ namespace Selnetix.YKT.Devices
                                 }
                                 record.Feature |= FeatureType.Pwd;
                                 break;
-                            case BackupNumber.CardNumber:
+                            case BackupNumber.BACKUP_CARD:
                                 var cardBuff = new byte[40];
                                 Array.Copy(memBufferValue, cardBuff, 40);
                                 record.CardNo = dwEnrolldateValue;
@@ -2176,7 +2176,7 @@ namespace Selnetix.YKT.Devices
                                         record.CardNo = uint.Parse(cardStr);
                                     }
                                 }
-                                record.Feature |= FeatureType.CardNo;
+                                record.Feature |= FeatureType.IDCard;
                                 break;
                             default:
                                 if (iBackupNumber < 0 || iBackupNumber > 9)
@@ -2189,7 +2189,7 @@ namespace Selnetix.YKT.Devices
                                 var fingerIndex = 0;
                                 while (record.FingerBuffer.ContainsKey(fingerIndex)) { fingerIndex++; }
                                 record.FingerBuffer.Add(fingerIndex, fingerBuffer);
-                                record.Feature += (int)FeatureType.Finger;
+                                record.Feature += (int)FeatureType.Fingerprint;
                                 record.FingerCount += 1;
                                 break;
                         }
@@ -2231,7 +2231,7 @@ namespace Selnetix.YKT.Devices
                        // only with the password record.
                        result = F392SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, keyPair.Key, (int)record.MachinePrivilege, keyPair.Value, (int)record.Password, record.IsUse ? 1 : 0, record.Name);
                        ErrorCode errMsg = (ErrorCode)result;
-                       if (errMsg == ErrorCode.SUCCESS)
+                       if (errMsg == ErrorCode.OK)
                        {
                            nextAction();
                        }
@@ -2251,7 +2251,7 @@ namespace Selnetix.YKT.Devices
                      {
                          record.Name = new string(' ', 256);
                      }
-                     BackupNumber num = (type == 0) ? BackupNumber.Password : BackupNumber.CardNumber;
+                     BackupNumber num = (type == 0) ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                      var buffer = (type == 0) ? record.PasswordData : record.CardNoData;
                      // Buffers of length 0 or 1 are treated as having nothing to write and count
                      // as success. A null buffer throws here.
@@ -2262,7 +2262,7 @@ namespace Selnetix.YKT.Devices
                              result = F392SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, (int)num, (int)record.MachinePrivilege, buffer, (int)record.Password, record.IsUse ? 1 : 0, record.Name);
                          }
                          var errMsg = (ErrorCode)result;
-                         if (errMsg != ErrorCode.SUCCESS)
+                         if (errMsg != ErrorCode.OK)
                          {
                              Log.WriteLog($"F392 上传人员密码或卡号失败 登记ID：{record.PersonnelID}  原因：{LanguageManager.GetString(errMsg.ToYKTResultCode())}");
                          }
@@ -2278,23 +2278,23 @@ namespace Selnetix.YKT.Devices
                 {
                     YKTResultCode resultCode2 = YKTResultCode.OK;
                     var tmpFeatureTypeList = new List<FeatureType>();
-                    if ((record.Feature & FeatureType.Finger) == FeatureType.Finger)
+                    if ((record.Feature & FeatureType.Fingerprint) == FeatureType.Fingerprint)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.Finger);
+                        tmpFeatureTypeList.Add(FeatureType.Fingerprint);
                     }
                     if ((record.Feature & FeatureType.Pwd) == FeatureType.Pwd)
                     {
                         tmpFeatureTypeList.Add(FeatureType.Pwd);
                     }
-                    if ((record.Feature & FeatureType.CardNo) == FeatureType.CardNo)
+                    if ((record.Feature & FeatureType.IDCard) == FeatureType.IDCard)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.CardNo);
+                        tmpFeatureTypeList.Add(FeatureType.IDCard);
                     }
                     CommFunction.AsynForeachList(tmpFeatureTypeList, (featureType, nextAction2) =>
                    {
                        switch (featureType)
                        {
-                           case FeatureType.Finger:
+                           case FeatureType.Fingerprint:
                                setFingerAction(record, (resultCode) =>
                                {
                                    if (resultCode.IsError())
@@ -2304,7 +2304,7 @@ namespace Selnetix.YKT.Devices
                                    nextAction2();
                                });
                                break;
-                           case FeatureType.CardNo:
+                           case FeatureType.IDCard:
                                setPwdorCardAction(record, 1, (resultCode) =>
                                {
                                    if (resultCode.IsError())
@@ -2342,7 +2342,7 @@ namespace Selnetix.YKT.Devices
                    // this write fails; per-user codes are in resultDic.
                    result = F392SDK.FK_USBWriteAllEnrollDataToFile(AnHandleIndex, path);
                    ErrorCode errMsg = (ErrorCode)result;
-                   if (errMsg != ErrorCode.SUCCESS)
+                   if (errMsg != ErrorCode.OK)
                    {
                        Log.WriteLog($"F392 导出人员信息文件失败  原因：{LanguageManager.GetString(errMsg.ToYKTResultCode())}");
                    }
@@ -2353,7 +2353,7 @@ namespace Selnetix.YKT.Devices
             else
             {
                 Msg0x00000002Handler();
-                resultAction(YKTResultCode.NetWorkError, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
             }
         }
 
@@ -2369,7 +2369,7 @@ namespace Selnetix.YKT.Devices
                 var result = F392SDK.FK_ClearKeeperData(AnHandleIndex);
                 Msg0x00000002Handler();
                 ErrorCode errMsg = (ErrorCode)result;
-                if (errMsg != ErrorCode.SUCCESS)
+                if (errMsg != ErrorCode.OK)
                 {
                     Log.WriteLog($"清除所有用户与出入记录失败 原因：{LanguageManager.GetString(errMsg)}");
                 }
@@ -2377,7 +2377,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -2412,9 +2412,9 @@ namespace Selnetix.YKT.Devices
                         }, () =>
                         {
                             //删除卡号和密码
-                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.Password);
-                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.CardNumber);
-                            callback(ErrorCode.SUCCESS.ToYKTResultCode());
+                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BACKUP_PSW);
+                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BACKUP_CARD);
+                            callback(ErrorCode.OK.ToYKTResultCode());
                         });
                     };
                     setFingerAction = (record, callback) =>
@@ -2430,12 +2430,12 @@ namespace Selnetix.YKT.Devices
                             nextAction();
                         }, () =>
                         {
-                            callback(ErrorCode.SUCCESS.ToYKTResultCode());
+                            callback(ErrorCode.OK.ToYKTResultCode());
                         });
                     };
                     setPwdorCardAction2 = (record, type, callback) =>
                     {
-                        BackupNumber num = (type == 0) ? BackupNumber.Password : BackupNumber.CardNumber;
+                        BackupNumber num = (type == 0) ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                         result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)num);
 
                         var errMsg = (ErrorCode)result;
@@ -2502,11 +2502,11 @@ namespace Selnetix.YKT.Devices
                     });
                     return;
                 }
-                resultAction(0, YKTResultCode.PersonnelError, true);
+                resultAction(0, YKTResultCode.ParamsError, true);
             }
             else
             {
-                resultAction(0, YKTResultCode.NetWorkError, true);
+                resultAction(0, YKTResultCode.DeviceOffline, true);
             }
         }
 
@@ -2535,10 +2535,10 @@ namespace Selnetix.YKT.Devices
                      }, () =>
                      {
                          //删除卡号和密码
-                         result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)BackupNumber.Password);
-                         result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)BackupNumber.CardNumber);
+                         result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)BackupNumber.BACKUP_PSW);
+                         result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)BackupNumber.BACKUP_CARD);
                          //回调
-                         callback(ErrorCode.SUCCESS.ToYKTResultCode());
+                         callback(ErrorCode.OK.ToYKTResultCode());
                      });
                  };
                 //删除人员的卡号和密码
@@ -2555,14 +2555,14 @@ namespace Selnetix.YKT.Devices
                      }, () =>
                      {
                          //回调
-                         callback(ErrorCode.SUCCESS.ToYKTResultCode());
+                         callback(ErrorCode.OK.ToYKTResultCode());
                      });
                  };
 
                 //删除人员的卡号或密码
                 Action<int, Action<YKTResultCode>> setPwdorCardAction2 = (type, callback) =>
                  {
-                     BackupNumber num = (type == 0) ? BackupNumber.Password : BackupNumber.CardNumber;
+                     BackupNumber num = (type == 0) ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                      result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)num);
 
                      var errMsg = (ErrorCode)result;
@@ -2628,7 +2628,7 @@ namespace Selnetix.YKT.Devices
                 }
                 return;
             }
-            resultAction(0, YKTResultCode.NetWorkError);
+            resultAction(0, YKTResultCode.DeviceOffline);
         }
 
         /// <summary>
@@ -2673,11 +2673,11 @@ namespace Selnetix.YKT.Devices
                     });
                     return;
                 }
-                resultAction(0, YKTResultCode.PersonnelError, true);
+                resultAction(0, YKTResultCode.ParamsError, true);
             }
             else
             {
-                resultAction(0, YKTResultCode.NetWorkError, true);
+                resultAction(0, YKTResultCode.DeviceOffline, true);
             }
         }
 
@@ -2702,7 +2702,7 @@ namespace Selnetix.YKT.Devices
             if (int.TryParse(strDevID, out int devID))
             {
                 ErrorCode errMsg = (ErrorCode)result;
-                if (errMsg != ErrorCode.SUCCESS)
+                if (errMsg != ErrorCode.OK)
                 {
                     Log.WriteLog($"导入通行记录文件失败 原因：{LanguageManager.GetString(errMsg)}");
                 }
@@ -2738,7 +2738,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(ResultCodeConverter.ToYKTResultCode(ErrorCode.ResultActionRefused), resultList);
+                resultAction(ResultCodeConverter.ToYKTResultCode(ErrorCode.INVALID_PARAM), resultList);
             }
         }
 
@@ -2757,7 +2757,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -2774,7 +2774,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.NetWorkError, string.Empty);
+                resultAction(YKTResultCode.DeviceOffline, string.Empty);
             }
         }
 

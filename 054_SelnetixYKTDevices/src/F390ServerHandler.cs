@@ -116,7 +116,7 @@ namespace Selnetix.YKT.Devices
 		{
 			get
 			{
-				return ObjectType.TsysDeviceCountsZwjF390C;
+				return ObjectType.F390;
 			}
 		}
 
@@ -155,11 +155,11 @@ namespace Selnetix.YKT.Devices
 			{
 				if ( !IsConnect )
 				{
-					return DeviceState.UnConnect;
+					return DeviceState.Offline;
 				}
 				else
 				{
-					return DeviceState.Connect;
+					return DeviceState.Online;
 				}
 			}
 		}
@@ -322,7 +322,7 @@ namespace Selnetix.YKT.Devices
 							{
 								CheckValidTime( dateTime );
 								DeviceStateInfo state = new DeviceStateInfo();
-								state.State = DeviceState.Connect;
+								state.State = DeviceState.Online;
 								StateInfo = state;
 								OnDoorState( new DeviceEventArgs( this ) );
 								StartKeepAliveTime();
@@ -331,7 +331,7 @@ namespace Selnetix.YKT.Devices
 							{
 								if ( StateInfo != null )
 								{
-									StateInfo.State = DeviceState.UnConnect;
+									StateInfo.State = DeviceState.Offline;
 								}
 								// On failure the handler disconnects and does not restart the
 								// timer. Keep-alive checks resume only after a later successful
@@ -361,7 +361,7 @@ namespace Selnetix.YKT.Devices
 						{
 							if ( StateInfo != null )
 							{
-								StateInfo.State = DeviceState.UnConnect;
+								StateInfo.State = DeviceState.Offline;
 							}
 						}
 						// When not connected, only the state is marked and the timer keeps
@@ -417,7 +417,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( DateTime.MinValue, YKTResultCode.NotConnectError );
+				resultAction( DateTime.MinValue, YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -432,7 +432,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError );
+				resultAction( YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -446,7 +446,7 @@ namespace Selnetix.YKT.Devices
 
 				int result = F370_390_SDK.FK_GetBellTime( AnHandleIndex, ref machinePrivilege, getBuffer );
 				ErrorCode code = ( ErrorCode ) result;
-				if ( code != ErrorCode.Q_OK )
+				if ( code != ErrorCode.OK )
 				{
 					Log.WriteLog( string.Format( "下载闹钟失败 原因：{0}", LanguageManager.GetString( code ) ) );
 				}
@@ -456,7 +456,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, getBuffer );
+				resultAction( YKTResultCode.DeviceOffline, getBuffer );
 			}
 		}
 
@@ -469,7 +469,7 @@ namespace Selnetix.YKT.Devices
 
 				int result = F370_390_SDK.FK_SetBellTime( AnHandleIndex, machinePrivilege, buffer );
 				ErrorCode code = ( ErrorCode ) result;
-				if ( code != ErrorCode.Q_OK )
+				if ( code != ErrorCode.OK )
 				{
 					Log.WriteLog( string.Format( "下载闹钟失败 原因：{0}", LanguageManager.GetString( code ) ) );
 				}
@@ -480,7 +480,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError );
+				resultAction( YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -499,34 +499,34 @@ namespace Selnetix.YKT.Devices
 						int count = 0;
 						switch ( tmpGetAmountType )
 						{
-							case GetAmountType.User_Count:
+							case GetAmountType.Admin:
 								result = F370_390_SDK.FK_GetDeviceStatus( AnHandleIndex, 1, ref count );
 								break;
-							case GetAmountType.Record_Count:
+							case GetAmountType.Personnel:
 								result = F370_390_SDK.FK_GetDeviceStatus( AnHandleIndex, 2, ref count );
 								break;
-							case GetAmountType.Random_Key_Count:
+							case GetAmountType.Finger:
 								result = F370_390_SDK.FK_GetDeviceStatus( AnHandleIndex, 3, ref count );
 								break;
-							case GetAmountType.Def_Fun_Key_Count:
+							case GetAmountType.Password:
 								result = F370_390_SDK.FK_GetDeviceStatus( AnHandleIndex, 4, ref count );
 								break;
-							case GetAmountType.FP_Count:
+							case GetAmountType.RegisterCard:
 								result = F370_390_SDK.FK_GetDeviceStatus( AnHandleIndex, 5, ref count );
 								break;
-							case GetAmountType.ManagePassword_Count:
+							case GetAmountType.UnreadNormalRecord:
 								result = F370_390_SDK.FK_GetDeviceStatus( AnHandleIndex, 7, ref count );
 								break;
-							case GetAmountType.Auxiliary_Count:
+							case GetAmountType.AllNormalRecord:
 								result = F370_390_SDK.FK_GetDeviceStatus( AnHandleIndex, 6, ref count );
 								break;
-							case GetAmountType.Record_Remain_Count:
+							case GetAmountType.Face:
 								result = F370_390_SDK.FK_GetDeviceStatus( AnHandleIndex, 8, ref count );
 								break;
-							case GetAmountType.FP_Remain_Count:
+							case GetAmountType.UnreadAdminRecord:
 								result = F370_390_SDK.FK_GetDeviceStatus( AnHandleIndex, 9, ref count );
 								break;
-							case GetAmountType.User_Remain_Count:
+							case GetAmountType.AllAdminRecord:
 								result = F370_390_SDK.FK_GetDeviceStatus( AnHandleIndex, 10, ref count );
 								break;
 							default:
@@ -587,10 +587,10 @@ namespace Selnetix.YKT.Devices
 				int machinePrivilege = 0;
 				byte[] pwdBuff = null;
 				int tmpValue = 0;
-				BackupNumber backupIndex = BackupNumber.Password;
+				BackupNumber backupIndex = BackupNumber.BACKUP_PSW;
 				if ( type != 0 )
 				{
-					backupIndex = BackupNumber.CardNo;
+					backupIndex = BackupNumber.BACKUP_CARD;
 				}
 				// The data buffer passed here is null, and resultAction is not called on this
 				// connected path.
@@ -598,7 +598,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, passwordBuffer );
+				resultAction( YKTResultCode.DeviceOffline, passwordBuffer );
 			}
 		}
 
@@ -610,7 +610,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError );
+				resultAction( YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -623,7 +623,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, fingerBuff );
+				resultAction( YKTResultCode.DeviceOffline, fingerBuff );
 			}
 		}
 
@@ -636,7 +636,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError );
+				resultAction( YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -650,7 +650,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, fingerBuffer );
+				resultAction( YKTResultCode.DeviceOffline, fingerBuffer );
 			}
 		}
 
@@ -663,7 +663,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError );
+				resultAction( YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -705,18 +705,18 @@ namespace Selnetix.YKT.Devices
 
 						switch ( ( BackupNumber ) readMark )
 						{
-							case BackupNumber.Password:
-								personnelDic[personnelId].Feature |= FeatureType.Password;
+							case BackupNumber.BACKUP_PSW:
+								personnelDic[personnelId].Feature |= FeatureType.Pwd;
 								break;
-							case BackupNumber.CardNo:
-								personnelDic[personnelId].Feature |= FeatureType.CardNo;
+							case BackupNumber.BACKUP_CARD:
+								personnelDic[personnelId].Feature |= FeatureType.IDCard;
 								break;
-							case BackupNumber.FaceFrequency:
+							case BackupNumber.BACKUP_Face:
 								personnelDic[personnelId].Feature |= FeatureType.Face;
 								personnelDic[personnelId].FaceCount += 1;
 								break;
 							default:
-								personnelDic[personnelId].Feature += ( int ) FeatureType.Finger;
+								personnelDic[personnelId].Feature += ( int ) FeatureType.Fingerprint;
 								personnelDic[personnelId].FingerCount += 1;
 								break;
 						}
@@ -728,7 +728,7 @@ namespace Selnetix.YKT.Devices
 					foreach ( var item in personnelDic )
 					{
 						name = string.Empty;
-						result = F370A_SDK.FK_GetUserName( AnHandleIndex, item.Key, ref name );
+						result = F370_390_SDK.FK_GetUserName( AnHandleIndex, item.Key, ref name );
 						if ( result == 1 )
 						{
 							item.Value.Name = name;
@@ -742,7 +742,7 @@ namespace Selnetix.YKT.Devices
 						if ( ( ( int ) item.Value.Feature & 1 ) == 1 )
 						{
 							pwdBuff = new byte[PWD_DATA_SIZE];
-							result = F370_390_SDK.FK_GetEnrollData( AnHandleIndex, item.Value.PersonnelID, ( int ) BackupNumber.Password, ref privilege, pwdBuff, ref tmpValue );
+							result = F370_390_SDK.FK_GetEnrollData( AnHandleIndex, item.Value.PersonnelID, ( int ) BackupNumber.BACKUP_PSW, ref privilege, pwdBuff, ref tmpValue );
 							if ( result == 1 )
 							{
 								item.Value.Password = ( uint ) tmpValue;
@@ -756,7 +756,7 @@ namespace Selnetix.YKT.Devices
 						if ( ( ( int ) item.Value.Feature & 2 ) == 2 )
 						{
 							cardBuff = new byte[PWD_DATA_SIZE];
-							result = F370_390_SDK.FK_GetEnrollData( AnHandleIndex, item.Value.PersonnelID, ( int ) BackupNumber.CardNo, ref privilege, cardBuff, ref tmpValue );
+							result = F370_390_SDK.FK_GetEnrollData( AnHandleIndex, item.Value.PersonnelID, ( int ) BackupNumber.BACKUP_CARD, ref privilege, cardBuff, ref tmpValue );
 							if ( result == 1 )
 							{
 								item.Value.CardNo = ( uint ) tmpValue;
@@ -778,7 +778,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, null, true );
+				resultAction( YKTResultCode.DeviceOffline, null, true );
 			}
 		}
 
@@ -791,7 +791,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, personnelName );
+				resultAction( YKTResultCode.DeviceOffline, personnelName );
 			}
 		}
 
@@ -856,7 +856,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, recordDic, true );
+				resultAction( YKTResultCode.DeviceOffline, recordDic, true );
 			}
 		}
 
@@ -869,7 +869,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, recordList );
+				resultAction( YKTResultCode.DeviceOffline, recordList );
 			}
 		}
 
@@ -881,7 +881,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError );
+				resultAction( YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -893,7 +893,7 @@ namespace Selnetix.YKT.Devices
 				var result = F370_390_SDK.FK_EmptyEnrollData( AnHandleIndex );
 				Msg0x00000002Handler();
 				ErrorCode code = ( ErrorCode ) result;
-				if ( code != ErrorCode.Q_OK )
+				if ( code != ErrorCode.OK )
 				{
 					Log.WriteLog( string.Format( "清除所有用户失败 原因：{0}", LanguageManager.GetString( code ) ) );
 				}
@@ -901,7 +901,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError );
+				resultAction( YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -913,7 +913,7 @@ namespace Selnetix.YKT.Devices
 				var result = F370_390_SDK.FK_EmptyGeneralLogData( AnHandleIndex );
 				Msg0x00000002Handler();
 				ErrorCode code = ( ErrorCode ) result;
-				if ( code != ErrorCode.Q_OK )
+				if ( code != ErrorCode.OK )
 				{
 					Log.WriteLog( string.Format( "清除所有记录失败 原因：{0}", LanguageManager.GetString( code ) ) );
 				}
@@ -921,7 +921,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError );
+				resultAction( YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -936,7 +936,7 @@ namespace Selnetix.YKT.Devices
 				// first call is reported.
 				F370_390_SDK.FK_SetDoorStatus( AnHandleIndex, 0 );
 				ErrorCode code = ( ErrorCode ) result;
-				if ( code != ErrorCode.Q_OK )
+				if ( code != ErrorCode.OK )
 				{
 					Log.WriteLog( string.Format( "执行门指令失败 动作：{0} 原因：{1}", state, LanguageManager.GetString( code ) ) );
 				}
@@ -944,7 +944,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError );
+				resultAction( YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -967,7 +967,7 @@ namespace Selnetix.YKT.Devices
 					// result code is recorded per index, and a failure does not stop the rest.
 					result = F370_390_SDK.FK_SetPassTime( AnHandleIndex, index, setBuffer, PASSTIME_SIZE );
 					code = ( ErrorCode ) result;
-					if ( code != ErrorCode.Q_OK )
+					if ( code != ErrorCode.OK )
 					{
 						Log.WriteLog( string.Format( "上传门禁时段失败 原因：{0}", LanguageManager.GetString( code ) ) );
 					}
@@ -1002,7 +1002,7 @@ namespace Selnetix.YKT.Devices
 					// record built from a zero-filled buffer. The method still reports OK.
 					result = F370_390_SDK.FK_GetPassTime( AnHandleIndex, timeInterValIndex, buffer, PASSTIME_SIZE );
 					code = ( ErrorCode ) result;
-					if ( code != ErrorCode.Q_OK )
+					if ( code != ErrorCode.OK )
 					{
 						Log.WriteLog( string.Format( "下载门禁时段失败 原因：{0}", LanguageManager.GetString( code ) ) );
 					}
@@ -1017,7 +1017,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, timeInterValDic );
+				resultAction( YKTResultCode.DeviceOffline, timeInterValDic );
 			}
 		}
 
@@ -1052,7 +1052,7 @@ namespace Selnetix.YKT.Devices
 								byte[] fingerBuffer = new byte[FP_DATA_SIZE];
 								result = F370_390_SDK.FK_GetEnrollData( AnHandleIndex, record.PersonnelID, fingerFrequency, ref apnMachinePrivilege, fingerBuffer, ref tmpValue );
 								ErrorCode code = ( ErrorCode ) result;
-								if ( code == ErrorCode.Q_OK )
+								if ( code == ErrorCode.OK )
 								{
 									if ( !record.FingerBuffer.ContainsKey( fingerFrequency ) )
 									{
@@ -1072,9 +1072,9 @@ namespace Selnetix.YKT.Devices
 					getFaceAction = ( record, callback ) =>
 					{
 						byte[] faceBuffer = new byte[FACE_DATA_SIZE];
-						result = F370_390_SDK.FK_GetEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.FaceFrequency, ref apnMachinePrivilege, faceBuffer, ref tmpValue );
+						result = F370_390_SDK.FK_GetEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_Face, ref apnMachinePrivilege, faceBuffer, ref tmpValue );
 						ErrorCode code = ( ErrorCode ) result;
-						if ( code == ErrorCode.Q_OK )
+						if ( code == ErrorCode.OK )
 						{
 							record.FaceBuffer = faceBuffer;
 						}
@@ -1088,9 +1088,9 @@ namespace Selnetix.YKT.Devices
 
 					Msg0x00000001Handler();
 					List<FeatureType> featureTypeList = new List<FeatureType>();
-					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.Finger ) == ( int ) FeatureType.Finger )
+					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.Fingerprint ) == ( int ) FeatureType.Fingerprint )
 					{
-						featureTypeList.Add( FeatureType.Finger );
+						featureTypeList.Add( FeatureType.Fingerprint );
 					}
 					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.Face ) == ( int ) FeatureType.Face )
 					{
@@ -1101,7 +1101,7 @@ namespace Selnetix.YKT.Devices
 						{
 							switch ( type )
 							{
-								case FeatureType.Finger:
+								case FeatureType.Fingerprint:
 									// The inner result code is ignored. Msg0x00000018Handler
 									// always reports OK once the loop finishes, and per-slot
 									// failures only show in the log.
@@ -1110,7 +1110,7 @@ namespace Selnetix.YKT.Devices
 								case FeatureType.Face:
 									// Face data is read only on the F370C face model. On other
 									// types the face step is skipped.
-									if ( Device.ObjectType == ObjectType.TsysDeviceCountsZwjF370CFace )
+									if ( Device.ObjectType == ObjectType.F370 )
 									{
 										getFaceAction( personnelObj, ( resultCode ) => { nextAction2(); } );
 									}
@@ -1131,12 +1131,12 @@ namespace Selnetix.YKT.Devices
 				}
 				else
 				{
-					resultAction( YKTResultCode.ParamNull, personnelObj );
+					resultAction( YKTResultCode.ParamsError, personnelObj );
 				}
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, personnelObj );
+				resultAction( YKTResultCode.DeviceOffline, personnelObj );
 			}
 		}
 
@@ -1164,7 +1164,7 @@ namespace Selnetix.YKT.Devices
 							result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, keyPair.Key );
 							result = F370_390_SDK.FK_PutEnrollData( AnHandleIndex, record.PersonnelID, keyPair.Key, ( int ) record.MachinePrivilege, keyPair.Value, tmpValue );
 							ErrorCode code = ( ErrorCode ) result;
-							if ( code == ErrorCode.Q_OK )
+							if ( code == ErrorCode.OK )
 							{
 								nextAction();
 							}
@@ -1179,16 +1179,16 @@ namespace Selnetix.YKT.Devices
 
 					setFaceAction = ( record, callback ) =>
 					{
-						result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.FaceFrequency );
+						result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_Face );
 						// The stored face is always deleted. A new one is uploaded only when the
 						// buffer holds more than one byte, so a 1-byte buffer acts as "remove
 						// face".
 						if ( record.FaceBuffer.Length > 1 )
 						{
-							result = F370_390_SDK.FK_PutEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.FaceFrequency, ( int ) record.MachinePrivilege,
+							result = F370_390_SDK.FK_PutEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_Face, ( int ) record.MachinePrivilege,
 								record.FaceBuffer, tmpValue );
 							ErrorCode code = ( ErrorCode ) result;
-							if ( code != ErrorCode.Q_OK )
+							if ( code != ErrorCode.OK )
 							{
 								Log.WriteLog( string.Format( "F370~390 上传人脸数据失败 人员登记ID：{0}  原因：{1}"
 									, record.PersonnelID, LanguageManager.GetString( ( ( ErrorCode ) result ).ToYKTResultCode() ) ) );
@@ -1203,7 +1203,7 @@ namespace Selnetix.YKT.Devices
 
 					setPwdorCardAction = ( record, type, callback ) =>
 					{
-						BackupNumber backupIndex = type == 0 ? BackupNumber.Password : BackupNumber.CardNo;
+						BackupNumber backupIndex = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
 						byte[] buff = type == 0 ? record.PasswordData : record.CardNoData;
 
 						result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) backupIndex );
@@ -1214,7 +1214,7 @@ namespace Selnetix.YKT.Devices
 							result = F370_390_SDK.FK_PutEnrollData( AnHandleIndex, record.PersonnelID, ( int ) backupIndex, ( int ) record.MachinePrivilege,
 								buff, tmpValue );
 							ErrorCode code = ( ErrorCode ) result;
-							if ( code != ErrorCode.Q_OK )
+							if ( code != ErrorCode.OK )
 							{
 								Log.WriteLog( string.Format( "F370~390 上传人员密码或卡号失败 登记ID：{0}  原因：{1}"
 									, record.PersonnelID, LanguageManager.GetString( ( ( ErrorCode ) result ).ToYKTResultCode() ) ) );
@@ -1229,21 +1229,21 @@ namespace Selnetix.YKT.Devices
 
 					Msg0x00000001Handler();
 					List<FeatureType> featureTypeList = new List<FeatureType>();
-					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.Finger ) == ( int ) FeatureType.Finger )
+					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.Fingerprint ) == ( int ) FeatureType.Fingerprint )
 					{
-						featureTypeList.Add( FeatureType.Finger );
+						featureTypeList.Add( FeatureType.Fingerprint );
 					}
 					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.Face ) == ( int ) FeatureType.Face )
 					{
 						featureTypeList.Add( FeatureType.Face );
 					}
-					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.Password ) == ( int ) FeatureType.Password )
+					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.Pwd ) == ( int ) FeatureType.Pwd )
 					{
-						featureTypeList.Add( FeatureType.Password );
+						featureTypeList.Add( FeatureType.Pwd );
 					}
-					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.CardNo ) == ( int ) FeatureType.CardNo )
+					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.IDCard ) == ( int ) FeatureType.IDCard )
 					{
-						featureTypeList.Add( FeatureType.CardNo );
+						featureTypeList.Add( FeatureType.IDCard );
 					}
 					CommFunction.AsynForeachList( personnelList, ( record, nextAction ) =>
 					{
@@ -1256,7 +1256,7 @@ namespace Selnetix.YKT.Devices
 							{
 								switch ( featureType )
 								{
-									case FeatureType.Finger:
+									case FeatureType.Fingerprint:
 										setFingerAction( record, resultCode =>
 										{
 											if ( resultCode.IsError() )
@@ -1267,7 +1267,7 @@ namespace Selnetix.YKT.Devices
 										} );
 										break;
 									case FeatureType.Face:
-										if ( Device.ObjectType == ObjectType.TsysDeviceCountsZwjF370CFace )
+										if ( Device.ObjectType == ObjectType.F370 )
 										{
 											setFaceAction( record, resultCode =>
 											{
@@ -1283,7 +1283,7 @@ namespace Selnetix.YKT.Devices
 											nextAction2();
 										}
 										break;
-									case FeatureType.CardNo:
+									case FeatureType.IDCard:
 										setPwdorCardAction( record, 1, resultCode =>
 										{
 											if ( resultCode.IsError() )
@@ -1293,7 +1293,7 @@ namespace Selnetix.YKT.Devices
 											nextAction2();
 										} );
 										break;
-									case FeatureType.Password:
+									case FeatureType.Pwd:
 										setPwdorCardAction( record, 0, resultCode =>
 										{
 											if ( resultCode.IsError() )
@@ -1311,7 +1311,7 @@ namespace Selnetix.YKT.Devices
 							{
 								// The name is written after all features of the person. Its result
 								// is not checked.
-								result = F370A_SDK.FK_SetUserName( AnHandleIndex, record.PersonnelID, record.Name );
+								result = F370_390_SDK.FK_SetUserName( AnHandleIndex, record.PersonnelID, record.Name );
 								resultAction( record.PersonnelID, resultCode2, false );
 								nextAction();
 							}
@@ -1328,12 +1328,12 @@ namespace Selnetix.YKT.Devices
 				}
 				else
 				{
-					resultAction( 0, YKTResultCode.ParamNull, true );
+					resultAction( 0, YKTResultCode.ParamsError, true );
 				}
 			}
 			else
 			{
-				resultAction( 0, YKTResultCode.NotConnectError, true );
+				resultAction( 0, YKTResultCode.DeviceOffline, true );
 			}
 		}
 
@@ -1363,7 +1363,7 @@ namespace Selnetix.YKT.Devices
 							result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, keyPair.Key );
 							result = F370_390_SDK.FK_PutEnrollData( AnHandleIndex, record.PersonnelID, keyPair.Key, ( int ) record.MachinePrivilege, keyPair.Value, tmpValue );
 							ErrorCode code = ( ErrorCode ) result;
-							if ( code == ErrorCode.Q_OK )
+							if ( code == ErrorCode.OK )
 							{
 								nextAction();
 							}
@@ -1378,13 +1378,13 @@ namespace Selnetix.YKT.Devices
 
 					setFaceAction = ( record, callback ) =>
 					{
-						result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.FaceFrequency );
+						result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_Face );
 						if ( record.FaceBuffer.Length > 1 )
 						{
-							result = F370_390_SDK.FK_PutEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.FaceFrequency, ( int ) record.MachinePrivilege,
+							result = F370_390_SDK.FK_PutEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_Face, ( int ) record.MachinePrivilege,
 								record.FaceBuffer, tmpValue );
 							ErrorCode code = ( ErrorCode ) result;
-							if ( code != ErrorCode.Q_OK )
+							if ( code != ErrorCode.OK )
 							{
 								Log.WriteLog( string.Format( "F370~390 上传人脸数据失败 人员登记ID：{0}  原因：{1}"
 									, record.PersonnelID, LanguageManager.GetString( ( ( ErrorCode ) result ).ToYKTResultCode() ) ) );
@@ -1399,7 +1399,7 @@ namespace Selnetix.YKT.Devices
 
 					setPwdorCardAction = ( record, type, callback ) =>
 					{
-						BackupNumber backupIndex = type == 0 ? BackupNumber.Password : BackupNumber.CardNo;
+						BackupNumber backupIndex = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
 						byte[] buff = type == 0 ? record.PasswordData : record.CardNoData;
 
 						result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) backupIndex );
@@ -1408,7 +1408,7 @@ namespace Selnetix.YKT.Devices
 							result = F370_390_SDK.FK_PutEnrollData( AnHandleIndex, record.PersonnelID, ( int ) backupIndex, ( int ) record.MachinePrivilege,
 									buff, tmpValue );
 							ErrorCode code = ( ErrorCode ) result;
-							if ( code != ErrorCode.Q_OK )
+							if ( code != ErrorCode.OK )
 							{
 								Log.WriteLog( string.Format( "F370~390 上传人员密码或卡号失败 登记ID：{0}  原因：{1}"
 									, record.PersonnelID, LanguageManager.GetString( ( ( ErrorCode ) result ).ToYKTResultCode() ) ) );
@@ -1425,21 +1425,21 @@ namespace Selnetix.YKT.Devices
 					Msg0x00000001Handler();
 					YKTResultCode resultCode2 = YKTResultCode.OK;
 					List<FeatureType> featureTypeList = new List<FeatureType>();
-					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.Finger ) == ( int ) FeatureType.Finger )
+					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.Fingerprint ) == ( int ) FeatureType.Fingerprint )
 					{
-						featureTypeList.Add( FeatureType.Finger );
+						featureTypeList.Add( FeatureType.Fingerprint );
 					}
 					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.Face ) == ( int ) FeatureType.Face )
 					{
 						featureTypeList.Add( FeatureType.Face );
 					}
-					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.Password ) == ( int ) FeatureType.Password )
+					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.Pwd ) == ( int ) FeatureType.Pwd )
 					{
-						featureTypeList.Add( FeatureType.Password );
+						featureTypeList.Add( FeatureType.Pwd );
 					}
-					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.CardNo ) == ( int ) FeatureType.CardNo )
+					if ( ( ( int ) m_FeatureType & ( int ) FeatureType.IDCard ) == ( int ) FeatureType.IDCard )
 					{
-						featureTypeList.Add( FeatureType.CardNo );
+						featureTypeList.Add( FeatureType.IDCard );
 					}
 					resultCode2 = YKTResultCode.OK;
 					CommFunction.AsynForeachList( featureTypeList,
@@ -1447,7 +1447,7 @@ namespace Selnetix.YKT.Devices
 						{
 							switch ( featureType )
 							{
-								case FeatureType.Finger:
+								case FeatureType.Fingerprint:
 									setFingerAction( personnel, resultCode =>
 									{
 										if ( resultCode.IsError() )
@@ -1458,7 +1458,7 @@ namespace Selnetix.YKT.Devices
 									} );
 									break;
 								case FeatureType.Face:
-									if ( Device.ObjectType == ObjectType.TsysDeviceCountsZwjF370CFace )
+									if ( Device.ObjectType == ObjectType.F370 )
 									{
 										setFaceAction( personnel, resultCode =>
 										{
@@ -1474,7 +1474,7 @@ namespace Selnetix.YKT.Devices
 										nextAction2();
 									}
 									break;
-								case FeatureType.CardNo:
+								case FeatureType.IDCard:
 									setPwdorCardAction( personnel, 1, resultCode =>
 									{
 										if ( resultCode.IsError() )
@@ -1484,7 +1484,7 @@ namespace Selnetix.YKT.Devices
 										nextAction2();
 									} );
 									break;
-								case FeatureType.Password:
+								case FeatureType.Pwd:
 									setPwdorCardAction( personnel, 0, resultCode =>
 									{
 										if ( resultCode.IsError() )
@@ -1502,7 +1502,7 @@ namespace Selnetix.YKT.Devices
 						{
 							// This single-person form sets the name and saves right after its
 							// features are written.
-							result = F370A_SDK.FK_SetUserName( AnHandleIndex, personnel.PersonnelID, personnel.Name );
+							result = F370_390_SDK.FK_SetUserName( AnHandleIndex, personnel.PersonnelID, personnel.Name );
 							result = F370_390_SDK.FK_SaveEnrollData( AnHandleIndex );
 							Msg0x00000002Handler();
 							resultAction( personnel.PersonnelID, resultCode2 );
@@ -1511,12 +1511,12 @@ namespace Selnetix.YKT.Devices
 				}
 				else
 				{
-					resultAction( 0, YKTResultCode.ParamNull );
+					resultAction( 0, YKTResultCode.ParamsError );
 				}
 			}
 			else
 			{
-				resultAction( 0, YKTResultCode.NotConnectError );
+				resultAction( 0, YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -1541,7 +1541,7 @@ namespace Selnetix.YKT.Devices
 					{
 						result = F370_390_SDK.FK_GetGroupPassTime( AnHandleIndex, timeIntervalGroupId, buffer, bufferSize );
 						ErrorCode code = ( ErrorCode ) result;
-						if ( code != ErrorCode.Q_OK )
+						if ( code != ErrorCode.OK )
 						{
 							Log.WriteLog( string.Format( "下载时间组失败 原因：{0}", LanguageManager.GetString( code ) ) );
 						}
@@ -1563,12 +1563,12 @@ namespace Selnetix.YKT.Devices
 				}
 				else
 				{
-					resultAction( YKTResultCode.ParamNull, groupRecordDic );
+					resultAction( YKTResultCode.ParamsError, groupRecordDic );
 				}
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, groupRecordDic );
+				resultAction( YKTResultCode.DeviceOffline, groupRecordDic );
 			}
 		}
 
@@ -1595,7 +1595,7 @@ namespace Selnetix.YKT.Devices
 
 						result = F370_390_SDK.FK_SetGroupPassTime( AnHandleIndex, item.Key, buffer, bufferSize );
 						ErrorCode code = ( ErrorCode ) result;
-						if ( code != ErrorCode.Q_OK )
+						if ( code != ErrorCode.OK )
 						{
 							Log.WriteLog( string.Format( "上传时间组失败 原因：{0}", LanguageManager.GetString( code ) ) );
 						}
@@ -1606,12 +1606,12 @@ namespace Selnetix.YKT.Devices
 				}
 				else
 				{
-					resultAction( YKTResultCode.ParamNull, groupRecordDic );
+					resultAction( YKTResultCode.ParamsError, groupRecordDic );
 				}
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, groupRecordDic );
+				resultAction( YKTResultCode.DeviceOffline, groupRecordDic );
 			}
 		}
 
@@ -1637,7 +1637,7 @@ namespace Selnetix.YKT.Devices
 						// user's group in groupID and the user's three time zones in the buffer.
 						result = F370_390_SDK.FK_GetUserPassTime( AnHandleIndex, timeIntervalGroupId, ref groupID, buffer, bufferSize );
 						ErrorCode code = ( ErrorCode ) result;
-						if ( code != ErrorCode.Q_OK )
+						if ( code != ErrorCode.OK )
 						{
 							Log.WriteLog( string.Format( "下载用户时间段失败 原因：{0}", LanguageManager.GetString( code ) ) );
 						}
@@ -1658,12 +1658,12 @@ namespace Selnetix.YKT.Devices
 				}
 				else
 				{
-					resultAction( YKTResultCode.ParamNull, groupRecordDic );
+					resultAction( YKTResultCode.ParamsError, groupRecordDic );
 				}
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, groupRecordDic );
+				resultAction( YKTResultCode.DeviceOffline, groupRecordDic );
 			}
 		}
 
@@ -1690,7 +1690,7 @@ namespace Selnetix.YKT.Devices
 
 						result = F370_390_SDK.FK_SetUserPassTime( AnHandleIndex, item.Key, item.Value.SelectedTimeIntervalGroup, buffer, bufferSize );
 						ErrorCode code = ( ErrorCode ) result;
-						if ( code != ErrorCode.Q_OK )
+						if ( code != ErrorCode.OK )
 						{
 							Log.WriteLog( string.Format( "上传用户时间段失败 原因：{0}", LanguageManager.GetString( code ) ) );
 						}
@@ -1701,12 +1701,12 @@ namespace Selnetix.YKT.Devices
 				}
 				else
 				{
-					resultAction( YKTResultCode.ParamNull, groupRecordDic );
+					resultAction( YKTResultCode.ParamsError, groupRecordDic );
 				}
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, groupRecordDic );
+				resultAction( YKTResultCode.DeviceOffline, groupRecordDic );
 			}
 		}
 
@@ -1726,7 +1726,7 @@ namespace Selnetix.YKT.Devices
 				Msg0x00000001Handler();
 				result = F370_390_SDK.FK_GetGroupMatch( AnHandleIndex, buffer, bufferSize );
 				ErrorCode code = ( ErrorCode ) result;
-				if ( code != ErrorCode.Q_OK )
+				if ( code != ErrorCode.OK )
 				{
 					Log.WriteLog( string.Format( "下载组合开门失败 原因：{0}", LanguageManager.GetString( code ) ) );
 				}
@@ -1760,7 +1760,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, groupRecordDic );
+				resultAction( YKTResultCode.DeviceOffline, groupRecordDic );
 			}
 		}
 
@@ -1782,7 +1782,7 @@ namespace Selnetix.YKT.Devices
 				Msg0x00000001Handler();
 				result = F370_390_SDK.FK_SetGroupMatch( AnHandleIndex, buffer, bufferSize );
 				ErrorCode code = ( ErrorCode ) result;
-				if ( code != ErrorCode.Q_OK )
+				if ( code != ErrorCode.OK )
 				{
 					Log.WriteLog( string.Format( "上传组合开门失败 原因：{0}", LanguageManager.GetString( code ) ) );
 				}
@@ -1812,7 +1812,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError );
+				resultAction( YKTResultCode.DeviceOffline );
 			}
 		}
 		/// <summary>
@@ -1829,7 +1829,7 @@ namespace Selnetix.YKT.Devices
 				Msg0x00000001Handler();
 				result = F370_390_SDK.FK_GetDeviceInfo( AnHandleIndex, ( int ) m_DeviceInfoIndex, ref tmpValue );
 				ErrorCode code = ( ErrorCode ) result;
-				if ( code != ErrorCode.Q_OK )
+				if ( code != ErrorCode.OK )
 				{
 					Log.WriteLog( string.Format( "获取系统参数失败 原因：{0}", LanguageManager.GetString( code ) ) );
 				}
@@ -1838,7 +1838,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, 0 );
+				resultAction( YKTResultCode.DeviceOffline, 0 );
 			}
 		}
 
@@ -1852,7 +1852,7 @@ namespace Selnetix.YKT.Devices
 				Msg0x00000001Handler();
 				var result = F370_390_SDK.FK_SetDeviceInfo( AnHandleIndex, ( int ) m_DeviceInfoIndex, tmpValue );
 				ErrorCode code = ( ErrorCode ) result;
-				if ( code != ErrorCode.Q_OK )
+				if ( code != ErrorCode.OK )
 				{
 					Log.WriteLog( string.Format( "设置系统参数失败 原因：{0}", LanguageManager.GetString( code ) ) );
 				}
@@ -1861,7 +1861,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError );
+				resultAction( YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -1881,7 +1881,7 @@ namespace Selnetix.YKT.Devices
 				Msg0x00000001Handler();
 				result = F370_390_SDK.FK_GetServerNetInfo( AnHandleIndex, ref ip, ref port, ref serverMode );
 				ErrorCode code = ( ErrorCode ) result;
-				if ( code != ErrorCode.Q_OK )
+				if ( code != ErrorCode.OK )
 				{
 					Log.WriteLog( string.Format( "获取服务器信息失败 原因：{0}", LanguageManager.GetString( code ) ) );
 				}
@@ -1890,7 +1890,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError, string.Empty, 0, 0 );
+				resultAction( YKTResultCode.DeviceOffline, string.Empty, 0, 0 );
 			}
 		}
 
@@ -1904,7 +1904,7 @@ namespace Selnetix.YKT.Devices
 				Msg0x00000001Handler();
 				var result = F370_390_SDK.FK_SetServerNetInfo( AnHandleIndex, ip, port, serverMode );
 				ErrorCode code = ( ErrorCode ) result;
-				if ( code != ErrorCode.Q_OK )
+				if ( code != ErrorCode.OK )
 				{
 					Log.WriteLog( string.Format( "设置服务器信息失败 原因：{0}", LanguageManager.GetString( code ) ) );
 				}
@@ -1913,7 +1913,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError );
+				resultAction( YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -1932,7 +1932,7 @@ namespace Selnetix.YKT.Devices
 			result = F370_390_SDK.FK_USBReadAllEnrollDataFromFile( AnHandleIndex, path );
 
 			ErrorCode code = ( ErrorCode ) result;
-			if ( code != ErrorCode.Q_OK )
+			if ( code != ErrorCode.OK )
 			{
 				Log.WriteLog( string.Format( "导入文件失败 原因：{0}", LanguageManager.GetString( code ) ) );
 			}
@@ -1963,7 +1963,7 @@ namespace Selnetix.YKT.Devices
 						personnel.Name = personnelName;
 						switch ( ( BackupNumber ) backupIndex )
 						{
-							case BackupNumber.Password:
+							case BackupNumber.BACKUP_PSW:
 								byte[] pwdBuff = new byte[PWD_DATA_SIZE];
 								Array.Copy( buffer, pwdBuff, PWD_DATA_SIZE );
 								personnel.Password = moorSwitchTime;
@@ -1994,9 +1994,9 @@ namespace Selnetix.YKT.Devices
 										}
 									}
 								}
-								personnel.Feature |= FeatureType.Password;
+								personnel.Feature |= FeatureType.Pwd;
 								break;
-							case BackupNumber.CardNo:
+							case BackupNumber.BACKUP_CARD:
 								byte[] cardBuff = new byte[PWD_DATA_SIZE];
 								Array.Copy( buffer, cardBuff, PWD_DATA_SIZE );
 								personnel.CardNo = moorSwitchTime;
@@ -2009,9 +2009,9 @@ namespace Selnetix.YKT.Devices
 										personnel.CardNo = uint.Parse( result12 );
 									}
 								}
-								personnel.Feature |= FeatureType.CardNo;
+								personnel.Feature |= FeatureType.IDCard;
 								break;
-							case BackupNumber.FaceFrequency:
+							case BackupNumber.BACKUP_Face:
 								// The whole read buffer is kept as the face data. A new buffer is
 								// allocated on each pass of the loop, so records do not share it.
 								personnel.FaceBuffer = buffer;
@@ -2032,7 +2032,7 @@ namespace Selnetix.YKT.Devices
 								}
 								personnel.FingerCount += 1;
 								personnel.FingerBuffer.Add( i, fingerBuff );
-								personnel.Feature += ( int ) FeatureType.Finger;
+								personnel.Feature += ( int ) FeatureType.Fingerprint;
 								break;
 						}
 						personnelDic.Add( personnelID, personnel );
@@ -2042,7 +2042,7 @@ namespace Selnetix.YKT.Devices
 						var personnel = personnelDic[personnelID];
 						switch ( ( BackupNumber ) backupIndex )
 						{
-							case BackupNumber.Password:
+							case BackupNumber.BACKUP_PSW:
 								byte[] pwdBuff = new byte[PWD_DATA_SIZE];
 								Array.Copy( buffer, pwdBuff, PWD_DATA_SIZE );
 								personnel.Password = moorSwitchTime;
@@ -2069,9 +2069,9 @@ namespace Selnetix.YKT.Devices
 									}
 								}
 								personnel.PasswordData = pwdBuff;
-								personnel.Feature |= FeatureType.Password;
+								personnel.Feature |= FeatureType.Pwd;
 								break;
-							case BackupNumber.CardNo:
+							case BackupNumber.BACKUP_CARD:
 								byte[] cardBuff = new byte[PWD_DATA_SIZE];
 								Array.Copy( buffer, cardBuff, PWD_DATA_SIZE );
 								personnel.CardNo = moorSwitchTime;
@@ -2084,9 +2084,9 @@ namespace Selnetix.YKT.Devices
 										personnel.CardNo = uint.Parse( result12 );
 									}
 								}
-								personnel.Feature |= FeatureType.CardNo;
+								personnel.Feature |= FeatureType.IDCard;
 								break;
-							case BackupNumber.FaceFrequency:
+							case BackupNumber.BACKUP_Face:
 								personnel.FaceBuffer = buffer;
 								personnel.Feature |= FeatureType.Face;
 								break;
@@ -2103,7 +2103,7 @@ namespace Selnetix.YKT.Devices
 								}
 								personnel.FingerCount += 1;
 								personnel.FingerBuffer.Add( i, fingerBuff );
-								personnel.Feature += ( int ) FeatureType.Finger;
+								personnel.Feature += ( int ) FeatureType.Fingerprint;
 								break;
 						}
 					}
@@ -2140,7 +2140,7 @@ namespace Selnetix.YKT.Devices
 					 {
 						 result = F370_390_SDK.FK_USBSetOneEnrollData( AnHandleIndex, record.PersonnelID, keyPair.Key, ( int ) record.MachinePrivilege, keyPair.Value, ( int ) record.Password, record.IsUse ? 1 : 0, record.Name );
 						 ErrorCode code = ( ErrorCode ) result;
-						 if ( code == ErrorCode.Q_OK )
+						 if ( code == ErrorCode.OK )
 						 {
 							 nextAction();
 						 }
@@ -2159,13 +2159,13 @@ namespace Selnetix.YKT.Devices
 					 {
 						 record.Name = new string( ' ', 256 );
 					 }
-					 result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.FaceFrequency );
+					 result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_Face );
 					 if ( record.FaceBuffer.Length > 1 )
 					 {
-						 result = F370_390_SDK.FK_USBSetOneEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.FaceFrequency, ( int ) record.MachinePrivilege,
+						 result = F370_390_SDK.FK_USBSetOneEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_Face, ( int ) record.MachinePrivilege,
 							 record.FaceBuffer, ( int ) record.Password, record.IsUse ? 1 : 0, record.Name );
 						 ErrorCode code = ( ErrorCode ) result;
-						 if ( code != ErrorCode.Q_OK )
+						 if ( code != ErrorCode.OK )
 						 {
 							 Log.WriteLog( string.Format( "F370~390 上传人脸数据失败 人员登记ID：{0}  原因：{1}"
 								 , record.PersonnelID, LanguageManager.GetString( ( ( ErrorCode ) result ).ToYKTResultCode() ) ) );
@@ -2184,7 +2184,7 @@ namespace Selnetix.YKT.Devices
 					 {
 						 record.Name = new string( ' ', 256 );
 					 }
-					 BackupNumber backupIndex = type == 0 ? BackupNumber.Password : BackupNumber.CardNo;
+					 BackupNumber backupIndex = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
 					 byte[] buff = type == 0 ? record.PasswordData : record.CardNoData;
 
 					 if ( buff.Length > 1 )
@@ -2192,7 +2192,7 @@ namespace Selnetix.YKT.Devices
 						 result = F370_390_SDK.FK_USBSetOneEnrollData( AnHandleIndex, record.PersonnelID, ( int ) backupIndex, ( int ) record.MachinePrivilege,
 							   buff, ( int ) record.Password, record.IsUse ? 1 : 0, record.Name );
 						 ErrorCode code = ( ErrorCode ) result;
-						 if ( code != ErrorCode.Q_OK )
+						 if ( code != ErrorCode.OK )
 						 {
 							 Log.WriteLog( string.Format( "F370~390 上传人员密码或卡号失败 登记ID：{0}  原因：{1}"
 								 , record.PersonnelID, LanguageManager.GetString( ( ( ErrorCode ) result ).ToYKTResultCode() ) ) );
@@ -2212,28 +2212,28 @@ namespace Selnetix.YKT.Devices
 					YKTResultCode resultCode2 = YKTResultCode.OK;
 
 					List<FeatureType> featureTypeList = new List<FeatureType>();
-					if ( ( ( int ) record.Feature & ( int ) FeatureType.Finger ) == ( int ) FeatureType.Finger )
+					if ( ( ( int ) record.Feature & ( int ) FeatureType.Fingerprint ) == ( int ) FeatureType.Fingerprint )
 					{
-						featureTypeList.Add( FeatureType.Finger );
+						featureTypeList.Add( FeatureType.Fingerprint );
 					}
 					if ( ( ( int ) record.Feature & ( int ) FeatureType.Face ) == ( int ) FeatureType.Face )
 					{
 						featureTypeList.Add( FeatureType.Face );
 					}
-					if ( ( ( int ) record.Feature & ( int ) FeatureType.Password ) == ( int ) FeatureType.Password )
+					if ( ( ( int ) record.Feature & ( int ) FeatureType.Pwd ) == ( int ) FeatureType.Pwd )
 					{
-						featureTypeList.Add( FeatureType.Password );
+						featureTypeList.Add( FeatureType.Pwd );
 					}
-					if ( ( ( int ) record.Feature & ( int ) FeatureType.CardNo ) == ( int ) FeatureType.CardNo )
+					if ( ( ( int ) record.Feature & ( int ) FeatureType.IDCard ) == ( int ) FeatureType.IDCard )
 					{
-						featureTypeList.Add( FeatureType.CardNo );
+						featureTypeList.Add( FeatureType.IDCard );
 					}
 					CommFunction.AsynForeachList( featureTypeList,
 						( featureType, nextAction2 ) =>
 						{
 							switch ( featureType )
 							{
-								case FeatureType.Finger:
+								case FeatureType.Fingerprint:
 									setFingerAction( record, resultCode =>
 									{
 										if ( resultCode.IsError() )
@@ -2253,7 +2253,7 @@ namespace Selnetix.YKT.Devices
 										nextAction2();
 									} );
 									break;
-								case FeatureType.CardNo:
+								case FeatureType.IDCard:
 									setPwdorCardAction( record, 1, resultCode =>
 									{
 										if ( resultCode.IsError() )
@@ -2263,7 +2263,7 @@ namespace Selnetix.YKT.Devices
 										nextAction2();
 									} );
 									break;
-								case FeatureType.Password:
+								case FeatureType.Pwd:
 									setPwdorCardAction( record, 0, resultCode =>
 									{
 										if ( resultCode.IsError() )
@@ -2292,7 +2292,7 @@ namespace Selnetix.YKT.Devices
 					// failure is logged, but the method still reports OK.
 					result = F370_390_SDK.FK_USBWriteAllEnrollDataToFile( AnHandleIndex, path );
 					ErrorCode code1 = ( ErrorCode ) result;
-					if ( code1 != ErrorCode.Q_OK )
+					if ( code1 != ErrorCode.OK )
 					{
 						Log.WriteLog( string.Format( "F370~390 导出人员信息文件失败  原因：{0}"
 								   , LanguageManager.GetString( ( ( ErrorCode ) result ).ToYKTResultCode() ) ) );
@@ -2306,7 +2306,7 @@ namespace Selnetix.YKT.Devices
 			else
 			{
 				Msg0x00000002Handler();
-				resultAction( YKTResultCode.NotConnectError, resultDic );
+				resultAction( YKTResultCode.DeviceOffline, resultDic );
 			}
 
 		}
@@ -2323,7 +2323,7 @@ namespace Selnetix.YKT.Devices
 				var result = F370_390_SDK.FK_ClearKeeperData( AnHandleIndex );
 				Msg0x00000002Handler();
 				ErrorCode code = ( ErrorCode ) result;
-				if ( code != ErrorCode.Q_OK )
+				if ( code != ErrorCode.OK )
 				{
 					Log.WriteLog( string.Format( "清除所有用户与出入记录失败 原因：{0}", LanguageManager.GetString( code ) ) );
 				}
@@ -2331,7 +2331,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( YKTResultCode.NotConnectError );
+				resultAction( YKTResultCode.DeviceOffline );
 			}
 		}
 
@@ -2367,15 +2367,15 @@ namespace Selnetix.YKT.Devices
 							nextAction();
 						}, ( ) =>
 						{
-							result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.Password );
-							result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.CardNo );
-							if ( Device.ObjectType == ObjectType.TsysDeviceCountsZwjF370CFace )
+							result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_PSW );
+							result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_CARD );
+							if ( Device.ObjectType == ObjectType.F370 )
 							{
-								result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.FaceFrequency );
+								result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_Face );
 							}
 							// Deleting everything always reports OK, whatever the individual
 							// deletes returned.
-							callback( ( ( ErrorCode ) ErrorCode.Q_OK ).ToYKTResultCode() );
+							callback( ( ( ErrorCode ) ErrorCode.OK ).ToYKTResultCode() );
 						} );
 					};
 
@@ -2391,19 +2391,19 @@ namespace Selnetix.YKT.Devices
 							nextAction();
 						}, ( ) =>
 						{
-							callback( ( ( ErrorCode ) ErrorCode.Q_OK ).ToYKTResultCode() );
+							callback( ( ( ErrorCode ) ErrorCode.OK ).ToYKTResultCode() );
 						} );
 					};
 
 					setFaceAction = ( record, callback ) =>
 					{
-						result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.FaceFrequency );
+						result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_Face );
 						callback( ( ( ErrorCode ) result ).ToYKTResultCode() );
 					};
 
 					setPwdorCardAction = ( record, type, callback ) =>
 					{
-						BackupNumber backupIndex = type == 0 ? BackupNumber.Password : BackupNumber.CardNo;
+						BackupNumber backupIndex = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
 						result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) backupIndex );
 						callback( ( ( ErrorCode ) result ).ToYKTResultCode() );
 					};
@@ -2464,7 +2464,7 @@ namespace Selnetix.YKT.Devices
 								} );
 								break;
 							case 4:
-								if ( Device.ObjectType == ObjectType.TsysDeviceCountsZwjF370CFace )
+								if ( Device.ObjectType == ObjectType.F370 )
 								{
 									setFaceAction( record,
 										resultCode =>
@@ -2495,12 +2495,12 @@ namespace Selnetix.YKT.Devices
 				}
 				else
 				{
-					resultAction( 0, YKTResultCode.ParamNull, true );
+					resultAction( 0, YKTResultCode.ParamsError, true );
 				}
 			}
 			else
 			{
-				resultAction( 0, YKTResultCode.NotConnectError, true );
+				resultAction( 0, YKTResultCode.DeviceOffline, true );
 			}
 		}
 
@@ -2522,15 +2522,15 @@ namespace Selnetix.YKT.Devices
 						nextAction();
 					}, ( ) =>
 					{
-						result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, machinePersonnelID, ( int ) BackupNumber.Password );
-						result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, machinePersonnelID, ( int ) BackupNumber.CardNo );
+						result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, machinePersonnelID, ( int ) BackupNumber.BACKUP_PSW );
+						result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, machinePersonnelID, ( int ) BackupNumber.BACKUP_CARD );
 						// Unlike the list form, this also deletes the face on the F390C face type.
-						if ( Device.ObjectType == ObjectType.TsysDeviceCountsZwjF370CFace
-							|| Device.ObjectType == ObjectType.TsysDeviceCountsYKTF390CFace )
+						if ( Device.ObjectType == ObjectType.F370
+							|| Device.ObjectType == ObjectType.F390 )
 						{
-							result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, machinePersonnelID, ( int ) BackupNumber.FaceFrequency );
+							result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, machinePersonnelID, ( int ) BackupNumber.BACKUP_Face );
 						}
-						callback( ( ( ErrorCode ) ErrorCode.Q_OK ).ToYKTResultCode() );
+						callback( ( ( ErrorCode ) ErrorCode.OK ).ToYKTResultCode() );
 					} );
 				};
 
@@ -2547,14 +2547,14 @@ namespace Selnetix.YKT.Devices
 						nextAction();
 					}, ( ) =>
 					{
-						callback( ( ( ErrorCode ) ErrorCode.Q_OK ).ToYKTResultCode() );
+						callback( ( ( ErrorCode ) ErrorCode.OK ).ToYKTResultCode() );
 					} );
 				};
 
 				Action<Action<YKTResultCode>> setFaceAction = ( callback ) =>
 				{
 					int result;
-					result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, machinePersonnelID, ( int ) BackupNumber.FaceFrequency );
+					result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, machinePersonnelID, ( int ) BackupNumber.BACKUP_Face );
 					ErrorCode code = ( ErrorCode ) result;
 					callback( ( ( ErrorCode ) result ).ToYKTResultCode() );
 				};
@@ -2562,7 +2562,7 @@ namespace Selnetix.YKT.Devices
 				Action<int, Action<YKTResultCode>> setPwdorCardAction = ( type, callback ) =>
 				{
 					int result;
-					BackupNumber backupIndex = type == 0 ? BackupNumber.Password : BackupNumber.CardNo;
+					BackupNumber backupIndex = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
 					result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, machinePersonnelID, ( int ) backupIndex );
 					ErrorCode code = ( ErrorCode ) result;
 					callback( ( ( ErrorCode ) result ).ToYKTResultCode() );
@@ -2632,7 +2632,7 @@ namespace Selnetix.YKT.Devices
 						} );
 						break;
 					case 4:
-						if ( Device.ObjectType == ObjectType.TsysDeviceCountsZwjF370CFace )
+						if ( Device.ObjectType == ObjectType.F370 )
 						{
 							setFaceAction( ( resultCode ) =>
 							{
@@ -2662,7 +2662,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( 0, YKTResultCode.NotConnectError );
+				resultAction( 0, YKTResultCode.DeviceOffline );
 			}
 		}
 		#endregion
@@ -2686,7 +2686,7 @@ namespace Selnetix.YKT.Devices
 					{
 						// Sets the machine privilege field of each listed user to the same
 						// m_PersonnelNumber.
-						result = F370_390_SDK.FK_ModifyPrivilege( AnHandleIndex, record.PersonnelID, ( int ) MachinePrivilegeIndex.MPI_MachinePrivilege, m_PersonnelNumber );
+						result = F370_390_SDK.FK_ModifyPrivilege( AnHandleIndex, record.PersonnelID, 0, m_PersonnelNumber );
 						ErrorCode code = ( ErrorCode ) ( int ) result;
 						callback( code.ToYKTResultCode() );
 					};
@@ -2713,12 +2713,12 @@ namespace Selnetix.YKT.Devices
 				}
 				else
 				{
-					resultAction( 0, YKTResultCode.ParamNull, true );
+					resultAction( 0, YKTResultCode.ParamsError, true );
 				}
 			}
 			else
 			{
-				resultAction( 0, YKTResultCode.NotConnectError, true );
+				resultAction( 0, YKTResultCode.DeviceOffline, true );
 			}
 		}
 
@@ -2748,7 +2748,7 @@ namespace Selnetix.YKT.Devices
 			if ( int.TryParse( firstTwo, out machineID ) )
 			{
 				ErrorCode code = ( ErrorCode ) result;
-				if ( code != ErrorCode.Q_OK )
+				if ( code != ErrorCode.OK )
 				{
 					Log.WriteLog( string.Format( "导入通行记录文件失败 原因：{0}", LanguageManager.GetString( code ) ) );
 				}
@@ -2757,12 +2757,12 @@ namespace Selnetix.YKT.Devices
 					while ( true )
 					{
 						result = F370_390_SDK.FK_GetGeneralLogData( AnHandleIndex, ref personnelId, ref mode, ref inOutMode, ref dTime );
-						if ( result != ( int ) ErrorCode.Q_OK )
+						if ( result != ( int ) ErrorCode.OK )
 						{
 							// "No row" marks the end of the log, not an error.
-							if ( result == ( int ) ErrorCode.Q_ERROR_DATABASE_NOTROW )
+							if ( result == ( int ) ErrorCode.DATAARRAY_END )
 							{
-								result = ( int ) ErrorCode.Q_OK;
+								result = ( int ) ErrorCode.OK;
 							}
 							break;
 						}
@@ -2778,7 +2778,7 @@ namespace Selnetix.YKT.Devices
 			}
 			else
 			{
-				resultAction( ( ( ErrorCode ) ( ( int ) ErrorCode.Q_ERROR_NO_MATCH_HEAD ) ).ToYKTResultCode(), records );
+				resultAction( ( ( ErrorCode ) ( ( int ) ErrorCode.INVALID_PARAM ) ).ToYKTResultCode(), records );
 			}
 		}
 

@@ -301,7 +301,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(DateTime.MinValue, YKTResultCode.UnConnectDevice);
+                resultAction(DateTime.MinValue, YKTResultCode.DeviceOffline);
             }
         }
 
@@ -323,7 +323,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -343,7 +343,7 @@ namespace Selnetix.YKT.Devices
 
                 int result = F392SDK.FK_GetBellTime(AnHandleIndex, ref BuffCount, buffer);
                 var er = (ErrorCode)result;
-                if (er != ErrorCode.Success)
+                if (er != ErrorCode.OK)
                 {
                     Log.WriteLog(string.Format("下载闹钟失败 原因：{0}", LanguageManager.GetString(er)));
                 }
@@ -352,7 +352,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, buffer);
+                resultAction(YKTResultCode.DeviceOffline, buffer);
             }
         }
 
@@ -370,7 +370,7 @@ namespace Selnetix.YKT.Devices
                 Msg0x00000001Handler();
                 int result = F392SDK.FK_SetBellTime(AnHandleIndex, BuffCount, buffer);
                 var er = (ErrorCode)result;
-                if (er != ErrorCode.Success)
+                if (er != ErrorCode.OK)
                 {
                     Log.WriteLog(string.Format("下载闹钟失败 原因：{0}", LanguageManager.GetString(er)));
                 }
@@ -379,7 +379,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -401,52 +401,52 @@ namespace Selnetix.YKT.Devices
                         Int32 tmpValue = 0;
                         switch (tmpGetAmountType)
                         {
-                            case GetAmountType.StaffNumber:
+                            case GetAmountType.Admin:
                                 {
                                     count = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 1, ref tmpValue);
                                 }
                                 break;
-                            case GetAmountType.StaffAmount:
+                            case GetAmountType.Personnel:
                                 {
                                     count = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 2, ref tmpValue);
                                 }
                                 break;
-                            case GetAmountType.AttendanceCount:
+                            case GetAmountType.Finger:
                                 {
                                     count = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 3, ref tmpValue);
                                 }
                                 break;
-                            case GetAmountType.AdminCount:
+                            case GetAmountType.Password:
                                 {
                                     count = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 4, ref tmpValue);
                                 }
                                 break;
-                            case GetAmountType.DeleteUserDataCount:
+                            case GetAmountType.RegisterCard:
                                 {
                                     count = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 5, ref tmpValue);
                                 }
                                 break;
-                            case GetAmountType.TimeZoneNumber:
+                            case GetAmountType.UnreadNormalRecord:
                                 {
                                     count = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 7, ref tmpValue);
                                 }
                                 break;
-                            case GetAmountType.OpenStateCount:
+                            case GetAmountType.AllNormalRecord:
                                 {
                                     count = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 6, ref tmpValue);
                                 }
                                 break;
-                            case GetAmountType.LockCount:
+                            case GetAmountType.Face:
                                 {
                                     count = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 8, ref tmpValue);
                                 }
                                 break;
-                            case GetAmountType.HelpWeekAndHolidayCount:
+                            case GetAmountType.UnreadAdminRecord:
                                 {
                                     count = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 9, ref tmpValue);
                                 }
                                 break;
-                            case GetAmountType.FaceCountNumber:
+                            case GetAmountType.AllAdminRecord:
                                 {
                                     count = F392SDK.FK_GetDeviceStatus(AnHandleIndex, 10, ref tmpValue);
                                 }
@@ -520,12 +520,12 @@ namespace Selnetix.YKT.Devices
                 var buff = new byte[30];
 
                 var apnMachinPrivilege = 0;
-                var backupNumber = type == 0 ? BackupNumber.EMPTY_PASSWORD : BackupNumber.EMPTY_CARD;
+                var backupNumber = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                 var result = F392SDK.FK_GetEnrollData(AnHandleIndex, (int)MachineNum, (int)backupNumber, ref apnMachinPrivilege, buff, ref tmpValue);
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, buffer);
+                resultAction(YKTResultCode.DeviceOffline, buffer);
             }
         }
 
@@ -542,7 +542,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
 
         }
@@ -561,7 +561,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, buffer);
+                resultAction(YKTResultCode.DeviceOffline, buffer);
             }
 
         }
@@ -579,7 +579,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -597,7 +597,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, fingerBufferDic);
+                resultAction(YKTResultCode.DeviceOffline, fingerBufferDic);
             }
         }
 
@@ -615,7 +615,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
 
         }
@@ -663,22 +663,22 @@ namespace Selnetix.YKT.Devices
                             switch ((BackupNumber)backupNumber)
                             {
                                 //密码
-                                case BackupNumber.EMPTY_PASSWORD:
-                                    dic[enrollNumber].Feature |= FeatureType.Password;
+                                case BackupNumber.BACKUP_PSW:
+                                    dic[enrollNumber].Feature |= FeatureType.Pwd;
                                     break;
                                 // 卡号
-                                case BackupNumber.EMPTY_CARD:
-                                    dic[enrollNumber].Feature |= FeatureType.CardNumber;
+                                case BackupNumber.BACKUP_CARD:
+                                    dic[enrollNumber].Feature |= FeatureType.IDCard;
                                     break;
                                 // 人脸
-                                case BackupNumber.EMPTY_FACE:
+                                case BackupNumber.BACKUP_Face:
                                     dic[enrollNumber].Feature |= FeatureType.Face;
                                     dic[enrollNumber].FaceCount += 1;
                                     break;
-                                case BackupNumber.EMPTY_PALM0:
-                                case BackupNumber.EMPTY_PALM1:
-                                case BackupNumber.EMPTY_PALM2:
-                                case BackupNumber.EMPTY_PALM3:
+                                case BackupNumber.BACKUP_PALMVEIN_0:
+                                case BackupNumber.BACKUP_PALMVEIN_1:
+                                case BackupNumber.BACKUP_PALMVEIN_2:
+                                case BackupNumber.BACKUP_PALMVEIN_3:
                                     dic[enrollNumber].Feature |= FeatureType.Palmvein;
                                     dic[enrollNumber].PalmveinCount += 1;
                                     break;
@@ -735,12 +735,12 @@ namespace Selnetix.YKT.Devices
                         }
 
                         //密码
-                        if ((item.Value.Feature & FeatureType.Password) == FeatureType.Password)
+                        if ((item.Value.Feature & FeatureType.Pwd) == FeatureType.Pwd)
                         {
                             // A 40-byte buffer holds the password or card data. The raw bytes are
                             // kept even when the text does not parse as a uint.
                             var buffer = new byte[40];
-                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (int)BackupNumber.EMPTY_PASSWORD, ref apnMachinePrivilege, (byte[])buffer, ref tmpValue);
+                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (int)BackupNumber.BACKUP_PSW, ref apnMachinePrivilege, (byte[])buffer, ref tmpValue);
                             if (result == 1)
                             {
                                 var str = showCardorPasswd(buffer);
@@ -761,10 +761,10 @@ namespace Selnetix.YKT.Devices
                         }
 
                         //卡号
-                        if ((item.Value.Feature & FeatureType.CardNumber) == FeatureType.CardNumber)
+                        if ((item.Value.Feature & FeatureType.IDCard) == FeatureType.IDCard)
                         {
                             var buffer = new byte[40];
-                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (int)BackupNumber.EMPTY_CARD, ref apnMachinePrivilege, (byte[])buffer, ref tmpValue);
+                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (int)BackupNumber.BACKUP_CARD, ref apnMachinePrivilege, (byte[])buffer, ref tmpValue);
                             if (result == 1)
                             {
                                 var str = showCardorPasswd(buffer);
@@ -786,12 +786,12 @@ namespace Selnetix.YKT.Devices
                         // Each person is reported with isLast = false as soon as their name, door
                         // info, password and card are read. The final call passes null with isLast
                         // = true.
-                        resultAction(YKTResultCode.Success, item.Value, false);
+                        resultAction(YKTResultCode.OK, item.Value, false);
                         nextAction();
                     }, () =>
                     {
                         Msg0x00000002Handler();
-                        resultAction(YKTResultCode.Success, null, true);
+                        resultAction(YKTResultCode.OK, null, true);
                     });
 
 
@@ -801,13 +801,13 @@ namespace Selnetix.YKT.Devices
                     // If the user list cannot be loaded, it is still reported as Success with no
                     // records.
                     Msg0x00000002Handler();
-                    resultAction(YKTResultCode.Success, null, true);
+                    resultAction(YKTResultCode.OK, null, true);
                 }
             }
 
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, null, true);
+                resultAction(YKTResultCode.DeviceOffline, null, true);
             }
 
 
@@ -828,7 +828,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, strCardNo);
+                resultAction(YKTResultCode.DeviceOffline, strCardNo);
             }
         }
 
@@ -865,23 +865,23 @@ namespace Selnetix.YKT.Devices
                             item.CreateTime = dtTime;
                             // Some device verify modes are folded into other enum values. Any code
                             // that VerifyMode does not define is reported as Password.
-                            if (nVerifyMode == (Int32)VerifyMode.CardAndFingerprint)
+                            if (nVerifyMode == (Int32)VerifyMode.LOG_FPVERIFY2)
                             {
-                                item.VerifyMode = VerifyMode.NcrAndFingerprint;
+                                item.VerifyMode = VerifyMode.LOG_FPVERIFY;
                             }
-                            else if (nVerifyMode == (Int32)VerifyMode.MultiCardAndFingerPrint)
+                            else if (nVerifyMode == (Int32)VerifyMode.LOG_FACEVERIFYV2)
                             {
-                                item.VerifyMode = VerifyMode.Fingerprint;
+                                item.VerifyMode = VerifyMode.LOG_FACEVERIFY;
                             }
-                            else if (nVerifyMode == (Int32)VerifyMode.MultiVerify)
+                            else if (nVerifyMode == (Int32)VerifyMode.FP_FC)
                             {
-                                item.VerifyMode = VerifyMode.Multivalued;
+                                item.VerifyMode = VerifyMode.LOG_FACEVERIFY;
                             }
                             else
                             {
                                 if (!Enum.IsDefined(typeof(VerifyMode), nVerifyMode))
                                 {
-                                    item.VerifyMode = VerifyMode.Password;
+                                    item.VerifyMode = VerifyMode.LOG_PASSVERIFY;
                                 }
                             }
                             if (!resultDic.ContainsKey(item.PersonnelID))
@@ -897,7 +897,7 @@ namespace Selnetix.YKT.Devices
                             // has to copy what it needs inside the callback.
                             if (nCount == 50)
                             {
-                                resultAction(YKTResultCode.Success, resultDic, false);
+                                resultAction(YKTResultCode.OK, resultDic, false);
                                 resultDic.Clear();
                                 nCount = 0;
                             }
@@ -905,22 +905,22 @@ namespace Selnetix.YKT.Devices
                     }
                     Msg0x00000002Handler();
                     // The last partial batch, which may be empty, is sent with isLast = true.
-                    resultAction(YKTResultCode.Success, resultDic,  true);
+                    resultAction(YKTResultCode.OK, resultDic,  true);
                 }
                 else
                 {
                     Msg0x00000002Handler();
                     // An empty log is reported as success instead of NoFoundData.
-                    if (result == (int)ErrorCode.NoFoundData)
+                    if (result == (int)ErrorCode.DATAARRAY_END)
                     {
-                        result = (int)ErrorCode.Success;
+                        result = (int)ErrorCode.OK;
                     }
                     resultAction(ResultCodeConverter.ToYKTResultCode((ErrorCode)result), resultDic,  true);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, resultDic,  true);
+                resultAction(YKTResultCode.DeviceOffline, resultDic,  true);
             }
         }
 
@@ -936,7 +936,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, resultList);
+                resultAction(YKTResultCode.DeviceOffline, resultList);
             }
 
         }
@@ -952,7 +952,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -968,7 +968,7 @@ namespace Selnetix.YKT.Devices
                 var result = F392SDK.FK_EmptyEnrollData(AnHandleIndex);
                 Msg0x00000002Handler();
                 var er = (ErrorCode)result;
-                if (er != ErrorCode.Success)
+                if (er != ErrorCode.OK)
                 {
                     Log.WriteLog(string.Format("清除所有用户失败 原因：{0}", LanguageManager.GetString(er)));
                 }
@@ -976,7 +976,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
 
         }
@@ -995,7 +995,7 @@ namespace Selnetix.YKT.Devices
                 var result = F392SDK.FK_EmptyGeneralLogData(AnHandleIndex);
                 Msg0x00000002Handler();
                 var er = (ErrorCode)result;
-                if (er != ErrorCode.Success)
+                if (er != ErrorCode.OK)
                 {
                     Log.WriteLog(string.Format("清除所有记录失败 原因：{0}", LanguageManager.GetString(er)));
                 }
@@ -1003,7 +1003,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
 
         }
@@ -1024,7 +1024,7 @@ namespace Selnetix.YKT.Devices
                 // ignored, and only the first call's result is reported.
                 F392SDK.FK_SetDoorStatus(AnHandleIndex, 0);
                 var er = (ErrorCode)result;
-                if (er != ErrorCode.Success)
+                if (er != ErrorCode.OK)
                 {
                     Log.WriteLog(string.Format("执行门指令失败 动作：{0} 原因：{1}", state, LanguageManager.GetString(er)));
                 }
@@ -1032,7 +1032,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -1055,7 +1055,7 @@ namespace Selnetix.YKT.Devices
                     var buff = item.Value.Convert(item.Key).Write();
                     result = F392SDK.FK_HS_SetTimeZone(AnHandleIndex, buff);
                     var er = (ErrorCode)result;
-                    if (er != ErrorCode.Success)
+                    if (er != ErrorCode.OK)
                     {
                         Log.WriteLog(string.Format("上传门禁时段失败 原因：{0}", LanguageManager.GetString(er)));
                     }
@@ -1098,7 +1098,7 @@ namespace Selnetix.YKT.Devices
                     // the slots that come back, so it is read only after this call.
                     result = F392SDK.FK_HS_GetTimeZone(AnHandleIndex, byTemp);
                     var er = (ErrorCode)result;
-                    if (er != ErrorCode.Success)
+                    if (er != ErrorCode.OK)
                     {
                         Log.WriteLog(string.Format("下载门禁时段失败 原因：{0}", LanguageManager.GetString(er)));
                     }
@@ -1108,15 +1108,15 @@ namespace Selnetix.YKT.Devices
                     timeInterVal.Read(byTemp, ref intTmp);
                     // One zero-length interval is appended after the device slots are read, before
                     // conversion.
-                    timeInterVal.Items.Add(new TimeInterval(TimeSpan.Zero, TimeSpan.Zero));
+                    timeInterVal.Items.Add(new Selnetix.F370_390.SDK.TimeInterval(TimeSpan.Zero, TimeSpan.Zero));
                     dic.Add(index, timeInterVal.Convert());
                 }
                 Msg0x00000002Handler();
-                resultAction(YKTResultCode.Success, dic);
+                resultAction(YKTResultCode.OK, dic);
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, dic);
+                resultAction(YKTResultCode.DeviceOffline, dic);
             }
         }
 
@@ -1153,7 +1153,7 @@ namespace Selnetix.YKT.Devices
                             var apnMachinePrivilege = 0;                                // 机器对人员的权限
                             var result = F392SDK.FK_GetEnrollData(AnHandleIndex, record.PersonnelID, fingerFrequency, ref apnMachinePrivilege, buffer, ref tmpValue);
                             var er = (ErrorCode)result;
-                            if (er == ErrorCode.Success)
+                            if (er == ErrorCode.OK)
                             {
                                 if (!record.FingerBuffer.ContainsKey(fingerFrequency))
                                 {
@@ -1170,7 +1170,7 @@ namespace Selnetix.YKT.Devices
                             }
                         }, () =>
                         {
-                            callback(YKTResultCode.Success);
+                            callback(YKTResultCode.OK);
                         });
                     });
 
@@ -1178,9 +1178,9 @@ namespace Selnetix.YKT.Devices
                     {
                         var buffer = new byte[20080];            // 指针指向登记人脸内存
                         var apnMachinePrivilege = 0;             // 机器对人员的权限
-                        var result = F392SDK.FK_GetEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.EMPTY_FACE, ref apnMachinePrivilege, buffer, ref tmpValue);
+                        var result = F392SDK.FK_GetEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BACKUP_Face, ref apnMachinePrivilege, buffer, ref tmpValue);
                         var er = (ErrorCode)result;
-                        if (er == ErrorCode.Success)
+                        if (er == ErrorCode.OK)
                         {
                             record.FaceBuffer = buffer;
                         }
@@ -1194,8 +1194,8 @@ namespace Selnetix.YKT.Devices
                     getPalmveinAction = new Action<DevToPersonnelRecord, Action<YKTResultCode>>((record, callback) =>
                     {
                         List<int> tmpPalmveinList = new List<int>();
-                        tmpPalmveinList.Add((Int32)BackupNumber.EMPTY_PALM0);
-                        tmpPalmveinList.Add((Int32)BackupNumber.EMPTY_PALM1);
+                        tmpPalmveinList.Add((Int32)BackupNumber.BACKUP_PALMVEIN_0);
+                        tmpPalmveinList.Add((Int32)BackupNumber.BACKUP_PALMVEIN_1);
 
                         CommFunction.AsynForeachList<Int32>(tmpPalmveinList, (palmvein, nextAction) =>
                         {
@@ -1203,7 +1203,7 @@ namespace Selnetix.YKT.Devices
                             var apnMachinePrivilege = 0;        //引用的机器对人员的权限
                             var result = F392SDK.FK_GetEnrollData(AnHandleIndex, record.PersonnelID, palmvein, ref apnMachinePrivilege, buffer, ref tmpValue);
                             var er = (ErrorCode)result;
-                            if (er == ErrorCode.Success)
+                            if (er == ErrorCode.OK)
                             {
                                 // If a slot already holds a buffer, it is kept and the new read is
                                 // dropped.
@@ -1220,7 +1220,7 @@ namespace Selnetix.YKT.Devices
                             }
                         }, () =>
                         {
-                            callback(YKTResultCode.Success);
+                            callback(YKTResultCode.OK);
                         });
                     });
 
@@ -1273,18 +1273,18 @@ namespace Selnetix.YKT.Devices
                     }, () =>
                     {
                         Msg0x00000002Handler();
-                        resultAction(YKTResultCode.Success, personnelObj);
+                        resultAction(YKTResultCode.OK, personnelObj);
                     });
                 }
                 else
                 {
-                    resultAction(YKTResultCode.ParamError, personnelObj);
+                    resultAction(YKTResultCode.ParamsError, personnelObj);
                 }
 
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, personnelObj);
+                resultAction(YKTResultCode.DeviceOffline, personnelObj);
             }
         }
 
@@ -1317,7 +1317,7 @@ namespace Selnetix.YKT.Devices
                             result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, item.Key);
                             result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, item.Key, (Int32)record.MachinePrivilege, item.Value, tmpValue);
                             var er = (ErrorCode)result;
-                            if (er == ErrorCode.Success)
+                            if (er == ErrorCode.OK)
                             {
                                 nextAction();
                             }
@@ -1328,20 +1328,20 @@ namespace Selnetix.YKT.Devices
                             }
                         }, () =>
                         {
-                            callback(YKTResultCode.Success);
+                            callback(YKTResultCode.OK);
                         });
                     });
 
                     setFaceAction = new Action<DevToPersonnelRecord, Action<YKTResultCode>>((record, callback) =>
                     {
-                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.EMPTY_FACE);
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face);
                         // A face buffer of length 0 or 1 counts as no face. The existing face is
                         // still deleted, and success is reported.
                         if (record.FaceBuffer.Length > 1)
                         {
-                            result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.EMPTY_FACE, (Int32)record.MachinePrivilege, record.FaceBuffer, tmpValue);
+                            result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face, (Int32)record.MachinePrivilege, record.FaceBuffer, tmpValue);
                             var er = (ErrorCode)result;
-                            if (er != ErrorCode.Success)
+                            if (er != ErrorCode.OK)
                             {
                                 Log.WriteLog(string.Format("F392 上传人脸数据失败 人员登记ID：{0}  原因：{1}", record.PersonnelID, LanguageManager.GetString(ResultCodeConverter.ToYKTResultCode(er))));
                             }
@@ -1349,13 +1349,13 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            callback(YKTResultCode.Success);
+                            callback(YKTResultCode.OK);
                         }
                     });
 
                     setPwdorCardAction = new Action<DevToPersonnelRecord, Int32, Action<YKTResultCode>>((record, type, callback) =>
                     {
-                        var backupNumber = type == 0 ? BackupNumber.EMPTY_PASSWORD : BackupNumber.EMPTY_CARD;
+                        var backupNumber = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                         var pwdOrCardBuffer = type == 0 ? record.PasswordData : record.CardNoData;
                         result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)backupNumber);
                         // Password or card data of length 0 or 1 means none to send. The old entry
@@ -1387,7 +1387,7 @@ namespace Selnetix.YKT.Devices
                                 }
                             }
                             var er = (ErrorCode)result;
-                            if (er != ErrorCode.Success)
+                            if (er != ErrorCode.OK)
                             {
                                 Log.WriteLog(string.Format("F392 上传人员密码或卡号失败 登记ID：{0}  原因：{1}", record.PersonnelID, LanguageManager.GetString(ResultCodeConverter.ToYKTResultCode(er))));
                             }
@@ -1395,7 +1395,7 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            callback(YKTResultCode.Success);
+                            callback(YKTResultCode.OK);
                         }
                     });
 
@@ -1406,7 +1406,7 @@ namespace Selnetix.YKT.Devices
                             result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, item.Key);
                             result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, item.Key, (Int32)record.MachinePrivilege, item.Value, tmpValue);
                             var er = (ErrorCode)result;
-                            if (er == ErrorCode.Success)
+                            if (er == ErrorCode.OK)
                             {
                                 nextAction();
                             }
@@ -1417,7 +1417,7 @@ namespace Selnetix.YKT.Devices
                             }
                         }, () =>
                         {
-                            callback(YKTResultCode.Success);
+                            callback(YKTResultCode.OK);
                         });
                     });
 
@@ -1427,7 +1427,7 @@ namespace Selnetix.YKT.Devices
                         // re-enabled, and the final report goes out with isLast = true.
                         result = F392SDK.FK_SaveEnrollData(AnHandleIndex);
                         Msg0x00000002Handler();
-                        resultAction(0, YKTResultCode.Success, true);
+                        resultAction(0, YKTResultCode.OK, true);
                     });
 
                     Msg0x00000001Handler();
@@ -1445,14 +1445,14 @@ namespace Selnetix.YKT.Devices
                         tmpFeatureTypeList.Add(FeatureType.Face);
                     }
                     //密码
-                    if ((m_FeatureType & FeatureType.Password) == FeatureType.Password)
+                    if ((m_FeatureType & FeatureType.Pwd) == FeatureType.Pwd)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.Password);
+                        tmpFeatureTypeList.Add(FeatureType.Pwd);
                     }
                     //卡号
-                    if ((m_FeatureType & FeatureType.CardNumber) == FeatureType.CardNumber)
+                    if ((m_FeatureType & FeatureType.IDCard) == FeatureType.IDCard)
                     {
-                        tmpFeatureTypeList.Add(FeatureType.CardNumber);
+                        tmpFeatureTypeList.Add(FeatureType.IDCard);
                     }
                     //掌纹
                     if ((m_FeatureType & FeatureType.Palmvein) == FeatureType.Palmvein)
@@ -1464,7 +1464,7 @@ namespace Selnetix.YKT.Devices
                     {
                         // resultCode2 keeps the last error among this person's features. It starts
                         // as Success.
-                        YKTResultCode resultCode2 = YKTResultCode.Success;
+                        YKTResultCode resultCode2 = YKTResultCode.OK;
                         CommFunction.AsynForeachList<FeatureType>(tmpFeatureTypeList, (featureType, nextAction2) =>
                         {
                             switch (featureType)
@@ -1489,7 +1489,7 @@ namespace Selnetix.YKT.Devices
                                         nextAction2();
                                     });
                                     break;
-                                case FeatureType.CardNumber:
+                                case FeatureType.IDCard:
                                     setPwdorCardAction(record, 1, (resultCode) =>
                                     {
                                         if (YKTResultCodeHelper.IsError(resultCode))
@@ -1499,7 +1499,7 @@ namespace Selnetix.YKT.Devices
                                         nextAction2();
                                     });
                                     break;
-                                case FeatureType.Password:
+                                case FeatureType.Pwd:
                                     setPwdorCardAction(record, 0, (resultCode) =>
                                     {
                                         if (YKTResultCodeHelper.IsError(resultCode))
@@ -1566,13 +1566,13 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(0, YKTResultCode.ParamError, true);
+                    resultAction(0, YKTResultCode.ParamsError, true);
                 }
 
             }
             else
             {
-                resultAction(0, YKTResultCode.UnConnectDevice, true);
+                resultAction(0, YKTResultCode.DeviceOffline, true);
             }
         }
 
@@ -1595,7 +1595,7 @@ namespace Selnetix.YKT.Devices
                             result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, item.Key);
                             result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, item.Key, (Int32)record.MachinePrivilege, item.Value, tmpValue);
                             var er = (ErrorCode)result;
-                            if (er == ErrorCode.Success)
+                            if (er == ErrorCode.OK)
                             {
                                 nextAction();
                             }
@@ -1606,18 +1606,18 @@ namespace Selnetix.YKT.Devices
                             }
                         }, () =>
                         {
-                            callback(YKTResultCode.Success);
+                            callback(YKTResultCode.OK);
                         });
                     });
 
                     setFaceAction = new Action<DevToPersonnelRecord, Action<YKTResultCode>>((record, callback) =>
                     {
-                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.EMPTY_FACE);
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face);
                         if (record.FaceBuffer.Length > 1)
                         {
-                            result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.EMPTY_FACE, (Int32)record.MachinePrivilege, record.FaceBuffer, tmpValue);
+                            result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face, (Int32)record.MachinePrivilege, record.FaceBuffer, tmpValue);
                             var er = (ErrorCode)result;
-                            if (er != ErrorCode.Success)
+                            if (er != ErrorCode.OK)
                             {
                                 Log.WriteLog(string.Format("F392 上传人脸数据失败 人员登记ID：{0}  原因：{1}", record.PersonnelID, LanguageManager.GetString(ResultCodeConverter.ToYKTResultCode(er))));
                             }
@@ -1625,13 +1625,13 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            callback(YKTResultCode.Success);
+                            callback(YKTResultCode.OK);
                         }
                     });
 
                     setPwdorCardAction = new Action<DevToPersonnelRecord, Int32, Action<YKTResultCode>>((record, type, callback) =>
                     {
-                        var backupNumber = type == 0 ? BackupNumber.EMPTY_PASSWORD : BackupNumber.EMPTY_CARD;
+                        var backupNumber = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                         var pwdOrCardBuffer = type == 0 ? record.PasswordData : record.CardNoData;
                         result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)backupNumber);
                         if (pwdOrCardBuffer.Length > 1)
@@ -1658,7 +1658,7 @@ namespace Selnetix.YKT.Devices
                                 }
                             }
                             var er = (ErrorCode)result;
-                            if (er != ErrorCode.Success)
+                            if (er != ErrorCode.OK)
                             {
                                 Log.WriteLog(string.Format("F392 上传人员密码或卡号失败 登记ID：{0}  原因：{1}", record.PersonnelID, LanguageManager.GetString(ResultCodeConverter.ToYKTResultCode(er))));
                             }
@@ -1666,7 +1666,7 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            callback(YKTResultCode.Success);
+                            callback(YKTResultCode.OK);
                         }
                     });
 
@@ -1677,7 +1677,7 @@ namespace Selnetix.YKT.Devices
                             result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, item.Key);
                             result = F392SDK.FK_PutEnrollData(AnHandleIndex, record.PersonnelID, item.Key, (Int32)record.MachinePrivilege, item.Value, tmpValue);
                             var er = (ErrorCode)result;
-                            if (er == ErrorCode.Success)
+                            if (er == ErrorCode.OK)
                             {
                                 nextAction();
                             }
@@ -1688,7 +1688,7 @@ namespace Selnetix.YKT.Devices
                             }
                         }, () =>
                         {
-                            callback(YKTResultCode.Success);
+                            callback(YKTResultCode.OK);
                         });
                     });
 
@@ -1707,21 +1707,21 @@ namespace Selnetix.YKT.Devices
                         resultList.Add(FeatureType.Face);
                     }
                     //密码
-                    if ((m_FeatureType & FeatureType.Password) == FeatureType.Password)
+                    if ((m_FeatureType & FeatureType.Pwd) == FeatureType.Pwd)
                     {
-                        resultList.Add(FeatureType.Password);
+                        resultList.Add(FeatureType.Pwd);
                     }
                     //卡号
-                    if ((m_FeatureType & FeatureType.CardNumber) == FeatureType.CardNumber)
+                    if ((m_FeatureType & FeatureType.IDCard) == FeatureType.IDCard)
                     {
-                        resultList.Add(FeatureType.CardNumber);
+                        resultList.Add(FeatureType.IDCard);
                     }
                     //掌纹
                     if ((m_FeatureType & FeatureType.Palmvein) == FeatureType.Palmvein)
                     {
                         resultList.Add(FeatureType.Palmvein);
                     }
-                    YKTResultCode resultCode2 = YKTResultCode.Success;
+                    YKTResultCode resultCode2 = YKTResultCode.OK;
                     CommFunction.AsynForeachList<FeatureType>(resultList, (featureType, nextAction2) =>
                     {
                         switch (featureType)
@@ -1749,7 +1749,7 @@ namespace Selnetix.YKT.Devices
                                 });
 
                                 break;
-                            case FeatureType.CardNumber:
+                            case FeatureType.IDCard:
                                 setPwdorCardAction(personnel, 1, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -1760,7 +1760,7 @@ namespace Selnetix.YKT.Devices
                                 });
 
                                 break;
-                            case FeatureType.Password:
+                            case FeatureType.Pwd:
 
                                 setPwdorCardAction(personnel, 0, (resultCode) =>
                                 {
@@ -1828,13 +1828,13 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction(0, YKTResultCode.ParamError);
+                    resultAction(0, YKTResultCode.ParamsError);
                 }
 
             }
             else
             {
-                resultAction(0, YKTResultCode.UnConnectDevice);
+                resultAction(0, YKTResultCode.DeviceOffline);
             }
         }
 
@@ -1861,7 +1861,7 @@ namespace Selnetix.YKT.Devices
                     {
                         result = F392SDK.FK_GetGroupPassTime(AnHandleIndex, item, buffer, iLength);
                         var er = (ErrorCode)result;
-                        if (er != ErrorCode.Success)
+                        if (er != ErrorCode.OK)
                         {
                             Log.WriteLog(string.Format("下载时间组失败 原因：{0}", LanguageManager.GetString(er)));
                         }
@@ -1878,16 +1878,16 @@ namespace Selnetix.YKT.Devices
                         }
                     }
                     Msg0x00000002Handler();
-                    resultAction(YKTResultCode.Success, resultDic);
+                    resultAction(YKTResultCode.OK, resultDic);
                 }
                 else
                 {
-                    resultAction(YKTResultCode.ParamError, resultDic);
+                    resultAction(YKTResultCode.ParamsError, resultDic);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
             }
         }
 
@@ -1915,23 +1915,23 @@ namespace Selnetix.YKT.Devices
                         buffer[2] = (byte)item.Value.SelectedTimeInterval3;
                         result = F392SDK.FK_SetGroupPassTime(AnHandleIndex, item.Key, buffer, iLength);
                         var er = (ErrorCode)result;
-                        if (er != ErrorCode.Success)
+                        if (er != ErrorCode.OK)
                         {
                             Log.WriteLog(string.Format("上传时间组失败 原因：{0}", LanguageManager.GetString(er)));
                         }
                         resultDic.Add(item.Key, ResultCodeConverter.ToYKTResultCode(er));
                     }
                     Msg0x00000002Handler();
-                    resultAction(YKTResultCode.Success, resultDic);
+                    resultAction(YKTResultCode.OK, resultDic);
                 }
                 else
                 {
-                    resultAction(YKTResultCode.ParamError, resultDic);
+                    resultAction(YKTResultCode.ParamsError, resultDic);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
             }
         }
 
@@ -1957,7 +1957,7 @@ namespace Selnetix.YKT.Devices
 
                         result = F392SDK.FK_GetUserPassTime(AnHandleIndex, item, ref tmpValue, buffer, iLength);
                         var er = (ErrorCode)result;
-                        if (er != ErrorCode.Success)
+                        if (er != ErrorCode.OK)
                         {
                             Log.WriteLog(string.Format("下载用户时间段失败 原因：{0}", LanguageManager.GetString(er)));
                         }
@@ -1974,16 +1974,16 @@ namespace Selnetix.YKT.Devices
                     }
 
                     Msg0x00000002Handler();
-                    resultAction(YKTResultCode.Success, resultDic);
+                    resultAction(YKTResultCode.OK, resultDic);
                 }
                 else
                 {
-                    resultAction(YKTResultCode.ParamError, resultDic);
+                    resultAction(YKTResultCode.ParamsError, resultDic);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
             }
 
 
@@ -2012,7 +2012,7 @@ namespace Selnetix.YKT.Devices
                         buffer[2] = (byte)item.Value.SelectedTimeInterval3;
                         result = F392SDK.FK_SetUserPassTime(AnHandleIndex, item.Key, item.Value.SelectedTimeIntervalGroup, buffer, iLength);
                         var er = (ErrorCode)result;
-                        if (er != ErrorCode.Success)
+                        if (er != ErrorCode.OK)
                         {
                             Log.WriteLog(string.Format("上传用户时间段失败 原因：{0}", LanguageManager.GetString(er)));
                         }
@@ -2020,16 +2020,16 @@ namespace Selnetix.YKT.Devices
                     }
 
                     Msg0x00000002Handler();
-                    resultAction(YKTResultCode.Success, resultDic);
+                    resultAction(YKTResultCode.OK, resultDic);
                 }
                 else
                 {
-                    resultAction(YKTResultCode.ParamError, resultDic);
+                    resultAction(YKTResultCode.ParamsError, resultDic);
                 }
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
             }
         }
 
@@ -2049,7 +2049,7 @@ namespace Selnetix.YKT.Devices
                 Msg0x00000001Handler();
                 result = F392SDK.FK_GetGroupMatch(AnHandleIndex, buffer, iLength);
                 var er = (ErrorCode)result;
-                if (er != ErrorCode.Success)
+                if (er != ErrorCode.OK)
                 {
                     Log.WriteLog(string.Format("下载组合开门失败 原因：{0}", LanguageManager.GetString(er)));
                 }
@@ -2078,11 +2078,11 @@ namespace Selnetix.YKT.Devices
                     }
                 }
                 Msg0x00000002Handler();
-                resultAction(YKTResultCode.Success, resultDic);
+                resultAction(YKTResultCode.OK, resultDic);
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, resultDic);
+                resultAction(YKTResultCode.DeviceOffline, resultDic);
             }
         }
 
@@ -2106,7 +2106,7 @@ namespace Selnetix.YKT.Devices
                 Msg0x00000001Handler();
                 result = F392SDK.FK_SetGroupMatch(AnHandleIndex, buffer, iLength);
                 var er = (ErrorCode)result;
-                if (er != ErrorCode.Success)
+                if (er != ErrorCode.OK)
                 {
                     Log.WriteLog(string.Format("上传组合开门失败 原因：{0}", LanguageManager.GetString(er)));
                 }
@@ -2136,7 +2136,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -2154,7 +2154,7 @@ namespace Selnetix.YKT.Devices
                 Msg0x00000001Handler();
                 result = F392SDK.FK_GetDeviceInfo(this.AnHandleIndex, (int)m_DeviceInfoIndex, ref tmpValue);
                 var er = (ErrorCode)result;
-                if (er != ErrorCode.Success)
+                if (er != ErrorCode.OK)
                 {
                     Log.WriteLog(string.Format("获取系统参数失败 原因：{0}", LanguageManager.GetString(er)));
                 }
@@ -2163,7 +2163,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, tmpValue);
+                resultAction(YKTResultCode.DeviceOffline, tmpValue);
             }
         }
 
@@ -2180,7 +2180,7 @@ namespace Selnetix.YKT.Devices
                 Msg0x00000001Handler();
                 var result = F392SDK.FK_SetDeviceInfo(AnHandleIndex, (int)m_DeviceInfoIndex, tmpValue);
                 var er = (ErrorCode)result;
-                if (er != ErrorCode.Success)
+                if (er != ErrorCode.OK)
                 {
                     Log.WriteLog(string.Format("设置系统参数失败 原因：{0}", LanguageManager.GetString(er)));
                 }
@@ -2189,7 +2189,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -2213,7 +2213,7 @@ namespace Selnetix.YKT.Devices
                 // same builder.
                 result = F392SDK.FK_HS_ExecJsonCmd(AnHandleIndex, ref sendStr);
                 var er = (ErrorCode)result;
-                if (er != ErrorCode.Success)
+                if (er != ErrorCode.OK)
                 {
                     Log.WriteLog(string.Format("获取服务器信息失败 原因：{0}", LanguageManager.GetString(er)));
                 }
@@ -2230,7 +2230,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, ip, port, serverMode);
+                resultAction(YKTResultCode.DeviceOffline, ip, port, serverMode);
             }
         }
 
@@ -2256,7 +2256,7 @@ namespace Selnetix.YKT.Devices
                 sendStr.Append(jsonStr);
                 result = F392SDK.FK_HS_ExecJsonCmd(AnHandleIndex, ref sendStr);
                 var er = (ErrorCode)result;
-                if (er != ErrorCode.Success)
+                if (er != ErrorCode.OK)
                 {
                     Log.WriteLog(string.Format("设置服务器信息失败 原因：{0}", LanguageManager.GetString(er)));
                 }
@@ -2265,7 +2265,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -2287,7 +2287,7 @@ namespace Selnetix.YKT.Devices
 
             result = F392SDK.FK_USBReadAllEnrollDataFromFile(AnHandleIndex, path);
             var er = (ErrorCode)result;
-            if (er != ErrorCode.Success)
+            if (er != ErrorCode.OK)
             {
                 Log.WriteLog(string.Format("导入文件失败 原因：{0}", LanguageManager.GetString(er)));
             }
@@ -2314,7 +2314,7 @@ namespace Selnetix.YKT.Devices
                         item.Name = name;
                         switch ((BackupNumber)backupNumber)
                         {
-                            case BackupNumber.EMPTY_PASSWORD:
+                            case BackupNumber.BACKUP_PSW:
                                 var data = new byte[40];
                                 // Only the first 40 bytes of the 20080-byte read buffer are kept
                                 // for a password or card.
@@ -2345,9 +2345,9 @@ namespace Selnetix.YKT.Devices
                                         }
                                     }
                                 }
-                                item.Feature |= FeatureType.Password;
+                                item.Feature |= FeatureType.Pwd;
                                 break;
-                            case BackupNumber.EMPTY_CARD:
+                            case BackupNumber.BACKUP_CARD:
                                 data = new byte[40];
                                 Array.Copy(buffer, data, 40);
                                 item.CardNo = tmpPwd;
@@ -2362,19 +2362,19 @@ namespace Selnetix.YKT.Devices
                                         item.CardNo = uint.Parse(str);
                                     }
                                 }
-                                item.Feature |= FeatureType.CardNumber;
+                                item.Feature |= FeatureType.IDCard;
                                 break;
                             // 指纹
-                            case BackupNumber.EMPTY_FINGER0:
-                            case BackupNumber.EMPTY_FINGER1:
-                            case BackupNumber.EMPTY_FINGER2:
-                            case BackupNumber.EMPTY_FINGER3:
-                            case BackupNumber.EMPTY_FINGER4:
-                            case BackupNumber.EMPTY_FINGER5:
-                            case BackupNumber.EMPTY_FINGER6:
-                            case BackupNumber.EMPTY_FINGER7:
-                            case BackupNumber.EMPTY_FINGER8:
-                            case BackupNumber.EMPTY_FINGER9:
+                            case BackupNumber.BACKUP_FP_0:
+                            case BackupNumber.BACKUP_FP_1:
+                            case BackupNumber.BACKUP_FP_2:
+                            case BackupNumber.BACKUP_FP_3:
+                            case BackupNumber.BACKUP_FP_4:
+                            case BackupNumber.BACKUP_FP_5:
+                            case BackupNumber.BACKUP_FP_6:
+                            case BackupNumber.BACKUP_FP_7:
+                            case BackupNumber.BACKUP_FP_8:
+                            case BackupNumber.BACKUP_FP_9:
                                 data = new byte[FP_DATA_SIZE];
                                 Array.Copy(buffer, data, FP_DATA_SIZE);
                                 var index = 0;
@@ -2396,7 +2396,7 @@ namespace Selnetix.YKT.Devices
                         DevToPersonnelRecord item = resultDic[enrollNumber];
                         switch ((BackupNumber)backupNumber)
                         {
-                            case BackupNumber.EMPTY_PASSWORD:
+                            case BackupNumber.BACKUP_PSW:
                                 var data = new byte[40];
                                 Array.Copy(buffer, data, 40);
                                 item.Password = tmpPwd;
@@ -2423,9 +2423,9 @@ namespace Selnetix.YKT.Devices
                                         }
                                     }
                                 }
-                                item.Feature |= FeatureType.Password;
+                                item.Feature |= FeatureType.Pwd;
                                 break;
-                            case BackupNumber.EMPTY_CARD:
+                            case BackupNumber.BACKUP_CARD:
                                 data = new byte[40];
                                 Array.Copy(buffer, data, 40);
                                 item.CardNo = tmpPwd;
@@ -2438,19 +2438,19 @@ namespace Selnetix.YKT.Devices
                                         item.CardNo = uint.Parse(str);
                                     }
                                 }
-                                item.Feature |= FeatureType.CardNumber;
+                                item.Feature |= FeatureType.IDCard;
                                 break;
                             // 指纹
-                            case BackupNumber.EMPTY_FINGER0:
-                            case BackupNumber.EMPTY_FINGER1:
-                            case BackupNumber.EMPTY_FINGER2:
-                            case BackupNumber.EMPTY_FINGER3:
-                            case BackupNumber.EMPTY_FINGER4:
-                            case BackupNumber.EMPTY_FINGER5:
-                            case BackupNumber.EMPTY_FINGER6:
-                            case BackupNumber.EMPTY_FINGER7:
-                            case BackupNumber.EMPTY_FINGER8:
-                            case BackupNumber.EMPTY_FINGER9:
+                            case BackupNumber.BACKUP_FP_0:
+                            case BackupNumber.BACKUP_FP_1:
+                            case BackupNumber.BACKUP_FP_2:
+                            case BackupNumber.BACKUP_FP_3:
+                            case BackupNumber.BACKUP_FP_4:
+                            case BackupNumber.BACKUP_FP_5:
+                            case BackupNumber.BACKUP_FP_6:
+                            case BackupNumber.BACKUP_FP_7:
+                            case BackupNumber.BACKUP_FP_8:
+                            case BackupNumber.BACKUP_FP_9:
                                 data = new byte[FP_DATA_SIZE];
                                 Array.Copy(buffer, data, FP_DATA_SIZE);
                                 var index = 0;
@@ -2500,7 +2500,7 @@ namespace Selnetix.YKT.Devices
                         {
                             result = F392SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, item.Key, (Int32)record.MachinePrivilege, item.Value, (Int32)record.Password, record.IsUse ? 1 : 0, record.Name);
                             var er = (ErrorCode)result;
-                            if (er == ErrorCode.Success)
+                            if (er == ErrorCode.OK)
                             {
                                 nextAction();
                             }
@@ -2511,7 +2511,7 @@ namespace Selnetix.YKT.Devices
                             }
                         }, () =>
                         {
-                            callback(YKTResultCode.Success);
+                            callback(YKTResultCode.OK);
                         });
                     });
                     setFaceAction = new Action<DevToPersonnelRecord, Action<YKTResultCode>>((record, callback) =>
@@ -2520,12 +2520,12 @@ namespace Selnetix.YKT.Devices
                         {
                             record.Name = new string(' ', 256);
                         }
-                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.EMPTY_FACE);
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face);
                         if (record.FaceBuffer.Length > 1)
                         {
-                            result = F392SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.EMPTY_FACE, (Int32)record.MachinePrivilege, record.FaceBuffer, (Int32)record.Password, record.IsUse ? 1 : 0, record.Name);
+                            result = F392SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face, (Int32)record.MachinePrivilege, record.FaceBuffer, (Int32)record.Password, record.IsUse ? 1 : 0, record.Name);
                             var er = (ErrorCode)result;
-                            if (er != ErrorCode.Success)
+                            if (er != ErrorCode.OK)
                             {
                                 Log.WriteLog(string.Format("F392 上传人脸数据失败 人员登记ID：{0}  原因：{1}", record.PersonnelID, LanguageManager.GetString(ResultCodeConverter.ToYKTResultCode(er))));
                             }
@@ -2533,7 +2533,7 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            callback(YKTResultCode.Success);
+                            callback(YKTResultCode.OK);
                         }
                     });
                     setPwdorCardAction = new Action<DevToPersonnelRecord, Int32, Action<YKTResultCode>>((record, type, callback) =>
@@ -2542,7 +2542,7 @@ namespace Selnetix.YKT.Devices
                         {
                             record.Name = new string(' ', 256);
                         }
-                        var backupNumber = type == 0 ? BackupNumber.EMPTY_PASSWORD : BackupNumber.EMPTY_CARD;
+                        var backupNumber = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                         var pwdOrCardBuffer = type == 0 ? record.PasswordData : record.CardNoData;
                         if (pwdOrCardBuffer.Length > 1)
                         {
@@ -2551,7 +2551,7 @@ namespace Selnetix.YKT.Devices
                                 result = F392SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, (int)backupNumber, (int)record.MachinePrivilege, pwdOrCardBuffer, (int)record.Password, record.IsUse ? 1 : 0, record.Name);
                             }
                             var er = (ErrorCode)result;
-                            if (er != ErrorCode.Success)
+                            if (er != ErrorCode.OK)
                             {
                                 Log.WriteLog(string.Format("F392 上传人员密码或卡号失败 登记ID：{0}  原因：{1}", record.PersonnelID, LanguageManager.GetString(ResultCodeConverter.ToYKTResultCode(er))));
                             }
@@ -2559,7 +2559,7 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            callback(YKTResultCode.Success);
+                            callback(YKTResultCode.OK);
                         }
                     });
 
@@ -2567,7 +2567,7 @@ namespace Selnetix.YKT.Devices
                     // not part of the export.
                     CommFunction.AsynForeachList<DevToPersonnelRecord>(recordList, (record, nextAction) =>
                     {
-                        YKTResultCode resultCode2 = YKTResultCode.Success;
+                        YKTResultCode resultCode2 = YKTResultCode.OK;
                         List<FeatureType> featureTypeList = new List<FeatureType>();
                         //指纹
                         if ((record.Feature & FeatureType.Fingerprint) == FeatureType.Fingerprint)
@@ -2580,14 +2580,14 @@ namespace Selnetix.YKT.Devices
                             featureTypeList.Add(FeatureType.Face);
                         }
                         //密码
-                        if ((record.Feature & FeatureType.Password) == FeatureType.Password)
+                        if ((record.Feature & FeatureType.Pwd) == FeatureType.Pwd)
                         {
-                            featureTypeList.Add(FeatureType.Password);
+                            featureTypeList.Add(FeatureType.Pwd);
                         }
                         //卡号
-                        if ((record.Feature & FeatureType.CardNumber) == FeatureType.CardNumber)
+                        if ((record.Feature & FeatureType.IDCard) == FeatureType.IDCard)
                         {
-                            featureTypeList.Add(FeatureType.CardNumber);
+                            featureTypeList.Add(FeatureType.IDCard);
                         }
                         CommFunction.AsynForeachList<FeatureType>(featureTypeList, (featureType, nextAction2) =>
                         {
@@ -2615,7 +2615,7 @@ namespace Selnetix.YKT.Devices
                                         nextAction2();
                                     });
                                     break;
-                                case FeatureType.CardNumber:
+                                case FeatureType.IDCard:
                                     setPwdorCardAction(record, 1, (resultCode) =>
                                     {
                                         if (YKTResultCodeHelper.IsError(resultCode))
@@ -2624,7 +2624,7 @@ namespace Selnetix.YKT.Devices
                                         }
                                         nextAction2();
                                     }); break;
-                                case FeatureType.Password:
+                                case FeatureType.Pwd:
                                     setPwdorCardAction(record, 0, (resultCode) =>
                                     {
                                         if (YKTResultCodeHelper.IsError(resultCode))
@@ -2647,19 +2647,19 @@ namespace Selnetix.YKT.Devices
                         //保存数据
                         result = F392SDK.FK_USBWriteAllEnrollDataToFile(AnHandleIndex, path);
                         var er = (ErrorCode)result;
-                        if (er != ErrorCode.Success)
+                        if (er != ErrorCode.OK)
                         {
                             Log.WriteLog(string.Format("F392 导出人员信息文件失败  原因：{0}", LanguageManager.GetString(ResultCodeConverter.ToYKTResultCode(er))));
                         }
                         Msg0x00000002Handler();
-                        resultAction(YKTResultCode.Success, resultDic);
+                        resultAction(YKTResultCode.OK, resultDic);
                     });
 
                 }
                 else
                 {
                     Msg0x00000002Handler();
-                    resultAction(YKTResultCode.UnConnectDevice, resultDic);
+                    resultAction(YKTResultCode.DeviceOffline, resultDic);
                 }
             }
         }
@@ -2676,7 +2676,7 @@ namespace Selnetix.YKT.Devices
                 var result = F392SDK.FK_ClearKeeperData(AnHandleIndex);
                 Msg0x00000002Handler();
                 var er = (ErrorCode)result;
-                if (er != ErrorCode.Success)
+                if (er != ErrorCode.OK)
                 {
                     Log.WriteLog(string.Format("清除所有用户与出入记录失败 原因：{0}", LanguageManager.GetString(er)));
                 }
@@ -2684,7 +2684,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -2710,7 +2710,7 @@ namespace Selnetix.YKT.Devices
                         {
                             var result = 0;
                             var indexList = new List<Int32>() {
-                                (int)BackupNumber.EMPTY_FINGER0,(int)BackupNumber.EMPTY_FINGER1,(int)BackupNumber.EMPTY_FINGER2
+                                (int)BackupNumber.BACKUP_FP_0,(int)BackupNumber.BACKUP_FP_1,(int)BackupNumber.BACKUP_FP_2
                             };
 
                             // "Delete all" removes finger slots 0–2, then password, card, face and
@@ -2721,19 +2721,19 @@ namespace Selnetix.YKT.Devices
                                 nextAction();
                             }, () =>
                             {
-                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.EMPTY_PASSWORD);
-                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.EMPTY_CARD);
-                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.EMPTY_FACE);
-                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.EMPTY_PALM0);
-                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.EMPTY_PALM1);
-                                callback(ResultCodeConverter.ToYKTResultCode(ErrorCode.Success));
+                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BACKUP_PSW);
+                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BACKUP_CARD);
+                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BACKUP_Face);
+                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BACKUP_PALMVEIN_0);
+                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BACKUP_PALMVEIN_1);
+                                callback(ResultCodeConverter.ToYKTResultCode(ErrorCode.OK));
                             });
                         });
                         setFingerAction = new Action<DevToPersonnelRecord, Action<YKTResultCode>>((record, callback) =>
                         {
                             var result = 0;
                             var indexList = new List<Int32>() {
-                                (int)BackupNumber.EMPTY_FINGER0,(int)BackupNumber.EMPTY_FINGER1,(int)BackupNumber.EMPTY_FINGER2
+                                (int)BackupNumber.BACKUP_FP_0,(int)BackupNumber.BACKUP_FP_1,(int)BackupNumber.BACKUP_FP_2
                             };
 
                             CommFunction.AsynForeachList<Int32>(indexList, (index, nextAction) =>
@@ -2742,18 +2742,18 @@ namespace Selnetix.YKT.Devices
                                 nextAction();
                             }, () =>
                             {
-                                callback(ResultCodeConverter.ToYKTResultCode(ErrorCode.Success));
+                                callback(ResultCodeConverter.ToYKTResultCode(ErrorCode.OK));
                             });
                         });
                         setFaceAction = new Action<DevToPersonnelRecord, Action<YKTResultCode>>((record, callback) =>
                         {
-                            var result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.EMPTY_FACE);
+                            var result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)BackupNumber.BACKUP_Face);
                             var er = (ErrorCode)result;
                             callback(ResultCodeConverter.ToYKTResultCode(er));
                         });
                         setPwdorCardAction = new Action<DevToPersonnelRecord, Int32, Action<YKTResultCode>>((record, type, callback) =>
                         {
-                            var backupNumber = type == 0 ? BackupNumber.EMPTY_PASSWORD : BackupNumber.EMPTY_CARD;
+                            var backupNumber = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                             var result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)backupNumber);
                             var er = (ErrorCode)result;
                             callback(ResultCodeConverter.ToYKTResultCode(er));
@@ -2762,7 +2762,7 @@ namespace Selnetix.YKT.Devices
                         {
                             var result = 0;
                             var indexList = new List<Int32>() {
-                                (int)BackupNumber.EMPTY_PALM0,(int)BackupNumber.EMPTY_PALM1
+                                (int)BackupNumber.BACKUP_PALMVEIN_0,(int)BackupNumber.BACKUP_PALMVEIN_1
                             };
 
                             CommFunction.AsynForeachList<Int32>(indexList, (index, nextAction) =>
@@ -2771,14 +2771,14 @@ namespace Selnetix.YKT.Devices
                                 nextAction();
                             }, () =>
                             {
-                                callback(ResultCodeConverter.ToYKTResultCode(ErrorCode.Success));
+                                callback(ResultCodeConverter.ToYKTResultCode(ErrorCode.OK));
                             });
                         });
 
                         Msg0x00000001Handler();
                         CommFunction.AsynForeachList<DevToPersonnelRecord>(personnelList, (record, nextAction) =>
                         {
-                            YKTResultCode resultCode2 = YKTResultCode.Success;
+                            YKTResultCode resultCode2 = YKTResultCode.OK;
                             Action<YKTResultCode> deleteCallback = (resultCode) =>
                             {
                                 if (YKTResultCodeHelper.IsError(resultCode))
@@ -2816,19 +2816,19 @@ namespace Selnetix.YKT.Devices
                         }, () =>
                         {
                             Msg0x00000002Handler();
-                            resultAction(0, YKTResultCode.Success, true);
+                            resultAction(0, YKTResultCode.OK, true);
                         });
 
 
                     }
                     else
                     {
-                        resultAction(0, YKTResultCode.ParamError, true);
+                        resultAction(0, YKTResultCode.ParamsError, true);
                     }
                 }
                 else
                 {
-                    resultAction(0, YKTResultCode.UnConnectDevice, true);
+                    resultAction(0, YKTResultCode.DeviceOffline, true);
                 }
             }
         }
@@ -2854,50 +2854,50 @@ namespace Selnetix.YKT.Devices
                     delAllFunction = delegate (Action<YKTResultCode> callback)
                     {
                         List<BackupNumber> indexs = new List<BackupNumber>();
-                        indexs.Add(BackupNumber.EMPTY_FINGER0);
-                        indexs.Add(BackupNumber.EMPTY_FINGER1);
-                        indexs.Add(BackupNumber.EMPTY_FINGER2);
+                        indexs.Add(BackupNumber.BACKUP_FP_0);
+                        indexs.Add(BackupNumber.BACKUP_FP_1);
+                        indexs.Add(BackupNumber.BACKUP_FP_2);
                         CommFunction.AsynForeachList<BackupNumber>(indexs, (index, nextAction) =>
                         {
                             result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)index);
                             nextAction();
                         }, () =>
                         {
-                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)BackupNumber.EMPTY_PASSWORD);
-                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)BackupNumber.EMPTY_CARD);
-                            // Face is deleted only on UA800 and FV10N, and palms only on FV10N.
-                            if (Device.ObjectType == ObjectType.UA800 || Device.ObjectType == ObjectType.FV10N)
+                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)BackupNumber.BACKUP_PSW);
+                            result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)BackupNumber.BACKUP_CARD);
+                            // Face and palms are deleted on F392 (its UA800 and FV10N models have no type of their own).
+                            if (Device.ObjectType == ObjectType.F392 || Device.ObjectType == ObjectType.F392)
                             {
-                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)BackupNumber.EMPTY_FACE);
+                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)BackupNumber.BACKUP_Face);
                             }
-                            if (Device.ObjectType == ObjectType.FV10N)
+                            if (Device.ObjectType == ObjectType.F392)
                             {
-                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)BackupNumber.EMPTY_PALM0);
-                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)BackupNumber.EMPTY_PALM1);
+                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)BackupNumber.BACKUP_PALMVEIN_0);
+                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)BackupNumber.BACKUP_PALMVEIN_1);
                             }
-                            callback(ResultCodeConverter.ToYKTResultCode(ErrorCode.Success));
+                            callback(ResultCodeConverter.ToYKTResultCode(ErrorCode.OK));
                         });
                     };
 
                     delFingerFunction = delegate (Action<YKTResultCode> callback)
                     {
                         List<BackupNumber> indexs = new List<BackupNumber>();
-                        indexs.Add(BackupNumber.EMPTY_FINGER0);
-                        indexs.Add(BackupNumber.EMPTY_FINGER1);
-                        indexs.Add(BackupNumber.EMPTY_FINGER2);
+                        indexs.Add(BackupNumber.BACKUP_FP_0);
+                        indexs.Add(BackupNumber.BACKUP_FP_1);
+                        indexs.Add(BackupNumber.BACKUP_FP_2);
                         CommFunction.AsynForeachList<BackupNumber>(indexs, (index, nextAction) =>
                         {
                             result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)index);
                             nextAction();
                         }, () =>
                         {
-                            callback(ResultCodeConverter.ToYKTResultCode(ErrorCode.Success));
+                            callback(ResultCodeConverter.ToYKTResultCode(ErrorCode.OK));
                         });
                     };
 
                     delBackupNumberFunction = delegate (int type, Action<YKTResultCode> callback)
                     {
-                        BackupNumber numberType = type == 0 ? BackupNumber.EMPTY_PASSWORD : BackupNumber.EMPTY_CARD;
+                        BackupNumber numberType = type == 0 ? BackupNumber.BACKUP_PSW : BackupNumber.BACKUP_CARD;
                         result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (int)numberType);
                         var er = (ErrorCode)result;
                         callback(ResultCodeConverter.ToYKTResultCode(er));
@@ -2905,13 +2905,13 @@ namespace Selnetix.YKT.Devices
 
                     delFaceFunction = delegate (Action<YKTResultCode> callback)
                     {
-                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)BackupNumber.EMPTY_FACE);
+                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, machinePersonnelID, (Int32)BackupNumber.BACKUP_Face);
                         var er = (ErrorCode)result;
                         callback(ResultCodeConverter.ToYKTResultCode(er));
                     };
 
                     Msg0x00000001Handler();
-                    YKTResultCode resultCode2 = YKTResultCode.Success;
+                    YKTResultCode resultCode2 = YKTResultCode.OK;
                     switch (m_RemoveBackupNumber)
                     {
                         case 0:
@@ -2958,7 +2958,7 @@ namespace Selnetix.YKT.Devices
                             });
                             break;
                         case 4:
-                            if (Device.ObjectType == ObjectType.UA800)
+                            if (Device.ObjectType == ObjectType.F392)
                             {
                                 delFaceFunction((resultCode) =>
                                 {
@@ -2972,10 +2972,10 @@ namespace Selnetix.YKT.Devices
                             }
                             else
                             {
-                                // On models other than UA800, a face delete is skipped and reports
+                                // On models other than F392, a face delete is skipped and reports
                                 // success with ID 0.
                                 Msg0x00000002Handler();
-                                resultAction(0, YKTResultCode.Success);
+                                resultAction(0, YKTResultCode.OK);
                             }
                             break;
                     }
@@ -2983,7 +2983,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(0, YKTResultCode.UnConnectDevice);
+                resultAction(0, YKTResultCode.DeviceOffline);
             }
         }
 
@@ -3012,7 +3012,7 @@ namespace Selnetix.YKT.Devices
                         Msg0x00000001Handler();
                         CommFunction.AsynForeachList<DevToPersonnelRecord>(personnelList, (record, nextAction) =>
                         {
-                            YKTResultCode resultCode2 = YKTResultCode.Success;
+                            YKTResultCode resultCode2 = YKTResultCode.OK;
                             setPrivilegeAction(record, (resultCode) =>
                             {
                                 if (YKTResultCodeHelper.IsError(resultCode))
@@ -3025,17 +3025,17 @@ namespace Selnetix.YKT.Devices
                         }, () =>
                         {
                             Msg0x00000002Handler();
-                            resultAction(0, YKTResultCode.Success, true);
+                            resultAction(0, YKTResultCode.OK, true);
                         });
                     }
                     else
                     {
-                        resultAction(0, YKTResultCode.ParamError, true);
+                        resultAction(0, YKTResultCode.ParamsError, true);
                     }
                 }
                 else
                 {
-                    resultAction(0, YKTResultCode.UnConnectDevice, true);
+                    resultAction(0, YKTResultCode.DeviceOffline, true);
                 }
             }
         }
@@ -3063,7 +3063,7 @@ namespace Selnetix.YKT.Devices
             if (int.TryParse(tmpStr, out machineNumber))
             {
                 var er = (ErrorCode)result;
-                if (er != ErrorCode.Success)
+                if (er != ErrorCode.OK)
                 {
                     Log.WriteLog(string.Format("导入通行记录文件失败 原因：{0}", LanguageManager.GetString(er)));
                 }
@@ -3075,9 +3075,9 @@ namespace Selnetix.YKT.Devices
                         // Reading stops at the first non-1 result.
                         if (result != 1)
                         {
-                            if (result == (int)ErrorCode.NoFoundData)
+                            if (result == (int)ErrorCode.DATAARRAY_END)
                             {
-                                result = (int)ErrorCode.Success;
+                                result = (int)ErrorCode.OK;
                             }
                             break;
                         }
@@ -3094,7 +3094,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(ResultCodeConverter.ToYKTResultCode(ErrorCode.GetGeneralLogData), swingRecordList);
+                resultAction(ResultCodeConverter.ToYKTResultCode(ErrorCode.INVALID_PARAM), swingRecordList);
             }
         }
 
@@ -3116,7 +3116,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -3137,7 +3137,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.UnConnectDevice, string.Empty);
+                resultAction(YKTResultCode.DeviceOffline, string.Empty);
             }
         }
 

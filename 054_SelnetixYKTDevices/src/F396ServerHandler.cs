@@ -4,7 +4,6 @@ using Selnetix.DataStructure;
 using Selnetix.F396.Protocol;
 using Selnetix.F396.Struct;
 using Selnetix.YKT.Comm;
-using Selnetix.YKT.Comm.Exceptions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -16,7 +15,7 @@ namespace Selnetix.YKT.Devices
     /// <summary>
     /// Handler for one F396 terminal. Commands go out as JSON through CmdHandler. Every result
     /// arrives asynchronously through the callback passed to each method. No command method throws
-    /// when the device is offline; each reports ConnectionFail through its callback instead.
+    /// when the device is offline; each reports DeviceOffline through its callback instead.
     /// </summary>
     public class F396ServerHandler : BaseDeviceServerHandler
     {
@@ -86,7 +85,7 @@ namespace Selnetix.YKT.Devices
 
         public override ObjectType DeviceType
         {
-            get { return ObjectType.F396; }
+            get { return ObjectType.F396Device; }
         }
 
         /// <summary>
@@ -380,32 +379,32 @@ namespace Selnetix.YKT.Devices
                                 // A record is parsed only on an OK code with data. Otherwise the
                                 // callback still gets the converted device code, but with a null
                                 // record.
-                                if (ResultCodeHelper.IsOK(resultJson.result_code) && null != resultJson.result_data)
+                                if (ResultCodeHelper.IsOK((ResultCodeF396)resultJson.result_code) && null != resultJson.result_data)
                                 {
                                     devBaseInfoRecordF396 = JsonHelper.ToObject<DevBaseInfoRecordF396>((resultJson.result_data).ToString(), typeof(DevBaseInfoRecordF396));
                                 }
-                                resultAction(ResultCodeConverter.ToYKTResultCode(resultJson.result_code), devBaseInfoRecordF396);
+                                resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code), devBaseInfoRecordF396);
                             }
                             else
                             {
-                                resultAction(YKTResultCode.Fail, devBaseInfoRecordF396);
+                                resultAction(YKTResultCode.Unkown, devBaseInfoRecordF396);
                             }
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail, null);
+                            resultAction(YKTResultCode.Unkown, null);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationFail, null);
+                        resultAction(YKTResultCode.Timeout, null);
                     }
 
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
         #endregion
@@ -442,7 +441,7 @@ namespace Selnetix.YKT.Devices
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
                             if (null != resultJson)
                             {
-                                if (ResultCodeHelper.IsOK(resultJson.result_code) && null != resultJson.result_data)
+                                if (ResultCodeHelper.IsOK((ResultCodeF396)resultJson.result_code) && null != resultJson.result_data)
                                 {
                                     registerUserInfo = JsonHelper.ToObject<RegisterUserInfo>((resultJson.result_data).ToString(), typeof(RegisterUserInfo));
                                     // packageId 0 in the reply marks the last page. Any other
@@ -480,7 +479,7 @@ namespace Selnetix.YKT.Devices
                                     // When the device reports an error or sends no data, paging
                                     // stops, and whatever the dictionary holds so far is passed
                                     // back with done set to true.
-                                    resultAction(YKTResultCode.Fail, resultDic, true);
+                                    resultAction(YKTResultCode.Unkown, resultDic, true);
 
                                 }
 
@@ -488,25 +487,25 @@ namespace Selnetix.YKT.Devices
                             else
                             {
 
-                                resultAction(YKTResultCode.Fail, resultDic, true);
+                                resultAction(YKTResultCode.Unkown, resultDic, true);
                             }
                         }
                         else
                         {
 
-                            resultAction(YKTResultCode.Fail, null, true);
+                            resultAction(YKTResultCode.Unkown, null, true);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationFail, null, true);
+                        resultAction(YKTResultCode.Timeout, null, true);
                     }
 
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail, null, true);
+                resultAction(YKTResultCode.DeviceOffline, null, true);
             }
         }
         #endregion
@@ -543,14 +542,14 @@ namespace Selnetix.YKT.Devices
                                 // Unlike the other handlers, this one reads the reply item as a
                                 // raw JSON string and parses it itself.
                                 ResultJsonF396 resultJson = JsonHelper.ToObject<ResultJsonF396>((string)(msgRnd.MessageData)[0], typeof(ResultJsonF396));
-                                resultAction(ResultCodeConverter.ToYKTResultCode(resultJson.result_code), false);
+                                resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code), false);
                             }
                         }
                         else
                         {
                             // A timeout for one user is reported as a communication exception and
                             // does not stop the loop, because nextAction still runs below.
-                            resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeF396.CommunicationException), false);
+                            resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeF396.CommunicationError), false);
                         }
                         // Called on every reply, including an empty one. Without it the remaining
                         // users would never be sent and the final callback would never run.
@@ -558,12 +557,12 @@ namespace Selnetix.YKT.Devices
                     }, 1000);
                 }, () =>
                 {
-                    resultAction(YKTResultCode.Success, true);
+                    resultAction(YKTResultCode.OK, true);
                 });
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail, true);
+                resultAction(YKTResultCode.DeviceOffline, true);
             }
         }
         #endregion
@@ -596,7 +595,7 @@ namespace Selnetix.YKT.Devices
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
                             if (null != resultJson)
                             {
-                                if (ResultCodeHelper.IsOK(resultJson.result_code) && null != resultJson.result_data)
+                                if (ResultCodeHelper.IsOK((ResultCodeF396)resultJson.result_code) && null != resultJson.result_data)
                                 {
                                     getUserInfoInfoRespone = JsonHelper.ToObject<GetUserInfoInfoRespone>((resultJson.result_data).ToString(), typeof(GetUserInfoInfoRespone));
 
@@ -618,23 +617,23 @@ namespace Selnetix.YKT.Devices
                             }
                             else
                             {
-                                resultAction(YKTResultCode.Fail, null, true);
+                                resultAction(YKTResultCode.Unkown, null, true);
                             }
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail, null, true);
+                            resultAction(YKTResultCode.Unkown, null, true);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationFail, null, true);
+                        resultAction(YKTResultCode.Timeout, null, true);
                     }
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail, null, true);
+                resultAction(YKTResultCode.DeviceOffline, null, true);
             }
         }
         #endregion
@@ -667,22 +666,22 @@ namespace Selnetix.YKT.Devices
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
                             // The original id list is always passed back as it was given. The
                             // device reply does not say which ids were actually deleted.
-                            resultAction(ResultCodeConverter.ToYKTResultCode(resultJson.result_code), machineIDList);
+                            resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code), machineIDList);
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail, machineIDList);
+                            resultAction(YKTResultCode.Unkown, machineIDList);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationFail, machineIDList);
+                        resultAction(YKTResultCode.Timeout, machineIDList);
                     }
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail, machineIDList);
+                resultAction(YKTResultCode.DeviceOffline, machineIDList);
             }
         }
         #endregion
@@ -726,7 +725,7 @@ namespace Selnetix.YKT.Devices
                                 if (resultJson != null)
                                 {
                                     List<LogDataInfoRecord> logResultList = new List<LogDataInfoRecord>();
-                                    if (ResultCodeHelper.IsOK(resultJson.result_code) && null != resultJson.result_data)
+                                    if (ResultCodeHelper.IsOK((ResultCodeF396)resultJson.result_code) && null != resultJson.result_data)
                                     {
                                         getLogData = JsonHelper.ToObject<GetLogDataResponse>((resultJson.result_data).ToString(), typeof(GetLogDataResponse));
                                         if (getLogData.logs != null)
@@ -777,7 +776,7 @@ namespace Selnetix.YKT.Devices
                                 // After the retries run out, the caller gets Success with a null
                                 // list and done set to true. Callers must not treat Success here
                                 // as proof that logs were returned.
-                                resultAction(YKTResultCode.Success, null, true);
+                                resultAction(YKTResultCode.OK, null, true);
                             }
                         }
                     }, 1000);
@@ -786,7 +785,7 @@ namespace Selnetix.YKT.Devices
             else
             {
                 IsBusy = false;
-                resultAction(YKTResultCode.ConnectionFail, null, true);
+                resultAction(YKTResultCode.DeviceOffline, null, true);
             }
 
         }
@@ -810,24 +809,24 @@ namespace Selnetix.YKT.Devices
                         if (msgRnd.MessageData.Count > 0)
                         {
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
-                            resultAction(ResultCodeConverter.ToYKTResultCode(resultJson.result_code));
+                            resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code));
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail);
+                            resultAction(YKTResultCode.Unkown);
                         }
                     }
                     else
                     {
 
-                        resultAction(YKTResultCode.CommunicationFail);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 1000);
             }
             else
             {
 
-                resultAction(YKTResultCode.ConnectionFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -860,23 +859,23 @@ namespace Selnetix.YKT.Devices
                         if (msgRnd.MessageData.Count > 0)
                         {
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
-                            resultAction(ResultCodeConverter.ToYKTResultCode(resultJson.result_code));
+                            resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code));
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail);
+                            resultAction(YKTResultCode.Unkown);
                         }
                     }
                     else
                     {
 
-                        resultAction(YKTResultCode.CommunicationFail);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -899,22 +898,22 @@ namespace Selnetix.YKT.Devices
                         if (msgRnd.MessageData.Count > 0)
                         {
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
-                            resultAction(ResultCodeConverter.ToYKTResultCode(resultJson.result_code));
+                            resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code));
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail);
+                            resultAction(YKTResultCode.Unkown);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationFail);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -941,22 +940,22 @@ namespace Selnetix.YKT.Devices
                         if (msgRnd.MessageData.Count > 0)
                         {
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
-                            resultAction(ResultCodeConverter.ToYKTResultCode(resultJson.result_code));
+                            resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code));
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail);
+                            resultAction(YKTResultCode.Unkown);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationFail);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -975,10 +974,10 @@ namespace Selnetix.YKT.Devices
                 // feature as an empty string, and the request is still sent.
                 switch (m_EnterEnrollRecord.Feature)
                 {
-                    case EnterEnrollType.face:
+                    case EnterEnrollType.Face:
                         FeatureValue = "face";
                         break;
-                    case EnterEnrollType.fp:
+                    case EnterEnrollType.Finger:
                         FeatureValue = "fp";
                         break;
                     default:
@@ -1009,22 +1008,22 @@ namespace Selnetix.YKT.Devices
                         if (msgRnd.MessageData.Count > 0)
                         {
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
-                            resultAction(ResultCodeConverter.ToYKTResultCode(resultJson.result_code));
+                            resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code));
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail);
+                            resultAction(YKTResultCode.Unkown);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationFail);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -1044,7 +1043,7 @@ namespace Selnetix.YKT.Devices
                     case LanguageType.CHS:
                         data.language = "CHS";
                         break;
-                    case LanguageType.en:
+                    case LanguageType.EN:
                         data.language = "en";
                         break;
                 }
@@ -1065,22 +1064,22 @@ namespace Selnetix.YKT.Devices
                         if (msgRnd.MessageData.Count > 0)
                         {
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
-                            resultAction(ResultCodeConverter.ToYKTResultCode(resultJson.result_code));
+                            resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code));
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail);
+                            resultAction(YKTResultCode.Unkown);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationFail);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -1110,7 +1109,7 @@ namespace Selnetix.YKT.Devices
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
                             if (null != resultJson)
                             {
-                                if (ResultCodeHelper.IsOK(resultJson.result_code) && null != resultJson.result_data)
+                                if (ResultCodeHelper.IsOK((ResultCodeF396)resultJson.result_code) && null != resultJson.result_data)
                                 {
                                     deviceParamsInfo = JsonHelper.ToObject<DeviceParamsInfo>((resultJson.result_data).ToString(), typeof(DeviceParamsInfo));
                                     recordF396 = DevParamsInfoRecordF396.Create(deviceParamsInfo);
@@ -1121,25 +1120,25 @@ namespace Selnetix.YKT.Devices
                             }
                             else
                             {
-                                resultAction(YKTResultCode.Fail, recordF396);
+                                resultAction(YKTResultCode.Unkown, recordF396);
                             }
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail, recordF396);
+                            resultAction(YKTResultCode.Unkown, recordF396);
                         }
                     }
                     else
                     {
 
-                        resultAction(YKTResultCode.CommunicationFail, null);
+                        resultAction(YKTResultCode.Timeout, null);
                     }
                 }, 1000);
             }
             else
             {
 
-                resultAction(YKTResultCode.ConnectionFail, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
         #endregion
@@ -1166,22 +1165,22 @@ namespace Selnetix.YKT.Devices
                         if (msgRnd.MessageData.Count > 0)
                         {
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
-                            resultAction(ResultCodeConverter.ToYKTResultCode(resultJson.result_code));
+                            resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code));
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail);
+                            resultAction(YKTResultCode.Unkown);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationFail);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -1200,13 +1199,13 @@ namespace Selnetix.YKT.Devices
                 // an empty status, and the request is still sent.
                 switch (m_DoorStatus)
                 {
-                    case DoorStatus.close:
+                    case DoorStatus.Close:
                         doorStatusValue = "close";
                         break;
-                    case DoorStatus.open:
+                    case DoorStatus.Open:
                         doorStatusValue = "open";
                         break;
-                    case DoorStatus.open_close:
+                    case DoorStatus.OpenClose:
                         doorStatusValue = "open_close";
                         break;
                     default:
@@ -1236,22 +1235,22 @@ namespace Selnetix.YKT.Devices
                         if (msgRnd.MessageData.Count > 0)
                         {
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
-                            resultAction(ResultCodeConverter.ToYKTResultCode(resultJson.result_code));
+                            resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code));
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail);
+                            resultAction(YKTResultCode.Unkown);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationFail);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -1305,23 +1304,23 @@ namespace Selnetix.YKT.Devices
 
                             // Success is reported whenever any reply item arrives. result_code is
                             // not checked here.
-                            resultAction(YKTResultCode.Success, resultList);
+                            resultAction(YKTResultCode.OK, resultList);
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail, resultList);
+                            resultAction(YKTResultCode.Unkown, resultList);
                         }
                     }
                     else
                     {
 
-                        resultAction(YKTResultCode.CommunicationFail, null);
+                        resultAction(YKTResultCode.Timeout, null);
                     }
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
         #endregion
@@ -1357,22 +1356,22 @@ namespace Selnetix.YKT.Devices
                         if (msgRnd.MessageData.Count > 0)
                         {
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
-                            resultAction(ResultCodeConverter.ToYKTResultCode(resultJson.result_code));
+                            resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code));
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail);
+                            resultAction(YKTResultCode.Unkown);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationFail);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -1410,7 +1409,7 @@ namespace Selnetix.YKT.Devices
                                 // Per-id callbacks carry the id and done set to false. The final
                                 // call carries an empty id and done set to true with Success,
                                 // whatever the per-id outcomes were.
-                                resultAction(ResultCodeConverter.ToYKTResultCode(resultJson.result_code), item, false);
+                                resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code), item, false);
                                 
                             }
                         }
@@ -1418,12 +1417,12 @@ namespace Selnetix.YKT.Devices
                     }, 1000);
                 }, () =>
                 {
-                    resultAction(YKTResultCode.Success, string.Empty, true);
+                    resultAction(YKTResultCode.OK, string.Empty, true);
                 });
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail, string.Empty, true);
+                resultAction(YKTResultCode.DeviceOffline, string.Empty, true);
             }
         }
         #endregion
@@ -1458,7 +1457,7 @@ namespace Selnetix.YKT.Devices
                             ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
                             if (null != resultJson)
                             {
-                                if (ResultCodeHelper.IsOK(resultJson.result_code) && null != resultJson.result_data)
+                                if (ResultCodeHelper.IsOK((ResultCodeF396)resultJson.result_code) && null != resultJson.result_data)
                                 {
                                     getUserInfoInfoRespone = JsonHelper.ToObject<GetUserInfoInfoRespone>((resultJson.result_data).ToString(), typeof(GetUserInfoInfoRespone));
 
@@ -1475,23 +1474,23 @@ namespace Selnetix.YKT.Devices
                             }
                             else
                             {
-                                resultAction(YKTResultCode.Fail, null);
+                                resultAction(YKTResultCode.Unkown, null);
                             }
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail, null);
+                            resultAction(YKTResultCode.Unkown, null);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationFail, null);
+                        resultAction(YKTResultCode.Timeout, null);
                     }
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
         #endregion
@@ -1533,7 +1532,7 @@ namespace Selnetix.YKT.Devices
                                 // data counts as Fail.
                                 if (resultJson.result_data != null)
                                 {
-                                    resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeF396.Fail));
+                                    resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeF396.Error));
                                 }
                                 else
                                 {
@@ -1542,23 +1541,23 @@ namespace Selnetix.YKT.Devices
                             }
                             else
                             {
-                                resultAction(YKTResultCode.Fail);
+                                resultAction(YKTResultCode.Unkown);
                             }
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Fail);
+                            resultAction(YKTResultCode.Unkown);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationFail);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.ConnectionFail);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion

@@ -88,7 +88,7 @@ namespace Selnetix.YKT.Devices
 
 		public override ObjectType DeviceType
 		{
-            get { return ObjectType.F398comm; }
+            get { return ObjectType.F398; }
 		}
 
 		public override int ServerPort
@@ -109,8 +109,8 @@ namespace Selnetix.YKT.Devices
 		{
 			get
 			{
-				if (!IsConnect) return DeviceState.DisConnected;
-				else return DeviceState.Connected;
+				if (!IsConnect) return DeviceState.Offline;
+				else return DeviceState.Online;
 			}
 		}
 		public override bool IsConnect
@@ -140,7 +140,7 @@ namespace Selnetix.YKT.Devices
                         // F395 and F397 always get the callback URL rewritten, together with the
                         // photo and offline-record flags. Other types keep their URL unless it
                         // differs from this server's.
-                        if (type == ObjectType.F395comm || type == ObjectType.F397comm)
+                        if (type == ObjectType.F395 || type == ObjectType.F397)
 						{
 						    string url = HttpServerHelper.Single.Url;
 						    // The terminal takes the flags as 0 or 1, not as booleans.
@@ -154,7 +154,7 @@ namespace Selnetix.YKT.Devices
 						                Log.WriteLog(
 						                    string.Format("设置自动上传Url失败 设备：{0}，IP：{1} 原因：{2}", Device.Name,
 						                        (Device as MJNetDevice).IP, LanguageManager.GetString(resultCode3)),
-						                    LogLevel.System);
+						                    LogLevel.Error);
 						            }
 						            
 						            // The device counts as connected even if setting the URL
@@ -186,7 +186,7 @@ namespace Selnetix.YKT.Devices
                                                     Log.WriteLog(
                                                         string.Format("设置自动上传Url失败 设备：{0}，IP：{1} 原因：{2}", Device.Name,
                                                             (Device as MJNetDevice).IP, LanguageManager.GetString(resultCode3)),
-                                                        LogLevel.System);
+                                                        LogLevel.Error);
                                                 }
                                                 TmpIsConnect = true;
                                                 OnDeviceConnect(new DeviceEventArgs(this));
@@ -216,7 +216,7 @@ namespace Selnetix.YKT.Devices
 				// This sets IsBusy until the reply arrives, so the heartbeat skips its ping while
 				// it waits.
 				Msg0x00000005Handler(callBack);
-			    if (Device.ObjectType == ObjectType.F395comm || Device.ObjectType == ObjectType.F397comm)
+			    if (Device.ObjectType == ObjectType.F395 || Device.ObjectType == ObjectType.F397)
 				{
                     // The previous TCP client is closed before it is replaced, so repeated Connect
                     // calls do not leave sockets open.
@@ -239,7 +239,7 @@ namespace Selnetix.YKT.Devices
 			catch (Exception ex)
 			{
                 // Any exception here is only logged. resultAction is not called on this path.
-                Log.WriteLog(string.Format("连接F395~398 设备异常 IP:{0} 端口：{1} 原因：{2}", device.IP, ServerPort, ex.Message), LogLevel.System);
+                Log.WriteLog(string.Format("连接F395~398 设备异常 IP:{0} 端口：{1} 原因：{2}", device.IP, ServerPort, ex.Message), LogLevel.Error);
 			}
 		}
 		public override void DisConnect(Action<bool> resultAction = null)
@@ -252,7 +252,7 @@ namespace Selnetix.YKT.Devices
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("断开F398连接时异常 设备名：{0} ，标识：{1}，原因：{2}", Device.Name, Device.Identity, ex.Message), LogLevel.System);
+                Log.WriteLog(string.Format("断开F398连接时异常 设备名：{0} ，标识：{1}，原因：{2}", Device.Name, Device.Identity, ex.Message), LogLevel.Error);
 			}
 		}
 		/// <summary>
@@ -272,7 +272,7 @@ namespace Selnetix.YKT.Devices
 					if (NetHelper.Ping((Device as F398CommDevice).IP))
 					{
 						TmpIsConnect = true;
-						StateInfo = new DeviceStateInfo() { State = DeviceState.Connected };
+						StateInfo = new DeviceStateInfo() { State = DeviceState.Online };
 						OnDoorState(new DeviceEventArgs(this));
 						StartKeepAliveTime();
 					}
@@ -281,7 +281,7 @@ namespace Selnetix.YKT.Devices
 						// On a failed ping the timer is not restarted. The heartbeat stays off
 						// until Connect succeeds again and calls StartKeepAliveTime.
 						TmpIsConnect = false;
-						if (StateInfo != null) StateInfo.State = DeviceState.DisConnected;
+						if (StateInfo != null) StateInfo.State = DeviceState.Offline;
 						// The disconnect event is raised twice on this path: once inside
 						// DisConnect and once in this callback.
 						DisConnect((result) =>
@@ -298,7 +298,7 @@ namespace Selnetix.YKT.Devices
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("设备型号：{0} 心跳包接收异常 原因:{1}", DeviceType.ToString(), ex.Message), LogLevel.System);
+                Log.WriteLog(string.Format("设备型号：{0} 心跳包接收异常 原因:{1}", DeviceType.ToString(), ex.Message), LogLevel.Error);
 				// The timer is restarted after an exception so that one failed tick does not stop
 				// monitoring.
 				StartKeepAliveTime();
@@ -331,23 +331,23 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("设置协议的秘钥异常 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("设置协议的秘钥异常 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 		/// <summary>
@@ -398,23 +398,23 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("设置设备基础信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("设置设备基础信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 
@@ -453,23 +453,23 @@ namespace Selnetix.YKT.Devices
 								resultAction(ResultCodeConverter.ToYKTResultCode(result.Status), devInfo);
 							}
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, null);
+								resultAction(YKTResultCode.MsgError, null);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR, null);
+							resultAction(YKTResultCode.RequestError, null);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR, null);
+						resultAction(YKTResultCode.URLFormatError, null);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR, null);
+					resultAction(YKTResultCode.DeviceOffline, null);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("获取设备基础信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION, null);
+                Log.WriteLog(string.Format("获取设备基础信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception, null);
 			}
 		}
 
@@ -496,23 +496,23 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("设置设备时间 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("设置设备时间 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 
@@ -563,23 +563,23 @@ namespace Selnetix.YKT.Devices
 								}
 							}
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, DateTime.MinValue);
+								resultAction(YKTResultCode.MsgError, DateTime.MinValue);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR, DateTime.MinValue);
+							resultAction(YKTResultCode.RequestError, DateTime.MinValue);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR, DateTime.MinValue);
+						resultAction(YKTResultCode.URLFormatError, DateTime.MinValue);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR, DateTime.MinValue);
+					resultAction(YKTResultCode.DeviceOffline, DateTime.MinValue);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("获取设备时间 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION, DateTime.MinValue);
+                Log.WriteLog(string.Format("获取设备时间 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception, DateTime.MinValue);
 			}
 		}
 		#endregion
@@ -626,18 +626,18 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
 							IsBusy = false;
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 							// After a failed request, a second ping decides whether the terminal
 							// is really gone. Only then is it marked disconnected.
 							if (!NetHelper.Ping((Device as MJNetDevice).IP))
 							{
 								TmpIsConnect = false;
-								StateInfo.State = DeviceState.DisConnected;
+								StateInfo.State = DeviceState.Offline;
 								DisConnect((result) =>
 								{
 									// 增加连接断开事件
@@ -649,17 +649,17 @@ namespace Selnetix.YKT.Devices
 					else
 					{
 						IsBusy = false;
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 					}
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
 				IsBusy = false;
-                Log.WriteLog(string.Format("创建过闸人员信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("创建过闸人员信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 
@@ -698,26 +698,26 @@ namespace Selnetix.YKT.Devices
 									resultAction(ResultCodeConverter.ToYKTResultCode(result.Status), personInfo);
 								}
 								else
-									resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, null);
+									resultAction(YKTResultCode.MsgError, null);
 							}
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, null);
+								resultAction(YKTResultCode.MsgError, null);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR, null);
+							resultAction(YKTResultCode.RequestError, null);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR, null);
+						resultAction(YKTResultCode.URLFormatError, null);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR, null);
+					resultAction(YKTResultCode.DeviceOffline, null);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format(" 根据ID获取过闸人员信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION, null);
+                Log.WriteLog(string.Format(" 根据ID获取过闸人员信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception, null);
 			}
 		}
 
@@ -762,23 +762,23 @@ namespace Selnetix.YKT.Devices
 									resultAction(ResultCodeConverter.ToYKTResultCode(result.Status), new List<PersonnelInfo>());
 							}
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, null);
+								resultAction(YKTResultCode.MsgError, null);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR, null);
+							resultAction(YKTResultCode.RequestError, null);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR, null);
+						resultAction(YKTResultCode.URLFormatError, null);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR, null);
+					resultAction(YKTResultCode.DeviceOffline, null);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format(" 获取所有过闸人员信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION, null);
+                Log.WriteLog(string.Format(" 获取所有过闸人员信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception, null);
 			}
 		}
 
@@ -837,23 +837,23 @@ namespace Selnetix.YKT.Devices
                                     resultAction(ResultCodeConverter.ToYKTResultCode(result.Status), 0, 0, 0, new List<PersonnelInfo>());
                             }
                             else
-                                resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, 0, 0, 0, null);
+                                resultAction(YKTResultCode.MsgError, 0, 0, 0, null);
                         },
                         (webException) =>
                         {
-                            resultAction(YKTResultCode.HTTP_REQUEST_ERROR, 0, 0, 0, null);
+                            resultAction(YKTResultCode.RequestError, 0, 0, 0, null);
                         });
                     }
                     else
-                        resultAction(YKTResultCode.HTTP_URL_ERROR, 0, 0, 0, null);
+                        resultAction(YKTResultCode.URLFormatError, 0, 0, 0, null);
                 }
                 else
-                    resultAction(YKTResultCode.NET_NETWORK_ERROR, 0, 0, 0, null);
+                    resultAction(YKTResultCode.DeviceOffline, 0, 0, 0, null);
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format(" 获取所有过闸人员信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-                resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION, 0, 0, 0,null);
+                Log.WriteLog(string.Format(" 获取所有过闸人员信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+                resultAction(YKTResultCode.Exception, 0, 0, 0,null);
             }
         }
 
@@ -898,23 +898,23 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("根据ID删除过闸人员信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("根据ID删除过闸人员信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 
@@ -940,7 +940,7 @@ namespace Selnetix.YKT.Devices
                                     ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
                                     if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status), false, personnelID);
                                     else
-                                        resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, false,
+                                        resultAction(YKTResultCode.MsgError, false,
                                             personnelID);
                                     // The next id is started only after this reply, so requests
                                     // never run in parallel. A failed id does not stop the ones
@@ -949,24 +949,24 @@ namespace Selnetix.YKT.Devices
                                 },
                                 (webException) =>
                                 {
-                                    resultAction(YKTResultCode.HTTP_REQUEST_ERROR, false, personnelID);
+                                    resultAction(YKTResultCode.RequestError, false, personnelID);
                                     nextAction();
                                 });
                         CommFunction.AsynForeachList(personnelIDList, deleteAction, () =>
                         {
-                            resultAction(YKTResultCode.NONE, true, string.Empty);
+                            resultAction(YKTResultCode.OK, true, string.Empty);
                         });
                     }
                     else
-                        resultAction(YKTResultCode.HTTP_URL_ERROR, true, string.Empty);
+                        resultAction(YKTResultCode.URLFormatError, true, string.Empty);
                 }
                 else
-                    resultAction(YKTResultCode.NET_NETWORK_ERROR, true, string.Empty);
+                    resultAction(YKTResultCode.DeviceOffline, true, string.Empty);
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("根据ID删除过闸人员信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-                resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION, true, string.Empty);
+                Log.WriteLog(string.Format("根据ID删除过闸人员信息 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+                resultAction(YKTResultCode.Exception, true, string.Empty);
             }
         }
 
@@ -1005,23 +1005,23 @@ namespace Selnetix.YKT.Devices
 								else resultAction(ResultCodeConverter.ToYKTResultCode(result.Status), new List<FaceRecord>());
 							}
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, null);
+								resultAction(YKTResultCode.MsgError, null);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR, null);
+							resultAction(YKTResultCode.RequestError, null);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR, null);
+						resultAction(YKTResultCode.URLFormatError, null);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR, null);
+					resultAction(YKTResultCode.DeviceOffline, null);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("获取过闸流水日志 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION, null);
+                Log.WriteLog(string.Format("获取过闸流水日志 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception, null);
 			}
 		}
 
@@ -1055,7 +1055,7 @@ namespace Selnetix.YKT.Devices
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("获取过闸流水日志 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
+                Log.WriteLog(string.Format("获取过闸流水日志 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
                 resultAction(null, true);
             }
         }
@@ -1084,23 +1084,23 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("删除过闸流水日志 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("删除过闸流水日志 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 
@@ -1128,24 +1128,24 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("设置过闸数据自动上传的URL 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("设置过闸数据自动上传的URL 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 
@@ -1177,23 +1177,23 @@ namespace Selnetix.YKT.Devices
 								resultAction(ResultCodeConverter.ToYKTResultCode(result.Status), callback.ToString());
 							}
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, null);
+								resultAction(YKTResultCode.MsgError, null);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR, null);
+							resultAction(YKTResultCode.RequestError, null);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR, null);
+						resultAction(YKTResultCode.URLFormatError, null);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR, null);
+					resultAction(YKTResultCode.DeviceOffline, null);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("获取过闸数据自动上传的URL 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION, null);
+                Log.WriteLog(string.Format("获取过闸数据自动上传的URL 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception, null);
 			}
 		}
 
@@ -1223,24 +1223,24 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("设置过闸数据自动上传的URL 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("设置过闸数据自动上传的URL 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 
@@ -1282,23 +1282,23 @@ namespace Selnetix.YKT.Devices
 								resultAction(ResultCodeConverter.ToYKTResultCode(result.Status), callback.ToString(), intUpload, intRetain);
 							}
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, null, 0, 0);
+								resultAction(YKTResultCode.MsgError, null, 0, 0);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR, null, 0, 0);
+							resultAction(YKTResultCode.RequestError, null, 0, 0);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR, null, 0, 0);
+						resultAction(YKTResultCode.URLFormatError, null, 0, 0);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR, null, 0, 0);
+					resultAction(YKTResultCode.DeviceOffline, null, 0, 0);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("获取过闸数据自动上传的URL 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION, null, 0, 0);
+                Log.WriteLog(string.Format("获取过闸数据自动上传的URL 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception, null, 0, 0);
 			}
 		}
 
@@ -1324,23 +1324,23 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("重启终端设备 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("重启终端设备 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 
@@ -1366,23 +1366,23 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("开闸 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("开闸 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 
@@ -1412,23 +1412,23 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("配置心跳URL 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("配置心跳URL 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 		/// <summary>
@@ -1457,23 +1457,23 @@ namespace Selnetix.YKT.Devices
 								resultAction(ResultCodeConverter.ToYKTResultCode(result.Status), keepalive);
 							}
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, null);
+								resultAction(YKTResultCode.MsgError, null);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR, null);
+							resultAction(YKTResultCode.RequestError, null);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR, null);
+						resultAction(YKTResultCode.URLFormatError, null);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR, null);
+					resultAction(YKTResultCode.DeviceOffline, null);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("获取心跳URL 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION, null);
+                Log.WriteLog(string.Format("获取心跳URL 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception, null);
 			}
 		}
 
@@ -1501,23 +1501,23 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("更新终端 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("更新终端 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 
@@ -1549,23 +1549,23 @@ namespace Selnetix.YKT.Devices
 								resultAction(ResultCodeConverter.ToYKTResultCode(result.Status), photoCheck);
 							}
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, null);
+								resultAction(YKTResultCode.MsgError, null);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR, null);
+							resultAction(YKTResultCode.RequestError, null);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR, null);
+						resultAction(YKTResultCode.URLFormatError, null);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR, null);
+					resultAction(YKTResultCode.DeviceOffline, null);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("检查照片是否可用、重复 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION, null);
+                Log.WriteLog(string.Format("检查照片是否可用、重复 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception, null);
 			}
 		}
 
@@ -1598,23 +1598,23 @@ namespace Selnetix.YKT.Devices
 							// photos is passed on as raw JSON text, not parsed.
 							if (result != null && result.Data != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status), result.Data["photos"].ToString());
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, null);
+								resultAction(YKTResultCode.MsgError, null);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR, null);
+							resultAction(YKTResultCode.RequestError, null);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR, null);
+						resultAction(YKTResultCode.URLFormatError, null);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR, null);
+					resultAction(YKTResultCode.DeviceOffline, null);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("拍照 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION, null);
+                Log.WriteLog(string.Format("拍照 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception, null);
 			}
 		}
 
@@ -1640,23 +1640,23 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("恢复出厂设置(未启用) 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("恢复出厂设置(未启用) 设备：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 
@@ -1685,23 +1685,23 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("设置访客模式：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format("设置访客模式：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 
@@ -1731,23 +1731,23 @@ namespace Selnetix.YKT.Devices
 								resultAction(ResultCodeConverter.ToYKTResultCode(result.Status), visitorConfig);
 							}
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR, null);
+								resultAction(YKTResultCode.MsgError, null);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR, null);
+							resultAction(YKTResultCode.RequestError, null);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR, null);
+						resultAction(YKTResultCode.URLFormatError, null);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR, null);
+					resultAction(YKTResultCode.DeviceOffline, null);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format(" 获取访客模式配置信息：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION, null);
+                Log.WriteLog(string.Format(" 获取访客模式配置信息：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception, null);
 			}
 		}
 
@@ -1774,23 +1774,23 @@ namespace Selnetix.YKT.Devices
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
-								resultAction(YKTResultCode.HTTP_REQUEST_DATA_DESERIALIZE_ERROR);
+								resultAction(YKTResultCode.MsgError);
 						},
 						(webException) =>
 						{
-							resultAction(YKTResultCode.HTTP_REQUEST_ERROR);
+							resultAction(YKTResultCode.RequestError);
 						});
 					}
 					else
-						resultAction(YKTResultCode.HTTP_URL_ERROR);
+						resultAction(YKTResultCode.URLFormatError);
 				}
 				else
-					resultAction(YKTResultCode.NET_NETWORK_ERROR);
+					resultAction(YKTResultCode.DeviceOffline);
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format(" 获取访客模式配置信息：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.System);
-				resultAction(YKTResultCode.SERVER_DEVICE_EXCEPTION);
+                Log.WriteLog(string.Format(" 获取访客模式配置信息：{0} 原因：{1}", (Device as MJNetDevice).IP, ex.Message), LogLevel.Error);
+				resultAction(YKTResultCode.Exception);
 			}
 		}
 		/// <summary>
@@ -1839,11 +1839,11 @@ namespace Selnetix.YKT.Devices
 					// Closing this stream is done only after the reboot message has been flushed.
 					networkStreamjsonSetReboot.Close();
 				}
-				resultAction(YKTResultCode.NONE);
+				resultAction(YKTResultCode.OK);
 			}
 			else
 			{
-				resultAction(YKTResultCode.NET_NETWORK_ERROR);
+				resultAction(YKTResultCode.DeviceOffline);
 			}
 			// This is cleared on both success and failure, because the terminal restarts. The next
 			// successful heartbeat ping sets it again.
@@ -1881,11 +1881,11 @@ namespace Selnetix.YKT.Devices
 					networkStreamjsonSetReboot.Flush();
 					networkStreamjsonSetReboot.Close();
 				}
-				resultAction(YKTResultCode.NONE);
+				resultAction(YKTResultCode.OK);
 			}
 			else
 			{
-				resultAction(YKTResultCode.NET_NETWORK_ERROR);
+				resultAction(YKTResultCode.DeviceOffline);
 			}
 			// The terminal is rebooting, so the device is treated as disconnected until a ping
 			// succeeds.
@@ -1901,7 +1901,7 @@ namespace Selnetix.YKT.Devices
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLog(string.Format("F395~398拼接Url地址异常 原因：{0}", ex.Message), LogLevel.System);
+                Log.WriteLog(string.Format("F395~398拼接Url地址异常 原因：{0}", ex.Message), LogLevel.Error);
 				return string.Empty;
 			}
 		}

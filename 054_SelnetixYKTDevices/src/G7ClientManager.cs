@@ -97,7 +97,7 @@ namespace Selnetix.YKT.Devices
             // listening failed.
             if (!this.TcpClientManagerG7.StartListen("0.0.0.0", SystemSettingConfig.Single.G7ListenPort, out msg, 10))
             {
-                Log.WriteLog("监听BH端口失败 原因：" + msg, LogLevel.Exception);
+                Log.WriteLog("监听BH端口失败 原因：" + msg, LogLevel.Error);
             }
         }
 
@@ -109,7 +109,7 @@ namespace Selnetix.YKT.Devices
             this.TcpClientManagerG7.StopListen(out msg);
             if (!string.IsNullOrWhiteSpace(msg))
             {
-                Log.WriteLog("停止监听BH端口失败 原因：" + msg, LogLevel.Exception);
+                Log.WriteLog("停止监听BH端口失败 原因：" + msg, LogLevel.Error);
             }
         }
 

@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Devices
         }
         public override VideoBrand Brand
         {
-            get { return VideoBrand.HIK; }
+            get { return VideoBrand.HIK_VISON; }
         }
 
         public override bool IsConnect
@@ -55,7 +55,7 @@ namespace Selnetix.YKT.Devices
             }
             catch(Exception ex)
             {
-                Log.WriteLog(string.Format("摄像头连接异常 原因：{0}",ex.Message),LogLevel.Exception);
+                Log.WriteLog(string.Format("摄像头连接异常 原因：{0}",ex.Message),LogLevel.Error);
             }
         }
 
@@ -169,7 +169,7 @@ namespace Selnetix.YKT.Devices
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("摄像头：{0} 心跳包接收异常 原因:{1}", CurrentVideo.Name.ToString(), ex.Message), LogLevel.Exception);
+                Log.WriteLog(string.Format("摄像头：{0} 心跳包接收异常 原因:{1}", CurrentVideo.Name.ToString(), ex.Message), LogLevel.Error);
                 StartKeepAliveTime();
             }
         }

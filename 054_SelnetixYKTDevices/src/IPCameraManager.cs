@@ -146,16 +146,16 @@ namespace Selnetix.YKT.Devices
 
             var mjObject = video as Video;
 
-            // Only Melnonex and Hikvision brands get a handler. Any other brand is never registered
+            // Only MELNONEX and HIK_VISON brands get a handler. Any other brand is never registered
             // and the callback receives false.
             switch (mjObject.Brand)
             {
-                case VideoBrand.Melnonex:
+                case VideoBrand.MELNONEX:
                     {
                         m_BaseIPCameraHandler = new DHIPCameraHandler(mjObject);
                         break;
                     }
-                case VideoBrand.Hikvision:
+                case VideoBrand.HIK_VISON:
                     {
                         m_BaseIPCameraHandler = new HIKIPCameraHandler(mjObject);
                         break;
@@ -333,9 +333,9 @@ namespace Selnetix.YKT.Devices
                     {
                         foreach (KeyValuePair<string, BaseIPCameraHandler> item in IPCameraManagerDic)
                         {
-                            // Only cameras in the DisConnected state with a valid, reachable IP
+                            // Only cameras in the Offline state with a valid, reachable IP
                             // are reconnected.
-                            if (item.Value.State == DeviceState.DisConnected && NetHelper.CheckIP(item.Value.CurrentVideo.IP) && NetHelper.Ping(item.Value.CurrentVideo.IP))
+                            if (item.Value.State == DeviceState.Offline && NetHelper.CheckIP(item.Value.CurrentVideo.IP) && NetHelper.Ping(item.Value.CurrentVideo.IP))
                             {
                                 item.Value.Connect();
                             }
@@ -345,7 +345,7 @@ namespace Selnetix.YKT.Devices
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("网络摄像头心跳包接收异常 原因:{0}", ex.Message), LogLevel.ERROR);
+                Log.WriteLog(string.Format("网络摄像头心跳包接收异常 原因:{0}", ex.Message), LogLevel.Error);
                 // Together with the finally block, this restarts the timer twice. The StopPingTime
                 // call inside StartPingTime discards the first timer.
                 this.StartPingTime();

@@ -241,10 +241,10 @@ namespace Selnetix.YKT.Devices
               // An AccessSign other than Enter or Leave leaves the row text empty.
               switch ((AccessSignType) accessSign)
               {
-                case AccessSignType.Enter:
+                case AccessSignType.IN:
                   str = enterFailedContent;
                   break;
-                case AccessSignType.Leave:
+                case AccessSignType.Out:
                   str = leaveFailedContent;
                   break;
               }
@@ -253,10 +253,10 @@ namespace Selnetix.YKT.Devices
             {
               switch ((AccessSignType) accessSign)
               {
-                case AccessSignType.Enter:
+                case AccessSignType.IN:
                   str = enterSuccessContent;
                   break;
-                case AccessSignType.Leave:
+                case AccessSignType.Out:
                   str = leaveSuccessContent;
                   break;
               }
@@ -316,7 +316,7 @@ namespace Selnetix.YKT.Devices
       int num13 = (int) this.LEDSender.Do_AddTextEx(num1, 2, 61, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("出场:{0}", (object) countList[2]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
       // Only swipe-type monitor events add the bottom line at y = 80; other events draw the counts
       // alone.
-      if (swingCardInfo != null && swingCardInfo.MonitorType == MonitorType.Swing)
+      if (swingCardInfo != null && swingCardInfo.MonitorType == MonitorType.Device)
       {
         string str1 = string.Empty;
         // The listed state codes show entered or exited, chosen by AccessSign == 1. Code 12 shows
@@ -403,7 +403,7 @@ namespace Selnetix.YKT.Devices
     }
 
     /// <summary>
-    /// True when the door's state code counts as a lawful entry or exit, or as no state. An empty
+    /// True when the door's state code counts as a lawful entry or exit. An empty
     /// door GUID or an unlisted device type gives false.
     /// </summary>
     private bool CheckDoorOpen(SwingCardInfo m_SwingCardInfo)
@@ -412,47 +412,45 @@ namespace Selnetix.YKT.Devices
       {
         switch (m_SwingCardInfo.DoorGuid.TypeID)
         {
-          case ObjectType.Door_Mellatro:
+          case ObjectType.DK402Door:
             switch ((Selnetix.Mellatro.Struct.StateType) m_SwingCardInfo.State)
             {
-              case Selnetix.Mellatro.Struct.StateType.进门合法正常开门:
-              case Selnetix.Mellatro.Struct.StateType.进门合法延时关门:
-              case Selnetix.Mellatro.Struct.StateType.进门合法正常关门:
-              case Selnetix.Mellatro.Struct.StateType.进门合法锁定关门:
-              case Selnetix.Mellatro.Struct.StateType.出门合法正常开门:
-              case Selnetix.Mellatro.Struct.StateType.出门合法延时关门:
-              case Selnetix.Mellatro.Struct.StateType.出门合法正常关门:
-              case Selnetix.Mellatro.Struct.StateType.出门合法锁定关门:
-              case Selnetix.Mellatro.Struct.StateType.无状态:
+              case Selnetix.Mellatro.Struct.StateType.InMainUserToDoor:
+              case Selnetix.Mellatro.Struct.StateType.InUserWriteCardToDoor:
+              case Selnetix.Mellatro.Struct.StateType.InVisitorCardToDoor:
+              case Selnetix.Mellatro.Struct.StateType.InTheDoorInTimeManagementCardManagement:
+              case Selnetix.Mellatro.Struct.StateType.OutMainUserToDoor:
+              case Selnetix.Mellatro.Struct.StateType.OutUserWriteCardToDoor:
+              case Selnetix.Mellatro.Struct.StateType.OutVisitorCardToDoor:
+              case Selnetix.Mellatro.Struct.StateType.OutTheDoorInTimeManagementCardManagement:
                 return true;
               default:
                 return false;
             }
-          case ObjectType.Door_S7:
+          case ObjectType.S7Door:
             switch ((Selnetix.S7.Struct.StateType) m_SwingCardInfo.State)
             {
-              case Selnetix.S7.Struct.StateType.进门合法正常开门:
-              case Selnetix.S7.Struct.StateType.进门合法延时关门:
-              case Selnetix.S7.Struct.StateType.进门合法关门:
-              case Selnetix.S7.Struct.StateType.进门合法锁门:
-              case Selnetix.S7.Struct.StateType.出门合法正常开门:
-              case Selnetix.S7.Struct.StateType.出门合法延时关门:
-              case Selnetix.S7.Struct.StateType.出门合法关门:
-              case Selnetix.S7.Struct.StateType.出门合法锁门:
-              case Selnetix.S7.Struct.StateType.无状态:
+              case Selnetix.S7.Struct.StateType.InMainUserToDoor:
+              case Selnetix.S7.Struct.StateType.InUserWriteCardToDoor:
+              case Selnetix.S7.Struct.StateType.InNumOfTimeCardToDoor:
+              case Selnetix.S7.Struct.StateType.InTheDoorInTimeManagementCardManagement:
+              case Selnetix.S7.Struct.StateType.OutMainUserToDoor:
+              case Selnetix.S7.Struct.StateType.OutUserWriteCardToDoor:
+              case Selnetix.S7.Struct.StateType.OutNumOfTimeCardToDoor:
+              case Selnetix.S7.Struct.StateType.OutTheDoorInTimeManagementCardManagement:
                 return true;
               default:
                 return false;
             }
-          // For this device type, a limit-counter increment and a hint also count as opened.
-          case ObjectType.SwingCard_FC8800:
+          // For this device type, the card, password and first-card openings count as opened.
+          case ObjectType.BHCommDoor:
             switch ((ReadCardRecordState) m_SwingCardInfo.State)
             {
-              case ReadCardRecordState.OpeningInputDoor:
-              case ReadCardRecordState.LockingInputDoor:
-              case ReadCardRecordState.LimitInputAdd1:
-              case ReadCardRecordState.Hint:
-              case ReadCardRecordState.None:
+              case ReadCardRecordState.ValidOpenDoor:
+              case ReadCardRecordState.PwdOpenDoor:
+              case ReadCardRecordState.CardAndPwd:
+              case ReadCardRecordState.HandCardAndPwd:
+              case ReadCardRecordState.FistCardOpenDoor:
                 return true;
               default:
                 return false;

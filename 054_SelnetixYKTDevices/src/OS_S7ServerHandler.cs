@@ -80,7 +80,7 @@ namespace Selnetix.YKT.Devices
         /// </summary>
         public override ObjectType DeviceType
         {
-            get { return ObjectType.CU_S7; }
+            get { return ObjectType.S7; }
         }
 
         /// <summary>
@@ -101,18 +101,18 @@ namespace Selnetix.YKT.Devices
             get
             {
                 // The device counts as connected only while a command handler exists and its TCP
-                // link reports open. A stale handler whose socket closed reads as UnConnect.
+                // link reports open. A stale handler whose socket closed reads as Offline.
                 if (CmdHandler != null)
                 {
                     if (!CmdHandler.IsTcpOpen)
                     {
-                        return DeviceState.UnConnect;
+                        return DeviceState.Offline;
                     }
-                    return DeviceState.OK;
+                    return DeviceState.Online;
                 }
                 else
                 {
-                    return DeviceState.UnConnect;
+                    return DeviceState.Offline;
                 }
             }
         }
@@ -294,7 +294,7 @@ namespace Selnetix.YKT.Devices
             if (CmdHandler != null)
             {
                 // Only message delivery is unhooked. CmdHandler is cleared afterwards, so later
-                // State reads report UnConnect.
+                // State reads report Offline.
                 CmdHandler.TcpClient.MessageBagReceived -= TcpClient_MessageBagReceived;
             }
             CmdHandler = null;
@@ -311,15 +311,15 @@ namespace Selnetix.YKT.Devices
             {
                 StateInfo.DoorSensorList[i] = DoorSensorState.Close;
             }
-            // Re-reads State so that subscribers raised by OnDoorState see UnConnect.
+            // Re-reads State so that subscribers raised by OnDoorState see Offline.
             StateInfo.State = State;
             OnDoorState(new DeviceEventArgs(this));
-            Log.WriteLog(string.Format("设备：{0} 断开连接", Device.Name), LogLevel.File);
+            Log.WriteLog(string.Format("设备：{0} 断开连接", Device.Name), LogLevel.Info);
         }
 
         void TcpClient_Opened(object sender, EventArgs e)
         {
-            Log.WriteLog(string.Format("设备：{0} 重新连接", Device.Name), LogLevel.File);
+            Log.WriteLog(string.Format("设备：{0} 重新连接", Device.Name), LogLevel.Info);
             StateInfo.State = State;
             OnDoorState(new DeviceEventArgs(this));
         }
@@ -362,7 +362,7 @@ namespace Selnetix.YKT.Devices
                                 info.CardNo = (string)e.MessageBag.MessageData[1];
                                 info.CreateDateTime = (DateTime)e.MessageBag.MessageData[2];
                                 info.DeviceGuid = this.Device.Identity;
-                                info.MonitorType = MonitorType.RealTime;
+                                info.MonitorType = MonitorType.Device;
                                 // 255 is a fixed SDID for every real-time swipe from this
                                 // controller.
                                 info.SDID = 255;
@@ -387,7 +387,7 @@ namespace Selnetix.YKT.Devices
                             }
                             else
                             {
-                                Log.WriteLog(string.Format("G7接收到刷卡通知转换卡号格式不对！"), LogLevel.File);
+                                Log.WriteLog(string.Format("G7接收到刷卡通知转换卡号格式不对！"), LogLevel.Info);
                             }
 
 
@@ -425,7 +425,7 @@ namespace Selnetix.YKT.Devices
         /// <param name="msgBag"></param>
         public ResultCode_S7 CheckProcessErrorCode(MessageBag_S7 msgBag)
         {
-            // A null reply is how a lost response is reported, so it maps to CommunicationTimeout
+            // A null reply is how a lost response is reported, so it maps to Timeout
             // rather than OK.
             if (msgBag != null)
             {
@@ -441,7 +441,7 @@ namespace Selnetix.YKT.Devices
                 }
                 return ResultCode_S7.OK;
             }
-            return ResultCode_S7.CommunicationTimeout;
+            return ResultCode_S7.Timeout;
         }
 
         /// <summary>
@@ -469,7 +469,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -506,7 +506,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -539,7 +539,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -585,7 +585,7 @@ namespace Selnetix.YKT.Devices
                 IsBusy = false;
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -626,7 +626,7 @@ namespace Selnetix.YKT.Devices
                 IsBusy = false;
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -661,7 +661,7 @@ namespace Selnetix.YKT.Devices
                 IsBusy = false;
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -699,7 +699,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -792,7 +792,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -878,9 +878,9 @@ namespace Selnetix.YKT.Devices
                         // errorList, so deleting a card that is already absent counts as done.
                         DeleteCardState errorcode = (DeleteCardState)(byte)msgRnd.MessageData[0];
                         string cardno = (string)msgRnd.MessageData[1];
-                        if (errorcode == DeleteCardState.DevNotExistCard)
+                        if (errorcode == DeleteCardState.NotFound)
                         {
-                            resultCode = YKTResultCode.DeviceNotExistCard;
+                            resultCode = YKTResultCode.NotFoundCard;
                         }
                     }
                     else
@@ -910,12 +910,12 @@ namespace Selnetix.YKT.Devices
             // Reading a system parameter takes two steps. A 0x71 with the system code enters
             // operator mode, and the 0x2A read is sent only if the device accepts that.
             MessageBag_S7 m_MessageBag2A1 = new MessageBag_S7(0x71, info.SCODE);
-            m_MessageBag2A1.MessageData.Add(OperatorTag.EnterSysOperatorMode);
+            m_MessageBag2A1.MessageData.Add(OperatorTag.AllUserCard);
             CmdHandler.SendMessageBag(m_MessageBag2A1, (comm, msgRnd, msgRst, timeout, data) =>
             {
                 if (timeout)
                 {
-                    resultAction.Invoke(YKTResultCode.CommunicationTimeout, 0);
+                    resultAction.Invoke(YKTResultCode.Timeout, 0);
                     return;
                 }
                 YKTResultCode resultCode = ResultCodeConverter.ToYKTResultCode(CheckProcessErrorCode(msgRnd));
@@ -924,7 +924,7 @@ namespace Selnetix.YKT.Devices
                     MessageBag_S7 m_MessageBag2A = new MessageBag_S7(0x2A, Password);
                     m_MessageBag2A.MessageData.Add(info.ParamTag);
                     // The second reply is not checked for timeout. A null msgRnd2 maps to
-                    // CommunicationTimeout through CheckProcessErrorCode, which keeps this path
+                    // Timeout through CheckProcessErrorCode, which keeps this path
                     // from throwing.
                     CmdHandler.SendMessageBag(m_MessageBag2A, (comm2, msgRnd2, msgRst2, timeout2, data2) =>
                     {
@@ -976,7 +976,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    Log.WriteLog(string.Format("1 resultCode is {0}", resultCode), LogLevel.File);
+                    Log.WriteLog(string.Format("1 resultCode is {0}", resultCode), LogLevel.Info);
                     // A timeout drops every event gathered since the last page was delivered.
                     resultList.Clear();
                     // The payload has one element only after a page acknowledgement, when
@@ -1062,7 +1062,7 @@ namespace Selnetix.YKT.Devices
                     else
                     {
                         IsBusy = false;
-                        Log.WriteLog(string.Format("3 resultCode is {0}", resultCode), LogLevel.File);
+                        Log.WriteLog(string.Format("3 resultCode is {0}", resultCode), LogLevel.Info);
                         resultAction.Invoke(resultCode, resultList, isReceiveFinish);
                     }
                 }
@@ -1086,7 +1086,7 @@ namespace Selnetix.YKT.Devices
             // entry.
             string sysPWD = (string.IsNullOrWhiteSpace(device.SysPassword)) ? CU_S7.GetSysPassword(device) : device.SysPassword;
             MessageBag_S7 m_MessageBag1B1 = new MessageBag_S7(0x71, sysPWD);
-            m_MessageBag1B1.MessageData.Add(OperatorTag.add_lock_time_group);
+            m_MessageBag1B1.MessageData.Add(OperatorTag.AllCardRecord);
             CmdHandler.SendMessageBag(m_MessageBag1B1, (comm, msgRnd, msgRst, timeout, data) =>
             {
                 YKTResultCode resultCode = ResultCodeConverter.ToYKTResultCode(CheckProcessErrorCode(msgRnd));
@@ -1130,7 +1130,7 @@ namespace Selnetix.YKT.Devices
             CU_S7 device = info.Device as CU_S7;
             string sysPWD = (string.IsNullOrWhiteSpace(device.SysPassword)) ? CU_S7.GetSysPassword(device) : device.SysPassword;
             MessageBag_S7 m_MessageBag1B1 = new MessageBag_S7(0x71, sysPWD);
-            m_MessageBag1B1.MessageData.Add(OperatorTag.add_lock_time_seg);
+            m_MessageBag1B1.MessageData.Add(OperatorTag.DayBeforeCardRecord);
             CmdHandler.SendMessageBag(m_MessageBag1B1, (comm, msgRnd, msgRst, timeout, data) =>
             {
                 YKTResultCode resultCode = ResultCodeConverter.ToYKTResultCode(CheckProcessErrorCode(msgRnd));
@@ -1184,7 +1184,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1221,7 +1221,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1300,7 +1300,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1330,7 +1330,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1360,7 +1360,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1387,7 +1387,7 @@ namespace Selnetix.YKT.Devices
                 // with at least one entry it is OK, and with none it means no holiday is set.
                 if (timeout)
                 {
-                    resultCode = (infoList.Count > 0) ? YKTResultCode.OK : YKTResultCode.DevS7NotSpecifyHoliday;
+                    resultCode = (infoList.Count > 0) ? YKTResultCode.OK : YKTResultCode.ObjectNotFound;
                     resultAction.Invoke(resultCode, infoList);
                     return;
                 }
@@ -1422,7 +1422,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1465,7 +1465,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1499,7 +1499,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1533,7 +1533,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1565,7 +1565,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1596,7 +1596,7 @@ namespace Selnetix.YKT.Devices
             if (!IsConnect)
                 return;
             MessageBag_S7 m_MessageBag551 = new MessageBag_S7(0x53, Password);
-            m_MessageBag551.MessageData.Add(ParamTag.ENABLE_LCD_DISPLAY);
+            m_MessageBag551.MessageData.Add(ParamTag.LCD);
             m_MessageBag551.MessageData.Add(info.LCD);
             // The LCD setting and the language are each set through a blocking 0x53 call that
             // waits up to 5000 ms, before 0x54 is sent. Their replies are not checked, so a
@@ -1604,7 +1604,7 @@ namespace Selnetix.YKT.Devices
             CmdHandler.SendMessageBagWait(m_MessageBag551, 5000, true);
 
             MessageBag_S7 m_MessageBag541 = new MessageBag_S7(0x53, Password);
-            m_MessageBag541.MessageData.Add(ParamTag.CUST_LAGUAGE);
+            m_MessageBag541.MessageData.Add(ParamTag.Language);
             // The language goes out as a byte here but as info.Language's own type inside 0x54.
             m_MessageBag541.MessageData.Add((byte)info.Language);
             CmdHandler.SendMessageBagWait(m_MessageBag541, 5000, true);
@@ -1623,7 +1623,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1665,7 +1665,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1696,7 +1696,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1728,7 +1728,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1750,7 +1750,7 @@ namespace Selnetix.YKT.Devices
             if (!IsConnect)
                 return;
             MessageBag_S7 m_MessageBag151 = new MessageBag_S7(0x71, info.SCODE);
-            m_MessageBag151.MessageData.Add(OperatorTag.AddHoliday);
+            m_MessageBag151.MessageData.Add(OperatorTag.ResetSysParam);
             CmdHandler.SendMessageBag(m_MessageBag151, (comm, msgRnd, msgRst, timeout, data) =>
             {
                 YKTResultCode resultCode = ResultCodeConverter.ToYKTResultCode(CheckProcessErrorCode(msgRnd));
@@ -1788,7 +1788,7 @@ namespace Selnetix.YKT.Devices
             if (!IsConnect)
                 return;
             MessageBag_S7 m_MessageBag15F1 = new MessageBag_S7(0x71, info.SCODE);
-            m_MessageBag15F1.MessageData.Add(OperatorTag.DelHoliday);
+            m_MessageBag15F1.MessageData.Add(OperatorTag.ResetFactory);
             CmdHandler.SendMessageBag(m_MessageBag15F1, (comm, msgRnd, msgRst, timeout, data) =>
             {
                 YKTResultCode resultCode = ResultCodeConverter.ToYKTResultCode(CheckProcessErrorCode(msgRnd));
@@ -1796,10 +1796,10 @@ namespace Selnetix.YKT.Devices
                 {
                     MessageBag_S7 m_MessageBag15F = new MessageBag_S7(0x5F, Password);
                     // The 0x5F reply is not checked. Once operator mode has been granted, the
-                    // caller always receives the first step's code together with UseType.Use.
+                    // caller always receives the first step's code together with UseType.Yes.
                     CmdHandler.SendMessageBag(m_MessageBag15F, (comm2, msgRnd2, msgRst2, timeout2, data2) =>
                     {
-                        resultAction.Invoke(resultCode, UseType.Use);
+                        resultAction.Invoke(resultCode, UseType.Yes);
                     }, 1000);
                 }
                 else
@@ -1824,7 +1824,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1861,7 +1861,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1889,7 +1889,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1915,7 +1915,7 @@ namespace Selnetix.YKT.Devices
             {
                 if (timeout)
                 {
-                    resultCode = YKTResultCode.CommunicationTimeout;
+                    resultCode = YKTResultCode.Timeout;
                 }
                 else
                 {
@@ -1958,7 +1958,7 @@ namespace Selnetix.YKT.Devices
                                     // The code goes through ToString and int.Parse, so any boxed
                                     // numeric type is accepted.
                                     int errorCode = int.Parse(msgRnd.MessageData[0].ToString());
-                                    Log.WriteLog(string.Format("与型号：G7 心跳包返回失败 错误码：{0}", (Selnetix.S7.Struct.ErrorCode)errorCode), LogLevel.File);
+                                    Log.WriteLog(string.Format("与型号：G7 心跳包返回失败 错误码：{0}", (Selnetix.S7.Struct.ErrorCode)errorCode), LogLevel.Info);
                                     YKTResultCode resultCode = ResultCodeConverter.ToYKTResultCode((ResultCode_S7)errorCode);
                                     resultAction.Invoke(false, resultCode);
                                 }
@@ -1975,7 +1975,7 @@ namespace Selnetix.YKT.Devices
                     else
                     {
                         // The manager returned no open link, so the password was never sent.
-                        resultAction.Invoke(false, YKTResultCode.DeviceUnConnect);
+                        resultAction.Invoke(false, YKTResultCode.DeviceOffline);
                     }
                 });
         }
@@ -2008,10 +2008,10 @@ namespace Selnetix.YKT.Devices
                                 if (!timeout)
                                 {
                                     // A reply that arrives in time brings the device back from
-                                    // UnConnect before the body is examined.
-                                    if (StateInfo.State == DeviceState.UnConnect)
+                                    // Offline before the body is examined.
+                                    if (StateInfo.State == DeviceState.Offline)
                                     {
-                                        StateInfo.State = DeviceState.OK;
+                                        StateInfo.State = DeviceState.Online;
                                         OnDoorState(new DeviceEventArgs(this));
                                     }
                                     if (msgRnd != null && msgRnd.MessageData.Count > 0)
@@ -2024,7 +2024,7 @@ namespace Selnetix.YKT.Devices
                                             // time by CheckValidTime.
                                             CheckValidTime(tmpTimeInfo.DTime);
                                             DeviceStateInfo newInfo = new DeviceStateInfo();
-                                            newInfo.State = DeviceState.OK;
+                                            newInfo.State = DeviceState.Online;
                                             // A new state object replaces StateInfo, and its door
                                             // sensor list is emptied. After the first heartbeat
                                             // subscribers see no sensors, not the single Close
@@ -2038,13 +2038,13 @@ namespace Selnetix.YKT.Devices
                                             // Unlike CheckConnect, this unboxes directly, so the
                                             // error code must be boxed as int.
                                             int errorCode = (int)msgRnd.MessageData[0];
-                                            Log.WriteLog(string.Format("与型号：{0} 心跳包返回失败 错误码：{1}", this.Device.ObjectType, (Selnetix.S7.Struct.ErrorCode)errorCode), LogLevel.File);
+                                            Log.WriteLog(string.Format("与型号：{0} 心跳包返回失败 错误码：{1}", this.Device.ObjectType, (Selnetix.S7.Struct.ErrorCode)errorCode), LogLevel.Info);
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    StateInfo.State = DeviceState.UnConnect;
+                                    StateInfo.State = DeviceState.Offline;
                                     OnDoorState(new DeviceEventArgs(this));
                                 }
                                 //开启定时
@@ -2062,7 +2062,7 @@ namespace Selnetix.YKT.Devices
                         }
                         Number++;
                         StartKeepAliveTime();
-                        Log.WriteLog(string.Format("设备：{0} 繁忙，重试次数：{1}", this.Device.Name, Number), LogLevel.File);
+                        Log.WriteLog(string.Format("设备：{0} 繁忙，重试次数：{1}", this.Device.Name, Number), LogLevel.Info);
                     }
                 }
                 else
@@ -2071,7 +2071,7 @@ namespace Selnetix.YKT.Devices
                     // has any effect.
                     if (!IsConnect && StateInfo != null)
                     {
-                        StateInfo.State = DeviceState.UnConnect;
+                        StateInfo.State = DeviceState.Offline;
                     }
 
                     StartKeepAliveTime();
@@ -2081,7 +2081,7 @@ namespace Selnetix.YKT.Devices
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("设备型号：{0} 心跳包接收异常 原因:{1}", DeviceType.ToString(), ex.Message), LogLevel.File);
+                Log.WriteLog(string.Format("设备型号：{0} 心跳包接收异常 原因:{1}", DeviceType.ToString(), ex.Message), LogLevel.Info);
                 // A failure while building or sending the heartbeat is logged and the timer
                 // restarted, so one exception does not stop the heartbeat for good.
                 StartKeepAliveTime();

@@ -21,51 +21,47 @@ namespace Selnetix.YKT.Devices
     {
         /// <summary>
         /// Any FC8800 code not listed here, including values added to the enum later, comes back as
-        /// Message_Return_Error, because that is the starting value and the default branch leaves
-        /// it alone.
+        /// MsgError, because that is the starting value and the default branch leaves it alone.
         /// </summary>
         public static YKTResultCode ToYKTResultCode(this ResultCodeFC8800 resultCode)
         {
-            // Message_Return_Error is the fallback for every code the switch does not name. A new
+            // MsgError is the fallback for every code the switch does not name. A new
             // device code therefore reads as a generic failure until a case is added for it.
-            YKTResultCode ykt = YKTResultCode.Message_Return_Error;
+            YKTResultCode ykt = YKTResultCode.MsgError;
 
             switch (resultCode)
             {
                 // A missing reply counts as a broken connection, not a data error, so callers can
                 // handle a silent device like any other link loss.
                 case ResultCodeFC8800.无应答:
-                    ykt = YKTResultCode.Con_Interrupt;
+                    ykt = YKTResultCode.DeviceOffline;
                     break;
                 case ResultCodeFC8800.一切正确:
-                    ykt = YKTResultCode.Ok;
+                    ykt = YKTResultCode.OK;
                     break;
-                // The target codes are reused across unrelated meanings, so a YKTResultCode alone
-                // does not always identify the device condition. Here a terminator error reports
-                // as TradeSerial_Error, and a checksum error below reports as Support_Error.
                 case ResultCodeFC8800.结尾符错误:
-                    ykt = YKTResultCode.TradeSerial_Error;
+                    ykt = YKTResultCode.MsgError;
                     break;
                 case ResultCodeFC8800.钱包类型错误:
-                    ykt = YKTResultCode.Card_Error;
+                    ykt = YKTResultCode.ICCardNoError;
                     break;
                 case ResultCodeFC8800.校验码错误:
-                    ykt = YKTResultCode.Support_Error;
+                    ykt = YKTResultCode.MsgError;
                     break;
                 case ResultCodeFC8800.钱包口令错误:
-                    ykt = YKTResultCode.CardPassword_Error;
+                    ykt = YKTResultCode.PasswordError;
                     break;
                 case ResultCodeFC8800.钱包圈存功能禁止:
-                    ykt = YKTResultCode.Card_NotAuth;
+                    ykt = YKTResultCode.NOPrivilege;
                     break;
                 case ResultCodeFC8800.指令认证码错误:
-                    ykt = YKTResultCode.Data_Error;
+                    ykt = YKTResultCode.AccessCodeError;
                     break;
                 case ResultCodeFC8800.指令间隔超时:
-                    ykt = YKTResultCode.Car_TimeOut;
+                    ykt = YKTResultCode.Timeout;
                     break;
                 case ResultCodeFC8800.撤消失败:
-                    ykt = YKTResultCode.Cancel_Error;
+                    ykt = YKTResultCode.OperatorFaild;
                     break;
                 default:
                     break;
@@ -79,39 +75,39 @@ namespace Selnetix.YKT.Devices
         /// </summary>
         public static YKTResultCode ToYKTResultCode(this ResultCodeFC8864 resultCode)
         {
-            YKTResultCode ykt = YKTResultCode.Message_Return_Error;
+            YKTResultCode ykt = YKTResultCode.MsgError;
 
             switch (resultCode)
             {
                 case ResultCodeFC8864.无应答:
-                    ykt = YKTResultCode.Con_Interrupt;
+                    ykt = YKTResultCode.DeviceOffline;
                     break;
                 case ResultCodeFC8864.一切正确:
-                    ykt = YKTResultCode.Ok;
+                    ykt = YKTResultCode.OK;
                     break;
                 case ResultCodeFC8864.结尾符错误:
-                    ykt = YKTResultCode.TradeSerial_Error;
+                    ykt = YKTResultCode.MsgError;
                     break;
                 case ResultCodeFC8864.钱包类型错误:
-                    ykt = YKTResultCode.Card_Error;
+                    ykt = YKTResultCode.ICCardNoError;
                     break;
                 case ResultCodeFC8864.校验码错误:
-                    ykt = YKTResultCode.Support_Error;
+                    ykt = YKTResultCode.MsgError;
                     break;
                 case ResultCodeFC8864.钱包口令错误:
-                    ykt = YKTResultCode.CardPassword_Error;
+                    ykt = YKTResultCode.PasswordError;
                     break;
                 case ResultCodeFC8864.钱包圈存功能禁止:
-                    ykt = YKTResultCode.Card_NotAuth;
+                    ykt = YKTResultCode.NOPrivilege;
                     break;
                 case ResultCodeFC8864.指令认证码错误:
-                    ykt = YKTResultCode.Data_Error;
+                    ykt = YKTResultCode.AccessCodeError;
                     break;
                 case ResultCodeFC8864.指令间隔超时:
-                    ykt = YKTResultCode.Car_TimeOut;
+                    ykt = YKTResultCode.Timeout;
                     break;
                 case ResultCodeFC8864.撤消失败:
-                    ykt = YKTResultCode.Cancel_Error;
+                    ykt = YKTResultCode.OperatorFaild;
                     break;
                 default:
                     break;
@@ -126,45 +122,36 @@ namespace Selnetix.YKT.Devices
         /// <returns></returns>
         public static YKTResultCode ToYKTResultCode(this ResultCodeDK401 resultCode)
         {
-            // Several DK401 cases below only break, so those codes keep this starting value and
-            // report as Message_Return_Error.
-            YKTResultCode ykt = YKTResultCode.Message_Return_Error;
+            YKTResultCode ykt = YKTResultCode.MsgError;
 
             switch (resultCode)
             {
-                case ResultCodeDK401.NotResult:
-                    ykt = YKTResultCode.Con_Interrupt;
+                case ResultCodeDK401.OK:
+                    ykt = YKTResultCode.OK;
                     break;
-                // ReceiveNotCheck is the only DK401 code that yields Ok. Every other value, listed
-                // or not, reports a failure.
-                case ResultCodeDK401.ReceiveNotCheck:
-                    ykt = YKTResultCode.Ok;
+                case ResultCodeDK401.Timeout:
+                    ykt = YKTResultCode.Timeout;
                     break;
-                // ReceiveMessageNotUpReach and ReceiveWatchdog share an empty branch on purpose.
-                // Both fall back to Message_Return_Error, the same as an unlisted code.
-                case ResultCodeDK401.ReceiveMessageNotUpReach:
-                case ResultCodeDK401.ReceiveWatchdog:
+                case ResultCodeDK401.NOPrivilege:
+                    ykt = YKTResultCode.NOPrivilege;
                     break;
-                case ResultCodeDK401.LengthError:
-                    ykt = YKTResultCode.TradeSerial_Error;
+                case ResultCodeDK401.NOAvailableConnection:
+                    ykt = YKTResultCode.ConnectionNotOpen;
                     break;
-                // A checksum failure is listed but not mapped, so it also reports as
-                // Message_Return_Error.
-                case ResultCodeDK401.CheckError:
+                case ResultCodeDK401.MsgUnsupported:
+                    ykt = YKTResultCode.MsgUnsupported;
                     break;
-                case ResultCodeDK401.CardReadError:
-                    ykt = YKTResultCode.Card_Error;
+                case ResultCodeDK401.MsgError:
+                    ykt = YKTResultCode.MsgError;
                     break;
-                case ResultCodeDK401.ColumnNumberError:
-                    ykt = YKTResultCode.Support_Error;
+                case ResultCodeDK401.ParamsError:
+                    ykt = YKTResultCode.ParamsError;
                     break;
-                // StatusError is reported as CardPassword_Error, so a caller that sees that code
-                // from a DK401 cannot tell a status fault from a password fault.
-                case ResultCodeDK401.StatusError:
-                    ykt = YKTResultCode.CardPassword_Error;
+                case ResultCodeDK401.ConnectNotOpen:
+                    ykt = YKTResultCode.ConnectNotOpen;
                     break;
-                case ResultCodeDK401.AuthorityError:
-                    ykt = YKTResultCode.Card_NotAuth;
+                case ResultCodeDK401.DeviceOffline:
+                    ykt = YKTResultCode.DeviceOffline;
                     break;
                 default:
                     break;
@@ -179,66 +166,60 @@ namespace Selnetix.YKT.Devices
         /// <returns></returns>
         public static YKTResultCode ToYKTResultCode(this ResultCode_S7 resultCode)
         {
-            // Checksum, data format, operation and command parameter errors all reach the default
-            // value through empty cases, so they cannot be told apart once converted.
-            YKTResultCode ykt = YKTResultCode.Message_Return_Error;
+            YKTResultCode ykt = YKTResultCode.MsgError;
 
             switch (resultCode)
             {
-                case ResultCode_S7.无应答:
-                    ykt = YKTResultCode.Con_Interrupt;
+                case ResultCode_S7.OK:
+                    ykt = YKTResultCode.OK;
                     break;
-                case ResultCode_S7.正常:
-                    ykt = YKTResultCode.Ok;
+                case ResultCode_S7.Timeout:
+                    ykt = YKTResultCode.Timeout;
                     break;
-                case ResultCode_S7.校验错误:
-                case ResultCode_S7.数据格式错误:
+                case ResultCode_S7.NOPrivilege:
+                    ykt = YKTResultCode.NOPrivilege;
                     break;
-                case ResultCode_S7.数据域错误:
-                    ykt = YKTResultCode.TradeSerial_Error;
+                case ResultCode_S7.NOAvailableConnection:
+                    ykt = YKTResultCode.ConnectionNotOpen;
                     break;
-                case ResultCode_S7.操作错误:
+                case ResultCode_S7.MsgUnsupported:
+                    ykt = YKTResultCode.MsgUnsupported;
                     break;
-                // An invalid command is reported as Card_Error, not as an instruction fault.
-                case ResultCode_S7.命令无效:
-                    ykt = YKTResultCode.Card_Error;
+                case ResultCode_S7.MsgError:
+                    ykt = YKTResultCode.MsgError;
                     break;
-                case ResultCode_S7.命令参数错误:
+                case ResultCode_S7.ConnectNotOpen:
+                    ykt = YKTResultCode.ConnectNotOpen;
                     break;
-                case ResultCode_S7.密码错误:
-                    ykt = YKTResultCode.CardPassword_Error;
+                case ResultCode_S7.DeviceOffline:
+                    ykt = YKTResultCode.DeviceOffline;
                     break;
-                case ResultCode_S7.无权限:
-                    ykt = YKTResultCode.Card_NotAuth;
+                case ResultCode_S7.NotFoundCard:
+                    ykt = YKTResultCode.NotFoundCard;
                     break;
-                case ResultCode_S7.设备忙:
-                    ykt = YKTResultCode.DeviceBusy;
+                case ResultCode_S7.S7PwdError:
+                    ykt = YKTResultCode.S7PwdError;
                     break;
-                case ResultCode_S7.读IC卡错:
-                    ykt = YKTResultCode.ReadICCardError;
+                case ResultCode_S7.TenPwdError:
+                    ykt = YKTResultCode.TenPwdError;
                     break;
-                case ResultCode_S7.读IC卡类型错:
-                    ykt = YKTResultCode.ReadICCardTypeError;
+                case ResultCode_S7.UseNowFull:
+                    ykt = YKTResultCode.UseNowFull;
                     break;
-                case ResultCode_S7.读IC卡失败:
-                    ykt = YKTResultCode.ReadICCardFailed;
+                case ResultCode_S7.ParamsError:
+                    ykt = YKTResultCode.ParamsError;
                     break;
-                // An illegal IC card becomes Support_Error, not a card error, in line with how
-                // several other overloads use Support_Error.
-                case ResultCode_S7.非法IC卡:
-                    ykt = YKTResultCode.Support_Error;
+                case ResultCode_S7.VersionError:
+                    ykt = YKTResultCode.VersionError;
                     break;
-                case ResultCode_S7.IC卡读写错误:
-                    ykt = YKTResultCode.ICCardReadWriteError;
+                case ResultCode_S7.InvalidCmd:
+                    ykt = YKTResultCode.InvalidCmd;
                     break;
-                case ResultCode_S7.IC卡读错误2:
-                    ykt = YKTResultCode.ICCardReadError;
+                case ResultCode_S7.NeetSysPwd:
+                    ykt = YKTResultCode.NeetSysPwd;
                     break;
-                case ResultCode_S7.IC卡写错误:
-                    ykt = YKTResultCode.ICCardWriteError;
-                    break;
-                case ResultCode_S7.命令执行超时:
-                    ykt = YKTResultCode.CommandExecuteTimeout;
+                case ResultCode_S7.EqualsSerialNumberError:
+                    ykt = YKTResultCode.EqualsSerialNumberError;
                     break;
                 default:
                     break;
@@ -253,117 +234,111 @@ namespace Selnetix.YKT.Devices
         /// <returns></returns>
         public static YKTResultCode ToYKTResultCode(this ResultCodeF398 resultCode)
         {
-            // Unlike most overloads, the communication-error case below assigns this default value
-            // explicitly. It gives the same result as an unlisted code.
-            YKTResultCode ykt = YKTResultCode.Message_Return_Error;
+            YKTResultCode ykt = YKTResultCode.MsgError;
 
             switch (resultCode)
             {
-                case Selnetix.F398.Struct.ResultCodeF398.正常:
-                    ykt = YKTResultCode.Ok;
+                case ResultCodeF398.OK:
+                    ykt = YKTResultCode.OK;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.通讯异常:
-                    ykt = YKTResultCode.Message_Return_Error;
+                case ResultCodeF398.Unknown:
+                    ykt = YKTResultCode.Unkown;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.不存在:
-                    ykt = YKTResultCode.NotMatchedInfo;
+                case ResultCodeF398.ClientError:
+                    ykt = YKTResultCode.ClientError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.未持卡:
-                    ykt = YKTResultCode.NoHoldTheCard;
+                case ResultCodeF398.LackParamsError:
+                    ykt = YKTResultCode.LackParamsError;
                     break;
-                // Not connected maps to Support_Error here, not Con_Interrupt as in the controller
-                // overloads. Callers checking for link loss must test both codes.
-                case Selnetix.F398.Struct.ResultCodeF398.未连接:
-                    ykt = YKTResultCode.Support_Error;
+                case ResultCodeF398.ParamsError:
+                    ykt = YKTResultCode.ParamsError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.无数据:
-                    ykt = YKTResultCode.NoData;
+                case ResultCodeF398.KeyVerificationFailed:
+                    ykt = YKTResultCode.KeyVerificationFailed;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.参数错误:
-                    ykt = YKTResultCode.ParameterError;
+                case ResultCodeF398.IMGSaveFailed:
+                    ykt = YKTResultCode.IMGSaveFailed;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.失败:
-                    ykt = YKTResultCode.OperationFailed;
+                case ResultCodeF398.IMGSizeError:
+                    ykt = YKTResultCode.IMGSizeError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.不支持:
-                    ykt = YKTResultCode.NotSupport;
+                case ResultCodeF398.IMGNoFace:
+                    ykt = YKTResultCode.IMGNoFace;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.无外置发卡器:
-                    ykt = YKTResultCode.NoBuiltInCardIssuer;
+                case ResultCodeF398.PassCountFormatError:
+                    ykt = YKTResultCode.PassCountFormatError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.无外置设备:
-                    ykt = YKTResultCode.NoExternalDevice;
+                case ResultCodeF398.PassCountValueError:
+                    ykt = YKTResultCode.PassCountValueError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.返回卡仓非空:
-                    ykt = YKTResultCode.CardWarehouseIsNotEmpty;
+                case ResultCodeF398.StartTsFormatError:
+                    ykt = YKTResultCode.StartTsFormatError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.回收仓存满:
-                    ykt = YKTResultCode.RecycleCardFull;
+                case ResultCodeF398.StartTsValueError:
+                    ykt = YKTResultCode.StartTsValueError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.取卡工位被占用:
-                    ykt = YKTResultCode.CardPickerIsOccupied;
+                case ResultCodeF398.EndTsFormatError:
+                    ykt = YKTResultCode.EndTsFormatError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.发卡机初始化失败:
-                    ykt = YKTResultCode.InitializationOfCardIssuerFailed;
+                case ResultCodeF398.EndTsValueError:
+                    ykt = YKTResultCode.EndTsValueError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.发卡机未初始化:
-                    ykt = YKTResultCode.CardIssuerNotInitialized;
+                case ResultCodeF398.IDFaceRateFormatError:
+                    ykt = YKTResultCode.IDFaceRateFormatError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.链路工作失败:
-                    ykt = YKTResultCode.LinkFailure;
+                case ResultCodeF398.IDFaceRateValueError:
+                    ykt = YKTResultCode.IDFaceRateValueError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.链路校验失败:
-                    ykt = YKTResultCode.LinkValidationFailed;
+                case ResultCodeF398.FaceRateFormatError:
+                    ykt = YKTResultCode.FaceRateFormatError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.链路数据格式错误:
-                    ykt = YKTResultCode.WrongDataFormat;
+                case ResultCodeF398.FaceRateValueError:
+                    ykt = YKTResultCode.FaceRateValueError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.链路断开:
-                    ykt = YKTResultCode.LinkDisconnected;
+                case ResultCodeF398.PassFieldFormatError:
+                    ykt = YKTResultCode.PassFieldFormatError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.链路消息格式错误:
-                    ykt = YKTResultCode.LinkMessageIsWrong;
+                case ResultCodeF398.PassFieldValueError:
+                    ykt = YKTResultCode.PassFieldValueError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.前端机数据初始化失败:
-                    ykt = YKTResultCode.FrontEndDataInitializationFailed;
+                case ResultCodeF398.PassTypeFormatError:
+                    ykt = YKTResultCode.PassTypeFormatError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.卡参数验证失败:
-                    ykt = YKTResultCode.CardVerificationParameterIsError;
+                case ResultCodeF398.PassTypeValueError:
+                    ykt = YKTResultCode.PassTypeValueError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.卡状态异常:
-                    ykt = YKTResultCode.AbnormalCardStatus;
+                case ResultCodeF398.PeriodValueError:
+                    ykt = YKTResultCode.PeriodValueError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.未锁定账户或未读取到锁定账户:
-                    ykt = YKTResultCode.NoLockedAccount;
+                case ResultCodeF398.URLFormatError:
+                    ykt = YKTResultCode.URLFormatError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.设备不支持:
-                    ykt = YKTResultCode.DeviceNotSupport;
+                case ResultCodeF398.TakingAPicture:
+                    ykt = YKTResultCode.TakingAPicture;
                     break;
-                // The password error maps to ErrorInTheOrder, not CardPassword_Error, so password
-                // failures from this device are not caught by checks for CardPassword_Error.
-                case Selnetix.F398.Struct.ResultCodeF398.口令错误:
-                    ykt = YKTResultCode.ErrorInTheOrder;
+                case ResultCodeF398.IMGFormatError:
+                    ykt = YKTResultCode.IMGFormatError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.指定钱包不存在:
-                    ykt = YKTResultCode.TheSpecifiedWalletDoesNotExist;
+                case ResultCodeF398.IMGFeatureFailed:
+                    ykt = YKTResultCode.IMGFeatureFailed;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.密钥授权验证码校验不通过:
-                    ykt = YKTResultCode.AuthenticationFailed;
+                case ResultCodeF398.PersonnelNoExist:
+                    ykt = YKTResultCode.PersonnelNoExist;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.指令格式错误:
-                    ykt = YKTResultCode.InstructionFormatError;
+                case ResultCodeF398.IMGParsingFailed:
+                    ykt = YKTResultCode.IMGParsingFailed;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.指令应答错误:
-                    ykt = YKTResultCode.InstructionResponseError;
+                case ResultCodeF398.MaxPersonnelError:
+                    ykt = YKTResultCode.MaxPersonnelError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.指令数据格式错误:
-                    ykt = YKTResultCode.DataFormatError;
+                case ResultCodeF398.ICCardNoError:
+                    ykt = YKTResultCode.ICCardNoError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.框机操作失败:
-                    ykt = YKTResultCode.FrameDeviceOperationFailed;
+                case ResultCodeF398.ServiceError:
+                    ykt = YKTResultCode.ServiceError;
                     break;
-                case Selnetix.F398.Struct.ResultCodeF398.指令会话会话获取超时:
-                    ykt = YKTResultCode.SessionObtainTimeout;
+                case ResultCodeF398.ServiceUnknownError:
+                    ykt = YKTResultCode.ServiceUnknownError;
                     break;
                 default:
                     break;
@@ -378,66 +353,69 @@ namespace Selnetix.YKT.Devices
         /// <returns></returns>
         public static YKTResultCode ToYKTResultCode(this ResultCode_U20C resultCode)
         {
-            // DK_DRIVE_ERROR and DK_APP_PORT_READ_FILE_ERROR have empty cases and fall back to
-            // Message_Return_Error.
-            YKTResultCode ykt = YKTResultCode.Message_Return_Error;
+            YKTResultCode ykt = YKTResultCode.MsgError;
 
             switch (resultCode)
             {
-                case ResultCode_U20C.DK_DRIVE_OK:
-                    ykt = YKTResultCode.Ok;
+                case ResultCode_U20C.OK:
+                    ykt = YKTResultCode.OK;
                     break;
-                // No card present reports as Con_Interrupt, the same code other overloads use for
-                // a lost or silent device.
-                case ResultCode_U20C.DK_NO_CARD_IN:
-                    ykt = YKTResultCode.Con_Interrupt;
+                case ResultCode_U20C.NOPrivilege:
+                    ykt = YKTResultCode.NOPrivilege;
                     break;
-                case ResultCode_U20C.DK_DRIVE_SENT_ERROR:
-                    ykt = YKTResultCode.NameTimeCheck_Error;
+                case ResultCode_U20C.NOAvailableConnection:
+                    ykt = YKTResultCode.ConnectionNotOpen;
                     break;
-                case ResultCode_U20C.DK_DRIVE_PACKAGE_ERROR:
-                    ykt = YKTResultCode.TradeSerial_Error;
+                case ResultCode_U20C.MsgUnsupported:
+                    ykt = YKTResultCode.MsgUnsupported;
                     break;
-                case ResultCode_U20C.DK_CARD_ERROR:
-                    ykt = YKTResultCode.Card_Error;
+                case ResultCode_U20C.MsgError:
+                    ykt = YKTResultCode.MsgError;
                     break;
-                case ResultCode_U20C.DK_INS_ERROR:
-                    ykt = YKTResultCode.InstructionError;
+                case ResultCode_U20C.ConnectNotOpen:
+                    ykt = YKTResultCode.ConnectNotOpen;
                     break;
-                case ResultCode_U20C.DK_INS_LIST_LEN_ERROR:
-                    ykt = YKTResultCode.InstructionListLengthError;
+                case ResultCode_U20C.DeviceOffline:
+                    ykt = YKTResultCode.DeviceOffline;
                     break;
-                case ResultCode_U20C.DK_APP_PORT_READ_ERROR:
-                    ykt = YKTResultCode.PortReadError;
+                case ResultCode_U20C.NotFoundCard:
+                    ykt = YKTResultCode.NotFoundCard;
                     break;
-                case ResultCode_U20C.DK_IO_SECL_ERROR:
-                    ykt = YKTResultCode.IOSelectError;
+                case ResultCode_U20C.PleasePutInACard:
+                    ykt = YKTResultCode.PleasePutInACard;
                     break;
-                case ResultCode_U20C.DK_CPU_CARD_IS_NOT_EXIST:
-                    ykt = YKTResultCode.CpuCardNotExist;
+                case ResultCode_U20C.NullCardReset:
+                    ykt = YKTResultCode.NullCardReset;
                     break;
-                case ResultCode_U20C.DK_UNSUPPORTED_CARDS:
-                    ykt = YKTResultCode.UnsupportedCard;
+                case ResultCode_U20C.NullCard:
+                    ykt = YKTResultCode.NullCard;
                     break;
-                case ResultCode_U20C.DK_APP_PORT_READ_SN_ERROR:
-                    ykt = YKTResultCode.ReadSerialNumberError;
+                case ResultCode_U20C.CheckPwdError:
+                    ykt = YKTResultCode.CheckPwdError;
                     break;
-                case ResultCode_U20C.DK_APP_PORT_WRITE_ERROR:
-                    ykt = YKTResultCode.DeviceIOOperationFailed;
+                case ResultCode_U20C.InitAginReadWrite:
+                    ykt = YKTResultCode.InitAginReadWrite;
                     break;
-                case ResultCode_U20C.DK_INS_TIMER_OUT:
-                    ykt = YKTResultCode.InstructionTimeout;
+                case ResultCode_U20C.PwdErrorOrSysCard:
+                    ykt = YKTResultCode.PwdErrorOrSysCard;
                     break;
-                // A driver password error becomes Card_Error, not CardPassword_Error.
-                case ResultCode_U20C.DK_DRIVE_PASSWD_ERROR:
-                    ykt = YKTResultCode.Card_Error;
+                case ResultCode_U20C.Timeout:
+                    ykt = YKTResultCode.Timeout;
                     break;
-                case ResultCode_U20C.DK_DRIVE_OPENDLL_ERROR:
-                    ykt = YKTResultCode.Support_Error;
+                case ResultCode_U20C.OperatorFaild:
+                    ykt = YKTResultCode.OperatorFaild;
                     break;
-                case ResultCode_U20C.DK_DRIVE_ERROR:
+                case ResultCode_U20C.SpaceFull:
+                    ykt = YKTResultCode.SpaceFull;
                     break;
-                case ResultCode_U20C.DK_APP_PORT_READ_FILE_ERROR:
+                case ResultCode_U20C.NoFindCard:
+                    ykt = YKTResultCode.NoFindCard;
+                    break;
+                case ResultCode_U20C.CmdInvalid:
+                    ykt = YKTResultCode.InvalidCmd;
+                    break;
+                case ResultCode_U20C.CmdEParamsrror:
+                    ykt = YKTResultCode.ParamsError;
                     break;
                 default:
                     break;
@@ -455,33 +433,30 @@ namespace Selnetix.YKT.Devices
         /// <returns></returns>
         public static YKTResultCode ToYKTResultCode(this ResultCodeSmartSite resultCode)
         {
-            // The client-not-connected case assigns the same value as this default, so it reads
-            // the same as an unknown code.
-            YKTResultCode ykt = YKTResultCode.Message_Return_Error;
+            YKTResultCode ykt = YKTResultCode.MsgError;
 
             switch (resultCode)
             {
-                case ResultCodeSmartSite.客户端未连接:
-                    ykt = YKTResultCode.Message_Return_Error;
+                case ResultCodeSmartSite.OK:
+                    ykt = YKTResultCode.OK;
                     break;
-                case ResultCodeSmartSite.成功:
-                    ykt = YKTResultCode.Ok;
+                case ResultCodeSmartSite.Exception:
+                    ykt = YKTResultCode.Exception;
                     break;
-                case ResultCodeSmartSite.数据校验异常:
-                    ykt = YKTResultCode.DataCheckError;
+                case ResultCodeSmartSite.TokenError:
+                    ykt = YKTResultCode.TokenError;
                     break;
-                case ResultCodeSmartSite.没有接收到响应数据:
-                    ykt = YKTResultCode.Car_InvalidData;
+                case ResultCodeSmartSite.NoncestrError:
+                    ykt = YKTResultCode.NoncestrError;
                     break;
-                case ResultCodeSmartSite.等待响应数据超时:
-                    ykt = YKTResultCode.WaitResponseTimeout;
+                case ResultCodeSmartSite.TimestampError:
+                    ykt = YKTResultCode.TimestampError;
                     break;
-                case ResultCodeSmartSite.通讯异常:
-                    ykt = YKTResultCode.NetError;
+                case ResultCodeSmartSite.SignError:
+                    ykt = YKTResultCode.SignError;
                     break;
-                // Session errors map to SessionOn.
-                case ResultCodeSmartSite.会话异常:
-                    ykt = YKTResultCode.SessionOn;
+                case ResultCodeSmartSite.AppKeyError:
+                    ykt = YKTResultCode.AppKeyError;
                     break;
                 default:
                     break;
@@ -490,113 +465,105 @@ namespace Selnetix.YKT.Devices
             return ykt;
         }
         /// <summary>
-        /// This is the only overload whose fallback is not Message_Return_Error. Not connected and
-        /// every unlisted value fall through to Con_Interrupt, because the default shares that
-        /// branch.
+        /// This is the only overload whose fallback is not MsgError: every unlisted value falls
+        /// through to DeviceOffline in the default branch.
         /// </summary>
         public static YKTResultCode ToYKTResultCode(this Selnetix.F370_390.SDK.ErrorCode resultCode)
         {
-            YKTResultCode ykt = YKTResultCode.Message_Return_Error;
+            YKTResultCode ykt = YKTResultCode.MsgError;
 
             switch (resultCode)
             {
-                case Selnetix.F370_390.SDK.ErrorCode.操作成功:
-                    ykt = YKTResultCode.Ok;
+                case Selnetix.F370_390.SDK.ErrorCode.OK:
+                    ykt = YKTResultCode.OK;
                     break;
-                // A generic operation failure is reported as TradeSerial_Error.
-                case Selnetix.F370_390.SDK.ErrorCode.操作失败:
-                    ykt = YKTResultCode.TradeSerial_Error;
+                case Selnetix.F370_390.SDK.ErrorCode.NOSUPPORT:
+                    ykt = YKTResultCode.MsgUnsupported;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.通信异常_没有收到完整返回通信数据包响应超时:
-                    ykt = YKTResultCode.CommunicationError;
+                case Selnetix.F370_390.SDK.ErrorCode.UNKNOWNERROR:
+                    ykt = YKTResultCode.UNKNOWNERROR;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.操作超时_没有收到客户端发送的应答数据:
-                    ykt = YKTResultCode.OperationTimeout;
+                case Selnetix.F370_390.SDK.ErrorCode.NO_OPEN_COMM:
+                    ykt = YKTResultCode.NO_OPEN_COMM;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.与客户端失去连接:
-                    ykt = YKTResultCode.ConnectionLost;
+                case Selnetix.F370_390.SDK.ErrorCode.WRITE_FAIL:
+                    ykt = YKTResultCode.WRITE_FAIL;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.输入的用户名密码错误:
-                    ykt = YKTResultCode.UserNameOrPasswordError;
+                case Selnetix.F370_390.SDK.ErrorCode.READ_FAIL:
+                    ykt = YKTResultCode.READ_FAIL;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.RSA公钥解密密码错误:
-                    ykt = YKTResultCode.RsaDecryptError;
+                case Selnetix.F370_390.SDK.ErrorCode.INVALID_PARAM:
+                    ykt = YKTResultCode.INVALID_PARAM;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.操作指令字符串为空:
-                    ykt = YKTResultCode.EmptyCommand;
+                case Selnetix.F370_390.SDK.ErrorCode.NON_CARRYOUT:
+                    ykt = YKTResultCode.NON_CARRYOUT;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.操作指令不存在:
-                    ykt = YKTResultCode.CommandNotExist;
+                case Selnetix.F370_390.SDK.ErrorCode.DATAARRAY_END:
+                    ykt = YKTResultCode.DATAARRAY_END;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.操作指令参数错误:
-                    ykt = YKTResultCode.CommandParameterError;
+                case Selnetix.F370_390.SDK.ErrorCode.DATAARRAY_NONE:
+                    ykt = YKTResultCode.DATAARRAY_NONE;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.设备IO读失败:
-                    ykt = YKTResultCode.DeviceIOReadFailed;
+                case Selnetix.F370_390.SDK.ErrorCode.MEMORY:
+                    ykt = YKTResultCode.MEMORY;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.设备IO写失败:
-                    ykt = YKTResultCode.DeviceIOWriteFailed;
+                case Selnetix.F370_390.SDK.ErrorCode.MIS_PASSWORD:
+                    ykt = YKTResultCode.MIS_PASSWORD;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.设备IO操作不允许:
-                    ykt = YKTResultCode.DeviceIONotAllowed;
+                case Selnetix.F370_390.SDK.ErrorCode.MEMORYOVER:
+                    ykt = YKTResultCode.MEMORYOVER;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.指定设备不存在:
-                    ykt = YKTResultCode.DeviceNotExist;
+                case Selnetix.F370_390.SDK.ErrorCode.DATADOUBLE:
+                    ykt = YKTResultCode.DATADOUBLE;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.中间结果错误:
-                    ykt = YKTResultCode.IntermediateResultError;
+                case Selnetix.F370_390.SDK.ErrorCode.MANAGEROVER:
+                    ykt = YKTResultCode.MANAGEROVER;
                     break;
-                case Selnetix.F370_390.SDK.ErrorCode.未知错误:
-                    ykt = YKTResultCode.UnknownError;
+                case Selnetix.F370_390.SDK.ErrorCode.FPDATAVERSION:
+                    ykt = YKTResultCode.FPDATAVERSION;
                     break;
-                // This case label sits on the same branch as default. Removing it changes nothing,
-                // but moving default elsewhere would change the result for unknown codes.
-                case Selnetix.F370_390.SDK.ErrorCode.未连接:
                 default:
-                    ykt = YKTResultCode.Con_Interrupt;
+                    ykt = YKTResultCode.DeviceOffline;
                     break;
             }
 
             return ykt;
         }
         /// <summary>
-        /// An unknown F396 exception is reported as Con_Interrupt, while codes the switch does not
-        /// list still return Message_Return_Error.
+        /// F396结果码转换为一卡通结果码; codes the switch does not list return MsgError.
         /// </summary>
         public static YKTResultCode ToYKTResultCode(this ResultCodeF396 resultCode)
         {
-            YKTResultCode ykt = YKTResultCode.Message_Return_Error;
+            YKTResultCode ykt = YKTResultCode.MsgError;
 
             switch (resultCode)
             {
-                case ResultCodeF396.设备IO操作失败:
-                    ykt = YKTResultCode.DeviceIOOperationFailed;
+                case ResultCodeF396.OK:
+                    ykt = YKTResultCode.OK;
                     break;
-                case ResultCodeF396.卡操作错误:
-                    ykt = YKTResultCode.CardOperationError;
+                case ResultCodeF396.Error:
+                    ykt = YKTResultCode.DevError;
                     break;
-                case ResultCodeF396.通信成功:
-                    ykt = YKTResultCode.Ok;
+                case ResultCodeF396.ParamsError:
+                    ykt = YKTResultCode.ParamsError;
                     break;
-                // A parameter error is reported as Support_Error, not ParameterError, unlike the
-                // F398 mapping.
-                case ResultCodeF396.参数错误:
-                    ykt = YKTResultCode.Support_Error;
+                case ResultCodeF396.Timeout:
+                    ykt = YKTResultCode.Timeout;
                     break;
-                case ResultCodeF396.通信超时:
-                    ykt = YKTResultCode.OperationTimeout;
+                case ResultCodeF396.CommunicationError:
+                    ykt = YKTResultCode.MsgError;
                     break;
-                case ResultCodeF396.卡片类型不支持:
-                    ykt = YKTResultCode.CarNotSupported;
+                case ResultCodeF396.CapacityFull:
+                    ykt = YKTResultCode.SpaceFull;
                     break;
-                case ResultCodeF396.设备IO操作不允许:
-                    ykt = YKTResultCode.DeviceIOOperationNotAllowed;
+                case ResultCodeF396.Busy:
+                    ykt = YKTResultCode.DevBusy;
                     break;
-                case ResultCodeF396.未读取到卡:
-                    ykt = YKTResultCode.NoCardRead;
+                case ResultCodeF396.Working:
+                    ykt = YKTResultCode.DevWorking;
                     break;
-                case ResultCodeF396.未知异常:
-                    ykt = YKTResultCode.Con_Interrupt;
+                case ResultCodeF396.WorkFinished:
+                    ykt = YKTResultCode.DevWorkFinished;
                     break;
                 default:
                     break;

@@ -26,10 +26,10 @@ namespace Selnetix.YKT.Devices
         /// </summary>
         private object LockObj = new object();
         /// <summary>
-        /// State reports this field. It starts as Disconnect and is changed only by other code in
+        /// State reports this field. It starts as Offline and is changed only by other code in
         /// the assembly.
         /// </summary>
-        internal DeviceState tmpState = DeviceState.Disconnect;
+        internal DeviceState tmpState = DeviceState.Offline;
         /// <summary>
         /// 构造函数
         /// </summary>
@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Devices
         /// </summary>
         public override ObjectType DeviceType
         {
-            get { return ObjectType.SP_DK402; }
+            get { return ObjectType.DK402_SP; }
         }
         /// <summary>
         /// 服务器监听端口
@@ -160,15 +160,15 @@ namespace Selnetix.YKT.Devices
                 cardInfo.Password = info.Password;
                 // Message ID 32 carries the whole CardInfo struct, addressed to this device's line
                 // address.
-                MessageBag401 tmpMsg = new MessageBag401(32, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(32, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(cardInfo);
                 // Any reply counts as success; only a timeout changes the result.
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
 
                     resultAction(resultCode);
@@ -178,7 +178,7 @@ namespace Selnetix.YKT.Devices
             else
             {
                 // No frame is sent when the shared port is closed.
-                resultAction(YKTResultCode.DeviceDisConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -198,20 +198,20 @@ namespace Selnetix.YKT.Devices
                 cardInfo.UseHolidayLimit = (UseType)authorParam.HolidayLimit;
                 cardInfo.PassAuthority = (byte)authorParam.PermissionLimit;
                 cardInfo.Password = info.Password;
-                MessageBag401 tmpMsg = new MessageBag401(41, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(41, (byte)(Device as MJSerialPortDevice).Address);
                 // The delete request sends only SDID, card type and card number. The other fields
                 // filled above are not sent.
                 tmpMsg.MessageData.Add(cardInfo.SDID);
                 tmpMsg.MessageData.Add(cardInfo.CardType);
                 tmpMsg.MessageData.Add(cardInfo.CardNo);
-                // This starts as ReceiveParameErr, so a reply with an ID other than 41 or 42 is
+                // This starts as ParamsError, so a reply with an ID other than 41 or 42 is
                 // reported as a parameter error.
-                YKTResultCode resultCode = YKTResultCode.ReceiveParameErr;
+                YKTResultCode resultCode = YKTResultCode.ParamsError;
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -219,10 +219,10 @@ namespace Selnetix.YKT.Devices
                         {
                             // Reply 41 confirms the operation and 42 reports a card-number error.
                             case 41:
-                                resultCode = YKTResultCode.Success;
+                                resultCode = YKTResultCode.OK;
                                 break;
                             case 42:
-                                resultCode=YKTResultCode.DeleteCardNoErr;
+                                resultCode=YKTResultCode.NotFoundCard;
                                 break;
                         }
                     }
@@ -232,7 +232,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -245,26 +245,26 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(43, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(43, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.CardNo1);
-                YKTResultCode resultCode = YKTResultCode.ReceiveParameErr;
+                YKTResultCode resultCode = YKTResultCode.ParamsError;
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
                         // Replies are mapped the same way as for card delete: 41 gives Success, 42
-                        // gives DeleteCardNoErr, and anything else stays ReceiveParameErr.
+                        // gives NotFoundCard, and anything else stays ParamsError.
                         switch (msgRnd.Head.MsgID)
                         {
                             case 41:
-                                resultCode = YKTResultCode.Success;
+                                resultCode = YKTResultCode.OK;
                                 break;
                             case 42:
-                                resultCode = YKTResultCode.DeleteCardNoErr;
+                                resultCode = YKTResultCode.NotFoundCard;
                                 break;
                         }
                     }
@@ -274,7 +274,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -287,16 +287,16 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 var tmpInfo = new DK402CommInfo();
-                MessageBag401 tmpMsg = new MessageBag401(45, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(45, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.CardNo1);
 
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -317,7 +317,7 @@ namespace Selnetix.YKT.Devices
             else
             {
                 // On disconnect the info argument is null, not an empty object.
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -329,14 +329,14 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(46, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(46, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     resultAction(resultCode);
 
@@ -344,7 +344,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -361,9 +361,9 @@ namespace Selnetix.YKT.Devices
                 var isReceiveFinish = true;
                 DK402CommInfo tmpInfo = null;
 
-                MessageBag401 tmpMsg = new MessageBag401(49, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(49, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultList = new List<DK402CommInfo>();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -372,7 +372,7 @@ namespace Selnetix.YKT.Devices
                     // delivered.
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                         return;
                     }
 
@@ -402,7 +402,7 @@ namespace Selnetix.YKT.Devices
                                 // Waits 50 ms after the device's frame before answering on the
                                 // shared line.
                                 Thread.Sleep(50);
-                                MessageBag401 responeMsg = new MessageBag401(54, (Device as MJSerialPortDevice).Address);
+                                MessageBag401 responeMsg = new MessageBag401(54, (byte)(Device as MJSerialPortDevice).Address);
                                 // The answer with ID 54 is sent with no callback. Its own reply is
                                 // not tracked; the next data frame comes back through this same
                                 // handler.
@@ -431,7 +431,7 @@ namespace Selnetix.YKT.Devices
             {
                 // Disconnected queries pass a null list and false, so callers must check the code
                 // before touching the list.
-                resultAction(YKTResultCode.DeviceDisConnect, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
         /// <summary>
@@ -445,16 +445,16 @@ namespace Selnetix.YKT.Devices
                 var isReceiveFinish = true;
 
 
-                MessageBag401 tmpMsg = new MessageBag401(50, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(50, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.CardNo1);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultList = new List<DK402CommInfo>();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -476,7 +476,7 @@ namespace Selnetix.YKT.Devices
                                 isReceiveFinish = true;
                                 break;
                             case 51://主机请求下一包
-                                MessageBag401 responeMsg = new MessageBag401(54, (Device as MJSerialPortDevice).Address);
+                                MessageBag401 responeMsg = new MessageBag401(54, (byte)(Device as MJSerialPortDevice).Address);
                                 DKComm.SendMessageBag(responeMsg, null, 6500);
                                 isReceiveFinish = false;
                                 break;
@@ -491,7 +491,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
 
@@ -504,19 +504,19 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 var isReceiveFinish = true;
-                MessageBag401 tmpMsg = new MessageBag401(52, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(52, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 // The range is sent as two full DateTime values, unlike the period handlers, which
                 // send only hour and minute.
                 tmpMsg.MessageData.Add(info.StartTime);
                 tmpMsg.MessageData.Add(info.EndTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultList = new List<DK402CommInfo>();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -538,7 +538,7 @@ namespace Selnetix.YKT.Devices
                                 isReceiveFinish = true;
                                 break;
                             case 51://主机请求下一包
-                                MessageBag401 responeMsg = new MessageBag401(54, (Device as MJSerialPortDevice).Address);
+                                MessageBag401 responeMsg = new MessageBag401(54, (byte)(Device as MJSerialPortDevice).Address);
                                 DKComm.SendMessageBag(responeMsg, null, 6500);
                                 isReceiveFinish = false;
                                 break;
@@ -552,7 +552,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
 
@@ -566,16 +566,16 @@ namespace Selnetix.YKT.Devices
             {
                 // If the reply carries no value, or the request times out, Count is reported as 0.
                 var tmpCount = 0;
-                MessageBag401 tmpMsg = new MessageBag401(56, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(56, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.StartTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 // Counting events on the device is given a 10 s timeout instead of the usual 6.5
                 // s.
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -591,7 +591,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -605,13 +605,13 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 var tmpCount = 0;
-                MessageBag401 tmpMsg = new MessageBag401(58, (Device as MJSerialPortDevice).Address);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                MessageBag401 tmpMsg = new MessageBag401(58, (byte)(Device as MJSerialPortDevice).Address);
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -628,7 +628,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -644,18 +644,18 @@ namespace Selnetix.YKT.Devices
                 // day is sent as 08:30.
                 TimeSpan startTime = new TimeSpan(info.StartTime.Hour, info.StartTime.Minute, 0);
                 TimeSpan endTime = new TimeSpan(info.EndTime.Hour, info.EndTime.Minute, 0);
-                MessageBag401 tmpMsg = new MessageBag401(64, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(64, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.Group);
                 tmpMsg.MessageData.Add(startTime);
                 tmpMsg.MessageData.Add(endTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -680,7 +680,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -692,16 +692,16 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(65, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(65, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.Group);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -719,7 +719,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -731,9 +731,9 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(66, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(66, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var infoList = new List<DK402CommInfo>();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -763,14 +763,14 @@ namespace Selnetix.YKT.Devices
                         // follows, the caller is called twice.
                         if (infoList.Count == 8)
                         {
-                            resultAction(YKTResultCode.Success, infoList);
+                            resultAction(YKTResultCode.OK, infoList);
                         }
                     }
                 }, 5000);
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -785,18 +785,18 @@ namespace Selnetix.YKT.Devices
                 // Only hour and minute go to the device; 17:05:59 is sent as 17:05.
                 TimeSpan startTime = new TimeSpan(info.StartTime.Hour, info.StartTime.Minute, 0);
                 TimeSpan endTime = new TimeSpan(info.EndTime.Hour, info.EndTime.Minute, 0);
-                MessageBag401 tmpMsg = new MessageBag401(68, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(68, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.Group);
                 tmpMsg.MessageData.Add(startTime);
                 tmpMsg.MessageData.Add(endTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -816,7 +816,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -828,16 +828,16 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(69, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(69, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.Group);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -853,7 +853,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -866,9 +866,9 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(70, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(70, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var infoList = new List<DK402CommInfo>();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -894,14 +894,14 @@ namespace Selnetix.YKT.Devices
                         // on timeout carrying the list with Success.
                         if (infoList.Count == 8)
                         {
-                            resultAction(YKTResultCode.Success, infoList);
+                            resultAction(YKTResultCode.OK, infoList);
                         }
                     }
                 }, 5000);
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -916,19 +916,19 @@ namespace Selnetix.YKT.Devices
                 // Same truncation to hour and minute; OpenDoorMode travels between SDID and Group.
                 TimeSpan startTime = new TimeSpan(info.StartTime.Hour, info.StartTime.Minute, 0);
                 TimeSpan endTime = new TimeSpan(info.EndTime.Hour, info.EndTime.Minute, 0);
-                MessageBag401 tmpMsg = new MessageBag401(71, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(71, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.OpenDoorMode);
                 tmpMsg.MessageData.Add(info.Group);
                 tmpMsg.MessageData.Add(startTime);
                 tmpMsg.MessageData.Add(endTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -951,7 +951,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -963,16 +963,16 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(72, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(72, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.Group);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -988,7 +988,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1000,9 +1000,9 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(73, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(73, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var infoList = new List<DK402CommInfo>();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -1010,8 +1010,8 @@ namespace Selnetix.YKT.Devices
                     {
                         // This query ends only by timeout, after 1000 ms of silence. If any
                         // entries arrived the result is Success; an empty list is reported as
-                        // DeleteCardNoErr.
-                        resultCode = infoList.Count > 0 ? YKTResultCode.Success : YKTResultCode.DeleteCardNoErr;
+                        // NotFoundCard.
+                        resultCode = infoList.Count > 0 ? YKTResultCode.OK : YKTResultCode.NotFoundCard;
                         resultAction(resultCode, infoList);
                     }
                     else
@@ -1033,7 +1033,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1047,18 +1047,18 @@ namespace Selnetix.YKT.Devices
             {
                 TimeSpan startTime = new TimeSpan(info.StartTime.Hour, info.StartTime.Minute, 0);
                 TimeSpan endTime = new TimeSpan(info.EndTime.Hour, info.EndTime.Minute, 0);
-                MessageBag401 tmpMsg = new MessageBag401(87, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(87, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.Group);
                 tmpMsg.MessageData.Add(startTime);
                 tmpMsg.MessageData.Add(endTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1078,7 +1078,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1090,16 +1090,16 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(88, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(88, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.Group);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1115,7 +1115,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1127,17 +1127,17 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(89, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(89, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var infoList = new List<DK402CommInfo>();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
                         // The timeout closes the stream. A non-empty list gives Success, an empty
-                        // one gives DeleteCardNoErr.
-                        resultCode = infoList.Count > 0 ? YKTResultCode.Success : YKTResultCode.DeleteCardNoErr;
+                        // one gives NotFoundCard.
+                        resultCode = infoList.Count > 0 ? YKTResultCode.OK : YKTResultCode.NotFoundCard;
                         resultAction(resultCode, infoList);
                     }
                     else
@@ -1158,14 +1158,14 @@ namespace Selnetix.YKT.Devices
                         // sees 1, then 2, then 3 entries, and once more on timeout.
                         if (infoList.Count > 0)
                         {
-                            resultAction(YKTResultCode.Success, infoList);
+                            resultAction(YKTResultCode.OK, infoList);
                         }
                     }
                 }, 5000);
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1177,18 +1177,18 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(91, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(91, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.Group);
                 tmpMsg.MessageData.Add(info.CardNo1);
                 tmpMsg.MessageData.Add(info.CardNo2);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1207,7 +1207,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1219,16 +1219,16 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(92, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(92, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.Group);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1244,7 +1244,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1256,17 +1256,17 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(93, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(93, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var infoList = new List<DK402CommInfo>();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
                         // Ends on 1500 ms of silence. An empty result is reported as
-                        // DeleteCardNoErr.
-                        resultCode = infoList.Count > 0 ? YKTResultCode.Success : YKTResultCode.DeleteCardNoErr;
+                        // NotFoundCard.
+                        resultCode = infoList.Count > 0 ? YKTResultCode.OK : YKTResultCode.NotFoundCard;
                         resultAction(resultCode, infoList);
                     }
                     else
@@ -1285,14 +1285,14 @@ namespace Selnetix.YKT.Devices
                         // each time with the same growing list.
                         if (infoList.Count > 0)
                         {
-                            resultAction(YKTResultCode.Success, infoList);
+                            resultAction(YKTResultCode.OK, infoList);
                         }
                     }
                 }, 1500);
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1304,16 +1304,16 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(74, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(74, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.State);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1329,7 +1329,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1341,16 +1341,16 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(76, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(76, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.StartTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1366,7 +1366,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1378,16 +1378,16 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(77, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(77, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.StartTime);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1404,7 +1404,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1416,17 +1416,17 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(78, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(78, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var infoList = new List<DK402CommInfo>();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
                         // Entries are collected silently and reported once, when the 1500 ms
-                        // timeout closes the stream. An empty list gives DeleteCardNoErr.
-                        resultCode = infoList.Count > 0 ? YKTResultCode.Success : YKTResultCode.DeleteCardNoErr;
+                        // timeout closes the stream. An empty list gives NotFoundCard.
+                        resultCode = infoList.Count > 0 ? YKTResultCode.OK : YKTResultCode.NotFoundCard;
                         resultAction(resultCode, infoList);
                     }
                     else
@@ -1444,7 +1444,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1456,16 +1456,16 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(79, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(79, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.WeekendList);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402CommInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1488,7 +1488,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1500,17 +1500,17 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(81, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(81, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.OpenDoorSecond);
                 tmpMsg.MessageData.Add(info.AlarmSecond);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402SysInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1529,7 +1529,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1541,7 +1541,7 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(82, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(82, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.DoorStateMonitor);
                 tmpMsg.MessageData.Add(info.KeyBoard);
@@ -1549,13 +1549,13 @@ namespace Selnetix.YKT.Devices
                 tmpMsg.MessageData.Add(info.PreventShadow);
                 tmpMsg.MessageData.Add(info.InvalidCardAlarm);
                 tmpMsg.MessageData.Add(info.ErrorPwdAlarm);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402SysInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1577,7 +1577,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1589,18 +1589,18 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(83, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(83, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.SaveKeyOpenDoorRecord);
                 tmpMsg.MessageData.Add(info.SavePwdOpenDoorRecord);
                 tmpMsg.MessageData.Add(info.SaveAlarmRecord);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402SysInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1619,7 +1619,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1631,16 +1631,16 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(84, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(84, (byte)(Device as MJSerialPortDevice).Address);
                 // Only the signal value is sent; no SDID is included in this request.
                 tmpMsg.MessageData.Add(info.OutputSignal);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402SysInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1655,7 +1655,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1668,18 +1668,18 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 // No SDID is sent; the mode comes first and the seconds value second.
-                MessageBag401 tmpMsg = new MessageBag401(85, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(85, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SpeedMode);
                 // Second is converted through its text, so it must be within 0 to 255. A value of
                 // 300 throws OverflowException before anything is sent.
                 tmpMsg.MessageData.Add(byte.Parse(info.Second.ToString()));
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402SysInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1697,7 +1697,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1709,16 +1709,16 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(90, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(90, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.NewPasswod);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DK402SysInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1740,7 +1740,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1752,17 +1752,17 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBag401 tmpMsg = new MessageBag401(116, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(116, (byte)(Device as MJSerialPortDevice).Address);
                 // Only SDID is sent. The reply echoes it back, and a timeout leaves it at its
                 // default.
                 tmpMsg.MessageData.Add(info.SDID);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var resultInfo = new DevBaseInfo();
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1777,7 +1777,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1790,13 +1790,13 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 // Message 120 has no body; any reply within 6.5 s counts as Success.
-                MessageBag401 tmpMsg = new MessageBag401(120, (Device as MJSerialPortDevice).Address);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                MessageBag401 tmpMsg = new MessageBag401(120, (byte)(Device as MJSerialPortDevice).Address);
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
 
                     resultAction(resultCode);
@@ -1804,7 +1804,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -1817,13 +1817,13 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 // Message 121 has no body; any reply counts as Success.
-                MessageBag401 tmpMsg = new MessageBag401(121, (Device as MJSerialPortDevice).Address);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                MessageBag401 tmpMsg = new MessageBag401(121, (byte)(Device as MJSerialPortDevice).Address);
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
 
                     resultAction(resultCode);
@@ -1831,7 +1831,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -1844,13 +1844,13 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 // Message 122 is sent with no body.
-                MessageBag401 tmpMsg = new MessageBag401(122, (Device as MJSerialPortDevice).Address);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                MessageBag401 tmpMsg = new MessageBag401(122, (byte)(Device as MJSerialPortDevice).Address);
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
 
                     resultAction(resultCode);
@@ -1858,7 +1858,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -1873,14 +1873,14 @@ namespace Selnetix.YKT.Devices
                 var tmpInfo = string.Empty;
                 // Also message 122, this time carrying SignalNum; the reply's first field is
                 // returned as text.
-                MessageBag401 tmpMsg = new MessageBag401(122, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(122, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SignalNum);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1896,7 +1896,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1913,14 +1913,14 @@ namespace Selnetix.YKT.Devices
                 // stored.
                 DateTimeInfo tmpInfo = new DateTimeInfo();
                 tmpInfo.DTime = info.StartTime;
-                MessageBag401 tmpMsg = new MessageBag401(17, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(17, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(tmpInfo);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1938,7 +1938,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1952,13 +1952,13 @@ namespace Selnetix.YKT.Devices
             {
                 var resultInfo = new DK402CommInfo();
                 // Message 24 has no body; the device clock comes back wrapped in DateTimeInfo.
-                MessageBag401 tmpMsg = new MessageBag401(24, (Device as MJSerialPortDevice).Address);
-                YKTResultCode resultCode = YKTResultCode.Success;
+                MessageBag401 tmpMsg = new MessageBag401(24, (byte)(Device as MJSerialPortDevice).Address);
+                YKTResultCode resultCode = YKTResultCode.OK;
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -1974,7 +1974,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null);
+                resultAction(YKTResultCode.DeviceOffline, null);
             }
         }
 
@@ -1987,9 +1987,9 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 int index = 0;
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
                 var getCardList = new List<DK402CommInfo>();
-                MessageBag401 tmpMsg = new MessageBag401(35, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(35, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(info.SDID);
                 tmpMsg.MessageData.Add(info.CardType);
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
@@ -2001,7 +2001,7 @@ namespace Selnetix.YKT.Devices
                     bool isReceiveFinish = true;
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -2074,7 +2074,7 @@ namespace Selnetix.YKT.Devices
                     // Only a timeout makes resultCode non-success here. The caller then gets
                     // whatever is in the current batch, and the flag is true because no data frame
                     // cleared it.
-                    if (resultCode != YKTResultCode.Success)
+                    if (resultCode != YKTResultCode.OK)
                     {
                         resultAction(resultCode, getCardList, isReceiveFinish);
                         return;
@@ -2104,7 +2104,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
 
@@ -2117,10 +2117,10 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 int index = 0;
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
 
                 var getCardList = new List<VisitorCardInfo>();
-                MessageBag401 tmpMsg = new MessageBag401(39, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(39, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(sdid);
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -2128,7 +2128,7 @@ namespace Selnetix.YKT.Devices
                     bool isReceiveFinish = true;
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -2162,7 +2162,7 @@ namespace Selnetix.YKT.Devices
                         }
                     }
 
-                    if (resultCode != YKTResultCode.Success)
+                    if (resultCode != YKTResultCode.OK)
                     {
                         resultAction(resultCode, getCardList, isReceiveFinish);
                         return;
@@ -2188,7 +2188,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
 
@@ -2201,10 +2201,10 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
                 int index = 0;
-                YKTResultCode resultCode = YKTResultCode.Success;
+                YKTResultCode resultCode = YKTResultCode.OK;
 
                 var getCardList = new List<Struct.CardInfo>();
-                MessageBag401 tmpMsg = new MessageBag401(40, (Device as MJSerialPortDevice).Address);
+                MessageBag401 tmpMsg = new MessageBag401(40, (byte)(Device as MJSerialPortDevice).Address);
                 tmpMsg.MessageData.Add(sdid);
                 this.DKComm.SendMessageBag(tmpMsg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -2212,7 +2212,7 @@ namespace Selnetix.YKT.Devices
                     bool isReceiveFinish = true;
                     if (timeout)
                     {
-                        resultCode = YKTResultCode.ResultTimeOut;
+                        resultCode = YKTResultCode.Timeout;
                     }
                     else
                     {
@@ -2243,7 +2243,7 @@ namespace Selnetix.YKT.Devices
                         }
                     }
 
-                    if (resultCode != YKTResultCode.Success)
+                    if (resultCode != YKTResultCode.OK)
                     {
                         resultAction(resultCode, getCardList, isReceiveFinish);
                         return;
@@ -2269,7 +2269,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect, null, false);
+                resultAction(YKTResultCode.DeviceOffline, null, false);
             }
         }
 
@@ -2287,12 +2287,12 @@ namespace Selnetix.YKT.Devices
                 {
                     // Success is reported whether the device answered or the 1000 ms timeout
                     // passed.
-                    resultAction(YKTResultCode.Success);
+                    resultAction(YKTResultCode.OK);
                 }, 1000);
             }
             else
             {
-                resultAction(YKTResultCode.DeviceDisConnect);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
     }

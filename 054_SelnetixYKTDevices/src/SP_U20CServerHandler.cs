@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Devices
         public int COMPort { get; private set; }
 
         //打开端口我要计算心跳包时间,计算读卡器有没工作
-        public override ObjectType DeviceType { get { return ObjectType.SP_U20C_Server; } }
+        public override ObjectType DeviceType { get { return ObjectType.U20C; } }
 
         /// <summary>
         /// The server port is looked up from configuration by device type, so every handler of this
@@ -34,7 +34,7 @@ namespace Selnetix.YKT.Devices
         /// The state is internal so other classes in the assembly can update it. This class only
         /// reads it.
         /// </summary>
-        internal DeviceState tmpState = DeviceState.Unknow;
+        internal DeviceState tmpState = DeviceState.Unknown;
         public override DeviceState State { get { return tmpState; } }
         private Selnetix.U20C.Protocol.U20CSerialPortCommunicator m_U20CComm;
         /// <summary>
@@ -156,12 +156,12 @@ namespace Selnetix.YKT.Devices
                     else { m_U20CComm.SetPortName(this.PortName); }
 
                     // A non-empty error text means the open failed. The result then is
-                    // OpenDeviceException and no heartbeat is sent.
+                    // SerialPortOpenError and no heartbeat is sent.
                     m_U20CComm.OpenSerialPort(out err);
                     if (!string.IsNullOrWhiteSpace(err))
                     {
                         Log.WriteLog(string.Format("打开串口失败 串口号：{0} 原因：{1}", this.PortName, err), LogLevel.Error);
-                        resultAction( YKTResultCode.OpenDeviceException);
+                        resultAction( YKTResultCode.SerialPortOpenError);
                     }
                     else
                     {
@@ -182,7 +182,7 @@ namespace Selnetix.YKT.Devices
                             // The port opened without reporting an error but IsConnect is false,
                             // so it is closed again before failure is reported.
                             m_U20CComm.Close();
-                            resultAction(YKTResultCode.OpenDeviceException);
+                            resultAction(YKTResultCode.SerialPortOpenError);
                         }
                     }
 
@@ -194,7 +194,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction(YKTResultCode.GetDeviceException);
+                resultAction(YKTResultCode.Exception);
             }
         }
 
@@ -227,7 +227,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect)
             {
                 uint cardNo = 0;
-                MessageBagU20C msgBag = new MessageBagU20C(MessageTable.WriteParams);
+                MessageBagU20C msgBag = new MessageBagU20C(MessageIDU20C.RST_U20C_0x00000020);
                 // The password bytes go in as the first data item. The reader interprets them, and
                 // this method does not check their length or content.
                 msgBag.MessageData.Add(pwd);
@@ -256,7 +256,7 @@ namespace Selnetix.YKT.Devices
                     resultAction(resultCode, cardNo);
                 }, 6500);
             }
-            else { resultAction(YKTResultCode.OpenDeviceException, 0); }
+            else { resultAction(YKTResultCode.SerialPortOpenError, 0); }
         }
 
         /// <summary>
@@ -270,7 +270,7 @@ namespace Selnetix.YKT.Devices
             {
 
                 uint cardNo = 0;
-                MessageBagU20C msgBag = new MessageBagU20C(MessageTable.ReadParams);
+                MessageBagU20C msgBag = new MessageBagU20C(MessageIDU20C.RST_U20C_0x00000021);
                 msgBag.MessageData.Add(pwd);
                 YKTResultCode resultCode = YKTResultCode.OK;
                 m_U20CComm.SendMessageBag(msgBag, (comm, msgRnd, msgRst, timeout, data) =>
@@ -293,7 +293,7 @@ namespace Selnetix.YKT.Devices
                     resultAction(resultCode, cardNo);
                 }, 6500);
             }
-            else { resultAction(YKTResultCode.OpenDeviceException, 0); }
+            else { resultAction(YKTResultCode.SerialPortOpenError, 0); }
         }
 
         /// <summary>
@@ -307,7 +307,7 @@ namespace Selnetix.YKT.Devices
             {
 
                 uint cardNo = 0;
-                MessageBagU20C msgBag = new MessageBagU20C(MessageTable.SetConsumeCost);
+                MessageBagU20C msgBag = new MessageBagU20C(MessageIDU20C.RST_U20C_0x00000022);
                 msgBag.MessageData.Add(pwd);
                 YKTResultCode resultCode = YKTResultCode.OK;
                 m_U20CComm.SendMessageBag(msgBag, (comm, msgRnd, msgRst, timeout, data) =>
@@ -330,7 +330,7 @@ namespace Selnetix.YKT.Devices
                     resultAction(resultCode, cardNo);
                 }, 6500);
             }
-            else { resultAction(YKTResultCode.OpenDeviceException, 0); }
+            else { resultAction(YKTResultCode.SerialPortOpenError, 0); }
         }
 
         /// <summary>
@@ -342,7 +342,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect)
             {
                 uint cardNo = 0;
-                MessageBagU20C msgBag = new MessageBagU20C(MessageTable.CardActive_WriteCard);
+                MessageBagU20C msgBag = new MessageBagU20C(MessageIDU20C.RST_U20C_0x00000031);
                 msgBag.MessageData.Add(pwd);
                 // The parameter block follows the password, and the order of MessageData items is
                 // the order the protocol expects.
@@ -368,7 +368,7 @@ namespace Selnetix.YKT.Devices
                     resultAction(resultCode, cardNo);
                 }, 6500);
             }
-            else { resultAction(YKTResultCode.OpenDeviceException, 0); }
+            else { resultAction(YKTResultCode.SerialPortOpenError, 0); }
         }
 
         /// <summary>
@@ -380,7 +380,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect)
             {
                 U20CParamInfo paramsInfo=null;
-                MessageBagU20C msgBag = new MessageBagU20C(MessageTable.CardActive_ReadCard);
+                MessageBagU20C msgBag = new MessageBagU20C(MessageIDU20C.RST_U20C_0x00000032);
                 msgBag.MessageData.Add(pwd);
                 YKTResultCode resultCode = YKTResultCode.OK;
                 m_U20CComm.SendMessageBag(msgBag, (comm, msgRnd, msgRst, timeout, data) =>
@@ -406,7 +406,7 @@ namespace Selnetix.YKT.Devices
                     resultAction(resultCode, paramsInfo);
                 }, 6500);
             }
-            else { resultAction(YKTResultCode.OpenDeviceException, null); }
+            else { resultAction(YKTResultCode.SerialPortOpenError, null); }
         }
 
         /// <summary>
@@ -418,7 +418,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect)
             {
                 uint cardNo = 0;
-                MessageBagU20C msgBag = new MessageBagU20C(MessageTable.CardActive_CheckCardNo);
+                MessageBagU20C msgBag = new MessageBagU20C(MessageIDU20C.RST_U20C_0x00000036);
                 msgBag.MessageData.Add(pwd);
                 YKTResultCode resultCode = YKTResultCode.OK;
                 m_U20CComm.SendMessageBag(msgBag, (comm, msgRnd, msgRst, timeout, data) =>
@@ -441,7 +441,7 @@ namespace Selnetix.YKT.Devices
                     resultAction(resultCode, cardNo);
                 }, 6500);
             }
-            else { resultAction(YKTResultCode.OpenDeviceException, 0); }
+            else { resultAction(YKTResultCode.SerialPortOpenError, 0); }
         }
 
         /// <summary>
@@ -453,7 +453,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect)
             {
                 uint cardNo = 0;
-                MessageBagU20C msgBag = new MessageBagU20C(MessageTable.CardActive_SetCardNo);
+                MessageBagU20C msgBag = new MessageBagU20C(MessageIDU20C.RST_U20C_0x00000037);
                 msgBag.MessageData.Add(pwd);
                 // The new card number is sent after the password. The number returned in the reply
                 // comes from the device, not from setCardNo.
@@ -479,7 +479,7 @@ namespace Selnetix.YKT.Devices
                     resultAction(resultCode, cardNo);
                 }, 6500);
             }
-            else { resultAction(YKTResultCode.OpenDeviceException, 0); }
+            else { resultAction(YKTResultCode.SerialPortOpenError, 0); }
         }
 
         /// <summary>
@@ -491,7 +491,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect)
             {
                 uint cardNo = 0;
-                MessageBagU20C msgBag = new MessageBagU20C(MessageTable.CardActive_WriteBackupCard);
+                MessageBagU20C msgBag = new MessageBagU20C(MessageIDU20C.RST_U20C_0x00000038);
                 msgBag.MessageData.Add(pwd);
 
                 YKTResultCode resultCode = YKTResultCode.OK;
@@ -515,7 +515,7 @@ namespace Selnetix.YKT.Devices
                     resultAction(resultCode, cardNo);
                 }, 6500);
             }
-            else { resultAction(YKTResultCode.OpenDeviceException, 0); }
+            else { resultAction(YKTResultCode.SerialPortOpenError, 0); }
         }
 
         /// <summary>
@@ -527,7 +527,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect)
             {
                 byte resultSection = 0;
-                MessageBagU20C msgBag = new MessageBagU20C(MessageTable.SetWorkSection);
+                MessageBagU20C msgBag = new MessageBagU20C(MessageIDU20C.RST_U20C_0x0000003F);
                 //设置内容
                 msgBag.MessageData.Add(section);
                 YKTResultCode resultCode = YKTResultCode.OK;
@@ -553,7 +553,7 @@ namespace Selnetix.YKT.Devices
                     resultAction(resultCode, resultSection);
                 }, 6500);
             }
-            else { resultAction(YKTResultCode.OpenDeviceException, 0); }
+            else { resultAction(YKTResultCode.SerialPortOpenError, 0); }
         }
 
         /// <summary>
@@ -565,9 +565,9 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect)
             {
 
-                // The heartbeat is sent with the SyncTime message and no payload. Only the reply's
+                // The heartbeat is sent as message 0x60 with no payload. Only the reply's
                 // result code matters.
-                var msgBag = new MessageBagU20C(MessageTable.SyncTime);
+                var msgBag = new MessageBagU20C(MessageIDU20C.RST_U20C_0x00000060);
                 YKTResultCode resultCode = YKTResultCode.OK;
                 m_U20CComm.SendMessageBag(msgBag, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -583,7 +583,7 @@ namespace Selnetix.YKT.Devices
                     resultAction(resultCode);
                 }, 3000);
             }
-            else { resultAction(YKTResultCode.OpenDeviceException); }
+            else { resultAction(YKTResultCode.SerialPortOpenError); }
         }
 
         /// <summary>
@@ -597,7 +597,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect)
             {
                 uint cardNo = 0;
-                MessageBagU20C msgBag = new MessageBagU20C(MessageTable.ReadCard);
+                MessageBagU20C msgBag = new MessageBagU20C(MessageIDU20C.RST_U20C_0x00000030);
                 // The read-card request carries an 8-byte zero block as its payload.
                 msgBag.MessageData.Add(new byte[8]);
                 YKTResultCode resultCode = YKTResultCode.OK;
@@ -621,7 +621,7 @@ namespace Selnetix.YKT.Devices
                     resultAction(resultCode, cardNo);
                 }, 6500);
             }
-            else { resultAction(YKTResultCode.OpenDeviceException, 0); }
+            else { resultAction(YKTResultCode.SerialPortOpenError, 0); }
         }
 
         //主动触发事件，

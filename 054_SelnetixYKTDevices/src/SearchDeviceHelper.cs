@@ -72,22 +72,22 @@ namespace Selnetix.YKT.Devices
                 BaseSearchHandler searchObj = null;
                 switch (searchType)
                 {
-                    case SearchType.BL:
+                    case SearchType.Selnetix_BL:
                         {
                             searchObj = new BLSearchHanlder();
                             break;
                         }
-                    case SearchType.DK:
+                    case SearchType.Selnetix_DK:
                         {
                             searchObj = new DKSearchHanlder();
                             break;
                         }
-                    case SearchType.F395:
+                    case SearchType.Selnetix_F395:
                         {
                             searchObj = new F395SearchHanlder();
                             break;
                         }
-                    case SearchType.F397:
+                    case SearchType.Selnetix_F397:
                         {
                             searchObj = new F397SearchHanlder();
                             break;
@@ -129,12 +129,12 @@ namespace Selnetix.YKT.Devices
                 }
                 else
                 {
-                    resultAction((YKTResultCode)YKTResultCodeInfo.RsperatorIsBusy);
+                    resultAction(YKTResultCode.AlreadySearch);
                 }
             }
             else
             {
-                resultAction((YKTResultCode)YKTResultCodeInfo.SearchTypeIsNull);
+                resultAction(YKTResultCode.SearchProtocolNoExist);
             }
 
         }
@@ -195,7 +195,7 @@ namespace Selnetix.YKT.Devices
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("启动搜索发送UDP命令时钟异常，异常原因：{0}", ex.Message), LogLevel.Exception);
+                Log.WriteLog(string.Format("启动搜索发送UDP命令时钟异常，异常原因：{0}", ex.Message), LogLevel.Error);
             }
         }
 
@@ -231,7 +231,7 @@ namespace Selnetix.YKT.Devices
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("停止搜索发送UDP命令定时器时钟异常，异常原因：{0}", ex.Message), LogLevel.Exception);
+                Log.WriteLog(string.Format("停止搜索发送UDP命令定时器时钟异常，异常原因：{0}", ex.Message), LogLevel.Error);
             }
         }
         #endregion

@@ -72,7 +72,7 @@ namespace Selnetix.YKT.Devices
             }
             else
             {
-                resultAction((YKTResultCode)YKTResultCodeInfo.U20CHelperIsNull);
+                resultAction(YKTResultCode.DevNotExist);
             }
         }
     }

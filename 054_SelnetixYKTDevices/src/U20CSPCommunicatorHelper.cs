@@ -1,4 +1,5 @@
 using Selnetix.Comm;
+using Selnetix.Communication;
 using Selnetix.DataStructure;
 using Selnetix.Search;
 using Selnetix.U20C.Protocol;
@@ -26,13 +27,13 @@ namespace Selnetix.YKT.Devices
             this.Comm.SetPortName(sp_name);
             // The open result message is discarded; a failed open only shows later as IsOpen being
             // false during polling.
-            this.Comm.OpenSerialPort(ref msg);
+            this.Comm.OpenSerialPort(out msg);
         }
         #endregion
         #region 属性
         public override ObjectType TypeID
         {
-            get { return ObjectType.U20CSPDevice; }
+            get { return ObjectType.U20C; }
         }
         #endregion
         #region 获取门状态
@@ -53,7 +54,7 @@ namespace Selnetix.YKT.Devices
                         if (this.Comm.IsOpen)
                         {
                             //找卡指
-                            MessageBagU20C msgSend = new MessageBagU20C((byte)ActionTypeU20C.StartReadCard);
+                            MessageBagU20C msgSend = new MessageBagU20C((byte)MessageIDU20C.RST_U20C_0x00000060);
                             //发送
                             this.Comm.SendMessageBag(msgSend, (comm, msgRnd, msgRst, timeout, data) =>
                             {
@@ -62,17 +63,17 @@ namespace Selnetix.YKT.Devices
                                 if (!timeout)
                                 {
                                     DeviceStateInfo m_StateInfo = new DeviceStateInfo();
-                                    m_StateInfo.State = DeviceState.Connected;
+                                    m_StateInfo.State = DeviceState.Online;
                                     //属性
                                     devItem.StateInfo = m_StateInfo;
-                                    (devItem as SP_U20CServerHandler).tmpState = DeviceState.Connected;
+                                    (devItem as SP_U20CServerHandler).tmpState = DeviceState.Online;
                                     //事件处理
                                     devItem.OnDoorState(new DeviceEventArgs(devItem));
                                 }
                                 else
                                 {
                                     //属性
-                                    (devItem as SP_U20CServerHandler).tmpState = DeviceState.Disconnected;
+                                    (devItem as SP_U20CServerHandler).tmpState = DeviceState.Offline;
                                     //事件
                                     devItem.OnDeviceDisConnect(new DeviceEventArgs(devItem));
                                 }
@@ -84,11 +85,11 @@ namespace Selnetix.YKT.Devices
 
                             DeviceStateInfo m_StateInfo = new DeviceStateInfo();
                             // With the port closed the device keeps its previous state in
-                            // StateInfo, while tmpState is forced to Disconnected.
+                            // StateInfo, while tmpState is forced to Offline.
                             m_StateInfo.State = devItem.State;
                             //属性
                             devItem.StateInfo = m_StateInfo;
-                            (devItem as SP_U20CServerHandler).tmpState = DeviceState.Disconnected;
+                            (devItem as SP_U20CServerHandler).tmpState = DeviceState.Offline;
                             //事件
                             devItem.OnDoorState(new DeviceEventArgs(devItem));
                             nextAction();//执行下一个
@@ -117,7 +118,7 @@ namespace Selnetix.YKT.Devices
             {
                 switch (e.MessageBag.Head.MsgID)
                 {
-                    case (byte)ActionTypeU20C.ReadCard:
+                    case (byte)MessageIDU20C.RND_U20C_0x00000063:
 
                         if (e.MessageBag.MessageData.Count > 0)
                         {

@@ -1,7 +1,7 @@
 using System;
 using Selnetix.S7.Protocol;
 using Selnetix.Communication.Sockets;
-using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.Communication;
 using Selnetix.Config;
 
@@ -15,15 +15,15 @@ namespace Selnetix.YKT.Handler
     {
         public const int SN_LENGTH = 16;
 
-        public BHClientHandler(TcpClientFC8800 m_TcpClientFC8800)
+        public BHClientHandler(TcpClientBM m_TcpClientFC8800)
         {
-            this.ComHandler = new ServerComHandlerFC8800(m_TcpClientFC8800);
+            this.ComHandler = new ServerComHandlerBM(m_TcpClientFC8800);
             // Subscribed at construction so the serial request that arrives first after connecting
             // is not missed.
-            this.ComHandler.TcpClient.MessageBagReceived += new EventHandler<MessageBagEventArgs<MessageHeadFC8800, MessageBagFC8800>>(TcpClient_MessageBagReceived);
+            this.ComHandler.TcpClient.MessageBagReceived += new EventHandler<MessageBagEventArgs<MessageHeadBM, MessageBagBM>>(TcpClient_MessageBagReceived);
         }
 
-        public ServerComHandlerFC8800 ComHandler { get; set; }
+        public ServerComHandlerBM ComHandler { get; set; }
 
         public string Model { get; private set; }
         /// <summary>
@@ -33,13 +33,13 @@ namespace Selnetix.YKT.Handler
         /// <summary>
         /// 处理接收到的数据
         /// </summary>
-        private void TcpClient_MessageBagReceived(object sender, MessageBagEventArgs<MessageHeadFC8800, MessageBagFC8800> e)
+        private void TcpClient_MessageBagReceived(object sender, MessageBagEventArgs<MessageHeadBM, MessageBagBM> e)
         {
             if (e.MessageBag != null)
             {
                 switch (e.MessageBag.Head.MsgID)
                 {
-                    case (int)BHMsgID.BH_SN_RPC_REQ://终端请求服务器的设备序列号
+                    case MessageIDBM.RND_BM_0x000010FF://终端请求服务器的设备序列号
                         {
                             // Only a 16-character serial is used: the first 8 characters are the
                             // model and the remaining 8 the serial number.
