@@ -198,7 +198,7 @@ namespace Selnetix.YKT.Windows
             // Reads the Version key from the VersionInfo section of Version.ini in the application
             // folder. Whatever comes back replaces the default shown in the dialog, including an
             // empty result.
-            var version = INIHelper.IniReadValue("VersionInfo", "Version",  System.IO.Path.Combine(PathHelper.GetPath(PathType.AppPath), "Version.ini"));
+            var version = INIHelper.IniReadValue("VersionInfo", "Version",  System.IO.Path.Combine(PathHelper.GetPath(PathType.CurrentPath), "Version.ini"));
 
             Version = version;
             Descript = LanguageManager.GetString(CommKey.Comm_Key1898);
@@ -217,9 +217,9 @@ namespace Selnetix.YKT.Windows
         private void btnMore_Click(object sender, RoutedEventArgs e)
         {
             // Shows every file in the "company" folder under the photo path in the image browser.
-            var path = System.IO.Path.Combine(PathHelper.GetPath(PathType.PhotoPath), "company");
+            var path = System.IO.Path.Combine(PathHelper.GetPath(PathType.Image), "company");
 
-            var info = Comm.FileHelper.GetFiles(path);
+            var info = Selnetix.Comm.FileHelper.GetFiles(path);
 
             ImageBrowerDialog dialog = new ImageBrowerDialog(info.ToList());
 

@@ -60,7 +60,7 @@ namespace Selnetix.YKT.Windows
         {
             // Setting DialogResult closes the dialog and reports the choice to the caller; no
             // input check is made here.
-            this.DialogResult = DialogResultEx.Ok;
+            this.DialogResult = DialogResultEx.OK;
         }
         private void btnCancel_Click(object sender, System.Windows.RoutedEventArgs e)
         {

@@ -390,7 +390,7 @@ namespace Selnetix.YKT.Windows
                 {
                     case SubordinateType.Main:
                         return Brushes.Red;
-                    case SubordinateType.Slave:
+                    case SubordinateType.Sub:
                     case SubordinateType.Unknow:
                     default:
                         return Brushes.Lime;

@@ -92,7 +92,7 @@ namespace Selnetix.YKT.Windows
             m0.Header = LanguageManager.GetString(CommKey.Comm_Key62);//添加
             m0.Click += (o, ex) =>
             {
-                if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AccessLimit, PrivilegeTag.AccessLimit_Area_Modify, true))
+                if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AuthorizeManager, PrivilegeTag.Modify, true))
                 {
                     // The dialog receives the doors already used by loaded areas, so it cannot
                     // offer them again; after a successful save the whole list is reloaded from
@@ -127,10 +127,10 @@ namespace Selnetix.YKT.Windows
                     m0.Header = LanguageManager.GetString(CommKey.Comm_Key455);//删除
                     m0.Click += (o, ex) =>
                     {
-                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AccessLimit, PrivilegeTag.AccessLimit_Area_Delete, true))
+                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AuthorizeManager, PrivilegeTag.Delete, true))
                         {
                             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1921),
-                                 MessageBoxButtons.YesNo, dialogResult =>
+                                 MessageBoxButtons.YesNO, dialogResult =>
                                  {
                                      if (dialogResult == DialogResultEx.Yes)
                                      {
@@ -185,7 +185,7 @@ namespace Selnetix.YKT.Windows
         {
             // The true argument is passed on every privilege check here, for adding and for
             // deleting alike.
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AccessLimit, PrivilegeTag.AccessLimit_Area_Modify, true))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AuthorizeManager, PrivilegeTag.Modify, true))
             {
                 SelectedAreaManagerDialog dialog = new SelectedAreaManagerDialog(AlreadyAddDoorDic);
                 dialog.ShowDialog(dialogResultArgs => { if (dialogResultArgs.DialogResult == DialogResultEx.OK) { Init(); } });

@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Windows
             // dialog opens only if that check passes.
             if (PrivilegeHelper.Single.CheckPrivilege(base.ModuleType, PrivilegeTag.Modify, true))
             {
-                EditAreaDialog dialog = new Selnetix.YKT.Windows.EditAreaDialog(BusinessType.Edit, base.FocusNode);
+                EditAreaDialog dialog = new Selnetix.YKT.Windows.EditAreaDialog(BusinessType.Modify, base.FocusNode);
                 dialog.ShowDialog(null);
             }
         }

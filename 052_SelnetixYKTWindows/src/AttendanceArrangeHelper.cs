@@ -166,7 +166,7 @@ namespace Selnetix.YKT.Windows
             {
                 switch (e.MessageBag.Head.MsgID)
                 {
-                    case MsgID.NTF_CALLBACK_ADD://通知-增加
+                    case 0xF001://通知-增加
 
                         if (e.MessageBag.MessageData.Count > 0)
                         {
@@ -174,7 +174,7 @@ namespace Selnetix.YKT.Windows
                             string addXml = e.MessageBag.MessageData[1] as string;
                             // Any newly added person has their schedule fetched and added to the
                             // list when the reply arrives.
-                            if (addObject.ObjectType == ObjectType.OBJECT_NOORM_PERSONNEL)
+                            if (addObject.ObjectType == ObjectType.Personnel)
                             {
 
                                 YKTCmdHelper.Cmd0x0019((YKTResultCode resultCode, List<AttendanceArrange> attendanceList) =>
@@ -191,11 +191,11 @@ namespace Selnetix.YKT.Windows
                         }
 
                         break;
-                    case MsgID.NTF_CALLBACK_DELETE://通知-删除
+                    case 0xF002://通知-删除
                         if (e.MessageBag.MessageData.Count > 0)
                         {
                             IdentityGUID deleteIdentity = (IdentityGUID)e.MessageBag.MessageData[0];
-                            if (deleteIdentity.TypeID == ObjectType.OBJECT_NOORM_PERSONNEL)
+                            if (deleteIdentity.TypeID == ObjectType.Personnel)
                             {
                                 // The list is keyed by PersonnelID, so the entry found here is the
                                 // one Remove deletes under that key.
@@ -210,13 +210,13 @@ namespace Selnetix.YKT.Windows
 
                         }
                         break;
-                    case MsgID.NTF_CALLBACK_EDIT://通知-修改
+                    case 0xF003://通知-修改
                         if (e.MessageBag.MessageData.Count > 1)
                         {
 
                             BaseObject oldObject = e.MessageBag.MessageData[0] as BaseObject;
                             BaseObject newObject = e.MessageBag.MessageData[1] as BaseObject;
-                            if (oldObject.ObjectType == ObjectType.OBJECT_NOORM_PERSONNEL)
+                            if (oldObject.ObjectType == ObjectType.Personnel)
                             {
                                 // The schedule is refetched only for people already in the list;
                                 // edits to anyone else are ignored.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selnetix.YKT.Comm;
-using Selnetix.CommAttribute;
 using Selnetix.Comm;
 using Selnetix.DataStructure;
 using Selnetix.CustomControl;
@@ -44,7 +43,7 @@ namespace Selnetix.YKT.Windows
             // its location is not listed twice.
             devNode.Foreach(devNode, (BaseViewNode getNode) =>
             {
-                if (getNode != null && getNode.TypeID.IsSubclassOf(ObjectType.Door) && !doorNodeDic.ContainsKey(getNode.Identity))
+                if (getNode != null && BaseObject.IsSubclassOf((ObjectType)getNode.TypeID, ObjectType.Door) && !doorNodeDic.ContainsKey(getNode.Identity))
                 {
                     doorNodeDic.Add(getNode.Identity, getNode);
                 }
@@ -107,7 +106,7 @@ namespace Selnetix.YKT.Windows
             {
                 // Keyed by personnel ID so a person reached twice under the selected node is
                 // counted once.
-                if (getNode.TypeID.IsSubclassOf(ObjectType.Personnel) && !perNodeDic.ContainsKey(getNode.ObjectInfo.ID))
+                if (BaseObject.IsSubclassOf((ObjectType)getNode.TypeID, ObjectType.Personnel) && !perNodeDic.ContainsKey(getNode.ObjectInfo.ID))
                 {
                     perNodeDic.Add(getNode.ObjectInfo.ID, getNode);
                 }
@@ -117,7 +116,7 @@ namespace Selnetix.YKT.Windows
             // bind the selected people.
             DeviceTreeHelper.Single.ServiceNode.Foreach(DeviceTreeHelper.Single.ServiceNode, (BaseViewNode getNode) =>
             {
-                if (getNode != null && getNode.TypeID.IsSubclassOf(ObjectType.Door))
+                if (getNode != null && BaseObject.IsSubclassOf((ObjectType)getNode.TypeID, ObjectType.Door))
                 {
                     // Intersect keeps only the selected people bound to this door, and drops
                     // duplicates within its list.

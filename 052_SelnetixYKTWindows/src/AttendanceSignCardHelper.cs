@@ -165,10 +165,10 @@ namespace Selnetix.YKT.Windows
                         case CmdType.Add:
                             LSRecordList.ForEach(c => Add(c));
                             break;
-                        case CmdType.Del:
+                        case CmdType.Delete:
                             LSRecordList.ForEach(c => Remove(c));
                             break;
-                        case CmdType.Edit:
+                        case CmdType.Modify:
                             LSRecordList.ForEach(c => Update(c));
                             break;
                     }

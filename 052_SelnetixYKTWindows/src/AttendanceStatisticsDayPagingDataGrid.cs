@@ -168,7 +168,7 @@ namespace Selnetix.YKT.Windows
                 condition = string.IsNullOrWhiteSpace(ConditionString) ? "1 = 1" : string.Format("1 = 2 {0}", ConditionString);
                 switch (YKTCmdHelper.DBType)
                 {
-                    case DataBaseType.MSSQL:
+                    case DataBaseType.SqlServer:
                         {
                             result = string.Format(
                                 @"SELECT c1.* FROM AttendanceDayRecord c1,(SELECT TOP {0} row_number() OVER (ORDER BY {3}) n, [ID] 
@@ -177,7 +177,7 @@ namespace Selnetix.YKT.Windows
                             ORDER BY {3}  ", ShowCount + skip, condition, skip, GetOrderField());
                             break;
                         }
-                    case DataBaseType.MySQL:
+                    case DataBaseType.MySql:
                         {
                             result = string.Format(
                                @"SELECT c1.* FROM AttendanceDayRecord c1,(SELECT @rownum := @rownum+1 AS n, ID

@@ -67,7 +67,7 @@ namespace Selnetix.YKT.Windows
                 SolidColorBrush brush = Brushes.Black;
                 if (RuleObj != null && ClassesObj != null)
                 {
-                    if (RuleObj.RecessMode == RecessDayMode.Week)
+                    if (RuleObj.RecessMode == RecessDayMode.DayOfWeek)
                     {
                         var recessList = RuleObj.RecessDayToWeek.ToList();
                         // DayOfWeek makes Sunday 0. It is mapped to 7, so tags run 1 (Monday) to 7
@@ -146,7 +146,7 @@ namespace Selnetix.YKT.Windows
                     BaseViewNode personnelNode = PersonnelTreeHelper.Single.GetNode(CurrentPersonnel.ID);
                     if (personnelNode != null)
                     {
-                        BaseViewNode groupNode = personnelNode.FindParent(ObjectType.GROUP, true);
+                        BaseViewNode groupNode = personnelNode.FindParent(ObjectType.Group, true);
                         if (groupNode == null)
                             return string.Empty;
                         return groupNode.NodeName;
@@ -967,8 +967,8 @@ namespace Selnetix.YKT.Windows
                         || OnDutyException4 == AttendanceExceptionType.NeglectWork
                         || OffDutyException4 == AttendanceExceptionType.NeglectWork)
                     {
-                        if (RuleObj.ComeLateNeglectWorkMode == NeglectWorkType.Zero
-                            || RuleObj.LeaveEarlyNeglectWorkMode == NeglectWorkType.Zero
+                        if (RuleObj.ComeLateNeglectWorkMode == NeglectWorkType.None
+                            || RuleObj.LeaveEarlyNeglectWorkMode == NeglectWorkType.None
                             || RuleObj.ComeLateNeglectWorkMode == NeglectWorkType.Deduction
                             || RuleObj.LeaveEarlyNeglectWorkMode == NeglectWorkType.Deduction)
                         {
@@ -1876,7 +1876,7 @@ namespace Selnetix.YKT.Windows
         {
             if (RuleObj != null)
             {
-                if (RuleObj.RecessMode == RecessDayMode.Week)
+                if (RuleObj.RecessMode == RecessDayMode.DayOfWeek)
                 {
                     int weekTag = ((int)CreateTime.DayOfWeek) == 0 ? 7 : (int)CreateTime.DayOfWeek;
                     // In weekly mode a day is a rest day when its 1 to 7 tag has an entry with Use

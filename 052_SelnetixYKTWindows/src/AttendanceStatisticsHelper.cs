@@ -1957,7 +1957,7 @@ namespace Selnetix.YKT.Windows
                             // A make-up record of type All fills both times of the segment with
                             // the scheduled times and marks both as SignCard, whatever time it
                             // carries.
-                            if (item1.Type == SignCardType.All)
+                            if (item1.Type == SignCardType.AllDay)
                             {
                                 // Make-up records also rewrite the swipe times stored on the
                                 // record, not just the exception codes, so the displayed times
@@ -1985,7 +1985,7 @@ namespace Selnetix.YKT.Windows
                             }
                             break;
                         case 1:
-                            if (item1.Type == SignCardType.All)
+                            if (item1.Type == SignCardType.AllDay)
                             {
                                 record.OnDuty2 = item.OnDutyTime;
                                 onDutyException = AttendanceExceptionType.SignCard;
@@ -2007,7 +2007,7 @@ namespace Selnetix.YKT.Windows
                             }
                             break;
                         case 2:
-                            if (item1.Type == SignCardType.All)
+                            if (item1.Type == SignCardType.AllDay)
                             {
                                 record.OnDuty3 = item.OnDutyTime;
                                 onDutyException = AttendanceExceptionType.SignCard;
@@ -2029,7 +2029,7 @@ namespace Selnetix.YKT.Windows
                             }
                             break;
                         case 3:
-                            if (item1.Type == SignCardType.All)
+                            if (item1.Type == SignCardType.AllDay)
                             {
                                 record.OnDuty4 = item.OnDutyTime;
                                 onDutyException = AttendanceExceptionType.SignCard;

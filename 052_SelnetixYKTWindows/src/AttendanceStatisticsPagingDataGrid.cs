@@ -6,7 +6,6 @@ using Selnetix.YKT.Comm;
 using Selnetix.DataBase;
 using Selnetix.Comm.Helper;
 using System.Data;
-using Selnetix.CommAttribute;
 using Selnetix.Comm;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
@@ -213,8 +212,8 @@ namespace Selnetix.YKT.Windows
                 var conditionSql = string.IsNullOrWhiteSpace(ConditionString) ? "1 = 1" : string.Format("1 = 2 {0}", ConditionString);
                 switch (YKTCmdHelper.DBType)
                 {
-                    case DataBaseType.SQLServer:
-                    case DataBaseType.Mysql:
+                    case DataBaseType.SqlServer:
+                    case DataBaseType.MySql:
                         {
                             // Returns one total row per person over the range with no TOP or
                             // LIMIT, so this path does not limit the result to one page.

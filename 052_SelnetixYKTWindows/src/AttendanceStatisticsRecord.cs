@@ -99,7 +99,7 @@ namespace Selnetix.YKT.Windows
                     {
                         // This searches the ancestors of the personnel node for the nearest
                         // department. A person with no department ancestor gets an empty string.
-                        BaseViewNode m_DeptNode = m_PersonnelNode.FindParent(ObjectType.部门, true);
+                        BaseViewNode m_DeptNode = m_PersonnelNode.FindParent(ObjectType.Organize, true);
                         if (m_DeptNode == null) { return string.Empty; }
                         else { return m_DeptNode.NodeName; }
                     }                    
@@ -168,11 +168,11 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                // The configured colour is used when StatisticsType.迟到 has an entry. Otherwise the
+                // The configured colour is used when AttendanceExceptionType.BeLate has an entry. Otherwise the
                 // late column falls back to orange.
-                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)StatisticsType.迟到))
+                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)AttendanceExceptionType.BeLate))
                 {
-                    return AttendanceColorConfig.Single.ColorDic[(int)StatisticsType.迟到].Color;
+                    return AttendanceColorConfig.Single.ColorDic[(int)AttendanceExceptionType.BeLate].Color;
                 }
 
                 return Brushes.Orange;
@@ -232,9 +232,9 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)StatisticsType.早退))
+                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)AttendanceExceptionType.LeaveEarly))
                 {
-                    return AttendanceColorConfig.Single.ColorDic[(int)StatisticsType.早退].Color;
+                    return AttendanceColorConfig.Single.ColorDic[(int)AttendanceExceptionType.LeaveEarly].Color;
                 }
 
                 return Brushes.Orange;
@@ -294,9 +294,9 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)StatisticsType.加班))
+                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)AttendanceExceptionType.WorkOvertime))
                 {
-                    return AttendanceColorConfig.Single.ColorDic[(int)StatisticsType.加班].Color;
+                    return AttendanceColorConfig.Single.ColorDic[(int)AttendanceExceptionType.WorkOvertime].Color;
                 }
 
                 return Brushes.Orange;
@@ -357,9 +357,9 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)StatisticsType.旷工))
+                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)AttendanceExceptionType.NeglectWork))
                 {
-                    return AttendanceColorConfig.Single.ColorDic[(int)StatisticsType.旷工].Color;
+                    return AttendanceColorConfig.Single.ColorDic[(int)AttendanceExceptionType.NeglectWork].Color;
                 }
 
                 return Brushes.Orange;
@@ -421,9 +421,9 @@ namespace Selnetix.YKT.Windows
             {
                 // Leave, trips and corrected punches fall back to white rather than orange when no
                 // colour is configured.
-                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)StatisticsType.请假))
+                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)AttendanceExceptionType.AskForLeave))
                 {
-                    return AttendanceColorConfig.Single.ColorDic[(int)StatisticsType.请假].Color;
+                    return AttendanceColorConfig.Single.ColorDic[(int)AttendanceExceptionType.AskForLeave].Color;
                 }
 
                 return Brushes.White;
@@ -483,9 +483,9 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)StatisticsType.出差))
+                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)AttendanceExceptionType.Trip))
                 {
-                    return AttendanceColorConfig.Single.ColorDic[(int)StatisticsType.出差].Color;
+                    return AttendanceColorConfig.Single.ColorDic[(int)AttendanceExceptionType.Trip].Color;
                 }
 
                 return Brushes.White;
@@ -526,9 +526,9 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)StatisticsType.补签卡))
+                if (AttendanceColorConfig.Single.ColorDic.ContainsKey((int)AttendanceExceptionType.SignCard))
                 {
-                    return AttendanceColorConfig.Single.ColorDic[(int)StatisticsType.补签卡].Color;
+                    return AttendanceColorConfig.Single.ColorDic[(int)AttendanceExceptionType.SignCard].Color;
                 }
 
                 return Brushes.White;
@@ -757,7 +757,7 @@ namespace Selnetix.YKT.Windows
                         // or before the end time.
                         for (DateTime m_ScoreDate = m_beginTime; m_ScoreDate <= m_endTime; m_ScoreDate = m_ScoreDate.AddDays(1))
                         {
-                            if (m_Record.RuleObj.RecessMode == RecessDayMode.周默认休息)
+                            if (m_Record.RuleObj.RecessMode == RecessDayMode.DayOfWeek)
                             {
                                 // DayOfWeek numbers Sunday as 0. It is remapped to 7 so the tag
                                 // runs 1 (Monday) to 7 (Sunday), the range that RecessDayToWeek

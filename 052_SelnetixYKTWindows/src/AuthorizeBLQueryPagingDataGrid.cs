@@ -86,7 +86,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1001), LanguageManager.GetString(resultCode)), MessageBoxType.MessageBoxType_OK);
+                    MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1001), LanguageManager.GetString(resultCode)), MessageBoxType.Hint);
                 }
             });
         }

@@ -89,7 +89,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    MessageBoxEx.ShowDialog( string.Format( LanguageManager.GetString( CommKey.Comm_Key1001 ), LanguageManager.GetString( resultCode ) ), MessageBoxType.MessageBoxType_OK );
+                    MessageBoxEx.ShowDialog( string.Format( LanguageManager.GetString( CommKey.Comm_Key1001 ), LanguageManager.GetString( resultCode ) ), MessageBoxType.Hint );
                 }
             } );
         }
@@ -138,7 +138,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1003), LanguageManager.GetString(resultCode)), MessageBoxType.MessageBoxType_OK);                    
+                    MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1003), LanguageManager.GetString(resultCode)), MessageBoxType.Hint);                    
                 }
             }, (ObjectType)node.TypeID, node.Parent.ObjectInfo, (node.ObjectInfo as Selnetix.DataStructure.Door).Tag);
         }
@@ -183,7 +183,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1003), LanguageManager.GetString(resultCode)), MessageBoxType.MessageBoxType_OK);
+                    MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1003), LanguageManager.GetString(resultCode)), MessageBoxType.Hint);
                 }
             }, (ObjectType)node.TypeID, node.Parent.ObjectInfo, (node.ObjectInfo as Selnetix.DataStructure.Door).Tag);
         }
@@ -224,7 +224,7 @@ namespace Selnetix.YKT.Windows
                 // fail on PersonnelID.
                 Card card = viewNode.ObjectInfo as Card;
                 Dictionary<int, BaseViewNode> personnelDic;
-                if (card.PersonnelID > 0 && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.类型_人员, out personnelDic) && personnelDic.ContainsKey(card.PersonnelID))
+                if (card.PersonnelID > 0 && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.Personnel, out personnelDic) && personnelDic.ContainsKey(card.PersonnelID))
                 {
                     Personnel personnel = personnelDic[card.PersonnelID].ObjectInfo as Personnel;
                     
@@ -266,7 +266,7 @@ namespace Selnetix.YKT.Windows
             {
                 Card card = viewNode.ObjectInfo as Card;
                 Dictionary<int, BaseViewNode> personnelDic;
-                if (card.PersonnelID > 0 && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.类型_人员, out personnelDic) && personnelDic.ContainsKey(card.PersonnelID))
+                if (card.PersonnelID > 0 && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.Personnel, out personnelDic) && personnelDic.ContainsKey(card.PersonnelID))
                 {
                     Personnel personnel = personnelDic[card.PersonnelID].ObjectInfo as Personnel;
 
@@ -297,7 +297,7 @@ namespace Selnetix.YKT.Windows
             {
                 Card card = viewNode.ObjectInfo as Card;
                 Dictionary<int, BaseViewNode> personnelDic;
-                if (card.PersonnelID > 0 && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.类型_人员, out personnelDic) && personnelDic.ContainsKey(card.PersonnelID))
+                if (card.PersonnelID > 0 && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.Personnel, out personnelDic) && personnelDic.ContainsKey(card.PersonnelID))
                 {
                     Personnel personnel = personnelDic[card.PersonnelID].ObjectInfo as Personnel;
 

@@ -18,7 +18,6 @@ using System.Data;
 using Selnetix.Language;
 using Selnetix.F370_390.SDK;
 using Selnetix.Config;
-using Selnetix.YKT.Windows.ReportManager;
 
 namespace Selnetix.YKT.Windows
 {
@@ -60,7 +59,7 @@ namespace Selnetix.YKT.Windows
 
         public static readonly DependencyProperty SelectedCardUserTypeProperty =
                   DependencyProperty.Register("SelectedCardUserType", typeof(CardUserType), typeof(AuthorizeDialog),
-                new PropertyMetadata(CardUserType.SystemCard));
+                new PropertyMetadata(CardUserType.Manager));
         public CardUserType SelectedCardUserType
         {
             get { return (CardUserType)GetValue(SelectedCardUserTypeProperty); }
@@ -165,7 +164,7 @@ namespace Selnetix.YKT.Windows
         }
 
         public static readonly DependencyProperty SelectedAuthorizePrivilegeProperty =
-            DependencyProperty.Register("SelectedAuthorizePrivilege", typeof(AuthorizePrivilege), typeof(AuthorizeDialog), new PropertyMetadata(AuthorizePrivilege.Cardholder));
+            DependencyProperty.Register("SelectedAuthorizePrivilege", typeof(AuthorizePrivilege), typeof(AuthorizeDialog), new PropertyMetadata(AuthorizePrivilege.Normal));
         public AuthorizePrivilege SelectedAuthorizePrivilege
         {
             get
@@ -242,7 +241,7 @@ namespace Selnetix.YKT.Windows
 
         public static readonly DependencyProperty SelectedUserCardTypeS7Property =
              DependencyProperty.Register("SelectedUserCardTypeS7", typeof(UserCardTypeS7), typeof(AuthorizeDialog),
-           new PropertyMetadata(UserCardTypeS7.CommonUser));
+           new PropertyMetadata(UserCardTypeS7.User));
         public UserCardTypeS7 SelectedUserCardTypeS7
         {
             get { return (UserCardTypeS7)GetValue(SelectedUserCardTypeS7Property); }
@@ -600,7 +599,7 @@ namespace Selnetix.YKT.Windows
         }
 
         public static readonly DependencyProperty CU5816ASelectedAuthorizePrivilegeProperty =
-            DependencyProperty.Register("CU5816ASelectedAuthorizePrivilege", typeof(AuthorizePrivilege), typeof(AuthorizeDialog), new PropertyMetadata(AuthorizePrivilege.Cardholder));
+            DependencyProperty.Register("CU5816ASelectedAuthorizePrivilege", typeof(AuthorizePrivilege), typeof(AuthorizeDialog), new PropertyMetadata(AuthorizePrivilege.Normal));
         public AuthorizePrivilege CU5816ASelectedAuthorizePrivilege
         {
             get
@@ -688,7 +687,7 @@ namespace Selnetix.YKT.Windows
         }
 
         public static readonly DependencyProperty SelectedF396UserTypeProperty =
-              DependencyProperty.Register("SelectedF396UserType", typeof(UserType), typeof(AuthorizeDialog), new PropertyMetadata(UserType.CommonUser));
+              DependencyProperty.Register("SelectedF396UserType", typeof(UserType), typeof(AuthorizeDialog), new PropertyMetadata(UserType.User));
         public UserType SelectedF396UserType
         {
             get
@@ -817,7 +816,7 @@ namespace Selnetix.YKT.Windows
             TimeIntervalGroupList = CommHelper.Fill<TimeIntervalGroup>();
             // The BL privilege list is filled with SystemManage passed as an argument, while the
             // CU5816 list is not, so the two combos can offer different entries.
-            AuthorizePrivilegeList = CommHelper.Fill<AuthorizePrivilege>(AuthorizePrivilege.SystemManage);
+            AuthorizePrivilegeList = CommHelper.Fill<AuthorizePrivilege>(AuthorizePrivilege.Manager);
 
             UserCardTypeS7List = CommHelper.Fill<UserCardTypeS7>();
             CU5816TimeIntervalGroupList = CommHelper.Fill<TimeIntervalGroup>();
@@ -858,7 +857,7 @@ namespace Selnetix.YKT.Windows
                 {
                  var v= DeviceConfig.Single.GetDeviceStruct(t.ObjectInfo.TypeID);
                     int w = 1;
-                    foreach (AuthorizeGroup item in Enum.GetValues(typeof(AuthorizeGroup)))
+                    foreach (Selnetix.Mellatro.Struct.AuthorizeGroup item in Enum.GetValues(typeof(Selnetix.Mellatro.Struct.AuthorizeGroup)))
                     {
                         var record = new PassageOfTimeRecord();
                         // Rows are numbered from 1 in AuthorizeGroup enum order, one row per group
@@ -870,7 +869,7 @@ namespace Selnetix.YKT.Windows
                     }
 
                     w = 1;
-                    foreach (AuthorizeGroup item in Enum.GetValues(typeof(AuthorizeGroup)))
+                    foreach (Selnetix.Mellatro.Struct.AuthorizeGroup item in Enum.GetValues(typeof(Selnetix.Mellatro.Struct.AuthorizeGroup)))
                     {
                         var record = new PassageOfTimeRecord();
                         record.Name = string.Format("{0}{1}", LanguageManager.GetString(CommKey.Comm_Key1061), w);
@@ -953,19 +952,19 @@ namespace Selnetix.YKT.Windows
 
                     // Each option panel is shown only if at least one chosen door or device
                     // belongs to that family; all panels start collapsed by default.
-                    DKExpanderVisibility = CacheDoorNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.CF8800DKComm) == true) > 0 ? Visibility.Visible : Visibility.Collapsed;
+                    DKExpanderVisibility = CacheDoorNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.DK402Door) == true) > 0 ? Visibility.Visible : Visibility.Collapsed;
 
-                    S7ExpanderVisibility = CacheDoorNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.S7class) == true) > 0 ? Visibility.Visible : Visibility.Collapsed;
+                    S7ExpanderVisibility = CacheDoorNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.S7Door) == true) > 0 ? Visibility.Visible : Visibility.Collapsed;
 
-                    BLExpanderVisibility = CacheDoorNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.CF8800BLComm) == true) > 0 ? Visibility.Visible : Visibility.Collapsed;
-                    F398ExpanderVisibility = CacheDoorNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F398Main) == true) > 0 ? Visibility.Visible : Visibility.Collapsed;
-                    F396ExpanderVisibility = CacheDoorNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F396CowbellDoor) == true) > 0 ? Visibility.Visible : Visibility.Collapsed;
-                    CU5816ExpanderVisibility = DeviceNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.CU5816) == true) > 0 ? Visibility.Visible : Visibility.Collapsed;
+                    BLExpanderVisibility = CacheDoorNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.BHCommDoor) == true) > 0 ? Visibility.Visible : Visibility.Collapsed;
+                    F398ExpanderVisibility = CacheDoorNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F398CommDoor) == true) > 0 ? Visibility.Visible : Visibility.Collapsed;
+                    F396ExpanderVisibility = CacheDoorNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F396Door) == true) > 0 ? Visibility.Visible : Visibility.Collapsed;
+                    CU5816ExpanderVisibility = DeviceNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.CU5816A) == true) > 0 ? Visibility.Visible : Visibility.Collapsed;
                     foreach (var item in this.CacheDoorNodeList)
                     {
                         // These loops read item.Parent without a null check, unlike the loop
                         // above, so every cached door must have a parent by this point.
-                        if ((ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F390CameraF390 || (ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F390CameraF390Map || (ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F390CameraDK)
+                        if ((ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F390 || (ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F380 || (ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F360)
                         {
                             this.F390ExpanderVisibility = Visibility.Visible;
                             break;
@@ -981,19 +980,19 @@ namespace Selnetix.YKT.Windows
                     }
                     foreach (var item in this.CacheDoorNodeList)
                     {
-                        if ((ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F371 || (ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.FDEV630 || (ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.FDEV620)
+                        if ((ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F371 || (ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F372 || (ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F370)
                         {
                             this.F371ExpanderVisibility = Visibility.Visible;
                             break;
                         }
                     }
-                    int count = DeviceNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.BLComm) == true);
+                    int count = DeviceNodeList.Count(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.BHCommDevice) == true);
                     // Device group names are merged in only when exactly one BL controller is in
                     // the device list; with two or more the names could differ, so the generic
                     // names are kept.
                     if (count == 1)
                     {
-                        var tmp = DeviceNodeList.Find(c => BaseObject.IsSubclassOf(c.ObjectInfo.ObjectType, ObjectType.BLComm));
+                        var tmp = DeviceNodeList.Find(c => BaseObject.IsSubclassOf(c.ObjectInfo.ObjectType, ObjectType.BHCommDevice));
                         var tmpObj = tmp.ObjectInfo as BHCommDevice;
                         if (tmpObj.TimeIntervalNameDic != null && tmpObj.TimeIntervalNameDic.Count > 0)
                         {
@@ -1202,13 +1201,13 @@ namespace Selnetix.YKT.Windows
                 this.AuthorizeResultList.Clear();
                 var tmpCardInfoList = m_Personnelist.ToList().FindAll(c => c.IsChecked);
                 var checkedDoorList = m_doorInfoList.ToList().FindAll(c => c.IsChecked);
-                var filterDoorList1 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.CF8800DKComm);
-                var filterDoorList2 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.CF8800BLComm);
-                var filterDoorList3 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.S7class);
-                var filterDoorList4 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F398Main);
-                var filterDoorList5 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F390Door);
-                var filterDevList6 = checkedDoorList.FindAll(c => (ObjectType)c.DeviceGuid.TypeID == ObjectType.CU5816);
-                var filterDoorList7 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F396CowbellDoor);
+                var filterDoorList1 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.DK402Door);
+                var filterDoorList2 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.BHCommDoor);
+                var filterDoorList3 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.S7Door);
+                var filterDoorList4 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F398CommDoor);
+                var filterDoorList5 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F390CommDoor);
+                var filterDevList6 = checkedDoorList.FindAll(c => (ObjectType)c.DeviceGuid.TypeID == ObjectType.CU5816A);
+                var filterDoorList7 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F396Door);
 
                 SuccessCount = 0;
                 ErrorCount = 0;
@@ -1357,39 +1356,39 @@ namespace Selnetix.YKT.Windows
                         // runs, so a CU5816 helper whose DoorType matches a case would be
                         // overwritten, and its DoorType must fall to the default branch for these
                         // values to stick.
-                        if ((ObjectType)authorizeItem.DeviceType == ObjectType.CU5816)
+                        if ((ObjectType)authorizeItem.DeviceType == ObjectType.CU5816A)
                         {
                             filterList = filterDevList6;
                             paramsinfo = cu5816ParamsInfo;
                         }
                         switch (authorizeItem.DoorType)
                         {
-                            case ObjectType.CF8800DKComm:
+                            case ObjectType.DK402Door:
                                 filterList = filterDoorList1;
 
                                 paramsinfo = dkParamsInfo;
                                 break;
-                            case ObjectType.S7class:
+                            case ObjectType.S7Door:
                                 filterList = filterDoorList3;
 
                                 paramsinfo = s7ParamsInfo;
                                 break;
-                            case ObjectType.CF8800BLComm:
+                            case ObjectType.BHCommDoor:
                                 filterList = filterDoorList2;
 
                                 paramsinfo = bLParamsInfo;
                                 break;
-                            case ObjectType.F398Main:
+                            case ObjectType.F398CommDoor:
                                 filterList = filterDoorList4;
 
                                 paramsinfo = f398ParamsInfo;
                                 break;
-                            case ObjectType.F390Door:
+                            case ObjectType.F390CommDoor:
                                 filterList = filterDoorList5;
 
                                 paramsinfo = f390ParamsInfo;
                                 break;
-                            case ObjectType.F396CowbellDoor:
+                            case ObjectType.F396Door:
                                 filterList = filterDoorList7;
 
                                 paramsinfo = f396ParamsInfo;
@@ -1411,9 +1410,9 @@ namespace Selnetix.YKT.Windows
                                 {
                                     AuthorizeResultList.Add(c);
                                 });
-                                SuccessCount += resultRecordList.Count(c => c.ResultCode == YKTResultCode.Normal);
-                                ErrorCount += resultRecordList.Count(c => c.ResultCode != YKTResultCode.Normal);
-                                errorList.AddRange(resultRecordList.FindAll(c => c.ResultCode != YKTResultCode.Normal));
+                                SuccessCount += resultRecordList.Count(c => c.ResultCode == YKTResultCode.OK);
+                                ErrorCount += resultRecordList.Count(c => c.ResultCode != YKTResultCode.OK);
+                                errorList.AddRange(resultRecordList.FindAll(c => c.ResultCode != YKTResultCode.OK));
 
                             }
                             if (isFinished)
@@ -1426,7 +1425,7 @@ namespace Selnetix.YKT.Windows
                         IsInProcessOfLoading = false;
                         if (ErrorCount > 0)
                         {
-                            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2823), MessageBoxButtons.Yes | MessageBoxButtons.No, dialogResult =>
+                            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2823), MessageBoxButtons.Yes | MessageBoxButtons.NO, dialogResult =>
                             {
                                 if (dialogResult == DialogResultEx.Yes)
                                 {

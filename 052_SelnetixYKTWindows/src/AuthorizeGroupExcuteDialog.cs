@@ -87,14 +87,14 @@ namespace Selnetix.YKT.Windows
                 if (doorList.Count > 0 && this.CurrentPersonnel != null)
                 {
                     List<BaseAuthorize> baseAuthorizeList = new List<BaseAuthorize>();
-                    List<DoorInfoRecord> filterDoorList1 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.DKDoor; });
-                    List<DoorInfoRecord> filterDoorList2 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.BLDoor; });
+                    List<DoorInfoRecord> filterDoorList1 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.DK402Door; });
+                    List<DoorInfoRecord> filterDoorList2 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.BHCommDoor; });
                     List<DoorInfoRecord> filterDoorList3 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.S7Door; });
-                    List<DoorInfoRecord> filterDoorList4 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.F398Door; });
-                    List<DoorInfoRecord> filterDoorList5 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.F390Door; });
+                    List<DoorInfoRecord> filterDoorList4 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.F398CommDoor; });
+                    List<DoorInfoRecord> filterDoorList5 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.F390CommDoor; });
                     // This group is selected by the controller's device type, not by door type,
                     // unlike the other six groups.
-                    List<DoorInfoRecord> filterDoorList6 = doorList.FindAll((c) => { return c.DeviceGuid.TypeID == ObjectType.CU5816Device; });
+                    List<DoorInfoRecord> filterDoorList6 = doorList.FindAll((c) => { return c.DeviceGuid.TypeID == ObjectType.CU5816A; });
                     List<DoorInfoRecord> filterDoorList7 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.F396Door; });
                     // One authorizer is created per family that has at least one door. The order
                     // of these checks is the order in which families are processed.
@@ -202,7 +202,7 @@ namespace Selnetix.YKT.Windows
                            // and null parameters to Authorize.
                            switch (authorizeItem.DoorType)
                            {
-                               case ObjectType.DKDoor:
+                               case ObjectType.DK402Door:
                                    filterDoorList = filterDoorList1;
                                    paramsInfo = dkParamsInfo;
                                    break;
@@ -210,15 +210,15 @@ namespace Selnetix.YKT.Windows
                                    filterDoorList = filterDoorList3;
                                    paramsInfo = s7ParamsInfo;
                                    break;
-                               case ObjectType.BLDoor:
+                               case ObjectType.BHCommDoor:
                                    filterDoorList = filterDoorList2;
                                    paramsInfo = bLParamsInfo;
                                    break;
-                               case ObjectType.F398Door:
+                               case ObjectType.F398CommDoor:
                                    filterDoorList = filterDoorList4;
                                    paramsInfo = f398ParamsInfo;
                                    break;
-                               case ObjectType.F390Door:
+                               case ObjectType.F390CommDoor:
                                    filterDoorList = filterDoorList5;
                                    paramsInfo = f390ParamsInfo;
                                    break;

@@ -14,11 +14,8 @@ using Selnetix.DataStructure;
 using Selnetix.HCC;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Protocol;
-using Selnetix.YKT.Protocol.Enum;
 using Selnetix.CustomControl;
 using Selnetix.Language;
-using Selnetix.Communication.NetEvent;
-using Selnetix.Communication.CouConfig;
 
 using Selnetix.S7.Struct;
 using Selnetix.F398.Struct;
@@ -26,13 +23,10 @@ using Selnetix.F396.Struct;
 using Selnetix.Mellatro.Struct;
 using Selnetix.Mellatro.Protocol;
 using Selnetix.S7.Protocol;
-using Selnetix.F398.Protocol;
 using Selnetix.F396.Protocol;
 using Selnetix.F370_390.SDK;
-using Selnetix.F396.ParamsController;
 using Selnetix.U20C.Protocol;
 using Selnetix.U20C.Struct;
-using Selnetix.YKT.Comm.Dll;
 using Selnetix.FC8800.Protocol;
 using Selnetix.FC8800.Struct;
 
@@ -139,7 +133,7 @@ namespace Selnetix.YKT.Windows
                         {
                             CurrentDevNode = node;
 
-                            tmpDevNode = node.FindChildrenAll(node, ObjectType.YKTDoor, true);
+                            tmpDevNode = node.FindChildrenAll(node, ObjectType.Door, true);
                             if (tmpDevNode.Count > 0)
                             {
                                 // Each door adds " or (...)". With two doors the text is " or
@@ -147,12 +141,12 @@ namespace Selnetix.YKT.Windows
                                 // 2)", and Substring(3) later drops the first " or".
                                 tmpDevNode.ForEach(c => { tmpCondition += string.Format(" or (DoorTypeID = {0} and DoorID = {1})", c.ObjectInfo.TypeID, c.ObjectInfo.ID); });
 
-                                if (CurrentPerNode != null && CurrentPerNode.TypeID != (int)ObjectType.YKTPersonnelGroup)
+                                if (CurrentPerNode != null && CurrentPerNode.TypeID != (int)ObjectType.Group)
                                 {
                                     // Drops the first " or" so the door list can be wrapped in one
                                     // pair of brackets.
                                     tmpCondition = tmpCondition.Substring(3);
-                                    tmpPerNode = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(CurrentPerNode, ObjectType.YKTPersonnel, true);
+                                    tmpPerNode = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(CurrentPerNode, ObjectType.Personnel, true);
 
                                     if (tmpPerNode.Count > 0)
                                     {
@@ -205,7 +199,7 @@ namespace Selnetix.YKT.Windows
                     case AuthorizePagingMode.Personnel:
                         {
                             CurrentPerNode = node;
-                            tmpPerNode = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(node, ObjectType.YKTPersonnel, true);
+                            tmpPerNode = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(node, ObjectType.Personnel, true);
                             if (tmpPerNode.Count > 0)
                             {
                                 StringBuilder sb = new StringBuilder();
@@ -219,7 +213,7 @@ namespace Selnetix.YKT.Windows
                                 if (CurrentDevNode != null && CurrentDevNode.TypeID != (int)ObjectType.YKTDoorGroup)
                                 {
                                     tmpCondition = tmpCondition.Substring(3);
-                                    tmpDevNode = CurrentDevNode.FindChildrenAll(CurrentDevNode, ObjectType.YKTDoor, true);
+                                    tmpDevNode = CurrentDevNode.FindChildrenAll(CurrentDevNode, ObjectType.Door, true);
                                     if (tmpDevNode.Count > 0)
                                     {
                                         string tmpCondition2 = string.Empty;
@@ -324,7 +318,7 @@ namespace Selnetix.YKT.Windows
                 int showPage = ShowCount * (CurrentPage - 1);
                 switch (YKTCmdHelper.DBType)
                 {
-                    case DataBaseType.MSSql:
+                    case DataBaseType.SqlServer:
                         {
                             // Numbers the first ShowCount + showPage matching rows in
                             // CreateDateTime order and keeps those above showPage, then joins back
@@ -386,7 +380,7 @@ namespace Selnetix.YKT.Windows
                 int showPage = ShowCount * (CurrentPage - 1);
                 switch (YKTCmdHelper.DBType)
                 {
-                    case DataBaseType.MSSql:
+                    case DataBaseType.SqlServer:
                     case DataBaseType.MySql:
                         {
                             tmpSQl = string.Format(
@@ -415,7 +409,7 @@ namespace Selnetix.YKT.Windows
                 AuthorizeRecord authorizedRecord;
                 // CU5816 is checked before door type and keeps its params, because its door list
                 // is built from their Authorize bits further down.
-                if (type == (int)DKType.CU5816)
+                if (type == (int)ObjectType.CU5816A)
                 {
                     authorizedRecord = new CU5816AuthorizeRecord();
                     cu5816Params = new CU5816AuthorizeParamsInfo();
@@ -427,7 +421,7 @@ namespace Selnetix.YKT.Windows
                 {
                     switch (doorType)
                     {
-                        case ObjectType.YKTBLDDoor:
+                        case ObjectType.BHCommDoor:
                             {
                                 authorizedRecord = new BLAuthorizeRecord();
                                 BLAuthorizeParamsInfo blParams = new BLAuthorizeParamsInfo();
@@ -436,7 +430,7 @@ namespace Selnetix.YKT.Windows
                                 authorizedRecord.ValidityTime = blParams.ValidityTime;
                             }
                             break;
-                        case ObjectType.YKTS7Door:
+                        case ObjectType.S7Door:
                             {
                                 authorizedRecord = new S7AuthorizeRecord();
                                 S7AuthorizeParamsInfo enParams = new S7AuthorizeParamsInfo();
@@ -446,7 +440,7 @@ namespace Selnetix.YKT.Windows
                                 (authorizedRecord as S7AuthorizeRecord).ValidityTime = enParams.ValidityTime;
                             }
                             break;
-                        case ObjectType.YKTF396Door:
+                        case ObjectType.F396Door:
                             {
                                 authorizedRecord = new F396AuthorizeRecord();
                                 F396AuthorizeParamsInfo f396Params = new F396AuthorizeParamsInfo();
@@ -459,7 +453,7 @@ namespace Selnetix.YKT.Windows
                                 }
                             }
                             break;
-                        case ObjectType.YKTF398Door:
+                        case ObjectType.F398CommDoor:
                             {
                                 authorizedRecord = new F398AuthorizeRecord();
                                 F398AuthorizeParamsInfo f398Params = new F398AuthorizeParamsInfo();
@@ -469,7 +463,7 @@ namespace Selnetix.YKT.Windows
                                 (authorizedRecord as F398AuthorizeRecord).ValidityTime = f398Params.EndTs == -1 ? DateTime.MinValue : FormatConvertHelper.ConvertDateTime(f398Params.EndTs.ToString());
                             }
                             break;
-                        case ObjectType.YKTF390Door:
+                        case ObjectType.F390CommDoor:
                             {
                                 authorizedRecord = new F390AuthorizeRecord();
                                 F390AuthorizeParamsInfo f390Params = new F390AuthorizeParamsInfo();
@@ -519,7 +513,7 @@ namespace Selnetix.YKT.Windows
 
                 Dictionary<int, BaseViewNode> persNodes;
                 //查询头像
-                if (authorizedRecord.PersonnelID > 0 && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.YKTPersonnel, out persNodes)
+                if (authorizedRecord.PersonnelID > 0 && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.Personnel, out persNodes)
                     && persNodes.ContainsKey(authorizedRecord.PersonnelID))
                 {
                     Personnel personnel = persNodes[authorizedRecord.PersonnelID].ObjectInfo as Personnel;
@@ -550,7 +544,7 @@ namespace Selnetix.YKT.Windows
                 }
                 // A CU5816 row shows the device location and model instead of the door ones. Its
                 // door name is replaced by a list of set bits.
-                if ((int)authorizedRecord.DeviceGuid.TypeID == (int)DKType.CU5816)
+                if ((int)authorizedRecord.DeviceGuid.TypeID == (int)ObjectType.CU5816A)
                 {
                     if (DeviceTreeHelper.Single.AllNodeDic.TryGetValue(authorizedRecord.DeviceGuid.TypeID, out doorNodes))
                     {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Selnetix.YKT.Comm;
-using Selnetix.CommAttribute;
 using Selnetix.DataStructure;
 using Selnetix.Comm;
 using Selnetix.Comm.Helper;

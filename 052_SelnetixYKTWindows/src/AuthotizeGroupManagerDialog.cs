@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Windows
                     SelectedAuthorizeGroupManagerDialog dialog = new SelectedAuthorizeGroupManagerDialog();
                     dialog.ShowDialog((dialogResultArgs) =>
                     {
-                        if (dialogResultArgs.DialogResult == Selnetix.CustomControl.DialogResultEx.Sure)
+                        if (dialogResultArgs.DialogResult == Selnetix.CustomControl.DialogResultEx.OK)
                         {
                             // After a confirmed add, the whole list is reloaded from the server
                             // instead of inserting the new group locally.
@@ -89,9 +89,9 @@ namespace Selnetix.YKT.Windows
                         menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key455);
                         menuItem.Click += (object o, RoutedEventArgs ex) =>
                         {
-                            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1921), MessageBoxButtons.OkCancel, (dialogResult) =>
+                            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1921), MessageBoxButtons.OKCancel, (dialogResult) =>
                             {
-                                if (dialogResult == Selnetix.CustomControl.DialogResultEx.Ok)
+                                if (dialogResult == Selnetix.CustomControl.DialogResultEx.OK)
                                 {
                                     // The IDs come from the rows captured when the menu was
                                     // opened, not from the grid's selection at the moment of

@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.BH804DOOR;
+                return ObjectType.BHCommDoor;
             }
         }
         /// <summary>
@@ -26,9 +26,9 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnDownLoadAuthorize()
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1338), MessageBoxButtons.RetryCancel, delegate (DialogResultEx dialogResult)
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1338), MessageBoxButtons.YesNO, delegate (DialogResultEx dialogResult)
             {
-                if (dialogResult == DialogResultEx.Retry)
+                if (dialogResult == DialogResultEx.Yes)
                 {
                     QueryAuthorizeBLDialog setting = new QueryAuthorizeBLDialog(base.FocusNode);
                     setting.ShowDialog();

@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.BH804NetWorkDevice;
+                return ObjectType.BH804;
             }
         }
 
@@ -65,7 +65,7 @@ namespace Selnetix.YKT.Windows
         {
             // Passing true asks the privilege check to report a refusal itself, so this method
             // simply returns without a message of its own.
-            if (!PrivilegeHelper.Single.CheckPrivilege(this.ModuleType, PrivilegeTag.ModifyNetworkDevice, true))
+            if (!PrivilegeHelper.Single.CheckPrivilege(this.ModuleType, PrivilegeTag.Modify, true))
             {
                 return;
             }
@@ -94,7 +94,7 @@ namespace Selnetix.YKT.Windows
 
                               // The reply arrives through the callback, and success or failure is
                               // decided only by the result code.
-                              YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.Open, (resultCode) =>
+                              YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.OpenDoor, (resultCode) =>
                               {
                                   if (YKTResultCodeHelper.IsOK(resultCode))
                                   {
@@ -124,7 +124,7 @@ namespace Selnetix.YKT.Windows
                                 // chosen.
                                 List<byte> doorList = new List<byte>(4) { 1, 0, 0, 0 };
 
-                                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.Open, (resultCode) =>
+                                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.OpenDoor, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsOK(resultCode))
                                     {
@@ -151,7 +151,7 @@ namespace Selnetix.YKT.Windows
                                 // Only the second position is set, so door 2 alone is opened.
                                 List<byte> doorList = new List<byte>(4) { 0, 1, 0, 0 };
 
-                                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.Open, (resultCode) =>
+                                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.OpenDoor, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsOK(resultCode))
                                     {
@@ -177,7 +177,7 @@ namespace Selnetix.YKT.Windows
                                 // Only the third position is set, so door 3 alone is opened.
                                 List<byte> doorList = new List<byte>(4) { 0, 0, 1, 0 };
 
-                                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.Open, (resultCode) =>
+                                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.OpenDoor, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsOK(resultCode))
                                     {
@@ -203,7 +203,7 @@ namespace Selnetix.YKT.Windows
                                 // Only the fourth position is set, so door 4 alone is opened.
                                 List<byte> doorList = new List<byte>(4) { 0, 0, 0, 1 };
 
-                                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.Open, (resultCode) =>
+                                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.OpenDoor, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsOK(resultCode))
                                     {
@@ -231,7 +231,7 @@ namespace Selnetix.YKT.Windows
                 List<byte> doorList = new List<byte>(4) { 1, 1, 1, 1 };
                 // Same door mask as opening, with Close as the action; every close variant shares
                 // one pair of success and failure messages.
-                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.Close, (resultCode) =>
+                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.CloseDoor, (resultCode) =>
                 {
                     if (YKTResultCodeHelper.IsOK(resultCode))
                     {
@@ -256,7 +256,7 @@ namespace Selnetix.YKT.Windows
                 BHCommDevice device = base.FocusNode.ObjectInfo as BHCommDevice;
 
                 List<byte> doorList = new List<byte>(4) { 1, 0, 0, 0 };
-                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.Close, (resultCode) =>
+                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.CloseDoor, (resultCode) =>
                 {
                     if (YKTResultCodeHelper.IsOK(resultCode))
                     {
@@ -281,7 +281,7 @@ namespace Selnetix.YKT.Windows
                 BHCommDevice device = base.FocusNode.ObjectInfo as BHCommDevice;
 
                 List<byte> doorList = new List<byte>(4) { 0, 1, 0, 0 };
-                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.Close, (resultCode) =>
+                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.CloseDoor, (resultCode) =>
                 {
                     if (YKTResultCodeHelper.IsOK(resultCode))
                     {
@@ -306,7 +306,7 @@ namespace Selnetix.YKT.Windows
                 BHCommDevice device = base.FocusNode.ObjectInfo as BHCommDevice;
 
                 List<byte> doorList = new List<byte>(4) { 0, 0, 1, 0 };
-                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.Close, (resultCode) =>
+                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.CloseDoor, (resultCode) =>
                 {
                     if (YKTResultCodeHelper.IsOK(resultCode))
                     {
@@ -331,7 +331,7 @@ namespace Selnetix.YKT.Windows
                 BHCommDevice device = base.FocusNode.ObjectInfo as BHCommDevice;
 
                 List<byte> doorList = new List<byte>(4) { 0, 0, 0, 1 };
-                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.Close, (resultCode) =>
+                YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.CloseDoor, (resultCode) =>
                 {
                     if (YKTResultCodeHelper.IsOK(resultCode))
                     {
@@ -736,9 +736,9 @@ namespace Selnetix.YKT.Windows
                 // question is never reached without it.
                 if (dialog.IsSuccessed)
                 {
-                    MessageBoxEx.ShowDialog(Language.LanguageManager.GetString(CommKey.Comm_Key1351), MessageBoxButtons.YesNo, delegate(DialogResultEx dialogResult2)
+                    MessageBoxEx.ShowDialog(Language.LanguageManager.GetString(CommKey.Comm_Key1351), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult2)
                     {
-                        if (dialogResult2 == DialogResultEx.No)
+                        if (dialogResult2 == DialogResultEx.NO)
                         {
                             YKTCmdHelper.Cmd0x8040033((resultCode) =>
                             {
@@ -769,7 +769,7 @@ namespace Selnetix.YKT.Windows
         {
             // A node counts as copyable when its type is this controller type or a subclass of it.
             // Anything else gets the same message as pasting with nothing copied.
-            if (base.FocusNode != null && BaseObject.IsSubclassOf((ObjectType)base.FocusNode.TypeID, ObjectType.BH804NetWorkDevice))
+            if (base.FocusNode != null && BaseObject.IsSubclassOf((ObjectType)base.FocusNode.TypeID, ObjectType.BH804))
             {
                 CopyNode = base.FocusNode;
                 // Only the node is remembered here, and nothing is sent to the device until paste.

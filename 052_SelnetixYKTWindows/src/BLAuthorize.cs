@@ -24,7 +24,7 @@ namespace Selnetix.YKT.Windows
     {
         public override ObjectType DeviceType
         {
-            get { return ObjectType.BHCom; }
+            get { return ObjectType.BHCommDevice; }
         }
 
         public override ObjectType DoorType
@@ -95,16 +95,16 @@ namespace Selnetix.YKT.Windows
                                 switch (index)
                                 {
                                     case 1:
-                                        m_OpenDoorAuthorize = (int)OpenDoorAuthorize.DoorOne;
+                                        m_OpenDoorAuthorize = (int)OpenDoorAuthorize.Door1;
                                         break;
                                     case 2:
-                                        m_OpenDoorAuthorize = (int)OpenDoorAuthorize.DoorTwo;
+                                        m_OpenDoorAuthorize = (int)OpenDoorAuthorize.Door2;
                                         break;
                                     case 3:
-                                        m_OpenDoorAuthorize = (int)OpenDoorAuthorize.DoorThree;
+                                        m_OpenDoorAuthorize = (int)OpenDoorAuthorize.Door3;
                                         break;
                                     case 4:
-                                        m_OpenDoorAuthorize = (int)OpenDoorAuthorize.DoorFour;
+                                        m_OpenDoorAuthorize = (int)OpenDoorAuthorize.Door4;
                                         break;
                                 }
 
@@ -126,7 +126,7 @@ namespace Selnetix.YKT.Windows
             }
             else
             {
-                resultAction(YKTResultCode.GeneralNullArgument, null);
+                resultAction(YKTResultCode.ParamsError, null);
             }
         }
 
@@ -329,7 +329,7 @@ namespace Selnetix.YKT.Windows
                         // is never sent to the device.
                         if (string.IsNullOrWhiteSpace(z.CardNo) || z.CardID == 0)
                         {
-                            noCardAuthorizeList.Add(CreateResultRecord(YKTResultCode.CardNoIsNull, z));
+                            noCardAuthorizeList.Add(CreateResultRecord(YKTResultCode.LackParamsError, z));
                         }
                         else
                         {
@@ -374,7 +374,7 @@ namespace Selnetix.YKT.Windows
                                         foreach (var item in evenList)
                                         {
                                             int index = errorList.FindIndex(c => c.CardNo == item.CardNo && c.DeviceGuid == item.DeviceGuid && c.DoorGuid == item.DoorGuid);
-                                            YKTResultCode resultCode =  index == -1 ? YKTResultCode.NullError :YKTResultCode.DataBaseInsertFailed;
+                                            YKTResultCode resultCode =  index == -1 ? YKTResultCode.OK :YKTResultCode.DBError;
                                             tmpList.Add(CreateResultRecord(resultCode, item));
                                         }
                                     }
@@ -404,7 +404,7 @@ namespace Selnetix.YKT.Windows
                                         BaseViewNode node = CardHelper.Single.GetCardInfo(c);
                                         if (node != null)
                                         {
-                                            if (((node.ObjectInfo as Card).CardState == (byte)CardState.FaultCard) || ((node.ObjectInfo as Card).CardState == (byte)CardState.LostCard))//丢失、坏卡
+                                            if (((node.ObjectInfo as Card).CardState == (byte)CardState.FaultCard) || ((node.ObjectInfo as Card).CardState == (byte)CardState.Loss))//丢失、坏卡
                                             {
                                                 modifyCardList.Add(node.ObjectInfo as Card);
                                             }
@@ -415,7 +415,7 @@ namespace Selnetix.YKT.Windows
                                     {
                                         CommFunction.AsynForeachList(modifyCardList, (item, nextAction) =>
                                             {
-                                                item.CardState = (byte)CardState.Authorized;
+                                                item.CardState = (byte)CardState.Used;
                                                 YKTCmdHelper.Cmd0x0005((newObj, resultCode) =>
                                                     {
                                                         // Moves to the next card whatever the save result,
@@ -745,7 +745,7 @@ namespace Selnetix.YKT.Windows
             else
             {
                 // A null record is reported with an empty key, which the list overload then drops.
-                resultAction(string.Empty, YKTResultCode.DataBaseInsertFailed);
+                resultAction(string.Empty, YKTResultCode.DBError);
             }
         }
         
@@ -909,7 +909,7 @@ namespace Selnetix.YKT.Windows
             }
             else
             {
-                resultAction(string.Empty, YKTResultCode.DataBaseInsertFailed);
+                resultAction(string.Empty, YKTResultCode.DBError);
             }
         }
 
@@ -997,19 +997,19 @@ namespace Selnetix.YKT.Windows
             switch (cardAuthorize.SDID)
             {
                 case 1:
-                    m_AuthorizeType = OpenDoorAuthorize.DoorOne;
+                    m_AuthorizeType = OpenDoorAuthorize.Door1;
                     break;
                 case 2:
-                    m_AuthorizeType = OpenDoorAuthorize.DoorTwo;
+                    m_AuthorizeType = OpenDoorAuthorize.Door2;
                     break;
                 case 3:
-                    m_AuthorizeType = OpenDoorAuthorize.DoorThree;
+                    m_AuthorizeType = OpenDoorAuthorize.Door3;
                     break;
                 case 4:
-                    m_AuthorizeType = OpenDoorAuthorize.DoorFour;
+                    m_AuthorizeType = OpenDoorAuthorize.Door4;
                     break;
                 default:
-                    m_AuthorizeType = OpenDoorAuthorize.DoorOne;
+                    m_AuthorizeType = OpenDoorAuthorize.Door1;
                     break;
             }
 
@@ -1023,7 +1023,7 @@ namespace Selnetix.YKT.Windows
             m_AuthorizeCardInfo.Frequency = (ushort)m_BLAuthorizeParamsInfo.OpenDoorCount;
             m_AuthorizeCardInfo.Authorize = m_AuthorizeType;
             m_AuthorizeCardInfo.Privilege = (AuthorizePrivilege)m_BLAuthorizeParamsInfo.Privilege;
-            m_AuthorizeCardInfo.Status = AuthorizeStatus.Ordinary;
+            m_AuthorizeCardInfo.Status = AuthorizeStatus.Normal;
             m_AuthorizeCardInfo.HolidayLimit = m_BLAuthorizeParamsInfo.HolidayLimit;
 
             return m_AuthorizeCardInfo;

@@ -13,7 +13,6 @@ using System.Data;
 using Selnetix.YKT.Protocol;
 using Selnetix.Communication;
 using Selnetix.Comm;
-using Selnetix.YKT.Windows.App;
 using Selnetix.Language;
 using Selnetix.YKT.Comm;
 using Selnetix.DataStructure;

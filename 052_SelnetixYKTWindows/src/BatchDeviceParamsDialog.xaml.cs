@@ -112,7 +112,7 @@ namespace Selnetix.YKT.Windows
                         record = new DeviceInfoRecord();
                         // For a door, the controller is the parent node's object and the door
                         // itself is kept on the record, so ProcessAction2 can get both.
-                        if( BaseObject.IsSubclassOf( node.ObjectInfo.ObjectType, ObjectType.类型_门 ) )
+                        if( BaseObject.IsSubclassOf( node.ObjectInfo.ObjectType, ObjectType.Door ) )
                         {                           
                             // Assumes a door node always has a parent whose object is an
                             // MJNetDevice; otherwise device is null and the field copies below
@@ -137,7 +137,7 @@ namespace Selnetix.YKT.Windows
                         record.ObjectType = (ObjectType)node.Data.TypeID;
                         record.Name = node.Data.NodeName;
                         // Any node state other than Connected is shown as Disconnect.
-                        record.State = node.NodeState == TreeNodeState.Connected ? DeviceConnState.Connected : DeviceConnState.Disconnect;
+                        record.State = node.NodeState == TreeNodeState.Online ? DeviceConnState.AlreadConnect : DeviceConnState.NoConnect;
                         record.Location = node.Location;
 
                         record.Device = device;
@@ -175,7 +175,7 @@ namespace Selnetix.YKT.Windows
 
                              // Device types are tested first; a row matching neither branch never
                              // calls nextAction, so the loop stalls and OK is never re-enabled.
-                             if( BaseObject.IsSubclassOf( item.ObjectType, ObjectType.类型_设备 ) )
+                             if( BaseObject.IsSubclassOf( item.ObjectType, ObjectType.Device ) )
                              {
                                  this.ProcessAction( item.Device as MJNetDevice, resultCode =>
                                  {
@@ -190,7 +190,7 @@ namespace Selnetix.YKT.Windows
                                      nextAction();
                                  } );
                              }
-                             else if( BaseObject.IsSubclassOf( item.ObjectType, ObjectType.类型_门 ) )
+                             else if( BaseObject.IsSubclassOf( item.ObjectType, ObjectType.Door ) )
                              {
                                  this.ProcessAction2( item.Device as MJNetDevice, item.Door as Door, resultCode =>
                                  {

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using Selnetix.DataStructure;
 using Selnetix.CustomControl;
 using Selnetix.Language;
-using Selnetix.YKT.Struct;
-using Selnetix.IDCard;
 
 namespace Selnetix.YKT.Windows
 {
@@ -114,7 +112,7 @@ namespace Selnetix.YKT.Windows
                 EditMJNetDeviceDialog dialog = new EditMJNetDeviceDialog(BusinessType.Add, FocusNode, (ObjectType)devType);
                 dialog.ShowDialog();
             }
-            else if (device == ObjectType.CardDevice_U20C && FocusNode != null)
+            else if (device == ObjectType.U20C && FocusNode != null)
             {
                 SearchU20CDialog dialog = new SearchU20CDialog(FocusNode.Identity);
                 dialog.ShowDialog();
@@ -153,7 +151,7 @@ namespace Selnetix.YKT.Windows
         {
 
             MessageBoxEx.ShowDialog(
-                          LanguageManager.GetString(CommKey.Comm_Key1337), MessageBoxButtons.YesNo,
+                          LanguageManager.GetString(CommKey.Comm_Key1337), Selnetix.CustomControl.MessageBoxButtons.YesNO,
                           delegate(DialogResultEx dialogResult)
                           {
                               // Any answer other than Yes closes the prompt without opening the

@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public static BaseViewNode CopyNode = null;
 
-        public override ObjectType TID { get { return ObjectType.Identity_CU5816A; } }
+        public override ObjectType TID { get { return ObjectType.CU5816A; } }
 
         #region 视频墙
         public void OnVideoWall()
@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Windows
             //权限检查
             if (!PrivilegeHelper.Single.CheckPrivilege(this.ModuleType, PrivilegeTag.Modify))
                 return;
-            EditMJNetDeviceDialog dialog = new EditMJNetDeviceDialog(BusinessType.Update, FocusNode, TID);
+            EditMJNetDeviceDialog dialog = new EditMJNetDeviceDialog(BusinessType.Modify, FocusNode, TID);
             dialog.ShowDialog();
         }
         #region 权限管理
@@ -58,7 +58,7 @@ namespace Selnetix.YKT.Windows
                 // dialog in any way other than a correct password aborts.
                 if (dialog.IsSuccessed)
                 {
-                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1351), MessageBoxButtons.YesNo, delegate(DialogResultEx dialogResult2)
+                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1351), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult2)
                     {
                         if (dialogResult2 == DialogResultEx.Yes)
                         {
@@ -85,7 +85,7 @@ namespace Selnetix.YKT.Windows
         {
             // Only CU5816A nodes or their subtypes can become the copy source. Anything else shows
             // a message and leaves the earlier CopyNode in place.
-            if (FocusNode != null && BaseObject.IsSubclassOf((ObjectType)FocusNode.TypeID, ObjectType.Identity_CU5816A))
+            if (FocusNode != null && BaseObject.IsSubclassOf((ObjectType)FocusNode.TypeID, ObjectType.CU5816A))
             {
                 CopyNode = FocusNode;
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1882));
@@ -139,7 +139,7 @@ namespace Selnetix.YKT.Windows
         public void OnDownLoadAuthorize()
         {
             // Downloading is only confirmed here. The query dialog performs the actual work.
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1338), MessageBoxButtons.YesNo, delegate(DialogResultEx dialogResult)
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1338), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
             {
                 if (dialogResult == DialogResultEx.Yes)
                 {

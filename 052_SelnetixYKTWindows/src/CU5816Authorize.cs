@@ -12,7 +12,6 @@ using Selnetix.DataBase;
 using Selnetix.DataStructure;
 using Selnetix.Language;
 using Selnetix.YKT.Comm;
-using Selnetix.YKT.Comm.Base;
 using Selnetix.YKT.Protocol;
 using Selnetix.FC8800.Struct;
 
@@ -86,12 +85,12 @@ namespace Selnetix.YKT.Windows
         /// <summary>
         /// 授权用的控制器类型
         /// </summary>
-        public override ObjectType DeviceType { get { return ObjectType.ANETDEVICE_CLASS; } }
+        public override ObjectType DeviceType { get { return ObjectType.CU5816A; } }
 
         /// <summary>
         ///  授权用的门类型
         /// </summary>
-        public override ObjectType DoorType { get { return ObjectType.MJDOOR; } }
+        public override ObjectType DoorType { get { return ObjectType.Door; } }
         #endregion
 
         #region 方法
@@ -128,7 +127,7 @@ namespace Selnetix.YKT.Windows
                 return;
             }
             // A null node is reported as ParameterError with a null list rather than an empty one.
-            resultAction.Invoke(YKTResultCode.ParameterError, null);
+            resultAction.Invoke(YKTResultCode.ParamsError, null);
         }
 
         /// <summary>
@@ -302,7 +301,7 @@ namespace Selnetix.YKT.Windows
                     // such an entry for a person who has no bound card.
                     if (string.IsNullOrWhiteSpace(cardAuthorize.CardNo) || cardAuthorize.CardID == 0)
                     {
-                        errorList.Add(CreateResultRecord(YKTResultCode.AuthorizeCardNoIsNull, cardAuthorize));
+                        errorList.Add(CreateResultRecord(YKTResultCode.LackParamsError, cardAuthorize));
                     }
                     else
                     {
@@ -343,7 +342,7 @@ namespace Selnetix.YKT.Windows
                                     // AuthorizeCardNoHasError; every other accepted entry gets
                                     // None.
                                     var tmpErrorCardAuthorize = errorAuthorizeList.Find(c => c.CardNo == item.CardNo && c.DeviceGuid == item.DeviceGuid && c.DoorGuid == item.DoorGuid);
-                                    YKTResultCode tmpCode = tmpErrorCardAuthorize == null ? YKTResultCode.None : YKTResultCode.AuthorizeCardNoHasError;
+                                    YKTResultCode tmpCode = tmpErrorCardAuthorize == null ? YKTResultCode.OK : YKTResultCode.ParamsError;
                                     tmpList.Add(CreateResultRecord(tmpCode, item));
                                 }
                             }
@@ -371,8 +370,8 @@ namespace Selnetix.YKT.Windows
                                 if (card != null)
                                 {
                                     //已经挂失的或者禁用的用户
-                                    if (((Card)card.ObjectInfo).CardState == CardStatus.Reported ||
-                                        ((Card)card.ObjectInfo).CardState == CardStatus.Forbid)
+                                    if (((Card)card.ObjectInfo).CardState == (int)CardState.Loss ||
+                                        ((Card)card.ObjectInfo).CardState == (int)CardState.Blacklist)
                                     {
                                         modifyCardList.Add((Card)card.ObjectInfo);
                                     }
@@ -387,7 +386,7 @@ namespace Selnetix.YKT.Windows
                                 CommFunction.AsynForeachList(modifyCardList,
                                     (fao, nextAction) =>
                                     {
-                                        fao.CardState = CardStatus.Enable;
+                                        fao.CardState = (int)CardState.Used;
                                         YKTCmdHelper.Cmd0x0005(
                                             (newObj, resultCode) => { nextAction.Invoke(); }, fao);
                                     }
@@ -597,7 +596,7 @@ namespace Selnetix.YKT.Windows
                     {
                         if (YKTResultCodeHelper.IsOK(resultCode))
                         {
-                            Personnel tmpPersonnel = BaseObject.Create(ObjectType.SUNELL_PERSONNEL_CLASS) as Personnel;
+                            Personnel tmpPersonnel = BaseObject.Create(ObjectType.Personnel) as Personnel;
                             // The placeholder person's name is a localised prefix followed by the
                             // card number, and the lookup below relies on that name to reuse a
                             // placeholder created on an earlier swipe.
@@ -634,7 +633,7 @@ namespace Selnetix.YKT.Windows
                                     {
                                         //修改卡状态
                                         newCardInfo.PersonnelID = 0;
-                                        newCardInfo.CardState = CardStatus.NotIssued;
+                                        newCardInfo.CardState = (int)CardState.NoUse;
                                         YKTCmdHelper.Cmd0x0005((newObject, resultCode6) => { deleteAction.Invoke(newCardInfo.Identity); }, newCardInfo);
                                         resultAction.Invoke(cardNo, resultCode2);
                                     }
@@ -678,7 +677,7 @@ namespace Selnetix.YKT.Windows
                     {
                         var newCardInfo = item.ObjectInfo as Card;
                         //创建人员
-                        var tmpPersonnel = BaseObject.Create(ObjectType.SUNELL_PERSONNEL_CLASS) as Personnel;
+                        var tmpPersonnel = BaseObject.Create(ObjectType.Personnel) as Personnel;
                         tmpPersonnel.Name = string.Format("{0}{1}", LanguageManager.GetString(CommKey.Comm_Key3235), record.CardNo);
                         tmpPersonnel.HeadPortraitBuff = ImageHelper.BitmapImageToByteArray(ImageConfig.Single.GetResource("icon_personnel_head", false, 200, 200) as System.Windows.Media.Imaging.BitmapImage);
                         tmpPersonnel.UseAttendance = true;
@@ -706,7 +705,7 @@ namespace Selnetix.YKT.Windows
                             {
                                 //修改卡状态
                                 newCardInfo.PersonnelID = 0;
-                                newCardInfo.CardState = CardStatus.NotIssued;
+                                newCardInfo.CardState = (int)CardState.NoUse;
                                 YKTCmdHelper.Cmd0x0005((newObject, resultCode6) => { deleteAction.Invoke(newCardInfo.Identity); }, newCardInfo);
                                 resultAction.Invoke(cardNo, resultCode2);
                             }
@@ -717,7 +716,7 @@ namespace Selnetix.YKT.Windows
             }
             else
             {
-                resultAction.Invoke(string.Empty, YKTResultCode.AuthorizeCardNoHasError);
+                resultAction.Invoke(string.Empty, YKTResultCode.ParamsError);
             }
         }
 
@@ -787,7 +786,7 @@ namespace Selnetix.YKT.Windows
                         if (YKTResultCodeHelper.IsOK(resultCode))
                         {
                             //创建人员
-                            var tmpPersonnel = BaseObject.Create(ObjectType.SUNELL_PERSONNEL_CLASS) as Personnel;
+                            var tmpPersonnel = BaseObject.Create(ObjectType.Personnel) as Personnel;
                             tmpPersonnel.Name = string.Format("{0}{1}", LanguageManager.GetString(CommKey.Comm_Key3235), record.CardNo);
                             tmpPersonnel.HeadPortraitBuff = ImageHelper.BitmapImageToByteArray(ImageConfig.Single.GetResource("icon_personnel_head", false, 200, 200) as System.Windows.Media.Imaging.BitmapImage);
                             PersonnelTreeHelper.Single.CreateNoDistributionPersonnel(tmpPersonnel, (resultCode2, newPersonnel) =>
@@ -814,7 +813,7 @@ namespace Selnetix.YKT.Windows
                                 {
                                     //修改卡状态
                                     newCardInfo.PersonnelID = 0;
-                                    newCardInfo.CardState = CardStatus.NotIssued;
+                                    newCardInfo.CardState = (int)CardState.NoUse;
                                     YKTCmdHelper.Cmd0x0005((newObject, resultCode6) => { deleteAction.Invoke(newCardInfo.Identity); }, newCardInfo);
                                     resultAction.Invoke(cardNo, resultCode2);
                                 }
@@ -839,7 +838,7 @@ namespace Selnetix.YKT.Windows
                     {
                         var newCardInfo = item.ObjectInfo as Card;
                         //创建人员
-                        var tmpPersonnel = BaseObject.Create(ObjectType.SUNELL_PERSONNEL_CLASS) as Personnel;
+                        var tmpPersonnel = BaseObject.Create(ObjectType.Personnel) as Personnel;
                         tmpPersonnel.Name = string.Format("{0}{1}", LanguageManager.GetString(CommKey.Comm_Key3235), record.CardNo);
                         tmpPersonnel.HeadPortraitBuff = ImageHelper.BitmapImageToByteArray(ImageConfig.Single.GetResource("icon_personnel_head", false, 200, 200) as System.Windows.Media.Imaging.BitmapImage);
                         PersonnelTreeHelper.Single.CreateNoDistributionPersonnel(tmpPersonnel, (resultCode2, newPersonnel) =>
@@ -866,7 +865,7 @@ namespace Selnetix.YKT.Windows
                             {
                                 //修改卡状态
                                 newCardInfo.PersonnelID = 0;
-                                newCardInfo.CardState = CardStatus.NotIssued;
+                                newCardInfo.CardState = (int)CardState.NoUse;
                                 YKTCmdHelper.Cmd0x0005((newObject, resultCode6) => { deleteAction.Invoke(newCardInfo.Identity); }, newCardInfo);
                                 resultAction.Invoke(cardNo, resultCode2);
                             }
@@ -876,7 +875,7 @@ namespace Selnetix.YKT.Windows
             }
             else
             {
-                resultAction.Invoke(string.Empty, YKTResultCode.AuthorizeCardNoHasError);
+                resultAction.Invoke(string.Empty, YKTResultCode.ParamsError);
             }
         }
 
@@ -1001,7 +1000,7 @@ namespace Selnetix.YKT.Windows
                     Dictionary<int, BaseViewNode> tmpDic;
                     // The person's name and photo are added only when the card is bound to a
                     // person with an ID above 0 who is present in the personnel tree.
-                    if (cardInfo.PersonnelID > 0 && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.SUNELL_PERSONNEL_CLASS, out tmpDic) && tmpDic.ContainsKey(cardInfo.PersonnelID))
+                    if (cardInfo.PersonnelID > 0 && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.Personnel, out tmpDic) && tmpDic.ContainsKey(cardInfo.PersonnelID))
                     {
                         var personnelInfo = tmpDic[cardInfo.PersonnelID].ObjectInfo as Personnel;
                         record.HeadPortrait = ImageHelper.GetBitmapImage(personnelInfo.HeadPortraitBuff);

@@ -86,7 +86,7 @@ namespace Selnetix.YKT.Windows
                 }
                 resultAction(messageBag.Head.ResultCode, resultObj);
                 
-            }, card, new IdentityGUID(ObjectType.Project, 1, 0));
+            }, card, new IdentityGUID(ObjectType.CardManager, 1, 0));
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace Selnetix.YKT.Windows
                     resultObj = messageBag.MessageData[0] as Card;
                 }
                 resultAction(messageBag.Head.ResultCode, resultObj);
-            }, card, new IdentityGUID(ObjectType.Project, 1, 0));
+            }, card, new IdentityGUID(ObjectType.CardManager, 1, 0));
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace Selnetix.YKT.Windows
                 }
                 resultAction(messageBag.Head.ResultCode, resultObj);
 
-            }, card, new IdentityGUID(ObjectType.Project, 1, 0));
+            }, card, new IdentityGUID(ObjectType.CardManager, 1, 0));
         }
         #endregion
 

@@ -186,7 +186,7 @@ namespace Selnetix.YKT.Windows
             {
                 Dictionary<int, BaseViewNode> personnelDic;
                 if (PersonnelTreeHelper.Single.AllNodeDic
-                    .TryGetValue(ObjectType.Personnel_Info, out personnelDic))
+                    .TryGetValue(ObjectType.Personnel, out personnelDic))
                 {
                     if (personnelDic.ContainsKey(cardInfo.PersonnelID))
                     {
@@ -224,7 +224,7 @@ namespace Selnetix.YKT.Windows
             if (cardInfo.PersonnelID > 0
                 && LKPersonnelTreeHelper.Single.AllNodeDic
                     .TryGetValue(cardInfo.ServiceID, out var dic2)
-                && dic2.TryGetValue(ObjectType.Personnel_Info, out var personnelDic))
+                && dic2.TryGetValue(ObjectType.Personnel, out var personnelDic))
             {
                 if (personnelDic.ContainsKey(cardInfo.PersonnelID))
                 {

@@ -1,9 +1,7 @@
 using Selnetix.Comm;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
-using Selnetix.DataStructure.Utils;
 using Selnetix.Language;
-using Selnetix.UIResources;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -16,7 +16,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.Cloud_HCC;
+                return ObjectType.CloudService;
             }
         }
 

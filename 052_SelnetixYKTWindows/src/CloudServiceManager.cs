@@ -30,7 +30,7 @@ namespace Selnetix.YKT.Windows
             // These are static hooks, shared by every CloudCommunication. Callbacks are posted to
             // the WPF dispatcher at Background priority and dropped when Application.Current is
             // null.
-            CloudCommunication.AsyncProcessCommMethod = new AsyncProcessCommCallBack(delegate(Delegate method, object[] args)
+            CloudCommunication.AsyncProcessCommMethod = new Selnetix.Cloud.Protocol.AsyncProcessCommCallBack(delegate(Delegate method, object[] args)
             {
                 Application currentApp = Application.Current;
                 if (currentApp != null)
@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Windows
         /// Events are attached and CommunicatorCreated is raised before BeginConnect, so handlers
         /// are in place before Opened can fire.
         /// </summary>
-        public void Login(string serverIPAddr, int port, string userName, string serviceName, string password, CloudLoginType loginType = CloudLoginType.webClient)
+        public void Login(string serverIPAddr, int port, string userName, string serviceName, string password, CloudLoginType loginType = CloudLoginType.LK)
         {
             CloudCommunication maxCommunicator = this.NewCommunicator(new ServerInfo(serviceName, serverIPAddr, port));
             maxCommunicator.UserName = userName;
@@ -77,7 +77,7 @@ namespace Selnetix.YKT.Windows
             // int at index 2.
             if (CloudResultCodeHelper.IsOK(msgRnd.Head.ResultCode))
             {
-                Communication.State = CommunicationState.Opened;
+                Communication.State = CommunicationState.UnInitDataLoad;
                 Communication.CurrentOperator = msgRnd.MessageData[1] as Operator;
                 ex.CurrentOperator = Communication.CurrentOperator;
                 ex.DBType = (DataBase.DataBaseType)(int)msgRnd.MessageData[2];

@@ -64,8 +64,7 @@ namespace Selnetix.YKT.Windows
                         brush = foregroundBrush as SolidColorBrush;
                     }
                     break;
-                case DeviceConnState.HasConnect: return new SolidColorBrush(Colors.Lime);
-                case DeviceConnState.DisConnect: return new SolidColorBrush(Colors.Red);
+                case DeviceConnState.AlreadConnect: return new SolidColorBrush(Colors.Lime);
             }
             return brush;
         }

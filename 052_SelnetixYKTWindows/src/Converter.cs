@@ -6,13 +6,10 @@ using Selnetix.Communication;
 using Selnetix.Comm;
 using Selnetix.Mellatro.Struct;
 using Selnetix.Mellatro.Protocol;
-using Selnetix.DataBase.Manager;
-using Selnetix.Communication.Command;
 using Selnetix.FC8800.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.F398.Struct;
 using Selnetix.YKT.Protocol;
-using Selnetix.YKT.Windows.Const;
 using Selnetix.DataBase;
 using Selnetix.DataStructure;
 using Selnetix.Config;
@@ -45,7 +42,7 @@ namespace Selnetix.YKT.Windows
                 case ObjectType.DoorGroup:
                 case ObjectType.GateWay:
                     return index == 2 ? Visibility.Visible : Visibility.Collapsed;
-                case ObjectType.Controller:
+                case ObjectType.MJNetDevice:
                     return index == 3 ? Visibility.Visible : Visibility.Collapsed;
                 // Any other object type is always hidden, whatever the parameter is.
                 default:
@@ -71,7 +68,7 @@ namespace Selnetix.YKT.Windows
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             Selnetix.CustomControl.BusinessType businessType = (Selnetix.CustomControl.BusinessType)value;
-            return businessType == Selnetix.CustomControl.BusinessType.Search ? Visibility.Collapsed : Visibility.Visible;
+            return businessType == Selnetix.CustomControl.BusinessType.View ? Visibility.Collapsed : Visibility.Visible;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
@@ -93,7 +90,7 @@ namespace Selnetix.YKT.Windows
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             PwdQuestion businessType = (PwdQuestion)value;
-            return businessType == PwdQuestion.None ? false : true;
+            return businessType == PwdQuestion.Unknown ? false : true;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

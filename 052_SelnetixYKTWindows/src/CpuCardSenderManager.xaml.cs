@@ -353,7 +353,7 @@ namespace Selnetix.YKT.Windows
             // PWD_COUNT through this handler.
             if (PwdList.Count >= PWD_COUNT)
             {
-                MessageBoxEx.ShowDialog(Language.LanguageManager.GetString(Selnetix.Language.CommKey.Comm_Key2630));
+                MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(Selnetix.Language.CommKey.Comm_Key2630));
                 return;
             }
 
@@ -367,7 +367,7 @@ namespace Selnetix.YKT.Windows
             }
             else
             {
-                MessageBoxEx.ShowDialog(Language.LanguageManager.GetString(Selnetix.Language.CommKey.Comm_Key2631));
+                MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(Selnetix.Language.CommKey.Comm_Key2631));
             }
         }
 

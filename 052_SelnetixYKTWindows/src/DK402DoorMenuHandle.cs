@@ -1,6 +1,5 @@
 using System.Text;
 using Selnetix.CustomControl;
-using Selnetix.YKT.Communication;
 using Selnetix.YKT.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.Language;
@@ -24,7 +23,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.Door_THIRD;
+                return ObjectType.DK402Door;
             }
         }
 
@@ -51,7 +50,7 @@ namespace Selnetix.YKT.Windows
                 // success means the command was delivered, not that the door opened.
                 YKTCmdHelper.Excute("DK402 远程开门", (uint)TXCode.TX1003_InitiativeOpenDoor, rndMsgbag =>
                 {
-                    if (YKTResultCodeHelper.IsOK((ResultCode)rndMsgbag.Head.ResultCode))
+                    if (YKTResultCodeHelper.IsOK((YKTResultCode)rndMsgbag.Head.ResultCode))
                     {
                         MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1341));
                     } //开门指令下发成功
@@ -77,7 +76,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnModify()
         {
-            EditDoorDialog dlg = new EditDoorDialog(BusinessType.Update, FocusNode);
+            EditDoorDialog dlg = new EditDoorDialog(BusinessType.Modify, FocusNode);
             dlg.ShowDialog();
         }
 
@@ -88,7 +87,7 @@ namespace Selnetix.YKT.Windows
         {
             // Every query dialog is opened only after the user confirms; cancel leaves nothing
             // changed.
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1338), MessageBoxButtons.Ok_Cancel, dialogResult =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1338), MessageBoxButtons.OKCancel, dialogResult =>
             {
                 if (DialogResultEx.OK == dialogResult) // 点确定
                 {
@@ -103,7 +102,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnQueryVisitor()
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1354), MessageBoxButtons.Ok_Cancel, dialogResult =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1354), MessageBoxButtons.OKCancel, dialogResult =>
             {
                 if (DialogResultEx.OK == dialogResult) // 点确定
                 {
@@ -118,7 +117,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnQueryInDoorUser()
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1355), MessageBoxButtons.Ok_Cancel, dialogResult =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1355), MessageBoxButtons.OKCancel, dialogResult =>
             {
                 if (DialogResultEx.OK == dialogResult) // 点确定
                 {

@@ -1,6 +1,5 @@
 using System.Text;
 using Selnetix.CustomControl;
-using Selnetix.YKT.Communication;
 using Selnetix.YKT.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.Language;
@@ -23,7 +22,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.BJ_Dev_DK402;
+                return ObjectType.DK402;
             }
         }
 
@@ -37,7 +36,7 @@ namespace Selnetix.YKT.Windows
         public void OnModify()
         {
             // TID is passed so the shared network-device dialog knows which device type it edits.
-            EditMJNetDeviceDialog dlg = new EditMJNetDeviceDialog(BusinessType.Update, FocusNode, TID);
+            EditMJNetDeviceDialog dlg = new EditMJNetDeviceDialog(BusinessType.Modify, FocusNode, TID);
             dlg.ShowDialog();
         }
 
@@ -55,7 +54,7 @@ namespace Selnetix.YKT.Windows
             // only the device set, send, and report by result code.
             YKTCmdHelper.Excute("DK402 紧急开门", (uint)TXCode.TX1610_MJUrgentOpenDoor, rndMsgbag =>
             {
-                if (YKTResultCodeHelper.IsOK((ResultCode)rndMsgbag.Head.ResultCode))
+                if (YKTResultCodeHelper.IsOK((YKTResultCode)rndMsgbag.Head.ResultCode))
                 {
                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1356));
                 } //开门指令下发成功
@@ -76,7 +75,7 @@ namespace Selnetix.YKT.Windows
 
             YKTCmdHelper.Excute("DK402 紧急关门", (uint)TXCode.TX1613_MJUrgentCloseDoor, rndMsgbag =>
             {
-                if (YKTResultCodeHelper.IsOK((ResultCode)rndMsgbag.Head.ResultCode))
+                if (YKTResultCodeHelper.IsOK((YKTResultCode)rndMsgbag.Head.ResultCode))
                 {
                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1358));
                 }
@@ -99,7 +98,7 @@ namespace Selnetix.YKT.Windows
             // the device to normal themselves.
             YKTCmdHelper.Excute("DK402 结束紧急状态", (uint)TXCode.TX1616_MJFinishSatus, rndMsgbag =>
             {
-                if (YKTResultCodeHelper.IsOK((ResultCode)rndMsgbag.Head.ResultCode))
+                if (YKTResultCodeHelper.IsOK((YKTResultCode)rndMsgbag.Head.ResultCode))
                 {
                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1360));
                 }
@@ -138,7 +137,7 @@ namespace Selnetix.YKT.Windows
         {
 
             // This prompt uses Yes/No, so the check compares against Yes rather than OK.
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1337), MessageBoxButtons.Yes_No, dialogResult =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1337), MessageBoxButtons.YesNO, dialogResult =>
             {
                 if (dialogResult == DialogResultEx.Yes)
                 {

@@ -12,12 +12,12 @@ namespace Selnetix.YKT.Windows
     /// </summary>
     public class DK402SPMenuHandle : YKTMenuHandler
     {
-        public override ObjectType TID { get { return ObjectType.Identity_DK402SP; } }
+        public override ObjectType TID { get { return ObjectType.DK402_SP; } }
 
         #region 设备管理
         public void OnModify()
         {
-            EditMJSerialPortDeviceDialog dialog = new EditMJSerialPortDeviceDialog(BusinessType.Update, FocusNode, TID);
+            EditMJSerialPortDeviceDialog dialog = new EditMJSerialPortDeviceDialog(BusinessType.Modify, FocusNode, TID);
             dialog.ShowDialog();
         }
         #endregion

@@ -2,7 +2,6 @@ using System;
 
 using Selnetix.DataStructure;
 using Selnetix.CustomControl;
-using Selnetix.YKT.Struct;
 
 namespace Selnetix.YKT.Windows
 {
@@ -15,7 +14,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.Console;
+                return ObjectType.DK808;
             }
         }
 

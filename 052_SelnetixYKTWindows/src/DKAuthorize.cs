@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.DK402Device;
+                return ObjectType.DK402;
             }
         }
 
@@ -287,7 +287,7 @@ namespace Selnetix.YKT.Windows
                     {
                         if (YKTResultCodeHelper.IsError(resultCode5))
                         {
-                            Log.WriteLog(string.Format("快速授权失败 准备删除创建的对象失败 原因：{0}", LanguageManager.GetString(resultCode5)), LogLevel.ERROR);
+                            Log.WriteLog(string.Format("快速授权失败 准备删除创建的对象失败 原因：{0}", LanguageManager.GetString(resultCode5)), LogLevel.Error);
                         }
                     },identity);
                 };
@@ -318,7 +318,7 @@ namespace Selnetix.YKT.Windows
                     {
                         if (YKTResultCodeHelper.IsError(resultBag.Head.ResultCode))
                         {
-                            Log.WriteLog(string.Format("快速授权失败 原因：{0}",LanguageManager.GetString(resultBag.Head.ResultCode)), LogLevel.ERROR);
+                            Log.WriteLog(string.Format("快速授权失败 原因：{0}",LanguageManager.GetString(resultBag.Head.ResultCode)), LogLevel.Error);
                         }
                         resultAction(cardNo, resultBag.Head.ResultCode);
                     }, record.MJDevice.Identity.TypeID, record.MJDevice, info);
@@ -359,7 +359,7 @@ namespace Selnetix.YKT.Windows
                                             // so that no orphan card is left behind. The result is
                                             // reported with the binding's failure code.
                                             deleteAction(newCardInfo.Identity);
-                                            Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.ERROR);
+                                            Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                             resultAction(cardNo, resultCode3);
                                         }
                                     });
@@ -371,7 +371,7 @@ namespace Selnetix.YKT.Windows
                                     // update returns. The caller is told at once and does not wait
                                     // for the cleanup.
                                     newCardInfo.PersonnelID = 0;
-                                    newCardInfo.CardState = (int)CardState.Lost;
+                                    newCardInfo.CardState = (int)CardState.Loss;
                                     YKTCmdHelper.Cmd0x0005((newObject,resultCode6) =>
                                     {
                                         deleteAction(newCardInfo.Identity);
@@ -382,7 +382,7 @@ namespace Selnetix.YKT.Windows
                         }
                         else
                         {
-                            Log.WriteLog(string.Format("快速授权失败 原因：{0}", LanguageManager.GetString(resultCode)), LogLevel.ERROR);
+                            Log.WriteLog(string.Format("快速授权失败 原因：{0}", LanguageManager.GetString(resultCode)), LogLevel.Error);
                             resultAction(cardNo, resultCode);
                         }
                     });
@@ -418,7 +418,7 @@ namespace Selnetix.YKT.Windows
                                     else
                                     {
                                         deleteAction(newCardInfo.Identity);
-                                        Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.ERROR);
+                                        Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                         resultAction(cardNo, resultCode3);
                                     }
 
@@ -427,7 +427,7 @@ namespace Selnetix.YKT.Windows
                             else
                             {
                                 newCardInfo.PersonnelID = 0;
-                                newCardInfo.CardState = (int)CardState.Lost;
+                                newCardInfo.CardState = (int)CardState.Loss;
                                 YKTCmdHelper.Cmd0x0005((newObject,resultCode6) =>
                                 {
                                     deleteAction(newCardInfo.Identity);
@@ -440,7 +440,7 @@ namespace Selnetix.YKT.Windows
             }
             else
             {
-                resultAction(string.Empty, YKTResultCode.PARAMS_ERROR);
+                resultAction(string.Empty, YKTResultCode.ParamsError);
             }
         }
 
@@ -457,7 +457,7 @@ namespace Selnetix.YKT.Windows
                     {
                         if (YKTResultCodeHelper.IsError(resultCode5))
                         {
-                            Log.WriteLog(string.Format("快速授权失败 准备删除创建的对象失败 原因：{0}", LanguageManager.GetString(resultCode5)), LogLevel.ERROR);
+                            Log.WriteLog(string.Format("快速授权失败 准备删除创建的对象失败 原因：{0}", LanguageManager.GetString(resultCode5)), LogLevel.Error);
                         }
                     }, identity);
                 };
@@ -490,7 +490,7 @@ namespace Selnetix.YKT.Windows
                         {
                             if (YKTResultCodeHelper.IsError(resultBag.Head.ResultCode))
                             {
-                                Log.WriteLog(string.Format("快速授权失败 原因：{0}",LanguageManager.GetString(resultBag.Head.ResultCode)), LogLevel.ERROR);
+                                Log.WriteLog(string.Format("快速授权失败 原因：{0}",LanguageManager.GetString(resultBag.Head.ResultCode)), LogLevel.Error);
                             }
                             resultAction(cardNo, resultBag.Head.ResultCode);
                         }, record.DeviceGuid.TypeID, deviceItem.ObjectInfo, info);
@@ -521,7 +521,7 @@ namespace Selnetix.YKT.Windows
                                         else
                                         {
                                             deleteAction(newCardInfo.Identity);
-                                            Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.ERROR);
+                                            Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                             resultAction(cardNo, resultCode3);
                                         }
                                     });
@@ -529,7 +529,7 @@ namespace Selnetix.YKT.Windows
                                 else
                                 {
                                     newCardInfo.PersonnelID = 0;
-                                    newCardInfo.CardState = (int)CardState.Lost;
+                                    newCardInfo.CardState = (int)CardState.Loss;
                                     YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                     {
                                         deleteAction(newCardInfo.Identity);
@@ -540,7 +540,7 @@ namespace Selnetix.YKT.Windows
                         }
                         else
                         {
-                            Log.WriteLog(string.Format("快速授权失败 原因：{0}", LanguageManager.GetString(resultCode)), LogLevel.ERROR);
+                            Log.WriteLog(string.Format("快速授权失败 原因：{0}", LanguageManager.GetString(resultCode)), LogLevel.Error);
                             resultAction(cardNo, resultCode);
                         }
                     });
@@ -574,7 +574,7 @@ namespace Selnetix.YKT.Windows
                                     else
                                     {
                                         deleteAction(newCardInfo.Identity);
-                                        Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.ERROR);
+                                        Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                         resultAction(cardNo, resultCode3);
                                     }
                                 });
@@ -582,7 +582,7 @@ namespace Selnetix.YKT.Windows
                             else
                             {
                                 newCardInfo.PersonnelID = 0;
-                                newCardInfo.CardState = (int)CardState.Lost;
+                                newCardInfo.CardState = (int)CardState.Loss;
                                 YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                 {
                                     deleteAction(newCardInfo.Identity);
@@ -595,7 +595,7 @@ namespace Selnetix.YKT.Windows
             }
             else
             {
-                resultAction(string.Empty, YKTResultCode.PARAMS_ERROR);
+                resultAction(string.Empty, YKTResultCode.ParamsError);
             }
         }
 

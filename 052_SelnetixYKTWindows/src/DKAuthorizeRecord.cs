@@ -33,7 +33,7 @@ namespace Selnetix.YKT.Windows
             get
             {
                 // Any value other than 开启 shows as No.
-                if (UseHolidayLimit != UseType.开启)
+                if (UseHolidayLimit != UseType.Yes)
                 {
                     return Selnetix.Language.LanguageManager.GetString(Selnetix.Language.CommKey.Comm_No);
                 }

@@ -3,7 +3,6 @@ using Selnetix.Comm.Helper;
 using Selnetix.Mellatro.Struct;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
-using Selnetix.DataStructure.Utils;
 using Selnetix.Language;
 using System;
 using System.Collections.Generic;

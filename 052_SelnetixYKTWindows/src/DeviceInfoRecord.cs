@@ -51,7 +51,7 @@ namespace Selnetix.YKT.Windows
         /// <summary>
         /// Starts at C40012, so TextBrush is only lime once a success code is assigned.
         /// </summary>
-        YKTResultCode m_ResultCode = YKTResultCode.C40012;
+        YKTResultCode m_ResultCode = YKTResultCode.Unkown;
         public YKTResultCode ResultCode 
         {
             get { return m_ResultCode; }

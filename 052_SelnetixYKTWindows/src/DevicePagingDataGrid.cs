@@ -27,7 +27,7 @@ namespace Selnetix.YKT.Windows
             BaseViewNode node = DeviceTreeHelper.Single.TreeView.FocusNode;
             // Nodes of the NORMAL_PEOPLEGROUP type are collected, and only those that turn out to
             // be network or serial controllers become rows.
-            List<BaseViewNode> personnelNodeList = DeviceTreeHelper.Single.GetSpecifyTypeNodes(node, ObjectType.NORMAL_PEOPLEGROUP);
+            List<BaseViewNode> personnelNodeList = DeviceTreeHelper.Single.GetSpecifyTypeNodes(node, ObjectType.Group);
 
             // The records are built on a worker thread. CacheList is touched only on the
             // dispatcher, so the grid is updated on the UI thread.
@@ -65,7 +65,7 @@ namespace Selnetix.YKT.Windows
             DeviceInfoRecord record = null;
             if (node != null)
             {
-                if (BaseObject.IsSubclassOf((ObjectType)node.ObjectInfo.TypeID, ObjectType.DEVNETCTRL))
+                if (BaseObject.IsSubclassOf((ObjectType)node.ObjectInfo.TypeID, ObjectType.MJNetDevice))
                 {
                     record = new DeviceInfoRecord();
                     record.Name = node.Data.NodeName;
@@ -78,10 +78,10 @@ namespace Selnetix.YKT.Windows
                     record.Model = devObj.Model;
                     record.SerialNumber = devObj.SerialNumber;
                     // Only StateGood counts as Enable. Every other tree state shows as Disable.
-                    record.State = node.NodeState == TreeNodeState.StateGood ? DeviceConnState.Enable : DeviceConnState.Disable;
+                    record.State = node.NodeState == TreeNodeState.Online ? DeviceConnState.AlreadConnect : DeviceConnState.NoConnect;
                     record.SubMask = devObj.SubMask;
                 }
-                else if (BaseObject.IsSubclassOf((ObjectType)node.ObjectInfo.TypeID, ObjectType.DEVSERIALCTRL))
+                else if (BaseObject.IsSubclassOf((ObjectType)node.ObjectInfo.TypeID, ObjectType.MJSerialPortDevice))
                 {
                     record = new DeviceInfoRecord();
                     record.Name = node.Data.NodeName;
@@ -94,7 +94,7 @@ namespace Selnetix.YKT.Windows
                     record.MAC = devObj.MAC;  //使用数据库中保存的MAC
                     record.Model = devObj.Model;
                     record.SerialNumber = devObj.SerialNumber;
-                    record.State = node.NodeState == TreeNodeState.StateGood ? DeviceConnState.Enable : DeviceConnState.Disable;
+                    record.State = node.NodeState == TreeNodeState.Online ? DeviceConnState.AlreadConnect : DeviceConnState.NoConnect;
                     record.SubMask = "-";                    
                     record.COM = devObj.COM;
                     record.Addr = devObj.Address;

@@ -65,7 +65,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void GetIncludeList()
         {
-            IncludeList = new List<Comm.BaseNotifyPropertyChanged>();
+            IncludeList = new List<Selnetix.Comm.BaseNotifyPropertyChanged>();
 
             // With no cached records or no selected field, the result stays an empty list, never
             // null.
@@ -123,16 +123,16 @@ namespace Selnetix.YKT.Windows
             // Cache, include list and visible records are all replaced before loading, so nothing
             // from the previous selection survives.
             Init();
-            CacheList = new List<Comm.BaseNotifyPropertyChanged>();
-            IncludeList = new List<Comm.BaseNotifyPropertyChanged>();
-            RecordList = new System.Collections.ObjectModel.ObservableCollection<Comm.BaseNotifyPropertyChanged>();
+            CacheList = new List<Selnetix.Comm.BaseNotifyPropertyChanged>();
+            IncludeList = new List<Selnetix.Comm.BaseNotifyPropertyChanged>();
+            RecordList = new System.Collections.ObjectModel.ObservableCollection<Selnetix.Comm.BaseNotifyPropertyChanged>();
 
             BaseViewNode viewNode = LKDeviceTreeHelper.Single.TreeView.FocusNode;
 
             //点击的是某台设备
             if (viewNode.ObjectInfo.ServiceID > 0)
             {
-                List<BaseViewNode> rePersonnelNodes = LKDeviceTreeHelper.Single.GetSpecifyTypeNodes(viewNode, ObjectType.REMotePersonnel);
+                List<BaseViewNode> rePersonnelNodes = LKDeviceTreeHelper.Single.GetSpecifyTypeNodes(viewNode, ObjectType.Personnel);
 
                 rePersonnelNodes.ForEach((c) =>
                     {
@@ -161,7 +161,7 @@ namespace Selnetix.YKT.Windows
                 // to an empty grid.
                 if (serviceIDList.Count > 0)
                 {
-                    List<BaseViewNode> rePersonnelNodes = LKDeviceTreeHelper.Single.GetSpecifyTypeNodes(serviceIDList, ObjectType.REMotePersonnel);
+                    List<BaseViewNode> rePersonnelNodes = LKDeviceTreeHelper.Single.GetSpecifyTypeNodes(serviceIDList, ObjectType.Personnel);
 
                     rePersonnelNodes.ForEach((c) =>
                         {
@@ -202,7 +202,7 @@ namespace Selnetix.YKT.Windows
                 record.Model = device.Model;
                 record.SerialNumber = device.SerialNumber;
                 // Any tree state other than OnLine is shown as Offline.
-                record.State = node.NodeState == CustomControl.TreeNodeState.OnLine ?  DeviceConnState.Online :  DeviceConnState.Offline;
+                record.State = node.NodeState == CustomControl.TreeNodeState.Online ?  DeviceConnState.AlreadConnect :  DeviceConnState.NoConnect;
                 record.SubMask = device.SubMask;
                 record.Location = node.Location;
             }

@@ -175,7 +175,7 @@ namespace Selnetix.YKT.Windows
                     ServiceNode.Hint = LanguageManager.GetString(CommKey.Comm_Key1833);
                     OnBeginLoading();
 
-                    BaseObject treeObj = BaseObject.Create(ObjectType.DeviceFolder);
+                    BaseObject treeObj = BaseObject.Create(ObjectType.Container);
                     treeObj.Name = LanguageManager.GetString(CommKey.Comm_Key1780);
                     // This is the display folder for devices under the server node. It is built
                     // locally and is not registered through AddNode, so it cannot be looked up by
@@ -285,11 +285,11 @@ namespace Selnetix.YKT.Windows
                     // The match is exact and case-sensitive, and the first match is returned.
                     // Dictionary order decides which node is returned when two devices share a
                     // serial number.
-                    if (item.Key.IsSubclassOf(ObjectType.Controller) || item.Key.IsSubclassOf(ObjectType.CommDevice))
+                    if (BaseObject.IsSubclassOf(item.Key, ObjectType.MJNetDevice) || BaseObject.IsSubclassOf(item.Key, ObjectType.Device))
                     {
                         foreach (var node in item.Value)
                         {
-                            if (node.Value.ObjectInfo.ObjectType.IsSubclassOf(ObjectType.Controller))
+                            if (BaseObject.IsSubclassOf(node.Value.ObjectInfo.ObjectType, ObjectType.MJNetDevice))
                             {
                                 if ((node.Value.ObjectInfo as MJNetDevice).SerialNumber == sn)
                                 {
@@ -336,7 +336,7 @@ namespace Selnetix.YKT.Windows
                 {
                     foreach (var item in AllNodeDic)
                     {
-                        if (item.Key.IsSubclassOf(objectType))
+                        if (BaseObject.IsSubclassOf(item.Key, objectType))
                         {
                             tmpNodeList.AddRange(item.Value.Values.Select(c => c).ToList());
                         }
@@ -360,7 +360,7 @@ namespace Selnetix.YKT.Windows
             {
                 foreach (var item in AllNodeDic)
                 {
-                    if (item.Key.IsSubclassOf(ObjectType.Controller))
+                    if (BaseObject.IsSubclassOf(item.Key, ObjectType.MJNetDevice))
                     {
                         foreach (var node in item.Value)
                         {
@@ -404,7 +404,7 @@ namespace Selnetix.YKT.Windows
         /// <param name="parentNode">父节点</param>
         /// <param name="container">容器对象</param>
         /// <param name="resultAction">结束事件</param>
-        private void LoadTreeNode(NormalViewNode parentNode, Container container, Action resultAction)
+        private void LoadTreeNode(BaseViewNode parentNode, Container container, Action resultAction)
         {
             YKTCmdHelper.Cmd0x0024((resultCode, objDic) =>
             {
@@ -416,7 +416,7 @@ namespace Selnetix.YKT.Windows
                         // Only the first object decides whether sorting happens. Lists headed by
                         // an AuthorizePersonnel subtype keep the server's order. All other lists
                         // are sorted by StrCmpLogicalW, so "Door2" comes before "Door10".
-                        if (!objectList[0].ObjectType.IsSubclassOf(ObjectType.AuthorizePersonnel))
+                        if (!BaseObject.IsSubclassOf(objectList[0].ObjectType, ObjectType.Personnel))
                         {
                             objectList.Sort((obj1, obj2) =>
                             {
@@ -513,11 +513,11 @@ namespace Selnetix.YKT.Windows
             if (AllNodeDic != null && AllNodeDic.Count > 0)
             {
                 var nodeCollection = from c in AllNodeDic
-                                     where c.Key.IsSubclassOf(ObjectType.Controller)
+                                     where BaseObject.IsSubclassOf(c.Key, ObjectType.MJNetDevice)
                                      select c;
 
                 var dicWhere2 = from c in AllNodeDic
-                                where c.Key.IsSubclassOf(ObjectType.Video)
+                                where BaseObject.IsSubclassOf(c.Key, ObjectType.Video)
                                 select c;
 
                 HashSet<string> ipSet = new HashSet<string>();
@@ -548,7 +548,7 @@ namespace Selnetix.YKT.Windows
                                 string ip = (c.ObjectInfo as MJNetDevice).IP;
                                 if (resultDic.ContainsKey(ip))
                                 {
-                                    c.NodeState = resultDic[ip].State;
+                                    c.NodeState = (TreeNodeState)resultDic[ip].State;
 
                                     int sub = 0;
                                     Dictionary<int, BaseViewNode> nodeDic;
@@ -595,7 +595,7 @@ namespace Selnetix.YKT.Windows
                                     string ip = (c.ObjectInfo as Video).IP;
                                     if (resultDic2.ContainsKey(ip))
                                     {
-                                        c.NodeState = resultDic2[ip].State;
+                                        c.NodeState = (TreeNodeState)resultDic2[ip].State;
                                     }
                                 });
                             }
@@ -633,8 +633,8 @@ namespace Selnetix.YKT.Windows
 
                 // Device-side nodes start Offline until a state query or notification says
                 // otherwise. Authorization-personnel nodes are excluded and keep their state.
-                if (((ObjectType)addNode.TypeID).IsSubclassOf(ObjectType.DeviceClientAttribute) &&
-                    !((ObjectType)addNode.TypeID).IsSubclassOf(ObjectType.AuthorizePersonnel))
+                if (BaseObject.IsSubclassOf(((ObjectType)addNode.TypeID), ObjectType.DeviceClientAttribute) &&
+                    !BaseObject.IsSubclassOf(((ObjectType)addNode.TypeID), ObjectType.Personnel))
                 {
                     addNode.NodeState = TreeNodeState.Offline;
                 }
@@ -831,7 +831,7 @@ namespace Selnetix.YKT.Windows
             String tmpPassword = string.Empty;
             BaseControllerParams record = e.DragObject.DragRecord as BaseControllerParams;
 
-            if (record.State == DeviceConnState.HadAdded)
+            if (record.State == DeviceConnState.AlreadyAdd)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1315));
                 return;
@@ -851,7 +851,7 @@ namespace Selnetix.YKT.Windows
 
                     if (!string.IsNullOrWhiteSpace(record.SerialNumber))
                     {
-                        if (device.ObjectType != ObjectType.CU_S7)
+                        if (device.ObjectType != ObjectType.S7)
                         {
                             // The model prefix is removed from the serial number. For example,
                             // "M1" with serial "M112345" gives "12345". CU_S7 keeps the full
@@ -888,7 +888,7 @@ namespace Selnetix.YKT.Windows
                         {
                             // The record is marked added only when the server confirms. That stops
                             // a second drop of the same search result.
-                            record.State = DeviceConnState.HadAdded;
+                            record.State = DeviceConnState.AlreadyAdd;
                         }
                         else
                         {
@@ -938,7 +938,7 @@ namespace Selnetix.YKT.Windows
                      {
                          if (messageBag.Head.IsSucceeded)
                          {
-                             record.State = DeviceConnState.HadAdded;
+                             record.State = DeviceConnState.AlreadyAdd;
 
                              Action<YKTResultCode> resultAction = (resultCode) =>
                              {
@@ -953,7 +953,7 @@ namespace Selnetix.YKT.Windows
                                  BHCommDevice tmpDevice = messageBag.MessageData[0] as BHCommDevice;
                                  MessageBoxEx.ShowDialog(
                                      string.Format(LanguageManager.GetString(CommKey.Comm_Key2832), tmpDevice.Name), 
-                                     MessageBoxButtons.YesNo,
+                                     MessageBoxButtons.YesNO,
                                      (dialogResult) =>
                                      {
                                          if (dialogResult == DialogResultEx.Yes)
@@ -1033,7 +1033,7 @@ namespace Selnetix.YKT.Windows
                       {
                           if (messageBag.Head.IsSucceeded)
                           {
-                              record.State = DeviceConnState.HadAdded;
+                              record.State = DeviceConnState.AlreadyAdd;
                               Action<YKTResultCode> resultAction = (resultCode) =>
                               {
                                   if (YKTResultCodeHelper.IsError(resultCode))
@@ -1087,7 +1087,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        ValidataCommunicationPasswordDialog pwdDialog = new ValidataCommunicationPasswordDialog(params2.Password);
+                        ValidataPasswordDialog pwdDialog = new ValidataPasswordDialog(params2.Password);
                         pwdDialog.ShowDialog((dialogResultArgs) =>
                         {
                             if (pwdDialog.IsSuccessed)
@@ -1119,7 +1119,7 @@ namespace Selnetix.YKT.Windows
                         });
                     }
                 }
-                else if (BaseObject.IsSubclassOf((ObjectType)tmpTypeID, ObjectType.CU_S7)) //如果是S7控制器
+                else if (BaseObject.IsSubclassOf((ObjectType)tmpTypeID, ObjectType.S7)) //如果是S7控制器
                 {
                     ValidPasswordForG7Dialog dialog = new ValidPasswordForG7Dialog(record);
                     dialog.ShowDialog((dialogArgs) =>
@@ -1156,10 +1156,10 @@ namespace Selnetix.YKT.Windows
 
             // The drop is rejected when no persons are found. It is also rejected when there is
             // neither an AuthorizePersonnel target nor an F2_LED among the door and output nodes.
-            List<BaseViewNode> personNodes = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(dragNode, ObjectType.Person, true);
-            List<BaseViewNode> deviceNodes = dropNode.FindChildrenAll(dropNode, ObjectType.AuthorizePersonnel, true, true);
-            List<BaseViewNode> doorNodes = dropNode.FindChildrenAll(dropNode, ObjectType.Controller, true, false);
-            List<BaseViewNode> outPutNodes = dropNode.FindChildrenAll(dropNode, ObjectType.CommDevice, true, true);
+            List<BaseViewNode> personNodes = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(dragNode, ObjectType.Personnel, true);
+            List<BaseViewNode> deviceNodes = dropNode.FindChildrenAll(dropNode, ObjectType.Personnel, true, true);
+            List<BaseViewNode> doorNodes = dropNode.FindChildrenAll(dropNode, ObjectType.MJNetDevice, true, false);
+            List<BaseViewNode> outPutNodes = dropNode.FindChildrenAll(dropNode, ObjectType.Device, true, true);
 
             if (doorNodes != null && outPutNodes != null)
             {
@@ -1170,7 +1170,7 @@ namespace Selnetix.YKT.Windows
 
             if (personNodes != null && personNodes.Count > 0)
             {
-                if (deviceNodes != null && deviceNodes.Count > 0 || doorNodes.Count(c => c.ObjectInfo.TypeID == (int)ObjectType.F2_LED) > 0)
+                if (deviceNodes != null && deviceNodes.Count > 0 || doorNodes.Count(c => c.ObjectInfo.TypeID == (int)ObjectType.LED) > 0)
                 {
                     List<AuthorizePersonnelRecord> authorizeList = AuthorizePersonnelRecord.CreateRecordList(personNodes);
                     if (authorizeList.Count > 0)
@@ -1202,13 +1202,13 @@ namespace Selnetix.YKT.Windows
         {
             // Binding needs edit privilege on shifts. Without it, the drop does nothing and shows
             // no message.
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Shift, PrivilegeTag.Edit, true))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Modify, true))
             {
                 NormalViewNode dragNode = e.DragObject.DragRecord as NormalViewNode;
                 NormalViewNode dropNode = e.DropNode as NormalViewNode;
 
-                List<BaseViewNode> personNodes = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(dragNode, ObjectType.Person, true);
-                List<BaseViewNode> deviceNodes = dropNode.FindChildrenAll(dropNode, ObjectType.AuthorizePersonnel, true, false);
+                List<BaseViewNode> personNodes = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(dragNode, ObjectType.Personnel, true);
+                List<BaseViewNode> deviceNodes = dropNode.FindChildrenAll(dropNode, ObjectType.Personnel, true, false);
 
                 // Devices are checked before persons, so an empty device set reports its own
                 // message first.
@@ -1243,7 +1243,7 @@ namespace Selnetix.YKT.Windows
                 {
                     string moveMsg = string.Format(LanguageManager.GetString(CommKey.Comm_Key1807), sourceObject.Name, targetObject.Name);
 
-                    MessageBoxButtons messageBtn = MessageBoxButtons.YesNo;
+                    MessageBoxButtons messageBtn = MessageBoxButtons.YesNO;
                     MessageBoxEx.ShowDialog(moveMsg, messageBtn, (dialogResult) =>
                         {
                             if (dialogResult == DialogResultEx.Yes)
@@ -1277,7 +1277,7 @@ namespace Selnetix.YKT.Windows
             {
                 BaseControllerParams record = e.DragObject.DragRecord as BaseControllerParams;
 
-                if (record.State == DeviceConnState.HadAdded)
+                if (record.State == DeviceConnState.AlreadyAdd)
                 {
                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1315));
                     return;
@@ -1303,7 +1303,7 @@ namespace Selnetix.YKT.Windows
                       device.SubMask = record.SubMask;
                       device.Gateway = record.Gateway;
 
-                      if (BaseObject.IsSubclassOf((ObjectType)tmpTypeID, ObjectType.BLComm))
+                      if (BaseObject.IsSubclassOf((ObjectType)tmpTypeID, ObjectType.BHCommDevice))
                       {
                           BLControllerParams controllerRecord = record as BLControllerParams;
                           BHCommDevice newDevice = device as BHCommDevice;
@@ -1324,7 +1324,7 @@ namespace Selnetix.YKT.Windows
                               newDevice.UseAutoIP = controllerRecord.UseAutoIP;
                           }
                       }
-                      else if (BaseObject.IsSubclassOf((ObjectType)tmpTypeID, ObjectType.CU_S7))
+                      else if (BaseObject.IsSubclassOf((ObjectType)tmpTypeID, ObjectType.S7))
                       {
                           BaseControllerParams controllerRecord = record as BaseControllerParams;
                           CU_S7 newDevice = device as CU_S7;
@@ -1339,7 +1339,7 @@ namespace Selnetix.YKT.Windows
                       {
                           if (messageBag.Head.IsSucceeded)
                           {
-                              record.State = DeviceConnState.HadAdded;
+                              record.State = DeviceConnState.AlreadyAdd;
                           }
                           else
                           {
@@ -1360,7 +1360,7 @@ namespace Selnetix.YKT.Windows
                         }
                         else
                         {
-                            ValidataCommunicationPasswordDialog pwdDialog = new ValidataCommunicationPasswordDialog(params2.Password);
+                            ValidataPasswordDialog pwdDialog = new ValidataPasswordDialog(params2.Password);
                             pwdDialog.ShowDialog((dialogResultArgs) =>
                             {
                                 if (pwdDialog.IsSuccessed)
@@ -1397,7 +1397,7 @@ namespace Selnetix.YKT.Windows
             // A search result counts as added if a cached device of the same model type has the
             // same MAC. A non-blank serial number also matches on its own. Devices cached under
             // other types are not considered.
-            DeviceConnState state = DeviceConnState.NotAdded;
+            DeviceConnState state = DeviceConnState.NoAdd;
             if (DeviceConfig.Single.DeviceInfoDic != null && DeviceConfig.Single.DeviceInfoDic.ContainsKey(record.Model))
             {
                 int tmpTypeID = DeviceConfig.Single.DeviceInfoDic[record.Model].TypeID;
@@ -1422,7 +1422,7 @@ namespace Selnetix.YKT.Windows
 
                     if (node != null)
                     {
-                        state = DeviceConnState.HadAdded;
+                        state = DeviceConnState.AlreadyAdd;
                     }
                 }
             }
@@ -1437,7 +1437,7 @@ namespace Selnetix.YKT.Windows
         /// <returns>设备状态</returns>
         public DeviceConnState GetSerialPortDevState(SerialPortDeviceRecord record)
         {
-            DeviceConnState state = DeviceConnState.NotAdded;
+            DeviceConnState state = DeviceConnState.NoAdd;
             Dictionary<int, BaseViewNode> nodeDic;
 
             // Serial-port devices are matched only by serial number within the record's exact
@@ -1455,7 +1455,7 @@ namespace Selnetix.YKT.Windows
 
                 if (node != null)
                 {
-                    state = DeviceConnState.HadAdded;
+                    state = DeviceConnState.AlreadyAdd;
                 }
             }
 
@@ -1574,7 +1574,7 @@ namespace Selnetix.YKT.Windows
 
 						// The new state is applied only to nodes already cached under the device's
 						// exact type.
-						nodeDic[device.ID].NodeState = state;
+						nodeDic[device.ID].NodeState = (TreeNodeState)state;
                     }
                     break;
                 case 0xF005:
@@ -1588,7 +1588,7 @@ namespace Selnetix.YKT.Windows
 
                         if (nodeDic.ContainsKey(device.ID))
                         {
-                            nodeDic[device.ID].NodeState = stateInfo.State;
+                            nodeDic[device.ID].NodeState = (TreeNodeState)stateInfo.State;
                         }
 
                         if (nodeDic.ContainsKey(device.ID) && nodeDic[device.ID].Items != null && nodeDic[device.ID].Items.Count > 0)
@@ -1635,7 +1635,7 @@ namespace Selnetix.YKT.Windows
                         if (device == null || AllNodeDic == null || !AllNodeDic.TryGetValue(device.ObjectType, out Dictionary<int, BaseViewNode> nodeDic) || !nodeDic.ContainsKey(device.ID))
                             break;
 
-                        nodeDic[device.ID].NodeState = stateInfo.State;
+                        nodeDic[device.ID].NodeState = (TreeNodeState)stateInfo.State;
                     }
                     break;
                 case 0xF008:
@@ -1697,7 +1697,7 @@ namespace Selnetix.YKT.Windows
                         if (device == null || AllNodeDic == null || !AllNodeDic.TryGetValue(device.ObjectType, out Dictionary<int, BaseViewNode> nodeDic) || !nodeDic.ContainsKey(device.ID))
                             break;
 
-                        nodeDic[device.ID].NodeState = state;
+                        nodeDic[device.ID].NodeState = (TreeNodeState)state;
                     }
                     break;
                 case 0xF00E:

@@ -1,4 +1,5 @@
 using Selnetix.Comm;
+using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.Language;
 

@@ -15,7 +15,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.DOOR;
+                return ObjectType.Door;
             }
         }
         /// <summary>
@@ -23,7 +23,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnAddVideo()
         {
-            EditVideoDialog setting = new EditVideoDialog(BusinessType.BIND_DEVICE, base.FocusNode);
+            EditVideoDialog setting = new EditVideoDialog(BusinessType.Modify, base.FocusNode);
             setting.ShowDialog();
         }
 
@@ -32,7 +32,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnModify()
         {
-            EditDoorDialog setting = new EditDoorDialog(BusinessType.UPDATE, base.FocusNode);
+            EditDoorDialog setting = new EditDoorDialog(BusinessType.Modify, base.FocusNode);
             setting.ShowDialog();
         }
     }

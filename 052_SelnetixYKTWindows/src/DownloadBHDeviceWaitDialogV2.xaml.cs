@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Windows
                 device.Childs.ToList().ForEach(c =>
                 {
                     var node = DeviceTreeHelper.Single.GetNode(c);
-                    if (node != null && BaseObject.IsSubclassOf((ObjectType)node.TypeID, ObjectType.BH_Door))
+                    if (node != null && BaseObject.IsSubclassOf((ObjectType)node.TypeID, ObjectType.BHCommDoor))
                     {
                         BHCommDoor door = node.ObjectInfo as BHCommDoor;
 
@@ -107,7 +107,7 @@ namespace Selnetix.YKT.Windows
                 // A null device never reaches the controller, so the loading flag must be cleared
                 // here or the dialog could never close.
                 this.IsInProcessOfLoading = false;
-                MessageBoxEx.ShowDialog(LanguageManager.GetString(YKTResultCode.NetWork_DevNotExist), (dialogResult) => {
+                MessageBoxEx.ShowDialog(LanguageManager.GetString(YKTResultCode.DevNotExist), (dialogResult) => {
                     this.Close();
                 });
             }

@@ -45,7 +45,7 @@ namespace Selnetix.YKT.Windows
 
             // In edit mode the object is taken to be an Area, because its map bytes are read
             // through an Area cast.
-            if (this.BusinessType == BusinessType.EditExist && focusNode.ObjectInfo != null)
+            if (this.BusinessType == BusinessType.Modify && focusNode.ObjectInfo != null)
             {
                 this.ModifyObject = focusNode.ObjectInfo;
                 this.AreaName = this.ModifyObject.Name;
@@ -161,7 +161,7 @@ namespace Selnetix.YKT.Windows
 
             switch (this.BusinessType)
             {
-                case BusinessType.Create:
+                case BusinessType.Add:
                     {
                         Area newObject = BaseObject.Create(ObjectType.Area) as Area;
                         newObject.Name = this.AreaName;
@@ -190,7 +190,7 @@ namespace Selnetix.YKT.Windows
                     break;
                 // Unlike the other dialogs, this branch always sends the update, even when nothing
                 // changed, because the map bytes are not compared.
-                case BusinessType.EditExist:
+                case BusinessType.Modify:
                     {
                         // The shared object is changed before the request is sent. If the server
                         // rejects it, the local object keeps the new values.

@@ -93,7 +93,6 @@ namespace Selnetix.YKT.Windows
                 switch (BusinessType)
                 {
                     case BusinessType.Add:
-                    case BusinessType.Copy:
                         break;
                     case BusinessType.Modify:
                         // The new name and remark go into the object before the command is sent,

@@ -23,7 +23,7 @@ namespace Selnetix.YKT.Windows
             this.FocusNode = focusNode;
             // Fields are pre-filled only when editing a node that carries an object; in Add mode,
             // or with no ObjectInfo, ModifyObject stays null.
-            if ((base.BusinessType == BusinessType.Edit) && (focusNode.ObjectInfo != null))
+            if ((base.BusinessType == BusinessType.Modify) && (focusNode.ObjectInfo != null))
             {
                 this.ModifyObject = focusNode.ObjectInfo;
                 this.GroupName = this.ModifyObject.Name;
@@ -95,7 +95,7 @@ namespace Selnetix.YKT.Windows
                             }, new object[] { group, this.FocusNode.Identity });
                             return;
                         }
-                    case BusinessType.Edit:
+                    case BusinessType.Modify:
                         // Unchanged name and remark send nothing, and the dialog stays open with
                         // OK enabled again.
                         if ((this.ModifyObject.Name != this.GroupName) || (this.ModifyObject.Remark != this.Remark))

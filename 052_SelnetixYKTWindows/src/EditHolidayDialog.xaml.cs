@@ -182,7 +182,7 @@ namespace Selnetix.YKT.Windows
                 CurrentRecord.Remark = Remark;
                 CurrentRecord.Mode = SelectedHolidayMode;
 
-                this.DialogResult = DialogResultEx.Ok;
+                this.DialogResult = DialogResultEx.OK;
             }
         }
 

@@ -23,7 +23,7 @@ namespace Selnetix.YKT.Windows
 
             // Fields are pre-filled only when updating an existing node with an object; an Add
             // dialog keeps the registered defaults: empty strings, port 8881, width and height 0.
-            if (this.BusinessType == CustomControl.BusinessType.Update && focusNode.ObjectInfo != null)
+            if (this.BusinessType == CustomControl.BusinessType.Modify && focusNode.ObjectInfo != null)
             {//修改业务下，取得需要修改的对象
                 this.ModifyObject = focusNode.ObjectInfo;
 
@@ -128,7 +128,7 @@ namespace Selnetix.YKT.Windows
                     case CustomControl.BusinessType.Add:
                         // A new LED is created under the focused node, whose Identity is passed as
                         // the second argument of the add command.
-                        LED addObject = BaseObject.Create(ObjectType.LED_L) as LED;
+                        LED addObject = BaseObject.Create(ObjectType.LED) as LED;
                         addObject.Name = this.LEDName;
                         addObject.IP = this.IP;
                         addObject.Port = this.Port;
@@ -153,7 +153,7 @@ namespace Selnetix.YKT.Windows
                             }
                         ), new object[] { addObject, this.FocusNode.Identity });                        
                         break;
-                    case CustomControl.BusinessType.Update:
+                    case CustomControl.BusinessType.Modify:
                         // The edits are written straight onto the existing object before the
                         // server confirms, so a failed update leaves the in-memory object already
                         // changed.

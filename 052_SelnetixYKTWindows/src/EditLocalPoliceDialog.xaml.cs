@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Windows
 
             // In Edit mode the fields are prefilled from the node's object; if ObjectInfo is null,
             // ModifyObject stays null and OK in Edit mode would throw.
-            if (BusinessType == BusinessType.Edit && focusNode.ObjectInfo != null)
+            if (BusinessType == BusinessType.Modify && focusNode.ObjectInfo != null)
             {
                 ModifyObject = focusNode.ObjectInfo;
                 GroupName = ModifyObject.Name;
@@ -74,7 +74,7 @@ namespace Selnetix.YKT.Windows
                     case BusinessType.Add:
                         // The new PoliceDept is sent together with FocusNode.Identity, so it is
                         // created under the focused node.
-                        var newObject = BaseObject.Create(ObjectType.PoliceDept);
+                        var newObject = BaseObject.Create(ObjectType.LocalPolice);
                         newObject.Name = GroupName;
                         newObject.Remark = Remark;
                         CloudCmdHelper.Cmd0x5003((CloudMessageBag messageBag) =>
@@ -90,7 +90,7 @@ namespace Selnetix.YKT.Windows
                             Close();
                         }, new object[] { newObject, FocusNode.Identity });
                         break;
-                    case BusinessType.Edit:
+                    case BusinessType.Modify:
                         //修改时，注意是否有改动
                         if (ModifyObject.Name == GroupName && ModifyObject.Remark == Remark)
                             return;

@@ -69,9 +69,9 @@ namespace Selnetix.YKT.Windows
                 // The same type test appears in the constructor's display rules and in both save
                 // paths. It decides which device kinds carry UseAutoIP, work mode and target
                 // settings, so a new kind must be added in every place.
-                if (objType.IsSubclassOf(YKTDevice.YKTDeviceKind.TypeID)
-                    || objType.IsSubclassOf(YKTDevice.YKTDeviceAtosReader.TypeID)
-                    || objType.IsSubclassOf(YKTDevice.YKTDeviceIrtReader.TypeID)
+                if (BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceKind.TypeID)
+                    || BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceAtosReader.TypeID)
+                    || BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceIrtReader.TypeID)
                     || focusNode.TypeID == YKTDevice.YKTDeviceKind.TypeID || focusNode.TypeID == YKTDevice.YKTDeviceAtosReader.TypeID
                     || focusNode.TypeID == YKTDevice.YKTDeviceIrtReader.TypeID)
                 {//如果是上位机，则还要填充高级设置
@@ -87,12 +87,12 @@ namespace Selnetix.YKT.Windows
 
                 // Refresh is hidden for every edited device except the 411 family, and it is never
                 // hidden on create. btnRefresh_Click does nothing while ModifyObject is null.
-                if (objType.IsSubclassOf(Selnetix.DataStructure.YKTDevice.YKTDevice411.TypeID))
+                if (BaseObject.IsSubclassOf(objType, ObjectType.BHCommDevice))
                 {//如果是该类设备，则允许刷新
                     btnGetDev.Visibility = Visibility.Visible;
                 }
 
-                if (objType.IsSubclassOf(YKTDevice.YKTDevice400.TypeID) || focusNode.TypeID == YKTDevice.YKTDevice400.TypeID)
+                if (BaseObject.IsSubclassOf(objType, ObjectType.F390CommDevice) || focusNode.TypeID == (int)ObjectType.F390CommDevice)
                 {//F390门控则还要填充读卡机设置
                     // This assumes any device that passes the 400-family test is an
                     // F390CommDevice.
@@ -112,14 +112,14 @@ namespace Selnetix.YKT.Windows
                 PortVisble = System.Windows.Visibility.Visible;
                 // A password field is offered only when creating a 411-family device. It is never
                 // shown when editing.
-                PasswordVisble = objType.IsSubclassOf(YKTDevice.YKTDevice411.TypeID) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+                PasswordVisble = BaseObject.IsSubclassOf(objType, ObjectType.BHCommDevice) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
             }
 
             if (focusNode != null)
             {
-                if (objType.IsSubclassOf(YKTDevice.YKTDeviceKind.TypeID)
-                    || objType.IsSubclassOf(YKTDevice.YKTDeviceAtosReader.TypeID)
-                    || objType.IsSubclassOf(YKTDevice.YKTDeviceIrtReader.TypeID)
+                if (BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceKind.TypeID)
+                    || BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceAtosReader.TypeID)
+                    || BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceIrtReader.TypeID)
                     || focusNode.TypeID == YKTDevice.YKTDeviceKind.TypeID || focusNode.TypeID == YKTDevice.YKTDeviceAtosReader.TypeID
                     || focusNode.TypeID == YKTDevice.YKTDeviceIrtReader.TypeID)
                 {//只有上位机显示高级设置
@@ -127,14 +127,14 @@ namespace Selnetix.YKT.Windows
                 }
             }
 
-            if (focusNode != null && (objType.IsSubclassOf(Selnetix.DataStructure.YKTDevice.YKTDevice400.TypeID) || focusNode.TypeID == Selnetix.DataStructure.YKTDevice.YKTDevice400.TypeID))
+            if (focusNode != null && (BaseObject.IsSubclassOf(objType, ObjectType.F390CommDevice) || focusNode.TypeID == (int)ObjectType.F390CommDevice))
             {//F390
                 this.F390Visble = Visibility.Visible;
             }
 
             if (focusNode != null
-                && ((objType.IsSubclassOf(Selnetix.DataStructure.YKTDevice.YKTDeviceI8800Reader.TypeID) || focusNode.TypeID == Selnetix.DataStructure.YKTDevice.YKTDeviceI8800Reader.TypeID)
-                || (objType.IsSubclassOf(YKTDevice.YKTDeviceI8800Kind.TypeID) || focusNode.TypeID == YKTDevice.YKTDeviceI8800Kind.TypeID)))
+                && ((BaseObject.IsSubclassOf(objType, Selnetix.DataStructure.YKTDevice.YKTDeviceI8800Reader.TypeID) || focusNode.TypeID == Selnetix.DataStructure.YKTDevice.YKTDeviceI8800Reader.TypeID)
+                || (BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceI8800Kind.TypeID) || focusNode.TypeID == YKTDevice.YKTDeviceI8800Kind.TypeID)))
             {//IC卡读卡器和网络读卡器
                 // The machine-number row is shown by default and hidden only for the I8800 reader
                 // and kind types.
@@ -164,7 +164,7 @@ namespace Selnetix.YKT.Windows
                 EditMJNetDeviceDialog window = o as EditMJNetDeviceDialog;
                 // The new type value is read from e.NewValue, so this stays correct however the
                 // property is set. The constructor sets it before the fields are filled in.
-                if (((ObjectType)e.NewValue).IsSubclassOf(YKTDevice.YKTDevice411.TypeID))
+                if (BaseObject.IsSubclassOf(((ObjectType)e.NewValue), ObjectType.BHCommDevice))
                 {
                     window.SeriesNumberLength = 8;
                 }
@@ -308,7 +308,7 @@ namespace Selnetix.YKT.Windows
         }
 
         public static readonly DependencyProperty SelectedWorkModeProperty =
-            DependencyProperty.Register("SelectedWorkMode", typeof(TcpWorkMode), typeof(EditMJNetDeviceDialog), new PropertyMetadata(TcpWorkMode.TCPSERVER));
+            DependencyProperty.Register("SelectedWorkMode", typeof(TcpWorkMode), typeof(EditMJNetDeviceDialog), new PropertyMetadata(TcpWorkMode.TcpServer));
 
         public string TargetIP
         {
@@ -408,7 +408,7 @@ namespace Selnetix.YKT.Windows
                 {
                     switch (this.BusinessType)
                     {
-                        case BusinessType.Normal://新建面板
+                        case BusinessType.Add://新建面板
                             {
                                 MJNetDevice device = BaseObject.Create(this.CurrentDevType) as MJNetDevice;
                                 DeviceStruct structInfo = DeviceConfig.Single.GetDeviceStruct((int)CurrentDevType);
@@ -435,10 +435,10 @@ namespace Selnetix.YKT.Windows
                                 // empty MAC becomes all zeros. For the upper-machine kinds below,
                                 // the operator's mode and target settings then replace the default
                                 // mode.
-                                if (this.CurrentDevType.IsSubclassOf(YKTDevice.YKTDevice411.TypeID))
+                                if (BaseObject.IsSubclassOf(this.CurrentDevType, ObjectType.BHCommDevice))
                                 {
                                     BHCommDevice bhDevice = device as BHCommDevice;
-                                    bhDevice.TcpMode = (int)TcpWorkMode.TCPSERVER;
+                                    bhDevice.TcpMode = (int)TcpWorkMode.TcpServer;
                                     bhDevice.UdpListenPort = 8101;
                                     bhDevice.Password = string.IsNullOrEmpty(Password) ? "FFFFFFFF" : Password;
                                     if (string.IsNullOrWhiteSpace(device.MAC))
@@ -450,9 +450,9 @@ namespace Selnetix.YKT.Windows
                                     // CurrentDevType. So only the Kind, AtosReader and IrtReader
                                     // subtypes take the advanced TCP settings, even though every
                                     // 411 device gets the defaults above.
-                                    if (bhDevice.Identity.TypeID.IsSubclassOf(YKTDevice.YKTDeviceKind.TypeID)
-                                        || bhDevice.Identity.TypeID.IsSubclassOf(YKTDevice.YKTDeviceAtosReader.TypeID)
-                                        || bhDevice.Identity.TypeID.IsSubclassOf(YKTDevice.YKTDeviceIrtReader.TypeID))
+                                    if (BaseObject.IsSubclassOf(bhDevice.Identity.TypeID, YKTDevice.YKTDeviceKind.TypeID)
+                                        || BaseObject.IsSubclassOf(bhDevice.Identity.TypeID, YKTDevice.YKTDeviceAtosReader.TypeID)
+                                        || BaseObject.IsSubclassOf(bhDevice.Identity.TypeID, YKTDevice.YKTDeviceIrtReader.TypeID))
                                     {
                                         bhDevice.UseAutoIP = this.UseAutoIP;
                                         bhDevice.TcpMode = (int)this.SelectedWorkMode;
@@ -461,13 +461,13 @@ namespace Selnetix.YKT.Windows
                                         bhDevice.TargetDomainName = this.TargetDomainName;
                                     }
                                 }
-                                else if (this.CurrentDevType.IsSubclassOf(YKTDevice.YKTDevice400.TypeID))
+                                else if (BaseObject.IsSubclassOf(this.CurrentDevType, ObjectType.F390CommDevice))
                                 {//F390门控器可能需要使用读卡机
                                     F390CommDevice f390Device = device as F390CommDevice;
                                     f390Device.UseReadCardMachine = this.UseReadCardMachine;
                                 }
 
-                                if (CurrentDevType.IsSubclassOf(CU5816Device.TypeID))
+                                if (BaseObject.IsSubclassOf(CurrentDevType, ObjectType.CU5816A))
                                 {
                                     // Device types derived from CU5816Device are created with
                                     // Cmd0x0037 and an empty CU5816InitDeviceInfo. All other types
@@ -530,9 +530,9 @@ namespace Selnetix.YKT.Windows
                                          device.Remark = Remark;
                                          device.TcpListenPort = (ushort)Port;
 
-                                         if (device.Identity.TypeID.IsSubclassOf(YKTDevice.YKTDeviceKind.TypeID)
-                                             || device.Identity.TypeID.IsSubclassOf(YKTDevice.YKTDeviceAtosReader.TypeID)
-                                             || device.Identity.TypeID.IsSubclassOf(YKTDevice.YKTDeviceIrtReader.TypeID))
+                                         if (BaseObject.IsSubclassOf(device.Identity.TypeID, YKTDevice.YKTDeviceKind.TypeID)
+                                             || BaseObject.IsSubclassOf(device.Identity.TypeID, YKTDevice.YKTDeviceAtosReader.TypeID)
+                                             || BaseObject.IsSubclassOf(device.Identity.TypeID, YKTDevice.YKTDeviceIrtReader.TypeID))
                                          {//如果是上位机才有下面特有的属性
                                              BHCommDevice bhDevice = device as BHCommDevice;
                                              bhDevice.UseAutoIP = this.UseAutoIP;
@@ -541,7 +541,7 @@ namespace Selnetix.YKT.Windows
                                              bhDevice.TargetPort = TargetTcpPort;
                                              bhDevice.TargetDomainName = TargetDomainName;
                                          }
-                                         else if (device.Identity.TypeID.IsSubclassOf(YKTDevice.YKTDevice400.TypeID))
+                                         else if (BaseObject.IsSubclassOf(device.Identity.TypeID, ObjectType.F390CommDevice))
                                          {//如果是F390门控则还要传送读卡器数据
                                              F390CommDevice f390Device = device as F390CommDevice;
                                              f390Device.UseReadCardMachine = this.UseReadCardMachine;
@@ -572,8 +572,8 @@ namespace Selnetix.YKT.Windows
                                     || device.Gateway != Gateway)
                                 {//如果IP地址改变，则IP段改变，单机软件需要重新关闭打开才可以，所以需要提示
                                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1111)
-                                        , MessageBoxButtons.YesNo
-                                        , MessageBoxType.Wariming
+                                        , MessageBoxButtons.YesNO
+                                        , MessageBoxType.Warning
                                         , (dialogResult) =>
                                          {
                                              // The update goes ahead only on Yes. If the new IP
@@ -585,7 +585,7 @@ namespace Selnetix.YKT.Windows
                                                  if (NetHelper.Ping(this.IP))
                                                  {//如果IP可以ping通，则再确认是否继续修改
                                                      MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1112), this.IP)
-                                                         , MessageBoxButtons.YesNo
+                                                         , MessageBoxButtons.YesNO
                                                          , (dialogResult2) =>
                                                          {
                                                              if (dialogResult2 == DialogResultEx.Yes)
@@ -628,7 +628,7 @@ namespace Selnetix.YKT.Windows
         {
             if (this.ModifyObject != null)
             {
-                if (this.ModifyObject.ObjectType.IsSubclassOf(YKTDevice.YKTDevice411.TypeID))
+                if (BaseObject.IsSubclassOf(this.ModifyObject.ObjectType, ObjectType.BHCommDevice))
                 {
                     var device = this.ModifyObject as MJNetDevice;
                     // This reads the live network settings from the device at its stored IP, not
@@ -762,7 +762,7 @@ namespace Selnetix.YKT.Windows
                 }
             }
 
-            if (this.CurrentDevType.IsSubclassOf(YKTDevice.YKTDevice400.TypeID))
+            if (BaseObject.IsSubclassOf(this.CurrentDevType, ObjectType.F390CommDevice))
             {//如果是F390门控器，则需要填写机号
                 if (string.IsNullOrWhiteSpace(this.SerialNumber))
                 {

@@ -112,7 +112,7 @@ namespace Selnetix.YKT.Windows
             this.FocusNode = focusNode;
             // Fields are pre-filled only when editing a node that carries an object. In add mode
             // they keep their defaults: COM 1, Address 1, empty strings.
-            if (this.BusinessType == BusinessType.Edit && focusNode.ObjectInfo != null)//修改
+            if (this.BusinessType == BusinessType.Modify && focusNode.ObjectInfo != null)//修改
             {
                 ModifyObject = focusNode.ObjectInfo;
                 // Assumes the node's object is an MJSerialPortDevice; any other type gives null
@@ -144,7 +144,7 @@ namespace Selnetix.YKT.Windows
                     MJSerialPortDevice newDevice;
                     switch (this.BusinessType)
                     {
-                        case BusinessType.Edit:
+                        case BusinessType.Modify:
                             // The fields are written onto the tree object itself before the
                             // command runs. If the command fails, those changes are not rolled
                             // back.

@@ -198,7 +198,7 @@ namespace Selnetix.YKT.Windows
         }
 
         public static readonly DependencyProperty SelectedQuestionProperty =
-            DependencyProperty.Register("SelectedQuestion", typeof(PwdQuestion), typeof(EditOperatorDialog), new PropertyMetadata(PwdQuestion.Null));
+            DependencyProperty.Register("SelectedQuestion", typeof(PwdQuestion), typeof(EditOperatorDialog), new PropertyMetadata(PwdQuestion.Unknown));
 
         public string Answer
         {
@@ -305,7 +305,7 @@ namespace Selnetix.YKT.Windows
                         newObject.Question = this.SelectedQuestion;
                         // With no security question chosen, any typed answer is dropped, so a
                         // stale answer is never stored.
-                        newObject.PwdAnswer = this.SelectedQuestion == PwdQuestion.Null ? string.Empty : this.Answer;
+                        newObject.PwdAnswer = this.SelectedQuestion == PwdQuestion.Unknown ? string.Empty : this.Answer;
                         YKTCmdHelper.Cmd0x0010((messageBag) =>
                         {
                             this.BtnOK.IsEnabled = true;
@@ -342,7 +342,7 @@ namespace Selnetix.YKT.Windows
                         ModifyObject.Question = this.SelectedQuestion;
                         // This follows the same rule as Add: clearing the question also clears the
                         // stored answer.
-                        ModifyObject.PwdAnswer = this.SelectedQuestion == PwdQuestion.Null ? string.Empty : this.Answer;
+                        ModifyObject.PwdAnswer = this.SelectedQuestion == PwdQuestion.Unknown ? string.Empty : this.Answer;
 
                         YKTCmdHelper.Cmd0x0012((newObject, resultCode) =>
                         {

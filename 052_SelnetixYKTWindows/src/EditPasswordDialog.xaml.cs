@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using Selnetix.CustomControl;
-using Selnetix.Comm.Config;
 using System.Windows;
 using Selnetix.DataStructure;
 using Selnetix.YKT.Comm;
@@ -76,7 +75,7 @@ namespace Selnetix.YKT.Windows
                 return;
             }
 
-            Operator updateOperator = this.CurrentOperator.Clone<Operator>();
+            Operator updateOperator = BaseObject.Clone<Operator>(this.CurrentOperator);
             updateOperator.Password = EncryptDecryptHelper.Encrypt(this.Pwd);
             YKTCmdHelper.Cmd0x0005((newObject, resultCode) =>
             {

@@ -16,7 +16,7 @@ using Selnetix.Comm.Helper;
 using Selnetix.Comm;
 using System.Collections.ObjectModel;
 using System.Windows.Controls.Primitives;
-using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.Config;
 using Selnetix.IDCard;
 using System.ComponentModel;
@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Windows
             Loaded -= EditPersonnelDialog_Loaded;
             Init();
 
-            if (BusinessType == BusinessType.New)
+            if (BusinessType == BusinessType.Add)
             {
                 // Authorization groups are loaded only for a new person. In Modify, the group list
                 // stays empty.
@@ -280,7 +280,7 @@ namespace Selnetix.YKT.Windows
             set { SetValue(SelectedNationProperty, value); }
         }
         public static readonly DependencyProperty SelectedNationProperty =
-            DependencyProperty.Register("SelectedNation", typeof(NationType), typeof(EditPersonnelDialog), new PropertyMetadata(NationType.Han));
+            DependencyProperty.Register("SelectedNation", typeof(NationType), typeof(EditPersonnelDialog), new PropertyMetadata(NationType.Key1));
 
         /// <summary>
         /// 选中的出生日期
@@ -312,7 +312,7 @@ namespace Selnetix.YKT.Windows
             set { SetValue(SelectedPoliticalStatusProperty, value); }
         }
         public static readonly DependencyProperty SelectedPoliticalStatusProperty =
-            DependencyProperty.Register("SelectedPoliticalStatus", typeof(PoliticalStatusType), typeof(EditPersonnelDialog), new PropertyMetadata(PoliticalStatusType.MassMember));
+            DependencyProperty.Register("SelectedPoliticalStatus", typeof(PoliticalStatusType), typeof(EditPersonnelDialog), new PropertyMetadata(PoliticalStatusType.TheMasses));
 
 
         /// <summary>
@@ -377,7 +377,7 @@ namespace Selnetix.YKT.Windows
             set { SetValue(SelectedEducationProperty, value); }
         }
         public static readonly DependencyProperty SelectedEducationProperty =
-            DependencyProperty.Register("SelectedEducation", typeof(EducationType), typeof(EditPersonnelDialog), new PropertyMetadata(EducationType.Bachelor));
+            DependencyProperty.Register("SelectedEducation", typeof(EducationType), typeof(EditPersonnelDialog), new PropertyMetadata(EducationType.UndergraduateCourse));
 
         /// <summary>
         /// 所有学位数据源
@@ -398,7 +398,7 @@ namespace Selnetix.YKT.Windows
             set { SetValue(SelectedAcademicDegreeProperty, value); }
         }
         public static readonly DependencyProperty SelectedAcademicDegreeProperty =
-            DependencyProperty.Register("SelectedAcademicDegree", typeof(AcademicDegreeType), typeof(EditPersonnelDialog), new PropertyMetadata(AcademicDegreeType.UniversityUndergraduate));
+            DependencyProperty.Register("SelectedAcademicDegree", typeof(AcademicDegreeType), typeof(EditPersonnelDialog), new PropertyMetadata(AcademicDegreeType.Scholar));
 
         /// <summary>
         /// 毕业时间
@@ -743,7 +743,7 @@ namespace Selnetix.YKT.Windows
 
                 switch (LanguageConfig.Single.CurrentLanguage)
                 {
-                    case LanguageType.EN:
+                    case LanguageType.EN_US:
                         cmbNationality.DisplayMemberPath = "Value.EName";
                         break;
                     default:
@@ -820,7 +820,7 @@ namespace Selnetix.YKT.Windows
                 //获取所有人员节点对象
                 Dictionary<int, BaseViewNode> tmpPersonnelDic;
                 if (PersonnelTreeHelper.Single.AllNodeDic != null
-                    && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.Personnel_Job, out tmpPersonnelDic))
+                    && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.Personnel, out tmpPersonnelDic))
                 {
                     //获取人员编号
                     int tmpInt = 0;
@@ -877,7 +877,7 @@ namespace Selnetix.YKT.Windows
                 {
                     switch (BusinessType)
                     {
-                        case BusinessType.New:
+                        case BusinessType.Add:
                             Personnel tmpPersonnel = CreateOrModifyPersonnel(null);
                             // The OK button is re-enabled as soon as the save reply arrives,
                             // before cards are processed. It is disabled again only by a new
@@ -915,7 +915,7 @@ namespace Selnetix.YKT.Windows
                                                         // still called so the loop continues.
                                                         if (ulong.TryParse(item.CardNo, out tmpCardInt))
                                                         {
-                                                            Card newCardInfo = BaseObject.Create(ObjectType.Card_Man) as Card;
+                                                            Card newCardInfo = BaseObject.Create(ObjectType.Card) as Card;
                                                             newCardInfo.Name = tmpCardInt.ToString();
                                                             newCardInfo.CardNo = tmpCardInt.ToString();
                                                             newCardInfo.CardType = 1;
@@ -1009,7 +1009,7 @@ namespace Selnetix.YKT.Windows
                                                         }
                                                         else
                                                         {
-                                                            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2777), MessageBoxButtons.YesNo, (dialogResult) =>
+                                                            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2777), MessageBoxButtons.YesNO, (dialogResult) =>
                                                                 {
                                                                     if (dialogResult == DialogResultEx.Yes)
                                                                     {
@@ -1025,7 +1025,7 @@ namespace Selnetix.YKT.Windows
                                                     }
                                                     else
                                                     {
-                                                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2777), MessageBoxButtons.YesNo, (dialogResult) =>
+                                                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2777), MessageBoxButtons.YesNO, (dialogResult) =>
                                                             {
                                                                 if (dialogResult == DialogResultEx.Yes)
                                                                 {
@@ -1041,7 +1041,7 @@ namespace Selnetix.YKT.Windows
                                         }
                                         else
                                         {                  
-                                            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2777), MessageBoxButtons.YesNo, (dialogResult) =>
+                                            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2777), MessageBoxButtons.YesNO, (dialogResult) =>
                                                 {
                                                     if (dialogResult == DialogResultEx.Yes)
                                                     {
@@ -1122,7 +1122,7 @@ namespace Selnetix.YKT.Windows
                                                                     //3.添加到数据库
                                                                     if (tmpGetCard == null)
                                                                     {
-                                                                        Card newCardInfo = BaseObject.Create(ObjectType.Card_Man) as Card;
+                                                                        Card newCardInfo = BaseObject.Create(ObjectType.Card) as Card;
                                                                         ulong tmpCardInt;
                                                                         if (ulong.TryParse(item.CardNo, out tmpCardInt))
                                                                         {
@@ -1301,7 +1301,7 @@ namespace Selnetix.YKT.Windows
                                 }
                             }
                             break;
-                        case BusinessType.See:
+                        case BusinessType.View:
                         default:
                             break;
                     }
@@ -1698,7 +1698,7 @@ namespace Selnetix.YKT.Windows
                         PersonnelName = tmpIDCard.Name;
                         // The card's sex text is compared with the localised "man" text. Any other
                         // value becomes Women.
-                        SelectedSex = LanguageManager.GetString(SexType.Man) == tmpIDCard.Sex ? SexType.Man : SexType.Women;
+                        SelectedSex = LanguageManager.GetString(SexType.Man) == tmpIDCard.Sex ? SexType.Man : SexType.Woman;
 
                         foreach (var item in NationList)
                         {
@@ -1779,7 +1779,7 @@ namespace Selnetix.YKT.Windows
             }
             else
             {
-                tmpPersonnel = BaseObject.Create(ObjectType.Personnel_Job) as Personnel;
+                tmpPersonnel = BaseObject.Create(ObjectType.Personnel) as Personnel;
             }
 
             // FingerData is cleared before being refilled, so fingers removed in the dialog do not

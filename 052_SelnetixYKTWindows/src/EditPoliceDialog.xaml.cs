@@ -19,7 +19,7 @@ namespace Selnetix.YKT.Windows
 
             // In Edit mode the fields are prefilled from the node's object; if ObjectInfo is null,
             // ModifyObject stays null and OK in Edit mode would throw.
-            if (BusinessType == BusinessType.Edit && focusNode.ObjectInfo != null)
+            if (BusinessType == BusinessType.Modify && focusNode.ObjectInfo != null)
             {
                 ModifyObject = focusNode.ObjectInfo;
                 GroupName = ModifyObject.Name;
@@ -72,7 +72,7 @@ namespace Selnetix.YKT.Windows
                     case BusinessType.Add:
                         // The new PoliceStation is sent together with FocusNode.Identity, so it is
                         // created under the focused node.
-                        var newObject = BaseObject.Create(ObjectType.PoliceStation);
+                        var newObject = BaseObject.Create(ObjectType.Police);
                         newObject.Name = GroupName;
                         newObject.Remark = Remark;
                         CloudCmdHelper.Cmd0x5003((CloudMessageBag messageBag) =>
@@ -88,7 +88,7 @@ namespace Selnetix.YKT.Windows
                             Close();
                         }, new object[] { newObject, FocusNode.Identity });
                         break;
-                    case BusinessType.Edit:
+                    case BusinessType.Modify:
                         //修改时，注意是否有改动
                         if (ModifyObject.Name == GroupName && ModifyObject.Remark == Remark)
                             return;

@@ -276,8 +276,8 @@ namespace Selnetix.YKT.Windows
                 PerTreeNodeList = new ObservableCollection<NormalViewNode>(new List<NormalViewNode>() { perRootNode });
 
                 // Multi-select lets several areas or departments be checked at once.
-                devRootNode.Mode = SelectedMode.MultiSelect;
-                perRootNode.Mode = SelectedMode.MultiSelect;
+                devRootNode.Mode = SelectedMode.Multi;
+                perRootNode.Mode = SelectedMode.Multi;
 
                 // Remove before adding so each node carries the handler exactly once, even when it
                 // was subscribed before.
@@ -378,7 +378,7 @@ namespace Selnetix.YKT.Windows
 
                 if (!IsModify)
                 {
-                    PrivilegeObject newPrivilege = BaseObject.Create(ObjectType.Privilege) as PrivilegeObject;
+                    PrivilegeObject newPrivilege = BaseObject.Create(ObjectType.PrivilegeObject) as PrivilegeObject;
                     newPrivilege.Name = dialog.PrivilegeName;
                     newPrivilege.Remark = dialog.Remark;
                     newPrivilege.PrivilegeDic = dialog.PrivilegeDic;
@@ -428,7 +428,7 @@ namespace Selnetix.YKT.Windows
                                     });
                                 }
 
-                            }, newPrivilege, new IdentityGUID(ObjectType.PrivilegeServer, 1, 0));
+                            }, newPrivilege, new IdentityGUID(ObjectType.BaseAuthority, 1, 0));
                         }
                         else
                         {

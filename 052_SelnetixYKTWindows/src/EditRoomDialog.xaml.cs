@@ -28,7 +28,7 @@ namespace Selnetix.YKT.Windows
 
             // Edit mode with no object on the node leaves ModifyObject null, and pressing OK in
             // that state would fail when the names are compared.
-            if (this.BusinessType == BusinessType.EditExist && focusNode.ObjectInfo != null)
+            if (this.BusinessType == BusinessType.Modify && focusNode.ObjectInfo != null)
             {
                 // This is the node's own object, not a copy, so the edit branch changes it in
                 // place before the server answers.
@@ -96,7 +96,7 @@ namespace Selnetix.YKT.Windows
             
             switch (this.BusinessType)
             {
-                case BusinessType.Create:
+                case BusinessType.Add:
                     {
                         BaseObject newObject = BaseObject.Create(ObjectType.Room);
                         newObject.Name = this.RoomName;
@@ -121,7 +121,7 @@ namespace Selnetix.YKT.Windows
                             );
                     }
                     break;
-                case BusinessType.EditExist:
+                case BusinessType.Modify:
                     {
                         // Nothing is sent when neither field changed, and OK is simply enabled
                         // again.

@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Windows
             InitializeComponent();
 
             base.BusinessType = type;
-            if (BusinessType == BusinessType.EditInfo)
+            if (BusinessType == BusinessType.Modify)
             {
                 // Edit mode requires a non-null typeEx; the optional default of null would throw
                 // on the next line.
@@ -110,7 +110,7 @@ namespace Selnetix.YKT.Windows
             // open.
             switch (BusinessType)
             {
-                case BusinessType.AddNew:
+                case BusinessType.Add:
                     // AddNew sends a fresh TypeEx built from the name and selected type; the name
                     // is sent as typed, with no empty check here.
                     YKTCmdHelper.Cmd0x002A(new TypeEx { Name = TypeName, Type = SelectedType }, (ret) =>
@@ -127,7 +127,7 @@ namespace Selnetix.YKT.Windows
                         this.DialogResult = DialogResultEx.OK;
                     });
                     break;
-                case BusinessType.EditInfo:
+                case BusinessType.Modify:
                     // In edit mode the new name is written into the caller's TypeEx before the
                     // command runs, so it keeps that name even if the server reports an error.
                     CurrentTypeEx.Name = TypeName;

@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Windows
 
             // Only a modify with an attached object preloads the fields. Adding a camera keeps the
             // dependency-property defaults.
-            if (this.BusinessType == BusinessType.HandModify && focusNode.ObjectInfo != null)
+            if (this.BusinessType == BusinessType.Modify && focusNode.ObjectInfo != null)
             {
                 this.ModifyObject = focusNode.ObjectInfo;
                 var video = focusNode.ObjectInfo as Video;
@@ -120,20 +120,20 @@ namespace Selnetix.YKT.Windows
         /// values, so a new dialog starts consistent without the callback running.
         /// </summary>
         public static readonly DependencyProperty SelectedVideoBrandProperty =
-            DependencyProperty.Register("SelectedVideoBrand", typeof(VideoBrand), typeof(EditVideoDialog), new PropertyMetadata(VideoBrand.Melnonex, new PropertyChangedCallback((o, e) =>
+            DependencyProperty.Register("SelectedVideoBrand", typeof(VideoBrand), typeof(EditVideoDialog), new PropertyMetadata(VideoBrand.MELNONEX, new PropertyChangedCallback((o, e) =>
             {
                 var dialog = o as EditVideoDialog;
                 var brand = (VideoBrand)e.NewValue;
                 switch (brand)
                 {
-                    case VideoBrand.Melnonex:
+                    case VideoBrand.MELNONEX:
                         {
                             dialog.UserName = "admin";
                             dialog.Password = "admin";
                             dialog.Port = 37777;
                         }
                         break;
-                    case VideoBrand.Hikvision:
+                    case VideoBrand.HIK_VISON:
                         {
                             dialog.UserName = "admin";
                             dialog.Password = "123456admin";
@@ -159,7 +159,7 @@ namespace Selnetix.YKT.Windows
             set { SetValue(SelectedVideoDoorModeProperty, value); }
         }
         public static readonly DependencyProperty SelectedVideoDoorModeProperty =
-            DependencyProperty.Register("SelectedVideoDoorMode", typeof(VideoDoorMode), typeof(EditVideoDialog), new PropertyMetadata(VideoDoorMode.InMode));
+            DependencyProperty.Register("SelectedVideoDoorMode", typeof(VideoDoorMode), typeof(EditVideoDialog), new PropertyMetadata(VideoDoorMode.EnterTheDoor));
 
         public ObservableCollection<KeyValuePair<VideoChannl, string>> VideoChannlList
         {
@@ -277,7 +277,7 @@ namespace Selnetix.YKT.Windows
             {
                 switch (this.BusinessType)
                 {
-                    case BusinessType.HandAdd://新建
+                    case BusinessType.Add://新建
                         {
                             // OK stays disabled while the add request is pending, so a second
                             // click cannot send it twice. It is enabled again in the reply
@@ -285,7 +285,7 @@ namespace Selnetix.YKT.Windows
                             this.BtnOK.IsEnabled = false;
                             if (IsCheck())
                             {
-                                Video video = BaseObject.Create(ObjectType.Video_Compony) as Video;
+                                Video video = BaseObject.Create(ObjectType.Video) as Video;
                                 video.Name = VideoName;
                                 video.Brand = SelectedVideoBrand;
                                 video.Mode = SelectedVideoDoorMode;
@@ -322,7 +322,7 @@ namespace Selnetix.YKT.Windows
                             }
                         }
                         break;
-                    case BusinessType.HandModify://修改
+                    case BusinessType.Modify://修改
                         {
                             if (IsCheck())
                             {
@@ -404,7 +404,7 @@ namespace Selnetix.YKT.Windows
 
         private void btnAddPer_Click(object sender, RoutedEventArgs e)
         {
-            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.MultiSelected);
+            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
             // People are added only when the picker closes with OK and returns at least one node.
             dialog.ShowDialog((dialogResultArgs) =>
             {

@@ -7,9 +7,7 @@ using Selnetix.CustomControl;
 using Selnetix.DataBase;
 using Selnetix.DataStructure;
 using Selnetix.Language;
-using Selnetix.YKT.Windows.Control;
 using Selnetix.YKT.Windows.Helper;
-using Selnetix.YKT.Windows.Model;
 using Forms =  System.Windows.Forms;
 
 namespace Selnetix.YKT.Windows

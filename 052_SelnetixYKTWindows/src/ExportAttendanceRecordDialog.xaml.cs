@@ -602,7 +602,7 @@ SUM(SignCardNum) as SignCardNum
             {
                 using (MemoryStream ms = ExportDT(recordList, strHeaderText))
                 {
-                    using (FileStream fs = new FileStream(strFileName, FileMode.Create, FileAccess.Write))
+                    using (FileStream fs = new FileStream(strFileName, System.IO.FileMode.Create, FileAccess.Write))
                     {
                         // ExportDT returns the stream after its using block has disposed it.
                         // ToArray still works on a disposed MemoryStream, which is why the bytes
@@ -619,7 +619,7 @@ SUM(SignCardNum) as SignCardNum
                 {
                     strFileName = strFileName + "x";
                 }
-                using (FileStream fs = new FileStream(strFileName, FileMode.Create, FileAccess.Write))
+                using (FileStream fs = new FileStream(strFileName, System.IO.FileMode.Create, FileAccess.Write))
                 {
                     NPOIHelper.ExportDTI(dtSource, strHeaderText, fs);
                 }
@@ -677,45 +677,45 @@ SUM(SignCardNum) as SignCardNum
             string tmpDep = string.Empty;
             //标题行
             HSSFCellStyle headerStyle = (HSSFCellStyle)book.CreateCellStyle();
-            headerStyle.Alignment = HorizontalAlignment.Center;
-            headerStyle.VerticalAlignment = VerticalAlignment.Center;
+            headerStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headerStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
 
             HSSFCellStyle TitleStyle2 = (HSSFCellStyle)book.CreateCellStyle();
-            TitleStyle2.Alignment = HorizontalAlignment.Left;
-            TitleStyle2.VerticalAlignment = VerticalAlignment.Center;
+            TitleStyle2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Left;
+            TitleStyle2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             HSSFFont boldFont = (HSSFFont)book.CreateFont();
             boldFont.FontHeightInPoints = 15;
             boldFont.Boldweight = 700;
             TitleStyle2.SetFont(boldFont);
 
             HSSFCellStyle TitleStyle3 = (HSSFCellStyle)book.CreateCellStyle();
-            TitleStyle3.Alignment = HorizontalAlignment.Left;
-            TitleStyle3.VerticalAlignment = VerticalAlignment.Center;
+            TitleStyle3.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Left;
+            TitleStyle3.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             HSSFFont boldFont2 = (HSSFFont)book.CreateFont();
             boldFont2.FontHeightInPoints = 15;
             boldFont2.Boldweight = 700;
             TitleStyle3.SetFont(boldFont2);
 
             HSSFCellStyle TitleHeaderStyle = (HSSFCellStyle)book.CreateCellStyle();
-            TitleHeaderStyle.Alignment = HorizontalAlignment.Center;
-            TitleHeaderStyle.VerticalAlignment = VerticalAlignment.Center;
+            TitleHeaderStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            TitleHeaderStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             HSSFFont boldFont1 = (HSSFFont)book.CreateFont();
             boldFont1.FontHeightInPoints = 12;
             boldFont1.Boldweight = 700;
             TitleHeaderStyle.SetFont(boldFont1);
 
             HSSFCellStyle TitleHeaderFFStyle = (HSSFCellStyle)book.CreateCellStyle();
-            TitleHeaderFFStyle.Alignment = HorizontalAlignment.Center;
-            TitleHeaderFFStyle.VerticalAlignment = VerticalAlignment.Center;
+            TitleHeaderFFStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            TitleHeaderFFStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             TitleHeaderFFStyle.WrapText = true;
 
             HSSFCellStyle headStyleFF = (HSSFCellStyle)book.CreateCellStyle();
-            headStyleFF.Alignment = HorizontalAlignment.Center;
-            headStyleFF.VerticalAlignment = VerticalAlignment.Center;
+            headStyleFF.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyleFF.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
 
             HSSFCellStyle headStyleFF2 = (HSSFCellStyle)book.CreateCellStyle();
-            headStyleFF2.Alignment = HorizontalAlignment.Center;
-            headStyleFF2.VerticalAlignment = VerticalAlignment.Center;
+            headStyleFF2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyleFF2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             headStyleFF2.WrapText = true;
             // Weekend date headers use palette index 40 as a solid fill, which tells them apart
             // from weekday columns.
@@ -731,8 +731,8 @@ SUM(SignCardNum) as SignCardNum
             // Every listed key must exist in ColorDic, or the indexer throws.
             var tmpColorObj = AttendanceColorConfig.Single.ColorDic[0].Color.Color;
             HSSFCellStyle headStyle_1 = (HSSFCellStyle)book.CreateCellStyle();
-            headStyle_1.Alignment = HorizontalAlignment.Center;
-            headStyle_1.VerticalAlignment = VerticalAlignment.Center;
+            headStyle_1.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyle_1.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             headStyle_1.FillForegroundColor = GetXLColor(book, 0, System.Drawing.Color.FromArgb((int)tmpColorObj.R, tmpColorObj.G, tmpColorObj.B));
             headStyle_1.FillPattern = FillPattern.SolidForeground;
             headStyle_1.BorderBottom = BorderStyle.Thin;
@@ -742,8 +742,8 @@ SUM(SignCardNum) as SignCardNum
 
             tmpColorObj = AttendanceColorConfig.Single.ColorDic[1].Color.Color;
             HSSFCellStyle headStyle_12 = (HSSFCellStyle)book.CreateCellStyle();
-            headStyle_12.Alignment = HorizontalAlignment.Center;
-            headStyle_12.VerticalAlignment = VerticalAlignment.Center;
+            headStyle_12.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyle_12.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             headStyle_12.FillForegroundColor = GetXLColor(book, 1, System.Drawing.Color.FromArgb((int)tmpColorObj.R, tmpColorObj.G, tmpColorObj.B));
             headStyle_12.FillPattern = FillPattern.SolidForeground;
             headStyle_12.BorderBottom = BorderStyle.Thin;
@@ -753,8 +753,8 @@ SUM(SignCardNum) as SignCardNum
 
             tmpColorObj = AttendanceColorConfig.Single.ColorDic[2].Color.Color;
             HSSFCellStyle headStyle_2 = (HSSFCellStyle)book.CreateCellStyle();
-            headStyle_2.Alignment = HorizontalAlignment.Center;
-            headStyle_2.VerticalAlignment = VerticalAlignment.Center;
+            headStyle_2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyle_2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             headStyle_2.FillForegroundColor = GetXLColor(book, 2, System.Drawing.Color.FromArgb((int)tmpColorObj.R, tmpColorObj.G, tmpColorObj.B));
             headStyle_2.FillPattern = FillPattern.SolidForeground;
             headStyle_2.BorderBottom = BorderStyle.Thin;
@@ -764,8 +764,8 @@ SUM(SignCardNum) as SignCardNum
 
             tmpColorObj = AttendanceColorConfig.Single.ColorDic[4].Color.Color;
             HSSFCellStyle headStyle_3 = (HSSFCellStyle)book.CreateCellStyle();
-            headStyle_3.Alignment = HorizontalAlignment.Center;
-            headStyle_3.VerticalAlignment = VerticalAlignment.Center;
+            headStyle_3.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyle_3.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             headStyle_3.FillForegroundColor = GetXLColor(book, 3, System.Drawing.Color.FromArgb((int)tmpColorObj.R, tmpColorObj.G, tmpColorObj.B));
             headStyle_3.FillPattern = FillPattern.SolidForeground;
             headStyle_3.BorderBottom = BorderStyle.Thin;
@@ -775,8 +775,8 @@ SUM(SignCardNum) as SignCardNum
 
             tmpColorObj = AttendanceColorConfig.Single.ColorDic[8].Color.Color;
             HSSFCellStyle headStyle_4 = (HSSFCellStyle)book.CreateCellStyle();
-            headStyle_4.Alignment = HorizontalAlignment.Center;
-            headStyle_4.VerticalAlignment = VerticalAlignment.Center;
+            headStyle_4.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyle_4.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             headStyle_4.FillForegroundColor = GetXLColor(book, 4, System.Drawing.Color.FromArgb((int)tmpColorObj.R, tmpColorObj.G, tmpColorObj.B));
             headStyle_4.FillPattern = FillPattern.SolidForeground;
             headStyle_4.BorderBottom = BorderStyle.Thin;
@@ -786,8 +786,8 @@ SUM(SignCardNum) as SignCardNum
 
             tmpColorObj = AttendanceColorConfig.Single.ColorDic[16].Color.Color;
             HSSFCellStyle headStyle_5 = (HSSFCellStyle)book.CreateCellStyle();
-            headStyle_5.Alignment = HorizontalAlignment.Center;
-            headStyle_5.VerticalAlignment = VerticalAlignment.Center;
+            headStyle_5.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyle_5.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             headStyle_5.FillForegroundColor = GetXLColor(book, 5, System.Drawing.Color.FromArgb((int)tmpColorObj.R, tmpColorObj.G, tmpColorObj.B));
             headStyle_5.FillPattern = FillPattern.SolidForeground;
             headStyle_5.BorderBottom = BorderStyle.Thin;
@@ -797,8 +797,8 @@ SUM(SignCardNum) as SignCardNum
 
             tmpColorObj = AttendanceColorConfig.Single.ColorDic[32].Color.Color;
             HSSFCellStyle headStyle_6 = (HSSFCellStyle)book.CreateCellStyle();
-            headStyle_6.Alignment = HorizontalAlignment.Center;
-            headStyle_6.VerticalAlignment = VerticalAlignment.Center;
+            headStyle_6.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyle_6.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             headStyle_6.FillForegroundColor = GetXLColor(book, 6, System.Drawing.Color.FromArgb((int)tmpColorObj.R, tmpColorObj.G, tmpColorObj.B));
             headStyle_6.FillPattern = FillPattern.SolidForeground;
             headStyle_6.BorderBottom = BorderStyle.Thin;
@@ -808,8 +808,8 @@ SUM(SignCardNum) as SignCardNum
 
             tmpColorObj = AttendanceColorConfig.Single.ColorDic[64].Color.Color;
             HSSFCellStyle headStyle_7 = (HSSFCellStyle)book.CreateCellStyle();
-            headStyle_7.Alignment = HorizontalAlignment.Center;
-            headStyle_7.VerticalAlignment = VerticalAlignment.Center;
+            headStyle_7.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyle_7.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             headStyle_7.FillForegroundColor = GetXLColor(book, 7, System.Drawing.Color.FromArgb((int)tmpColorObj.R, tmpColorObj.G, tmpColorObj.B));
             headStyle_7.FillPattern = FillPattern.SolidForeground;
             headStyle_7.BorderBottom = BorderStyle.Thin;
@@ -819,8 +819,8 @@ SUM(SignCardNum) as SignCardNum
 
             tmpColorObj = AttendanceColorConfig.Single.ColorDic[128].Color.Color;
             HSSFCellStyle headStyle_8 = (HSSFCellStyle)book.CreateCellStyle();
-            headStyle_8.Alignment = HorizontalAlignment.Center;
-            headStyle_8.VerticalAlignment = VerticalAlignment.Center;
+            headStyle_8.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyle_8.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             headStyle_8.FillForegroundColor = GetXLColor(book, 8, System.Drawing.Color.FromArgb((int)tmpColorObj.R, tmpColorObj.G, tmpColorObj.B));
             headStyle_8.FillPattern = FillPattern.SolidForeground;
             headStyle_8.BorderBottom = BorderStyle.Thin;
@@ -830,8 +830,8 @@ SUM(SignCardNum) as SignCardNum
 
             tmpColorObj = AttendanceColorConfig.Single.ColorDic[256].Color.Color;
             HSSFCellStyle headStyle_9 = (HSSFCellStyle)book.CreateCellStyle();
-            headStyle_9.Alignment = HorizontalAlignment.Center;
-            headStyle_9.VerticalAlignment = VerticalAlignment.Center;
+            headStyle_9.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyle_9.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             headStyle_9.FillForegroundColor = GetXLColor(book, 9, System.Drawing.Color.FromArgb((int)tmpColorObj.R, tmpColorObj.G, tmpColorObj.B));
             headStyle_9.FillPattern = FillPattern.SolidForeground;
             headStyle_9.BorderBottom = BorderStyle.Thin;
@@ -842,8 +842,8 @@ SUM(SignCardNum) as SignCardNum
 
             tmpColorObj = AttendanceColorConfig.Single.ColorDic[512].Color.Color;
             HSSFCellStyle headStyle_10 = (HSSFCellStyle)book.CreateCellStyle();
-            headStyle_10.Alignment = HorizontalAlignment.Center;
-            headStyle_10.VerticalAlignment = VerticalAlignment.Center;
+            headStyle_10.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyle_10.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             headStyle_10.FillForegroundColor = GetXLColor(book, 10, System.Drawing.Color.FromArgb((int)tmpColorObj.R, tmpColorObj.G, tmpColorObj.B));
             headStyle_10.FillPattern = FillPattern.SolidForeground;
             headStyle_10.BorderBottom = BorderStyle.Thin;
@@ -853,8 +853,8 @@ SUM(SignCardNum) as SignCardNum
 
             tmpColorObj = AttendanceColorConfig.Single.ColorDic[1024].Color.Color;
             HSSFCellStyle headStyle_11 = (HSSFCellStyle)book.CreateCellStyle();
-            headStyle_11.Alignment = HorizontalAlignment.Center;
-            headStyle_11.VerticalAlignment = VerticalAlignment.Center;
+            headStyle_11.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headStyle_11.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             headStyle_11.FillForegroundColor = GetXLColor(book, 11, System.Drawing.Color.FromArgb((int)tmpColorObj.R, tmpColorObj.G, tmpColorObj.B));
             headStyle_11.FillPattern = FillPattern.SolidForeground;
             headStyle_11.BorderBottom = BorderStyle.Thin;
@@ -879,8 +879,8 @@ SUM(SignCardNum) as SignCardNum
 
             //附注说明样式
             HSSFCellStyle remarkStyle = (HSSFCellStyle)book.CreateCellStyle();
-            remarkStyle.Alignment = HorizontalAlignment.Left;
-            remarkStyle.VerticalAlignment = VerticalAlignment.Center;
+            remarkStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Left;
+            remarkStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             HSSFFont remarkFont = (HSSFFont)book.CreateFont();
             remarkFont.FontHeightInPoints = 12;
             remarkFont.Boldweight = 700;
@@ -910,7 +910,7 @@ SUM(SignCardNum) as SignCardNum
                         polkadotRow.GetCell(0).CellStyle = headerStyle;
                         // Region arguments are (row from, column from, row to, column to). The
                         // title spans columns 0 to 50 whatever the real width is.
-                        sheet.AddMergedRegion(new Region(0, 0, 0, 50));
+                        sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 50));
                     }
 
                     if (!string.IsNullOrWhiteSpace(strHeaderText))
@@ -919,7 +919,7 @@ SUM(SignCardNum) as SignCardNum
                         TimespanRow.HeightInPoints = 25;
                         TimespanRow.CreateCell(0).SetCellValue(string.Format("{2}{0} - {1}", beginTime.ToString("yyyy-MM-dd"), endTime.ToString("yyyy-MM-dd"), LanguageManager.GetString(CommKey.Comm_Key2900)));//日期区间:
                         TimespanRow.GetCell(0).CellStyle = TitleStyle2;
-                        sheet.AddMergedRegion(new Region(1, 0, 1, 50));
+                        sheet.AddMergedRegion(new CellRangeAddress(1, 1, 0, 50));
                     }
                     if (!string.IsNullOrWhiteSpace(strHeaderText))
                     {
@@ -927,7 +927,7 @@ SUM(SignCardNum) as SignCardNum
                         dateRow.HeightInPoints = 25;
                         dateRow.CreateCell(0).SetCellValue(string.Format("{0}{1} {2}", LanguageManager.GetString(CommKey.Comm_Key2901), totalCount, LanguageManager.GetString(CommKey.Comm_Key894)));//应出勤:
                         dateRow.GetCell(0).CellStyle = TitleStyle3;
-                        sheet.AddMergedRegion(new Region(2, 0, 2, 50));
+                        sheet.AddMergedRegion(new CellRangeAddress(2, 2, 0, 50));
                     }
                     HSSFRow dataRow4 = (HSSFRow)sheet.CreateRow(3);//第一行
                     HSSFRow dataRow5 = (HSSFRow)sheet.CreateRow(3);
@@ -941,35 +941,35 @@ SUM(SignCardNum) as SignCardNum
                     sheet.SetColumnWidth(0, 256 * 8);
                     // The fixed left columns (sequence, department, code, name, punch caption) are
                     // merged down across the three header rows 3 to 5.
-                    sheet.AddMergedRegion(new Region(3, 0, 5, 0));
+                    sheet.AddMergedRegion(new CellRangeAddress(3, 5, 0, 0));
 
                     dataRow4.CreateCell(1).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key88));
                     dataRow4.GetCell(1).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(1, 256 * 15);
-                    sheet.AddMergedRegion(new Region(3, 1, 5, 1));
+                    sheet.AddMergedRegion(new CellRangeAddress(3, 5, 1, 1));
 
                     dataRow4.CreateCell(2).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key1791));
                     dataRow4.GetCell(2).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(2, 256 * 13);
-                    sheet.AddMergedRegion(new Region(3, 2, 5, 2));
+                    sheet.AddMergedRegion(new CellRangeAddress(3, 5, 2, 2));
 
                     dataRow4.CreateCell(3).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key66));
                     dataRow4.GetCell(3).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(3, 256 * 13);
-                    sheet.AddMergedRegion(new Region(3, 3, 5, 3));
+                    sheet.AddMergedRegion(new CellRangeAddress(3, 5, 3, 3));
 
                     dataRow4.CreateCell(4).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key1061));
                     dataRow4.GetCell(4).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(4, 256 * 8);
-                    sheet.AddMergedRegion(new Region(3, 4, 5, 4));
+                    sheet.AddMergedRegion(new CellRangeAddress(3, 5, 4, 4));
                     // This merges the top header row across all day columns, from column 5
                     // (colIndex is 1 here) to dayInterval + 4.
-                    sheet.AddMergedRegion(new Region(3, colIndex + 4, 3, dayInterval + 4));
+                    sheet.AddMergedRegion(new CellRangeAddress(3, 3, colIndex + 4, dayInterval + 4));
 
                     dataRow6.CreateCell(5).SetCellValue(string.Format("{0}-{1}", beginTime.Year, beginTime.Month));//日期
                     dataRow6.GetCell(5).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(5, 256 * 10);
-                    sheet.AddMergedRegion(new Region(4, 5, 4, dayInterval + 4));
+                    sheet.AddMergedRegion(new CellRangeAddress(4, 4, 5, dayInterval + 4));
 
 
                     //日期行
@@ -998,99 +998,99 @@ SUM(SignCardNum) as SignCardNum
                     dataRow5.CreateCell(5 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2909));
                     dataRow5.GetCell(5 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(5 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(3, 5 + dayInterval, 3, 5 + dayInterval + 14));
+                    sheet.AddMergedRegion(new CellRangeAddress(3, 3, 5 + dayInterval, 5 + dayInterval + 14));
 
                     dataRow7.CreateCell(5 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2910));
                     dataRow7.GetCell(5 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(5 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(4, 5 + dayInterval, 4, 5 + dayInterval + 14));
+                    sheet.AddMergedRegion(new CellRangeAddress(4, 4, 5 + dayInterval, 5 + dayInterval + 14));
 
                     dataRow9.CreateCell(5 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2911));
                     dataRow9.GetCell(5 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(5 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 5 + dayInterval, 5, 5 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 5 + dayInterval, 5 + dayInterval));
 
                     dataRow9.CreateCell(6 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2912));
                     dataRow9.GetCell(6 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(6 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 6 + dayInterval, 5, 6 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 6 + dayInterval, 6 + dayInterval));
 
 
                     dataRow9.CreateCell(7 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2913));
                     dataRow9.GetCell(7 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(7 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 7 + dayInterval, 5, 7 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 7 + dayInterval, 7 + dayInterval));
 
 
                     dataRow9.CreateCell(8 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2914));
                     dataRow9.GetCell(8 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(8 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 8 + dayInterval, 5, 8 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 8 + dayInterval, 8 + dayInterval));
 
 
                     dataRow9.CreateCell(9 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2915));
                     dataRow9.GetCell(9 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(9 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 9 + dayInterval, 5, 9 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 9 + dayInterval, 9 + dayInterval));
 
 
                     dataRow9.CreateCell(10 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2916));
                     dataRow9.GetCell(10 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(10 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 10 + dayInterval, 5, 10 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 10 + dayInterval, 10 + dayInterval));
 
 
                     dataRow9.CreateCell(11 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2917));
                     dataRow9.GetCell(11 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(11 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 11 + dayInterval, 5, 11 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 11 + dayInterval, 11 + dayInterval));
 
 
                     dataRow9.CreateCell(12 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2918));
                     dataRow9.GetCell(12 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(12 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 12 + dayInterval, 5, 12 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 12 + dayInterval, 12 + dayInterval));
 
 
                     dataRow9.CreateCell(13 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2919));
                     dataRow9.GetCell(13 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(13 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 13 + dayInterval, 5, 13 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 13 + dayInterval, 13 + dayInterval));
 
 
                     dataRow9.CreateCell(14 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2920));
                     dataRow9.GetCell(14 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(14 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 14 + dayInterval, 5, 14 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 14 + dayInterval, 14 + dayInterval));
 
 
                     dataRow9.CreateCell(15 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2921));
                     dataRow9.GetCell(15 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(15 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 15 + dayInterval, 5, 15 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 15 + dayInterval, 15 + dayInterval));
 
 
                     dataRow9.CreateCell(16 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2922));
                     dataRow9.GetCell(16 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(16 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 16 + dayInterval, 5, 16 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 16 + dayInterval, 16 + dayInterval));
 
 
                     dataRow9.CreateCell(17 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2923));
                     dataRow9.GetCell(17 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(17 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 17 + dayInterval, 5, 17 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 17 + dayInterval, 17 + dayInterval));
 
 
                     dataRow9.CreateCell(18 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2924));
                     dataRow9.GetCell(18 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(18 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 18 + dayInterval, 5, 18 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 18 + dayInterval, 18 + dayInterval));
 
                     dataRow9.CreateCell(19 + dayInterval).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2925));
                     dataRow9.GetCell(19 + dayInterval).CellStyle = TitleHeaderStyle;
                     sheet.SetColumnWidth(19 + dayInterval, 256 * 10);
-                    sheet.AddMergedRegion(new Region(5, 19 + dayInterval, 5, 19 + dayInterval));
+                    sheet.AddMergedRegion(new CellRangeAddress(5, 5, 19 + dayInterval, 19 + dayInterval));
 
                     // Without a header text the title rows 0 to 2 are skipped, so data starts at
                     // row 1. With a header text, data starts at row 6, below rows 3 to 5 of column
@@ -1115,7 +1115,7 @@ SUM(SignCardNum) as SignCardNum
                 dataRow.GetCell(0).CellStyle = headStyleFF;
                 // The identity cells are merged down the whole person block, so they appear once
                 // beside all of that person's punch rows.
-                sheet.AddMergedRegion(new Region(rowIndex, 0, rowIndex + recordMaxCount - 1, 0));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, 0, 0));
 
                 if (tmpDep != record.Value[0].Department)
                 {
@@ -1123,21 +1123,21 @@ SUM(SignCardNum) as SignCardNum
                 }
                 dataRow.CreateCell(1).SetCellValue(record.Value[0].Department);
                 dataRow.GetCell(1).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, 1, rowIndex + recordMaxCount - 1, 1));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, 1, 1));
 
                 dataRow.CreateCell(2).SetCellValue(record.Value[0].CurrentPersonnel.PCode);
                 dataRow.GetCell(2).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, 2, rowIndex + recordMaxCount - 1, 2));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, 2, 2));
 
                 dataRow.CreateCell(3).SetCellValue(record.Value[0].CurrentPersonnel.Name);
                 dataRow.GetCell(3).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, 3, rowIndex + recordMaxCount - 1, 3));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, 3, 3));
 
                 // A single-shift layout (recordMaxCount == 2) labels the first punch row with the
                 // off-duty caption key. Multi-shift layouts label it with the on-duty caption.
                 dataRow.CreateCell(4).SetCellValue(recordMaxCount > 2 ? LanguageManager.GetString(CommKey.Comm_Key803) : LanguageManager.GetString(CommKey.Comm_Key2907));
                 dataRow.GetCell(4).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, 4, rowIndex, 4));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex, 4, 4));
                 for (int i = 1; i < recordMaxCount; i++)
                 {
                     string dateText = string.Empty;
@@ -1162,7 +1162,7 @@ SUM(SignCardNum) as SignCardNum
                     }
                     rowList[i - 1].CreateCell(4).SetCellValue(dateText);
                     rowList[i - 1].GetCell(4).CellStyle = headStyleFF;
-                    sheet.AddMergedRegion(new Region(rowIndex + i, 4, rowIndex + i, 4));
+                    sheet.AddMergedRegion(new CellRangeAddress(rowIndex + i, rowIndex + i, 4, 4));
                 }
 
 
@@ -1312,63 +1312,63 @@ SUM(SignCardNum) as SignCardNum
                 dataRow.CreateCell(dayInterval + 5).SetCellValue(tmpResult[0]);
                 dataRow.GetCell(dayInterval + 5).CellStyle = headStyleFF;
                 // Summary cells are also merged down the block, giving one total per person.
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 5, rowIndex + recordMaxCount - 1, dayInterval + 5));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 5, dayInterval + 5));
 
                 dataRow.CreateCell(dayInterval + 6).SetCellValue(tmpResult[1]);
                 dataRow.GetCell(dayInterval + 6).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 6, rowIndex + recordMaxCount - 1, dayInterval + 6));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 6, dayInterval + 6));
 
                 dataRow.CreateCell(dayInterval + 7).SetCellValue(tmpResult[16]);
                 dataRow.GetCell(dayInterval + 7).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 7, rowIndex + recordMaxCount - 1, dayInterval + 7));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 7, dayInterval + 7));
 
                 dataRow.CreateCell(dayInterval + 8).SetCellValue(tmpResult[17]);
                 dataRow.GetCell(dayInterval + 8).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 8, rowIndex + recordMaxCount - 1, dayInterval + 8));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 8, dayInterval + 8));
 
                 dataRow.CreateCell(dayInterval + 9).SetCellValue(tmpResult[2]);
                 dataRow.GetCell(dayInterval + 9).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 9, rowIndex + recordMaxCount - 1, dayInterval + 9));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 9, dayInterval + 9));
 
                 dataRow.CreateCell(dayInterval + 10).SetCellValue(tmpResult[18]);
                 dataRow.GetCell(dayInterval + 10).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 10, rowIndex + recordMaxCount - 1, dayInterval + 10));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 10, dayInterval + 10));
 
                 dataRow.CreateCell(dayInterval + 11).SetCellValue(tmpResult[3]);
                 dataRow.GetCell(dayInterval + 11).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 11, rowIndex + recordMaxCount - 1, dayInterval + 11));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 11, dayInterval + 11));
 
                 dataRow.CreateCell(dayInterval + 12).SetCellValue(tmpResult[4]);
                 dataRow.GetCell(dayInterval + 12).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 12, rowIndex + recordMaxCount - 1, dayInterval + 12));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 12, dayInterval + 12));
 
                 dataRow.CreateCell(dayInterval + 13).SetCellValue(tmpResult[5]);
                 dataRow.GetCell(dayInterval + 13).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 13, rowIndex + recordMaxCount - 1, dayInterval + 13));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 13, dayInterval + 13));
 
                 dataRow.CreateCell(dayInterval + 14).SetCellValue(tmpResult[6]);
                 dataRow.GetCell(dayInterval + 14).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 14, rowIndex + recordMaxCount - 1, dayInterval + 14));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 14, dayInterval + 14));
 
                 dataRow.CreateCell(dayInterval + 15).SetCellValue(tmpResult[7]);
                 dataRow.GetCell(dayInterval + 15).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 15, rowIndex + recordMaxCount - 1, dayInterval + 15));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 15, dayInterval + 15));
 
                 dataRow.CreateCell(dayInterval + 16).SetCellValue(tmpResult[8]);
                 dataRow.GetCell(dayInterval + 16).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 16, rowIndex + recordMaxCount - 1, dayInterval + 16));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 16, dayInterval + 16));
 
                 dataRow.CreateCell(dayInterval + 17).SetCellValue(tmpResult[9]);
                 dataRow.GetCell(dayInterval + 17).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 17, rowIndex + recordMaxCount - 1, dayInterval + 17));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 17, dayInterval + 17));
 
                 dataRow.CreateCell(dayInterval + 18).SetCellValue(tmpResult[10]);
                 dataRow.GetCell(dayInterval + 18).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 18, rowIndex + recordMaxCount - 1, dayInterval + 18));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 18, dayInterval + 18));
 
                 dataRow.CreateCell(dayInterval + 19).SetCellValue(tmpResult[11]);
                 dataRow.GetCell(dayInterval + 19).CellStyle = headStyleFF;
-                sheet.AddMergedRegion(new Region(rowIndex, dayInterval + 19, rowIndex + recordMaxCount - 1, dayInterval + 19));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + recordMaxCount - 1, dayInterval + 19, dayInterval + 19));
 
 
                 // Advances past the whole person block so that the next person's merged regions do
@@ -1388,18 +1388,18 @@ SUM(SignCardNum) as SignCardNum
             dataRow2.HeightInPoints = 30;
             dataRow1.CreateCell(0).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2905));
             dataRow1.GetCell(0).CellStyle = remarkStyle;
-            sheet.AddMergedRegion(new Region(rowIndex, 0, rowIndex, 19 + dayInterval));
+            sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex, 0, 19 + dayInterval));
 
             dataRow2.CreateCell(0).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2906));
             dataRow2.GetCell(0).CellStyle = remarkStyle;
-            sheet.AddMergedRegion(new Region(rowIndex + 1, 0, rowIndex + 1, 19 + dayInterval));
+            sheet.AddMergedRegion(new CellRangeAddress(rowIndex + 1, rowIndex + 1, 0, 19 + dayInterval));
 
             dataRow3.CreateCell(0).SetCellValue("");
             dataRow3.GetCell(0).CellStyle = remarkStyle;
-            sheet.AddMergedRegion(new Region(rowIndex + 2, 0, rowIndex + 2, 19 + dayInterval));
+            sheet.AddMergedRegion(new CellRangeAddress(rowIndex + 2, rowIndex + 2, 0, 19 + dayInterval));
             dataRow10.CreateCell(0).SetCellValue("");
             dataRow10.GetCell(0).CellStyle = remarkStyle;
-            sheet.AddMergedRegion(new Region(rowIndex + 3, 0, rowIndex + 3, 19 + dayInterval));
+            sheet.AddMergedRegion(new CellRangeAddress(rowIndex + 3, rowIndex + 3, 0, 19 + dayInterval));
             #endregion
 
             // The stream is rewound and returned from inside using. Callers can only read it
@@ -1464,34 +1464,31 @@ SUM(SignCardNum) as SignCardNum
                                     case AskForLeaveType.SickLeave:
                                         dtDes = LanguageManager.GetString(CommKey.Comm_Key3136);
                                         break;
-                                    case AskForLeaveType.Matrimony:
+                                    case AskForLeaveType.MarriageLeave:
                                         dtDes = LanguageManager.GetString(CommKey.Comm_Key3137);
                                         break;
-                                    case AskForLeaveType.Maternity:
+                                    case AskForLeaveType.MaternityLeave:
                                         dtDes = LanguageManager.GetString(CommKey.Comm_Key3138);
                                         break;
-                                    case AskForLeaveType.GoToDoctor:
-                                        dtDes = LanguageManager.GetString(CommKey.Comm_Key3139);
-                                        break;
-                                    case AskForLeaveType.ParentalLeave:
+                                    case AskForLeaveType.AccompanyMaternityLeave:
                                         dtDes = LanguageManager.GetString(CommKey.Comm_Key3140);
                                         break;
-                                    case AskForLeaveType.FuneralLeave:
+                                    case AskForLeaveType.BereavementLeave:
                                         dtDes = LanguageManager.GetString(CommKey.Comm_Key3141);
                                         break;
-                                    case AskForLeaveType.RestingHoliday:
+                                    case AskForLeaveType.YearLeave:
                                         dtDes = LanguageManager.GetString(CommKey.Comm_Key3142);
                                         break;
-                                    case AskForLeaveType.Holiday:
+                                    case AskForLeaveType.PaidLeave:
                                         dtDes = LanguageManager.GetString(CommKey.Comm_Key3143);
                                         break;
-                                    case AskForLeaveType.InjuryRelease:
+                                    case AskForLeaveType.Injury:
                                         dtDes = LanguageManager.GetString(CommKey.Comm_Key3144);
                                         break;
-                                    case AskForLeaveType.OvertimeCompensatoryLeave:
+                                    case AskForLeaveType.TakeWorkingDaysOff:
                                         dtDes = LanguageManager.GetString(CommKey.Comm_Key3145);
                                         break;
-                                    case AskForLeaveType.Leave:
+                                    case AskForLeaveType.CasualLeave:
                                         dtDes = LanguageManager.GetString(CommKey.Comm_Key3146);
                                         break;
                                 }
@@ -1570,34 +1567,31 @@ SUM(SignCardNum) as SignCardNum
                             case AskForLeaveType.SickLeave:
                                 tmpArray[3] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.Matrimony:
+                            case AskForLeaveType.MarriageLeave:
                                 tmpArray[4] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.Leave:
+                            case AskForLeaveType.CasualLeave:
                                 tmpArray[7] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.Maternity:
+                            case AskForLeaveType.MaternityLeave:
                                 tmpArray[8] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.GoToDoctor:
-                                tmpArray[9] += record.AskForLeaveTime;
-                                break;
-                            case AskForLeaveType.ParentalLeave:
+                            case AskForLeaveType.AccompanyMaternityLeave:
                                 tmpArray[10] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.FuneralLeave:
+                            case AskForLeaveType.BereavementLeave:
                                 tmpArray[11] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.RestingHoliday:
+                            case AskForLeaveType.YearLeave:
                                 tmpArray[12] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.Holiday:
+                            case AskForLeaveType.PaidLeave:
                                 tmpArray[13] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.InjuryRelease:
+                            case AskForLeaveType.Injury:
                                 tmpArray[14] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.OvertimeCompensatoryLeave:
+                            case AskForLeaveType.TakeWorkingDaysOff:
                                 tmpArray[15] += record.AskForLeaveTime;
                                 break;
                         }

@@ -16,7 +16,7 @@ using System.Drawing;
 using NPOI.HSSF.Util;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
-using Region = NPOI.SS.Util.Region;
+using NPOI.SS.Util;
 
 namespace Selnetix.YKT.Windows
 {
@@ -668,7 +668,7 @@ SUM(SignCardNum) as SignCardNum
                 var result = ExportDT(recordList, strHeaderText);
                 using (MemoryStream ms = result)
                 {
-                    using (FileStream fs = new FileStream(strFileName, FileMode.Create, FileAccess.Write))
+                    using (FileStream fs = new FileStream(strFileName, System.IO.FileMode.Create, FileAccess.Write))
                     {
                         // ToArray copies the whole buffer regardless of the stream's position or
                         // open state, so the bytes written here do not depend on the stream still
@@ -688,7 +688,7 @@ SUM(SignCardNum) as SignCardNum
                     // the fallback writes "Dept.xlsx" instead of "Dept.xls".
                     strFileName += "x";
                 }
-                using (FileStream fs = new FileStream(strFileName, FileMode.Create, FileAccess.Write))
+                using (FileStream fs = new FileStream(strFileName, System.IO.FileMode.Create, FileAccess.Write))
                 {
                     // The fallback writes dtSource, not recordList. Whatever rows the caller left
                     // in that table are what end up in the file.
@@ -824,19 +824,19 @@ SUM(SignCardNum) as SignCardNum
                         titleRow.GetCell(0).CellStyle = titleStyle;
                         // Titles are merged across columns 0..50 whatever the actual width, which
                         // fits a month of 31 days plus 15 statistic columns (up to column 50).
-                        sheet.AddMergedRegion(new Region(0, 0, 0, 50));
+                        sheet.AddMergedRegion(new CellRangeAddress(0, 0, 0, 50));
 
                         var dateRow = sheet.CreateRow(1) as HSSFRow;
                         dateRow.HeightInPoints = 25;
                         dateRow.CreateCell(0).SetCellValue(string.Format("{2}{0} - {1}", beginDate.ToString("yyyy-MM-dd"), endDate.ToString("yyyy-MM-dd"), LanguageManager.GetString(CommKey.Comm_Key2900)));
                         dateRow.GetCell(0).CellStyle = subTitleStyle;
-                        sheet.AddMergedRegion(new Region(1, 0, 1, 50));
+                        sheet.AddMergedRegion(new CellRangeAddress(1, 1, 0, 50));
 
                         var summaryRow = sheet.CreateRow(2) as HSSFRow;
                         summaryRow.HeightInPoints = 25;
                         summaryRow.CreateCell(0).SetCellValue(string.Format("{0}{1} {2}", LanguageManager.GetString(CommKey.Comm_Key2901), workDayCount, LanguageManager.GetString(CommKey.Comm_Key894)));
                         summaryRow.GetCell(0).CellStyle = summaryStyle;
-                        sheet.AddMergedRegion(new Region(2, 0, 2, 50));
+                        sheet.AddMergedRegion(new CellRangeAddress(2, 2, 0, 50));
                     }
                     var fixedHeadRow = sheet.CreateRow(3) as HSSFRow;
                     var statisticsHeadRow = sheet.CreateRow(3) as HSSFRow;
@@ -849,15 +849,15 @@ SUM(SignCardNum) as SignCardNum
                         fixedHeadRow.CreateCell(i).SetCellValue(LanguageManager.GetString(fixedHeadKeys[i]));
                         fixedHeadRow.GetCell(i).CellStyle = columnHeadStyle;
                         sheet.SetColumnWidth(i, fixedHeadWidths[i]);
-                        sheet.AddMergedRegion(new Region(3, i, 5, i));
+                        sheet.AddMergedRegion(new CellRangeAddress(3, 5, i, i));
                     }
                     // The month header spans the day columns only. With dayCount 31 that is
                     // columns 5..35; column 4 holds the on/off-duty labels.
-                    sheet.AddMergedRegion(new Region(3, 5, 3, 4 + dayCount));
+                    sheet.AddMergedRegion(new CellRangeAddress(3, 3, 5, 4 + dayCount));
                     monthRow.CreateCell(5).SetCellValue(string.Format("{0}-{1}", beginDate.Year, beginDate.Month));
                     monthRow.GetCell(5).CellStyle = columnHeadStyle;
                     sheet.SetColumnWidth(5, 2560);
-                    sheet.AddMergedRegion(new Region(4, 5, 4, 4 + dayCount));
+                    sheet.AddMergedRegion(new CellRangeAddress(4, 4, 5, 4 + dayCount));
                     //日期列
                     var dayNo = 1;
                     // Every calendar day in the range gets a column, including days with no record
@@ -877,17 +877,17 @@ SUM(SignCardNum) as SignCardNum
                     statisticsHeadRow.CreateCell(statisticsColumn).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2909));
                     statisticsHeadRow.GetCell(statisticsColumn).CellStyle = columnHeadStyle;
                     sheet.SetColumnWidth(statisticsColumn, 2560);
-                    sheet.AddMergedRegion(new Region(3, statisticsColumn, 3, 19 + dayCount));
+                    sheet.AddMergedRegion(new CellRangeAddress(3, 3, statisticsColumn, 19 + dayCount));
                     statisticsSubHeadRow.CreateCell(statisticsColumn).SetCellValue(LanguageManager.GetString(CommKey.Comm_Key2910));
                     statisticsSubHeadRow.GetCell(statisticsColumn).CellStyle = columnHeadStyle;
                     sheet.SetColumnWidth(statisticsColumn, 2560);
-                    sheet.AddMergedRegion(new Region(4, statisticsColumn, 4, 19 + dayCount));
+                    sheet.AddMergedRegion(new CellRangeAddress(4, 4, statisticsColumn, 19 + dayCount));
                     for (var i = 0; i < statisticsHeadKeys.Length; i++)
                     {
                         statisticsItemRow.CreateCell(statisticsColumn + i).SetCellValue(LanguageManager.GetString(statisticsHeadKeys[i]));
                         statisticsItemRow.GetCell(statisticsColumn + i).CellStyle = columnHeadStyle;
                         sheet.SetColumnWidth(statisticsColumn + i, 2560);
-                        sheet.AddMergedRegion(new Region(5, statisticsColumn + i, 5, statisticsColumn + i));
+                        sheet.AddMergedRegion(new CellRangeAddress(5, 5, statisticsColumn + i, statisticsColumn + i));
                     }
                     // Data starts below the three title rows and three header rows (row 6) when a
                     // header text is given, otherwise at row 1.
@@ -921,12 +921,12 @@ SUM(SignCardNum) as SignCardNum
                     firstRow.GetCell(i).CellStyle = contentStyle;
                     // Personnel columns are merged down the whole block, so they appear once per
                     // person whatever the number of segments.
-                    sheet.AddMergedRegion(new Region(rowIndex, i, rowIndex + rowSpan - 1, i));
+                    sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + rowSpan - 1, i, i));
                 }
                 //签到签退标题
                 firstRow.CreateCell(4).SetCellValue(rowSpan > 2 ? LanguageManager.GetString(CommKey.Comm_Key803) : LanguageManager.GetString(CommKey.Comm_Key2907));
                 firstRow.GetCell(4).CellStyle = contentStyle;
-                sheet.AddMergedRegion(new Region(rowIndex, 4, rowIndex, 4));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex, 4, 4));
                 // Rows alternate off/on starting from the second row: odd i is an off-duty row and
                 // then advances timeNo, even i is the next on-duty row. For example, with rowSpan
                 // 4 the labels are off1, on2, off2.
@@ -949,7 +949,7 @@ SUM(SignCardNum) as SignCardNum
                     }
                     otherRows[i - 1].CreateCell(4).SetCellValue(dutyTitle);
                     otherRows[i - 1].GetCell(4).CellStyle = contentStyle;
-                    sheet.AddMergedRegion(new Region(rowIndex + i, 4, rowIndex + i, 4));
+                    sheet.AddMergedRegion(new CellRangeAddress(rowIndex + i, rowIndex + i, 4, 4));
                 }
 
                 //根据考勤异常取单元格样式
@@ -1077,7 +1077,7 @@ SUM(SignCardNum) as SignCardNum
                     firstRow.GetCell(statisticsCell).CellStyle = contentStyle;
                     // Statistic cells are likewise merged down the block, because they are
                     // per-person totals rather than per-segment values.
-                    sheet.AddMergedRegion(new Region(rowIndex, statisticsCell, rowIndex + rowSpan - 1, statisticsCell));
+                    sheet.AddMergedRegion(new CellRangeAddress(rowIndex, rowIndex + rowSpan - 1, statisticsCell, statisticsCell));
                 }
                 // The next person starts directly under this block. serialNo counts people, not
                 // rows.
@@ -1100,7 +1100,7 @@ SUM(SignCardNum) as SignCardNum
             {
                 footRows[i].CreateCell(0).SetCellValue(footTexts[i]);
                 footRows[i].GetCell(0).CellStyle = footStyle;
-                sheet.AddMergedRegion(new Region(rowIndex + i, 0, rowIndex + i, 19 + dayCount));
+                sheet.AddMergedRegion(new CellRangeAddress(rowIndex + i, rowIndex + i, 0, 19 + dayCount));
             }
 
             // The workbook is built entirely in memory before anything touches the disk, so a
@@ -1208,19 +1208,19 @@ SUM(SignCardNum) as SignCardNum
                         {
                             switch (detailed.Type)
                             {
-                                case AskForLeaveType.PersonalLeave:
+                                case AskForLeaveType.CasualLeave:
                                     des = LanguageManager.GetString(CommKey.Comm_Key3136);
                                     break;
                                 case AskForLeaveType.SickLeave:
                                     des = LanguageManager.GetString(CommKey.Comm_Key3137);
                                     break;
-                                case AskForLeaveType.AnnualLeave:
+                                case AskForLeaveType.YearLeave:
                                     des = LanguageManager.GetString(CommKey.Comm_Key3138);
                                     break;
-                                case AskForLeaveType.HomeLeave:
+                                case AskForLeaveType.PaidLeave:
                                     des = LanguageManager.GetString(CommKey.Comm_Key3139);
                                     break;
-                                case AskForLeaveType.PaternityLeave:
+                                case AskForLeaveType.AccompanyMaternityLeave:
                                     des = LanguageManager.GetString(CommKey.Comm_Key3140);
                                     break;
                                 case AskForLeaveType.MarriageLeave:
@@ -1229,16 +1229,16 @@ SUM(SignCardNum) as SignCardNum
                                 case AskForLeaveType.MaternityLeave:
                                     des = LanguageManager.GetString(CommKey.Comm_Key3142);
                                     break;
-                                case AskForLeaveType.FuneralLeave:
+                                case AskForLeaveType.BereavementLeave:
                                     des = LanguageManager.GetString(CommKey.Comm_Key3143);
                                     break;
-                                case AskForLeaveType.CompensatoryLeave:
+                                case AskForLeaveType.TakeWorkingDaysOff:
                                     des = LanguageManager.GetString(CommKey.Comm_Key3144);
                                     break;
                                 case AskForLeaveType.OtherLeave:
                                     des = LanguageManager.GetString(CommKey.Comm_Key3145);
                                     break;
-                                case AskForLeaveType.InjuryLeave:
+                                case AskForLeaveType.Injury:
                                     des = LanguageManager.GetString(CommKey.Comm_Key3146);
                                     break;
                             }
@@ -1308,22 +1308,22 @@ SUM(SignCardNum) as SignCardNum
                     {
                         switch (detailed.Type)
                         {
-                            case AskForLeaveType.PersonalLeave:
+                            case AskForLeaveType.CasualLeave:
                                 values[3] += record.AskForLeaveTime;
                                 break;
                             case AskForLeaveType.SickLeave:
                                 values[4] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.InjuryLeave:
+                            case AskForLeaveType.Injury:
                                 values[7] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.AnnualLeave:
+                            case AskForLeaveType.YearLeave:
                                 values[8] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.HomeLeave:
+                            case AskForLeaveType.PaidLeave:
                                 values[9] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.PaternityLeave:
+                            case AskForLeaveType.AccompanyMaternityLeave:
                                 values[10] += record.AskForLeaveTime;
                                 break;
                             case AskForLeaveType.MarriageLeave:
@@ -1332,10 +1332,10 @@ SUM(SignCardNum) as SignCardNum
                             case AskForLeaveType.MaternityLeave:
                                 values[12] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.FuneralLeave:
+                            case AskForLeaveType.BereavementLeave:
                                 values[13] += record.AskForLeaveTime;
                                 break;
-                            case AskForLeaveType.CompensatoryLeave:
+                            case AskForLeaveType.TakeWorkingDaysOff:
                                 values[14] += record.AskForLeaveTime;
                                 break;
                             case AskForLeaveType.OtherLeave:

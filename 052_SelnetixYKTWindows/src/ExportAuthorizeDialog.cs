@@ -162,7 +162,7 @@ namespace Selnetix.YKT.Windows
                     }
                     IsFinished = true;
                     IsInProcessOfLoading = false;
-                    this.ProgressDescript = LanguageManager.GetString(Language.CommKey.Comm_Key1786);
+                    this.ProgressDescript = LanguageManager.GetString(Selnetix.Language.CommKey.Comm_Key1786);
                 }, sqlString);
             }
         }
@@ -226,7 +226,7 @@ namespace Selnetix.YKT.Windows
                         }
                     }
                 }
-                this.ProgressDescript = String.Format(LanguageManager.GetString(Language.CommKey.Comm_Key2903));
+                this.ProgressDescript = String.Format(LanguageManager.GetString(Selnetix.Language.CommKey.Comm_Key2903));
 
                 // The DataSet is not passed on; only the table is exported.
                 System.Data.DataSet dataSet = new DataSet();

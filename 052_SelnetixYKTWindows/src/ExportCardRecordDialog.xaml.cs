@@ -1,9 +1,7 @@
 using Selnetix.Comm;
-using Selnetix.Comm.Protocol;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.Language;
-using Selnetix.Windows;
 using NPOI.SS.UserModel;
 using System;
 using System.Collections.Generic;
@@ -37,7 +35,7 @@ namespace Selnetix.YKT.Windows
                     Name = LanguageManager.GetString(month),
                     Tag = (int)month
                 };
-                item.IsChecked = month == MonitorType.Out;
+                item.IsChecked = month == MonitorType.OutDoorSwitch;
                 CardRecordTypeList.Add(item);
             }
 

@@ -6,10 +6,7 @@ using System.Linq;
 using Selnetix.Comm;
 using Selnetix.Comm.Helper;
 using Selnetix.Config;
-using Selnetix.Controls.ViewControl;
 using Selnetix.CustomControl;
-using Selnetix.CustomControl.Event;
-using Selnetix.CustomControl.TreeHelper;
 using Selnetix.DataBase;
 using Selnetix.DataStructure;
 using Selnetix.F370_390.SDK;
@@ -38,12 +35,12 @@ namespace Selnetix.YKT.Windows
         /// <summary>
         /// 该授权类父控件所支持的类型
         /// </summary>
-        public override DataStructure.ObjectType DeviceType { get { return ObjectType.F399Device; } }
+        public override DataStructure.ObjectType DeviceType { get { return ObjectType.F390CommDevice; } }
 
         /// <summary>
         /// 该授权类所针对的门的类型
         /// </summary>
-        public override DataStructure.ObjectType DoorType { get { return ObjectType.DoorF399; } }
+        public override DataStructure.ObjectType DoorType { get { return ObjectType.F390CommDoor; } }
 
         /// <summary>
         /// 查询
@@ -468,7 +465,7 @@ namespace Selnetix.YKT.Windows
             {
                 // A null record or a record without a device yields an empty card number. The
                 // batch loop does not store results with a blank card number.
-                resultAction(string.Empty, YKTResultCode.F0003003);
+                resultAction(string.Empty, YKTResultCode.ParamsError);
             }
         }
 

@@ -10,6 +10,6 @@ namespace Selnetix.YKT.Windows
         /// <summary>
         /// Only binds this handler to the F390 door type. Every action comes from YKTMenuHandler.
         /// </summary>
-        public override ObjectType TID { get { return ObjectType.Identity_F390_Door; } }
+        public override ObjectType TID { get { return ObjectType.F390CommDoor; } }
     }
 }

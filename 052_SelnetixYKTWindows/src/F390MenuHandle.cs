@@ -12,7 +12,7 @@ namespace Selnetix.YKT.Windows
     /// </summary>
     public class F390MenuHandle : YKTMenuHandler
     {
-        public override Selnetix.DataStructure.ObjectType TID { get { return DataStructure.ObjectType.Identity_F390; } }
+        public override Selnetix.DataStructure.ObjectType TID { get { return DataStructure.ObjectType.F390CommDevice; } }
 
         #region 设备管理
         /// <summary>
@@ -23,7 +23,7 @@ namespace Selnetix.YKT.Windows
             //权限检查
             if (!PrivilegeHelper.Single.CheckPrivilege(this.ModuleType, DataStructure.PrivilegeTag.Modify))
                 return;
-            EditMJNetDeviceDialog dialog = new EditMJNetDeviceDialog(BusinessType.Update, FocusNode, TID);
+            EditMJNetDeviceDialog dialog = new EditMJNetDeviceDialog(BusinessType.Modify, FocusNode, TID);
             dialog.ShowDialog();
         }
         #endregion
@@ -64,7 +64,7 @@ namespace Selnetix.YKT.Windows
             if (base.FocusNode != null && base.FocusNode.Parent != null)
             {
                 DataStructure.F390CommDevice f390Device = this.FocusNode.ObjectInfo as DataStructure.F390CommDevice;
-                YKTCmdHelper.Cmd0xF3900015(f390Device.IP, Selnetix.F370_390.SDK.DoorState.Open, delegate(YKTResultCode resultCode)
+                YKTCmdHelper.Cmd0xF3900015(f390Device.IP, Selnetix.F370_390.SDK.DoorState.OPEND, delegate(YKTResultCode resultCode)
                 {
                     if (YKTResultCodeHelper.IsOK(resultCode))
                     {
@@ -86,7 +86,7 @@ namespace Selnetix.YKT.Windows
             if (base.FocusNode != null && base.FocusNode.Parent != null)
             {
                 DataStructure.F390CommDevice f390Device = this.FocusNode.ObjectInfo as DataStructure.F390CommDevice;
-                YKTCmdHelper.Cmd0xF3900015(f390Device.IP, Selnetix.F370_390.SDK.DoorState.Close, delegate(YKTResultCode resultCode)
+                YKTCmdHelper.Cmd0xF3900015(f390Device.IP, Selnetix.F370_390.SDK.DoorState.CLOSED, delegate(YKTResultCode resultCode)
                 {
                     if (YKTResultCodeHelper.IsOK(resultCode))
                     {
@@ -112,7 +112,7 @@ namespace Selnetix.YKT.Windows
             if (base.FocusNode != null && base.FocusNode.Parent != null)
             {
                 Selnetix.DataStructure.F390CommDevice f390Device = this.FocusNode.ObjectInfo as Selnetix.DataStructure.F390CommDevice;
-                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1367), MessageBoxButtons.YesNo, delegate(DialogResultEx dialogResult)
+                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1367), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
                 {
                     if (dialogResult == DialogResultEx.Yes)
                     {
@@ -141,7 +141,7 @@ namespace Selnetix.YKT.Windows
             if (base.FocusNode != null && base.FocusNode.Parent != null)
             {
                 Selnetix.DataStructure.F390CommDevice f390Device = this.FocusNode.ObjectInfo as Selnetix.DataStructure.F390CommDevice;
-                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1370), MessageBoxButtons.YesNo, delegate(DialogResultEx dialogResult)
+                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1370), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
                 {
                     if (dialogResult == DialogResultEx.Yes)
                     {

@@ -1,4 +1,3 @@
-using Selnetix.Controls.TreeView;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.Language;
@@ -19,7 +18,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.MJNET_CARD;
+                return ObjectType.F394Device;
             }
         }
         /// <summary>
@@ -29,14 +28,14 @@ namespace Selnetix.YKT.Windows
         public void OnModify()
         {
             //输入管理权限验证小窗口
-            if ((!PrivilegeHelper.Single.CheckPrivilege(base.ModuleType, PrivilegeTag.CORRECT, true)))
+            if ((!PrivilegeHelper.Single.CheckPrivilege(base.ModuleType, PrivilegeTag.Modify, true)))
             {
                 // A refused privilege check ends the action here, so no dialog opens.
                 return;
             }
             // The handler's own TID is passed so the shared device dialog knows which device type
             // it edits.
-            EditMJNetDeviceDialog editDialog = new EditMJNetDeviceDialog(BusinessType.UPDATE, base.FocusNode, TID);
+            EditMJNetDeviceDialog editDialog = new EditMJNetDeviceDialog(BusinessType.Modify, base.FocusNode, TID);
             editDialog.ShowDialog(null);
 
         }

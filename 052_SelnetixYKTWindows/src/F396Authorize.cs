@@ -10,13 +10,10 @@ using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.F396.Struct;
 using Selnetix.HCC;
-using Selnetix.IDCard;
 using Selnetix.Language;
 using Selnetix.Search;
 using Selnetix.FC8800.Struct;
 using Selnetix.S7.Struct;
-using Selnetix.Windows;
-using Selnetix.YKT.Utility;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Protocol;
 
@@ -44,7 +41,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.F396_Device;
+                return ObjectType.F396Device;
             }
         }
 
@@ -52,7 +49,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.F396_Door;
+                return ObjectType.F396Door;
             }
         }
 
@@ -223,7 +220,7 @@ namespace Selnetix.YKT.Windows
                     // decades ahead.
                     S7AuthorizeParamsInfo paramsInfo = new S7AuthorizeParamsInfo();
                     // 授权类型
-                    paramsInfo.AuthorizeType = (UInt16)UserCardTypeS7.Time;
+                    paramsInfo.AuthorizeType = (UInt16)UserCardTypeS7.NumOfTime;
                     // 权限限制
                     paramsInfo.PermissionLimit = 0;
                     // 节假日限制
@@ -333,7 +330,7 @@ namespace Selnetix.YKT.Windows
                                         // that save returns. The failure is reported without
                                         // waiting for the deletion.
                                         newCardInfo.PersonnelID = 0;
-                                        newCardInfo.CardState = (Byte)CardState.UnDistribution;
+                                        newCardInfo.CardState = (Byte)CardState.NoUse;
                                         YKTCmdHelper.Cmd0x0005(delegate(BaseObject resultObject, YKTResultCode resultCode6)
                                         {
                                             deleteAction(newCardInfo.Identity);
@@ -406,7 +403,7 @@ namespace Selnetix.YKT.Windows
                                 // applied to the existing card.
                                 Card cardInfo = (cardNode.ObjectInfo as Card);
                                 cardInfo.PersonnelID = 0;
-                                cardInfo.CardState = (Byte)CardState.UnDistribution;
+                                cardInfo.CardState = (Byte)CardState.NoUse;
                                 YKTCmdHelper.Cmd0x0005(delegate(BaseObject resultObject, YKTResultCode resultCode6)
                                 {
                                     deleteAction(cardInfo.Identity);
@@ -519,7 +516,7 @@ namespace Selnetix.YKT.Windows
             record.PermissionLimit = cardInfo.PassAuthority;
             record.UseHolidayLimit = cardInfo.UseHolidayLimit;
             // Validity applies only to time cards. Other types show DateTime.MinValue.
-            record.ValidityTime = (cardInfo.CardType == UserCardTypeS7.Time) ? cardInfo.ValidityTime : DateTime.MinValue;
+            record.ValidityTime = (cardInfo.CardType == UserCardTypeS7.NumOfTime) ? cardInfo.ValidityTime : DateTime.MinValue;
             // A count of zero is shown as "-".
             record.NumOfTime = (cardInfo.NumOfTime != 0) ? cardInfo.NumOfTime.ToString() : "-";
             record.PersonnelName = cardInfo.Name;

@@ -30,7 +30,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.F398_DOOR;
+                return ObjectType.F398CommDoor;
             }
         }
 
@@ -67,7 +67,7 @@ namespace Selnetix.YKT.Windows
             if ((cardInfo != null) && (cardInfo.Count > 0))
             {
                 // 如果有IC卡类型的 那么发那么卡类型 否则发第一个卡的卡号
-                Card card = cardInfo.Find(c => c.CardType == (int)CardType.ICCard);
+                Card card = cardInfo.Find(c => c.CardType == (int)CardType.IC);
                 if (card != null)
                 {
                     params1.IC_NO = card.CardNo;
@@ -252,7 +252,7 @@ namespace Selnetix.YKT.Windows
                     {
                         if (YKTResultCodeHelper.IsError(resultCode5))
                         {
-                            Selnetix.Comm.Log.WriteLog(String.Format("快速授权失败 准备删除创建的对象失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(resultCode5)), Selnetix.Comm.LogLevel.ERROR);
+                            Selnetix.Comm.Log.WriteLog(String.Format("快速授权失败 准备删除创建的对象失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(resultCode5)), Selnetix.Comm.LogLevel.Error);
                         }
                     }, identity);
                 };
@@ -263,7 +263,7 @@ namespace Selnetix.YKT.Windows
                 {
                     if (YKTResultCodeHelper.IsOK(resultCode))
                     {
-                        Personnel newPersonnel = BaseObject.Create(ObjectType.VisitorTree_Visitor) as Personnel;
+                        Personnel newPersonnel = BaseObject.Create(ObjectType.Personnel) as Personnel;
                         newPersonnel.Name = String.Format("{0}{1}", Selnetix.Language.LanguageManager.GetString(Selnetix.Language.CommKey.Comm_Key3235), record.CardNo);
                         newPersonnel.Nationality = 8;
                         newPersonnel.HeadPortraitBuff = Selnetix.Comm.Helper.ImageHelper.BitmapImageToByteArray(Selnetix.Config.ImageConfig.Single.GetResource("icon_personnel_head", false, 200, 200) as System.Windows.Media.Imaging.BitmapImage);
@@ -285,7 +285,7 @@ namespace Selnetix.YKT.Windows
                                            else
                                            {
                                                deleteAction(newCardInfo.Identity);
-                                               Selnetix.Comm.Log.WriteLog(String.Format("绑定卡号失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(resultCode3)), Selnetix.Comm.LogLevel.ERROR);
+                                               Selnetix.Comm.Log.WriteLog(String.Format("绑定卡号失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(resultCode3)), Selnetix.Comm.LogLevel.Error);
                                                resultAction(record.CardNo, resultCode3);
                                            }
                                        });
@@ -296,7 +296,7 @@ namespace Selnetix.YKT.Windows
                                        // as unbound and invalid, and only after that save returns
                                        // is it deleted.
                                        newCardInfo.PersonnelID = 0;
-                                       newCardInfo.CardState = (int)EState.Invalid;
+                                       newCardInfo.CardState = (int)CardState.NoUse;
                                        YKTCmdHelper.Cmd0x0005((BaseObject newObject, YKTResultCode resultCode6) =>
                                        {
                                            deleteAction(newCardInfo.Identity);
@@ -318,7 +318,7 @@ namespace Selnetix.YKT.Windows
                                 else
                                 {
                                     deleteAction(newCardInfo.Identity);
-                                    Selnetix.Comm.Log.WriteLog(String.Format("绑定卡号失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(resultCode3)), Selnetix.Comm.LogLevel.ERROR);
+                                    Selnetix.Comm.Log.WriteLog(String.Format("绑定卡号失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(resultCode3)), Selnetix.Comm.LogLevel.Error);
                                     resultAction(record.CardNo, resultCode3);
                                 }
                             });
@@ -326,7 +326,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        Selnetix.Comm.Log.WriteLog(String.Format("快速授权失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(resultCode)), Selnetix.Comm.LogLevel.ERROR);
+                        Selnetix.Comm.Log.WriteLog(String.Format("快速授权失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(resultCode)), Selnetix.Comm.LogLevel.Error);
                         resultAction(record.CardNo, resultCode);
                     }
                 };
@@ -349,7 +349,7 @@ namespace Selnetix.YKT.Windows
                     else // 卡片存在 但没有绑定人员的情况下 新建一个人员 并绑定该卡
                     {
                         Card newCardInfo = node.ObjectInfo as Card;
-                        Personnel newPersonnel = BaseObject.Create(ObjectType.VisitorTree_Visitor) as Personnel;
+                        Personnel newPersonnel = BaseObject.Create(ObjectType.Personnel) as Personnel;
                         newPersonnel.Name = String.Format("{0}{1}", Selnetix.Language.LanguageManager.GetString(Selnetix.Language.CommKey.Comm_Key3235), record.CardNo);
                         newPersonnel.HeadPortraitBuff = Selnetix.Comm.Helper.ImageHelper.BitmapImageToByteArray(Selnetix.Config.ImageConfig.Single.GetResource("icon_personnel_head", false, 200, 200) as System.Windows.Media.Imaging.BitmapImage);
 
@@ -367,7 +367,7 @@ namespace Selnetix.YKT.Windows
                                        else
                                        {
                                            deleteAction(newCardInfo.Identity);
-                                           Selnetix.Comm.Log.WriteLog(String.Format("绑定卡号失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(resultCode3)), Selnetix.Comm.LogLevel.ERROR);
+                                           Selnetix.Comm.Log.WriteLog(String.Format("绑定卡号失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(resultCode3)), Selnetix.Comm.LogLevel.Error);
                                            resultAction(record.CardNo, resultCode3);
                                        }
                                    }
@@ -376,7 +376,7 @@ namespace Selnetix.YKT.Windows
                                else
                                {
                                    newCardInfo.PersonnelID = 0;
-                                   newCardInfo.CardState = (int)EState.Invalid;
+                                   newCardInfo.CardState = (int)CardState.NoUse;
                                    YKTCmdHelper.Cmd0x0005((BaseObject newObject, YKTResultCode resultCode6) =>
                                    {
                                        deleteAction(newCardInfo.Identity);
@@ -390,7 +390,7 @@ namespace Selnetix.YKT.Windows
             }
             else
             {
-                resultAction(string.Empty, YKTResultCode.BASE_ARGUMENT_ERROR);
+                resultAction(string.Empty, YKTResultCode.ParamsError);
             }
         }
 
@@ -477,7 +477,7 @@ namespace Selnetix.YKT.Windows
                         {
                             // An answer with fewer than two values is logged and the walk moves on
                             // to the next device.
-                            Selnetix.Comm.Log.WriteLog(String.Format("移除F395~398授权时返回的参数为0 ,设备IP：{0}", item.Key), Selnetix.Comm.LogLevel.ERROR);
+                            Selnetix.Comm.Log.WriteLog(String.Format("移除F395~398授权时返回的参数为0 ,设备IP：{0}", item.Key), Selnetix.Comm.LogLevel.Error);
                             nextAction(); // 继续执行后面的流程
                         }
                     }, DeviceType, item.Key, item.Value);
@@ -518,7 +518,7 @@ namespace Selnetix.YKT.Windows
                 if ((cardInfo != null) && (cardInfo.Count > 0))
                 {
                     // 如果有IC卡类型的 那么发那么卡类型 否则发第一个卡的卡号
-                    Card card = cardInfo.Find(c => c.CardType == (int)CardType.ICCard);
+                    Card card = cardInfo.Find(c => c.CardType == (int)CardType.IC);
                     if (card != null)
                     {
                         allowPerInfo.IC_NO = card.CardNo;

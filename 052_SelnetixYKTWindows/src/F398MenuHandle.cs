@@ -28,12 +28,12 @@ namespace Selnetix.YKT.Windows
         public void OnModify()
         {
             //输入管理权限验证小窗口
-            if ((!PrivilegeHelper.Single.CheckPrivilege(base.ModuleType, PrivilegeTag.CORRECT, true)))
+            if ((!PrivilegeHelper.Single.CheckPrivilege(base.ModuleType, PrivilegeTag.Modify, true)))
             {
                 return;
             }
             // TID tells the shared device dialog which device type it edits.
-            EditMJNetDeviceDialog editDialog = new EditMJNetDeviceDialog(BusinessType.UPDATE, base.FocusNode, TID);
+            EditMJNetDeviceDialog editDialog = new EditMJNetDeviceDialog(BusinessType.Modify, base.FocusNode, TID);
             editDialog.ShowDialog(null);
         }
         /// <summary>

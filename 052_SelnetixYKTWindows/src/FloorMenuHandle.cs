@@ -15,60 +15,60 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.OT_Floor;
+                return ObjectType.Floor;
             }
         }
 
         #region 右键菜单响应函数
         public void OnModify()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_EDIT))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify))
             {
                 return;
             }
 
             // MODIFY edits the focused floor. Every ADD dialog in this class takes FocusNode as
             // the parent of the new node.
-            EditFloorDialog window = new EditFloorDialog(CustomControl.BusinessType.MODIFY, FocusNode);
+            EditFloorDialog window = new EditFloorDialog(CustomControl.BusinessType.Modify, FocusNode);
             window.ShowDialog();
         }
 
         public void OnAddGroup()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditGroupDialog window = new EditGroupDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditGroupDialog window = new EditGroupDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
 
         public void OnAddArea()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditAreaDialog window = new EditAreaDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditAreaDialog window = new EditAreaDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
 
         public void OnAddRoom()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditRoomDialog window = new EditRoomDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditRoomDialog window = new EditRoomDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
 
         public void OnAddDevice(object devType)
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -78,14 +78,14 @@ namespace Selnetix.YKT.Windows
             ObjectType et = (ObjectType)devType;
             // All OT_MJNetDevice subtypes go to one dialog that is told the concrete type.
             // OT_U20CDevice goes to a search instead, and any other type is ignored.
-            if (BaseObject.IsSubclassOf(et, ObjectType.OT_MJNetDevice))
+            if (BaseObject.IsSubclassOf(et, ObjectType.MJNetDevice))
             {
-                EditMJNetDeviceDialog window = new EditMJNetDeviceDialog(CustomControl.BusinessType.ADD, FocusNode, (ObjectType)devType);
+                EditMJNetDeviceDialog window = new EditMJNetDeviceDialog(CustomControl.BusinessType.Add, FocusNode, (ObjectType)devType);
                 window.ShowDialog();
             }
             else
             {
-                if (et == ObjectType.OT_U20CDevice )
+                if (et == ObjectType.U20C )
                 {
                     // The U20C search needs FocusNode.Identity, so with no focused node nothing
                     // opens.
@@ -100,12 +100,12 @@ namespace Selnetix.YKT.Windows
 
         public void OnAddLED()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditLEDDialog window = new EditLEDDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditLEDDialog window = new EditLEDDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
 
@@ -113,7 +113,7 @@ namespace Selnetix.YKT.Windows
         {
             // The serial-port search is gated by the add right, since the search is how devices
             // get added.
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -126,7 +126,7 @@ namespace Selnetix.YKT.Windows
         {
             // Shows a localized confirmation first. The video wall opens only on Yes, with no
             // privilege check.
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1337), MessageBoxButtons.Yes | MessageBoxButtons.No, (dialogResult) =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1337), MessageBoxButtons.Yes | MessageBoxButtons.NO, (dialogResult) =>
             {
                 if (dialogResult == DialogResultEx.Yes)
                 {
@@ -140,12 +140,12 @@ namespace Selnetix.YKT.Windows
         #region 人员
         public void OnAddPersonnel()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditPersonnelDialog window = new EditPersonnelDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditPersonnelDialog window = new EditPersonnelDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
         /// <summary>

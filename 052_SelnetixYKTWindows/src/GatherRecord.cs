@@ -161,7 +161,7 @@ namespace Selnetix.YKT.Windows
         /// This code is the "no result yet" marker: ResultStr shows nothing for it, yet TextBrush
         /// treats it as a failure and paints red.
         /// </summary>
-        private YKTResultCode m_ResultCode = YKTResultCode.Authorization_Failure__Invalid_Expression;
+        private YKTResultCode m_ResultCode = YKTResultCode.Unkown;
 
         public YKTResultCode ResultCode
         {
@@ -189,7 +189,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    if (this.ResultCode == YKTResultCode.Authorization_Failure__Invalid_Expression)
+                    if (this.ResultCode == YKTResultCode.Unkown)
                     {
                         return string.Empty;
                     }

@@ -56,7 +56,7 @@ namespace Selnetix.YKT.Windows
                 ListBoxItemRecord tempItem = new ListBoxItemRecord();
                 tempItem.Name = LanguageManager.GetString(itemvalue);
                 // By default only card-swipe, alarm and system records are ticked.
-                tempItem.IsChecked = itemvalue == RecordModuleType.刷卡记录处理 || itemvalue == RecordModuleType.报警触发处理 || itemvalue == RecordModuleType.系统记录处理;
+                tempItem.IsChecked = itemvalue == RecordModuleType.ReadCard || itemvalue == RecordModuleType.Alarm || itemvalue == RecordModuleType.System;
                 tempItem.Tag = (int)itemvalue;
                 this.RecordModuleList.Add(tempItem);
             }
@@ -332,7 +332,7 @@ namespace Selnetix.YKT.Windows
         /// <summary>
         /// SelectedF390RecordType
         /// </summary>
-        public static readonly DependencyProperty SelectedF390RecordTypeProperty = DependencyProperty.Register("SelectedF390RecordType", typeof(ReadMark), typeof(GatherRecordDialog), new PropertyMetadata(ReadMark.MARK_FULL));
+        public static readonly DependencyProperty SelectedF390RecordTypeProperty = DependencyProperty.Register("SelectedF390RecordType", typeof(ReadMark), typeof(GatherRecordDialog), new PropertyMetadata(ReadMark.All));
 
         //---------F398
         /// <summary>
@@ -390,13 +390,13 @@ namespace Selnetix.YKT.Windows
 
                 // Each option group is shown when at least one selected node belongs to that
                 // family.
-                this.BLExpanderVisibility = this.SelectedNodes.Count(c => BaseObject.IsSubclassOf(c.ObjectInfo.Identity.TypeID, ObjectType.Business) || BaseObject.IsSubclassOf(c.ObjectInfo.Identity.TypeID, ObjectType.DKZ)) > 0 ? Visibility.Visible : Visibility.Collapsed;
+                this.BLExpanderVisibility = this.SelectedNodes.Count(c => BaseObject.IsSubclassOf(c.ObjectInfo.Identity.TypeID, ObjectType.BHCommDevice) || BaseObject.IsSubclassOf(c.ObjectInfo.Identity.TypeID, ObjectType.DK402)) > 0 ? Visibility.Visible : Visibility.Collapsed;
 
-                this.S7ExpanderVisibility = this.SelectedNodes.Count(c => BaseObject.IsSubclassOf(c.ObjectInfo.Identity.TypeID, ObjectType.NetS700)) > 0 ? Visibility.Visible : Visibility.Collapsed;
+                this.S7ExpanderVisibility = this.SelectedNodes.Count(c => BaseObject.IsSubclassOf(c.ObjectInfo.Identity.TypeID, ObjectType.S7)) > 0 ? Visibility.Visible : Visibility.Collapsed;
 
-                this.F390ExpanderVisibility = this.SelectedNodes.Count(c => BaseObject.IsSubclassOf(c.ObjectInfo.Identity.TypeID, ObjectType.F390Door)) > 0 ? Visibility.Visible : Visibility.Collapsed;
+                this.F390ExpanderVisibility = this.SelectedNodes.Count(c => BaseObject.IsSubclassOf(c.ObjectInfo.Identity.TypeID, ObjectType.F390CommDoor)) > 0 ? Visibility.Visible : Visibility.Collapsed;
 
-                this.F398ExpanderVisibility = this.SelectedNodes.Count(c => BaseObject.IsSubclassOf(c.ObjectInfo.Identity.TypeID, ObjectType.F398Door)) > 0 ? Visibility.Visible : Visibility.Collapsed;
+                this.F398ExpanderVisibility = this.SelectedNodes.Count(c => BaseObject.IsSubclassOf(c.ObjectInfo.Identity.TypeID, ObjectType.F398CommDoor)) > 0 ? Visibility.Visible : Visibility.Collapsed;
 
                 this.F396ExpanderVisibility = this.SelectedNodes.Count(c => BaseObject.IsSubclassOf(c.ObjectInfo.Identity.TypeID, ObjectType.F396Door)) > 0 ? Visibility.Visible : Visibility.Collapsed;
             }
@@ -464,11 +464,11 @@ namespace Selnetix.YKT.Windows
                 // several types gets.
                 Action<GatherRecord, Action> gatherAction = (gatherItem, nextAction) =>
                 {
-                    if (BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.TypeID, ObjectType.Business))
+                    if (BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.TypeID, ObjectType.BHCommDevice))
                     {
                         // The DK, XF and BF business types use the smaller batch size and validity
                         // filter of QueryBMRecord. Other business types use QueryBHRecord.
-                        if (gatherItem.Node.TypeID == (int)ObjectType.DK || gatherItem.Node.TypeID == (int)ObjectType.XF || gatherItem.Node.TypeID == (int)ObjectType.BF)
+                        if (gatherItem.Node.TypeID == (int)ObjectType.DK402 || gatherItem.Node.TypeID == (int)ObjectType.XF || gatherItem.Node.TypeID == (int)ObjectType.BF)
                         {
                             this.QueryBMRecord(gatherItem, (resultCode, resultList) =>
                             {
@@ -522,7 +522,7 @@ namespace Selnetix.YKT.Windows
                                     });
                             });
                     }
-                    else if (BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.Parent.TypeID, ObjectType.SerialPortMjNetDevice) || BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.Parent.TypeID, ObjectType.HJ_Power_Supply))
+                    else if (BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.Parent.TypeID, ObjectType.MJSerialPortDevice) || BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.Parent.TypeID, ObjectType.HJ_Power_Supply))
                     {
                         this.QueryDKRecord(gatherItem, (resultCode, resultList) =>
                             {
@@ -561,7 +561,7 @@ namespace Selnetix.YKT.Windows
                             });
                         });
                     }
-                    else if (BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.Parent.TypeID, ObjectType.F396))
+                    else if (BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.Parent.TypeID, ObjectType.F396Device))
                     {
                         this.QueryF396Record(gatherItem, (resultCode, resultList) =>
                         {
@@ -573,7 +573,7 @@ namespace Selnetix.YKT.Windows
                             });
                         });
                     }
-                    else if (BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.TypeID, ObjectType.DKZ))
+                    else if (BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.TypeID, ObjectType.DK402))
                     {
                         this.QueryDTRecord(gatherItem, (resultCode, resultList) =>
                         {
@@ -693,7 +693,7 @@ namespace Selnetix.YKT.Windows
                                         // LastIndex 5, that gives 1000 - 990 + 5 = 15.
                                         count = c.Value.MaxCount - c.Value.FirstInde + c.Value.LastIndex;
                                     }
-                                    else if (c.Value.LoopMode == SaveRecordMode.Ring)
+                                    else if (c.Value.LoopMode == SaveRecordMode.Loop)
                                     {
                                         count = c.Value.MaxCount;
                                     }
@@ -814,7 +814,7 @@ namespace Selnetix.YKT.Windows
                                                         excuteAction(1, item.Value.MaxCount, item.Key, () =>
                                                         {
                                                             var rhInfo2 = new RecordHandleInfoV2();
-                                                            rhInfo2.LoopMode = SaveRecordMode.OneLoop;
+                                                            rhInfo2.LoopMode = SaveRecordMode.NoLoop;
                                                             rhInfo2.FirstIndex = item.Value.LastIndex;
                                                             YKTCmdHelper.Cmd0x8040024(mjDevice.IP, item.Key, rhInfo2, (resultCode3) =>
                                                                 {
@@ -838,7 +838,7 @@ namespace Selnetix.YKT.Windows
                                             {
                                                 //下载完成后，需要停止，避免在之后图片回调记录到之前抢断的地方，重新判断
                                                 var rhInfo3 = new RecordHandleInfoV2();
-                                                rhInfo3.LoopMode = SaveRecordMode.OneLoop;
+                                                rhInfo3.LoopMode = SaveRecordMode.NoLoop;
                                                 rhInfo3.FirstIndex = item.Value.LastIndex;
                                                 YKTCmdHelper.Cmd0x8040024(mjDevice.IP, item.Key, rhInfo3, (resultCode3) =>
                                                     {
@@ -871,7 +871,7 @@ namespace Selnetix.YKT.Windows
                     {
                         // Failing to read the module pointers ends this device with ErrCheck and
                         // an empty list.
-                        callBack(YKTResultCode.ErrCheck, recordleList);
+                        callBack(YKTResultCode.READ_FAIL, recordleList);
                     }
                 });
         }
@@ -921,7 +921,7 @@ namespace Selnetix.YKT.Windows
                                 {
                                     count = c.Value.MaxCount - c.Value.FirstInde + c.Value.LastIndex;
                                 }
-                                else if (c.Value.LoopMode == SaveRecordMode.Ring)
+                                else if (c.Value.LoopMode == SaveRecordMode.Loop)
                                 {
                                     count = c.Value.MaxCount;
                                 }
@@ -970,7 +970,7 @@ namespace Selnetix.YKT.Windows
                                         // marked IsValid are kept. A batch with no valid entry is
                                         // emptied before counting. The paging check below then
                                         // treats that as an empty batch and ends the module.
-                                        if (moduleType== RecordModuleType.刷卡记录处理)
+                                        if (moduleType== RecordModuleType.ReadCard)
                                         {
                                             var tempCount = resultRecordList.FindIndex(c => (c as Selnetix.FC8800.Struct.RecordReadCardFormatInfoBM).IsValid);
                                             if (tempCount != -1)
@@ -1038,7 +1038,7 @@ namespace Selnetix.YKT.Windows
                                             excuteAction(1, item.Value.MaxCount, item.Key, () =>
                                             {
                                                 var rhInfo2 = new RecordHandleInfoV2();
-                                                rhInfo2.LoopMode = SaveRecordMode.OneLoop;
+                                                rhInfo2.LoopMode = SaveRecordMode.NoLoop;
                                                 rhInfo2.FirstIndex = item.Value.LastIndex;
                                                 YKTCmdHelper.Cmd0x8040024(mjDevice.IP, item.Key, rhInfo2, (resultCode3) =>
                                                 {
@@ -1060,7 +1060,7 @@ namespace Selnetix.YKT.Windows
                                         {
                                             //下载完成后，需要停止，避免在之后图片回调记录到之前抢断的地方，重新判断
                                             var rhInfo3 = new RecordHandleInfoV2();
-                                            rhInfo3.LoopMode = SaveRecordMode.OneLoop;
+                                            rhInfo3.LoopMode = SaveRecordMode.NoLoop;
                                             rhInfo3.FirstIndex = item.Value.LastIndex;
                                             YKTCmdHelper.Cmd0x8040024(mjDevice.IP, item.Key, rhInfo3, (resultCode3) =>
                                             {
@@ -1089,7 +1089,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        callBack(YKTResultCode.ErrCheck, recordleList);
+                        callBack(YKTResultCode.READ_FAIL, recordleList);
                     }
                 });
         }
@@ -1115,7 +1115,7 @@ namespace Selnetix.YKT.Windows
                     resultList.ForEach(c =>
                     {
                         var cardInfo = SwingCardRecord.CreateSwingCardRecordToS7(record.Node, c);
-                        cardInfo.MonitorType = MonitorType.Check;
+                        cardInfo.MonitorType = MonitorType.Device;
                         this.FillObject(cardInfo);
                         recordList.Add(cardInfo);
                     });
@@ -1157,7 +1157,7 @@ namespace Selnetix.YKT.Windows
                     resultList.ForEach(c =>
                     {
                         var cardInfo = SwingCardRecord.CreateSwingCardRecordToDK(record.Node, c);
-                        cardInfo.MonitorType = MonitorType.Check;
+                        cardInfo.MonitorType = MonitorType.Device;
                         this.FillObject(cardInfo);
                         recordList.Add(cardInfo);
                     });
@@ -1197,7 +1197,7 @@ namespace Selnetix.YKT.Windows
                                             var cardInfo = SwingCardRecord.CreateSwingCardRecordToF390(record.Node, d);
                                             if (cardInfo!=null)
                                             {
-                                                cardInfo.MonitorType = MonitorType.Check;
+                                                cardInfo.MonitorType = MonitorType.Device;
                                                 this.FillObject(cardInfo);
                                                 recordList.Add(cardInfo);
                                                 // Records the converter cannot map are dropped and
@@ -1225,7 +1225,7 @@ namespace Selnetix.YKT.Windows
             }
             else
             {
-                callBack(Selnetix.YKT.Comm.YKTResultCode.ErrNotDevice, recordList);
+                callBack(Selnetix.YKT.Comm.YKTResultCode.DevNotExist, recordList);
             }
         }
 
@@ -1248,7 +1248,7 @@ namespace Selnetix.YKT.Windows
                                 var cardInfo = SwingCardRecord.CreateSwingCardRecordToF398(record.Node, c);
                                 if (cardInfo!=null)
                                 {
-                                    cardInfo.MonitorType = MonitorType.Check;
+                                    cardInfo.MonitorType = MonitorType.Device;
                                     this.FillObject(cardInfo);
                                     recordList.Add(cardInfo);
                                     record.AlreadyGatherCount += 1;
@@ -1270,7 +1270,7 @@ namespace Selnetix.YKT.Windows
             }
             else
             {
-                callBack(Selnetix.YKT.Comm.YKTResultCode.ErrNotDevice, recordList);
+                callBack(Selnetix.YKT.Comm.YKTResultCode.DevNotExist, recordList);
             }
         }
 
@@ -1294,7 +1294,7 @@ namespace Selnetix.YKT.Windows
                             resultList.ForEach(c =>
                             {
                                 var cardInfo = SwingCardRecord.CreateSwingCardRecordToF396(record.Node, c);
-                                cardInfo.MonitorType = MonitorType.Check;
+                                cardInfo.MonitorType = MonitorType.Device;
                                 this.FillObject(cardInfo);
                                 recordList.Add(cardInfo);
                             });
@@ -1361,7 +1361,7 @@ namespace Selnetix.YKT.Windows
                                 {
                                     count = c.Value.MaxCount - c.Value.FirstInde + c.Value.LastIndex;
                                 }
-                                else if (c.Value.LoopMode == SaveRecordMode.Ring)
+                                else if (c.Value.LoopMode == SaveRecordMode.Loop)
                                 {
                                     count = c.Value.MaxCount;
                                 }
@@ -1448,7 +1448,7 @@ namespace Selnetix.YKT.Windows
                                             excuteAction(1, item.Value.MaxCount, item.Key, () =>
                                             {
                                                 var rhInfo2 = new RecordHandleInfoV2();
-                                                rhInfo2.LoopMode = SaveRecordMode.OneLoop;
+                                                rhInfo2.LoopMode = SaveRecordMode.NoLoop;
                                                 rhInfo2.FirstIndex = item.Value.LastIndex;
                                                 YKTCmdHelper.Cmd0x58160024(mjDevice.IP, item.Key, rhInfo2, (resultCode3) =>
                                                 {
@@ -1470,7 +1470,7 @@ namespace Selnetix.YKT.Windows
                                         {
                                             //下载完成后，需要停止，避免在之后图片回调记录到之前抢断的地方，重新判断
                                             var rhInfo3 = new RecordHandleInfoV2();
-                                            rhInfo3.LoopMode = SaveRecordMode.OneLoop;
+                                            rhInfo3.LoopMode = SaveRecordMode.NoLoop;
                                             rhInfo3.FirstIndex = item.Value.LastIndex;
                                             YKTCmdHelper.Cmd0x58160024(mjDevice.IP, item.Key, rhInfo3, (resultCode3) =>
                                             {
@@ -1498,7 +1498,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        callBack(YKTResultCode.ErrCheck, recordleList);
+                        callBack(YKTResultCode.READ_FAIL, recordleList);
                     }
                 });
         }
@@ -1516,7 +1516,7 @@ namespace Selnetix.YKT.Windows
             SwingCardInfo swingCardInfo = null;
             switch (recordHandle.ModuleType)
             {
-                case RecordModuleType.刷卡记录处理:
+                case RecordModuleType.ReadCard:
                     // Both card-record layouts carry the same fields and map the same way.
                     if (recordHandle is RecordReadCardFormatInfo)
                     {
@@ -1527,7 +1527,7 @@ namespace Selnetix.YKT.Windows
                         swingCardInfo.CreateDateTime = tempInfo.DTime;
                         swingCardInfo.DeviceGuid = devIdentity;
                         swingCardInfo.State = (int)tempInfo.State;
-                        swingCardInfo.MonitorType = MonitorType.Check;
+                        swingCardInfo.MonitorType = MonitorType.Device;
                         swingCardInfo.AccessSign = (int)tempInfo.AccessSign;
                         this.FillObject(swingCardInfo);
                     }
@@ -1540,25 +1540,25 @@ namespace Selnetix.YKT.Windows
                         swingCardInfo.CreateDateTime = tempInfo.DTime;
                         swingCardInfo.DeviceGuid = devIdentity;
                         swingCardInfo.State = (int)tempInfo.State;
-                        swingCardInfo.MonitorType = MonitorType.Check;
+                        swingCardInfo.MonitorType = MonitorType.Device;
                         swingCardInfo.AccessSign = (int)tempInfo.AccessSign;
                         this.FillObject(swingCardInfo);
                     }
                     break;
-                case RecordModuleType.出门开关触发处理:
+                case RecordModuleType.GoOutSwitch:
                     var tempInfo4 = recordHandle as RecordOutSwitchFormatInfo;
                     swingCardInfo = new SwingCardInfo();
                     swingCardInfo.SDID = (int)tempInfo4.DoorNum;
                     swingCardInfo.CreateDateTime = tempInfo4.DTime;
                     swingCardInfo.DeviceGuid = devIdentity;
                     swingCardInfo.State = (int)tempInfo4.State;
-                    swingCardInfo.MonitorType = MonitorType.OutSwitch;
+                    swingCardInfo.MonitorType = MonitorType.OutDoorSwitch;
                     // An exit-switch event has no card, so its direction is always recorded as
                     // exit.
-                    swingCardInfo.AccessSign = (int)AccessSignType.出门;
+                    swingCardInfo.AccessSign = (int)AccessSignType.Out;
                     this.FillObject(swingCardInfo);
                     break;
-                case RecordModuleType.开门传感器触发处理:
+                case RecordModuleType.DoorSensor:
                     var tempInfo2 = recordHandle as RecordDoorSensorFormatInfo;
                     swingCardInfo = new SwingCardInfo();
                     swingCardInfo.SDID = (int)tempInfo2.DoorNum;
@@ -1568,17 +1568,17 @@ namespace Selnetix.YKT.Windows
                     swingCardInfo.MonitorType = MonitorType.DoorSensor;
                     this.FillObject(swingCardInfo);
                     break;
-                case RecordModuleType.远程开门触发处理:
+                case RecordModuleType.SoftwareOperator:
                     var tempInfo3 = recordHandle as RecordRemoteOpenDoorFormatInfo;
                     swingCardInfo = new SwingCardInfo();
                     swingCardInfo.SDID = (int)tempInfo3.DoorNum;
                     swingCardInfo.CreateDateTime = tempInfo3.DTime;
                     swingCardInfo.DeviceGuid = devIdentity;
                     swingCardInfo.State = (int)tempInfo3.State;
-                    swingCardInfo.MonitorType = MonitorType.Remote;
+                    swingCardInfo.MonitorType = MonitorType.Software;
                     this.FillObject(swingCardInfo);
                     break;
-                case RecordModuleType.报警触发处理:
+                case RecordModuleType.Alarm:
                     var tempInfo5 = recordHandle as RecordAlarmFormatInfo;
                     swingCardInfo = new SwingCardInfo();
                     swingCardInfo.SDID = (int)tempInfo5.DoorNum;
@@ -1588,7 +1588,7 @@ namespace Selnetix.YKT.Windows
                     swingCardInfo.MonitorType = MonitorType.Alarm;
                     this.FillObject(swingCardInfo);
                     break;
-                case RecordModuleType.系统记录处理:
+                case RecordModuleType.System:
                     var tempInfo6 = recordHandle as RecordSystemFormatInfo;
                     swingCardInfo = new SwingCardInfo();
                     // System records have no door number, so SDID keeps its default, and

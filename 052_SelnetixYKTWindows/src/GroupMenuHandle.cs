@@ -15,79 +15,79 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.OT_Group;
+                return ObjectType.Group;
             }
         }
 
         #region 右键菜单
         public void OnModify()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_EDIT))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify))
             {
                 return;
             }
 
             // MODIFY edits this group. The ADD calls below pass FocusNode as the parent, so a
             // group can nest inside another group.
-            EditGroupDialog window = new EditGroupDialog(CustomControl.BusinessType.MODIFY, FocusNode);
+            EditGroupDialog window = new EditGroupDialog(CustomControl.BusinessType.Modify, FocusNode);
             window.ShowDialog();
         }
 
         public void OnAddGroup()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditGroupDialog window = new EditGroupDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditGroupDialog window = new EditGroupDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
 
         public void OnAddArea()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditAreaDialog window = new EditAreaDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditAreaDialog window = new EditAreaDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
         public void OnAddBuilding()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditBuildingDialog window = new EditBuildingDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditBuildingDialog window = new EditBuildingDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
         public void OnAddFloor()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditFloorDialog window = new EditFloorDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditFloorDialog window = new EditFloorDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
         public void OnAddRoom()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditRoomDialog window = new EditRoomDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditRoomDialog window = new EditRoomDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
 
         public void OnAddDevice(object devType)
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -97,14 +97,14 @@ namespace Selnetix.YKT.Windows
             ObjectType et = (ObjectType)devType;
             // Subtypes of OT_MJNetDevice share one edit dialog, which takes the concrete type.
             // OT_U20CDevice is found by searching instead, and any other type is silently ignored.
-            if (BaseObject.IsSubclassOf(et, ObjectType.OT_MJNetDevice))
+            if (BaseObject.IsSubclassOf(et, ObjectType.MJNetDevice))
             {
-                EditMJNetDeviceDialog window = new EditMJNetDeviceDialog(CustomControl.BusinessType.ADD, FocusNode, (ObjectType)devType);
+                EditMJNetDeviceDialog window = new EditMJNetDeviceDialog(CustomControl.BusinessType.Add, FocusNode, (ObjectType)devType);
                 window.ShowDialog();
             }
             else
             {
-                if (et == ObjectType.OT_U20CDevice)
+                if (et == ObjectType.U20C)
                 {
                     // The search dialog needs FocusNode.Identity, so it is skipped when no node is
                     // focused.
@@ -119,19 +119,19 @@ namespace Selnetix.YKT.Windows
 
         public void OnAddLED()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditLEDDialog window = new EditLEDDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditLEDDialog window = new EditLEDDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
 
         public void OnSearchDevice()
         {
             // The add right also covers the serial-port search, because the search adds devices.
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -143,7 +143,7 @@ namespace Selnetix.YKT.Windows
         {
             // Asks for confirmation first and opens the wall only on Yes. No privilege is
             // required.
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1337), MessageBoxButtons.Yes | MessageBoxButtons.No, (dialogResult) =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1337), MessageBoxButtons.Yes | MessageBoxButtons.NO, (dialogResult) =>
             {
                 if (dialogResult == DialogResultEx.Yes)
                 {
@@ -157,12 +157,12 @@ namespace Selnetix.YKT.Windows
         #region 人员
         public void OnAddPersonnel()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditPersonnelDialog window = new EditPersonnelDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditPersonnelDialog window = new EditPersonnelDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
         /// <summary>

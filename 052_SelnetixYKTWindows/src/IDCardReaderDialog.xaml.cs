@@ -14,7 +14,6 @@ using Selnetix.Comm.Helper;
 using Selnetix.DataStructure;
 using Selnetix.Comm;
 using Selnetix.Search;
-using Selnetix.Comm.Struct;
 
 namespace Selnetix.YKT.Windows
 {
@@ -383,7 +382,7 @@ namespace Selnetix.YKT.Windows
             record.Name = idCardInfo.Name;
             // Any text other than the localized male label, empty text included, is stored as
             // Female.
-            record.SexType = idCardInfo.Sex == LanguageManager.GetString(SexType.Male) ? SexType.Male : SexType.Female;
+            record.SexType = idCardInfo.Sex == LanguageManager.GetString(SexType.Man) ? SexType.Man : SexType.Woman;
             record.CredentialsNum = idCardInfo.IDNum;
             record.IssuingAuthority = idCardInfo.SignOrg;
             record.Location = idCardInfo.Address;

@@ -326,17 +326,17 @@ namespace Selnetix.YKT.Windows
                                 IdentityGUID guid = authorizeItem.Value.Item1.First();
                                 switch (guid.TypeID)
                                 {
-                                    case ObjectType.YKT_Dev:
+                                    case ObjectType.DK402:
                                         //DK授权
                                         para = dkParamsInfo;
                                         authorize = new DKAuthorize();
                                         break;
-                                    case ObjectType.S7_Dev:
+                                    case ObjectType.S7:
                                         //S7授权
                                         para = s7ParamsInfo;
                                         authorize = new S7Authorize();
                                         break;
-                                    case ObjectType.BL_Dev:
+                                    case ObjectType.BHCommDevice:
                                         //楼宇梯控授权
                                         para = bLParamsInfo;
                                         authorize = new BLAuthorize();
@@ -361,8 +361,8 @@ namespace Selnetix.YKT.Windows
                                     // Every returned record is counted exactly once, as a success
                                     // or an error. Both totals add up across all batches and
                                     // controllers.
-                                    SuccessCount += resultRecordList.Count(c => c.ResultCode == YKTResultCode.Success);
-                                    ErrorCount += resultRecordList.Count(c => c.ResultCode != YKTResultCode.Success);
+                                    SuccessCount += resultRecordList.Count(c => c.ResultCode == YKTResultCode.OK);
+                                    ErrorCount += resultRecordList.Count(c => c.ResultCode != YKTResultCode.OK);
 
                                     //周期性回调委托，回调函数不再注册其他异步方法，继续循环
                                     nextAction();

@@ -67,7 +67,7 @@ namespace Selnetix.YKT.Windows
             DependencyProperty.Register(
             "SelectedWG1",
             typeof(ReadCardType),
-            typeof(InitBHDeviceDialog), new PropertyMetadata(ReadCardType.WG26));
+            typeof(InitBHDeviceDialog), new PropertyMetadata(ReadCardType.Wiegand26Byte3));
         /// <summary>
         /// A default of 3 seconds matches the Minimum="3" on the up-down controls and the lower
         /// bound enforced in Check.
@@ -87,7 +87,7 @@ namespace Selnetix.YKT.Windows
             DependencyProperty.Register(
             "SelectedWG2",
             typeof(ReadCardType),
-            typeof(InitBHDeviceDialog), new PropertyMetadata(ReadCardType.WG26));
+            typeof(InitBHDeviceDialog), new PropertyMetadata(ReadCardType.Wiegand26Byte3));
         public static readonly DependencyProperty OpenDoorSecond2Property =
             DependencyProperty.Register(
             "OpenDoorSecond2",
@@ -103,7 +103,7 @@ namespace Selnetix.YKT.Windows
             DependencyProperty.Register(
             "SelectedWG3",
             typeof(ReadCardType),
-            typeof(InitBHDeviceDialog), new PropertyMetadata(ReadCardType.WG26));
+            typeof(InitBHDeviceDialog), new PropertyMetadata(ReadCardType.Wiegand26Byte3));
         public static readonly DependencyProperty OpenDoorSecond3Property =
             DependencyProperty.Register(
             "OpenDoorSecond3",
@@ -119,7 +119,7 @@ namespace Selnetix.YKT.Windows
             DependencyProperty.Register(
             "SelectedWG4",
             typeof(ReadCardType),
-            typeof(InitBHDeviceDialog), new PropertyMetadata(ReadCardType.WG26));
+            typeof(InitBHDeviceDialog), new PropertyMetadata(ReadCardType.Wiegand26Byte3));
         public static readonly DependencyProperty OpenDoorSecond4Property =
             DependencyProperty.Register(
             "OpenDoorSecond4",

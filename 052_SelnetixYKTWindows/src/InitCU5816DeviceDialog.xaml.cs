@@ -144,7 +144,7 @@ namespace Selnetix.YKT.Windows
             set { SetValue(DeviceNameProperty, value); }
         }
 
-        public static readonly DependencyProperty ModelProperty = DependencyProperty.Register("Model", typeof(ObjectType), typeof(InitCU5816DeviceDialog), new PropertyMetadata(ObjectType.CU5816));
+        public static readonly DependencyProperty ModelProperty = DependencyProperty.Register("Model", typeof(ObjectType), typeof(InitCU5816DeviceDialog), new PropertyMetadata(ObjectType.CU5816A));
         public ObjectType Model
         {
             get { return (ObjectType)GetValue(ModelProperty); }

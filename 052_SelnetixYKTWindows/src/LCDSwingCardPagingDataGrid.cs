@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Selnetix.HCC.Comm;
 using Selnetix.CustomControl;
 using Selnetix.Comm;
 using Selnetix.Comm.Helper;
@@ -125,14 +124,14 @@ namespace Selnetix.YKT.Windows
                 switch (YKTCmdHelper.DBType)
                 {
                     //SQLServer 
-                    case DataBaseType.SQLSERVER:
+                    case DataBaseType.SqlServer:
                         tmpReSql = string.Format(@"SELECT c1.* FROM SwingCard c1,(SELECT TOP {0} row_number() OVER (ORDER BY {3}) n, [ID] 
                             FROM SwingCard WHERE {1}) c2 
                             WHERE c1.[ID] = c2.[ID] AND c2.n > {2}
                             ORDER BY {3}  ", ShowCount + tmpBaseFirstIndex, tmpCondition, tmpBaseFirstIndex, GetOrderField());
                         break;
                     //MySQL 
-                    case DataBaseType.MYSQL:
+                    case DataBaseType.MySql:
                         tmpReSql = string.Format(@"SELECT c1.* FROM SwingCard c1,(SELECT @rownum := @rownum+1 AS n, ID
                             FROM SwingCard,(SELECT @rownum:=0) r WHERE {1}  ORDER BY {3} limit {0} ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
@@ -334,7 +333,7 @@ namespace Selnetix.YKT.Windows
                // accepted values differ per door type. Door types not listed here are ignored.
                switch (record.DoorGuid.TypeID)
                {
-               case ObjectType.FC8800_CC_Door:
+               case ObjectType.BHCommDoor:
                    ReadCardRecordState digitalState = (ReadCardRecordState)record.State;
                    // A byte.MaxValue state is accepted as a success along with the listed results.
                    // For this family a non-IN direction counts as an exit.
@@ -356,7 +355,7 @@ namespace Selnetix.YKT.Windows
                        else { Remove(tmpCardNo); }
                    }
                    return;
-               case ObjectType.Mellatro_CC_Door:
+               case ObjectType.DK402Door:
                    Selnetix.Mellatro.Struct.StateType tmpMellatroState = (Selnetix.Mellatro.Struct.StateType)record.State;
                    // For this family only card or fingerprint successes can add an entry, and only
                    // the door-open and door-close states can remove one. A byte.MaxValue state is
@@ -384,13 +383,13 @@ namespace Selnetix.YKT.Windows
                        || ((int)tmpMellatroState == byte.MaxValue)
                        )
                    {
-                       if (record.AccessSign == AccessSignType.OUT)
+                       if (record.AccessSign == AccessSignType.Out)
                        {
                            Remove(tmpCardNo);
                        }
                    }
                    return;
-               case ObjectType.S7_CC_Door:
+               case ObjectType.S7Door:
                    Selnetix.S7.Struct.StateType tmpS7State = (Selnetix.S7.Struct.StateType)record.State;
                    // Same split as the previous family, without the information-station open
                    // state.
@@ -415,13 +414,13 @@ namespace Selnetix.YKT.Windows
                        || ((int)tmpS7State == byte.MaxValue)
                        )
                    {
-                       if (record.AccessSign == AccessSignType.OUT)
+                       if (record.AccessSign == AccessSignType.Out)
                        {
                            Remove(tmpCardNo);
                        }
                    }
                    return;
-               case ObjectType.F390_CC_Door:
+               case ObjectType.F390CommDoor:
                    VerifyMode digitalState2 = (VerifyMode)record.State;
                    // For this family State holds the verify mode, and any listed mode counts. IN
                    // adds the card, any other direction removes it.

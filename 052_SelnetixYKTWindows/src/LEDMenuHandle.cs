@@ -24,7 +24,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnModify()
         {
-            EditLEDDialog setting = new EditLEDDialog(BusinessType.UPDATE, base.FocusNode);
+            EditLEDDialog setting = new EditLEDDialog(BusinessType.Modify, base.FocusNode);
             setting.ShowDialog();
         }
     }

@@ -5,7 +5,6 @@ using Selnetix.Comm.Helper;
 using Selnetix.Controls;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
-using Selnetix.DataStructure.Cloud;
 using Selnetix.Language;
 using Selnetix.YKT.Comm;
 using System;
@@ -265,7 +264,7 @@ namespace Selnetix.YKT.Windows
                                                 // group. For other operators such devices are
                                                 // skipped entirely, including any device whose group
                                                 // was filtered out by bind points.
-                                                if (index == null && this.Communication.CurrentOperator.TypeID == (int)ObjectType.CloudManager)
+                                                if (index == null && this.Communication.CurrentOperator.TypeID == (int)ObjectType.Administrator)
                                                 {
                                                     index = noDistributionGroupNode;
                                                 }
@@ -321,7 +320,7 @@ namespace Selnetix.YKT.Windows
                                         {
                                             Log.WriteLog(string.Format("根据类型获取设备服务失败 原因：{0}", LanguageManager.GetString(r)), LogLevel.Error);
                                         }
-                                    }, ObjectType.DEVService, ids);
+                                    }, ObjectType.DeviceServer, ids);
                                 }
                                 else
                                 {
@@ -335,7 +334,7 @@ namespace Selnetix.YKT.Windows
                             }
                         });
                     });
-                }, new IdentityGUID(ObjectType.CloudServer, 1));
+                }, new IdentityGUID(ObjectType.CloudService, 1));
             });
         }
 
@@ -543,7 +542,7 @@ namespace Selnetix.YKT.Windows
             // The set is replaced, not cleared, on each load. A cloud manager, or a missing
             // connection, ends up with an empty set and sees the whole tree.
             this.BindServicePoint = new HashSet<IdentityGUID>();
-            if (this.Communication != null && this.Communication.CurrentOperator.TypeID != (int)ObjectType.CloudManager)
+            if (this.Communication != null && this.Communication.CurrentOperator.TypeID != (int)ObjectType.Administrator)
             {
                 string cmdMsg = string.Format("select BindTypeID,BindID from BindingService where TypeID = {0} and ID = {1}"
                     , (int)this.Communication.CurrentOperator.TypeID, this.Communication.CurrentOperator.ID);
@@ -650,7 +649,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         /// <param name="parentNode"></param>
         /// <param name="container"></param>
-        private void LoadTreeNode(NormalViewNode parentNode, Container container, Action resultAction)
+        private void LoadTreeNode(BaseViewNode parentNode, Container container, Action resultAction)
         {
             // The type set passed with the query covers video channels and in/out zone alarms. It
             // is the only difference from LoadTreeNodeV2 apart from which command is used and
@@ -938,7 +937,7 @@ namespace Selnetix.YKT.Windows
                     BaseObject targetObject = target.ObjectInfo;
 
                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1332), service.Name, targetObject.Name),
-                          MessageBoxButtons.YesNo, (dialogResult) =>
+                          MessageBoxButtons.YesNO, (dialogResult) =>
                           {
                               if (dialogResult == DialogResultEx.Yes)
                               {
@@ -974,7 +973,7 @@ namespace Selnetix.YKT.Windows
                     // MessageData holds the new object first and its parent's identity second. The
                     // node is added only when the parent is already in the tree; otherwise the
                     // message is dropped.
-                    case YKTProtocol.CommCmd_Loaddingdata:
+                    case CloudMessageID.Cloud_0x0000F001:
                         //增加节点
                         if (e.MessageBag.MessageData.Count > 0)
                         {
@@ -996,7 +995,7 @@ namespace Selnetix.YKT.Windows
 
                         break;
 
-                    case YKTProtocol.CommCmd_Removedata:
+                    case CloudMessageID.Cloud_0x0000F002:
                         //删除节点
                         if (e.MessageBag.MessageData.Count > 0)
                         {
@@ -1023,7 +1022,7 @@ namespace Selnetix.YKT.Windows
 
                         break;
 
-                    case YKTProtocol.CommCmd_ReChangedata:
+                    case CloudMessageID.Cloud_0x0000F003:
                         //刷新节点
                         if (e.MessageBag.MessageData.Count > 1)
                         {
@@ -1044,14 +1043,14 @@ namespace Selnetix.YKT.Windows
                     // MessageData holds the moved device service first and the target group
                     // second. The source is always looked up as a DEVService under its own service
                     // ID.
-                    case YKTProtocol.CommCmd_BroadcastMoveGroup:
+                    case CloudMessageID.Cloud_0x0000F005:
                         //节点移动
                         if (e.MessageBag.MessageData.Count > 1)
                         {
                             var source = e.MessageBag.MessageData[0] as BaseObject;
                             var target = e.MessageBag.MessageData[1] as BaseObject;
 
-                            var sourceNode = this.GetNode(new IdentityGUID(ObjectType.DEVService, source.ID, source.ServiceID), source.ServiceID);
+                            var sourceNode = this.GetNode(new IdentityGUID(ObjectType.DeviceServer, source.ID, source.ServiceID), source.ServiceID);
                             var targetNode = this.GetNode(target);
                             if (sourceNode != null && targetNode != null)
                             {
@@ -1071,7 +1070,7 @@ namespace Selnetix.YKT.Windows
                         }
                         break;
 
-                    case YKTProtocol.CommCmd_CaptureSnapshot:
+                    case CloudMessageID.Cloud_0x0000F006:
                         //抓拍
                         if (e.MessageBag.MessageData.Count > 0)
                         {
@@ -1231,10 +1230,10 @@ namespace Selnetix.YKT.Windows
                              // service that drops off the list would stay online.
                              foreach (var item in this.ServiceDic)
                              {
-                                 service = this.GetNode(ObjectType.DEVService, item.Key, true);
+                                 service = this.GetNode(ObjectType.DeviceServer, item.Key, true);
                                  // The same online state is mirrored onto the first employee node
                                  // of that service in the personnel tree.
-                                 person = LKPersonnelTreeHelper.Single.GetNode(ObjectType.Employee, item.Key, true);
+                                 person = LKPersonnelTreeHelper.Single.GetNode(ObjectType.Personnel, item.Key, true);
 
                                  if (service != null && service.Count > 0)
                                  {
@@ -1250,8 +1249,8 @@ namespace Selnetix.YKT.Windows
                              }
                              foreach (int item2 in serviceIDList)
                              {
-                                 service = this.GetNode(ObjectType.DEVService, item2, true);
-                                 person = LKPersonnelTreeHelper.Single.GetNode(ObjectType.Employee, item2, true);
+                                 service = this.GetNode(ObjectType.DeviceServer, item2, true);
+                                 person = LKPersonnelTreeHelper.Single.GetNode(ObjectType.Personnel, item2, true);
 
                                  if (service != null && service.Count > 0)
                                  {

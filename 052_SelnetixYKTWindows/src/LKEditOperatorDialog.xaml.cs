@@ -7,7 +7,6 @@ using Selnetix.Config;
 using Selnetix.Controls;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
-using Selnetix.IDCard;
 using Selnetix.Language;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Windows;
@@ -61,7 +60,7 @@ namespace Selnetix.YKT.Windows
             // Password fields are shown only when creating. Check relies on this visibility to
             // decide whether to validate passwords, so on modify the password loaded from the
             // record is sent back unchanged.
-            this.PwdVisble = type == BusinessType.Create ? Visibility.Visible : Visibility.Collapsed;
+            this.PwdVisble = type == BusinessType.Add ? Visibility.Visible : Visibility.Collapsed;
 
             if (modifyRecord != null)
             {
@@ -281,7 +280,7 @@ namespace Selnetix.YKT.Windows
         }
 
         public static readonly DependencyProperty SelectedQuestionProperty =
-            DependencyProperty.Register("SelectedQuestion", typeof(PwdQuestion), typeof(LKEditOperatorDialog), new PropertyMetadata(PwdQuestion.None));
+            DependencyProperty.Register("SelectedQuestion", typeof(PwdQuestion), typeof(LKEditOperatorDialog), new PropertyMetadata(PwdQuestion.Unknown));
 
         /// <summary>
         /// 密保回答
@@ -399,9 +398,9 @@ namespace Selnetix.YKT.Windows
             {
                 switch (this.BusinessType)
                 {
-                    case BusinessType.Create:
+                    case BusinessType.Add:
                         {
-                            Operator model = BaseObject.Create(ObjectType.操作员) as Operator;
+                            Operator model = BaseObject.Create(ObjectType.Operator) as Operator;
 
                             model.Name = this.UserName;
                             model.Password = this.Password;
@@ -420,7 +419,7 @@ namespace Selnetix.YKT.Windows
                             // The answer is stored only when a question is chosen. With
                             // PwdQuestion.None it is saved as an empty string, even if text was
                             // typed.
-                            model.PwdAnswer = this.SelectedQuestion == PwdQuestion.None ? String.Empty : this.Answer;
+                            model.PwdAnswer = this.SelectedQuestion == PwdQuestion.Unknown ? String.Empty : this.Answer;
 
                             // Select is deferred. The HashSet below enumerates it immediately and
                             // drops duplicate identities.
@@ -460,7 +459,7 @@ namespace Selnetix.YKT.Windows
                             this.ModifyObject.Question = this.SelectedQuestion;
                             // Same rule as on create: no question means the stored answer is
                             // emptied.
-                            this.ModifyObject.PwdAnswer = this.SelectedQuestion == PwdQuestion.None ? String.Empty : this.Answer;
+                            this.ModifyObject.PwdAnswer = this.SelectedQuestion == PwdQuestion.Unknown ? String.Empty : this.Answer;
 
                             // Same as on create: duplicate identities collapse in the HashSet.
                             var bindIdenList = this.ServicePointList.ToList().Select(c => c.Identity);
@@ -564,7 +563,7 @@ namespace Selnetix.YKT.Windows
         {
             // row is null when the click lands outside any row. In that case only the add entries
             // are offered.
-            BaseNotifyPropertyChanged row = this.serviceGrid.GetRow(sender, e.GetPosition(sender as ItemsControl));
+            Selnetix.Comm.BaseNotifyPropertyChanged row = this.serviceGrid.GetRow(sender, e.GetPosition(sender as ItemsControl));
             ContextMenu contextMenu = null;
 
             // A fresh menu is built on every right-click and replaces the previous one, so the
@@ -588,7 +587,7 @@ namespace Selnetix.YKT.Windows
             subMenu.Header = "公安局";
             subMenu.Click += (o, ex) =>
             {
-                var serviceDialog = new SelectedBindingServiceDialog(ObjectType.公安局);
+                var serviceDialog = new SelectedBindingServiceDialog(ObjectType.Police);
                 serviceDialog.ShowDialog(dialogResult =>
                 {
                     if (dialogResult.DialogResult == DialogResultEx.OK)
@@ -620,7 +619,7 @@ namespace Selnetix.YKT.Windows
             subMenu.Header = "派出所";
             subMenu.Click += (o, ex) =>
             {
-                var serviceDialog = new SelectedBindingServiceDialog(ObjectType.派出所);
+                var serviceDialog = new SelectedBindingServiceDialog(ObjectType.LocalPolice);
                 serviceDialog.ShowDialog(dialogResult =>
                 {
                     if (dialogResult.DialogResult == DialogResultEx.OK)

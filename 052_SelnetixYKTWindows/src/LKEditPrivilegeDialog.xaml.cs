@@ -172,7 +172,7 @@ namespace Selnetix.YKT.Windows
                 // The new role is sent with 0x5003 under the current service's ID. The dialog
                 // closes only when the reply reports no failure, and on failure the error is shown
                 // and the dialog stays open.
-                privilegeObj = BaseObject.Create(ObjectType.PRIVILEGE) as PrivilegeObject;
+                privilegeObj = BaseObject.Create(ObjectType.PrivilegeObject) as PrivilegeObject;
                 privilegeObj.Name = dialog.PrivilegeName;
                 privilegeObj.Remark = dialog.Remark;
                 privilegeObj.PrivilegeDic = dialog.PrivilegeDic;
@@ -188,7 +188,7 @@ namespace Selnetix.YKT.Windows
                     {
                         this.Close();
                     }
-                }, privilegeObj, new IdentityGUID(ObjectType.PRIVILEGE, Config.YKTServiceInfo.ID, 0));
+                }, privilegeObj, new IdentityGUID(ObjectType.PrivilegeObject, Config.YKTServiceInfo.ID, 0));
             }
             else
             {

@@ -662,7 +662,7 @@ namespace Selnetix.YKT.Windows
         private static string EscapeSqlLiteral(string text)
         {
             string escaped = text;
-            if (CloudCmdHelper.DBType == DataBase.DataBaseType.MySQL)
+            if (CloudCmdHelper.DBType == DataBase.DataBaseType.MySql)
             {
                 escaped = escaped.Replace("\\", "\\\\");
             }
@@ -717,7 +717,7 @@ namespace Selnetix.YKT.Windows
             if (Communication != null)
             {
                 if (Communication.CurrentOperator != null
-                    && Communication.CurrentOperator.ObjectType == ObjectType.CloudOperator)
+                    && Communication.CurrentOperator.ObjectType == ObjectType.Operator)
                 {
                     if (!string.IsNullOrWhiteSpace(this.ConditionString))
                     {
@@ -776,7 +776,7 @@ namespace Selnetix.YKT.Windows
             if (this.CurrentPage > 0)
             {
                 if (this.Communication.CurrentOperator != null
-                    && this.Communication.CurrentOperator.ObjectType == ObjectType.CloudOperator)
+                    && this.Communication.CurrentOperator.ObjectType == ObjectType.Operator)
                 {
                     #region
                     // Zero-based index of the first row on the page. For example, with ShowCount
@@ -788,7 +788,7 @@ namespace Selnetix.YKT.Windows
                     string WhereCondtion = string.IsNullOrWhiteSpace(this.ConditionString) ? "1 = 1" : string.Format("1 = 2 or ({0})", ConditionString);
                     switch (CloudCmdHelper.DBType)
                     {
-                        case DataBase.DataBaseType.SQLServer2008:
+                        case DataBase.DataBaseType.SqlServer:
                             // Numbers the first ShowCount + minIndex rows in GetOrderField order,
                             // then keeps those numbered above minIndex. Page 3 of 20 takes the top
                             // 60 and keeps n 41 to 60. The outer ORDER BY restores display order
@@ -798,7 +798,7 @@ namespace Selnetix.YKT.Windows
                             WHERE c1.[ID] = c2.[ID] AND c2.n > {2}
                             ORDER BY {3}  ", this.ShowCount + minIndex, WhereCondtion, minIndex, this.GetOrderField());
                             break;
-                        case DataBase.DataBaseType.MySQL:
+                        case DataBase.DataBaseType.MySql:
                             // MySQL has no row_number here, so a session variable numbers the
                             // rows. The "(SELECT @rownum:=0) r" join resets it on every query. If
                             // the reset were removed, the numbering would carry over between
@@ -807,33 +807,6 @@ namespace Selnetix.YKT.Windows
                             FROM SwingCard,(SELECT @rownum:=0) r WHERE {1}  ORDER BY {3} limit {0} ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", this.ShowCount + minIndex, WhereCondtion, minIndex, GetOrderField());
-                            break;
-                        case DataBase.DataBaseType.SQLServer2005:
-                            {
-                                // On pages before the last, take covers every row up to the end of
-                                // this page. On the last page, take becomes the count of leftover
-                                // rows instead. For example, with TotalCount 45 and ShowCount 20,
-                                // page 3 gives take 45 - 40 = 5.
-                                int take = this.CurrentPage != this.TotalPage ? this.ShowCount + minIndex :
-                                    this.TotalCount - (this.CurrentPage - 1) * this.ShowCount;
-                                // The last-page branch uses the take just computed. With the
-                                // numbers above, that gives skip 40 + 5 = 45. This variant orders
-                                // by ID rather than GetOrderField.
-                                int skip = this.CurrentPage != this.TotalPage ? this.ShowCount :
-                                   (this.CurrentPage - 1) * this.ShowCount + take;
-                                // The inner TOP {0} by ID descending takes the leading rows.
-                                // Re-sorting them ascending and keeping TOP {2} picks out the
-                                // tail, and the outer query puts them back in ID descending order.
-                                sql = string.Format(@"SELECT * FROM SwingCard w1   
-                                WHERE ID in   
-                                    (  
-                                        SELECT top {2} ID FROM   
-                                        (  
-                                            SELECT top {0} ID FROM SwingCard WHERE {1} ORDER BY ID DESC  
-                                        ) w ORDER BY w.ID ASC  
-                                    )   
-                                ORDER BY  w1.ID DESC ", take, WhereCondtion, skip);
-                            }
                             break;
                     }
                     #endregion
@@ -857,34 +830,17 @@ namespace Selnetix.YKT.Windows
 
                     switch (CloudCmdHelper.DBType)
                     {
-                        case DataBase.DataBaseType.SQLServer2008:
+                        case DataBase.DataBaseType.SqlServer:
                             sql = string.Format(@"SELECT c1.* FROM SwingCard c1,(SELECT TOP {0} row_number() OVER (ORDER BY {3}) n, [ID] 
                             FROM SwingCard WHERE {1} {4}) c2 
                             WHERE c1.[ID] = c2.[ID] AND c2.n > {2}
                             ORDER BY {3}  ", this.ShowCount + minIndex, WhereCondtion, minIndex, this.GetOrderField(), serviceIDsCondtion);
                             break;
-                        case DataBase.DataBaseType.MySQL:
+                        case DataBase.DataBaseType.MySql:
                             sql = string.Format(@"SELECT c1.* FROM SwingCard c1,(SELECT @rownum := @rownum+1 AS n, ID
                             FROM SwingCard,(SELECT @rownum:=0) r WHERE {1}  ORDER BY {3} limit {0} ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", this.ShowCount + minIndex, WhereCondtion, minIndex, GetOrderField());
-                            break;
-                        case DataBase.DataBaseType.SQLServer2005:
-                            {
-                                int take = this.CurrentPage != this.TotalPage ? this.ShowCount + minIndex :
-                                    this.TotalCount - (this.CurrentPage - 1) * this.ShowCount;
-                                int skip = this.CurrentPage != this.TotalPage ? this.ShowCount :
-                                   (this.CurrentPage - 1) * this.ShowCount + take;
-                                sql = string.Format(@"SELECT * FROM SwingCard w1   
-                                WHERE ID in   
-                                    (  
-                                        SELECT top {2} ID FROM   
-                                        (  
-                                            SELECT top {0} ID FROM SwingCard WHERE {1} ORDER BY ID DESC  
-                                        ) w ORDER BY w.ID ASC  
-                                    )   
-                                ORDER BY  w1.ID DESC ", take, WhereCondtion, skip);
-                            }
                             break;
                     }
                     #endregion

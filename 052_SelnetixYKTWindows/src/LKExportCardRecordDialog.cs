@@ -141,7 +141,7 @@ namespace Selnetix.YKT.Windows
                     Name = LanguageManager.GetString(item),
                     Tag = (int)item,
                 };
-                record.IsChecked = item == MonitorType.Card;
+                record.IsChecked = item == MonitorType.Device;
                 this.CardRecordTypeList.Add(record);
             }
 

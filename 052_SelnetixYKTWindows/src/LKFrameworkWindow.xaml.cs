@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using Selnetix.Comm;
-using Selnetix.Config.YKT.Comm;
 using Selnetix.YKT.Comm;
 
 namespace Selnetix.YKT.Windows
@@ -122,7 +121,7 @@ namespace Selnetix.YKT.Windows
 
         private void UserManager_Click()
         {
-            if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.人员管理磁贴, PrivilegeTag.人员管理_查询, true))
+            if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.PersonnelManager, PrivilegeTag.Browse, true))
             {
                 var dialog = new LKUserManagerDialog();
                 dialog.ShowDialog();
@@ -133,7 +132,7 @@ namespace Selnetix.YKT.Windows
         {
             // Opening the dialog needs the tile-level right; each action inside it checks its own
             // right again.
-            if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.权限管理磁贴, PrivilegeTag.权限管理磁贴, true))
+            if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.PrivilegeManager, PrivilegeTag.Browse, true))
             {
                 var dialog = new LKPrivilegeManagerDialog();
                 dialog.ShowDialog();

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Selnetix.CustomControl;
-using Selnetix.YKT.Communication;
 using Selnetix.YKT.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.Language;
@@ -21,7 +20,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public virtual void OnDelete()
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1334), MessageBoxButtons.Ok_Cancel, dialogResult =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1334), MessageBoxButtons.OKCancel, dialogResult =>
             {
                 if (dialogResult != DialogResultEx.OK)
                 {
@@ -42,7 +41,7 @@ namespace Selnetix.YKT.Windows
                 // and no cloud call.
                 if (FocusNode == null || FocusNode.Items.Count != 0)
                 {
-                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1336), MessageBoxType.Information_OK);
+                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1336), MessageBoxType.Hint);
                     return;
                 }
                 
@@ -52,7 +51,7 @@ namespace Selnetix.YKT.Windows
                 {
                     if (CloudResultCodeHelper.IsError(deleteResult))
                     {
-                        MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1335), LanguageManager.GetString(deleteResult)), MessageBoxType.Error_OK);
+                        MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1335), LanguageManager.GetString(deleteResult)), MessageBoxType.Error);
                     }
                 });
             });

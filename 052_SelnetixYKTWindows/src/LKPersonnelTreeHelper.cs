@@ -178,7 +178,7 @@ namespace Selnetix.YKT.Windows
                                             if (serviceNode != null)
                                             {
                                                 NormalViewNode deviceNode = new NormalViewNode(devItem, serviceNode, ServiceNode);
-                                                deviceNode.NodeState = TreeNodeState.Close;
+                                                deviceNode.NodeState = TreeNodeState.Offline;
                                                 AddNode(deviceNode);
                                                 serviceNode.Items.Add(deviceNode);
                                                 ServiceNode.Hint = string.Format("（正在加载“{0}”的数据...）", deviceNode.NodeName);
@@ -218,7 +218,7 @@ namespace Selnetix.YKT.Windows
                             }
                         });
                     }));
-                }, new IdentityGUID(ObjectType.CloudServer, 1, 0));
+                }, new IdentityGUID(ObjectType.CloudService, 1, 0));
             });
         }
 
@@ -414,7 +414,7 @@ namespace Selnetix.YKT.Windows
             BindServicePoint = new HashSet<IdentityGUID>();
             // A super supervisor gets an empty set and skips the query. The filter then finds no
             // points and leaves the whole tree visible.
-            if (Communication != null && Communication.CurrentOperator.TypeID != (int)ObjectType.SuperSupervisor)
+            if (Communication != null && Communication.CurrentOperator.TypeID != (int)ObjectType.SuperAdministrator)
             {
                 // The values come from the logged-in operator's numeric type and ID and are placed
                 // directly into the SQL text.
@@ -550,7 +550,7 @@ namespace Selnetix.YKT.Windows
                             {
                                 switch (item.ObjectType)
                                 {
-                                    case ObjectType.Privilege:
+                                    case ObjectType.PrivilegeObject:
                                         LKPrivilegeHelper.Single.Add(item as PrivilegeObject);
                                         break;
                                 }
@@ -566,7 +566,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                     resultAction();
-            }, container.Identity, new HashSet<ObjectType>() { ObjectType.Area, ObjectType.Device, ObjectType.Privilege });
+            }, container.Identity, new HashSet<ObjectType>() { ObjectType.Area, ObjectType.Device, ObjectType.PrivilegeObject });
         }
 
         /// <summary>
@@ -799,7 +799,7 @@ namespace Selnetix.YKT.Windows
             if (e.MessageBag == null) return;
             switch (e.MessageBag.Head.MsgID)
             {
-                case CloudCmdHelper.Cmd0xF001.Code://新增
+                case CloudMessageID.Cloud_0x0000F001://新增
                     {
                         if (e.MessageBag.MessageData.Count > 0)
                         {
@@ -830,7 +830,7 @@ namespace Selnetix.YKT.Windows
                         }
                     }
                     break;
-                case CloudCmdHelper.Cmd0xF002.Code://删除
+                case CloudMessageID.Cloud_0x0000F002://删除
                     {
                         if (e.MessageBag.MessageData.Count > 0)
                         {
@@ -864,7 +864,7 @@ namespace Selnetix.YKT.Windows
                         }
                     }
                     break;
-                case CloudCmdHelper.Cmd0xF003.Code://修改
+                case CloudMessageID.Cloud_0x0000F003://修改
                     {
                         // Change messages carry the old object, then the new one. Nodes are
                         // matched by the new object's identity.

@@ -134,7 +134,7 @@ namespace Selnetix.YKT.Windows
         {
             bool canhandle = false;
             // Modules outside the switch fall back to CustomerManager rights.
-            var type = PrivilegeType.CustomerManager;
+            var type = PrivilegeType.DeviceManager;
             var currentM = LKFrameworkWindow.CurrentControl.CurrentModuleType;
 
             if ((int)currentM == moduleType)
@@ -148,13 +148,13 @@ namespace Selnetix.YKT.Windows
                 switch (currentM)
                 {
                     case ModuleType.DeviceManager:
-                        type = PrivilegeType.CustomerManager;
+                        type = PrivilegeType.DeviceManager;
                         break;
                     case ModuleType.PersonnelManager:
-                        type = PrivilegeType.PersonalManager;
+                        type = PrivilegeType.PersonnelManager;
                         break;
                     case ModuleType.AuthorityManager:
-                        type = PrivilegeType.AuthorityManager;
+                        type = PrivilegeType.PrivilegeManager;
                         break;
                     case ModuleType.MonitorManager:
                         type = PrivilegeType.MonitorManager;
@@ -269,7 +269,7 @@ namespace Selnetix.YKT.Windows
                             if (bag.MessageData.Count > 0)
                             {
                                 BaseObject obj = bag.MessageData[0] as BaseObject;
-                                if (obj.ObjectType == ObjectType.Privilege)
+                                if (obj.ObjectType == ObjectType.PrivilegeObject)
                                 {
                                     this.Add(obj as PrivilegeObject);
                                     this.OnPrivilegeChanged();
@@ -285,7 +285,7 @@ namespace Selnetix.YKT.Windows
                                 // found by comparing Identity across all cached roles.
                                 var ids = (IdentityGUID)bag.MessageData[0];
 
-                                if (ids.TypeID == ObjectType.Privilege)
+                                if (ids.TypeID == ObjectType.PrivilegeObject)
                                 {
                                     var removeObj = this.PrivilegeObjectDic.Values.ToList().Find((c) =>
                                     {
@@ -311,7 +311,7 @@ namespace Selnetix.YKT.Windows
                             {
                                 BaseObject oldData = bag.MessageData[0] as BaseObject;
                                 BaseObject newData = bag.MessageData[1] as BaseObject;
-                                if (oldData.ObjectType == ObjectType.Privilege)
+                                if (oldData.ObjectType == ObjectType.PrivilegeObject)
                                 {
                                     var oldPriv = this.PrivilegeObjectDic.Values.ToList().Find((c) =>
                                     {

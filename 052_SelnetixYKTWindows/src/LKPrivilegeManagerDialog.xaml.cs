@@ -105,7 +105,7 @@ namespace Selnetix.YKT.Windows
                 menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key62);
                 menuItem.Click += delegate(object o, RoutedEventArgs ex)
                 {
-                    if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.权限管理磁贴, PrivilegeTag.权限管理_新增, true))
+                    if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.PrivilegeManager, PrivilegeTag.Add, true))
                     {
                         // A null record opens the edit dialog in create mode.
                         var dialog = new LKEditPrivilegeDialog(null);
@@ -154,7 +154,7 @@ namespace Selnetix.YKT.Windows
                         menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key1166);
                         menuItem.Click += delegate(object o, RoutedEventArgs ex)
                         {
-                            if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.权限管理磁贴, PrivilegeTag.权限管理_编辑, true))
+                            if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.PrivilegeManager, PrivilegeTag.Modify, true))
                             {
                                 var dialog = new LKEditPrivilegeDialog(recordList[0]);
                                 dialog.ShowDialog();
@@ -174,7 +174,7 @@ namespace Selnetix.YKT.Windows
                         menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key455);
                         menuItem.Click += delegate(object o, RoutedEventArgs ex)
                         {
-                            if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.权限管理磁贴, PrivilegeTag.权限管理_删除, true))
+                            if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.PrivilegeManager, PrivilegeTag.Delete, true))
                             {
                                 // Deletes records one at a time, each cloud call finishing before
                                 // the next starts; the completion message shows once after all

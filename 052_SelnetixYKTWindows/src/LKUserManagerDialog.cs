@@ -92,7 +92,7 @@ namespace Selnetix.YKT.Windows
         void CurrentGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             object record = this.CurrentGrid.SelectedItem;
-            if (record != null && LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Function, PrivilegeTag.Modify))
+            if (record != null && LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.UserManager, PrivilegeTag.Modify))
             {
                 LKEditOperatorDialog editDlg = new LKEditOperatorDialog(BusinessType.Modify, record as OperatorRecord);
                 editDlg.ShowDialog();
@@ -115,12 +115,12 @@ namespace Selnetix.YKT.Windows
             menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key62);
             menuItem.Click += (o, ex) =>
             {
-                if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Function, PrivilegeTag.Modify))
+                if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.UserManager, PrivilegeTag.Modify))
                 {
                     LKEditOperatorDialog editDlg = new LKEditOperatorDialog(BusinessType.Add);
                     editDlg.ShowDialog((dialogResultArgs) =>
                     {
-                        if (dialogResultArgs.DialogResult == DialogResultEx.Confirm)
+                        if (dialogResultArgs.DialogResult == DialogResultEx.OK)
                         {
                             this.operatorGrid.Refresh();
                         }
@@ -150,12 +150,12 @@ namespace Selnetix.YKT.Windows
                     menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key1166);
                     menuItem.Click += (o, ex) =>
                     {
-                        if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Function, PrivilegeTag.AdvanceSet))
+                        if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.UserManager, PrivilegeTag.Modify))
                         {
                             LKEditOperatorDialog editDlg = new LKEditOperatorDialog(BusinessType.Modify, recordList[0]);
                             editDlg.ShowDialog((dialogArgs) =>
                             {
-                                if (dialogArgs.DialogResult == DialogResultEx.Confirm)
+                                if (dialogArgs.DialogResult == DialogResultEx.OK)
                                 {
                                     this.operatorGrid.Refresh();
                                 }
@@ -172,7 +172,7 @@ namespace Selnetix.YKT.Windows
                     menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key455);
                     menuItem.Click += (o, ex) =>
                     {
-                        if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Function, PrivilegeTag.Remove))
+                        if (LKPrivilegeHelper.Single.CheckPrivilege(PrivilegeType.UserManager, PrivilegeTag.Delete))
                         {
                             CommFunction.AsynForeachList<OperatorRecord>(recordList,
                              (itemRecord, nextAction) =>

@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.DefenceArea;
+                return ObjectType.LocalPolice;
             }
         }
 
@@ -31,7 +31,7 @@ namespace Selnetix.YKT.Windows
         public void OnModify()
         {
             // Update mode edits the focused entry in place.
-            EditLocalPoliceDialog dlg = new EditLocalPoliceDialog(BusinessType.Update, FocusNode);
+            EditLocalPoliceDialog dlg = new EditLocalPoliceDialog(BusinessType.Modify, FocusNode);
             dlg.ShowDialog();
         }
 

@@ -73,10 +73,10 @@ namespace Selnetix.YKT.Windows
                 var curLan = LanguageConfig.Single.CurrentLanguage;
                 switch (curLan)
                 {
-                    case LanguageType.SimpleChinese:
+                    case LanguageType.ZH_CN:
                     default:
                         return LocationDic[key].Name;
-                    case LanguageType.English:
+                    case LanguageType.EN_US:
                         return LocationDic[key].EName;
                 } 
             }

@@ -174,7 +174,7 @@ namespace Selnetix.YKT.Windows
             set;
         }
 
-        private YKTResultCode m_ResultCode = YKTResultCode.Unknown;
+        private YKTResultCode m_ResultCode = YKTResultCode.Unkown;
         public YKTResultCode ResultCode
         {
             get
@@ -443,7 +443,7 @@ namespace Selnetix.YKT.Windows
         {
             // The cast yields null if the factory returns another type, and the next assignments
             // would then throw.
-            var personnel = BaseObject.Create(ObjectType.System_Personnel) as Personnel;
+            var personnel = BaseObject.Create(ObjectType.Personnel) as Personnel;
 
             // A zero password is stored as an empty string, mirrored by the parse in
             // Create(Personnel).

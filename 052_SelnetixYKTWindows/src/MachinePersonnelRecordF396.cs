@@ -58,7 +58,7 @@ namespace Selnetix.YKT.Windows
             }
         }
         public bool IsUse { get; set; }
-        private YKTResultCode m_ResultCode = YKTResultCode.U20C_NONE;
+        private YKTResultCode m_ResultCode = YKTResultCode.Unkown;
         public YKTResultCode ResultCode
         {
             get { return m_ResultCode; }
@@ -317,7 +317,7 @@ namespace Selnetix.YKT.Windows
                         byte[] fingerData = new byte[1388];
                         Array.Copy(item.Value, fingerData, fingerData.Length);
                         byte[] gatherFinger = null;
-                        FingerGatherHelper.ConvertFingerBuffer(fingerData, ref gatherFinger);
+                        FingerGatherHelper.ConvertFingerBuffer(fingerData, out gatherFinger);
                         record.Fps.Add(System.Convert.ToBase64String(gatherFinger));
                         continue;
                     }
@@ -325,7 +325,7 @@ namespace Selnetix.YKT.Windows
                     else
                     {
                         byte[] gatherFinger = null;
-                        FingerGatherHelper.ConvertFingerBufferV2(item.Value, ref gatherFinger);
+                        FingerGatherHelper.ConvertFingerBufferV2(item.Value, out gatherFinger);
                         record.Fps.Add(System.Convert.ToBase64String(gatherFinger));
                         continue;
                     }
@@ -335,7 +335,7 @@ namespace Selnetix.YKT.Windows
                 byte[] fingerData2 = new byte[1388];
                 System.Array.Copy(item.Value, fingerData2, item.Value.Length);
                 byte[] gatherFinger2 = null;
-                FingerGatherHelper.ConvertFingerBuffer(fingerData2, ref gatherFinger2);
+                FingerGatherHelper.ConvertFingerBuffer(fingerData2, out gatherFinger2);
                 record.Fps.Add(System.Convert.ToBase64String(gatherFinger2));
             }
 

@@ -55,7 +55,7 @@ namespace Selnetix.YKT.Windows
         /// Builds count groups numbered from 1, e.g. count 3, prefix "G", suffix "#" gives headers
         /// "G1#", "G2#", "G3#"; count 0 or less gives an empty list.
         /// </summary>
-        public static ObservableCollection<MultiCardGroupRecord> CreateEmptyList(int count, string prefix, string suffix, GroupType groupType = GroupType.未选择)
+        public static ObservableCollection<MultiCardGroupRecord> CreateEmptyList(int count, string prefix, string suffix, GroupType groupType = GroupType.GroupA)
         {
             ObservableCollection<MultiCardGroupRecord> result = new ObservableCollection<MultiCardGroupRecord>();
             for (int i = 1; i <= count; i++)

@@ -200,7 +200,7 @@ namespace Selnetix.YKT.Windows
             {
                 ServiceNode.Foreach(ServiceNode, getNode =>
                 {
-                    if (BaseObject.IsSubclassOf(getNode.TypeID, ObjectType.BH_Door))
+                    if (BaseObject.IsSubclassOf((ObjectType)getNode.TypeID, ObjectType.BHCommDoor))
                     {
                         var recordIDList = (getNode.ObjectInfo as BHCommDoor).SlaveFQH;
                         // A door is listed as an area master only if it has at least one linkage

@@ -219,7 +219,7 @@ namespace Selnetix.YKT.Windows
             if (serviceViewNode != null)
                 serviceViewNode.Foreach(serviceViewNode, (getNode) =>
                       {
-                          if (BaseObject.IsSubclassOf(getNode.TypeID, ObjectType.DoorType))
+                          if (BaseObject.IsSubclassOf((ObjectType)getNode.TypeID, ObjectType.Door))
                           {
                               // A door with a non-empty SlaveInterlocking set is a group's main
                               // door. Each such door yields one row.

@@ -1,6 +1,5 @@
 using System;
 using Selnetix.YKT.Comm;
-using Selnetix.CommAttribute;
 using System.Data;
 using Selnetix.Language;
 using Selnetix.Comm;
@@ -76,7 +75,7 @@ namespace Selnetix.YKT.Windows
                 var btn = ShowCount * (CurrentPage - 1);
                 switch (YKTCmdHelper.DBType)
                 {
-                    case DataBaseType.SQLServer:
+                    case DataBaseType.SqlServer:
                         {
                             // Numbers the first offset+ShowCount rows by the sort order and keeps
                             // those numbered after the offset.
@@ -86,7 +85,7 @@ namespace Selnetix.YKT.Windows
                             ORDER BY {3}  ", ShowCount + btn, ConditionString, btn, GetOrderField());
                             break;
                         }
-                    case DataBaseType.Mysql:
+                    case DataBaseType.MySql:
                         {
                             // The user variable counts rows in order; it is reset to 0 in the same
                             // query so numbering starts at 1 each time.

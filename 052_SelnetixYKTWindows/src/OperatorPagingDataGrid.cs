@@ -3,8 +3,6 @@ using Selnetix.Comm.Helper;
 using Selnetix.CustomControl;
 using Selnetix.DataBase;
 using Selnetix.DataStructure;
-using Selnetix.DataStructure.Utils;
-using Selnetix.UIResources;
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -47,7 +45,7 @@ namespace Selnetix.YKT.Windows
                 take = Math.Min(TotalCount, take);
                 switch (YKTCmdHelper.DBType)
                 {
-                    case DataBaseType.MSSQL:
+                    case DataBaseType.SqlServer:
                         {
                             result = string.Format(
                                 @"SELECT c1.* FROM Operator c1,(SELECT TOP {0} row_number() OVER (ORDER BY {3}) n, [ID] 
@@ -56,7 +54,7 @@ namespace Selnetix.YKT.Windows
                             ORDER BY {3}  ", ShowCount + skip, ConditionString, skip, GetOrderField());
                             break;
                         }
-                    case DataBaseType.MySQL:
+                    case DataBaseType.MySql:
                         {
                             result = string.Format(
                                @"SELECT c1.* FROM Operator c1,(SELECT @rownum := @rownum+1 AS n, ID

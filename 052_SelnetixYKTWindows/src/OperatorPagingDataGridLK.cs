@@ -46,13 +46,13 @@ namespace Selnetix.YKT.Windows
 
                 switch (CloudCmdHelper.DBType)
                 {
-                    case DataBaseType.SQLSERVER:
+                    case DataBaseType.SqlServer:
                         sql = string.Format(@"SELECT c1.* FROM Operator c1,(SELECT TOP {0} row_number() OVER (ORDER BY {3}) n, [ID] 
                             FROM Operator WHERE 1 = 1 {1}) c2 
                             WHERE c1.[ID] = c2.[ID] AND c2.n > {2}
                             ORDER BY {3}  ", ShowCount + skipCount, ConditionString, skipCount, GetOrderField());
                         break;
-                    case DataBaseType.MYSQL:
+                    case DataBaseType.MySql:
                         sql = string.Format(@"SELECT c1.* FROM Operator c1,(SELECT @rownum := @rownum+1 AS n, ID
                             FROM Operator,(SELECT @rownum:=0) r WHERE 1 = 1 {1}  ORDER BY {3} limit {0} ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}

@@ -13,7 +13,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.GroupType;
+                return ObjectType.Organize;
             }
         }
 
@@ -29,7 +29,7 @@ namespace Selnetix.YKT.Windows
         {
             // Editing a group checks the attendance privilege, while the add actions below check
             // organisation management; both then require super admin.
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.AttendernceManagement, true))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify, true))
             {
                 return;
             }
@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Windows
                 return;
             }
 
-            EditGroupDialog dlg = new EditGroupDialog(BusinessType.Update, FocusNode);
+            EditGroupDialog dlg = new EditGroupDialog(BusinessType.Modify, FocusNode);
             dlg.ShowDialog();
         }
 
@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Windows
         {
             // Same two-stage gate as every add action here: module privilege first, then super
             // admin.
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.OrganizeManage, true))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify, true))
             {
                 return;
             }
@@ -73,7 +73,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnAddArea()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.OrganizeManage, true))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify, true))
             {
                 return;
             }
@@ -93,7 +93,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnAddBuilding()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.OrganizeManage, true))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify, true))
             {
                 return;
             }
@@ -113,7 +113,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnAddFloor()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.OrganizeManage, true))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify, true))
             {
                 return;
             }
@@ -133,7 +133,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnAddRoom()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.OrganizeManage, true))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify, true))
             {
                 return;
             }
@@ -153,7 +153,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnAddPersonnel()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.OrganizeManage, true))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify, true))
             {
                 return;
             }
@@ -173,7 +173,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnImportPersonnel()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.OrganizeManage, true))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify, true))
             {
                 return;
             }
@@ -193,7 +193,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnExportPersonnel()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.OrganizeManage, true))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify, true))
             {
                 return;
             }

@@ -217,16 +217,16 @@ namespace Selnetix.YKT.Windows
                                             // copying.
                                             switch (this.PasteDevice.DoorType)
                                             {
-                                                case ObjectType.DK_C_L:
+                                                case ObjectType.DK402Door:
                                                     authorizeActionObject = new DKAuthorize();
                                                     break;
-                                                case ObjectType.S7_C_L:
+                                                case ObjectType.S7Door:
                                                     authorizeActionObject = new S7Authorize();
                                                     break;
-                                                case ObjectType.BL_C_L:
+                                                case ObjectType.BHCommDoor:
                                                     authorizeActionObject = new BLAuthorize();
                                                     break;
-                                                case ObjectType.CU5816_C_L:
+                                                case ObjectType.CU5816A:
                                                     authorizeActionObject = new CU5816Authorize();
                                                     break;
                                             }
@@ -242,8 +242,8 @@ namespace Selnetix.YKT.Windows
                                                             // batches of 3 successes then 1 success and 2
                                                             // failures give SuccessCount 4 and ErrorCount 2.
                                                             resultRecordList.ForEach(c => this.AuthorizeResultList.Add(c));
-                                                            this.SuccessCount += resultRecordList.Count(c => c.ResultCode == YKTResultCode.Success);
-                                                            this.ErrorCount += resultRecordList.Count(c => c.ResultCode != YKTResultCode.Success);
+                                                            this.SuccessCount += resultRecordList.Count(c => c.ResultCode == YKTResultCode.OK);
+                                                            this.ErrorCount += resultRecordList.Count(c => c.ResultCode != YKTResultCode.OK);
 
                                                             // The loading flag is cleared on every callback,
                                                             // whatever the value of isFinished, so it can turn

@@ -1,10 +1,8 @@
 using Selnetix.Comm;
-using Selnetix.Comm.FormsExt;
 using Selnetix.Comm.Helper;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.Language;
-using Selnetix.UIResources;
 using Microsoft.Win32;
 using System.Data;
 using System.Windows;

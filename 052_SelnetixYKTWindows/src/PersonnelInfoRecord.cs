@@ -707,7 +707,7 @@ namespace Selnetix.YKT.Windows
 
                 if (node != null)
                 {
-                    BaseViewNode departNode = node.FindParent(ObjectType.Department, true);
+                    BaseViewNode departNode = node.FindParent(ObjectType.Organize, true);
 
                     if (departNode == null)
                     {

@@ -1,6 +1,5 @@
 using System;
 using Selnetix.CustomControl;
-using Selnetix.YKT.Communication;
 using Selnetix.YKT.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.Language;
@@ -19,7 +18,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.Person_Active;
+                return ObjectType.Personnel;
             }
         }
 
@@ -33,12 +32,12 @@ namespace Selnetix.YKT.Windows
         public void OnModify()
         {
             // Passing true lets the helper report the denial itself, so this method just returns.
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.AttendernceManagement, true))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify, true))
             {
                 return;
             }
 
-            EditPersonnelDialog dlg = new EditPersonnelDialog(BusinessType.Update, FocusNode);
+            EditPersonnelDialog dlg = new EditPersonnelDialog(BusinessType.Modify, FocusNode);
             dlg.ShowDialog();
         }
 

@@ -1,10 +1,8 @@
 using Selnetix.Comm;
 using Selnetix.Comm.Helper;
-using Selnetix.Comm.Sql;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.Language;
-using Selnetix.UIResources;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

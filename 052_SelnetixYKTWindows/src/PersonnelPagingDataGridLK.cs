@@ -3,9 +3,6 @@ using Selnetix.Comm.Helper;
 using Selnetix.Config;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
-using Selnetix.CustomSerivce;
-using Selnetix.IPC_DVRSDK.SDK;
-using Selnetix.IPC_DVRSDK.Struct;
 using Selnetix.Language;
 using System;
 using System.Collections.Generic;
@@ -633,7 +630,7 @@ namespace Selnetix.YKT.Windows
                 var objNode = LKPersonnelTreeHelper.Single.GetNode(this.ID, this.ServiceID);
                 if (objNode != null)
                 {
-                    var department = objNode.FindParent(ObjectType.PersonnelGroup, true);
+                    var department = objNode.FindParent(ObjectType.Group, true);
                     if (department == null)
                     {
                         return string.Empty;

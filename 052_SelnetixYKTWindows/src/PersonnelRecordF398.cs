@@ -159,7 +159,7 @@ namespace Selnetix.YKT.Windows
             set { m_IsDownload = value; this.OnPropertyChanged("IsDownload"); OnPropertyChanged("ForegroundBrush"); }
         }
 
-        private YKTResultCode m_ResultCode = YKTResultCode.U20C_NONE;
+        private YKTResultCode m_ResultCode = YKTResultCode.Unkown;
         public YKTResultCode ResultCode
         {
             get { return m_ResultCode; }

@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Windows
         /// Starts as UnKnown, so ResultDes has text only if UnKnown is a defined enum value, and
         /// ResultBrush is red until a result is set.
         /// </summary>
-        private YKTResultCode m_ResultCode = YKTResultCode.UnKnown;
+        private YKTResultCode m_ResultCode = YKTResultCode.Unkown;
 
         public List<string> FaceList
         {

@@ -325,7 +325,7 @@ namespace Selnetix.YKT.Windows
                 foreach (var rItem in AllNodeDic)
                 {
                     if (BaseObject.IsSubclassOf(rItem.Key, ObjectType.Organize)
-                        || BaseObject.IsSubclassOf(rItem.Key, ObjectType.Department)
+                        || BaseObject.IsSubclassOf(rItem.Key, ObjectType.Organize)
                         || BaseObject.IsSubclassOf(rItem.Key, ObjectType.Private)
                         || BaseObject.IsSubclassOf(rItem.Key, ObjectType.Tactics)
                         || BaseObject.IsSubclassOf(rItem.Key, ObjectType.AttendanceLeave)
@@ -403,7 +403,7 @@ namespace Selnetix.YKT.Windows
             if (personnel != null)
             {
                 // An empty identity defaults to the no-permission group (NoPersonnelGroup, 1, 0).
-                identityGUID = identityGUID == IdentityGUID.Empty ? new IdentityGUID(ObjectType.NoPersonnelGroup, 1, 0) : identityGUID;
+                identityGUID = identityGUID == IdentityGUID.Empty ? new IdentityGUID(ObjectType.NoDistributionGroup, 1, 0) : identityGUID;
                 // The staff number is generated only when requested and none is set. A
                 // caller-supplied number is kept unchanged.
                 if (isCreatePCode && string.IsNullOrWhiteSpace(personnel.PCode))
@@ -451,7 +451,7 @@ namespace Selnetix.YKT.Windows
             else
             {
                 // A null personnel is reported as Comm_Code2 without contacting the server.
-                resultAction(YKTResultCode.Comm_Code2, null);
+                resultAction(YKTResultCode.ParamsError, null);
             }
         }
         /// <summary>
@@ -500,7 +500,7 @@ namespace Selnetix.YKT.Windows
                             // remain.
                             switch (item2.DoorGuid.TypeID)
                             {
-                                case ObjectType.DK:
+                                case ObjectType.DK402:
                                     {
                                         YKTCmdHelper.Cmd0x000B(deleteCallback, (ObjectType)deviceNodeTD.TypeID, deviceNodeTD.ObjectInfo, item2);
                                     }
@@ -512,13 +512,13 @@ namespace Selnetix.YKT.Windows
                                         YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.S7, authorizeDic);
                                     }
                                     break;
-                                case ObjectType.BH:
+                                case ObjectType.BHCommDevice:
                                     {
-                                        YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.BH, new List<BHCommDevice>()
+                                        YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.BHCommDevice, new List<BHCommDevice>()
                                         { deviceNodeTD.ObjectInfo as BHCommDevice}, item2.CardNo, id);
                                     }
                                     break;
-                                case ObjectType.CU3200:
+                                case ObjectType.F398:
                                     {
                                         Dictionary<int, string> idFaceDic = new Dictionary<int, string>();
                                         BaseViewNode personnelTD = PersonnelTreeHelper.Single.GetNode(id);
@@ -528,7 +528,7 @@ namespace Selnetix.YKT.Windows
                                         if (personnelTD != null)
                                         {
                                             idFaceDic.Add(personnelTD.ObjectInfo.ID, (personnelTD.ObjectInfo as Personnel).FaceID);
-                                            YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.CU3200, (deviceNodeTD.ObjectInfo as MJNetDevice).IP, idFaceDic);
+                                            YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.F398, (deviceNodeTD.ObjectInfo as MJNetDevice).IP, idFaceDic);
                                         }
                                         else
                                         {
@@ -536,13 +536,13 @@ namespace Selnetix.YKT.Windows
                                         }
                                     }
                                     break;
-                                case ObjectType.None:
+                                case ObjectType.Unknown:
                                     {
                                         // Host doors arrive with an empty door type and are
                                         // recognised by the device node's own type.
-                                        if (deviceNodeTD.Identity.TypeID == ObjectType.HostDoor)
+                                        if (deviceNodeTD.Identity.TypeID == ObjectType.CU5816A)
                                         {
-                                            YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.HostDoor, new List<CU5816A>()
+                                            YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.CU5816A, new List<CU5816A>()
                                            { deviceNodeTD.ObjectInfo as CU5816A}, item2.CardNo, 0);
                                         }
                                         else
@@ -648,7 +648,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Comm_OK);
+                    resultAction(YKTResultCode.OK);
                 }
             };
             HashSet<int> errorCardIDList = new HashSet<int>();
@@ -683,12 +683,12 @@ namespace Selnetix.YKT.Windows
                             };
                             switch (item2.DoorGuid.TypeID)
                             {
-                                case ObjectType.DK:
+                                case ObjectType.DK402:
                                     {
                                         DK402CommInfo commInfo = new DK402CommInfo();
                                         commInfo.Device = deviceNodeTD.ObjectInfo as Device;
                                         commInfo.CardNo1 = item2.CardNo;
-                                        YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.DK, commInfo, item2);
+                                        YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.DK402, commInfo, item2);
                                     }
                                     break;
                                 case ObjectType.S7:
@@ -698,17 +698,17 @@ namespace Selnetix.YKT.Windows
                                         YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.S7, authorizeDic);
                                     }
                                     break;
-                                case ObjectType.BH:
+                                case ObjectType.BHCommDevice:
                                     {
-                                        YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.BH, new List<BHCommDevice>()
+                                        YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.BHCommDevice, new List<BHCommDevice>()
                                    { deviceNodeTD.ObjectInfo as BHCommDevice}, item2.CardNo, 0);
                                     }
                                     break;
-                                case ObjectType.None:
+                                case ObjectType.Unknown:
                                     {
-                                        if (deviceNodeTD.Identity.TypeID == ObjectType.HostDoor)
+                                        if (deviceNodeTD.Identity.TypeID == ObjectType.CU5816A)
                                         {
-                                            YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.HostDoor, new List<CU5816A>()
+                                            YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.CU5816A, new List<CU5816A>()
                                            { deviceNodeTD.ObjectInfo as CU5816A}, item2.CardNo, 0);
                                         }
                                         else
@@ -778,7 +778,7 @@ namespace Selnetix.YKT.Windows
                     {
                         CardAuthorize authorizeItem = new CardAuthorize();
 
-                        authorizeItem.FillObject(item);
+                        authorizeItem.FillObject(item, null);
 
                         // Each copied row is retargeted to the destination card. The bound person
                         // is looked up afresh, and the person fields stay empty when none is
@@ -817,7 +817,7 @@ namespace Selnetix.YKT.Windows
                         // The protocol is decided by the group's first entry. All entries in a
                         // group share one IP, so they are assumed to share a device type. The door
                         // node must exist in the device tree, or this throws.
-                        if (item.Value[0].DeviceGuid.TypeID == ObjectType.HostDoor)
+                        if (item.Value[0].DeviceGuid.TypeID == ObjectType.CU5816A)
                         {
                             authorizeHelper = new CU5816Authorize();
                         }
@@ -826,9 +826,9 @@ namespace Selnetix.YKT.Windows
                             var doorNode = DeviceTreeHelper.Single.GetNode(item.Value[0].DoorGuid);
                             switch ((ObjectType)doorNode.TypeID)
                             {
-                                case ObjectType.DK: authorizeHelper = new DKAuthorize(); break;
+                                case ObjectType.DK402: authorizeHelper = new DKAuthorize(); break;
                                 case ObjectType.S7: authorizeHelper = new S7Authorize(); break;
-                                case ObjectType.BH: authorizeHelper = new BLAuthorize(); break;
+                                case ObjectType.BHCommDevice: authorizeHelper = new BLAuthorize(); break;
                             }
                         }
 
@@ -896,7 +896,7 @@ namespace Selnetix.YKT.Windows
                     }
 
                     BaseAuthorize authorizeHelper = null;
-                    if (item.Value[0].DeviceGuid.TypeID == ObjectType.HostDoor)
+                    if (item.Value[0].DeviceGuid.TypeID == ObjectType.CU5816A)
                     {
                         authorizeHelper = new CU5816Authorize();
                     }
@@ -905,9 +905,9 @@ namespace Selnetix.YKT.Windows
                         var doorNode = DeviceTreeHelper.Single.GetNode(item.Value[0].DoorGuid);
                         switch ((ObjectType)doorNode.TypeID)
                         {
-                            case ObjectType.DK: authorizeHelper = new DKAuthorize(); break;
+                            case ObjectType.DK402: authorizeHelper = new DKAuthorize(); break;
                             case ObjectType.S7: authorizeHelper = new S7Authorize(); break;
-                            case ObjectType.BH: authorizeHelper = new BLAuthorize(); break;
+                            case ObjectType.BHCommDevice: authorizeHelper = new BLAuthorize(); break;
                         }
                     }
 
@@ -950,7 +950,7 @@ namespace Selnetix.YKT.Windows
                     {
                         CardAuthorize authorizeItem = new CardAuthorize();
 
-                        authorizeItem.FillObject(item);
+                        authorizeItem.FillObject(item, null);
                         BaseViewNode DeviceNodeTD = DeviceTreeHelper.Single.GetNode(authorizeItem.DeviceGuid);
                         if (DeviceNodeTD != null && DeviceNodeTD.ObjectInfo is MJNetDevice)
                         {
@@ -1046,7 +1046,7 @@ namespace Selnetix.YKT.Windows
             }
             return _pCode.ToString();
         }
-        private void LoadTreeNode(NormalViewNode parentNode, Container container, Action resultAction)
+        private void LoadTreeNode(BaseViewNode parentNode, Container container, Action resultAction)
         {
             HashSet<ObjectType> unloadTypeList = new HashSet<ObjectType>();
             // unloadTypeList is passed empty, so no object type is excluded from this request.
@@ -1070,12 +1070,12 @@ namespace Selnetix.YKT.Windows
                         {
                             //根节点 第一个放未分配人员组 第二个放无人权限组
                             int index;
-                            index = reslutList.FindIndex(c => c.ObjectType == ObjectType.NoGroupPersonnel);
+                            index = reslutList.FindIndex(c => c.ObjectType == ObjectType.NoDistributionGroup);
                             if (index != -1)
                             {
                                 reslutList.RemoveAt(index);
                             }
-                            index = reslutList.FindIndex(c => c.ObjectType == ObjectType.NoPersonnelGroup);
+                            index = reslutList.FindIndex(c => c.ObjectType == ObjectType.NoDistributionGroup);
                             if (index != -1)
                             {
                                 reslutList.RemoveAt(index);
@@ -1085,8 +1085,8 @@ namespace Selnetix.YKT.Windows
                             // unassigned-personnel group, ends up first, and the no-permission
                             // group ends up second. This needs both keys in objDic, or the indexer
                             // throws.
-                            reslutList.Insert(0, objDic[ObjectType.NoPersonnelGroup][0]);
-                            reslutList.Insert(0, objDic[ObjectType.NoGroupPersonnel][0]);
+                            reslutList.Insert(0, objDic[ObjectType.NoDistributionGroup][0]);
+                            reslutList.Insert(0, objDic[ObjectType.NoDistributionGroup][0]);
                         }
                         // Children are processed one at a time. The next child starts only after
                         // nextAction runs, so a nested container loads fully before its next
@@ -1103,11 +1103,11 @@ namespace Selnetix.YKT.Windows
                                         ServiceNode.Hint = string.Format(LanguageManager.GetString(CommKey.Comm_Key2255), getObject.Name);
                                         NormalViewNode newNode = null;
                                         newNode = new NormalViewNode(getObject, parentNode, ServiceNode);
-                                        if (getObject.ObjectType == ObjectType.NoGroupPersonnel)
+                                        if (getObject.ObjectType == ObjectType.NoDistributionGroup)
                                         {
                                             newNode.NodeName = LanguageManager.GetString(CommKey.Comm_Key1778);
                                         }
-                                        if (getObject.ObjectType == ObjectType.NoPersonnelGroup)
+                                        if (getObject.ObjectType == ObjectType.NoDistributionGroup)
                                         {
                                             newNode.NodeName = LanguageManager.GetString(CommKey.Comm_Key1779);
                                         }
@@ -1169,7 +1169,7 @@ namespace Selnetix.YKT.Windows
                                             {
                                                 case ObjectType.AttendanceRule: AttendanceRuleHelper.Single.Add(getObject as AttendanceRule); break;
                                                 case ObjectType.AttendanceClasses: AttendanceClassesHelper.Single.Add(getObject as AttendanceClasses); break;
-                                                case ObjectType.Privilege: PrivilegeHelper.Single.Add(getObject as PrivilegeObject); break;
+                                                case ObjectType.PrivilegeObject: PrivilegeHelper.Single.Add(getObject as PrivilegeObject); break;
                                                 case ObjectType.Card: CardHelper.Single.AddCardInfo(newNode); break;
                                             }
                                             nextAction();
@@ -1341,7 +1341,7 @@ namespace Selnetix.YKT.Windows
                 if (record.CardInfo.PersonnelID != e.DropNode.ObjectInfo.ID)
                 {
                     //1323	您确定要将选中的卡替换绑定关系吗？
-                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1323), MessageBoxButtons.OK | MessageBoxButtons.Cancel, MessageBoxType.Question,
+                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1323), MessageBoxButtons.OK | MessageBoxButtons.Cancel, MessageBoxType.Help,
                         (dialogResult) =>
                         {
                             if (dialogResult == DialogResultEx.OK)
@@ -1386,7 +1386,7 @@ namespace Selnetix.YKT.Windows
         {
             NormalViewNode privilege = e.DragObject.DragRecord as NormalViewNode;
             NormalViewNode sourceNode = e.DropNode as NormalViewNode;
-            var list = privilege.FindChildrenAll(privilege, ObjectType.DKDevice, true, false);//可授权节点
+            var list = privilege.FindChildrenAll(privilege, ObjectType.DK402, true, false);//可授权节点
             var noPersonnelNodeList = GetSpecifyTypeNodes(sourceNode, ObjectType.Personnel, true);
 
             var hostList = privilege.FindChildrenAll(privilege, ObjectType.Host, true, false);//授权
@@ -1398,7 +1398,7 @@ namespace Selnetix.YKT.Windows
                 hostList.AddRange(hostDeviceList);
             }
             if ((list != null && list.Count > 0)
-                || hostList.Count(c => c.ObjectInfo.TypeID == (int)ObjectType.HostDoor) > 0
+                || hostList.Count(c => c.ObjectInfo.TypeID == (int)ObjectType.CU5816A) > 0
             )
             {
                 if (noPersonnelNodeList != null && noPersonnelNodeList.Count > 0)
@@ -1435,11 +1435,11 @@ namespace Selnetix.YKT.Windows
         {
             // Device binding is allowed only for users with the device privilege. Otherwise the
             // drop is silently ignored.
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.User, PrivilegeTag.Device, true))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.PersonnelManager, PrivilegeTag.Modify, true))
             {
                 NormalViewNode device = e.DragObject.DragRecord as NormalViewNode;
                 NormalViewNode sourceNode = e.DropNode as NormalViewNode;
-                var list = device.FindChildrenAll(device, ObjectType.DKDevice, true, false);//设备节点
+                var list = device.FindChildrenAll(device, ObjectType.DK402, true, false);//设备节点
                 var noPersonnelNodeList = GetSpecifyTypeNodes(sourceNode, ObjectType.Personnel, true);//人员节点
                 if (list == null || list.Count == 0)
                 {

@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.CloudArea;
+                return ObjectType.Police;
             }
         }
 
@@ -40,7 +40,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnModify()
         {
-            EditPoliceDialog dlg = new EditPoliceDialog(BusinessType.Update, FocusNode);
+            EditPoliceDialog dlg = new EditPoliceDialog(BusinessType.Modify, FocusNode);
             dlg.ShowDialog();
         }
 

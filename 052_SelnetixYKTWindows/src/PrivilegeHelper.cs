@@ -120,7 +120,7 @@ namespace Selnetix.YKT.Windows
                 };
                 Selnetix.Comm.CommFunction.AsynForeachList<IdentityGUID>(childs, idenFunc, completed);
 
-            }, new IdentityGUID(ObjectType.PrivilegeRoot));
+            }, new IdentityGUID(ObjectType.BaseAuthority));
         }
 
         /// <summary>
@@ -162,14 +162,14 @@ namespace Selnetix.YKT.Windows
             }
             else if (CurrentPrivilege != null)
             {
-                if (objType == ObjectType.DepartmentObject)
+                if (objType == ObjectType.Organize)
                 {
                     if (identity.TypeID == ObjectType.WorkPosition
                         || identity.TypeID == ObjectType.PersonnelGroupObject
                         || identity.TypeID == ObjectType.TargetPersonnelGroupObject
                         || identity.TypeID == ObjectType.Card
                         || identity.TypeID == ObjectType.VehicleObject
-                        || identity.TypeID == ObjectType.PersonnelObject
+                        || identity.TypeID == ObjectType.Personnel
                         || identity.TypeID == ObjectType.NationalityObject)
                     {
                         return true;
@@ -185,7 +185,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    if (BaseObject.IsSubclassOf(identity.TypeID, ObjectType.ControllerObject) || BaseObject.IsSubclassOf(identity.TypeID, ObjectType.EnviroSensor))
+                    if (BaseObject.IsSubclassOf(identity.TypeID, ObjectType.MJNetDevice) || BaseObject.IsSubclassOf(identity.TypeID, ObjectType.EnviroSensor))
                     {
                         return true;
                     }
@@ -215,14 +215,14 @@ namespace Selnetix.YKT.Windows
             }
             else if (CurrentPrivilege != null)
             {
-                if (objType == ObjectType.DepartmentObject)
+                if (objType == ObjectType.Organize)
                 {
                     if (childIdentity.TypeID == ObjectType.WorkPosition
                         || childIdentity.TypeID == ObjectType.PersonnelGroupObject
                         || childIdentity.TypeID == ObjectType.TargetPersonnelGroupObject
                         || childIdentity.TypeID == ObjectType.Card
                         || childIdentity.TypeID == ObjectType.VehicleObject
-                        || childIdentity.TypeID == ObjectType.PersonnelObject
+                        || childIdentity.TypeID == ObjectType.Personnel
                         || childIdentity.TypeID == ObjectType.NationalityObject)
                     {
                         return true;
@@ -239,7 +239,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    if (BaseObject.IsSubclassOf(childIdentity.TypeID, ObjectType.ControllerObject) || BaseObject.IsSubclassOf(childIdentity.TypeID, ObjectType.EnviroSensor))
+                    if (BaseObject.IsSubclassOf(childIdentity.TypeID, ObjectType.MJNetDevice) || BaseObject.IsSubclassOf(childIdentity.TypeID, ObjectType.EnviroSensor))
                     {
                         return true;
                     }
@@ -265,7 +265,7 @@ namespace Selnetix.YKT.Windows
         {
             bool bFlag = false;
             // DeviceManage is also the fallback for modules the switch does not list.
-            PrivilegeType comPrivilegeType = PrivilegeType.DeviceManage;
+            PrivilegeType comPrivilegeType = PrivilegeType.DeviceManager;
             ModuleType curModuleType = YKTFrameworkWindow.CurrentControl.CurrentModuleType;
             if (moduleType == (int)curModuleType)
             {
@@ -277,19 +277,19 @@ namespace Selnetix.YKT.Windows
                 switch (curModuleType)
                 {
                     case ModuleType.DeviceManager:
-                        comPrivilegeType = PrivilegeType.DeviceManage;
+                        comPrivilegeType = PrivilegeType.DeviceManager;
                         break;
                     case ModuleType.PersonnelManager:
-                        comPrivilegeType = PrivilegeType.Personne;
+                        comPrivilegeType = PrivilegeType.PersonnelManager;
                         break;
                     case ModuleType.AuthorityManager:
-                        comPrivilegeType = PrivilegeType.Privilege;
+                        comPrivilegeType = PrivilegeType.PrivilegeManager;
                         break;
                     case ModuleType.MonitorManager:
-                        comPrivilegeType = PrivilegeType.Monitor;
+                        comPrivilegeType = PrivilegeType.MonitorManager;
                         break;
                     case ModuleType.AttendanceManager:
-                        comPrivilegeType = PrivilegeType.Attandance;
+                        comPrivilegeType = PrivilegeType.AttendanceManager;
                         break;
                 }
                 if (CurrentPrivilege != null && CurrentPrivilege.PrivilegeDic != null && CurrentPrivilege.PrivilegeDic.ContainsKey(comPrivilegeType))
@@ -374,7 +374,7 @@ namespace Selnetix.YKT.Windows
             {
                 switch (e.MessageBag.Head.MsgID)
                 {
-                    case MessageID.PrivilegeObjectAdd:
+                    case 0xF001:
                         if (e.MessageBag.MessageData.Count > 0)
                         {
                             var newObject = e.MessageBag.MessageData[0] as BaseObject;
@@ -387,7 +387,7 @@ namespace Selnetix.YKT.Windows
                             }
                         }
                         break;
-                    case MessageID.PrivilegeObjectDelete:
+                    case 0xF002:
                         if (e.MessageBag.MessageData.Count > 0)
                         {
                             // Delete carries an identity, not an object, so the entry is found by
@@ -407,7 +407,7 @@ namespace Selnetix.YKT.Windows
                             }
                         }
                         break;
-                    case MessageID.PrivilegeObjectUpdate:
+                    case 0xF003:
                         // Update carries the old object first and the new one second, so at least
                         // two items are required.
                         if (e.MessageBag.MessageData.Count > 1)

@@ -10,12 +10,9 @@ using System.Windows.Media.Animation;
 using System.Collections.Generic;
 using System.Linq;
 using Selnetix.YKT.Comm;
-using Selnetix.Communication.Comm;
 using Selnetix.Communication;
 using Selnetix.Comm;
-using Selnetix.YKT.Windows.Comm;
 using Selnetix.Comm.Helper;
-using Selnetix.YKT.Windows.AlarmList;
 
 namespace Selnetix.YKT.Windows
 {
@@ -100,7 +97,7 @@ namespace Selnetix.YKT.Windows
 
                     // The final true argument is passed the same way in every permission check in
                     // this dialog.
-                    if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.SystemConfig, PrivilegeTag.AddPrivilegeObject, true))
+                    if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.PrivilegeManager, PrivilegeTag.Add, true))
                     {
                         EditPrivilegeDialog addDialog = new EditPrivilegeDialog(null);
                         // The edit dialog receives a snapshot copy of the current list, so changes
@@ -147,7 +144,7 @@ namespace Selnetix.YKT.Windows
                                 return;
                             }
 
-                            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.SystemConfig, PrivilegeTag.EditPrivilegeObject, true))
+                            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.PrivilegeManager, PrivilegeTag.Modify, true))
                             {
                                 // ID 1 is the built-in group. It can never be edited from here,
                                 // whether through the context menu or a double click.
@@ -175,9 +172,9 @@ namespace Selnetix.YKT.Windows
                         item.Header = LanguageManager.GetString(CommKey.Comm_Key455);
                         item.Click += (o, ex) =>
                         {
-                            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.SystemConfig, PrivilegeTag.DeletePrivilegeObject, true))
+                            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.PrivilegeManager, PrivilegeTag.Delete, true))
                             {
-                                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2537), MessageBoxButtons.YesNo, (dialogResult) =>
+                                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2537), MessageBoxButtons.YesNO, (dialogResult) =>
                                 {
                                     if (dialogResult == DialogResultEx.Yes)
                                     {
@@ -237,7 +234,7 @@ namespace Selnetix.YKT.Windows
             BaseNotifyPropertyChanged baseNotify = privilegeGrid.GetRow(sender, e.GetPosition(sender as ItemsControl));
             if (baseNotify != null)
             {
-                if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.SystemConfig, PrivilegeTag.EditPrivilegeObject, true))
+                if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.PrivilegeManager, PrivilegeTag.Modify, true))
                 {
                     PrivilegeObject privilegeObject = baseNotify as PrivilegeObject;
                     if (privilegeObject.ID != 1)

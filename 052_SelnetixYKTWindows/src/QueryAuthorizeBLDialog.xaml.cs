@@ -94,7 +94,7 @@ namespace Selnetix.YKT.Windows
                                        {
                                            foreach (var item in resultCodeTuple)
                                            {
-                                               if (item.Item1 == YKT.Comm.YKTResultCode.Success)
+                                               if (item.Item1 == YKT.Comm.YKTResultCode.OK)
                                                {
                                                    for (int i = 0; i < dataGrid.RecordList.Count; i++)
                                                    {

@@ -1,9 +1,5 @@
-using Selnetix.COMMJSON.Protocol.UserFP;
 using Selnetix.CustomControl;
-using Selnetix.CustomControl.ViewModel;
 using Selnetix.Language;
-using Selnetix.PropertyConfig.ViewProperty;
-using Selnetix.YKT.Communication;
 using Selnetix.YKT.Comm;
 using System;
 using System.Collections.Generic;
@@ -14,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using Selnetix.YKT.Protocol.UserFP;
 using Selnetix.Communication;
 using Selnetix.Comm;
 

@@ -1,14 +1,9 @@
-using Selnetix.COMMJSON.Protocol.UserFP;
 using Selnetix.CustomControl;
-using Selnetix.CustomControl.ViewModel;
 using Selnetix.Language;
-using Selnetix.PropertyConfig.ViewProperty;
-using Selnetix.YKT.Communication;
 using Selnetix.YKT.Comm;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Selnetix.YKT.Protocol.UserFP;
 using Selnetix.Communication;
 using Selnetix.Comm;
 

@@ -1,15 +1,10 @@
-using Selnetix.COMMJSON.Protocol.UserFP;
 using Selnetix.CustomControl;
-using Selnetix.CustomControl.ViewModel;
 using Selnetix.Language;
-using Selnetix.PropertyConfig.ViewProperty;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Selnetix.YKT.Protocol.UserFP;
 using Selnetix.Communication;
 using Selnetix.Comm;
-using Selnetix.YKT.Communication;
 using Selnetix.YKT.Comm;
 
 namespace Selnetix.YKT.Windows

@@ -15,49 +15,49 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.OT_Room;
+                return ObjectType.Room;
             }
         }
 
         #region 右键菜单
         public void OnModify()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_EDIT))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify))
             {
                 return;
             }
 
             // MODIFY edits the focused room itself, while the ADD dialogs below take FocusNode as
             // the parent of the new node.
-            EditRoomDialog window = new EditRoomDialog(CustomControl.BusinessType.MODIFY, FocusNode);
+            EditRoomDialog window = new EditRoomDialog(CustomControl.BusinessType.Modify, FocusNode);
             window.ShowDialog();
         }
 
         public void OnAddGroup()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditGroupDialog window = new EditGroupDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditGroupDialog window = new EditGroupDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
 
         public void OnAddArea()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditAreaDialog window = new EditAreaDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditAreaDialog window = new EditAreaDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
 
         public void OnAddDevice(object devType)
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -67,14 +67,14 @@ namespace Selnetix.YKT.Windows
             ObjectType et = (ObjectType)devType;
             // Every subtype of OT_MJNetDevice shares one edit dialog, which takes the concrete
             // type. Of the rest, only OT_U20CDevice is handled, and any other type does nothing.
-            if (BaseObject.IsSubclassOf(et, ObjectType.OT_MJNetDevice))
+            if (BaseObject.IsSubclassOf(et, ObjectType.MJNetDevice))
             {
-                EditMJNetDeviceDialog window = new EditMJNetDeviceDialog(CustomControl.BusinessType.ADD, FocusNode, (ObjectType)devType);
+                EditMJNetDeviceDialog window = new EditMJNetDeviceDialog(CustomControl.BusinessType.Add, FocusNode, (ObjectType)devType);
                 window.ShowDialog();
             }
             else
             {
-                if (et == ObjectType.OT_U20CDevice)
+                if (et == ObjectType.U20C)
                 {
                     // Only this branch guards FocusNode, because it reads Identity. It is the only
                     // place that would throw on null.
@@ -89,12 +89,12 @@ namespace Selnetix.YKT.Windows
 
         public void OnAddLED()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditLEDDialog window = new EditLEDDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditLEDDialog window = new EditLEDDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
 
@@ -102,7 +102,7 @@ namespace Selnetix.YKT.Windows
         {
             // Searching serial-port devices is an add operation, so it needs the add right, not a
             // separate search right.
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -115,7 +115,7 @@ namespace Selnetix.YKT.Windows
         {
             // Opens only after the operator confirms with Yes. Any other answer closes the prompt,
             // and no privilege is checked.
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1337), MessageBoxButtons.Yes | MessageBoxButtons.No, (dialogResult) =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1337), MessageBoxButtons.Yes | MessageBoxButtons.NO, (dialogResult) =>
             {
                 if (dialogResult == DialogResultEx.Yes)
                 {
@@ -129,12 +129,12 @@ namespace Selnetix.YKT.Windows
         #region 人员
         public void OnAddPersonnel()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
 
-            EditPersonnelDialog window = new EditPersonnelDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditPersonnelDialog window = new EditPersonnelDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
         /// <summary>

@@ -26,7 +26,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnModify()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_EDIT))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Modify))
             {
                 return;
             }
@@ -38,13 +38,13 @@ namespace Selnetix.YKT.Windows
                 return;
             }
 
-            EditGroupDialog window = new EditGroupDialog(CustomControl.BusinessType.MODIFY, FocusNode);
+            EditGroupDialog window = new EditGroupDialog(CustomControl.BusinessType.Modify, FocusNode);
             window.ShowDialog();
         }
 
         public void OnAddGroup()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -54,13 +54,13 @@ namespace Selnetix.YKT.Windows
                 return;
             }
 
-            EditGroupDialog window = new EditGroupDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditGroupDialog window = new EditGroupDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
 
         public void OnAddArea()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -70,12 +70,12 @@ namespace Selnetix.YKT.Windows
                 return;
             }
 
-            EditAreaDialog window = new EditAreaDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditAreaDialog window = new EditAreaDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
         public void OnAddBuilding()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -85,12 +85,12 @@ namespace Selnetix.YKT.Windows
                 return;
             }
 
-            EditBuildingDialog window = new EditBuildingDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditBuildingDialog window = new EditBuildingDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
         public void OnAddFloor()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -100,12 +100,12 @@ namespace Selnetix.YKT.Windows
                 return;
             }
 
-            EditFloorDialog window = new EditFloorDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditFloorDialog window = new EditFloorDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
         public void OnAddRoom()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -115,13 +115,13 @@ namespace Selnetix.YKT.Windows
                 return;
             }
 
-            EditRoomDialog window = new EditRoomDialog(CustomControl.BusinessType.ADD, FocusNode);
+            EditRoomDialog window = new EditRoomDialog(CustomControl.BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
 
         public void OnAddDevice(object devType)
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -136,14 +136,14 @@ namespace Selnetix.YKT.Windows
             ObjectType et = (ObjectType)devType;
             // Every OT_MJNetDevice subtype opens the edit dialog with its concrete type.
             // OT_U20CDevice opens a search instead, and any other type does nothing.
-            if (BaseObject.IsSubclassOf(et, ObjectType.OT_MJNetDevice))
+            if (BaseObject.IsSubclassOf(et, ObjectType.MJNetDevice))
             {
-                EditMJNetDeviceDialog window = new EditMJNetDeviceDialog(CustomControl.BusinessType.ADD, FocusNode, (ObjectType)devType);
+                EditMJNetDeviceDialog window = new EditMJNetDeviceDialog(CustomControl.BusinessType.Add, FocusNode, (ObjectType)devType);
                 window.ShowDialog();
             }
             else
             {
-                if (et == ObjectType.OT_U20CDevice)
+                if (et == ObjectType.U20C)
                 {
                     // The search reads FocusNode.Identity, so it opens only when a node is
                     // focused.
@@ -158,7 +158,7 @@ namespace Selnetix.YKT.Windows
 
         public void OnAddLED()
         {
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -168,7 +168,7 @@ namespace Selnetix.YKT.Windows
                 return;
             }
 
-            EditLEDDialog window = new EditLEDDialog(BusinessType.ADD, FocusNode);
+            EditLEDDialog window = new EditLEDDialog(BusinessType.Add, FocusNode);
             window.ShowDialog();
         }
 
@@ -176,7 +176,7 @@ namespace Selnetix.YKT.Windows
         {
             // Only the add right is checked here, not super-admin, so any operator with that right
             // can run the serial-port search from the root.
-            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.PRIVILEGE_ADD))
+            if (!PrivilegeHelper.Single.CheckPrivilege(ModuleType, PrivilegeTag.Add))
             {
                 return;
             }
@@ -188,7 +188,7 @@ namespace Selnetix.YKT.Windows
         public void OnVideoWall()
         {
             // The video wall opens only on Yes, and it has no privilege or super-admin check.
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1337), MessageBoxButtons.Yes | MessageBoxButtons.No, (dialogResult) =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1337), MessageBoxButtons.Yes | MessageBoxButtons.NO, (dialogResult) =>
             {
                 if (dialogResult == DialogResultEx.Yes)
                 {

@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.FC8800;
+                return ObjectType.S7;
             }
         }
 
@@ -60,7 +60,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.FC8800Door;
+                return ObjectType.S7Door;
             }
         }
         #endregion
@@ -289,7 +289,7 @@ namespace Selnetix.YKT.Windows
                             }
                             else
                             {
-                                var record = CreateResultRecord(YKTResultCode.S7Auth_CardNoIsEmpty, authorize);
+                                var record = CreateResultRecord(YKTResultCode.LackParamsError, authorize);
                                 resultAction.Invoke(new List<AuthorizeResultRecord> { record }, false);
                                 nextAction3.Invoke();
                             }
@@ -335,7 +335,7 @@ namespace Selnetix.YKT.Windows
                         // An authorize entry that matches a returned record by card number, device
                         // and door is marked as not found. Only entries absent from the returned
                         // list count as OK.
-                        YKTResultCode tmpCode = num == -1 ? YKTResultCode.OK : YKTResultCode.S7Auth_NotFindAuthorizeDeviceInfo;
+                        YKTResultCode tmpCode = num == -1 ? YKTResultCode.OK : YKTResultCode.ObjectNotFound;
                         tmpList.Add(CreateResultRecord(tmpCode, item));
                     }
                 }
@@ -438,7 +438,7 @@ namespace Selnetix.YKT.Windows
                     // Quick grants always use a general card, no special privilege and holiday
                     // group 49. Validity runs 30 years from the local time at grant, so a grant
                     // made today expires 30 years from today.
-                    paramsInfo.AuthorizeType = (byte)UserCardTypeS7.General;  //授权类型(普通卡)
+                    paramsInfo.AuthorizeType = (byte)UserCardTypeS7.User;  //授权类型(普通卡)
                     paramsInfo.PermissionLimit = 0;                         //准入卡访问权限(无特权)
                     paramsInfo.HolidayLimit = 49;                           //假日组(有效)
                     paramsInfo.ValidityTime = DateTime.Now.AddYears(30);    //有效期(30年)
@@ -641,7 +641,7 @@ namespace Selnetix.YKT.Windows
             {
                 // With no record or no device, the result carries an empty card number. The list
                 // overloads discard that empty key.
-                resultAction.Invoke(string.Empty, YKTResultCode.S7Auth_NotFindAuthorizeDeviceInfo);
+                resultAction.Invoke(string.Empty, YKTResultCode.ObjectNotFound);
             }
         }
 
@@ -746,7 +746,7 @@ namespace Selnetix.YKT.Windows
                 CardNo = cardInfo.CardNo,
                 PermissionLimit = cardInfo.PassAuthority,
                 UseHolidayLimit = cardInfo.UseHolidayLimit,
-                ValidityTime = cardInfo.CardType == UserCardTypeS7.General ? cardInfo.ValidityTime : DateTime.MinValue,
+                ValidityTime = cardInfo.CardType == UserCardTypeS7.User ? cardInfo.ValidityTime : DateTime.MinValue,
                 NumOfTime = cardInfo.NumOfTime != 0 ? (cardInfo.NumOfTime).ToString() : "-",
                 PersonnelName = cardInfo.Name
             };

@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.S7DOOR;
+                return ObjectType.S7Door;
             }
         }
         /// <summary>
@@ -54,7 +54,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnAddVideo()
         {
-            EditVideoDialog setting = new EditVideoDialog(BusinessType.BIND_DEVICE, base.FocusNode);
+            EditVideoDialog setting = new EditVideoDialog(BusinessType.Modify, base.FocusNode);
             setting.ShowDialog();
         }
         /// <summary>
@@ -63,7 +63,7 @@ namespace Selnetix.YKT.Windows
         public void OnModify()
         {
 
-            EditDoorDialog setting = new EditDoorDialog(BusinessType.UPDATE, base.FocusNode);
+            EditDoorDialog setting = new EditDoorDialog(BusinessType.Modify, base.FocusNode);
 
             setting.ShowDialog();
         }
@@ -73,9 +73,9 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnDownLoadAuthorize()
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1338), MessageBoxButtons.RetryCancel, delegate (DialogResultEx dialogResult)
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1338), MessageBoxButtons.YesNO, delegate (DialogResultEx dialogResult)
             {
-                if (dialogResult == DialogResultEx.Retry)
+                if (dialogResult == DialogResultEx.Yes)
                 {
                     QueryAuthorize_S7Dialog setting = new QueryAuthorize_S7Dialog(base.FocusNode);
                     setting.ShowDialog();
@@ -97,12 +97,12 @@ namespace Selnetix.YKT.Windows
                 if (dialog.IsSuccessed)
                 {
                     string message = LanguageManager.GetString(CommKey.Comm_Key1373);
-                    MessageBoxButtons button = MessageBoxButtons.RetryCancel;
+                    MessageBoxButtons button = MessageBoxButtons.YesNO;
                     Action<DialogResultEx> callback = delegate (DialogResultEx dialogResult)
                     {
                         // The focus is checked again inside the callback, because it may have
                         // changed while the dialogs were open.
-                        if (dialogResult == DialogResultEx.Retry && (object)base.FocusNode != null && base.FocusNode.Parent != null)
+                        if (dialogResult == DialogResultEx.Yes && (object)base.FocusNode != null && base.FocusNode.Parent != null)
                         {
                             CU_S7 cU_ = base.FocusNode.Parent.ObjectInfo as CU_S7;
                             // ParamTag picks which authorisation group is cleared. The three
@@ -145,10 +145,10 @@ namespace Selnetix.YKT.Windows
                 if (dialog.IsSuccessed)
                 {
                     string message = LanguageManager.GetString(CommKey.Comm_Key1373);
-                    MessageBoxButtons button = MessageBoxButtons.RetryCancel;
+                    MessageBoxButtons button = MessageBoxButtons.YesNO;
                     Action<DialogResultEx> callback = delegate (DialogResultEx dialogResult)
                     {
-                        if (dialogResult == DialogResultEx.Retry && (object)base.FocusNode != null && base.FocusNode.Parent != null)
+                        if (dialogResult == DialogResultEx.Yes && (object)base.FocusNode != null && base.FocusNode.Parent != null)
                         {
                             CU_S7 cU_ = base.FocusNode.Parent.ObjectInfo as CU_S7;
                             S7SysInfo s7SysInfo = new S7SysInfo
@@ -189,10 +189,10 @@ namespace Selnetix.YKT.Windows
                 if (dialog.IsSuccessed)
                 {
                     string message = LanguageManager.GetString(CommKey.Comm_Key1373);
-                    MessageBoxButtons button = MessageBoxButtons.RetryCancel;
+                    MessageBoxButtons button = MessageBoxButtons.YesNO;
                     Action<DialogResultEx> callback = delegate (DialogResultEx dialogResult)
                     {
-                        if (dialogResult == DialogResultEx.Retry && (object)base.FocusNode != null && base.FocusNode.Parent != null)
+                        if (dialogResult == DialogResultEx.Yes && (object)base.FocusNode != null && base.FocusNode.Parent != null)
                         {
                             CU_S7 cU_ = base.FocusNode.Parent.ObjectInfo as CU_S7;
                             S7SysInfo s7SysInfo = new S7SysInfo

@@ -26,7 +26,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnModify()
         {
-            EditMJNetDeviceDialog setting = new EditMJNetDeviceDialog(BusinessType.UPDATE, base.FocusNode, TID);
+            EditMJNetDeviceDialog setting = new EditMJNetDeviceDialog(BusinessType.Modify, base.FocusNode, TID);
             setting.ShowDialog();
         }
         /// <summary>
@@ -114,7 +114,7 @@ namespace Selnetix.YKT.Windows
                     {
                         // The date dialog reports confirmation as Retry. Any other result sends
                         // nothing.
-                        if (dialogResult.DialogResult == DialogResultEx.Retry)
+                        if (dialogResult.DialogResult == DialogResultEx.Yes)
                         {
                             // StartTime carries the chosen date as the cut-off for deletion.
                             S7CommInfo urgentInfo = new S7CommInfo

@@ -37,19 +37,19 @@ namespace Selnetix.YKT.Windows
                 Personnel personnel;
                 // The cast below relies on this type check; an object that is not an MJNetDevice
                 // would make device null and the Childs access would fail.
-                if (dev.Identity.TypeID.IsSubclassOf(ObjectType.MJNetDevice))
+                if (BaseObject.IsSubclassOf(dev.Identity.TypeID, ObjectType.MJNetDevice))
                 {
                     MJNetDevice device = dev.ObjectInfo as MJNetDevice;
                     info = new SwingCardInfo();
                     info.DeviceGuid = dev.Identity;
                     // Takes the first child that is a door; if there is none, DoorGuid is left
                     // null.
-                    IdentityGUID doorGuid = ((Container) device).Childs.ToList<IdentityGUID>().Find(c => c.TypeID.IsSubclassOf(ObjectType.Door));
+                    IdentityGUID doorGuid = ((Container) device).Childs.ToList<IdentityGUID>().Find(c => BaseObject.IsSubclassOf(c.TypeID, ObjectType.Door));
                     info.DoorGuid = doorGuid;
                     info.CreateDateTime = record.CreateTime;
                     // AccessSign, SDID and CardType are fixed at 1 for every swipe built here.
                     info.State = (int) record.State;
-                    info.MonitorType = MonitorType.Access;
+                    info.MonitorType = MonitorType.Device;
                     info.AccessSign = 1;
                     info.SDID = 1;
                     info.DevLocation = dev.LocationEasy;

@@ -111,7 +111,7 @@ namespace Selnetix.YKT.Windows
 
             YKTCmdHelper.Cmd0xS700008(qryInfo, (resultCode, resultList, isFollowUp) =>
             {
-                if (YKTResultCodeHelper.IsOK(resultCode))
+                if (Selnetix.YKT.Comm.YKTResultCodeHelper.IsOK(resultCode))
                 {
                     if (resultList != null && resultList.Count > 0)
                     {
@@ -171,7 +171,7 @@ namespace Selnetix.YKT.Windows
                 Dictionary<int, BaseViewNode> personnelDic;
                 // A normal-person entry with the same ID supplies the Personnel name in place of
                 // the node name.
-                if (tmpNode.ObjectInfo.ID > 0 && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.NORMAL_PEOPLE, out personnelDic) && personnelDic.ContainsKey(tmpNode.ObjectInfo.ID))
+                if (tmpNode.ObjectInfo.ID > 0 && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.Personnel, out personnelDic) && personnelDic.ContainsKey(tmpNode.ObjectInfo.ID))
                 {
                     record.Name = (personnelDic[tmpNode.ObjectInfo.ID].ObjectInfo as Personnel).Name;
                 }

@@ -70,7 +70,7 @@ namespace Selnetix.YKT.Windows
             DeviceInfoRecord record = null;
             if (node != null)
             {
-                if (BaseObject.IsSubclassOf((ObjectType)node.ObjectInfo.TypeID, ObjectType.DEVNETCTRL))
+                if (BaseObject.IsSubclassOf((ObjectType)node.ObjectInfo.TypeID, ObjectType.MJNetDevice))
                 {
                     record = new DeviceInfoRecord();
                     record.Name = node.Data.NodeName;
@@ -82,10 +82,10 @@ namespace Selnetix.YKT.Windows
                     record.MAC = devObj.MAC;
                     record.Model = devObj.Model;
                     record.SerialNumber = devObj.SerialNumber;
-                    record.State = node.NodeState == TreeNodeState.StateGood ? DeviceConnState.Enable : DeviceConnState.Disable;
+                    record.State = node.NodeState == TreeNodeState.Online ? DeviceConnState.AlreadConnect : DeviceConnState.NoConnect;
                     record.SubMask = devObj.SubMask;
                 }
-                else if (BaseObject.IsSubclassOf((ObjectType)node.ObjectInfo.TypeID, ObjectType.DEVSERIALCTRL))
+                else if (BaseObject.IsSubclassOf((ObjectType)node.ObjectInfo.TypeID, ObjectType.MJSerialPortDevice))
                 {
                     record = new DeviceInfoRecord();
                     record.Name = node.Data.NodeName;
@@ -97,7 +97,7 @@ namespace Selnetix.YKT.Windows
                     record.MAC = devObj.MAC; //使用数据库中保存的MAC
                     record.Model = devObj.Model;
                     record.SerialNumber = devObj.SerialNumber;
-                    record.State = node.NodeState == TreeNodeState.StateGood ? DeviceConnState.Enable : DeviceConnState.Disable;
+                    record.State = node.NodeState == TreeNodeState.Online ? DeviceConnState.AlreadConnect : DeviceConnState.NoConnect;
                     record.SubMask = "-";
                     record.COM = devObj.COM;
                     record.Addr = devObj.Address;

@@ -43,13 +43,13 @@ namespace Selnetix.YKT.Windows
                 searchObj = null;
                 switch(sType)
                 {
-                    case SearchType.BL_Device:
+                    case SearchType.Selnetix_BL:
                         searchObj = new BLSearchHanlder();
                         break;
-                    case SearchType.DK_Device:
+                    case SearchType.Selnetix_DK:
                         searchObj = new DKSearchHanlder();
                         break;
-                    case SearchType.F395_Device:
+                    case SearchType.Selnetix_F395:
                         searchObj = new F395SearchHanlder();
                         break;
                 }
@@ -137,7 +137,7 @@ namespace Selnetix.YKT.Windows
             DeviceInfoRecord tmpNewDevice = null;
             if (node != null)
             {
-                if (BaseObject.IsSubclassOf(node.ObjectInfo.TypeID, ObjectType.MJNetDevice))
+                if (BaseObject.IsSubclassOf((ObjectType)node.ObjectInfo.TypeID, ObjectType.MJNetDevice))
                 {
                     tmpNewDevice = new DeviceInfoRecord();
                     tmpNewDevice.Name = node.Data.NodeName;
@@ -150,11 +150,11 @@ namespace Selnetix.YKT.Windows
                     tmpNewDevice.MAC = tmpDevice.MAC;
                     tmpNewDevice.Model = tmpDevice.Model;
                     tmpNewDevice.SerialNumber = tmpDevice.SerialNumber;
-                    tmpNewDevice.State = (node.NodeState == TreeNodeState.Online) ? DeviceConnState.CONNECTED : DeviceConnState.UNCONNECTED;
+                    tmpNewDevice.State = (node.NodeState == TreeNodeState.Online) ? DeviceConnState.AlreadConnect : DeviceConnState.NoConnect;
                     tmpNewDevice.SubMask = tmpDevice.SubMask;
                     #endregion
                 }
-                else if (BaseObject.IsSubclassOf(node.ObjectInfo.TypeID, ObjectType.MJSerialPortDevice))
+                else if (BaseObject.IsSubclassOf((ObjectType)node.ObjectInfo.TypeID, ObjectType.MJSerialPortDevice))
                 {
                     tmpNewDevice = new DeviceInfoRecord();
                     tmpNewDevice.Name = node.Data.NodeName;
@@ -167,7 +167,7 @@ namespace Selnetix.YKT.Windows
                     tmpNewDevice.MAC = tmpDevice.MAC;
                     tmpNewDevice.Model = tmpDevice.Model;
                     tmpNewDevice.SerialNumber = tmpDevice.SerialNumber;
-                    tmpNewDevice.State = (node.NodeState == TreeNodeState.Online) ? DeviceConnState.CONNECTED : DeviceConnState.UNCONNECTED;
+                    tmpNewDevice.State = (node.NodeState == TreeNodeState.Online) ? DeviceConnState.AlreadConnect : DeviceConnState.NoConnect;
                     tmpNewDevice.SubMask = "-";
                     tmpNewDevice.COM = tmpDevice.COM;
                     tmpNewDevice.Addr = tmpDevice.Address; 

@@ -40,7 +40,7 @@ namespace Selnetix.YKT.Windows
             // the numeric type ID and the text is the configuration key.
             foreach (KeyValuePair<String, DeviceStruct> deviceStruct in DeviceConfig.Single.DeviceInfoDic)
             {
-                if (BaseObject.IsSubclassOf((ObjectType)deviceStruct.Value.TypeID, ObjectType.DKSerialPortCommunicator))
+                if (BaseObject.IsSubclassOf((ObjectType)deviceStruct.Value.TypeID, ObjectType.DK402_SP))
                 {
                     DeviceModelList.Add(new KeyValuePair<int, string>(deviceStruct.Value.TypeID, deviceStruct.Key));
                 }
@@ -142,7 +142,7 @@ namespace Selnetix.YKT.Windows
                             if (filterList.Count > 0)
                             {
                                 string message = string.Format(LanguageManager.GetString(CommKey.Comm_Key1228), baseViewNode.NodeName);
-                                MessageBoxButtons messageBoxButton = MessageBoxButtons.YesNo;
+                                MessageBoxButtons messageBoxButton = MessageBoxButtons.YesNO;
 
                                 // Runs after the user answers the confirmation. Only Yes starts
                                 // adding.

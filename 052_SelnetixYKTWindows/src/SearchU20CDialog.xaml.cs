@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Windows
             // Unhooked on first run so reloading the window never starts a second search.
             this.Loaded -= SearchU20CDialog_Loaded;
             Dictionary<int, BaseViewNode> subDic;
-            if (DeviceTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.KT_Controller_U20C_Serial, out subDic) == false || subDic.Count == 0) {
+            if (DeviceTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.U20C, out subDic) == false || subDic.Count == 0) {
                 // The callback fires repeatedly: once per port tried while isFinish is false, then
                 // a final call with isFinish true.
                 YKTCmdHelper.Cmd0x5001((resultCode, length, portName, errorMsg, isFinish) => {

@@ -74,7 +74,7 @@ namespace Selnetix.YKT.Windows
                 // Only the doors already in this area are excluded from the picker; doors used by
                 // other areas are filtered afterwards against AlreadyList.
                 var alreadyList = RecordList.Select(c => c.DoorNode.Identity).ToList();
-                SelectedTreeNodeDialog m_SelectedTreeNodeDialog = new SelectedTreeNodeDialog(SelectedTreeType.Device, SelectedMode.All, alreadyList);
+                SelectedTreeNodeDialog m_SelectedTreeNodeDialog = new SelectedTreeNodeDialog(SelectedTreeType.Device, SelectedMode.Multi, alreadyList);
                 m_SelectedTreeNodeDialog.ShowDialog(dialogResultArgs =>
                 {
                     if (dialogResultArgs.DialogResult == DialogResultEx.OK)
@@ -127,9 +127,9 @@ namespace Selnetix.YKT.Windows
                         // one row is ever the master.
                         RecordList.ToList().ForEach(c =>
                         {
-                            c.Type = SubordinateType.Slave;
+                            c.Type = SubordinateType.Sub;
                         });
-                        recordList[0].Type = SubordinateType.Interlocking;
+                        recordList[0].Type = SubordinateType.Main;
                     };
                     menu.Items.Add(item);
                 }
@@ -175,7 +175,7 @@ namespace Selnetix.YKT.Windows
             }
             // Find returns the first master row. The "set as master" action keeps this to one, but
             // rows start with whatever Type AreaDeviceChildRecord gives them.
-            AreaDeviceChildRecord mainDev = RecordList.ToList().Find(c => c.Type == SubordinateType.Interlocking);
+            AreaDeviceChildRecord mainDev = RecordList.ToList().Find(c => c.Type == SubordinateType.Main);
             if (mainDev == null)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1073));
@@ -210,7 +210,7 @@ namespace Selnetix.YKT.Windows
                             BHCommDoor newDoorInfo = mainDev.DoorNode.ObjectInfo as BHCommDoor;
                             // The slave set is read when the controller replies, so it reflects
                             // RecordList at that moment.
-                            List<AreaDeviceChildRecord> slaveChildDevList = RecordList.ToList().FindAll(c => c.Type == SubordinateType.Slave);
+                            List<AreaDeviceChildRecord> slaveChildDevList = RecordList.ToList().FindAll(c => c.Type == SubordinateType.Sub);
                             // Linkage and interlock areas are kept in separate fields on the
                             // master door, so one door can hold both kinds.
                             if (!this.IsInterlocking)

@@ -133,7 +133,7 @@ namespace Selnetix.YKT.Windows
                 if (_parentNode == null)
                     return;
 
-                var _subNodesList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(_parentNode, ObjectType.Staff, true);
+                var _subNodesList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(_parentNode, ObjectType.Personnel, true);
                 if (_subNodesList != null)
                 {
                     // A new collection is assigned rather than the old one filled, so the grid,
@@ -153,7 +153,7 @@ namespace Selnetix.YKT.Windows
             AlreadySearchList.Clear();
 
             Dictionary<int, BaseViewNode> _nodesDic = null;
-            if (!string.IsNullOrWhiteSpace(SearchText) && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.Staff, out _nodesDic))
+            if (!string.IsNullOrWhiteSpace(SearchText) && PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(ObjectType.Personnel, out _nodesDic))
             {
                 // Contains matches case-sensitively anywhere in the name. Blank or whitespace-only
                 // text never gets here and only clears the results.

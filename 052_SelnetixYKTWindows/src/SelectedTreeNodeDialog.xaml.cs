@@ -8,8 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using Selnetix.CustomControl;
 using Selnetix.YKT.Comm;
-using Selnetix.YKT.Comm.Helper;
-using Selnetix.YKT.Protocol.Helper;
 using Selnetix.DataStructure;
 using Selnetix.Comm.Helper;
 
@@ -212,7 +210,7 @@ namespace Selnetix.YKT.Windows
             "SelectedTreeMode",
             typeof(SelectedMode),
             typeof(SelectedTreeNodeDialog),
-            new FrameworkPropertyMetadata(SelectedMode.MouseOnly1, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+            new FrameworkPropertyMetadata(SelectedMode.Single, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
         public SelectedMode SelectedTreeMode
         {
             get { return (SelectedMode)GetValue(SelectedTreeModeProperty); }
@@ -295,7 +293,7 @@ namespace Selnetix.YKT.Windows
         {
             BaseViewNode node = sender as BaseViewNode;
             //此代码块只需要第二次弹窗才使用的代码
-            if (SelectedTreeMode == SelectedMode.Multiple)
+            if (SelectedTreeMode == SelectedMode.Multi)
             {
                 if (node.ObjectInfo != null)
                 {

@@ -255,7 +255,7 @@ namespace Selnetix.YKT.Windows
 
                 switch (YKTCmdHelper.DBType)
                 {
-                    case DataBaseType.SQLServer2000:
+                    case DataBaseType.SqlServer:
                         // Takes the top 60 numbered IDs, keeps those with n > 40, and joins back
                         // to get full rows.
                         sql = string.Format(@"SELECT c1.* FROM SwingCard c1,(SELECT TOP {0} row_number() OVER (ORDER BY {3}) n, [ID] 
@@ -263,35 +263,13 @@ namespace Selnetix.YKT.Windows
                             WHERE c1.[ID] = c2.[ID] AND c2.n > {2}
                             ORDER BY {3}  ", ShowCount + startCount, whereStr, startCount, GetOrderField());
                         break;
-                    case DataBaseType.Mysql:
+                    case DataBaseType.MySql:
                         // MySQL has no row_number here, so a session variable numbers the ordered
                         // rows and is reset to 0 by the derived table.
                         sql = string.Format(@"SELECT c1.* FROM SwingCard c1,(SELECT @rownum := @rownum+1 AS n, ID
                             FROM SwingCard,(SELECT @rownum:=0) r WHERE {1}  ORDER BY {3} limit {0} ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", ShowCount + startCount, whereStr, startCount, GetOrderField());
-                        break;
-                    case DataBaseType.SQLServer2008:
-                        int time1 = 0;
-                        int time2 = 0;
-                        // This branch orders by ID, not by the CreateDateTime order used
-                        // elsewhere. On the last page, time1 is what is left: TotalCount 45,
-                        // ShowCount 20, page 3 gives 5.
-                        time1 = CurrentPage != TotalPage ? ShowCount + startCount : TotalCount - (CurrentPage - 1) * ShowCount;
-                        // On the last page time2 works out to TotalCount, e.g. 40 + 5 = 45, so the
-                        // inner set of time1 IDs is never cut short.
-                        time2 = CurrentPage != TotalPage ? ShowCount : (CurrentPage - 1) * ShowCount + time1;
-
-                        sql = string.Format(@"SELECT * FROM SwingCard w1   
-                                WHERE ID in   
-                                    (  
-                                        SELECT top {2} ID FROM   
-                                        (  
-                                            SELECT top {0} ID FROM SwingCard WHERE {1} ORDER BY ID DESC  
-                                        ) w ORDER BY w.ID ASC  
-                                    )   
-                                ORDER BY  w1.ID DESC ",
-                                 time1, whereStr, time2);
                         break;
                     // Any other database type yields an empty SQL string.
                     default:

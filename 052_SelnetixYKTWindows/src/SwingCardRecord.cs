@@ -108,7 +108,7 @@ namespace Selnetix.YKT.Windows
                
                 switch (AccessSign)
                 {                   
-                    case AccessSignType.Entrance:
+                    case AccessSignType.IN:
                         return (Brush)System.Windows.Media.Brushes.Lime;
                     default:
                         return (Brush)System.Windows.Media.Brushes.Orange;
@@ -153,7 +153,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // A record with no monitor type is treated as an access record. This decides
                     // which enum the FC8800 and F390 branches use to read State.
-                    MonitorType = DataStructure.MonitorType.AccessRecord;
+                    MonitorType = DataStructure.MonitorType.Device;
                 }
 
                 // The door's type picks the device family. When there is no door, the device's
@@ -162,7 +162,7 @@ namespace Selnetix.YKT.Windows
                 {
                     switch (DoorGuid.TypeID)
                     {
-                        case DataStructure.ObjectType.S4SCommDeviceType:
+                        case DataStructure.ObjectType.DK402Door:
                             #region
                             {
 
@@ -227,7 +227,7 @@ namespace Selnetix.YKT.Windows
                             }
                             #endregion
                             break;
-                        case DataStructure.ObjectType.S7CommDeviceType:
+                        case DataStructure.ObjectType.S7Door:
                             #region
                             {
                                 switch ((Selnetix.S7.Struct.StateType)State)
@@ -294,7 +294,7 @@ namespace Selnetix.YKT.Windows
                             }
                             #endregion
                             break;
-                        case DataStructure.ObjectType.FC8800CommDoorType:
+                        case DataStructure.ObjectType.BHCommDoor:
                             #region
                             {
                                 // FC8800 doors read State against a different enum for each
@@ -303,7 +303,7 @@ namespace Selnetix.YKT.Windows
                                 switch (MonitorType)
                                 {
                                     /// 门禁记录
-                                    case DataStructure.MonitorType.AccessRecord:
+                                    case DataStructure.MonitorType.Device:
                                         #region
 
                                         // The red default also covers undefined codes. Only the
@@ -367,7 +367,7 @@ namespace Selnetix.YKT.Windows
                                         break;
 
                                     /// 报警记录
-                                    case DataStructure.MonitorType.AlarmRecord:
+                                    case DataStructure.MonitorType.Alarm:
 
                                         #region
 
@@ -388,7 +388,7 @@ namespace Selnetix.YKT.Windows
                                         break;
                                     #endregion
                                     /// 软件操作记录
-                                    case DataStructure.MonitorType.SoftwareOperatorRecord:
+                                    case DataStructure.MonitorType.Software:
 
                                         #region
 
@@ -406,7 +406,7 @@ namespace Selnetix.YKT.Windows
 
                                         break;
                                     #endregion
-                                    case DataStructure.MonitorType.SystemlogRecordFormat:
+                                    case DataStructure.MonitorType.System:
                                         #region
                                         result.Color = Colors.DarkOrange;
 
@@ -422,7 +422,7 @@ namespace Selnetix.YKT.Windows
                                         break;
                                     #endregion
                                     /// 门磁变化记录
-                                    case DataStructure.MonitorType.DoorMagnetismRecord:
+                                    case DataStructure.MonitorType.DoorSensor:
 
                                         #region
 
@@ -439,7 +439,7 @@ namespace Selnetix.YKT.Windows
                                         break;
                                     #endregion
                                     /// 出门开关记录
-                                    case DataStructure.MonitorType.GoOutDoorRecord:
+                                    case DataStructure.MonitorType.OutDoorSwitch:
 
                                         #region
                                         result.Color = Colors.SkyBlue;
@@ -459,7 +459,7 @@ namespace Selnetix.YKT.Windows
                             }
                             #endregion
                             break;
-                        case DataStructure.ObjectType.F370CommDeviceType:
+                        case DataStructure.ObjectType.F390CommDoor:
                             #region
                             {
                                 // For F370 devices, State holds the VerifyMode value stored by
@@ -556,7 +556,7 @@ namespace Selnetix.YKT.Windows
                             #endregion
                             break;
 
-                        case DataStructure.ObjectType.U20C_CommDeviceType:
+                        case DataStructure.ObjectType.F398CommDoor:
                             #region
                             {
                                 result.Color = Colors.Lime;
@@ -574,7 +574,7 @@ namespace Selnetix.YKT.Windows
                             }
                             #endregion
                             break;
-                        case DataStructure.ObjectType.F390CommDeviceType:
+                        case DataStructure.ObjectType.F396Door:
                             #region
                             // F390 access, operator and alarm records all read State as
                             // VerifyMode396. Other monitor types keep a white colour and leave
@@ -582,7 +582,7 @@ namespace Selnetix.YKT.Windows
                             switch (MonitorType)
                             {
                                 /// 门禁记录
-                                case DataStructure.MonitorType.AccessRecord:
+                                case DataStructure.MonitorType.Device:
                                     result.Color = Colors.Lime;
                                     if (Enum.IsDefined(typeof(Selnetix.F396.Struct.VerifyMode396), State))
                                     {
@@ -594,7 +594,7 @@ namespace Selnetix.YKT.Windows
                                     }
                                     break;
                                 /// 软件操作记录
-                                case DataStructure.MonitorType.SoftwareOperatorRecord:
+                                case DataStructure.MonitorType.Software:
                                     result.Color = Colors.LimeGreen;
                                     if (Enum.IsDefined(typeof(Selnetix.F396.Struct.VerifyMode396), State))
                                     {
@@ -606,7 +606,7 @@ namespace Selnetix.YKT.Windows
                                     }
                                     break;
                                 /// 报警记录
-                                case DataStructure.MonitorType.AlarmRecord:
+                                case DataStructure.MonitorType.Alarm:
                                     result.Color = Color.FromRgb(0xda, 0x4f, 0x49);
                                     Brush2 = new SolidColorBrush(Color.FromRgb(0xda, 0x4f, 0x49));
                                     if (Enum.IsDefined(typeof(Selnetix.F396.Struct.VerifyMode396), State))
@@ -639,13 +639,13 @@ namespace Selnetix.YKT.Windows
                 {
                     // A record with no door is coloured only when its device is FC8800 TCP or
                     // CA21, or a subtype of them. This block mirrors the FC8800 door branch.
-                    if(BaseObject.IsSubclassOf(DeviceGuid.TypeID, DataStructure.ObjectType.FC8800TCPCommDeviceType)||BaseObject.IsSubclassOf(DeviceGuid.TypeID, DataStructure.ObjectType.CA21CommDeviceType))
+                    if(BaseObject.IsSubclassOf(DeviceGuid.TypeID, DataStructure.ObjectType.BHCommDevice)||BaseObject.IsSubclassOf(DeviceGuid.TypeID, DataStructure.ObjectType.CA21CommDeviceType))
                     {
                         #region
                         switch (MonitorType)
                         {
                             /// 门禁记录
-                            case DataStructure.MonitorType.AccessRecord:
+                            case DataStructure.MonitorType.Device:
                                 #region
                                 switch ((ReadCardRecordState)State)
                                 {
@@ -717,7 +717,7 @@ namespace Selnetix.YKT.Windows
                                 break;
 
                             /// 报警记录
-                            case DataStructure.MonitorType.AlarmRecord:
+                            case DataStructure.MonitorType.Alarm:
 
                                 #region
 
@@ -735,7 +735,7 @@ namespace Selnetix.YKT.Windows
                                 break;
                             #endregion
                             /// 软件操作记录
-                            case DataStructure.MonitorType.SoftwareOperatorRecord:
+                            case DataStructure.MonitorType.Software:
 
                                 #region
 
@@ -752,7 +752,7 @@ namespace Selnetix.YKT.Windows
 
                                 break;
                             #endregion
-                            case DataStructure.MonitorType.SystemlogRecordFormat:
+                            case DataStructure.MonitorType.System:
                                 #region
                                 result.Color = Colors.DarkOrange;
                                 if (Enum.IsDefined(typeof(FC8800.Struct.RecordSystemFormatType), State))
@@ -766,7 +766,7 @@ namespace Selnetix.YKT.Windows
                                 break;
                             #endregion
                             /// 门磁变化记录
-                            case DataStructure.MonitorType.DoorMagnetismRecord:
+                            case DataStructure.MonitorType.DoorSensor:
 
                                 #region
                                 result.Color = Colors.YellowGreen;
@@ -783,7 +783,7 @@ namespace Selnetix.YKT.Windows
                                 break;
                             #endregion
                             /// 出门开关记录
-                            case DataStructure.MonitorType.GoOutDoorRecord:
+                            case DataStructure.MonitorType.OutDoorSwitch:
 
                                 #region
                                 result.Color = Colors.SkyBlue;
@@ -1154,9 +1154,9 @@ namespace Selnetix.YKT.Windows
                     info.DeviceGuid = parentNode.Identity;
                     // State holds the raw VerifyMode. Brush decodes it in the F370 branch.
                     info.State = (int)cardRecord.VerifyMode;
-                    info.MonitorType = DataStructure.MonitorType.AccessRecord;
+                    info.MonitorType = DataStructure.MonitorType.Device;
                     // F390 records are always marked as entrance.
-                    info.AccessSign = (int)AccessSignType.Entrance;
+                    info.AccessSign = (int)AccessSignType.IN;
                     info.DoorGuid = doorNode.Identity;
                     info.SDID = 1;
                     if (cardList != null && cardList.Count > 0)
@@ -1244,7 +1244,7 @@ namespace Selnetix.YKT.Windows
                     // State and AccessSign come from the device's configured settings, not from
                     // the face event.
                     info.State = (int)(parentNode.ObjectInfo as F398CommDevice).OpenDoorValid;
-                    info.MonitorType = DataStructure.MonitorType.AccessRecord;
+                    info.MonitorType = DataStructure.MonitorType.Device;
                     info.AccessSign = (int)(parentNode.ObjectInfo as F398CommDevice).AccessSignType;
                     info.DoorGuid = doorNode.Identity;
                     info.SDID = 1;
@@ -1308,12 +1308,12 @@ namespace Selnetix.YKT.Windows
                     // Remote opens are stored as operator records with State 99. Every other door
                     // mode becomes an access record with State 2.
                     info.State = 99;
-                    info.MonitorType = DataStructure.MonitorType.SoftwareOperatorRecord;
+                    info.MonitorType = DataStructure.MonitorType.Software;
                 }
                 else
                 {
                     info.State = 2;
-                    info.MonitorType = DataStructure.MonitorType.AccessRecord;
+                    info.MonitorType = DataStructure.MonitorType.Device;
                 }
                 info.Temperature = m_LogDataInfoRecord.Temperature;
                 info.SDID = 1;
@@ -1342,12 +1342,12 @@ namespace Selnetix.YKT.Windows
                 if (m_LogDataInfoRecord.DoorMode == "remote_open")
                 {
                     info.State = 99;
-                    info.MonitorType = DataStructure.MonitorType.SoftwareOperatorRecord;
+                    info.MonitorType = DataStructure.MonitorType.Software;
                 }
                 else
                 {
                     info.State = 2;
-                    info.MonitorType = DataStructure.MonitorType.AccessRecord;
+                    info.MonitorType = DataStructure.MonitorType.Device;
                 }
                 info.AccessSign = (m_LogDataInfoRecord.InOut == "IN") ? 1 : 2;
 

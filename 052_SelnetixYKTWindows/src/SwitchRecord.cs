@@ -39,13 +39,13 @@ namespace Selnetix.YKT.Windows
             List<SwitchRecord> result = new List<SwitchRecord>();
             foreach (KeyboardHeadType item in Enum.GetValues(typeof(KeyboardHeadType)))
             {
-                if (item != KeyboardHeadType.未知)
+                if (item != KeyboardHeadType.None)
                 {
                     SwitchRecord switchRecord = new SwitchRecord();
                     switchRecord.Tag = item;
                     // Format slot {2} is the shared localized word and {1} the pair number, so the
                     // word comes before the number.
-                    switchRecord.Name = string.Format("{0}{2}{1}", index01 % 2 == 0 ? LanguageManager.GetString(AccessSignType.进) : LanguageManager.GetString(AccessSignType.出), index02, LanguageManager.GetString(CommKey.Comm_Key422));
+                    switchRecord.Name = string.Format("{0}{2}{1}", index01 % 2 == 0 ? LanguageManager.GetString(AccessSignType.IN) : LanguageManager.GetString(AccessSignType.Out), index02, LanguageManager.GetString(CommKey.Comm_Key422));
                     result.Add(switchRecord);
                     if (index01 % 2 == 0)
                     {

@@ -27,7 +27,7 @@ namespace Selnetix.YKT.Windows
             get { return m_Items; }
             set { m_Items = value; OnPropertyChanged("Items"); }
         }
-        private YKTResultCode m_ResultCode = YKTResultCode.U20C_NONE;
+        private YKTResultCode m_ResultCode = YKTResultCode.Unkown;
         public YKTResultCode ResultCode
         {
             get { return m_ResultCode; }

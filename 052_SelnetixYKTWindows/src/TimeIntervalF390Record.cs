@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Windows
             }
         }
 
-        private YKTResultCode m_ResultCode = YKTResultCode.Unknown;
+        private YKTResultCode m_ResultCode = YKTResultCode.Unkown;
 
         public YKTResultCode ResultCode
         {

@@ -15,7 +15,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.U20_CU;
+                return ObjectType.U20C;
             }
         }
     }

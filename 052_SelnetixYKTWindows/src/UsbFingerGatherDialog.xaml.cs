@@ -292,7 +292,7 @@ namespace Selnetix.YKT.Windows
 
             MessageBoxEx.ShowDialog(
                 string.Format(LanguageManager.GetString(CommKey.Comm_Key1265), record.IndexStr)
-                , MessageBoxButtons.YesNo
+                , MessageBoxButtons.YesNO
                 , dialogResult =>
             {
                 if (dialogResult == DialogResultEx.Yes)

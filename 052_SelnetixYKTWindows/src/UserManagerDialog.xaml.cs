@@ -202,7 +202,7 @@ namespace Selnetix.YKT.Windows
         private void btnAdd_Click(object sender, RoutedEventArgs e)
         {
             // Nothing is shown when the privilege check fails.
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Operator, PrivilegeTag.Add))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.UserManager, PrivilegeTag.Add))
             {
                 EditOperatorDialog editOperatorDialog = new EditOperatorDialog(BusinessType.Add);
                 editOperatorDialog.ShowDialog(dialogResultArgs =>
@@ -236,7 +236,7 @@ namespace Selnetix.YKT.Windows
                 {
                     OperatorRecord checkedRecord = checkedList[0];
 
-                    if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Operator, PrivilegeTag.Modify))
+                    if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.UserManager, PrivilegeTag.Modify))
                     {
                         // Always true here because the list was filtered on IsChecked.
                         if (checkedRecord.IsChecked)
@@ -282,10 +282,10 @@ namespace Selnetix.YKT.Windows
                 // The list from FindAll is never null; an empty one means nothing was checked.
                 if (filterList != null && filterList.Count > 0)
                 {
-                    if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Operator, PrivilegeTag.Delete))
+                    if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.UserManager, PrivilegeTag.Delete))
                     {
                         String msg = LanguageManager.GetString(CommKey.Comm_Key1298);
-                        MessageBoxEx.ShowDialog(msg, Selnetix.CustomControl.MessageBoxButtons.YesNo, dialogResult =>
+                        MessageBoxEx.ShowDialog(msg, Selnetix.CustomControl.MessageBoxButtons.YesNO, dialogResult =>
                         {
                             if (dialogResult == DialogResultEx.Yes)
                             {

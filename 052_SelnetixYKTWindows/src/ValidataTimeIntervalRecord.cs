@@ -36,10 +36,10 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                ReadCardValidataMode mode = ReadCardValidataMode.None;
+                ReadCardValidataMode mode = ReadCardValidataMode.Node;
                 if (UseReadCard)
                 {
-                    mode |= ReadCardValidataMode.CardOnly;
+                    mode |= ReadCardValidataMode.ReadCard;
                 }
                 if (UsePassword)
                 {
@@ -47,11 +47,11 @@ namespace Selnetix.YKT.Windows
                 }
                 if (UseCardAndPwd)
                 {
-                    mode |= ReadCardValidataMode.CardAndPasswordFromDevice;
+                    mode |= ReadCardValidataMode.ReadCardAndPwd;
                 }
                 if (UseManualCardAndPwd)
                 {
-                    mode |= ReadCardValidataMode.ManualCardAndPassword;
+                    mode |= ReadCardValidataMode.HMCardAndPwd;
                 }
                 return mode;
             }
@@ -60,10 +60,10 @@ namespace Selnetix.YKT.Windows
                 // The setter tests each bit on its own, so reading back gives the same flag
                 // combination.
                 var i = value;
-                UseReadCard = (i & ReadCardValidataMode.CardOnly) == ReadCardValidataMode.CardOnly;
+                UseReadCard = (i & ReadCardValidataMode.ReadCard) == ReadCardValidataMode.ReadCard;
                 UsePassword = (i & ReadCardValidataMode.Password) == ReadCardValidataMode.Password;
-                UseCardAndPwd = (i & ReadCardValidataMode.CardAndPasswordFromDevice) == ReadCardValidataMode.CardAndPasswordFromDevice;
-                UseManualCardAndPwd = (i & ReadCardValidataMode.ManualCardAndPassword) == ReadCardValidataMode.ManualCardAndPassword;
+                UseCardAndPwd = (i & ReadCardValidataMode.ReadCardAndPwd) == ReadCardValidataMode.ReadCardAndPwd;
+                UseManualCardAndPwd = (i & ReadCardValidataMode.HMCardAndPwd) == ReadCardValidataMode.HMCardAndPwd;
             }
         }
     }

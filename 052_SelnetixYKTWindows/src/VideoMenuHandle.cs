@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.video;
+                return ObjectType.Video;
             }
         }
         /// <summary>
@@ -31,7 +31,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public void OnModify()
         {
-            EditVideoDialog setting = new EditVideoDialog(BusinessType.UPDATE, base.FocusNode);
+            EditVideoDialog setting = new EditVideoDialog(BusinessType.Modify, base.FocusNode);
             setting.ShowDialog();
         }
     }

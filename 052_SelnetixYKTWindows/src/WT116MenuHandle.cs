@@ -1,6 +1,5 @@
 using Selnetix.DataStructure;
 using Selnetix.CustomControl;
-using Selnetix.YKT.Struct;
 
 namespace Selnetix.YKT.Windows
 {

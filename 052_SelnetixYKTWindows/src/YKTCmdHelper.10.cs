@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Selnetix.Communication;
 using Selnetix.DataStructure;
 using Selnetix.F370_390.SDK;
-using Selnetix.IDCard;
 using Selnetix.S7.Struct;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Protocol;
@@ -28,7 +27,7 @@ namespace Selnetix.YKT.Windows
                 // Defaults are reported when the reply is missing or empty: result 0, CmdTimeout
                 // and continueTask true, so a caller cannot treat "no data" as a stop signal.
                 int N_Result = 0;
-                YKTResultCode m_YKTResultCode = YKTResultCode.CmdTimeout;
+                YKTResultCode m_YKTResultCode = YKTResultCode.Timeout;
                 bool continueTask = true;
                 if (resultMsg != null)
                 {
@@ -66,7 +65,7 @@ namespace Selnetix.YKT.Windows
             Excute("F370 ~ F390 上传人员", 3735596, (resultMsg) =>
             {
                 int N_Result = 0;
-                YKTResultCode m_YKTResultCode = YKTResultCode.CmdTimeout;
+                YKTResultCode m_YKTResultCode = YKTResultCode.Timeout;
                 if (resultMsg != null)
                 {
                     // Index 1 is read after a Count > 0 check only, so a reply with a single item
@@ -110,7 +109,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, record);
+                    resultAction(YKTResultCode.Timeout, record);
                 }
             }, ip,groupList);
         }
@@ -139,7 +138,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, record);
+                    resultAction(YKTResultCode.Timeout, record);
                 }
             }, ip, groupList);
         }
@@ -166,7 +165,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, record);
+                    resultAction(YKTResultCode.Timeout, record);
                 }
             }, ip, groupList);
         }
@@ -191,7 +190,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, record);
+                    resultAction(YKTResultCode.Timeout, record);
                 }
             }, ip, groupList);
         }
@@ -216,7 +215,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, record);
+                    resultAction(YKTResultCode.Timeout, record);
                 }
             }, ip);
         }
@@ -234,7 +233,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, ip, groupList);
         }
@@ -259,7 +258,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, N_Result);
+                    resultAction(YKTResultCode.Timeout, N_Result);
                 }
 
             }, ip, m_DeviceInfoIndex);
@@ -279,7 +278,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
 
             }, ip, m_DeviceInfoIndex, tmpValue);
@@ -309,7 +308,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, dstIP, port, mode);
+                    resultAction(YKTResultCode.Timeout, dstIP, port, mode);
                 }
 
             }, ip);
@@ -329,7 +328,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, ip, dstIP, port, mode);
         }
@@ -359,7 +358,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, record);
+                    resultAction(YKTResultCode.Timeout, record);
                 }
             }, ip, path);
         }
@@ -386,7 +385,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, record);
+                    resultAction(YKTResultCode.Timeout, record);
                 }
             }, ip, filePath, recordList);
         }
@@ -403,7 +402,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, ip);
         }
@@ -417,7 +416,7 @@ namespace Selnetix.YKT.Windows
             Excute("F370 ~ F390 删除人员标记", 3735591, (resultMsg) =>
             {
                 int N_Result = 0;
-                YKTResultCode m_YKTResultCode = YKTResultCode.CmdTimeout;
+                YKTResultCode m_YKTResultCode = YKTResultCode.Timeout;
                 bool continueTask = true;
                 if (resultMsg != null)
                 {
@@ -447,7 +446,7 @@ namespace Selnetix.YKT.Windows
             Excute("F370 ~ F390 修改人员权限", 3735592, (resultMsg) =>
             {
                 int N_Result = 0;
-                YKTResultCode m_YKTResultCode = YKTResultCode.CmdTimeout;
+                YKTResultCode m_YKTResultCode = YKTResultCode.Timeout;
                 bool continueTask = true;
                 if (resultMsg != null)
                 {
@@ -487,7 +486,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, record);
+                    resultAction(YKTResultCode.Timeout, record);
                 }
             }, ip, path);
         }
@@ -504,7 +503,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, ip, json);
         }
@@ -529,7 +528,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, string.Empty);
+                    resultAction(YKTResultCode.Timeout, string.Empty);
                 }
 
             }, ip, json);
@@ -551,7 +550,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
 
             }, ip);
@@ -569,7 +568,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
 
             }, ip, devInfo);
@@ -595,7 +594,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, null);
+                    resultAction(YKTResultCode.Timeout, null);
                 }
 
             }, ip);
@@ -613,7 +612,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
 
             }, ip, dtime);
@@ -638,7 +637,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, DateTime.MinValue);
+                    resultAction(YKTResultCode.Timeout, DateTime.MinValue);
                 }
 
             }, ip);
@@ -657,7 +656,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
 
             }, 6000, ip, personnelInfo,cardAuthorize);
@@ -681,7 +680,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, null);
+                    resultAction(YKTResultCode.Timeout, null);
                 }
 
             }, ip, personnelID);
@@ -705,7 +704,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CmdTimeout, null);
+                    resultAction(YKTResultCode.Timeout, null);
                 }
 
             }, ip);
@@ -726,7 +725,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CmdTimeout);
+                        resultAction(YKTResultCode.Timeout);
                     }
 
                 }, 4000, ip, personnelID);
@@ -752,7 +751,7 @@ namespace Selnetix.YKT.Windows
                     else
                     {
                         // A timeout reports true and an empty string for the two extra values.
-                        resultAction(YKTResultCode.CmdTimeout,true, string.Empty);
+                        resultAction(YKTResultCode.Timeout,true, string.Empty);
                     }
 
                 }, 4000, ip, personnelID);

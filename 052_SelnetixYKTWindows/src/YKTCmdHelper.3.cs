@@ -34,7 +34,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.通讯错误);
+                    resultAction(YKTResultCode.MsgError);
                 }
             },
             paramList);
@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.通讯错误);
+                    resultAction(YKTResultCode.MsgError);
                 }
             },
             paramList);
@@ -113,7 +113,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.通讯错误);
+                    resultAction(YKTResultCode.MsgError);
                 }
             },
             paramList);
@@ -138,7 +138,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.通讯错误);
+                    resultAction(YKTResultCode.MsgError);
                 }
             },
             paramList);
@@ -163,7 +163,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.通讯错误);
+                    resultAction(YKTResultCode.MsgError);
                 }
             },
             paramList);
@@ -196,7 +196,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.通讯错误, null);
+                    resultAction(YKTResultCode.MsgError, null);
                 }
             },
             paramList);
@@ -223,7 +223,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.通讯错误);
+                    resultAction(YKTResultCode.MsgError);
                 }
             },
             new object[] { cmdType, holidayList });
@@ -256,7 +256,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.通讯错误, null);
+                    resultAction(YKTResultCode.MsgError, null);
                 }
             },
             paramList);
@@ -479,7 +479,7 @@ namespace Selnetix.YKT.Windows
                 },
                 () =>
                 {
-                    resultAction(YKTResultCode.成功);
+                    resultAction(YKTResultCode.OK);
                 });
             }
         }
@@ -541,7 +541,7 @@ namespace Selnetix.YKT.Windows
                 },
                 () =>
                 {
-                    resultAction(YKTResultCode.成功);
+                    resultAction(YKTResultCode.OK);
                 });
             }
         }
@@ -600,7 +600,7 @@ namespace Selnetix.YKT.Windows
                 },
                 () =>
                 {
-                    resultAction(YKTResultCode.成功);
+                    resultAction(YKTResultCode.OK);
                 });
             }
         }
@@ -651,7 +651,7 @@ namespace Selnetix.YKT.Windows
             }
             else
             {
-                resultAction(YKTResultCode.缺少必要参数);
+                resultAction(YKTResultCode.LackParamsError);
             }
         }
 

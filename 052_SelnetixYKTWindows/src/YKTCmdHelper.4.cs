@@ -60,7 +60,7 @@ namespace Selnetix.YKT.Windows
                 if (resultMsg != null)
                     resultAction(resultMsg.Head.ResultCode);
                 else
-                    resultAction(YKTResultCode.Unknow);
+                    resultAction(YKTResultCode.Unkown);
             }, device);
         }
 
@@ -96,14 +96,14 @@ namespace Selnetix.YKT.Windows
                 {
                     // This runs only after every item has been acknowledged as OK, so a partial
                     // failure never reaches this Ok.
-                    resultAction(YKTResultCode.Ok);
+                    resultAction(YKTResultCode.OK);
                 });
             }
             else
             {
                 // An empty or null list counts as success without any command being sent, so
                 // callers get a result either way.
-                resultAction(YKTResultCode.Ok);
+                resultAction(YKTResultCode.OK);
             }
         }
 
@@ -136,13 +136,13 @@ namespace Selnetix.YKT.Windows
                     }, infoItem);
                 }, () =>
                 {
-                    resultAction(YKTResultCode.Ok);
+                    resultAction(YKTResultCode.OK);
                 });
             }
             else
             {
                 // An empty or null list reports Ok without contacting the device.
-                resultAction(YKTResultCode.Ok);
+                resultAction(YKTResultCode.OK);
             }
         }
 
@@ -165,7 +165,7 @@ namespace Selnetix.YKT.Windows
             }
             else
             {
-                resultAction(YKTResultCode.ParameterError);
+                resultAction(YKTResultCode.ParamsError);
             }
         }
         #endregion

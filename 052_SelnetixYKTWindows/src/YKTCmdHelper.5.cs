@@ -79,7 +79,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown,null);
+                    resultAction(YKTResultCode.Unkown,null);
                 }
             }, device, doorObj);
         }
@@ -101,7 +101,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }, device, doorObj);
         }
@@ -133,7 +133,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown, null);
+                    resultAction(YKTResultCode.Unkown, null);
                 }
             }, device, doorObj);
         }
@@ -155,7 +155,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }, device);
         }
@@ -186,7 +186,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown, null);
+                    resultAction(YKTResultCode.Unkown, null);
                 }
             }, device, doorObj);
         }
@@ -210,7 +210,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }, device, buffer, doorAction);
         }
@@ -229,7 +229,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }, devIP, ipInfo);
         }
@@ -248,7 +248,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }, devIP,newPwd);
         }
@@ -276,7 +276,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown, null);
+                    resultAction(YKTResultCode.Unkown, null);
                 }
             }, devIP);
         }
@@ -303,7 +303,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // DateTime.MinValue is the placeholder time whenever no reply or no data
                     // arrived, so callers should check the result code before using the time.
-                    resultAction(YKTResultCode.Unknown, DateTime.MinValue);
+                    resultAction(YKTResultCode.Unkown, DateTime.MinValue);
                 }
             }, device.IP);
         }
@@ -325,7 +325,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }, device.IP);
         }
@@ -350,7 +350,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown, null);
+                    resultAction(YKTResultCode.Unkown, null);
                 }
             }, ipList);
         }
@@ -377,7 +377,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown, null);
+                    resultAction(YKTResultCode.Unkown, null);
                 }
             }, device.IP);
         }
@@ -397,7 +397,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }, devIP);
         }
@@ -413,7 +413,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }, devIP);
         }
@@ -432,7 +432,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }, devIP, moduleType, handleInfo);
         }
@@ -448,7 +448,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }, devIP, moduleType);
         }
@@ -481,7 +481,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // With no reply at all there are never follow-up messages, so false is passed
                     // to stop any paging loop on the caller's side.
-                    resultAction(YKTResultCode.Unknown, null,false);
+                    resultAction(YKTResultCode.Unkown, null,false);
                 }
             }, device.IP, moduleType, order,count);
         }
@@ -509,7 +509,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown, null, false);
+                    resultAction(YKTResultCode.Unkown, null, false);
                 }
             }, device.IP, moduleType, order, count);
         }
@@ -540,7 +540,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown, 0, 0);
+                    resultAction(YKTResultCode.Unkown, 0, 0);
                 }
             }, devIP);
         }
@@ -564,7 +564,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown, null,false);
+                    resultAction(YKTResultCode.Unkown, null,false);
                 }
             }, devIP);
         }
@@ -585,7 +585,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }, device.IP);
         }
@@ -616,7 +616,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown,null);
+                    resultAction(YKTResultCode.Unkown,null);
                 }
             }, device.IP);
         }
@@ -636,7 +636,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Unknown);
+                    resultAction(YKTResultCode.Unkown);
                 }
             }, device.IP, info);
         }

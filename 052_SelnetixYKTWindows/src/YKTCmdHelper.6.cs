@@ -31,7 +31,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CommunicationTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, device, doorObj);
         }
@@ -63,7 +63,7 @@ namespace Selnetix.YKT.Windows
                     // When no reply arrives, the caller's own door object is handed back unchanged
                     // rather than null. Callers can rely on a non-null door here, unlike the
                     // empty-reply branch below.
-                    resultAction(YKTResultCode.CommunicationTimeout, doorObj);
+                    resultAction(YKTResultCode.Timeout, doorObj);
                 }
             }, device, doorObj);
         }
@@ -85,7 +85,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CommunicationTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, isAdd, mainDev, mainDoorIdentity, doorDic);
         }
@@ -105,7 +105,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CommunicationTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, isAdd, mainDev, mainDoorIdentity, doorDic);
         }
@@ -126,7 +126,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CommunicationTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, device.IP);
         }
@@ -160,12 +160,12 @@ namespace Selnetix.YKT.Windows
                     {
                         // A short reply is folded into CommunicationTimeout instead of passing on
                         // the device's own code, so callers treat it the same as no reply.
-                        resultAction(YKTResultCode.CommunicationTimeout, null, null);
+                        resultAction(YKTResultCode.Timeout, null, null);
                     }
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CommunicationTimeout, null, null);
+                    resultAction(YKTResultCode.Timeout, null, null);
                 }
             }, 12000, devObj, doorList);
         }
@@ -187,12 +187,12 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommunicationTimeout, null);
+                        resultAction(YKTResultCode.Timeout, null);
                     }
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CommunicationTimeout, null);
+                    resultAction(YKTResultCode.Timeout, null);
                 }
             }, device.IP, doorObj);
         }
@@ -213,7 +213,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CommunicationTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, paramList);
         }
@@ -233,7 +233,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.CommunicationTimeout);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, paramList);
         }

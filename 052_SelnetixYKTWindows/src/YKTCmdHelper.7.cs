@@ -81,7 +81,7 @@ namespace Selnetix.YKT.Windows
                         // A null reply means no reply was received, for example a timeout. It is
                         // shown as Auto_NotMessage, which is kept apart from any code the device
                         // can return.
-                        resultAction(YKTResultCode.Auto_NotMessage, null);
+                        resultAction(YKTResultCode.MsgError, null);
                     }
                 },
                 device, doorObj);
@@ -109,7 +109,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage);
+                        resultAction(YKTResultCode.MsgError);
                     }
                 },
                 device);
@@ -147,7 +147,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage, null);
+                        resultAction(YKTResultCode.MsgError, null);
                     }
                 },
                 device);
@@ -174,7 +174,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage);
+                        resultAction(YKTResultCode.MsgError);
                     }
                 },
                 device);
@@ -212,7 +212,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage, null);
+                        resultAction(YKTResultCode.MsgError, null);
                     }
                 },
                 device, doorObj);
@@ -247,7 +247,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage);
+                        resultAction(YKTResultCode.MsgError);
                     }
                 },
                 device, buffer, doorAction);
@@ -281,7 +281,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage);
+                        resultAction(YKTResultCode.MsgError);
                     }
                 },
                 devIP, ipInfo);
@@ -309,7 +309,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage);
+                        resultAction(YKTResultCode.MsgError);
                     }
                 },
                 devIP, newPwd);
@@ -345,7 +345,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage, null);
+                        resultAction(YKTResultCode.MsgError, null);
                     }
                 },
                 devIP);
@@ -377,7 +377,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage, DateTime.MinValue);
+                        resultAction(YKTResultCode.MsgError, DateTime.MinValue);
                     }
                 },
                 device.IP);
@@ -405,7 +405,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage);
+                        resultAction(YKTResultCode.MsgError);
                     }
                 },
                 device.IP);
@@ -434,7 +434,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage, null);
+                        resultAction(YKTResultCode.MsgError, null);
                     }
                 },
                 ipList);
@@ -473,7 +473,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage, null);
+                        resultAction(YKTResultCode.MsgError, null);
                     }
                 },
                 device.IP);
@@ -496,7 +496,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage);
+                        resultAction(YKTResultCode.MsgError);
                     }
                 },
                 devIP);
@@ -518,7 +518,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage);
+                        resultAction(YKTResultCode.MsgError);
                     }
                 },
                 devIP);
@@ -543,7 +543,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage);
+                        resultAction(YKTResultCode.MsgError);
                     }
                 },
                 devIP, moduleType, handleInfo);
@@ -568,7 +568,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage);
+                        resultAction(YKTResultCode.MsgError);
                     }
                 },
                 devIP, moduleType );
@@ -616,7 +616,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage, null, false);
+                        resultAction(YKTResultCode.MsgError, null, false);
                     }
                 },
                 device.IP, moduleType, order, count);
@@ -657,7 +657,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage, 0, 0);
+                        resultAction(YKTResultCode.MsgError, 0, 0);
                     }
                 },
                 devIP);
@@ -694,7 +694,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage, null, false);
+                        resultAction(YKTResultCode.MsgError, null, false);
                     }
                 },
                 devIP);
@@ -723,7 +723,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage);
+                        resultAction(YKTResultCode.MsgError);
                     }
                 },
                 device.IP);
@@ -760,7 +760,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage, null);
+                        resultAction(YKTResultCode.MsgError, null);
                     }
                 },
                 device.IP);
@@ -790,7 +790,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage);
+                        resultAction(YKTResultCode.MsgError);
                     }
                 },
                 device.IP, info);
@@ -819,7 +819,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage);
+                        resultAction(YKTResultCode.MsgError);
                     }
                 },
                 device.IP);
@@ -861,12 +861,12 @@ namespace Selnetix.YKT.Windows
                             // Unlike the other readers in this file, a reply with no data is
                             // reported as Auto_NotMessage, even when the device sent a result
                             // code.
-                            resultAction(YKTResultCode.Auto_NotMessage, null, null);
+                            resultAction(YKTResultCode.MsgError, null, null);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage, null, null);
+                        resultAction(YKTResultCode.MsgError, null, null);
                     }
                 },
                 12000,
@@ -903,12 +903,12 @@ namespace Selnetix.YKT.Windows
                             // A reply with no data is reported as Auto_NotMessage, not with the
                             // reply's own result code, which matches Cmd0x58160031 and differs
                             // from the other readers.
-                            resultAction(YKTResultCode.Auto_NotMessage, null);
+                            resultAction(YKTResultCode.MsgError, null);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Auto_NotMessage, null);
+                        resultAction(YKTResultCode.MsgError, null);
                     }
                 },
                 device.IP,

@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
 
             }, paramList);
@@ -68,7 +68,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
 
             }, paramList);
@@ -97,7 +97,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, paramList);
 
@@ -124,7 +124,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
 
             }, paramList);
@@ -165,7 +165,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend, null, null);
+                    resultAction(YKTResultCode.Timeout, null, null);
                 }
             }, paramList);
 
@@ -200,7 +200,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend, null);
+                    resultAction(YKTResultCode.Timeout, null);
                 }
 
             }, paramList);
@@ -234,7 +234,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend, null);
+                    resultAction(YKTResultCode.Timeout, null);
                 }
 
             }, paramList);
@@ -266,7 +266,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend, null);
+                    resultAction(YKTResultCode.Timeout, null);
                 }
 
             }, paramList);
@@ -298,7 +298,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend, null);
+                    resultAction(YKTResultCode.Timeout, null);
                 }
 
             }, paramList);
@@ -330,7 +330,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend, null);
+                    resultAction(YKTResultCode.Timeout, null);
                 }
 
             }, paramList);
@@ -362,7 +362,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend, null);
+                    resultAction(YKTResultCode.Timeout, null);
                 }
 
             }, paramList);
@@ -479,7 +479,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
 
             }, 3000, ip, m_CardAuthorize);
@@ -511,7 +511,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // On a null or empty reply the query is reported as finished (true) along with
                     // the timeout code, so a caller gathering batches stops waiting.
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend, null, true);
+                    resultAction(YKTResultCode.Timeout, null, true);
                 }
 
             }, commInfo);
@@ -541,7 +541,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend, null);
+                    resultAction(YKTResultCode.Timeout, null);
                 }
 
             }, commInfo);
@@ -569,7 +569,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
 
             }, commInfo);
@@ -612,7 +612,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend, null, true);
+                    resultAction(YKTResultCode.Timeout, null, true);
                 }
             }, commInfo);
         }
@@ -638,7 +638,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, commInfo);
         }
@@ -664,7 +664,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, commInfo);
         }
@@ -691,7 +691,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, commInfoList);
         }
@@ -716,7 +716,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, commInfo);
         }
@@ -746,7 +746,7 @@ namespace Selnetix.YKT.Windows
                     // The device's own result code is kept when a reply arrived but held no data,
                     // so a caller can tell a device-side refusal apart from a missing reply; the
                     // timeout code is used only when there is no reply.
-                    resultAction(resultMsg != null ? resultMsg.Head.ResultCode : YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend, null);
+                    resultAction(resultMsg != null ? resultMsg.Head.ResultCode : YKTResultCode.Timeout, null);
                 }
 
             }, commInfo);
@@ -772,7 +772,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, commInfo);
         }
@@ -798,7 +798,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, commInfoList);
         }
@@ -824,7 +824,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, commInfoList);
         }
@@ -853,7 +853,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // As in the restricted-period query, an empty reply keeps the device's code,
                     // and only a missing reply maps to the timeout code.
-                    resultAction(resultMsg != null ? resultMsg.Head.ResultCode : YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend, null);
+                    resultAction(resultMsg != null ? resultMsg.Head.ResultCode : YKTResultCode.Timeout, null);
                 }
 
             }, commInfo);
@@ -880,7 +880,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, commInfo);
         }
@@ -905,7 +905,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, commInfo);
         }
@@ -930,7 +930,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, commInfo);
         }
@@ -959,7 +959,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // An empty reply keeps the device's code and passes a null S7SysInfo; callers
                     // must check for null before reading the reset result.
-                    resultAction(resultMsg != null ? resultMsg.Head.ResultCode : YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend, null);
+                    resultAction(resultMsg != null ? resultMsg.Head.ResultCode : YKTResultCode.Timeout, null);
                 }
 
             }, commInfo);
@@ -987,7 +987,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, commInfo);
         }
@@ -1014,7 +1014,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.YKT_ERROR_TIMEOUT_TCPSend);
+                    resultAction(YKTResultCode.Timeout);
                 }
             }, sysInfo);
         }

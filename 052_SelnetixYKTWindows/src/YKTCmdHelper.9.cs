@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Selnetix.IDCard;
 using Selnetix.YKT.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.Communication;
@@ -10,10 +9,7 @@ using Selnetix.DataStructure;
 using Selnetix.Config;
 using Selnetix.Comm;
 using System.Windows;
-using Selnetix.YKT.Windows.Models;
-using Selnetix.YKT.Windows.Model;
 using Selnetix.F370_390.SDK;
-using Selnetix.DataBase.Sql;
 
 namespace Selnetix.YKT.Windows
 {
@@ -37,7 +33,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, commInfo);
         }
@@ -57,7 +53,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, commInfo);
         }
@@ -77,7 +73,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, commInfo);
         }
@@ -93,7 +89,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, commInfo);
         }
@@ -113,7 +109,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, commInfo);
         }
@@ -129,7 +125,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, commInfo);
         }
@@ -147,7 +143,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, commInfo);
         }
@@ -165,7 +161,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, commInfo);
         }
@@ -181,7 +177,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, commInfo);
         }
@@ -197,7 +193,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, commInfo);
         }
@@ -213,7 +209,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, commInfo);
         }
@@ -260,7 +256,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, ip);
         }
@@ -276,7 +272,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, ip);
         }        
@@ -300,7 +296,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut, DateTime.MinValue);
+                        resultAction(YKTResultCode.Timeout, DateTime.MinValue);
                     }
                 }, ip);
         }
@@ -316,7 +312,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, ip, dtime);
         }
@@ -341,7 +337,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut, resultValue);
+                        resultAction(YKTResultCode.Timeout, resultValue);
                     }
                 }, ip);
         }
@@ -362,7 +358,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, ip, buffer);
         }
@@ -412,7 +408,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut, resultValue);
+                        resultAction(YKTResultCode.Timeout, resultValue);
                     }
                 }, ip);
         }
@@ -428,7 +424,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, ip, tmpValue);
         }
@@ -451,7 +447,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut, resultValue);
+                        resultAction(YKTResultCode.Timeout, resultValue);
                     }
                 }, ip);
         }
@@ -467,7 +463,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, ip, buffer);
         }
@@ -489,7 +485,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut, resultValue);
+                        resultAction(YKTResultCode.Timeout, resultValue);
                     }
                 }, ip);
         }
@@ -505,7 +501,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, ip, buffer);
         }
@@ -539,7 +535,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut, resultValue, hasMoreData);
+                        resultAction(YKTResultCode.Timeout, resultValue, hasMoreData);
                     }
                 }, ip, count);
         }
@@ -568,7 +564,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut, resultValue, false);
+                        resultAction(YKTResultCode.Timeout, resultValue, false);
                     }
                 }, ip, (int)mode);
         }
@@ -591,7 +587,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut, resultValue);
+                        resultAction(YKTResultCode.Timeout, resultValue);
                     }
                 }, ip);
         }
@@ -607,7 +603,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, ip);
         }
@@ -625,7 +621,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, ip);
         }
@@ -643,7 +639,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, ip);
         }
@@ -662,7 +658,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, ip, state);
         }
@@ -715,7 +711,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut, resultValue);
+                        resultAction(YKTResultCode.Timeout, resultValue);
                     }
                 }, ip, groupList);
         }
@@ -739,7 +735,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(YKTResultCode.CommTimeOut, resultValue);
+                        resultAction(YKTResultCode.Timeout, resultValue);
                     }
                 }, ip, record, m_FeatureType);
         }

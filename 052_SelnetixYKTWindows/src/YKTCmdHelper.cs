@@ -15,10 +15,7 @@ using Selnetix.U20C.Struct;
 using Selnetix.FC8800.Struct;
 using Selnetix.S7.Struct;
 using Selnetix.Mellatro.Protocol;
-using Selnetix.YKT.Protocol.YKT370;
 using Selnetix.Cloud.Protocol;
-using Selnetix.YKT.Protocol.YKT321;
-using Selnetix.YKT.Protocol.YKT323;
 using Selnetix.Language;
 
 namespace Selnetix.YKT.Windows
@@ -119,14 +116,14 @@ namespace Selnetix.YKT.Windows
                     // caller's callback must check the result code itself.
                     if (msgRnd.IsFailed)
                     {
-                        Log.WriteLog(string.Format("执行{0}命令失败 原因：{1}", msgDecript, LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("执行{0}命令失败 原因：{1}", msgDecript, LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.Error);
                     }
                     resultAction(msgRnd);
                 });
             }
             else
             {
-                Log.WriteLog(string.Format("执行{0}命令失败 原因：通讯对象为空或未连接", msgDecript), LogLevel.ERROR);
+                Log.WriteLog(string.Format("执行{0}命令失败 原因：通讯对象为空或未连接", msgDecript), LogLevel.Error);
             }
         }
         /// <summary>
@@ -151,14 +148,14 @@ namespace Selnetix.YKT.Windows
                 {
                     if (msgRnd.IsFailed)
                     {
-                        Log.WriteLog(string.Format("执行{0}命令失败 原因：{1}", msgDecript, LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("执行{0}命令失败 原因：{1}", msgDecript, LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.Error);
                     }
                     resultAction(msgRnd);
                 },null,timeOut);
             }
             else
             {
-                Log.WriteLog(string.Format("执行{0}命令失败 原因：通讯对象为空或未连接", msgDecript), LogLevel.ERROR);
+                Log.WriteLog(string.Format("执行{0}命令失败 原因：通讯对象为空或未连接", msgDecript), LogLevel.Error);
             }
         }
         #endregion
@@ -259,7 +256,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    Log.WriteLog(string.Format("修改对象失败 原因：{0}", LanguageManager.GetString(resultMsg.Head.ResultCode)), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("修改对象失败 原因：{0}", LanguageManager.GetString(resultMsg.Head.ResultCode)), LogLevel.Error);
                 }
                 resultAction(resultObj, resultMsg.Head.ResultCode);
             }, paramList);
@@ -409,56 +406,21 @@ namespace Selnetix.YKT.Windows
             int cmdID = 0;
             switch (devType)
             {
-                // Com401 and ComPC3000 share one command number.
-                case ObjectType.Com401:
-                case ObjectType.ComPC3000:
+                // DK402 and DK808 share one command number.
+                case ObjectType.DK402:
+                case ObjectType.DK808:
                     cmdID = 262657;
                     break;
                 // All of these listed controller models share one command number. A new model of
                 // this family must be added here, in Cmd0x000B and in Cmd0x000C.
-                case ObjectType.ComFac8680:
-                case ObjectType.ComFac8690:
-                case ObjectType.ComFac8800:
-                case ObjectType.ComFac8688:
-                case ObjectType.ComFac8800_2:
-                case ObjectType.ComFac8800_3:
-                case ObjectType.ComFac8800_4:
-                case ObjectType.ComFac8800_5:
-                case ObjectType.ComFac8800_6:
-                case ObjectType.ComFac8800_W:
-                case ObjectType.ComFAC8800_6V2:
-                case ObjectType.ComFAC8800_6Lite:
-                case ObjectType.ComFac8800_1G:
-                case ObjectType.ComFac8670:
-                case ObjectType.ComFac8800_10G:
-                case ObjectType.ComFac8800V2:
-                case ObjectType.ComFac8800_N:
-                case ObjectType.ComFac8800_10V:
+                case ObjectType.BHCommDevice:
                     cmdID = 8405047;
                     break;
                 // This group of card controller types is routed through one shared command number.
-                case ObjectType.ComBri:
-                case ObjectType.ComElk:
-                case ObjectType.ComFac:
-                case ObjectType.ComSmw:
-                case ObjectType.ComFam:
-                case ObjectType.ComFc:
-                case ObjectType.ComFas:
-                case ObjectType.ComImpek:
-                case ObjectType.ComProx:
-                case ObjectType.ComProx2:
-                case ObjectType.ComProx8:
-                case ObjectType.ComG05:
-                case ObjectType.ComPib:
-                case ObjectType.ComRd800:
-                case ObjectType.ComRd1000:
-                case ObjectType.ComRi1200:
-                case ObjectType.ComProx4:
-                case ObjectType.Com321:
-                case ObjectType.Com321_2:
+                case ObjectType.S7:
                     cmdID = 393732;
                     break;
-                case ObjectType.ComCloud:
+                case ObjectType.CU5816A:
                     cmdID = 92364855;
                     break;
             }
@@ -480,74 +442,27 @@ namespace Selnetix.YKT.Windows
             int cmdID = 0;
             switch (devType)
             {
-                case ObjectType.Com401:
-                case ObjectType.ComPC3000:
+                case ObjectType.DK402:
+                case ObjectType.DK808:
                     cmdID = 262658;
                     break;
-                case ObjectType.ComFac8680:
-                case ObjectType.ComFac8690:
-                case ObjectType.ComFac8800:
-                case ObjectType.ComFac8688:
-                case ObjectType.ComFac8800_2:
-                case ObjectType.ComFac8800_3:
-                case ObjectType.ComFac8800_4:
-                case ObjectType.ComFac8800_5:
-                case ObjectType.ComFac8800_6:
-                case ObjectType.ComFac8800_W:
-                case ObjectType.ComFAC8800_6V2:
-                case ObjectType.ComFAC8800_6Lite:
-                case ObjectType.ComFac8800_1G:
-                case ObjectType.ComFac8670:
-                case ObjectType.ComFac8800_10G:
-                case ObjectType.ComFac8800V2:
-                case ObjectType.ComFac8800_N:
-                case ObjectType.ComFac8800_10V:
+                case ObjectType.BHCommDevice:
                     cmdID = 8405048;
                     break;
-                case ObjectType.ComBri:
-                case ObjectType.ComElk:
-                case ObjectType.ComFac:
-                case ObjectType.ComSmw:
-                case ObjectType.ComFam:
-                case ObjectType.ComFc:
-                case ObjectType.ComFas:
-                case ObjectType.ComImpek:
-                case ObjectType.ComProx:
-                case ObjectType.ComProx2:
-                case ObjectType.ComProx8:
-                case ObjectType.ComG05:
-                case ObjectType.ComPib:
-                case ObjectType.ComRd800:
-                case ObjectType.ComRd1000:
-                case ObjectType.ComRi1200:
-                case ObjectType.ComProx4:
-                case ObjectType.Com321:
-                case ObjectType.Com321_2:
+                case ObjectType.S7:
                     cmdID = 393763;
                     break;
 
-                // ServerCloudSingle and the three ServerNewCloud types listed below map to the
-                // same command number.
-                case ObjectType.ServerCloudSingle:
+                case ObjectType.F398:
                     cmdID = 3768347;
                     break;
-                case ObjectType.ServerCloudGroup:
-                case ObjectType.ServerCloudFactory:
-                case ObjectType.ServerCloudSite:
-                case ObjectType.ServerCloudCompany:
+                case ObjectType.F390CommDevice:
                     cmdID = 3735597;
                     break;
-                case ObjectType.ComCloud:
+                case ObjectType.CU5816A:
                     cmdID = 92364856;
                     break;
-                case ObjectType.ServerNewCloudSingle:
-                case ObjectType.ServerNewCloudPublic:
-                case ObjectType.ServerNewCloudCompany:
-                    cmdID = 3768347;
-                    break;
-                case ObjectType.ServerNewCloudGroup:
-                case ObjectType.ServerNewCloudFactory:
-                case ObjectType.ServerNewCloudSite:
+                case ObjectType.F396Device:
                     cmdID = 3760133;
                     break;
             }
@@ -568,20 +483,20 @@ namespace Selnetix.YKT.Windows
             int cmdID = 0;
             switch (tmpType)
             {
-                case ObjectType.Com401:
+                case ObjectType.DK402:
                     cmdID = 262659;
                     break;
-                case ObjectType.Com321:
-                    // Com321 uses the same number as its single-record delete in Cmd0x000B.
+                case ObjectType.S7:
+                    // S7 uses the same number as its single-record delete in Cmd0x000B.
                     cmdID = 393763;
                     break;
-                case ObjectType.ComFac8800:
+                case ObjectType.BHCommDevice:
                     cmdID = 8405074;
                     break;
-                case ObjectType.ComCloud:
+                case ObjectType.CU5816A:
                     cmdID = 92364882;
                     break;
-                case ObjectType.ServerCloudSingle:
+                case ObjectType.F398:
                     cmdID = 3768347;
                     break;
             }
@@ -601,52 +516,17 @@ namespace Selnetix.YKT.Windows
             int cmdID = 0;
             switch (devType)
             {
-                case ObjectType.Com401:
-                case ObjectType.ComPC3000:
+                case ObjectType.DK402:
+                case ObjectType.DK808:
                     cmdID = 262702;
                     break;
-                case ObjectType.ComFac8680:
-                case ObjectType.ComFac8690:
-                case ObjectType.ComFac8800:
-                case ObjectType.ComFac8688:
-                case ObjectType.ComFac8800_2:
-                case ObjectType.ComFac8800_3:
-                case ObjectType.ComFac8800_4:
-                case ObjectType.ComFac8800_5:
-                case ObjectType.ComFac8800_6:
-                case ObjectType.ComFac8800_W:
-                case ObjectType.ComFAC8800_6V2:
-                case ObjectType.ComFAC8800_6Lite:
-                case ObjectType.ComFac8800_1G:
-                case ObjectType.ComFac8670:
-                case ObjectType.ComFac8800_10G:
-                case ObjectType.ComFac8800V2:
-                case ObjectType.ComFac8800_N:
-                case ObjectType.ComFac8800_10V:
+                case ObjectType.BHCommDevice:
                     cmdID = 8405045;
                     break;
-                case ObjectType.ComBri:
-                case ObjectType.ComElk:
-                case ObjectType.ComFac:
-                case ObjectType.ComSmw:
-                case ObjectType.ComFam:
-                case ObjectType.ComFc:
-                case ObjectType.ComFas:
-                case ObjectType.ComImpek:
-                case ObjectType.ComProx:
-                case ObjectType.ComProx2:
-                case ObjectType.ComProx8:
-                case ObjectType.ComG05:
-                case ObjectType.ComPib:
-                case ObjectType.ComRd800:
-                case ObjectType.ComRd1000:
-                case ObjectType.ComRi1200:
-                case ObjectType.ComProx4:
-                case ObjectType.Com321:
-                case ObjectType.Com321_2:
+                case ObjectType.S7:
                     cmdID = 393733;
                     break;
-                case ObjectType.ComCloud:
+                case ObjectType.CU5816A:
                     cmdID = 92364853;
                     break;
             }
@@ -671,11 +551,11 @@ namespace Selnetix.YKT.Windows
             int cmdID = 0;
             switch (devType)
             {
-                case ObjectType.Com401:
+                case ObjectType.DK402:
                     cmdID = 262703;
                     break;
             }
-            // Only Com401 supports this query. For every other type no callback is made.
+            // Only DK402 supports this query. For every other type no callback is made.
             if (cmdID != 0)
             {
                 Excute(string.Format("{0}查询访客", devType.ToString()), cmdID, (resultMsg) =>
@@ -708,12 +588,12 @@ namespace Selnetix.YKT.Windows
         /// <summary>
         /// 0x000E 查询已进门人员
         /// </summary>
-        public static void Cmd0x000E(Action<YKTResultCode, List<CardInfo>, bool> resultAction, ObjectType devType, params object[] paramList)
+        public static void Cmd0x000E(Action<YKTResultCode, List<Selnetix.Mellatro.Struct.CardInfo>, bool> resultAction, ObjectType devType, params object[] paramList)
         {
             int cmdID = 0;
             switch (devType)
             {
-                case ObjectType.Com401:
+                case ObjectType.DK402:
                     cmdID = 262704;
                     break;
             }
@@ -727,7 +607,7 @@ namespace Selnetix.YKT.Windows
                         // 1 the has-follow flag. Otherwise no callback is made.
                         if (resultMsg.MessageData.Count > 1)
                         {
-                            List<CardInfo> cardInList = resultMsg.MessageData[0] as List<CardInfo>;
+                            List<Selnetix.Mellatro.Struct.CardInfo> cardInList = resultMsg.MessageData[0] as List<Selnetix.Mellatro.Struct.CardInfo>;
                             bool hasFollow = (bool)resultMsg.MessageData[1];
                             resultAction(resultMsg.Head.ResultCode, cardInList, hasFollow);
                         }
@@ -767,7 +647,7 @@ namespace Selnetix.YKT.Windows
                         {
                             if (!isFill)
                             {
-                                Log.WriteLog(string.Format("获取授权记录填充对象时失败 原因：{0}", errStr), LogLevel.ERROR);
+                                Log.WriteLog(string.Format("获取授权记录填充对象时失败 原因：{0}", errStr), LogLevel.Error);
                             }
                         });
                         // Rows that leave ID at 0 or below, for example after a failed fill, are
@@ -803,7 +683,7 @@ namespace Selnetix.YKT.Windows
                         {
                             if (!isFill)
                             {
-                                Log.WriteLog(string.Format("获取授权记录填充对象时失败 原因：{0}", errStr), LogLevel.ERROR);
+                                Log.WriteLog(string.Format("获取授权记录填充对象时失败 原因：{0}", errStr), LogLevel.Error);
                             }
                         });
                         // As above, only rows with a positive ID are kept.

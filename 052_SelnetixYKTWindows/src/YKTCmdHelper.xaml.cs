@@ -86,7 +86,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // A null reply is reported as DataAnalysisFailed so the callback always
                     // receives a code, even when no message came back.
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip });
@@ -115,7 +115,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip, url, useUploadPhoto, useRetainUploaded });
@@ -136,7 +136,7 @@ namespace Selnetix.YKT.Windows
                 {
                     string
                       url = null;
-                    var
+                    bool
                     useUploadPhoto = false
                     , useRetainUploaded = false;
 
@@ -157,7 +157,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // The failure path passes the same defaults as a short reply, so only the
                     // result code separates the two cases.
-                    resultAction(YKTResultCode.DataAnalysisFailed, null, false, false);
+                    resultAction(YKTResultCode.MsgError, null, false, false);
                 }
             }
             , new object[] { ip });
@@ -180,7 +180,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip });
@@ -203,7 +203,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip });
@@ -228,7 +228,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip, keepalive });
@@ -263,7 +263,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed, null);
+                    resultAction(YKTResultCode.MsgError, null);
                 }
             }
             , new object[] { ip });
@@ -288,7 +288,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip, url });
@@ -323,7 +323,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed, null);
+                    resultAction(YKTResultCode.MsgError, null);
                 }
             }
             , new object[] { ip, photo });
@@ -362,7 +362,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed, null);
+                    resultAction(YKTResultCode.MsgError, null);
                 }
             }
             , new object[] { ip, tipsBefore, tipsAfter, count });
@@ -385,7 +385,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip });
@@ -409,7 +409,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip, m_VisitorConfig });
@@ -442,7 +442,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed, null);
+                    resultAction(YKTResultCode.MsgError, null);
                 }
             }
             , new object[] { ip });
@@ -467,7 +467,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip, setNetInfo });
@@ -492,7 +492,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip, setLanguageInfo });
@@ -515,7 +515,7 @@ namespace Selnetix.YKT.Windows
             {
                 if (resultMsg != null)
                 {
-                    var
+                    int
                     total = 0
                     , start = 0
                     , end = 0;
@@ -540,7 +540,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // On failure the counters are all zero, which looks the same as an empty page;
                     // check the result code to tell them apart.
-                    resultAction(YKTResultCode.DataAnalysisFailed, 0, 0, 0, null);
+                    resultAction(YKTResultCode.MsgError, 0, 0, 0, null);
                 }
             }
             , new object[] { ip, count, offset });
@@ -577,7 +577,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed, null);
+                    resultAction(YKTResultCode.MsgError, null);
                 }
             }
             , new object[] { ip });
@@ -614,7 +614,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // With no reply the flag passed is true, the same default used when the reply
                     // holds no data.
-                    resultAction(YKTResultCode.DataAnalysisFailed, null, true);
+                    resultAction(YKTResultCode.MsgError, null, true);
                 }
             }
             , new object[] { ip });
@@ -651,7 +651,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // A null reply still passes true as the success flag; callers must rely on
                     // DataAnalysisFailed, not the flag, to detect the failure.
-                    resultAction(YKTResultCode.DataAnalysisFailed, true);
+                    resultAction(YKTResultCode.MsgError, true);
                 }
             }
             , new object[] { ip, recordList });
@@ -691,7 +691,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed, null, true);
+                    resultAction(YKTResultCode.MsgError, null, true);
                 }
             }
             , new object[] { ip, machineIDList });
@@ -716,7 +716,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip, machineIDList });
@@ -756,7 +756,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // A null reply yields a null list with the flag still true, so check the
                     // result code before trusting the flag.
-                    resultAction(YKTResultCode.DataAnalysisFailed, null, true);
+                    resultAction(YKTResultCode.MsgError, null, true);
                 }
             }
             , new object[] { ip, m_GetLogDataRecord });
@@ -779,7 +779,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip });
@@ -802,7 +802,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip });
@@ -825,7 +825,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip });
@@ -848,7 +848,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip });
@@ -873,7 +873,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip, m_EnterEnrollRecord });
@@ -898,7 +898,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip, m_DevParamsInfoRecordF396 });
@@ -931,7 +931,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed, null);
+                    resultAction(YKTResultCode.MsgError, null);
                 }
             }
             , new object[] { ip });
@@ -954,7 +954,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip });
@@ -979,7 +979,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip, m_DoorStatus });
@@ -1016,7 +1016,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // A null reply gives a null list and DataAnalysisFailed, so a null list alone
                     // does not separate failure from an empty page.
-                    resultAction(YKTResultCode.DataAnalysisFailed, null);
+                    resultAction(YKTResultCode.MsgError, null);
                 }
             }
             , new object[] { ip, m_GetPageLogDataRecord });
@@ -1041,7 +1041,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DataAnalysisFailed);
+                    resultAction(YKTResultCode.MsgError);
                 }
             }
             , new object[] { ip, m_SetUsersTimeGroupsRecord });

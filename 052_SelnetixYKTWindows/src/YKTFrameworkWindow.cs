@@ -144,7 +144,7 @@ namespace Selnetix.YKT.Windows
         {
             // The last argument asks the privilege check itself to report a denial, so nothing
             // more is shown here when it fails.
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Config, PrivilegeTag.UserManagerMenu, true))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.UserManager, PrivilegeTag.Browse, true))
             {
                 UserManagerDialog dialog = new UserManagerDialog();
                 dialog.ShowDialog(null);
@@ -189,15 +189,15 @@ namespace Selnetix.YKT.Windows
         private void Language_Click(string name)
         {
             // Any name other than the English tag maps to simplified Chinese.
-            LanguageType type = LanguageType.ChineseSimple;
+            LanguageType type = LanguageType.ZH_CN;
             switch (name)
             {
                 case "Language_English":
-                    type = LanguageType.English;
+                    type = LanguageType.EN_US;
                     break;
                 case "Language_Chinese":
                 default:
-                    type = LanguageType.ChineseSimple;
+                    type = LanguageType.ZH_CN;
                     break;
             }
 
@@ -207,11 +207,11 @@ namespace Selnetix.YKT.Windows
                 switch (name)
                 {
                     case "Language_English":
-                        LanguageConfig.Single.CurrentLanguage = LanguageType.English;
+                        LanguageConfig.Single.CurrentLanguage = LanguageType.EN_US;
                         break;
                     case "Language_Chinese":
                     default:
-                        LanguageConfig.Single.CurrentLanguage = LanguageType.ChineseSimple;
+                        LanguageConfig.Single.CurrentLanguage = LanguageType.ZH_CN;
                         break;
                 }
 
@@ -219,7 +219,7 @@ namespace Selnetix.YKT.Windows
                 // starts.
                 LanguageConfig.Single.SaveConfig();
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1707),
-                    CustomControl.MessageBoxButtons.YesNo,
+                    CustomControl.MessageBoxButtons.YesNO,
                     (dialgoResult) =>
                     {
                         // Restarts whichever button is pressed, because the result is not checked;
@@ -247,7 +247,7 @@ namespace Selnetix.YKT.Windows
                 {
                     // Only OK shuts down; Cancel leaves the application running.
                     if (dialgoResult == DialogResultEx.OK)
-                    { App.Current.Shutdown(); }
+                    { Application.Current.Shutdown(); }
                 });
         }
 
@@ -266,12 +266,12 @@ namespace Selnetix.YKT.Windows
         {
             // Runs for both switch-user and language change, so the log text does not name the
             // actual cause.
-            Log.WriteLog("切换用户重启客户端", LogLevel.Information);
+            Log.WriteLog("切换用户重启客户端", LogLevel.Info);
             // The new process is launched from the Closing handler, so it starts only once this
             // window really begins to close during shutdown.
             this.Closing += (sender, e) =>
             {
-                Log.WriteLog("正在重启客户端", LogLevel.Information);
+                Log.WriteLog("正在重启客户端", LogLevel.Info);
                 Assembly path = Assembly.GetEntryAssembly();
                 System.Diagnostics.Process myProcess = new System.Diagnostics.Process();
                 System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo(path.Location);
@@ -284,7 +284,7 @@ namespace Selnetix.YKT.Windows
             // Shutdown is queued on the dispatcher so the current dialog callback finishes before
             // windows close and Closing fires.
             this.Dispatcher.BeginInvoke(new Action(() =>
-            { App.Current.Shutdown(); }));
+            { Application.Current.Shutdown(); }));
         }
         #endregion
 
@@ -299,7 +299,7 @@ namespace Selnetix.YKT.Windows
         {
             // Hands activation on to the most recently opened window so a child dialog stays in
             // front when the main window is activated.
-            var windows = App.Current.Windows;
+            var windows = Application.Current.Windows;
             if (windows != null && windows.Count > 0)
             {
                 System.Windows.Window lastWindow = windows[windows.Count - 1];
@@ -349,9 +349,9 @@ namespace Selnetix.YKT.Windows
         /// <param name="useFull">是否全屏</param>
         public static void FullScreen(bool useFull)
         {
-            if (App.Current.Windows != null && App.Current.Windows.Count > 0)
+            if (Application.Current.Windows != null && Application.Current.Windows.Count > 0)
             {
-                foreach (var item in App.Current.Windows)
+                foreach (var item in Application.Current.Windows)
                 {
                     // Matches only windows whose direct base type is this class, meaning a derived
                     // window; a plain instance of this class or a deeper subclass is skipped.

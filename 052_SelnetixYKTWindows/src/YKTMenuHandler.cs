@@ -29,7 +29,7 @@ namespace Selnetix.YKT.Windows
 
             // Everything below runs in the dialog callback, so FocusNode is read when the user
             // answers rather than when the menu was opened.
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1334), MessageBoxButtons.YesNo, delegate(DialogResultEx dialogResult)
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1334), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
             {
                 if (dialogResult != DialogResultEx.Yes)
                     return;
@@ -46,8 +46,8 @@ namespace Selnetix.YKT.Windows
 
                 // FocusNode.TypeID is dereferenced here before the null check inside this branch,
                 // so a null FocusNode throws at this line.
-                if (DataStructure.BaseObject.IsSubclassOf((DataStructure.ObjectType)base.FocusNode.TypeID, DataStructure.ObjectType.Base_SERVICE)
-                    || DataStructure.BaseObject.IsSubclassOf((DataStructure.ObjectType)base.FocusNode.TypeID, DataStructure.ObjectType.Base_DEVSERVICE))
+                if (DataStructure.BaseObject.IsSubclassOf((DataStructure.ObjectType)base.FocusNode.TypeID, DataStructure.ObjectType.Service)
+                    || DataStructure.BaseObject.IsSubclassOf((DataStructure.ObjectType)base.FocusNode.TypeID, DataStructure.ObjectType.DeviceServer))
                 {
                     if (base.FocusNode != null)
                     {
@@ -61,7 +61,7 @@ namespace Selnetix.YKT.Windows
                             // untouched.
                             if (YKTResultCodeHelper.IsError(resultCode2))
                             {
-                                MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1383), LanguageManager.GetString(resultCode2)), MessageBoxType.Error, null);
+                                MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1383), LanguageManager.GetString(resultCode2)), MessageBoxButtons.OK, MessageBoxType.Error, null);
                             }
                             else
                             {
@@ -71,7 +71,7 @@ namespace Selnetix.YKT.Windows
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
                                     {
-                                        MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1335), LanguageManager.GetString(resultCode)), MessageBoxType.Error, null);
+                                        MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1335), LanguageManager.GetString(resultCode)), MessageBoxButtons.OK, MessageBoxType.Error, null);
                                     }
                                 });
                             }
@@ -84,7 +84,7 @@ namespace Selnetix.YKT.Windows
                         MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1940)), MessageBoxType.Error);
                     }
                 }
-                else if(DataStructure.BaseObject.IsSubclassOf((DataStructure.ObjectType)this.FocusNode.TypeID, DataStructure.ObjectType.Identity_PERSONNEL))
+                else if(DataStructure.BaseObject.IsSubclassOf((DataStructure.ObjectType)this.FocusNode.TypeID, DataStructure.ObjectType.Personnel))
                 {
                     // Personnel nodes are removed by revoking their authorization by ID, and no
                     // delete command is sent.
@@ -97,7 +97,7 @@ namespace Selnetix.YKT.Windows
                     if (base.FocusNode is NormalViewNode && (base.FocusNode as NormalViewNode).ServiceNode != null
                         && (int)(base.FocusNode as NormalViewNode).ServiceNode.TypeID == 2)
                     {
-                        List<BaseViewNode> personNodeList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(base.FocusNode, DataStructure.ObjectType.Identity_PERSONNEL);
+                        List<BaseViewNode> personNodeList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(base.FocusNode, DataStructure.ObjectType.Personnel);
                         if (personNodeList != null && personNodeList.Count > 0)
                         {
                             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1336), MessageBoxType.Warning);
@@ -111,7 +111,7 @@ namespace Selnetix.YKT.Windows
                              {
                                  if (YKTResultCodeHelper.IsError(deleteResult))
                                  {
-                                     MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1335), LanguageManager.GetString(deleteResult)), MessageBoxType.Error, null);
+                                     MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1335), LanguageManager.GetString(deleteResult)), MessageBoxButtons.OK, MessageBoxType.Error, null);
                                  }
                              });
                         }
@@ -122,7 +122,7 @@ namespace Selnetix.YKT.Windows
                         {
                             if (YKTResultCodeHelper.IsError(deleteResult))
                             {
-                                MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1335), LanguageManager.GetString(deleteResult)), MessageBoxType.Error, null);
+                                MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1335), LanguageManager.GetString(deleteResult)), MessageBoxButtons.OK, MessageBoxType.Error, null);
                             }
                         });
                     }
@@ -162,7 +162,7 @@ namespace Selnetix.YKT.Windows
                     {
                         if (YKTResultCodeHelper.IsError(resultCode))
                         {
-                            MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1335), LanguageManager.GetString(resultCode)), MessageBoxType.Error, null);
+                            MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1335), LanguageManager.GetString(resultCode)), MessageBoxButtons.OK, MessageBoxType.Error, null);
                         }
                         // Called on both success and failure so the parent's iteration always
                         // moves to the next item.
@@ -176,7 +176,7 @@ namespace Selnetix.YKT.Windows
                 {
                     if (YKTResultCodeHelper.IsError(resultCode))
                     {
-                        MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1335), LanguageManager.GetString(resultCode)), MessageBoxType.Error, null);
+                        MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1335), LanguageManager.GetString(resultCode)), MessageBoxButtons.OK, MessageBoxType.Error, null);
                     }
                     callback(resultCode);
                 });

@@ -93,7 +93,7 @@ namespace Selnetix.YKT.Windows
             if (yktCommunicator != null)
             {
                 yktCommunicator.Opened += new EventHandler<EventArgs>(this.yktCommunicator_Opened);
-                yktCommunicator.Errored += new EventHandler<CommunicationErrorEventArgs>(this.yktCommunicator_Errored);
+                yktCommunicator.Errored += new EventHandler<Selnetix.YKT.Protocol.CommunicationErrorEventArgs>(this.yktCommunicator_Errored);
                 yktCommunicator.Closed += new EventHandler<EventArgs>(this.yktCommunicator_Closed);
                 yktCommunicator.BeginConnectHandler += new EventHandler(this.yktCommunicator_BeginConnectHandler);
             }
@@ -111,7 +111,7 @@ namespace Selnetix.YKT.Windows
             this.OnOfflineNotify();
         }
 
-        private void yktCommunicator_Errored(object sender, CommunicationErrorEventArgs e)
+        private void yktCommunicator_Errored(object sender, Selnetix.YKT.Protocol.CommunicationErrorEventArgs e)
         {
         }
 
@@ -139,7 +139,7 @@ namespace Selnetix.YKT.Windows
             if (yktCommunicator != null)
             {
                 yktCommunicator.Opened -= new EventHandler<EventArgs>(this.yktCommunicator_Opened);
-                yktCommunicator.Errored -= new EventHandler<CommunicationErrorEventArgs>(this.yktCommunicator_Errored);
+                yktCommunicator.Errored -= new EventHandler<Selnetix.YKT.Protocol.CommunicationErrorEventArgs>(this.yktCommunicator_Errored);
                 yktCommunicator.Closed -= new EventHandler<EventArgs>(this.yktCommunicator_Closed);
                 yktCommunicator.BeginConnectHandler -= new EventHandler(this.yktCommunicator_BeginConnectHandler);
             }
@@ -185,7 +185,7 @@ namespace Selnetix.YKT.Windows
                 e = new LoginEventArgs(comm.ServerInfo.ServerName, null, msgRnd.Head.ResultCode, comm);
                 if (YKTResultCodeHelper.IsOK(msgRnd.Head.ResultCode))
                 {
-                    this.Communication.State = CommunicationState.Logined;
+                    this.Communication.State = Selnetix.YKT.Protocol.CommunicationState.Logined;
                     this.Communication.CurrentOperator = (Operator)msgRnd.MessageData[1];
                     e.CurrentOperator = this.Communication.CurrentOperator;
                     e.DBType = (DataBaseType)((int)msgRnd.MessageData[2]);
@@ -249,7 +249,7 @@ namespace Selnetix.YKT.Windows
                 {
                     return;
                 }
-                LogoutEventArgs e = new LogoutEventArgs(this.Communication.ServerInfo.ServerName, this.Communication.UserName, YKTResultCode.Success, this.Communication);
+                LogoutEventArgs e = new LogoutEventArgs(this.Communication.ServerInfo.ServerName, this.Communication.UserName, YKTResultCode.OK, this.Communication);
                 this.OnLogoutCompleted(e);
                 this.DetachCommunicatorEvent(this.Communication);
             }

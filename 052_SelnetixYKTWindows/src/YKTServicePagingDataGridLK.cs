@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Windows
         private static string EscapeLiteral(string text)
         {
             string escaped = text;
-            if (CloudCmdHelper.DBType == DataBaseType.MYSQL)
+            if (CloudCmdHelper.DBType == DataBaseType.MySql)
             {
                 escaped = escaped.Replace("\\", "\\\\");
             }
@@ -121,7 +121,7 @@ namespace Selnetix.YKT.Windows
 
                 switch (CloudCmdHelper.DBType)
                 {
-                    case DataBaseType.SQLSERVER:
+                    case DataBaseType.SqlServer:
                         // Rows are numbered in order and the first skip+show of them (60) are
                         // taken. Keeping n > skip (40) leaves rows 41 to 60.
                         sql = string.Format(@"SELECT c1.* FROM YKTService c1,(SELECT TOP {0} row_number() OVER (ORDER BY {3}) n, [ID] 
@@ -129,7 +129,7 @@ namespace Selnetix.YKT.Windows
                             WHERE c1.[ID] = c2.[ID] AND c2.n > {2}
                             ORDER BY {3}  ", ShowCount + skipCount, ConditionString, skipCount, GetOrderField());
                         break;
-                    case DataBaseType.MYSQL:
+                    case DataBaseType.MySql:
                         // MySQL numbers the rows with a user variable. The joined (SELECT
                         // @rownum:=0) resets it for each run, and limit skip+show caps the rows
                         // before the n > skip filter.

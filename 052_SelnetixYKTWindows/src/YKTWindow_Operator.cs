@@ -575,7 +575,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                if (UseHolidayLimit == UseType.Use)
+                if (UseHolidayLimit == UseType.Yes)
                     return LanguageManager.GetString(CommKey.Comm_Yes);
 
                 return LanguageManager.GetString(CommKey.Comm_No);
@@ -734,11 +734,11 @@ namespace Selnetix.YKT.Windows
 
             // The new card is a personnel card in normal state, with PersonnelID 0 because no
             // person is linked yet.
-            Card c = BaseObject.Create(ObjectType.YKTCard) as Card;
+            Card c = BaseObject.Create(ObjectType.Card) as Card;
             c.Name = CardNo;
             c.CardNo = CardNo;
             c.CardType = (int)CardType.Personnel;
-            c.CardState = (int)CardState.Normal;
+            c.CardState = (int)CardState.Used;
             c.PersonnelID = 0;
             mPersonnelInfoRecord.Name = PersonnelName;
             mPersonnelInfoRecord.CardList.Add(c);
@@ -980,15 +980,15 @@ namespace Selnetix.YKT.Windows
                 // matches none of the branches below, or when MonitorType has no case in a switch.
                 if (DeviceGuid != IdentityGUID.Empty)
                 {
-                    if (BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.YKTSequence) || BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.Sequence401))
+                    if (BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.DK402) || BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.DK808))
                     {
                         StateDes = LanguageManager.GetString((Mellatro.Struct.StateType)State);
                     }
-                    else if (BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.YKTS7IndexGroup/*S7消费机*/))
+                    else if (BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.S7/*S7消费机*/))
                     {
                         StateDes = LanguageManager.GetString((S7.Struct.StateType)State);
                     }
-                    else if (BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.FC8800Sequence) || BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.FC8850Sequence))//8000
+                    else if (BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.BHCommDevice) || BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.BHCommDevice))//8000
                     {
                         // The raw State value is read against a different enum for each monitor
                         // type. Values not defined in that enum fall back to the generic
@@ -1057,7 +1057,7 @@ namespace Selnetix.YKT.Windows
                                 break;
                         }
                     }
-                    else if (BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.U20CIndexSequence))
+                    else if (BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.F390CommDevice))
                     {
                         if (Enum.IsDefined(typeof(F370_390.SDK.VerifyMode), State))
                         {
@@ -1068,7 +1068,7 @@ namespace Selnetix.YKT.Windows
                             StateDes = LanguageManager.GetString(CommKey.Comm_Key2600);
                         }
                     }
-                    else if (BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.F398IndexSequence))//F398 下位机
+                    else if (BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.F398CommDevice))//F398 下位机
                     {
                         if (Enum.IsDefined(typeof(OpenDoorValid), State))
                         {
@@ -1079,7 +1079,7 @@ namespace Selnetix.YKT.Windows
                             StateDes = LanguageManager.GetString(CommKey.Comm_Key2600);
                         }
                     }
-                    else if (BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.F396IndexSequence))//396下位机
+                    else if (BaseObject.IsSubclassOf(DeviceGuid.TypeID, ObjectType.F396Device))//396下位机
                     {
                         switch (MonitorType)
                         {
@@ -1236,7 +1236,7 @@ namespace Selnetix.YKT.Windows
                 BaseViewNode mPersonnelNode = PersonnelTreeHelper.Single.GetNode(record.PersonnelID);
                 if (mPersonnelNode != null)
                 {
-                    var mOwner = mPersonnelNode.FindParent(ObjectType.Organizition, true);
+                    var mOwner = mPersonnelNode.FindParent(ObjectType.Organize, true);
                     record.Department = mOwner != null ? mOwner.NodeName : string.Empty;
                 }
             }

@@ -80,7 +80,7 @@ namespace Selnetix.YKT.Windows
                    // Passes the doors already listed so the picker can mark them. Records whose
                    // DoorNode is null would throw here.
                    List<IdentityGUID> idList = RecordList.Select(c => c.DoorNode.Identity).ToList();
-                   SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Device, SelectedMode.NoSingal, idList);
+                   SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Device, SelectedMode.Multi, idList);
                    dialog.ShowDialog((dialogResultArgs) =>
                    {
                        // A cancelled picker, or an OK with nothing chosen, leaves the list

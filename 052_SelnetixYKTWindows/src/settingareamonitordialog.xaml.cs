@@ -178,7 +178,7 @@ namespace Selnetix.YKT.Windows
             // dropped silently. The next OK then removes them from the config too.
             foreach (var devID in LCDConfig.Single.LEDList)
             {
-                node = DeviceTreeHelper.Single.GetNode(new IdentityGUID(ObjectType.WIRING_SCREEN_LED, devID, 0));
+                node = DeviceTreeHelper.Single.GetNode(new IdentityGUID(ObjectType.LED, devID, 0));
                 if (node != null)
                 {
                     LEDList.Add(node);
@@ -273,8 +273,8 @@ namespace Selnetix.YKT.Windows
             // Screens already in the list are excluded, so the picker cannot offer them twice.
             var excludeList = this.LEDList.Select(c => c.Identity).ToList();
 
-            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Device, SelectedMode.Multiple, excludeList);
-            dialog.VisibilityType.Add(ObjectType.WIRING_SCREEN_LED);
+            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Device, SelectedMode.Multi, excludeList);
+            dialog.VisibilityType.Add(ObjectType.LED);
             dialog.ShowDialog(dialogResultArgs =>
             {
                 if (dialogResultArgs.DialogResult == DialogResultEx.OK)
@@ -289,7 +289,7 @@ namespace Selnetix.YKT.Windows
                         {
                             // Only LED screens are kept, even though the picker is already limited
                             // to that type.
-                            if (record.Node.Identity.TypeID == ObjectType.WIRING_SCREEN_LED)
+                            if (record.Node.Identity.TypeID == ObjectType.LED)
                             {
                                 this.LEDList.Add(record.Node);
                             }
