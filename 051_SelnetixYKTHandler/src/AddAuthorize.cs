@@ -64,7 +64,7 @@ namespace Selnetix.YKT.Handler
         /// <summary>
         /// Parses the JSON payload into CurrentParams. When parsing fails or gives null,
         /// CurrentParams keeps its previous value, which is null on a fresh instance, so ExcuteCmd
-        /// then answers OpFailed.
+        /// then answers OperatorFaild.
         /// </summary>
         public override void Analyze(string value)
         {
@@ -78,7 +78,7 @@ namespace Selnetix.YKT.Handler
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("解析公开命令类型：{0}，值：{1} 异常， 原因：{2}", Key, value, ex.Message), LogLevel.INFO);
+                Log.WriteLog(string.Format("解析公开命令类型：{0}，值：{1} 异常， 原因：{2}", Key, value, ex.Message), LogLevel.Info);
             }
         }
 
@@ -115,10 +115,10 @@ namespace Selnetix.YKT.Handler
                                     // message.
                                     GetObject(doorID, (resultCode, getObj) =>
                                     {
-                                        Log.WriteLog("正在获取设备", LogLevel.INFO);
+                                        Log.WriteLog("正在获取设备", LogLevel.Info);
                                         if (getObj != null)
                                         {
-                                            Log.WriteLog("获取到设备 标识：" + getObj.Identity.ToString(), LogLevel.INFO);
+                                            Log.WriteLog("获取到设备 标识：" + getObj.Identity.ToString(), LogLevel.Info);
                                             // CurrentDoor must be set before CreateCardAuthorize
                                             // runs, because that method copies CurrentDoor.Tag
                                             // into SDID.
@@ -126,7 +126,7 @@ namespace Selnetix.YKT.Handler
                                             // A door under a DKController402 uses
                                             // DK402ServerHandler. Any other parent type is sent to
                                             // SP_DK402ServerHandler.
-                                            if (getObj.Parent.TypeID == (int)ObjectType.DKController402)
+                                            if (getObj.Parent.TypeID == (int)ObjectType.DK402)
                                             {
                                                 var dev = GetDevServiceHandler<DK402ServerHandler>(getObj.Parent);
                                                 if (dev != null)
@@ -162,8 +162,8 @@ namespace Selnetix.YKT.Handler
                                                 }
                                                 else
                                                 {
-                                                    Log.WriteLog("未获取到设备处理器", LogLevel.INFO);
-                                                    resultAction(YKTResultCode.ParameterError);
+                                                    Log.WriteLog("未获取到设备处理器", LogLevel.Info);
+                                                    resultAction(YKTResultCode.ParamsError);
                                                 }
                                             }
                                             else
@@ -171,13 +171,13 @@ namespace Selnetix.YKT.Handler
                                                 var dev = GetDevServiceHandler<SP_DK402ServerHandler>(getObj.Parent);
                                                 if (dev != null)
                                                 {
-                                                    Log.WriteLog("执行授权命令", LogLevel.INFO);
+                                                    Log.WriteLog("执行授权命令", LogLevel.Info);
                                                     var cardAuthorize = CreateCardAuthorize(getObj.Parent, getObj.Identity);
                                                     dev.Msg0x00040201Handler(cardAuthorize, resultCode2 =>
                                                         {
                                                             if (YKTResultCodeHelper.IsOK(resultCode2))
                                                             {
-                                                                Log.WriteLog("执行授权成功", LogLevel.INFO);
+                                                                Log.WriteLog("执行授权成功", LogLevel.Info);
                                                                 CardAuthorize.AddCardAuthorize(cardAuthorize, dbOK =>
                                                                 {
                                                                     if (dbOK)
@@ -192,21 +192,21 @@ namespace Selnetix.YKT.Handler
                                                             }
                                                             else
                                                             {
-                                                                Log.WriteLog("执行授权失败 原因：" + LanguageManager.GetString(resultCode2), LogLevel.INFO);
+                                                                Log.WriteLog("执行授权失败 原因：" + LanguageManager.GetString(resultCode2), LogLevel.Info);
                                                                 resultAction(resultCode2);
                                                             }
                                                         });
                                                 }
                                                 else
                                                 {
-                                                    Log.WriteLog("未获取到设备处理器", LogLevel.INFO);
-                                                    resultAction(YKTResultCode.ParameterError);
+                                                    Log.WriteLog("未获取到设备处理器", LogLevel.Info);
+                                                    resultAction(YKTResultCode.ParamsError);
                                                 }
                                             }
                                         }
                                         else
                                         {
-                                            resultAction(YKTResultCode.ParameterError);
+                                            resultAction(YKTResultCode.ParamsError);
                                         }
                                     });
                                 }
@@ -229,14 +229,14 @@ namespace Selnetix.YKT.Handler
                         // existing person.
                         if (CurrentParams.PersonnelID == 0)
                         {
-                            Log.WriteLog("添加新用户", LogLevel.INFO);
+                            Log.WriteLog("添加新用户", LogLevel.Info);
                             // A new person is rejected if the name is blank, if the card number
                             // already exists, or if the card number is blank or shorter than 6
                             // characters. For example, "12345" is rejected and "123456" is
                             // accepted.
                             if (string.IsNullOrWhiteSpace(CurrentParams.Name) || cardInfo != null || string.IsNullOrWhiteSpace(CurrentParams.CardNo) || CurrentParams.CardNo.Length < 6)
                             {
-                                resultAction(YKTResultCode.ParameterError);
+                                resultAction(YKTResultCode.ParamsError);
                             }
                             else
                             {
@@ -284,7 +284,7 @@ namespace Selnetix.YKT.Handler
                         }
                         else
                         {
-                            Log.WriteLog("修改用户", LogLevel.INFO);
+                            Log.WriteLog("修改用户", LogLevel.Info);
                             // The card is already known and bound to a person, so the grant
                             // proceeds with that pair. On this branch CurrentParams.PersonnelID is
                             // not compared with the bound person's ID.
@@ -322,7 +322,7 @@ namespace Selnetix.YKT.Handler
                                                         {
                                                             // The new number must not already belong to another
                                                             // card. If it does, the request fails with
-                                                            // ParameterError after the old card has already been
+                                                            // ParamsError after the old card has already been
                                                             // revoked and deleted.
                                                             var addCardInfo = CardHelper.Single.GetCardInfo(CurrentParams.CardNo);
                                                             if (addCardInfo == null)
@@ -347,7 +347,7 @@ namespace Selnetix.YKT.Handler
                                                             }
                                                             else
                                                             {
-                                                                resultAction(YKTResultCode.ParameterError);
+                                                                resultAction(YKTResultCode.ParamsError);
                                                             }
                                                         }
                                                         else
@@ -388,8 +388,8 @@ namespace Selnetix.YKT.Handler
                                 }
                                 else
                                 {
-                                    Log.WriteLog("未获取人员节点 ID：" + CurrentParams.PersonnelID, LogLevel.INFO);
-                                    resultAction(YKTResultCode.ParameterError);
+                                    Log.WriteLog("未获取人员节点 ID：" + CurrentParams.PersonnelID, LogLevel.Info);
+                                    resultAction(YKTResultCode.ParamsError);
                                 }
                             }
 
@@ -399,14 +399,14 @@ namespace Selnetix.YKT.Handler
                 }
                 else
                 {
-                    Log.WriteLog(string.Format("执行命令失败 类型：{0}， 原因：参数对象为空", Key), LogLevel.INFO);
-                    resultAction(YKTResultCode.OpFailed);
+                    Log.WriteLog(string.Format("执行命令失败 类型：{0}， 原因：参数对象为空", Key), LogLevel.Info);
+                    resultAction(YKTResultCode.OperatorFaild);
                 }
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("执行命令 类型：{0} 异常，原因：{1}，数据：{2}", Key, ex.Message, JsonHelper.ToJson(CurrentParams)), LogLevel.INFO);
-                resultAction(YKTResultCode.OpFailed);
+                Log.WriteLog(string.Format("执行命令 类型：{0} 异常，原因：{1}，数据：{2}", Key, ex.Message, JsonHelper.ToJson(CurrentParams)), LogLevel.Info);
+                resultAction(YKTResultCode.OperatorFaild);
             }
         }
         #endregion
@@ -462,7 +462,7 @@ namespace Selnetix.YKT.Handler
                             if (getObj != null)
                             {
                                 CurrentDoor = getObj as Door;
-                                if (getObj.Parent.TypeID == (int)ObjectType.DKController402)
+                                if (getObj.Parent.TypeID == (int)ObjectType.DK402)
                                 {
                                     var dev = GetDevServiceHandler<DK402ServerHandler>(getObj.Parent);
                                     if (dev != null)
@@ -489,7 +489,7 @@ namespace Selnetix.YKT.Handler
                             }
                             else
                             {
-                                callback(YKTResultCode.ParameterError);
+                                callback(YKTResultCode.ParamsError);
                             }
                         });
                     }

@@ -46,26 +46,26 @@ namespace Selnetix.YKT.Handler
         /// </summary>
         protected void GetObject(IdentityGUID identityGuid,Action<YKTResultCode, BaseObject> resultAction)
         {
-            // An unknown TypeID fails with ErrorDBObjectNotFound. A cache miss for a known type
-            // fails with ErrorDBGetDataFail.
+            // An unknown TypeID fails with ServiceError. A cache miss for a known type
+            // fails with DBError.
             BaseObjectManager instanceManager;
             if (!BaseObjectManager.TryGetInstanceManager(identityGuid.TypeID, out instanceManager))
             {
-                Log.WriteLog(string.Format("获取对象失败, 原因: 没有找到对象类型为({0})的对象实例管理器", identityGuid.TypeID), LogLevel.ERROR);
-                resultAction(YKTResultCode.ErrorDBObjectNotFound, null);
+                Log.WriteLog(string.Format("获取对象失败, 原因: 没有找到对象类型为({0})的对象实例管理器", identityGuid.TypeID), LogLevel.Error);
+                resultAction(YKTResultCode.ServiceError, null);
                 return;
             }
             instanceManager.TryGetCacheItem(identityGuid.TypeID, identityGuid.ID, new Action<bool, BaseObject>((result,getObject) =>
                 {
                     if (result)
                     {
-                        // The caller receives the result of SaveDataAsObject on the cached item
+                        // The caller receives the result of SaveDataAsEntity on the cached item
                         // rather than the cached instance itself.
-                        resultAction(YKTResultCode.Success, SaveDataAsObject(getObject));
+                        resultAction(YKTResultCode.OK, getObject.SaveDataAsEntity());
                     }
                     else
                     {
-                        resultAction(YKTResultCode.ErrorDBGetDataFail, null);
+                        resultAction(YKTResultCode.DBError, null);
                     }
                 }));
         }
@@ -81,7 +81,7 @@ namespace Selnetix.YKT.Handler
         public void AddChildIdentity(IdentityGUID parentGuid, BaseObject childObject, Action<bool,BaseObject>resultAction)
         {
             BaseObjectManager instanceManager;
-            if (BaseObject.IsSubclassOf(parentGuid.TypeID, ObjectType.REAL_CONTAINER_OBJ) && BaseObjectManager.TryGetInstanceManager(parentGuid.TypeID, out instanceManager))
+            if (BaseObject.IsSubclassOf(parentGuid.TypeID, ObjectType.Container) && BaseObjectManager.TryGetInstanceManager(parentGuid.TypeID, out instanceManager))
             {
                 instanceManager.TryGetCacheItem(parentGuid.TypeID, parentGuid.ID, new Action<bool, BaseObject>((result, getParentObj) =>
                     {
@@ -158,7 +158,7 @@ namespace Selnetix.YKT.Handler
             
             switch (DBHandler.Single.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
+                case DataBaseType.SqlServer:
                     // On SQL Server an identical existing row is left alone, so repeating the call
                     // does not add a second row.
                     cmd = string.Format(@"
@@ -180,7 +180,7 @@ namespace Selnetix.YKT.Handler
                         ,{5})
                         end", (int)parentGuid.TypeID, parentGuid.ID, parentGuid.ServiceID, (int)childGuid.TypeID, childGuid.ID, childGuid.ServiceID);
                     break;
-                case DataBaseType.MySQL:
+                case DataBaseType.MySql:
                     cmd = string.Format(@"
                         INSERT INTO `Relation`
                         (`ParentTypeID`
@@ -197,7 +197,7 @@ namespace Selnetix.YKT.Handler
                         ,{4}
                         ,{5})", (int)parentGuid.TypeID, parentGuid.ID,  parentGuid.ServiceID, (int)childGuid.TypeID, childGuid.ID, childGuid.ServiceID);
                     break;
-                case DataBaseType.OraleDB:
+                case DataBaseType.Access:
                     cmd = string.Format(@"
                         INSERT INTO [Relation]
                         ([ParentTypeID]
@@ -231,7 +231,7 @@ namespace Selnetix.YKT.Handler
                     }
                     else
                     {
-                        Log.WriteLog(string.Format("添加容器关系出错, 原因: {0}", exception.Message), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("添加容器关系出错, 原因: {0}", exception.Message), LogLevel.Error);
                         if (resultAction != null)
                         {
                             resultAction(false);
@@ -251,10 +251,10 @@ namespace Selnetix.YKT.Handler
             // A null or empty name is rejected before any ID is allocated or row is written.
             if (string.IsNullOrEmpty(baseObject.Name))
             {
-                Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.ERROR);
+                Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.ErrorParamFormat, null);
+                    resultAction(YKTResultCode.NameIsNull, null);
                 }
                 return;
             }
@@ -287,13 +287,13 @@ namespace Selnetix.YKT.Handler
                                                 if (addResult)
                                                 {
 
-                                                    BaseObject newObject = SaveDataAsObject(baseObject);
+                                                    BaseObject newObject = baseObject.SaveDataAsEntity();
                                                     // Network and serial controllers get one door object
                                                     // per door. Each door is created through this same
                                                     // method with the controller as its container, so
                                                     // every door also gets its own ID, row, container
                                                     // link and Relation row.
-                                                    if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.REAL_ACCESSCONTROLLER))
+                                                    if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.MJNetDevice))
                                                     {
                                                         List<BaseObject> doorObjList = new List<BaseObject>();
                                                         MJNetDevice tmpMj = baseObject as MJNetDevice;
@@ -326,11 +326,11 @@ namespace Selnetix.YKT.Handler
                                                                 doorObjList.ForEach(c => YKTNotificationManager.SingleInstance.NotifyAdded(tmpMj, c));
                                                                 if (resultAction != null)
                                                                 {
-                                                                    resultAction(YKTResultCode.Success, tmpMj);
+                                                                    resultAction(YKTResultCode.OK, tmpMj);
                                                                 }
                                                             });
                                                     }
-                                                    else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.REAL_SERIAL_CONTROLLER))
+                                                    else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.MJSerialPortDevice))
                                                     {
                                                         // Same sequence as for network controllers, for
                                                         // serial-port controllers.
@@ -357,11 +357,11 @@ namespace Selnetix.YKT.Handler
                                                             doorObjList.ForEach(c => YKTNotificationManager.SingleInstance.NotifyAdded(tmpMj, c));
                                                             if (resultAction != null)
                                                             {
-                                                                resultAction(YKTResultCode.Success, tmpMj);
+                                                                resultAction(YKTResultCode.OK, tmpMj);
                                                             }
                                                         });
                                                     }
-                                                    else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.REAL_VIDEO))
+                                                    else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.Video))
                                                     {
                                                         Video tmpMj = baseObject as Video;
                                                         IPCameraManager.Single.AddDevice(tmpMj);
@@ -375,10 +375,10 @@ namespace Selnetix.YKT.Handler
                                                         YKTNotificationManager.SingleInstance.NotifyAdded(parentObj, tmpMj);
                                                         if (resultAction != null)
                                                         {
-                                                            resultAction(YKTResultCode.Success, tmpMj);
+                                                            resultAction(YKTResultCode.OK, tmpMj);
                                                         }
                                                     }
-                                                    else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.REAL_LED))
+                                                    else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.LED))
                                                     {
                                                         LED tmpMj = baseObject as LED;
                                                         LEDManager.Single.AddDevice(tmpMj);
@@ -390,7 +390,7 @@ namespace Selnetix.YKT.Handler
                                                         YKTNotificationManager.SingleInstance.NotifyAdded(parentObj, tmpMj);
                                                         if (resultAction != null)
                                                         {
-                                                            resultAction(YKTResultCode.Success, tmpMj);
+                                                            resultAction(YKTResultCode.OK, tmpMj);
                                                         }
                                                     }
                                                     else
@@ -400,7 +400,7 @@ namespace Selnetix.YKT.Handler
                                                         YKTNotificationManager.SingleInstance.NotifyAdded(parentObj, newObject);
                                                         if (resultAction != null)
                                                         {
-                                                            resultAction(YKTResultCode.Success, newObject);
+                                                            resultAction(YKTResultCode.OK, newObject);
                                                         }
                                                     }
                                                 }
@@ -410,10 +410,10 @@ namespace Selnetix.YKT.Handler
                                                     // the result, so the caller is told of the failure
                                                     // whether or not that delete succeeds.
                                                     baseObject.Delete(null);
-                                                    Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加容器关系数据库失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.ERROR);
+                                                    Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加容器关系数据库失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                                     if (resultAction != null)
                                                     {
-                                                        resultAction(YKTResultCode.ErrorDBExecuteFail, null);
+                                                        resultAction(YKTResultCode.DBError, null);
                                                     }
                                                 }
                                             }));
@@ -423,39 +423,39 @@ namespace Selnetix.YKT.Handler
                                         // The container link failed after the insert, so the new
                                         // row is removed the same way.
                                         baseObject.Delete(null);
-                                        Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加子对象失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.ERROR);
+                                        Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加子对象失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                         if (resultAction != null)
                                         {
-                                            resultAction(YKTResultCode.ErrorDBExecuteFail, null);
+                                            resultAction(YKTResultCode.DBError, null);
                                         }
                                     }
                                 }));
                             }
                             else
                             {
-                                Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.ERROR);
+                                Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Error);
                                 if (resultAction != null)
                                 {
-                                    resultAction(YKTResultCode.ErrorDBExecuteFail, null);
+                                    resultAction(YKTResultCode.DBError, null);
                                 }
                             }
                         }));
                 }
                 else
                 {
-                    Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 无法为对象分配id", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.ERROR);
+                    Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 无法为对象分配id", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                     if (resultAction != null)
                     {
-                        resultAction(YKTResultCode.ErrorDBObjectNotFound, null);
+                        resultAction(YKTResultCode.ServiceError, null);
                     }
                 }
             }
             else
             {
-                Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象实例管理器", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.ERROR);
+                Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象实例管理器", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.ErrorDBObjectNotFound, null);
+                    resultAction(YKTResultCode.ServiceError, null);
                 }
             }
         }
@@ -476,19 +476,19 @@ namespace Selnetix.YKT.Handler
                         // Listeners are notified before the Relation rows are removed, so a later
                         // Relation failure still leaves listeners told of the deletion.
                         YKTNotificationManager.SingleInstance.NotifyDeleted(identityGuid);
-                        if (BaseObject.IsSubclassOf(baseObj.ObjectType, ObjectType.REAL_ACCESSCONTROLLER))
+                        if (BaseObject.IsSubclassOf(baseObj.ObjectType, ObjectType.MJNetDevice))
                         {
                             DeviceServerManager.Single.DeleteDevice(baseObj as MJNetDevice);
                         }
-                        else if (BaseObject.IsSubclassOf(baseObj.ObjectType, ObjectType.REAL_SERIAL_CONTROLLER))
+                        else if (BaseObject.IsSubclassOf(baseObj.ObjectType, ObjectType.MJSerialPortDevice))
                         {
                             DeviceServerManager.Single.DeleteDevice(baseObj as MJSerialPortDevice);
                         }
-                        else if (BaseObject.IsSubclassOf(baseObj.ObjectType, ObjectType.REAL_VIDEO))
+                        else if (BaseObject.IsSubclassOf(baseObj.ObjectType, ObjectType.Video))
                         {
                             IPCameraManager.Single.DeleteDevice(baseObj as Video);
                         }
-                        else if (BaseObject.IsSubclassOf(baseObj.ObjectType, ObjectType.REAL_LED))
+                        else if (BaseObject.IsSubclassOf(baseObj.ObjectType, ObjectType.LED))
                         {
                             LEDManager.Single.DeleteDevice(baseObj as LED);
                         }
@@ -498,8 +498,8 @@ namespace Selnetix.YKT.Handler
                         {
                             if (!deleteResult)
                             {
-                                Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})数据库中的容器关系失败", identityGuid.TypeID, identityGuid.ID), LogLevel.ERROR);
-                                resultAction(YKTResultCode.ErrorDBExecuteFail, null);
+                                Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})数据库中的容器关系失败", identityGuid.TypeID, identityGuid.ID), LogLevel.Error);
+                                resultAction(YKTResultCode.DBError, null);
                             }
                             else
                             {
@@ -511,13 +511,13 @@ namespace Selnetix.YKT.Handler
                                     instanceManager.DeleteCacheItem(baseObj.ObjectType, baseObj.ID, baseObj);
                                 }
 
-                                resultAction(YKTResultCode.Success, baseObj);
+                                resultAction(YKTResultCode.OK, baseObj);
                             }
                         }));                        
                     }
                     else
                     {
-                        resultAction(YKTResultCode.ErrorDBExecuteFail, null);
+                        resultAction(YKTResultCode.DBError, null);
                     }
                 }));
         }
@@ -530,8 +530,8 @@ namespace Selnetix.YKT.Handler
             BaseObjectManager instanceManager;
             if (!BaseObjectManager.TryGetInstanceManager(identityGuid.TypeID, out instanceManager))
             {
-                resultAction(YKTResultCode.ErrorDBObjectNotFound, null);
-                Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})失败, 原因: 没找到对象实例管理器", identityGuid.TypeID, identityGuid.ID), LogLevel.ERROR);
+                resultAction(YKTResultCode.ServiceError, null);
+                Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})失败, 原因: 没找到对象实例管理器", identityGuid.TypeID, identityGuid.ID), LogLevel.Error);
                 return;
             }
             instanceManager.TryGetCacheItem(identityGuid.TypeID, identityGuid.ID, new Action<bool, BaseObject>((result, deleteObj) =>
@@ -544,7 +544,7 @@ namespace Selnetix.YKT.Handler
                     {
                         // The object is unlinked from its parent container before its own row is
                         // deleted. An object whose Parent is empty makes RemoveChildIdentity
-                        // report false, so such an object ends with ErrorDBUpdateDataFail.
+                        // report false, so such an object ends with DBError.
                         RemoveChildIdentity(deleteObj, new Action<bool, BaseObject>((removeResult, newObj)=>
                         {
                             if (removeResult)
@@ -553,13 +553,13 @@ namespace Selnetix.YKT.Handler
                             }
                             else
                             {
-                                resultAction(YKTResultCode.ErrorDBUpdateDataFail, null);
+                                resultAction(YKTResultCode.DBError, null);
                             }
                         }));    
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Success, deleteObj);
+                        resultAction(YKTResultCode.OK, deleteObj);
                     }
                 }));
         }
@@ -574,7 +574,7 @@ namespace Selnetix.YKT.Handler
             {
                 BaseObjectManager instanceManager;
                 IdentityGUID parentGuid = removeObj.Parent;
-                if (BaseObject.IsSubclassOf(parentGuid.TypeID, ObjectType.REAL_CONTAINER_OBJ) && BaseObjectManager.TryGetInstanceManager(parentGuid.TypeID, out instanceManager))
+                if (BaseObject.IsSubclassOf(parentGuid.TypeID, ObjectType.Container) && BaseObjectManager.TryGetInstanceManager(parentGuid.TypeID, out instanceManager))
                 {
                     instanceManager.TryGetCacheItem(parentGuid.TypeID, parentGuid.ID, new Action<bool, BaseObject>((result, getObj) =>
                         {
@@ -602,7 +602,7 @@ namespace Selnetix.YKT.Handler
                                             }
                                             else
                                             {
-                                                Log.WriteLog(string.Format("删除对象时 清除父容器中的子对象失败 原因：{0}", errorMsg), LogLevel.ERROR);
+                                                Log.WriteLog(string.Format("删除对象时 清除父容器中的子对象失败 原因：{0}", errorMsg), LogLevel.Error);
                                                 resultAction(updateResult, removeObj);
                                             }
                                         }));
@@ -614,7 +614,7 @@ namespace Selnetix.YKT.Handler
                             }
                             else
                             {
-                                Log.WriteLog(string.Format("删除对象时 清除父容器中的子对象失败 原因：未获取到父对象"), LogLevel.ERROR);
+                                Log.WriteLog(string.Format("删除对象时 清除父容器中的子对象失败 原因：未获取到父对象"), LogLevel.Error);
                                 resultAction(false, removeObj);
                             }
                         }));
@@ -659,7 +659,7 @@ namespace Selnetix.YKT.Handler
                     }
                     else
                     {
-                        Log.WriteLog(string.Format("移除容器关系出错, 原因: {0}", exception.Message), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("移除容器关系出错, 原因: {0}", exception.Message), LogLevel.Error);
                         if (resultAction != null)
                         {
                             resultAction(false);
@@ -706,7 +706,7 @@ namespace Selnetix.YKT.Handler
                     }
                     else
                     {
-                        Log.WriteLog(string.Format("移除容器关系出错, 原因: {0}", exception.Message), LogLevel.ERROR);
+                        Log.WriteLog(string.Format("移除容器关系出错, 原因: {0}", exception.Message), LogLevel.Error);
                         if (resultAction != null)
                         {
                             resultAction(false);

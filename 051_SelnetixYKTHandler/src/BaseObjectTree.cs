@@ -430,14 +430,14 @@ namespace Selnetix.YKT.Handler
         /// </summary>
         private void CheckCreateObj(BaseObject baseObject, Action<YKTResultCode> resultAction)
         {
-            if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.RootContainer))
+            if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.Container))
             {
                 string TypeId = string.Empty;
                 HashSet<ObjectType> temp_changeTypes = null;
                 // When the root container has subtypes, the query covers all of them as a comma
                 // list, for example types 10, 11 and 12 give "10,11,12"; when it has none, only
                 // the root container's own type ID is used.
-                if (BaseObject.TryGetChildEntityID(ObjectType.RootContainer, ref temp_changeTypes))
+                if (BaseObject.TryGetChildEntityID(ObjectType.Container, ref temp_changeTypes))
                 {
                     foreach (var item in temp_changeTypes)
                     {
@@ -450,7 +450,7 @@ namespace Selnetix.YKT.Handler
                 }
                 else
                 {
-                    TypeId = ((int)ObjectType.RootContainer).ToString();
+                    TypeId = ((int)ObjectType.Container).ToString();
                 }
 
                 // Single quotes in the name are doubled because the value is placed straight into
@@ -468,11 +468,11 @@ namespace Selnetix.YKT.Handler
                             count = Selnetix.Comm.Helper.DBHelper.GetData<int>(table.Rows[0][0]);
                         }
                         // Any match at all, even one, blocks creation as a duplicate.
-                        resultAction.Invoke(count > 0 ? YKTResultCode.DatabaseDuplicateErr : YKTResultCode.OK);
+                        resultAction.Invoke(count > 0 ? YKTResultCode.DATADOUBLE : YKTResultCode.OK);
                     }
                     else
                     {
-                        resultAction.Invoke(YKTResultCode.DatabaseAccessErr);
+                        resultAction.Invoke(YKTResultCode.DBError);
                     }
 
                 });
@@ -523,7 +523,7 @@ namespace Selnetix.YKT.Handler
                              // When the relation rows cannot be removed, the object row and the
                              // device registration are already gone, but the cache entry stays and
                              // the caller gets a database error.
-                             resultAction.Invoke(YKTResultCode.DatabaseAccessErr, null);
+                             resultAction.Invoke(YKTResultCode.DBError, null);
                              return;
                          }
                          BaseObjectManager instanceManager;
@@ -542,7 +542,7 @@ namespace Selnetix.YKT.Handler
                  }
                  else
                  {
-                     resultAction.Invoke(YKTResultCode.DatabaseAccessErr, null);
+                     resultAction.Invoke(YKTResultCode.DBError, null);
                  }
              });
         }
@@ -576,7 +576,7 @@ namespace Selnetix.YKT.Handler
                                 }
                                 else
                                 {
-                                    resultAction(YKTResultCode.ObjectInvalidErr, null);
+                                    resultAction(YKTResultCode.ObjectDataInvalid, null);
                                 }
                             });
                         }
@@ -589,7 +589,7 @@ namespace Selnetix.YKT.Handler
             }
             else
             {
-                resultAction.Invoke(YKTResultCode.NoSuchInstanceManager, null);
+                resultAction.Invoke(YKTResultCode.ServiceError, null);
                 Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})失败, 原因: 没找到对象实例管理器", identityGuid.TypeID, identityGuid.ID), LogLevel.Error);
             }
         }
@@ -605,7 +605,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("设置对象失败, 原因: 操作员为空({0}); 对象为空({1})", opt == null, obj == null), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction.Invoke(YKTResultCode.NoSuchInstanceManager, null, null);
+                    resultAction.Invoke(YKTResultCode.ServiceError, null, null);
                 }
                 return;
             }
@@ -617,7 +617,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", obj.TypeID, obj.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction.Invoke(YKTResultCode.ObjectNameNotExistErr, null, null);
+                    resultAction.Invoke(YKTResultCode.NameIsNull, null, null);
                 }
                 return;
             }
@@ -648,7 +648,7 @@ namespace Selnetix.YKT.Handler
                                 {
 
                                     //在 复制一份返回如果数据
-                                    BaseObject newObject = SaveDataAsObject<BaseObject>(objCopy);
+                                    BaseObject newObject = objCopy.SaveDataAsEntity();
                                     // Notices and device-service updates run only when a callback
                                     // was given; with a null callback the database and cache
                                     // change but nobody is notified.
@@ -675,7 +675,7 @@ namespace Selnetix.YKT.Handler
                                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", obj.TypeID, objCopy.ID, objCopy.Name, errMsg2), LogLevel.Error);
                                 if (resultAction != null)
                                 {
-                                    resultAction.Invoke(YKTResultCode.DatabaseAccessErr, null, null);
+                                    resultAction.Invoke(YKTResultCode.DBError, null, null);
                                 }
                             }
                         });
@@ -685,7 +685,7 @@ namespace Selnetix.YKT.Handler
                         Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 对象不存在", obj.TypeID, obj.ID, obj.Name), LogLevel.Error);
                         if (resultAction != null)
                         {
-                            resultAction.Invoke(YKTResultCode.ObjectNotExistsErr, null, null);
+                            resultAction.Invoke(YKTResultCode.ObjectNotFound, null, null);
                         }
                     }
                 });
@@ -695,7 +695,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象管理器", obj.TypeID, obj.ID, obj.Name), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction.Invoke(YKTResultCode.NoSuchInstanceManager, null, null);
+                    resultAction.Invoke(YKTResultCode.ServiceError, null, null);
                 }
             }
         }
@@ -711,7 +711,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", obj.TypeID, obj.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction.Invoke(YKTResultCode.ObjectNameNotExistErr, null, null);
+                    resultAction.Invoke(YKTResultCode.NameIsNull, null, null);
                 }
                 return;
             }
@@ -739,7 +739,7 @@ namespace Selnetix.YKT.Handler
                                 if (resultAction != null)
                                 {
                                     //在 复制一份返回如果数据
-                                    BaseObject newObject = SaveDataAsObject<BaseObject>(objCopy);
+                                    BaseObject newObject = objCopy.SaveDataAsEntity();
                                     resultAction.Invoke(YKTResultCode.OK, newObject, oldObject);
                                     YKTNotificationManager.SingleInstance.NotifyModified(oldObject, newObject);
                                     //gateway add
@@ -763,7 +763,7 @@ namespace Selnetix.YKT.Handler
                                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", obj.TypeID, objCopy.ID, objCopy.Name, errMsg2), LogLevel.Error);
                                 if (resultAction != null)
                                 {
-                                    resultAction.Invoke(YKTResultCode.DatabaseAccessErr, null, null);
+                                    resultAction.Invoke(YKTResultCode.DBError, null, null);
                                 }
                             }
                         });
@@ -773,7 +773,7 @@ namespace Selnetix.YKT.Handler
                         Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 对象不存在", obj.TypeID, obj.ID, obj.Name), LogLevel.Error);
                         if (resultAction != null)
                         {
-                            resultAction.Invoke(YKTResultCode.ObjectNotExistsErr, null, null);
+                            resultAction.Invoke(YKTResultCode.ObjectNotFound, null, null);
                         }
                     }
                 });
@@ -783,7 +783,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象管理器", obj.TypeID, obj.ID, obj.Name), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction.Invoke(YKTResultCode.NoSuchInstanceManager, null, null);
+                    resultAction.Invoke(YKTResultCode.ServiceError, null, null);
                 }
             }
         }
@@ -800,7 +800,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction.Invoke(YKTResultCode.ObjectNameNotExistErr, null);
+                    resultAction.Invoke(YKTResultCode.NameIsNull, null);
                 }
                 return;
             }
@@ -845,7 +845,7 @@ namespace Selnetix.YKT.Handler
                                                     // The saved copy is cached and returned only for
                                                     // types outside the device branches below; device
                                                     // branches cache and return the live object.
-                                                    BaseObject tmpBaseObject = this.SaveDataAsObject(baseObject);
+                                                    BaseObject tmpBaseObject = baseObject.SaveDataAsEntity();
 
                                                     // gateway
                                                     if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.MJNetDevice))
@@ -1010,7 +1010,7 @@ namespace Selnetix.YKT.Handler
                                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加容器关系数据库失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                                     if (resultAction != null)
                                                     {
-                                                        resultAction.Invoke(YKTResultCode.DatabaseAccessErr, null);
+                                                        resultAction.Invoke(YKTResultCode.DBError, null);
                                                     }
                                                 }
                                             });
@@ -1022,7 +1022,7 @@ namespace Selnetix.YKT.Handler
                                             Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加子对象失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                             if (resultAction != null)
                                             {
-                                                resultAction.Invoke(YKTResultCode.DatabaseAccessErr, null);
+                                                resultAction.Invoke(YKTResultCode.DBError, null);
                                             }
                                         }
                                     });
@@ -1032,19 +1032,19 @@ namespace Selnetix.YKT.Handler
                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Error);
                                     if (resultAction != null)
                                     {
-                                        resultAction.Invoke(YKTResultCode.DatabaseAccessErr, null);
+                                        resultAction.Invoke(YKTResultCode.DBError, null);
                                     }
                                 }
                             });
                         }
                         else
                         {
-                            // A failed ID allocation is reported as NoSuchInstanceManager, the
+                            // A failed ID allocation is reported as ServiceError, the
                             // same code as a missing manager.
                             Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 无法为对象分配id", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                             if (resultAction != null)
                             {
-                                resultAction.Invoke(YKTResultCode.NoSuchInstanceManager, null);
+                                resultAction.Invoke(YKTResultCode.ServiceError, null);
                             }
                         }
                     }
@@ -1053,7 +1053,7 @@ namespace Selnetix.YKT.Handler
                         Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象实例管理器", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                         if (resultAction != null)
                         {
-                            resultAction.Invoke(YKTResultCode.NoSuchInstanceManager, null);
+                            resultAction.Invoke(YKTResultCode.ServiceError, null);
                         }
                     }
 
@@ -1077,7 +1077,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction.Invoke(YKTResultCode.ObjectNameNotExistErr, null);
+                    resultAction.Invoke(YKTResultCode.NameIsNull, null);
                 }
                 return;
             }
@@ -1110,7 +1110,7 @@ namespace Selnetix.YKT.Handler
                                             {
                                                 if (addResult == true)
                                                 {
-                                                    this.SaveDataAsObject(baseObject);
+                                                    baseObject.SaveDataAsEntity();
                                                     // The object is used as a network controller; its
                                                     // saved copy is made but not used.
                                                     MJNetDevice tmpMj = baseObject;
@@ -1157,7 +1157,7 @@ namespace Selnetix.YKT.Handler
                                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加容器关系数据库失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                                     if (resultAction != null)
                                                     {
-                                                        resultAction.Invoke(YKTResultCode.DatabaseAccessErr, null);
+                                                        resultAction.Invoke(YKTResultCode.DBError, null);
                                                     }
                                                 }
                                             });
@@ -1169,7 +1169,7 @@ namespace Selnetix.YKT.Handler
                                             Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加子对象失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                             if (resultAction != null)
                                             {
-                                                resultAction.Invoke(YKTResultCode.DatabaseAccessErr, null);
+                                                resultAction.Invoke(YKTResultCode.DBError, null);
                                             }
                                         }
                                     });
@@ -1179,7 +1179,7 @@ namespace Selnetix.YKT.Handler
                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Error);
                                     if (resultAction != null)
                                     {
-                                        resultAction.Invoke(YKTResultCode.DatabaseAccessErr, null);
+                                        resultAction.Invoke(YKTResultCode.DBError, null);
                                     }
                                 }
                             });
@@ -1189,7 +1189,7 @@ namespace Selnetix.YKT.Handler
                             Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 无法为对象分配id", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                             if (resultAction != null)
                             {
-                                resultAction.Invoke(YKTResultCode.NoSuchInstanceManager, null);
+                                resultAction.Invoke(YKTResultCode.ServiceError, null);
                             }
                         }
                     }
@@ -1198,7 +1198,7 @@ namespace Selnetix.YKT.Handler
                         Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象实例管理器", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                         if (resultAction != null)
                         {
-                            resultAction.Invoke(YKTResultCode.NoSuchInstanceManager, null);
+                            resultAction.Invoke(YKTResultCode.ServiceError, null);
                         }
                     }
 
@@ -1225,7 +1225,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction.Invoke(YKTResultCode.ObjectNameNotExistErr, null);
+                    resultAction.Invoke(YKTResultCode.NameIsNull, null);
                 }
                 return;
             }
@@ -1258,7 +1258,7 @@ namespace Selnetix.YKT.Handler
                                             {
                                                 if (addResult == true)
                                                 {
-                                                    this.SaveDataAsObject(baseObject);
+                                                    baseObject.SaveDataAsEntity();
                                                     var identityList = new HashSet<IdentityGUID>();
                                                     var doorObjList = new List<BaseObject>();
                                                     MJNetDevice tmpMj = baseObject;
@@ -1288,7 +1288,7 @@ namespace Selnetix.YKT.Handler
                                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加容器关系数据库失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                                     if (resultAction != null)
                                                     {
-                                                        resultAction.Invoke(YKTResultCode.DatabaseAccessErr, null);
+                                                        resultAction.Invoke(YKTResultCode.DBError, null);
                                                     }
                                                 }
                                             });
@@ -1300,7 +1300,7 @@ namespace Selnetix.YKT.Handler
                                             Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加子对象失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                             if (resultAction != null)
                                             {
-                                                resultAction.Invoke(YKTResultCode.DatabaseAccessErr, null);
+                                                resultAction.Invoke(YKTResultCode.DBError, null);
                                             }
                                         }
                                     });
@@ -1310,7 +1310,7 @@ namespace Selnetix.YKT.Handler
                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Error);
                                     if (resultAction != null)
                                     {
-                                        resultAction.Invoke(YKTResultCode.DatabaseAccessErr, null);
+                                        resultAction.Invoke(YKTResultCode.DBError, null);
                                     }
                                 }
                             });
@@ -1320,7 +1320,7 @@ namespace Selnetix.YKT.Handler
                             Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 无法为对象分配id", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                             if (resultAction != null)
                             {
-                                resultAction.Invoke(YKTResultCode.NoSuchInstanceManager, null);
+                                resultAction.Invoke(YKTResultCode.ServiceError, null);
                             }
                         }
                     }
@@ -1329,7 +1329,7 @@ namespace Selnetix.YKT.Handler
                         Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象实例管理器", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                         if (resultAction != null)
                         {
-                            resultAction.Invoke(YKTResultCode.NoSuchInstanceManager, null);
+                            resultAction.Invoke(YKTResultCode.ServiceError, null);
                         }
                     }
 
@@ -1355,8 +1355,8 @@ namespace Selnetix.YKT.Handler
 
             if (opt == null)
             {
-                // A missing operator gives OperatorNotExists before the cache is touched.
-                resultAction.Invoke(YKTResultCode.OperatorNotExists, null);
+                // A missing operator gives AccountNotFound before the cache is touched.
+                resultAction.Invoke(YKTResultCode.AccountNotFound, null);
                 return;
             }
 
@@ -1375,18 +1375,18 @@ namespace Selnetix.YKT.Handler
                     {
                         // Callers get a saved copy, so changing the returned object does not
                         // change the cached one.
-                        resultAction.Invoke(YKTResultCode.OK, SaveDataAsObject<BaseObject>(getObject));
+                        resultAction.Invoke(YKTResultCode.OK, getObject.SaveDataAsEntity());
                     }
                     else
                     {
-                        resultAction.Invoke(YKTResultCode.ObjectNotExistsErr, null);
+                        resultAction.Invoke(YKTResultCode.ObjectNotFound, null);
                     }
                 });
             }
             else
             {
                 Log.WriteLog(string.Format("获取对象失败, 原因: 没有找到对象类型为({0})的对象实例管理器", identity.TypeID), LogLevel.Error);
-                resultAction.Invoke(YKTResultCode.NoSuchInstanceManager, null);
+                resultAction.Invoke(YKTResultCode.ServiceError, null);
             }
         }
 

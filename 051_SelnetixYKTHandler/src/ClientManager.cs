@@ -139,11 +139,11 @@ namespace Selnetix.YKT.Handler
                                 m_serverComm = new YKTCommunication(serverInfo);
                                 if (SystemSettingConfig.Single.UseSDK)
                                 {
-                                    m_serverComm.Mode = MsgBagSSLMode.SDKSSLMode;
+                                    m_serverComm.Mode = MsgBagSSLMode.NotEncryption;
                                 }
                                 else
                                 {
-                                    m_serverComm.Mode = MsgBagSSLMode.DefaultSSLMode;
+                                    m_serverComm.Mode = MsgBagSSLMode.ClientEncryption;
                                 }
 
                                 m_serverComm.Errored += new EventHandler<CommunicationErrorEventArgs>(m_serverComm_Errored);

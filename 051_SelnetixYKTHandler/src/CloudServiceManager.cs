@@ -91,7 +91,7 @@ namespace Selnetix.YKT.Handler
         {
             string sql = string.Empty;
 
-            if(DBServiceHelper.CurrentDBType == DataBaseType.MySQL)
+            if(DBServiceHelper.CurrentDBType == DataBaseType.MySql)
                 sql = "select * from YKTService limit 1";
             else
                 sql = "select top 1 * from YKTService";
@@ -161,7 +161,7 @@ namespace Selnetix.YKT.Handler
         /// </summary>
         protected void LoginCore(string serviceGuid, CloudLoginType loginType)
         {         
-            var msgSend = new CloudMessageBag((int)MessageID.MILKBASE_LOGIN_VERIFYIDENTITY_REQ);
+            var msgSend = new CloudMessageBag((int)CloudMessageID.Cloud_0x00000001);
 
             msgSend.MessageData.Add(serviceGuid);
 
@@ -217,7 +217,7 @@ namespace Selnetix.YKT.Handler
                 if(Communication.IsOpen) {
                     return;
                 } else {
-                    LogoutEventArgs eventArgs = new LogoutEventArgs(Communication.ServerInfo.ServerName, Communication.UserName, CloudResultCode.NO_ERROR, Communication);
+                    LogoutEventArgs eventArgs = new LogoutEventArgs(Communication.ServerInfo.ServerName, Communication.UserName, CloudResultCode.OK, Communication);
                     OnLogoutCompleted(eventArgs);
                     DetachCommunicatorEvent(Communication);
                 }            
@@ -311,7 +311,7 @@ namespace Selnetix.YKT.Handler
                     case (int)MessageID.MILKBASE_DOWNLOAD_DOWNLOADDATA_REQ: {
                             var messageBag = new CloudMessageBag((int)MessageID.MILKBASE_DOWNLOAD_DOWNLOADDATA_RES);
 
-                            messageBag.Head.ResultCode = CloudResultCode.NO_ERROR;
+                            messageBag.Head.ResultCode = CloudResultCode.OK;
                             messageBag.Head.OrderID = e.MessageBag.Head.OrderID;
                             messageBag.IsResponseMsg = true;
 
@@ -332,7 +332,7 @@ namespace Selnetix.YKT.Handler
                                         nextAction();
 
                                     } else {
-                                        messageBag.Head.ResultCode = CloudResultCode.MYSQL_CALL_ERROR;
+                                        messageBag.Head.ResultCode = CloudResultCode.DBError;
                                         Communication.SendResponseMessageBag(messageBag, e.MessageBag.Head.OrderID);
                                     }
                                 });
@@ -347,7 +347,7 @@ namespace Selnetix.YKT.Handler
                     case (int)MessageID.MILKBASE_DOWNLOAD_CLEAR_REQ: {
                             var messageBag = new CloudMessageBag((int)MessageID.MILKBASE_DOWNLOAD_CLEAR_RES);
 
-                            messageBag.Head.ResultCode = CloudResultCode.NO_ERROR;
+                            messageBag.Head.ResultCode = CloudResultCode.OK;
                             messageBag.Head.OrderID = e.MessageBag.Head.OrderID;
                             messageBag.IsResponseMsg = true;
 
@@ -359,7 +359,7 @@ namespace Selnetix.YKT.Handler
         }
 
         /// <summary>
-        /// Reports MYSQL_CALL_ERROR when the database is not open or the query yields no table;
+        /// Reports DBError when the database is not open or the query yields no table;
         /// otherwise it passes on the result code of the upload reply.
         /// </summary>
         private void GetTableByTableName(TableType tableType, Action<CloudResultCode> resultAction)
@@ -379,16 +379,16 @@ namespace Selnetix.YKT.Handler
                             if(resultBag != null) {
                                 resultAction(resultBag.Head.ResultCode);
                             } else {
-                                resultAction(CloudResultCode.MYSQL_CALL_ERROR);
+                                resultAction(CloudResultCode.DBError);
                             }
                         }, dataTable);
 
                     } else {
-                        resultAction(CloudResultCode.MYSQL_CALL_ERROR);
+                        resultAction(CloudResultCode.DBError);
                     }
                 }, false);
             } else {
-                resultAction(CloudResultCode.MYSQL_CALL_ERROR);
+                resultAction(CloudResultCode.DBError);
             }
         }
 
@@ -426,7 +426,7 @@ namespace Selnetix.YKT.Handler
                 }
 
             } catch(Exception exp) {
-                Log.WriteLog(string.Format("心跳包失败, 原因: {0}", exp.Message), LogLevel.WarningInfo);
+                Log.WriteLog(string.Format("心跳包失败, 原因: {0}", exp.Message), LogLevel.Warn);
 
             } finally {
                 StartKeepAliveTimer();

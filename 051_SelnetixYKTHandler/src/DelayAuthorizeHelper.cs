@@ -104,24 +104,24 @@ namespace Selnetix.YKT.Handler
                         {
                             if (YKT.Comm.YKTResultCodeHelper.IsError(resultCode))
                             {
-                                Log.WriteLog(string.Format("授权失败 原因：{0}", Language.LanguageManager.GetString(resultCode)), LogLevel.Full);
+                                Log.WriteLog(string.Format("授权失败 原因：{0}", Language.LanguageManager.GetString(resultCode)), LogLevel.Error);
                             }
                             callback(resultCode);
                         });
                     }
                     else
                     {
-                        callback(YKT.Comm.YKTResultCode.D_Faild_Not_Bind_Card);
+                        callback(YKT.Comm.YKTResultCode.NoBindError);
                     }
                 }
                 else
                 {
-                    callback(YKT.Comm.YKTResultCode.D_Faild_Not_Bind_Card);
+                    callback(YKT.Comm.YKTResultCode.NoBindError);
                 }
             }
             else
             {
-                callback(YKT.Comm.YKTResultCode.S_Faild_Server_Illegal);
+                callback(YKT.Comm.YKTResultCode.ServiceError);
             }
         }
 
@@ -231,10 +231,10 @@ namespace Selnetix.YKT.Handler
                         {
                             foreach (System.Data.DataRow dr in dataTable.Rows)
                             {
-                                int DeviceID = Comm.Helper.DBHelper.GetData<int>(dr["DeviceID"]);
-                                DataStructure.ObjectType TypeID = Comm.Helper.DBHelper.GetData<DataStructure.ObjectType>(dr["DeviceTypeID"]);
-                                string CardNo = Comm.Helper.DBHelper.GetData<string>(dr["CardNo"]);
-                                int SDID = Comm.Helper.DBHelper.GetData<int>(dr["SDID"]);
+                                int DeviceID = Selnetix.Comm.Helper.DBHelper.GetData<int>(dr["DeviceID"]);
+                                DataStructure.ObjectType TypeID = Selnetix.Comm.Helper.DBHelper.GetData<DataStructure.ObjectType>(dr["DeviceTypeID"]);
+                                string CardNo = Selnetix.Comm.Helper.DBHelper.GetData<string>(dr["CardNo"]);
+                                int SDID = Selnetix.Comm.Helper.DBHelper.GetData<int>(dr["SDID"]);
                                 if (doorDic.ContainsKey(CardNo))
                                 {
                                     doorDic[CardNo].Add(new MessageBagProcessor.MBP0000_0001.QueryDoorTag(TypeID, DeviceID, SDID));
@@ -298,7 +298,7 @@ namespace Selnetix.YKT.Handler
                                             {
                                                 if (!dbOK)
                                                 {
-                                                    Log.WriteLog(string.Format("添加/更新人员授权失败 人员：{0} 卡号：{1}", tmpAuthorize.PersonnelName, tmpAuthorize.CardNo), LogLevel.Full);
+                                                    Log.WriteLog(string.Format("添加/更新人员授权失败 人员：{0} 卡号：{1}", tmpAuthorize.PersonnelName, tmpAuthorize.CardNo), LogLevel.Error);
                                                 }
                                                 nextAction2();
                                             });
@@ -324,7 +324,7 @@ namespace Selnetix.YKT.Handler
                             {
                                 // When the controller is offline, every card for that IP is
                                 // reported as failed with the offline code.
-                                resultDic.Add(ip, new Tuple<YKT.Comm.YKTResultCode, List<CardAuthorize>>(YKT.Comm.YKTResultCode.F_Faild_Net_Offline, authorizeDic[ip]));
+                                resultDic.Add(ip, new Tuple<YKT.Comm.YKTResultCode, List<CardAuthorize>>(YKT.Comm.YKTResultCode.DeviceOffline, authorizeDic[ip]));
                             }
                             nextAction();
                         }
@@ -333,7 +333,7 @@ namespace Selnetix.YKT.Handler
                     {
                         // On a database error nothing is added to resultDic, so a
                         // single-controller run ends with the connect-failed code.
-                        Log.WriteLog("授权时数据库错误！", Comm.LogLevel.Full);
+                        Log.WriteLog("授权时数据库错误！", Selnetix.Comm.LogLevel.Error);
                         nextAction();
                     }
                 }, false);
@@ -347,7 +347,7 @@ namespace Selnetix.YKT.Handler
                 }
                 else
                 {
-                    resultAction(YKT.Comm.YKTResultCode.S_Server_Connect_Faild);
+                    resultAction(YKT.Comm.YKTResultCode.ConnectionNotOpen);
                 }
             });
         }
@@ -360,25 +360,25 @@ namespace Selnetix.YKT.Handler
         private AuthorizeCardInfo ConvertToBHAuthorizeCardInfo(CardAuthorize cardAuthorize)
         {
             BLAuthorizeParamsInfo param = cardAuthorize.AuthorizeParams as BLAuthorizeParamsInfo;
-            OpenDoorAuthorize authorize = OpenDoorAuthorize.Unknown;
+            OpenDoorAuthorize authorize = OpenDoorAuthorize.None;
             // SDID 0xFF means every door. Any value other than 1–4 or 0xFF leaves Authorize as
             // Unknown.
             switch (cardAuthorize.SDID)
             {
                 case 0xFF:      //设置所有门禁
-                    authorize = OpenDoorAuthorize.DOOR1 | OpenDoorAuthorize.DOOR2 | OpenDoorAuthorize.DOOR3 | OpenDoorAuthorize.DOOR4;
+                    authorize = OpenDoorAuthorize.Door1 | OpenDoorAuthorize.Door2 | OpenDoorAuthorize.Door3 | OpenDoorAuthorize.Door4;
                     break;
                 case 1:
-                    authorize = OpenDoorAuthorize.DOOR1;
+                    authorize = OpenDoorAuthorize.Door1;
                     break;
                 case 2:
-                    authorize = OpenDoorAuthorize.DOOR2;
+                    authorize = OpenDoorAuthorize.Door2;
                     break;
                 case 3:
-                    authorize = OpenDoorAuthorize.DOOR3;
+                    authorize = OpenDoorAuthorize.Door3;
                     break;
                 case 4:
-                    authorize = OpenDoorAuthorize.DOOR4;
+                    authorize = OpenDoorAuthorize.Door4;
                     break;
             }
             AuthorizeCardInfo info = new AuthorizeCardInfo()
@@ -411,7 +411,7 @@ namespace Selnetix.YKT.Handler
         #region 延迟授权表检测
         public void StartCheckTime()
         {
-            Log.WriteLog("准备启动延迟授权表定时器（每10分钟执行一次）", LogLevel.Full);
+            Log.WriteLog("准备启动延迟授权表定时器（每10分钟执行一次）", LogLevel.Info);
 
             if (m_CheckTimer == null)
             {
@@ -427,7 +427,7 @@ namespace Selnetix.YKT.Handler
         {
             try
             {
-                Log.WriteLog("正在执行延迟授权表", LogLevel.Full);
+                Log.WriteLog("正在执行延迟授权表", LogLevel.Info);
                 // The timer is stopped for the whole pass and restarted only when processing
                 // finishes, so passes never overlap even if authorization takes longer than ten
                 // minutes.
@@ -489,7 +489,7 @@ namespace Selnetix.YKT.Handler
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("执行延迟授权定时器异常 原因：{0}", ex.Message), LogLevel.Full);
+                Log.WriteLog(string.Format("执行延迟授权定时器异常 原因：{0}", ex.Message), LogLevel.Error);
                 // Restarts after an exception so that one failure does not stop future checks.
                 StartCheckTime();
             }

@@ -203,7 +203,7 @@ namespace Selnetix.YKT.Handler
                     {
                         // Only device and serial-port-device types are searched; a node of any
                         // other type is never returned.
-                        if (BaseObject.IsSubclassOf(type.Key, ObjectType.Device) || BaseObject.IsSubclassOf(type.Key, ObjectType.SerialPortDevice))
+                        if (BaseObject.IsSubclassOf(type.Key, ObjectType.Device) || BaseObject.IsSubclassOf(type.Key, ObjectType.MJSerialPortDevice))
                         {
                             foreach (var baseObj in type.Value)
                             {

@@ -1,5 +1,6 @@
 using Selnetix.Comm;
 using Selnetix.HCC;
+using Selnetix.FC8800.Struct;
 using System;
 
 namespace Selnetix.YKT.Handler
@@ -32,27 +33,27 @@ namespace Selnetix.YKT.Handler
         {
             if (string.IsNullOrWhiteSpace(SystemSettingHelper.Single.Config.HCCUserName))
             {
-                Log.WriteLog("住建委对接：用户名为空！", Comm.LogLevel.Full);
+                Log.WriteLog("住建委对接：用户名为空！", Selnetix.Comm.LogLevel.Warn);
                 return;
             }
             if (string.IsNullOrWhiteSpace(SystemSettingHelper.Single.Config.HCCPwd))
             {
-                Log.WriteLog("住建委对接：密码为空！", Comm.LogLevel.Full);
+                Log.WriteLog("住建委对接：密码为空！", Selnetix.Comm.LogLevel.Warn);
                 return;
             }
             if (string.IsNullOrWhiteSpace(SystemSettingHelper.Single.Config.HCCServiceID))
             {
-                Log.WriteLog("住建委对接：服务ID为空！", Comm.LogLevel.Full);
+                Log.WriteLog("住建委对接：服务ID为空！", Selnetix.Comm.LogLevel.Warn);
                 return;
             }
             if (string.IsNullOrWhiteSpace(SystemSettingHelper.Single.Config.HCCServiceName))
             {
-                Log.WriteLog("住建委对接：服务名称为空！", Comm.LogLevel.Full);
+                Log.WriteLog("住建委对接：服务名称为空！", Selnetix.Comm.LogLevel.Warn);
                 return;
             }
             if (string.IsNullOrWhiteSpace(SystemSettingHelper.Single.Config.HCCServiceAddr))
             {
-                Log.WriteLog("住建委对接：服务地址为空！", Comm.LogLevel.Full);
+                Log.WriteLog("住建委对接：服务地址为空！", Selnetix.Comm.LogLevel.Warn);
                 return;
             }
             HCC = new HCCHanlder(SystemSettingHelper.Single.Config.HCCUserName, SystemSettingHelper.Single.Config.HCCPwd, SystemSettingHelper.Single.Config.HCCServiceID, SystemSettingHelper.Single.Config.HCCServiceName, SystemSettingHelper.Single.Config.HCCServiceAddr);
@@ -71,17 +72,17 @@ namespace Selnetix.YKT.Handler
                 m_HCCRecord.ID_CARD = record.CredentialsNum;
                 m_HCCRecord.CHECK_DATE = record.CreateDateTime;
                 // A positive AccessSign is cast directly to the direction enum. Zero or a negative
-                // value defaults to Entry.
+                // value defaults to IN.
                 if (record.AccessSign > 0)
                 {
                     m_HCCRecord.DIRECTION = (AccessSignType)record.AccessSign;
                 }
                 else
                 {
-                    m_HCCRecord.DIRECTION = AccessSignType.Entry;
+                    m_HCCRecord.DIRECTION = AccessSignType.IN;
                 }
                 // Card controllers of these families all count as the card attendance type.
-                if ((DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.BL_BASE) || DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.SB_BLBase) || DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.BH_BASE)))
+                if ((DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.BL_BASE) || DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.SB_BLBase) || DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.BHCommDevice)))
                 {
                     m_HCCRecord.ATTEND_TYPE = ATTEND_TYPE.BOSHI;
                 }
@@ -114,7 +115,7 @@ namespace Selnetix.YKT.Handler
                         }
                     }
                 }
-                else if (DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.F398_BASE))
+                else if (DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.F398CommDevice))
                 {
                     m_HCCRecord.ATTEND_TYPE = ATTEND_TYPE.FINGERPRINT;
                 }
@@ -127,7 +128,7 @@ namespace Selnetix.YKT.Handler
             }
             catch (Exception ex)
             {
-                Log.WriteLog("转换数据异常 原因：" + ex.Message, LogLevel.Full);
+                Log.WriteLog("转换数据异常 原因：" + ex.Message, LogLevel.Error);
                 return null;
             }
         }

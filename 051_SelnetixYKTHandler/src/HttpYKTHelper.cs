@@ -150,7 +150,7 @@ namespace Selnetix.YKT.Handler
                             UnAuthorize(inputParams,context);
                             break;
                         default:
-                            ReponseV2(context, YKTResultCode.HttpRequestParamsError);
+                            ReponseV2(context, YKTResultCode.ParamsError);
                             break;
                     }
                 }
@@ -188,7 +188,7 @@ namespace Selnetix.YKT.Handler
             catch (Exception ex)
             {
                 Log.WriteLog("Http：GetAllDevice Error：" + ex.Message, LogLevel.Error);
-                ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                ReponseV2(context, YKTResultCode.ParamsError);
             }
         }
 
@@ -218,7 +218,7 @@ namespace Selnetix.YKT.Handler
             catch (Exception ex)
             {
                 Log.WriteLog("Http：GetAllPersonnel Error：" + ex.Message, LogLevel.Error);
-                ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                ReponseV2(context, YKTResultCode.ParamsError);
             }
         }
 
@@ -254,18 +254,18 @@ namespace Selnetix.YKT.Handler
                     }
                     else
                     {
-                        ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                        ReponseV2(context, YKTResultCode.ParamsError);
                     }
                 }
                 else
                 {
-                    ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                    ReponseV2(context, YKTResultCode.ParamsError);
                 }
             }
             catch (Exception ex)
             {
                 Log.WriteLog("Http：GetPersonnelPhoto Error：" + ex.Message, LogLevel.Error);
-                ReponseV2(context, YKTResultCode.HttpRequest_GetPersonnelPhoto_Error);
+                ReponseV2(context, YKTResultCode.Exception);
             }
         }
 
@@ -408,19 +408,19 @@ namespace Selnetix.YKT.Handler
                         }
                         else
                         {
-                            ReponseV2(context, YKTResultCode.HttpRequest_DBError);
+                            ReponseV2(context, YKTResultCode.DBError);
                         }
                     });
                 }
                 else
                 {
-                    ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                    ReponseV2(context, YKTResultCode.ParamsError);
                 }
             }
             catch (Exception ex)
             {
                 Log.WriteLog("Http：QueryCardRecord Error：" + ex.Message, LogLevel.Error);
-                ReponseV2(context, YKTResultCode.HttpRequest_QueryCardRecord_Error);
+                ReponseV2(context, YKTResultCode.Exception);
             }
         }
 
@@ -434,7 +434,7 @@ namespace Selnetix.YKT.Handler
             catch (Exception ex)
             {
                 Log.WriteLog("Http：GetDevTopLevelNodeTag Error：" + ex.Message, LogLevel.Error);
-                ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                ReponseV2(context, YKTResultCode.ParamsError);
             }
         }
 
@@ -448,7 +448,7 @@ namespace Selnetix.YKT.Handler
             catch (Exception ex)
             {
                 Log.WriteLog("Http：GetDevTopLevelNodeTag Error：" + ex.Message, LogLevel.Error);
-                ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                ReponseV2(context, YKTResultCode.ParamsError);
             }
         }
 
@@ -484,24 +484,24 @@ namespace Selnetix.YKT.Handler
                             }
                             else
                             {
-                                ReponseV2(context, YKTResultCode.HttpRequest_DBError);
+                                ReponseV2(context, YKTResultCode.DBError);
                             }
                         });
                     }
                     else
                     {
-                        ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                        ReponseV2(context, YKTResultCode.ParamsError);
                     }
                 }
                 else
                 {
-                    ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                    ReponseV2(context, YKTResultCode.ParamsError);
                 }
             }
             catch (Exception ex)
             {
                 Log.WriteLog("Http：GetNodeForChild Error：" + ex.Message, LogLevel.Error);
-                ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                ReponseV2(context, YKTResultCode.ParamsError);
             }
         }
 
@@ -537,18 +537,18 @@ namespace Selnetix.YKT.Handler
                     }
                     else
                     {
-                        ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                        ReponseV2(context, YKTResultCode.ParamsError);
                     }
                 }
                 else
                 {
-                    ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                    ReponseV2(context, YKTResultCode.ParamsError);
                 }
             }
             catch (Exception ex)
             {
                 Log.WriteLog("Http：AddPersonnel Error：" + ex.Message, LogLevel.Error);
-                ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                ReponseV2(context, YKTResultCode.ParamsError);
             }
         }
 
@@ -710,23 +710,23 @@ namespace Selnetix.YKT.Handler
                         }
                         else
                         {
-                            ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                            ReponseV2(context, YKTResultCode.ParamsError);
                         }
                     }
                     else
                     {
-                        ReponseV2(context, YKTResultCode.TansNodeInfoError);
+                        ReponseV2(context, YKTResultCode.ObjectNotFound);
                     }
                 }
                 else
                 {
-                    ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                    ReponseV2(context, YKTResultCode.ParamsError);
                 }
             }
             catch (Exception ex)
             {
                 Log.WriteLog("Http：AddPersonnel Error：" + ex.Message, LogLevel.Error);
-                ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                ReponseV2(context, YKTResultCode.ParamsError);
             }
         }
 
@@ -751,23 +751,23 @@ namespace Selnetix.YKT.Handler
                         }
                         else
                         {
-                            ReponseV2(context, YKTResultCode.TansNodeInfoError);
+                            ReponseV2(context, YKTResultCode.ObjectNotFound);
                         }
                     }
                     else
                     {
-                        ReponseV2(context, YKTResultCode.TansNodeInfoError);
+                        ReponseV2(context, YKTResultCode.ObjectNotFound);
                     }
                 }
                 else
                 {
-                    ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                    ReponseV2(context, YKTResultCode.ParamsError);
                 }
             }
             catch (Exception ex)
             {
                 Log.WriteLog("Http：DoorCmd Error：" + ex.Message, LogLevel.Error);
-                ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                ReponseV2(context, YKTResultCode.ParamsError);
             }
         }
         public void Authorize(string str, HttpListenerContext context)
@@ -817,7 +817,7 @@ namespace Selnetix.YKT.Handler
                             if (devList.Count > 0 && perList.Count > 0)
                             {
                                 //分门禁类型
-                                List<MJNetDevice> filterDevList1 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.BHDeviceBase));
+                                List<MJNetDevice> filterDevList1 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.BHCommDevice));
                                 List<MJNetDevice> filterDevList2 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.GDeviceBase700));
                                 List<MJNetDevice> filterDevList3 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F395_DeviceBase));
 
@@ -889,7 +889,7 @@ namespace Selnetix.YKT.Handler
                                             break;
 
                                         case ObjectType.F370_DevBase:
-                                        case ObjectType.F390_DevBase:
+                                        case ObjectType.F390CommDevice:
                                         case ObjectType.F391_DevBase:
                                             AuthorizeForF395(filterDevList3, perList, dateTime, (resultCode) =>
                                             {
@@ -914,28 +914,28 @@ namespace Selnetix.YKT.Handler
                             }
                             else
                             {
-                                ReponseV2(context, YKTResultCode.TansNodeInfoError);
+                                ReponseV2(context, YKTResultCode.ObjectNotFound);
                             }
                         }
                         else
                         {
-                            ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                            ReponseV2(context, YKTResultCode.ParamsError);
                         }
                     }
                     else
                     {
-                        ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                        ReponseV2(context, YKTResultCode.ParamsError);
                     }
                 }
                 else
                 {
-                    ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                    ReponseV2(context, YKTResultCode.ParamsError);
                 }
             }
             catch (Exception ex)
             {
                 Log.WriteLog("Http：Authorize Error：" + ex.Message, LogLevel.Error);
-                ReponseV2(context, YKTResultCode.HttpRequest_GetPersonnelPhoto_Error);
+                ReponseV2(context, YKTResultCode.Exception);
             }
         }
 
@@ -979,7 +979,7 @@ namespace Selnetix.YKT.Handler
                                 if (devList.Count > 0 && perList.Count > 0)
                                 {
                                     //分门禁类型
-                                    List<MJNetDevice> filterDevList1 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.BHDeviceBase));
+                                    List<MJNetDevice> filterDevList1 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.BHCommDevice));
                                     List<MJNetDevice> filterDevList2 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.GDeviceBase700));
                                     List<MJNetDevice> filterDevList3 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F395_DeviceBase));
 
@@ -1049,7 +1049,7 @@ namespace Selnetix.YKT.Handler
                                                 break;
 
                                             case ObjectType.F370_DevBase:
-                                            case ObjectType.F390_DevBase:
+                                            case ObjectType.F390CommDevice:
                                             case ObjectType.F391_DevBase:
                                                 UnAuthorizeForF395(filterDevList3, perList, dateTime, (resultCode) =>
                                                 {
@@ -1073,33 +1073,33 @@ namespace Selnetix.YKT.Handler
                                 }
                                 else
                                 {
-                                    ReponseV2(context, YKTResultCode.TansNodeInfoError);
+                                    ReponseV2(context, YKTResultCode.ObjectNotFound);
                                 }
                             }
                             else
                             {
-                                ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                                ReponseV2(context, YKTResultCode.ParamsError);
                             }
                         }
                         else
                         {
-                            ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                            ReponseV2(context, YKTResultCode.ParamsError);
                         }
                     }
                     else
                     {
-                        ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                        ReponseV2(context, YKTResultCode.ParamsError);
                     }
                 }
                 else
                 {
-                    ReponseV2(context, YKTResultCode.YKTP1_ProtocolNotFind);
+                    ReponseV2(context, YKTResultCode.ParamsError);
                 }
             }
             catch (Exception ex)
             {
                 Log.WriteLog("Http：UnAuthorize Error：" + ex.Message, LogLevel.Error);
-                ReponseV2(context, YKTResultCode.HttpRequest_GetPersonnelPhoto_Error);
+                ReponseV2(context, YKTResultCode.Exception);
             }
         }
 
@@ -1276,7 +1276,7 @@ namespace Selnetix.YKT.Handler
                     List<string> perCodeList = perDic.Values.Select(c => c.ObjectInfo).Cast<Personnel>().Select(c => c.PCode).ToList();
                     if (!string.IsNullOrWhiteSpace(newPCode) && perCodeList.Contains(newPCode))
                     {
-                        resultAction.Invoke(YKTResultCode.PersonnelCode_Repert, null);
+                        resultAction.Invoke(YKTResultCode.PersonnelCodeIsExist, null);
                     }
                     else
                     {
@@ -1296,7 +1296,7 @@ namespace Selnetix.YKT.Handler
 
         private void AuthorizeForBH(List<MJNetDevice> devList, List<Personnel> personnelList, DateTime validTime, Action<YKTResultCode> resultAction)
         {
-            YKTResultCode resultCode = YKTResultCode.HttpRequest_GetPersonnelPhoto_Error;
+            YKTResultCode resultCode = YKTResultCode.Exception;
             if (devList != null && devList.Count > 0 && personnelList != null && personnelList.Count > 0)
             {
                 Dictionary<string, List<CardAuthorize>> authorizeDic = new Dictionary<string, List<CardAuthorize>>();
@@ -1706,7 +1706,7 @@ namespace Selnetix.YKT.Handler
                 }
                 else
                 {
-                    resultAction.Invoke(YKTResultCode.YKTP1_ProtocolNotFind);
+                    resultAction.Invoke(YKTResultCode.ParamsError);
                 }
             }
             else
@@ -1717,7 +1717,7 @@ namespace Selnetix.YKT.Handler
 
         private void UnAuthorizeForBH(List<MJNetDevice> devList, List<Personnel> personnelList, DateTime validTime, Action<YKTResultCode> resultAction)
         {
-            YKTResultCode resultCode = YKTResultCode.HttpRequest_GetPersonnelPhoto_Error;
+            YKTResultCode resultCode = YKTResultCode.Exception;
             if (devList != null && devList.Count > 0 && personnelList != null && personnelList.Count > 0)
             {
                 Dictionary<string, List<CardAuthorize>> authorizeDic = new Dictionary<string, List<CardAuthorize>>();
@@ -1888,7 +1888,7 @@ namespace Selnetix.YKT.Handler
                 }
                 else
                 {
-                    resultAction.Invoke(YKTResultCode.YKTP1_ProtocolNotFind);
+                    resultAction.Invoke(YKTResultCode.ParamsError);
                 }
             }
             else
@@ -1952,7 +1952,7 @@ namespace Selnetix.YKT.Handler
 
         private void AuthorizeForG7(List<MJNetDevice> devList, List<Personnel> personnelList, DateTime validTime, Action<YKTResultCode> resultAction)
         {
-            YKTResultCode resultCode = YKTResultCode.HttpRequest_GetPersonnelPhoto_Error;
+            YKTResultCode resultCode = YKTResultCode.Exception;
             if (devList != null && devList.Count > 0 && personnelList != null && personnelList.Count > 0)
             {
                 Dictionary<string, List<CardAuthorize>> authorizeDic = new Dictionary<string, List<CardAuthorize>>();
@@ -2081,7 +2081,7 @@ namespace Selnetix.YKT.Handler
                 }
                 else
                 {
-                    resultAction.Invoke(YKTResultCode.YKTP1_ProtocolNotFind);
+                    resultAction.Invoke(YKTResultCode.ParamsError);
                 }
             }
             else
@@ -2092,7 +2092,7 @@ namespace Selnetix.YKT.Handler
 
         private void UnAuthorizeForG7(List<MJNetDevice> devList, List<Personnel> personnelList, DateTime validTime, Action<YKTResultCode> resultAction)
         {
-            YKTResultCode resultCode = YKTResultCode.HttpRequest_GetPersonnelPhoto_Error;
+            YKTResultCode resultCode = YKTResultCode.Exception;
             if (devList != null && devList.Count > 0 && personnelList != null && personnelList.Count > 0)
             {
                 Dictionary<string, List<CardAuthorize>> cardAuthorizeDic = new Dictionary<string, List<CardAuthorize>>();
@@ -2183,7 +2183,7 @@ namespace Selnetix.YKT.Handler
                 }
                 else
                 {
-                    resultAction.Invoke(YKTResultCode.YKTP1_ProtocolNotFind);
+                    resultAction.Invoke(YKTResultCode.ParamsError);
                 }
             }
             else
@@ -2194,7 +2194,7 @@ namespace Selnetix.YKT.Handler
 
         private void AuthorizeForF395(List<MJNetDevice> devList, List<Personnel> personnelList, DateTime validTime, Action<YKTResultCode> resultAction)
         {
-            YKTResultCode resultCode = YKTResultCode.HttpRequest_GetPersonnelPhoto_Error;
+            YKTResultCode resultCode = YKTResultCode.Exception;
             if (devList != null && devList.Count > 0 && personnelList != null && personnelList.Count > 0)
             {
                 Dictionary<string, List<CardAuthorize>> authorizeDic = new Dictionary<string, List<CardAuthorize>>();
@@ -2362,7 +2362,7 @@ namespace Selnetix.YKT.Handler
                 }
                 else
                 {
-                    resultAction.Invoke(YKTResultCode.YKTP1_ProtocolNotFind);
+                    resultAction.Invoke(YKTResultCode.ParamsError);
                 }
             }
             else
@@ -2373,7 +2373,7 @@ namespace Selnetix.YKT.Handler
 
         private void UnAuthorizeForF395(List<MJNetDevice> devList, List<Personnel> personnelList, DateTime validTime, Action<YKTResultCode> resultAction)
         {
-            YKTResultCode resultCode = YKTResultCode.HttpRequest_GetPersonnelPhoto_Error;
+            YKTResultCode resultCode = YKTResultCode.Exception;
             if (devList != null && devList.Count > 0 && personnelList != null && personnelList.Count > 0)
             {
                 Dictionary<string, Dictionary<int, string>> authorizeDic = new Dictionary<string, Dictionary<int, string>>();
@@ -2442,7 +2442,7 @@ namespace Selnetix.YKT.Handler
                 }
                 else
                 {
-                    resultAction.Invoke(YKTResultCode.YKTP1_ProtocolNotFind);
+                    resultAction.Invoke(YKTResultCode.ParamsError);
                 }
             }
             else

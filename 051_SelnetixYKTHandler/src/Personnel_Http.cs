@@ -181,7 +181,7 @@ namespace Selnetix.YKT.Handler
         {
             // The cast gives null if the factory returns another type, and the next line would
             // then fail.
-            Personnel personnel = BaseObject.Create(ObjectType.PersonnelInfo) as Personnel;
+            Personnel personnel = BaseObject.Create(ObjectType.Personnel) as Personnel;
             personnel.ID = perH.ID;
             personnel.Name = perH.Name;
             personnel.Parent = perH.Parent;

@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler
         /// </summary>
         public void StartCheckTime()
         {
-            Log.WriteLog("准备启动查询中间表定时器", LogLevel.System);
+            Log.WriteLog("准备启动查询中间表定时器", LogLevel.Info);
             // The handler is attached only once, so calling this again to restart polling does not
             // add a second Elapsed subscription.
             if (m_CheckTimer == null)
@@ -70,7 +70,7 @@ namespace Selnetix.YKT.Handler
         {
             try
             {
-                Log.WriteLog("正在查询中间表", LogLevel.System);
+                Log.WriteLog("正在查询中间表", LogLevel.Info);
                 
                 // The timer is stopped before the query so a slow batch cannot be re-entered by
                 // the next tick; every path below must call StartCheckTime again or polling ends
@@ -86,7 +86,7 @@ namespace Selnetix.YKT.Handler
                     {
                         if (table != null && table.Rows.Count > 0)
                         {
-                            Log.WriteLog("已查询中间表未处理记录：" + table.Rows.Count, LogLevel.System);
+                            Log.WriteLog("已查询中间表未处理记录：" + table.Rows.Count, LogLevel.Info);
 
                             foreach (DataRow dr in table.Rows)
                             {
@@ -102,7 +102,7 @@ namespace Selnetix.YKT.Handler
 
                             if (CmdRequestDic.Count > 0)
                             {
-                                Log.WriteLog("开始执行相关命令", LogLevel.System);
+                                Log.WriteLog("开始执行相关命令", LogLevel.Info);
                                 var cmdList = CmdRequestDic.Values.ToList();
                                 // Commands run one after another: the next starts only when
                                 // nextAction is called, which happens after the status update
@@ -119,7 +119,7 @@ namespace Selnetix.YKT.Handler
                                             cmdInfoObj = new RemoveAuthorize(cmd);
                                             break;
                                         default:
-                                            Log.WriteLog(string.Format("转换命令信息为命令对象失败 类型：{0} 原因：未找到该类型", cmd.Key), LogLevel.System);
+                                            Log.WriteLog(string.Format("转换命令信息为命令对象失败 类型：{0} 原因：未找到该类型", cmd.Key), LogLevel.Error);
                                             break;
                                     }
 
@@ -137,7 +137,7 @@ namespace Selnetix.YKT.Handler
                                             {
                                                 if (!isOK)
                                                 {
-                                                    Log.WriteLog(string.Format("更新公开命令记录失败 原因：{0}", errorStr), LogLevel.System);
+                                                    Log.WriteLog(string.Format("更新公开命令记录失败 原因：{0}", errorStr), LogLevel.Error);
                                                 }
 
                                                 nextAction();
@@ -181,7 +181,7 @@ namespace Selnetix.YKT.Handler
             }
             catch (Exception exc)
             {
-                Log.WriteLog(string.Format("执行公开命令定时器异常 原因：{0}", exc.Message), LogLevel.System);
+                Log.WriteLog(string.Format("执行公开命令定时器异常 原因：{0}", exc.Message), LogLevel.Error);
                 // An exception thrown before the query callback still restarts the timer so
                 // polling continues.
                 StartCheckTime();

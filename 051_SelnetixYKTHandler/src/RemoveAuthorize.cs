@@ -56,7 +56,7 @@ namespace Selnetix.YKT.Handler
 
         /// <summary>
         /// The JSON is parsed into AuthorizeParam. A parse failure is only logged, and
-        /// CurrentParams stays as it was, so ExcuteCmd then reports CMD_PARAM_ERROR if it is still
+        /// CurrentParams stays as it was, so ExcuteCmd then reports ParamsError if it is still
         /// null.
         /// </summary>
         public override void Analyze(string value)
@@ -102,7 +102,7 @@ namespace Selnetix.YKT.Handler
 
                             // When only the card resolves, the person is taken from the card's
                             // PersonnelID. A card with no person, or a person missing from the
-                            // tree, ends with OBJECT_NOT_FIND.
+                            // tree, ends with ObjectNotFound.
                             if (cardViewNode != null && personnelNode == null)
                             {
                                 int cardPersonnelId = (cardViewNode.ObjectInfo as Card).PersonnelID;
@@ -115,13 +115,13 @@ namespace Selnetix.YKT.Handler
                                     }
                                     else
                                     {
-                                        resultAction(YKTResultCode.OBJECT_NOT_FIND);
+                                        resultAction(YKTResultCode.ObjectNotFound);
                                         return;
                                     }
                                 }
                                 else
                                 {
-                                    resultAction(YKTResultCode.OBJECT_NOT_FIND);
+                                    resultAction(YKTResultCode.ObjectNotFound);
                                     return;
                                 }
 
@@ -135,7 +135,7 @@ namespace Selnetix.YKT.Handler
                                 }
                                 else
                                 {
-                                    resultAction(YKTResultCode.OBJECT_NOT_FIND);
+                                    resultAction(YKTResultCode.ObjectNotFound);
                                     return;
                                 }
                             }
@@ -145,7 +145,7 @@ namespace Selnetix.YKT.Handler
                             }
                             else
                             {
-                                resultAction(YKTResultCode.OBJECT_NOT_FIND);
+                                resultAction(YKTResultCode.ObjectNotFound);
                                 return;
                             }
 
@@ -341,7 +341,7 @@ namespace Selnetix.YKT.Handler
                                                     // deleted when the controller no longer holds the
                                                     // permission. The DK402 branch above deletes the
                                                     // record only on an OK reply.
-                                                    if (resultCode2 == YKTResultCode.OBJECT_NOT_FIND || YKTResultCodeHelper.IsOK(resultCode2))
+                                                    if (resultCode2 == YKTResultCode.ObjectNotFound || YKTResultCodeHelper.IsOK(resultCode2))
                                                     {
                                                         //删除卡权限
                                                         CardAuthorize.RemoveCardAuthorize(cardAuthorize, (isDelete) =>
@@ -367,7 +367,7 @@ namespace Selnetix.YKT.Handler
                                     }
                                     else
                                     {
-                                        resultAction(YKTResultCode.OBJECT_NOT_FIND);
+                                        resultAction(YKTResultCode.ObjectNotFound);
                                     }
                                 });
 
@@ -377,13 +377,13 @@ namespace Selnetix.YKT.Handler
                     else
                     {
                         Log.WriteLog(string.Format("通过卡号：{0} 未获取到绑定的人员信息", CurrentParams.CardNo));
-                        resultAction(YKTResultCode.OBJECT_NOT_FIND);
+                        resultAction(YKTResultCode.ObjectNotFound);
                     }
                 }
                 else
                 {
                     Log.WriteLog(string.Format("执行命令失败 类型：{0}， 原因：参数对象为空", Key));
-                    resultAction(YKTResultCode.CMD_PARAM_ERROR);
+                    resultAction(YKTResultCode.ParamsError);
                 }
             }
             catch (Exception ex)

@@ -2,7 +2,6 @@ using Selnetix.CustomControl;
 using Selnetix.Comm;
 using Selnetix.Language;
 using Selnetix.YKT.Comm;
-using Selnetix.YKT.Communication;
 using Selnetix.YKT.Protocol;
 using System;
 using System.Collections.Generic;
@@ -10,16 +9,9 @@ using System.Linq;
 using System.Text;
 using Selnetix.YKT.Devices;
 using Selnetix.DataStructure;
-using Selnetix.CloudProtocol.Entity;
 using Selnetix.YKT.DBManager;
 using System.Data;
-using Selnetix.HttpMessage.CommInfo;
-using Selnetix.CloudProtocol.Entity.SmartSite;
-using Selnetix.YKT.Handler.HistoryDataHandler;
-using Selnetix.CloudProtocol;
-using Selnetix.CloudProtocol.Struct.SmartSite;
 using Selnetix.Comm.Helper;
-using U20C.Struct;
 
 namespace Selnetix.YKT.Handler
 {
@@ -65,7 +57,7 @@ namespace Selnetix.YKT.Handler
             }
             catch (Exception ex)
             {
-                Selnetix.Comm.Log.WriteLog(string.Format("解析公开命令类型：{0}，值：{1} 异常， 原因：{2}", this.Key, value, ex.Message), Selnetix.Comm.LogLevel.内部错误);
+                Selnetix.Comm.Log.WriteLog(string.Format("解析公开命令类型：{0}，值：{1} 异常， 原因：{2}", this.Key, value, ex.Message), Selnetix.Comm.LogLevel.Error);
             }
         }
         public override void ExcuteCmd(Action<YKTResultCode> resultAction)
@@ -101,12 +93,12 @@ namespace Selnetix.YKT.Handler
                                 }
                                 else
                                 {
-                                    resultAction(YKTResultCode.SpecialError_PersonnelNoExistsNotRemoveAuth);
+                                    resultAction(YKTResultCode.PersonnelNoExist);
                                 }
                             }
                             else
                             {
-                                resultAction(YKTResultCode.SpecialError_PersonnelNoExistsNotRemoveAuth);
+                                resultAction(YKTResultCode.PersonnelNoExist);
                             }
                         }
                         //情况二开人没开卡
@@ -121,12 +113,12 @@ namespace Selnetix.YKT.Handler
                             }
                             else
                             {
-                                resultAction(YKTResultCode.SpecialError_PersonnelNoExistsNotRemoveAuth);
+                                resultAction(YKTResultCode.PersonnelNoExist);
                             }
                         }
                         else //情况三 开人开卡
                         {
-                            resultAction(YKTResultCode.SpecialError_PersonnelNoExistsNotRemoveAuth);
+                            resultAction(YKTResultCode.PersonnelNoExist);
                         }
 
 
@@ -186,7 +178,7 @@ namespace Selnetix.YKT.Handler
                                         Action<KeyValuePair<string, IdentityGUID>, Action> itemAction = (itemKeyPair, nextAction) =>
                                          {
                                              //判断授权的设备是数据库设备还是旧设备
-                                             if (itemKeyPair.Value.TypeID == ObjectType.DK402Dev)
+                                             if (itemKeyPair.Value.TypeID == ObjectType.DK402)
                                              {
                                                  var devBinder = this.GetDevServiceHandler<DK402ServerHandler>(itemKeyPair.Value);
                                                  if (devBinder != null)
@@ -198,7 +190,7 @@ namespace Selnetix.YKT.Handler
                                                          if (resultCode2.IsError()) //如果执行失败只写日志处理
                                                          {
                                                              Log.WriteLog("执行中间表命令撤权DK402失败 原因："
-                                                                  + LanguageManager.GetString(resultCode2), LogLevel.内部错误);
+                                                                  + LanguageManager.GetString(resultCode2), LogLevel.Error);
                                                          }
                                                          nextAction();
                                                      });
@@ -217,7 +209,7 @@ namespace Selnetix.YKT.Handler
                                                          if (resultCode2.IsError()) //如果执行失败只写日志处理
                                                          {
                                                              Log.WriteLog("执行中间表命令撤权DK402失败 原因："
-                                                                  + LanguageManager.GetString(resultCode2), LogLevel.内部错误);
+                                                                  + LanguageManager.GetString(resultCode2), LogLevel.Error);
                                                          }
                                                          nextAction();
                                                      });
@@ -243,22 +235,22 @@ namespace Selnetix.YKT.Handler
                         }
                     }
                     else
-                    { resultAction(YKTResultCode.SpecialError_UnAuthDoorNotFound); }
+                    { resultAction(YKTResultCode.ObjectNotFound); }
                 }
                 else
                 {
                     // The parameter object is missing, so Analyze either was not called or failed
                     // to parse the value.
-                    Selnetix.Comm.Log.WriteLog(string.Format("执行命令失败 类型：{0}， 原因：参数对象为空", this.Key), Selnetix.Comm.LogLevel.内部错误);
-                    resultAction(YKTResultCode.SpecialError_UnAuthDoorNotFound);
+                    Selnetix.Comm.Log.WriteLog(string.Format("执行命令失败 类型：{0}， 原因：参数对象为空", this.Key), Selnetix.Comm.LogLevel.Error);
+                    resultAction(YKTResultCode.ObjectNotFound);
                 }
             }
             catch (Exception exc)
             {
                 // Any exception thrown while the command is being dispatched is logged and
-                // reported as FunctionInnerError.
-                Selnetix.Comm.Log.WriteLog(string.Format("执行命令 类型：{0} 异常，原因：{1}", this.Key, exc.Message), Selnetix.Comm.LogLevel.内部错误);
-                resultAction(YKTResultCode.FunctionInnerError);
+                // reported as Exception.
+                Selnetix.Comm.Log.WriteLog(string.Format("执行命令 类型：{0} 异常，原因：{1}", this.Key, exc.Message), Selnetix.Comm.LogLevel.Error);
+                resultAction(YKTResultCode.Exception);
             }
         }
         /// <summary>

@@ -179,7 +179,7 @@ namespace Selnetix.YKT.Handler
             // number and a name.
             if (item != null && !string.IsNullOrWhiteSpace(item.idCard) && !string.IsNullOrWhiteSpace(item.name))
             {
-                result = BaseObject.Create(ObjectType.Personal) as Personnel;
+                result = BaseObject.Create(ObjectType.Personnel) as Personnel;
                 result.CredentialsNum = item.idCard.Trim();
                 // Downloads the face photo from the platform's photo URL while the person is being
                 // converted, so each person costs one image fetch.
@@ -435,13 +435,13 @@ namespace Selnetix.YKT.Handler
                 // Stores the token as JSON under the key "Token", overwriting any earlier value.
                 SystemTable.InsertOrUpdate(KEY, json, delegate (bool isOK)
                 {
-                     resultAction(isOK ? YKTResultCode.OK : YKTResultCode.DataBaseInsertFail);
+                     resultAction(isOK ? YKTResultCode.OK : YKTResultCode.DBError);
                 });
 
             }
             else
             {
-                resultAction(YKTResultCode.AllocationFail);
+                resultAction(YKTResultCode.TokenError);
             }
         }
         private const string KEY = "Token";
@@ -613,7 +613,7 @@ namespace Selnetix.YKT.Handler
                                             // has been created, because it needs the new ID. A
                                             // failure to set it is only logged and does not stop
                                             // the loop.
-                                            ObjectHandler.CreateObject(new IdentityGUID(ObjectType.Personal), personnelItem, delegate (YKTResultCode resultCode2, BaseObject newObject)
+                                            ObjectHandler.CreateObject(new IdentityGUID(ObjectType.Personnel), personnelItem, delegate (YKTResultCode resultCode2, BaseObject newObject)
                                             {
                                                 if (YKTResultCodeHelper.IsOK(resultCode2))
                                                 {

@@ -165,7 +165,7 @@ namespace Selnetix.YKT.Handler
                 {
                     switch (item.Value.DeviceType)
                     {
-                        case ObjectType.Dev_BH804:
+                        case ObjectType.BH804:
                             {
                                 BH804ServerHandler serverHandler = item.Value as BH804ServerHandler;
                                 serverHandler.Msg0xBL804064Handler((resultCode) =>
@@ -175,7 +175,7 @@ namespace Selnetix.YKT.Handler
 
                                 break;
                             }
-                        case ObjectType.Dev_DK402:
+                        case ObjectType.DK402:
                             {
                                 DK402ServerHandler serverHandler = item.Value as DK402ServerHandler;
                                 DK402CommInfo commObj = new DK402CommInfo();
@@ -188,7 +188,7 @@ namespace Selnetix.YKT.Handler
                                 });
                                 break;
                             }
-                        case ObjectType.Dev_F390:
+                        case ObjectType.F390:
                             {
                                 F390ServerHandler serverHandler = item.Value as F390ServerHandler;
 
@@ -199,7 +199,7 @@ namespace Selnetix.YKT.Handler
                                 });
                                 break;
                             }
-                        case ObjectType.Dev_OS_S7:
+                        case ObjectType.S7:
                             {
                                 OS_S7ServerHandler serverHandler = item.Value as OS_S7ServerHandler;
                                 S7CommInfo commObj = new S7CommInfo();
@@ -212,7 +212,7 @@ namespace Selnetix.YKT.Handler
                                 });
                                 break;
                             }
-                        case ObjectType.Dev_F398:
+                        case ObjectType.F398:
                             {
                                 F398ServerHandler serverHandler = item.Value as F398ServerHandler;
 
@@ -499,7 +499,7 @@ namespace Selnetix.YKT.Handler
                                     }
 
                                     break;
-                                case Selnetix.DataBase.DataBaseType.SqlServer2008:
+                                case Selnetix.DataBase.DataBaseType.SqlServer:
                                     fileName = string.Format("SQLDB{0}.bak", DateTime.Now.ToString("yyyy-MM-dd HHmmss"));
                                     // SQL Server writes the .bak file on the database server's own
                                     // file system, so DBSavePath must exist on that machine.
@@ -588,7 +588,7 @@ namespace Selnetix.YKT.Handler
                 {
                     switch (item.Value.DeviceType)
                     {
-                        case ObjectType.Dev_BH804:
+                        case ObjectType.BH804:
                             {
                                 BH804ServerHandler serverHandler = item.Value as BH804ServerHandler;
                                 serverHandler.Msg0xBL804064Handler((resultCode) =>
@@ -597,7 +597,7 @@ namespace Selnetix.YKT.Handler
                                 });
                                 break;
                             }
-                        case ObjectType.Dev_DK402:
+                        case ObjectType.DK402:
                             {
                                 DK402ServerHandler serverHandler = item.Value as DK402ServerHandler;
                                 DK402CommInfo commObj = new DK402CommInfo();
@@ -610,7 +610,7 @@ namespace Selnetix.YKT.Handler
                                 });
                                 break;
                             }
-                        case ObjectType.Dev_F390:
+                        case ObjectType.F390:
                             {
                                 F390ServerHandler serverHandler = item.Value as F390ServerHandler;
 
@@ -621,7 +621,7 @@ namespace Selnetix.YKT.Handler
                                 });
                                 break;
                             }
-                        case ObjectType.Dev_OS_S7:
+                        case ObjectType.S7:
                             {
                                 OS_S7ServerHandler serverHandler = item.Value as OS_S7ServerHandler;
                                 S7CommInfo commObj = new S7CommInfo();
@@ -634,7 +634,7 @@ namespace Selnetix.YKT.Handler
                                 });
                                 break;
                             }
-                        case ObjectType.Dev_F398:
+                        case ObjectType.F398:
                             {
                                 F398ServerHandler serverHandler = item.Value as F398ServerHandler;
 
@@ -707,7 +707,7 @@ namespace Selnetix.YKT.Handler
                 {
                     switch (item.DeviceType)
                     {
-                        case ObjectType.Dev_BH804:
+                        case ObjectType.BH804:
                             {
                                 BH804ServerHandler serverHandler = item as BH804ServerHandler;                                
                                 GatherBHRecord(serverHandler, () =>
@@ -717,7 +717,7 @@ namespace Selnetix.YKT.Handler
 
                                 break;
                             }
-                        case ObjectType.Dev_F390:
+                        case ObjectType.F390:
                             {
                                 F390ServerHandler serverHandler = item as F390ServerHandler;
                                 GatherF390Record(serverHandler, () =>
@@ -726,7 +726,7 @@ namespace Selnetix.YKT.Handler
                                 });
                                 break;
                             }
-                        case ObjectType.Dev_OS_S7:
+                        case ObjectType.S7:
                             {
                                 OS_S7ServerHandler serverHandler = item as OS_S7ServerHandler;
                                 GatherS7Record(serverHandler, () =>
@@ -735,7 +735,7 @@ namespace Selnetix.YKT.Handler
                                 });
                                 break;
                             }
-                        case ObjectType.Dev_F398:
+                        case ObjectType.F398:
                             {
                                 F398ServerHandler serverHandler = item as F398ServerHandler;
                                 GatherF398Record(serverHandler, () =>
@@ -1450,8 +1450,7 @@ namespace Selnetix.YKT.Handler
                                 }
                             }
                             break;
-                        case Selnetix.DataBase.DataBaseType.SqlServer2000:
-                        case Selnetix.DataBase.DataBaseType.SqlServer2008:
+                        case Selnetix.DataBase.DataBaseType.SqlServer:
                         default:
                             // For SQL Server and any other type, each record gets its own complete
                             // INSERT line, and all the lines in a batch are sent together as one

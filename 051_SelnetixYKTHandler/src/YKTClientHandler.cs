@@ -212,31 +212,31 @@ namespace Selnetix.YKT.Handler
                     // 返回类型
                     if (log.CMD > 0 && log.CMD < 65536)
                     {
-                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.YKT);
+                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.Comm);
                     }
                     else if (log.CMD > 4096 && log.CMD < 8192)
                     {
-                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.Cloud);
+                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.SDK);
                     }
                     else if (log.CMD > 262656 && log.CMD < 328192)
                     {
-                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.SmartSite);
+                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.DK402);
                     }
                     else if (log.CMD > 393728 && log.CMD < 459264)
                     {
-                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.SDK);
+                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.S7);
                     }
                     else if (log.CMD > 8404992 && log.CMD < 9453568)
                     {
-                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.MJNetDevice);
+                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.BL_BH);
                     }
                     else if (log.CMD > 3735552 && log.CMD < 4784128)
                     {
-                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.W868);
+                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.Finger);
                     }
                     else if (log.CMD > 12288 && log.CMD < 16384)
                     {
-                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.DoorControl);
+                        log.CMDType = Language.LanguageManager.GetString(OperatorLogType.LED);
                     }
                     else if (log.CMD > 92364800 && log.CMD < 109142016)
                     {
@@ -374,7 +374,7 @@ namespace Selnetix.YKT.Handler
 
                 // This is the fixed message ID for a SQL query result reply.
                 int rndMsgID = 65544;
-                YKTResultCode resultCode = YKTResultCode.Succeed;
+                YKTResultCode resultCode = YKTResultCode.OK;
 
                 List<object> dtList;
 
@@ -486,7 +486,7 @@ namespace Selnetix.YKT.Handler
             // Only the MsSql statement checks for an existing row. On MySql and Sqlite a duplicate
             // is inserted unless a database constraint rejects it, in which case the callback
             // receives false.
-            if (dataBaseType == DataBaseType.MsSql)
+            if (dataBaseType == DataBaseType.SqlServer)
             {
                 sql = string.Format(
 @"
@@ -539,7 +539,7 @@ namespace Selnetix.YKT.Handler
                     , childGuid.ID
                     , childGuid.ServiceID);
             }
-            else if (dataBaseType == DataBaseType.Sqlite)
+            else if (dataBaseType == DataBaseType.Access)
             {
                 sql = string.Format(
 @"
@@ -871,13 +871,13 @@ namespace Selnetix.YKT.Handler
 
             // Only business-unit types are checked. Every other type is allowed to be created
             // without a query.
-            if (BaseObject.IsSubclassOf(baseObj.ObjectType, ObjectType.BusinessUnit))
+            if (BaseObject.IsSubclassOf(baseObj.ObjectType, ObjectType.Organize))
             {
                 string strTotalUnitTypeIds = string.Empty;
                 HashSet<ObjectType> childEntityIdHashSet = null;
                 // The name must be unique across all child types of business unit. If that type
                 // list cannot be found, the check falls back to the business unit type alone.
-                if (BaseObject.TryGetChildEntityID(ObjectType.BusinessUnit, ref childEntityIdHashSet))
+                if (BaseObject.TryGetChildEntityID(ObjectType.Organize, ref childEntityIdHashSet))
                 {
                     //分公司对象的名称不能与分公司以及其子公司的名称相同
                     foreach (ObjectType chileTypeId in childEntityIdHashSet)
@@ -891,7 +891,7 @@ namespace Selnetix.YKT.Handler
                 }
                 else
                 {
-                    strTotalUnitTypeIds = ((int)ObjectType.BusinessUnit).ToString();
+                    strTotalUnitTypeIds = ((int)ObjectType.Organize).ToString();
                 }
 
                 // Single quotes are doubled for every database. On MySql, backslashes are doubled
@@ -917,22 +917,22 @@ namespace Selnetix.YKT.Handler
 
                         if (count > 0)
                         {
-                            resultAction(YKTResultCode.SQLVerifySameBusinessFailed);
+                            resultAction(YKTResultCode.DATADOUBLE);
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Succeed);
+                            resultAction(YKTResultCode.OK);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.SQLOperationFailed);
+                        resultAction(YKTResultCode.DBError);
                     }
                 }, false);
             }
             else
             {
-                resultAction(YKTResultCode.Succeed);
+                resultAction(YKTResultCode.OK);
             }
 
         }
@@ -968,7 +968,7 @@ namespace Selnetix.YKT.Handler
                     {
                         IPCameraManager.Single.DeleteDevice(baseObj as Video);
                     }
-                    else if (BaseObject.IsSubclassOf(baseObj.ObjectType, ObjectType.LEDDevice))
+                    else if (BaseObject.IsSubclassOf(baseObj.ObjectType, ObjectType.LED))
                     {
                         LEDManager.Single.DeleteDevice(baseObj as LED);
                     }
@@ -979,7 +979,7 @@ namespace Selnetix.YKT.Handler
                             Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})数据库中的容器关系失败", identityGuid.TypeID, identityGuid.ID), LogLevel.Error);
                             // The object's row is already deleted at this point, yet the caller
                             // receives a failure code and a null object.
-                            resultAction(YKTResultCode.SQLOperationFailed, null);
+                            resultAction(YKTResultCode.DBError, null);
                         }
                         else
                         {
@@ -992,7 +992,7 @@ namespace Selnetix.YKT.Handler
                                 instanceManager.DeleteCacheItem(baseObj.ObjectType, baseObj.ID, baseObj);
                             }
 
-                            resultAction(YKTResultCode.Succeed, baseObj);
+                            resultAction(YKTResultCode.OK, baseObj);
 
                         }
                     });
@@ -1000,7 +1000,7 @@ namespace Selnetix.YKT.Handler
                 }
                 else
                 {
-                    resultAction(YKTResultCode.SQLOperationFailed, null);
+                    resultAction(YKTResultCode.DBError, null);
                 }
             });
         }
@@ -1035,7 +1035,7 @@ namespace Selnetix.YKT.Handler
                             }
                             else
                             {
-                                resultAction(YKTResultCode.SQLDeleteContainerRelationError, null);
+                                resultAction(YKTResultCode.RemoveRelationError, null);
                             }
                         });
                     }
@@ -1043,14 +1043,14 @@ namespace Selnetix.YKT.Handler
                     {
                         // An object that is not found in the cache is reported as deleted
                         // successfully.
-                        resultAction(YKTResultCode.Succeed, deleteObj);
+                        resultAction(YKTResultCode.OK, deleteObj);
                     }
                 });
             }
             else
             {
                 //找不到操作对象
-                resultAction(YKTResultCode.YKTServerProgramError, null);
+                resultAction(YKTResultCode.ServiceError, null);
 
                 Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})失败, 原因: 没找到对象实例管理器", identityGuid.TypeID, identityGuid.ID), LogLevel.Error);
             }
@@ -1070,7 +1070,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("设置对象失败, 原因: 操作员为空({0}); 对象为空({1})", opt == null, obj == null), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.YKTServerProgramError, null, null);
+                    resultAction(YKTResultCode.ServiceError, null, null);
                 }
                 return;
             }
@@ -1082,7 +1082,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", obj.TypeID, obj.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.YKT_OBJ_MODIFY_NAME_EMPTY, null, null);
+                    resultAction(YKTResultCode.NameIsNull, null, null);
                 }
                 return;
             }
@@ -1111,11 +1111,11 @@ namespace Selnetix.YKT.Handler
 
                                 if (resultAction != null)
                                 {
-                                    BaseObject newObj = SaveDataAsObject<BaseObject>(objCopy);
+                                    BaseObject newObj = objCopy.SaveDataAsEntity();
                                     // The caller gets its result before subscribers and device
                                     // managers hear of the change. Notifications and device
                                     // refreshes happen only when a resultAction is supplied.
-                                    resultAction(YKTResultCode.Succeed, newObj, oldObject);
+                                    resultAction(YKTResultCode.OK, newObj, oldObject);
                                     YKTNotificationManager.SingleInstance.NotifyModified(oldObject, newObj);
 
                                     //如果是门禁控制器设备，需要刷新设置备信息
@@ -1127,7 +1127,7 @@ namespace Selnetix.YKT.Handler
                                     {
                                         IPCameraManager.Single.ModifyDevice(oldObject as Video, newObj as Video);
                                     }
-                                    else if (BaseObject.IsSubclassOf(oldObject.ObjectType, ObjectType.LEDDevice))
+                                    else if (BaseObject.IsSubclassOf(oldObject.ObjectType, ObjectType.LED))
                                     {
                                         LEDManager.Single.ModifyDevice(oldObject as LED, newObj as LED);
 
@@ -1139,7 +1139,7 @@ namespace Selnetix.YKT.Handler
                                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", obj.TypeID, objCopy.ID, objCopy.Name, errMsg2), LogLevel.Error);
                                 if (resultAction != null)
                                 {
-                                    resultAction(YKTResultCode.SQLOperationFailed, null, null);
+                                    resultAction(YKTResultCode.DBError, null, null);
                                 }
                             }
                         });
@@ -1149,7 +1149,7 @@ namespace Selnetix.YKT.Handler
                         Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 对象不存在", obj.TypeID, obj.ID, obj.Name), LogLevel.Error);
                         if (resultAction != null)
                         {
-                            resultAction(YKTResultCode.YKT_OBJ_MODIFY_OBJECT_NOT_EXIST, null, null);
+                            resultAction(YKTResultCode.ObjectNotFound, null, null);
                         }
                     }
                 });
@@ -1160,7 +1160,7 @@ namespace Selnetix.YKT.Handler
 
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.YKTServerProgramError, null, null);
+                    resultAction(YKTResultCode.ServiceError, null, null);
                 }
             }
 
@@ -1178,7 +1178,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", obj.TypeID, obj.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.YKT_OBJ_MODIFY_NAME_EMPTY, null, null);
+                    resultAction(YKTResultCode.NameIsNull, null, null);
                 }
                 return;
             }
@@ -1203,8 +1203,8 @@ namespace Selnetix.YKT.Handler
 
                                 if (resultAction != null)
                                 {
-                                    BaseObject newObj = SaveDataAsObject<BaseObject>(objCopy);
-                                    resultAction(YKTResultCode.Succeed, newObj, oldObject);
+                                    BaseObject newObj = objCopy.SaveDataAsEntity();
+                                    resultAction(YKTResultCode.OK, newObj, oldObject);
                                     YKTNotificationManager.SingleInstance.NotifyModified(oldObject, newObj);
 
                                     //如果是门禁控制器设备，需要刷新设置备信息
@@ -1216,7 +1216,7 @@ namespace Selnetix.YKT.Handler
                                     {
                                         IPCameraManager.Single.ModifyDevice(oldObject as Video, newObj as Video);
                                     }
-                                    else if (BaseObject.IsSubclassOf(oldObject.ObjectType, ObjectType.LEDDevice))
+                                    else if (BaseObject.IsSubclassOf(oldObject.ObjectType, ObjectType.LED))
                                     {
                                         LEDManager.Single.ModifyDevice(oldObject as LED, newObj as LED);
 
@@ -1228,7 +1228,7 @@ namespace Selnetix.YKT.Handler
                                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", obj.TypeID, objCopy.ID, objCopy.Name, errMsg2), LogLevel.Error);
                                 if (resultAction != null)
                                 {
-                                    resultAction(YKTResultCode.SQLOperationFailed, null, null);
+                                    resultAction(YKTResultCode.DBError, null, null);
                                 }
                             }
                         });
@@ -1238,7 +1238,7 @@ namespace Selnetix.YKT.Handler
                         Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 对象不存在", obj.TypeID, obj.ID, obj.Name), LogLevel.Error);
                         if (resultAction != null)
                         {
-                            resultAction(YKTResultCode.YKT_OBJ_MODIFY_OBJECT_NOT_EXIST, null, null);
+                            resultAction(YKTResultCode.ObjectNotFound, null, null);
                         }
                     }
                 });
@@ -1249,7 +1249,7 @@ namespace Selnetix.YKT.Handler
 
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.YKTServerProgramError, null, null);
+                    resultAction(YKTResultCode.ServiceError, null, null);
                 }
             }
 
@@ -1268,7 +1268,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.YKT_OBJ_MODIFY_NAME_EMPTY, null);
+                    resultAction(YKTResultCode.NameIsNull, null);
                 }
                 return;
             }
@@ -1308,7 +1308,7 @@ namespace Selnetix.YKT.Handler
                                             {
                                                 if (addResult)
                                                 {
-                                                    BaseObject obj = SaveDataAsObject<BaseObject>(baseObject);
+                                                    BaseObject obj = baseObject.SaveDataAsEntity();
 
                                                     if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.MJNetDevice))
                                                     {
@@ -1357,7 +1357,7 @@ namespace Selnetix.YKT.Handler
                                                                     {
                                                                         // The caller is answered before the device is
                                                                         // registered with the device server.
-                                                                        resultAction(YKTResultCode.Succeed, tmpMj);
+                                                                        resultAction(YKTResultCode.OK, tmpMj);
                                                                     }
 
                                                                     DeviceServerManager.Single.AddDevice(tmpMj);
@@ -1372,7 +1372,7 @@ namespace Selnetix.YKT.Handler
 
                                                             if (resultAction != null)
                                                             {
-                                                                resultAction(YKTResultCode.Succeed, tmpMj);
+                                                                resultAction(YKTResultCode.OK, tmpMj);
                                                             }
 
                                                             DeviceServerManager.Single.AddDevice(tmpMj);
@@ -1417,7 +1417,7 @@ namespace Selnetix.YKT.Handler
 
                                                                     if (resultAction != null)
                                                                     {
-                                                                        resultAction(YKTResultCode.Succeed, tmpMj);
+                                                                        resultAction(YKTResultCode.OK, tmpMj);
                                                                     }
                                                                     DeviceServerManager.Single.AddDevice(tmpMj);
                                                                 });
@@ -1430,7 +1430,7 @@ namespace Selnetix.YKT.Handler
                                                             YKTNotificationManager.SingleInstance.NotifyAdded(parentObj, tmpMj);
                                                             if (resultAction != null)
                                                             {
-                                                                resultAction(YKTResultCode.Succeed, tmpMj);
+                                                                resultAction(YKTResultCode.OK, tmpMj);
                                                             }
                                                             DeviceServerManager.Single.AddDevice(tmpMj);
                                                         }
@@ -1445,10 +1445,10 @@ namespace Selnetix.YKT.Handler
                                                         YKTNotificationManager.SingleInstance.NotifyAdded(parentObj, tmpMj);
                                                         if (resultAction != null)
                                                         {
-                                                            resultAction(YKTResultCode.Succeed, tmpMj);
+                                                            resultAction(YKTResultCode.OK, tmpMj);
                                                         }
                                                     }
-                                                    else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.LEDDevice))
+                                                    else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.LED))
                                                     {
                                                         LED tmpMj = baseObject as LED;
                                                         LEDManager.Single.AddDevice(tmpMj);
@@ -1456,7 +1456,7 @@ namespace Selnetix.YKT.Handler
                                                         YKTNotificationManager.SingleInstance.NotifyAdded(parentObj, tmpMj);
                                                         if (resultAction != null)
                                                         {
-                                                            resultAction(YKTResultCode.Succeed, tmpMj);
+                                                            resultAction(YKTResultCode.OK, tmpMj);
                                                         }
                                                     }
                                                     else
@@ -1465,7 +1465,7 @@ namespace Selnetix.YKT.Handler
                                                         YKTNotificationManager.SingleInstance.NotifyAdded(parentObj, obj);
                                                         if (resultAction != null)
                                                         {
-                                                            resultAction(YKTResultCode.Succeed, obj);
+                                                            resultAction(YKTResultCode.OK, obj);
                                                         }
                                                     }
                                                 }
@@ -1477,7 +1477,7 @@ namespace Selnetix.YKT.Handler
                                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加容器关系数据库失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                                     if (resultAction != null)
                                                     {
-                                                        resultAction(YKTResultCode.SQLOperationFailed, null);
+                                                        resultAction(YKTResultCode.DBError, null);
                                                     }
                                                 }
                                             });
@@ -1488,7 +1488,7 @@ namespace Selnetix.YKT.Handler
                                             Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加子对象失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                             if (resultAction != null)
                                             {
-                                                resultAction(YKTResultCode.SQLOperationFailed, null);
+                                                resultAction(YKTResultCode.DBError, null);
                                             }
                                         }
                                     });
@@ -1498,7 +1498,7 @@ namespace Selnetix.YKT.Handler
                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Error);
                                     if (resultAction != null)
                                     {
-                                        resultAction(YKTResultCode.SQLOperationFailed, null);
+                                        resultAction(YKTResultCode.DBError, null);
                                     }
                                 }
                             });
@@ -1510,7 +1510,7 @@ namespace Selnetix.YKT.Handler
 
                             if (resultAction != null)
                             {
-                                resultAction(YKTResultCode.YKTServerProgramError, null);
+                                resultAction(YKTResultCode.ServiceError, null);
                             }
                         }
                     }
@@ -1520,7 +1520,7 @@ namespace Selnetix.YKT.Handler
 
                         if (resultAction != null)
                         {
-                            resultAction(YKTResultCode.YKTServerProgramError, null);
+                            resultAction(YKTResultCode.ServiceError, null);
                         }
                     }
 
@@ -1551,7 +1551,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.YKT_OBJ_MODIFY_NAME_EMPTY, null);
+                    resultAction(YKTResultCode.NameIsNull, null);
                 }
                 return;
             }
@@ -1582,7 +1582,7 @@ namespace Selnetix.YKT.Handler
                                                 {
                                                     // The saved copy is thrown away here. The live
                                                     // instance is what gets cached and returned.
-                                                    SaveDataAsObject<BHCommDevice>(baseObject);
+                                                    baseObject.SaveDataAsEntity();
 
                                                     //新建用来显示到列表上，新建完成后还要把具体信息添加到设备信息中
                                                     HashSet<IdentityGUID> identityList = new HashSet<IdentityGUID>();
@@ -1618,7 +1618,7 @@ namespace Selnetix.YKT.Handler
                                                             {
                                                                 if (resultAction != null)
                                                                 {
-                                                                    resultAction(YKTResultCode.Succeed, tmpMj);
+                                                                    resultAction(YKTResultCode.OK, tmpMj);
                                                                 }
                                                             });
 
@@ -1630,7 +1630,7 @@ namespace Selnetix.YKT.Handler
                                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加容器关系数据库失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                                     if (resultAction != null)
                                                     {
-                                                        resultAction(YKTResultCode.SQLOperationFailed, null);
+                                                        resultAction(YKTResultCode.DBError, null);
                                                     }
                                                 }
                                             });
@@ -1641,7 +1641,7 @@ namespace Selnetix.YKT.Handler
                                             Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加子对象失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                             if (resultAction != null)
                                             {
-                                                resultAction(YKTResultCode.SQLOperationFailed, null);
+                                                resultAction(YKTResultCode.DBError, null);
                                             }
                                         }
                                     });
@@ -1651,7 +1651,7 @@ namespace Selnetix.YKT.Handler
                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Error);
                                     if (resultAction != null)
                                     {
-                                        resultAction(YKTResultCode.SQLOperationFailed, null);
+                                        resultAction(YKTResultCode.DBError, null);
                                     }
                                 }
                             });
@@ -1663,7 +1663,7 @@ namespace Selnetix.YKT.Handler
 
                             if (resultAction != null)
                             {
-                                resultAction(YKTResultCode.YKTServerProgramError, null);
+                                resultAction(YKTResultCode.ServiceError, null);
                             }
                         }
                     }
@@ -1673,7 +1673,7 @@ namespace Selnetix.YKT.Handler
 
                         if (resultAction != null)
                         {
-                            resultAction(YKTResultCode.YKTServerProgramError, null);
+                            resultAction(YKTResultCode.ServiceError, null);
                         }
                     }
 
@@ -1705,7 +1705,7 @@ namespace Selnetix.YKT.Handler
                 Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.YKT_OBJ_MODIFY_NAME_EMPTY, null);
+                    resultAction(YKTResultCode.NameIsNull, null);
                 }
                 return;
             }
@@ -1732,7 +1732,7 @@ namespace Selnetix.YKT.Handler
                                             {
                                                 if (addResult)
                                                 {
-                                                    SaveDataAsObject<CU5816A>(baseObject);
+                                                    baseObject.SaveDataAsEntity();
 
                                                     //新建用来显示到列表上，新建完成后还要把具体信息添加到设备信息中
                                                     HashSet<IdentityGUID> identityList = new HashSet<IdentityGUID>();
@@ -1746,7 +1746,7 @@ namespace Selnetix.YKT.Handler
 
                                                     if (resultAction != null)
                                                     {
-                                                        resultAction(YKTResultCode.Succeed, tmpMj);
+                                                        resultAction(YKTResultCode.OK, tmpMj);
                                                     }
 
                                                     DeviceServerManager.Single.AddDevice(tmpMj);
@@ -1757,7 +1757,7 @@ namespace Selnetix.YKT.Handler
                                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加容器关系数据库失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                                     if (resultAction != null)
                                                     {
-                                                        resultAction(YKTResultCode.SQLOperationFailed, null);
+                                                        resultAction(YKTResultCode.DBError, null);
                                                     }
                                                 }
                                             });
@@ -1768,7 +1768,7 @@ namespace Selnetix.YKT.Handler
                                             Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加子对象失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                             if (resultAction != null)
                                             {
-                                                resultAction(YKTResultCode.SQLOperationFailed, null);
+                                                resultAction(YKTResultCode.DBError, null);
                                             }
                                         }
                                     });
@@ -1778,7 +1778,7 @@ namespace Selnetix.YKT.Handler
                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Error);
                                     if (resultAction != null)
                                     {
-                                        resultAction(YKTResultCode.SQLOperationFailed, null);
+                                        resultAction(YKTResultCode.DBError, null);
                                     }
                                 }
                             });
@@ -1790,7 +1790,7 @@ namespace Selnetix.YKT.Handler
 
                             if (resultAction != null)
                             {
-                                resultAction(YKTResultCode.YKTServerProgramError, null);
+                                resultAction(YKTResultCode.ServiceError, null);
                             }
                         }
                     }
@@ -1800,7 +1800,7 @@ namespace Selnetix.YKT.Handler
 
                         if (resultAction != null)
                         {
-                            resultAction(YKTResultCode.YKTServerProgramError, null);
+                            resultAction(YKTResultCode.ServiceError, null);
                         }
                     }
 
@@ -1833,7 +1833,7 @@ namespace Selnetix.YKT.Handler
             // A request with no operator is refused with the access-rights code before any lookup.
             if (opt == null)
             {
-                resultAction(YKTResultCode.YKT_ACCESS_OPERATOR_RIGHT_INVALIDATE, null);
+                resultAction(YKTResultCode.NOPrivilege, null);
                 return;
             }
 
@@ -1854,18 +1854,18 @@ namespace Selnetix.YKT.Handler
                     if (result)
                     {
                         // The caller receives a saved copy, not the cached instance.
-                        resultAction(YKTResultCode.Succeed, SaveDataAsObject<BaseObject>(getObject));
+                        resultAction(YKTResultCode.OK, getObject.SaveDataAsEntity());
                     }
                     else
                     {
-                        resultAction(YKTResultCode.YKT_OBJ_MODIFY_OBJECT_NOT_EXIST, null);
+                        resultAction(YKTResultCode.ObjectNotFound, null);
                     }
                 });
             }
             else
             {
                 Log.WriteLog(string.Format("获取对象失败, 原因: 没有找到对象类型为({0})的对象实例管理器", identityGuid.TypeID), LogLevel.Error);
-                resultAction(YKTResultCode.YKTServerProgramError, null);
+                resultAction(YKTResultCode.ServiceError, null);
             }
         }
 
@@ -1951,7 +1951,7 @@ namespace Selnetix.YKT.Handler
 
                             // Each child query uses the service ID of the group's first member, so
                             // children of one type are taken to share one service.
-                            if (BaseObject.IsSubclassOf(item.Key, ObjectType.Person))
+                            if (BaseObject.IsSubclassOf(item.Key, ObjectType.Personnel))
                             {
                                 sqlOther = string.Format(@"SELECT ID,
     ParentType,
@@ -1996,7 +1996,7 @@ namespace Selnetix.YKT.Handler
     ExData
 FROM personnel where ID in ({0}) and serviceID = {1}", ids, item.Value.First().ServiceID);
                             }
-                            else if (BaseObject.IsSubclassOf(item.Key, ObjectType.CardInfo))
+                            else if (BaseObject.IsSubclassOf(item.Key, ObjectType.Card))
                             {
                                 sqlOther = string.Format(@"select * from CardInfo where ID in ({0}) and serviceID = {1}", ids, item.Value.First().ServiceID);
                             }
@@ -2062,18 +2062,18 @@ FROM personnel where ID in ({0}) and serviceID = {1}", ids, item.Value.First().S
                             {
                                 nextAction();
                             }
-                        }, () => { resultAction(YKTResultCode.Succeed, childObjDic); });
+                        }, () => { resultAction(YKTResultCode.OK, childObjDic); });
                     }
                     else
                     {
                         // A container with no children yields Succeed with an empty dictionary.
-                        // Only a failed relation query returns SQLOperationFailed.
-                        resultAction(YKTResultCode.Succeed, childObjDic);
+                        // Only a failed relation query returns DBError.
+                        resultAction(YKTResultCode.OK, childObjDic);
                     }
                 }
                 else
                 {
-                    resultAction(YKTResultCode.SQLOperationFailed, childObjDic);
+                    resultAction(YKTResultCode.DBError, childObjDic);
                 }
             }, false);
         }

@@ -449,7 +449,7 @@ namespace Selnetix.YKT.Handler
                                     {
                                         case ObjectType.MellatroDoorID:
                                             break;
-                                        case ObjectType.S7DoorID:
+                                        case ObjectType.S7Door:
                                             switch ((S7.Struct.StateType)e.ActualTimeState.State)
                                             {
                                                 case S7.Struct.StateType.ID:
@@ -520,16 +520,16 @@ namespace Selnetix.YKT.Handler
                                                     break;
                                             }
                                             break;
-                                        case ObjectType.F398DoorID:
+                                        case ObjectType.F398CommDoor:
                                             m_CreateData = true;
                                             break;
-                                        case ObjectType.Selnetix402DoorID:
+                                        case ObjectType.DK402Door:
                                             break;
                                     }
 
                                     if (m_CreateData)
                                     {
-                                        Log.WriteLog(string.Format("准备上传住建委考勤"), LogLevel.Exception);
+                                        Log.WriteLog(string.Format("准备上传住建委考勤"), LogLevel.Error);
 
 
                                         //设置插入实时数据库s
@@ -651,9 +651,9 @@ namespace Selnetix.YKT.Handler
                             swingCardInfo.DoorGuid = doorNode.Identity;
                             swingCardInfo.SDID = 1;
                             //F390设置进出方向为未设置的话，通知过来的值是0，但是协议里面未设置转成枚举就是R|OUT 也就是出
-                            if (findSetting.AccessSignType == AccessSignType.NotSet)
+                            if (findSetting.AccessSignType == AccessSignType.None)
                             {
-                                swingCardInfo.AccessSign = (int)AccessSignType.OUT;
+                                swingCardInfo.AccessSign = (int)AccessSignType.Out;
                             }
                             else
                             {
@@ -1136,7 +1136,7 @@ namespace Selnetix.YKT.Handler
                                 {
                                     // The organisation shown is the nearest PersonnelOrganize
                                     // ancestor found by FindParent.
-                                    BaseViewNode type3Node = perNode.FindParent(ObjectType.PersonnelOrganize, true);
+                                    BaseViewNode type3Node = perNode.FindParent(ObjectType.Organize, true);
                                     processStr = type3Node != null ? type3Node.NodeName : String.Empty;
                                 }
                                 break;
@@ -1194,7 +1194,7 @@ namespace Selnetix.YKT.Handler
                     case ObjectType.MellatroDoorID:
                         stateStr = LanguageManager.GetString((Selnetix.Mellatro.Struct.StateType)m_SwingCardInfo.State);
                         break;
-                    case ObjectType.S7DoorID:
+                    case ObjectType.S7Door:
                         stateStr = LanguageManager.GetString((S7.Struct.StateType)m_SwingCardInfo.State);
                         break;
                     case ObjectType.DoorID_FC8800Selnetix:
@@ -1246,7 +1246,7 @@ namespace Selnetix.YKT.Handler
                 return;
             }
 
-            if ((int)e.ActualTimeState.DeviceGuid.TypeID != (int)ObjectType.RS485_CU5816_Controller)
+            if ((int)e.ActualTimeState.DeviceGuid.TypeID != (int)ObjectType.CU5816A)
             {
                 return;
             }
@@ -1343,7 +1343,7 @@ namespace Selnetix.YKT.Handler
             catch (Exception ex)
             {
                 //没必要提示
-                Log.WriteLog(string.Format("心跳包失败, 原因: {0}", ex.Message), LogLevel.Exception);
+                Log.WriteLog(string.Format("心跳包失败, 原因: {0}", ex.Message), LogLevel.Error);
             }
             finally
             {
@@ -1440,11 +1440,11 @@ namespace Selnetix.YKT.Handler
                                             // is not logged.
                                             switch (serverHandler.DeviceType)
                                             {
-                                                case ObjectType.MJDoorController:
+                                                case ObjectType.MJNetDevice:
                                                     CreateSwingCardInfo(e.FaceInfo.Video, mJNetDevice, getDoorNode, findPersonnel, 255);
                                                     callback();
                                                     break;
-                                                case ObjectType.Selnetix402Controller:
+                                                case ObjectType.DK402:
                                                     DK402ServerHandler dk402Handler = serverHandler as DK402ServerHandler;
                                                     DevBaseInfo dk402TagInfo = new DevBaseInfo();
                                                     dk402TagInfo.SDID = (getDoorNode.ObjectInfo as Door).Tag;
@@ -1455,7 +1455,7 @@ namespace Selnetix.YKT.Handler
                                                     {
                                                         if (YKTResultCodeHelper.IsError(resultCode))
                                                         {
-                                                            Log.WriteLog("远程开门失败 型号：DK网络系列 原因：" + LanguageManager.GetString(resultCode), LogLevel.Exception);
+                                                            Log.WriteLog("远程开门失败 型号：DK网络系列 原因：" + LanguageManager.GetString(resultCode), LogLevel.Error);
                                                         }
                                                         else
                                                         {
@@ -1465,13 +1465,13 @@ namespace Selnetix.YKT.Handler
 
                                                     });
                                                     break;
-                                                case ObjectType.S7DoorController:
+                                                case ObjectType.S7:
                                                     OS_S7ServerHandler S7Handler = serverHandler as OS_S7ServerHandler;
                                                     S7Handler.Msg0x00000074Handler(null, (resultCode) =>
                                                     {
                                                         if (YKTResultCodeHelper.IsError(resultCode))
                                                         {
-                                                            Log.WriteLog("远程开门失败 型号：S7系列 原因：" + LanguageManager.GetString(resultCode), LogLevel.Exception);
+                                                            Log.WriteLog("远程开门失败 型号：S7系列 原因：" + LanguageManager.GetString(resultCode), LogLevel.Error);
                                                         }
                                                         else
                                                         {
@@ -1498,7 +1498,7 @@ namespace Selnetix.YKT.Handler
                                             BaseDeviceServerHandler serverHandler = DevServerManager.SerialDeviceServerManagerDic[mJSerialPortDevice.COM][mJSerialPortDevice.Address];
                                             switch (serverHandler.DeviceType)
                                             {
-                                                case ObjectType.Selnetix402Controller:
+                                                case ObjectType.DK402:
                                                     SP_DK402ServerHandler dk402Handler = serverHandler as SP_DK402ServerHandler;
                                                     DevBaseInfo dk402TagInfo = new DevBaseInfo();
                                                     dk402TagInfo.SDID = (getDoorNode.ObjectInfo as Door).Tag;
@@ -1506,7 +1506,7 @@ namespace Selnetix.YKT.Handler
                                                     {
                                                         if (YKTResultCodeHelper.IsError(resultCode))
                                                         {
-                                                            Log.WriteLog("远程开门失败 型号：DK串口系列 原因：" + LanguageManager.GetString(resultCode), LogLevel.Exception);
+                                                            Log.WriteLog("远程开门失败 型号：DK串口系列 原因：" + LanguageManager.GetString(resultCode), LogLevel.Error);
                                                         }
                                                         else
                                                         {
@@ -1562,7 +1562,7 @@ namespace Selnetix.YKT.Handler
                         }
                         else
                         {
-                            Log.WriteLog($"开启了防尾随 识别到多个人，不允许开门，摄像头：{e.FaceInfo.Video.Name}", LogLevel.Exception);
+                            Log.WriteLog($"开启了防尾随 识别到多个人，不允许开门，摄像头：{e.FaceInfo.Video.Name}", LogLevel.Error);
                         }
                     }
                 }
@@ -1570,7 +1570,7 @@ namespace Selnetix.YKT.Handler
             }
             catch (Exception ex)
             {
-                Log.WriteLog($"接收人脸识别通知异常 原因：{ex.Message}", LogLevel.Exception);
+                Log.WriteLog($"接收人脸识别通知异常 原因：{ex.Message}", LogLevel.Error);
             }
         }
 

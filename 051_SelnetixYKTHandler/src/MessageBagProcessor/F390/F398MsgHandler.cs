@@ -89,8 +89,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 else
                 {
                     // Both an unknown key and a disconnected device give the same
-                    // LogicDeviceNotExist result.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.LogicDeviceNotExist,
+                    // DevNotExist result.
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist,
                         messageBag.Head.OrderID, operatorLog);
                 }
             }
@@ -200,7 +200,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.LogicDeviceNotExist,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist,
                         messageBag.Head.OrderID, operatorLog);
                 }
             }
@@ -259,7 +259,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.LogicDeviceNotExist,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist,
                         messageBag.Head.OrderID, operatorLog);
                 }
             }
@@ -320,7 +320,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.LogicDeviceNotExist,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist,
                         messageBag.Head.OrderID, operatorLog);
                 }
             }
@@ -452,7 +452,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.LogicDeviceNotExist,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist,
                         messageBag.Head.OrderID, operatorLog);
                 }
             }
@@ -510,7 +510,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.LogicDeviceNotExist,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist,
                         messageBag.Head.OrderID, operatorLog);
                 }
             }

@@ -79,7 +79,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 //回复消息
                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                    YKTResultCode.F390_Connect_Error,
+                    YKTResultCode.DeviceOffline,
                     messageBag.Head.OrderID,
                     operatorLog,
                     new List<object>() { cardNo });

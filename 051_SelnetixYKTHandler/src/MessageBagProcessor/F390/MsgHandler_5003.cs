@@ -73,13 +73,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                                   deviceHandler.Device.ObjectType, deviceHandler.Device.ID);
                 operatorLog.DetailContent += String.Format("，密码：{0}",pwd);
             }
-            // An unknown or disconnected device gets F390_Connect_Error with payload { 0 }, and
+            // An unknown or disconnected device gets DeviceOffline with payload { 0 }, and
             // none of the three steps run.
             if (deviceHandler == null || !deviceHandler.IsConnect)
             {
                 if (deviceHandler != null) deviceHandler.IsBusy = false;
                 //回复消息
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.F390_Connect_Error,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
                                                        messageBag.Head.OrderID, operatorLog, new List<object>() { 0 });
                 return;
             }

@@ -71,7 +71,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                                   deviceHandler.Device.ObjectType, deviceHandler.Device.ID);
                 operatorLog.DetailContent += String.Format("，密码：{0}",pwd);
             }
-            // An unknown or disconnected device gets F390_Connect_Error with a one-element payload
+            // An unknown or disconnected device gets DeviceOffline with a one-element payload
             // of 0, the same shape as a successful reply.
             if (deviceHandler == null || !deviceHandler.IsConnect)
             {
@@ -79,7 +79,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 // offline.
                 if (deviceHandler != null) deviceHandler.IsBusy = false;
                 //回复消息
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.F390_Connect_Error,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
                                                        messageBag.Head.OrderID, operatorLog, new List<object>() { 0 });
                 return;
             }

@@ -72,7 +72,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                                   deviceHandler.Device.ObjectType, deviceHandler.Device.ID);
                 operatorLog.DetailContent += String.Format("，密码：{0}",pwd);
             }
-            // An unknown or disconnected device gets F390_Connect_Error with a single 0 as
+            // An unknown or disconnected device gets DeviceOffline with a single 0 as
             // payload, which keeps the reply list at one element like the success path.
             if (deviceHandler == null || !deviceHandler.IsConnect)
             {
@@ -80,7 +80,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 // busy.
                 if (deviceHandler != null) deviceHandler.IsBusy = false;
                 //回复消息
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.F390_Connect_Error,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
                                                        messageBag.Head.OrderID, operatorLog, new List<object>() { 0 });
                 return;
             }

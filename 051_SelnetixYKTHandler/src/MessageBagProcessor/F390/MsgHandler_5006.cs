@@ -73,14 +73,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                                   deviceHandler.Device.ObjectType, deviceHandler.Device.ID);
                 operatorLog.DetailContent += String.Format("，密码：{0}",pwd);
             }
-            // An unknown or disconnected device is answered right away with F390_Connect_Error and
+            // An unknown or disconnected device is answered right away with DeviceOffline and
             // an empty payload, and the device is never contacted.
             if (deviceHandler == null || !deviceHandler.IsConnect)
             {
                 // Clears IsBusy in case an earlier request left it set while the link was down.
                 if (deviceHandler != null) deviceHandler.IsBusy = false;
                 //回复消息
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.F390_Connect_Error,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
                                                        messageBag.Head.OrderID, operatorLog, new List<object>());
                 return;
             }

@@ -52,7 +52,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     {
                         tmpDev.IsBusy = false;
                     }
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.U20C_Is_Not_Connect, messageBag.Head.OrderID, operatorLog, new List<object>());
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object>());
                 }
             }
         }

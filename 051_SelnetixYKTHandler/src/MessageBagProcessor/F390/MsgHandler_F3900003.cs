@@ -46,7 +46,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             }
 
             // Returns null when no server handler is registered for this device ID, which is
-            // reported below as NotConnect.
+            // reported below as DeviceOffline.
             F390ServerHandler getHandler = DeviceServerManager.Single.GetServerHander<F390ServerHandler>(devID);       
 
             if (getHandler != null && getHandler.Device != null)
@@ -55,7 +55,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             }
             if (getHandler == null || !getHandler.IsConnect)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NotConnect, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
             else
             {

@@ -61,7 +61,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     {
                         // An offline or unknown device is answered with a null payload, not an
                         // empty list.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_E_DevNotConnect, messageBag.Head.OrderID, operatorLog, null, 0);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                     }
 
 

@@ -58,9 +58,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     }
                     else
                     {
-                        // An unknown or disconnected device gets YKT_E_DevNotConnect and a null
+                        // An unknown or disconnected device gets DeviceOffline and a null
                         // payload.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_E_DevNotConnect, messageBag.Head.OrderID, operatorLog, null, 0);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                     }
 
 

@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_E_DevNotConnect, messageBag.Head.OrderID, operatorLog, null, 0);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                     }
 
 

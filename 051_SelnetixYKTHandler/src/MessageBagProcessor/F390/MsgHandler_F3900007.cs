@@ -49,9 +49,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                         // The callback receives only the result dictionary and no result code.
                         devHander.Msg0x00000007Handler(getAmountType, (resultDic) =>
                         {
-                            // The reply always reports YKT_S_OK here, so a failure can only show
+                            // The reply always reports OK here, so a failure can only show
                             // up in the contents of resultDic.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_S_OK, messageBag.Head.OrderID, operatorLog, new List<object>() { resultDic}, 0);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { resultDic}, 0);
 
 
                         });
@@ -59,9 +59,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     }
                     else
                     {
-                        // An unknown or disconnected device gets YKT_E_DevNotConnect and a null
+                        // An unknown or disconnected device gets DeviceOffline and a null
                         // payload.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_E_DevNotConnect, messageBag.Head.OrderID, operatorLog, null, 0);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                     }
 
 

@@ -71,9 +71,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     }
                     else
                     {
-                        // An unknown or disconnected device gets a single YKT_E_DevNotConnect
+                        // An unknown or disconnected device gets a single DeviceOffline
                         // reply with a null payload and sequence 0.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_E_DevNotConnect, messageBag.Head.OrderID, operatorLog, null, 0);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                     }
 
 

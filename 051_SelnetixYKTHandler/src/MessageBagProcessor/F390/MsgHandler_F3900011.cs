@@ -71,7 +71,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 
             // Sent when there is no handler for devId or it is not connected. The data list is
             // null.
-            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ResultCode_EquipControllerIsOffLine, messageBag.Head.OrderID, operatorLog, null);
+            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
         }
     }
 }

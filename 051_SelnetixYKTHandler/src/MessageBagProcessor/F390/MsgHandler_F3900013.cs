@@ -71,7 +71,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 return ;
             }
 
-            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ResultCode_EquipControllerIsOffLine, messageBag.Head.OrderID, operatorLog, null);
+            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
         }
     }
 }

@@ -72,7 +72,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             }
 
             // Sent when no handler is registered for devId or the controller is disconnected.
-            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ResultCode_EquipControllerIsOffLine, messageBag.Head.OrderID, operatorLog, null);
+            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTMsgTypeEnum.EbusOrganizationPersonnelDeleteRequest;
+                return YKTMessageID.YKT_0x03900018;
             }
         }
 
@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             if (null != communicator && null != messageBag)
             {
-                int rndMsgID = (int)YKTMsgTypeEnum.EbusOrganizationPersonnelDeleteRespond;
+                int rndMsgID = YKTMessageID.YKT_0x04900018;
                 string id = (string)messageBag.MessageData[0];
                 // Slot 1 is the record and slot 2 the feature type. Both are direct casts, so a
                 // wrong payload type throws before the login check.
@@ -75,7 +75,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     else
                     {
                         // 设备未连接
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Ebus_Call_HCC_DeviceDisconnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

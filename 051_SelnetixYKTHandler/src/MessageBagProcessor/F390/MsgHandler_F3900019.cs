@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTMsgTypeEnum.EbusOrganizationPersonnelImportRequest;
+                return YKTMessageID.YKT_0x03900019;
             }
         }
 
@@ -44,7 +44,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             if (null != communicator && null != messageBag)
             {
-                int rndMsgID = (int)YKTMsgTypeEnum.EbusOrganizationPersonnelImportRespond;
+                int rndMsgID = YKTMessageID.YKT_0x04900019;
                 string id = (string)messageBag.MessageData[0];
                 // Slot 1 holds the personnel list and slot 2 the feature type. Both are direct
                 // casts, so a wrong payload type throws.
@@ -72,18 +72,18 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                                 {
                                     orderID = 0;
                                 }
-                                // The outer code is always Succeeded; the real per-person result
+                                // The outer code is always OK; the real per-person result
                                 // is the second list item. Earlier replies carry
                                 // counter|0x80000000, so the third reply is 0x80000003.
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                    YKTResultCode.Succeeded, messageBag.Head.OrderID, operatorLog,
+                                    YKTResultCode.OK, messageBag.Head.OrderID, operatorLog,
                                     new List<Object> { machinePerID, resultCode, isFinished }, orderID > 0 ? (int)(orderID | 0x80000000) : orderID);
                             });
                     }
                     else
                     {
                         // 设备未连接
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Ebus_Call_HCC_DeviceDisconnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

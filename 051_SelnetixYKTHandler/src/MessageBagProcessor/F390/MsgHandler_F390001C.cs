@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTMsgTypeEnum.EbusStaffByWatchRequest;
+                return YKTMessageID.YKT_0x0390001C;
             }
         }
 
@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             if (null != communicator && null != messageBag)
             {
-                int rndMsgID = (int)YKTMsgTypeEnum.EbusStaffByWatchRespond;
+                int rndMsgID = YKTMessageID.YKT_0x0490001C;
                 string id = (string)messageBag.MessageData[0];
                 // This is a direct cast, so a payload that is not a HashSet<int> throws before the
                 // login check.
@@ -73,7 +73,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     else
                     {
                         // 设备未连接
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Ebus_Call_HCC_DeviceDisconnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

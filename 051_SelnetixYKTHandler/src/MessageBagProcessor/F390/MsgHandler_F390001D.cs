@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTMsgTypeEnum.EbusStaffByWatchResetRequest;
+                return YKTMessageID.YKT_0x0390001D;
             }
         }
 
@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             if (null != communicator && null != messageBag)
             {
-                int rndMsgID = (int)YKTMsgTypeEnum.EbusStaffByWatchResetRespond;
+                int rndMsgID = YKTMessageID.YKT_0x0490001D;
                 string id = (string)messageBag.MessageData[0];
                 // The cast uses "as", so a payload of the wrong type becomes null and is still
                 // passed on to the device handler.
@@ -74,7 +74,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     else
                     {
                         // 设备未连接
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Ebus_Call_HCC_DeviceDisconnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTMsgTypeEnum.EbusAssembleRevRequest;
+                return YKTMessageID.YKT_0x0390001E;
             }
         }
 
@@ -44,7 +44,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             if (null != communicator && null != messageBag)
             {
-                int rndMsgID = (int)YKTMsgTypeEnum.EbusAssembleRevRespond;
+                int rndMsgID = YKTMessageID.YKT_0x0490001E;
                 string id = (string)messageBag.MessageData[0];
                 // Requests from a client that has not logged in get no reply.
                 if (yktClientHandler.HasLogin)
@@ -71,7 +71,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     else
                     {
                         // 设备未连接
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Ebus_Call_HCC_DeviceDisconnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

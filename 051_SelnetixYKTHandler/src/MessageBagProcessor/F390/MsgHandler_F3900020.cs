@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTMsgTypeEnum.EbusParametersInstrumentRequest;
+                return YKTMessageID.YKT_0x03900020;
             }
         }
 
@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             if (null != communicator && null != messageBag)
             {
-                int rndMsgID = (int)YKTMsgTypeEnum.EbusParametersInstrumentRespond;
+                int rndMsgID = YKTMessageID.YKT_0x04900020;
                 // Slot 0 is the device ID used to find the server handler; slot 1 says which info
                 // item to read. A payload of the wrong type throws here, before any check.
                 string id = (string)messageBag.MessageData[0];
@@ -76,7 +76,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     else
                     {
                         // 设备未连接
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Ebus_Call_HCC_DeviceDisconnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

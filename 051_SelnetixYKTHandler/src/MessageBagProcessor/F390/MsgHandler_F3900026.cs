@@ -4,7 +4,6 @@ using Selnetix.YKT.Comm;
 using Selnetix.YKT.Devices;
 using Selnetix.YKT.Protocol;
 using System.Collections.Generic;
-using System.Ex;
 
 namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 {
@@ -61,7 +60,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 					else
 					{
 						//查找设备失败或者设备处于非连接状态
-						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ConnectExceptionOrCommunicationAnomaly, messageBag.Head.OrderID, operatorLog);
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
 					}
 				}
 			}

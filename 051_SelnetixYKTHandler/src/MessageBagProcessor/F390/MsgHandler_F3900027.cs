@@ -4,7 +4,6 @@ using Selnetix.YKT.Comm;
 using Selnetix.YKT.Devices;
 using Selnetix.YKT.Protocol;
 using System.Collections.Generic;
-using System.Ex;
 
 namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 {
@@ -70,13 +69,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 							// sends 1 | 0x80000000, which as int is -2147483647. The final reply
 							// sends 0. Every reply reports Success; the device result travels in
 							// the payload.
-							yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>() { machinePerID, resultCode, isFinished }, orderID > 0 ? (int)(orderID | 0x80000000) : orderID);
+							yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { machinePerID, resultCode, isFinished }, orderID > 0 ? (int)(orderID | 0x80000000) : orderID);
 						});
 					}
 					else
 					{
 						//查找设备失败或者设备处于非连接状态
-						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ConnectExceptionOrCommunicationAnomaly, messageBag.Head.OrderID, operatorLog);
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
 					}
 				}
 			}

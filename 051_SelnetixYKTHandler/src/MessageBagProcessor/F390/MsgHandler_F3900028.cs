@@ -19,7 +19,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
     {
         public override int MsgID
         {
-            get { return (int)YKTMessageType.TYPE_F390_DEVELPM_DOOR_RECORD; }
+            get { return YKTMessageID.YKT_0x03900028; }
         }
 
         public override string Descript
@@ -69,7 +69,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     }));
                     return;
                 }
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DEVICE_OFFLINE, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             // The request ID is the F370 door-record type, while the reply ID is the F390
             // event-record result.
-            get { return (int)YKTMessageType.TYPE_F370_DOWNLOAD_DOOR_RECORD; }
+            get { return YKTMessageID.YKT_0x03900029; }
         }
 
         public override string Descript
@@ -65,7 +65,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     }));
                     return;
                 }
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DEVICE_OFFLINE, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
 

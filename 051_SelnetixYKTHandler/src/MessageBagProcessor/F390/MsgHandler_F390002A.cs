@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
     {
         public override int MsgID
         {
-            get { return (int)YKTMessageType.TYPE_F390_DOWNLOAD_PERSON; }
+            get { return YKTMessageID.YKT_0x0390002A; }
         }
 
         public override string Descript
@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     }));
                     return;
                 }
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DEVICE_OFFLINE, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
     {
         public override int MsgID
         {
-            get { return (int)YKTMessageType.TYPE_F390_ADD_PERSON; }
+            get { return YKTMessageID.YKT_0x03900019V2; }
         }
 
         public override string Descript
@@ -64,7 +64,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                             {
                                 if (isOK == false)
                                 {
-                                    Selnetix.Comm.Log.WriteLog(string.Format("插入F390授权记录失败 设备：{0}，人员：{1}", cardAuthorize.DeviceGuid.ToString(), cardAuthorize.PersonnelName), LogLevel.ERROR);
+                                    Selnetix.Comm.Log.WriteLog(string.Format("插入F390授权记录失败 设备：{0}，人员：{1}", cardAuthorize.DeviceGuid.ToString(), cardAuthorize.PersonnelName), LogLevel.Error);
                                 }
                                 // The reply is OK even when the insert fails; the failure only
                                 // reaches the log.
@@ -78,8 +78,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     }));
                     return;
                 }
-                // DEVICE_OFFLINE is also the reply when no handler is found for the key.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DEVICE_OFFLINE, messageBag.Head.OrderID, operatorLog);
+                // DeviceOffline is also the reply when no handler is found for the key.
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

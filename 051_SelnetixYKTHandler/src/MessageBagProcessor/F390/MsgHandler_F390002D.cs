@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
     {
         public override int MsgID
         {
-            get { return (int)YKTMessageType.TYPE_F390_DELETE_PERSON; }
+            get { return YKTMessageID.YKT_0x03900027V2; }
         }
 
         public override string Descript
@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 {
                     operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), handler.Device.Name, handler.Device.ObjectType, handler.Device.ID);
                 }
-                // A handler that exists but is disconnected is answered as DEVICE_OFFLINE, the
+                // A handler that exists but is disconnected is answered as DeviceOffline, the
                 // same as a missing one.
                 if (handler != null && handler.IsConnect)
                 {
@@ -72,7 +72,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                             {
                                 if (string.IsNullOrWhiteSpace(errorStr) == false)
                                 {
-                                    Selnetix.Comm.Log.WriteLog(string.Format("删除人员权限失败 设备标识：{0}，原因：{1}", handler.Device.Identity.ToString(), errorStr), LogLevel.ERROR);
+                                    Selnetix.Comm.Log.WriteLog(string.Format("删除人员权限失败 设备标识：{0}，原因：{1}", handler.Device.Identity.ToString(), errorStr), LogLevel.Error);
                                 }
                                 // A database failure is only logged; the client still gets the
                                 // terminal's result code.
@@ -86,7 +86,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     }));
                     return;
                 }
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DEVICE_OFFLINE, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

@@ -100,10 +100,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 // Unlike the other F398 handlers, this reply passes an explicit null payload.
                 yktClientHandler.SendRespondMessageBag(communicator,
                                                              rndMsgID,
-                                                             YKTResultCode.DeviceNotConnected,
+                                                             YKTResultCode.DeviceOffline,
                                                              messageBag.Head.OrderID,
                                                              operatorLog,
-                                                             null
+                                                             (List<object>)null
                                                         );
             }
         }

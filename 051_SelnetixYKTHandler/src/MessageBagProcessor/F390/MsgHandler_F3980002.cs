@@ -69,7 +69,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             }
 
             // The handler is looked up by the client-supplied ID. A null result leads to
-            // DeviceNotConnected.
+            // DeviceOffline.
             F398ServerHandler devHandler = DeviceServerManager.Single.GetServerHander<F398ServerHandler>(deviceID);
             //设置操作日志中的设备信息
             if ((null != devHandler) && (null != devHandler.Device))
@@ -101,7 +101,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 // payload.
                 yktClientHandler.SendRespondMessageBag(communicator,
                                                              rndMsgID,
-                                                             YKTResultCode.DeviceNotConnected,
+                                                             YKTResultCode.DeviceOffline,
                                                              messageBag.Head.OrderID,
                                                              operatorLog
                                                         );

@@ -100,7 +100,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 // reads item 0.
                 yktClientHandler.SendRespondMessageBag(communicator,
                                                              rndMsgID,
-                                                             YKTResultCode.DeviceNotConnected,
+                                                             YKTResultCode.DeviceOffline,
                                                              messageBag.Head.OrderID,
                                                              operatorLog
                                                         );

@@ -71,7 +71,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 
 
             // A null result means no F398 handler is registered under this device ID, and that
-            // case falls through to DeviceNotConnected below.
+            // case falls through to DeviceOffline below.
             F398ServerHandler devHandler = DeviceServerManager.Single.GetServerHander<F398ServerHandler>(deviceID);
             //设置操作日志中的设备信息
             if ((null != devHandler) && (null != devHandler.Device))
@@ -100,11 +100,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             }
             else
             {
-                // An unknown device and a disconnected one both give DeviceNotConnected, so the
+                // An unknown device and a disconnected one both give DeviceOffline, so the
                 // client cannot tell them apart.
                 yktClientHandler.SendRespondMessageBag(communicator,
                                                              rndMsgID,
-                                                             YKTResultCode.DeviceNotConnected,
+                                                             YKTResultCode.DeviceOffline,
                                                              messageBag.Head.OrderID,
                                                              operatorLog
                                                         );

@@ -65,7 +65,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                                 messageBag.Head.OrderID,
                                 operatorLog,
                                 new List<object>() { resultUrl },
-                                timeoutMilliseconds: 0);
+                                msgOrderNO: 0);
                             });
                         }
                         else
@@ -78,7 +78,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                                 messageBag.Head.OrderID,
                                 operatorLog,
                                 new List<object>() { resultUrl, uploadPhoto > 0, retainUploaded > 0 },
-                                timeoutMilliseconds: 0);
+                                msgOrderNO: 0);
                             });
                         }
                     }
@@ -86,11 +86,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     {
                         //发送回复消息总包
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                        YKTResultCode.GeneralFaliure,//结果代码
+                        YKTResultCode.DeviceOffline,//结果代码
                         messageBag.Head.OrderID,
                         operatorLog,
                         null,
-                        timeoutMilliseconds: 0);
+                        msgOrderNO: 0);
                     }
                 }
             }

@@ -63,18 +63,18 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                                 messageBag.Head.OrderID,
                                 operatorLog,
                                 new List<object>(),
-                                timeoutMilliseconds: 0);
+                                msgOrderNO: 0);
                             });
                     }
                     else
                     {
                         //发送回复消息总包
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                        YKTResultCode.GeneralFaliure,//结果代码
+                        YKTResultCode.DeviceOffline,//结果代码
                         messageBag.Head.OrderID,
                         operatorLog,
                         null,
-                        timeoutMilliseconds: 0);
+                        msgOrderNO: 0);
                     }
                 }
             }

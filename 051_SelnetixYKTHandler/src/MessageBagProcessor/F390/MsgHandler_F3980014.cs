@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTCommNumber.F3980014;
+                return YKTMessageID.YKT_0x00398014;
             }
         }
 
@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 return;
             }
-            int rndMsgID = (int)YKTCommNumber.RndF3980014;
+            int rndMsgID = YKTMessageID.YKT_0x00498014;
             string deviceFlag = (string)messageBag.MessageData[0];
             string perNo = (string)messageBag.MessageData[1];
             string libid = (string) messageBag.MessageData[2];
@@ -54,7 +54,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), getHandler.Device.Name, getHandler.Device.ObjectType, getHandler.Device.ID);
                 }
                 // Only a connected handler is asked for the photo; otherwise the client gets
-                // DeviceNotLogin.
+                // DeviceOffline.
                 if (getHandler != null && getHandler.IsConnect)
                 {
                     getHandler.Msg0x00000014Handler(perNo,libid,faceid, (resultCode, photo) =>
@@ -66,7 +66,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     return;
                 }
                 // Covers both a missing handler and a handler that is not connected.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotLogin, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

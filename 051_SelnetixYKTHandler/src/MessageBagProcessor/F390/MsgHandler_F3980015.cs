@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTCommNumber.F3980015;
+                return YKTMessageID.YKT_0x00398015;
             }
         }
 
@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 return;
             }
-            int rndMsgID = (int)YKTCommNumber.RndF3980015;
+            int rndMsgID = YKTMessageID.YKT_0x00498015;
             // The only input is the device flag at index 0; the restart needs no other payload.
             string deviceFlag = (string)messageBag.MessageData[0];
 
@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), getHandler.Device.Name, getHandler.Device.ObjectType, getHandler.Device.ID);
                 }
                 // The restart is only issued to a connected handler; if it is missing or offline
-                // the reply is DeviceNotLogin.
+                // the reply is DeviceOffline.
                 if (getHandler != null && getHandler.IsConnect)
                 {
                     getHandler.Msg0x00000015Handler(resultCode =>
@@ -62,7 +62,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 }
                 // An unlogged client gets no reply at all, since this sits inside the HasLogin
                 // branch.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotLogin, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTCommNumber.F3980016;
+                return YKTMessageID.YKT_0x00398016;
             }
         }
 
@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 return;
             }
-            int rndMsgID = (int)YKTCommNumber.RndF3980016;
+            int rndMsgID = YKTMessageID.YKT_0x00498016;
             string deviceFlag = (string)messageBag.MessageData[0];
             // An 'as' cast, so a payload of the wrong type is forwarded to the handler as null.
             VisitorConfig visitorConfig = messageBag.MessageData[1] as VisitorConfig;
@@ -51,7 +51,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), getHandler.Device.Name, getHandler.Device.ObjectType, getHandler.Device.ID);
                 }
                 // The settings are only sent to a connected device; otherwise the client gets
-                // DeviceNotLogin at once.
+                // DeviceOffline at once.
                 if (getHandler != null && getHandler.IsConnect)
                 {
                     getHandler.Msg0x00000016Handler(visitorConfig,resultCode =>
@@ -63,7 +63,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 }
                 // Sent when the handler is missing or offline. If the client has not logged in,
                 // nothing is sent.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotLogin, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

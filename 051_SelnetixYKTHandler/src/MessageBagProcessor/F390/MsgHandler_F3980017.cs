@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTCommNumber.F3980017;
+                return YKTMessageID.YKT_0x00398017;
             }
         }
 
@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 return;
             }
-            int rndMsgID = (int)YKTCommNumber.RndF3980017;
+            int rndMsgID = YKTMessageID.YKT_0x00498017;
             // The only input is the device flag at index 0; this query carries no other payload.
             string deviceFlag = (string)messageBag.MessageData[0];
 
@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), getHandler.Device.Name, getHandler.Device.ObjectType, getHandler.Device.ID);
                 }
                 // The configuration is read only from a connected handler; otherwise the reply is
-                // DeviceNotLogin.
+                // DeviceOffline.
                 if (getHandler != null && getHandler.IsConnect)
                 {
                     getHandler.Msg0x00000017Handler((resultCode, visitorConfig) =>
@@ -63,7 +63,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 }
                 // Covers both a missing handler and a handler that is not connected; an unlogged
                 // client gets no reply.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotLogin, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTCommNumber.F3980018;
+                return YKTMessageID.YKT_0x00398018;
             }
         }
 
@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 return;
             }
-            int rndMsgID = (int)YKTCommNumber.RndF3980018;
+            int rndMsgID = YKTMessageID.YKT_0x00498018;
             string deviceFlag = (string)messageBag.MessageData[0];
             // An 'as' cast, so a payload of the wrong type is passed on as null instead of failing
             // here.
@@ -63,7 +63,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     return;
                 }
                 // Only reached when no handler is registered for the device flag.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotLogin, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

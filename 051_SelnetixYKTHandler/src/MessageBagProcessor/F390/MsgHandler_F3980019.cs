@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTCommNumber.F3980019;
+                return YKTMessageID.YKT_0x00398019;
             }
         }
 
@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 return;
             }
-            int rndMsgID = (int)YKTCommNumber.RndF3980019;
+            int rndMsgID = YKTMessageID.YKT_0x00498019;
             string deviceFlag = (string)messageBag.MessageData[0];
             // An 'as' cast, so a payload of the wrong type reaches the handler as null instead of
             // throwing here.
@@ -63,7 +63,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     return;
                 }
                 // Only reached when no handler matches the device flag.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotLogin, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTCommNumber.F398001A;
+                return YKTMessageID.YKT_0x0039801A;
             }
         }
 
@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 return;
             }
 
-            int rndMsgID = (int)YKTCommNumber.RndF398001A;
+            int rndMsgID = YKTMessageID.YKT_0x0049801A;
             string deviceFlag = (string)messageBag.MessageData[0];
             // The payload is positional: index 0 is the device flag, 1 the last face id and 2 the
             // count to call. The casts throw if a slot holds another type.
@@ -52,7 +52,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 F398ServerHandler getHandler = DeviceServerManager.Single.GetServerHander<F398ServerHandler>(deviceFlag);
                 // The log detail is filled whenever the handler and device exist, even when the
-                // device is offline and the reply below is DeviceNotLogin.
+                // device is offline and the reply below is DeviceOffline.
                 if (getHandler != null && getHandler.Device != null)
                 {
                     operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989) , getHandler.Device.Name, getHandler.Device.ObjectType, getHandler.Device.ID);
@@ -75,7 +75,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 }
                 // Reached when the handler is missing or not connected. An unlogged client gets no
                 // reply at all.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotLogin, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
         {
             get
             {
-                return (int)YKTCommNumber.F398001B;
+                return YKTMessageID.YKT_0x0039801B;
             }
         }
 
@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 return;
             }
             int orderID = 0;
-            int rndMsgID = (int)YKTCommNumber.RndF398001B;
+            int rndMsgID = YKTMessageID.YKT_0x0049801B;
             string deviceFlag = (string)messageBag.MessageData[0];
             var perNoPerNameList = messageBag.MessageData[1] as Dictionary<int, string>;
 
@@ -120,7 +120,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 }
                 // Sent both when no handler matches the device flag and when the handler exists
                 // but is not connected.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotLogin, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
 
             }
         }

@@ -1,7 +1,6 @@
 namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 {
     using Selnetix.Comm;
-    using Selnetix.CommunicationControl;
     using Selnetix.YKT.Comm;
     using Selnetix.YKT.Devices;
     using Selnetix.YKT.Protocol;
@@ -66,7 +65,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             }
             else
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.设备未连接, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

@@ -1,7 +1,6 @@
 namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
 {
     using Selnetix.Comm;
-    using Selnetix.CommunicationControl;
     using Selnetix.DataStructure;
     using Selnetix.YKT.Comm;
     using Selnetix.YKT.Devices;
@@ -66,7 +65,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
             {
                 // A missing handler and a disconnected device both produce the same not-connected
                 // reply.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.设备未连接, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

@@ -1,7 +1,6 @@
 namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
 {
     using Selnetix.Comm;
-    using Selnetix.CommunicationControl;
     using Selnetix.DataStructure;
     using Selnetix.YKT.Comm;
     using Selnetix.YKT.Devices;
@@ -91,7 +90,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
             }
             else
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.设备未连接, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
         /// Handles the request for card and face records. The callback can run many times, once per
         /// batch, and each run sends its own reply.
         /// </summary>
-        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, Comm.OperatorLog operatorLog)
+        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, Selnetix.Comm.OperatorLog operatorLog)
         {
             if (communicator != null && messageBag != null)        //通讯包检验
             {
@@ -76,7 +76,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
                         });
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.Device_Connect_Empty, (int)messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.DeviceOffline, (int)messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

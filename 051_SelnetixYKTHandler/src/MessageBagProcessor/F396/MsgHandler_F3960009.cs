@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
         /// Handles the camera-off request, the counterpart of MsgHandler_F396000D. This reply
         /// carries no data.
         /// </summary>
-        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, Comm.OperatorLog operatorLog)
+        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, Selnetix.Comm.OperatorLog operatorLog)
         {
             if (communicator != null && messageBag != null)        //通讯包检验
             {
@@ -67,7 +67,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
                         });
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.Device_Connect_Empty, (int)messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.DeviceOffline, (int)messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
         /// <summary>
         /// Handles the voice-query request. Only the device ID in element 0 is read.
         /// </summary>
-        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, Comm.OperatorLog operatorLog)
+        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, Selnetix.Comm.OperatorLog operatorLog)
         {
             if (communicator != null && messageBag != null)        //通讯包检验
             {
@@ -64,7 +64,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
                         });
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.Device_Connect_Empty, (int)messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.DeviceOffline, (int)messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

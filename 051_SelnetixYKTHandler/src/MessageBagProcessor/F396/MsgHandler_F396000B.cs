@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
         /// <summary>
         /// Handles the enrol-person request. Element 1 is the person record to send to the device.
         /// </summary>
-        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, Comm.OperatorLog operatorLog)
+        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, Selnetix.Comm.OperatorLog operatorLog)
         {
             if (communicator != null && messageBag != null)        //通讯包检验
             {
@@ -73,7 +73,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
                         });
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.Device_Connect_Empty, (int)messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.DeviceOffline, (int)messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
         /// <summary>
         /// Handles the set-device-parameters request. Element 1 carries the parameters to write.
         /// </summary>
-        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, Comm.OperatorLog operatorLog)
+        public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, Selnetix.Comm.OperatorLog operatorLog)
         {
             if (communicator != null && messageBag != null)        //通讯包检验
             {
@@ -66,7 +66,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
                         });
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.Device_Connect_Empty, (int)messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.DeviceOffline, (int)messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

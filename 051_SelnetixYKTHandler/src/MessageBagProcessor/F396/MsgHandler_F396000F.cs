@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
             {
                 return;
             }
-            // Returns null when the device ID is unknown. That case gets the same NotConnect reply
+            // Returns null when the device ID is unknown. That case gets the same DeviceOffline reply
             // as a disconnected terminal.
             F396ServerHandler getHandler = DeviceServerManager.Single.GetServerHander<F396ServerHandler>(devID);
             if (getHandler != null && getHandler.Device != null)
@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
             }
             if (getHandler == null || !getHandler.IsConnect)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NotConnect, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
             else
             {

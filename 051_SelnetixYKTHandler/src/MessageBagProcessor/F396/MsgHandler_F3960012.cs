@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
             }
             if (getHandler == null || !getHandler.IsConnect)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NotConnect, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
             else
             {

@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
             {
                 return;
             }
-            // A null handler and a disconnected handler both produce the same NotConnect reply.
+            // A null handler and a disconnected handler both produce the same DeviceOffline reply.
             F396ServerHandler getHandler = DeviceServerManager.Single.GetServerHander<F396ServerHandler>(devID);
             if (getHandler != null && getHandler.Device != null)
             {
@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
             }
             if (getHandler == null || !getHandler.IsConnect)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NotConnect, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
             else
             {

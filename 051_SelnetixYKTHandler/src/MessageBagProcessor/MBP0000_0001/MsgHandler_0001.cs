@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)YKTMessageBagID_Client.NormalEvent;
+                int rndMsgID = YKTMessageID.YKT_0x00010001;
                 string userName = messageBag.MessageData[0] as string;
                 string password = messageBag.MessageData[1] as string;
                 YKTLoginType loginType = (YKTLoginType)messageBag.MessageData[2];
@@ -51,7 +51,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 //当前链接是否已登录
                 if (yktClientHandler.HasLogin)
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.HaveRegistered, messageBag.Head.OrderID, operatorLog);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.LoginTooMuch, messageBag.Head.OrderID, operatorLog);
                     return;
                 }
                 //系统账户登录
@@ -65,7 +65,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             //验证密码是否正确
                             if (password != clientPwd)
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.LoginPwdError, messageBag.Head.OrderID, operatorLog);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.PasswordError, messageBag.Head.OrderID, operatorLog);
                                 return;
                             }
                             #region 发送登录结果
@@ -87,19 +87,19 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             operatorLog.OperatorID = opt.ID;
 
                             //发送回应结果
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Successed, messageBag.Head.OrderID, operatorLog, messageData);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, messageData);
                             #endregion
                             return;
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NotFoundOperator, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.AccountNotFound, messageBag.Head.OrderID, operatorLog);
                             return;
                         }
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NotFoundLoginType, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                         return;
                     }
                 });

@@ -25,13 +25,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator == null || messageBag == null) return;
             int rndMsgID = (int)0x00010002;
             operatorLog.Content = string.Format(LanguageManager.GetString(CommKey.Comm_Key2248));
-            if (!yktClientHandler.HasLogin) { yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NotLogin, messageBag.Head.OrderID, operatorLog, null); return; }
+            if (!yktClientHandler.HasLogin) { yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.HasNotLogin, messageBag.Head.OrderID, operatorLog); return; }
             string loginName = messageBag.MessageData[0] as string;
             string loginPassword = messageBag.MessageData[1] as string;
             Operator loginOperator = yktClientHandler.LoginOperator;
             YKTLoginType loginType = yktClientHandler.LoginType;
 
-            YKTResultCode rCode = YKTResultCode.LoginNameOrPasswordError;
+            YKTResultCode rCode = YKTResultCode.PasswordError;
 
             if (loginName == yktClientHandler.LoginOperator.Name)
             {
@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     yktClientHandler.LoginOperator = null;
                     yktClientHandler.LoginType = YKTLoginType.None;
-                    rCode = YKTResultCode.Succeed;
+                    rCode = YKTResultCode.OK;
                 }
             }
             List<object> outDatas = new List<object>();

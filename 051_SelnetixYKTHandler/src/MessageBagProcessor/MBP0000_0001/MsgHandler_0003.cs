@@ -38,8 +38,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key2242), addObject.ObjectType, addObject.Name ?? "", parentIdentity.TypeID, parentIdentity.ID);
             if (string.IsNullOrEmpty(addObject.Name))
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.AddObjectNameNull
-                    , messageBag.Head.OrderID, operatorLog, null);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NameIsNull
+                    , messageBag.Head.OrderID, operatorLog);
                 return;
             }
             operatorLog.Content = string.Format(LanguageManager.GetString(CommKey.Comm_Key2249), LanguageManager.GetString(addObject.ObjectType), addObject.Name);
@@ -51,11 +51,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         if (YKTResultCodeHelper.IsOK(createResultCode))
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Succeed, messageBag.Head.OrderID, operatorLog, new List<object>() { createEntity });
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { createEntity });
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, createResultCode, messageBag.Head.OrderID, operatorLog, null);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, createResultCode, messageBag.Head.OrderID, operatorLog);
                         }
                     });
             };
@@ -73,7 +73,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     List<string> pCodeLst = personnelDic.Values.Select(c => c.ObjectInfo).Cast<Personnel>().Select(c => c.PCode).ToList();
                     if (!string.IsNullOrWhiteSpace(newPCode) && pCodeLst.Contains(newPCode))
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.PersonnelCodeExist, messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.PersonnelCodeIsExist, messageBag.Head.OrderID, operatorLog);
                         return;
                     }
                 }

@@ -33,7 +33,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     if (YKTResultCodeHelper.IsOK(deleteResultCode))
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, deleteResultCode, messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, deleteResultCode, messageBag.Head.OrderID, operatorLog);
                         if (deleteObj != null)
                         {
                             operatorLog.Content = string.Format(LanguageManager.GetString(CommKey.Comm_Key2250), LanguageManager.GetString(deleteObj.ObjectType), deleteObj.Name);
@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, deleteResultCode, messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, deleteResultCode, messageBag.Head.OrderID, operatorLog);
                     }
                 },
             currentOrderID);

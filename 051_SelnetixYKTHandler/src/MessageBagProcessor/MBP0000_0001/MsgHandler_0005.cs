@@ -38,11 +38,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         if (YKTResultCodeHelper.IsOK(resultCode))
                         {
                             operatorLog.Content = string.Format(LanguageManager.GetString(CommKey.Comm_Key2251), LanguageManager.GetString(modifyObj.ObjectType), modifyObj.Name);
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Succeed, messageBag.Head.OrderID, operatorLog, new List<object>() { newObject });
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { newObject });
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         }
                     });
             };
@@ -95,7 +95,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         }
                                         else
                                         {
-                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.PersonnelGetHeadError, messageBag.Head.OrderID, operatorLog, null);
+                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ObjectNotFound, messageBag.Head.OrderID, operatorLog);
                                         }
                                     });
                             }
@@ -103,7 +103,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.PersonnelCodeExist, messageBag.Head.OrderID, operatorLog, null);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.PersonnelCodeIsExist, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                     else

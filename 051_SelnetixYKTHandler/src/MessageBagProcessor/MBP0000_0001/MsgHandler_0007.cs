@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
             else
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.PatronMacThanDevices,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParamsError,
                     messageBag.Head.OrderID, operatorLog);
             }
         }

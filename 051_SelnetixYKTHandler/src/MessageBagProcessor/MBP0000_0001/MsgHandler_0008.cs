@@ -45,7 +45,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     });
                     return;
                 }
-                var errorCode = YKTResultCode.DBExcuteUpdateFault;
+                var errorCode = YKTResultCode.DBError;
                 operatorLog.DetailContent =
                     $"{sql}--------{exception.Message}";
                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,

@@ -33,7 +33,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             var operatorObj = messageBag.MessageData[0] as BaseObject;
             if (string.IsNullOrEmpty(operatorObj.Name))
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParameterIsNull,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NameIsNull,
                     messageBag.Head.OrderID, operatorLog);
                 return;
             }
@@ -61,14 +61,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     return;
                                 }
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                    YKTResultCode.DBExcuteUpdateFault, messageBag.Head.OrderID, operatorLog);
+                                    YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                             });
                         }
                     }
                     else
                     {
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                            YKTResultCode.NameRepetition, messageBag.Head.OrderID, operatorLog,
+                            YKTResultCode.OperatorNameExist, messageBag.Head.OrderID, operatorLog,
                             new List<object>() { operatorObj });
                     }
                 }

@@ -54,7 +54,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     return;
                                 }
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                    YKTResultCode.DBExcuteUpdateFault, messageBag.Head.OrderID,
+                                    YKTResultCode.DBError, messageBag.Head.OrderID,
                                     operatorLog);
                             });
                 }

@@ -16,7 +16,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return CommMessageDefine.MSG_DATE_TIME; }
+            get { return YKTMessageID.YKT_0x00000013; }
         }
         public override string Descript
         {
@@ -27,12 +27,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                const int rndMsgID = CommMessageDefine.MSG_DATE_TIME + CommMessageDefine.MSG_RESPOND_OFFSET;
+                const int rndMsgID = YKTMessageID.YKT_0x00010013;
                 if (!yktClientHandler.HasLogin)
                     return;
                 //改为服务器北京时间
                 DateTime dt = NetHelper.GetBeijingTime();
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SUCCESS,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                       messageBag.Head.OrderID, operatorLog, new List<object> { dt }, 0);
             }
         }

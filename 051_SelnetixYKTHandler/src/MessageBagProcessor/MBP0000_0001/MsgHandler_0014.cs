@@ -16,7 +16,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return CommMessageDefine.MSG_GET_ALL_CAMERA_STATE; }
+            get { return YKTMessageID.YKT_0x00000014; }
         }
         public override string Descript
         {
@@ -27,7 +27,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                const int rndMsgID = CommMessageDefine.MSG_GET_ALL_CAMERA_STATE + CommMessageDefine.MSG_RESPOND_OFFSET;
+                const int rndMsgID = YKTMessageID.YKT_0x00010014;
                 if (!yktClientHandler.HasLogin)
                     return;
 
@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 Dictionary<string, VideoStateInfo> states = IPCameraManager.Single.GetDeviceState(Guids);
                 List<object> list = new List<object>();
                 list.Add(states);
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SUCCESS,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                       messageBag.Head.OrderID, operatorLog, list, 0);
             }
         }

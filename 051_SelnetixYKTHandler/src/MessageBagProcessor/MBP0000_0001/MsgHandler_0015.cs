@@ -16,7 +16,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return CommMessageDefine.MSG_SERVICE_IP; }
+            get { return YKTMessageID.YKT_0x00000015; }
         }
         public override string Descript
         {
@@ -27,7 +27,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                const int rndMsgID = CommMessageDefine.MSG_SERVICE_IP + CommMessageDefine.MSG_RESPOND_OFFSET;
+                const int rndMsgID = YKTMessageID.YKT_0x00010015;
                 if (!yktClientHandler.HasLogin)
                     return;
 
@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 list.Add(Config.SystemSettingConfig.Single.ServiceIP);
                 list.Add(Config.SystemSettingConfig.Single.UserName);
                 list.Add(Config.SystemSettingConfig.Single.ComputerPwd);
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SUCCESS,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                       messageBag.Head.OrderID, operatorLog, list, 0);
             }
         }

@@ -15,7 +15,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return CommMessageDefine.MSG_MOVE_OBJECT; }
+            get { return YKTMessageID.YKT_0x00000016; }
         }
 
         public override string Descript
@@ -27,7 +27,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                const int rndMsgID = CommMessageDefine.MSG_MOVE_OBJECT + CommMessageDefine.MSG_RESPOND_OFFSET;
+                const int rndMsgID = YKTMessageID.YKT_0x00010016;
                 if (!yktClientHandler.HasLogin)
                     return;
                 BaseObject sourceObject = messageBag.MessageData[0] as BaseObject;
@@ -64,7 +64,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         {
                                                             if (isAddRelation)
                                                             {
-                                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SUCCESS,
+                                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                                                          messageBag.Head.OrderID, operatorLog, new List<object>());
                                                                 yktClientHandler.ModifyObject(yktClientHandler.LoginOperator, sourceObject, (resultCode2, newObj, oldObj) =>
                                                                 {
@@ -72,27 +72,27 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                 });
                                                             }
                                                             else
-                                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ADD_RELATION_ERROR,
+                                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.AddRelationError,
                                                                 messageBag.Head.OrderID, operatorLog, new List<object>());
                                                         });
                                                     }
                                                     else
-                                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.CHILD_EXIST,
+                                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.AddChildIdentityError,
                                                       messageBag.Head.OrderID, operatorLog, new List<object>());
                                                 });
                                             }
                                             else
-                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.REMOVE_RELATION_ERROR,
+                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.RemoveRelationError,
                                                 messageBag.Head.OrderID, operatorLog, new List<object>());
                                         });
 
 
                                     }
                                     else
-                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.REMOVE_CHILD_ERROR,
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.RemoveChildIdentity,
                                         messageBag.Head.OrderID, operatorLog, new List<object>());
                                 });
-                                if (sourceObject != null && sourceObject.ObjectType == ObjectType.PERSONNEL)
+                                if (sourceObject != null && sourceObject.ObjectType == ObjectType.Personnel)
                                 {
                                     var tmpPersonnel = sourceObject as Personnel;
                                     if (tmpPersonnel.HeadPortraitBuff == null || tmpPersonnel.HeadPortraitBuff.Length < 100)
@@ -117,13 +117,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 }
                             }
                             else
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DATABASE_ERROR,
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
                             messageBag.Head.OrderID, operatorLog, new List<object>());
 
                         });
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DATABASE_ERROR,
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
                           messageBag.Head.OrderID, operatorLog, new List<object>());
                 }
             }

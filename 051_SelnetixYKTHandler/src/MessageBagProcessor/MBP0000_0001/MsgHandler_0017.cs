@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         public const int MAX_COUNT = 500;
         public override int MsgID
         {
-            get { return CommMessageDefine.MSG_UPPLOAD_SWING_CARD; }
+            get { return YKTMessageID.YKT_0x00000017; }
         }
 
 
@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                const int rndMsgID = CommMessageDefine.MSG_UPPLOAD_SWING_CARD + CommMessageDefine.MSG_RESPOND_OFFSET;
+                const int rndMsgID = YKTMessageID.YKT_0x00010017;
                 if (!yktClientHandler.HasLogin)
                     return;
 
@@ -64,7 +64,6 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         StringBuilder sql = new StringBuilder();
                         switch (DBHandler.Single.CurrentDBType)
                         {
-                            case DataBaseType.CuSql:
                             case DataBaseType.SqlServer:
                             default:
                                 sqlGroup.ForEach(d => sql.AppendLine(d.GetInsertSql()));
@@ -92,7 +91,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         DBHandler.Single.DBService.ExcuteSqlNonQuery(sql.ToString(), (count, exception) =>
                         {
                             orderID++;
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SUCCESS,
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                 messageBag.Head.OrderID, operatorLog, new List<object> { sqlGroup.Count }, (int)(orderID | 2147483648L));
 
                             nextAction();
@@ -101,7 +100,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                     Action asyncInsertComplateAcock = () =>
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SUCCESS,
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                         messageBag.Head.OrderID, operatorLog, new List<object> { 0 }, 0);
                     };
 
@@ -109,7 +108,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                     return;
                 }
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SUCCESS,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                    messageBag.Head.OrderID, operatorLog, null, 0);
             }
         }

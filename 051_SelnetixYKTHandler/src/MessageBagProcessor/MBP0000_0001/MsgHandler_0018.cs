@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				return;
 			}
 			
-			var rndMsgID = (int)YKTCommandID.YKTUpdateAttendanceArrange;
+			var rndMsgID = YKTMessageID.YKT_0x00010018;
 			
 			// A client that is not logged in gets no response at all.
 			if (!yktClientHandler.HasLogin)
@@ -77,8 +77,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         	{
                                         		// The personnel record must exist before a schedule
                                         		// can be stored for it. If it does not,
-                                        		// NO_PERSONNEL_ERROR is sent.
-                                        		yktClientHandler.GetObject(new IdentityGUID(ObjectType.TYPE_PERSONNEL,item.PersonnelID),delegate(YKTResultCode getResult,BaseObject getPersonnel)
+                                        		// PersonnelNoExist is sent.
+                                        		yktClientHandler.GetObject(new IdentityGUID(ObjectType.Personnel,item.PersonnelID),delegate(YKTResultCode getResult,BaseObject getPersonnel)
 											                	    {
 											                	    	if(getPersonnel!=null)
 											                	    	{		                	    	
@@ -98,7 +98,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                                     else
                                                                                     {
                                                                                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                                                            YKTResultCode.SQLEXCUTE_FAIL,
+                                                                                            YKTResultCode.DBError,
                                                                                             messageBag.Head.OrderID, operatorLog);
                                                                                     }
                                                                                 }); 
@@ -113,7 +113,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                                     else
                                                                                     {
                                                                                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                                                            YKTResultCode.SQLEXCUTE_FAIL,
+                                                                                            YKTResultCode.DBError,
                                                                                             messageBag.Head.OrderID, operatorLog);
                                                                                     }
                                                                                 });
@@ -123,14 +123,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 											                	    	else
 											                	    	{
 											                	    		yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-											                		                                               YKTResultCode.NO_PERSONNEL_ERROR,
+											                		                                               YKTResultCode.PersonnelNoExist,
 											                		                                               messageBag.Head.OrderID, operatorLog);
 											                	    	}
 											                	    });
                                         	}else
                                         	{
                                         		yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                        YKTResultCode.SQLEXCUTE_FAIL,
+                                                        YKTResultCode.DBError,
                                                         messageBag.Head.OrderID, operatorLog);
                                         	}
                                         });                                 
@@ -141,7 +141,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			                             	// nextAction, so SUCCESS means all schedules were
 			                             	// saved.
 			                             	yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                               YKTResultCode.SUCCESS, messageBag.Head.OrderID,
+                                                               YKTResultCode.OK, messageBag.Head.OrderID,
                                                                operatorLog);
 			                             });
 		}

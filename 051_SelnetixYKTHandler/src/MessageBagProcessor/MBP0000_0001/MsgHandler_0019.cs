@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				return;
 			}
 			
-			var rndMsgID = (int)YKTCommandID.YKTGetAttendanceArrange;
+			var rndMsgID = YKTMessageID.YKT_0x00010019;
 			
 			if (!yktClientHandler.HasLogin)
 			{
@@ -82,12 +82,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				                                        }
 				                                        // The schedules are sent back wrapped as the single
 				                                        // element of the response data list.
-				                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SUCCESS,
+				                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
 				                                                                               messageBag.Head.OrderID, operatorLog,new List<object>(){M_AttendanceArrangeList});
 			                                        }
 			                                        else
 			                                        {
-			                                        	yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SQLEXCUTE_FAIL,
+			                                        	yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
 			                                                                       messageBag.Head.OrderID, operatorLog);
 			                                        }
 			                                        },false);

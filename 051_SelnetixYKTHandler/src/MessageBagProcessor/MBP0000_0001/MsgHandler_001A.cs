@@ -40,7 +40,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				return;
 			}
 			
-			var rndMsgID = (int)YKTCommandID.YKTDeleteAttendanceArrange;
+			var rndMsgID = YKTMessageID.YKT_0x0001001A;
 
 			
 			if (!yktClientHandler.HasLogin)
@@ -65,12 +65,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			                                           	{
 			                                           		// The original id list is returned as confirmation,
 			                                           		// whether or not rows existed for those ids.
-			                                           		yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SUCCESS,
+			                                           		yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
 		                                                       messageBag.Head.OrderID, operatorLog,new List<object>(){personnelIDList});
 			                                           	}
 			                                           	else
 			                                           	{
-			                                           		yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SQLEXCUTE_FAIL,
+			                                           		yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
 			                                                                       messageBag.Head.OrderID, operatorLog);
 			                                           	}
 			                                           },false);

@@ -31,7 +31,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 		/// <summary>
 		/// Creates, modifies or deletes leave records according to the command in the first element
 		/// of MessageData. The second element holds the records. Items are processed one at a time,
-		/// and the first failure ends processing with SQLEXCUTE_FAIL.
+		/// and the first failure ends processing with DBError.
 		/// </summary>
 		public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator,
 		                                       YKTMessageBag messageBag,
@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				return;
 			}
 			
-			var rndMsgID = (int)YKTCommandID.YKTAskForLeave;
+			var rndMsgID = YKTMessageID.YKT_0x0001001B;
 			
 			if (!yktClientHandler.HasLogin)
 			{
@@ -58,7 +58,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			//添加
 			switch (cmd)
 			{
-				case CmdType.Create:
+				case CmdType.Add:
 					{
 						CommFunction.AsynForeachList(records, delegate(AskForLeaveRecord item, Action nextAction)
 	                  {	                  	
@@ -68,9 +68,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				                        {
 					                        // The database error text is logged here because the
 					                        // client only receives the result code.
-					                        Log.WriteLog(string.Format("添加 请假记录失败 原因：{0}", errorStr), LogLevel.WARN);
+					                        Log.WriteLog(string.Format("添加 请假记录失败 原因：{0}", errorStr), LogLevel.Warn);
 					                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-					                                                               YKTResultCode.SQLEXCUTE_FAIL,
+					                                                               YKTResultCode.DBError,
 					                                                               messageBag.Head.OrderID, operatorLog);
 					                        // Returning without nextAction stops the loop, so the
 					                        // SUCCESS callback never runs after a failure.
@@ -86,7 +86,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 							              // SUCCESS is sent with an empty data list once every
 							              // record has been inserted.
 							              yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-							                                                             YKTResultCode.SUCCESS,
+							                                                             YKTResultCode.OK,
 							                                                             messageBag.Head.OrderID, operatorLog,new List<object>());
 							           });	
 					}
@@ -101,12 +101,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				               	          {
 				               	          	if (!isOK)
 				               	          	{
-				               	          		Log.WriteLog(string.Format("修改 请假记录失败 原因：{0}", errorStr), LogLevel.WARN);
+				               	          		Log.WriteLog(string.Format("修改 请假记录失败 原因：{0}", errorStr), LogLevel.Warn);
 						                        // Failure handling matches Create: the error is
-						                        // logged, SQLEXCUTE_FAIL is sent, and later records
+						                        // logged, DBError is sent, and later records
 						                        // are left unprocessed.
 						                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-						                                                               YKTResultCode.SQLEXCUTE_FAIL,
+						                                                               YKTResultCode.DBError,
 						                                                               messageBag.Head.OrderID, operatorLog);
 						                        return;
 				               	          	}
@@ -119,7 +119,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 							              	// SUCCESS is sent only after every record has been
 							              	// updated.
 							              	yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-							                                                             YKTResultCode.SUCCESS,
+							                                                             YKTResultCode.OK,
 							                                                             messageBag.Head.OrderID, operatorLog,new List<object>());
 							              });
 					}
@@ -134,11 +134,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				               	          	{
 				               	          		if (!isOK)
 				               	          		{
-				               	          			Log.WriteLog(string.Format("删除 请假记录失败 原因：{0}", errorStr), LogLevel.WARN);
+				               	          			Log.WriteLog(string.Format("删除 请假记录失败 原因：{0}", errorStr), LogLevel.Warn);
 						                        // Deletion stops at the first failed record. Records
 						                        // already deleted before it stay deleted.
 						                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-						                                                               YKTResultCode.SQLEXCUTE_FAIL,
+						                                                               YKTResultCode.DBError,
 						                                                               messageBag.Head.OrderID, operatorLog);
 						                        		return;
 				               	          		}
@@ -148,7 +148,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 	              	                             }, delegate
 							              {
 							              	yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-							                                                             YKTResultCode.SUCCESS,
+							                                                             YKTResultCode.OK,
 							                                                             messageBag.Head.OrderID, operatorLog,new List<object>());
 							              });
 					}

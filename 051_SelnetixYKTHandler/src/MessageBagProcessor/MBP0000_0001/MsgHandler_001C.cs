@@ -75,12 +75,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         item.Insert((isOK, errorStr) =>
                         {
                             // On failure, nextAction is never called, so the batch stops and the
-                            // Success reply is skipped. The client gets one DBOperateFailed reply,
+                            // Success reply is skipped. The client gets one DBError reply,
                             // and earlier inserts are not rolled back.
                             if (!isOK)
                             {
                                 Selnetix.Comm.Log.WriteLog(string.Format("添加 出差记录失败 原因：{0}", errorStr));
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBOperateFailed, messageBag.Head.OrderID, operatorLog);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                 return;
                             }
                             nextAction();
@@ -89,47 +89,47 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         // This runs only once every record has been written, and it replies with
                         // an empty data list.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>());
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
                     });
                     break;
                 case CmdType.Modify:
                     CommFunction.AsynForeachList(tripRecordList, (item, nextAction) =>
                     {
-                        // A failed update ends the batch with one DBOperateFailed reply. Earlier
+                        // A failed update ends the batch with one DBError reply. Earlier
                         // updates remain in place.
                         item.Update((isOK, errorStr) =>
                         {
                             if (!isOK)
                             {
                                 Selnetix.Comm.Log.WriteLog(string.Format("修改 出差记录失败 原因：{0}", errorStr));
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBOperateFailed, messageBag.Head.OrderID, operatorLog);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                 return;
                             }
                             nextAction();
                         });
                     }, () =>
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>());
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
                     });
                     break;
                 case CmdType.Delete:
                     CommFunction.AsynForeachList(tripRecordList, (item, nextAction) =>
                     {
-                        // A failed delete ends the batch with one DBOperateFailed reply. Earlier
+                        // A failed delete ends the batch with one DBError reply. Earlier
                         // deletions remain in place.
                         item.Delete((isOK, errorStr) =>
                         {
                             if (!isOK)
                             {
                                 Selnetix.Comm.Log.WriteLog(string.Format("删除 出差记录失败 原因：{0}", errorStr));
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBOperateFailed, messageBag.Head.OrderID, operatorLog);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                 return;
                             }
                             nextAction();
                         });
                     }, () =>
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>());
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
                     });
                     // Any other operation value falls out of the switch and gets no reply.
                     break;

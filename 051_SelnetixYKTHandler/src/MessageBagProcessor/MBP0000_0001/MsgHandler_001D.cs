@@ -76,12 +76,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             // A failed insert ends the batch without calling nextAction, so the
                             // Success reply never runs. The client gets exactly one
-                            // DBOperateFailed reply, and records written before the failure are
+                            // DBError reply, and records written before the failure are
                             // kept.
                             if (!isOK)
                             {
                                 Selnetix.Comm.Log.WriteLog(string.Format("添加 签卡记录失败 原因：{0}", errorStr));
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBOperateFailed, messageBag.Head.OrderID, operatorLog);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                 return;
                             }
                             nextAction();
@@ -90,47 +90,47 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         // This runs only after every record has been written, and it replies with
                         // an empty data list.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>());
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
                     });
                     break;
                 case CmdType.Modify:
                     CommFunction.AsynForeachList(signCardRecordList, (item, nextAction) =>
                     {
-                        // A failed update stops the batch here with one DBOperateFailed reply.
+                        // A failed update stops the batch here with one DBError reply.
                         // Records updated before it stay changed.
                         item.Update((isOK, errorStr) =>
                         {
                             if (!isOK)
                             {
                                 Selnetix.Comm.Log.WriteLog(string.Format("修改 签卡记录失败 原因：{0}", errorStr));
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBOperateFailed, messageBag.Head.OrderID, operatorLog);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                 return;
                             }
                             nextAction();
                         });
                     }, () =>
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>());
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
                     });
                     break;
                 case CmdType.Delete:
                     CommFunction.AsynForeachList(signCardRecordList, (item, nextAction) =>
                     {
-                        // A failed delete stops the batch here with one DBOperateFailed reply.
+                        // A failed delete stops the batch here with one DBError reply.
                         // Records deleted before it stay deleted.
                         item.Delete((isOK, errorStr) =>
                         {
                             if (!isOK)
                             {
                                 Selnetix.Comm.Log.WriteLog(string.Format("删除 签卡记录失败 原因：{0}", errorStr));
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBOperateFailed, messageBag.Head.OrderID, operatorLog);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                 return;
                             }
                             nextAction();
                         });
                     }, () =>
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>());
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
                     });
                     break;
                 // An operation that is not add, modify or delete gets no reply.

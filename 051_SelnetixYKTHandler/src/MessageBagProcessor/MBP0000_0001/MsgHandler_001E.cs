@@ -32,7 +32,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator == null || messageBag == null)
                 return;
 
-            int rndMsgID = (int)YKTMsgID.MsgID1001E;
+            int rndMsgID = YKTMessageID.YKT_0x0001001E;
             int orderID = 0;
 
             if (!yktClientHandler.HasLogin)
@@ -56,7 +56,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     });
                 }
                 else
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Comm_Error_OpenComm, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SerialPortOpenError, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
             });
         }
     }

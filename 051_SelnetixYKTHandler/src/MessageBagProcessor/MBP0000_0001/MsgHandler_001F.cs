@@ -30,7 +30,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator == null || messageBag == null)
                 return;
 
-            int rndMsgID = (int)YKTMsgID.MsgID1001F;
+            int rndMsgID = YKTMessageID.YKT_0x0001001F;
 
             if (!yktClientHandler.HasLogin)
                 return;
@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 else
                 {
                     Selnetix.Comm.Log.WriteLog(string.Format("删除设备时删除授权失败, 原因: {0}", errStr), LogLevel.Warn);
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Comm_Error_DBExecute, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
                 }
             });
         }

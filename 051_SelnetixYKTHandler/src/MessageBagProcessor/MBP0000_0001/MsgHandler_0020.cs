@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator == null || messageBag == null)
                 return;
 
-            int rndMsgID = (int)YKTMsgID.MsgID10020;
+            int rndMsgID = YKTMessageID.YKT_0x00010020;
 
             if (!yktClientHandler.HasLogin)
                 return;
@@ -55,8 +55,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     switch (DBHandler.Single.CurrentDBType)
                     {
-                        case DataBaseType.MSSqlServer:
-                        case DataBaseType.Oracle:
+                        case DataBaseType.SqlServer:
+                        case DataBaseType.Access:
                         default:
                             {
                                 DBHandler.Single.SqlBulkCopyByDataTable(dataTable, 100000, (isOK, errStr) =>
@@ -64,7 +64,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     if (isOK)
                                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
                                     else
-                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Comm_Error_DBExecute, messageBag.Head.OrderID, operatorLog, null, 0);
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog, null, 0);
                                 });
                             }
                             break;
@@ -77,14 +77,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     if (exception2 == null)
                                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
                                     else
-                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Comm_Error_DBExecute, messageBag.Head.OrderID, operatorLog, null, 0);
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog, null, 0);
                                 }, false);
                             }
                             break;
                     }
                 }
                 else
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Comm_Error_DBExecute, messageBag.Head.OrderID, operatorLog, null, 0);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog, null, 0);
             }, false);
         }
 
@@ -95,7 +95,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 case DataBaseType.MySql:
                     return "`" + text.Replace("`", "``") + "`";
-                case DataBaseType.MSSqlServer:
+                case DataBaseType.SqlServer:
                     return "[" + text.Replace("]", "]]") + "]";
                 default:
                     return "\"" + text.Replace("\"", "\"\"") + "\"";

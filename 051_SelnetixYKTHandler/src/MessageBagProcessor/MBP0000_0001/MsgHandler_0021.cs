@@ -95,7 +95,7 @@ delete from AreaManager;";
 
             // Each step below starts only after the one before it succeeds: object IDs, instance
             // managers, service objects, organization objects, then the super administrator. Any
-            // failure ends the chain with GetFileDataError.
+            // failure ends the chain with DBError.
             DataStructure.ObjectIDManager.Single.InitObjectID(new Action<Boolean, string>((isOK, errorMsg) =>
             {
                 // Object IDs are set up again first, so that objects created later do not take IDs
@@ -145,8 +145,8 @@ delete from AreaManager;";
                                                                  new Action<int, Exception>((erc2, ex2) =>
                                                                  {
                                                                      //响应客户端消息
-                                                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NoError,
-                                                                     messageBag.Head.OrderID, operatorLog, null);
+                                                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
+                                                                     messageBag.Head.OrderID, operatorLog);
 
                                                                      //初始化位置
                                                                      Selnetix.DataStructure.LocationManager.Single.InitLocation();
@@ -169,40 +169,40 @@ delete from AreaManager;";
                                                         else
                                                         {
                                                             //响应客户端消息
-                                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.GetFileDataError,
-                                                                messageBag.Head.OrderID, operatorLog, null);
+                                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
+                                                                messageBag.Head.OrderID, operatorLog);
                                                         }
                                                     });
                                             }
                                             else //从数据库中读取失败
                                             {
                                                 //响应客户端消息
-                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.GetFileDataError,
-                                                    messageBag.Head.OrderID, operatorLog, null);
+                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
+                                                    messageBag.Head.OrderID, operatorLog);
                                             }
                                         }));
                                 }
                                 else //从数据库中读取失败
                                 {
                                     //响应客户端消息
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.GetFileDataError,
-                                        messageBag.Head.OrderID, operatorLog, null);
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
+                                        messageBag.Head.OrderID, operatorLog);
                                 }
                             }));
                         }
                         else //从数据库中读取失败
                         {
                             //响应客户端消息
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.GetFileDataError,
-                                messageBag.Head.OrderID, operatorLog, null);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
+                                messageBag.Head.OrderID, operatorLog);
                         }
                     }));
                 }
                 else //从数据库中读取失败
                 {
                     //响应客户端消息
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.GetFileDataError,
-                        messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
+                        messageBag.Head.OrderID, operatorLog);
                 }
             }));
                 }),false);

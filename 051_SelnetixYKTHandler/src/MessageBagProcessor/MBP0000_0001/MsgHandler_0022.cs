@@ -7,18 +7,12 @@ using Selnetix.Communication;
 using Selnetix.Config;
 using Selnetix.DataStructure;
 using Selnetix.HCC;
-using Selnetix.HCC.Comm;
 using Selnetix.Language;
 using Selnetix.YKT;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
-using Selnetix.YKT.ReceiveResult;
-using Selnetix.Face.Service;
-using Selnetix.Face.Protocol;
-using Selnetix.Face.ProtocolData;
 
 using YKTProtocol = Selnetix.YKT.Protocol;
-using FaceProtocolData = Selnetix.Face.ProtocolData.ProtocolData;
 
 namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 {
@@ -42,7 +36,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 // The reply ID is the D5000 round base plus the get-system-setting message ID.
-                int rndMsgID = (int)BaseMessageBagProcessor.MinMsgIDRound.D5000 + (int)YKTMsgID.YKTRMsgID_GetSystemSetting;
+                int rndMsgID = YKTMessageID.YKT_0x00010022;
                 // A client that is not logged in gets no reply.
                 if (!yktClientHandler.HasLogin) { return; }
                 // The singleton is sent as it stands in memory, and the result code is always OK.

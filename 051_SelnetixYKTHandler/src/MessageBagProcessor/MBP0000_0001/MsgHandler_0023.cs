@@ -7,12 +7,10 @@ using Selnetix.Communication;
 using Selnetix.Config;
 using Selnetix.DataStructure;
 using Selnetix.HCC;
-using Selnetix.HCC.Comm;
 using Selnetix.Language;
 using Selnetix.YKT;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
-using Selnetix.YKT.ReceiveResult;
 
 using YKTProtocol = Selnetix.YKT.Protocol;
 
@@ -42,7 +40,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {                
                 // The reply ID is the D5000 round base plus the get-guest-system-config message
                 // ID.
-                int rndMsgID = (int)BaseMessageBagProcessor.MinMsgIDRound.D5000 + (int)YKTMsgID.YKTRMsgID_GetGuestSystemConfig;
+                int rndMsgID = YKTMessageID.YKT_0x00010023;
                 // A client that is not logged in gets no reply.
                 if (!yktClientHandler.HasLogin) { return; }
                 // This sends the singleton itself without reading any database, so the reply

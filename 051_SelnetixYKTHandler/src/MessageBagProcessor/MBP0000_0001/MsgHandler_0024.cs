@@ -8,12 +8,10 @@ using Selnetix.Communication;
 using Selnetix.Config;
 using Selnetix.DataStructure;
 using Selnetix.HCC;
-using Selnetix.HCC.Comm;
 using Selnetix.Language;
 using Selnetix.YKT;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
-using Selnetix.YKT.ReceiveResult;
 
 using YKTProtocol = Selnetix.YKT.Protocol;
 
@@ -43,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 // The reply ID is the D5000 round base plus the get-area-kind message ID.
-                int rndMsgID = (int)BaseMessageBagProcessor.MinMsgIDRound.D5000 + (int)YKTMsgID.YKTRMsgID_GetPersonnelAreaKind;
+                int rndMsgID = YKTMessageID.YKT_0x00010024;
                 // A client that is not logged in gets no reply.
                 if (!yktClientHandler.HasLogin) { return; }
                 string sql = string.Empty;
@@ -80,7 +78,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         // On a query error the reply still includes the list, which is empty at
                         // that point.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DatabaseOperatorErr, messageBag.Head.OrderID, operatorLog, new List<object>() { areaObjList });
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog, new List<object>() { areaObjList });
                     }
                 });
             }

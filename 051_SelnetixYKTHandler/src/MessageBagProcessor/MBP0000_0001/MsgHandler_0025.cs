@@ -6,11 +6,9 @@ using Selnetix.Communication;
 using Selnetix.Config;
 using Selnetix.DataStructure;
 
-using Selnetix.HCC.Comm;
 using Selnetix.YKT;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
-using Selnetix.YKT.ReceiveResult;
 
 using YKTProtocol = Selnetix.YKT.Protocol;
 
@@ -36,7 +34,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 // The reply ID is the D5000 round base plus the add-area-kind message ID.
-                int rndMsgID = (int)BaseMessageBagProcessor.MinMsgIDRound.D5000 + (int)YKTMsgID.YKTRMsgID_AddPersonnelAreaKind;
+                int rndMsgID = YKTMessageID.YKT_0x00010025;
                 // A client that is not logged in gets no reply.
                 if (!yktClientHandler.HasLogin) { return; }
                 // The first item must be an AreaManagerObject. Any other type makes this null, and
@@ -44,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 AreaManagerObject areaObj = messageBag.MessageData[0] as AreaManagerObject;
 
                 // Any failure is logged with the error text, while the client only receives
-                // DatabaseOperatorErr.
+                // DBError.
                 areaObj.Insert((isOK, errStr) =>
                 {
                     if (isOK)
@@ -54,7 +52,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     else
                     {
                         Log.WriteLog("添加区域管理失败 原因：" + errStr, LogLevel.Error);
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DatabaseOperatorErr, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                     }
                 });
             }

@@ -6,11 +6,9 @@ using Selnetix.Communication;
 using Selnetix.Config;
 using Selnetix.DataStructure;
 
-using Selnetix.HCC.Comm;
 using Selnetix.YKT;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
-using Selnetix.YKT.ReceiveResult;
 
 using YKTProtocol = Selnetix.YKT.Protocol;
 
@@ -37,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 // The reply ID is the D5000 round base plus the update-area-kind message ID.
-                int rndMsgID = (int)BaseMessageBagProcessor.MinMsgIDRound.D5000 + (int)YKTMsgID.YKTRMsgID_UpdatePersonnelAreaKind;
+                int rndMsgID = YKTMessageID.YKT_0x00010026;
                 // A client that is not logged in gets no reply.
                 if (!yktClientHandler.HasLogin) { return; }
                 // The first item must be an AreaManagerObject. Any other type makes this null, and
@@ -55,7 +53,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     else
                     {
                         Log.WriteLog("修改区域管理失败 原因：" + errStr, LogLevel.Error);
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DatabaseOperatorErr, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                     }
                 });
             }

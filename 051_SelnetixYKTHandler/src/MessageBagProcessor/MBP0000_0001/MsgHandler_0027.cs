@@ -11,11 +11,9 @@ using Selnetix.Communication;
 using Selnetix.Config;
 using Selnetix.DataStructure;
 
-using Selnetix.HCC.Comm;
 using Selnetix.YKT;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
-using Selnetix.YKT.ReceiveResult;
 
 using YKTProtocol = Selnetix.YKT.Protocol;
 
@@ -43,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // The reply ID is the D5000 round base plus the delete-area-kind message ID, so
                 // the client can pair it with this request.
-                int rndMsgID = (int)BaseMessageBagProcessor.MinMsgIDRound.D5000 + (int)YKTMsgID.YKTRMsgID_DeletePersonnelAreaKind;
+                int rndMsgID = YKTMessageID.YKT_0x00010027;
                 // A client that is not logged in gets no reply at all.
                 if (!yktClientHandler.HasLogin) { return; }
                 string ids = string.Empty;
@@ -71,7 +69,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     else
                     {
                         Log.WriteLog("删除区域管理失败 原因：" + exception.Message, LogLevel.Error);
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DatabaseOperatorErr, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                     }
                 });
             }

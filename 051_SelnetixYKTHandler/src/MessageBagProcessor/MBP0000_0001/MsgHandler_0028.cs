@@ -88,7 +88,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // On a query error the client still gets a list, which is empty because no
                     // rows were read.
-                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DataBaseError, messageBag.Head.OrderID, operatorLog, new List<object>()
+                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog, new List<object>()
                     {
                         areaObjList,
                     });

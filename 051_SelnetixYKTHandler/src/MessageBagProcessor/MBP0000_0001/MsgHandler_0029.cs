@@ -52,15 +52,15 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // Personnel-extension data is announced only after the client has been
                     // answered, and only on success.
-                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog);
 
                     YKTNotificationManager.SingleInstance.NotifyPersonnelExData();
                 }
                 else
                 {
-                    // The failure reason is only logged; the client sees just DataBaseError.
-                    Log.WriteLog("添加类型记录失败 原因：" + errStr, LogLevel.OnlyRecord);
-                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DataBaseError, messageBag.Head.OrderID, operatorLog, null);
+                    // The failure reason is only logged; the client sees just DBError.
+                    Log.WriteLog("添加类型记录失败 原因：" + errStr, LogLevel.Error);
+                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                 }
             });
         }

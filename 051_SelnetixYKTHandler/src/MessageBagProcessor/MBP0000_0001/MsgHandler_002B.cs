@@ -11,11 +11,9 @@ using Selnetix.Communication;
 using Selnetix.Config;
 using Selnetix.DataStructure;
 
-using Selnetix.HCC.Comm;
 using Selnetix.YKT;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
-using Selnetix.YKT.ReceiveResult;
 
 using YKTProtocol = Selnetix.YKT.Protocol;
 
@@ -76,7 +74,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     else
                     {
                         Log.WriteLog("删除类型失败 原因：" + exception.Message, LogLevel.Error);
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DatabaseOperatorErr, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                     }
                 });
             }

@@ -70,7 +70,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // attempted.
             if (string.IsNullOrEmpty(baseObj.Name))
             {
-                yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.CreateBHDeviceNameNull, messageBag.Head.OrderID, operatorLog, null);
+                yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.NameIsNull, messageBag.Head.OrderID, operatorLog);
                 return;
             }
 
@@ -90,8 +90,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 else
                 {
                     // The creation result code is passed to the client as is, rather than turned
-                    // into DataBaseError.
-                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, createResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    // into DBError.
+                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, createResultCode, messageBag.Head.OrderID, operatorLog);
                 }
             });
         }

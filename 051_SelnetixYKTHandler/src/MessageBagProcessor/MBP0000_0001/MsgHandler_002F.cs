@@ -51,13 +51,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 if (isOK)
                 {
                     // Success replies carry no payload.
-                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog);
                 }
                 else
                 {
-                    // The failure reason is only logged; the client sees just DataBaseError.
-                    Log.WriteLog("添加授权组失败 原因：" + errStr, LogLevel.OnlyRecord);
-                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DataBaseError, messageBag.Head.OrderID, operatorLog, null);
+                    // The failure reason is only logged; the client sees just DBError.
+                    Log.WriteLog("添加授权组失败 原因：" + errStr, LogLevel.Error);
+                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                 }
             });
         }

@@ -64,12 +64,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 if (exception == null)
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog);
                 }
                 else
                 {
-                    Log.WriteLog("删除授权组失败 原因：" + exception.Message, LogLevel.OnlyRecord);
-                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DataBaseError, messageBag.Head.OrderID, operatorLog, null);
+                    Log.WriteLog("删除授权组失败 原因：" + exception.Message, LogLevel.Error);
+                    yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                 }
             }, false);
         }

@@ -64,9 +64,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             if (isOK == false)
                             {
-                                Log.WriteLog(string.Format("添加 巡更路线记录失败 原因：{0}", errorStr), LogLevel.OnlyRecord);
+                                Log.WriteLog(string.Format("添加 巡更路线记录失败 原因：{0}", errorStr), LogLevel.Error);
 
-                                yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DataBaseError, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                 // Returning without nextAction stops the walk, so items after a
                                 // failed one are never touched and those before it stay written.
                                 return;
@@ -82,18 +82,18 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     });
 
                     break;
-                case CmdType.Update:
+                case CmdType.Modify:
                     CommFunction.AsynForeachList(patrolRouteLineList, (item, nextAction) =>
                     {
                         item.Update((isOK, errorStr) =>
                         {
                             if (isOK == false)
                             {
-                                Log.WriteLog(string.Format("修改 巡更路线记录失败 原因：{0}", errorStr), LogLevel.OnlyRecord);
+                                Log.WriteLog(string.Format("修改 巡更路线记录失败 原因：{0}", errorStr), LogLevel.Error);
 
-                                // Same stop-on-first-failure rule as for adding: one DataBaseError
+                                // Same stop-on-first-failure rule as for adding: one DBError
                                 // reply, remaining lines skipped.
-                                yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DataBaseError, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                 return;
                             }
 
@@ -112,11 +112,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             if (isOK == false)
                             {
-                                Log.WriteLog(string.Format("删除 巡更路线记录失败 原因：{0}", errorStr), LogLevel.OnlyRecord);
+                                Log.WriteLog(string.Format("删除 巡更路线记录失败 原因：{0}", errorStr), LogLevel.Error);
 
-                                // Same stop-on-first-failure rule: one DataBaseError reply,
+                                // Same stop-on-first-failure rule: one DBError reply,
                                 // remaining lines skipped.
-                                yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DataBaseError, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                 return;
                             }
 

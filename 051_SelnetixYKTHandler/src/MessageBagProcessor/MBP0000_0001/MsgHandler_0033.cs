@@ -12,7 +12,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     /// </summary>
     public class MsgHandler_0033 : BaseMessageBagProcessor
     {
-        public override int MsgID { get { return (int)YKTMessageID.巡更路线; } }
+        public override int MsgID { get { return YKTMessageID.YKT_0x00000033; } }
 
         public override string Descript { get { return LanguageManager.GetString(CommKey.Comm_Key2316); } }
 
@@ -21,14 +21,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 // Reply ID is the request ID plus 0x10000, e.g. 0x0033 gives 0x10033.
-                int rndMsgID = (int)YKTMessageID.巡更路线 + 0x10000;//头文件生成时冲突，头文件已经生成，所以临时些次
+                int rndMsgID = YKTMessageID.YKT_0x00010033;
                 if (!yktClientHandler.HasLogin) return;
                 CmdType cmdType = (CmdType)((List<object>)messageBag.MessageData)[0];
                 // When element 1 is not a List<PatrolUserGroup>, items is null.
                 List<PatrolUserGroup> items = ((List<object>)messageBag.MessageData)[1] as List<PatrolUserGroup>;
                 switch (cmdType)
                 {
-                    case CmdType.添加:
+                    case CmdType.Add:
                         {
                             CommFunction.AsynForeachList(items, (item, nextAction) =>
                             {
@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         Log.WriteLog(string.Format("添加 巡更路线记录失败 原因：{0}", errorStr), LogLevel.Error);
                                         // The failure reply ends the run, because nextAction is
                                         // not invoked, so no OK reply follows.
-                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.软件出错无法执行, messageBag.Head.OrderID, operatorLog);
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                         return;
                                     }
                                     nextAction.Invoke();
@@ -54,7 +54,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             });
                         }
                         break;
-                    case CmdType.修改:
+                    case CmdType.Modify:
                         {
                             CommFunction.AsynForeachList(items, (item, nextAction) =>
                             {
@@ -65,7 +65,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         Log.WriteLog(string.Format("修改 巡更路线记录失败 原因：{0}", errorStr), LogLevel.Error);
                                         // Updates before the failing record are kept and later
                                         // ones are skipped.
-                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.软件出错无法执行, messageBag.Head.OrderID, operatorLog);
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                         return;
                                     }
                                     nextAction.Invoke();
@@ -78,7 +78,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         break;
 
-                    case CmdType.删除:
+                    case CmdType.Delete:
                         {
                             CommFunction.AsynForeachList(items, (item, nextAction) =>
                             {
@@ -89,7 +89,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         Log.WriteLog(string.Format("删除 巡更路线记录失败 原因：{0}", errorStr), LogLevel.Error);
                                         // Deletes before the failing record are kept and later
                                         // ones are skipped.
-                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.软件出错无法执行, messageBag.Head.OrderID, operatorLog);
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                         return;
                                     }
                                     nextAction.Invoke();

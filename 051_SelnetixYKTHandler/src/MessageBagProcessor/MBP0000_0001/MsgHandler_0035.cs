@@ -13,7 +13,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     /// </summary>
     public class MsgHandler_0035 : BaseMessageBagProcessor
     {
-        public override int MsgID { get { return (int)YKTMessageID.签到卡; } }
+        public override int MsgID { get { return YKTMessageID.YKT_0x00000035; } }
 
         public override string Descript { get { return LanguageManager.GetString(CommKey.Comm_Key2358); } }
 
@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 // Reply ID is the request ID plus 0x10000, e.g. 0x0035 gives 0x10035.
-                int rndMsgID = (int)YKTMessageID.签到卡 + 0x10000;//头文件生成时冲突，头文件已经生成，所以临时些次
+                int rndMsgID = YKTMessageID.YKT_0x00010035;
                 if (!yktClientHandler.HasLogin) return;
                 // Element 0 is the command type and element 1 is the list of records. The as-cast
                 // leaves items null when element 1 is of another type.
@@ -30,7 +30,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 var items = ((List<object>)messageBag.MessageData)[1] as List<PatrolSignCard>;
                 switch (cmdType)
                 {
-                    case CmdType.添加:
+                    case CmdType.Add:
                         {
                             CommFunction.AsynForeachList(items, (item, nextAction) =>
                             {
@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         Log.WriteLog(string.Format("添加 巡更签到记录失败 原因：{0}", errorStr), LogLevel.Error);
                                         // The failure reply ends the run, because nextAction is
                                         // not invoked, so the OK reply below is never sent.
-                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.软件出错无法执行, messageBag.Head.OrderID, operatorLog);
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                         return;
                                     }
                                     nextAction.Invoke();
@@ -57,7 +57,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             });
                         }
                         break;
-                    case CmdType.修改:
+                    case CmdType.Modify:
                         {
                             CommFunction.AsynForeachList(items, (item, nextAction) =>
                             {
@@ -68,7 +68,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         Log.WriteLog(string.Format("修改 巡更签到记录失败 原因：{0}", errorStr), LogLevel.Error);
                                         // Same rule as for insert: one error reply, and no later
                                         // records are updated.
-                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.软件出错无法执行, messageBag.Head.OrderID, operatorLog);
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                         return;
                                     }
                                     nextAction.Invoke();
@@ -81,7 +81,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         break;
 
-                    case CmdType.删除:
+                    case CmdType.Delete:
                         {
                             CommFunction.AsynForeachList(items, (item, nextAction) =>
                             {
@@ -91,7 +91,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     {
                                         Log.WriteLog(string.Format("删除 巡更签到记录失败 原因：{0}", errorStr), LogLevel.Error);
                                         // Records deleted before the failure are not restored.
-                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.软件出错无法执行, messageBag.Head.OrderID, operatorLog);
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                         return;
                                     }
                                     nextAction.Invoke();

@@ -34,7 +34,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator == null) return;
 
-            int rndMsgID = (int)YKTCommandCode.CreateDeviceObject;
+            int rndMsgID = YKTMessageID.YKT_0x00010036;
 
             operatorLog.Content = string.Format(LanguageManager.GetString(CommKey.Comm_Key2875));
             if (yktClientHandler.HasLogin)
@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                 if (string.IsNullOrEmpty(obj.Name))
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_01_0201,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NameIsNull,
                          messageBag.Head.OrderID, operatorLog);
                     return;
                 }
@@ -62,7 +62,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         if (YKTResultCodeHelper.IsOK(createResultCode))
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_00_0000,
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                  messageBag.Head.OrderID, operatorLog, new List<object>() { createEntity });
                         }
                         else

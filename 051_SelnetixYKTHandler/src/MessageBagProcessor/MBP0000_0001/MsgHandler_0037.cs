@@ -27,7 +27,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)YKTMessageHead.RndMsgID.HCCAddEventRecord;
+                int rndMsgID = YKTMessageID.YKT_0x00010037;
                 if (yktClientHandler.HasLogin)
                 {
                     // as gives null if MessageData[0] is some other type; ConvertToRows then
@@ -43,12 +43,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     if (result)
                     {
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, 
-                            YKTResultCode.Success, messageBag.Head.OrderID, operatorLog);
+                            YKTResultCode.OK, messageBag.Head.OrderID, operatorLog);
                     }
                     else
                     {
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, 
-                            YKTResultCode.AddRecordFaild, messageBag.Head.OrderID, operatorLog);
+                            YKTResultCode.OperatorFaild, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

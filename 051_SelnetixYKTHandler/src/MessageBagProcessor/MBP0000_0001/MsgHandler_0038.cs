@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             //添加记录
             if (communicator == null || messageBag == null) return;
 
-            int rndMsgID = (int)YKTCommandCode.AddHCCRecordPackage;
+            int rndMsgID = YKTMessageID.YKT_0x00010038;
 
             if (!yktClientHandler.HasLogin)
             {
@@ -49,12 +49,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
             if (executeOK)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_00_0000,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                      messageBag.Head.OrderID, operatorLog);
             }
             else
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_01_0201,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NameIsNull,
                      messageBag.Head.OrderID, operatorLog);
             }
         }

@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             //删除记录
             if (communicator == null || messageBag == null) return;
 
-            int rndMsgID = (int)YKTCommandCode.DelteHCCRecordPackage;
+            int rndMsgID = YKTMessageID.YKT_0x00010039;
 
             if (!yktClientHandler.HasLogin)
             {
@@ -49,12 +49,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
             if (executeOK)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_00_0000,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                      messageBag.Head.OrderID, operatorLog);
             }
             else
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_01_0201,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NameIsNull,
                      messageBag.Head.OrderID, operatorLog);
             }
         }

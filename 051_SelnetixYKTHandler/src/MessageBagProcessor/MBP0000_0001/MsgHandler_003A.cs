@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator == null || messageBag == null) return;
 
-            int rndMsgID = (int)YKTCommandCode.SelectHCCRecordPackage;
+            int rndMsgID = YKTMessageID.YKT_0x0001003A;
 
             if (!yktClientHandler.HasLogin)
             {
@@ -53,12 +53,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 List<HCCKQRecord> lists = HCCKQRecord.CreateRecordList(ds.Tables[0]);
 
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_00_0000,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                      messageBag.Head.OrderID, operatorLog, new List<object>() { lists });
             }
             else
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_01_0201,
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NameIsNull,
                      messageBag.Head.OrderID, operatorLog, new List<object>() { new List<HCCKQRecord>() });
             }
         }

@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator == null || messageBag == null) return;
 
-            int rndMsgID = (int)YKTCommandCode.UpDateCommHolidayTable;
+            int rndMsgID = YKTMessageID.YKT_0x0001003B;
 
             if (!yktClientHandler.HasLogin)
             {
@@ -46,7 +46,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             List<CommHoliday> holidays = messageBag.MessageData[1] as List<CommHoliday>;
             switch (operationType)
             {
-                case CmdType.Insert:
+                case CmdType.Add:
                     {
                         CommFunction.AsynForeachList(holidays, (item, nextAction) =>
                         {
@@ -55,7 +55,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 if (!isOK)
                                 {
                                     Log.WriteLog(string.Format("添加 公共假日记录失败 原因：{0}", errorStr));
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_10_0002,
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
                                         messageBag.Head.OrderID, operatorLog);
                                     return;
                                 }
@@ -63,12 +63,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             });
                         }, () =>
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_00_0000,
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                 messageBag.Head.OrderID, operatorLog, new List<object>());
                         });
                     }
                     break;
-                case CmdType.Update:
+                case CmdType.Modify:
                     {
                         CommFunction.AsynForeachList(holidays, (item, nextAction) =>
                         {
@@ -77,7 +77,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 if (!isOK)
                                 {
                                     Log.WriteLog(string.Format("修改 公共假日记录失败 原因：{0}", errorStr));
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_10_0002,
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
                                         messageBag.Head.OrderID, operatorLog);
                                     return;
                                 }
@@ -85,7 +85,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             });
                         }, () =>
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_00_0000,
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                 messageBag.Head.OrderID, operatorLog, new List<object>());
                         });
                     }
@@ -99,7 +99,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 if (!isOK)
                                 {
                                     Log.WriteLog(string.Format("删除 公共假日记录失败 原因：{0}", errorStr));
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_10_0002,
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
                                         messageBag.Head.OrderID, operatorLog);
                                     return;
                                 }
@@ -107,7 +107,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             });
                         }, () =>
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_00_0000,
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                 messageBag.Head.OrderID, operatorLog, new List<object>());
                         });
                     }

@@ -15,7 +15,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     /// </summary>
     public class MsgHandler_00FD : BaseMessageBagProcessor
     {
-        public override int MsgID { get { return (int)YKTMessageID.获取设备; } }
+        public override int MsgID { get { return YKTMessageID.YKT_0x000000FD; } }
 
         public override string Descript { get {  return LanguageManager.GetString(CommKey.Comm_Key1780); } }
 
@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // The reply ID is the request ID plus 0x10000, e.g. a request ID of 0x00FD gives a
                 // reply ID of 0x100FD.
-                int rndMsgID = (int)YKTMessageID.获取设备 + 0x10000;//头文件生成时冲突，头文件已经生成，所以临时些次
+                int rndMsgID = YKTMessageID.YKT_0x000100FD;
                 var tmpDic = new Dictionary<string, BaseControllerParams>();
                 // Clients that are not logged in get no reply at all.
                 if (!yktClientHandler.HasLogin) return;

@@ -12,7 +12,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     /// </summary>
     public class MsgHandler_00FE : BaseMessageBagProcessor
     {
-        public override int MsgID { get { return (int)YKTMessageID.获取人员配置; } }
+        public override int MsgID { get { return YKTMessageID.YKT_0x000000FE; } }
 
         public override string Descript { get { return LanguageManager.GetString(CommKey.Comm_Key2601); } }
 
@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 // Reply ID is the request ID plus 0x10000, as in the other handlers.
-                int rndMsgID = (int)YKTMessageID.获取人员配置 + 0x10000;//头文件生成时冲突，头文件已经生成，所以临时些次
+                int rndMsgID = YKTMessageID.YKT_0x000100FE;
                 if (!yktClientHandler.HasLogin) return;
                 // The first element of the message data must be a List<int> of personnel IDs, or
                 // the cast throws.

@@ -5,7 +5,6 @@ using Selnetix.Config;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.Language;
-using Selnetix.System.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Protocol;
 
@@ -35,10 +34,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 if (SystemSettingConfig.Single.UseSDK == false)
                 {
-                    Log.WriteLog("未开启SDK功能", LogLevel.Hit);
+                    Log.WriteLog("未开启SDK功能", LogLevel.Info);
                     return;
                 }
-                int replyID = (int)MsgCmdID.Msg0x00002001;
+                int replyID = YKTMessageID.SDK_0x00010001;
                 // Keyed by object identity; Add throws if the same identity appears under two
                 // DoorType keys.
                 Dictionary<IdentityGUID, Device_SDK> deviceDic = new Dictionary<IdentityGUID, Device_SDK>();
@@ -47,7 +46,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // Only node types derived from DoorType are included; other device kinds in
                     // the tree are left out.
-                    if (BaseObject.IsSubclassOf(type, ObjectType.DoorType))
+                    if (BaseObject.IsSubclassOf(type, ObjectType.Door))
                     {
                         foreach (BaseViewNode baseView in DeviceTree.Single.AllNodeDic[type].Values)
                         {
@@ -61,7 +60,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 // This request needs no parameters, so every call gets a success reply, with an
                 // empty dictionary when no door devices exist.
-                yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.OperationSucceed,
+                yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.OK,
                                ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object> { deviceDic });
             }
         }

@@ -5,7 +5,6 @@ using Selnetix.Config;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.Language;
-using Selnetix.System.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Protocol;
 
@@ -35,10 +34,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 if (SystemSettingConfig.Single.UseSDK == false)
                 {
-                    Log.WriteLog("未开启SDK功能", LogLevel.Hit);
+                    Log.WriteLog("未开启SDK功能", LogLevel.Info);
                     return;
                 }
-                int replyID = (int)MsgCmdID.Msg0x00002002;//得到单个设备 广播通信  
+                int replyID = YKTMessageID.SDK_0x00010002;//得到单个设备 广播通信  
                 if (messageBag.MessageData.Count > 0)
                 {
                     IdentityGUID identity = (IdentityGUID)messageBag.MessageData[0];//设备GUID                
@@ -49,21 +48,21 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         // not an MJNetDevice reaches FillObject as null.
                         Device_SDK device = Device_SDK.FillObject(belonNode.ObjectInfo as MJNetDevice);
 
-                        yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.OperationSucceed,
+                        yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.OK,
                                        ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object> { device });
                     }
                     else
                     {
                         // The payload is a one-element list holding null, so the reply keeps the
                         // same shape as a success reply.
-                        yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.DataNotFound,
+                        yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.ObjectNotFound,
                                         ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object> { null });
                     }
                     return;
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.PassParametersError,
+                    yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.ParamsError,
                         ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object> { null });
                 }
             }

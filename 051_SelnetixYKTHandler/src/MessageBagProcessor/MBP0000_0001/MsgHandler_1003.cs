@@ -5,7 +5,6 @@ using Selnetix.Config;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.Language;
-using Selnetix.System.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Protocol;
 
@@ -35,10 +34,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 if (SystemSettingConfig.Single.UseSDK == false)
                 {
-                    Log.WriteLog("未开启SDK功能", LogLevel.Hit);
+                    Log.WriteLog("未开启SDK功能", LogLevel.Info);
                     return;
                 }
-                int replyID = (int)MsgCmdID.Msg0x00002003;//得到某个设备类型     
+                int replyID = YKTMessageID.SDK_0x00010003;//得到某个设备类型     
                 List<IdentityGUID> guidList = new List<IdentityGUID>();
                 if (messageBag.MessageData.Count > 0)
                 {
@@ -50,19 +49,19 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         // the ones whose ObjectType derives from DeviceType.
                         foreach (BaseViewNode item in belonNode.Items)
                         {
-                            if (BaseObject.IsSubclassOf(item.ObjectInfo.ObjectType, ObjectType.DeviceType))
+                            if (BaseObject.IsSubclassOf(item.ObjectInfo.ObjectType, ObjectType.Device))
                             {
                                 guidList.Add(item.ObjectInfo.Identity);
                             }
                         }
-                        yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.OperationSucceed,
+                        yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.OK,
                                        ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object> { guidList });
                     }
                     else
                     {
-                        // An unknown node still gets a reply, carrying DataNotFound and an empty
+                        // An unknown node still gets a reply, carrying ObjectNotFound and an empty
                         // list.
-                        yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.DataNotFound,
+                        yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.ObjectNotFound,
                                        ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object> { guidList });
                     }
                     // Both branches above have replied already, so this return keeps the
@@ -71,7 +70,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.PassParametersError,
+                    yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.ParamsError,
                         ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object> { guidList });
                 }
             }

@@ -68,7 +68,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         case ObjectType.BH804:
                             devHandler = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(devItem.IP);
                             break;
-                        case ObjectType.OS_S7:
+                        case ObjectType.S7:
                             devHandler = DeviceServerManager.Single.GetServerHander<OS_S7ServerHandler>(devItem.IP);
                             break;
                         case ObjectType.DK402:
@@ -102,7 +102,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     nextAction();
                 }, () =>
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>{
+                    yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>{
                         deviceStateList
                     }, 0);
                 });
@@ -110,7 +110,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
 
-            yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.NameRepeat, messageBag.Head.OrderID, operatorLog, new List<object>{ 
+            yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.ParamsError, messageBag.Head.OrderID, operatorLog, new List<object>{ 
                 deviceStateList
             }, 0);
         }

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Selnetix.Access.Struct;
 using Selnetix.Comm;
 using Selnetix.Communication;
 using Selnetix.Config;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.Language;
-using Selnetix.System.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Devices;
 using Selnetix.YKT.Protocol;
@@ -39,10 +37,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 if (SystemSettingConfig.Single.UseSDK == false)
                 {
-                    Log.WriteLog("未开启SDK功能", LogLevel.Hit);
+                    Log.WriteLog("未开启SDK功能", LogLevel.Info);
                     return;
                 }
-                int replyID = (int)MsgCmdID.Msg0x00002005;   //得到某个 门禁设备类型     
+                int replyID = YKTMessageID.SDK_0x00010005;   //得到某个 门禁设备类型     
 
                 List<IdentityGUID> identityList = new List<IdentityGUID>();
                 List<MJNetDevice> devList = new List<MJNetDevice>();
@@ -73,7 +71,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                         switch (devItem.DoorType)
                         {
-                            case ObjectType.ZL_S7:
+                            case ObjectType.S7:
                                 cctServerHander = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(devItem.IP);
                                 break;
                             case ObjectType.Hiden_S7:
@@ -82,7 +80,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             case ObjectType.IS303_ISC:
                                 cctServerHander = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>(devItem.IP);
                                 break;
-                            case ObjectType.F390_Device:
+                            case ObjectType.F390:
                                 cctServerHander = DeviceServerManager.Single.GetServerHander<F390ServerHandler>(devItem.IP);
                                 break;
                             default:
@@ -123,7 +121,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         nextAction.Invoke();
                     }, () =>
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.OperationSucceed,
+                        yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.OK,
                                        ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object> { doorStateDic });
                     });
                     // The success reply is sent from the completion callback of the walk, so
@@ -132,7 +130,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.PassParametersError,
+                    yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.ParamsError,
                         ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object> { doorStateDic });
                 }
             }

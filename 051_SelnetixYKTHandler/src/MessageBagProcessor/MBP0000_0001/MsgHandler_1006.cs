@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using Selnetix.Access.Struct;
 using Selnetix.Comm;
 using Selnetix.Communication;
 using Selnetix.Config;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.Language;
-using Selnetix.System.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Devices;
 using Selnetix.YKT.Protocol;
@@ -38,10 +36,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 if (SystemSettingConfig.Single.UseSDK == false)
                 {
-                    Log.WriteLog("未开启SDK功能", LogLevel.Hit);
+                    Log.WriteLog("未开启SDK功能", LogLevel.Info);
                     return;
                 }
-                int replyID = (int)MsgCmdID.Msg0x00002006;
+                int replyID = YKTMessageID.SDK_0x00010006;
                 IdentityGUID identity = new IdentityGUID();
                 List<DoorState_SDK> doorStateList = new List<DoorState_SDK>();
                 if (messageBag.MessageData.Count > 0)
@@ -52,14 +50,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     if (belonNode != null)
                     {
                         BaseDeviceServerHandler cctServerHander = null;
-                        if (BaseObject.IsSubclassOf(belonNode.ObjectInfo.Identity.TypeID, ObjectType.DoorType))
+                        if (BaseObject.IsSubclassOf(belonNode.ObjectInfo.Identity.TypeID, ObjectType.Door))
                         {
                             // A DoorType node whose ObjectInfo is not an MJNetDevice makes device
                             // null here, and the switch below then throws.
                             MJNetDevice device = belonNode.ObjectInfo as MJNetDevice;                           
                             switch (device.DoorType)
                             {
-                                case ObjectType.ZL_S7:
+                                case ObjectType.S7:
                                     cctServerHander = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(device.IP);
                                     break;
                                 case ObjectType.Hiden_S7:
@@ -68,7 +66,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 case ObjectType.IS303_ISC:
                                     cctServerHander = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>(device.IP);
                                     break;
-                                case ObjectType.F390_Device:
+                                case ObjectType.F390:
                                     cctServerHander = DeviceServerManager.Single.GetServerHander<F390ServerHandler>(device.IP);
                                     break;
                                 default:
@@ -102,7 +100,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             }
                             // This reply is sent only when the node exists and is a DoorType; an
                             // unknown GUID or a non-door node gets no reply at all.
-                            yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.OperationSucceed,
+                            yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.OK,
                                            ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object> { doorStateList });
                             return;
                         }                        
@@ -111,7 +109,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.PassParametersError,
+                    yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.ParamsError,
                         ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object> { null });
                 }
             }

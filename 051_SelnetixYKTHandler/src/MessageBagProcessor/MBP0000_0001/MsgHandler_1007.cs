@@ -61,7 +61,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
             if (!SystemSettingConfig.Single.UseSDK)
             {
-                Log.WriteLog("未开启SDK功能", LogLevel.Warning);
+                Log.WriteLog("未开启SDK功能", LogLevel.Warn);
                 return;
             }
                 //增加返回报文类型ID
@@ -93,13 +93,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             operatorLog.DetailContent = string.Format("{0}--------{1}", sql, exception.Message);
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.FailureOfDataBaseQuery, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                         }
                     }, false);
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.FailureOfDeviceParams, messageBag.Head.OrderID, operatorLog, new List<object> { SwingCardList });
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParamsError, messageBag.Head.OrderID, operatorLog, new List<object> { SwingCardList });
                 }
         }
         #endregion

@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
             if (!SystemSettingConfig.Single.UseSDK)
             {
-                Log.WriteLog("未开启SDK功能", LogLevel.Warning);
+                Log.WriteLog("未开启SDK功能", LogLevel.Warn);
                 return;
             }
             //增加返回报文类型ID
@@ -74,7 +74,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 CustomControl.BaseViewNode node = DeviceTree.Single.GetNode(devSN);
                 if (node == null || node.Parent == null)
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.FailureOfObjectNotExsit, messageBag.Head.OrderID, operatorLog); 
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ObjectNotFound, messageBag.Head.OrderID, operatorLog); 
                     return;
                 }
                 BHCommDevice device = (node.ObjectInfo as BHCommDevice);
@@ -99,12 +99,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.FailureOfDeviceConnectStateClose, messageBag.Head.OrderID, operatorLog); 
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog); 
                 }
             }
             else
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.FailureOfDeviceParams, messageBag.Head.OrderID, operatorLog, new List<object>());
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParamsError, messageBag.Head.OrderID, operatorLog, new List<object>());
             }
         }
         #endregion

@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
             if (!SystemSettingConfig.Single.UseSDK)
             {
-                Log.WriteLog("未开启SDK功能", LogLevel.Warning);
+                Log.WriteLog("未开启SDK功能", LogLevel.Warn);
                 return;
             }
                 //增加返回报文类型ID
@@ -72,7 +72,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     CustomControl.BaseViewNode node = DeviceTree.Single.GetNode(devId);
                     if (node == null)
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.FailureOfObjectNotExsit, messageBag.Head.OrderID, operatorLog, new List<object> { });
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ObjectNotFound, messageBag.Head.OrderID, operatorLog, new List<object> { });
                         return;
                     }
                     
@@ -106,14 +106,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.FailureOfDeviceConnectStateClose, messageBag.Head.OrderID, operatorLog, new List<object> { });
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object> { });
                             return;
                         }
                     }
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.FailureOfDeviceParams, messageBag.Head.OrderID, operatorLog, new List<object> { SwingCardList });
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParamsError, messageBag.Head.OrderID, operatorLog, new List<object> { SwingCardList });
                 }
         }
         #endregion

@@ -62,7 +62,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
             if (!SystemSettingConfig.Single.UseSDK)
             {
-                Log.WriteLog("未开启SDK功能", LogLevel.Warning);
+                Log.WriteLog("未开启SDK功能", LogLevel.Warn);
                 return;
             }
             //增加返回报文类型ID
@@ -117,13 +117,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgId, YKTResultCode.FailureOfObjectNotExsit, messageBag.Head.OrderID, operatorLog, new List<object> { }); 
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgId, YKTResultCode.ObjectNotFound, messageBag.Head.OrderID, operatorLog, new List<object> { }); 
                 }
             }
             catch (Exception ex)
             {
-                Log.WriteLog(string.Format("处理 SDK_0x0000000A 命令异常 原因：{0}", ex.Message), LogLevel.Warning);
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgId, YKTResultCode.ProcessException, messageBag.Head.OrderID, operatorLog, new List<object> { });
+                Log.WriteLog(string.Format("处理 SDK_0x0000000A 命令异常 原因：{0}", ex.Message), LogLevel.Warn);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgId, YKTResultCode.Exception, messageBag.Head.OrderID, operatorLog, new List<object> { });
             }
 
         }

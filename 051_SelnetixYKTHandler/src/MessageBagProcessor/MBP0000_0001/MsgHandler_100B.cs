@@ -45,7 +45,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    int commMsgID = (int)YKTComMessageID.SDK_ReadPersonnelInfo;//发送命令
+                    int commMsgID = YKTMessageID.SDK_0x0001000B;//发送命令
 
                     try
                     {
@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 	                    {
                             // A direct string cast: a null element passes as null, while any other
                             // non-string type throws and is answered as
-                            // CommunicationRecePackError.
+                            // MsgError.
                             string personnelCode = (string)messageBag.MessageData[0];
 
                             // The string overload of GetNode is used here, so the lookup is by
@@ -79,25 +79,25 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 personnel.Department = personnelNode.Parent.NodeName;
                                 personnel.CardNoList = cardList;
 
-                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.Succeed, messageBag.Head.OrderID, operatorLog, new List<object>() { personnel });
+                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { personnel });
                             }
                             else
 	                        {
                                 // An unknown employee number is reported with the same
                                 // PersonnelIDError code that the ID-based handlers use.
-                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MBP0000_0001_PersonnelIDError, messageBag.Head.OrderID, operatorLog, new List<object>());//人员不存在
+                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.PersonnelNoExist, messageBag.Head.OrderID, operatorLog, new List<object>());//人员不存在
 	                        }
 	                    }
 	                    else
 	                    {
-		                    yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.CommunicationRecePackError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
+		                    yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MsgError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
 	                    }
                     }
                     catch (Exception ex)
                     {
                         Log.WriteLog(string.Format("处理 SDK_0x0000000B 命令异常 原因：{0}", ex.Message),LogLevel.Error);
                         // Every exception comes back to the caller as a receive-packet error.
-                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.CommunicationRecePackError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
+                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MsgError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
                     }
                 } 
             }

@@ -45,14 +45,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    int commMsgID = (int)YKTComMessageID.SDK_ReadPersonnelHead;//发送命令
+                    int commMsgID = YKTMessageID.SDK_0x0001000C;//发送命令
 
                     try
                     {
                         if (messageBag.MessageData.Count>0)
 	                    {
                             // A non-int first element throws and is answered as
-                            // CommunicationRecePackError.
+                            // MsgError.
                             int personnelID = (int)messageBag.MessageData[0];
 
                             var personnelNode = PersonnelTree.Single.GetNode(personnelID);
@@ -79,23 +79,23 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                                 // The response holds a single Personnel_SDK that includes both the
                                 // department and the bound card numbers.
-                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.Succeed, messageBag.Head.OrderID, operatorLog, new List<object>() { personnel });
+                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { personnel });
                             }
                             else
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MBP0000_0001_PersonnelIDError, messageBag.Head.OrderID, operatorLog, new List<object>());//人员 ID 错误
+                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.PersonnelNoExist, messageBag.Head.OrderID, operatorLog, new List<object>());//人员 ID 错误
                             }
 	                    }
 	                    else
 	                    {
-		                    yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.CommunicationRecePackError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
+		                    yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MsgError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
 	                    }
                     }
                     catch (Exception ex)
                     {
                         Log.WriteLog(string.Format("处理 SDK_0x0000000C 命令异常 原因：{0}", ex.Message),LogLevel.Error);
                         // Any exception is reported to the caller as a receive-packet error.
-                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.CommunicationRecePackError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
+                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MsgError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
                     }
                 } 
             }

@@ -47,7 +47,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 else
                 {
                     // Set outside the try so that the catch can answer under this ID.
-                    int commMsgID = (int)YKTComMessageID.SDK_UpdatePersonnelHead;//发送命令
+                    int commMsgID = YKTMessageID.SDK_0x0001000D;//发送命令
 
                     try
                     {
@@ -55,7 +55,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 	                    {
                             // An "as" cast gives null for a wrong payload type, and the next line
                             // then throws NullReferenceException, which ends in the catch as
-                            // CommunicationRecePackError.
+                            // MsgError.
                             Personnel_SDK sdkPersonnel = messageBag.MessageData[0] as Personnel_SDK;
 
                             //判断人员是否存在
@@ -99,7 +99,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 operatorLog.Content = string.Format(LanguageManager.GetString(CommKey.Comm_Key2251), LanguageManager.GetString(getPersonnel.ObjectType), getPersonnel.Name);
                                                 // Succeeds with the object returned by ModifyObject,
                                                 // not the getPersonnel instance that was edited.
-                                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.Succeed, messageBag.Head.OrderID, operatorLog, new List<object>() { newObject });
+                                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { newObject });
                                             }
                                             else
                                             {
@@ -159,7 +159,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     {
                                                         // The cache check fails when the person is in the
                                                         // tree but not in the object cache.
-                                                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MBP0000_0001_PersonnelIDError, messageBag.Head.OrderID, operatorLog);//不存在人员ID
+                                                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.PersonnelNoExist, messageBag.Head.OrderID, operatorLog);//不存在人员ID
                                                     }
                                                 });
                                             }
@@ -169,7 +169,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                             // The request is rejected when another person already
                                             // holds this number; the same person keeping their own
                                             // number is allowed.
-                                            yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.ToolPersonnelModify_NoIsExist, messageBag.Head.OrderID, operatorLog);//工号已存在
+                                            yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.PersonnelCodeIsExist, messageBag.Head.OrderID, operatorLog);//工号已存在
                                         }
                                     }
                                     else
@@ -185,12 +185,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             }
                             else
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MBP0000_0001_PersonnelIDError, messageBag.Head.OrderID, operatorLog, new List<object>());//人员 ID 错误
+                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.PersonnelNoExist, messageBag.Head.OrderID, operatorLog, new List<object>());//人员 ID 错误
                             }
 	                    }
 	                    else
 	                    {
-		                    yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.CommunicationRecePackError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
+		                    yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MsgError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
 	                    }
                     }
                     catch (Exception ex)
@@ -198,7 +198,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         Log.WriteLog(string.Format("处理 SDK_0x0000000D 命令异常 原因：{0}", ex.Message),LogLevel.Error);
                         // Every exception is reported as a receive-packet error, including the
                         // null dereference caused by a wrong payload type.
-                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID,YKTResultCode.CommunicationRecePackError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
+                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID,YKTResultCode.MsgError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
                     }
                 } 
             }

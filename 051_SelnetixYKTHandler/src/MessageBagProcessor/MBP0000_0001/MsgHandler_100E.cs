@@ -46,14 +46,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 else
                 {
                     // Declared outside the try so the catch can reply under the same message ID.
-                    int commMsgID = (int)YKTComMessageID.SDK_DeletePersonnel;//发送命令
+                    int commMsgID = YKTMessageID.SDK_0x0001000E;//发送命令
 
                     try
                     {
                         if (messageBag.MessageData.Count>0)
 	                    {
                             // A non-int first element throws here and is answered as
-                            // CommunicationRecePackError by the catch.
+                            // MsgError by the catch.
                             int personnelID = (int)messageBag.MessageData[0];
 
                             // Checks the ID against the in-memory tree first, so unknown IDs are
@@ -90,12 +90,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             }
                             else
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MBP0000_0001_PersonnelIDError, messageBag.Head.OrderID, operatorLog, new List<object>());//人员 ID 错误
+                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.PersonnelNoExist, messageBag.Head.OrderID, operatorLog, new List<object>());//人员 ID 错误
                             }
 	                    }
 	                    else
 	                    {
-		                    yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.CommunicationRecePackError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
+		                    yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MsgError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
 	                    }
                     }
                     catch (Exception ex)
@@ -103,7 +103,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         Log.WriteLog(string.Format("处理 SDK_0x0000000E 命令异常 原因：{0}", ex.Message),LogLevel.Error);
                         // Every exception thrown in the synchronous part is reported as a
                         // receive-packet error.
-                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.CommunicationRecePackError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
+                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MsgError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
                     }
                 } 
             }

@@ -54,14 +54,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // Set before the try block so that the catch can still answer under the same
                     // message ID.
-                    int commMsgID = (int)YKTComMessageID.SDK_ReadAllPersonnelCardID;//发送命令
+                    int commMsgID = YKTMessageID.SDK_0x0001000F;//发送命令
 
                     try
                     {
                         if (messageBag.MessageData.Count>0)
 	                    {
                             // A direct cast: a non-int payload throws InvalidCastException, which
-                            // the catch turns into CommunicationRecePackError.
+                            // the catch turns into MsgError.
                             int personnelID = (int)messageBag.MessageData[0];
 
                             var personnelNode = PersonnelTree.Single.GetNode(personnelID);
@@ -93,22 +93,22 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                                         // The whole converted list is sent as a single element of
                                         // the payload, not as one element per authorization.
-                                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.Succeed, messageBag.Head.OrderID, operatorLog, new List<object>() { tmpList });//卡权限
+                                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { tmpList });//卡权限
                                     }
                                     else
                                     {
-                                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.PersonnelCardIDGetFailed, messageBag.Head.OrderID, operatorLog, new List<object>());//获取失败
+                                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog, new List<object>());//获取失败
                                     }
                                 });
                             }
                             else
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MBP0000_0001_PersonnelIDError, messageBag.Head.OrderID, operatorLog, new List<object>());//人员 ID 错误
+                                yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.PersonnelNoExist, messageBag.Head.OrderID, operatorLog, new List<object>());//人员 ID 错误
                             }
 	                    }
 	                    else
 	                    {
-		                    yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.CommunicationRecePackError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
+		                    yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MsgError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
 	                    }
                     }
                     catch (Exception ex)
@@ -116,7 +116,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         Log.WriteLog(string.Format("处理 SDK_0x0000000F 命令异常 原因：{0}", ex.Message),LogLevel.Error);
                         // Any failure in parsing or lookup is reported as a receive-packet error,
                         // whatever its real cause.
-                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.CommunicationRecePackError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
+                        yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.MsgError, messageBag.Head.OrderID, operatorLog, new List<object>());//通信接收包错误
                     }
                 } 
             }

@@ -48,7 +48,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                 if (!SystemSettingConfig.Single.UseSDK)
                 {
-                    Log.WriteLog("未开启SDK功能", LogLevel.ERROR); return;
+                    Log.WriteLog("未开启SDK功能", LogLevel.Error); return;
                 }
                 // Every reply from this handler uses this message ID, whether it succeeded or
                 // failed.
@@ -62,7 +62,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         int personnelID = (int)messageBag.MessageData[0];
                         List<CardAuthorize_SDK> list = messageBag.MessageData[1] as List<CardAuthorize_SDK>;
 
-                        // An unknown person gets RESULT_OBJECT_NOT_FIND, and no cards are created.
+                        // An unknown person gets ObjectNotFound, and no cards are created.
                         var personNode = PersonnelTree.Single.GetNode(personnelID);
                         if (personNode != null)
                         {
@@ -91,7 +91,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     constructList.Add(sc);
                                 }
                                 operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key2243),
-                                                                          ObjectType.ObjectPersonnel, personnelID);
+                                                                          ObjectType.Personnel, personnelID);
 
                                 CommFunction.AsynForeachList<List<CardAuthorize_SDK>>(constructList, delegate(List<CardAuthorize_SDK> authorizeListItem, Action nextAction)
                                 {
@@ -125,9 +125,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     }
                                 }, delegate()
                                 {
-                                    // The reply is always RESULT_SUCCEED once every group has
+                                    // The reply is always OK once every group has
                                     // finished. Per-device results are not included.
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.RESULT_SUCCEED,
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                                                            messageBag.Head.OrderID,
                                                                            operatorLog,
                                                                            new List<object>(), 0);
@@ -137,21 +137,21 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                                   YKTResultCode.RESULT_OBJECT_NOT_FIND,
+                                                                   YKTResultCode.ObjectNotFound,
                                                                    messageBag.Head.OrderID, operatorLog,
                                                                    new List<object>(), 0);
                         }
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.RESULT_INVALID_PARAMS,
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParamsError,
                                                                messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
                     }
                 }
                 catch (Exception ex)
                 {
-                    Log.WriteLog(string.Format("处理 SDK_0x00000010 命令异常 原因：{0}", ex.Message), LogLevel.ERROR);
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.RESULT_INVALID_PARAMS,
+                    Log.WriteLog(string.Format("处理 SDK_0x00000010 命令异常 原因：{0}", ex.Message), LogLevel.Error);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParamsError,
                                                            messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
                 }
             }
@@ -183,7 +183,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         authorize.CardID = cardNode.Identity.ID;
 
                         //只处理设备层说授权
-                        if (BaseObject.IsSubclassOf(node.ObjectInfo.TypeID, ObjectType.ObjectDevice))
+                        if (BaseObject.IsSubclassOf(node.ObjectInfo.TypeID, ObjectType.Device))
                         {
                             MJNetDevice device = node.ObjectInfo as MJNetDevice;
                             if (!resultDic.ContainsKey(device.IP))
@@ -256,7 +256,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         resultDic.Add(ip,
                                       new Tuple<YKTResultCode, List<CardAuthorize>>(
-                                          YKTResultCode.RESULT_NO_INIT, authorizeDic[ip]));
+                                          YKTResultCode.DeviceOffline, authorizeDic[ip]));
                         nextAction.Invoke();
                         return;
                     }
@@ -354,7 +354,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                               List<AuthorizeCardInfo> errorList)
                                                                      {
                                                                          // When an error list is returned, cards named in it
-                                                                         // are reported as RESULT_FAILURE. Those cards are
+                                                                         // are reported as OperatorFaild. Those cards are
                                                                          // then skipped when saving to the database, so the
                                                                          // database only records what the controller
                                                                          // accepted.
@@ -379,7 +379,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                                                    List
                                                                                                    <CardAuthorize>>(
                                                                                                    YKTResultCode.
-                                                                                                       RESULT_FAILURE,
+                                                                                                       OperatorFaild,
                                                                                                    resultList));
                                                                              }
                                                                              CommFunction.AsynForeachList<CardAuthorize>(
@@ -406,7 +406,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                                                          string.Format(
                                                                                                              "添加/更新人员授权失败 人员：{0} 卡号：{1}",
                                                                                                              tmpAuthorize.PersonnelName,
-                                                                                                             tmpAuthorize.CardNo),LogLevel.ERROR);
+                                                                                                             tmpAuthorize.CardNo),LogLevel.Error);
                                                                                                  }
                                                                                                  nextAction2.Invoke();
                                                                                              });
@@ -440,7 +440,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                                                <YKTResultCode,
                                                                                                List<CardAuthorize>>(
                                                                                                YKTResultCode.
-                                                                                                   RESULT_NO_INIT,
+                                                                                                   DeviceOffline,
                                                                                                resultList));
                                                                              nextAction.Invoke();
                                                                          }
@@ -454,7 +454,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // If the query fails, nothing is written to the controller or
                                     // the database for this IP, and the loop moves to the next IP.
-                                    Log.WriteLog("授权时数据库错误！", LogLevel.ERROR);
+                                    Log.WriteLog("授权时数据库错误！", LogLevel.Error);
                                     nextAction.Invoke();
                                 }
                             }, false);
@@ -482,19 +482,19 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             switch (cardAuthorize.SDID)
             {
                 case 0xFF:
-                    doorAuthorize = OpenDoorAuthorize.ODT_ALL;
+                    doorAuthorize = OpenDoorAuthorize.Door1 | OpenDoorAuthorize.Door2 | OpenDoorAuthorize.Door3 | OpenDoorAuthorize.Door4;
                     break;
                 case 1:
-                    doorAuthorize = OpenDoorAuthorize.ODT_DOOR1;
+                    doorAuthorize = OpenDoorAuthorize.Door1;
                     break;
                 case 2:
-                    doorAuthorize = OpenDoorAuthorize.ODT_DOOR2;
+                    doorAuthorize = OpenDoorAuthorize.Door2;
                     break;
                 case 3:
-                    doorAuthorize = OpenDoorAuthorize.ODT_DOOR3;
+                    doorAuthorize = OpenDoorAuthorize.Door3;
                     break;
                 case 4:
-                    doorAuthorize = OpenDoorAuthorize.ODT_DOOR4;
+                    doorAuthorize = OpenDoorAuthorize.Door4;
                     break;
             }
             AuthorizeCardInfo result = new AuthorizeCardInfo();
@@ -537,19 +537,19 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             switch (sdid)
             {
                 case 0xFF:
-                    doorAuthorize = OpenDoorAuthorize.ODT_ALL;
+                    doorAuthorize = OpenDoorAuthorize.Door1 | OpenDoorAuthorize.Door2 | OpenDoorAuthorize.Door3 | OpenDoorAuthorize.Door4;
                     break;
                 case 1:
-                    doorAuthorize = OpenDoorAuthorize.ODT_DOOR1;
+                    doorAuthorize = OpenDoorAuthorize.Door1;
                     break;
                 case 2:
-                    doorAuthorize = OpenDoorAuthorize.ODT_DOOR2;
+                    doorAuthorize = OpenDoorAuthorize.Door2;
                     break;
                 case 3:
-                    doorAuthorize = OpenDoorAuthorize.ODT_DOOR3;
+                    doorAuthorize = OpenDoorAuthorize.Door3;
                     break;
                 case 4:
-                    doorAuthorize = OpenDoorAuthorize.ODT_DOOR4;
+                    doorAuthorize = OpenDoorAuthorize.Door4;
                     break;
             }
             return doorAuthorize;
@@ -577,7 +577,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             resultDic.Add(ip,
                                           new Tuple<YKTResultCode, List<CardAuthorize>>(
-                                              YKTResultCode.RESULT_NO_INIT, cardAuthorizeList));
+                                              YKTResultCode.DeviceOffline, cardAuthorizeList));
                         }
                         nextAction.Invoke();
                         return;
@@ -636,12 +636,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         Thread.Sleep(10);
 
                         // Only the first item to get here adds the entry for this IP, with
-                        // RESULT_SUCCEED.
+                        // OK.
                         if (!resultDic.ContainsKey(ip))
                         {
                             resultDic.Add(ip,
                                           new Tuple<YKTResultCode, List<CardAuthorize>>(
-                                              YKTResultCode.RESULT_SUCCEED, resultList));
+                                              YKTResultCode.OK, resultList));
                         }
                     }, delegate()
                     {
@@ -658,7 +658,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                    Log.WriteLog(
                                                                        string.Format("添加/更新人员授权失败 人员：{0} 卡号：{1}",
                                                                                      tmpAuthorize.PersonnelName,
-                                                                                     tmpAuthorize.CardNo), LogLevel.ERROR);
+                                                                                     tmpAuthorize.CardNo), LogLevel.Error);
                                                                }
                                                                nextAction3.Invoke();
                                                            });
@@ -691,7 +691,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // A missing card is created as type 1, state 2, and bound to the person. Its
                     // name is the card number.
-                    var card = BaseObject.Create(ObjectType.ObjectCard) as Card;
+                    var card = BaseObject.Create(ObjectType.Card) as Card;
                     card.Name = authorize.CardNo;
                     card.CardNo = authorize.CardNo;
                     card.CardType = 1;
@@ -704,7 +704,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             if (YKTResultCodeHelper.IsError(createResultCode))
                             {
-                                Log.WriteLog("SDK创建卡对象失败 原因：" + LanguageManager.GetString(createResultCode), LogLevel.ERROR);
+                                Log.WriteLog("SDK创建卡对象失败 原因：" + LanguageManager.GetString(createResultCode), LogLevel.Error);
                             }
                             nextAction.Invoke();
                         });

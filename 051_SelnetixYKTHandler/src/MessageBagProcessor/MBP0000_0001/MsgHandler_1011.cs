@@ -53,17 +53,17 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     // The record is only queued here; this reply confirms the queueing and not
                     // that the door applied it.
                     DelayAuthorizeHelper.Single.Add(new DelayAuthorizeRecord(doorIP, cardNO, time, second));
-                    yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object> { }, 0);
+                    yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object> { }, 0);
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.NameRepeat, messageBag.Head.OrderID, operatorLog, new List<object> { }, 0);
+                    yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.ParamsError, messageBag.Head.OrderID, operatorLog, new List<object> { }, 0);
                 }
             }
             catch (Exception ex)
             {
                 Log.WriteLog(string.Format("处理 SDK_0x00000011 命令异常 原因：{0}", ex.Message), LogLevel.Error);
-                yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.NameRepeat, messageBag.Head.OrderID, operatorLog, new List<object> { }, 0);
+                yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.ParamsError, messageBag.Head.OrderID, operatorLog, new List<object> { }, 0);
             }
         }
     }

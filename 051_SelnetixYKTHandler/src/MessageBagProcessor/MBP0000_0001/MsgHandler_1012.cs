@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
             Dictionary<IdentityGUID, List<Door_SDK>> retMsg = new Dictionary<IdentityGUID, List<Door_SDK>>();
 
-            // An empty request gets NameRepeat with an empty dictionary, not Success.
+            // An empty request gets ParamsError with an empty dictionary, not Success.
             if (messageBag.MessageData.Count > 0) { 
                 var devGUIDList = (List<IdentityGUID>)messageBag.MessageData[0];
             
@@ -72,11 +72,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                 }
 
-                yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>{retMsg}, 0);
+                yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>{retMsg}, 0);
                 return;
             }
 
-            yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.NameRepeat, messageBag.Head.OrderID, operatorLog, new List<object>{retMsg}, 0);
+            yktClientHandler.SendRespondMessageBag(communicator, sendMsgID, YKTResultCode.ParamsError, messageBag.Head.OrderID, operatorLog, new List<object>{retMsg}, 0);
         }
     }
 }

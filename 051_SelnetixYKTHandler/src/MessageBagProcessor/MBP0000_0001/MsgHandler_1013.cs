@@ -36,21 +36,21 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             int rndMsgID = (int)0x2013;
             if (((List<object>)messageBag.MessageData).Count <= 0)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.U20CReaderNotExist, messageBag.Head.OrderID, operatorLog, new List<object>());
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, new List<object>());
                 return;
             }
             string phone = (string)((List<object>)messageBag.MessageData)[0];
             List<string> devIDS = ((List<object>)messageBag.MessageData)[1] as List<string>;
             if (string.IsNullOrWhiteSpace(phone) || devIDS == null || devIDS.Count <= 0)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Operation_Parameters_Incorrect, messageBag.Head.OrderID, operatorLog, new List<object>());
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParamsError, messageBag.Head.OrderID, operatorLog, new List<object>());
                 return;
             }
             List<BaseViewNode> devNodes = new List<BaseViewNode>();
             BaseViewNode personnelNode = PersonnelTree.Single.GetNodeByPhone(phone);
             if (personnelNode == null)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Not_Find_Personnel, messageBag.Head.OrderID, operatorLog, new List<object>());
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.PersonnelNoExist, messageBag.Head.OrderID, operatorLog, new List<object>());
                 return;
             }
             BaseViewNode tmpNode;
@@ -61,17 +61,17 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 devNodes.Add(tmpNode);
             }
             Personnel personnel = personnelNode.ObjectInfo as Personnel;
-            YKTResultCode tmpResultCode = YKTResultCode.Card_Not_Authorization;
+            YKTResultCode tmpResultCode = YKTResultCode.NOPrivilege;
             bool alreadyAction = false;
             List<Card> getCardList = CardHelper.Single.GetBindingCardInfo(personnel.ID);
             if (getCardList == null || getCardList.Count <= 0)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Card_Not_Binding_Personnel, messageBag.Head.OrderID, operatorLog, new List<object>());
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NoBindError, messageBag.Head.OrderID, operatorLog, new List<object>());
                 return;
             }
             if (devNodes.Count <= 0)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Personnel_Not_Authorize, messageBag.Head.OrderID, operatorLog, new List<object>());
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NOPrivilege, messageBag.Head.OrderID, operatorLog, new List<object>());
                 return;
             }
             CommFunction.AsynForeachList(devNodes, (dev, nextAction) =>

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Selnetix.Access.Protocol.Datagram0800;
 using Selnetix.Comm;
 using Selnetix.Communication;
 using Selnetix.Config;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.F398.Struct;
-using Selnetix.System.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Devices;
 using Selnetix.YKT.Protocol;
@@ -39,11 +37,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 if (SystemSettingConfig.Single.UseSDK == false)
                 {
-                    Log.WriteLog("未开启SDK功能", LogLevel.Hit);
+                    Log.WriteLog("未开启SDK功能", LogLevel.Info);
                     return;
                 }
 
-                int rndMsgID = (int)MsgCmdID.Msg0x00002012;
+                int rndMsgID = YKTMessageID.SDK_0x00010014;
                 // At least eight items are required, in the order faceType, device GUID, pass
                 // count, start time, end time, face ID, name, photo. The unboxing casts throw if
                 // any item has a different type.
@@ -71,7 +69,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         // from the personnel tree is still granted.
                         if (faceType > 0 && faceNode == null || deviceNode == null)
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DataNotFound,
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ObjectNotFound,
                                                                  ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object>());
                             return;
                         }
@@ -103,13 +101,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ReceiveDataErr,
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParamsError,
                             ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object>());
                     }
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.PassParametersError,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParamsError,
                         ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object>());
                 }
 

@@ -4,7 +4,6 @@ using Selnetix.Communication;
 using Selnetix.Config;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
-using Selnetix.System.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Devices;
 using Selnetix.YKT.Protocol;
@@ -38,11 +37,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 if (SystemSettingConfig.Single.UseSDK == false)
                 {
-                    Log.WriteLog("未开启SDK功能", LogLevel.Hit);
+                    Log.WriteLog("未开启SDK功能", LogLevel.Info);
                     return;
                 }
 
-                int rndMsgID = (int)MsgCmdID.Msg0x00002011;
+                int rndMsgID = YKTMessageID.SDK_0x00010015;
                 // Two items are required: the face ID first, then the device GUID, both as
                 // strings.
                 if (messageBag.MessageData.Count > 1)
@@ -81,19 +80,19 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DataNotFound,
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ObjectNotFound,
                                 ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object>());
                         }
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ReceiveDataErr,
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParamsError,
                             ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object>());
                     }
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.PassParametersError,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParamsError,
                         ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object>());
                 }
             }

@@ -77,7 +77,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 //响应客户端消息。
                 yktClientHandler.SendRespondMessageBag(communicator,
                                                              rndMsgID,
-                                                             YKTResultCode.NoError,
+                                                             YKTResultCode.OK,
                                                              messageBag.Head.OrderID,
                                                              operatorLog,
                                                              new List<Object>()
@@ -85,10 +85,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
             else
             {
-                // A missing or wrongly typed LED gives DeviceNotFound, with no payload.
+                // A missing or wrongly typed LED gives DevNotExist, with no payload.
                 yktClientHandler.SendRespondMessageBag(communicator,
                                                            rndMsgID,
-                                                           YKTResultCode.DeviceNotFound,
+                                                           YKTResultCode.DevNotExist,
                                                            messageBag.Head.OrderID,
                                                            operatorLog
                                                        );

@@ -66,7 +66,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
 
             // Item 0 must be the LED whose clock is to be set. Any other type becomes null and
-            // leads to DeviceNotFound.
+            // leads to DevNotExist.
             LED led = ((List<Object>)messageBag.MessageData)[0] as LED;
             // AdjustSystemTime gives no result back to this method, so NoError is sent once the
             // call returns.
@@ -77,7 +77,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 //响应客户端消息。
                 yktClientHandler.SendRespondMessageBag(communicator,
                                                              rndMsgID,
-                                                             YKTResultCode.NoError,
+                                                             YKTResultCode.OK,
                                                              messageBag.Head.OrderID,
                                                              operatorLog,
                                                              new List<Object>()
@@ -85,10 +85,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
             else
             {
-                // A missing or wrongly typed LED is reported as DeviceNotFound, with no payload.
+                // A missing or wrongly typed LED is reported as DevNotExist, with no payload.
                 yktClientHandler.SendRespondMessageBag(communicator,
                                                            rndMsgID,
-                                                           YKTResultCode.DeviceNotFound,
+                                                           YKTResultCode.DevNotExist,
                                                            messageBag.Head.OrderID,
                                                            operatorLog
                                                        );

@@ -137,7 +137,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         // no reply is sent at all.
                         yktClientHandler.SendRespondMessageBag(communicator,
                                                               rndMsgID,
-                                                              YKTResultCode.NoError,
+                                                              YKTResultCode.OK,
                                                               messageBag.Head.OrderID,
                                                               operatorLog,
                                                               new List<Object>()

@@ -48,7 +48,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // Networked controllers are looked up by IP address, and everything else is
                     // treated as a serial-port controller.
-                    if (BaseObject.IsSubclassOf(md.ObjectType, ObjectType.MJNetDevice_DK))
+                    if (BaseObject.IsSubclassOf(md.ObjectType, ObjectType.DK402))
                     {
                         DK402ServerHandler serverHander = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((md as MJNetDevice).IP);
                         if ((serverHander != null) && (serverHander.Device != null))
@@ -71,11 +71,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         {
                                             // Only a success reply carries the grant back; every
                                             // error reply has no payload.
-                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.RESULTOK, messageBag.Head.OrderID, operatorLog, new List<object> { m_CardAuthorize }, 0);
+                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object> { m_CardAuthorize }, 0);
                                         }
                                         else
                                         {
-                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ERROR_DB_OPER, messageBag.Head.OrderID, operatorLog, null, 0);
+                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog, null, 0);
                                         }
                                     });
                                 }
@@ -90,7 +90,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             // A missing handler and a disconnected one both report the device as
                             // offline.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ERROR_DEVICE_OFFLINE, messageBag.Head.OrderID, operatorLog, null, 0);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                         }
                     }
                     else
@@ -110,11 +110,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     CardAuthorize.AddCardAuthorize(m_CardAuthorize, delegate (bool dbOK) {
                                         if (dbOK)
                                         {
-                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.RESULTOK, messageBag.Head.OrderID, operatorLog, new List<object> { m_CardAuthorize }, 0);
+                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object> { m_CardAuthorize }, 0);
                                         }
                                         else
                                         {
-                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ERROR_DB_OPER, messageBag.Head.OrderID, operatorLog, null, 0);
+                                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog, null, 0);
                                         }
                                     });
                                 }
@@ -126,7 +126,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ERROR_DEVICE_OFFLINE, messageBag.Head.OrderID, operatorLog, null, 0);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                         }
                     }
                 }

@@ -15,7 +15,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)YKTFunctionNumber.CardAuthorize; }
+            get { return YKTMessageID.YKT_0x00040202; }
         }
 
         public override string Descript
@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     #region 网络设备
                     // The network branch is chosen by device subtype, and the controller is looked
                     // up by IP address. All other types go to the serial port branch.
-                    if (BaseObject.IsSubclassOf(device.ObjectType, ObjectType.DK402_NETDEVICE))
+                    if (BaseObject.IsSubclassOf(device.ObjectType, ObjectType.DK402))
                     {
                         DK402ServerHandler dk402 = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((device as MJNetDevice).IP);
                         if (dk402 != null && dk402.Device != null)
@@ -62,7 +62,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // If this removal fails, the controller has already accepted
                                     // the revocation. The client then receives
-                                    // DatabaseOpearteFiled rather than the device's result.
+                                    // DBError rather than the device's result.
                                     CardAuthorize.RemoveCardAuthorize(m_CardAuthorize,
                                         isDelete =>
                                         {
@@ -71,11 +71,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 // Success is reported only after both the controller
                                                 // and the database steps succeed. The reply carries
                                                 // the removed authorization.
-                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKTResultSucceed, messageBag.Head.OrderID, operatorLog, new List<object>() { m_CardAuthorize });
+                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { m_CardAuthorize });
                                             }
                                             else
                                             {
-                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DatabaseOpearteFiled, messageBag.Head.OrderID, operatorLog);
+                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                             }
 
                                         }
@@ -93,7 +93,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             // This reply is sent when there is no handler or the device is not
                             // connected. Nothing is sent to the controller or the database.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotOnlineReject, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
 
                     }
@@ -118,18 +118,18 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // The database record is removed only after the serial
                                     // controller confirms the revocation. A database failure is
-                                    // reported as DatabaseOpearteFiled, even though the
+                                    // reported as DBError, even though the
                                     // device-side change has already happened.
                                     CardAuthorize.RemoveCardAuthorize(m_CardAuthorize,
                                         isDelete =>
                                         {
                                             if (isDelete)
                                             {
-                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKTResultSucceed, messageBag.Head.OrderID, operatorLog, new List<object>() { m_CardAuthorize });
+                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { m_CardAuthorize });
                                             }
                                             else
                                             {
-                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DatabaseOpearteFiled, messageBag.Head.OrderID, operatorLog);
+                                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                             }
 
                                         }
@@ -143,7 +143,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotOnlineReject, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
 
                     }

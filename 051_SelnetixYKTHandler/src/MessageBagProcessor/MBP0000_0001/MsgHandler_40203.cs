@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // Network controllers are looked up by IP. Every other device type is treated
                     // as a serial-port device.
-                    if (info.Device.ObjectType.IsSubclassOf(ObjectType.MjNetDevice))
+                    if (BaseObject.IsSubclassOf(info.Device.ObjectType, ObjectType.MJNetDevice))
                     {
                         var handler = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((info.Device as MJNetDevice).IP);
 
@@ -63,7 +63,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
 
                         // A missing or disconnected handler is reported to the client as
-                        // ConnectFaild.
+                        // DeviceOffline.
                         if (handler != null && handler.IsConnect)
                         {
                             //根据业务逻辑接着处理并构造回复消息体
@@ -100,8 +100,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 {
                                                     // The controller has already accepted the permission
                                                     // here. Only the local delete failed, and that is
-                                                    // reported as DataBaseSaveFaild.
-                                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DataBaseSaveFaild, messageBag.Head.OrderID, operatorLog);
+                                                    // reported as DBError.
+                                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                                 }
                                             });
                                         }
@@ -118,7 +118,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             // Reached when no network handler is registered for the device IP or
                             // its link is down.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ConnectFaild, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                     else//串口设备
@@ -133,7 +133,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
 
                         // A missing or disconnected handler is reported to the client as
-                        // ConnectFaild.
+                        // DeviceOffline.
                         if (handler != null && handler.IsConnect)
                         {
                             //根据业务逻辑接着处理并构造回复消息体
@@ -165,7 +165,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 {
                                                     // The controller has already accepted the
                                                     // permission. Only the local delete failed.
-                                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DataBaseSaveFaild, messageBag.Head.OrderID, operatorLog);
+                                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                                 }
                                             });
                                         }
@@ -180,7 +180,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ConnectFaild, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                 }

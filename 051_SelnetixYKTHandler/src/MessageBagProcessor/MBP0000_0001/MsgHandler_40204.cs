@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 // A client that has not logged in gets no reply at all.
                 if (yktClientHandler.HasLogin)
                 {
-                    if ((m_CardAuthorize.Device as Device).ObjectType.IsSubclassOf(ObjectType.MjNetDevice))
+                    if (BaseObject.IsSubclassOf((m_CardAuthorize.Device as Device).ObjectType, ObjectType.MJNetDevice))
                     {
                         // Network controllers are looked up by the device IP.
                         var handler = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((((DevBaseInfo)m_CardAuthorize).Device as MJNetDevice).IP);
@@ -55,7 +55,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 handler.Device.Name, handler.Device.ObjectType, handler.Device.ID);
                         }
 
-                        // A missing or disconnected handler is reported as ConnectFaild.
+                        // A missing or disconnected handler is reported as DeviceOffline.
                         if (handler != null && handler.IsConnect)
                         {
                             //根据业务逻辑接着处理并构造回复消息体
@@ -75,7 +75,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ConnectFaild, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                     else//串口设备
@@ -89,7 +89,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 handler.Device.Name, handler.Device.ObjectType, handler.Device.ID);
                         }
 
-                        // A missing or disconnected handler is reported as ConnectFaild.
+                        // A missing or disconnected handler is reported as DeviceOffline.
                         if (handler != null && handler.IsConnect)
                         {
                             //根据业务逻辑接着处理并构造回复消息体
@@ -109,7 +109,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ConnectFaild, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                 }

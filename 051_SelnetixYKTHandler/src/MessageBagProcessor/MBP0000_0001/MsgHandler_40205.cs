@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 // A client that has not logged in receives nothing back.
                 if (yktClientHandler.HasLogin)
                 {
-                    if (BaseObject.IsSubclassOf(item.Device.ObjectType, ObjectType.SMARTNETDEVICE))
+                    if (BaseObject.IsSubclassOf(item.Device.ObjectType, ObjectType.MJNetDevice))
                     {
                         DK402ServerHandler serverHandler = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((item.Device as MJNetDevice).IP);
 
@@ -73,7 +73,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             // A handler that is missing or not connected produces a disconnected
                             // status.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success_Net_DisConnect, messageBag.Head.OrderID, operatorLog, null, 0);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                         }
                     }
                     else
@@ -103,7 +103,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success_Net_DisConnect, messageBag.Head.OrderID, operatorLog, null, 0);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                         }
                     }
                 }

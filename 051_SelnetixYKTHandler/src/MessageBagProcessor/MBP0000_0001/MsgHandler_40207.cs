@@ -45,7 +45,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // Net devices are looked up by IP; any other device type is treated as a
                     // serial-port device.
-                    if (BaseObject.IsSubclassOf(item.Device.ObjectType, ObjectType.SMARTNETDEVICE))
+                    if (BaseObject.IsSubclassOf(item.Device.ObjectType, ObjectType.MJNetDevice))
                     {
                         DK402ServerHandler serverHandler = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((item.Device as MJNetDevice).IP);
 
@@ -88,7 +88,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             // No handler, or a handler that is not connected, gives a disconnected
                             // status instead of an error.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success_Net_DisConnect, messageBag.Head.OrderID, operatorLog, null, 0);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                         }
                     }
                     else
@@ -123,7 +123,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success_Net_DisConnect, messageBag.Head.OrderID, operatorLog, null, 0);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                         }
                     }
 

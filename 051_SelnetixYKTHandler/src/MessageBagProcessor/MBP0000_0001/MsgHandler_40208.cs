@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)TMessageDef.Req_DK402_PubDownloadRecordData;
+                return YKTMessageID.YKT_0x00040208;
             }
         }
 
@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // A null communicator or message bag ends the call without any reply.
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)TMessageDef.Resp_DK402_PubDownloadRecordData;
+                int rndMsgID = YKTMessageID.YKT_0x00050208;
                 DK402CommInfo commInfo = messageBag.MessageData[0] as DK402CommInfo;
 
                 // A client that is not logged in gets no response.
@@ -90,8 +90,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     else
                     {
                         // A missing handler and a disconnected handler both produce
-                        // BaseErr_DevNoConnect.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.BaseErr_DevNoConnect, messageBag.Head.OrderID, operatorLog);
+                        // DeviceOffline.
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
                 else
@@ -129,7 +129,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.BaseErr_DevNoConnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

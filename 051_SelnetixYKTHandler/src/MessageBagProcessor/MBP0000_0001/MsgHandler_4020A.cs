@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)TMessageDef.Req_DK402_SetSoftLicense;
+                return YKTMessageID.YKT_0x0004020A;
             }
         }
 
@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // A null communicator or message bag ends the call without any reply.
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)TMessageDef.Resp_DK402_SetSoftLicense;
+                int rndMsgID = YKTMessageID.YKT_0x0005020A;
                 // The first MessageData entry carries the target device. Its Device decides which
                 // kind of server handler is used.
                 DK402CommInfo commInfo = messageBag.MessageData[0] as DK402CommInfo;
@@ -79,8 +79,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     else
                     {
                         // A missing handler and a disconnected handler both give the client the
-                        // same BaseErr_DevNoConnect code.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.BaseErr_DevNoConnect, messageBag.Head.OrderID, operatorLog);
+                        // same DeviceOffline code.
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
                 else
@@ -109,7 +109,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.BaseErr_DevNoConnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)TMessageDef.Req_DK402_GetSoftLicense;
+                return YKTMessageID.YKT_0x0004020B;
             }
         }
 
@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // A null communicator or message bag ends the call without any reply.
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)TMessageDef.Resp_DK402_GetSoftLicense;
+                int rndMsgID = YKTMessageID.YKT_0x0005020B;
                 DK402CommInfo commInfo = messageBag.MessageData[0] as DK402CommInfo;
 
                 // A client that is not logged in gets no response, not even an error code.
@@ -76,8 +76,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     else
                     {
                         // A handler that is absent and one that is disconnected both report
-                        // BaseErr_DevNoConnect.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.BaseErr_DevNoConnect, messageBag.Head.OrderID, operatorLog);
+                        // DeviceOffline.
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
                 else
@@ -106,7 +106,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.BaseErr_DevNoConnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // DK40x-derived devices are looked up by IP as network devices; every other
                     // type falls to the serial-port branch below.
-                    if (BaseObject.IsSubclassOf(reqDK402CommInfo.Device.ObjectType, ObjectType.DK40x))
+                    if (BaseObject.IsSubclassOf(reqDK402CommInfo.Device.ObjectType, ObjectType.DK402))
                     {
                         // The "as" cast yields null for a non-MJNetDevice, and reading IP on it
                         // then throws.
@@ -70,7 +70,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             // Both a missing handler and a disconnected one are reported to the
                             // client as a connect failure.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.RESULT_COMM_CONNECT_SERVER_FAILURE, messageBag.Head.OrderID, operatorLog, null, 0);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                         }
                     }
                     else
@@ -98,7 +98,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.RESULT_COMM_CONNECT_SERVER_FAILURE, messageBag.Head.OrderID, operatorLog, null, 0);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                         }
                     }
                 }

@@ -66,8 +66,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        // A missing device and a disconnected one both produce CommFail.
-                        yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.CommFail, messageBag.Head.OrderID, operatorLog);
+                        // A missing device and a disconnected one both produce DeviceOffline.
+                        yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
                 else
@@ -88,7 +88,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.CommFail, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

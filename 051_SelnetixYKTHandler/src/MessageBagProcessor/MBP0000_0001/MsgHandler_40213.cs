@@ -70,8 +70,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     else
                     {
                         // Both an unknown device and a disconnected one are reported to the client
-                        // as CommFail.
-                        yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.CommFail, messageBag.Head.OrderID, operatorLog);
+                        // as DeviceOffline.
+                        yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
                 else
@@ -92,7 +92,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.CommFail, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, respondMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 DevBaseInfo devBaseInfo = messageBag.MessageData[0] as DevBaseInfo;
                 if (yktClientHandler.HasLogin)
                 {
-                    if (BaseObject.IsSubclassOf(devBaseInfo.Device.ObjectType, ObjectType.NetDevice))
+                    if (BaseObject.IsSubclassOf(devBaseInfo.Device.ObjectType, ObjectType.MJNetDevice))
                     {
                         Action<YKTResultCode, List<DK402CommInfo>> getMemoryInfoActionEvent = delegate (YKTResultCode resultCode, List<DK402CommInfo> resultList) {
                             if (YKTResultCodeHelper.IsOK(resultCode))
@@ -63,11 +63,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             }
                             else
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKTError_DeviceNotExisted, messageBag.Head.OrderID, operatorLog, null, 0);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, null, 0);
                             }
                             return;
                         }
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKTError_DeviceNotExisted, messageBag.Head.OrderID, operatorLog, null, 0);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, null, 0);
                     }
                     else
                     {
@@ -95,11 +95,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             }
                             else
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKTError_DeviceNotExisted, messageBag.Head.OrderID, operatorLog, null, 0);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, null, 0);
                             }
                             return;
                         }
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKTError_DeviceNotExisted, messageBag.Head.OrderID, operatorLog, null, 0);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, null, 0);
                     }
                 }
             }

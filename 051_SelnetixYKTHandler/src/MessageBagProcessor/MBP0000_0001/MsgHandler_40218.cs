@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 DK402CommInfo commInfo = messageBag.MessageData[0] as DK402CommInfo;
                 if (yktClientHandler.HasLogin)
                 {
-                    if (BaseObject.IsSubclassOf(commInfo.Device.ObjectType, ObjectType.NetDevice))
+                    if (BaseObject.IsSubclassOf(commInfo.Device.ObjectType, ObjectType.MJNetDevice))
                     {
                         Action<YKTResultCode, DK402CommInfo> getMemoryInfoActionEvent = delegate (YKTResultCode resultCode, DK402CommInfo resultInfo) {
                             if (YKTResultCodeHelper.IsOK(resultCode))
@@ -63,11 +63,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             }
                             else
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKTError_DeviceNotExisted, messageBag.Head.OrderID, operatorLog, null, 0);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, null, 0);
                             }
                             return;
                         }
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKTError_DeviceNotExisted, messageBag.Head.OrderID, operatorLog, null, 0);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, null, 0);
                     }
                     else
                     {
@@ -95,11 +95,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             }
                             else
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKTError_DeviceNotExisted, messageBag.Head.OrderID, operatorLog, null, 0);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, null, 0);
                             }
                             return;
                         }
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKTError_DeviceNotExisted, messageBag.Head.OrderID, operatorLog, null, 0);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, null, 0);
                     }
                 }
             }

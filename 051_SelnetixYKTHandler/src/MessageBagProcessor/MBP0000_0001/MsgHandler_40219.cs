@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)YKTMsgType.YKTMsgType_DK402SetBindStauts;
+                return YKTMessageID.YKT_0x00040219;
             }
         }
         public override string Descript
@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // The reply ID is the request ID plus 0x10000, which links the reply to the
                 // set-binding-status request.
-                int rndMsgID = (int)YKTMsgType.YKTMsgType_DK402SetBindStauts + 0x10000;
+                int rndMsgID = YKTMessageID.YKT_0x00050219;
                 //消息解包
                 DK402CommInfo info = messageBag.MessageData[0] as DK402CommInfo;
                 // When the client is not logged in, the request is ignored and no reply is sent.
@@ -82,10 +82,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            // A NoConnect reply is sent when the handler is missing or not
+                            // A DeviceOffline reply is sent when the handler is missing or not
                             // connected.
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                  YKTResultCode.NoConnect,
+                                                  YKTResultCode.DeviceOffline,
                                                   messageBag.Head.OrderID, operatorLog);
                         }
 
@@ -120,7 +120,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                  YKTResultCode.NoConnect,
+                                                  YKTResultCode.DeviceOffline,
                                                   messageBag.Head.OrderID, operatorLog);
                         }
                     }

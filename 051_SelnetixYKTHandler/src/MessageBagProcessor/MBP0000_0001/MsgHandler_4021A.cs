@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             get
             {
                 //请求取各类终端DK级联参数
-                return (int)YKTMsgType.YKTMsgType_DK402GetBind;
+                return YKTMessageID.YKT_0x0004021A;
             }
         }
         public override string Descript
@@ -40,7 +40,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // The reply ID is the request ID plus 0x10000, which pairs the reply with the
                 // get-binding request.
-                int rndMsgID = (int)YKTMsgType.YKTMsgType_DK402GetBind + 0x10000;
+                int rndMsgID = YKTMessageID.YKT_0x0005021A;
                 //消息解包
                 DevBaseInfo info = messageBag.MessageData[0] as DevBaseInfo;
                 // Requests that arrive before login are dropped with no reply.
@@ -84,10 +84,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            // The NoConnect reply covers both a handler that was never found and
+                            // The DeviceOffline reply covers both a handler that was never found and
                             // one that has lost its connection.
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                  YKTResultCode.NoConnect,
+                                                  YKTResultCode.DeviceOffline,
                                                   messageBag.Head.OrderID, operatorLog);
                         }
 
@@ -122,7 +122,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                  YKTResultCode.NoConnect,
+                                                  YKTResultCode.DeviceOffline,
                                                   messageBag.Head.OrderID, operatorLog);
                         }
                     }

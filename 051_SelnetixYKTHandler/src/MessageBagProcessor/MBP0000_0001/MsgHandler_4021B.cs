@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)YKTMsgType.YKTMsgType_DK402SetBind;
+                return YKTMessageID.YKT_0x0004021B;
             }
         }
         public override string Descript
@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // The reply ID is the request ID plus 0x10000, which marks the message as the
                 // reply to set-binding.
-                int rndMsgID = (int)YKTMsgType.YKTMsgType_DK402SetBind + 0x10000;
+                int rndMsgID = YKTMessageID.YKT_0x0005021B;
                 //消息解包
                 DK402CommInfo info = messageBag.MessageData[0] as DK402CommInfo;
                 // An unauthenticated client gets no reply, so it has to rely on its own timeout.
@@ -55,7 +55,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         if (serverHandler != null && serverHandler.Device != null)
                         {
                             // The log detail is written before the connection check, so a
-                            // NoConnect reply is still tied to the device in the log.
+                            // DeviceOffline reply is still tied to the device in the log.
                             operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
                                     serverHandler.Device.Name, serverHandler.Device.ObjectType, serverHandler.Device.ID);
                         }
@@ -85,9 +85,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             // No handler registered for the device, or a disconnected device,
-                            // gives a NoConnect reply.
+                            // gives a DeviceOffline reply.
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                  YKTResultCode.NoConnect,
+                                                  YKTResultCode.DeviceOffline,
                                                   messageBag.Head.OrderID, operatorLog);
                         }
 
@@ -122,7 +122,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                  YKTResultCode.NoConnect,
+                                                  YKTResultCode.DeviceOffline,
                                                   messageBag.Head.OrderID, operatorLog);
                         }
                     }

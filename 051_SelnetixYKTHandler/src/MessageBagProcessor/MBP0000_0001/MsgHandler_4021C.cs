@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)YKTMsgType.YKTMsgType_DK402SetSleepMode;
+                return YKTMessageID.YKT_0x0004021C;
             }
         }
         public override string Descript
@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // The reply ID is the request ID plus 0x10000, so the client can match this reply
                 // to the set-sleep-mode request.
-                int rndMsgID = (int)YKTMsgType.YKTMsgType_DK402SetSleepMode + 0x10000;
+                int rndMsgID = YKTMessageID.YKT_0x0005021C;
                 //消息解包
                 DK402CommInfo info = messageBag.MessageData[0] as DK402CommInfo;
                 // If the client has not logged in, nothing is sent back at all, not even an error
@@ -85,9 +85,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             // A missing handler and a disconnected handler both produce the same
-                            // NoConnect reply.
+                            // DeviceOffline reply.
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                  YKTResultCode.NoConnect,
+                                                  YKTResultCode.DeviceOffline,
                                                   messageBag.Head.OrderID, operatorLog);
                         }
 
@@ -122,7 +122,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                  YKTResultCode.NoConnect,
+                                                  YKTResultCode.DeviceOffline,
                                                   messageBag.Head.OrderID, operatorLog);
                         }
                     }

@@ -63,7 +63,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
                             serverHander.Device.Name, serverHander.Device.ObjectType, serverHander.Device.ID);
 
-                    // A missing or disconnected handler produces UnKnowError rather than a search.
+                    // A missing or disconnected handler produces Unkown rather than a search.
                     if (serverHander != null && serverHander.IsConnect)
                     {
                         serverHander.Msg0x0004021DHandler(commInfo, (resultCode, resultInfo) =>
@@ -73,12 +73,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             if (YKTResultCodeHelper.IsOK(resultCode))
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>() { resultInfo });
                             else
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         });
 
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.UnKnowError, messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Unkown, messageBag.Head.OrderID, operatorLog);
                 }
                 else
                 {
@@ -96,12 +96,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             if (YKTResultCodeHelper.IsOK(resultCode))
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>() { resultInfo });
                             else
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         });
 
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.UnKnowError, messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Unkown, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -64,7 +64,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
                             serverHander.Device.Name, serverHander.Device.ObjectType, serverHander.Device.ID);
 
-                    // With no connected handler the query fails immediately with UnKnowError.
+                    // With no connected handler the query fails immediately with Unkown.
                     if (serverHander != null && serverHander.IsConnect)
                     {
                         serverHander.Msg0x0004021EHandler(searchDevInfo, (resultCode, resultList) =>
@@ -74,12 +74,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             if (YKTResultCodeHelper.IsOK(resultCode))
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>() { resultList });
                             else
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         });
 
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.UnKnowError, messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Unkown, messageBag.Head.OrderID, operatorLog);
                 }
                 else
                 {
@@ -96,12 +96,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             if (YKTResultCodeHelper.IsOK(resultCode))
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>() { resultList });
                             else
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         });
 
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.UnKnowError, messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Unkown, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -67,7 +67,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             serverHander.Device.Name, serverHander.Device.ObjectType, serverHander.Device.ID);
 
                     // A save is attempted only on a connected handler; otherwise the client
-                    // receives UnKnowError with no data.
+                    // receives Unkown with no data.
                     if (serverHander != null && serverHander.IsConnect)
                     {
                         serverHander.Msg0x0004021FHandler(updateDK402CommInfo, (resultCode, resultInfo) =>
@@ -77,17 +77,17 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             if (YKTResultCodeHelper.IsOK(resultCode))
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>() { resultInfo });
                             else
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         });
 
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.UnKnowError, messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Unkown, messageBag.Head.OrderID, operatorLog);
                 }
                 else
                 {
                     // The `as` cast yields null for a non-serial device, and the lookup result
-                    // then decides whether the client gets UnKnowError.
+                    // then decides whether the client gets Unkown.
                     SP_DK402ServerHandler spServerHander = DeviceServerManager.Single.GetServerHander<SP_DK402ServerHandler>(updateDK402CommInfo.Device as MJSerialPortDevice);
                     if (spServerHander != null && spServerHander.Device != null)
                         operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
@@ -100,12 +100,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             if (YKTResultCodeHelper.IsOK(resultCode))
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>() { resultInfo });
                             else
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         });
 
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.UnKnowError, messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Unkown, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

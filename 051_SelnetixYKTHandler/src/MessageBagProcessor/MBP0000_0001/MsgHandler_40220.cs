@@ -69,7 +69,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
                             serverHander.Device.Name, serverHander.Device.ObjectType, serverHander.Device.ID);
 
-                    // An absent or disconnected handler is answered at once with UnKnowError
+                    // An absent or disconnected handler is answered at once with Unkown
                     // instead of being queued.
                     if (serverHander != null && serverHander.IsConnect)
                     {
@@ -80,17 +80,17 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             if (YKTResultCodeHelper.IsOK(resultCode))
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>() { resultInfo });
                             else
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         });
 
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.UnKnowError, messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Unkown, messageBag.Head.OrderID, operatorLog);
                 }
                 else
                 {
                     // The serial lookup takes the device object itself; a non-serial device
-                    // becomes null here and leads to the UnKnowError reply.
+                    // becomes null here and leads to the Unkown reply.
                     SP_DK402ServerHandler spServerHander = DeviceServerManager.Single.GetServerHander<SP_DK402ServerHandler>(sysInfo.Device as MJSerialPortDevice);
                     if (spServerHander != null && spServerHander.Device != null)
                         operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989),
@@ -103,12 +103,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             if (YKTResultCodeHelper.IsOK(resultCode))
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>() { resultInfo });
                             else
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         });
 
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.UnKnowError, messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Unkown, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -48,7 +48,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
 
             //判断是否是网络设备or串口服务器
-            if (BaseObject.IsSubclassOf(dk402SysInfo.Device.ObjectType, ObjectType.Controlor_Dk402))
+            if (BaseObject.IsSubclassOf(dk402SysInfo.Device.ObjectType, ObjectType.DK402))
             {
                 // The device is assumed to be an MJNetDevice so its IP can select the handler.
                 var deviceServer = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((dk402SysInfo.Device as MJNetDevice).IP);
@@ -72,14 +72,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         }
                     });
                 }
                 else
                 {
                     // An absent or disconnected handler is reported as already offline.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.BizProcessorOperationCancel, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
                 }
             }
             else
@@ -102,13 +102,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         }
                     });
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.BizProcessorOperationCancel, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
                 }
             }
         }

@@ -48,7 +48,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
 
             //判断是否是网络设备or串口服务器
-            if (BaseObject.IsSubclassOf(dk402SysInfo.Device.ObjectType, ObjectType.Controlor_Dk402))
+            if (BaseObject.IsSubclassOf(dk402SysInfo.Device.ObjectType, ObjectType.DK402))
             {
                 // The network handler is found by the device's IP.
                 var deviceServer = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((dk402SysInfo.Device as MJNetDevice).IP);
@@ -70,14 +70,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         }
                     });
                 }
                 else
                 {
                     // Missing and disconnected handlers both produce the same offline result code.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.BizProcessorOperationCancel, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
                 }
             }
             else
@@ -100,13 +100,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         }
                     });
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.BizProcessorOperationCancel, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
                 }
             }
         }

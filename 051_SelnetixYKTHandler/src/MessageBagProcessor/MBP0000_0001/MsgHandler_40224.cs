@@ -54,7 +54,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
 
             //判断是否是网络设备or串口服务器
-            if (BaseObject.IsSubclassOf(dk402SysInfo.Device.ObjectType, ObjectType.Controlor_Dk402))
+            if (BaseObject.IsSubclassOf(dk402SysInfo.Device.ObjectType, ObjectType.DK402))
             {
                 // Networked controllers are looked up by IP address, so the device must be an
                 // MJNetDevice here.
@@ -81,7 +81,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         }
                     });
                 }
@@ -89,7 +89,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // Having no handler is reported the same way as a disconnected one: an
                     // operation-cancel code marked as already offline.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.BizProcessorOperationCancel, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
                 }
             }
             else
@@ -112,13 +112,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         }
                     });
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.BizProcessorOperationCancel, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
                 }
             }
         }

@@ -28,7 +28,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             int rndMsgID = (int)0x00050225;
             DK402SysInfo dkSysInfo = messageBag.MessageData[0] as DK402SysInfo;
             if (!yktClientHandler.HasLogin) return;
-            if (BaseObject.IsSubclassOf(dkSysInfo.Device.ObjectType, ObjectType.NetDevice))
+            if (BaseObject.IsSubclassOf(dkSysInfo.Device.ObjectType, ObjectType.MJNetDevice))
             {
                 DK402ServerHandler serverHandler = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((dkSysInfo.Device as MJNetDevice).IP);
                 if (serverHandler != null && serverHandler.Device != null)
@@ -47,13 +47,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             }
                             else
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                             }
                         });
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotLInked, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
             else
@@ -75,13 +75,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             }
                             else
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                             }
                         });
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotLInked, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

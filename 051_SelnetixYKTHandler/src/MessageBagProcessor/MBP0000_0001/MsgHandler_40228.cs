@@ -32,7 +32,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // Every reply from this handler, success or failure, carries this message type so
                 // the client can match it to the request.
-                int rndMsgID = (int)YKTMessageType.EX_SET_LOCAL_OPEN;
+                int rndMsgID = YKTMessageID.YKT_0x00050228;
                 // The first item of the message data must be a DevBaseInfo; any other type yields
                 // null here and the device check below throws.
                 DevBaseInfo devBaseInfo = messageBag.MessageData[0] as DevBaseInfo;
@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // Anything that is not a network device falls through to the serial-port
                     // branch.
-                    if (BaseObject.IsSubclassOf(devBaseInfo.Device.ObjectType, ObjectType.MJ_NET_DEVICE))
+                    if (BaseObject.IsSubclassOf(devBaseInfo.Device.ObjectType, ObjectType.MJNetDevice))
                     {
                         // Network controllers are looked up by the device's IP, so the handler
                         // found belongs to whatever device is registered at that address.
@@ -74,8 +74,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             // A missing handler and a disconnected one both report
-                            // COMM_FAILED_OFFLINE.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.COMM_FAILED_OFFLINE, messageBag.Head.OrderID, operatorLog);
+                            // DeviceOffline.
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                     else
@@ -101,7 +101,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.COMM_FAILED_OFFLINE, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                 }

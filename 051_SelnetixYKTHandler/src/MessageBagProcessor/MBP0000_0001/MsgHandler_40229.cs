@@ -32,7 +32,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // Every reply from this handler, success or failure, carries this message type so
                 // the client can match it to the request.
-                int rndMsgID = (int)YKTMessageType.EX_GET_DK402_DELPWD;
+                int rndMsgID = YKTMessageID.YKT_0x00050229;
                 // The first item of the message data must be a DevBaseInfo; any other type yields
                 // null here and the device check below throws.
                 DevBaseInfo devBaseInfo = messageBag.MessageData[0] as DevBaseInfo;
@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // Devices that are not network devices are treated as serial-port devices, so
                     // any other type reaches the serial branch below.
-                    if (BaseObject.IsSubclassOf(devBaseInfo.Device.ObjectType, ObjectType.MJ_NET_DEVICE))
+                    if (BaseObject.IsSubclassOf(devBaseInfo.Device.ObjectType, ObjectType.MJNetDevice))
                     {
                         // Network controllers are looked up by IP address, so two devices sharing
                         // an IP resolve to the same server handler.
@@ -74,8 +74,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             // A missing handler and a disconnected one both report
-                            // COMM_FAILED_OFFLINE, so the client cannot tell the two apart.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.COMM_FAILED_OFFLINE, messageBag.Head.OrderID, operatorLog);
+                            // DeviceOffline, so the client cannot tell the two apart.
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                     else
@@ -103,7 +103,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.COMM_FAILED_OFFLINE, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                 }

@@ -32,7 +32,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // Every reply from this handler, success or failure, carries this message type so
                 // the client can match it to the request.
-                int rndMsgID = (int)YKTMessageType.EX_SET_STORAGE_TIME;
+                int rndMsgID = YKTMessageID.YKT_0x0005022A;
                 // This handler expects a DK402SysInfo rather than a DevBaseInfo as the first item;
                 // a payload of another type becomes null and the device check below throws.
                 DK402SysInfo m_DevBaseInfo = messageBag.MessageData[0] as DK402SysInfo;
@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // The routing uses the device inside the settings object, and anything that is
                     // not a network device is sent down the serial path.
-                    if (BaseObject.IsSubclassOf(m_DevBaseInfo.Device.ObjectType, ObjectType.MJ_NET_DEVICE))
+                    if (BaseObject.IsSubclassOf(m_DevBaseInfo.Device.ObjectType, ObjectType.MJNetDevice))
                     {
                         DK402ServerHandler dkServerHandler = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((m_DevBaseInfo.Device as MJNetDevice).IP);
                         if (dkServerHandler != null && dkServerHandler.Device != null)
@@ -74,9 +74,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             // A missing handler and a disconnected one both report
-                            // COMM_FAILED_OFFLINE.
+                            // DeviceOffline.
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                YKTResultCode.COMM_FAILED_OFFLINE, messageBag.Head.OrderID, operatorLog);
+                                YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                     else
@@ -108,7 +108,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                YKTResultCode.COMM_FAILED_OFFLINE, messageBag.Head.OrderID, operatorLog);
+                                YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                 }

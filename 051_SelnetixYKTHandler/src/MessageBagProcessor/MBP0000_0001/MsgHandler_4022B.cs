@@ -32,7 +32,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // Every reply from this handler, success or failure, carries this message type so
                 // the client can match it to the request.
-                int rndMsgID = (int)YKTMessageType.EX_SET_STORAGE_TIME_X;
+                int rndMsgID = YKTMessageID.YKT_0x0005022B;
                 // The payload holds two items in a fixed order: the target device first, then the
                 // CardAuthorize to remove.
                 Device device = messageBag.MessageData[0] as Device;
@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 // A client that has not logged in gets no reply at all.
                 if (yktClientHandler.HasLogin)
                 {
-                    if (BaseObject.IsSubclassOf(device.ObjectType, ObjectType.MJ_NET_DEVICE))
+                    if (BaseObject.IsSubclassOf(device.ObjectType, ObjectType.MJNetDevice))
                     {
                         DK402ServerHandler dkServerHandler = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((device as MJNetDevice).IP);
                         if (dkServerHandler != null && dkServerHandler.Device != null)
@@ -87,15 +87,15 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     // On success the removed permission is echoed back
                                                     // so the client can tell which record was taken out.
                                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                    YKTResultCode.STATUS_OK, messageBag.Head.OrderID, operatorLog, new List<object>() { m_CardAuthorize }, 0);
+                                                    YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { m_CardAuthorize }, 0);
                                                 }
                                                 else
                                                 {
                                                     // Here the controller has already dropped the
                                                     // permission but the database still holds it, and
-                                                    // the client is told DB_DELETE_FAILED.
+                                                    // the client is told DBError.
                                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                    YKTResultCode.DB_DELETE_FAILED, messageBag.Head.OrderID, operatorLog);
+                                                    YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                                 }
                                             });
                                         }
@@ -113,9 +113,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             // A missing handler and a disconnected one both report
-                            // COMM_FAILED_OFFLINE.
+                            // DeviceOffline.
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                YKTResultCode.COMM_FAILED_OFFLINE, messageBag.Head.OrderID, operatorLog);
+                                YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                     else
@@ -147,12 +147,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 if (isDelete)
                                                 {
                                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                    YKTResultCode.STATUS_OK, messageBag.Head.OrderID, operatorLog, new List<object>() { m_CardAuthorize }, 0);
+                                                    YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { m_CardAuthorize }, 0);
                                                 }
                                                 else
                                                 {
                                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                    YKTResultCode.DB_DELETE_FAILED, messageBag.Head.OrderID, operatorLog);
+                                                    YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                                                 }
                                             });
                                         }
@@ -168,7 +168,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                YKTResultCode.COMM_FAILED_OFFLINE, messageBag.Head.OrderID, operatorLog);
+                                YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                 }

@@ -59,8 +59,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             // A missing handler and a disconnected one both give
-                            // CONDITION_DEVICE_OFFLINE.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.CONDITION_DEVICE_OFFLINE, messageBag.Head.OrderID, operatorLog, null, 0);
+                            // DeviceOffline.
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                         }
                     }
                     else
@@ -87,7 +87,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.CONDITION_DEVICE_OFFLINE, messageBag.Head.OrderID, operatorLog, null, 0);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
                         }
                     }
                 }

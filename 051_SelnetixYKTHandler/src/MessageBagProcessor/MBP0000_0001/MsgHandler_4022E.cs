@@ -16,7 +16,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)YKTFunctionNumber.GetFollowCardInfoList; }
+            get { return YKTMessageID.YKT_0x0004022E; }
         }
 
         public override string Descript
@@ -44,7 +44,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     #region 网络设备
                     // Network controllers are found by IP address. Every other device type goes to
                     // the serial port branch.
-                    if (BaseObject.IsSubclassOf(device.ObjectType, ObjectType.DK402_NETDEVICE))
+                    if (BaseObject.IsSubclassOf(device.ObjectType, ObjectType.DK402))
                     {
                         DK402ServerHandler dk402 = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((device as MJNetDevice).IP);
                         if (dk402 != null && dk402.Device != null)
@@ -85,7 +85,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             // This reply is sent both when no handler is registered and when the
                             // handler is not connected.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotOnlineReject, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
 
                     }
@@ -123,7 +123,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotOnlineReject, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
 
                     }

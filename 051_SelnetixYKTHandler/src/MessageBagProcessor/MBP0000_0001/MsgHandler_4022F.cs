@@ -19,7 +19,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)YKTFunctionNumber.GetVisitorCardInfoList; }
+            get { return YKTMessageID.YKT_0x0004022F; }
         }
 
         public override string Descript
@@ -47,7 +47,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     #region 网络设备
                     // Network controllers are looked up by IP. Any device type that is not a DK402
                     // network subtype is treated as a serial port device.
-                    if (BaseObject.IsSubclassOf(device.ObjectType, ObjectType.DK402_NETDEVICE))
+                    if (BaseObject.IsSubclassOf(device.ObjectType, ObjectType.DK402))
                     {
                         DK402ServerHandler dk402 = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((device as MJNetDevice).IP);
                         if (dk402 != null && dk402.Device != null)
@@ -89,7 +89,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             // This reply is also sent when no server handler is registered for the
                             // device, not only when the device is disconnected.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotOnlineReject, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
 
                     }
@@ -130,7 +130,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceNotOnlineReject, messageBag.Head.OrderID, operatorLog);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
 
                     }

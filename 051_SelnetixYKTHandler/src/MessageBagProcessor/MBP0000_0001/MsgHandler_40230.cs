@@ -48,7 +48,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 // A client that has not logged in gets no reply at all.
                 if (yktClientHandler.HasLogin)
                 {
-                    if (device.ObjectType.IsSubclassOf(ObjectType.MjNetDevice))
+                    if (BaseObject.IsSubclassOf(device.ObjectType, ObjectType.MJNetDevice))
                     {
                         var handler = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((device as MJNetDevice).IP);
 
@@ -94,8 +94,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             // A missing or disconnected network handler is reported as
-                            // ConnectFaild.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ConnectFaild, messageBag.Head.OrderID, operatorLog);
+                            // DeviceOffline.
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                     else//串口设备
@@ -136,8 +136,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             // A missing or disconnected serial handler is reported as
-                            // ConnectFaild.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ConnectFaild, messageBag.Head.OrderID, operatorLog);
+                            // DeviceOffline.
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
                     }
                 }

@@ -14,7 +14,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)YKTMsgID.SJ402MsgID402FF;
+                return YKTMessageID.YKT_0x000402FF;
             }
         }
 
@@ -31,7 +31,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator == null || messageBag == null)
                 return;
 
-            int rndMsgID = (int)YKTMsgID.SJ402MsgID402FF_Respond;
+            int rndMsgID = YKTMessageID.YKT_0x000502FF;
 
             var device = messageBag.MessageData[0] as Device;
 
@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     });
                 }
                 else
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Tcp_Error_DeviceNotConnected, messageBag.Head.OrderID, operatorLog, null, 0);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
             }
             else
             {
@@ -70,7 +70,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     });
                 }
                 else
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Tcp_Error_DeviceNotConnected, messageBag.Head.OrderID, operatorLog, null, 0);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
             }
         }
     }

@@ -98,7 +98,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     yktClientHandler.SendRespondMessageBag(communicator,
                                                                 rndMsgID,
-                                                                YKTResultCode.DeviceNotConnect,
+                                                                YKTResultCode.DeviceOffline,
                                                                 messageBag.Head.OrderID,
                                                                 operatorLog);
                 }

@@ -32,7 +32,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = YKTMessageIDHelper.MsgRequest2Respond(messageBag.Head.MessageID);
+                int rndMsgID = YKTMessageID.YKT_0x00681600B;
                 // If index 0 is not an MJNetDevice, dev is null and dev.IP below throws before any
                 // reply is sent.
                 MJNetDevice dev = messageBag.MessageData[0] as MJNetDevice;
@@ -58,7 +58,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             // are passed on unchanged, with no payload.
                             if (resultCode.IsOK())
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>());
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
                             }
                             else
                             {
@@ -68,8 +68,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        // An unknown or disconnected device answers DeviceDisConnect.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceDisConnect, messageBag.Head.OrderID, operatorLog);
+                        // An unknown or disconnected device answers DeviceOffline.
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

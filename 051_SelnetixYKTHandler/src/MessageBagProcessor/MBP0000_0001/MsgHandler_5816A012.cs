@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // A missing handler and a dropped connection give the client the same offline code.
             if (cu5816ServerHandler == null || !cu5816ServerHandler.IsConnect)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.IsOffline, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 return;
             }
 

@@ -47,7 +47,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
             if (cu5816ServerHandler == null || !cu5816ServerHandler.IsConnect)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.IsOffline, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 return;
             }
 

@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)YKTMessageType.CU5816A_SetDoorObjList;
+                return YKTMessageID.YKT_0x00581601C;
             }
         }
 
@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // The reply carries the matching response type, so the client can pair it with its
                 // request.
-                int rndMsgID = (int)YKTMessageType.CU5816A_SetDoorObjListRsp;
+                int rndMsgID = YKTMessageID.YKT_0x00681601C;
 
                 // MessageData layout is positional: index 0 device IP, 1 download flag, 2 door
                 // list. Reordering on the sender breaks these casts.
@@ -76,7 +76,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // On success the per-door result dictionary goes back as the
                                     // only payload item.
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_OK,
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                         messageBag.Head.OrderID, operatorLog,
                                         new List<object> { resultDic });
                                 }
@@ -84,15 +84,15 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // On failure only the code is returned, with no payload.
                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode,
-                                        messageBag.Head.OrderID, operatorLog, null);
+                                        messageBag.Head.OrderID, operatorLog);
                                 }
                             });
                     }
                     else
                     {
                         // This covers both an unknown IP and a known but disconnected device.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffLineErr,
-                            messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
+                            messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

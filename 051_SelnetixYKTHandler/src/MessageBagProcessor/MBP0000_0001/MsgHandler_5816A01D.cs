@@ -19,7 +19,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             get
             {
                 // The dispatcher routes a client message here when its type matches this value.
-                return (int)YKTMessageType.CU5816A_SetDoorList;
+                return YKTMessageID.YKT_0x00581601D;
             }
         }
 
@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // With no communicator or message bag, nothing is processed and no reply is sent.
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)YKTMessageType.CU5816A_SetDoorListRsp;
+                int rndMsgID = YKTMessageID.YKT_0x00681601D;
                 // MessageData layout is positional: index 0 device IP, 1 door list. It has no
                 // download flag, unlike the object-list setter.
                 string deviceIP = (string)messageBag.MessageData[0];
@@ -68,7 +68,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // On success the door list returned by the controller is
                                     // echoed back as the single payload item.
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_OK,
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                         messageBag.Head.OrderID, operatorLog,
                                         new List<object> { resultDoorObjList });
                                 }
@@ -76,15 +76,15 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // On failure only the code is returned, with a null payload.
                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode,
-                                        messageBag.Head.OrderID, operatorLog, null);
+                                        messageBag.Head.OrderID, operatorLog);
                                 }
                             });
                     }
                     else
                     {
                         // This covers both an unknown IP and a known but disconnected device.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffLineErr,
-                            messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
+                            messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

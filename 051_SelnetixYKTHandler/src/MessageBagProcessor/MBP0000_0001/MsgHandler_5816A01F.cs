@@ -19,7 +19,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             get
             {
                 // The dispatcher routes a client message here when its type matches this value.
-                return (int)YKTMessageType.CU5816A_GetDoorList;
+                return YKTMessageID.YKT_0x00581601F;
             }
         }
 
@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // With no communicator or message bag, nothing is processed and no reply is sent.
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)YKTMessageType.CU5816A_GetDoorListRsp;
+                int rndMsgID = YKTMessageID.YKT_0x00681601F;
 
                 // MessageData layout is positional: 0 device IP, 1 list of doors to read.
                 string deviceIP = (string)messageBag.MessageData[0];
@@ -70,7 +70,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // On success the doors read from the controller are the single
                                     // payload item.
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_OK,
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                         messageBag.Head.OrderID, operatorLog,
                                         new List<object> { resultDoorObj });
                                 }
@@ -78,15 +78,15 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // On failure only the code is returned, with a null payload.
                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode,
-                                        messageBag.Head.OrderID, operatorLog, null);
+                                        messageBag.Head.OrderID, operatorLog);
                                 }
                             });
                     }
                     else
                     {
                         // This covers both an unknown IP and a known but disconnected device.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffLineErr,
-                            messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
+                            messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

@@ -19,7 +19,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             get
             {
                 // The dispatcher routes a client message here when its type matches this value.
-                return (int)YKTMessageType.CU5816A_SetDoorObj;
+                return YKTMessageID.YKT_0x005816020;
             }
         }
 
@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // With no communicator or message bag, nothing is processed and no reply is sent.
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)YKTMessageType.CU5816A_SetDoorObjRsp;
+                int rndMsgID = YKTMessageID.YKT_0x006816020;
 
                 // The single door object carries its own target IP, so MessageData holds just this
                 // one item.
@@ -68,7 +68,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // On success the payload is an empty list, not null, because a
                                     // set returns no data.
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_OK,
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                         messageBag.Head.OrderID, operatorLog,
                                         new List<object> ());
                                 }
@@ -76,15 +76,15 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // On failure only the code is returned, with a null payload.
                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode,
-                                        messageBag.Head.OrderID, operatorLog, null);
+                                        messageBag.Head.OrderID, operatorLog);
                                 }
                             });
                     }
                     else
                     {
                         // This covers both an unknown IP and a known but disconnected device.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffLineErr,
-                            messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
+                            messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

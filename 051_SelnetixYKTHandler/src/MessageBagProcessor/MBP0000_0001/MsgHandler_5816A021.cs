@@ -19,7 +19,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             get
             {
                 // The dispatcher routes a client message here when its type matches this value.
-                return (int)YKTMessageType.CU5816A_GetDoorObj;
+                return YKTMessageID.YKT_0x005816021;
             }
         }
 
@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // With no communicator or message bag, nothing is processed and no reply is sent.
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)YKTMessageType.CU5816A_GetDoorObjRsp;
+                int rndMsgID = YKTMessageID.YKT_0x006816021;
 
                 // The door object serves as the read request. Its IP selects the controller.
                 CU5816A cU5816A00CObj = messageBag.MessageData[0] as CU5816A;
@@ -68,7 +68,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // On success the door read from the controller is the single
                                     // payload item.
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_OK,
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                         messageBag.Head.OrderID, operatorLog,
                                         new List<object> { resultDoorObj });
                                 }
@@ -76,15 +76,15 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // On failure only the code is returned, with a null payload.
                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode,
-                                        messageBag.Head.OrderID, operatorLog, null);
+                                        messageBag.Head.OrderID, operatorLog);
                                 }
                             });
                     }
                     else
                     {
                         // This covers both an unknown IP and a known but disconnected device.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffLineErr,
-                            messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
+                            messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

@@ -20,7 +20,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // This is the Web API variant of the single-door read. It has its own request type
                 // and response type.
-                return (int)YKTMessageType.CU5816A_GetDoorObjAPI;
+                return YKTMessageID.YKT_0x005816027;
             }
         }
 
@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // The API response type differs from the non-API one, so API callers match on this
                 // value.
-                int rndMsgID = (int)YKTMessageType.CU5816A_GetDoorObjRspAPI;
+                int rndMsgID = YKTMessageID.YKT_0x006816027;
 
                 // MessageData holds just the door object, whose IP selects the controller.
                 CU5816A cU5816A00CObj = messageBag.MessageData[0] as CU5816A;
@@ -69,7 +69,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 if (YKTResultCodeHelper.IsOK(resultCode))
                                 {
                                     // On success the payload is an empty list, not null.
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_OK,
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                         messageBag.Head.OrderID, operatorLog,
                                         new List<object>());
                                 }
@@ -77,15 +77,15 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     // On failure only the code is returned, with a null payload.
                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode,
-                                        messageBag.Head.OrderID, operatorLog, null);
+                                        messageBag.Head.OrderID, operatorLog);
                                 }
                             });
                     }
                     else
                     {
                         // This covers both an unknown IP and a known but disconnected device.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffLineErr,
-                            messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
+                            messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

@@ -47,7 +47,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.Device_ConnectFail, messageBag.Head.OrderID, operatorLog, null);
+				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
 			}
 			else
 			{
@@ -58,11 +58,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					{
 						// Success carries an empty list; failure passes the controller's code with
 						// no data.
-						yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>());
+						yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog, null);
+						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog);
 					}
 				});
 			}

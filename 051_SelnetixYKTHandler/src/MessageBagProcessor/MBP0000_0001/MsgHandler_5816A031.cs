@@ -47,7 +47,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.Device_ConnectFail, messageBag.Head.OrderID, operatorLog, null);
+				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
 			}
 			else
 			{
@@ -57,14 +57,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					{
 						// The reply carries exactly one item, the object from the controller;
 						// failure sends no data.
-						yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>
+						yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>
 						{
 							resultObj
 						});
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog, null);
+						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog);
 					}
 				});
 			}

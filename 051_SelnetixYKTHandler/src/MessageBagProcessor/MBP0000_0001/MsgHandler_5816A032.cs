@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			// not checked.
 			if (serverHander == null)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.Device_ConnectFail, messageBag.Head.OrderID, operatorLog, null);
+				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
 			}
 			else
 			{
@@ -59,11 +59,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					{
 						// Success carries an empty list; failure passes the controller's code with
 						// no data.
-						yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>());
+						yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog, null);
+						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog);
 					}
 				});
 			}

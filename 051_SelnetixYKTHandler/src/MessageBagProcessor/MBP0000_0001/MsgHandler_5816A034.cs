@@ -47,7 +47,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.Device_ConnectFail, messageBag.Head.OrderID, operatorLog, null);
+				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
 			}
 			else
 			{
@@ -63,14 +63,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 							{
 								// A failed local removal is only logged as a warning. The client
 								// is still told Success.
-								Log.WriteLog($"移除设备：{devObj.Name} 标识：{devObj.Identity} 的授权时删除该设备的所有权限失败 原因：{result}", LogLevel.Warning);
+								Log.WriteLog($"移除设备：{devObj.Name} 标识：{devObj.Identity} 的授权时删除该设备的所有权限失败 原因：{result}", LogLevel.Warn);
 							}
-							yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>());
+							yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
 						});
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog, null);
+						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog);
 					}
 				});
 			}

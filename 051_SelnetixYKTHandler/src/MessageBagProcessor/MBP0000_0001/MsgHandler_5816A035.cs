@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.Device_ConnectFail, messageBag.Head.OrderID, operatorLog, null);
+				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
 			}
 			else
 			{
@@ -59,14 +59,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					{
 						// The whole list is sent as a single item of the reply; failure sends no
 						// data.
-						yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>
+						yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>
 						{
 							authorizeList
 						});
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog, null);
+						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog);
 					}
 				});
 			}

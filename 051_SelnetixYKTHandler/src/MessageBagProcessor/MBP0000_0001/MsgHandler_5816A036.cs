@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         // A missing handler and a disconnected one both report the controller as
                         // offline.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Cu5816_Not_Online, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

@@ -17,7 +17,6 @@ using Selnetix.YKT.Devices;
 using Selnetix.YKT.Comm;
 using Selnetix.FC8800.Struct;
 using Selnetix.YKT.Handler;
-using Selnetix.Config.Key;
 
 namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 {
@@ -258,7 +257,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                         if (!dbOK)
                                                                         {
                                                                             Log.WriteLog(string.Format("添加/更新人员授权失败 人员：{0} 卡号：{1}", 
-                                                                                tmpAuthorize.PersonnelName,tmpAuthorize.CardNo), LogLevel.ERROR);
+                                                                                tmpAuthorize.PersonnelName,tmpAuthorize.CardNo), LogLevel.Error);
                                                                         }
                                                                         nextAction2();
                                                                     });
@@ -291,7 +290,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         }
                                         else
                                         {
-                                            Log.WriteLog("授权时数据库错误！", LogLevel.ERROR);
+                                            Log.WriteLog("授权时数据库错误！", LogLevel.Error);
                                             nextAction();
                                         }
                                     }, false);
@@ -474,7 +473,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                                     string.Format("设备：{0}，标识：{1}，批量插入授权失败 原因：{2}",
                                                                                     handler.Device.Name,
                                                                                     handler.Device.Identity.ToString(),
-                                                                                    errorStr2), LogLevel.ERROR);
+                                                                                    errorStr2), LogLevel.Error);
                                                                             }
 
                                                                             yktClientHandler.SendRespondMessageBag(
@@ -494,7 +493,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                                     string.Format("设备：{0}，标识：{1}，清理授权失败 原因：{2}",
                                                                                     handler.Device.Name,
                                                                                     handler.Device.Identity.ToString(),
-                                                                                    errorStr), LogLevel.ERROR);
+                                                                                    errorStr), LogLevel.Error);
 
                                                                         yktClientHandler.SendRespondMessageBag(
                                                                                            communicator,
@@ -563,7 +562,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         }
                                         else
                                         {
-                                            Log.WriteLog("授权时数据库错误！",LogLevel.ERROR);
+                                            Log.WriteLog("授权时数据库错误！",LogLevel.Error);
                                             nextAction();
                                         }
                                     }, false);                               
@@ -663,11 +662,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         /// </summary>
         private OpenDoorAuthorize ConverToOpenDoorAuthorize(int sdid)
         {
-            OpenDoorAuthorize result = OpenDoorAuthorize.No;
+            OpenDoorAuthorize result = OpenDoorAuthorize.None;
 
             if (sdid == 255)
             {
-                result = OpenDoorAuthorize.All;
+                result = OpenDoorAuthorize.Door1 | OpenDoorAuthorize.Door2 | OpenDoorAuthorize.Door3 | OpenDoorAuthorize.Door4;
                 return result;
             }
 

@@ -54,7 +54,7 @@ CU5816AServerHandler.Device.ID
 );
                     }
                     // A missing or disconnected device is never contacted, and the client receives
-                    // System482.
+                    // DeviceOffline.
                     if (CU5816AServerHandler != null && CU5816AServerHandler.IsConnect)//判断设备服务对象是否存在并且连接
                     {
                         CU5816AServerHandler.Msg0xCU5816003Handler((resultCode, resultIPInfo) =>//设备连接事务操作发送数据给设备
@@ -63,19 +63,19 @@ CU5816AServerHandler.Device.ID
                             {
                                 // resultIPInfo is passed through exactly as the device handler
                                 // returned it.
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>() { resultIPInfo });
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { resultIPInfo });
                             }
                             else
                             {
                                 // On failure the device's own result code is returned with null
                                 // data.
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                             }
                         });
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.System482, messageBag.Head.OrderID, operatorLog, null);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

@@ -72,11 +72,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
 
-                            // An offline or unknown device is recorded as System482, and the loop
+                            // An offline or unknown device is recorded as DeviceOffline, and the loop
                             // moves on to the next IP instead of stopping.
                             if (!resultDic.ContainsKey(devIp))
                             {
-                                resultDic.Add(devIp, YKTResultCode.System482);
+                                resultDic.Add(devIp, YKTResultCode.DeviceOffline);
                             }
                             nextAction();
                         }
@@ -85,7 +85,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         // The overall code is always Success. Each device's outcome is in
                         // resultDic.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>() { resultDic });
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { resultDic });
                     });
                 }
             }

@@ -63,9 +63,9 @@ CU5816AServerHandler.Device.ID
                     }
                     else
                     {
-                        // An offline or unknown device gets System482 with an empty list rather
+                        // An offline or unknown device gets DeviceOffline with an empty list rather
                         // than null.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.System482, messageBag.Head.OrderID, operatorLog, new List<object>());
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object>());
                     }
                 }
             }

@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             else
             {
                 // A missing or disconnected device gets the server-offline code with no data.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.服务端处理失败_服务器不在线, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
             }
         }
     }

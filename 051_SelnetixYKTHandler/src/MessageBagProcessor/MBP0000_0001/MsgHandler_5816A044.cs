@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             else
             {
                 // A device that is not registered or not connected gets the server-offline code.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.服务端处理失败_服务器不在线, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
             }
         }
     }

@@ -47,7 +47,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             else
             {
                 // An unknown or disconnected device gets the server-offline code and no counts.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.服务端处理失败_服务器不在线, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
             }
         }
     }

@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             else
             {
                 // An offline device gets a single reply with the server-offline code and order 0.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.服务端处理失败_服务器不在线, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
             }
         }
     }

@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // The reply uses the response ID derived from the request ID, so the client can
                 // pair the answer with its request.
-                int rndMsgID = YKT.Protocol.YKTMessageIDHelper.MsgRequest2Respond(messageBag.Head.MessageID);
+                int rndMsgID = YKTMessageID.YKT_0x006816049;
                 string deviceIP = (string)messageBag.MessageData[0];
                 // Requests from a client that has not logged in get no reply at all.
                 if (yktClientHandler.HasLogin)
@@ -59,8 +59,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        // An unknown IP and a disconnected device both answer DeviceDisConnect.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceDisConnect, messageBag.Head.OrderID, operatorLog, new List<object>());
+                        // An unknown IP and a disconnected device both answer DeviceOffline.
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object>());
                     }
                 }
             }

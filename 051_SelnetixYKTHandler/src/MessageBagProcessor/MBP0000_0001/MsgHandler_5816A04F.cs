@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // The reply uses the response ID derived from the request ID, so the client can
                 // match the answer.
-                int rndMsgID = YKT.Protocol.YKTMessageIDHelper.MsgRequest2Respond(messageBag.Head.MessageID);
+                int rndMsgID = YKTMessageID.YKT_0x00681604F;
                 string deviceIP = (string)messageBag.MessageData[0];
                 // Requests from a client that has not logged in are dropped without a reply.
                 if (yktClientHandler.HasLogin)
@@ -59,9 +59,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        // A missing handler and a lost connection both answer DeviceDisConnect
+                        // A missing handler and a lost connection both answer DeviceOffline
                         // with an empty payload.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceDisConnect, messageBag.Head.OrderID, operatorLog, new List<object>());
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object>());
                     }
                 }
             }

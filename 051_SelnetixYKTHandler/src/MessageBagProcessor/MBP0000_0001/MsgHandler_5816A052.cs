@@ -34,7 +34,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = YKT.Protocol.YKTMessageIDHelper.MsgRequest2Respond(messageBag.Head.MessageID);
+                int rndMsgID = YKTMessageID.YKT_0x006816052;
                 // Payload order is device list, card number, personnel node ID. A payload that is
                 // not a List<CU5816A> gives null here, and the foreach below then throws.
                 List<CU5816A> listCU5816A = messageBag.MessageData[0] as List<CU5816A>;
@@ -105,9 +105,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     else
                                     {
                                         Log.WriteLog(string.Format("删除指定卡号的所有授权（数据库）失败,设备ID：{0} 类型：{1} 名称：{2} 原因: {3}", dev.ID, dev.ObjectType, dev.Name, exception.Message), LogLevel.Error);
-                                        // A database failure answers BLLException and does not
+                                        // A database failure answers DBError and does not
                                         // call nextAction from this branch.
-                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.BLLException, messageBag.Head.OrderID, operatorLog, new List<object>());
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog, new List<object>());
                                         return;
                                     }
                                 }, false);
@@ -119,14 +119,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            // A disconnected device answers DeviceDisConnect and ends the loop, so
+                            // A disconnected device answers DeviceOffline and ends the loop, so
                             // a partial removal can leave earlier devices already changed.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceDisConnect, messageBag.Head.OrderID, operatorLog, new List<object>());
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object>());
                             return;
                         }
                     }, () =>
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>());
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
                     });
                 }
             }

@@ -33,7 +33,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 // The response ID is derived from the request so the client can match the reply.
-                int rndMsgID = YKT.Protocol.YKTMessageIDHelper.MsgRequest2Respond(messageBag.Head.MessageID);
+                int rndMsgID = YKTMessageID.YKT_0x006816053;
                 string deviceIP = (string)messageBag.MessageData[0];
                 if (yktClientHandler.HasLogin)
                 {
@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         // The payload holds a single null, so the client always receives one
                         // entry.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceDisConnect, messageBag.Head.OrderID, operatorLog, new List<object>{ null });
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object>{ null });
                     }
                 }
             }

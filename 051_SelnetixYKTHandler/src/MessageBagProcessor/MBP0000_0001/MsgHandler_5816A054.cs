@@ -32,7 +32,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = YKT.Protocol.YKTMessageIDHelper.MsgRequest2Respond(messageBag.Head.MessageID);
+                int rndMsgID = YKTMessageID.YKT_0x006816054;
                 string deviceIP = (string)messageBag.MessageData[0];
                 // If index 1 is not a CU5816InitDeviceInfo, this gives null, and that null is
                 // passed on to the device call unchanged.
@@ -53,13 +53,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         // Msg0xCU5816047Handler call used by request 0x581604F.
                         serverHandler.Msg0xCU5816047Handler(initDevInfo, (resultCode) =>
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         });
                     }
                     else
                     {
-                        // An unknown or offline device answers DeviceDisConnect.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceDisConnect, messageBag.Head.OrderID, operatorLog);
+                        // An unknown or offline device answers DeviceOffline.
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

@@ -33,7 +33,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = YKTMessageIDHelper.MsgRequest2Respond(messageBag.Head.MessageID);
+                int rndMsgID = YKTMessageID.YKT_0x006816055;
                 // Payload order is device, then interval. A non-integer at index 1 throws on
                 // unboxing.
                 CU5816A cu5816a = messageBag.MessageData[0] as CU5816A;
@@ -55,13 +55,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             // The success path passes a null payload, and the disconnected path
                             // uses the overload with no payload.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null);
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                         });
                     }
                     else
                     {
-                        // A missing or disconnected handler answers DeviceDisConnect.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceDisConnect, messageBag.Head.OrderID, operatorLog);
+                        // A missing or disconnected handler answers DeviceOffline.
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

@@ -69,7 +69,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
             if (serverHandler == null || !serverHandler.IsConnect)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NetProcessException, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 return;
             }
             // The client reads the reply data by position. The order from allFunctionInfo through
@@ -78,7 +78,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 if (YKTResultCodeHelper.IsOK(resultCode))
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog,
                         new List<object>() {allFunctionInfo, isCardExpire, isMonitor, blacklistAlarm, isSurvey, is485, fireState, smogState, timeIntervalDic, holidayInfoList });
                 }
                 else

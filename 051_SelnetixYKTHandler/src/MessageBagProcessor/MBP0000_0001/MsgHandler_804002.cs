@@ -62,7 +62,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // before slot 0 is read.
             if (messageBag.MessageData.Count <= 0)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.CommandParamError, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParamsError, messageBag.Head.OrderID, operatorLog);
                 return;
             }
             
@@ -77,7 +77,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
             if (serverHandler == null || !serverHandler.IsConnect)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NetProcessException, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 return;
             }
             // Run info goes back only on an OK result. Otherwise the controller's own result code
@@ -86,7 +86,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 if (YKTResultCodeHelper.IsOK(resultCode))
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>() { runInfo });
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { runInfo });
                 }
                 else
                 {

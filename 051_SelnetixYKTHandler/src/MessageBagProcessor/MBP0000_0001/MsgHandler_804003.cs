@@ -65,7 +65,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 							{
 								// On success the info is the single payload item; on failure only
 								// the result code goes back.
-								yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DRC_OK, messageBag.Head.OrderID, operatorLog, new System.Collections.Generic.List<object>
+								yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new System.Collections.Generic.List<object>
 								{
 									allFuncInfo
 								}, 0);
@@ -75,7 +75,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 						});
 						return;
 					}
-					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Serv_DevNoConnect, messageBag.Head.OrderID, operatorLog, null, 0);
+					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				}
 			}
 		}

@@ -71,16 +71,16 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 						// request.
 						serverHander.Msg0xBL804008Handler(saveRecord, fQHAlgorithm, authInfoLength, readCardMode, showIPInfo, keepAlwayOpen, enableTimeValid, enable3_4GMode, readCardNumberIsForward, defaultRecoveryPower, delegate(Dictionary<int, YKTResultCode> resultCodeDic)
 						{
-							// The reply is always DRC_OK here; per-setting outcomes travel in the
+							// The reply is always OK here; per-setting outcomes travel in the
 							// dictionary, so the client must inspect it.
-							yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DRC_OK, messageBag.Head.OrderID, operatorLog, new List<object>
+							yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>
 							{
 								resultCodeDic
 							}, 0);
 						});
 						return;
 					}
-					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Serv_DevNoConnect, messageBag.Head.OrderID, operatorLog, null, 0);
+					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				}
 			}
 		}

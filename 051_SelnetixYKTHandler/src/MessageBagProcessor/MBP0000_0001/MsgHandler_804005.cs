@@ -74,14 +74,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
             if (serverHandler == null || !serverHandler.IsConnect)
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.NetProcessException, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 return;
             }
             // The three alarm types are pushed in one call; the client gets Success plus the
             // result dictionary once the controller handler calls back.
             serverHandler.Msg0xBL804009Handler(fireFightingAlarmType, smogAlarmType, banditAlarmType,  (resultDic) =>
             {
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>() { resultDic });
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { resultDic });
             });
         }
         #endregion

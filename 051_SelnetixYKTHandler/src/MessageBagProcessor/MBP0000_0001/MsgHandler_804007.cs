@@ -51,7 +51,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         serverHandler.Msg0xBL804011Handler(holidayList, (resultCode) =>
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode))
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_OK,
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                messageBag.Head.OrderID, operatorLog, new List<object> { }, 0);
                             else
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode,
@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         });
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_NET_MJ_DEVICE_NOT_FOUND
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist
                        , messageBag.Head.OrderID, operatorLog, null, 0);
                 }
             }

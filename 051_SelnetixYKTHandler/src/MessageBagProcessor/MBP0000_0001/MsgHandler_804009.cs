@@ -52,17 +52,17 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     if (serverHandler != null && serverHandler.IsConnect)
                     {
                         // The callback carries only a result dictionary with no result code, so
-                        // this reply always reports YKT_OK and any per-item outcome is left inside
+                        // this reply always reports OK and any per-item outcome is left inside
                         // the dictionary.
                         serverHandler.Msg0xBL804013Handler(keyboard, interlocking, personnelCount, 
                             mainEngine, readCardSound, (resultDic) =>
                         {
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_OK,
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                messageBag.Head.OrderID, operatorLog, new List<object> { resultDic }, 0);
                         });
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_NET_MJ_DEVICE_NOT_FOUND
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist
                        , messageBag.Head.OrderID, operatorLog, null, 0);
                 }
             }

@@ -59,14 +59,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 							if (resultCode.IsOK())
 							{
 								// Success returns an empty list rather than null.
-								yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DRC_OK, messageBag.Head.OrderID, operatorLog, new System.Collections.Generic.List<object>(), 0);
+								yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new System.Collections.Generic.List<object>(), 0);
 								return;
 							}
 							yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null, 0);
 						});
 						return;
 					}
-					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Serv_DevNoConnect, messageBag.Head.OrderID, operatorLog, null, 0);
+					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				}
 			}
 		}

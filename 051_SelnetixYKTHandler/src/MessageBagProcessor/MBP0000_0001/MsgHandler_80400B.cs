@@ -61,14 +61,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 							{
 								// Success returns an empty list; failure returns the controller's
 								// code with no payload.
-								yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DRC_OK, messageBag.Head.OrderID, operatorLog, new System.Collections.Generic.List<object>(), 0);
+								yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new System.Collections.Generic.List<object>(), 0);
 								return;
 							}
 							yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null, 0);
 						});
 						return;
 					}
-					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Serv_DevNoConnect, messageBag.Head.OrderID, operatorLog, null, 0);
+					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				}
 			}
 		}

@@ -55,7 +55,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             // Success answers with an empty list, and failure passes the
                             // controller's own result code with null data.
                             if (YKTResultCodeHelper.IsOK(resultCode))
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_OK,
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                messageBag.Head.OrderID, operatorLog, new List<object> { }, 0);
                             else
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode,
@@ -63,7 +63,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         });
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.YKT_NET_MJ_DEVICE_NOT_FOUND
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist
                        , messageBag.Head.OrderID, operatorLog, null, 0);
                 }
             }

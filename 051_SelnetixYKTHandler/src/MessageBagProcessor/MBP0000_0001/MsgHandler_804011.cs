@@ -5,7 +5,6 @@ using Selnetix.Language;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
 using Selnetix.YKT.Devices;
-using Selnetix.YKT.Handler.MessageBagProcessor.MBP0001_009E;
 using Selnetix.YKT.Protocol;
 using System;
 using System.Collections.Generic;
@@ -58,10 +57,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), serverHander.Device.Name, serverHander.Device.ObjectType, serverHander.Device.ID);
 			}
 			// An unknown IP and a disconnected controller both produce the same
-			// None_Server_Connect reply.
+			// DeviceOffline reply.
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.None_Server_Connect, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			serverHander.Msg0xBL804020Handler(mainEngineInfo, delegate(YKTResultCode resultCode)
@@ -70,7 +69,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				{
 					// Success sends an empty list, and failure below sends null with the
 					// controller's code.
-					yktClientHandler.SendRespondMessageBag(communicator, 9453585, YKTResultCode.YKTSUCCES, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+					yktClientHandler.SendRespondMessageBag(communicator, 9453585, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
 					return;
 				}
 				yktClientHandler.SendRespondMessageBag(communicator, 9453585, resultCode, messageBag.Head.OrderID, operatorLog, null, 0);

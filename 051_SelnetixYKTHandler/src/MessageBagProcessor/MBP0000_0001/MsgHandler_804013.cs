@@ -5,7 +5,6 @@ using Selnetix.Language;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
 using Selnetix.YKT.Devices;
-using Selnetix.YKT.Handler.MessageBagProcessor.MBP0001_009E;
 using Selnetix.YKT.Protocol;
 using System;
 using System.Collections.Generic;
@@ -57,18 +56,18 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			{
 				operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), serverHander.Device.Name, serverHander.Device.ObjectType, serverHander.Device.ID);
 			}
-			// Without a live connection the client gets None_Server_Connect at once and nothing is
+			// Without a live connection the client gets DeviceOffline at once and nothing is
 			// sent to the device.
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.None_Server_Connect, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			serverHander.Msg0xBL804022Handler(fireFightingAlarmType, delegate(YKTResultCode resultCode)
 			{
 				if (YKTResultCodeHelper.IsOK(resultCode))
 				{
-					yktClientHandler.SendRespondMessageBag(communicator, 9453587, YKTResultCode.YKTSUCCES, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+					yktClientHandler.SendRespondMessageBag(communicator, 9453587, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
 					return;
 				}
 				// Any result code that is not OK is passed back to the client unchanged.

@@ -5,7 +5,6 @@ using Selnetix.Language;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
 using Selnetix.YKT.Devices;
-using Selnetix.YKT.Handler.MessageBagProcessor.MBP0001_009E;
 using Selnetix.YKT.Protocol;
 using System;
 using System.Collections.Generic;
@@ -60,7 +59,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.None_Server_Connect, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			serverHander.Msg0xBL804023Handler(smogAlarmType, delegate(YKTResultCode resultCode)
@@ -68,7 +67,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				if (YKTResultCodeHelper.IsOK(resultCode))
 				{
 					// The reply to a setting change carries an empty list, not data.
-					yktClientHandler.SendRespondMessageBag(communicator, 9453588, YKTResultCode.YKTSUCCES, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+					yktClientHandler.SendRespondMessageBag(communicator, 9453588, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
 					return;
 				}
 				yktClientHandler.SendRespondMessageBag(communicator, 9453588, resultCode, messageBag.Head.OrderID, operatorLog, null, 0);

@@ -5,7 +5,6 @@ using Selnetix.Language;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
 using Selnetix.YKT.Devices;
-using Selnetix.YKT.Handler.MessageBagProcessor.MBP0001_009E;
 using Selnetix.YKT.Protocol;
 using System;
 using System.Collections.Generic;
@@ -59,7 +58,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.None_Server_Connect, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			serverHander.Msg0xBL804024Handler(banditAlarmType, delegate(YKTResultCode resultCode)
@@ -68,7 +67,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				{
 					// Success sends an empty list and failure sends null, so the client can tell
 					// the two apart by the payload as well as the code.
-					yktClientHandler.SendRespondMessageBag(communicator, 9453589, YKTResultCode.YKTSUCCES, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+					yktClientHandler.SendRespondMessageBag(communicator, 9453589, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
 					return;
 				}
 				yktClientHandler.SendRespondMessageBag(communicator, 9453589, resultCode, messageBag.Head.OrderID, operatorLog, null, 0);

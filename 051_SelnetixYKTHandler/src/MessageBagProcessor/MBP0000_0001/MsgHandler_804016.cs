@@ -4,7 +4,6 @@ using Selnetix.Language;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
 using Selnetix.YKT.Devices;
-using Selnetix.YKT.Handler.MessageBagProcessor.MBP0001_009E;
 using Selnetix.YKT.Protocol;
 using System;
 using System.Collections.Generic;
@@ -57,7 +56,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.None_Server_Connect, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			// The overall code only says whether the exchange worked. The client reads the
@@ -66,7 +65,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			{
 				if (YKTResultCodeHelper.IsOK(resultCode))
 				{
-					yktClientHandler.SendRespondMessageBag(communicator, 9453590, YKTResultCode.YKTSUCCES, messageBag.Head.OrderID, operatorLog, new List<object>
+					yktClientHandler.SendRespondMessageBag(communicator, 9453590, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>
 					{
 						resultDic
 					}, 0);

@@ -4,7 +4,6 @@ using Selnetix.Language;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
 using Selnetix.YKT.Devices;
-using Selnetix.YKT.Handler.MessageBagProcessor.MBP0001_009E;
 using Selnetix.YKT.Protocol;
 using System;
 using System.Collections.Generic;
@@ -59,7 +58,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			// This branch covers both an unknown IP and a known but disconnected controller.
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.None_Server_Connect, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			serverHander.Msg0xBL804026Handler(bHCommDoor, delegate(YKTResultCode resultCode, BHCommDoor resultDoorObj)
@@ -68,7 +67,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				{
 					// On success the one payload item is the door object from the controller, not
 					// the one the client sent.
-					yktClientHandler.SendRespondMessageBag(communicator, 9453591, YKTResultCode.YKTSUCCES, messageBag.Head.OrderID, operatorLog, new List<object>
+					yktClientHandler.SendRespondMessageBag(communicator, 9453591, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>
 					{
 						resultDoorObj
 					}, 0);

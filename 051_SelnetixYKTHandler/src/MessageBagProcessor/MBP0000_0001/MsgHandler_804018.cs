@@ -4,7 +4,6 @@ using Selnetix.Language;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
 using Selnetix.YKT.Devices;
-using Selnetix.YKT.Handler.MessageBagProcessor.MBP0001_009E;
 using Selnetix.YKT.Protocol;
 using System;
 using System.Collections.Generic;
@@ -61,7 +60,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.None_Server_Connect, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			// The callback may run later. It echoes the request's OrderID so the client can match
@@ -70,7 +69,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			{
 				if (YKTResultCodeHelper.IsOK(resultCode))
 				{
-					yktClientHandler.SendRespondMessageBag(communicator, 9453592, YKTResultCode.YKTSUCCES, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+					yktClientHandler.SendRespondMessageBag(communicator, 9453592, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
 					return;
 				}
 				yktClientHandler.SendRespondMessageBag(communicator, 9453592, resultCode, messageBag.Head.OrderID, operatorLog, null, 0);

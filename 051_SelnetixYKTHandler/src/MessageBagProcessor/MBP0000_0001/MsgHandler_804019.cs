@@ -11,7 +11,6 @@ using Selnetix.FC8800.Struct;
 
 using Selnetix.YKT.DBManager;
 using Selnetix.DataBase;
-using Selnetix.YKT.Protocol.LinkInformationBag;
 
 namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 {
@@ -68,11 +67,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     // The name, type and ID are logged only when the device record exists.
                     if (bh804Server != null && bh804Server.Device != null)
                     {
-                        operatorLog.DetailContent = LanguageManager.GetString(CommKey.Comm_Key1989).FormatWith(bh804Server.Device.Name, bh804Server.Device.ObjectType, bh804Server.Device.ID);
+                        operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), bh804Server.Device.Name, bh804Server.Device.ObjectType, bh804Server.Device.ID);
                     }
 
                     // Both a missing server handler and a broken connection are reported as
-                    // DeviceDisconnect.
+                    // DeviceOffline.
                     if (bh804Server != null && bh804Server.IsConnect)
                     {
                         // The response is produced in this callback once the controller answers.
@@ -92,7 +91,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceDisconnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

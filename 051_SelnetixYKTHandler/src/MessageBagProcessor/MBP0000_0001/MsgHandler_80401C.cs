@@ -11,7 +11,6 @@ using Selnetix.FC8800.Struct;
 
 using Selnetix.YKT.DBManager;
 using Selnetix.DataBase;
-using Selnetix.YKT.Protocol.LinkInformationBag;
 
 namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 {
@@ -69,10 +68,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     // left as it was.
                     if (bh804Server != null && bh804Server.Device != null)
                     {
-                        operatorLog.DetailContent = LanguageManager.GetString(CommKey.Comm_Key1989).FormatWith(bh804Server.Device.Name, bh804Server.Device.ObjectType, bh804Server.Device.ID);
+                        operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), bh804Server.Device.Name, bh804Server.Device.ObjectType, bh804Server.Device.ID);
                     }
 
-                    // DeviceDisconnect is returned both when no server handler is found and when
+                    // DeviceOffline is returned both when no server handler is found and when
                     // it is not connected.
                     if (bh804Server != null && bh804Server.IsConnect)
                     {
@@ -95,7 +94,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceDisconnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

@@ -11,7 +11,6 @@ using Selnetix.FC8800.Struct;
 
 using Selnetix.YKT.DBManager;
 using Selnetix.DataBase;
-using Selnetix.YKT.Protocol.LinkInformationBag;
 
 namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 {
@@ -68,11 +67,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     // record is known.
                     if (bh804Server != null && bh804Server.Device != null)
                     {
-                        operatorLog.DetailContent = LanguageManager.GetString(CommKey.Comm_Key1989).FormatWith(bh804Server.Device.Name, bh804Server.Device.ObjectType, bh804Server.Device.ID);
+                        operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), bh804Server.Device.Name, bh804Server.Device.ObjectType, bh804Server.Device.ID);
                     }
 
                     // If there is no server handler or the link is down, the client is told
-                    // DeviceDisconnect.
+                    // DeviceOffline.
                     if (bh804Server != null && bh804Server.IsConnect)
                     {
                         // The answer is built inside the callback after the controller responds.
@@ -93,7 +92,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceDisconnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

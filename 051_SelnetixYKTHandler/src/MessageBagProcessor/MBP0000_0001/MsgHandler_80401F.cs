@@ -11,7 +11,6 @@ using Selnetix.FC8800.Struct;
 
 using Selnetix.YKT.DBManager;
 using Selnetix.DataBase;
-using Selnetix.YKT.Protocol.LinkInformationBag;
 
 namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 {
@@ -69,11 +68,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     // record exists.
                     if (bh804Server != null && bh804Server.Device != null)
                     {
-                        operatorLog.DetailContent = LanguageManager.GetString(CommKey.Comm_Key1989).FormatWith(bh804Server.Device.Name, bh804Server.Device.ObjectType, bh804Server.Device.ID);
+                        operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), bh804Server.Device.Name, bh804Server.Device.ObjectType, bh804Server.Device.ID);
                     }
 
                     // A missing server handler and a lost connection are both reported as
-                    // DeviceDisconnect.
+                    // DeviceOffline.
                     if (bh804Server != null && bh804Server.IsConnect)
                     {
                         // The callback runs when the controller answers, and the reply is sent
@@ -96,7 +95,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceDisconnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

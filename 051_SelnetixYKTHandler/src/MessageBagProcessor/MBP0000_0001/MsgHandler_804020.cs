@@ -11,7 +11,6 @@ using Selnetix.FC8800.Struct;
 
 using Selnetix.YKT.DBManager;
 using Selnetix.DataBase;
-using Selnetix.YKT.Protocol.LinkInformationBag;
 
 namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 {
@@ -69,11 +68,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     // Otherwise the log keeps whatever it already held.
                     if (bh804Server != null && bh804Server.Device != null)
                     {
-                        operatorLog.DetailContent = LanguageManager.GetString(CommKey.Comm_Key1989).FormatWith(bh804Server.Device.Name, bh804Server.Device.ObjectType, bh804Server.Device.ID);
+                        operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), bh804Server.Device.Name, bh804Server.Device.ObjectType, bh804Server.Device.ID);
                     }
 
                     // A missing server handler and a dropped connection both get the same
-                    // DeviceDisconnect reply.
+                    // DeviceOffline reply.
                     if (bh804Server != null && bh804Server.IsConnect)
                     {
                         // The reply is sent from the callback once the controller answers, not
@@ -96,7 +95,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceDisconnect, messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                     }
                 }
             }

@@ -79,7 +79,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 						// The client is told the controller is not connected when its handler is
 						// missing or offline.
 						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-					YKTResultCode.Device_Not_Connect,
+					YKTResultCode.DeviceOffline,
 					messageBag.Head.OrderID, operatorLog);
 					}
 				}

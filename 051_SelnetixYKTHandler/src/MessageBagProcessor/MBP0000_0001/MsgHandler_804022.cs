@@ -78,7 +78,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					{
 						// This reply is sent when the handler is missing or not connected.
 						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-					YKTResultCode.Device_Not_Connect,
+					YKTResultCode.DeviceOffline,
 					messageBag.Head.OrderID, operatorLog);
 					}
 				}

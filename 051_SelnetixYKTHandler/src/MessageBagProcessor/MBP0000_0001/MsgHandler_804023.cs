@@ -80,7 +80,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 						// This reply covers both an unregistered controller and a disconnected
 						// one.
 						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-					YKTResultCode.Device_Not_Connect,
+					YKTResultCode.DeviceOffline,
 					messageBag.Head.OrderID, operatorLog);
 					}
 				}

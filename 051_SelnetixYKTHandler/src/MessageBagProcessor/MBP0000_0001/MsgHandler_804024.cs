@@ -78,7 +78,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 						// The client is sent this reply when no usable connection to the
 						// controller exists.
 						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-					YKTResultCode.Device_Not_Connect,
+					YKTResultCode.DeviceOffline,
 					messageBag.Head.OrderID, operatorLog);
 					}
 				}

@@ -78,7 +78,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					{
 						// This branch covers both a missing handler and a disconnected handler.
 						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-					YKTResultCode.Device_Not_Connect,
+					YKTResultCode.DeviceOffline,
 					messageBag.Head.OrderID, operatorLog);
 					}
 				}

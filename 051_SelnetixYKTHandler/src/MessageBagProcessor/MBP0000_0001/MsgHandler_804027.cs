@@ -79,7 +79,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 						// The client gets the same code whether the handler is missing or
 						// disconnected.
 						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-					YKTResultCode.Device_Not_Connect,
+					YKTResultCode.DeviceOffline,
 					messageBag.Head.OrderID, operatorLog);
 					}
 				}

@@ -84,7 +84,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                yktClientHandler.SendRespondMessageBag(communicator,
                                                                                                       rndMsgID,
                                                                                                       YKTResultCode
-                                                                                                          .Success,
+                                                                                                          .OK,
                                                                                                       messageBag.
                                                                                                           Head.
                                                                                                           OrderID,
@@ -106,7 +106,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             else
             {
 
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Msg_OfflineOrDisable, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
 
             }
         }

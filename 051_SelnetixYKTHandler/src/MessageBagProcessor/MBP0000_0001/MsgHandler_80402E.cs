@@ -112,7 +112,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     yktClientHandler.SendRespondMessageBag(communicator,
                                                                                                                rndMsgID,
                                                                                                                YKTResultCode.
-                                                                                                                   Msg_OfflineOrDisable,
+                                                                                                                   DeviceOffline,
                                                                                                                messageBag.
                                                                                                                    Head.
                                                                                                                    OrderID,
@@ -123,7 +123,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // data list.
             Action next = () =>
                           yktClientHandler.SendRespondMessageBag(communicator,
-                                                                 rndMsgID, YKTResultCode.Success,
+                                                                 rndMsgID, YKTResultCode.OK,
                                                                  messageBag.
                                                                      Head.
                                                                      OrderID,

@@ -116,7 +116,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     yktClientHandler.SendRespondMessageBag(communicator,
                                                                                                                rndMsgID,
                                                                                                                YKTResultCode.
-                                                                                                                   Msg_OfflineOrDisable,
+                                                                                                                   DeviceOffline,
                                                                                                                messageBag.
                                                                                                                    Head.
                                                                                                                    OrderID,
@@ -127,7 +127,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // and it carries an empty data list.
             Action next = () =>
                           yktClientHandler.SendRespondMessageBag(communicator,
-                                                                 rndMsgID, YKTResultCode.Success,
+                                                                 rndMsgID, YKTResultCode.OK,
                                                                  messageBag.
                                                                      Head.
                                                                      OrderID,

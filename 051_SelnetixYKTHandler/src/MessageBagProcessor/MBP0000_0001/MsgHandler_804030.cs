@@ -47,7 +47,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), deviceServerHandler.Device.Name, deviceServerHandler.Device.ObjectType, deviceServerHandler.Device.ID);
                     }
 					// A handler that exists but is disconnected is answered the same way as a
-					// missing one, with Err_SDKNotConnection.
+					// missing one, with DeviceOffline.
 					if (null != deviceServerHandler && deviceServerHandler.IsConnect)
 					{
                         BH804ServerHandler device = deviceServerHandler as BH804ServerHandler;
@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             {
                                 // Success carries an empty list, while failure below passes null
                                 // as the payload.
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>() { }, 0);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { }, 0);
                             }
                             else
                             {
@@ -69,7 +69,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, (YKTResultCode)YKTResultCode.Err_SDKNotConnection, messageBag.Head.OrderID, operatorLog, null, 0);
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, (YKTResultCode)YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 					}
 				}
 			}

@@ -40,7 +40,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), deviceServerHandler.Device.Name, deviceServerHandler.Device.ObjectType, deviceServerHandler.Device.ID);
                     }
 					// Both a missing handler and a disconnected handler are answered with
-					// Err_SDKNotConnection.
+					// DeviceOffline.
 					if (null != deviceServerHandler && deviceServerHandler.IsConnect)
 					{
                         BH804ServerHandler device = deviceServerHandler as BH804ServerHandler;
@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             {
                                 // The controller's result object is returned as the only element
                                 // of the payload list.
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>() { resultObj }, 0);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { resultObj }, 0);
                             }
                             else
                             {
@@ -62,7 +62,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, (YKTResultCode)YKTResultCode.Err_SDKNotConnection, messageBag.Head.OrderID, operatorLog, null, 0);
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, (YKTResultCode)YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 					}
 				}
 			}

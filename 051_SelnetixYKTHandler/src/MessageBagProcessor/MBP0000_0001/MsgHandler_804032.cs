@@ -57,7 +57,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             {
                                 // The reply is sent only after the device callback, with an empty
                                 // payload on success.
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>() { }, 0);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { }, 0);
                             }
                             else
                             {
@@ -67,7 +67,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, (YKTResultCode)YKTResultCode.Err_SDKNotConnection, messageBag.Head.OrderID, operatorLog, null, 0);
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, (YKTResultCode)YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 					}
 				}
 			}

@@ -40,7 +40,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), deviceServerHandler.Device.Name, deviceServerHandler.Device.ObjectType, deviceServerHandler.Device.ID);
                     }
-					// A missing handler or a disconnected handler yields Err_SDKNotConnection.
+					// A missing handler or a disconnected handler yields DeviceOffline.
 					if (null != deviceServerHandler && deviceServerHandler.IsConnect)
 					{
                         BH804ServerHandler device = deviceServerHandler as BH804ServerHandler;
@@ -51,7 +51,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             if (YKTResultCodeHelper.IsOK(resultCode))
                             {
                                 // The result is returned as the only element of the payload.
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>() { resultAuthorize }, 0);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { resultAuthorize }, 0);
                             }
                             else
                             {
@@ -61,7 +61,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, (YKTResultCode)YKTResultCode.Err_SDKNotConnection, messageBag.Head.OrderID, operatorLog, null, 0);
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, (YKTResultCode)YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 					}
 				}
 			}

@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), deviceServerHandler.Device.Name, deviceServerHandler.Device.ObjectType, deviceServerHandler.Device.ID);
                     }
 					// A missing handler or a disconnected handler is reported as
-					// Err_SDKNotConnection.
+					// DeviceOffline.
 					if (null != deviceServerHandler && deviceServerHandler.IsConnect)
 					{
                         BH804ServerHandler device = deviceServerHandler as BH804ServerHandler;
@@ -51,7 +51,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             {
                                 // The whole list is wrapped as a single payload element, so the
                                 // client reads element 0 as the list.
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>() { authorizeList }, 0);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { authorizeList }, 0);
                             }
                             else
                             {
@@ -61,7 +61,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, (YKTResultCode)YKTResultCode.Err_SDKNotConnection, messageBag.Head.OrderID, operatorLog, null, 0);
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, (YKTResultCode)YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 					}
 				}
 			}

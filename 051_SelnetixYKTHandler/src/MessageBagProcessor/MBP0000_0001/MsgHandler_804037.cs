@@ -554,7 +554,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     // The merged set grew past the sorted area's
                                                     // capacity, so nothing is written and all request
                                                     // rows are returned as failed.
-                                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.FC8800_Authorize_SortArea_Not_Enough, messageBag.Head.OrderID, operatorLog,
+                                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SpaceFull, messageBag.Head.OrderID, operatorLog,
                                                                             new List<object>() { true, getHandler.Device.Identity, null, authorizeDic[ip] });
 
                                                     nextAction();
@@ -573,7 +573,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         // Neither the free unsorted space nor the sorted area can
                                         // hold the request, so all rows are reported back to the
                                         // client as failed.
-                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.FC8800_Authorize_SortArea_Not_Enough, messageBag.Head.OrderID, operatorLog,
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SpaceFull, messageBag.Head.OrderID, operatorLog,
                                                                     new List<object>() { true, getHandler.Device.Identity, null, authorizeDic[ip] });
 
                                         nextAction();
@@ -584,7 +584,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     // The capacity query failed, so the device state is unknown
                                     // and the whole request for this controller is reported as
                                     // failed.
-                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.FC8800_Platform, messageBag.Head.OrderID, operatorLog,
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Unkown, messageBag.Head.OrderID, operatorLog,
                                                                   new List<object>() { true, getHandler.Device.Identity, null, authorizeDic[ip] });
 
                                     nextAction();
@@ -597,7 +597,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             // A controller that is not connected is reported as a platform
                             // failure, and its rows are returned unchanged.
-                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.FC8800_Platform, messageBag.Head.OrderID, operatorLog,
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Unkown, messageBag.Head.OrderID, operatorLog,
                                                         new List<object>() { true, getHandler.Device.Identity, null, authorizeDic[ip] });
                             nextAction();
                         }

@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)YKTMessageID.BH804MessageID._0x0804038_RemoveAuthorizeOpenDoor; }
+            get { return YKTMessageID.YKT_0x00804038; }
         }
 
         public override string Descript
@@ -122,7 +122,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         // stops here and neither its completion branch nor the
                                         // outer nextAction runs.
                                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                            resultCode, messageBag.Head.OrderID, operatorLog, null);
+                                            resultCode, messageBag.Head.OrderID, operatorLog);
                                     }
                                 });
                             }, () =>
@@ -138,22 +138,22 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                             switch (c)
                                             {
                                                 case 1:
-                                                    keyPair.Value.Authorize &= ~OpenDoorAuthorize.AuthorizeDoor1;
+                                                    keyPair.Value.Authorize &= ~OpenDoorAuthorize.Door1;
 
                                                     break;
                                                 case 2:
-                                                    keyPair.Value.Authorize &= ~OpenDoorAuthorize.AuthorizeDoor2;
+                                                    keyPair.Value.Authorize &= ~OpenDoorAuthorize.Door2;
                                                     break;
                                                 case 3:
-                                                    keyPair.Value.Authorize &= ~OpenDoorAuthorize.AuthorizeDoor3;
+                                                    keyPair.Value.Authorize &= ~OpenDoorAuthorize.Door3;
                                                     break;
                                                 case 4:
-                                                    keyPair.Value.Authorize &= ~OpenDoorAuthorize.AuthorizeDoor4;
+                                                    keyPair.Value.Authorize &= ~OpenDoorAuthorize.Door4;
                                                     break;
                                                 default:
                                                     // An SDID outside 1 to 4 takes this branch and
                                                     // leaves the rights unchanged.
-                                                    keyPair.Value.Authorize &= ~OpenDoorAuthorize.Null;
+                                                    keyPair.Value.Authorize &= ~OpenDoorAuthorize.None;
                                                     break;
                                             }
                                         });
@@ -161,7 +161,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     }
                                 }
                                 #region 区分单条 全部
-                                var removeAllList = devAuthorizeDic.Values.ToList().FindAll(c => c.Authorize == OpenDoorAuthorize.Null).ToList();
+                                var removeAllList = devAuthorizeDic.Values.ToList().FindAll(c => c.Authorize == OpenDoorAuthorize.None).ToList();
                                 var removeAllAction = (Action<string, List<AuthorizeCardInfo>, Action>)((storeIP, list, callback) =>
                                 {
                                     // Sends removeAllList from the enclosing scope; the list
@@ -212,7 +212,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     });
                                 });
 
-                                var removeSigleList = devAuthorizeDic.Values.ToList().FindAll(c => c.Authorize != OpenDoorAuthorize.Null).ToList();
+                                var removeSigleList = devAuthorizeDic.Values.ToList().FindAll(c => c.Authorize != OpenDoorAuthorize.None).ToList();
                                 var removeSingleAction = (Action<string, List<AuthorizeCardInfo>, Action>)((storeIP1, list1, callback1) =>
                                 {
                                     // Cards with a blank number are dropped from the single-door
@@ -295,18 +295,18 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            // Sends a DEVICE_NOT_CONNECTED response without calling nextAction, so
+                            // Sends a DeviceOffline response without calling nextAction, so
                             // the remaining controllers are not processed and the final summary is
                             // not sent.
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                              YKTResultCode.DEVICE_NOT_CONNECTED, messageBag.Head.OrderID, operatorLog, null);
+                              YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                         }
 
                     }, () =>
                     {
                         // Runs only once every controller has called nextAction, and carries the
                         // per-controller result codes keyed by IP.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.SUCCESS, messageBag.Head.OrderID, operatorLog, new List<object>() { resultCodeDic });
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { resultCodeDic });
 
                     });
                 }

@@ -55,11 +55,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        // An unknown or disconnected server is answered with RC_0x0001000E.
+                        // An unknown or disconnected server is answered with DeviceOffline.
                         yktClientHandler.SendRespondMessageBag(
                                     communicator,
                                     rndMsgId,
-                                    YKTResultCode.RC_0x0001000E,
+                                    YKTResultCode.DeviceOffline,
                                     messageBag.Head.OrderID,
                                     operatorLog);
                     }

@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     if (bh804ServerHander != null && bh804ServerHander.Device != null)
                         operatorLog.DetailContent = string.Format(Selnetix.Language.LanguageManager.GetString(Selnetix.Language.CommKey.Comm_Key1989), bh804ServerHander.Device.Name,
                                                                     bh804ServerHander.Device.ObjectType, bh804ServerHander.Device.ID);
-                    // An unknown or disconnected server is answered at once with RC_0x0001000E,
+                    // An unknown or disconnected server is answered at once with DeviceOffline,
                     // and the name is never sent.
                     if (bh804ServerHander != null && bh804ServerHander.IsConnect)
                     {
@@ -62,7 +62,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 yktClientHandler.SendRespondMessageBag(
                                     communicator,
                                     rndMsgId,
-                                    YKTResultCode.RC_NoError,
+                                    YKTResultCode.OK,
                                     messageBag.Head.OrderID,
                                     operatorLog,
                                     new List<object>() { });
@@ -83,7 +83,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         yktClientHandler.SendRespondMessageBag(
                                     communicator,
                                     rndMsgId,
-                                    YKTResultCode.RC_0x0001000E,
+                                    YKTResultCode.DeviceOffline,
                                     messageBag.Head.OrderID,
                                     operatorLog);
                     }

@@ -70,18 +70,18 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             if (!resultDic.ContainsKey(ip))
-                                resultDic.Add(ip, YKTResultCode.RC_0x0001000E);
+                                resultDic.Add(ip, YKTResultCode.DeviceOffline);
 
                             nextForeachAction();
                         }
                     }, () =>
                     {
-                        // The overall code is always RC_NoError; failures are reported only per IP
+                        // The overall code is always OK; failures are reported only per IP
                         // inside resultDic.
                         yktClientHandler.SendRespondMessageBag(
                                 communicator,
                                 rndMsgId,
-                                YKTResultCode.RC_NoError,
+                                YKTResultCode.OK,
                                 messageBag.Head.OrderID,
                                 operatorLog,
                                 new List<object>() { resultDic });

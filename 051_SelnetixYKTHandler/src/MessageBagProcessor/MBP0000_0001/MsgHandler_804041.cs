@@ -41,8 +41,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        // An unknown or disconnected device is answered with NotFindDevice.
-                        yktClientHandler.SendRespondMessageBag(communicator, iRndMsgID, YKTResultCode.NotFindDevice, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+                        // An unknown or disconnected device is answered with DevNotExist.
+                        yktClientHandler.SendRespondMessageBag(communicator, iRndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
                     }
                 }
             }

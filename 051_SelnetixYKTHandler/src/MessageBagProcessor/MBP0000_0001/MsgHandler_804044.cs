@@ -44,9 +44,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        // An unknown or disconnected device is answered with NotFindDevice as a
+                        // An unknown or disconnected device is answered with DevNotExist as a
                         // single part.
-                        yktClientHandler.SendRespondMessageBag(communicator, iRndMsgID, YKTResultCode.NotFindDevice, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+                        yktClientHandler.SendRespondMessageBag(communicator, iRndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
                     }
                 }
             }

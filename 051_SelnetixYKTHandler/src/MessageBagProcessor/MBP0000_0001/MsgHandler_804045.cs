@@ -53,8 +53,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     });
                     return;
                 }
-                // When no connected device is found, NotFindDevice is sent once as part 0.
-                yktClientHandler.SendRespondMessageBag(communicator, iRndMsgID, YKTResultCode.NotFindDevice, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+                // When no connected device is found, DevNotExist is sent once as part 0.
+                yktClientHandler.SendRespondMessageBag(communicator, iRndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
             }
         }
 

@@ -44,9 +44,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        // A missing or disconnected device gets NotFindDevice with an empty
+                        // A missing or disconnected device gets DevNotExist with an empty
                         // payload.
-                        yktClientHandler.SendRespondMessageBag(communicator, iRndMsgID, YKTResultCode.NotFindDevice, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+                        yktClientHandler.SendRespondMessageBag(communicator, iRndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
                     }
                 }
             }

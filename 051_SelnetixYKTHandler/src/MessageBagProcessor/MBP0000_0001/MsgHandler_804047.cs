@@ -50,9 +50,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     });
                     return;
                 }
-                // The device is unknown or offline, so NotFindDevice is sent once with an empty
+                // The device is unknown or offline, so DevNotExist is sent once with an empty
                 // payload and part number 0.
-                yktClientHandler.SendRespondMessageBag(communicator, iRndMsgID, YKTResultCode.NotFindDevice, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
+                yktClientHandler.SendRespondMessageBag(communicator, iRndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
             }
         }
 

@@ -76,8 +76,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
             #endregion
-            // No handler for the IP, or it is not connected: the reply is Device_IsNotConnect.
-            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Device_IsNotConnect, messageBag.Head.OrderID, operatorLog, new List<object>());
+            // No handler for the IP, or it is not connected: the reply is DeviceOffline.
+            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object>());
         }
         #endregion
     }

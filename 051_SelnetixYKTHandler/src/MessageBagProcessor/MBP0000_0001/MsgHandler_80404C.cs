@@ -79,9 +79,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
             #endregion
-            // No handler for the IP, or it is not connected: the reply is Device_IsNotConnect with
+            // No handler for the IP, or it is not connected: the reply is DeviceOffline with
             // an empty list.
-            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Device_IsNotConnect, messageBag.Head.OrderID, operatorLog, new List<object>());
+            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object>());
         }
         #endregion
     }

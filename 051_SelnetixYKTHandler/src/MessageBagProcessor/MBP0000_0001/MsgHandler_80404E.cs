@@ -158,7 +158,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             #endregion
             // Reached when no handler exists for the IP or it is not connected. The reply carries
             // an empty payload.
-            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Device_IsNotConnect, messageBag.Head.OrderID, operatorLog, new List<object>());
+            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new List<object>());
         }
         #endregion
     }

@@ -60,8 +60,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 						});
 						return;
 					}
-					// A disconnected device gets Serv_DevNoConnect with an empty list.
-					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Serv_DevNoConnect, messageBag.Head.OrderID, operatorLog, new System.Collections.Generic.List<object>(), 0);
+					// A disconnected device gets DeviceOffline with an empty list.
+					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new System.Collections.Generic.List<object>(), 0);
 				}
 			}
 		}

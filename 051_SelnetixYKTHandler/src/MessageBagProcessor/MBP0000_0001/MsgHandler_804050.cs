@@ -67,7 +67,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 						});
 						return;
 					}
-					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Serv_DevNoConnect, messageBag.Head.OrderID, operatorLog, new System.Collections.Generic.List<object>(), 0);
+					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new System.Collections.Generic.List<object>(), 0);
 				}
 			}
 		}

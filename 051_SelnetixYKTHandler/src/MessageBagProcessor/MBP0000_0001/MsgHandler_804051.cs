@@ -66,7 +66,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					}
 					// Unlike the first four handlers, a disconnected device gets an empty list
 					// instead of null.
-					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Serv_DevNoConnect, messageBag.Head.OrderID, operatorLog, new System.Collections.Generic.List<object>(), 0);
+					yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, new System.Collections.Generic.List<object>(), 0);
 				}
 			}
 		}

@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator == null || messageBag == null) return;
 
-            int rndMsgID = (int)YKTCommandCode.DeteleBL804Authorize;
+            int rndMsgID = YKTMessageID.YKT_0x00904052;
 
             var devices = messageBag.MessageData[0] as List<BHCommDevice>;
             string cardNo = (string)messageBag.MessageData[1];
@@ -105,7 +105,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         Log.WriteLog(string.Format("删除指定卡号的所有授权（数据库）失败,设备ID：{0} 类型：{1} 名称：{2} 原因: {3}",
                                             dev.ID, dev.ObjectType, dev.Name, exception.Message));
 
-                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_10_0002,
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
                                                messageBag.Head.OrderID, operatorLog, new List<object>());
                                     }
                                 });
@@ -115,12 +115,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_02_0006,
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
                             messageBag.Head.OrderID, operatorLog, new List<object>());
                     }
                 }, () =>
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_00_0000,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                     messageBag.Head.OrderID, operatorLog, new List<object>());
                 });
             }

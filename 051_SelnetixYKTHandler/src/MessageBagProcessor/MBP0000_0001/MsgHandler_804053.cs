@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator == null || messageBag == null) return;
 
-            int rndMsgID = (int)YKTCommandCode.ReloadBL804PersonDatas;
+            int rndMsgID = YKTMessageID.YKT_0x00904053;
 
             BHCommDevice obj = messageBag.MessageData[0] as BHCommDevice;
 
@@ -54,13 +54,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     bl804ServerHander.Msg0xBL804008HandlerV2(obj, (resultCodeDic, resultDevObj) =>
                     {
                         //操作结束
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_00_0000, messageBag.Head.OrderID,
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID,
                                 operatorLog, new List<object>() { resultCodeDic, resultDevObj });
                     });
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_02_0006,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
                             messageBag.Head.OrderID, operatorLog);
                 }
             }

@@ -34,7 +34,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator == null || messageBag == null) return;
 
-            int rndMsgID = (int)YKTCommandCode.ReloadBL804DeviceSettings;
+            int rndMsgID = YKTMessageID.YKT_0x00904054;
 
             string devIP = (string)messageBag.MessageData[0];
             BLInitDeviceInfo initDevInfo = messageBag.MessageData[1] as BLInitDeviceInfo;
@@ -58,7 +58,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.C_02_0006,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
                             messageBag.Head.OrderID, operatorLog);
                 }
             }

@@ -27,7 +27,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 // The reply uses its own message ID, which is different from the request's MsgID.
-                int rndMsgID = (int)YKTMessageHead.RndMsgID.MKQryCardHandleRecord;
+                int rndMsgID = YKTMessageID.YKT_0x00904045V2;
 
                 //获取指定条数的卡记录值请求
                 string sn = (string)messageBag.MessageData[0];
@@ -69,9 +69,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        // A missing or disconnected device is reported as DB_NotConnect with an
+                        // A missing or disconnected device is reported as DeviceOffline with an
                         // empty data list.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DB_NotConnect,
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
                             messageBag.Head.OrderID, operatorLog, new List<object>());
                     }
                 }

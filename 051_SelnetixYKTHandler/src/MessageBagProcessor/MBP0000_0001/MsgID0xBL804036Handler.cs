@@ -83,7 +83,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), deviceServerHandler.Device.Name, deviceServerHandler.Device.ObjectType, deviceServerHandler.Device.ID);
                     }
-					// A missing handler or a disconnected handler yields Err_SDKNotConnection, and
+					// A missing handler or a disconnected handler yields DeviceOffline, and
 					// the rule is never sent.
 					if (null != deviceServerHandler && deviceServerHandler.IsConnect)
 					{
@@ -95,7 +95,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             {
                                 // The returned authorize object is sent as the single payload
                                 // element.
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Success, messageBag.Head.OrderID, operatorLog, new List<object>() { authorize }, 0);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { authorize }, 0);
                             }
                             else
                             {
@@ -107,7 +107,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, (YKTResultCode)YKTResultCode.Err_SDKNotConnection, messageBag.Head.OrderID, operatorLog, null, 0);
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, (YKTResultCode)YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 					}
 				}
 			}

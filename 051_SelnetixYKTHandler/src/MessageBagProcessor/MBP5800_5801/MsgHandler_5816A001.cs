@@ -10,9 +10,7 @@ using Selnetix.DataStructure;
 
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
-using Selnetix.YKT.ReceiveResult;
 
-using Selnetix.Face.Protocol;
 
 using YKTProtocol = Selnetix.YKT.Protocol;
 using Selnetix.Language;
@@ -77,8 +75,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
                 else
                 {
                     // A missing handler and a disconnected handler both give
-                    // OpreatorDeviceOffline.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OpreatorDeviceOffline, messageBag.Head.OrderID, operatorLog);
+                    // DeviceOffline.
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -10,9 +10,7 @@ using Selnetix.DataStructure;
 
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
-using Selnetix.YKT.ReceiveResult;
 
-using Selnetix.Face.Protocol;
 
 using YKTProtocol = Selnetix.YKT.Protocol;
 using Selnetix.Language;
@@ -78,8 +76,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
                 }
                 else
                 {
-                    // Without a handler or a connection, the reply is OpreatorDeviceOffline.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OpreatorDeviceOffline, messageBag.Head.OrderID, operatorLog);
+                    // Without a handler or a connection, the reply is DeviceOffline.
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -10,9 +10,7 @@ using Selnetix.DataStructure;
 
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
-using Selnetix.YKT.ReceiveResult;
 
-using Selnetix.Face.Protocol;
 
 using YKTProtocol = Selnetix.YKT.Protocol;
 using Selnetix.Language;
@@ -55,7 +53,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
                     operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), cu5816AHandler.Device.Name, cu5816AHandler.Device.ObjectType, cu5816AHandler.Device.ID);
                 }
                 // Only a handler that exists and is connected is asked to send. Otherwise the
-                // client gets OpreatorDeviceOffline.
+                // client gets DeviceOffline.
                 if (cu5816AHandler != null && cu5816AHandler.IsConnect)
                 {
                     // The outer code is always OK. Results for each item come back in the
@@ -67,7 +65,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OpreatorDeviceOffline, messageBag.Head.OrderID, operatorLog);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -10,9 +10,7 @@ using Selnetix.DataStructure;
 
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
-using Selnetix.YKT.ReceiveResult;
 
-using Selnetix.Face.Protocol;
 
 using YKTProtocol = Selnetix.YKT.Protocol;
 using Selnetix.Language;
@@ -58,7 +56,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
                 {
                     operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), cu5816AHandler.Device.Name, cu5816AHandler.Device.ObjectType, cu5816AHandler.Device.ID);
                 }
-                // A missing or disconnected handler gives OpreatorDeviceOffline, and nothing is
+                // A missing or disconnected handler gives DeviceOffline, and nothing is
                 // sent to the device.
                 if (cu5816AHandler != null && cu5816AHandler.IsConnect)
                 {
@@ -73,7 +71,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OpreatorDeviceOffline, messageBag.Head.OrderID, operatorLog);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -54,7 +54,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                 });
             }
             else
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Tcp_Error_DeviceNotConnected, messageBag.Head.OrderID, operatorLog, null, 0);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
         }
     }
 }

@@ -73,11 +73,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                             if (YKTResultCodeHelper.IsOK(resultCode))
                             {
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, 
-                                    new List<object> { resultInfo }, (int)YKTMessageSubType.Null);
+                                    new List<object> { resultInfo }, 0);
                             }
                             else
                             {
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null, (int)YKTMessageSubType.Null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null, 0);
                             }
                         });
                     }
@@ -86,9 +86,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                         // An unknown or offline controller gets the same not-connected reply as
                         // the other handlers.
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                YKTResultCode.Error_Comm_NotConnect,
+                                                YKTResultCode.DeviceOffline,
                                                 messageBag.Head.OrderID, operatorLog,
-                                                null, (int)YKTMessageSubType.Null);
+                                                null, 0);
                     }
                 }
             }

@@ -176,7 +176,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                                             // unsent, and nothing for it is saved.
                                             if (!resultDic.ContainsKey(ip))
                                             {
-                                                resultDic.Add(ip, new Tuple<YKTResultCode, List<CardAuthorize>>(YKTResultCode.Error_Comm_NotConnect, cardAuthorizeList));
+                                                resultDic.Add(ip, new Tuple<YKTResultCode, List<CardAuthorize>>(YKTResultCode.DeviceOffline, cardAuthorizeList));
                                             }
                                         }
                                         nextAction();
@@ -185,7 +185,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                                         // The overall reply code is always OK, so the client has
                                         // to check resultDic for each controller's outcome.
                                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog,
-                                                new List<object> { resultDic }, (int)YKTMessageSubType.Null);
+                                                new List<object> { resultDic }, 0);
                                     });
                 }
             }

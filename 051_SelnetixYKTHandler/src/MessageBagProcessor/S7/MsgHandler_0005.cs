@@ -88,17 +88,17 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                             {
                                 // On a failed batch the client gets null data with sub-type Null,
                                 // and the batch counter is left as it was.
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null, (int)YKTMessageSubType.Null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null, 0);
                             }
                         });
                     }
                     else
                     {
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                YKTResultCode.Error_Comm_NotConnect,
+                                                YKTResultCode.DeviceOffline,
                                                 messageBag.Head.OrderID,
                                                 operatorLog,
-                                                null, (int)YKTMessageSubType.Null);
+                                                null, 0);
                     }
 
                 }

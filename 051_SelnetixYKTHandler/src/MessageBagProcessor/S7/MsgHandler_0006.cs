@@ -91,17 +91,17 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                             {
                                 // One failure reply ends the stream for the client, but the
                                 // counter is not reset here.
-                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null, (int)YKTMessageSubType.Null);
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null, 0);
                             }
                         });
                     }
                     else
                     {
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                YKTResultCode.Error_Comm_NotConnect,
+                                                YKTResultCode.DeviceOffline,
                                                 messageBag.Head.OrderID,
                                                 operatorLog,
-                                                null, (int)YKTMessageSubType.Null);
+                                                null, 0);
                     }
 
                 }

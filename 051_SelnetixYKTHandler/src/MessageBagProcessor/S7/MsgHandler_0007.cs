@@ -80,23 +80,23 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                            {
                                if (YKTResultCodeHelper.IsOK(resultCode))
                                {
-                                   yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>(), (int)YKTMessageSubType.Null);
+                                   yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>(), 0);
                                }
                                else
                                {
-                                   yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null, (int)YKTMessageSubType.Null);
+                                   yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, null, 0);
                                }
                            });
                     }
                     else
                     {
                         // This covers both an unknown IP and a known handler that is offline; both
-                        // get Error_Comm_NotConnect.
+                        // get DeviceOffline.
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                                YKTResultCode.Error_Comm_NotConnect,
+                                                YKTResultCode.DeviceOffline,
                                                 messageBag.Head.OrderID,
                                                 operatorLog,
-                                                null, (int)YKTMessageSubType.Null);
+                                                null, 0);
                     }
 
                 }

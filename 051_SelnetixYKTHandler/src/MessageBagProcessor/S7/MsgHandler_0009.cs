@@ -63,7 +63,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.RS_S7_IpNoConnect, messageBag.Head.OrderID, operatorLog);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -5,7 +5,6 @@ using Selnetix.Language;
 using Selnetix.S7.Struct;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.DBManager;
-using Selnetix.YKT.DBManager.Extensions;
 using Selnetix.YKT.Devices;
 using Selnetix.YKT.Protocol;
 using System;
@@ -89,7 +88,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                         yktClientHandler.SendRespondMessageBag(
                             communicator, 
                             rndMsgID,
-                           (YKTResultCode)YKTResultCode.Result_Code_0x0001000E, messageBag.Head.OrderID,
+                           (YKTResultCode)YKTResultCode.DeviceOffline, messageBag.Head.OrderID,
                             operatorLog);
                     }
                 }

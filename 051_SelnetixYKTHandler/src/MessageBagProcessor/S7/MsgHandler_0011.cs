@@ -1,6 +1,5 @@
 using Selnetix.Comm;
 using Selnetix.DataBase;
-using Selnetix.StructDB;
 using Selnetix.DataStructure;
 using Selnetix.Language;
 using Selnetix.YKT.Comm;
@@ -55,7 +54,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
             else
             {
                 // The client sees the same code for an unknown IP as for a disconnected device.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.E_ServerNet_DeviceConnected, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

@@ -1,6 +1,5 @@
 using Selnetix.Comm;
 using Selnetix.DataBase;
-using Selnetix.DataBase.Struct;
 using Selnetix.DataStructure;
 using Selnetix.Language;
 using Selnetix.YKT.Comm;
@@ -58,7 +57,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
             else
             {
                 // A missing handler and a disconnected device both map to this one result code.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.E_ServerNet_DeviceConnected, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

@@ -1,6 +1,5 @@
 using Selnetix.Comm;
 using Selnetix.DataBase;
-using Selnetix.DataBase.Struct;
 using Selnetix.DataStructure;
 using Selnetix.Language;
 using Selnetix.YKT.Comm;
@@ -60,7 +59,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
             {
                 // The client gets this same code whether no handler exists for the IP or the
                 // handler is not connected.
-                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.E_ServerNet_DeviceConnected, messageBag.Head.OrderID, operatorLog);
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
             }
         }
     }

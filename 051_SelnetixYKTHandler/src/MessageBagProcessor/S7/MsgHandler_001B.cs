@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
 
             // Every reply from this handler, including the error reply, carries this response
             // type.
-            int rndMsgID = (int)YKTMessageType.ClientRespond_S7SystemUpdateRst;
+            int rndMsgID = YKTMessageID.YKT_0x000S711B;
             S7SysInfo s7SysInfo = messageBag.MessageData[0] as S7SysInfo;
             // A client that has not logged in gets no reply at all, not an error code.
             if (yktClientHandler.HasLogin == false)
@@ -67,7 +67,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                 else
                 {
                     // Reached when no handler is registered for the IP or it is not connected.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevCommError_Unkown,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
                         messageBag.Head.OrderID, operatorLog, null, 0);
                 }
             }

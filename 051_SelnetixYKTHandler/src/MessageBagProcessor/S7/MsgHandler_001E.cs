@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
 
             // Every reply from this handler, including the error reply, carries this response
             // type.
-            int rndMsgID = (int)YKTMessageType.ClientRespond_S7CommSettingRst;
+            int rndMsgID = YKTMessageID.YKT_0x000S711E;
             S7CommInfo s7CommInfo = messageBag.MessageData[0] as S7CommInfo;
             // A client that has not logged in gets no reply at all, not an error code.
             if (yktClientHandler.HasLogin == false)
@@ -65,7 +65,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                 else
                 {
                     // Reached when no handler is registered for the IP or it is not connected.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevCommError_Unkown,
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
                         messageBag.Head.OrderID, operatorLog, null, 0);
                 }
             }

@@ -82,8 +82,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                                 {
                                     // Any device-side failure marks the whole IP as a partial
                                     // failure, e.g. 1 failed card out of 10 gives
-                                    // RS_S7_SomeRemoveFail.
-                                    YKTResultCode errorCode = errorList.Count > 0? YKTResultCode.RS_S7_SomeRemoveFail : YKTResultCode.RS_OK;
+                                    // OperatorFaild.
+                                    YKTResultCode errorCode = errorList.Count > 0? YKTResultCode.OperatorFaild : YKTResultCode.OK;
                                     allErrorList.Add(ip, errorCode);
                                 }                                
                                 nextAction();
@@ -94,15 +94,15 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                     {
                         if (!allErrorList.ContainsKey(ip))
                         {
-                            allErrorList.Add(ip, YKTResultCode.RS_S7_IpNoConnect);
+                            allErrorList.Add(ip, YKTResultCode.DeviceOffline);
                         }
                         nextAction();
                     }
                 }, () =>
                 {
-                    // The top-level code is always RS_OK; per-controller outcomes are in
+                    // The top-level code is always OK; per-controller outcomes are in
                     // allErrorList.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.RS_OK, messageBag.Head.OrderID, operatorLog, new List<object>() { allErrorList });
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { allErrorList });
                 });
             }
 		}

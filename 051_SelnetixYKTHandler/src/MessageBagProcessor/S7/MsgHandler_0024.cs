@@ -43,9 +43,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                 // IP directly.
                 OS_S7ServerHandler.CheckConnect(paramInfo, ip, (isConnect, state) =>
                 {
-                    // The reply is always RS_OK; the real outcome is in the data list as
+                    // The reply is always OK; the real outcome is in the data list as
                     // connection flag then state.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.RS_OK, messageBag.Head.OrderID, operatorLog, new List<object>() { isConnect, state });
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { isConnect, state });
                 });
             }
         }
