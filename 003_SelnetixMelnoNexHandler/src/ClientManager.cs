@@ -136,7 +136,7 @@ namespace Selnetix.MelnoNex.Handler
                                 serverInfo.ServerAddress = bindIPAddress;
                                 serverInfo.ServerPort = ListenPort;
                                 m_serverComm = new DHCommunication(serverInfo);
-                                m_serverComm.Mode = MsgBagSSLMode.None;
+                                m_serverComm.Mode = MsgBagSSLMode.NotEncryption;
                                 m_serverComm.Errored += m_serverComm_Errored;
                                 m_serverComm.ClientConnected += m_serverComm_ClientConnected;
                             }

@@ -100,9 +100,9 @@ namespace Selnetix.MelnoNex.Handler
           //设备实时刷卡状态
         private void DevServerManager_ActualTimeState(SwingCardEventArgs e)
         {
-            // Only MJNETDEVICE-derived devices produce notices. Events from other device types are
+            // Only MJNetDevice-derived devices produce notices. Events from other device types are
             // ignored.
-            if (BaseObject.IsSubclassOf(e.ServerHandler.Device.ObjectType, ObjectType.MJNETDEVICE))
+            if (BaseObject.IsSubclassOf(e.ServerHandler.Device.ObjectType, ObjectType.MJNetDevice))
             {
                 DHNotificationManager.SingleInstance.NotifyActualTimeState(e.ServerHandler.Device, e.ActualTimeState.DoorGuid, e.ActualTimeState);
             }
@@ -110,7 +110,7 @@ namespace Selnetix.MelnoNex.Handler
 
         private void DevServerManager_DeviceState(DeviceEventArgs e)
         {
-            if (BaseObject.IsSubclassOf(e.ServerHandler.Device.ObjectType, ObjectType.MJNETDEVICE))
+            if (BaseObject.IsSubclassOf(e.ServerHandler.Device.ObjectType, ObjectType.MJNetDevice))
             {
                 DHNotificationManager.SingleInstance.NotifyActualTimeState(e.ServerHandler.Device, e.ServerHandler.State);
             }
@@ -122,7 +122,7 @@ namespace Selnetix.MelnoNex.Handler
         /// </summary>
         private void DevServerManager_DoorState(DeviceEventArgs e)
         {
-            if (BaseObject.IsSubclassOf(e.ServerHandler.Device.ObjectType, ObjectType.MJNETDEVICE))
+            if (BaseObject.IsSubclassOf(e.ServerHandler.Device.ObjectType, ObjectType.MJNetDevice))
             {
                 DHNotificationManager.SingleInstance.NotifyActualTimeState(e.ServerHandler.Device, e.ServerHandler.StateInfo.State);
             }

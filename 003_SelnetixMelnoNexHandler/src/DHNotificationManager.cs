@@ -54,24 +54,24 @@ namespace Selnetix.MelnoNex.Handler
                 {
                     m_EventDic = new List<Tuple<int, MonitorType, int, string>>();
 
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(7, MonitorType.CARD_FINGER, 3, "合法刷卡"));
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(12, MonitorType.CARD_FINGER, 5, "卡未注册"));
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(13, MonitorType.CARD_FINGER, 12, "请求中心开门"));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(7, MonitorType.Device, 3, "合法刷卡"));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(12, MonitorType.Device, 5, "卡未注册"));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(13, MonitorType.Device, 12, "请求中心开门"));
 
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(9, MonitorType.CARD_FINGER, 8, "卡已过期"));
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(10, MonitorType.CARD_FINGER, 9, "无效时段"));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(9, MonitorType.Device, 8, "卡已过期"));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(10, MonitorType.Device, 9, "无效时段"));
 
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(17, MonitorType.CARD_FINGER, 10, "密码错误"));
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(1, MonitorType.CARD_FINGER, 13, "合法卡开门"));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(17, MonitorType.Device, 10, "密码错误"));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(1, MonitorType.Device, 13, "合法卡开门"));
 
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(1, MonitorType.DOOR, 15, "手动开门"));
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(1, MonitorType.DOOR_PERIOD, 16, "中心开门"));
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(5, MonitorType.ALARM, 23, LanguageManager.GetString(CommKey.Comm_Key340)));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(1, MonitorType.OutDoorSwitch, 15, "手动开门"));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(1, MonitorType.Software, 16, "中心开门"));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(5, MonitorType.Alarm, 23, LanguageManager.GetString(CommKey.Comm_Key340)));
 
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(8, MonitorType.DOOR_PERIOD, 26, "门锁死"));
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(9, MonitorType.DOOR_PERIOD, 27, "门解除锁死"));
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(5, MonitorType.DOOR_STATE, 35, "门未关好"));
-                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(5, MonitorType.CARD_FINGER, 43, "首卡刷卡"));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(8, MonitorType.Software, 26, "门锁死"));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(9, MonitorType.Software, 27, "门解除锁死"));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(5, MonitorType.DoorSensor, 35, "门未关好"));
+                    m_EventDic.Add(new Tuple<int, MonitorType, int, string>(5, MonitorType.Device, 43, "首卡刷卡"));
                 }
                 return m_EventDic;
             }
@@ -209,7 +209,7 @@ namespace Selnetix.MelnoNex.Handler
 
             CommFunction.AsynForeachList(mjNetDeviceChilds.ToList(), (doorGuid, nextAction) =>
             {
-                if (BaseObject.IsSubclassOf(doorGuid.TypeID, ObjectType.DOOR))
+                if (BaseObject.IsSubclassOf(doorGuid.TypeID, ObjectType.Door))
                 {
                     GetObject(doorGuid, (resultDoor) =>
                     {
@@ -220,9 +220,9 @@ namespace Selnetix.MelnoNex.Handler
                         string unEvent = string.Empty;
                         doorTag = (resultDoor as Door).Tag;
                         int state_new;
-                        if (state == DeviceState.ONLINE)
+                        if (state == DeviceState.Online)
                         {
-                            // ONLINE maps to 2 ("communication restored"). Every other state maps
+                            // Online maps to 2 ("communication restored"). Every other state maps
                             // to 1 ("communication lost").
                             state_new = 2;
                             unEvent = "通讯恢复";

@@ -41,10 +41,10 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
 
                 // Setting Password marks the connection as logged in, as HasLogin reads it.
                 communicator.Password = password;
-                // Success and failure are both sent as SUCCESS. The payload tells them apart: 0
+                // Success and failure are both sent as OK. The payload tells them apart: 0
                 // means accepted and 1 means rejected.
                 dhClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                    DHResultCode.SUCCESS,
+                    DHResultCode.OK,
                     messageBag.OrderID,
                     new List<object>() { (int)0 });
                 Log.WriteLog(string.Format("登录成功"));
@@ -55,7 +55,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
             else
             {
                 dhClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                    DHResultCode.SUCCESS,
+                    DHResultCode.OK,
                     messageBag.OrderID,
                     new List<object>() { (int)1 });
                 Log.WriteLog(string.Format("登录失败"));

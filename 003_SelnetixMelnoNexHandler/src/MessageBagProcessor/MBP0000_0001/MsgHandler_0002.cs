@@ -19,7 +19,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)MessageID.HeartBeat_MsgID;
+                return (int)DHMessageID.DH_0x00000002;
             }
         }
 
@@ -29,13 +29,13 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)MessageID.HeartBeat_Respond;
+                int rndMsgID = (int)DHMessageID.DH_0x00010002;
 
                 // Heartbeats from a client that has not logged in get no reply, so that client's
                 // link is left unacknowledged.
                 if (dhClientHandler.HasLogin)
                 {
-                    dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>());
+                    dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>());
                 }
             }
         }

@@ -66,7 +66,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                                 // with the same key are dropped. Rows whose TypeID is not numeric,
                                 // or whose type is not a door, are skipped.
                                 if (!doorIDDic.ContainsKey(typeID + id) && int.TryParse(typeID, out tmpInt) &&
-                                    BaseObject.IsSubclassOf((ObjectType)tmpInt, ObjectType.DOOR))
+                                    BaseObject.IsSubclassOf((ObjectType)tmpInt, ObjectType.Door))
                                 {
                                     doorIDDic.Add(typeID + id, name);
                                 }
@@ -75,22 +75,22 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
 
                             //发送响应数据；应答包
                             dhClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                                DHResultCode.SUCCESS,
+                                DHResultCode.OK,
                                 messageBag.Head.OrderID, messageData: new List<object>() { doorIDDic });
                         }
                         else
                         {
                             dhClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                               DHResultCode.SUCCESS,
+                               DHResultCode.OK,
                                messageBag.Head.OrderID, messageData: new List<object>() { doorIDDic });
                         }
                     }
                     else
                     {
-                        // A query error is still reported as SUCCESS with an empty dictionary, so
+                        // A query error is still reported as OK with an empty dictionary, so
                         // the client cannot tell it apart from having no doors.
                         dhClientHandler.SendRespondMessageBag(communicator, rndMsgID,
-                               DHResultCode.SUCCESS,
+                               DHResultCode.OK,
                                messageBag.Head.OrderID, messageData: new List<object>() { doorIDDic });
                     }
 

@@ -23,7 +23,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)MessageID.TranscriptDoor_MsgID;
+                return (int)DHMessageID.DH_0x00000004;
             }
         }
 
@@ -34,7 +34,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
 
-                int rndMsgID = (int)MessageID.SyncCallDoor_Respond;
+                int rndMsgID = (int)DHMessageID.DH_0x00010004;
 
                 string doorTag = (string)messageBag.MessageData[0];
                 string doorIP = (string)messageBag.MessageData[1];
@@ -50,8 +50,8 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         #region 判断是否已经存在对应的门
 
-                        // Only types derived from hdTradeCardReader count as doors here.
-                        if (BaseObject.IsSubclassOf((ObjectType)tmpInt1, (ObjectType)((int)SimpleDatabaseObjectType.hdTradeCardReader)))
+                        // Only types derived from Door count as doors here.
+                        if (BaseObject.IsSubclassOf((ObjectType)tmpInt1, ObjectType.Door))
                         {
                             GetObject(new IdentityGUID((ObjectType)tmpInt1, tmpInt2), resultDoor =>
                                 {
@@ -59,23 +59,23 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                                     {
                                         GetObject(resultDoor.Parent, resultObj =>
                                         {
-                                            (resultObj as YKTSubSystem).CallObject(IdentityGUID.Parse(resultDoor.Identity), (resultCode) =>
+                                            (resultObj as YKTSubSystem).CallObject(resultDoor.Identity, (resultCode) =>
                                             {
                                                 // Success is reported whatever resultCode the call
                                                 // returns.
-                                                dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 0 });
+                                                dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 0 });
                                             });
                                         });
                                     }
                                     else
                                     {
-                                        dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
+                                        dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
                                     }
                                 });
                         }
                         else
                         {
-                            dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
+                            dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
                         }
 
                         #endregion
@@ -98,7 +98,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
+                            dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
                         }
 
                         return;
@@ -117,11 +117,11 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                         switch (DBServiceHelper.CurrentDBType)
                         {
                             case DataBaseType.Access:
-                            case DataBaseType.SQL:
+                            case DataBaseType.SqlServer:
                             default:
                                 tmpSQL = string.Format("select top 1 * from NetDevice where IP = '{0}'", tmpIP);
                                 break;
-                            case DataBaseType.MySQL:
+                            case DataBaseType.MySql:
                                 tmpSQL = string.Format("select  * from NetDevice where IP = '{0}' limit 1", tmpIP.Replace("\\", "\\\\"));
                                 break;
                         }
@@ -158,15 +158,15 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                                     }
                                     else
                                     {
-                                        dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
+                                        dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
                                     }
                                 });
                             }
                             else
                             {
-                                // Here a query error or an unknown IP answers OperateSucceed with
-                                // 1, unlike the execute handler, which answers ObjectNotExists.
-                                dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
+                                // Here a query error or an unknown IP answers OK with
+                                // 1, unlike the execute handler, which answers ObjectNotFound.
+                                dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
                             }
                         }, false);
 
@@ -175,7 +175,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
 
                     #endregion
 
-                    dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
+                    dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
                 }
             }
         }

@@ -24,7 +24,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)MessageID.Excute_CMD;
+                return (int)DHMessageID.DH_0x00000005;
             }
         }
 
@@ -64,7 +64,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                 Communicator = communicator;
                 DHMSgBag = messageBag;
 
-                int rndMsgID = (int)MessageID.ExcuteCmd_Respond;
+                int rndMsgID = (int)DHMessageID.DH_0x00010005;
                 string doorTag = (string)messageBag.MessageData[0];
                 string doorIP = (string)messageBag.MessageData[1];
                 // The channel is sent starting at 1, and a door matches when its Tag minus 1
@@ -99,9 +99,9 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                         }
                         else
                         {
-                            // A tag that does not parse still answers OperateSucceed, with a
+                            // A tag that does not parse still answers OK, with a
                             // trailing 1 in the payload.
-                            dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>() { doorTag, 1 });
+                            dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, 1 });
                         }
 
                         // A usable tag always ends handling here, even if an IP was also given.
@@ -121,11 +121,11 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                         switch (DBServiceHelper.CurrentDBType)
                         {
                             case DataBaseType.Access:
-                            case DataBaseType.SQL:
+                            case DataBaseType.SqlServer:
                             default:
                                 tmpSQL = string.Format("select top 1 * from NetDevice where IP = '{0}'", tmpIP);
                                 break;
-                            case DataBaseType.MySQL:
+                            case DataBaseType.MySql:
                                 // MySQL also treats backslash as an escape inside literals, so it
                                 // is doubled as well.
                                 tmpSQL = string.Format("select  * from NetDevice where IP = '{0}' limit 1", tmpIP.Replace("\\", "\\\\"));
@@ -134,7 +134,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
 
                         DBHandler.Single.DBService.ExcuteSqlQuery(tmpSQL, (preDataTable, exception) =>
                         {
-                            // A failed query or an unknown IP answers ObjectNotExists with no
+                            // A failed query or an unknown IP answers ObjectNotFound with no
                             // payload.
                             if (exception == null && preDataTable.Rows.Count > 0)
                             {
@@ -168,13 +168,13 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                                         }
                                         else
                                         {
-                                            dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
+                                            dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
                                         }
                                     });
                             }
                             else
                             {
-                                dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.ObjectNotExists, messageBag.Head.OrderID, null);
+                                dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.ObjectNotFound, messageBag.Head.OrderID, (List<object>)null);
                             }
                         }, false);
 
@@ -183,7 +183,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
 
                     #endregion
 
-                    dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>() { doorTag, 1 });
+                    dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, 1 });
                 }
             }
         }
@@ -220,11 +220,11 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
             int cmdNo = (int)messageBag.MessageData[3];
             double delayTime = (double)messageBag.MessageData[4];
 
-            int rndMsgID = (int)MessageID.ExcuteCmd_Respond;
+            int rndMsgID = (int)DHMessageID.DH_0x00010005;
 
-            // Only types derived from hdTradeCardReader are accepted; any other type answers with
+            // Only types derived from Door are accepted; any other type answers with
             // a trailing 1.
-            if (BaseObject.IsSubclassOf((ObjectType)tmpInt1, (ObjectType)((int)SimpleDatabaseObjectType.hdTradeCardReader)))
+            if (BaseObject.IsSubclassOf((ObjectType)tmpInt1, ObjectType.Door))
             {
                 GetObject(new IdentityGUID((ObjectType)tmpInt1, tmpInt2), resultDoor =>
                 {
@@ -258,19 +258,19 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                             }
                             else
                             {
-                                dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
+                                dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
                             }
                         });
                     }
                     else
                     {
-                        dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
+                        dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
                     }
                 });
             }
             else
             {
-                dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OperateSucceed, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
+                dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
             }
         }
 
