@@ -244,11 +244,11 @@ namespace Selnetix.YKT.Handler
                                 personnel2.Name = CurrentParams.Name;
                                 // New persons and cards are always placed under the parent node
                                 // with ID 1 of their data type.
-                                personnel2.Parent = new IdentityGUID(ObjectType.DataProject, 1);
+                                personnel2.Parent = new IdentityGUID(ObjectType.Organize, 1);
                                 // A one-byte placeholder is used for the portrait, since the
                                 // request carries no image.
                                 personnel2.HeadPortraitBuff = new byte[1];
-                                CreateObject(new IdentityGUID(ObjectType.DataProject, 1), personnel2, (resultCode, newPersonnel) =>
+                                CreateObject(new IdentityGUID(ObjectType.Organize, 1), personnel2, (resultCode, newPersonnel) =>
                                 {
                                     if (YKTResultCodeHelper.IsOK(resultCode))
                                     {
@@ -261,7 +261,7 @@ namespace Selnetix.YKT.Handler
                                         // for the person, not to the value in the request, so the
                                         // person must be created before the card.
                                         card.PersonnelID = newPersonnel.ID;
-                                        CreateObject(new IdentityGUID(ObjectType.DataCard, 1), card, (resultCode2, newCard) =>
+                                        CreateObject(new IdentityGUID(ObjectType.CardManager, 1), card, (resultCode2, newCard) =>
                                         {
                                             if (YKTResultCodeHelper.IsOK(resultCode2))
                                             {
@@ -333,7 +333,7 @@ namespace Selnetix.YKT.Handler
                                                                 card.CardType = (int)CardType.Card;
                                                                 card.CardState = (int)CardState.Normal;
                                                                 card.PersonnelID = getNode.ObjectInfo.ID;
-                                                                CreateObject(new IdentityGUID(ObjectType.DataCard, 1), card, (resultCode2, newCard) =>
+                                                                CreateObject(new IdentityGUID(ObjectType.CardManager, 1), card, (resultCode2, newCard) =>
                                                                 {
                                                                     if (YKTResultCodeHelper.IsOK(resultCode2))
                                                                     {
@@ -372,7 +372,7 @@ namespace Selnetix.YKT.Handler
                                         card.CardType = (int)CardType.Card;
                                         card.CardState = (int)CardState.Normal;
                                         card.PersonnelID = getNode.ObjectInfo.ID;
-                                        CreateObject(new IdentityGUID(ObjectType.DataCard, 1), card, (resultCode2, newCard) =>
+                                        CreateObject(new IdentityGUID(ObjectType.CardManager, 1), card, (resultCode2, newCard) =>
                                         {
                                             if (YKTResultCodeHelper.IsOK(resultCode2))
                                             {

@@ -122,7 +122,7 @@ namespace Selnetix.YKT.Handler
                 // DoorGuid must be set here, because its TypeID is read without a null check.
                 switch (CardAuthorize_Http.DoorGuid.TypeID)
                 {
-                    case ObjectType.SinglePortDoorCtrler:
+                    case ObjectType.DK402Door:
                         // The parameters built in this branch are never attached to cardAuthorize,
                         // so single-port door controllers get no AuthorizeParams.
                         DKAuthorizeParamsInfo dk = new DKAuthorizeParamsInfo();
@@ -130,7 +130,7 @@ namespace Selnetix.YKT.Handler
                         dk.HolidayLimit = 48;
                         dk.PermissionLimit = 0;
                         break;
-                    case ObjectType.S7_AES_Filter:
+                    case ObjectType.S7Door:
                         S7AuthorizeParamsInfo s7 = new S7AuthorizeParamsInfo();
                         s7.AuthorizeType = 49;
                         s7.HolidayLimit = 49;
@@ -138,7 +138,7 @@ namespace Selnetix.YKT.Handler
                         s7.ValidityTime = CardAuthorize_Http.ValidityTime;
                         cardAuthorize.AuthorizeParams = s7;
                         break;
-                    case ObjectType.BackupLock:
+                    case ObjectType.BHCommDoor:
                         BLAuthorizeParamsInfo bl = new BLAuthorizeParamsInfo();
                         bl.OpenDoorTimeInterval = 1;
                         bl.ValidityTime = CardAuthorize_Http.ValidityTime;

@@ -87,7 +87,7 @@ namespace Selnetix.YKT.Handler
         /// <param name="resultAction"></param>
         public void CreateCardObject(Card card, Action<YKTResultCode, BaseObject> resultAction)
         {
-            PersonnelTree.Single.CreateObject(new IdentityGUID(ObjectType.CardObject, 1, 0),
+            PersonnelTree.Single.CreateObject(new IdentityGUID(ObjectType.CardManager, 1, 0),
                                               card,
                                               (createResultCode, createEntity) =>
                                               {

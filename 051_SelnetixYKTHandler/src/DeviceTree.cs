@@ -64,7 +64,7 @@ namespace Selnetix.YKT.Handler
             // The index is replaced before the server call, so lookups made during loading see a
             // partial tree and an earlier tree is discarded.
             AllNodeDic = new Dictionary<ObjectType, Dictionary<int, BaseViewNode>>();
-            GetObject(new IdentityGUID(ObjectType.DeviceGroup, 1, 0), (resultCode, getObject) =>
+            GetObject(new IdentityGUID(ObjectType.DeviceServer, 1, 0), (resultCode, getObject) =>
             {
                 // When the root cannot be fetched, loading stops without raising the
                 // end-of-loading event and IsFinished stays unset.
@@ -400,7 +400,7 @@ namespace Selnetix.YKT.Handler
         public void MoveNotifyHandler(BaseObject sourceObject, BaseObject targetObject, ObjectType objType)
         {
             // Only device group moves are handled; any other type is ignored.
-            if (objType == ObjectType.DeviceGroup)
+            if (objType == ObjectType.Group)
             {
                 var sourceNode = GetNode(sourceObject);
                 var targetNode = GetNode(targetObject);

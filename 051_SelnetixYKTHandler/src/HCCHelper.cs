@@ -82,11 +82,11 @@ namespace Selnetix.YKT.Handler
                     m_HCCRecord.DIRECTION = AccessSignType.IN;
                 }
                 // Card controllers of these families all count as the card attendance type.
-                if ((DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.BL_BASE) || DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.SB_BLBase) || DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.BHCommDevice)))
+                if (DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.BHCommDevice))
                 {
                     m_HCCRecord.ATTEND_TYPE = ATTEND_TYPE.BOSHI;
                 }
-                else if (DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.FM_BASE))
+                else if (DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.F390CommDevice))
                 {
                     // Only FM385_NEW derives the type from its verify mode. Other FM devices leave
                     // ATTEND_TYPE at its default value.
@@ -98,15 +98,11 @@ namespace Selnetix.YKT.Handler
                         F370_390.SDK.VerifyMode reocrdState = (F370_390.SDK.VerifyMode)record.State;
                         switch (reocrdState)
                         {
-                            case F370_390.SDK.VerifyMode.Finger:
-                            case F370_390.SDK.VerifyMode.PwdOrFinger:
-                            case F370_390.SDK.VerifyMode.CardOrFinger:
-                            case F370_390.SDK.VerifyMode.CardOrFingerOrPwd:
-                            case F370_390.SDK.VerifyMode.FingerAndPwd:
-                            case F370_390.SDK.VerifyMode.ClusterFinger:
+                            case F370_390.SDK.VerifyMode.LOG_FPVERIFY:
+                            case F370_390.SDK.VerifyMode.LOG_FPPASS_VERIFY:
                                 m_HCCRecord.ATTEND_TYPE = ATTEND_TYPE.FINGERPRINT;
                                 break;
-                            case F370_390.SDK.VerifyMode.Card:
+                            case F370_390.SDK.VerifyMode.LOG_CARDVERIFY:
                                 m_HCCRecord.ATTEND_TYPE = ATTEND_TYPE.BOSHI;
                                 break;
                             default:

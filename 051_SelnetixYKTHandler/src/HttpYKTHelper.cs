@@ -168,7 +168,7 @@ namespace Selnetix.YKT.Handler
                 List<Device_Http> devList = new List<Device_Http>();
                 foreach (var deviceItem in DeviceTree.Single.AllNodeDic)
                 {
-                    if(BaseObject.IsSubclassOf(deviceItem.Key,ObjectType.ControllerBase))
+                    if(BaseObject.IsSubclassOf(deviceItem.Key,ObjectType.MJNetDevice))
                     {
                         foreach (var item in deviceItem.Value)
                         {
@@ -428,7 +428,7 @@ namespace Selnetix.YKT.Handler
         {
             try
             {
-                ResponseHttp resultHttp = ResponseHttp.Create(YKTResultCode.OK, new IdentityGUID(ObjectType.Controller,1,0));
+                ResponseHttp resultHttp = ResponseHttp.Create(YKTResultCode.OK, new IdentityGUID(ObjectType.DeviceServer,1,0));
                 Reponse(context, resultHttp);
             }
             catch (Exception ex)
@@ -442,7 +442,7 @@ namespace Selnetix.YKT.Handler
         {
             try
             {
-                ResponseHttp resultHttp = ResponseHttp.Create(YKTResultCode.OK, new IdentityGUID(ObjectType.Department,1,0));
+                ResponseHttp resultHttp = ResponseHttp.Create(YKTResultCode.OK, new IdentityGUID(ObjectType.Organize,1,0));
                 Reponse(context, resultHttp);
             }
             catch (Exception ex)
@@ -818,8 +818,8 @@ namespace Selnetix.YKT.Handler
                             {
                                 //分门禁类型
                                 List<MJNetDevice> filterDevList1 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.BHCommDevice));
-                                List<MJNetDevice> filterDevList2 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.GDeviceBase700));
-                                List<MJNetDevice> filterDevList3 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F395_DeviceBase));
+                                List<MJNetDevice> filterDevList2 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.S7));
+                                List<MJNetDevice> filterDevList3 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F398CommDevice));
 
                                 List<List<MJNetDevice>> filterTotalDevList = new List<List<MJNetDevice>>();
                                 if (filterDevList1 != null && filterDevList1.Count > 0)
@@ -840,30 +840,7 @@ namespace Selnetix.YKT.Handler
                                 {
                                     switch ((ObjectType)item[0].TypeID)
                                     {
-                                        case ObjectType.BH1003BControllerV1:
-                                        case ObjectType.BH1003CControllerV1:
-                                        case ObjectType.BH1007E36ControllerV1:
-                                        case ObjectType.BH1009ControllerV1:
-                                        case ObjectType.BH1011E36ControllerV1:
-                                        case ObjectType.Controller_BH2001:
-                                        case ObjectType.Controller_BH2010_OneDoorType_4:
-                                        case ObjectType.Controller_BH2010_OneDoorType_6:
-                                        case ObjectType.Controller_BH2010_OneDoorType_8:
-                                        case ObjectType.Controller_BH2010_ThreeDoorType_2_3:
-                                        case ObjectType.Controller_BH2010_ThreeDoorType_3_2:
-                                        case ObjectType.Controller_BH2010_TwoDoorType_4_4:
-                                        case ObjectType.Controller_BH2010_TwoDoorType_4_6:
-                                        case ObjectType.Controller_BH2010_TwoDoorType_4_8:
-                                        case ObjectType.Controller_BH2010_TwoDoorType_6_6:
-                                        case ObjectType.Controller_BH2010_TwoDoorType_8_8:
-                                        case ObjectType.BH2901AControllerV1:
-                                        case ObjectType.BH2901BControllerV1:
-                                        case ObjectType.BH2914ControllerV1:
-                                        case ObjectType.BH2915AControllerV1:
-                                        case ObjectType.BH2915BControllerV1:
-                                        case ObjectType.BH2916ControllerV1:
-                                        case ObjectType.BH2918E36ControllerV1:
-                                        case ObjectType.BL005ControllerV1:
+                                        case ObjectType.BHCommDevice:
                                             AuthorizeForBH(filterDevList1, perList, dateTime, (resultCode) =>
                                           {
                                               if (YKTResultCodeHelper.IsError(resultCode))
@@ -876,7 +853,7 @@ namespace Selnetix.YKT.Handler
                                             break;
 
                                         //G7
-                                        case ObjectType.GDeviceBase700:
+                                        case ObjectType.S7:
                                             AuthorizeForG7(filterDevList2, perList, dateTime, (resultCode) =>
                                             {
                                                 if (YKTResultCodeHelper.IsError(resultCode))
@@ -888,9 +865,8 @@ namespace Selnetix.YKT.Handler
                                             });
                                             break;
 
-                                        case ObjectType.F370_DevBase:
+                                        case ObjectType.F370:
                                         case ObjectType.F390CommDevice:
-                                        case ObjectType.F391_DevBase:
                                             AuthorizeForF395(filterDevList3, perList, dateTime, (resultCode) =>
                                             {
                                                 if (YKTResultCodeHelper.IsError(resultCode))
@@ -980,8 +956,8 @@ namespace Selnetix.YKT.Handler
                                 {
                                     //分门禁类型
                                     List<MJNetDevice> filterDevList1 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.BHCommDevice));
-                                    List<MJNetDevice> filterDevList2 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.GDeviceBase700));
-                                    List<MJNetDevice> filterDevList3 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F395_DeviceBase));
+                                    List<MJNetDevice> filterDevList2 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.S7));
+                                    List<MJNetDevice> filterDevList3 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F398CommDevice));
 
                                     List<List<MJNetDevice>> filterTotalDevList = new List<List<MJNetDevice>>();
                                     if (filterDevList1 != null && filterDevList1.Count > 0)
@@ -1002,30 +978,7 @@ namespace Selnetix.YKT.Handler
                                     {
                                         switch ((ObjectType)item[0].TypeID)
                                         {
-                                            case ObjectType.BH1003BControllerV1:
-                                            case ObjectType.BH1003CControllerV1:
-                                            case ObjectType.BH1007E36ControllerV1:
-                                            case ObjectType.BH1009ControllerV1:
-                                            case ObjectType.BH1011E36ControllerV1:
-                                            case ObjectType.Controller_BH2001:
-                                            case ObjectType.Controller_BH2010_OneDoorType_4:
-                                            case ObjectType.Controller_BH2010_OneDoorType_6:
-                                            case ObjectType.Controller_BH2010_OneDoorType_8:
-                                            case ObjectType.Controller_BH2010_ThreeDoorType_2_3:
-                                            case ObjectType.Controller_BH2010_ThreeDoorType_3_2:
-                                            case ObjectType.Controller_BH2010_TwoDoorType_4_4:
-                                            case ObjectType.Controller_BH2010_TwoDoorType_4_6:
-                                            case ObjectType.Controller_BH2010_TwoDoorType_4_8:
-                                            case ObjectType.Controller_BH2010_TwoDoorType_6_6:
-                                            case ObjectType.Controller_BH2010_TwoDoorType_8_8:
-                                            case ObjectType.BH2901AControllerV1:
-                                            case ObjectType.BH2901BControllerV1:
-                                            case ObjectType.BH2914ControllerV1:
-                                            case ObjectType.BH2915AControllerV1:
-                                            case ObjectType.BH2915BControllerV1:
-                                            case ObjectType.BH2916ControllerV1:
-                                            case ObjectType.BH2918E36ControllerV1:
-                                            case ObjectType.BL005ControllerV1:
+                                            case ObjectType.BHCommDevice:
                                                 UnAuthorizeForBH(filterDevList1, perList, dateTime, (resultCode) =>
                                                 {
                                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -1037,7 +990,7 @@ namespace Selnetix.YKT.Handler
                                                 break;
 
                                             //G7
-                                            case ObjectType.GDeviceBase700:
+                                            case ObjectType.S7:
                                                 UnAuthorizeForG7(filterDevList2, perList, dateTime, (resultCode) =>
                                                 {
                                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -1048,9 +1001,8 @@ namespace Selnetix.YKT.Handler
                                                 });
                                                 break;
 
-                                            case ObjectType.F370_DevBase:
+                                            case ObjectType.F370:
                                             case ObjectType.F390CommDevice:
-                                            case ObjectType.F391_DevBase:
                                                 UnAuthorizeForF395(filterDevList3, perList, dateTime, (resultCode) =>
                                                 {
                                                     if (YKTResultCodeHelper.IsError(resultCode))
@@ -1168,7 +1120,7 @@ namespace Selnetix.YKT.Handler
         {
             Selnetix.DataStructure.Personnel newPersonnel = Personnel_Http.Create(personnelHttp);
             //组织节点为空 则新增到默认节点
-            IdentityGUID tmpIdentity = (personnelHttp.Parent == IdentityGUID.Empty) ? new IdentityGUID(ObjectType.People, 1, 0) : personnelHttp.Parent;
+            IdentityGUID tmpIdentity = (personnelHttp.Parent == IdentityGUID.Empty) ? new IdentityGUID(ObjectType.Organize, 1, 0) : personnelHttp.Parent;
 
             AddPersonnelObject(newPersonnel, tmpIdentity, (resultCode, newObject) =>
             {
@@ -1957,7 +1909,7 @@ namespace Selnetix.YKT.Handler
             {
                 Dictionary<string, List<CardAuthorize>> authorizeDic = new Dictionary<string, List<CardAuthorize>>();
                 S7AuthorizeParamsInfo authorizeParams = new S7AuthorizeParamsInfo();
-                authorizeParams.AuthorizeType = (byte)UserCardTypeS7.Card160;  //160卡
+                authorizeParams.AuthorizeType = (byte)UserCardTypeS7.User;  //160卡
                 authorizeParams.HolidayLimit = 0x30;            //不限时
                 authorizeParams.PermissionLimit = 0;   //普通
                 authorizeParams.ValidityTime = validTime;
@@ -2018,7 +1970,7 @@ namespace Selnetix.YKT.Handler
                                 Thread.Sleep(5);
                                 switch (cardType)
                                 {
-                                    case UserCardTypeS7.Card60:
+                                    case UserCardTypeS7.Main:
                                         getHandler.Msg0x00000020Handler(authorizeInfo, resultCode2 =>
                                         {
                                             if (YKTResultCodeHelper.IsError(resultCode2))
@@ -2028,7 +1980,7 @@ namespace Selnetix.YKT.Handler
                                             nextAction2.Invoke();
                                         });
                                         break;
-                                    case UserCardTypeS7.Card160:
+                                    case UserCardTypeS7.User:
                                         getHandler.Msg0x00000021Handler(authorizeInfo, resultCode2 =>
                                         {
                                             if (YKTResultCodeHelper.IsError(resultCode2))
@@ -2038,7 +1990,7 @@ namespace Selnetix.YKT.Handler
                                             nextAction2.Invoke();
                                         });
                                         break;
-                                    case UserCardTypeS7.Card260:
+                                    case UserCardTypeS7.NumOfTime:
                                         getHandler.Msg0x00000022Handler(authorizeInfo, resultCode2 =>
                                         {
                                             if (YKTResultCodeHelper.IsError(resultCode2))
@@ -2097,7 +2049,7 @@ namespace Selnetix.YKT.Handler
             {
                 Dictionary<string, List<CardAuthorize>> cardAuthorizeDic = new Dictionary<string, List<CardAuthorize>>();
                 S7AuthorizeParamsInfo authorizeParams = new S7AuthorizeParamsInfo();
-                authorizeParams.AuthorizeType = (byte)UserCardTypeS7.Card160;   //授权类型固定为160卡
+                authorizeParams.AuthorizeType = (byte)UserCardTypeS7.User;   //授权类型固定为160卡
                 authorizeParams.HolidayLimit = 0x30;    //不限时
                 authorizeParams.PermissionLimit = 0;    //普通
                 authorizeParams.ValidityTime = validTime;

@@ -134,11 +134,11 @@ namespace Selnetix.YKT.Handler
         private LabourSaveGateRequest ConvertToLabourSaveGateRequest(SwingCardInfo swingCardInfo, string idPhoto, string capturePhoto)
         {
             LabourSaveGateRequest result = null;
-            // Only SwingCard1 records that have a name and an ID number are uploaded. If the
+            // Only Device records that have a name and an ID number are uploaded. If the
             // device or person cannot be found, or the device has no serial number, null is
             // returned and the upload does nothing.
             if (swingCardInfo != null && !string.IsNullOrWhiteSpace(swingCardInfo.Name) && !string.IsNullOrWhiteSpace(swingCardInfo.CredentialsNum)
-                    && swingCardInfo.MonitorType == MonitorType.SwingCard1)
+                    && swingCardInfo.MonitorType == MonitorType.Device)
             {
                 BaseViewNode deive = DeviceTree.Single.GetNode(swingCardInfo.DeviceGuid);
                 BaseViewNode personnel = PersonnelTree.Single.GetNode(swingCardInfo.PersonnelID);
@@ -548,12 +548,12 @@ namespace Selnetix.YKT.Handler
                         }
                     }
                     // The status code is passed on even when it is not OK, so the caller decides
-                    // what to do. A reply that does not parse is reported as ConnFail.
+                    // what to do. A reply that does not parse is reported as Exception.
                     resultAction(resultCode);
                 }
                 else
                 {
-                    resultAction(ResultCodeSmartSite.ConnFail);
+                    resultAction(ResultCodeSmartSite.Exception);
                 }
             });
         }
@@ -690,13 +690,13 @@ namespace Selnetix.YKT.Handler
                     }
                     else
                     {
-                        resultAction(ResultCodeSmartSite.ConnFail);
+                        resultAction(ResultCodeSmartSite.Exception);
                     }
                 });
             }
             else
             {
-                resultAction(ResultCodeSmartSite.NotToken);
+                resultAction(ResultCodeSmartSite.TokenError);
             }
         }
         /// <summary>
@@ -746,14 +746,14 @@ namespace Selnetix.YKT.Handler
                         }
                         else
                         {
-                            resultAction(ResultCodeSmartSite.ConnFail);
+                            resultAction(ResultCodeSmartSite.Exception);
                         }
                     });
                 }
             }
             else
             {
-                resultAction(ResultCodeSmartSite.NotToken);
+                resultAction(ResultCodeSmartSite.TokenError);
             }
         }
         /// <summary>

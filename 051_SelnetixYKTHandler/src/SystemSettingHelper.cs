@@ -260,18 +260,16 @@ namespace Selnetix.YKT.Handler
                     case DeleteTimeType.NoDelete:
                         deleteTime = DateTime.MinValue;
                         break;
-                    // The AWeekAgo option deletes entries older than one month, not one week. The
-                    // same mapping is used for swipe records and captures.
-                    case DeleteTimeType.AWeekAgo:
+                    case DeleteTimeType.OneMonthAgo:
                         deleteTime = deleteTime.AddMonths(-1);
                         break;
-                    case DeleteTimeType.TreeMonthsAgo:
+                    case DeleteTimeType.ThreeMonthAgo:
                         deleteTime = deleteTime.AddMonths(-3);
                         break;
                     case DeleteTimeType.HalfAYearAgo:
                         deleteTime = deleteTime.AddMonths(-6);
                         break;
-                    case DeleteTimeType.AYearAgo:
+                    case DeleteTimeType.OneYearAgo:
                         deleteTime = deleteTime.AddYears(-1);
                         break;
                     default:
@@ -326,16 +324,16 @@ namespace Selnetix.YKT.Handler
                     case DeleteTimeType.NoDelete:
                         deleteTime = DateTime.MinValue;
                         break;
-                    case DeleteTimeType.AWeekAgo:
+                    case DeleteTimeType.OneMonthAgo:
                         deleteTime = deleteTime.AddMonths(-1);
                         break;
-                    case DeleteTimeType.TreeMonthsAgo:
+                    case DeleteTimeType.ThreeMonthAgo:
                         deleteTime = deleteTime.AddMonths(-3);
                         break;
                     case DeleteTimeType.HalfAYearAgo:
                         deleteTime = deleteTime.AddMonths(-6);
                         break;
-                    case DeleteTimeType.AYearAgo:
+                    case DeleteTimeType.OneYearAgo:
                         deleteTime = deleteTime.AddYears(-1);
                         break;
                     default:
@@ -401,16 +399,16 @@ namespace Selnetix.YKT.Handler
                                 //根据系统配置判断是否删除
                                 switch ((DeleteTimeType)this.Config.SelectedCaptureRecordTime)
                                 {
-                                    case DeleteTimeType.AWeekAgo:
+                                    case DeleteTimeType.OneMonthAgo:
                                         deleteFive = childTime < DateTime.Now.AddMonths(-1);
                                         break;
-                                    case DeleteTimeType.TreeMonthsAgo:
+                                    case DeleteTimeType.ThreeMonthAgo:
                                         deleteFive = childTime < DateTime.Now.AddMonths(-3);
                                         break;
                                     case DeleteTimeType.HalfAYearAgo:
                                         deleteFive = childTime < DateTime.Now.AddMonths(-6);
                                         break;
-                                    case DeleteTimeType.AYearAgo:
+                                    case DeleteTimeType.OneYearAgo:
                                         deleteFive = childTime < DateTime.Now.AddYears(-1);
                                         break;
                                     default:
@@ -913,7 +911,7 @@ namespace Selnetix.YKT.Handler
                                 SwingCardInfo cardInfo = this.CreateSwingCardRecordToF390(nodeDoor, d);
                                 if (cardInfo != null)
                                 {
-                                    cardInfo.MonitorType = MonitorType.ReadCardScan;
+                                    cardInfo.MonitorType = MonitorType.Device;
                                     FillObject(cardInfo);
                                     recordList.Add(cardInfo);
                                 }
@@ -969,7 +967,7 @@ namespace Selnetix.YKT.Handler
                             // already non-null here.
                             SwingCardInfo cardInfo = this.CreateSwingCardRecordToS7(nodeDoor, c);
 
-                            cardInfo.MonitorType = MonitorType.ReadCardScan;
+                            cardInfo.MonitorType = MonitorType.Device;
                             FillObject(cardInfo);
                             recordList.Add(cardInfo);
                         }
@@ -1012,7 +1010,7 @@ namespace Selnetix.YKT.Handler
                         SwingCardInfo cardInfo = this.CreateSwingCardRecordToF398(nodeDoor, c);
                         if (cardInfo != null)
                         {
-                            cardInfo.MonitorType = MonitorType.ReadCardScan;
+                            cardInfo.MonitorType = MonitorType.Device;
                             FillObject(cardInfo);
                             recordList.Add(cardInfo);
                         }
@@ -1036,7 +1034,7 @@ namespace Selnetix.YKT.Handler
             // there. Unknown module types return null and are dropped by the caller.
             switch (recordHandle.ModuleType)
             {
-                case RecordModuleType.ModuleReadCard:
+                case RecordModuleType.ReadCard:
                     RecordReadCardFormatInfo recordReadCard = recordHandle as RecordReadCardFormatInfo;
                     model = new SwingCardInfo();
                     model.CardNo = recordReadCard.CardNo;
@@ -1044,47 +1042,47 @@ namespace Selnetix.YKT.Handler
                     model.CreateDateTime = recordReadCard.DTime;
                     model.DeviceGuid = devIdentity;
                     model.State = (int)recordReadCard.State;
-                    model.MonitorType = MonitorType.ReadCardScan;
+                    model.MonitorType = MonitorType.Device;
                     model.AccessSign = (int)recordReadCard.AccessSign;
                     FillObject(model);
 
                                        
                     break;
-                case RecordModuleType.ModuleOutSwitch:
+                case RecordModuleType.GoOutSwitch:
                     RecordOutSwitchFormatInfo recordOutSwitch = recordHandle as RecordOutSwitchFormatInfo;
                     model = new SwingCardInfo();
                     model.SDID = (int)recordOutSwitch.DoorNum;
                     model.CreateDateTime = recordOutSwitch.DTime;
                     model.DeviceGuid = devIdentity;
                     model.State = (int)recordOutSwitch.State;
-                    model.MonitorType = MonitorType.DoorOpened;
+                    model.MonitorType = MonitorType.OutDoorSwitch;
                     // The out-switch access sign is fixed at 2 and not read from the record.
                     model.AccessSign = 2;
                     FillObject(model);
 
                     break;
-                case RecordModuleType.ModuleDoorSensor:
+                case RecordModuleType.DoorSensor:
                     RecordDoorSensorFormatInfo recordDoorSensor = recordHandle as RecordDoorSensorFormatInfo;
                     model = new SwingCardInfo();
                     model.SDID = (int)recordDoorSensor.DoorNum;
                     model.CreateDateTime = recordDoorSensor.DTime;
                     model.DeviceGuid = devIdentity;
                     model.State = (int)recordDoorSensor.State;
-                    model.MonitorType = MonitorType.ExceptionOpened;
+                    model.MonitorType = MonitorType.DoorSensor;
                     FillObject(model);
 
                     break;
-                case RecordModuleType.ModuleRemoteOpenDoor:
+                case RecordModuleType.SoftwareOperator:
                     RecordRemoteOpenDoorFormatInfo recordRemoteOpenDoor = recordHandle as RecordRemoteOpenDoorFormatInfo;
                     model = new SwingCardInfo();
                     model.SDID = (int)recordRemoteOpenDoor.DoorNum;
                     model.CreateDateTime = recordRemoteOpenDoor.DTime;
                     model.DeviceGuid = devIdentity;
                     model.State = (int)recordRemoteOpenDoor.State;
-                    model.MonitorType = MonitorType.RemoteOpenDoor;
+                    model.MonitorType = MonitorType.Software;
                     FillObject(model);
                     break;
-                case RecordModuleType.ModuleAlarm:
+                case RecordModuleType.Alarm:
                     RecordAlarmFormatInfo recordAlarm = recordHandle as RecordAlarmFormatInfo;
                     model = new SwingCardInfo();
                     model.SDID = (int)recordAlarm.DoorNum;
@@ -1094,13 +1092,13 @@ namespace Selnetix.YKT.Handler
                     model.MonitorType = MonitorType.Alarm;
                     FillObject(model);
                     break;
-                case RecordModuleType.ModuleSystem:
+                case RecordModuleType.System:
                     RecordSystemFormatInfo recordSystem = recordHandle as RecordSystemFormatInfo;
                     model = new SwingCardInfo();
                     model.CreateDateTime = recordSystem.DTime;
                     model.DeviceGuid = devIdentity;
                     model.State = (int)recordSystem.State;
-                    model.MonitorType = MonitorType.State;
+                    model.MonitorType = MonitorType.System;
                     FillObject(model);
                     break;
                 default:
@@ -1156,7 +1154,7 @@ namespace Selnetix.YKT.Handler
                     model.CreateDateTime = cardRecord.CreateTime;
                     model.DeviceGuid = nodeDevice.Identity;
                     model.State = (int)cardRecord.VerifyMode;
-                    model.MonitorType = MonitorType.ReadCardScan;
+                    model.MonitorType = MonitorType.Device;
                     model.AccessSign = 1;
                     model.DoorGuid = doorNode.Identity;
                     model.SDID = 1;
@@ -1227,7 +1225,7 @@ namespace Selnetix.YKT.Handler
                 {
                     Dictionary<int, BaseViewNode> childDic;
 
-                    if (PersonnelTree.Single.AllNodeDic.TryGetValue(ObjectType.User, out childDic))
+                    if (PersonnelTree.Single.AllNodeDic.TryGetValue(ObjectType.Personnel, out childDic))
                     {
                         if (childDic.ContainsKey(nodeCard.ObjectInfo.ID))
                         {
@@ -1293,7 +1291,7 @@ namespace Selnetix.YKT.Handler
                     // State and AccessSign come from the device's configured settings and not from
                     // the individual record.
                     model.State = (int)(nodeDevice.ObjectInfo as F398CommDevice).OpenDoorValid;
-                    model.MonitorType = MonitorType.ReadCardScan;
+                    model.MonitorType = MonitorType.Device;
                     model.AccessSign = (int)(nodeDevice.ObjectInfo as F398CommDevice).AccessSignType;
                     model.DoorGuid = doorNode.Identity;
                     model.SDID = 1;
@@ -1515,7 +1513,7 @@ namespace Selnetix.YKT.Handler
                 {
                     switch ((AutoGatherType)SystemSettingConfig.Single.SelectedAutoGatherType)
                     {
-                        case AutoGatherType.AFewMinutes:
+                        case AutoGatherType.Time:
                             //一定时间
                             if (int.TryParse(SystemSettingConfig.Single.AutoGatherValue, out tmpInt))
                             {
@@ -1525,7 +1523,7 @@ namespace Selnetix.YKT.Handler
                                 TimeSec = tmpInt * 60 * 1000;
                             }
                             break;
-                        case AutoGatherType.ASpecificTime:
+                        case AutoGatherType.Day:
                             //特定时间
                             TimeSec = 10 * 60 * 1000;
                             break;
@@ -1577,10 +1575,10 @@ namespace Selnetix.YKT.Handler
 
                 switch ((AutoGatherType)SystemSettingConfig.Single.SelectedAutoGatherType)
                 {
-                    case AutoGatherType.AFewMinutes:
+                    case AutoGatherType.Time:
                         action();
                         break;
-                    case AutoGatherType.ASpecificTime:
+                    case AutoGatherType.Day:
                         if (DateTime.TryParse(SystemSettingConfig.Single.AutoGatherValue, out tmpTime))
                         {
                             // A configured time of midnight is moved to the start of the next day.

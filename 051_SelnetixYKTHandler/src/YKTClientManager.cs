@@ -340,7 +340,7 @@ namespace Selnetix.YKT.Handler
 
                     // Records of type Other that name no known door are charged to the
                     // controller's first door, so they still get a location and a door id.
-                    if (e.ActualTimeState.MonitorType == MonitorType.Other && doorNode == null && childListIdentityGUID != null && childListIdentityGUID.Count > 0)
+                    if (e.ActualTimeState.MonitorType == MonitorType.System && doorNode == null && childListIdentityGUID != null && childListIdentityGUID.Count > 0)
                     {
                         BaseViewNode defaultDoorNode = DeviceTree.Single.GetNode(childListIdentityGUID[0]);
                         if (defaultDoorNode != null)
@@ -364,7 +364,7 @@ namespace Selnetix.YKT.Handler
                         }
 
                         //过滤人员推送卡片
-                        if (!string.IsNullOrWhiteSpace(e.ActualTimeState.CardNo) && doorNode.Identity.TypeID != ObjectType.S7DoorID_KQJ)
+                        if (!string.IsNullOrWhiteSpace(e.ActualTimeState.CardNo) && doorNode.Identity.TypeID != ObjectType.F390CommDoor)
                         {
                             BaseViewNode getPer = PersonnelTree.Single.GetBindingPersonnel(e.ActualTimeState.CardNo);
                             BaseViewNode getCard = CardHelper.Single.GetCardInfo(e.ActualTimeState.CardNo);
@@ -437,7 +437,7 @@ namespace Selnetix.YKT.Handler
                                 // record is an authentication by a known person on a known door,
                                 // and that person has an ID number. Without an ID number the
                                 // authority has nothing to attach the record to.
-                                if (SystemSettingConfig.Single.UseHCC && e.ActualTimeState.PersonnelID > 0 && e.ActualTimeState.MonitorType == MonitorType.Auth && e.ActualTimeState.DoorGuid != IdentityGUID.Empty && !string.IsNullOrWhiteSpace(e.ActualTimeState.CredentialsNum.Trim()))
+                                if (SystemSettingConfig.Single.UseHCC && e.ActualTimeState.PersonnelID > 0 && e.ActualTimeState.MonitorType == MonitorType.Device && e.ActualTimeState.DoorGuid != IdentityGUID.Empty && !string.IsNullOrWhiteSpace(e.ActualTimeState.CredentialsNum.Trim()))
                                 {
                                     Boolean m_CreateData = false;
 
@@ -447,74 +447,51 @@ namespace Selnetix.YKT.Handler
                                     // states count as attendance. Every F398 record counts.
                                     switch (e.ActualTimeState.DoorGuid.TypeID)
                                     {
-                                        case ObjectType.MellatroDoorID:
-                                            break;
                                         case ObjectType.S7Door:
                                             switch ((S7.Struct.StateType)e.ActualTimeState.State)
                                             {
-                                                case S7.Struct.StateType.ID:
-                                                case S7.Struct.StateType.Finger:
-                                                case S7.Struct.StateType.IDFinger:
-                                                case S7.Struct.StateType.Card:
-                                                case S7.Struct.StateType.Keypad:
-                                                case S7.Struct.StateType.ButtonOut:
-                                                case S7.Struct.StateType.Password:
-                                                case S7.Struct.StateType.Face:
-                                                case S7.Struct.StateType.FingerPassword:
-                                                case S7.Struct.StateType.Invalid:
+                                                case S7.Struct.StateType.InUserWriteCardToDoor:
+                                                case S7.Struct.StateType.InButtonToDoor:
+                                                case S7.Struct.StateType.OutButtonToDoor:
+                                                case S7.Struct.StateType.InPasswordToDoor:
+                                                case S7.Struct.StateType.FaceRecognition:
+                                                case S7.Struct.StateType.InIllegalCard:
                                                     m_CreateData = true;
                                                     //向住建委发送考勤
                                                     break;
                                             }
                                             break;
-                                        case ObjectType.DoorID_FC8800Selnetix:
+                                        case ObjectType.BHCommDoor:
                                             switch ((ReadCardRecordState)e.ActualTimeState.State)
                                             {
-                                                case ReadCardRecordState.OpenDoorByPassword:
-                                                case ReadCardRecordState.OpenDoorByCard:
-                                                case ReadCardRecordState.OpenDoorByCardAndPassword:
-                                                case ReadCardRecordState.OpenDoorByFace:
-                                                case ReadCardRecordState.OpenDoorByFinger:
-                                                case ReadCardRecordState.OpenDoorByWGCard:
-                                                case ReadCardRecordState.OpenDoorByFingerOrPassword:
-                                                case ReadCardRecordState.OpenDoorByCardOrPassword:
-                                                case ReadCardRecordState.VerifyFail:
-                                                case ReadCardRecordState.SoftwareOperatorOpenDoorByCard:
-                                                case ReadCardRecordState.SoftwareOperatorOpenDoorByPassword:
-                                                case ReadCardRecordState.SoftwareOperatorOpenDoorByFinger:
-                                                case ReadCardRecordState.SoftwareOperatorOpenDoorByFace:
+                                                case ReadCardRecordState.PwdOpenDoor:
+                                                case ReadCardRecordState.ValidOpenDoor:
+                                                case ReadCardRecordState.CardAndPwd:
+                                                case ReadCardRecordState.FaceRecognition:
                                                     m_CreateData = true;
                                                     //向住建委发送考勤
                                                     break;
                                             }
                                             break;
-                                        case ObjectType.S7DoorID_KQJ:
+                                        case ObjectType.F390CommDoor:
                                             switch ((VerifyMode)e.ActualTimeState.State)
                                             {
                                                 //指纹通过
-                                                case VerifyMode.VerifyFingerPassAllow:
+                                                case VerifyMode.LOG_FPVERIFY:
                                                 //人脸通过
-                                                case VerifyMode.VerifyFacePassAllow:
+                                                case VerifyMode.LOG_FACEVERIFY:
                                                 //刷卡通过
-                                                case VerifyMode.VerifyCardPassAllow:
+                                                case VerifyMode.LOG_CARDVERIFY:
                                                 //密码通过
-                                                case VerifyMode.VerifyPasswordPassAllow:
+                                                case VerifyMode.LOG_PASSVERIFY:
                                                 //刷卡+指纹通过
-                                                case VerifyMode.VerifyCardAndFingerPassAllow:
-                                                //刷卡+密码通过
-                                                case VerifyMode.VerifyPasswordAndCardPassAllow:
+                                                case VerifyMode.LOG_CARDFP_VERIFY:
                                                 //指纹+密码通过
-                                                case VerifyMode.VerifyFingerAndPasswordPassAllow:
-                                                //刷卡+指纹+密码通过
-                                                case VerifyMode.VerifyFingerAndCardAndPasswordPassAllow:
-                                                //用户认证成功
-                                                case VerifyMode.User_Verification_Successfully:
+                                                case VerifyMode.LOG_FPPASS_VERIFY:
                                                 //输入密码+指纹 验证通过
-                                                case VerifyMode.VerifyPasswordAndFingerPassAllow:
-                                                case VerifyMode.VerifyFaceAndCardPassAllow:
-                                                case VerifyMode.VerifyFaceAndFingerPassAllow:
-                                                case VerifyMode.VerifyFaceAndPasswordPassAllow:
-                                                case VerifyMode.VerifyFaceAndFingerAndCardPassAllow:
+                                                case VerifyMode.LOG_PASSFP_VERIFY:
+                                                case VerifyMode.LOG_FACECARDVERIFY:
+                                                case VerifyMode.LOG_FACEPASSVERIFY:
                                                     m_CreateData = true;
                                                     //向住建委发送考勤
                                                     break;
@@ -602,11 +579,11 @@ namespace Selnetix.YKT.Handler
                 if (DeviceTree.Single.AllNodeDic != null && DeviceTree.Single.AllNodeDic.Count > 0)
                 {
                     List<F390CommDevice> findSettingList = new List<F390CommDevice>();
-                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F390SettingConfig, out var all1))
+                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F390, out var all1))
                     {
                         findSettingList.AddRange(all1.Values.Select(c => c.ObjectInfo as F390CommDevice).ToList());
                     }
-                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F370SettingConfig_Selnetix, out var all2))
+                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F370, out var all2))
                     {
                         findSettingList.AddRange(all2.Values.Select(c => c.ObjectInfo as F390CommDevice).ToList());
                     }
@@ -645,7 +622,7 @@ namespace Selnetix.YKT.Handler
                             swingCardInfo.DeviceGuid = findSetting.Identity;
 
                             swingCardInfo.State = (int)e.VerifyMode;
-                            swingCardInfo.MonitorType = MonitorType.Auth;
+                            swingCardInfo.MonitorType = MonitorType.Device;
 
                             swingCardInfo.DeviceGuid = findSetting.Identity;
                             swingCardInfo.DoorGuid = doorNode.Identity;
@@ -737,7 +714,7 @@ namespace Selnetix.YKT.Handler
                     {
                         findSettingList.AddRange(all2.Values.Select(c => c.ObjectInfo as F398CommDevice).ToList());
                     }
-                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F398DevSetting, out var all3))
+                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F398, out var all3))
                     {
                         findSettingList.AddRange(all3.Values.Select(c => c.ObjectInfo as F398CommDevice).ToList());
                     }
@@ -777,7 +754,7 @@ namespace Selnetix.YKT.Handler
                                 swingCardInfo.DeviceGuid = findSetting.Identity;
 
                                 swingCardInfo.State = (int)findSetting.OpenDoorValid;
-                                swingCardInfo.MonitorType = MonitorType.Auth;
+                                swingCardInfo.MonitorType = MonitorType.Device;
                                 swingCardInfo.AccessSign = (int)findSetting.AccessSignType;
 
                                 swingCardInfo.DeviceGuid = findSetting.Identity;
@@ -841,7 +818,7 @@ namespace Selnetix.YKT.Handler
                                     swingCardInfo.DeviceGuid = findSetting.Identity;
 
                                     swingCardInfo.State = 5;
-                                    swingCardInfo.MonitorType = MonitorType.OpenDoor;
+                                    swingCardInfo.MonitorType = MonitorType.Software;
                                     swingCardInfo.AccessSign = (int)findSetting.AccessSignType;
 
                                     swingCardInfo.DeviceGuid = findSetting.Identity;
@@ -869,7 +846,7 @@ namespace Selnetix.YKT.Handler
                                     swingCardInfo.DeviceGuid = findSetting.Identity;
 
                                     swingCardInfo.State = 3;
-                                    swingCardInfo.MonitorType = MonitorType.Auth;
+                                    swingCardInfo.MonitorType = MonitorType.Device;
                                     swingCardInfo.AccessSign = (int)findSetting.AccessSignType;
 
                                     swingCardInfo.DeviceGuid = findSetting.Identity;
@@ -929,7 +906,7 @@ namespace Selnetix.YKT.Handler
             if (DeviceTree.Single.AllNodeDic != null && DeviceTree.Single.AllNodeDic.Count > 0)
             {
                 List<F396Device> findSettingList = new List<F396Device>();
-                if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F396ETSConfig, out var all1))
+                if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F396Device, out var all1))
                 {
                     findSettingList.AddRange(all1.Values.Select(c => c.ObjectInfo as F396Device).ToList());
                 }
@@ -980,13 +957,13 @@ namespace Selnetix.YKT.Handler
                             if (logDataInfo.doorMode == "remote_open")//远程
                             {
                                 swingCardInfo.State = 99;
-                                swingCardInfo.MonitorType = MonitorType.OpenDoor;
+                                swingCardInfo.MonitorType = MonitorType.Software;
                             }
                             else
                             {
                                 //这个是不区分结果 只问验证成功还是失败
                                 swingCardInfo.State = 2;
-                                swingCardInfo.MonitorType = MonitorType.Auth;
+                                swingCardInfo.MonitorType = MonitorType.Device;
                             }
                             swingCardInfo.Temperature = logDataInfo.temperature;
                             swingCardInfo.SDID = 1;
@@ -1046,18 +1023,18 @@ namespace Selnetix.YKT.Handler
                             if (logDataInfo.doorMode == "remote_open")//远程
                             {
                                 swingCardInfo.State = 99;
-                                swingCardInfo.MonitorType = MonitorType.OpenDoor;
+                                swingCardInfo.MonitorType = MonitorType.Software;
                             }
                             else if (logDataInfo.verifyMode == "UnDefine")//原因不明
                             {
                                 swingCardInfo.State = 100;
-                                swingCardInfo.MonitorType = MonitorType.SysEvent;
+                                swingCardInfo.MonitorType = MonitorType.Alarm;
                                 swingCardInfo.PerLocation = string.Empty;
                             }
                             else
                             {
                                 swingCardInfo.State = 2;
-                                swingCardInfo.MonitorType = MonitorType.Auth;
+                                swingCardInfo.MonitorType = MonitorType.Device;
                             }
 
                             if (LastSwingCardInfo.ContainsKey(doorNode.Identity) && swingCardInfo.DoorGuid == LastSwingCardInfo[doorNode.Identity].DoorGuid &&
@@ -1110,7 +1087,7 @@ namespace Selnetix.YKT.Handler
                 Func<string, string> processAction = new Func<string, string>((currentStr) =>
                 {
                     // Each placeholder is written as "#" followed by the numeric MaskType value.
-                    // For example, if PersonnelName is 1, then "#1" in the template becomes the
+                    // For example, if Name is 0, then "#0" in the template becomes the
                     // person's name. Types without a case here are replaced with an empty string.
                     foreach (object enumObject in Enum.GetValues(typeof(MaskType)))
                     {
@@ -1119,19 +1096,19 @@ namespace Selnetix.YKT.Handler
 
                         switch (maskType)
                         {
-                            case MaskType.PersonnelName:
+                            case MaskType.Name:
                                 processStr = m_SwingCardEventArgs.ActualTimeState.Name;
                                 break;
-                            case MaskType.PersonnelCode:
+                            case MaskType.CredentialsNum:
                                 processStr = m_SwingCardEventArgs.ActualTimeState.CredentialsNum;
                                 break;
-                            case MaskType.PersonnelSex:
+                            case MaskType.Sex:
                                 processStr = LanguageManager.GetString(m_SwingCardEventArgs.ActualTimeState.Sex);
                                 break;
-                            case MaskType.CardCodeClassKind:
+                            case MaskType.CardNo:
                                 processStr = m_SwingCardEventArgs.ActualTimeState.CardNo;
                                 break;
-                            case MaskType.BusinessUnit:
+                            case MaskType.Department:
                                 if (perNode != null && perNode != null)
                                 {
                                     // The organisation shown is the nearest PersonnelOrganize
@@ -1140,7 +1117,7 @@ namespace Selnetix.YKT.Handler
                                     processStr = type3Node != null ? type3Node.NodeName : String.Empty;
                                 }
                                 break;
-                            case MaskType.PassageWay:
+                            case MaskType.DevLocation:
                                 if (doorNode != null && doorNode.Parent != null)
                                 {
                                     // The passage is shown as "controller-door", using the door's
@@ -1148,7 +1125,7 @@ namespace Selnetix.YKT.Handler
                                     processStr = String.Format("{0}-{1}", doorNode.Parent.NodeName, doorNode.NodeName);
                                 }
                                 break;
-                            case MaskType.SwingCardStateStr:
+                            case MaskType.CardEvent:
                                 processStr = GetStateStr(m_SwingCardEventArgs.ActualTimeState);
                                 break;
                         }
@@ -1191,31 +1168,31 @@ namespace Selnetix.YKT.Handler
             {
                 switch (m_SwingCardInfo.DoorGuid.TypeID)
                 {
-                    case ObjectType.MellatroDoorID:
+                    case ObjectType.DK402Door:
                         stateStr = LanguageManager.GetString((Selnetix.Mellatro.Struct.StateType)m_SwingCardInfo.State);
                         break;
                     case ObjectType.S7Door:
                         stateStr = LanguageManager.GetString((S7.Struct.StateType)m_SwingCardInfo.State);
                         break;
-                    case ObjectType.DoorID_FC8800Selnetix:
+                    case ObjectType.BHCommDoor:
                         switch(m_SwingCardInfo.MonitorType)
                         {
-                            case MonitorType.Auth:
+                            case MonitorType.Device:
                                 stateStr = LanguageManager.GetString((ReadCardRecordState)m_SwingCardInfo.State);
                                 break;
-                            case MonitorType.SysEvent:
+                            case MonitorType.Alarm:
                                 stateStr = LanguageManager.GetString((RecordAlarmFormatType)m_SwingCardInfo.State);
                                 break;
-                            case MonitorType.OpenDoor:
+                            case MonitorType.Software:
                                 stateStr = LanguageManager.GetString((SoftwareOperatorRecordType)m_SwingCardInfo.State);
                                 break;
-                            case MonitorType.Other:
+                            case MonitorType.System:
                                 stateStr = LanguageManager.GetString((RecordSystemFormatType)m_SwingCardInfo.State);
                                 break;
                             case MonitorType.DoorSensor:
                                 stateStr = LanguageManager.GetString((RecordDoorSensorType)m_SwingCardInfo.State);
                                 break;
-                            case MonitorType.AlarmKeyPad:
+                            case MonitorType.OutDoorSwitch:
                                 stateStr = LanguageManager.GetString((RecordGoOutDoorSwitchType)m_SwingCardInfo.State);
                                 break;
                         }
@@ -1393,7 +1370,7 @@ namespace Selnetix.YKT.Handler
                 }
 
                 //所有的权限
-                if (PersonnelTree.Single.AllNodeDic != null && PersonnelTree.Single.AllNodeDic.TryGetValue(ObjectType.PersonnelMessage, out var all))
+                if (PersonnelTree.Single.AllNodeDic != null && PersonnelTree.Single.AllNodeDic.TryGetValue(ObjectType.Personnel, out var all))
                 {
                     //找到所有的人员
                     var findPersonnelList = all.Values.Select(c => c.ObjectInfo).Cast<Personnel>().ToList().FindAll(d => e.FaceInfo.FaceIDList.ContainsKey(d.FaceID));
@@ -1589,7 +1566,7 @@ namespace Selnetix.YKT.Handler
             swingCardInfo.CreateDateTime = DateTime.Now;
             swingCardInfo.DeviceGuid = devObj.Identity;
             swingCardInfo.DoorGuid = doorNode.Identity;
-            swingCardInfo.MonitorType = MonitorType.Auth;
+            swingCardInfo.MonitorType = MonitorType.Device;
             swingCardInfo.SDID = (doorNode.ObjectInfo as Door).Tag;
 
             //Personel

@@ -391,7 +391,6 @@ namespace Selnetix.YKT.Windows
                     case SubordinateType.Main:
                         return Brushes.Red;
                     case SubordinateType.Sub:
-                    case SubordinateType.Unknow:
                     default:
                         return Brushes.Lime;
                 }
@@ -413,7 +412,7 @@ namespace Selnetix.YKT.Windows
                 var doorTypeID = (ObjectType)doorNode.TypeID;
                 switch (doorTypeID)
                 {
-                    case ObjectType.EDC:
+                    case ObjectType.BHCommDoor:
                         {
                             // Only an EDC door gets an SN, which is read from its parent device.
                             // This relies on the parent being present and its ObjectInfo being a

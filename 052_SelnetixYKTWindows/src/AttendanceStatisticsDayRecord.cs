@@ -837,7 +837,7 @@ namespace Selnetix.YKT.Windows
 
                         switch (item.Mode)
                         {
-                            case AttendanceBrushCardMode.WorkNormal:
+                            case AttendanceBrushCardMode.All:
                                 // 消除异常时间节的影响
                                 switch (tmpOnDutyException)
                                 {
@@ -880,30 +880,7 @@ namespace Selnetix.YKT.Windows
                                     total += (tmpOffDutyTime - tmpOnDutyTime).TotalMinutes;
                                 }
                                 break;
-                            case AttendanceBrushCardMode.OnlyWork:
-                                total += (tmpOffDutyTime - tmpOnDutyTime).TotalMinutes;
-                                break;
-                            case AttendanceBrushCardMode.Framework:
-                                // In this mode actual punches count as worked time only on the
-                                // sides where the rule allows early-arrival or stay-late overtime.
-                                // The other side is fixed to the schedule.
-                                if (RuleObj.UseEarlyArrivalWorkOvertime == false)
-                                {
-                                    tmpOnDuty = tmpOnDutyTime;
-                                }
-                                if (RuleObj.UseStayLateWorkOvertime == false)
-                                {
-                                    tmpOffDuty = tmpOffDutyTime;
-                                }
-
-                                if (tmpOnDuty > tmpOffDuty)
-                                {
-                                    tmpOnDuty = tmpOnDuty.AddDays(-1);
-                                }
-
-                                total += (tmpOffDuty - tmpOnDuty).TotalMinutes;
-                                break;
-                            case AttendanceBrushCardMode.OnlyOff:
+                            case AttendanceBrushCardMode.OffDuty:
                                 // Only the off punch is judged here. The actual off time counts
                                 // only when it is marked overtime and the rule allows stay-late
                                 // overtime.
@@ -916,7 +893,7 @@ namespace Selnetix.YKT.Windows
                                     total += (tmpOffDutyTime - tmpOnDutyTime).TotalMinutes;
                                 }
                                 break;
-                            case AttendanceBrushCardMode.OnlyOn:
+                            case AttendanceBrushCardMode.OnDuty:
                                 // Only the on punch is judged here. The stay-late flag gates use
                                 // of the actual on time when it is marked overtime.
                                 if (RuleObj.UseStayLateWorkOvertime && tmpOnDutyException == AttendanceExceptionType.WorkOvertime)
@@ -932,7 +909,7 @@ namespace Selnetix.YKT.Windows
                                     total += (tmpOffDutyTime - tmpOnDutyTime).TotalMinutes;
                                 }
                                 break;
-                            case AttendanceBrushCardMode.NotBrushCard:
+                            case AttendanceBrushCardMode.NoBrushCard:
                                 total += (tmpOffDutyTime - tmpOnDutyTime).TotalMinutes;
                                 break;
                         }

@@ -314,7 +314,7 @@ namespace Selnetix.YKT.Windows
                 //判断刷卡方式
                 switch (item.Mode)
                 {
-                    case AttendanceBrushCardMode.DefaultMode:
+                    case AttendanceBrushCardMode.All:
                         //创建打卡方式
                         Action<int, Action<DateTime, DateTime>> defaultAction = delegate (int count, Action<DateTime, DateTime> resultTimeAction)
                             {
@@ -475,7 +475,7 @@ namespace Selnetix.YKT.Windows
                             }
                         }
                         break;
-                    case AttendanceBrushCardMode.ManyOnDutyModel:
+                    case AttendanceBrushCardMode.Arbitrarily:
                         Action<Action<DateTime, DateTime>> manyUpAction = (action) =>
                          {
                              //最终回调时间
@@ -539,7 +539,7 @@ namespace Selnetix.YKT.Windows
                             }
                         }
                         break;
-                    case AttendanceBrushCardMode.FreeToOnDutyModel:
+                    case AttendanceBrushCardMode.OnDuty:
                         Action<int, Action<DateTime>> freeUpAction = delegate (int count, Action<DateTime> resultTimeAction)
                             {
                                 //回调时间
@@ -617,7 +617,7 @@ namespace Selnetix.YKT.Windows
                             }
                         }
                         break;
-                    case AttendanceBrushCardMode.FreeToOffDutyModel:
+                    case AttendanceBrushCardMode.OffDuty:
                         Action<int, Action<DateTime>> freeDownAction = delegate (int count, Action<DateTime> resultTimeAction)
                            {
                                //回调时间
@@ -696,7 +696,7 @@ namespace Selnetix.YKT.Windows
                             }
                         }
                         break;
-                    case AttendanceBrushCardMode.ElasticityModel:
+                    case AttendanceBrushCardMode.ElasticityWork:
                         Action<Action<DateTime, DateTime>> elasticityAction = delegate (Action<DateTime, DateTime> resultTimeAction)
                             {
                                 //回调时间
@@ -761,7 +761,7 @@ namespace Selnetix.YKT.Windows
                             }
                         }
                         break;
-                    case AttendanceBrushCardMode.FreeModel:
+                    case AttendanceBrushCardMode.NoBrushCard:
                         switch (i)
                         {
                             case 0:
@@ -891,7 +891,7 @@ namespace Selnetix.YKT.Windows
                 //判断刷卡方式
                 switch (item.Mode)
                 {
-                    case AttendanceBrushCardMode.DefaultMode:
+                    case AttendanceBrushCardMode.All:
                         //默认刷卡考勤判断异常
                         Action<DateTime, DateTime, Action<AttendanceExceptionType, AttendanceExceptionType>> freeAction = (time1, time2, excetionAction) =>
                           {
@@ -1105,7 +1105,7 @@ namespace Selnetix.YKT.Windows
                                 break;
                         }
                         break;
-                    case AttendanceBrushCardMode.ManyOnDutyModel:
+                    case AttendanceBrushCardMode.Arbitrarily:
                         //多次上班模式判断刷卡考勤判断异常
                         Action<DateTime, DateTime, Action<AttendanceExceptionType, AttendanceExceptionType>> manyOnDutyAction = (time1, time2, excetionAction) =>
                         {
@@ -1263,7 +1263,7 @@ namespace Selnetix.YKT.Windows
                                 break;
                         }
                         break;
-                    case AttendanceBrushCardMode.FreeModel:
+                    case AttendanceBrushCardMode.NoBrushCard:
                         switch (i)
                         {
                             case 0:
@@ -1298,7 +1298,7 @@ namespace Selnetix.YKT.Windows
                             record.OffDutyException4 = AttendanceExceptionType.Recess;
                         }
                         break;
-                    case AttendanceBrushCardMode.FreeToOnDutyModel:
+                    case AttendanceBrushCardMode.OnDuty:
                         //上班打卡模式判断刷卡考勤判断异常
                         Action<DateTime, Action<AttendanceExceptionType>> freeOnDutyAction = (time1, excetionAction) =>
                          {
@@ -1452,7 +1452,7 @@ namespace Selnetix.YKT.Windows
                                 break;
                         }
                         break;
-                    case AttendanceBrushCardMode.FreeToOffDutyModel:
+                    case AttendanceBrushCardMode.OffDuty:
                         //下班打卡模式判断刷卡考勤判断异常
                         Action<DateTime, Action<AttendanceExceptionType>> freeOffDutyAction = (time2, excetionAction) =>
                          {
@@ -1597,7 +1597,7 @@ namespace Selnetix.YKT.Windows
                                 break;
                         }
                         break;
-                    case AttendanceBrushCardMode.ElasticityModel:
+                    case AttendanceBrushCardMode.ElasticityWork:
                         //弹性时间段自由模式判断刷卡考勤判断异常
                         Action<DateTime, DateTime, Action<AttendanceExceptionType, AttendanceExceptionType>> elasticityFreeAction = (time1, time2, excetionAction) =>
                           {

@@ -51,7 +51,6 @@ namespace Selnetix.YKT.Windows
             DeviceConnState state = (DeviceConnState)value;
             switch (state)
             {
-                case DeviceConnState.Connecting: return new SolidColorBrush(Colors.Orange);
                 case DeviceConnState.NoConnect:
                 // The default label shares this branch with NoConnect, so any unlisted state also
                 // takes the theme foreground.

@@ -37,11 +37,6 @@ namespace Selnetix.YKT.Windows
             int index = int.Parse(parameter.ToString());
             switch (sourceType)
             {
-                case ObjectType.ReaderEntity:
-                    return index == 1 ? Visibility.Visible :Visibility.Collapsed;
-                case ObjectType.DoorGroup:
-                case ObjectType.GateWay:
-                    return index == 2 ? Visibility.Visible : Visibility.Collapsed;
                 case ObjectType.MJNetDevice:
                     return index == 3 ? Visibility.Visible : Visibility.Collapsed;
                 // Any other object type is always hidden, whatever the parameter is.

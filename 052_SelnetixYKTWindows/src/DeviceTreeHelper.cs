@@ -802,19 +802,19 @@ namespace Selnetix.YKT.Windows
 
             switch (e.DragObject.DragDropHandler)
             {
-                case DragDropHandlerType.SearchDeviceDrop:
+                case DragDropHandlerType.SearchDevice:
                     SearchDeviceDropProcess(e);
                     break;
-                case DragDropHandlerType.PersonnelDrop:
+                case DragDropHandlerType.Authorize:
                     AuthorizeDropProcess(e);
                     break;
-                case DragDropHandlerType.AuthorizeBindingDrop:
+                case DragDropHandlerType.AttendanceBind:
                     BindingDeviceDropProcess(e);
                     break;
-                case DragDropHandlerType.TreeNodeDrop:
+                case DragDropHandlerType.Move:
                     MoveNodeDropProcess(e);
                     break;
-                case DragDropHandlerType.SearchClientDrop:
+                case DragDropHandlerType.DeviceClient:
                     DeviceClientDropProcess(e);
                     break;
                 default:

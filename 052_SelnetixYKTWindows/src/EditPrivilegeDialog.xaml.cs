@@ -528,7 +528,7 @@ namespace Selnetix.YKT.Windows
         {
             // Camera group and IPC nodes, including subtypes, never get a record. Checking them in
             // the tree has no effect on the saved areas.
-            if (BaseObject.IsSubclassOf((sender as NormalViewNode).ObjectInfo.ObjectType, ObjectType.DVRCameraGroup) || BaseObject.IsSubclassOf((sender as NormalViewNode).ObjectInfo.ObjectType, ObjectType.IPC))
+            if (BaseObject.IsSubclassOf((sender as NormalViewNode).ObjectInfo.ObjectType, ObjectType.Video))
             {
                 return;
             }

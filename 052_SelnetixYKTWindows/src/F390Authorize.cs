@@ -110,19 +110,7 @@ namespace Selnetix.YKT.Windows
                         DevToPersonnelRecord devPerdParam = null;
 
                         List<CardAuthorize> m_AuthorizeInfoList;
-                        if (deviceInfo.ObjectInfo.Identity.TypeID == ObjectType.MJMainMachine
-                            || deviceInfo.ObjectInfo.Identity.TypeID == ObjectType.AccessControlRegister
-                            || deviceInfo.ObjectInfo.Identity.TypeID == ObjectType.LowMJMainMachine)
-                        {
-                            // The flag passed to MachinePersonnelRecord.Create is false only for
-                            // main machines, access control registers and low main machines. Every
-                            // other MJNetDevice type gets true.
-                            devPerdParam = MachinePersonnelRecord.Create(item, false).Create(false);
-                        }
-                        else
-                        {
-                            devPerdParam = MachinePersonnelRecord.Create(item, true).Create(false);
-                        }
+                        devPerdParam = MachinePersonnelRecord.Create(item, true).Create(false);
                         m_AuthorizeInfoList = CreateCardAuthorize(item2, item, paramsInfo);
                         devPerdParam.Feature = (FeatureType)tmpInfo.FeatureType;
                         if (tmpInfo.UseValidity)

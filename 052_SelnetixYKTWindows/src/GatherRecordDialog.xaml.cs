@@ -491,7 +491,7 @@ namespace Selnetix.YKT.Windows
                                 });
                         }
                     }
-                    else if (BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.Parent.TypeID, ObjectType.Thinkingdata700))
+                    else if (BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.Parent.TypeID, ObjectType.S7))
                     {
                         this.QueryS7Record(gatherItem, (resultCode, resultList) =>
                             {
@@ -522,7 +522,7 @@ namespace Selnetix.YKT.Windows
                                     });
                             });
                     }
-                    else if (BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.Parent.TypeID, ObjectType.MJSerialPortDevice) || BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.Parent.TypeID, ObjectType.HJ_Power_Supply))
+                    else if (BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.Parent.TypeID, ObjectType.MJSerialPortDevice))
                     {
                         this.QueryDKRecord(gatherItem, (resultCode, resultList) =>
                             {

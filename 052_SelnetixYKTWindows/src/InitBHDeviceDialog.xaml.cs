@@ -134,7 +134,7 @@ namespace Selnetix.YKT.Windows
            DependencyProperty.Register(
            "Model",
            typeof(ObjectType),
-           typeof(InitBHDeviceDialog), new PropertyMetadata(ObjectType.BHDeviceType_B1D1));
+           typeof(InitBHDeviceDialog), new PropertyMetadata(ObjectType.BH801));
 
         /// <summary>
         /// The dialog only collects input; CurrentInfo is filled on OK and read by the caller after
@@ -421,13 +421,8 @@ namespace Selnetix.YKT.Windows
                 // DoorList empty.
                 switch (Model)
                 {
-                    case ObjectType.BHDeviceType_B4D2:
-                    case ObjectType.BHDeviceType_B4D2_Y:
-                    case ObjectType.BHDeviceType_B4D2_N:
-                    case ObjectType.BHDeviceType_B4D2_YN:
-                    case ObjectType.BHDeviceType_B4D2_E:
-                    case ObjectType.BHDeviceType_B4D2_A:
-                    case ObjectType.BLDeviceType_B4D2_NH:
+                    case ObjectType.BH804:
+                    case ObjectType.BL401:
                         {
                             // Doors are added in panel order 1..4, so a door's list index follows
                             // its on-screen position.
@@ -456,13 +451,8 @@ namespace Selnetix.YKT.Windows
                             CurrentInfo.DoorList.Add(doorInfo6);
                         }
                         break;
-                    case ObjectType.BHDeviceType_B2D2:
-                    case ObjectType.BHDeviceType_B2D2_Y:
-                    case ObjectType.BHDeviceType_B2D2_N:
-                    case ObjectType.BHDeviceType_B2D2_YN:
-                    case ObjectType.BHDeviceType_B2D2_A:
-                    case ObjectType.BHDeviceType_B2D2_W:
-                    case ObjectType.BLDeviceType_B2D2_NH:
+                    case ObjectType.BH802:
+                    case ObjectType.BL201:
                         {
                             BLInitDoorInfo doorInfo1 = new BLInitDoorInfo();
                             doorInfo1.Name = DoorName1;
@@ -477,13 +467,8 @@ namespace Selnetix.YKT.Windows
                             CurrentInfo.DoorList.Add(doorInfo2);
                         }
                         break;
-                    case ObjectType.BHDeviceType_B1D1:
-                    case ObjectType.BHDeviceType_B2D1:
-                    case ObjectType.BHDeviceType_B2D1_Y:
-                    case ObjectType.BHDeviceType_B2D1_N:
-                    case ObjectType.BHDeviceType_B2D1_YN:
-                    case ObjectType.BHDeviceType_B2D1_A:
-                    case ObjectType.BLDeviceType_B2D1_PA:
+                    case ObjectType.BH801:
+                    case ObjectType.BL101:
                         {
                             BLInitDoorInfo doorInfo = new BLInitDoorInfo();
                             doorInfo.Name = DoorName1;

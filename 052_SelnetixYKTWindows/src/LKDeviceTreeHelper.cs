@@ -170,7 +170,7 @@ namespace Selnetix.YKT.Windows
                     ServiceNode.Hint = "（正在加载数据...）";
 
                     //未分配服务组                
-                    BaseObject item = BaseObject.Create(ObjectType.DEServiceGroup);
+                    BaseObject item = BaseObject.Create(ObjectType.NoDistributionGroup);
                     item.Name = "未分配服务组";
 
                     // The "unassigned service group" is a local object created here, not loaded
@@ -596,7 +596,7 @@ namespace Selnetix.YKT.Windows
                         // Sibling service groups are always kept, so the unassigned group and
                         // other groups stay visible even when they are not bound.
                         while (index.Next != null && !filterPoint.Contains(index.Next.Identity) && BaseObject.IsTreeObjectOf(index.Next.Identity.TypeID)
-                        && index.Next.Identity.TypeID != ObjectType.DEServiceGroup)
+                        && index.Next.Identity.TypeID != ObjectType.NoDistributionGroup)
                         {
                             if (index.Next.Items != null)
                             {
@@ -609,7 +609,7 @@ namespace Selnetix.YKT.Windows
                         }
 
                         while (index.Preview != null && !filterPoint.Contains(index.Preview.Identity)
-                        && BaseObject.IsTreeObjectOf(index.Preview.Identity.TypeID) && index.Preview.Identity.TypeID != ObjectType.DEServiceGroup)
+                        && BaseObject.IsTreeObjectOf(index.Preview.Identity.TypeID) && index.Preview.Identity.TypeID != ObjectType.NoDistributionGroup)
                         {
                             if (index.Preview.Items != null)
                             {
@@ -630,7 +630,7 @@ namespace Selnetix.YKT.Windows
                         {
                             foreach (var item in index.Parent.Items)
                             {
-                                if (item.Identity.TypeID != ObjectType.DEServiceGroup && !filterPoint.Contains(item.Identity))
+                                if (item.Identity.TypeID != ObjectType.NoDistributionGroup && !filterPoint.Contains(item.Identity))
                                 {
                                     this.FilterNodeByBindPoint(new HashSet<IdentityGUID>() { item.Identity });
                                 }
@@ -912,7 +912,7 @@ namespace Selnetix.YKT.Windows
 
             DragDropHandlerType handerType = e.DragObject.DragDropHandler;
 
-            if (handerType == DragDropHandlerType.MoveNode)
+            if (handerType == DragDropHandlerType.Move)
             {
                 this.MoveNodeDropProcess(e);
             }

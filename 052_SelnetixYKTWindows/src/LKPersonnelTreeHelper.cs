@@ -112,7 +112,7 @@ namespace Selnetix.YKT.Windows
                     ServiceNode = new ServiceViewNode(cloudObj, Communication);
                     ServiceNode.Hint = "（正在加载数据...）";
                     //未分配服务的组
-                    BaseObject noDistributionGroup = BaseObject.Create(ObjectType.ServiceGroup);
+                    BaseObject noDistributionGroup = BaseObject.Create(ObjectType.NoDistributionGroup);
                     noDistributionGroup.Name = "未分配服务组";
                     var noDistributionGroupNode = new NormalViewNode(noDistributionGroup, ServiceNode, ServiceNode);
                     ServiceNode.Items.Add(noDistributionGroupNode);
@@ -214,7 +214,7 @@ namespace Selnetix.YKT.Windows
                                             OnEndLoading();
                                         });
                                     }
-                                }, ObjectType.IPServer, ids);
+                                }, ObjectType.DeviceServer, ids);
                             }
                         });
                     }));
@@ -458,7 +458,7 @@ namespace Selnetix.YKT.Windows
                         // following one. The loop stops at the first sibling that is bound, is not
                         // a tree object, or is a service group. Service groups are never removed
                         // here, so the group structure stays visible.
-                        while (currrentNode.Next != null && !filterPoint.Contains(currrentNode.Next.Identity) && BaseObject.IsTreeObjectOf(currrentNode.Next.Identity.TypeID) && currrentNode.Next.Identity.TypeID != ObjectType.ServiceGroup)
+                        while (currrentNode.Next != null && !filterPoint.Contains(currrentNode.Next.Identity) && BaseObject.IsTreeObjectOf(currrentNode.Next.Identity.TypeID) && currrentNode.Next.Identity.TypeID != ObjectType.NoDistributionGroup)
                         {//要删除当前节点的所有子节点
                             if (currrentNode.Next.Items != null)
                                 for (int i = 0; i < currrentNode.Next.Items.Count; i++)
@@ -474,7 +474,7 @@ namespace Selnetix.YKT.Windows
                         }
                         // Same sweep in the other direction, removing unbound siblings before the
                         // bound node.
-                        while (currrentNode.Preview != null && !filterPoint.Contains(currrentNode.Preview.Identity) && BaseObject.IsTreeObjectOf(currrentNode.Preview.Identity.TypeID) && currrentNode.Preview.Identity.TypeID != ObjectType.ServiceGroup)
+                        while (currrentNode.Preview != null && !filterPoint.Contains(currrentNode.Preview.Identity) && BaseObject.IsTreeObjectOf(currrentNode.Preview.Identity.TypeID) && currrentNode.Preview.Identity.TypeID != ObjectType.NoDistributionGroup)
                         {//要删除当前节点的所有子节点
                             if (currrentNode.Preview.Items != null)
                                 for (int i = 0; i < currrentNode.Preview.Items.Count; i++)
@@ -496,7 +496,7 @@ namespace Selnetix.YKT.Windows
                         {
                             foreach (BaseViewNode node in currrentNode.Parent.Items)
                             {
-                                if (node.Identity.TypeID != ObjectType.ServiceGroup && !filterPoint.Contains(node.Identity))
+                                if (node.Identity.TypeID != ObjectType.NoDistributionGroup && !filterPoint.Contains(node.Identity))
                                     FilterNodeByBindPoint(new HashSet<IdentityGUID>() { node.Identity });//递归查找 防止漏删
                             }
                         }
@@ -598,7 +598,7 @@ namespace Selnetix.YKT.Windows
                                 // person are fetched here.
                                 if (item.ObjectType != ObjectType.Personnel)
                                 {
-                                    if (item.ObjectType != ObjectType.Service && item.ObjectType != ObjectType.ServiceGroup)
+                                    if (item.ObjectType != ObjectType.Service && item.ObjectType != ObjectType.NoDistributionGroup)
                                     {
                                         parentNode.Items.Add(node);
                                         ServiceNode.Hint = string.Format("（正在加载“{0}”的数据...）", node.NodeName);
@@ -754,7 +754,7 @@ namespace Selnetix.YKT.Windows
             if (e.DragObject == null) return;
             switch (e.DragObject.DragDropHandler)
             {
-                case DragDropHandlerType.MoveNode:
+                case DragDropHandlerType.Move:
                     MoveNodeDropProcess(e);
                     break;
             }
@@ -903,7 +903,7 @@ namespace Selnetix.YKT.Windows
                             BaseObject targetObject = e.MessageBag.MessageData[1] as BaseObject;
 
                             //移动节点
-                            var sourceNode = GetNode(new IdentityGUID(ObjectType.IPServer, sourceObject.ID, sourceObject.ServiceID), sourceObject.ServiceID);
+                            var sourceNode = GetNode(new IdentityGUID(ObjectType.DeviceServer, sourceObject.ID, sourceObject.ServiceID), sourceObject.ServiceID);
                             var targetNode = GetNode(targetObject);
                             if (sourceNode != null && targetNode != null)
                             {

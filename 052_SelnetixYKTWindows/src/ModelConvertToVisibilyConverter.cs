@@ -29,38 +29,14 @@ namespace Selnetix.YKT.Windows
             // here.
             int paramValue = int.Parse(parameter.ToString());
             // Types outside the access-controller family are always visible.
-            if (BaseObject.IsSubclassOf(moudleType, DataStructure.ObjectType.YKT_AccessController))
+            if (BaseObject.IsSubclassOf(moudleType, DataStructure.ObjectType.Device))
             {
                 switch (moudleType)
                 {
-                    case DataStructure.ObjectType.YKT_MJ:     //门禁
-                    case DataStructure.ObjectType.YKT_MJ_HisenR10N:
-                    case DataStructure.ObjectType.YKT_MJ_Qualcomm:
-                    case DataStructure.ObjectType.YKT_MJ_Serial:
-                    case DataStructure.ObjectType.YKT_MJ_HisenR308:
-                    case DataStructure.ObjectType.YKT_MJ_SD10N:
-                    case DataStructure.ObjectType.YKT_MJ_SD5N:
+                    case DataStructure.ObjectType.MJNetDevice:     //门禁
+                    case DataStructure.ObjectType.MJSerialPortDevice:
                         // Controllers themselves show for every parameter value.
                         return Visibility.Visible;
-                    case DataStructure.ObjectType.YKT_MJ_Reader:
-                    case DataStructure.ObjectType.YKT_MJ_HisenR308_Reader:  
-                    case DataStructure.ObjectType.YKT_MJ_HisenR10N_Reader:
-                    case DataStructure.ObjectType.YKT_MJ_Qualcomm_Reader:
-                    case DataStructure.ObjectType.YKT_MJ_Serial_Reader:
-                    case DataStructure.ObjectType.YKT_MJ_SD10N_Reader:
-                    case DataStructure.ObjectType.YKT_MJ_SD5N_Reader:
-                        // Readers show only for parameter 1 or 2.
-                        return paramValue == 1 || paramValue == 2 ? Visibility.Visible : Visibility.Collapsed;
-                    case DataStructure.ObjectType.YKT_MJ_Button:
-                    case DataStructure.ObjectType.YKT_MJ_HisenR308_Button:
-                    case DataStructure.ObjectType.YKT_MJ_HisenR10N_Button:
-                    case DataStructure.ObjectType.YKT_MJ_Qualcomm_Button:
-                    case DataStructure.ObjectType.YKT_MJ_Serial_button:
-                    case DataStructure.ObjectType.YKT_MJ_SD10N_Button:
-                    case DataStructure.ObjectType.YKT_MJ_SD5N_Button:
-                        // Buttons show only for parameter 1, so parameter 2 shows controllers and
-                        // readers but not buttons.
-                        return paramValue == 1 ? Visibility.Visible : Visibility.Collapsed;
                 }
             }
 

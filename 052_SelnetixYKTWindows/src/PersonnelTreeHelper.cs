@@ -326,10 +326,6 @@ namespace Selnetix.YKT.Windows
                 {
                     if (BaseObject.IsSubclassOf(rItem.Key, ObjectType.Organize)
                         || BaseObject.IsSubclassOf(rItem.Key, ObjectType.Organize)
-                        || BaseObject.IsSubclassOf(rItem.Key, ObjectType.Private)
-                        || BaseObject.IsSubclassOf(rItem.Key, ObjectType.Tactics)
-                        || BaseObject.IsSubclassOf(rItem.Key, ObjectType.AttendanceLeave)
-                        || BaseObject.IsSubclassOf(rItem.Key, ObjectType.AttendanceGroup)
                         )
                     {
                         foreach (KeyValuePair<int, BaseViewNode> item in rItem.Value)
@@ -1272,7 +1268,7 @@ namespace Selnetix.YKT.Windows
             }
             switch (e.DragObject.DragDropHandler)
             {
-                case DragDropHandlerType.CardInfo:      //卡号绑定操作
+                case DragDropHandlerType.BindCardInfo:      //卡号绑定操作
                     {
                         BindingCardInfoDropProcess(e);
                     }
@@ -1282,17 +1278,12 @@ namespace Selnetix.YKT.Windows
                         AuthorizeDropProcess(e);
                     }
                     break;
-                case DragDropHandlerType.YKTDevice:      //绑定设备
-                    {
-                        BindingDeviceDropProcess(e);
-                    }
-                    break;
                 case DragDropHandlerType.Move:          //移动节点
                     {
                         MoveNodeDropProcess(e);
                     }
                     break;
-                case DragDropHandlerType.PersonnelToPersonnel:  //人员移动到节点下
+                case DragDropHandlerType.PersonnelToTree:  //人员移动到节点下
                     {
                         PersonnelMoveToNodeDropProcess(e);
                     }

@@ -164,13 +164,9 @@ namespace Selnetix.YKT.Windows
             {
                 if (objType == ObjectType.Organize)
                 {
-                    if (identity.TypeID == ObjectType.WorkPosition
-                        || identity.TypeID == ObjectType.PersonnelGroupObject
-                        || identity.TypeID == ObjectType.TargetPersonnelGroupObject
+                    if (identity.TypeID == ObjectType.Group
                         || identity.TypeID == ObjectType.Card
-                        || identity.TypeID == ObjectType.VehicleObject
-                        || identity.TypeID == ObjectType.Personnel
-                        || identity.TypeID == ObjectType.NationalityObject)
+                        || identity.TypeID == ObjectType.Personnel)
                     {
                         return true;
                     }
@@ -185,7 +181,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    if (BaseObject.IsSubclassOf(identity.TypeID, ObjectType.MJNetDevice) || BaseObject.IsSubclassOf(identity.TypeID, ObjectType.EnviroSensor))
+                    if (BaseObject.IsSubclassOf(identity.TypeID, ObjectType.MJNetDevice))
                     {
                         return true;
                     }
@@ -217,13 +213,9 @@ namespace Selnetix.YKT.Windows
             {
                 if (objType == ObjectType.Organize)
                 {
-                    if (childIdentity.TypeID == ObjectType.WorkPosition
-                        || childIdentity.TypeID == ObjectType.PersonnelGroupObject
-                        || childIdentity.TypeID == ObjectType.TargetPersonnelGroupObject
+                    if (childIdentity.TypeID == ObjectType.Group
                         || childIdentity.TypeID == ObjectType.Card
-                        || childIdentity.TypeID == ObjectType.VehicleObject
-                        || childIdentity.TypeID == ObjectType.Personnel
-                        || childIdentity.TypeID == ObjectType.NationalityObject)
+                        || childIdentity.TypeID == ObjectType.Personnel)
                     {
                         return true;
                     }
@@ -239,7 +231,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    if (BaseObject.IsSubclassOf(childIdentity.TypeID, ObjectType.MJNetDevice) || BaseObject.IsSubclassOf(childIdentity.TypeID, ObjectType.EnviroSensor))
+                    if (BaseObject.IsSubclassOf(childIdentity.TypeID, ObjectType.MJNetDevice))
                     {
                         return true;
                     }

@@ -15,6 +15,7 @@ using Selnetix.YKT.Protocol;
 using Selnetix.Language;
 namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 {
+    using U20C = Selnetix.DataStructure.U20C;
     /// <summary>
     /// 获取U20C最新的序列号
     /// </summary>

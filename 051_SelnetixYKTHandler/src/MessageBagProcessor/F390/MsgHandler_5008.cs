@@ -16,6 +16,7 @@ using Selnetix.YKT.Protocol;
 using Selnetix.Language;
 namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 {
+    using U20C = Selnetix.DataStructure.U20C;
     public class MsgHandler_5008 : BaseMessageBagProcessor
     {
         public override int MsgID { get { return 0x5008; } }

@@ -95,7 +95,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 swingCard.CreateDateTime = sr.DTime;
                 swingCard.DeviceGuid = deviceNode.Identity;
                 swingCard.State = (int)sr.Mode;
-                swingCard.MonitorType = MonitorType.SwingCard;
+                swingCard.MonitorType = MonitorType.Device;
                 swingCard.AccessSign = 1;
                 // The door is the device node's first child; a device with no child node throws.
                 swingCard.DoorGuid = deviceNode.FirstChild.Identity;

@@ -94,7 +94,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 swingCard.CreateDateTime = sr.DTime;
                 swingCard.DeviceGuid = deviceNode.Identity;
                 swingCard.State = (int)sr.Mode;
-                swingCard.MonitorType = MonitorType.SwingCard;
+                swingCard.MonitorType = MonitorType.Device;
                 swingCard.AccessSign = 1;
                 swingCard.DoorGuid = deviceNode.FirstChild.Identity;
                 swingCard.SDID = 1;

@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                         var url = f398ServerHandler.DeviceType;
                         // Mdu terminals take only the address; other types also take the two
                         // flags, sent as 1 for true and 0 for false.
-                        if (url == ObjectType.DeviceF398Mdu)
+                        if (url == ObjectType.F398)
                         {
                             f398ServerHandler.Msg0x0000000CHandler(HttpServerHelper.Single.Url, resultCode =>
                             {

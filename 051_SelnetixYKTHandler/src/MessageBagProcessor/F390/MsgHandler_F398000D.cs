@@ -55,7 +55,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 
                         // Mdu replies carry just the address; other types add the two upload
                         // flags.
-                        if (type == ObjectType.DeviceF398Mdu)
+                        if (type == ObjectType.F398)
                         {
                             f398ServerHandler.Msg0x0000000DHandler((resultCode, resultUrl) =>
                             {

@@ -31,7 +31,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
 
-            var identity = messageBag.MessageData[0] as IdentityGUID;
+            var identity = (IdentityGUID)messageBag.MessageData[0];
             var findTypes = messageBag.MessageData[1] as HashSet<ObjectType>;
             YKTClientHandler.GetObjectToChilds(identity, findTypes, (resultCode, resultDic) =>
             {

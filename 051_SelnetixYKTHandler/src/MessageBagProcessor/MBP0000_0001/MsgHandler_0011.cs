@@ -31,7 +31,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
 
-            var objIdentity = messageBag.MessageData[0] as IdentityGUID;
+            var objIdentity = (IdentityGUID)messageBag.MessageData[0];
             operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key2243),
                 objIdentity.TypeID, objIdentity.ID);
             Operator.GetOperatorByIdentity(objIdentity, (result, operatorObj) =>

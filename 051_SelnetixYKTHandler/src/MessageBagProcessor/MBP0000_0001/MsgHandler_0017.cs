@@ -124,14 +124,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             var cardInfo = new SwingCardInfo();
             switch (recordHandle.ModuleType)
             {
-                case RecordModuleType.ReadCardFormatInfo://刷卡记录
+                case RecordModuleType.ReadCard://刷卡记录
                     var cardRecord = (recordHandle as RecordReadCardFormatInfo);
                     cardInfo.CardNo = cardRecord.CardNo;
                     cardInfo.SDID = cardRecord.DoorNum;
                     cardInfo.CreateDateTime = cardRecord.DTime;
                     cardInfo.DeviceGuid = Device.Identity;
                     cardInfo.State = cardRecord.State;
-                    cardInfo.MonitorType = MonitorType.PassageRecord;
+                    cardInfo.MonitorType = MonitorType.Device;
                     cardInfo.AccessSign = cardRecord.AccessSign;//联动标记
                     //填充关联属性并进行保存
                     if (FillObject(cardInfo))
@@ -140,53 +140,53 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             callback();
                         });
                     break;
-                case RecordModuleType.OutSwitchFormatInfo://开门按钮记录
+                case RecordModuleType.GoOutSwitch://开门按钮记录
                     var okbRecord = (recordHandle as RecordOutSwitchFormatInfo);
                     cardInfo = new SwingCardInfo();
                     cardInfo.SDID = okbRecord.DoorNum;
                     cardInfo.CreateDateTime = okbRecord.DTime;
                     cardInfo.DeviceGuid = Device.Identity;
                     cardInfo.State = okbRecord.State;
-                    cardInfo.MonitorType = MonitorType.OKButtonRecord;
+                    cardInfo.MonitorType = MonitorType.OutDoorSwitch;
                     if (FillObject(cardInfo))
                         cardInfo.Insert((isOK, exception) => callback());
                     break;
-                case RecordModuleType.DoorSensorFormatInfo://门磁记录
+                case RecordModuleType.DoorSensor://门磁记录
                     var dsRecord = (recordHandle as RecordDoorSensorFormatInfo);
                     cardInfo.SDID = dsRecord.DoorNum;
                     cardInfo.CreateDateTime = dsRecord.DTime;
                     cardInfo.DeviceGuid = Device.Identity;
                     cardInfo.State = dsRecord.State;
-                    cardInfo.MonitorType = MonitorType.DoorSensorRecord;
+                    cardInfo.MonitorType = MonitorType.DoorSensor;
                     if (FillObject(cardInfo))
                         cardInfo.Insert((isOK, exception) => callback());
                     break;
-                case RecordModuleType.RemoteOpenDoorFormatInfo://远程开门记录
+                case RecordModuleType.SoftwareOperator://远程开门记录
                     var rodRecord = (recordHandle as RecordRemoteOpenDoorFormatInfo);
                     cardInfo.SDID = rodRecord.DoorNum;
                     cardInfo.CreateDateTime = rodRecord.DTime;
                     cardInfo.DeviceGuid = Device.Identity;
                     cardInfo.State = rodRecord.State;
-                    cardInfo.MonitorType = MonitorType.RemoteOpenLock;
+                    cardInfo.MonitorType = MonitorType.Software;
                     if (FillObject(cardInfo))
                         cardInfo.Insert((isOK, exception) => callback());
                     break;
-                case RecordModuleType.AlarmFormatInfo://报警记录
+                case RecordModuleType.Alarm://报警记录
                     var aRecord = (recordHandle as RecordAlarmFormatInfo);
                     cardInfo.SDID = aRecord.DoorNum;
                     cardInfo.CreateDateTime = aRecord.DTime;
                     cardInfo.DeviceGuid = Device.Identity;
                     cardInfo.State = aRecord.State;
-                    cardInfo.MonitorType = MonitorType.AlarmRecord;
+                    cardInfo.MonitorType = MonitorType.Alarm;
                     if (FillObject(cardInfo))
                         cardInfo.Insert((isOK, exception) => callback());
                     break;
-                case RecordModuleType.SystemFormatInfo://系统记录，比如复位
+                case RecordModuleType.System://系统记录，比如复位
                     var sRecord = (recordHandle as RecordSystemFormatInfo);
                     cardInfo.CreateDateTime = sRecord.DTime;
                     cardInfo.DeviceGuid = Device.Identity;
                     cardInfo.State = sRecord.State;
-                    cardInfo.MonitorType = MonitorType.SystemTimerRecord;
+                    cardInfo.MonitorType = MonitorType.System;
                     if (FillObject(cardInfo))
                         cardInfo.Insert((isOK, exception) => callback());
                     break;

@@ -74,10 +74,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         case ObjectType.DK402:
                             devHandler = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>(devItem.IP);
                             break;
-                        case ObjectType.FC8600:
+                        case ObjectType.F390CommDevice:
                             devHandler = DeviceServerManager.Single.GetServerHander<F390ServerHandler>(devItem.IP);
-                            break;
-                        case ObjectType.PT420:
                             break;
                         default:
                             break;

@@ -71,13 +71,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                         switch (devItem.DoorType)
                         {
-                            case ObjectType.S7:
+                            case ObjectType.BH804:
                                 cctServerHander = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(devItem.IP);
                                 break;
-                            case ObjectType.Hiden_S7:
+                            case ObjectType.S7:
                                 cctServerHander = DeviceServerManager.Single.GetServerHander<OS_S7ServerHandler>(devItem.IP);
                                 break;
-                            case ObjectType.IS303_ISC:
+                            case ObjectType.DK402:
                                 cctServerHander = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>(devItem.IP);
                                 break;
                             case ObjectType.F390:

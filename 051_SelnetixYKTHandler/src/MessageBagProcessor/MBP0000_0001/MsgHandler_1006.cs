@@ -57,13 +57,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             MJNetDevice device = belonNode.ObjectInfo as MJNetDevice;                           
                             switch (device.DoorType)
                             {
-                                case ObjectType.S7:
+                                case ObjectType.BH804:
                                     cctServerHander = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(device.IP);
                                     break;
-                                case ObjectType.Hiden_S7:
+                                case ObjectType.S7:
                                     cctServerHander = DeviceServerManager.Single.GetServerHander<OS_S7ServerHandler>(device.IP);
                                     break;
-                                case ObjectType.IS303_ISC:
+                                case ObjectType.DK402:
                                     cctServerHander = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>(device.IP);
                                     break;
                                 case ObjectType.F390:

@@ -104,20 +104,17 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     Dictionary<string, List<CardAuthorize>> authorizeDic = ConvertToAuthorize(authorizeListItem);
                                     switch (authorizeListItem[0].DoorGuid.TypeID)
                                     {
-                                        case ObjectType.ObjectSCDevice:
+                                        case ObjectType.BHCommDoor:
                                             AuthorizeForBH(yktClientHandler, communicator, authorizeDic, delegate(Dictionary<string, Tuple<YKTResultCode, List<CardAuthorize>>> resultDic)
                                             {
                                                 nextAction.Invoke();
                                             });
                                             break;
-                                        case ObjectType.ObjectDCU:
+                                        case ObjectType.S7Door:
                                             AuthorizeForS7(yktClientHandler, communicator, authorizeDic, delegate(Dictionary<string, Tuple<YKTResultCode, List<CardAuthorize>>> resultDic)
                                             {
                                                 nextAction.Invoke();
                                             });
-                                            break;
-                                        case ObjectType.ObjectSmartSite:
-                                            nextAction.Invoke();
                                             break;
                                         default:
                                             nextAction.Invoke();
@@ -597,7 +594,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         Thread.Sleep(5);
                         switch (userCardType)
                         {
-                            case UserCardTypeS7.EM_CARD:
+                            case UserCardTypeS7.Main:
                                 s7ServerHandler.Msg0x00000020Handler(authorizeInfo,
                                 delegate(YKTResultCode resultCode)
                                 {
@@ -610,7 +607,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     nextAction2.Invoke();
                                 });
                                 break;
-                            case UserCardTypeS7.S50_CARD:
+                            case UserCardTypeS7.User:
                                 s7ServerHandler.Msg0x00000021Handler(authorizeInfo,
                                 delegate(YKTResultCode resultCode)
                                 {
@@ -621,7 +618,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     nextAction2.Invoke();
                                 });
                                 break;
-                            case UserCardTypeS7.S70_CARD:
+                            case UserCardTypeS7.NumOfTime:
                                 s7ServerHandler.Msg0x00000022Handler(authorizeInfo,
                                 delegate(YKTResultCode resultCode)
                                 {

@@ -17,6 +17,7 @@ using Selnetix.YKT.Devices;
 
 namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 {
+    using U20C = Selnetix.DataStructure.U20C;
     public class MsgHandler_5001 : BaseMessageBagProcessor
     {
         public override int MsgID { get { return 20481; } }

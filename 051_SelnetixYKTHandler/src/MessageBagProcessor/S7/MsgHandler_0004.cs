@@ -97,7 +97,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                                                 System.Threading.Thread.Sleep(5);
                                                 switch (authorizeType)
                                                 {
-                                                    case UserCardTypeS7.ksh_m1car:
+                                                    case UserCardTypeS7.Main:
                                                         getHandler.Msg0x00000020Handler(authorizeInfo, (resultCode) => 
                                                         {
                                                             if (YKTResultCodeHelper.IsError(resultCode))
@@ -107,7 +107,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                                                             nextAction2();
                                                         });
                                                         break;
-                                                    case UserCardTypeS7.ksh_cpucard:
+                                                    case UserCardTypeS7.User:
                                                         getHandler.Msg0x00000021Handler(authorizeInfo, (resultCode) => 
                                                         {
                                                             if (YKTResultCodeHelper.IsError(resultCode))
@@ -117,7 +117,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                                                             nextAction2();
                                                         });
                                                         break;
-                                                    case UserCardTypeS7.ksh_remotecontrl:
+                                                    case UserCardTypeS7.NumOfTime:
                                                         getHandler.Msg0x00000022Handler(authorizeInfo, (resultCode) => 
                                                         {
                                                             if (YKTResultCodeHelper.IsError(resultCode))

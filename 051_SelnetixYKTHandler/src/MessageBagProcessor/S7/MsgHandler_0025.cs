@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                     UserCardTypeS7 cardType = (UserCardTypeS7)(cardAuthorize.AuthorizeParams as S7AuthorizeParamsInfo).AuthorizeType;
                     switch (cardType)
                     {
-                        case UserCardTypeS7.BasicUser:
+                        case UserCardTypeS7.Main:
                             devServerHander.Msg0x00000020Handler(cardAuthorize, (resultCode) =>
                             {
                                 if (YKTResultCodeHelper.IsOK(resultCode))
@@ -74,7 +74,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>());
 							});
                             break;
-						case UserCardTypeS7.GuestUser:
+						case UserCardTypeS7.User:
 							devServerHander.Msg0x00000021Handler(cardAuthorize, (resultCode) =>
 							{
 								if(YKTResultCodeHelper.IsOK(resultCode))
@@ -90,7 +90,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
 								yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>());
 							});
 							break;
-						case UserCardTypeS7.PatrolUser:
+						case UserCardTypeS7.NumOfTime:
 							devServerHander.Msg0x00000022Handler(cardAuthorize, (resultCode) =>
 							{
 								if(YKTResultCodeHelper.IsOK(resultCode))
