@@ -66,8 +66,8 @@ namespace DeviceNetSettingTool
                                 var handler = DevServerHandlerDic[item.SerialNumber];
                                 switch (handler.DeviceType)
                                 {
-                                    case ObjectType.OS201编号控制模块:
-                                        // An OS201 device is created with a DK402ServerHandler in
+                                    case ObjectType.DK402:
+                                        // A DK402 device is created with a DK402ServerHandler in
                                         // Connect, so this cast matches that mapping.
                                         var dkHanlder = handler as DK402ServerHandler;
                                         dkHanlder.Msg0x00040226Handler(new DevBaseInfo() { SDID = 0x40 }, (resultCode,resultBaseInfo) =>
@@ -76,7 +76,7 @@ namespace DeviceNetSettingTool
                                             nextAction();
                                         });
                                         break;
-                                    case ObjectType.OS202西门子PLC控制器:
+                                    case ObjectType.S7:
                                         var s7Hanlder = handler as OS_S7ServerHandler;
                                         s7Hanlder.Msg0x00000074Handler(null, (resultCode) =>
                                         {
@@ -84,14 +84,14 @@ namespace DeviceNetSettingTool
                                             nextAction();
                                         });
                                         break;
-                                    // No handler is created for F390F203BHCOMM itself in Connect,
-                                    // so this branch runs only for handler types whose DeviceType
-                                    // reports it, such as the BH805 group.
-                                    case ObjectType.F390F203BHCOMM:
+                                    // Connect gives every BHCommDevice model a BH804ServerHandler,
+                                    // and that handler reports BH804 as its DeviceType whatever
+                                    // the model, so this branch serves them all.
+                                    case ObjectType.BH804:
                                         var bhHanlder = handler as BH804ServerHandler;
                                         // The four bytes are passed per channel with the action;
                                         // the same list is sent for open, close and hold-open.
-                                        bhHanlder.Msg0xBL804055Handler(DoorAction.Open, new List<byte>(){0x01,0x01,0x01,0x01}, bhHanlder.Device as BHCommDevice, (resultCode) =>
+                                        bhHanlder.Msg0xBL804055Handler(DoorAction.OpenDoor, new List<byte>(){0x01,0x01,0x01,0x01}, bhHanlder.Device as BHCommDevice, (resultCode) =>
                                         {
                                             processAction(resultCode, bhHanlder.Device as MJNetDevice);
                                             nextAction();
@@ -134,7 +134,7 @@ namespace DeviceNetSettingTool
                                 // default and get no result.
                                 switch (handler.DeviceType)
                                 {
-                                    case ObjectType.OS201编号控制模块:
+                                    case ObjectType.DK402:
                                         var dkHanlder = handler as DK402ServerHandler;
                                         dkHanlder.Msg0x00040228Handler((resultCode) =>
                                         {
@@ -142,10 +142,10 @@ namespace DeviceNetSettingTool
                                             nextAction();
                                         });
                                         break;
-                                    case ObjectType.F390F203BHCOMM:
+                                    case ObjectType.BH804:
                                         var bhHanlder = handler as BH804ServerHandler;
 
-                                        bhHanlder.Msg0xBL804055Handler(DoorAction.Close, new List<byte>() { 0x01, 0x01, 0x01, 0x01 }, bhHanlder.Device as BHCommDevice, (resultCode) =>
+                                        bhHanlder.Msg0xBL804055Handler(DoorAction.CloseDoor, new List<byte>() { 0x01, 0x01, 0x01, 0x01 }, bhHanlder.Device as BHCommDevice, (resultCode) =>
                                         {
                                             processAction(resultCode, bhHanlder.Device as MJNetDevice);
                                             nextAction();
@@ -186,10 +186,10 @@ namespace DeviceNetSettingTool
                                 {
                                     // Hold-open is sent only to BH804 handlers; every other type
                                     // is skipped.
-                                    case ObjectType.F390F203BHCOMM:
+                                    case ObjectType.BH804:
                                         var bhHanlder = handler as BH804ServerHandler;
 
-                                        bhHanlder.Msg0xBL804055Handler(DoorAction.OpenNormally, new List<byte>() { 0x01, 0x01, 0x01, 0x01 }, bhHanlder.Device as BHCommDevice, (resultCode) =>
+                                        bhHanlder.Msg0xBL804055Handler(DoorAction.NormallyOpen, new List<byte>() { 0x01, 0x01, 0x01, 0x01 }, bhHanlder.Device as BHCommDevice, (resultCode) =>
                                         {
                                             processAction(resultCode, bhHanlder.Device as MJNetDevice);
                                             nextAction();
@@ -229,7 +229,7 @@ namespace DeviceNetSettingTool
                                 var handler = DevServerHandlerDic[item.SerialNumber];
                                 switch (handler.DeviceType)
                                 {
-                                    case ObjectType.F390F203BHCOMM:
+                                    case ObjectType.BH804:
                                         var bhHanlder = handler as BH804ServerHandler;
 
                                         // The old clock is read first and reported through
@@ -248,7 +248,7 @@ namespace DeviceNetSettingTool
                                             });
                                         });
                                         break;
-                                    case ObjectType.OS201编号控制模块:
+                                    case ObjectType.DK402:
                                         var dkHanlder = handler as DK402ServerHandler;
                                         // DateTime.Now is taken when this device's turn comes, so
                                         // devices later in the batch get a slightly later time.
@@ -258,7 +258,7 @@ namespace DeviceNetSettingTool
                                             nextAction();
                                         });
                                         break;
-                                    case ObjectType.OS202西门子PLC控制器:
+                                    case ObjectType.S7:
                                         var s7Hanlder = handler as OS_S7ServerHandler;
                                         s7Hanlder.Msg0x0000001CHandler(new S7CommInfo() { StartTime = DateTime.Now }, (resultCode, commInfo) =>
                                         {
@@ -368,10 +368,10 @@ namespace DeviceNetSettingTool
             devInfo.SubMask = record.SubMask;
             devInfo.Gateway = record.Gateway;
 
-            if (BaseObject.IsSubclassOf((ObjectType)type, ObjectType.F390F203BHCOMM))
+            if (BaseObject.IsSubclassOf((ObjectType)type, ObjectType.BHCommDevice))
             {
                 var resultF390Info = record as BLControllerParams;
-                // Assumes every subtype of F390F203BHCOMM is created as a BHCommDevice.
+                // Assumes every subtype of BHCommDevice is created as a BHCommDevice.
                 var commDevice = devInfo as BHCommDevice;
                 // Params of another class keep the device's default network fields.
                 if (resultF390Info != null)
@@ -405,49 +405,49 @@ namespace DeviceNetSettingTool
             BaseDeviceServerHandler m_BaseDeviceServerHandler = null;
             switch (device.ObjectType)
             {
-                case ObjectType.OS201编号控制模块:
+                case ObjectType.DK402:
                     m_BaseDeviceServerHandler = new DK402ServerHandler(device);
                     break;
-                case ObjectType.OS202西门子PLC控制器:
+                case ObjectType.S7:
                     m_BaseDeviceServerHandler = new OS_S7ServerHandler(device);
                     break;
-                case ObjectType.OS205TCP_2路BH805:
-                case ObjectType.OS206TCP_3路BH805:
-                case ObjectType.OS207TCP_4路BH805:
-                case ObjectType.OS208UDP_1路BH805:
-                case ObjectType.OS209UDP_2路BH805:
-                case ObjectType.OS210UDP_3路BH805:
-                case ObjectType.OS211UDP_4路BH805:
-                case ObjectType.OS212UDP_5路BH805:
-                case ObjectType.OS213UDP_6路BH805:
-                case ObjectType.OS214UDP_7路BH805:
-                case ObjectType.OS215UDP_8路BH805:
-                case ObjectType.OS216UDP_9路BH805:
-                case ObjectType.OS217UDP_10路BH805:
-                case ObjectType.OS218UDP_11路BH805:
-                case ObjectType.OS219UDP_12路BH805:
-                case ObjectType.OS220UDP_13路BH805:
-                case ObjectType.OS221UDP_14路BH805:
-                case ObjectType.OS222UDP_15路BH805:
-                case ObjectType.OS223UDP_16路BH805:
-                case ObjectType.OS224UDP_17路BH805:
-                case ObjectType.OS225UDP_18路BH805:
-                case ObjectType.OS227UDP_20路BH805:
-                case ObjectType.OS228UDP_21路BH805:
-                case ObjectType.OS229UDP_22路BH805:
+                case ObjectType.BH801:
+                case ObjectType.BH802:
+                case ObjectType.BH804:
+                case ObjectType.BL101:
+                case ObjectType.BL201:
+                case ObjectType.BL401:
+                case ObjectType.BR101:
+                case ObjectType.BR201:
+                case ObjectType.BR401:
+                case ObjectType.FC8810A:
+                case ObjectType.FC8820A:
+                case ObjectType.FC8840A:
+                case ObjectType.MC5812T:
+                case ObjectType.MC5824T:
+                case ObjectType.MC5848T:
+                case ObjectType.MC5812R:
+                case ObjectType.MC5824R:
+                case ObjectType.MC5848R:
+                case ObjectType.FC8910A:
+                case ObjectType.FC8920A:
+                case ObjectType.FC8940A:
+                case ObjectType.BM601:
+                case ObjectType.BM602:
+                case ObjectType.BM604:
                     m_BaseDeviceServerHandler = new BH804ServerHandler(device);
                     break;
-                case ObjectType.BH402TCP_2路:
-                case ObjectType.BH403TCP_4路:
-                case ObjectType.BH404TCP_2路:
-                case ObjectType.BH405TCP_4路:
+                case ObjectType.F360:
+                case ObjectType.F370:
+                case ObjectType.F380:
+                case ObjectType.F390:
                     m_BaseDeviceServerHandler = new F390ServerHandler(device);
                     break;
-                case ObjectType.F390F212TCP_2I2O:
+                case ObjectType.F390CommDevice:
                     break;
-                case ObjectType.F390F203BHCOMM:
+                case ObjectType.BHCommDevice:
                     break;
-                case ObjectType.BH329GT_3路有线无线:
+                case ObjectType.DK808:
                     break;
             }
 
