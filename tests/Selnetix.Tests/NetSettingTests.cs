@@ -106,7 +106,6 @@ namespace Selnetix.Tests
             }
             finally
             {
-                Selnetix.Mellatro.Logic.ServerManagerDK401.Single.CloseComHandler("127.0.0.1");
                 device.Stop();
                 CommunicatorHelper.AsyncProcessCommMethod = null;
             }
