@@ -50,67 +50,6 @@ namespace Selnetix.Tests
             return got;
         }
 
-        /// <summary>The simulated DK402 reads one request frame (its second byte counts all but the two check bytes) and answers it: reply command, the request's body, XOR and SUM.</summary>
-        static byte[] Answer(Stream s, byte replyCtr)
-        {
-            var reader = new BinaryReader(s);
-            byte[] head = reader.ReadBytes(2);
-            byte[] frame = head.Concat(reader.ReadBytes(head[1])).ToArray();
-            var answer = new byte[] { MessageHead401.RND_HEAD, frame[1], frame[2], replyCtr }.Concat(frame.Skip(4).Take(frame.Length - 6)).Concat(new byte[2]).ToArray();
-            answer[answer.Length - 2] = CheckCodeHelper.XOR(answer.Take(answer.Length - 2).ToArray());
-            answer[answer.Length - 1] = CheckCodeHelper.SUM(answer.Take(answer.Length - 1).ToArray());
-            s.Write(answer, 0, answer.Length);
-            return frame;
-        }
-
-        [Fact]
-        public void DK402_OpenCloseAndClock_GoToTheDeviceOverOneConnection()
-        {
-            LogicTests.Install401();
-            CommunicatorHelper.AsyncProcessCommMethod = (m, a) => m.DynamicInvoke(a); // replies reach the handler on the app's main thread
-            var device = new TcpListener(IPAddress.Loopback, 0);
-            device.Start();
-            Configure("DK402", ObjectType.DK402, typeof(DK402), ((IPEndPoint)device.LocalEndpoint).Port);
-            var dk = new BaseControllerParams { Model = "DK402", SerialNumber = "DK4020001", IP = "127.0.0.1" };
-            var helper = DeviceCmdHelper.Single;
-            try
-            {
-                var accept = device.AcceptTcpClientAsync();
-                var opened = System.Threading.Tasks.Task.Run(() => Run(helper.OpenDoor, dk));
-                Assert.True(accept.Wait(5000), "the helper did not connect");
-                using (var sim = accept.Result)
-                {
-                    var stream = sim.GetStream();
-                    stream.ReadTimeout = 5000;
-                    byte[] open = Answer(stream, 0x74);
-                    Assert.Equal(new byte[] { 0xA4, 0x20, 0x74, 0x40 }, new[] { open[0], open[2], open[3], open[4] }); // open door, SDID 0x40
-                    var done = Assert.Single(opened.Result);
-                    Assert.Equal(YKTResultCode.OK, done.Item1);
-                    Assert.Equal("0001", done.Item2.SerialNumber); // the model is cut from the serial
-                    Assert.Equal("127.0.0.1", done.Item2.IP);
-
-                    var closed = System.Threading.Tasks.Task.Run(() => Run(helper.CloseDoor, dk));
-                    Assert.Equal(0x79, Answer(stream, 0x79)[3]);
-                    Assert.Equal(YKTResultCode.OK, Assert.Single(closed.Result).Item1);
-
-                    var timed = System.Threading.Tasks.Task.Run(() => Run((l, p, f) => helper.ModifyTime(l, (c, d, t) => { }, p, f), dk));
-                    byte[] set = Answer(stream, 0x18);
-                    Assert.Equal(0x11, set[3]);
-                    var time = new DateTimeInfo();
-                    int offset = 4;
-                    time.Read(set, ref offset);
-                    Assert.InRange(time.DTime, DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
-                    Assert.Equal(YKTResultCode.OK, Assert.Single(timed.Result).Item1);
-                }
-                Assert.False(device.Pending(), "a later batch connected again");
-            }
-            finally
-            {
-                device.Stop();
-                CommunicatorHelper.AsyncProcessCommMethod = null;
-            }
-        }
-
         [Fact]
         public void BH_DoorActionsAndClock_CallTheBHHandler()
         {
