@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Windows.Controls;
 using Selnetix.Comm;
 using Selnetix.Config;
 using Selnetix.DataStructure;
@@ -52,6 +53,44 @@ namespace Selnetix.CustomControl
                 Tag = Tag,
                 Mode = Mode
             };
+        }
+
+        /// <summary>
+        /// 按模块为节点设置右键菜单（取 MJMenuManager 缓存中该节点类型的菜单）；
+        /// 本类型没有菜单时，取其所派生的第一个有菜单的类型的菜单，都没有则为 null。
+        /// isRecursive 为 true 时，所有子节点也一并设置。
+        /// </summary>
+        /// <param name="node">节点</param>
+        /// <param name="moduleType">模块类型</param>
+        /// <param name="isRecursive">是否包括子节点</param>
+        public static void LoadMenu(BaseViewNode node, int moduleType, bool isRecursive)
+        {
+            Dictionary<int, ContextMenu> typeMenuDic;
+            if (node == null || MJMenuManager.Single.CacheMenuDic == null
+                || !MJMenuManager.Single.CacheMenuDic.TryGetValue(moduleType, out typeMenuDic))
+            {
+                return;
+            }
+            ContextMenu menu;
+            if (!typeMenuDic.TryGetValue(node.TypeID, out menu))
+            {
+                foreach (var item in typeMenuDic)
+                {
+                    if (BaseObject.IsSubclassOf((ObjectType)node.TypeID, (ObjectType)item.Key))
+                    {
+                        menu = item.Value;
+                        break;
+                    }
+                }
+            }
+            node.Menu = menu;
+            if (isRecursive && node.Items != null)
+            {
+                foreach (var child in node.Items)
+                {
+                    LoadMenu(child, moduleType, true);
+                }
+            }
         }
     }
 }

@@ -126,7 +126,7 @@ namespace Selnetix.YKT.Handler
                                             // A door under a DKController402 uses
                                             // DK402ServerHandler. Any other parent type is sent to
                                             // SP_DK402ServerHandler.
-                                            if (getObj.Parent.TypeID == (int)ObjectType.DK402)
+                                            if (getObj.Parent.TypeID == ObjectType.DK402)
                                             {
                                                 var dev = GetDevServiceHandler<DK402ServerHandler>(getObj.Parent);
                                                 if (dev != null)
@@ -136,7 +136,7 @@ namespace Selnetix.YKT.Handler
                                                     // second. The record is saved only after the
                                                     // controller accepts it, so a device failure leaves
                                                     // no database row. A database failure after a device
-                                                    // success is reported as AddDBError, while the grant
+                                                    // success is reported as DBError, while the grant
                                                     // stays on the device.
                                                     dev.Msg0x00040201Handler(cardAuthorize, resultCode2 =>
                                                         {
@@ -150,7 +150,7 @@ namespace Selnetix.YKT.Handler
                                                                     }
                                                                     else
                                                                     {
-                                                                        resultAction(YKTResultCode.AddDBError);
+                                                                        resultAction(YKTResultCode.DBError);
                                                                     }
                                                                 });
                                                             }
@@ -186,7 +186,7 @@ namespace Selnetix.YKT.Handler
                                                                     }
                                                                     else
                                                                     {
-                                                                        resultAction(YKTResultCode.AddDBError);
+                                                                        resultAction(YKTResultCode.DBError);
                                                                     }
                                                                 });
                                                             }
@@ -414,17 +414,17 @@ namespace Selnetix.YKT.Handler
         #region Private Methods
         /// <summary>
         /// Builds the grant or revoke record from BindPersonnel, BindCard and CurrentDoor, so all
-        /// three must be set before this is called. Access is fixed to the Float model, User1
-        /// holiday limit and all-day time key. The request password goes into AuthorizeParams,
+        /// three must be set before this is called. Access is fixed to a user card, holiday limit on
+        /// and no time group barred (PermissionLimit holds the barred group bits). The request password goes into AuthorizeParams,
         /// while the record's own Password field is always set to 0.
         /// </summary>
         public CardAuthorize CreateCardAuthorize(IdentityGUID devGuid, IdentityGUID doorGuid)
         {
             var cardAuthorize = new CardAuthorize();
             var authorizeParams = new DKAuthorizeParamsInfo();
-            authorizeParams.AuthorizeType = (int)AuthorizeModels.Float;
-            authorizeParams.HolidayLimit = (int)Users.User1;
-            authorizeParams.PermissionLimit = (int)TimeKey.AllDays;
+            authorizeParams.AuthorizeType = (int)Selnetix.Mellatro.Struct.CardUserType.User;
+            authorizeParams.HolidayLimit = (int)Selnetix.Mellatro.Struct.UseType.Yes;
+            authorizeParams.PermissionLimit = 0;
             authorizeParams.Password = CurrentParams.Password;
 
             cardAuthorize.PersonnelName = BindPersonnel.Name;
@@ -462,7 +462,7 @@ namespace Selnetix.YKT.Handler
                             if (getObj != null)
                             {
                                 CurrentDoor = getObj as Door;
-                                if (getObj.Parent.TypeID == (int)ObjectType.DK402)
+                                if (getObj.Parent.TypeID == ObjectType.DK402)
                                 {
                                     var dev = GetDevServiceHandler<DK402ServerHandler>(getObj.Parent);
                                     if (dev != null)

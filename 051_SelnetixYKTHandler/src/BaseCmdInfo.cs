@@ -70,6 +70,25 @@ namespace Selnetix.YKT.Handler
                 }));
         }
 
+        /// <summary>
+        /// 获取指定设备(类型与ID)的通讯句柄, 网络设备与串口设备都查找; 设备未加载或类型不符时返回null
+        /// </summary>
+        protected T GetDevServiceHandler<T>(IdentityGUID deviceGuid) where T : BaseDeviceServerHandler
+        {
+            var handlers = new List<BaseDeviceServerHandler>();
+            if (DeviceServerManager.Single.DeviceServerManagerDic != null)
+            {
+                handlers.AddRange(DeviceServerManager.Single.DeviceServerManagerDic.Values);
+            }
+            if (DeviceServerManager.Single.SerialDeviceServerManagerDic != null)
+            {
+                handlers.AddRange(DeviceServerManager.Single.SerialDeviceServerManagerDic.Values.SelectMany(comDic => comDic.Values));
+            }
+            var findHandler = handlers.FirstOrDefault(handler => handler != null && handler.Device != null
+                && handler.Device.ObjectType == deviceGuid.TypeID && handler.Device.ID == deviceGuid.ID);
+            return findHandler as T;
+        }
+
         #region Container
 
         /// <summary>

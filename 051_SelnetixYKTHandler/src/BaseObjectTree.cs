@@ -437,7 +437,7 @@ namespace Selnetix.YKT.Handler
                 // When the root container has subtypes, the query covers all of them as a comma
                 // list, for example types 10, 11 and 12 give "10,11,12"; when it has none, only
                 // the root container's own type ID is used.
-                if (BaseObject.TryGetChildEntityID(ObjectType.Container, ref temp_changeTypes))
+                if (BaseObject.TryGetChildEntityID(ObjectType.Container, out temp_changeTypes))
                 {
                     foreach (var item in temp_changeTypes)
                     {

@@ -49,9 +49,9 @@ namespace Selnetix.YKT.Handler
                 // Command ID as 8-digit uppercase hex for log messages, e.g. 255 becomes 000000FF.
                 string tmpMsgID = msgID.ToString("X").PadLeft(8, '0');
 
-                // Timeouts are in milliseconds: 120000 for the GPS auth command, 10000 for
-                // everything else.
-                int sendTimeOut = (msgID == (int)CloudCmdID.SendGPSAuthBag ? 120000 : 10000); // GPS认证命令超时为120秒
+                // Timeouts are in milliseconds: 10000 for every command; CloudMessageID declares no
+                // GPS auth command (the one that had 120000).
+                int sendTimeOut = 10000;
                 Communication.SendMessageBag(
                     cloudMsgBag,
                     (comm, msgRnd, msgRst) =>
@@ -77,7 +77,7 @@ namespace Selnetix.YKT.Handler
                 {
                     // When not connected the action runs at once with an unknown-error code and a
                     // null bag, so callers must allow for a null message.
-                    resultAction(CloudResultCode.WCF_ERR_UNKOWN, null);
+                    resultAction(CloudResultCode.Unkown, null);
                 }
 
                 Log.WriteLog(string.Format("执行{0}命令失败 原因：通讯对象为空或未连接", msgID.ToString("X").PadLeft(8, '0')));

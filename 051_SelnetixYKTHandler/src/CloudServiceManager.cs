@@ -173,7 +173,7 @@ namespace Selnetix.YKT.Handler
                     if(msgRnd.Head.ResultCode.IsOK()) {
                         // Only a successful reply marks the connection certified and stores the
                         // service the server returned.
-                        Communication.State = CommunicationState.IdenityCertificated;
+                        Communication.State = CommunicationState.UnInitDataLoad;
 
                         // The reply is expected to hold the service at index 0 and the database
                         // type as an int at index 1.
@@ -308,8 +308,8 @@ namespace Selnetix.YKT.Handler
                     // Uploads every TableType table one after another, then sends a single
                     // response. The response keeps the request's OrderID so the server can match
                     // it.
-                    case (int)MessageID.MILKBASE_DOWNLOAD_DOWNLOADDATA_REQ: {
-                            var messageBag = new CloudMessageBag((int)MessageID.MILKBASE_DOWNLOAD_DOWNLOADDATA_RES);
+                    case CloudMessageID.Cloud_0x00000017: {
+                            var messageBag = new CloudMessageBag(CloudMessageID.Cloud_0x00010017);
 
                             messageBag.Head.ResultCode = CloudResultCode.OK;
                             messageBag.Head.OrderID = e.MessageBag.Head.OrderID;
@@ -340,18 +340,6 @@ namespace Selnetix.YKT.Handler
                                 Communication.SendResponseMessageBag(messageBag, e.MessageBag.Head.OrderID);
                             });
 
-                            break;
-                        }
-                    // The clear request is acknowledged with success at once; no local data is
-                    // touched here.
-                    case (int)MessageID.MILKBASE_DOWNLOAD_CLEAR_REQ: {
-                            var messageBag = new CloudMessageBag((int)MessageID.MILKBASE_DOWNLOAD_CLEAR_RES);
-
-                            messageBag.Head.ResultCode = CloudResultCode.OK;
-                            messageBag.Head.OrderID = e.MessageBag.Head.OrderID;
-                            messageBag.IsResponseMsg = true;
-
-                            Communication.SendResponseMessageBag(messageBag, e.MessageBag.Head.OrderID);
                             break;
                         }
                 }

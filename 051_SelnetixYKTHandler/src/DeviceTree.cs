@@ -95,7 +95,7 @@ namespace Selnetix.YKT.Handler
         /// <param name="parentNode"></param>
         /// <param name="container"></param>
         /// <param name="resultAction"></param>
-        public void LoadTreeNode(NormalViewNode parentNode, Container container, Action resultAction)
+        public void LoadTreeNode(BaseViewNode parentNode, Container container, Action resultAction)
         {
             // An empty type set is passed to the child query; the tree-object check below chooses
             // which results become nodes.

@@ -88,9 +88,9 @@ namespace Selnetix.YKT.Handler
                 }
                 else if (DataStructure.BaseObject.IsSubclassOf(record.DeviceGuid.TypeID, DataStructure.ObjectType.F390CommDevice))
                 {
-                    // Only FM385_NEW derives the type from its verify mode. Other FM devices leave
+                    // Only F390 derives the type from its verify mode. Other FM devices leave
                     // ATTEND_TYPE at its default value.
-                    if (record.DeviceGuid.TypeID == DataStructure.ObjectType.FM385_NEW)
+                    if (record.DeviceGuid.TypeID == DataStructure.ObjectType.F390)
                     {
                         // State is read as the device's verify mode. Any mode involving a finger
                         // counts as fingerprint, card-only counts as card, and everything else

@@ -1256,7 +1256,7 @@ namespace Selnetix.YKT.Handler
                 authorizeParams.OpenDoorTimeInterval = 1;
                 authorizeParams.ValidityTime = validTime;
                 authorizeParams.OpenDoorCount = 65535;
-                authorizeParams.Privilege = (ushort)AuthorizePrivilege.AllowMaster;
+                authorizeParams.Privilege = (ushort)AuthorizePrivilege.Normal;
                 authorizeParams.HolidayLimit = false;
                 authorizeParams.Status = (byte)AuthorizeStatus.Normal;
                 foreach (var dev in devList)
@@ -1677,7 +1677,7 @@ namespace Selnetix.YKT.Handler
                 authorizeParams.OpenDoorTimeInterval = 1;
                 authorizeParams.ValidityTime = validTime;
                 authorizeParams.OpenDoorCount = 65535;
-                authorizeParams.Privilege = (ushort)AuthorizePrivilege.AllowMaster;
+                authorizeParams.Privilege = (ushort)AuthorizePrivilege.Normal;
                 authorizeParams.HolidayLimit = false;
                 authorizeParams.Status = (byte)AuthorizeStatus.Normal;
                 foreach (var dev in devList)

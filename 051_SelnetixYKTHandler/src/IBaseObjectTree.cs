@@ -21,7 +21,7 @@ namespace Selnetix.YKT.Handler
         /// </summary>
         void LoadTreeNode();
 
-        void LoadTreeNode(NormalViewNode parentNode, Container container, Action resultAction);
+        void LoadTreeNode(BaseViewNode parentNode, Container container, Action resultAction);
 
         /// <summary>
         /// 获取某对象的节点

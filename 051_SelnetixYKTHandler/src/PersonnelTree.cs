@@ -74,7 +74,7 @@ namespace Selnetix.YKT.Handler
         /// <param name="parentNode"></param>
         /// <param name="container"></param>
         /// <param name="resultAction"></param>
-        public void LoadTreeNode(NormalViewNode parentNode, Container container, Action resultAction)
+        public void LoadTreeNode(BaseViewNode parentNode, Container container, Action resultAction)
         {
             // 获取容器下面的子节点对象
             YKTClientHandler.GetObjectToChilds(container.Identity, new HashSet<ObjectType>(), (resultCode, resultDic) =>

@@ -316,7 +316,7 @@ namespace Selnetix.YKT.Handler
                                                             }
                                                             else
                                                             {
-                                                                resultAction(YKTResultCode.DATABASE_OPERATION_FAIL);
+                                                                resultAction(YKTResultCode.DBError);
                                                             }
                                                         });
                                                     }
@@ -352,7 +352,7 @@ namespace Selnetix.YKT.Handler
                                                             }
                                                             else
                                                             {
-                                                                resultAction(YKTResultCode.DATABASE_OPERATION_FAIL);
+                                                                resultAction(YKTResultCode.DBError);
                                                             }
                                                         });
                                                     }

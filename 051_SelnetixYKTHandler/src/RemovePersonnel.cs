@@ -130,7 +130,7 @@ namespace Selnetix.YKT.Handler
                             // rows.
                             ExcutePersonAccessAction = () =>
                              {
-                                 this.DeletePersonnel(tmpPersonnel, (resultCode, delObj) =>
+                                 this.DeleteObject(tmpPersonnel, (resultCode, delObj) =>
                                  {
                                      resultAction(resultCode);
                                  });

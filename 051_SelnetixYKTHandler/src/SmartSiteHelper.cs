@@ -185,9 +185,9 @@ namespace Selnetix.YKT.Handler
                 // converted, so each person costs one image fetch.
                 result.HeadPortraitBuff = ImageHelper.UrlImageToByteArray(item.idPhoto);
                 result.PersonnelType = item.psnType.Trim();
-                // Sex is Men only when the text equals the localized Men string; any other value,
-                // including empty, becomes Women.
-                result.Sex = item.sex == LanguageManager.GetString(SexType.Men) ? SexType.Men : SexType.Women;
+                // Sex is Man only when the text equals the localized Man string; any other value,
+                // including empty, becomes Woman.
+                result.Sex = item.sex == LanguageManager.GetString(SexType.Man) ? SexType.Man : SexType.Woman;
                 result.Name = item.name.Trim();
                 // Each converted person gets a new FaceID, and face recognition is turned on.
                 result.FaceID = Guid.NewGuid().ToString();
@@ -613,7 +613,7 @@ namespace Selnetix.YKT.Handler
                                             // has been created, because it needs the new ID. A
                                             // failure to set it is only logged and does not stop
                                             // the loop.
-                                            ObjectHandler.CreateObject(new IdentityGUID(ObjectType.Personnel), personnelItem, delegate (YKTResultCode resultCode2, BaseObject newObject)
+                                            ObjectHandler.CreateObject(new IdentityGUID(ObjectType.Organize, 1), personnelItem, delegate (YKTResultCode resultCode2, BaseObject newObject)
                                             {
                                                 if (YKTResultCodeHelper.IsOK(resultCode2))
                                                 {

@@ -813,7 +813,7 @@ namespace Selnetix.YKT.Handler
                             // 尾指针小于首指针：数据量为：记录容量-首指针+尾指针
                             recordCount = item.Value.MaxCount - item.Value.FirstInde + item.Value.LastIndex;
                         }
-                        else if (item.Value.LoopMode == SaveRecordMode.Circle)
+                        else if (item.Value.LoopMode == SaveRecordMode.Loop)
                         {
                             // 循环模式，并且尾指针和首指针相等，有数据（数据量为记录模块总容量）
                             recordCount = item.Value.MaxCount;
@@ -841,7 +841,7 @@ namespace Selnetix.YKT.Handler
 
                                         // 模块记录读取完毕
                                         RecordHandleInfoV2 tmp = new RecordHandleInfoV2();
-                                        tmp.LoopMode = SaveRecordMode.NotCircle;
+                                        tmp.LoopMode = SaveRecordMode.NoLoop;
                                         tmp.FirstIndex = item.Value.LastIndex;
                                         m_BH804ServerHandler.Msg0xBL804068Handler(item.Key, tmp, (resultCode3) =>
                                         {
@@ -1124,23 +1124,7 @@ namespace Selnetix.YKT.Handler
 
             if (DeviceTree.Single.AllNodeDic != null && DeviceTree.Single.AllNodeDic.Count > 0)
             {
-                Dictionary<int, BaseViewNode> dicPublishingMachine, dicHandPublisher, dicMachine;
                 List<F390CommDevice> deviceList = new List<F390CommDevice>();
-
-                if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.Dev_Publishing_Machine, out dicPublishingMachine))
-                {
-                    deviceList.AddRange(dicPublishingMachine.Values.Select(c => c.ObjectInfo as F390CommDevice).ToList());
-                }
-
-                if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.Dev_Hand_Publisher, out dicHandPublisher))
-                {
-                    deviceList.AddRange(dicHandPublisher.Values.Select(c => c.ObjectInfo as F390CommDevice).ToList());
-                }
-
-                if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.Dev_Card_Machine, out dicMachine))
-                {
-                    deviceList.AddRange(dicMachine.Values.Select(c => c.ObjectInfo as F390CommDevice).ToList());
-                }
 
                 BaseViewNode nodeDevice = doorNode.Parent;
                 BaseViewNode nodePersonnel = PersonnelTree.Single.GetNodeMachine(cardRecord.PersonnelID);

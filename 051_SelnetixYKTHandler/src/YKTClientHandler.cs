@@ -877,7 +877,7 @@ namespace Selnetix.YKT.Handler
                 HashSet<ObjectType> childEntityIdHashSet = null;
                 // The name must be unique across all child types of business unit. If that type
                 // list cannot be found, the check falls back to the business unit type alone.
-                if (BaseObject.TryGetChildEntityID(ObjectType.Organize, ref childEntityIdHashSet))
+                if (BaseObject.TryGetChildEntityID(ObjectType.Organize, out childEntityIdHashSet))
                 {
                     //分公司对象的名称不能与分公司以及其子公司的名称相同
                     foreach (ObjectType chileTypeId in childEntityIdHashSet)

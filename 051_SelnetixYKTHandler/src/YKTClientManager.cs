@@ -587,19 +587,19 @@ namespace Selnetix.YKT.Handler
                     {
                         findSettingList.AddRange(all2.Values.Select(c => c.ObjectInfo as F390CommDevice).ToList());
                     }
-                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F370SettingConfig_Eminent, out var all3))
+                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F370, out var all3))
                     {
                         findSettingList.AddRange(all3.Values.Select(c => c.ObjectInfo as F390CommDevice).ToList());
                     }
-                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F370SettingConfig_YGW, out var all4))
+                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F370, out var all4))
                     {
                         findSettingList.AddRange(all4.Values.Select(c => c.ObjectInfo as F390CommDevice).ToList());
                     }
-                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F390_885Series_SettingConfig, out var all5))
+                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F390, out var all5))
                     {
                         findSettingList.AddRange(all5.Values.Select(c => c.ObjectInfo as F390CommDevice).ToList());
                     }
-                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F390_ADMS400_MachineConfig, out var all6))
+                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F390, out var all6))
                     {
                         findSettingList.AddRange(all6.Values.Select(c => c.ObjectInfo as F390CommDevice).ToList());
                     }
@@ -706,11 +706,11 @@ namespace Selnetix.YKT.Handler
                 if (DeviceTree.Single.AllNodeDic != null && DeviceTree.Single.AllNodeDic.Count > 0)
                 {
                     List<F398CommDevice> findSettingList = new List<F398CommDevice>();
-                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F398TearUpConfig, out var all1))
+                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F398, out var all1))
                     {
                         findSettingList.AddRange(all1.Values.Select(c => c.ObjectInfo as F398CommDevice).ToList());
                     }
-                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F398WallMountConfig, out var all2))
+                    if (DeviceTree.Single.AllNodeDic.TryGetValue(ObjectType.F398, out var all2))
                     {
                         findSettingList.AddRange(all2.Values.Select(c => c.ObjectInfo as F398CommDevice).ToList());
                     }
@@ -1578,7 +1578,7 @@ namespace Selnetix.YKT.Handler
             swingCardInfo.Nation = LanguageManager.GetString(personnel.Nation);
 
             //算进出
-            swingCardInfo.AccessSign = video.Mode == VideoDoorMode.InOrOut ? 1 : 2;
+            swingCardInfo.AccessSign = video.Mode == VideoDoorMode.EnterTheDoor ? 1 : 2;
 
             BaseViewNode node = PersonnelTree.Single.GetNode(personnel.Identity);
             if (LocationManager.Single.LocationDic.ContainsKey(personnel.NativePlace))

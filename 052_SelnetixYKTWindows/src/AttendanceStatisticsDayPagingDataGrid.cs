@@ -186,7 +186,6 @@ namespace Selnetix.YKT.Windows
                             ORDER BY {3}", ShowCount + skip, condition, skip, GetOrderField());
                             break;
                         }
-                    case DataBaseType.Oracle:
                         {
                             // Oracle branch: on the last page, before is the leftover row count,
                             // for example 45 rows at 20 per page give 5.

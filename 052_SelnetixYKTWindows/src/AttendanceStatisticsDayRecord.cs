@@ -946,8 +946,8 @@ namespace Selnetix.YKT.Windows
                     {
                         if (RuleObj.ComeLateNeglectWorkMode == NeglectWorkType.None
                             || RuleObj.LeaveEarlyNeglectWorkMode == NeglectWorkType.None
-                            || RuleObj.ComeLateNeglectWorkMode == NeglectWorkType.Deduction
-                            || RuleObj.LeaveEarlyNeglectWorkMode == NeglectWorkType.Deduction)
+                            || RuleObj.ComeLateNeglectWorkMode == NeglectWorkType.Diy
+                            || RuleObj.LeaveEarlyNeglectWorkMode == NeglectWorkType.Diy)
                         {
                             total = 0;
                         }
@@ -1015,7 +1015,7 @@ namespace Selnetix.YKT.Windows
                         || OnDutyException3 == AttendanceExceptionType.NeglectWork
                         || OnDutyException4 == AttendanceExceptionType.NeglectWork)
                     {
-                        if (RuleObj.ComeLateNeglectWorkMode == NeglectWorkType.Deduction)
+                        if (RuleObj.ComeLateNeglectWorkMode == NeglectWorkType.Diy)
                         {
                             return -RuleObj.ComeLateNeglectWorkDays;
                         } 
@@ -1026,7 +1026,7 @@ namespace Selnetix.YKT.Windows
                         || OffDutyException3 == AttendanceExceptionType.NeglectWork
                         || OffDutyException4 == AttendanceExceptionType.NeglectWork)
                     {
-                        if (RuleObj.LeaveEarlyNeglectWorkMode == NeglectWorkType.Deduction)
+                        if (RuleObj.LeaveEarlyNeglectWorkMode == NeglectWorkType.Diy)
                         {
                             return -RuleObj.LeaveEarlyNeglectWorkDays;
                         }

@@ -123,7 +123,7 @@ namespace Selnetix.YKT.Windows
         }
 
         public static readonly DependencyProperty SelectedTimeIntervalGroupProperty =
-            DependencyProperty.Register("SelectedTimeIntervalGroup", typeof(TimeIntervalGroup), typeof(AuthorizeDialog), new PropertyMetadata(TimeIntervalGroup.ParkTimeNormal));
+            DependencyProperty.Register("SelectedTimeIntervalGroup", typeof(TimeIntervalGroup), typeof(AuthorizeDialog), new PropertyMetadata(TimeIntervalGroup.Group1));
         public TimeIntervalGroup SelectedTimeIntervalGroup
         {
             get
@@ -558,7 +558,7 @@ namespace Selnetix.YKT.Windows
         }
 
         public static readonly DependencyProperty CU5816SelectedTimeIntervalGroupProperty =
-            DependencyProperty.Register("CU5816SelectedTimeIntervalGroup", typeof(TimeIntervalGroup), typeof(AuthorizeDialog), new PropertyMetadata(TimeIntervalGroup.ParkTimeNormal));
+            DependencyProperty.Register("CU5816SelectedTimeIntervalGroup", typeof(TimeIntervalGroup), typeof(AuthorizeDialog), new PropertyMetadata(TimeIntervalGroup.Group1));
         public TimeIntervalGroup CU5816SelectedTimeIntervalGroup
         {
             get
@@ -1011,12 +1011,12 @@ namespace Selnetix.YKT.Windows
                         }
 
                     }
-                    // Setting NoTimeControl first and then ParkTimeNormal forces a real value
+                    // Setting the unnamed default first and then Group1 forces a real value
                     // change, so the combo box re-reads its selection after the list entries were
-                    // replaced with renamed pairs above; assigning ParkTimeNormal alone would
+                    // replaced with renamed pairs above; assigning Group1 alone would
                     // change nothing because it is already the default.
-                    this.SelectedTimeIntervalGroup = TimeIntervalGroup.NoTimeControl;
-                    this.SelectedTimeIntervalGroup = TimeIntervalGroup.ParkTimeNormal;
+                    this.SelectedTimeIntervalGroup = default(TimeIntervalGroup);
+                    this.SelectedTimeIntervalGroup = TimeIntervalGroup.Group1;
                     // Snapshot of every door shown; the device search filters against it, and OK
                     // authorizes from it, not from the filtered grid.
                     AllDoorInfoList = this.DoorInfoList.ToList();

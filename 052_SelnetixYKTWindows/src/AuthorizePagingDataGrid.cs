@@ -210,7 +210,7 @@ namespace Selnetix.YKT.Windows
                                 // it.
                                 tmpCondition = string.Format("or PersonnelID in ({0})", tmpCondition);
                                 // Only applied when the kept door node is not a whole door group.
-                                if (CurrentDevNode != null && CurrentDevNode.TypeID != (int)ObjectType.YKTDoorGroup)
+                                if (CurrentDevNode != null && CurrentDevNode.TypeID != (int)ObjectType.Group)
                                 {
                                     tmpCondition = tmpCondition.Substring(3);
                                     tmpDevNode = CurrentDevNode.FindChildrenAll(CurrentDevNode, ObjectType.Door, true);
@@ -342,7 +342,6 @@ namespace Selnetix.YKT.Windows
                             ORDER BY {3}", ShowCount + showPage, ConditionString, showPage, GetOrderField()); ;
                         }
                         break;
-                    case DataBaseType.Oracle:
                         {
                             // On the last page, only the rows left are taken. For example,
                             // TotalCount 45, ShowCount 20 and page 3 give maxpage 5 and minpage

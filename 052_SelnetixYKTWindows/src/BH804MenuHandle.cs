@@ -752,7 +752,7 @@ namespace Selnetix.YKT.Windows
                                     // placed into the failure message.
                                     MessageBoxEx.ShowDialog(String.Format(Language.LanguageManager.GetString(CommKey.Comm_Key1353), Language.LanguageManager.GetString(resultCode)));
                                 }
-                            }, base.FocusNode.ObjectInfo as MJNetDevice, AreaType.ForBuilding);
+                            }, base.FocusNode.ObjectInfo as MJNetDevice, AreaType.All);
                         }
                     });
                 }

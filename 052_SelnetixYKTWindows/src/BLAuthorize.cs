@@ -78,7 +78,7 @@ namespace Selnetix.YKT.Windows
                 List<AuthorizeRecord> authorizeList = new List<AuthorizeRecord>();
 
                 // Asynchronous: resultAction runs inside the callback, not before Query returns.
-                // The request names the parent device object and AreaType.Primitive.
+                // The request names the parent device object and AreaType.All.
                 YKTCmdHelper.Cmd0x000C((resultBag) =>
                 {
                         if (YKTResultCodeHelper.IsOK(resultBag.Head.ResultCode))
@@ -121,7 +121,7 @@ namespace Selnetix.YKT.Windows
                         // Called for both success and failure so the caller always gets a reply;
                         // on error the list is empty and the result code carries the reason.
                         resultAction(resultBag.Head.ResultCode, authorizeList);
-                }, DeviceType, new object[] { node.Parent.ObjectInfo, AreaType.Primitive });
+                }, DeviceType, new object[] { node.Parent.ObjectInfo, AreaType.All });
                 
             }
             else
@@ -404,7 +404,7 @@ namespace Selnetix.YKT.Windows
                                         BaseViewNode node = CardHelper.Single.GetCardInfo(c);
                                         if (node != null)
                                         {
-                                            if (((node.ObjectInfo as Card).CardState == (byte)CardState.FaultCard) || ((node.ObjectInfo as Card).CardState == (byte)CardState.Loss))//丢失、坏卡
+                                            if ((node.ObjectInfo as Card).CardState == (byte)CardState.Loss)//丢失
                                             {
                                                 modifyCardList.Add(node.ObjectInfo as Card);
                                             }
@@ -649,14 +649,14 @@ namespace Selnetix.YKT.Windows
                                     // and marked UnUse, then deleted once that save completes, so
                                     // the delete always runs after the update.
                                     newCardInfo.PersonnelID = 0;
-                                    newCardInfo.CardState = (byte)CardState.UnUse;
+                                    newCardInfo.CardState = (byte)CardState.NoUse;
                                     YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                     {
                                         deleteAction(newCardInfo.Identity);
                                     }, newCardInfo);
                                     resultAction(record.CardNo, resultCode2);
                                 }
-                            }, isAddWindow: true);
+                            });
                         }
                         else
                         {
@@ -731,14 +731,14 @@ namespace Selnetix.YKT.Windows
                             else
                             {
                                 newCardInfo.PersonnelID = 0;
-                                newCardInfo.CardState = (byte)CardState.UnUse;
+                                newCardInfo.CardState = (byte)CardState.NoUse;
                                 YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                 {
                                     deleteAction(newCardInfo.Identity);
                                 }, newCardInfo);
                                 resultAction(record.CardNo, resultCode2);
                             }
-                        }, isAddWindow: true);
+                        });
                     }
                 }
             }
@@ -837,14 +837,14 @@ namespace Selnetix.YKT.Windows
                             else
                             {
                                 newCardInfo.PersonnelID = 0;
-                                newCardInfo.CardState = (byte)CardState.UnUse;
+                                newCardInfo.CardState = (byte)CardState.NoUse;
                                 YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                 {
                                     deleteAction(newCardInfo.Identity);
                                 }, newCardInfo);
                                 resultAction(record.CardNo, resultCode2);
                             }
-                        }, isAddWindow: true);
+                        });
                     }
                     else
                     {
@@ -896,14 +896,14 @@ namespace Selnetix.YKT.Windows
                             else
                             {
                                 newCardInfo.PersonnelID = 0;
-                                newCardInfo.CardState = (byte)CardState.UnUse;
+                                newCardInfo.CardState = (byte)CardState.NoUse;
                                 YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                     {
                                         deleteAction(newCardInfo.Identity);
                                     }, newCardInfo);
                                 resultAction(record.CardNo, resultCode2);
                             }
-                        }, isAddWindow: true);
+                        });
                     }
                 }
             }

@@ -74,7 +74,7 @@ namespace Selnetix.YKT.Windows
                                 {
                                     MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1353), LanguageManager.GetString(resultCode)));
                                 }
-                            }, FocusNode.ObjectInfo as MJNetDevice, Selnetix.FC8800.Struct.AreaType.CU5816A);
+                            }, FocusNode.ObjectInfo as MJNetDevice, Selnetix.FC8800.Struct.AreaType.All);
                         }
                     });
                 }

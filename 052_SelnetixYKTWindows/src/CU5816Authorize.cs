@@ -123,7 +123,7 @@ namespace Selnetix.YKT.Windows
                         }
                     }
                     resultAction.Invoke(resultBag.Head.ResultCode, authorizeList);
-                }, DeviceType, node.ObjectInfo, AreaType.LocalWg26AreaType);
+                }, DeviceType, node.ObjectInfo, AreaType.All);
                 return;
             }
             // A null node is reported as ParameterError with a null list rather than an empty one.

@@ -39,19 +39,19 @@ namespace Selnetix.YKT.Windows
         public static readonly DependencyProperty WiegandTypeListProperty =
             DependencyProperty.Register("WiegandTypeList", typeof(ObservableCollection<KeyValuePair<WiegandType, string>>), typeof(CpuCardSenderManager));
         public static readonly DependencyProperty SelectedWiegandTypeProperty =
-            DependencyProperty.Register("SelectedWiegandType", typeof(WiegandType), typeof(CpuCardSenderManager), new PropertyMetadata(WiegandType._26integer));
+            DependencyProperty.Register("SelectedWiegandType", typeof(WiegandType), typeof(CpuCardSenderManager), new PropertyMetadata(WiegandType.Wiegand26Byte3));
 
 
         public static readonly DependencyProperty OutputTypeListProperty =
             DependencyProperty.Register("OutputTypeList", typeof(ObservableCollection<KeyValuePair<OutputType, string>>), typeof(CpuCardSenderManager));
         public static readonly DependencyProperty SelectedOutputTypeProperty =
-            DependencyProperty.Register("SelectedOutputType", typeof(OutputType), typeof(CpuCardSenderManager), new PropertyMetadata(OutputType.CardNo));
+            DependencyProperty.Register("SelectedOutputType", typeof(OutputType), typeof(CpuCardSenderManager), new PropertyMetadata(OutputType.ASC));
 
 
         public static readonly DependencyProperty CardFormatListProperty =
             DependencyProperty.Register("CardFormatList", typeof(ObservableCollection<KeyValuePair<CardFormat, string>>), typeof(CpuCardSenderManager));
         public static readonly DependencyProperty SelectedCardFormatProperty =
-            DependencyProperty.Register("SelectedCardFormat", typeof(CardFormat), typeof(CpuCardSenderManager), new PropertyMetadata(CardFormat.RawCard));
+            DependencyProperty.Register("SelectedCardFormat", typeof(CardFormat), typeof(CpuCardSenderManager), new PropertyMetadata(CardFormat.Card));
 
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace Selnetix.YKT.Windows
         public static readonly DependencyProperty AccessSignTypeListProperty =
             DependencyProperty.Register("AccessSignTypeList", typeof(ObservableCollection<KeyValuePair<AccessSignType, string>>), typeof(CpuCardSenderManager));
         public static readonly DependencyProperty SelectedAccessSignTypeProperty =
-            DependencyProperty.Register("SelectedAccessSignType", typeof(AccessSignType), typeof(CpuCardSenderManager), new PropertyMetadata(AccessSignType.KeepClose));
+            DependencyProperty.Register("SelectedAccessSignType", typeof(AccessSignType), typeof(CpuCardSenderManager), new PropertyMetadata(AccessSignType.IN));
         /// <summary>
         /// Default 0 and not validated here. The class assigns no meaning to its bits.
         /// </summary>

@@ -48,7 +48,7 @@ namespace Selnetix.YKT.Windows
 
                 // The callback runs when the reply arrives; only the result code is read, so
                 // success means the command was delivered, not that the door opened.
-                YKTCmdHelper.Excute("DK402 远程开门", (uint)TXCode.TX1003_InitiativeOpenDoor, rndMsgbag =>
+                YKTCmdHelper.Excute("DK402 远程开门", (int)TXCode.TX1003_InitiativeOpenDoor, rndMsgbag =>
                 {
                     if (YKTResultCodeHelper.IsOK((YKTResultCode)rndMsgbag.Head.ResultCode))
                     {

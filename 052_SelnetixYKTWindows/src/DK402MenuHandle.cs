@@ -52,7 +52,7 @@ namespace Selnetix.YKT.Windows
 
             // Emergency open, close and finish-state share one pattern: build DevBaseInfo with
             // only the device set, send, and report by result code.
-            YKTCmdHelper.Excute("DK402 紧急开门", (uint)TXCode.TX1610_MJUrgentOpenDoor, rndMsgbag =>
+            YKTCmdHelper.Excute("DK402 紧急开门", (int)TXCode.TX1610_MJUrgentOpenDoor, rndMsgbag =>
             {
                 if (YKTResultCodeHelper.IsOK((YKTResultCode)rndMsgbag.Head.ResultCode))
                 {
@@ -73,7 +73,7 @@ namespace Selnetix.YKT.Windows
             DevBaseInfo dbi = new DevBaseInfo();
             dbi.Device = FocusNode.ObjectInfo;
 
-            YKTCmdHelper.Excute("DK402 紧急关门", (uint)TXCode.TX1613_MJUrgentCloseDoor, rndMsgbag =>
+            YKTCmdHelper.Excute("DK402 紧急关门", (int)TXCode.TX1613_MJUrgentCloseDoor, rndMsgbag =>
             {
                 if (YKTResultCodeHelper.IsOK((YKTResultCode)rndMsgbag.Head.ResultCode))
                 {
@@ -96,7 +96,7 @@ namespace Selnetix.YKT.Windows
 
             // Finishing the state is a separate command; the open and close commands do not return
             // the device to normal themselves.
-            YKTCmdHelper.Excute("DK402 结束紧急状态", (uint)TXCode.TX1616_MJFinishSatus, rndMsgbag =>
+            YKTCmdHelper.Excute("DK402 结束紧急状态", (int)TXCode.TX1616_MJFinishSatus, rndMsgbag =>
             {
                 if (YKTResultCodeHelper.IsOK((YKTResultCode)rndMsgbag.Head.ResultCode))
                 {

@@ -61,9 +61,9 @@ namespace Selnetix.YKT.Windows
             this.CurrentNode = node;
             DK402CommInfo commInfo = new DK402CommInfo();
             commInfo.SDID = (node.ObjectInfo as Selnetix.DataStructure.Door).Tag;
-            // The query asks only for the inspect card type. The same type is stamped onto every
+            // The query asks only for the user card type. The same type is stamped onto every
             // returned record, because the reply entries do not carry it here.
-            commInfo.CardType = (int)Selnetix.Comm.CardUserType.Card_Inspect;
+            commInfo.CardType = (int)Selnetix.Mellatro.Struct.CardUserType.User;
             List<AuthorizeRecord> authorizeList = new List<AuthorizeRecord>();
             YKTCmdHelper.Cmd0x000C((resultBag) =>
             {
@@ -311,8 +311,8 @@ namespace Selnetix.YKT.Windows
                     // and the holiday-limited type. It does not use caller parameters.
                     info.Password = 1234;
                     info.SDID = record.SDID;
-                    paramsInfo.AuthorizeType = (int)Selnetix.Comm.CardUserType.Card_Inspect;
-                    paramsInfo.HolidayLimit = (int)Selnetix.Comm.HolidayAuthorizeType.HAT_Holiday;
+                    paramsInfo.AuthorizeType = (int)Selnetix.Mellatro.Struct.CardUserType.User;
+                    paramsInfo.HolidayLimit = (int)Selnetix.Mellatro.Struct.UseType.Yes;
                     paramsInfo.PermissionLimit = 0;
                     YKTCmdHelper.Cmd0x000A((resultBag) =>
                     {
@@ -477,8 +477,8 @@ namespace Selnetix.YKT.Windows
                     info.CardNo = newCardInfo.CardNo;
                     info.Password = 1234;
                     info.SDID = record.SDID;
-                    paramsInfo.AuthorizeType = (int)Selnetix.Comm.CardUserType.Card_Inspect;
-                    paramsInfo.HolidayLimit = (int)Selnetix.Comm.HolidayAuthorizeType.HAT_Holiday;
+                    paramsInfo.AuthorizeType = (int)Selnetix.Mellatro.Struct.CardUserType.User;
+                    paramsInfo.HolidayLimit = (int)Selnetix.Mellatro.Struct.UseType.Yes;
                     paramsInfo.PermissionLimit = 0;
                     // When the device node is missing, no command is sent and resultAction is
                     // never called. A batch that waits on this callback will therefore stop at

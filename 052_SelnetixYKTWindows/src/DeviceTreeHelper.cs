@@ -633,7 +633,7 @@ namespace Selnetix.YKT.Windows
 
                 // Device-side nodes start Offline until a state query or notification says
                 // otherwise. Authorization-personnel nodes are excluded and keep their state.
-                if (BaseObject.IsSubclassOf(((ObjectType)addNode.TypeID), ObjectType.DeviceClientAttribute) &&
+                if (BaseObject.IsSubclassOf(((ObjectType)addNode.TypeID), ObjectType.Device) &&
                     !BaseObject.IsSubclassOf(((ObjectType)addNode.TypeID), ObjectType.Personnel))
                 {
                     addNode.NodeState = TreeNodeState.Offline;

@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Windows
     {
         /// <summary>
         /// Opens in either create or edit mode. The map panel is hidden when the focused node's
-        /// service node holds a Company object.
+        /// service node holds an Organize object.
         /// </summary>
         public EditAreaDialog(BusinessType type, BaseViewNode focusNode)
         {
@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Windows
             {
                 ServiceViewNode serviceNode = (this.FocusNode as NormalViewNode).ServiceNode;
 
-                if (serviceNode.ObjectInfo.TypeID == (int)ObjectType.Company)
+                if (serviceNode.ObjectInfo.TypeID == (int)ObjectType.Organize)
                 {
                     this.DisplayMap = Visibility.Collapsed;
                 }

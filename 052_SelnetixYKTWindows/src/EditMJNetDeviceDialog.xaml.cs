@@ -69,11 +69,8 @@ namespace Selnetix.YKT.Windows
                 // The same type test appears in the constructor's display rules and in both save
                 // paths. It decides which device kinds carry UseAutoIP, work mode and target
                 // settings, so a new kind must be added in every place.
-                if (BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceKind.TypeID)
-                    || BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceAtosReader.TypeID)
-                    || BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceIrtReader.TypeID)
-                    || focusNode.TypeID == YKTDevice.YKTDeviceKind.TypeID || focusNode.TypeID == YKTDevice.YKTDeviceAtosReader.TypeID
-                    || focusNode.TypeID == YKTDevice.YKTDeviceIrtReader.TypeID)
+                if (BaseObject.IsSubclassOf(objType, ObjectType.BHCommDevice)
+                    || focusNode.TypeID == (int)ObjectType.BHCommDevice)
                 {//如果是上位机，则还要填充高级设置
                     // This casts the device to BHCommDevice without a null check. It relies on
                     // every device that passes the test above being a BHCommDevice.
@@ -117,11 +114,8 @@ namespace Selnetix.YKT.Windows
 
             if (focusNode != null)
             {
-                if (BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceKind.TypeID)
-                    || BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceAtosReader.TypeID)
-                    || BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceIrtReader.TypeID)
-                    || focusNode.TypeID == YKTDevice.YKTDeviceKind.TypeID || focusNode.TypeID == YKTDevice.YKTDeviceAtosReader.TypeID
-                    || focusNode.TypeID == YKTDevice.YKTDeviceIrtReader.TypeID)
+                if (BaseObject.IsSubclassOf(objType, ObjectType.BHCommDevice)
+                    || focusNode.TypeID == (int)ObjectType.BHCommDevice)
                 {//只有上位机显示高级设置
                     this.BLBHVisble = Visibility.Visible;
                 }
@@ -130,15 +124,6 @@ namespace Selnetix.YKT.Windows
             if (focusNode != null && (BaseObject.IsSubclassOf(objType, ObjectType.F390CommDevice) || focusNode.TypeID == (int)ObjectType.F390CommDevice))
             {//F390
                 this.F390Visble = Visibility.Visible;
-            }
-
-            if (focusNode != null
-                && ((BaseObject.IsSubclassOf(objType, Selnetix.DataStructure.YKTDevice.YKTDeviceI8800Reader.TypeID) || focusNode.TypeID == Selnetix.DataStructure.YKTDevice.YKTDeviceI8800Reader.TypeID)
-                || (BaseObject.IsSubclassOf(objType, YKTDevice.YKTDeviceI8800Kind.TypeID) || focusNode.TypeID == YKTDevice.YKTDeviceI8800Kind.TypeID)))
-            {//IC卡读卡器和网络读卡器
-                // The machine-number row is shown by default and hidden only for the I8800 reader
-                // and kind types.
-                this.F398Visble = System.Windows.Visibility.Collapsed;
             }
         }
 
@@ -447,12 +432,8 @@ namespace Selnetix.YKT.Windows
                                     }
 
                                     // This checks the created object's own Identity type, not
-                                    // CurrentDevType. So only the Kind, AtosReader and IrtReader
-                                    // subtypes take the advanced TCP settings, even though every
-                                    // 411 device gets the defaults above.
-                                    if (BaseObject.IsSubclassOf(bhDevice.Identity.TypeID, YKTDevice.YKTDeviceKind.TypeID)
-                                        || BaseObject.IsSubclassOf(bhDevice.Identity.TypeID, YKTDevice.YKTDeviceAtosReader.TypeID)
-                                        || BaseObject.IsSubclassOf(bhDevice.Identity.TypeID, YKTDevice.YKTDeviceIrtReader.TypeID))
+                                    // CurrentDevType.
+                                    if (BaseObject.IsSubclassOf(bhDevice.Identity.TypeID, ObjectType.BHCommDevice))
                                     {
                                         bhDevice.UseAutoIP = this.UseAutoIP;
                                         bhDevice.TcpMode = (int)this.SelectedWorkMode;
@@ -530,9 +511,7 @@ namespace Selnetix.YKT.Windows
                                          device.Remark = Remark;
                                          device.TcpListenPort = (ushort)Port;
 
-                                         if (BaseObject.IsSubclassOf(device.Identity.TypeID, YKTDevice.YKTDeviceKind.TypeID)
-                                             || BaseObject.IsSubclassOf(device.Identity.TypeID, YKTDevice.YKTDeviceAtosReader.TypeID)
-                                             || BaseObject.IsSubclassOf(device.Identity.TypeID, YKTDevice.YKTDeviceIrtReader.TypeID))
+                                         if (BaseObject.IsSubclassOf(device.Identity.TypeID, ObjectType.BHCommDevice))
                                          {//如果是上位机才有下面特有的属性
                                              BHCommDevice bhDevice = device as BHCommDevice;
                                              bhDevice.UseAutoIP = this.UseAutoIP;

@@ -23,7 +23,7 @@ namespace Selnetix.YKT.Windows
             List<F395SysFuncRecord> list = new List<F395SysFuncRecord>();
             foreach (SysFuncType type in Enum.GetValues(typeof(SysFuncType)))
             {
-                if (type == SysFuncType.Unknown)
+                if (type == SysFuncType.None)
                 {
                     continue;
                 }

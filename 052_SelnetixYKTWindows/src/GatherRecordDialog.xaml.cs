@@ -348,7 +348,7 @@ namespace Selnetix.YKT.Windows
         /// <summary>
         /// SelectedF395DB
         /// </summary>
-        public static readonly DependencyProperty SelectedF395DBProperty = DependencyProperty.Register("SelectedF395DB", typeof(F395DBType), typeof(GatherRecordDialog), new PropertyMetadata(F395DBType.卡号));
+        public static readonly DependencyProperty SelectedF395DBProperty = DependencyProperty.Register("SelectedF395DB", typeof(F395DBType), typeof(GatherRecordDialog), new PropertyMetadata(F395DBType.NewRecord));
 
         //-------------F396
         /// <summary>
@@ -466,9 +466,9 @@ namespace Selnetix.YKT.Windows
                 {
                     if (BaseObject.IsSubclassOf((ObjectType)gatherItem.Node.TypeID, ObjectType.BHCommDevice))
                     {
-                        // The DK, XF and BF business types use the smaller batch size and validity
-                        // filter of QueryBMRecord. Other business types use QueryBHRecord.
-                        if (gatherItem.Node.TypeID == (int)ObjectType.DK402 || gatherItem.Node.TypeID == (int)ObjectType.XF || gatherItem.Node.TypeID == (int)ObjectType.BF)
+                        // The DK402 type uses the smaller batch size and validity
+                        // filter of QueryBMRecord. Other types use QueryBHRecord.
+                        if (gatherItem.Node.TypeID == (int)ObjectType.DK402)
                         {
                             this.QueryBMRecord(gatherItem, (resultCode, resultList) =>
                             {

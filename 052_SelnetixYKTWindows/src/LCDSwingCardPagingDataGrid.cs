@@ -138,7 +138,6 @@ namespace Selnetix.YKT.Windows
                             ORDER BY {3}", ShowCount + tmpBaseFirstIndex, tmpCondition, tmpBaseFirstIndex, GetOrderField());
                         break;
                     //Oracle
-                    case DataBaseType.ORACLE:
                         // With TotalCount 45, ShowCount 20 and the last page 3, this gives 45 - 40
                         // = 5. On any other page it is ShowCount + skipped.
                         tmpFirstIndex = CurrentPage == TotalPage ? TotalCount - (CurrentPage - 1) * ShowCount : ShowCount + tmpBaseFirstIndex;
@@ -321,7 +320,7 @@ namespace Selnetix.YKT.Windows
        {
            ulong tmpCardNo;
            if (record != null && record.DoorGuid != IdentityGUID.Empty &&
-               !string.IsNullOrWhiteSpace(record.CardNo) && ulong.TryParse(record.CardNo, out tmpCardNo) && record.MonitorType == MonitorType.CC_Normal)
+               !string.IsNullOrWhiteSpace(record.CardNo) && ulong.TryParse(record.CardNo, out tmpCardNo) && record.MonitorType == MonitorType.Device)
            {
                // A record with the default direction value counts neither as entry nor exit.
                if (record.AccessSign == default(AccessSignType))
@@ -337,14 +336,9 @@ namespace Selnetix.YKT.Windows
                    ReadCardRecordState digitalState = (ReadCardRecordState)record.State;
                    // A byte.MaxValue state is accepted as a success along with the listed results.
                    // For this family a non-IN direction counts as an exit.
-                   if ((digitalState == ReadCardRecordState.ReadCardSuccess)||
-                       (digitalState == ReadCardRecordState.FingerSuccess)||
-                       (digitalState == ReadCardRecordState.FingerAndPasswdSuccess)||
-                       (digitalState == ReadCardRecordState.CardAndPasswdSuccess)||
-                       (digitalState == ReadCardRecordState.CardAndFingerAndPasswdSuccess)||
-                       (digitalState == ReadCardRecordState.RemoteCardOpenDoorSuccess)||
-                       (digitalState == ReadCardRecordState.RemoteOpenDoorSuccess)||
-                       (digitalState == ReadCardRecordState.RepeatCardRecord)||
+                   if ((digitalState == ReadCardRecordState.ValidOpenDoor)||
+                       (digitalState == ReadCardRecordState.CardAndPwd)||
+                       (digitalState == ReadCardRecordState.RepeatReadCard)||
                        ((int)digitalState == byte.MaxValue)
                        )
                    {
@@ -357,15 +351,10 @@ namespace Selnetix.YKT.Windows
                    return;
                case ObjectType.DK402Door:
                    Selnetix.Mellatro.Struct.StateType tmpMellatroState = (Selnetix.Mellatro.Struct.StateType)record.State;
-                   // For this family only card or fingerprint successes can add an entry, and only
-                   // the door-open and door-close states can remove one. A byte.MaxValue state is
+                   // For this family only card successes can add an entry. A byte.MaxValue state is
                    // accepted in both groups.
-                   if ((tmpMellatroState == Selnetix.Mellatro.Struct.StateType.CardSucess)
-                       || (tmpMellatroState == Selnetix.Mellatro.Struct.StateType.FingerPrintSucess)
-                       || (tmpMellatroState == Selnetix.Mellatro.Struct.StateType.CardAndFingerPrintSucess)
-                       || (tmpMellatroState == Selnetix.Mellatro.Struct.StateType.CardAndLocalCodeSucess)
-                       || (tmpMellatroState == Selnetix.Mellatro.Struct.StateType.CardAndLocalCode2Sucess)
-                       || (tmpMellatroState == Selnetix.Mellatro.Struct.StateType.CardAndAdministratorCodeSucess)
+                   if ((tmpMellatroState == Selnetix.Mellatro.Struct.StateType.InUserWriteCardToDoor)
+                       || (tmpMellatroState == Selnetix.Mellatro.Struct.StateType.OutUserWriteCardToDoor)
                        || ((int)tmpMellatroState == byte.MaxValue)
                        )
                    {
@@ -374,13 +363,7 @@ namespace Selnetix.YKT.Windows
                            Add(tmpCardNo, record);
                        }
                    }
-                   else if ((tmpMellatroState == Selnetix.Mellatro.Struct.StateType.Remote_Open_Door)
-                       || (tmpMellatroState == Selnetix.Mellatro.Struct.StateType.Long_Connect_Open_Door)
-                       || (tmpMellatroState == Selnetix.Mellatro.Struct.StateType.Open_Door)
-                       || (tmpMellatroState == Selnetix.Mellatro.Struct.StateType.Alram_Open_Door)
-                       || (tmpMellatroState == Selnetix.Mellatro.Struct.StateType.Remote_Close_Door)
-                       || (tmpMellatroState == Selnetix.Mellatro.Struct.StateType.Info_Station_Open_Door)
-                       || ((int)tmpMellatroState == byte.MaxValue)
+                   else if (((int)tmpMellatroState == byte.MaxValue)
                        )
                    {
                        if (record.AccessSign == AccessSignType.Out)
@@ -393,11 +376,8 @@ namespace Selnetix.YKT.Windows
                    Selnetix.S7.Struct.StateType tmpS7State = (Selnetix.S7.Struct.StateType)record.State;
                    // Same split as the previous family, without the information-station open
                    // state.
-                   if ((tmpS7State == Selnetix.S7.Struct.StateType.CardSucess)
-                       || (tmpS7State == Selnetix.S7.Struct.StateType.FingerPrintSucess)
-                       || (tmpS7State == Selnetix.S7.Struct.StateType.CardAndFingerPrintSucess)
-                       || (tmpS7State == Selnetix.S7.Struct.StateType.CardAndLocalCodeSucess)
-                       || (tmpS7State == Selnetix.S7.Struct.StateType.CardAndAdministratorCodeSucess)
+                   if ((tmpS7State == Selnetix.S7.Struct.StateType.InUserWriteCardToDoor)
+                       || (tmpS7State == Selnetix.S7.Struct.StateType.OutUserWriteCardToDoor)
                        || ((int)tmpS7State == byte.MaxValue)
                        )
                    {
@@ -406,12 +386,7 @@ namespace Selnetix.YKT.Windows
                            Add(tmpCardNo, record);
                        }
                    }
-                   else if ((tmpS7State == Selnetix.S7.Struct.StateType.Remote_Open_Door)
-                       || (tmpS7State == Selnetix.S7.Struct.StateType.Long_Connect_Open_Door)
-                       || (tmpS7State == Selnetix.S7.Struct.StateType.Open_Door)
-                       || (tmpS7State == Selnetix.S7.Struct.StateType.Alram_Open_Door)
-                       || (tmpS7State == Selnetix.S7.Struct.StateType.Remote_Close_Door)
-                       || ((int)tmpS7State == byte.MaxValue)
+                   else if (((int)tmpS7State == byte.MaxValue)
                        )
                    {
                        if (record.AccessSign == AccessSignType.Out)
@@ -424,18 +399,13 @@ namespace Selnetix.YKT.Windows
                    VerifyMode digitalState2 = (VerifyMode)record.State;
                    // For this family State holds the verify mode, and any listed mode counts. IN
                    // adds the card, any other direction removes it.
-                   if ((digitalState2 == VerifyMode.UVERIFYMODE_CARDONLY)||
-                       (digitalState2 == VerifyMode.UVERIFYMODE_FPONLY)||
-                       (digitalState2 == VerifyMode.UVERIFYMODE_CARD_PLUS_FP)||
-                       (digitalState2 == VerifyMode.UVERIFYMODE_CARD_PLUS_PIN)||
-                       (digitalState2 == VerifyMode.UVERIFYMODE_ALL)||
-                       (digitalState2 == VerifyMode.UVERIFYMODE_CARD_PLUS_PIN_OR_FP)||
-                       (digitalState2 == VerifyMode.UVERIFYMODE_CARD_PLUS_PIN_PLUS_FP)||
-                       (digitalState2 == VerifyMode.UVERIFYMODE_CARD_PLUS_FP_WITHOUT_CHECK_PREINT)||
-                       (digitalState2 == VerifyMode.UVERIFYMODE_PIN_PLUS_FP_WITHOUT_CHECK_PRESS_TIMES)||
-                       (digitalState2 == VerifyMode.UVERIFYMODE_ONLY_CARD_CHECK_TIME_ZONE)||
-                       (digitalState2 == VerifyMode.UVERIFYMODE_PIN_PLUS_VALID_TIME_ZONE)||
-                       (digitalState2 == VerifyMode.UVERIFYMODE_FP_PLUS_VALID_TIME_ZONE)
+                   if ((digitalState2 == VerifyMode.LOG_CARDVERIFY)||
+                       (digitalState2 == VerifyMode.LOG_FPVERIFY)||
+                       (digitalState2 == VerifyMode.LOG_CARDFP_VERIFY)||
+                       (digitalState2 == VerifyMode.LOG_FPCARD_VERIFY)||
+                       (digitalState2 == VerifyMode.LOG_PASSFP_VERIFY)||
+                       (digitalState2 == VerifyMode.LOG_FPPASS_VERIFY)||
+                       (digitalState2 == VerifyMode.LOG_PASSVERIFY)
                        )
                    {
                        if (record.AccessSign == AccessSignType.IN)

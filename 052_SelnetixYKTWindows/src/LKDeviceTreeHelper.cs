@@ -651,7 +651,7 @@ namespace Selnetix.YKT.Windows
         /// <param name="container"></param>
         private void LoadTreeNode(BaseViewNode parentNode, Container container, Action resultAction)
         {
-            // The type set passed with the query covers video channels and in/out zone alarms. It
+            // The type set passed with the query covers video devices. It
             // is the only difference from LoadTreeNodeV2 apart from which command is used and
             // whether nodes are expanded.
             CloudCmdHelper.Cmd0x000D((resultCode, objDic) =>
@@ -716,7 +716,7 @@ namespace Selnetix.YKT.Windows
                 {
                     resultAction();
                 }
-            }, container.Identity, new HashSet<ObjectType>() { ObjectType.VideoChannel, ObjectType.InOutZoneAlarm });
+            }, container.Identity, new HashSet<ObjectType>() { ObjectType.Video });
         }
 
         /// <summary>

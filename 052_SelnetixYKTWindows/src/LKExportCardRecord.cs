@@ -294,22 +294,22 @@ namespace Selnetix.YKT.Windows
                 // A MonitorType without a case leaves StateDes at its previous value.
                 switch (this.MonitorType)
                 {
-                    case MonitorType.AccessSuccessLog:
+                    case MonitorType.Device:
                         StateDes = LanguageManager.GetString((Enum)(ReadCardRecordState)m_State);
                         break;
-                    case MonitorType.SmartSwitch:
+                    case MonitorType.OutDoorSwitch:
                         StateDes = LanguageManager.GetString((Enum)(RecordGoOutDoorSwitchType)m_State);
                         break;
                     case MonitorType.DoorSensor:
                         StateDes = LanguageManager.GetString((Enum)(RecordDoorSensorType)m_State);
                         break;
-                    case MonitorType.SoftOperator:
+                    case MonitorType.Software:
                         StateDes = LanguageManager.GetString((Enum)(SoftwareOperatorRecordType)m_State);
                         break;
-                    case MonitorType.AlarmLog:
+                    case MonitorType.Alarm:
                         StateDes = LanguageManager.GetString((Enum)(RecordAlarmFormatType)this.m_State);
                         break;
-                    case MonitorType.SystemLog:
+                    case MonitorType.System:
                         StateDes = LanguageManager.GetString((Enum)(RecordSystemFormatType)m_State);
                         break;
                 }

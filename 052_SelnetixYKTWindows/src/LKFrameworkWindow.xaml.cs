@@ -62,7 +62,7 @@ namespace Selnetix.YKT.Windows
             {
                 // Menu configuration is looked up by this enum name, so renaming the enum member
                 // changes which menu loads.
-                return YKTLoginType.管理员登录.ToString();
+                return YKTLoginType.YKT.ToString();
             }
         }
         #endregion

@@ -514,7 +514,7 @@ namespace Selnetix.YKT.Windows
         /// handed to the privilege helper and not placed in the tree. resultAction runs once,
         /// whether the call succeeds, fails or returns nothing.
         /// </summary>
-        private void LoadTreeNode(NormalViewNode parentNode, Container container, Action resultAction)
+        private void LoadTreeNode(BaseViewNode parentNode, Container container, Action resultAction)
         {
             CloudCmdHelper.Cmd0x000D((resultCode, objDic) =>
             {

@@ -63,7 +63,6 @@ namespace Selnetix.YKT.Windows
                             ORDER BY {3}", ShowCount + skip, ConditionString, skip, GetOrderField());
                             break;
                         }
-                    case DataBaseType.Oracle:
                         {
                             // On the last page, before holds the rows left over; for example, 45
                             // rows at 20 per page give 5 on page 3.

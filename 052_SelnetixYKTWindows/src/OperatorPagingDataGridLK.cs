@@ -58,7 +58,6 @@ namespace Selnetix.YKT.Windows
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", ShowCount + skipCount, ConditionString, skipCount, GetOrderField());
                         break;
-                    case DataBaseType.ORACLE:
 
                         // Same sizing as the service list. With TotalCount 32, ShowCount 15 and
                         // last page 3, ti = 32 - 30 = 2 and ci = 30 + 2 = 32.

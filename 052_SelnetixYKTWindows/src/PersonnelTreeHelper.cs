@@ -1377,17 +1377,11 @@ namespace Selnetix.YKT.Windows
         {
             NormalViewNode privilege = e.DragObject.DragRecord as NormalViewNode;
             NormalViewNode sourceNode = e.DropNode as NormalViewNode;
-            var list = privilege.FindChildrenAll(privilege, ObjectType.DK402, true, false);//可授权节点
+            var list = privilege.FindChildrenAll(privilege, ObjectType.Door, true, false);//可授权节点
             var noPersonnelNodeList = GetSpecifyTypeNodes(sourceNode, ObjectType.Personnel, true);
 
-            var hostList = privilege.FindChildrenAll(privilege, ObjectType.Host, true, false);//授权
-            var hostDeviceList = privilege.FindChildrenAll(privilege, ObjectType.HostDevice, true, true);//授权
-            // Host devices and host doors are combined. Authorisation proceeds when either
-            // controllers or host doors were dragged.
-            if (hostList != null && hostDeviceList != null)
-            {
-                hostList.AddRange(hostDeviceList);
-            }
+            var hostList = privilege.FindChildrenAll(privilege, ObjectType.MJNetDevice, true, true);//授权
+            // Authorisation proceeds when either doors or controllers were dragged.
             if ((list != null && list.Count > 0)
                 || hostList.Count(c => c.ObjectInfo.TypeID == (int)ObjectType.CU5816A) > 0
             )
@@ -1530,7 +1524,7 @@ namespace Selnetix.YKT.Windows
             {
                 switch (e.MessageBag.Head.MsgID)
                 {
-                    case (ushort)YKTMessage.AddObject1:
+                    case (ushort)YKTMessageBagID_Client.AllNewly:
                         {
                             if (e.MessageBag.MessageData.Count > 0)
                             {
@@ -1578,7 +1572,7 @@ namespace Selnetix.YKT.Windows
                             }
                             break;
                         }
-                    case (ushort)YKTMessage.DelObject:
+                    case (ushort)YKTMessageBagID_Client.AllDeleted:
                         {
                             if (e.MessageBag.MessageData.Count > 0)
                             {
@@ -1628,7 +1622,7 @@ namespace Selnetix.YKT.Windows
                             }
                             break;
                         }
-                    case (ushort)YKTMessage.ChangeObject:
+                    case (ushort)YKTMessageBagID_Client.AllModified:
                         {
                             if (e.MessageBag.MessageData.Count > 1)
                             {
@@ -1664,7 +1658,7 @@ namespace Selnetix.YKT.Windows
                             }
                             break;
                         }
-                    case (ushort)YKTMessage.MoveOrg:
+                    case (ushort)YKTMessageBagID_Client.AllMove:
                         {
                             if (e.MessageBag.MessageData.Count > 2)
                             {
@@ -1708,9 +1702,9 @@ namespace Selnetix.YKT.Windows
                             }
                             break;
                         }
-                    case (ushort)YKTMessage.Notify:
+                    case (ushort)YKTMessageBagID_Client.PersonnelExDate:
                         {
-                            // A general notice does not change the tree here. It only triggers a
+                            // A personnel extension notice does not change the tree. It only triggers a
                             // refresh request, and failures are only logged.
                             YKTCmdHelper.Cmd0x0029((resultCode) =>
                             {

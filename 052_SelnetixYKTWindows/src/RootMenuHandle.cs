@@ -16,7 +16,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                return ObjectType.OT_Root;
+                return ObjectType.DeviceServer;
             }
         }
 

@@ -36,9 +36,8 @@ namespace Selnetix.YKT.Windows
             this.treeCtr.Tree.SelectedItemChanged += new RoutedPropertyChangedEventHandler<Object>(Tree_SelectedItemChanged);
 
             TreeNodeList = new ObservableCollection<NormalViewNode>();
-            // The tree shows a clone of the shared node, not the node itself. The clone is made
-            // with ObjectType.Subsystem passed in.
-            var clone = PersonnelTreeHelper.Single.ServiceNode.Clone(new List<ObjectType>() { ObjectType.Subsystem }) as NormalViewNode;
+            // The tree shows a clone of the shared node, not the node itself.
+            var clone = PersonnelTreeHelper.Single.ServiceNode.Clone(new List<ObjectType>()) as NormalViewNode;
             TreeNodeList.Add(clone);
         }
 

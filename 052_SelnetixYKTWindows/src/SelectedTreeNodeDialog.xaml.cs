@@ -76,7 +76,7 @@ namespace Selnetix.YKT.Windows
                 case SelectedTreeType.Device:
                     // Works on a clone of the shared device tree, so the Visible changes and
                     // handlers here leave the tree seen elsewhere untouched.
-                    root = DeviceTreeHelper.Single.ServiceNode.Clone(new List<ObjectType>() { ObjectType.Unit }) as NormalViewNode;
+                    root = DeviceTreeHelper.Single.ServiceNode.Clone(new List<ObjectType>()) as NormalViewNode;
                     root.Mode = SelectedTreeMode;
                     TreeNodeList.Add(root);
                     {
@@ -98,11 +98,11 @@ namespace Selnetix.YKT.Windows
                         // Only fills in a default when the caller set no visible types before the
                         // dialog loaded.
                         if (VisibilityType.Count == 0)
-                            VisibilityType.Add(ObjectType.Point);
+                            VisibilityType.Add(ObjectType.Door);
                     }
                     break;
                 case SelectedTreeType.Personnel:
-                    root = PersonnelTreeHelper.Single.ServiceNode.Clone(new List<ObjectType>() { ObjectType.GroupingPersonnel }) as NormalViewNode;
+                    root = PersonnelTreeHelper.Single.ServiceNode.Clone(new List<ObjectType>()) as NormalViewNode;
                     root.Mode = SelectedTreeMode;
                     TreeNodeList.Add(root);
                     {

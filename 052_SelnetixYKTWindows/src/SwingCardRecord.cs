@@ -143,13 +143,13 @@ namespace Selnetix.YKT.Windows
                 string strUnknown = LanguageManager.GetString(CommKey.Comm_Key2600);
 
                 // Each read builds a new brush, defaulting to white. White stays only when
-                // DoorGuid is empty and the device is neither FC8800 TCP nor CA21, or the monitor
+                // DoorGuid is empty and the device is not FC8800 TCP, or the monitor
                 // type has no case below.
                 SolidColorBrush result = new SolidColorBrush(Colors.White);
 
                 // This getter writes state as it runs. It fills in MonitorType, StateDes, Brush2
                 // and Brush3. A record whose Brush is never read keeps the StateDes it was given.
-                if (MonitorType == DataStructure.MonitorType.Null)
+                if (MonitorType == default(DataStructure.MonitorType))
                 {
                     // A record with no monitor type is treated as an access record. This decides
                     // which enum the FC8800 and F390 branches use to read State.
@@ -170,52 +170,27 @@ namespace Selnetix.YKT.Windows
                                 // family, so the cast must match the DoorGuid type.
                                 switch ((Selnetix.Mellatro.Struct.StateType)State)
                                 {
-                                    case Selnetix.Mellatro.Struct.StateType.OpenDoorValid:
-                                    case Selnetix.Mellatro.Struct.StateType.NonStop:
-                                    case Selnetix.Mellatro.Struct.StateType.LegalWarn:
-                                    case Selnetix.Mellatro.Struct.StateType.CloseSmoke:
-
-
-                                        result.Color = Colors.LimeGreen;
-
-                                        break;
-
-                                    case Selnetix.Mellatro.Struct.StateType.OpenSmoke:
-                                        result.Color = Colors.Blue;
-                                        break;
-                                    case Selnetix.Mellatro.Struct.StateType.OpenAlarm:
+                                    case Selnetix.Mellatro.Struct.StateType.InReportToThePolice:
+                                    case Selnetix.Mellatro.Struct.StateType.OutReportToThePolice:
                                         result.Color = Color.FromRgb(0xfe, 0xee, 0x1c);
                                         break;
-                                    case Selnetix.Mellatro.Struct.StateType.DoorMagneticAlarm:
-                                    case Selnetix.Mellatro.Struct.StateType.CoerceDoorAlarm:
+                                    case Selnetix.Mellatro.Struct.StateType.InStressManagementCard:
+                                    case Selnetix.Mellatro.Struct.StateType.OutStressManagementCard:
                                         result.Color = Color.FromRgb(0xda, 0x4f, 0x49);
                                         // Brush2 is set only for red states and is never reset
                                         // here. Once a record has shown red, Brush2 stays red even
                                         // if State later changes.
                                         Brush2 = new SolidColorBrush(Color.FromRgb(0xda, 0x4f, 0x49));
                                         break;
-                                    case Selnetix.Mellatro.Struct.StateType.CancelBuilding:
-                                    case Selnetix.Mellatro.Struct.StateType.NoPasswordPrivilege:
-                                    case Selnetix.Mellatro.Struct.StateType.LegalAlarm:
-                                    case Selnetix.Mellatro.Struct.StateType.LegalAlarmNoButton:
-                                    case Selnetix.Mellatro.Struct.StateType.ActiveDefense:
-                                    case Selnetix.Mellatro.Struct.StateType.CloseFire:
-                                    case Selnetix.Mellatro.Struct.StateType.Fire15V:
-                                    case Selnetix.Mellatro.Struct.StateType.OpenFire:
-                                    case Selnetix.Mellatro.Struct.StateType.UnfallOpen:
-                                    // Listing cases above default does not change the result.
                                     // Every value not named elsewhere, including unknown ints,
                                     // falls to orange.
                                     default:
                                         result.Color = Colors.Orange;
                                         break;
-                                    case Selnetix.Mellatro.Struct.StateType.LegalCard:
-                                    case Selnetix.Mellatro.Struct.StateType.LegalCardNoButton:
-                                    case Selnetix.Mellatro.Struct.StateType.LegalButton:
-                                    case Selnetix.Mellatro.Struct.StateType.LegalCloseDoor:
-                                    // Null shows as lime, so a record with State 0 looks like a
-                                    // normal pass when Null is 0.
-                                    case Selnetix.Mellatro.Struct.StateType.Null:
+                                    case Selnetix.Mellatro.Struct.StateType.InUserWriteCardToDoor:
+                                    case Selnetix.Mellatro.Struct.StateType.OutUserWriteCardToDoor:
+                                    case Selnetix.Mellatro.Struct.StateType.InButtonToDoor:
+                                    case Selnetix.Mellatro.Struct.StateType.OutButtonToDoor:
                                         result.Color = Colors.Lime;
                                         break;
                                 }
@@ -232,62 +207,23 @@ namespace Selnetix.YKT.Windows
                             {
                                 switch ((Selnetix.S7.Struct.StateType)State)
                                 {
-                                    case Selnetix.S7.Struct.StateType.LegalCard:
-                                    case Selnetix.S7.Struct.StateType.LegalCardNoButton:
-                                    case Selnetix.S7.Struct.StateType.LegalButton:
-                                    case Selnetix.S7.Struct.StateType.LegalCloseDoor:
-                                    case Selnetix.S7.Struct.StateType.LegalOpenSmoke:
-                                    case Selnetix.S7.Struct.StateType.LegalCloseSmoke:
-                                    case Selnetix.S7.Struct.StateType.LegalOpenWarn:
-                                    case Selnetix.S7.Struct.StateType.LegalCloseWarn:
+                                    case Selnetix.S7.Struct.StateType.InUserWriteCardToDoor:
+                                    case Selnetix.S7.Struct.StateType.OutUserWriteCardToDoor:
+                                    case Selnetix.S7.Struct.StateType.InButtonToDoor:
+                                    case Selnetix.S7.Struct.StateType.OutButtonToDoor:
                                         result.Color = Colors.Lime;
                                         break;
-                                    case Selnetix.S7.Struct.StateType.OpenSmoke:
-                                        result.Color = Colors.Blue;
-                                        break;
-                                    case Selnetix.S7.Struct.StateType.OpenAlarm:
-                                        result.Color = Color.FromRgb(0xfe, 0xee, 0x1c);
-                                        break;
-                                    case Selnetix.S7.Struct.StateType.DoorMagneticAlarm:
-                                    case Selnetix.S7.Struct.StateType.LegalPasswordAlarm:
-                                    case Selnetix.S7.Struct.StateType.LegalCardAlarm:
-                                    case Selnetix.S7.Struct.StateType.FirstCardAlarm:
-                                    case Selnetix.S7.Struct.StateType.LongOpenAlarm:
-                                    case Selnetix.S7.Struct.StateType.CoerceDoorAlarm:
-                                    case Selnetix.S7.Struct.StateType.LegalDoorBreak:
-                                    case Selnetix.S7.Struct.StateType.LegalReboot:
-                                    case Selnetix.S7.Struct.StateType.DeviceReboot:
-                                    case Selnetix.S7.Struct.StateType.HandToOpennAlarm:
-                                    case Selnetix.S7.Struct.StateType.LegalHandToOpenAlarm:
-                                    case Selnetix.S7.Struct.StateType.DeviceFault:
+                                    case Selnetix.S7.Struct.StateType.DoorSensorException:
+                                    case Selnetix.S7.Struct.StateType.SafeFiveAlarm:
+                                    case Selnetix.S7.Struct.StateType.SafeOfTenAlarm:
+                                    case Selnetix.S7.Struct.StateType.Reset:
                                         result.Color = Color.FromRgb(0xda, 0x4f, 0x49);
                                         Brush2 = new SolidColorBrush(Color.FromRgb(0xda, 0x4f, 0x49));
                                         break;
-                                    case Selnetix.S7.Struct.StateType.CancelBuilding:
-                                    case Selnetix.S7.Struct.StateType.NoPasswordPrivilege:
-
-                                    case Selnetix.S7.Struct.StateType.ActiveDefense:
-                                    case Selnetix.S7.Struct.StateType.NonStop:
-                                    case Selnetix.S7.Struct.StateType.CloseSmoke:
-                                    case Selnetix.S7.Struct.StateType.LegalAlarmNoButton:
-                                    case Selnetix.S7.Struct.StateType.LegalAlarm:
-                                    case Selnetix.S7.Struct.StateType.OpenFire:
-                                    case Selnetix.S7.Struct.StateType.LegalFire:
-                                    case Selnetix.S7.Struct.StateType.CloseFire:
-                                    case Selnetix.S7.Struct.StateType.Fire15V:
-                                    case Selnetix.S7.Struct.StateType.FireOpen:
-                                    case Selnetix.S7.Struct.StateType.OpenBreakDoorValid:
-                                    case Selnetix.S7.Struct.StateType.LegalOpenBreakDoorValid:
                                     // This default also catches State values that S7 does not
                                     // define.
                                     default:
                                         result.Color = Colors.Orange;
-                                        break;
-                                    // Null is placed after default on purpose. It still matches
-                                    // here, because case order in C# does not affect which label
-                                    // is chosen.
-                                    case Selnetix.S7.Struct.StateType.Null:
-                                        result.Color = Colors.Lime;
                                         break;
                                 }
                                 StateDes = EnumHelper.GetEnumDes((Selnetix.S7.Struct.StateType)State);
@@ -307,40 +243,20 @@ namespace Selnetix.YKT.Windows
                                         #region
 
                                         // The red default also covers undefined codes. Only the
-                                        // states listed above are lime, orange or blue.
+                                        // states listed above are lime or orange.
                                         switch ((ReadCardRecordState)State)
                                         {
-                                            // 卡在有效期
-                                            case ReadCardRecordState.cardInAccessControlPeriod:
                                             // 卡未在有效期
-                                            case ReadCardRecordState.cardNotInAccessControlPeriod:
-                                            case ReadCardRecordState.compelOpenTheDoor:
-                                            case ReadCardRecordState.safetyPass:
-                                            // 刷卡成功
-                                            case ReadCardRecordState.readingCardSuccessful:
+                                            case ReadCardRecordState.ValidityExpire:
                                             // 开门成功
-                                            case ReadCardRecordState.openDoorSuccessful:
-                                            case ReadCardRecordState.openFire:
-                                            // CheckingSuccess is lime only on this door-typed
-                                            // path. The device-typed FC8800 and CA21 path below
-                                            // has no such case and shows it red.
-                                            case ReadCardRecordState.CheckingSuccess:
-                                            case ReadCardRecordState.Null:
+                                            case ReadCardRecordState.ValidOpenDoor:
 
                                                 result.Color = Colors.Lime;
                                                 break;
 
-                                            // 卡在延时段
-                                            case ReadCardRecordState.cardInDelayTime:
                                             // 卡未在有效的开门时段
-                                            case ReadCardRecordState.cardNotInValidOpenTime:
+                                            case ReadCardRecordState.DoorTimeIntervalExpire:
                                                 result.Color = Colors.Orange;
-                                                break;
-
-                                            // 卡在有效的开门时段
-                                            case ReadCardRecordState.cardInValidOpenTime:
-
-                                                result.Color = Colors.Blue;
                                                 break;
 
                                             default:
@@ -467,79 +383,24 @@ namespace Selnetix.YKT.Windows
                                 switch ((F370_390.SDK.VerifyMode)State)
                                 {
 
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_None:
-                                    case Selnetix.F370_390.SDK.VerifyMode.One_N_Face:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Finger:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Card:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Password:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Card_Or_Finger:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Card_or_Face:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Button_In:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Button_Out:
-                                    case Selnetix.F370_390.SDK.VerifyMode.NonStop:
-                                    case Selnetix.F370_390.SDK.VerifyMode.CloseDoor:
-                                    case Selnetix.F370_390.SDK.VerifyMode.LegalCardAlarm:
-                                    case Selnetix.F370_390.SDK.VerifyMode.LegalPasswordAlarm:
-                                    case Selnetix.F370_390.SDK.VerifyMode.LegalFaceAlarm:
-                                    case Selnetix.F370_390.SDK.VerifyMode.LegalFingerAlarm:
-                                    case Selnetix.F370_390.SDK.VerifyMode.LegalDoorBreak:
-                                    case Selnetix.F370_390.SDK.VerifyMode.OpenFire:
+                                    case Selnetix.F370_390.SDK.VerifyMode.LOG_FACEVERIFY:
+                                    case Selnetix.F370_390.SDK.VerifyMode.LOG_FPVERIFY:
+                                    case Selnetix.F370_390.SDK.VerifyMode.LOG_CARDVERIFY:
+                                    case Selnetix.F370_390.SDK.VerifyMode.LOG_PASSVERIFY:
+                                    case Selnetix.F370_390.SDK.VerifyMode.LOG_OPEN_HAND:
+                                    case Selnetix.F370_390.SDK.VerifyMode.LOG_CLOSE_DOOR:
+                                    case Selnetix.F370_390.SDK.VerifyMode.LOG_OPEN_IREGAL:
 
-                                    case Selnetix.F370_390.SDK.VerifyMode.ExitButtonOnTheAlarm:
-                                    case Selnetix.F370_390.SDK.VerifyMode.CloseFire:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Tamper:
-                                    case Selnetix.F370_390.SDK.VerifyMode.OpenDoorValid:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_System_Log:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_ADD_USER:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_DEL_USER:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_VISIT_USER:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_System_SET:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_CloudService:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_SdkQueryLog:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_Card_Unknown:
-                                    case Selnetix.F370_390.SDK.VerifyMode.VerifyCode_Valid:
-                                    case Selnetix.F370_390.SDK.VerifyMode.VerifyCode_Invalid:
+                                    case Selnetix.F370_390.SDK.VerifyMode.LOG_OPEN_COVER:
+                                    case Selnetix.F370_390.SDK.VerifyMode.LOG_OPEN_DOOR:
 
                                         result.Color = Colors.Lime;
                                         break;
 
-                                    case Selnetix.F370_390.SDK.VerifyMode.SwingCard:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_OutDoor:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_OutTime:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_InDoor:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_InTime:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_ALarm:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_ONLINE:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_OFFLINE:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_BreakDoor:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_Verify:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Verify_232:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Verify_485:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Verify_Tcp:
-                                    case Selnetix.F370_390.SDK.VerifyMode.S_Verify_232:
-                                    case Selnetix.F370_390.SDK.VerifyMode.S_Verify_485:
-                                    case Selnetix.F370_390.SDK.VerifyMode.S_Verify_Tcp:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Open_Door_By_RS485:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Close_Door_By_RS485:
-                                    case Selnetix.F370_390.SDK.VerifyMode.UnLock_By_RS485:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Normal_By_RS485:
-                                    case Selnetix.F370_390.SDK.VerifyMode.ApperVerify:
+                                    case Selnetix.F370_390.SDK.VerifyMode.LOG_PROG_OPEN:
+                                    case Selnetix.F370_390.SDK.VerifyMode.LOG_PROG_CLOSE:
                                         result.Color = Colors.Blue;
                                         break;
-                                    case Selnetix.F370_390.SDK.VerifyMode.Fire:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_BreakLock:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_IntruderAlaram:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_FireAlarm:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_DoorMagneticAlarm:
-                                    case Selnetix.F370_390.SDK.VerifyMode.F370_FaceUnRegistered:
-
-                                        result.Color = Color.FromRgb(0xda, 0x4f, 0x49);
-                                        Brush2 = new SolidColorBrush(Color.FromRgb(0xda, 0x4f, 0x49));
-                                        break;
-                                    case Selnetix.F370_390.SDK.VerifyMode.Normal_Open:
-                                    case Selnetix.F370_390.SDK.VerifyMode.Open_By_Remote_Control:
-                                    // Normal_Open and remote-control opening share the orange
-                                    // default with undefined modes.
                                     default:
                                         result.Color = Colors.Orange;
                                         break;
@@ -561,14 +422,14 @@ namespace Selnetix.YKT.Windows
                             {
                                 result.Color = Colors.Lime;
                                 // U20C records are always lime. An undefined State is shown as the
-                                // UnRegister text, not as "unknown".
+                                // "unknown" text.
                                 if (Enum.IsDefined(typeof(Selnetix.F398.Struct.OpenDoorValid), State))
                                 {
                                     StateDes = LanguageManager.GetString((Selnetix.F398.Struct.OpenDoorValid)State);
                                 }
                                 else
                                 {
-                                    StateDes = LanguageManager.GetString(Selnetix.F398.Struct.OpenDoorValid.UnRegister);
+                                    StateDes = strUnknown;
                                 }
 
                             }
@@ -637,9 +498,9 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    // A record with no door is coloured only when its device is FC8800 TCP or
-                    // CA21, or a subtype of them. This block mirrors the FC8800 door branch.
-                    if(BaseObject.IsSubclassOf(DeviceGuid.TypeID, DataStructure.ObjectType.BHCommDevice)||BaseObject.IsSubclassOf(DeviceGuid.TypeID, DataStructure.ObjectType.CA21CommDeviceType))
+                    // A record with no door is coloured only when its device is FC8800 TCP,
+                    // or a subtype of it. This block mirrors the FC8800 door branch.
+                    if(BaseObject.IsSubclassOf(DeviceGuid.TypeID, DataStructure.ObjectType.BHCommDevice))
                     {
                         #region
                         switch (MonitorType)
@@ -649,47 +510,25 @@ namespace Selnetix.YKT.Windows
                                 #region
                                 switch ((ReadCardRecordState)State)
                                 {
-                                    // 卡在有效期
-                                    case ReadCardRecordState.cardInAccessControlPeriod:
                                     // 卡未在有效期
-                                    case ReadCardRecordState.cardNotInAccessControlPeriod:
-                                    case ReadCardRecordState.compelOpenTheDoor:
-                                    case ReadCardRecordState.safetyPass:
-                                    // 刷卡成功
-                                    case ReadCardRecordState.readingCardSuccessful:
+                                    case ReadCardRecordState.ValidityExpire:
                                     // 开门成功
-                                    case ReadCardRecordState.openDoorSuccessful:
-                                    case ReadCardRecordState.openFire:
-                                    case ReadCardRecordState.Null:
+                                    case ReadCardRecordState.ValidOpenDoor:
 
                                         result.Color = Colors.Lime;
                                         break;
 
-                                    // 卡在延时段
-                                    case ReadCardRecordState.cardInDelayTime:
                                     // 卡未在有效的开门时段
-                                    case ReadCardRecordState.cardNotInValidOpenTime:
+                                    case ReadCardRecordState.DoorTimeIntervalExpire:
                                         result.Color = Colors.Orange;
                                         break;
 
-                                    // 卡在有效的开门时段
-                                    case ReadCardRecordState.cardInValidOpenTime:
-
-                                        result.Color = Colors.Blue;
-                                        break;
-
-                                    //冒领考勤记录
-                                    case ReadCardRecordState.MakeUpForClockingIn:
                                     //未注册的卡号(黑名单)
-                                    case ReadCardRecordState.UnRegisteredCardNumber:
+                                    case ReadCardRecordState.InvalidCard:
                                     //黑名单时间
-                                    case ReadCardRecordState.BlacklistTime:
+                                    case ReadCardRecordState.BlackListCard:
                                     //Pin码输入错误
-                                    case ReadCardRecordState.PinEntryError:
-                                    //卡读取密钥错误
-                                    case ReadCardRecordState.WrongCardReadingKey:
-                                    //卡未设置扇区
-                                    case ReadCardRecordState.CardNotSectorized:
+                                    case ReadCardRecordState.PwdError:
 
                                         result.Color = Colors.Orange;
 
@@ -1063,12 +902,12 @@ namespace Selnetix.YKT.Windows
             {
                 info.Name = node.NodeName;
 
-                // When the bound node has a positive ID, the name is taken from the MJPersonType
+                // When the bound node has a positive ID, the name is taken from the
                 // personnel record rather than the node text.
                 if (node.ObjectInfo.ID > 0)
                 {
                     Dictionary<int, BaseViewNode> typeDic;
-                    if (PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(DataStructure.ObjectType.MJPersonType, out typeDic))
+                    if (PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(DataStructure.ObjectType.Personnel, out typeDic))
                     {
                         if (typeDic.ContainsKey(node.ObjectInfo.ID))
                         {
@@ -1113,7 +952,7 @@ namespace Selnetix.YKT.Windows
                 if (node.ObjectInfo.ID > 0)
                 {
                     Dictionary<int, BaseViewNode> typeDic;
-                    if (PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(DataStructure.ObjectType.MJPersonType, out typeDic))
+                    if (PersonnelTreeHelper.Single.AllNodeDic.TryGetValue(DataStructure.ObjectType.Personnel, out typeDic))
                     {
                         if (typeDic.ContainsKey(node.ObjectInfo.ID))
                         {

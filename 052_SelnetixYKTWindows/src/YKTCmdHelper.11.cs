@@ -512,7 +512,7 @@ namespace Selnetix.YKT.Windows
                 {
                     resultAction.Invoke(YKTResultCode.Timeout);
                 }
-            }), new IdentityGUID(ObjectType.CapCoutl, 1, 0), (byte)1, (byte)0, "??????????", "2018-01-01 00:00:00" , "2019-01-01 00:00:00");
+            }), new IdentityGUID(ObjectType.BHCommDevice, 1, 0), (byte)1, (byte)0, "??????????", "2018-01-01 00:00:00" , "2019-01-01 00:00:00");
         }
 
         /// <summary>
@@ -530,7 +530,7 @@ namespace Selnetix.YKT.Windows
                 {
                     resultAction.Invoke(YKTResultCode.Timeout);
                 }
-            }), DoorAction.Execute , new List<byte>{ 1,1,1,1}, new IdentityGUID(ObjectType.CapCoutl, 3,0));
+            }), DoorAction.OpenDoor , new List<byte>{ 1,1,1,1}, new IdentityGUID(ObjectType.BHCommDevice, 3,0));
         }
         #endregion
     }

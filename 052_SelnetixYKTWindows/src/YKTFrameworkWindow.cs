@@ -70,8 +70,8 @@ namespace Selnetix.YKT.Windows
         protected override string LoginTypeName
         {
             // The login type name is the key passed to the main menu config, so this window always
-            // loads the local-staff menu set.
-            get { return YKTLoginType.LocalStaff.ToString(); }
+            // loads the YKT menu set.
+            get { return YKTLoginType.YKT.ToString(); }
         }
 
         /// <summary>

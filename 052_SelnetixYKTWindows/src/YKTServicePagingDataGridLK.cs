@@ -138,7 +138,6 @@ namespace Selnetix.YKT.Windows
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", ShowCount + skipCount, ConditionString, skipCount, GetOrderField());
                         break;
-                    case DataBaseType.ORACLE:
 
                         // Example with TotalCount 45, ShowCount 20 and TotalPage 3. Page 2 gives
                         // ti 40 and ci 20. The last page gives ti = 45 - 40 = 5 and ci = 40 + 5 =

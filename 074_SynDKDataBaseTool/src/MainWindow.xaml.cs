@@ -18,10 +18,8 @@ using Selnetix.Comm;
 using Selnetix.YKT.Devices;
 using Selnetix.Config;
 using Selnetix.YKT.Protocol;
-using Selnetix.YKT.Protocol.DK;
 using System.Collections.ObjectModel;
 using Selnetix.Language;
-using Selnetix.YKT.Devices.Protocol;
 
 namespace SynDKDataBaseTool
 {
@@ -153,7 +151,7 @@ namespace SynDKDataBaseTool
                 password.IsEnabled = true;
             }
 
-            LanguageManager.InitLanguage(LanguageType.CN);
+            LanguageManager.InitLanguage(LanguageType.ZH_CN);
             YKTCommunication.AsyncProcessCommMethod = (method, args) =>
             {
                 if (method != null)
@@ -162,7 +160,7 @@ namespace SynDKDataBaseTool
                 }
             };
             AccessHelper.Single.InitDataBase(true);
-            AddressHelper.Init(AddressType.YKT_2011);
+            AddressHelper.Init();
         }
 
         private void selectedDataBase_Checked(object sender, RoutedEventArgs e)
@@ -248,7 +246,7 @@ namespace SynDKDataBaseTool
 
                 SynDBHandler.Single.Info = new DBInfo()
                 {
-                    CurrentDBType = radio1.IsChecked == true ? DataBaseType.Access : DataBaseType.SQLServer2005,
+                    CurrentDBType = radio1.IsChecked == true ? DataBaseType.Access : DataBaseType.SqlServer,
                     DBName = DBName,
                     DBServiceName = string.Format("{0},1433", ServiceAddress),//因为SQLSERVER默认端口是1433,所以需要手动加上端口
                     Pwd = password.Password,
@@ -256,7 +254,7 @@ namespace SynDKDataBaseTool
                     IsUseUserName = radio4.IsChecked == true ? true : false,
                     DBPath = DBPath
                 };
-                SynDBHandler.Single.CurrentDBType = radio1.IsChecked == true ? DataBaseType.Access : DataBaseType.SQLServer2005;
+                SynDBHandler.Single.CurrentDBType = radio1.IsChecked == true ? DataBaseType.Access : DataBaseType.SqlServer;
                 expander1.IsEnabled = !SynDBHandler.Single.DBService.IsOpened;
                 StateDesc = SynDBHandler.Single.DBService.IsOpened ? "已连接" : "连接失败，请检查数据库是否存在或者名称密码是否正确！";
                 StateBrush = SynDBHandler.Single.DBService.IsOpened ? Brushes.Lime : Brushes.Red;
@@ -291,7 +289,7 @@ namespace SynDKDataBaseTool
                 // so the callback runs straight away.
                 var useAction = new Action<string, Action>((sqlStr, callback) =>
                 {
-                    if (SynDBHandler.Single.Info.CurrentDBType == DataBaseType.SQLServer2005)
+                    if (SynDBHandler.Single.Info.CurrentDBType == DataBaseType.SqlServer)
                     {
                         SynDBHandler.Single.DBService.ExcuteSqlNonQuery(sqlStr, (count, result) =>
                         {
@@ -499,9 +497,9 @@ delete from attendancedayrecord;";
                     // resultAction does not run.
                     if (IsCancel == false)
                     {
-                        // Devices are created under the service object with identity (YKTService,
+                        // Devices are created under the device server with identity (DeviceServer,
                         // 1, 0) and take their door list from the old record.
-                        ObjectHanlder.Single.CreateObjectV2(new IdentityGUID(ObjectType.YKTService, 1, 0), devObj, keyPair.Value.DoorList, (resultCode, newObject) =>
+                        ObjectHanlder.Single.CreateObjectV2(new IdentityGUID(ObjectType.DeviceServer, 1, 0), devObj, keyPair.Value.DoorList, (resultCode, newObject) =>
                         {
                             AddResult(string.Format("正在创建设备 名称：{0}，地址码：{1}", devObj.Name, devObj.Address), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败 ：" + LanguageManager.GetString(resultCode));
                             nextAction.Invoke();
@@ -518,7 +516,7 @@ delete from attendancedayrecord;";
                     UpdateValue();
                     if (IsCancel == false)
                     {
-                        ObjectHanlder.Single.CreateObjectV2(new IdentityGUID(ObjectType.YKTService, 1, 0), devObj, keyPair.Value.DoorList, (resultCode, newObject) =>
+                        ObjectHanlder.Single.CreateObjectV2(new IdentityGUID(ObjectType.DeviceServer, 1, 0), devObj, keyPair.Value.DoorList, (resultCode, newObject) =>
                         {
                             AddResult(string.Format("正在创建设备 名称：{0}，IP：{1}", devObj.Name, devObj.IP), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败 ：" + LanguageManager.GetString(resultCode));
                             nextAction.Invoke();
@@ -553,7 +551,7 @@ delete from attendancedayrecord;";
                             UpdateValue();
                             if (IsCancel == false)
                             {
-                                var container = BaseObject.Create(ObjectType.PerLocation);
+                                var container = BaseObject.Create(ObjectType.Group);
                                 container.Name = item.Name;
                                 container.Parent = organize.Identity;
                                 ObjectHanlder.Single.CreateObject(organize.Identity, container, (resultCode3, newObject2) =>
@@ -601,7 +599,7 @@ delete from attendancedayrecord;";
             {
                 CommFunction.AsynForeachList(container.Childs.ToList(), (item, nextAction) =>
                 {
-                    var obj = BaseObject.Create(ObjectType.PerLocation);
+                    var obj = BaseObject.Create(ObjectType.Group);
                     obj.Name = item.Name;
                     obj.Parent = parentObj.Identity;
                     UpdateValue();
@@ -649,7 +647,7 @@ delete from attendancedayrecord;";
                 try
                 {
                     int nativePlace = 0;
-                    NationType nation = NationType.Unknow;
+                    NationType nation = NationType.None;
                     var personnel = BaseObject.Create(ObjectType.Personnel) as Personnel;
                     personnel.Name = item.Name;
                     // The nation text is matched to the NationType enum. A value that is empty or
@@ -662,7 +660,7 @@ delete from attendancedayrecord;";
                             nation = (NationType)v1;
                         }
                     }
-                    personnel.Nation = nation == NationType.Unknow ? NationType.Han : nation;
+                    personnel.Nation = nation == NationType.None ? NationType.Key1 : nation;
                     // This loop only searches for a location name; parentId is never used, so
                     // nativePlace stays 0 and the default below is always applied.
                     if (LocationManager.Single.LocationDic != null && string.IsNullOrWhiteSpace(item.Country) == false && string.IsNullOrWhiteSpace(item.Country.Trim()) == false)
@@ -681,7 +679,7 @@ delete from attendancedayrecord;";
                     personnel.NativePlace = nativePlace == 0 ? 215 : nativePlace;
                     personnel.Birthday = item.Birthday;
                     personnel.CredentialsType = (CredentialsType)0;
-                    personnel.Sex = item.Sex == "女" ? SexType.FeMale : SexType.Male;
+                    personnel.Sex = item.Sex == "女" ? SexType.Woman : SexType.Man;
                     personnel.Password = item.Password;
                     personnel.HeadPortraitBuff = new byte[0];
                     personnel.PCode = item.PCode;
@@ -700,7 +698,7 @@ delete from attendancedayrecord;";
                                     if (child != null)
                                     {
 
-                                        ObjectHanlder.Single.CreateObject(new IdentityGUID(ObjectType.PerLocation, child.YKTID, 0), personnel, (resultCode, newObject) =>
+                                        ObjectHanlder.Single.CreateObject(new IdentityGUID(ObjectType.Group, child.YKTID, 0), personnel, (resultCode, newObject) =>
                                         {
                                             AddResult(string.Format("正在创建人员 名称：{0}", personnel.Name), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败：" + LanguageManager.GetString(resultCode));
 
@@ -718,7 +716,7 @@ delete from attendancedayrecord;";
                                                     // Each person gets a WG card with CardType 1 and
                                                     // CardState 2. The card number is also used as its
                                                     // name.
-                                                    var card = BaseObject.Create(ObjectType.WGCardInfo) as Card;
+                                                    var card = BaseObject.Create(ObjectType.Card) as Card;
                                                     card.Name = item.CardNo;
                                                     card.CardNo = item.CardNo;
                                                     card.CardType = 1;
@@ -728,7 +726,7 @@ delete from attendancedayrecord;";
                                                     UpdateValue();
                                                     if (IsCancel == false)
                                                     {
-                                                        ObjectHanlder.Single.CreateObject(new IdentityGUID(ObjectType.Gate, 1, 0), card, (resultCode2, newObject2) =>
+                                                        ObjectHanlder.Single.CreateObject(new IdentityGUID(ObjectType.CardManager, 1, 0), card, (resultCode2, newObject2) =>
                                                         {
                                                             AddResult(string.Format("正在创建卡片 名称：{0}", newObject2.Name), YKTResultCodeHelper.IsOK(resultCode2) ? "成功" : "失败：" + LanguageManager.GetString(resultCode2));
 

@@ -21,5 +21,19 @@ namespace Selnetix.Comm.Helper
             if (string.IsNullOrEmpty(text)) return text;
             return Encoding.UTF8.GetString(new AESEncrypt().Decrypt(Convert.FromBase64String(text), Key));
         }
+
+        /// <summary>
+        /// 32位MD5: 文本按UTF-8编码后的MD5, 以32个小写十六进制字符返回
+        /// </summary>
+        public static string MD5Encrypt32(string text)
+        {
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+            {
+                var hash = md5.ComputeHash(Encoding.UTF8.GetBytes(text));
+                var builder = new StringBuilder(32);
+                foreach (var b in hash) builder.Append(b.ToString("x2"));
+                return builder.ToString();
+            }
+        }
     }
 }

@@ -114,7 +114,7 @@ namespace Selnetix.YKT.Windows.Helper
                 case MonitorType.Park:
                     if (swingCard.State == 1)
                     {
-                        AddAlarm(swingCard, SpeechSoundType.OpenTimeOut);
+                        AddAlarm(swingCard, SpeechSoundType.OpenDoorTimeout);
                     }
                     if (swingCard.State == 9)
                     {
@@ -237,7 +237,7 @@ namespace Selnetix.YKT.Windows.Helper
                 case SpeechSoundType.OverTimeStay:
                     alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3157), tag.NodeName);
                     break;
-                case SpeechSoundType.OpenTimeOut:
+                case SpeechSoundType.OpenDoorTimeout:
                     alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3169), tag.NodeName);
                     break;
                 case SpeechSoundType.FaceTimeOut:

@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 	/// </remarks>
 	public class MsgHandler_F390001A : BaseMessageBagProcessor
 	{
-		public override int MsgID => (int)CmdType.e_F390001A;
+		public override int MsgID => YKTMessageID.YKT_0x0390001A;
 
 		public override string Descript => LanguageManager.GetString(CommKey.Comm_Key2178);
 

@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 	/// </remarks>
 	public class MsgHandler_F3900027 : BaseMessageBagProcessor
 	{
-		public override int MsgID => (int)CmdType.e_F3900027;
+		public override int MsgID => YKTMessageID.YKT_0x03900027;
 
 		public override string Descript => LanguageManager.GetString(CommKey.Comm_Key2191);
 

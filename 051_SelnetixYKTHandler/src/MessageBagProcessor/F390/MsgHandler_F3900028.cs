@@ -34,7 +34,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 return;
             }
-            rndMsgID = (int)OperatorResultType.ADD_OR_DELETE_C_LIST;
+            rndMsgID = YKTMessageID.YKT_0x04900028;
             string str_while = (string)messageBag.MessageData[0];
             // [1] holds the records to push, [2] the device mode passed through to the terminal.
             List<DevToPersonnelRecord> t = (List<DevToPersonnelRecord>)messageBag.MessageData[1];

@@ -20,8 +20,6 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
     {
         public override int MsgID
         {
-            // The request ID is the F370 door-record type, while the reply ID is the F390
-            // event-record result.
             get { return YKTMessageID.YKT_0x03900029; }
         }
 
@@ -37,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 return;
             }
-            rndMsgID = (int)OperatorResultType.F390_DOWNLAOD_EVENT_RECORD;
+            rndMsgID = YKTMessageID.YKT_0x04900029;
             string str_while = (string)messageBag.MessageData[0];
             string filePath = (string)messageBag.MessageData[1];
 

@@ -32,9 +32,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 return;
             }
-            // The reply ID is the F370 download-user result, not an F390 one; the client matches
+            // The reply ID is the F390 download-user result; the client matches
             // replies on this ID.
-            rndMsgID = (int)OperatorResultType.F370_DOWNLOAD_USER;
+            rndMsgID = YKTMessageID.YKT_0x0490002A;
             string str_while = (string)messageBag.MessageData[0];
             string filePath = (string)messageBag.MessageData[1];
 

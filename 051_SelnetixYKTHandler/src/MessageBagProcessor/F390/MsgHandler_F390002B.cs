@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 return;
             }
-            rndMsgID = (int)OperatorResultType.F390_DOWNLOAD_U_DISK;
+            rndMsgID = YKTMessageID.YKT_0x0490002B;
             string str_while = (string)messageBag.MessageData[0];
             string filePath = (string)messageBag.MessageData[1];
 

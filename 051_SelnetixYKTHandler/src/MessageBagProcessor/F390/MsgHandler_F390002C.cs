@@ -33,7 +33,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 return;
             }
-            rndMsgID = (int)OperatorResultType.F390_ADD_PERSON;
+            rndMsgID = YKTMessageID.YKT_0x04900019V2;
             // MessageData order: [0] device key, [1] personnel record, [2] feature type, [3]
             // authorization record to store.
             string str_while = (string)messageBag.MessageData[0];

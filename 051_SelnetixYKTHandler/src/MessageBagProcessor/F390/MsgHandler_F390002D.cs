@@ -34,7 +34,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 return;
             }
-            rndMsgID = (int)OperatorResultType.F390_DELETE_PERSON;
+            rndMsgID = YKTMessageID.YKT_0x04900027V2;
             // MessageData is positional: [0] device key, [1] machine ID, [2] mode, [3] personnel
             // ID; a wrong type or short list throws here.
             string str_while = (string)messageBag.MessageData[0];

@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 if (loginPassword == yktClientHandler.LoginOperator.Password)
                 {
                     yktClientHandler.LoginOperator = null;
-                    yktClientHandler.LoginType = YKTLoginType.None;
+                    yktClientHandler.LoginType = YKTLoginType.Unknown;
                     rCode = YKTResultCode.OK;
                 }
             }

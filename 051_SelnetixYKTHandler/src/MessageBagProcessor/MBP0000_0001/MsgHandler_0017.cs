@@ -130,9 +130,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     cardInfo.SDID = cardRecord.DoorNum;
                     cardInfo.CreateDateTime = cardRecord.DTime;
                     cardInfo.DeviceGuid = Device.Identity;
-                    cardInfo.State = cardRecord.State;
+                    cardInfo.State = (int)cardRecord.State;
                     cardInfo.MonitorType = MonitorType.Device;
-                    cardInfo.AccessSign = cardRecord.AccessSign;//联动标记
+                    cardInfo.AccessSign = (int)cardRecord.AccessSign;//联动标记
                     //填充关联属性并进行保存
                     if (FillObject(cardInfo))
                         cardInfo.Insert((isOK, exception) =>
@@ -146,7 +146,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     cardInfo.SDID = okbRecord.DoorNum;
                     cardInfo.CreateDateTime = okbRecord.DTime;
                     cardInfo.DeviceGuid = Device.Identity;
-                    cardInfo.State = okbRecord.State;
+                    cardInfo.State = (int)okbRecord.State;
                     cardInfo.MonitorType = MonitorType.OutDoorSwitch;
                     if (FillObject(cardInfo))
                         cardInfo.Insert((isOK, exception) => callback());
@@ -156,7 +156,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     cardInfo.SDID = dsRecord.DoorNum;
                     cardInfo.CreateDateTime = dsRecord.DTime;
                     cardInfo.DeviceGuid = Device.Identity;
-                    cardInfo.State = dsRecord.State;
+                    cardInfo.State = (int)dsRecord.State;
                     cardInfo.MonitorType = MonitorType.DoorSensor;
                     if (FillObject(cardInfo))
                         cardInfo.Insert((isOK, exception) => callback());
@@ -166,7 +166,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     cardInfo.SDID = rodRecord.DoorNum;
                     cardInfo.CreateDateTime = rodRecord.DTime;
                     cardInfo.DeviceGuid = Device.Identity;
-                    cardInfo.State = rodRecord.State;
+                    cardInfo.State = (int)rodRecord.State;
                     cardInfo.MonitorType = MonitorType.Software;
                     if (FillObject(cardInfo))
                         cardInfo.Insert((isOK, exception) => callback());
@@ -176,7 +176,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     cardInfo.SDID = aRecord.DoorNum;
                     cardInfo.CreateDateTime = aRecord.DTime;
                     cardInfo.DeviceGuid = Device.Identity;
-                    cardInfo.State = aRecord.State;
+                    cardInfo.State = (int)aRecord.State;
                     cardInfo.MonitorType = MonitorType.Alarm;
                     if (FillObject(cardInfo))
                         cardInfo.Insert((isOK, exception) => callback());
@@ -185,7 +185,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     var sRecord = (recordHandle as RecordSystemFormatInfo);
                     cardInfo.CreateDateTime = sRecord.DTime;
                     cardInfo.DeviceGuid = Device.Identity;
-                    cardInfo.State = sRecord.State;
+                    cardInfo.State = (int)sRecord.State;
                     cardInfo.MonitorType = MonitorType.System;
                     if (FillObject(cardInfo))
                         cardInfo.Insert((isOK, exception) => callback());

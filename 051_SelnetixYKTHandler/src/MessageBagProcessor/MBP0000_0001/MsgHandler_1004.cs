@@ -92,8 +92,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         if (devNode != null)
                         {
                             devState.DeviceGUID = devNode.Identity;
-                            // State 0 means Normal; any other device state is reported as 1.
-                            devState.DeviceState = devHandler.StateInfo.State == DeviceState.Normal ? (byte)0 : (byte)1;
+                            // State 0 means Online; any other device state is reported as 1.
+                            devState.DeviceState = devHandler.StateInfo.State == DeviceState.Online ? (byte)0 : (byte)1;
                         }
                         deviceStateList.Add(devState);
                     }

@@ -180,7 +180,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         authorize.CardID = cardNode.Identity.ID;
 
                         //只处理设备层说授权
-                        if (BaseObject.IsSubclassOf(node.ObjectInfo.TypeID, ObjectType.Device))
+                        if (BaseObject.IsSubclassOf(node.ObjectInfo.ObjectType, ObjectType.Device))
                         {
                             MJNetDevice device = node.ObjectInfo as MJNetDevice;
                             if (!resultDic.ContainsKey(device.IP))

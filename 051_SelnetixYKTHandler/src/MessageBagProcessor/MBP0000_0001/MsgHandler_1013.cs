@@ -101,7 +101,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             if (authorize.IsRead)
                             {
-                                tmpBH.Msg0xBL804055Handler(DoorAction.Normal_Open_Door, new List<byte> { 1, 1, 1, 1 }, devItem as BHCommDevice, (resultCode) =>
+                                tmpBH.Msg0xBL804055Handler(DoorAction.OpenDoor, new List<byte> { 1, 1, 1, 1 }, devItem as BHCommDevice, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
                                     {

@@ -17,8 +17,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            // Request ID for the door-sensor valid state; ModifyDSStateRe is the reply ID.
-            get { return (int)Msg0x00040221.ModifyDSState; }
+            // Request ID for the door-sensor valid state; 0x00050221 is the reply ID.
+            get { return YKTMessageID.YKT_0x00040221; }
         }
 
         public override string Descript
@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
 
-            int rndMsgID = (int)Msg0x00040221.ModifyDSStateRe;
+            int rndMsgID = YKTMessageID.YKT_0x00050221;
             var dk402SysInfo = messageBag.MessageData[0] as DK402SysInfo;
 
             // An unauthenticated client receives no response.
@@ -76,9 +76,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    // Both a missing and a disconnected handler reply with the already-offline
-                    // cancel code.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    // Both a missing and a disconnected handler reply with the offline
+                    // code.
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
             else
@@ -107,7 +107,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -17,8 +17,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            // Request ID for the exit-button setting; ModifyButtonSetRe is the reply ID.
-            get { return (int)Msg0x00040222.ModifyButtonSet; }
+            // Request ID for the exit-button setting; 0x00050222 is the reply ID.
+            get { return YKTMessageID.YKT_0x00040222; }
         }
 
         public override string Descript
@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
 
-            int rndMsgID = (int)Msg0x00040222.ModifyButtonSetRe;
+            int rndMsgID = YKTMessageID.YKT_0x00050222;
             var dk402SysInfo = messageBag.MessageData[0] as DK402SysInfo;
 
             // No response is given to clients that have not logged in.
@@ -79,7 +79,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 else
                 {
                     // An absent or disconnected handler is reported as already offline.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
             else
@@ -108,7 +108,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         public override int MsgID
         {
             // Request ID for the open-door (IO input) setting; the reply uses ModifyIOInputSetRe.
-            get { return (int)Msg0x00040223.ModifyIOInputSet; }
+            get { return YKTMessageID.YKT_0x00040223; }
         }
 
         public override string Descript
@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
 
-            int rndMsgID = (int)Msg0x00040223.ModifyIOInputSetRe;
+            int rndMsgID = YKTMessageID.YKT_0x00050223;
             var dk402SysInfo = messageBag.MessageData[0] as DK402SysInfo;
 
             // Requests from clients that are not logged in are ignored silently.
@@ -77,7 +77,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 else
                 {
                     // Missing and disconnected handlers both produce the same offline result code.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
             else
@@ -106,7 +106,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -16,12 +16,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     public class MsgHandler_40224 : BaseMessageBagProcessor
     {
         /// <summary>
-        /// Request ID this processor answers; a response goes out under the matching "Re" ID, not
+        /// Request ID this processor answers; a response goes out under the matching 0x0005xxxx ID, not
         /// this one.
         /// </summary>
         public override int MsgID
         {
-            get { return (int)Msg0x00040224.ModifyListenerName; }
+            get { return YKTMessageID.YKT_0x00040224; }
         }
 
         public override string Descript
@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
 
-            int rndMsgID = (int)Msg0x00040224.ModifyListenerNameRe;
+            int rndMsgID = YKTMessageID.YKT_0x00050224;
             // Only the first item of MessageData is read; the cast yields null when that item is
             // not a DK402SysInfo.
             var dk402SysInfo = messageBag.MessageData[0] as DK402SysInfo;
@@ -88,8 +88,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 else
                 {
                     // Having no handler is reported the same way as a disconnected one: an
-                    // operation-cancel code marked as already offline.
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    // device-offline code.
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
             else
@@ -118,7 +118,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, new YKTResultCodeDescription(YKTResultCode.DeviceOffline, YKTResultCodeBiz.AlreadyOffline).ResultCode, messageBag.Head.OrderID, operatorLog, null);
+                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

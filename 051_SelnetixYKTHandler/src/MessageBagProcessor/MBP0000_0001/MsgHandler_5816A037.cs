@@ -127,7 +127,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     string cardNO = DBHelper.GetData<string>(dev["CardNo"]);
 
                                                     CardAuthorize tmp = new CardAuthorize();
-                                                    tmp.FillObject(dev);
+                                                    tmp.FillObject(dev, null);
 
                                                     if (devDic.ContainsKey(cardNO))
                                                     {
@@ -321,7 +321,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     int sdid = DBHelper.GetData<int>(dev["SDID"]);
 
                                                     CardAuthorize tmp = new CardAuthorize();
-                                                    tmp.FillObject(dev);
+                                                    tmp.FillObject(dev, null);
 
                                                     // Blank card numbers are skipped both here and for
                                                     // the incoming cards. They would collide as a single
@@ -393,7 +393,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                             if (m_authorizeCardInfo.Count <= capacityInfo.SortAreaCapacity)
                                             {
                                                 /*操作写入硬件*/
-                                                handler.Msg0xCU5816033Handler(AreaType.SortArea,
+                                                handler.Msg0xCU5816033Handler(AreaType.SortCard,
                                                 resultCode8 =>
                                                 {
                                                     if (YKTResultCodeHelper.IsOK(resultCode8))

@@ -45,10 +45,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					{
 						// The log detail is filled only when a device record exists, so a
 						// disconnected but known device is still named in the log.
-						operatorLog.DetailContent = string.Format(LanguageManager.GetString(new string[]
-						{
-							CommKey.Comm_Key1989
-						}), new object[]
+						operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), new object[]
 						{
 							serverHander.Device.Name,
 							serverHander.Device.ObjectType,

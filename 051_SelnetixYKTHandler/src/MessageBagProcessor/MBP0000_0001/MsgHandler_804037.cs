@@ -156,7 +156,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                                                             var sdid = DBHelper.GetData<int>(dr["SDID"]);
                                                             var cardAuthorize = new CardAuthorize();
-                                                            cardAuthorize.FillObject(dr);
+                                                            cardAuthorize.FillObject(dr, null);
                                                             if (!string.IsNullOrWhiteSpace(cardAuthorize.CardNo))
                                                             {
                                                                 if (!tmpDic2.ContainsKey(cardAuthorize.CardNo))
@@ -383,7 +383,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         var sdid = DBHelper.GetData<int>(dr["SDID"]);
 
                                                         var cardAuthorize = new CardAuthorize();
-                                                        cardAuthorize.FillObject(dr);
+                                                        cardAuthorize.FillObject(dr, null);
                                                         if (!string.IsNullOrWhiteSpace(cardAuthorize.CardNo))
                                                         {
                                                             if (!tmpDic2.ContainsKey(cardAuthorize.CardNo))
@@ -448,7 +448,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     // list is written, which is why the list must
                                                     // include the stored cards and not only the new
                                                     // ones.
-                                                    getHandler.Msg0xBL804057Handler(AreaType.SortArea, (resultCode8) =>
+                                                    getHandler.Msg0xBL804057Handler(AreaType.SortCard, (resultCode8) =>
                                                     {
                                                         if (YKTResultCodeHelper.IsOK(resultCode8))
                                                         {

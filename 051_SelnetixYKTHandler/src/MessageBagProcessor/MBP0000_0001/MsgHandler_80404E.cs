@@ -75,11 +75,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             }
             if (devHandler != null && devHandler.IsConnect)
             {
-                // Only these three device types run 804048 between 804030 and 804038, and end with
-                // 804072, whose door object is what the client receives.
-                if (netDevice.ObjectType == ObjectType.BH8000Face ||
-                    netDevice.ObjectType == ObjectType.BH8000Induction ||
-                    netDevice.ObjectType == ObjectType.BH8000FacePlus)
+                // Only the BH804 (the BH804ServerHandler's device type) runs 804048 between 804030
+                // and 804038, and ends with 804072, whose door object is what the client receives.
+                if (netDevice.ObjectType == ObjectType.BH804)
                 {
                     // Each step starts only when the previous one reports OK. The first failure
                     // replies with that step's code and door, and the chain stops.

@@ -40,10 +40,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					BH804ServerHandler serverHander = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(sN);
 					if (serverHander != null && serverHander.Device != null)
 					{
-						operatorLog.DetailContent = string.Format(LanguageManager.GetString(new string[]
-						{
-							CommKey.Comm_Key1989
-						}), new object[]
+						operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), new object[]
 						{
 							serverHander.Device.Name,
 							serverHander.Device.ObjectType,

@@ -41,8 +41,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
         {
             if (communicator != null && messageBag != null)
             {
-                // The reply ID is the C5800 round base plus the add-CU5816A message ID.
-                int rndMsgID = (int)BaseMessageBagProcessor.MinMsgIDRound.C5800 + (int)YKTMsgID.YKTRMsgID_AddCU5816A;
+                // The reply ID is the request ID with its 0x5816 head turned to 0x6816.
+                int rndMsgID = 0x6816A001;
                 // This cast runs before the login check. A payload of the wrong type still becomes
                 // null here, and using IP on it throws.
                 CU5816A cu12c = messageBag.MessageData[0] as CU5816A;

@@ -41,8 +41,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
         {
             if (communicator != null && messageBag != null)
             {
-                // The reply ID is the C5800 round base plus the connect-CU5816A message ID.
-                int rndMsgID = (int)BaseMessageBagProcessor.MinMsgIDRound.C5800 + (int)YKTMsgID.YKTRMsgID_ConnectCU5816A;
+                // The reply ID is the request ID with its 0x5816 head turned to 0x6816.
+                int rndMsgID = 0x6816A002;
                 // This is read before the login check. A payload that is not an MJNetDevice gives
                 // null, and accessing IP then throws.
                 MJNetDevice mjNetDevice = messageBag.MessageData[0] as MJNetDevice;

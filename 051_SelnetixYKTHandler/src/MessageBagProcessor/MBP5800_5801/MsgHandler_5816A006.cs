@@ -41,8 +41,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
         {
             if (communicator != null && messageBag != null)
             {
-                // The reply ID is the C5800 round base plus the SetTimeIntervalInfoV2 message ID.
-                int rndMsgID = (int)BaseMessageBagProcessor.MinMsgIDRound.C5800 + (int)YKTMsgID.YKTRMsgID_SetTimeIntervalInfoV2;
+                // The reply ID is the request ID with its 0x5816 head turned to 0x6816.
+                int rndMsgID = 0x6816A006;
                 // The first item picks the controller, and the second holds the interval lists
                 // grouped by TimeIntervalGroup.
                 CU5816A cu12c = messageBag.MessageData[0] as CU5816A;
