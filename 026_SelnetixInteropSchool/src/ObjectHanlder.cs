@@ -47,12 +47,12 @@ namespace Selnetix.Interop.School
                 }
                 return;
             }
-            // On SqlSrv the insert is guarded by "if not exists", so repeating the same link is a
-            // no-op. The MySql and PostgreSQL branches insert unconditionally. Any other engine
+            // On SqlServer the insert is guarded by "if not exists", so repeating the same link is a
+            // no-op. The MySql and Access branches insert unconditionally. Any other engine
             // leaves the SQL empty and still hands it to ExcuteSqlNonQuery.
             switch (DBHandler.Single.CurrentDBType)
             {
-                case DataBaseType.SqlSrv:
+                case DataBaseType.SqlServer:
                     // The existence check compares ParentTypeID, ParentID, ChildTypeID and ChildID
                     // against placeholders {0},{1},{2},{3}. In the VALUES list, {2} and {3} are
                     // ParentServiceID and ChildTypeID, so the check and the inserted row use
@@ -93,7 +93,7 @@ namespace Selnetix.Interop.School
                         ,{3}
                         ,{4}
                         ,{5})", (int)parentGuid.TypeID, parentGuid.ID, parentGuid.ServiceID, (int)childGuid.TypeID, childGuid.ID, childGuid.ServiceID); break;
-                case DataBaseType.PostgreSQL:
+                case DataBaseType.Access:
                     insertRelationSql = string.Format(
                         @"
                         INSERT INTO [Relation]
@@ -349,15 +349,15 @@ namespace Selnetix.Interop.School
         //验证下级实例中是否有相同名称的实例
         void CheckCreateObj(BaseObject baseObject, Action<YKTResultCode> resultAction)
         {
-            if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.HappenScense))
+            if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.Area))
             {
                 string subTypes = string.Empty;
                 HashSet<ObjectType> typeIDs = null;
                 // Builds a comma-separated list of type ids for SQL IN, e.g. types 5 and 7 give
-                // "5,7". If the child list can't be fetched, only HappenScense itself is checked.
+                // "5,7". If the child list can't be fetched, only Area itself is checked.
                 // If the set is present but empty, subTypes stays empty and the IN list becomes
                 // "()".
-                if (BaseObject.TryGetChildEntityID(ObjectType.HappenScense, out typeIDs))
+                if (BaseObject.TryGetChildEntityID(ObjectType.Area, out typeIDs))
                 {
                     foreach (var item in typeIDs)
                     {
@@ -370,7 +370,7 @@ namespace Selnetix.Interop.School
                 }
                 else
                 {
-                    subTypes = ((int)ObjectType.HappenScense).ToString();
+                    subTypes = ((int)ObjectType.Area).ToString();
                 }
                 // Doubling single quotes keeps the name inside the SQL string literal. A null name
                 // is treated as an empty string.
@@ -387,16 +387,16 @@ namespace Selnetix.Interop.School
                         {
                             objCount = DBHelper.GetData<int>(table.Rows[0][0]);
                         }
-                        resultAction(objCount > 0 ? YKTResultCode.ObjExisted : YKTResultCode.Success);
+                        resultAction(objCount > 0 ? YKTResultCode.DATADOUBLE : YKTResultCode.OK);
                     }
                     else
                     {
-                        resultAction(YKTResultCode.DBFailed);
+                        resultAction(YKTResultCode.DBError);
                     }
                 },false);
                 return;
             }
-            resultAction(YKTResultCode.Success);
+            resultAction(YKTResultCode.OK);
         }
 
 
@@ -418,7 +418,7 @@ namespace Selnetix.Interop.School
                         if (!deleteResult)
                         {
                             Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})数据库中的容器关系失败", identityGuid.TypeID, identityGuid.ID), LogLevel.Error);
-                            resultAction(YKTResultCode.DBFailed, null);
+                            resultAction(YKTResultCode.DBError, null);
                             return;
                         }
                         if (BaseObjectManager.TryGetInstanceManager(baseObj.ObjectType, out instanceManager))
@@ -428,20 +428,20 @@ namespace Selnetix.Interop.School
                             instanceManager.DeleteCacheItem<ObjectType, int>(baseObj.ObjectType, baseObj.ID);
                             instanceManager.DeleteCacheItem<ObjectType, int, BaseObject>(baseObj.ObjectType, baseObj.ID, baseObj);
                         }
-                        resultAction(YKTResultCode.Success, baseObj);
+                        resultAction(YKTResultCode.OK, baseObj);
                     });
                 }
                 else
                 {
-                    resultAction(YKTResultCode.DBFailed, null);
+                    resultAction(YKTResultCode.DBError, null);
                 }
             });
         }
 
         /// <summary>
         /// The order is: detach from the parent container, then delete. A missing cache entry is
-        /// reported as Success with a null or default object, so deleting something absent is not
-        /// an error. A parent detach failure aborts the delete with RemoveChildIdentityError.
+        /// reported as OK with a null or default object, so deleting something absent is not
+        /// an error. A parent detach failure aborts the delete with RemoveChildIdentity.
         /// </summary>
         internal void DeleteObject(Operator opt, IdentityGUID identityGuid, Action<YKTResultCode, BaseObject> resultAction, int messageID)
         {
@@ -460,17 +460,17 @@ namespace Selnetix.Interop.School
                             }
                             else
                             {
-                                resultAction(YKTResultCode.RemoveChildIdentityError, null);
+                                resultAction(YKTResultCode.RemoveChildIdentity, null);
                             }
                         });
                         return;
                     }
-                    resultAction(YKTResultCode.Success, deleteObj);
+                    resultAction(YKTResultCode.OK, deleteObj);
                     return;
                 });
                 return;
             }
-            resultAction(YKTResultCode.NoFindInstanceManager, null);
+            resultAction(YKTResultCode.ServiceError, null);
             Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})失败, 原因: 没找到对象实例管理器", identityGuid.TypeID, identityGuid.ID), LogLevel.Error);
         }
 
@@ -486,7 +486,7 @@ namespace Selnetix.Interop.School
                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", obj.TypeID, obj.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.ObjInfoName_IsEmpty, null, null);
+                    resultAction(YKTResultCode.NameIsNull, null, null);
                 }
                 return;
             }
@@ -508,8 +508,8 @@ namespace Selnetix.Interop.School
                                         instanceManager.UpdateCacheItem<ObjectType, int, BaseObject>(obj.ObjectType, obj.ID, objCopy, true);
                                         if (resultAction != null)
                                         {
-                                            var tmpObj = SaveDataAsObject<BaseObject>(objCopy);
-                                            resultAction(YKTResultCode.Success, tmpObj, oldObject);
+                                            var tmpObj = objCopy.SaveDataAsEntity();
+                                            resultAction(YKTResultCode.OK, tmpObj, oldObject);
                                         }
                                     }
                                     else
@@ -517,7 +517,7 @@ namespace Selnetix.Interop.School
                                         Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", obj.TypeID, objCopy.ID, objCopy.Name, errMsg2), LogLevel.Error);
                                         if (resultAction != null)
                                         {
-                                            resultAction(YKTResultCode.DBFailed, null, null);
+                                            resultAction(YKTResultCode.DBError, null, null);
                                         }
                                     }
                                 });
@@ -526,7 +526,7 @@ namespace Selnetix.Interop.School
                             Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 对象不存在", obj.TypeID, obj.ID, obj.Name), LogLevel.Error);
                             if (resultAction != null)
                             {
-                                resultAction(YKTResultCode.ObjNotExist, null, null);
+                                resultAction(YKTResultCode.ObjectNotFound, null, null);
                             }
                         });
                 return;
@@ -536,7 +536,7 @@ namespace Selnetix.Interop.School
                 Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象管理器", obj.TypeID, obj.ID, obj.Name), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.NoFindInstanceManager, null, null);
+                    resultAction(YKTResultCode.ServiceError, null, null);
                 }
             }
         }
@@ -555,7 +555,7 @@ namespace Selnetix.Interop.School
                 Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.ObjInfoName_IsEmpty, null);
+                    resultAction(YKTResultCode.NameIsNull, null);
                 }
                 return;
             }
@@ -586,11 +586,11 @@ namespace Selnetix.Interop.School
                                             {
                                                 if (addResult)
                                                 {
-                                                    var newObj = SaveDataAsObject<BaseObject>(baseObject);
+                                                    var newObj = baseObject.SaveDataAsEntity();
                                                     instanceManager.AddCacheItem(newObj.ObjectType, newObj.ID, newObj);
                                                     if (resultAction != null)
                                                     {
-                                                        resultAction(YKTResultCode.Success, newObj);
+                                                        resultAction(YKTResultCode.OK, newObj);
                                                     }
                                                 }
                                                 else
@@ -599,7 +599,7 @@ namespace Selnetix.Interop.School
                                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加容器关系数据库失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                                     if (resultAction != null)
                                                     {
-                                                        resultAction(YKTResultCode.DBFailed, null);
+                                                        resultAction(YKTResultCode.DBError, null);
                                                     }
                                                 }
                                             });
@@ -610,7 +610,7 @@ namespace Selnetix.Interop.School
                                             Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加子对象失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                             if (resultAction != null)
                                             {
-                                                resultAction(YKTResultCode.DBFailed, null);
+                                                resultAction(YKTResultCode.DBError, null);
                                             }
                                         }
                                     });
@@ -620,25 +620,25 @@ namespace Selnetix.Interop.School
                                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Error);
                                     if (resultAction != null)
                                     {
-                                        resultAction(YKTResultCode.DBFailed, null);
+                                        resultAction(YKTResultCode.DBError, null);
                                     }
                                 }
                             });
                             return;
                         }
                         // A failure to allocate an id is reported with the same
-                        // NoFindInstanceManager code as a missing manager.
+                        // ServiceError code as a missing manager.
                         Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 无法为对象分配id", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                         if (resultAction != null)
                         {
-                            resultAction(YKTResultCode.NoFindInstanceManager, null);
+                            resultAction(YKTResultCode.ServiceError, null);
                         }
                         return;
                     }
                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象实例管理器", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                     if (resultAction != null)
                     {
-                        resultAction(YKTResultCode.NoFindInstanceManager, null);
+                        resultAction(YKTResultCode.ServiceError, null);
                     }
                 }
                 else
@@ -654,8 +654,8 @@ namespace Selnetix.Interop.School
         }
 
         /// <summary>
-        /// Returns a SaveDataAsObject conversion of the cached item rather than the cached instance
-        /// itself. Any failed cache lookup maps to ObjNotExist. resultAction must be non-null.
+        /// Returns a SaveDataAsEntity conversion of the cached item rather than the cached instance
+        /// itself. Any failed cache lookup maps to ObjectNotFound. resultAction must be non-null.
         /// </summary>
         internal void GetObject(IdentityGUID identityGuid, Action<YKTResultCode, BaseObject> resultAction)
         {
@@ -667,15 +667,15 @@ namespace Selnetix.Interop.School
                                 {
                                     if (result)
                                     {
-                                        resultAction(YKTResultCode.Success, SaveDataAsObject<BaseObject>(getObject));
+                                        resultAction(YKTResultCode.OK, getObject.SaveDataAsEntity());
                                         return;
                                     }
-                                    resultAction(YKTResultCode.ObjNotExist, null);
+                                    resultAction(YKTResultCode.ObjectNotFound, null);
                                 });
                 return;
             }
             Log.WriteLog(string.Format("获取对象失败, 原因: 没有找到对象类型为({0})的对象实例管理器", identityGuid.TypeID), LogLevel.Error);
-            resultAction(YKTResultCode.NoFindInstanceManager, null);
+            resultAction(YKTResultCode.ServiceError, null);
         }
         #endregion
 

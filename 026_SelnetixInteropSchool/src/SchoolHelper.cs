@@ -431,14 +431,14 @@ namespace Selnetix.Interop.School
             if (SystemSettingConfig.Single.UseTargetTable)
             {
                 DBInfo info = new DBInfo();
-                info.CurrentDBType = DataBaseType.MsSqlServer;
+                info.CurrentDBType = DataBaseType.SqlServer;
                 info.DBName = SystemSettingConfig.Single.DBName;
                 // Port 1433 is always appended to the configured address.
                 info.DBServiceName = string.Format("{0},1433", SystemSettingConfig.Single.IP);
                 info.Pwd = SystemSettingConfig.Single.Password;
                 info.UserName = SystemSettingConfig.Single.DBUser;
                 SynDBHandler.Single.Info = info;
-                SynDBHandler.Single.CurrentDBType = DataBaseType.MsSqlServer;
+                SynDBHandler.Single.CurrentDBType = DataBaseType.SqlServer;
                 StartCheckTime();
             }
         }
@@ -469,9 +469,9 @@ namespace Selnetix.Interop.School
                         organizeItem.Child.Values.ToList().AsynForeachList(new Action<OrganizeItem, Action>((tmpItem, nextAction) =>
                         {
                             Dictionary<int, BaseViewNode> oudDic;
-                            // The OrganizeUnit table exists once at least one department is in the
+                            // The Group table exists once at least one department is in the
                             // tree. Until then, the else branch below handles a first run.
-                            if (PersonnelTree.Single.AllNodeDic.TryGetValue(ObjectType.OrganizeUnit, out oudDic))
+                            if (PersonnelTree.Single.AllNodeDic.TryGetValue(ObjectType.Group, out oudDic))
                             {
                                 // An existing department matches on name, on a location that
                                 // contains the item's location, and on tree level minus one equal
@@ -485,7 +485,7 @@ namespace Selnetix.Interop.School
                                     BaseViewNode findNode2 = oudDic.Values.ToList().Find(c => tmpItem.Parent != null && c.NodeName == tmpItem.Parent.Name && tmpItem.Parent != null && c.Location.Contains(tmpItem.Parent.Location) && (c.Level - 1) == tmpItem.Parent.Index);
                                     if (findNode2 != null)
                                     {
-                                        Group group = BaseObject.Create(ObjectType.OrganizeUnit) as Group;
+                                        Group group = BaseObject.Create(ObjectType.Group) as Group;
                                         group.Name = tmpItem.Name;
                                         ObjectHanlder.Single.CreateObject(findNode2.Identity,
                                             group,
@@ -548,7 +548,7 @@ namespace Selnetix.Interop.School
                                 // table exists.
                                 if (tmpItem.Index == 0)
                                 {
-                                    Group group = BaseObject.Create(ObjectType.OrganizeUnit) as Group;
+                                    Group group = BaseObject.Create(ObjectType.Group) as Group;
                                     group.Name = tmpItem.Name;
                                     if (PersonnelTree.Single.AllNodeDic.TryGetValue(ObjectType.Area, out oudDic))
                                     {
@@ -721,7 +721,7 @@ namespace Selnetix.Interop.School
                 Personnel personnel = record.Create();
                 // 根据查询到的中间表记录组装人员对象信息
                 Dictionary<int, BaseViewNode> oudDic;
-                if (PersonnelTree.Single.AllNodeDic.TryGetValue(ObjectType.OrganizeUnit, out oudDic))
+                if (PersonnelTree.Single.AllNodeDic.TryGetValue(ObjectType.Group, out oudDic))
                 {
                     if (oudDic.Count > 0)
                     {
@@ -875,7 +875,7 @@ namespace Selnetix.Interop.School
                 List<Card> currentCardList = CardHelper.Single.GetBindingCardInfo(personnel.ID);
                 Dictionary<int, BaseViewNode> oudDic;
                 BaseViewNode findNode;
-                if (PersonnelTree.Single.AllNodeDic.TryGetValue(ObjectType.OrganizeUnit, out oudDic))
+                if (PersonnelTree.Single.AllNodeDic.TryGetValue(ObjectType.Group, out oudDic))
                 {
                     if (oudDic.Count > 0)
                     {

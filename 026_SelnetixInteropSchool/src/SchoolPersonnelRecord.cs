@@ -197,9 +197,9 @@ namespace Selnetix.Interop.School
             compute(builder, doorString);
 
             record.Organize = builder.ToString();
-            // Only the exact value "女" maps to Female. Anything else, including null or a padded
-            // value, becomes Male.
-            record.Sex = DBHelper.GetData<string>(row["xb"]) == "女" ? SexType.Female : SexType.Male;
+            // Only the exact value "女" maps to Woman. Anything else, including null or a padded
+            // value, becomes Man.
+            record.Sex = DBHelper.GetData<string>(row["xb"]) == "女" ? SexType.Woman : SexType.Man;
 
             return record;
         }

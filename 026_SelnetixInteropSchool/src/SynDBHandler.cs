@@ -55,7 +55,7 @@ namespace Selnetix.Interop.School
                 m_CurrentDBType = value;
                 switch (m_CurrentDBType)
                 {
-                    case DataBaseType.SQL:
+                    case DataBaseType.SqlServer:
                         this.DBService = new SqlDataBaseService();
                         break;
                     case DataBaseType.Access:
@@ -89,7 +89,7 @@ namespace Selnetix.Interop.School
         {
             switch (Info.CurrentDBType)
             {
-                case DataBaseType.SQL:
+                case DataBaseType.SqlServer:
                 case DataBaseType.MySql:
                     return DBService.Open(Info.DBServiceName, Info.DBName, Info.UserName, Info.Pwd,Info.IsUseUserName);
                 case DataBaseType.Access:
@@ -116,7 +116,7 @@ namespace Selnetix.Interop.School
                 case DataBaseType.Access:
                     // For Access, the check only looks for a .mdb file with the database name in
                     // the configured Access folder. It does not query a server.
-                    var path = Path.Combine(PathHelper.GetPath(PathType.AccessPath), Info.DBName + ".mdb");
+                    var path = Path.Combine(PathHelper.GetPath(PathType.Service), Info.DBName + ".mdb");
                     var result = File.Exists(path);
                     resultAction(result);
                     break;
@@ -135,7 +135,7 @@ namespace Selnetix.Interop.School
                         else resultAction(false);
                     }, false);
                     break;
-                case DataBaseType.SQL:
+                case DataBaseType.SqlServer:
                     var queryString = String.Format("select count(*) from sys.databases where name='{0}'", EscapeSqlLiteral(Info.DBName, false));
                     Single.DBService.ExcuteSqlQuery(queryString, (table, excepction) =>
                     {

@@ -10,6 +10,7 @@ using Selnetix.Communication;
 using Selnetix.Language;
 using System;
 using System.Text;
+using Selnetix.YKT.Windows;
 
 namespace Selnetix.YKT.Handler
 {
@@ -255,8 +256,8 @@ namespace Selnetix.YKT.Handler
                                         var card = BaseObject.Create(ObjectType.Card) as Card;
                                         card.Name = CurrentParams.CardNo;
                                         card.CardNo = CurrentParams.CardNo;
-                                        card.CardType = (int)CardType.Card;
-                                        card.CardState = (int)CardState.Normal;
+                                        card.CardType = (int)CardType.IC;
+                                        card.CardState = (int)CardState.Used;
                                         // The card is linked to the ID returned by CreateObject
                                         // for the person, not to the value in the request, so the
                                         // person must be created before the card.
@@ -330,8 +331,8 @@ namespace Selnetix.YKT.Handler
                                                                 var card = BaseObject.Create(ObjectType.Card) as Card;
                                                                 card.Name = CurrentParams.CardNo;
                                                                 card.CardNo = CurrentParams.CardNo;
-                                                                card.CardType = (int)CardType.Card;
-                                                                card.CardState = (int)CardState.Normal;
+                                                                card.CardType = (int)CardType.IC;
+                                                                card.CardState = (int)CardState.Used;
                                                                 card.PersonnelID = getNode.ObjectInfo.ID;
                                                                 CreateObject(new IdentityGUID(ObjectType.CardManager, 1), card, (resultCode2, newCard) =>
                                                                 {
@@ -369,8 +370,8 @@ namespace Selnetix.YKT.Handler
                                         var card = BaseObject.Create(ObjectType.Card) as Card;
                                         card.Name = CurrentParams.CardNo;
                                         card.CardNo = CurrentParams.CardNo;
-                                        card.CardType = (int)CardType.Card;
-                                        card.CardState = (int)CardState.Normal;
+                                        card.CardType = (int)CardType.IC;
+                                        card.CardState = (int)CardState.Used;
                                         card.PersonnelID = getNode.ObjectInfo.ID;
                                         CreateObject(new IdentityGUID(ObjectType.CardManager, 1), card, (resultCode2, newCard) =>
                                         {

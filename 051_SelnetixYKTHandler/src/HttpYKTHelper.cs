@@ -19,6 +19,7 @@ using System.IO;
 
 using Selnetix.Comm;
 using Selnetix.Comm.Helper;
+using Selnetix.YKT.Windows;
 
 namespace Selnetix.YKT.Handler
 {
@@ -584,7 +585,7 @@ namespace Selnetix.YKT.Handler
                                                 if (removeCardInfo != null)
                                                 {
                                                     cardItem.PersonnelID = 0;
-                                                    cardItem.CardState = (int)CardState.Inactive;
+                                                    cardItem.CardState = (int)CardState.NoUse;
                                                     PersonnelTree.Single.ModifyObject(cardItem, (resultCode2, newObject2, oldObject2) =>
                                                     {
                                                         if (YKTResultCodeHelper.IsOK(resultCode2))
@@ -621,8 +622,8 @@ namespace Selnetix.YKT.Handler
                                                     {
                                                         newCardInfo.Name = cardNo.ToString();
                                                         newCardInfo.CardNo = cardNo.ToString();
-                                                        newCardInfo.CardType = (int)CardType.Normal;
-                                                        newCardInfo.CardState = (int)CardState.Active;
+                                                        newCardInfo.CardType = (int)CardType.IC;
+                                                        newCardInfo.CardState = (int)CardState.Used;
                                                         newCardInfo.Remark = string.Empty;
                                                         newCardInfo.PersonnelID = request.Personnel.ID;
 
@@ -669,8 +670,8 @@ namespace Selnetix.YKT.Handler
                                                 {
                                                     newCardInfo.Name = cardNo.ToString();
                                                     newCardInfo.CardNo = cardNo.ToString();
-                                                    newCardInfo.CardType = (int)CardType.Normal;
-                                                    newCardInfo.CardState = (int)CardState.Active;
+                                                    newCardInfo.CardType = (int)CardType.IC;
+                                                    newCardInfo.CardState = (int)CardState.Used;
                                                     newCardInfo.Remark = string.Empty;
                                                     newCardInfo.PersonnelID = request.Personnel.ID;
 
@@ -1143,8 +1144,8 @@ namespace Selnetix.YKT.Handler
                                 long.TryParse(item, out cardNo);
                                 newCardInfo.Name = cardNo.ToString();
                                 newCardInfo.CardNo = cardNo.ToString();
-                                newCardInfo.CardType = (int)CardType.Normal;
-                                newCardInfo.CardState = (int)CardState.Active;
+                                newCardInfo.CardType = (int)CardType.IC;
+                                newCardInfo.CardState = (int)CardState.Used;
                                 newCardInfo.Remark = string.Empty;
                                 newCardInfo.PersonnelID = newPersonnel.ID;
 
@@ -2183,7 +2184,7 @@ namespace Selnetix.YKT.Handler
                             authorizeParams.Name = personnel.Name;
                             if (cardList2 != null && cardList2.Count > 0)
                             {
-                                var card60 = cardList2.Find(c => c.CardType == (int)CardType.Normal);
+                                var card60 = cardList2.Find(c => c.CardType == (int)CardType.IC);
                                 if (card60 != null)
                                 {
                                     authorizeParams.IC_NO = card60.CardNo;
@@ -2422,7 +2423,7 @@ namespace Selnetix.YKT.Handler
 
                 if (cardList != null && cardList.Count > 0)
                 {
-                    var card60 = cardList.Find(c => c.CardType == (int)CardType.Normal);
+                    var card60 = cardList.Find(c => c.CardType == (int)CardType.IC);
                     if (card60 != null)
                     {
                         tmpPerson.IC_NO = card60.CardNo;

@@ -8,7 +8,7 @@ using MySql.Data.MySqlClient;
 namespace Selnetix.YKT.Handler
 {
     /// <summary>
-    /// MySql数据库备份: 经由命令对象的连接(须已打开), 把当前库全部表的建表语句与数据导出为SQL脚本
+    /// MySql数据库备份: 经由命令对象的连接(须已打开), 把当前库全部表的建表语句与数据导出为SQL脚本, 或执行这样的脚本导入
     /// </summary>
     public class MySqlBackup : IDisposable
     {
@@ -49,6 +49,56 @@ namespace Selnetix.YKT.Handler
                 }
                 writer.WriteLine("SET FOREIGN_KEY_CHECKS=1;");
             }
+        }
+
+        /// <summary>
+        /// 从SQL脚本文件导入: 按引号外的分号逐条执行语句
+        /// </summary>
+        public void ImportFromFile(string filePath)
+        {
+            string script = File.ReadAllText(filePath, Encoding.UTF8);
+            var statement = new StringBuilder();
+            char quote = '\0';
+            for (int i = 0; i < script.Length; i++)
+            {
+                char c = script[i];
+                if (quote != '\0')
+                {
+                    statement.Append(c);
+                    if (c == '\\' && quote != '`' && i + 1 < script.Length)
+                    {
+                        statement.Append(script[++i]);
+                    }
+                    else if (c == quote)
+                    {
+                        quote = '\0';
+                    }
+                }
+                else if (c == ';')
+                {
+                    Execute(statement.ToString());
+                    statement.Clear();
+                }
+                else
+                {
+                    if (c == '\'' || c == '"' || c == '`')
+                    {
+                        quote = c;
+                    }
+                    statement.Append(c);
+                }
+            }
+            Execute(statement.ToString());
+        }
+
+        private void Execute(string sql)
+        {
+            if (string.IsNullOrWhiteSpace(sql))
+            {
+                return;
+            }
+            m_Command.CommandText = sql;
+            m_Command.ExecuteNonQuery();
         }
 
         private DataTable Query(string sql)

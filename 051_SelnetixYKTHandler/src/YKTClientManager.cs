@@ -322,15 +322,14 @@ namespace Selnetix.YKT.Handler
                     BaseViewNode doorNode = null;
                     BaseViewNode getNode = DeviceTree.Single.GetNode(e.ActualTimeState.DeviceGuid);
                     // A controller can own several doors. The door is found by matching the
-                    // record's SDID against each child door's Tag, or by the SDID being the handle
-                    // address, which matches the first child door found.
+                    // record's SDID against each child door's Tag.
                     List<IdentityGUID> childListIdentityGUID = e.ServerHandler.Device.Childs.ToList();
                     foreach (IdentityGUID childIdentityGUID in childListIdentityGUID)
                     {
                         BaseViewNode tempNode = DeviceTree.Single.GetNode(childIdentityGUID);
                         if (tempNode != null)
                         {
-                            if ((tempNode.ObjectInfo as Door).Tag == e.ActualTimeState.SDID || e.ActualTimeState.SDID == (Byte)Door.Address.handle)
+                            if ((tempNode.ObjectInfo as Door).Tag == e.ActualTimeState.SDID)
                             {
                                 doorNode = tempNode;
                                 break;
@@ -763,10 +762,8 @@ namespace Selnetix.YKT.Handler
 
                                 if (cardList != null && cardList.Count > 0)
                                 {
-                                    // A non-face card is preferred for the reported card number,
-                                    // since a face credential number means little on a display. If
-                                    // the person has only face cards, the first card is used.
-                                    Card card = cardList.Find(c => c.CardType != (int)Door.CardType.Face);
+                                    // The person's first card gives the reported card number.
+                                    Card card = cardList.FirstOrDefault();
                                     if (card != null)
                                     {
                                         swingCardInfo.CardNo = card.CardNo;

@@ -101,7 +101,7 @@ namespace Selnetix.Service
                                 serverInfo.ServerPort = ListenPort;
 
                                 m_serverComm = new YKTCommunication(serverInfo);
-                                m_serverComm.Mode = MsgBagSSLMode.BuiltIn;
+                                m_serverComm.Mode = MsgBagSSLMode.ClientEncryption;
                                 m_serverComm.Errored += new EventHandler<CommunicationErrorEventArgs>(m_serverComm_Errored);
                                 m_serverComm.ClientConnected += new EventHandler<CommConnectedEventArgs>(m_serverComm_ClientConnected);
                             }

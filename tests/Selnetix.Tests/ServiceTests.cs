@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Selnetix.Communication;
+using Selnetix.Service;
+using Selnetix.YKT.Comm;
+using Selnetix.YKT.Protocol;
+using Xunit;
+
+namespace Selnetix.Tests
+{
+    /// <summary>
+    /// 073: ClientManager listens on its port, keeps every accepted YKTCommunication, and hands each
+    /// bag to the CommonMessageBagHandler (051's delegate) registered for its MsgID. 051's processors
+    /// cannot answer under Mono: their reply path (YKTClientHandler.SendRespondMessageBag) needs WPF
+    /// through 061's LanguageManager, so the handler here answers on the connection itself.
+    /// </summary>
+    [Collection("YKTServiceConfig")]
+    public class ServiceTests
+    {
+        class ServiceInfoManager : Selnetix.Service.ClientManager
+        {
+            public YKTCommunication Accepted;
+            public ServiceInfoManager(int port) : base(port) { }
+            protected override void RegisterMessageBagHandler()
+            {
+                RegisterMessageBagHandler(0x15, (comm, bag) =>
+                {
+                    var reply = new YKTMessageBag(0x10015); // service address and account
+                    reply.MessageData.AddRange(new object[] { "192.168.1.20", "yktsvc", "pw" });
+                    comm.SendResponseMessageBag(reply, bag.Head.OrderID);
+                });
+            }
+            protected override void ClientCommunicationOpened(YKTCommunication communicator) { Accepted = communicator; }
+        }
+
+        static YKTMessageBag PhoneBag(params string[] devIDs)
+        {
+            var bag = new YKTMessageBag(0x1013); // open a door by phone number
+            bag.MessageData.Add("13800000000");
+            bag.MessageData.Add(new List<string>(devIDs));
+            return bag;
+        }
+
+        /// <summary>Runs body with a client connected to a listening manager.</summary>
+        static void WithClient(Action<ServiceInfoManager, YKTCommunication> body)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            YKTCommunication.AsyncProcessCommMethod = (m, a) => m.DynamicInvoke(a);
+            var manager = new ServiceInfoManager(port);
+            var client = new YKTCommunication(new ServerInfo("client", "127.0.0.1", port));
+            try
+            {
+                manager.StartListen();
+                var opened = new ManualResetEventSlim();
+                client.BeginConnect(() => opened.Set());
+                Assert.True(opened.Wait(5000), "not connected");
+                Assert.True(SpinWait.SpinUntil(() => manager.Accepted != null, 5000), "not accepted");
+                body(manager, client);
+            }
+            finally
+            {
+                client.Close();
+                manager.Release();
+                manager.StopListen();
+            }
+        }
+
+        [Fact]
+        public void Listener_HandsEachBagToTheHandlerForItsMsgID_AndTheReplyComesBack()
+        {
+            WithClient((manager, client) =>
+            {
+                YKTMessageBag unhandled = null;
+                client.SendMessageBag(PhoneBag("1"), (c, rnd, rst) => unhandled = rnd);
+                var done = new ManualResetEventSlim();
+                YKTMessageBag reply = null;
+                client.SendMessageBag(new YKTMessageBag(0x15), (c, rnd, rst) => { reply = rnd; done.Set(); }, null, 3000);
+                Assert.True(done.Wait(5000), "no reply");
+                Assert.Null(unhandled); // 0x1013, sent first, has no handler: dropped unanswered
+                Assert.Equal(0x10015, reply.Head.MsgID);
+                Assert.Equal(new List<object> { "192.168.1.20", "yktsvc", "pw" }, reply.MessageData);
+            });
+        }
+
+        [Fact]
+        public void SendMessageToClients_SkipsConnectionsOutsideTheLoginTypeFilter()
+        {
+            WithClient((manager, client) =>
+            {
+                var received = new BlockingCollection<YKTMessageBag>();
+                client.MessageBagReceived += (s, e) => received.Add(e.MessageBag);
+                manager.Accepted.LoginType = YKTLoginType.YKT;
+                YKTMessageBag bag;
+                manager.SendMessageToClients(PhoneBag("other"), new HashSet<YKTLoginType> { YKTLoginType.MelnoNex });
+                Assert.False(received.TryTake(out bag, 700));
+                manager.SendMessageToClients(PhoneBag("mine"), new HashSet<YKTLoginType> { YKTLoginType.YKT });
+                Assert.True(received.TryTake(out bag, 5000));
+                Assert.Equal(new List<string> { "mine" }, bag.MessageData[1]);
+            });
+        }
+    }
+}
