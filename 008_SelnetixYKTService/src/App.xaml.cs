@@ -36,11 +36,11 @@ namespace Selnetix.YKT.Service
                     var isChineseSimple = IsChineseSimple();
                     if (!isChineseSimple)
                     {
-                        LanguageConfig.Single.CurrentLanguage = LanguageType.VN;
+                        LanguageConfig.Single.CurrentLanguage = LanguageType.EN_US;
                     }
                     else
                     {
-                        LanguageConfig.Single.CurrentLanguage = LanguageType.SC;
+                        LanguageConfig.Single.CurrentLanguage = LanguageType.ZH_CN;
                     }
                     // The language is saved before IsInit, so a failure between the two saves
                     // leaves IsInit false and the choice is made again next start.
@@ -52,13 +52,13 @@ namespace Selnetix.YKT.Service
                 }
                 // Any stored value other than VN falls back to SC.
                 var language = LanguageConfig.Single.CurrentLanguage;
-                if (language == LanguageType.VN)
+                if (language == LanguageType.EN_US)
                 {
-                    LanguageManager.InitLanguage(LanguageType.VN);
+                    LanguageManager.InitLanguage(LanguageType.EN_US);
                 }
                 else
                 {
-                    LanguageManager.InitLanguage(LanguageType.SC);
+                    LanguageManager.InitLanguage(LanguageType.ZH_CN);
                 }
 
             }
@@ -113,12 +113,12 @@ namespace Selnetix.YKT.Service
             if (processes.Length > 1 && isFactoryKey == 0)
             {
                 string message = LanguageManager.GetString(CommKey.Comm_Key1431);
-                MessageBoxButtons messageBoxButton = MessageBoxButtons.YesNo;
+                MessageBoxButtons messageBoxButton = MessageBoxButtons.YesNO;
                 Action<DialogResultEx> action = (diaLogResult) =>
                 {
                     // No means keep this instance: every other same-name instance is killed and
                     // startup continues.
-                    if (diaLogResult == DialogResultEx.No)
+                    if (diaLogResult == DialogResultEx.NO)
                     {
                         foreach (Process item in processes)
                         {

@@ -20,14 +20,14 @@ namespace Selnetix.YKT.Service
             // throws here.
             AutoGatherType autoGatherType = (AutoGatherType)value;
             int status = int.Parse(parameter.ToString());
-            // Parameter "1" shows the element only for RegularTime; any other number shows it only
-            // for DynamicTime.
+            // Parameter "1" shows the element only for Day; any other number shows it only
+            // for Time.
             switch (status)
             {
                 case 1:
-                    return autoGatherType == AutoGatherType.RegularTime ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+                    return autoGatherType == AutoGatherType.Day ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
                 default:
-                    return autoGatherType == AutoGatherType.DynamicTime ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+                    return autoGatherType == AutoGatherType.Time ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
             }
 
         }

@@ -228,7 +228,7 @@ namespace Selnetix.YKT.Service
             if (this.SaveConfig())
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1449),
-                    MessageBoxButtons.YesNo, (dialogResult) =>
+                    MessageBoxButtons.YesNO, (dialogResult) =>
                     {
                         if (dialogResult == DialogResultEx.Yes)
                         {

@@ -64,7 +64,7 @@ namespace Selnetix.YKT.Service
 
         private void btnAddPassword_Click(object sender, RoutedEventArgs e)
         {
-            EditPasswordDialog dialog = new EditPasswordDialog(Selnetix.CustomControl.BusinessType.NEWADD);
+            EditPasswordDialog dialog = new EditPasswordDialog(Selnetix.CustomControl.BusinessType.Add);
             dialog.ShowDialog((dialogArgs) =>
                 {
                     if (dialogArgs.DialogResult == Selnetix.CustomControl.DialogResultEx.Yes)
@@ -112,7 +112,7 @@ namespace Selnetix.YKT.Service
                     modifyItem.Header = LanguageManager.GetString(CommKey.Comm_Key1166);
                     modifyItem.Click += new RoutedEventHandler((o, ex) =>
                     {
-                        EditPasswordDialog dialog = new EditPasswordDialog(BusinessType.MODIFY, getRecord as PasswordRecord);
+                        EditPasswordDialog dialog = new EditPasswordDialog(BusinessType.Modify, getRecord as PasswordRecord);
                         dialog.ShowDialog(null);
                     });
                     menu.Items.Add(modifyItem);

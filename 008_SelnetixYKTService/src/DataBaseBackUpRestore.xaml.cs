@@ -11,6 +11,7 @@ using System.IO;
 using System.Data;
 using Selnetix.DataBase;
 using MySql.Data.MySqlClient;
+using Selnetix.YKT.Handler;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Windows.Forms;
@@ -74,17 +75,17 @@ namespace Selnetix.YKT.Service
                 DataBaseType dbType = DBHandler.Single.CurrentDBType;
                 switch (dbType)
                 {
-                    case DataBaseType.MSSQLDB:
+                    case DataBaseType.SqlServer:
                         // The time format has no colons because colons are not allowed in Windows
                         // file names. It also makes each default backup name unique to the second.
                         dialog.FileName = string.Format("SQLDB{0}", DateTime.Now.ToString("yyyy-MM-dd HHmmss"));
                         dialog.Filter = LanguageManager.GetString(CommKey.Comm_Key1866);
                         break;
-                    case DataBaseType.ACCESS:
+                    case DataBaseType.Access:
                         dialog.FileName = string.Format("ACCESSDB{0}", DateTime.Now.ToString("yyyy-MM-dd HHmmss"));
                         dialog.Filter = LanguageManager.GetString(CommKey.Comm_Key1867);
                         break;
-                    case DataBaseType.MySQLDB:
+                    case DataBaseType.MySql:
                         dialog.FileName = string.Format("MySSQLDB{0}", DateTime.Now.ToString("yyyy-MM-dd HHmmss"));
                         dialog.Filter = LanguageManager.GetString(CommKey.Comm_Key1868);
                         break;
@@ -102,13 +103,13 @@ namespace Selnetix.YKT.Service
                 DataBaseType dbType = DBHandler.Single.CurrentDBType;
                 switch (dbType)
                 {
-                    case DataBaseType.MSSQLDB:
+                    case DataBaseType.SqlServer:
                         dialog.Filter = LanguageManager.GetString(CommKey.Comm_Key1869);
                         break;
-                    case DataBaseType.ACCESS:
+                    case DataBaseType.Access:
                         dialog.Filter = LanguageManager.GetString(CommKey.Comm_Key1870);
                         break;
-                    case DataBaseType.MySQLDB:
+                    case DataBaseType.MySql:
                         dialog.Filter = LanguageManager.GetString(CommKey.Comm_Key1871);
                         break;
                     default:
@@ -149,7 +150,7 @@ namespace Selnetix.YKT.Service
                     DataBaseType dbType = DBHandler.Single.CurrentDBType;
                     switch (dbType)
                     {
-                        case DataBaseType.MSSQLDB:
+                        case DataBaseType.SqlServer:
                             {                                
                                 if (this.IsBackUp)
                                 {
@@ -179,7 +180,7 @@ namespace Selnetix.YKT.Service
                                                 }
                                                 else
                                                 {
-                                                    MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1461), ex.Message), dialogResult => this.DialogResult = DialogResultEx.No);
+                                                    MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1461), ex.Message), dialogResult => this.DialogResult = DialogResultEx.NO);
                                                 }
                                                 this.OKButton.IsEnabled = true;
                                             }));
@@ -190,7 +191,7 @@ namespace Selnetix.YKT.Service
                                 {
                                     // Restoring overwrites the current data, so nothing runs
                                     // unless the user confirms with OK.
-                                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1462), Selnetix.CustomControl.MessageBoxButtons.OKCancel, MessageBoxType.Exclamation, dialogResult =>
+                                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1462), Selnetix.CustomControl.MessageBoxButtons.OKCancel, MessageBoxType.Warning, dialogResult =>
                                         {
                                             if (dialogResult == DialogResultEx.OK)
                                             {
@@ -213,8 +214,8 @@ namespace Selnetix.YKT.Service
                                                             {
                                                                 object dataLogicalName = dataTable.Rows[0][0];
                                                                 object logLogicalName = dataTable.Rows[1][0];
-                                                                string dataFilePath = Path.Combine(PathHelper.GetPath(PathType.DataBaseStore), string.Format("{0}.mdf", YKTServiceConfig.Single.DBName));
-                                                                string logFilePath = Path.Combine(PathHelper.GetPath(PathType.DataBaseStore), string.Format("{0}.ldf", YKTServiceConfig.Single.DBName));
+                                                                string dataFilePath = Path.Combine(PathHelper.GetPath(PathType.Service), string.Format("{0}.mdf", YKTServiceConfig.Single.DBName));
+                                                                string logFilePath = Path.Combine(PathHelper.GetPath(PathType.Service), string.Format("{0}.ldf", YKTServiceConfig.Single.DBName));
                                                                 string offlineSql = string.Format("Alter database {0} Set Offline With rollback immediate ", QuoteIdentifier(YKTServiceConfig.Single.DBName));
                                                                 string onlineSql = string.Format(" Alter database {0} Set Online With Rollback immediate", QuoteIdentifier(YKTServiceConfig.Single.DBName));
                                                                 // The backup's first file-list row is taken as the
@@ -245,7 +246,7 @@ namespace Selnetix.YKT.Service
                                                                                 }
                                                                                 else
                                                                                 {
-                                                                                    MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1464), ex2.Message), dialogResult2 => this.DialogResult = DialogResultEx.No);
+                                                                                    MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1464), ex2.Message), dialogResult2 => this.DialogResult = DialogResultEx.NO);
                                                                                 }
                                                                                 this.OKButton.IsEnabled = true;
                                                                             }));
@@ -262,11 +263,11 @@ namespace Selnetix.YKT.Service
                                 }
                             }
                             break;
-                        case DataBaseType.ACCESS:
+                        case DataBaseType.Access:
                             {                                
                                 if (this.IsBackUp)
                                 {
-                                    string accessFullPath = Path.Combine(PathHelper.GetPath(PathType.DataBaseStore), string.Format("{0}.mdb", YKTServiceConfig.Single.DBName));
+                                    string accessFullPath = Path.Combine(PathHelper.GetPath(PathType.Service), string.Format("{0}.mdb", YKTServiceConfig.Single.DBName));
                                     FileInfo accessFile = new FileInfo(accessFullPath);
                                     if (accessFile.Exists)
                                     {
@@ -277,7 +278,7 @@ namespace Selnetix.YKT.Service
                                     }
                                     else
                                     {
-                                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1465), dialogResult => this.DialogResult = DialogResultEx.No);
+                                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1465), dialogResult => this.DialogResult = DialogResultEx.NO);
                                     }
                                     this.OKButton.IsEnabled = true;
                                 }
@@ -285,12 +286,12 @@ namespace Selnetix.YKT.Service
                                 {
                                     // Access restore asks for the same confirmation as SQL Server
                                     // before it replaces the file.
-                                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1462), Selnetix.CustomControl.MessageBoxButtons.OKCancel, MessageBoxType.Exclamation, dialogResult =>
+                                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1462), Selnetix.CustomControl.MessageBoxButtons.OKCancel, MessageBoxType.Warning, dialogResult =>
                                     {
                                         if (dialogResult == DialogResultEx.OK)
                                         {
                                             FileInfo sourceFile = new FileInfo(this.DBLocation);
-                                            string accessFullPath = Path.Combine(PathHelper.GetPath(PathType.DataBaseStore), string.Format("{0}.mdb", YKTServiceConfig.Single.DBName));
+                                            string accessFullPath = Path.Combine(PathHelper.GetPath(PathType.Service), string.Format("{0}.mdb", YKTServiceConfig.Single.DBName));
                                             if (sourceFile.Exists)
                                             {
                                                 // Restoring Access replaces the live .mdb in
@@ -301,7 +302,7 @@ namespace Selnetix.YKT.Service
                                             }
                                             else
                                             {
-                                                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1465), dialogResult2 => this.DialogResult = DialogResultEx.No);
+                                                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1465), dialogResult2 => this.DialogResult = DialogResultEx.NO);
                                             }
                                             this.OKButton.IsEnabled = true;
                                         }
@@ -309,7 +310,7 @@ namespace Selnetix.YKT.Service
                                 }                                
                             }
                             break;
-                        case DataBaseType.MySQLDB:
+                        case DataBaseType.MySql:
                             {
                                 // The restore or export needs the concrete MySQL service for its
                                 // connection. Any other service type, or a closed one, falls

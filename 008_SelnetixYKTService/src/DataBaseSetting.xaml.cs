@@ -28,16 +28,16 @@ namespace Selnetix.YKT.Service
 
         public static readonly DependencyProperty SelectedDBTypeProperty =
             DependencyProperty.Register("SelectedDBType", typeof(DataBaseType), typeof(DataBaseSetting),
-            new PropertyMetadata(DataBaseType.SQLServer, delegate(DependencyObject o, DependencyPropertyChangedEventArgs e)
+            new PropertyMetadata(DataBaseType.SqlServer, delegate(DependencyObject o, DependencyPropertyChangedEventArgs e)
                 {
                     // SQL Server with a non-SqlServer validation type turns the user and password
                     // boxes off; MySQL always allows them; any other type disables both.
                     DataBaseSetting dbSetting = o as DataBaseSetting;
                     var dbType = (DataBaseType)e.NewValue;
-                    dbSetting.IsSqlServerDB = dbType == DataBaseType.SQLServer;
-                    dbSetting.IsSqlServerLogin = dbType == DataBaseType.SQLServer || dbType == DataBaseType.MySql;
+                    dbSetting.IsSqlServerDB = dbType == DataBaseType.SqlServer;
+                    dbSetting.IsSqlServerLogin = dbType == DataBaseType.SqlServer || dbType == DataBaseType.MySql;
                     //如果当前数据库类型为SQL Server则且为windows身份验证不支持输入用户账户.
-                    if (dbSetting.SelectedValid != SqlValidType.SqlServer && dbType == DataBaseType.SQLServer)
+                    if (dbSetting.SelectedValid != SqlValidType.SqlServer && dbType == DataBaseType.SqlServer)
                     {
                         dbSetting.IsSqlServerLogin = false;
                     }
@@ -118,7 +118,7 @@ namespace Selnetix.YKT.Service
             DBTypeList = new ObservableCollection<KeyValuePair<DataBaseType, string>>(dbList);
             ValidTypeList = new ObservableCollection<KeyValuePair<SqlValidType, string>>(validList);
 
-            string ver = INIHelper.IniReadValue("VersionInfo", "DBVersion", System.IO.Path.Combine(PathHelper.GetPath(PathType.Application), "Version.ini"));
+            string ver = INIHelper.IniReadValue("VersionInfo", "DBVersion", System.IO.Path.Combine(PathHelper.GetPath(PathType.ExecutingPath), "Version.ini"));
             CurrentVersion = ver;
             DBLoginUser = YKTServiceConfig.Single.UserName;
             DBLoginPwd = YKTServiceConfig.Single.Pwd;
@@ -130,7 +130,7 @@ namespace Selnetix.YKT.Service
             SelectedDBType = DBHandler.Single.CurrentDBType;
             switch (DBHandler.Single.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
+                case DataBaseType.SqlServer:
                 case DataBaseType.MySql:
                     InitCommDataBase();
                     break;
@@ -259,7 +259,7 @@ namespace Selnetix.YKT.Service
             // CreateSqlDataBase below switches on the selected type.
             switch (DBHandler.Single.CurrentDBType)
             {
-                case DataBaseType.SQLServer:
+                case DataBaseType.SqlServer:
                 case DataBaseType.MySql:
                     CreateSqlDataBase();
                     break;
@@ -313,7 +313,7 @@ namespace Selnetix.YKT.Service
             YKTServiceConfig.Single.UserName = DBLoginUser;
             // The password is kept encrypted in the config, while DBLoginPwd on screen stays plain
             // text.
-            YKTServiceConfig.Single.Pwd = DBLoginPwd.Encrypt();
+            YKTServiceConfig.Single.Pwd = EncryptDecryptHelper.Encrypt(DBLoginPwd);
             YKTServiceConfig.Single.IP = IPAddress;
             YKTServiceConfig.Single.SaveConfig();
         }
@@ -375,7 +375,7 @@ namespace Selnetix.YKT.Service
             YKTServiceConfig.Single.Init();
             switch (SelectedDBType)
             {
-                case DataBaseType.SQLServer:
+                case DataBaseType.SqlServer:
                     // SQL Server gets the parsed port part with ",1433" appended, while MySQL
                     // below gets the port part alone; the two calls take their server argument in
                     // different forms.
@@ -468,7 +468,7 @@ namespace Selnetix.YKT.Service
         {
 
             //创建Access数据库文件名
-            var accessFilename = System.IO.Path.Combine(PathHelper.GetPath(PathType.ThirdParty), YKTServiceConfig.Single.DBName + ".mdb");
+            var accessFilename = System.IO.Path.Combine(PathHelper.GetPath(PathType.Service), YKTServiceConfig.Single.DBName + ".mdb");
             if (System.IO.File.Exists(accessFilename))
             {
                 DBHandler.Single.CheckVersion(delegate(bool isSame, string version)

@@ -79,7 +79,7 @@ namespace Selnetix.YKT.Service
             DeviceInfoList = new ObservableCollection<DeviceRecord>();
             foreach (var item in DeviceServerManager.Single.DeviceServerManagerDic)
             {
-                if (BaseObject.IsSubclassOf(item.Value.DeviceType, ObjectType.OT_CommDoorMachine) && !BLDevDic.ContainsKey(item.Key))
+                if (BaseObject.IsSubclassOf(item.Value.DeviceType, ObjectType.BHCommDevice) && !BLDevDic.ContainsKey(item.Key))
                 {
                     if (item.Value.Device != null && item.Value.Device is BHCommDevice)
                     {

@@ -26,7 +26,6 @@ using System.Threading;
 using System.Diagnostics;
 using Selnetix.MelnoNex.Protocol;
 using System.Windows.Interop;
-using Selnetix.YKT.DBManager.Manager;
 using Selnetix.FC8800.Struct;
 using Selnetix.F370_390.SDK;
 using System.Timers;
@@ -103,7 +102,7 @@ namespace Selnetix.YKT.Service
                     ObjectIDManager.Single.DBService = DBHandler.Single.DBService;
                     DBServiceHelper.DBService = DBHandler.Single.DBService;
                     DBServiceHelper.CurrentDBType = DBHandler.Single.CurrentDBType;
-                    AddressHelper.Init(AddressType.FileHelper);
+                    AddressHelper.Init();
                     //获取数据库服务器信息
                     if (DBHandler.Single.DBService != null && DBHandler.Single.DBService.IsOpened)
                     {
@@ -141,9 +140,9 @@ namespace Selnetix.YKT.Service
                         Log.WriteLog("No Find DB", LogLevel.Info);
                         Dispatcher.BeginInvoke(new Action(() =>
                         {
-                            MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1899) ,YKTServiceConfig.Single.DBName), MessageBoxButtons.OkCancel, (dialogResult) =>
+                            MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1899) ,YKTServiceConfig.Single.DBName), MessageBoxButtons.OKCancel, (dialogResult) =>
                             {
-                                if (dialogResult == DialogResultEx.Ok)
+                                if (dialogResult == DialogResultEx.OK)
                                 {
                                     DataBaseSetting window = new DataBaseSetting();
                                     window.ShowDialog((dialogResult2) =>
@@ -359,10 +358,10 @@ namespace Selnetix.YKT.Service
                 if (!useComplusion)
                 {
                     string message = string.Format(LanguageManager.GetString(CommKey.Comm_Key1488), newVersion, oldVersion);
-                    MessageBoxButtons messageBoxButtons = MessageBoxButtons.OkCancel;
+                    MessageBoxButtons messageBoxButtons = MessageBoxButtons.OKCancel;
                     MessageBoxEx.ShowDialog(message, messageBoxButtons, (dialogResult) =>
                      {
-                         if (dialogResult == DialogResultEx.Ok)
+                         if (dialogResult == DialogResultEx.OK)
                          {
                              Dispatcher.BeginInvoke(new Action(() =>
                              {
@@ -432,57 +431,13 @@ namespace Selnetix.YKT.Service
         {
             if (SystemSettingConfig.Single.UseHCC &&
                 e.PersonnelID > 0 &&
-                e.MonitorType == MonitorType.Normal &&
+                e.MonitorType == MonitorType.Device &&
                 e.DoorGuid != IdentityGUID.Empty &&
                 !string.IsNullOrWhiteSpace(e.CredentialsNum.Trim()))
             {
                 bool isUpload = false;
                 switch (e.DoorGuid.TypeID)
                 {
-                    case ObjectType.FaceVein:
-                        VerifyMode verifyMode = (VerifyMode)e.State;
-                        if (verifyMode == VerifyMode.Card ||
-                            verifyMode == VerifyMode.Face ||
-                            verifyMode == VerifyMode.Finger ||
-                            verifyMode == VerifyMode.Vein ||
-                            verifyMode == VerifyMode.Palm ||
-                            verifyMode == VerifyMode.IrisOrPupil ||
-                            verifyMode == VerifyMode.Cards_And_Face ||
-                            verifyMode == VerifyMode.Finger_Or_Card ||
-                            verifyMode == VerifyMode.Face_Or_Finger ||
-                            verifyMode == VerifyMode.Card_Or_Fac_Or_Finger ||
-                            verifyMode == VerifyMode.Finger_And_Card ||
-                            verifyMode == VerifyMode.Vein_Or_Face ||
-                            verifyMode == VerifyMode.Card_Or_Vein ||
-                            verifyMode == VerifyMode.Manual)
-                        {
-                            isUpload = true;
-                        }
-                        break;
-                    case ObjectType.FC8800:
-                        ReadCardRecordState readCardRecordState = (ReadCardRecordState)e.State;
-                        switch (readCardRecordState)
-                        {
-                            case ReadCardRecordState.Locking_Fingerprint_Success:
-                            case ReadCardRecordState.Locking_Card_SectorIII_Success:
-                            case ReadCardRecordState.Locking_Face_Success:
-                            case ReadCardRecordState.Locking_Vein_Success:
-                            case ReadCardRecordState.Locking_QR_Code_Success:
-                            case ReadCardRecordState.Locking_Fingervein_Success:
-                            case ReadCardRecordState.PRI_Card_Success:
-                            case ReadCardRecordState.PRI_Number_Success:
-                            case ReadCardRecordState.Locking_OneCard_Success:
-                            case ReadCardRecordState.Locking_Deng_Success:
-                            case ReadCardRecordState.Managed_Finger_Success:
-                            case ReadCardRecordState.Managed_Face_Success:
-                            case ReadCardRecordState.Unknown:
-                                isUpload = true;                           
-                                break;                                                                       
-                        }
-                        break;
-                    case ObjectType.IDCard:
-                        isUpload = true;
-                        break;
                 }
 
                 if (isUpload)
@@ -552,9 +507,9 @@ namespace Selnetix.YKT.Service
             toolItemService = new System.Windows.Forms.ToolStripMenuItem(LanguageManager.GetString(CommKey.Comm_Key1860));
             toolItemService.Click += delegate
              {
-                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1490), Selnetix.CustomControl.MessageBoxButtons.YesNo, MessageBoxType.Warning, (dialogResult) =>
+                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1490), Selnetix.CustomControl.MessageBoxButtons.YesNO, MessageBoxType.Warning, (dialogResult) =>
                  {
-                     if (dialogResult == DialogResultEx.No)
+                     if (dialogResult == DialogResultEx.NO)
                      {
 
                          try
@@ -577,31 +532,6 @@ namespace Selnetix.YKT.Service
             return contentMenu;
         }
 
-        void SettingService_Click(object sender, EventArgs e)
-        {
-            if (m_CloudServiceManager != null && m_CloudServiceManager.Communication != null)
-            {
-                if (!IsShowDialog)
-                {
-                    IsShowDialog = true;
-                    ConnectInfoDialog connectDialog = new ConnectInfoDialog(m_CloudServiceManager.Communication, base.Status);
-                    connectDialog.ShowDialog((o) =>
-                    {
-                        IsShowDialog = false;
-                        if (connectDialog.DialogResult == DialogResultEx.No)
-                        {
-                            RestartApplication();
-                        }
-
-                    });
-                }
-            }
-            else
-            {
-                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1491));
-            }
-        }
-
         void SettingDataBase_Click(object sender, EventArgs e)
         {
             if (!IsShowDialog)
@@ -611,7 +541,7 @@ namespace Selnetix.YKT.Service
                 connectDialog.ShowDialog((o) =>
                 {
                     IsShowDialog = false;
-                    if (connectDialog.DialogResult == DialogResultEx.No)
+                    if (connectDialog.DialogResult == DialogResultEx.NO)
                     {
                         RestartApplication();
                     }
@@ -650,7 +580,7 @@ namespace Selnetix.YKT.Service
                 DataBaseBackUpRestore connectDialog = new DataBaseBackUpRestore(false);
                 connectDialog.ShowDialog((o) =>
                 {
-                    if (o.DialogResult == DialogResultEx.Ok)
+                    if (o.DialogResult == DialogResultEx.OK)
                     {
                         RestartApplication();
                     }
@@ -668,13 +598,13 @@ namespace Selnetix.YKT.Service
                 SystemSettingDialog connectDialog = new SystemSettingDialog();
                 connectDialog.ShowDialog((o) =>
                 {
-                    if (o.DialogResult == DialogResultEx.Ok)
+                    if (o.DialogResult == DialogResultEx.OK)
                     {
                         MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1492),
-                            MessageBoxButtons.YesNo,
+                            MessageBoxButtons.YesNO,
                             (dialogResult) =>
                             {
-                                if (dialogResult == DialogResultEx.No)
+                                if (dialogResult == DialogResultEx.NO)
                                 {
                                     this.RestartApplication();
                                 }

@@ -95,7 +95,7 @@ namespace Selnetix.YKT.Service
                                         else
                                         {
                                             string code = string.Format(LanguageManager.GetString(CommKey.Comm_Key1497), tableName);
-                                            MessageBoxEx.ShowDialog(code, MessageBoxButtons.YesNo, 
+                                            MessageBoxEx.ShowDialog(code, MessageBoxButtons.YesNO, 
                                                 dialogResult => 
                                                 {
                                                     // "Yes" skips the failed table and continues; "No"

@@ -212,7 +212,7 @@ namespace Selnetix.YKT.Service
             set { SetValue(SelectedSysLogTimeProperty, value); }
         }
         public static readonly DependencyProperty SelectedSysLogTimeProperty =
-            DependencyProperty.Register("SelectedSysLogTime", typeof(DeleteTimeType), typeof(SystemSettingDialog), new PropertyMetadata(DeleteTimeType.Month3));
+            DependencyProperty.Register("SelectedSysLogTime", typeof(DeleteTimeType), typeof(SystemSettingDialog), new PropertyMetadata(DeleteTimeType.ThreeMonthAgo));
         /// <summary>
         /// 是否启用数据库备份
         /// </summary>
@@ -259,7 +259,7 @@ namespace Selnetix.YKT.Service
             set { SetValue(SelectedCardRecordTimeProperty, value); }
         }
         public static readonly DependencyProperty SelectedCardRecordTimeProperty =
-            DependencyProperty.Register("SelectedCardRecordTime", typeof(DeleteTimeType), typeof(SystemSettingDialog), new PropertyMetadata(DeleteTimeType.Month12));
+            DependencyProperty.Register("SelectedCardRecordTime", typeof(DeleteTimeType), typeof(SystemSettingDialog), new PropertyMetadata(DeleteTimeType.OneYearAgo));
         /// <summary>
         /// 是否启用抓拍记录备份
         /// </summary>
@@ -279,7 +279,7 @@ namespace Selnetix.YKT.Service
             set { SetValue(SelectedCaptureRecordTimeProperty, value); }
         }
         public static readonly DependencyProperty SelectedCaptureRecordTimeProperty =
-            DependencyProperty.Register("SelectedCaptureRecordTime", typeof(DeleteTimeType), typeof(SystemSettingDialog), new PropertyMetadata(DeleteTimeType.Month3));
+            DependencyProperty.Register("SelectedCaptureRecordTime", typeof(DeleteTimeType), typeof(SystemSettingDialog), new PropertyMetadata(DeleteTimeType.ThreeMonthAgo));
         /// <summary>
         /// 启用Sdk连接
         /// </summary>
@@ -492,7 +492,7 @@ namespace Selnetix.YKT.Service
             set { SetValue(SelectedAutoGatherTypeProperty, value); }
         }
         public static readonly DependencyProperty SelectedAutoGatherTypeProperty =
-            DependencyProperty.Register("SelectedAutoGatherType", typeof(AutoGatherType), typeof(SystemSettingDialog), new PropertyMetadata(AutoGatherType.DateTime));
+            DependencyProperty.Register("SelectedAutoGatherType", typeof(AutoGatherType), typeof(SystemSettingDialog), new PropertyMetadata(AutoGatherType.Day));
         /// <summary>
         /// 启用手机号作为卡号
         /// </summary>
@@ -766,15 +766,15 @@ namespace Selnetix.YKT.Service
                     int tmpInt = 0;
                     DateTime dt;
                     // If parsing fails, the property keeps its registered default: 480 minutes, or
-                    // midnight of the day the default was built. Types other than Use and DateTime
+                    // midnight of the day the default was built. Types other than Time and Day
                     // leave both untouched.
                     switch (this.SelectedAutoGatherType)
                     {
-                        case AutoGatherType.Use:
+                        case AutoGatherType.Time:
                             if (Int32.TryParse(this.Config.AutoGatherValue, out tmpInt))
                                 this.AutoGatherRecordMinute = tmpInt;
                             break;
-                        case AutoGatherType.DateTime:
+                        case AutoGatherType.Day:
                             if (DateTime.TryParse(this.Config.AutoGatherValue, out dt))
                                 this.AutoGatherRecordTime = dt;
                             break;
@@ -856,10 +856,10 @@ namespace Selnetix.YKT.Service
                 }
                 if (this.UseAutoGatherRecord)
                 {//如果使用自动刷卡记录
-                    if (this.SelectedAutoGatherType == AutoGatherType.Use)
+                    if (this.SelectedAutoGatherType == AutoGatherType.Time)
                     {
-                        // The 20-minute minimum applies only in Use mode with automatic processing
-                        // switched on. In DateTime mode the minute value is saved unchecked.
+                        // The 20-minute minimum applies only in Time mode with automatic processing
+                        // switched on. In Day mode the minute value is saved unchecked.
                         if (AutoGatherRecordMinute < 20)
                         {
                             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2273));
@@ -943,11 +943,11 @@ namespace Selnetix.YKT.Service
                 this.Config.ComputerPwd = this.ComputerPassword;
                 this.Config.UseAutoGatherRecord = this.UseAutoGatherRecord;
                 this.Config.SelectedAutoGatherType = (int)this.SelectedAutoGatherType;
-                // Only one of the two values is stored, chosen by type. DateTime mode keeps the
+                // Only one of the two values is stored, chosen by type. Day mode keeps the
                 // full date and time to the second. Any other mode keeps the minute count as plain
                 // digits, for example 480 becomes "480". ReadParam parses whichever form matches
                 // the saved type.
-                this.Config.AutoGatherValue = this.SelectedAutoGatherType == AutoGatherType.DateTime ? this.AutoGatherRecordTime.ToString("yyyy-MM-dd HH:mm:ss") : this.AutoGatherRecordMinute.ToString();
+                this.Config.AutoGatherValue = this.SelectedAutoGatherType == AutoGatherType.Day ? this.AutoGatherRecordTime.ToString("yyyy-MM-dd HH:mm:ss") : this.AutoGatherRecordMinute.ToString();
                 this.Config.UsePhoneNumberToCardNo = this.UsePhoneNumberToCardNo;
                 this.Config.UseReserveService = this.UseReserveService;
                 this.Config.UseSmartSite = this.UseSmartSite;

@@ -12,5 +12,26 @@ namespace Selnetix.Comm
         {
             return new DirectoryInfo(path).GetFiles();
         }
+
+        /// <summary>
+        /// 设置程序是否随 Windows 登录自启动: 在当前用户的 Run 注册表项下以文件名(不含扩展名)写入或删除该路径
+        /// </summary>
+        /// <param name="filePath">程序的完整路径</param>
+        /// <param name="isAutoRun">是否自启动</param>
+        public static void SetAutoRun(string filePath, bool isAutoRun)
+        {
+            using (Microsoft.Win32.RegistryKey runKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run"))
+            {
+                string name = Path.GetFileNameWithoutExtension(filePath);
+                if (isAutoRun)
+                {
+                    runKey.SetValue(name, "\"" + filePath + "\"");
+                }
+                else if (runKey.GetValue(name) != null)
+                {
+                    runKey.DeleteValue(name);
+                }
+            }
+        }
     }
 }

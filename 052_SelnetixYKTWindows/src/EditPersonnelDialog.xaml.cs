@@ -334,7 +334,7 @@ namespace Selnetix.YKT.Windows
             set { SetValue(SelectedHouseholdProperty, value); }
         }
         public static readonly DependencyProperty SelectedHouseholdProperty =
-            DependencyProperty.Register("SelectedHousehold", typeof(HouseholdType), typeof(EditPersonnelDialog), new PropertyMetadata(HouseholdType.CurrentPopulation));
+            DependencyProperty.Register("SelectedHousehold", typeof(HouseholdType), typeof(EditPersonnelDialog), new PropertyMetadata(HouseholdType.Agriculture));
 
         /// <summary>
         /// 户口迁入地
@@ -530,7 +530,7 @@ namespace Selnetix.YKT.Windows
             set { SetValue(SelectedWiegandTypeProperty, value); }
         }
         public static readonly DependencyProperty SelectedWiegandTypeProperty =
-            DependencyProperty.Register("SelectedWiegandType", typeof(WiegandType), typeof(EditPersonnelDialog), new PropertyMetadata(WiegandType.Auto, new PropertyChangedCallback((o, e) =>
+            DependencyProperty.Register("SelectedWiegandType", typeof(WiegandType), typeof(EditPersonnelDialog), new PropertyMetadata(WiegandType.Wiegand26Byte3, new PropertyChangedCallback((o, e) =>
                 {
                     EditPersonnelDialog tmpDialog = o as EditPersonnelDialog;
                     WiegandType tmpValue = (WiegandType)e.NewValue;
@@ -719,7 +719,7 @@ namespace Selnetix.YKT.Windows
                 CardRecordList = new ObservableCollection<CardInfoRecord>();
 
                 WiegandTypeList = CommHelper.Fill<WiegandType>();
-                SelectedWiegandType = WiegandType.Auto;
+                SelectedWiegandType = WiegandType.Wiegand26Byte3;
 
                 btnFileBtn.CallbackAction = SelectedFileCallBack;
 

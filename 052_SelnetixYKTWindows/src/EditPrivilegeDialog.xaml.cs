@@ -254,16 +254,6 @@ namespace Selnetix.YKT.Windows
                 privilegeTypeRecord.Type = item;
                 privilegeTypeRecord.Name = LanguageManager.GetString(item);
                 PrivilegeTypeList.Add(privilegeTypeRecord);
-
-                // Area and Server rows start with every right off. In edit mode they can still be
-                // turned on by the stored flags further down.
-                if (item == PrivilegeType.Area || item == PrivilegeType.Server)
-                {
-                    privilegeTypeRecord.Browse = false;
-                    privilegeTypeRecord.Add = false;
-                    privilegeTypeRecord.Delete = false;
-                    privilegeTypeRecord.Modify = false;
-                }
             }
 
             // The trees come from the runtime helpers, so they are built only outside the

@@ -31,7 +31,7 @@ namespace Selnetix.YKT.Windows
                 // Only the name can change when editing, so the category combo box is disabled.
                 TypeEnabled = false;
             }
-            // Filled after the edit-mode setup; SelectedType stays at its default of ExType.Watch
+            // Filled after the edit-mode setup; SelectedType stays at its default of ExType.Job
             // in both modes unless the user picks another entry.
             TypeList = CommHelper.Fill<ExType>();
         }
@@ -82,7 +82,7 @@ namespace Selnetix.YKT.Windows
         /// 选择类型属性
         /// </summary>
         public static readonly DependencyProperty SelectedTypeProperty =
-            DependencyProperty.Register("SelectedType", typeof(ExType), typeof(EditTypeExDialog), new PropertyMetadata(ExType.Watch));
+            DependencyProperty.Register("SelectedType", typeof(ExType), typeof(EditTypeExDialog), new PropertyMetadata(ExType.Job));
 
         /// <summary>
         /// 类型是否可用

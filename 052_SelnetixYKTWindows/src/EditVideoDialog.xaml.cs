@@ -175,7 +175,7 @@ namespace Selnetix.YKT.Windows
             set { SetValue(SelectedVideoChannlProperty, value); }
         }
         public static readonly DependencyProperty SelectedVideoChannlProperty =
-            DependencyProperty.Register("SelectedVideoChannl", typeof(VideoChannl), typeof(EditVideoDialog), new PropertyMetadata(VideoChannl.M));
+            DependencyProperty.Register("SelectedVideoChannl", typeof(VideoChannl), typeof(EditVideoDialog), new PropertyMetadata(VideoChannl.HD));
 
         public string IP
         {

@@ -231,7 +231,7 @@ namespace Selnetix.YKT.Windows
                                         order++;
                                         if (this.UseModifyState)
                                         {
-                                            ecr.State = (int)Selnetix.DataStructure.CardRecordState.UnProcess;
+                                            ecr.State = (int)Selnetix.DataStructure.OperateStatus.Untreated;
                                         }
                                         resultTable.Rows.Add(new object[] { order, ecr.Department, ecr.Name, ecr.CredentialsNum, LanguageManager.GetString(ecr.Sex), ecr.CardNo, ecr.StateDes, ecr.CreateTimeDes, ecr.CTypeDes, ecr.AccessSignTypeDes, ecr.DeviceLocation });
                                     }

@@ -571,9 +571,9 @@ namespace Selnetix.YKT.Windows
             record.CardNo = cardInfo.CardNo;
             record.PermissionLimit = cardInfo.PassAuthority;
             record.UseHolidayLimit = cardInfo.UseHolidayLimit;
-            // The validity time is kept only for temporary cards. All other card types get
+            // The validity time is kept only for user cards. All other card types get
             // MinValue.
-            record.ValidityTime = cardInfo.CardType == UserCardTypeS7.TemporaryCard ? cardInfo.ValidityTime : DateTime.MinValue;
+            record.ValidityTime = cardInfo.CardType == UserCardTypeS7.User ? cardInfo.ValidityTime : DateTime.MinValue;
             // A NumOfTime of zero is shown as "-" instead of 0.
             record.NumOfTime = cardInfo.NumOfTime == 0 ? "-" : cardInfo.NumOfTime.ToString();
             record.PersonnelName = cardInfo.Name;

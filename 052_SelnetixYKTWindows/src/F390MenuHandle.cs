@@ -40,7 +40,7 @@ namespace Selnetix.YKT.Windows
                 DataStructure.F390CommDevice f390Device = this.FocusNode.ObjectInfo as DataStructure.F390CommDevice;
                 // All door actions share Cmd0xF3900015 and differ only in the DoorState value. The
                 // command is addressed by the device IP.
-                YKTCmdHelper.Cmd0xF3900015(f390Device.IP, Selnetix.F370_390.SDK.DoorState.RemoteOpenDoor, delegate(YKTResultCode resultCode)
+                YKTCmdHelper.Cmd0xF3900015(f390Device.IP, Selnetix.F370_390.SDK.DoorState.COMMNAD, delegate(YKTResultCode resultCode)
                 {
                     if (YKTResultCodeHelper.IsOK(resultCode))
                     {

@@ -15,8 +15,8 @@ namespace Selnetix.YKT.Windows
         private bool m_IsChecked;
 
         /// <summary>
-        /// With isAll false only Apartment and Room are listed; with isAll true every function
-        /// except Unknown is listed, in enum order.
+        /// With isAll false the list is empty; with isAll true every function
+        /// except None is listed, in enum order.
         /// </summary>
         public static List<F395SysFuncRecord> CreateEmptyList(bool isAll = false)
         {
@@ -27,18 +27,7 @@ namespace Selnetix.YKT.Windows
                 {
                     continue;
                 }
-                if (!isAll)
-                {
-                    if (type == SysFuncType.Apartment || type == SysFuncType.Room)
-                    {
-                        F395SysFuncRecord item = new F395SysFuncRecord();
-                        item.Tag = type;
-                        // The label ends in a full-width colon, so the UI shows it as a caption.
-                        item.Name = string.Format("{0}：", LanguageManager.GetString(type));
-                        list.Add(item);
-                    }
-                }
-                else
+                if (isAll)
                 {
                     F395SysFuncRecord record2 = new F395SysFuncRecord();
                     record2.Tag = type;

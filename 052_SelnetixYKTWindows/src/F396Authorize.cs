@@ -204,7 +204,7 @@ namespace Selnetix.YKT.Windows
         /// <summary>
         /// Grants a swiped card access to the swiped door. If the card is unknown it is created,
         /// and a holder is found or created and bound before the grant. A record without a device
-        /// is answered with Error_BlankCard and an empty key.
+        /// is answered with NullCard and an empty key.
         /// </summary>
         public override void FastAuthorize(SwingCardRecord record, Action<String, YKTResultCode> resultAction)
         {
@@ -224,7 +224,7 @@ namespace Selnetix.YKT.Windows
                     // 权限限制
                     paramsInfo.PermissionLimit = 0;
                     // 节假日限制
-                    paramsInfo.HolidayLimit = (UInt16)HolidayLimitS7.LimitAll;
+                    paramsInfo.HolidayLimit = (UInt16)UseType.Yes;
                     // 有效时间
                     paramsInfo.ValidityTime = DateTime.Now.AddYears(30);
 
@@ -415,7 +415,7 @@ namespace Selnetix.YKT.Windows
                 }
             }
             else
-                resultAction(String.Empty, FacilityX2Code.Error_BlankCard);
+                resultAction(String.Empty, YKTResultCode.NullCard);
         }
 
         public override void FastAuthorize(AuthorizeRecord record, Action<String, YKTResultCode> resultAction)

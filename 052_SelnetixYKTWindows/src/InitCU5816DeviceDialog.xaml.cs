@@ -46,35 +46,35 @@ namespace Selnetix.YKT.Windows
 
         public CU5816InitDeviceInfo CurrentInfo { get; set; }
 
-        public static readonly DependencyProperty ModeProperty = DependencyProperty.Register("Mode", typeof(BoardMode), typeof(InitCU5816DeviceDialog), new PropertyMetadata(BoardMode.Relay));
+        public static readonly DependencyProperty ModeProperty = DependencyProperty.Register("Mode", typeof(BoardMode), typeof(InitCU5816DeviceDialog), new PropertyMetadata(BoardMode.Lift));
         public BoardMode Mode
         {
             get { return (BoardMode)GetValue(ModeProperty); }
             set { SetValue(ModeProperty, value); }
         }
 
-        public static readonly DependencyProperty WeigendModeProperty = DependencyProperty.Register("WeigendMode", typeof(ReadCardType), typeof(InitCU5816DeviceDialog), new PropertyMetadata(ReadCardType.IDCard));
+        public static readonly DependencyProperty WeigendModeProperty = DependencyProperty.Register("WeigendMode", typeof(ReadCardType), typeof(InitCU5816DeviceDialog), new PropertyMetadata(ReadCardType.Wiegand26Byte3));
         public ReadCardType WeigendMode
         {
             get { return (ReadCardType)GetValue(WeigendModeProperty); }
             set { SetValue(WeigendModeProperty, value); }
         }
 
-        public static readonly DependencyProperty RelayOutputTypeProperty = DependencyProperty.Register("RelayOutputType", typeof(RelayOutputType), typeof(InitCU5816DeviceDialog), new PropertyMetadata(RelayOutputType.Intelligent));
+        public static readonly DependencyProperty RelayOutputTypeProperty = DependencyProperty.Register("RelayOutputType", typeof(RelayOutputType), typeof(InitCU5816DeviceDialog), new PropertyMetadata(RelayOutputType.NoOutput));
         public RelayOutputType RelayOutputType
         {
             get { return (RelayOutputType)GetValue(RelayOutputTypeProperty); }
             set { SetValue(RelayOutputTypeProperty, value); }
         }
 
-        public static readonly DependencyProperty FireFightingAlarmTypeModeProperty = DependencyProperty.Register("FireFightingAlarmTypeMode", typeof(FireFightingAlarmType64), typeof(InitCU5816DeviceDialog), new PropertyMetadata(FireFightingAlarmType64.Door));
+        public static readonly DependencyProperty FireFightingAlarmTypeModeProperty = DependencyProperty.Register("FireFightingAlarmTypeMode", typeof(FireFightingAlarmType64), typeof(InitCU5816DeviceDialog), new PropertyMetadata(FireFightingAlarmType64.Close));
         public FireFightingAlarmType64 FireFightingAlarmTypeMode
         {
             get { return (FireFightingAlarmType64)GetValue(FireFightingAlarmTypeModeProperty); }
             set { SetValue(FireFightingAlarmTypeModeProperty, value); }
         }
 
-        public static readonly DependencyProperty SaveModeProperty = DependencyProperty.Register("SaveMode", typeof(SaveRecordMode), typeof(InitCU5816DeviceDialog), new PropertyMetadata(SaveRecordMode.Verify));
+        public static readonly DependencyProperty SaveModeProperty = DependencyProperty.Register("SaveMode", typeof(SaveRecordMode), typeof(InitCU5816DeviceDialog), new PropertyMetadata(SaveRecordMode.Loop));
         public SaveRecordMode SaveMode
         {
             get { return (SaveRecordMode)GetValue(SaveModeProperty); }
@@ -184,7 +184,7 @@ namespace Selnetix.YKT.Windows
             ExpandItemRecordList = new ObservableCollection<ExpandItemRecord>();
             // The mode is read once here. Records made later keep this suffix until a radio button
             // handler renames the visible ones.
-            string mstrName = this.Mode == BoardMode.Relay ? LanguageManager.GetString(CommKey.Comm_Key2866) : LanguageManager.GetString(CommKey.Comm_Key2867);
+            string mstrName = this.Mode == BoardMode.Lift ? LanguageManager.GetString(CommKey.Comm_Key2866) : LanguageManager.GetString(CommKey.Comm_Key2867);
             
             // CacheList always holds 32 records, numbered 1 to 32. It is the single source that
             // both expander settings take their items from.

@@ -188,7 +188,7 @@ namespace Selnetix.YKT.Windows
                     {
                         this.Close();
                     }
-                }, privilegeObj, new IdentityGUID(ObjectType.PrivilegeObject, Config.YKTServiceInfo.ID, 0));
+                }, privilegeObj, new IdentityGUID(ObjectType.PrivilegeObject, CloudCmdHelper.Communication.ServiceID, 0));
             }
             else
             {

@@ -141,18 +141,12 @@ namespace Selnetix.YKT.Windows
 
         private void ModifyPassword_Click()
         {
-            // Nothing happens without a logged-in operator; a not-logged-in operator type gets a
-            // message instead.
+            // Nothing happens without a logged-in operator.
             if (CloudCmdHelper.Communication != null && CloudCmdHelper.Communication.CurrentOperator != null)
             {
-                if (CloudCmdHelper.Communication.CurrentOperator.ObjectType != ObjectType.NoLoginUser)
                 {
                     var dialog = new EditPasswordDialog(CloudCmdHelper.Communication.CurrentOperator);
                     dialog.ShowDialog();
-                }
-                else
-                {
-                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1331));
                 }
             }
         }

@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Windows
             set { m_Header = value; OnPropertyChanged("Header"); }
         }
 
-        private MutilCardMode m_SelectedMode = MutilCardMode.未选择;
+        private MutilCardMode m_SelectedMode;
         public MutilCardMode SelectedMode
         {
             get { return m_SelectedMode; }

@@ -228,7 +228,6 @@ namespace Selnetix.YKT.Windows
             if (isGUID.Contains(e.DoorGuid) && e.ActualTimeState != null)
             {
                 var record = SwingCardRecord.CreateRecord(e.ActualTimeState);
-                if (record.MonitorType != MonitorType.EightMonitorEvent)
                 {
                     // The check runs before the insert, so the list can grow to 11 entries; the
                     // oldest entry is at the end.

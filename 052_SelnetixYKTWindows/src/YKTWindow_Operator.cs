@@ -610,11 +610,6 @@ namespace Selnetix.YKT.Windows
                     // the mask.
                     record.IsChecked = (m_PermissionLimit & (int)record.Group) == (int)record.Group;
                     record.IsChecked = !record.IsChecked;
-                    // For F801StandardCard every entry ends up unchecked, whatever the mask holds.
-                    if (AuthorizeType == UserCardTypeS7.F801StandardCard)
-                    {
-                        record.IsChecked = false;
-                    }
                 }
 
                 // The entries were changed in place, so the list notification is raised to refresh
@@ -732,12 +727,12 @@ namespace Selnetix.YKT.Windows
         {
             PersonnelInfoRecord mPersonnelInfoRecord = new PersonnelInfoRecord();
 
-            // The new card is a personnel card in normal state, with PersonnelID 0 because no
+            // The new card is an IC card in normal state, with PersonnelID 0 because no
             // person is linked yet.
             Card c = BaseObject.Create(ObjectType.Card) as Card;
             c.Name = CardNo;
             c.CardNo = CardNo;
-            c.CardType = (int)CardType.Personnel;
+            c.CardType = (int)CardType.IC;
             c.CardState = (int)CardState.Used;
             c.PersonnelID = 0;
             mPersonnelInfoRecord.Name = PersonnelName;
@@ -995,7 +990,7 @@ namespace Selnetix.YKT.Windows
                         // Comm_Key2600 text.
                         switch (MonitorType)
                         {
-                            case MonitorType.Card:
+                            case MonitorType.Device:
                                 if (Enum.IsDefined(typeof(ReadCardRecordState), State))
                                 {
                                     StateDes = LanguageManager.GetString((ReadCardRecordState)State);
@@ -1035,7 +1030,7 @@ namespace Selnetix.YKT.Windows
                                     StateDes = LanguageManager.GetString(CommKey.Comm_Key2600);
                                 }
                                 break;
-                            case MonitorType.Door:
+                            case MonitorType.DoorSensor:
                                 if (Enum.IsDefined(typeof(RecordDoorSensorType), State))
                                 {
                                     StateDes = LanguageManager.GetString((RecordDoorSensorType)State);
@@ -1045,7 +1040,7 @@ namespace Selnetix.YKT.Windows
                                     StateDes = LanguageManager.GetString(CommKey.Comm_Key2600);
                                 }
                                 break;
-                            case MonitorType.Push:
+                            case MonitorType.OutDoorSwitch:
                                 if (Enum.IsDefined(typeof(RecordGoOutDoorSwitchType), State))
                                 {
                                     StateDes = LanguageManager.GetString((RecordGoOutDoorSwitchType)State);
@@ -1083,7 +1078,7 @@ namespace Selnetix.YKT.Windows
                     {
                         switch (MonitorType)
                         {
-                            case MonitorType.Card:
+                            case MonitorType.Device:
                                 if (Enum.IsDefined(typeof(VerifyMode396), State))
                                 {
                                     StateDes = LanguageManager.GetString((VerifyMode396)State);

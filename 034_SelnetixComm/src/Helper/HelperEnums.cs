@@ -30,6 +30,10 @@ namespace Selnetix.Comm.Helper
         File,
         Service,
         Image,
-        Help
+        Help,
+        /// <summary> 第三方程序(如 mysql_win32 安装脚本) </summary>
+        ThirdParty,
+        /// <summary> 数据库备份的默认目录 </summary>
+        DBBackup
     }
 }

@@ -219,32 +219,8 @@ namespace Selnetix.YKT.Windows.Helper
             string alarmString = null;
             switch (soundType)
             {
-                case SpeechSoundType.SBTX:
-                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3167), tag.NodeName);
-                    break;
-                case SpeechSoundType.FLTX:
-                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3166), tag.NodeName);
-                    break;
-                case SpeechSoundType.TBTX:
-                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3168), tag.NodeName);
-                    break;
-                case SpeechSoundType.TilHijavk:
-                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3154), tag.NodeName);
-                    break;
-                case SpeechSoundType.CardIllegality:
-                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3156), tag.NodeName);
-                    break;
-                case SpeechSoundType.OverTimeStay:
-                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3157), tag.NodeName);
-                    break;
                 case SpeechSoundType.OpenDoorTimeout:
                     alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3169), tag.NodeName);
-                    break;
-                case SpeechSoundType.FaceTimeOut:
-                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3153), tag.NodeName);
-                    break;
-                case SpeechSoundType.FaceIllegalAlams:
-                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3155), tag.NodeName);
                     break;
             }
             return alarmString;
