@@ -85,58 +85,52 @@ namespace Selnetix.YKT.Windows.Helper
         {
             switch (swingCard.MonitorType)
             {
-                case MonitorType.Elevator:
-                    if (swingCard.State == 12)
-                    {
-                        AddAlarm(swingCard, SpeechSoundType.TilHijavk);
-                    }
-                    break;
-                case MonitorType.Entrance:
+                case MonitorType.DoorSensor:
                     if (swingCard.State == 5 || swingCard.State == 3)
                     {
-                        AddAlarm(swingCard, SpeechSoundType.CardIllegality);
+                        AddAlarm(swingCard, SpeechSoundType.DoorSensor);
                     }
                     if (swingCard.State == 4 || swingCard.State == 2)
                     {
                         RemoveAlarm(swingCard.DoorGuid);
                     }
                     break;
-                case MonitorType.Passage:
+                case MonitorType.Software:
                     if (swingCard.State == 12 || swingCard.State == 10 || swingCard.State == 8)
                     {
-                        AddAlarm(swingCard, SpeechSoundType.OverTimeStay);
+                        AddAlarm(swingCard, SpeechSoundType.Lock);
                     }
                     if (swingCard.State == 13 || swingCard.State == 11 || swingCard.State == 9)
                     {
                         RemoveAlarm(swingCard.DoorGuid);
                     }
                     break;
-                case MonitorType.Park:
+                case MonitorType.Alarm:
                     if (swingCard.State == 1)
                     {
                         AddAlarm(swingCard, SpeechSoundType.OpenDoorTimeout);
                     }
                     if (swingCard.State == 9)
                     {
-                        AddAlarm(swingCard, SpeechSoundType.SBTX);
+                        AddAlarm(swingCard, SpeechSoundType.Black);
                     }
                     if (swingCard.State == 7)
                     {
-                        AddAlarm(swingCard, SpeechSoundType.FLTX);
+                        AddAlarm(swingCard, SpeechSoundType.Smog);
                     }
                     if (swingCard.State == 8)
                     {
-                        AddAlarm(swingCard, SpeechSoundType.TBTX);
+                        AddAlarm(swingCard, SpeechSoundType.GuardAgainstTheft);
                     }
                     if (swingCard.State == 3 || swingCard.State == 6)
                     {
-                        AddAlarm(swingCard, SpeechSoundType.FaceIllegalAlams);
+                        AddAlarm(swingCard, SpeechSoundType.FireAlarm);
                     }
                     if (swingCard.State == 5)
                     {
-                        AddAlarm(swingCard, SpeechSoundType.FaceTimeOut);
+                        AddAlarm(swingCard, SpeechSoundType.Coerce);
                     }
-                    // For Park, any of these states clears the door's current alarm.
+                    // For Alarm, any of these cancel states clears the door's current alarm.
                     if (swingCard.State == 17 ||
                         swingCard.State == 17 ||
                         swingCard.State == 33 ||
@@ -219,8 +213,29 @@ namespace Selnetix.YKT.Windows.Helper
             string alarmString = null;
             switch (soundType)
             {
+                case SpeechSoundType.Black:
+                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3167), tag.NodeName);
+                    break;
+                case SpeechSoundType.Smog:
+                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3166), tag.NodeName);
+                    break;
+                case SpeechSoundType.GuardAgainstTheft:
+                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3168), tag.NodeName);
+                    break;
+                case SpeechSoundType.DoorSensor:
+                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3156), tag.NodeName);
+                    break;
+                case SpeechSoundType.Lock:
+                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3157), tag.NodeName);
+                    break;
                 case SpeechSoundType.OpenDoorTimeout:
                     alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3169), tag.NodeName);
+                    break;
+                case SpeechSoundType.Coerce:
+                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3153), tag.NodeName);
+                    break;
+                case SpeechSoundType.FireAlarm:
+                    alarmString = string.Format(LanguageManager.GetString(CommKey.Comm_Key3155), tag.NodeName);
                     break;
             }
             return alarmString;
