@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Threading;
+using MySql.Data.MySqlClient;
+using Selnetix.Config;
+using Selnetix.DataBase;
+using Selnetix.DataStructure;
+using Selnetix.YKT.Comm;
+using SynDKDataBaseTool;
+using Xunit;
+using YktDB = Selnetix.YKT.DBManager;
+
+namespace Selnetix.Tests
+{
+    /// <summary>
+    /// 074's writes into the new YKT database (MariaDB, made by 069's DBHandler). The old DK
+    /// database it reads is an Access file or a SQL Server database; neither can exist here, so
+    /// the reads are not run. The database is brought to factory state as 074's reset button does.
+    /// </summary>
+    [Collection("YKTServiceConfig")]
+    public class SynDKTests
+    {
+        static T Wait<T>(Action<Action<T>> run)
+        {
+            T result = default(T);
+            var done = new ManualResetEventSlim();
+            run(r => { result = r; done.Set(); });
+            Assert.True(done.Wait(TimeSpan.FromSeconds(60)), "callback not called");
+            return result;
+        }
+
+        static Tuple<YKTResultCode, BaseObject> Create(IdentityGUID parent, BaseObject obj, List<DoorInfo> doors = null) =>
+            Wait<Tuple<YKTResultCode, BaseObject>>(done => ObjectHanlder.Single.CreateObjectV2(parent, obj, doors, (code, o) => done(Tuple.Create(code, o))));
+
+        static DataTable Query(string db, string sql)
+        {
+            using (var conn = new MySqlConnection(MariaDb.ConnectionString(db)))
+            using (var adapter = new MySqlDataAdapter(sql, conn))
+            {
+                var table = new DataTable();
+                adapter.Fill(table);
+                return table;
+            }
+        }
+
+        /// <summary>
+        /// A fresh YKT database holding device server 1 and organize 1, loaded as the tool finds it.
+        /// (The reset button's InitServiceObject/InitOrganizeObject name their objects through WPF
+        /// resource keys, which Mono lacks, so the two objects are inserted here.)
+        /// </summary>
+        static string FactoryDatabase()
+        {
+            // Under Mono BaseObject's own scan stops early (a WPF constructor); register what is used.
+            var types = new Dictionary<ObjectType, Type>
+            {
+                { ObjectType.DeviceServer, typeof(DeviceServer) }, { ObjectType.Organize, typeof(Organize) },
+                { ObjectType.Group, typeof(Group) }, { ObjectType.DK402, typeof(DK402) }, { ObjectType.DK402Door, typeof(DK402Door) },
+            };
+            foreach (var pair in types)
+                BaseObject.InstanceCreator.RegisterObjectType((int)pair.Key, pair.Value);
+
+            string db = MariaDb.CreateDatabase("syndk");
+            var cfg = YKTServiceConfig.Single;
+            cfg.IP = MariaDb.Host; cfg.DBName = db; cfg.UserName = MariaDb.User; cfg.Pwd = MariaDb.Password;
+            cfg.IsUseUserName = true; cfg.CurrentDBType = DataBaseType.MySql;
+            var handler = YktDB.DBHandler.Single;
+            handler.CurrentDBType = DataBaseType.MySql;
+            Assert.True(handler.DBService.Open(MariaDb.Host, db, MariaDb.User, MariaDb.Password, true));
+            Wait<bool>(done => handler.ExcuteScript((total, cur, next) => next(), () => done(true)));
+            DBServiceHelper.DBService = handler.DBService;
+            DBServiceHelper.CurrentDBType = handler.CurrentDBType;
+            ObjectIDManager.Single.DBService = handler.DBService;
+            foreach (var type in new[] { ObjectType.DeviceServer, ObjectType.Organize })
+            {
+                var root = BaseObject.Create(type);
+                root.ID = 1; root.Name = type.ToString();
+                Assert.True(Wait<bool>(done => root.Insert((ok, err) => done(ok))));
+            }
+
+            Assert.True(Wait<bool>(done => ObjectIDManager.Single.InitObjectID((ok, err) => done(ok))));
+            Assert.True(Wait<bool>(done => BaseObjectManager.InitInstanceManagers((ok, err) => done(ok))));
+            return db;
+        }
+
+        [Fact]
+        public void CompanyName_IsWrittenToTheOrganize()
+        {
+            string db = FactoryDatabase();
+            try
+            {
+                var organize = Wait<BaseObject>(done => ObjectHanlder.Single.GetObject(new IdentityGUID(ObjectType.Organize, 1, 0), (code, o) => done(o)));
+                organize.Name = "DK Corp";
+                var code2 = Wait<YKTResultCode>(done => ObjectHanlder.Single.ModifyObject(organize, (code, n, old) => done(code)));
+
+                Assert.Equal(YKTResultCode.OK, code2);
+                Assert.Equal("DK Corp", Query(db, "SELECT Name FROM ObjectInfo WHERE TypeID = 2 AND ID = 1").Rows[0][0]);
+            }
+            finally
+            {
+                MariaDb.DropDatabase(db);
+            }
+        }
+
+        [Fact]
+        public void Department_IsCreatedUnderTheOrganize_WithRelationAndParentLink()
+        {
+            string db = FactoryDatabase();
+            try
+            {
+                var group = BaseObject.Create(ObjectType.Group);
+                group.Name = "Sales";
+                var result = Create(new IdentityGUID(ObjectType.Organize, 1, 0), group);
+
+                Assert.Equal(YKTResultCode.OK, result.Item1);
+                var id = result.Item2.ID;
+                Assert.Equal(1, Query(db, $"SELECT * FROM Relation WHERE ParentTypeID = 2 AND ParentID = 1 AND ChildTypeID = 6 AND ChildID = {id}").Rows.Count);
+                var organize = Wait<BaseObject>(done => ObjectHanlder.Single.GetObject(new IdentityGUID(ObjectType.Organize, 1, 0), (code, o) => done(o)));
+                Assert.Contains(new IdentityGUID(ObjectType.Group, id, 0), ((Container)organize).Childs);
+            }
+            finally
+            {
+                MariaDb.DropDatabase(db);
+            }
+        }
+
+        [Fact]
+        public void NetController_GetsItsDoorsNamedFromTheOldRecord()
+        {
+            string db = FactoryDatabase();
+            try
+            {
+                var device = (DK402)BaseObject.Create(ObjectType.DK402);
+                device.Name = "CU-DK402(12345678)"; device.IP = "192.168.1.150"; device.SerialNumber = "12345678";
+                var doors = new List<DoorInfo> { new DoorInfo { Name = "Front", PortNum = 1 }, new DoorInfo { Name = "Back", PortNum = 2 } };
+                var result = Create(new IdentityGUID(ObjectType.DeviceServer, 1, 0), device, doors);
+
+                Assert.Equal(YKTResultCode.OK, result.Item1);
+                Assert.Equal("192.168.1.150", Query(db, "SELECT IP FROM NetDevice").Rows[0][0]);
+                var doorRows = Query(db, "SELECT Name FROM Door WHERE TypeID = 501 ORDER BY ID");
+                Assert.Equal(new object[] { "Front", "Back" }, new[] { doorRows.Rows[0][0], doorRows.Rows[1][0] });
+                Assert.Equal(2, Query(db, $"SELECT * FROM Relation WHERE ParentTypeID = 201 AND ParentID = {result.Item2.ID}").Rows.Count);
+            }
+            finally
+            {
+                MariaDb.DropDatabase(db);
+            }
+        }
+
+        [Fact]
+        public void EmptyName_IsRefusedAndNothingIsWritten()
+        {
+            string db = FactoryDatabase();
+            try
+            {
+                var group = BaseObject.Create(ObjectType.Group);
+                group.Name = "";
+                var result = Create(new IdentityGUID(ObjectType.Organize, 1, 0), group);
+
+                Assert.Equal(YKTResultCode.NameIsNull, result.Item1);
+                Assert.Equal(0, Query(db, "SELECT * FROM ObjectInfo WHERE TypeID = 6").Rows.Count);
+            }
+            finally
+            {
+                MariaDb.DropDatabase(db);
+            }
+        }
+    }
+}
