@@ -31,9 +31,10 @@ namespace Selnetix.Tests
         static Tuple<bool, string> Run(Action<Action<bool, string>> op) =>
             Wait<Tuple<bool, string>>(done => op((ok, msg) => done(Tuple.Create(ok, msg))));
 
-        static string ServiceDatabase()
+        /// <summary>A new YKT database made as the service makes it (069's DBHandler and its scripts), set as the service's database.</summary>
+        internal static string ServiceDatabase(string prefix = "ds")
         {
-            string db = MariaDb.CreateDatabase("ds");
+            string db = MariaDb.CreateDatabase(prefix);
             var cfg = YKTServiceConfig.Single;
             cfg.IP = MariaDb.Host; cfg.DBName = db; cfg.UserName = MariaDb.User; cfg.Pwd = MariaDb.Password;
             cfg.IsUseUserName = true; cfg.CurrentDBType = DataBaseType.MySql;

@@ -60,16 +60,8 @@ namespace Selnetix.Tests
             foreach (var pair in types)
                 BaseObject.InstanceCreator.RegisterObjectType((int)pair.Key, pair.Value);
 
-            string db = MariaDb.CreateDatabase("syndk");
-            var cfg = YKTServiceConfig.Single;
-            cfg.IP = MariaDb.Host; cfg.DBName = db; cfg.UserName = MariaDb.User; cfg.Pwd = MariaDb.Password;
-            cfg.IsUseUserName = true; cfg.CurrentDBType = DataBaseType.MySql;
+            string db = DataStructureTests.ServiceDatabase("syndk");
             var handler = YktDB.DBHandler.Single;
-            handler.CurrentDBType = DataBaseType.MySql;
-            Assert.True(handler.DBService.Open(MariaDb.Host, db, MariaDb.User, MariaDb.Password, true));
-            Wait<bool>(done => handler.ExcuteScript((total, cur, next) => next(), () => done(true)));
-            DBServiceHelper.DBService = handler.DBService;
-            DBServiceHelper.CurrentDBType = handler.CurrentDBType;
             ObjectIDManager.Single.DBService = handler.DBService;
             foreach (var type in new[] { ObjectType.DeviceServer, ObjectType.Organize })
             {
