@@ -28,7 +28,11 @@ namespace SDKDemo
         /// <summary>
         /// 错误信息
         /// </summary>
-        Error
+        Error,
+        /// <summary>
+        /// A notification the service pushes (card swipe, device state)
+        /// </summary>
+        Notify
     }
 
     /// <summary>

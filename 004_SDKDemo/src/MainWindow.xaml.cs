@@ -21,10 +21,11 @@ using System.ComponentModel;
 using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.Reflection;
+using OperatorRecord = F395Tool.OperatorRecord;
 
 namespace SDKDemo
 {
-    public class MainWindow : Window, System.Windows.Markup.IComponentConnector
+    public partial class MainWindow : Window, System.Windows.Markup.IComponentConnector
     {
         #region 界面控件
 
@@ -266,7 +267,7 @@ namespace SDKDemo
         void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
             this.Loaded -= new RoutedEventHandler(MainWindow_Loaded);
-            LanguageManager.InitLanguage(LanguageType.English);
+            LanguageManager.InitLanguage(LanguageType.EN_US);
             OperatorLogList = new ObservableCollection<OperatorRecord>();
             ClientList = new List<YKTCommunication>();
 
@@ -287,7 +288,7 @@ namespace SDKDemo
             m_YKTServiceManager.LoginCompleted += new EventHandler<LoginEventArgs>(m_yktServiceManager_LoginCompleted);
             m_YKTServiceManager.OfflineNotify += new EventHandler(m_yktServiceManager_OfflineNotify);
             LoadCmd();
-            BaseObject p = BaseObject.Create(ObjectType.CardAuthorize_OrientationMorning);
+            BaseObject p = BaseObject.Create(ObjectType.CardAuthorize);
         }
 
         void MainWindow_Unloaded(object sender, RoutedEventArgs e)
@@ -350,7 +351,7 @@ namespace SDKDemo
 
             AddOperatorLog("准备连接服务器");
 
-            m_YKTServiceManager.Login(IP, Port, "admin", "local", "admin", YKTLoginType.Administractor);
+            m_YKTServiceManager.Login(IP, Port, "admin", "local", "admin", YKTLoginType.YKT);
         }
 
 
@@ -454,7 +455,7 @@ namespace SDKDemo
 
             switch (e.MessageBag.Head.MsgID)
             {
-                case (int)Com_CmdNumber.CmdUploadBrushCardNotify:
+                case (int)YKTMessageBagID_Client.ActualTimeState:
                     if (!UseBrushCardNotify)
                         return;
                     string cmdString = ConverToByteStr(e.MessageBag.ToBytes());
@@ -462,7 +463,7 @@ namespace SDKDemo
                     AddOperatorLog("接收通知：" + string.Format("0x{0:X2}", e.MessageBag.Head.MsgID));
                     return;
 
-                case (int)Com_CmdNumber.CmdUploadDevState:
+                case (int)YKTMessageBagID_Client.DeviceState:
 
                     if (!UseDevStateNotify)
                         return;
@@ -655,69 +656,5 @@ namespace SDKDemo
             }
             return text;
         }
-
-        #region InitializeComponent
-
-        internal MainWindow dialog;
-        internal PathButton btnConnect;
-        internal PathButton btnSend;
-        internal ListBox listBox_Send;
-        internal ListBox listBox_Received;
-        internal ListBox listBox_Notify;
-        internal ListBox listBox;
-        private bool _contentLoaded;
-        [DebuggerNonUserCode]
-        [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-            {
-                return;
-            }
-            _contentLoaded = true;
-            Uri resourcelocator = new Uri("/SDKDemo;component/mainwindow.xaml", UriKind.Relative);
-            Application.LoadComponent(this, resourcelocator);
-        }
-
-        [DebuggerNonUserCode]
-        [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        [EditorBrowsable(EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, Object target)
-        {
-            switch(connectionId)
-            {
-            case 1:
-                this.dialog = ((MainWindow)(target));
-                return;
-            case 2:
-                this.btnConnect = ((PathButton)target);
-                this.btnConnect.Click += new System.Windows.RoutedEventHandler(this.btnConnect_Click);
-                break;
-            case 3:
-                this.btnSend = ((PathButton)target);
-                this.btnSend.Click += new System.Windows.RoutedEventHandler(this.btnSend_Click);
-                break;
-            case 4:
-                this.listBox_Send = ((ListBox)(target));
-                this.listBox_Send.PreviewMouseRightButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.ListBox_PreviewMouseRightButtonDown);
-                break;
-            case 5:
-                this.listBox_Received = ((ListBox)(target));
-                this.listBox_Received.PreviewMouseRightButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.ListBox_PreviewMouseRightButtonDown);
-                break;
-            case 6:
-                this.listBox_Notify = ((ListBox)(target));
-                this.listBox_Notify.PreviewMouseRightButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.ListBox_PreviewMouseRightButtonDown);
-                break;
-            case 7:
-                this.listBox = ((ListBox)(target));
-                this.listBox.MouseDoubleClick += new System.Windows.Input.MouseButtonEventHandler(this.listBox_MouseDoubleClick);
-                break;
-            default:
-                this._contentLoaded = true;
-                break;
-            }
-        }
-        #endregion
     }
 }

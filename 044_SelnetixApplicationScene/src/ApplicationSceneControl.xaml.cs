@@ -7,7 +7,7 @@ namespace Selnetix.ApplicationScene
 	/// <summary>
 	/// Interaction logic for ApplicationSceneControl.xaml
 	/// </summary>
-	public partial class ApplicationSceneControl : UserControl
+	public partial class ApplicationSceneControl : UserControl, IModuleControl
 	{
 		public ApplicationSceneControl()
 		{

@@ -53,6 +53,7 @@ namespace Selnetix.YKT.Windows
                 // A reconnect logs in again through the same manager; the main window opens once.
                 YKTCmdHelper.Communication = args.Communicator;
                 YKTCmdHelper.DBType = args.DBType;
+                PrivilegeHelper.Single.CurrentOperator = args.CurrentOperator;
                 if (mainWin == null)
                 {
                     mainWin = new YKTFrameworkWindow();

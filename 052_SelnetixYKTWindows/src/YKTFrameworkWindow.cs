@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -320,6 +322,60 @@ namespace Selnetix.YKT.Windows
             this.Loaded -= YKTFrameworkWindow_Loaded;
             // Registers the application-wide exception monitor with an empty callback.
             Selnetix.Comm.ExceptionHelper.Single.Monitor(Application.Current, () => { });
+            LoadModules();
+        }
+
+        /// <summary>
+        /// 模块控件的类型名：菜单配置（MenuConfig.xml）中 Type 项的 Control 属性，"类名, 程序集"，程序集在程序目录下
+        /// </summary>
+        public static List<string> ModuleControlNames()
+        {
+            var root = Config.MenuConfig.Single.Root;
+            if (root == null)
+            {
+                return new List<string>();
+            }
+            return root.Elements("Type").Select(t => (string)t.Attribute("Control")).Where(n => !string.IsNullOrWhiteSpace(n)).ToList();
+        }
+
+        /// <summary>
+        /// 加载模块：首页在前，其后每个配置的模块一页；选中的一页为当前模块
+        /// </summary>
+        private void LoadModules()
+        {
+            FirstControl = new FirstPageTabControl();
+            TabControl tabs = new TabControl();
+            tabs.Items.Add(new TabItem() { Content = FirstControl });
+            foreach (var name in ModuleControlNames())
+            {
+                try
+                {
+                    IModuleControl module = (IModuleControl)Activator.CreateInstance(Type.GetType(name, true));
+                    tabs.Items.Add(new TabItem() { Header = LanguageManager.GetString(module.CurrentModuleType), Content = module });
+                }
+                catch (Exception ex)
+                {
+                    Log.WriteLog(string.Format("加载模块{0}失败 原因：{1}", name, ex.Message), LogLevel.Error);
+                }
+            }
+            tabs.SelectionChanged += (o, args) =>
+            {
+                IModuleControl module = tabs.SelectedItem is TabItem ? (tabs.SelectedItem as TabItem).Content as IModuleControl : null;
+                if (args.OriginalSource == tabs && module != null && module != CurrentControl)
+                {
+                    CurrentControl = module;
+                    SelectedModuleType = module.CurrentModuleType;
+                    module.Init();
+                }
+            };
+            this.Closed += (o, args) =>
+            {
+                foreach (var item in tabs.Items.OfType<TabItem>().Select(t => t.Content).OfType<IModuleControl>())
+                {
+                    item.Dispose();
+                }
+            };
+            this.Content = tabs;
         }
 
         /// <summary>

@@ -355,7 +355,7 @@ namespace Selnetix.AttendanceManager
 
             // The privilege check comes first, so a user without edit rights gets no validation
             // messages and no confirmation prompt.
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.CustomClassesManager, PrivilegeTag.StaffShiftScheduleEdit, true))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Modify, true))
             {
                 if (this.CurrentContent == null) return;
                 if (this.classesListBox.SelectedItem == null)
@@ -390,7 +390,7 @@ namespace Selnetix.AttendanceManager
                     return;
                 }
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key843),
-                   MessageBoxButtons.YesNo, (dualogResult) =>
+                   MessageBoxButtons.YesNO, (dualogResult) =>
                    {
                        if (dualogResult == DialogResultEx.Yes)
                        {
@@ -546,7 +546,7 @@ namespace Selnetix.AttendanceManager
         private void btnDeleteClasses_Click(object sender, RoutedEventArgs e)
         {
             // Delete needs its own privilege tag, separate from edit.
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.CustomClassesManager, PrivilegeTag.StaffShiftScheduleDelete, true))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Delete, true))
             {
                 // Delete does not check CurrentContent, because it takes people from the focused
                 // tree node instead of the workspace.
@@ -576,7 +576,7 @@ namespace Selnetix.AttendanceManager
                     return;
                 }
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key845),
-                  MessageBoxButtons.YesNo, (dualogResult) =>
+                  MessageBoxButtons.YesNO, (dualogResult) =>
                   {
                       if (dualogResult == DialogResultEx.Yes)
                       {
@@ -690,7 +690,7 @@ namespace Selnetix.AttendanceManager
         {
             // Setting registration targets uses the edit privilege, the same one used to assign
             // shifts.
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.CustomClassesManager, PrivilegeTag.StaffShiftScheduleEdit, true))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Modify, true))
             {
                 if (this.CurrentContent == null) return;
                 if (this.classesListBox.SelectedItem == null)
@@ -726,7 +726,7 @@ namespace Selnetix.AttendanceManager
                     return;
                 }
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1916),
-                        MessageBoxButtons.YesNo, (dualogResult) =>
+                        MessageBoxButtons.YesNO, (dualogResult) =>
                         {
                             if (dualogResult == DialogResultEx.Yes)
                             {
@@ -764,7 +764,7 @@ namespace Selnetix.AttendanceManager
             this.perTreeCtr.Tree.SelectedItemChanged += new RoutedPropertyChangedEventHandler<object>(PersonnelTree_SelectedItemChanged);
             // This puts the shared service tree into normal selection mode, which every user of
             // that tree sees.
-            PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.NormelSelect;
+            PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
             this.ClassesList = new ObservableCollection<AttendanceClasses>();
             // A null or empty dictionary leaves an empty list, and the set, delete and target
             // actions then stop at the "select a shift" message.

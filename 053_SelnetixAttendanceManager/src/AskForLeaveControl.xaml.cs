@@ -169,7 +169,7 @@ namespace Selnetix.AttendanceManager
         /// <param name="e"></param>
         private void btnAddAskForLeave_Click(object sender, RoutedEventArgs e)
         {
-            if(PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Attendance,PrivilegeTag.Attendance_Sub1_New,true))
+            if(PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager,PrivilegeTag.Add,true))
             {
                 // After a confirmed add, the whole date range is queried again instead of
                 // inserting the new record locally.
@@ -225,7 +225,7 @@ namespace Selnetix.AttendanceManager
                     mi.Header = LanguageManager.GetString(CommKey.Comm_Key1166);
                     mi.Click += delegate (object o, RoutedEventArgs ex)
                     {
-                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Attendance, PrivilegeTag.Attendance_Sub1_Edit, true))
+                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Modify, true))
                         {
                             EditAskForLeaveDialog editAskForLeaveDialog = new EditAskForLeaveDialog(AskForLeaveInfoList.ToList(), recordList[0]);
                             // Edits confirmed here do not trigger a requery, unlike the add path.
@@ -241,7 +241,7 @@ namespace Selnetix.AttendanceManager
                     mi.Header = LanguageManager.GetString(CommKey.Comm_Key455);
                     mi.Click += delegate (object o, RoutedEventArgs ex)
                     {
-                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Attendance, PrivilegeTag.Attendance_Sub1_Delete, true))
+                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Delete, true))
                         {
                             // The privilege is checked at click time, not when the menu is built,
                             // so the menu always shows both items and refusal happens when an item
@@ -273,7 +273,7 @@ namespace Selnetix.AttendanceManager
                                     });
                                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key779));
                                 }
-                            }, CmdType.DeleteAskForLeave, recordList);
+                            }, CmdType.Delete, recordList);
                         }
                     };
                     cm.Items.Add(mi);
@@ -290,7 +290,7 @@ namespace Selnetix.AttendanceManager
         /// <param name="e"></param>
         private void personnelDataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Attendance, PrivilegeTag.Attendance_Sub1_Edit, true))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Modify, true))
             {
                 // Only a double click that lands on a row opens the dialog; clicks on headers or
                 // empty space give null and do nothing.
@@ -306,39 +306,13 @@ namespace Selnetix.AttendanceManager
         #endregion
     }
 
-    public class BOMTypeToVisibilityConverter : System.Windows.Data.IValueConverter
-    {
-        public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
-        {
-            // parameter must be an integer string from 1 to 3 selecting the type group to show;
-            // any other number returns false instead of a Visibility value.
-            int showType = int.Parse(parameter.ToString());
-            AttendanceBOMType bomType = (AttendanceBOMType)value;
-            switch (showType)
-            {
-                case 1:
-                    return bomType == Selnetix.YKT.Windows.AttendanceBOMType.ChangeReceive || bomType == Selnetix.YKT.Windows.AttendanceBOMType.ChangeReport ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
-                case 2:
-                    return bomType == Selnetix.YKT.Windows.AttendanceBOMType.MutexChange ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
-                case 3:
-                    return bomType == Selnetix.YKT.Windows.AttendanceBOMType.NeglectWork ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
-                default:
-                    return false;
-            }
-        }
-        public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
-        {
-            return false;
-        }
-    }
-
     public class NeglectWorkModeToVisibilityConverter : System.Windows.Data.IValueConverter
     {
         public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // value must be a boxed NeglectWorkType; only EveryDay shows the element.
+            // value must be a boxed NeglectWorkType; only Diy shows the element.
             NeglectWorkType tmp = (NeglectWorkType)value;
-            return tmp == NeglectWorkType.EveryDay ? Visibility.Visible : Visibility.Collapsed;
+            return tmp == NeglectWorkType.Diy ? Visibility.Visible : Visibility.Collapsed;
         }
         public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {

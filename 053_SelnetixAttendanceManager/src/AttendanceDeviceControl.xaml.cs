@@ -134,7 +134,7 @@ namespace Selnetix.AttendanceManager
                             {
                                 // A missing privilege shows nothing here; the check is asked to
                                 // report on its own.
-                                if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.SiteAttendanceRecord, PrivilegeTag.SpecifyAttendanceDeviceofStaffList, true))
+                                if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Modify, true))
                                 {
 
                                     BindingDeviceDialog configControl = new BindingDeviceDialog(doorNodeList, new List<BaseViewNode> { perNode });
@@ -179,7 +179,7 @@ namespace Selnetix.AttendanceManager
             if (findAllList.Count > 0)
             {
                 string strMsg = LanguageManager.GetString(CommKey.Comm_Key778);
-                MessageBoxButtons btns = MessageBoxButtons.YesNo;
+                MessageBoxButtons btns = MessageBoxButtons.YesNO;
                 MessageBoxEx.ShowDialog(strMsg, btns, delegate(DialogResultEx dialogResult)
                 {
                     /*确定删除*/

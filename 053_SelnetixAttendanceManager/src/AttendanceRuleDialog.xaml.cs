@@ -43,10 +43,10 @@ namespace Selnetix.AttendanceManager
                 this.Rule = new AttendanceRule();
             }
 
-            this.NeglectWorkTypeList = CommHelper.Fill<NeglectWorkType>();
-            // Only radio1 is set. When the mode is ByDate neither button is checked here, and
+            this.NeglectWorkTypeList = Selnetix.YKT.Windows.CommHelper.Fill<NeglectWorkType>();
+            // Only radio1 is set. When the mode is Date neither button is checked here, and
             // RecessMode keeps its loaded value until the user picks one.
-            this.radio1.IsChecked = this.Rule.RecessMode == RecessDayMode.ByWeek;
+            this.radio1.IsChecked = this.Rule.RecessMode == RecessDayMode.DayOfWeek;
         }
 
         public AttendanceRule ModifyObject { get; set; }
@@ -146,7 +146,7 @@ namespace Selnetix.AttendanceManager
                                 this.Close();
                             }
                         },
-                        this.Rule, new IdentityGUID(ObjectType.Dept, 1, 0));
+                        this.Rule, new IdentityGUID(ObjectType.Organize, 1, 0));
                 }
                 else
                 {
@@ -177,18 +177,18 @@ namespace Selnetix.AttendanceManager
                 return false;
             }
             // A day count of zero is rejected only when the threshold is on and set to the
-            // DaysBeforeAttendanceRules mode.
-            if (this.Rule.UseComeLateNeglectWork && this.Rule.ComeLateNeglectWorkMode == NeglectWorkType.DaysBeforeAttendanceRules && this.Rule.ComeLateNeglectWorkDays == 0)
+            // Diy mode.
+            if (this.Rule.UseComeLateNeglectWork && this.Rule.ComeLateNeglectWorkMode == NeglectWorkType.Diy && this.Rule.ComeLateNeglectWorkDays == 0)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key928));
                 return false;
             }
-            if (this.Rule.UseLeaveEarlyNeglectWork && this.Rule.LeaveEarlyNeglectWorkMode == NeglectWorkType.DaysBeforeAttendanceRules && this.Rule.LeaveEarlyNeglectWorkDays == 0)
+            if (this.Rule.UseLeaveEarlyNeglectWork && this.Rule.LeaveEarlyNeglectWorkMode == NeglectWorkType.Diy && this.Rule.LeaveEarlyNeglectWorkDays == 0)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key929));
                 return false;
             }
-            if (this.Rule.RecessMode == RecessDayMode.ByWeek)
+            if (this.Rule.RecessMode == RecessDayMode.DayOfWeek)
             {
                 // Week entries are checked only where Use is false, and each span must run forward
                 // and last at least one hour; for example 09:00 to 09:30 fails the one-hour check.
@@ -241,15 +241,15 @@ namespace Selnetix.AttendanceManager
 
         private void radio1_Checked(object sender, RoutedEventArgs e)
         {
-            // The Tag comes from XAML: 1 means ByWeek and any other value means ByDate.
+            // The Tag comes from XAML: 1 means DayOfWeek and any other value means Date.
             var tag = int.Parse((sender as RadioButton).Tag.ToString());
             if (tag == 1)
             {
-                this.Rule.RecessMode = RecessDayMode.ByWeek;
+                this.Rule.RecessMode = RecessDayMode.DayOfWeek;
             }
             else
             {
-                this.Rule.RecessMode = RecessDayMode.ByDate;
+                this.Rule.RecessMode = RecessDayMode.Date;
             }
         }
     }

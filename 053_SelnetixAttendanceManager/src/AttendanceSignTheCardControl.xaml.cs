@@ -192,7 +192,7 @@ namespace Selnetix.AttendanceManager
                                     // import error message.
                                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key2996), LanguageManager.GetString(resultCode)));
                                 }
-                            }, CmdType.InsertRecord, dialog.ImportTagRecordList.Cast<AskForLeaveRecord>().ToList());
+                            }, CmdType.Add, dialog.ImportTagRecordList.Cast<AskForLeaveRecord>().ToList());
                             break;
                         case AttendanceSignCardType.Trip:
                             YKTCmdHelper.Cmd0x001C(delegate(YKTResultCode resultCode)
@@ -205,7 +205,7 @@ namespace Selnetix.AttendanceManager
                                 {
                                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key2996), LanguageManager.GetString(resultCode)));
                                 }
-                            }, CmdType.InsertRecord, dialog.ImportTagRecordList.Cast<TripRecord>().ToList());
+                            }, CmdType.Add, dialog.ImportTagRecordList.Cast<TripRecord>().ToList());
                             break;
                         case AttendanceSignCardType.SignCard:
                             YKTCmdHelper.Cmd0x001D(delegate(YKTResultCode resultCode)
@@ -218,7 +218,7 @@ namespace Selnetix.AttendanceManager
                                 {
                                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key2996), LanguageManager.GetString(resultCode)));
                                 }
-                            }, CmdType.InsertRecord, dialog.ImportTagRecordList.Cast<SignCardRecord>().ToList());
+                            }, CmdType.Add, dialog.ImportTagRecordList.Cast<SignCardRecord>().ToList());
                             break;
                     }
                 }
@@ -266,7 +266,7 @@ namespace Selnetix.AttendanceManager
         public void Init()
         {
             // The shared personnel tree is put into single-node selection mode for this module.
-            PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.SelectedNode;
+            PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
         }
 
         public AttendanceModuleType CurrentModuleType

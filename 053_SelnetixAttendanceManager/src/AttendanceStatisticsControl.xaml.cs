@@ -81,7 +81,7 @@ namespace Selnetix.AttendanceManager
         /// 选中的考勤报表类型DependencyProperty
         /// </summary>
         public static readonly DependencyProperty SelectedAttendanceBOMTypeProperty =
-            DependencyProperty.Register("SelectedAttendanceBOMType", typeof(AttendanceBOMType), typeof(AttendanceStatisticsControl), new PropertyMetadata(AttendanceBOMType.AttendanceDayRecordReport));
+            DependencyProperty.Register("SelectedAttendanceBOMType", typeof(AttendanceBOMType), typeof(AttendanceStatisticsControl), new PropertyMetadata(AttendanceBOMType.Day));
         #endregion
 
         #region 开始时间
@@ -245,14 +245,14 @@ namespace Selnetix.AttendanceManager
             Loaded -= AttendanceStatisticsControl_Loaded;
             StatisticsRecordList = new ObservableCollection<AttendanceStatisticsRecord>();
             FilterFieldList = new ObservableCollection<FilterItem>();
-            FilterFieldList.Add(new FilterItem("PersonnelID", LanguageManager.GetString(CommKey.Comm_Key66), FilterType.Like));
+            FilterFieldList.Add(new FilterItem("PersonnelID", LanguageManager.GetString(CommKey.Comm_Key66), FilterType.Text));
             SelectedFilterField = FilterFieldList[0];
 
             dayDataGrid.Communication = YKTCmdHelper.Communication;
             statisticsDataGrid.Communication = YKTCmdHelper.Communication;
 
 
-            AttendanceBOMTypeList = CommHelper.Fill<AttendanceBOMType>();
+            AttendanceBOMTypeList = Selnetix.YKT.Windows.CommHelper.Fill<AttendanceBOMType>();
             AttendanceExceptionTypeList = new ObservableCollection<AttendanceExceptionRecord>();
             BeginTime = new DateTime(BeginTime.Year, BeginTime.Month, BeginTime.Day, 0, 0, 0);
             EndTime = new DateTime(EndTime.Year, EndTime.Month, EndTime.Day, 23, 59, 59);
@@ -299,23 +299,23 @@ namespace Selnetix.AttendanceManager
         /// <param name="e"></param>
         private void btnGather_Click(object sender, RoutedEventArgs e)
         {
-            var dialog = new SelectedTreeNodeDialog(SelectedTreeType.Person, SelectedMode.ModeDoubleCheck);
+            var dialog = new SelectedTreeNodeDialog(SelectedTreeType.Device, SelectedMode.Multi);
             dialog.ShowDialog((dialogResultArgs) =>
             {
                 Dictionary<IdentityGUID, BaseViewNode> filterList = new Dictionary<IdentityGUID, BaseViewNode>();
-                if (dialogResultArgs.DialogResult == DialogResultEx.DialogResultOK && dialog.SelectedTreeNodeList != null && dialog.SelectedTreeNodeList.Count>0)
+                if (dialogResultArgs.DialogResult == DialogResultEx.OK && dialog.SelectedTreeNodeList != null && dialog.SelectedTreeNodeList.Count>0)
                 {
                     foreach (SelectedNodeRecord node in dialog.SelectedTreeNodeList)
                     {
                         IdentityGUID currentIdentity = node.Node.Identity;
-                        if (BaseObject.IsSubclassOf(currentIdentity.TypeID, ObjectType.SPReader))
+                        if (BaseObject.IsSubclassOf(currentIdentity.TypeID, ObjectType.Door))
                         {
                             if (node.Node.Parent != null && node.Node.Parent.ObjectInfo != null && node.Node.Parent.ObjectInfo is MJNetDevice && node.IsChecked && !filterList.ContainsKey(node.Node.Parent.ObjectInfo.Identity))
                             {
                                 filterList.Add(node.Node.Parent.ObjectInfo.Identity, node.Node.Parent);
                             }
                         }
-                        else if (BaseObject.IsSubclassOf(node.Node.Identity.TypeID, ObjectType.Person))
+                        else if (BaseObject.IsSubclassOf(node.Node.Identity.TypeID, ObjectType.Device))
                         {
                             if (node.IsChecked && !filterList.ContainsKey(node.Node.ObjectInfo.Identity))
                             {
@@ -350,7 +350,7 @@ namespace Selnetix.AttendanceManager
         {
             bool canExport=false;
             string conditionString=string.Empty;
-            if (SelectedAttendanceBOMType == AttendanceBOMType.AttendanceDayRecordReport || SelectedAttendanceBOMType == AttendanceBOMType.AttendanceSignRecord)
+            if (SelectedAttendanceBOMType == AttendanceBOMType.Day || SelectedAttendanceBOMType == AttendanceBOMType.DayV2)
             {
                 canExport=dayDataGrid.RecordList.Count>0;
                 conditionString = dayDataGrid.ConditionString;
@@ -360,7 +360,7 @@ namespace Selnetix.AttendanceManager
             {
                 canExport=statisticsDataGrid.RecordList.Count>0;
                 conditionString=statisticsDataGrid.ConditionString;
-                if (SelectedAttendanceBOMType == AttendanceBOMType.AttendanceCountRecord)
+                if (SelectedAttendanceBOMType == AttendanceBOMType.StatisticsDep)
                 {
                     canExport = StatisticsRecordList.Count > 0;
                 }
@@ -371,7 +371,7 @@ namespace Selnetix.AttendanceManager
                 if ((EndTime.Date - BeginTime.Date).TotalDays <= 31)
                 {
                     ExportAttendanceRecordDialog dialog=null;
-                    if (SelectedAttendanceBOMType != AttendanceBOMType.AttendanceCountRecord)
+                    if (SelectedAttendanceBOMType != AttendanceBOMType.StatisticsDep)
                     {
                         dialog = new ExportAttendanceRecordDialog(SelectedAttendanceBOMType, conditionString);
                     }
@@ -403,11 +403,11 @@ namespace Selnetix.AttendanceManager
         /// <param name="e"></param>
         private void btnExportDep_Click(object sender, RoutedEventArgs e)
         {
-            if (SelectedAttendanceBOMType != AttendanceBOMType.AttendanceCountRecord)
+            if (SelectedAttendanceBOMType != AttendanceBOMType.StatisticsDep)
             {
                 bool canExport = false;
                 string conditionString = string.Empty;
-                if (SelectedAttendanceBOMType == AttendanceBOMType.AttendanceDayRecordReport || SelectedAttendanceBOMType == AttendanceBOMType.AttendanceSignRecord)
+                if (SelectedAttendanceBOMType == AttendanceBOMType.Day || SelectedAttendanceBOMType == AttendanceBOMType.DayV2)
                 {
                     canExport = dayDataGrid.RecordList.Count > 0;
                     conditionString = dayDataGrid.ConditionString;
@@ -449,9 +449,9 @@ namespace Selnetix.AttendanceManager
             List<BaseViewNode> nodeList = new List<BaseViewNode>();
             PersonnelTreeHelper.Single.ServiceNode.Foreach(PersonnelTreeHelper.Single.ServiceNode, (getNode) =>
             {
-                if (getNode.ObjectInfo.Identity.TypeID != ObjectType.DepartmentEx)
+                if (getNode.ObjectInfo.Identity.TypeID != ObjectType.Service)
                 {
-                    if (getNode.ObjectInfo.Identity.TypeID!= ObjectType.BaseGroup)
+                    if (getNode.ObjectInfo.Identity.TypeID!= ObjectType.Group)
                     {
                         if (getNode.IsChecked)
                         {
@@ -479,16 +479,16 @@ namespace Selnetix.AttendanceManager
 
                 switch (SelectedAttendanceBOMType)
                 {
-                    case AttendanceBOMType.AttendanceDayRecordReport:
-                    case AttendanceBOMType.AttendanceSignRecord:
+                    case AttendanceBOMType.Day:
+                    case AttendanceBOMType.DayV2:
                         dayDataGrid.Query(nodeList, BeginTime, EndTime, SearchText, exptionType, IsSub,UseRuleClasses);
                         dayDataGrid.Refresh(null);
                         break;
-                    case AttendanceBOMType.DepartmentAttendanceDayRecordReport:
+                    case AttendanceBOMType.Statistics:
                         statisticsDataGrid.Query(nodeList, BeginTime, EndTime, SearchText, exptionType, IsSub,UseRuleClasses);
                         statisticsDataGrid.Refresh(null);
                         break;
-                    case AttendanceBOMType.AttendanceCountRecord:
+                    case AttendanceBOMType.StatisticsDep:
                         statisticsDataGrid.Query(nodeList, BeginTime, EndTime, SearchText, exptionType, IsSub,UseRuleClasses);
                         string conditionString = string.IsNullOrWhiteSpace(statisticsDataGrid.ConditionString) ? "1 = 1" : string.Format("1 = 1 {0}", statisticsDataGrid.ConditionString);
                         QueryDepRecord(conditionString);
@@ -610,7 +610,7 @@ SUM(SignCardNum) as SignCardNum
 
         public void Init()
         {
-            PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.ModeDoubleCheck;
+            PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
         }
 
         public void Dispose()

@@ -98,7 +98,7 @@ namespace Selnetix.AttendanceManager
 
         private void btnSelected_Click(object sender, RoutedEventArgs e)
         {
-            SelectedTreeNodeDialog selectedDialog = new SelectedTreeNodeDialog(SelectedTreeType.PersonnelTreeOnly, SelectedMode.Multi);
+            SelectedTreeNodeDialog selectedDialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
             selectedDialog.ShowDialog(dialogResultArgs => 
             {
                 if (dialogResultArgs.DialogResult == DialogResultEx.Yes)
@@ -405,7 +405,7 @@ namespace Selnetix.AttendanceManager
 
                 DeviceTreeHelper.Single.ServiceNode.Foreach(DeviceTreeHelper.Single.ServiceNode, getNode =>
                 {
-                    if (getNode != null && BaseObject.IsSubclassOf(getNode.TypeID, ObjectType.Door) == true)
+                    if (getNode != null && BaseObject.IsSubclassOf((ObjectType)getNode.TypeID, ObjectType.Door) == true)
                     {
                         List<int> tmpPersonnelList =
                          (getNode.ObjectInfo as Door).AttendancePersonnelList.ToList().Intersect(perIDList).ToList();

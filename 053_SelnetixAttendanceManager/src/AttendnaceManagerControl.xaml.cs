@@ -43,7 +43,7 @@ namespace Selnetix.AttendanceManager
 
         public ModuleType CurrentModuleType
         {
-            get { return ModuleType.Attendance; }
+            get { return ModuleType.AttendanceManager; }
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Selnetix.AttendanceManager
         /// </summary>
         public void Init()
         {
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.SiteAttendanceRecord, PrivilegeTag.ModuleAuthority, false))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Browse, false))
             {
                 EffectRadius = 0;
                 NormalViewNode.LoadMenu(DeviceTreeHelper.Single.ServiceNode as NormalViewNode, (int)CurrentModuleType, true);

@@ -15,8 +15,8 @@ namespace Selnetix.AttendanceManager
         /// <summary>
         /// Only nodes of these object types are accepted as drop targets.
         /// </summary>
-        private ObjectType[] m_DropTypes = new ObjectType[] { ObjectType.Device, ObjectType.Reader, ObjectType.Lock, ObjectType.AccelerateReader,
-                ObjectType.LockCollectiveGroup, ObjectType.Elevator, ObjectType.Concentrator, ObjectType.Area, ObjectType.System,  ObjectType.Service };
+        private ObjectType[] m_DropTypes = new ObjectType[] { ObjectType.Device, ObjectType.Door,
+                ObjectType.Area, ObjectType.DeviceServer,  ObjectType.Service };
 
         public BindingDeviceDragDropHanlder(BaseTreeView source, BaseTreeView target, string iconName)
             : base(source, target, iconName)
@@ -41,12 +41,12 @@ namespace Selnetix.AttendanceManager
 
         public override DragDropHandlerType DragDropHandler
         {
-            get { return DragDropHandlerType.SchedualBinding; }
+            get { return DragDropHandlerType.AttendanceBind; }
         }
 
         public override DragType DragType
         {
-            get { return DragType.Rearrange; }
+            get { return DragType.TreeView; }
         }
 
         /// <summary>

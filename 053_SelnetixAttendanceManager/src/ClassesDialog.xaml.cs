@@ -90,7 +90,7 @@ namespace Selnetix.AttendanceManager
                 // A non-null ModifyObject is what later makes OK send an update instead of a
                 // create.
                 ModifyObject = classes;
-                AttendanceClasses c = classes.Clone<AttendanceClasses>();
+                AttendanceClasses c = BaseObject.Clone(classes);
                 Classes = c;
                 TagBrush = c.TagBrush;
                 HolidayBrush = c.HolidayBrush;
@@ -297,9 +297,9 @@ namespace Selnetix.AttendanceManager
                     {
                         continue;
                     }
-                    // Periods in OutDoor mode never have their off-duty time moved to the next
+                    // Periods in NoBrushCard mode never have their off-duty time moved to the next
                     // day.
-                    if (classTimeItem.Mode == AttendanceBrushCardMode.OutDoor)
+                    if (classTimeItem.Mode == AttendanceBrushCardMode.NoBrushCard)
                     {
                         continue;
                     }

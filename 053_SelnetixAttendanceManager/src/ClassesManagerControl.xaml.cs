@@ -84,7 +84,7 @@ namespace Selnetix.AttendanceManager
                     {
                         // Permission is checked when the item is clicked, not when the menu is
                         // built.
-                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AccessControl,
+                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager,
                             PrivilegeTag.Modify, true))
                         {
                             ClassesDialog dlg = new ClassesDialog(recordList[0]);
@@ -101,7 +101,7 @@ namespace Selnetix.AttendanceManager
                     menuitem.Header = LanguageManager.GetString(CommKey.Comm_Key455);
                     menuitem.Click += (o, ex) =>
                     {
-                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AccessControl,
+                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager,
                             PrivilegeTag.Delete, true))
                         {
 
@@ -151,7 +151,7 @@ namespace Selnetix.AttendanceManager
 
         private void btnAddClasses_Click(object sende, RoutedEventArgs e)
         {
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AccessControl,
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager,
                         PrivilegeTag.Add, true))
             {
                 ClassesDialog dlg = new ClassesDialog();
@@ -166,7 +166,7 @@ namespace Selnetix.AttendanceManager
                 BaseNotifyPropertyChanged dragObj = classesGrid.GetRow(sender, e.GetPosition(sender as ItemsControl));
                 if (dragObj != null)
                 {
-                    if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AccessControl,
+                    if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager,
                         PrivilegeTag.Modify, true))
                     {
                         ClassesDialog dlg = new ClassesDialog(dragObj as AttendanceClasses);

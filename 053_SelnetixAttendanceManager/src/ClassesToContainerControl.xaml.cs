@@ -69,7 +69,7 @@ namespace Selnetix.AttendanceManager
                 PersonnelTreeHelper.Single.ServiceNode, (getNode) =>
                 {
                     //如果不是终端节点并且被选中
-                    if (getNode.ObjectInfo.Identity.TypeID != ObjectType.PersonnelPhoto && getNode.IsChecked)
+                    if (getNode.ObjectInfo.Identity.TypeID != ObjectType.Personnel && getNode.IsChecked)
                     {
                         var nodes = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(getNode, ObjectType.Personnel, false);
                         if (nodes!=null)
@@ -162,13 +162,13 @@ namespace Selnetix.AttendanceManager
                                             // 如果是节假日，则显示排班中设置的假日颜色，否则显示班次颜色
                                             switch (getRule.RecessMode)
                                             {
-                                                case RecessDayMode.Holiday://使用排班设定的节假日画刷
-                                                    // In Holiday mode HolidaySet holds weekday numbers 1
+                                                case RecessDayMode.DayOfWeek://使用排班设定的节假日画刷
+                                                    // In DayOfWeek mode HolidaySet holds weekday numbers 1
                                                     // to 7.
                                                     d.DayBrush = getRule.HolidaySet.Contains(value) ? getClassesObj.HolidayBrush : getClassesObj.TagBrush;
                                                     break;
-                                                case RecessDayMode.YYYYMMDD://排班生成的节假日
-                                                    // In YYYYMMDD mode HolidaySet is matched against the
+                                                case RecessDayMode.Date://排班生成的节假日
+                                                    // In Date mode HolidaySet is matched against the
                                                     // day of the month, not the weekday.
                                                     d.DayBrush = getRule.HolidaySet.Contains(d.Key) ? getClassesObj.HolidayBrush : getClassesObj.TagBrush;
                                                     break;
@@ -218,10 +218,10 @@ namespace Selnetix.AttendanceManager
                                                         value = value == 0 ? 7 : value;
                                                         switch (getRule.RecessMode)
                                                         {
-                                                            case RecessDayMode.Holiday:
+                                                            case RecessDayMode.DayOfWeek:
                                                                 day.DayBrush = getRule.HolidaySet.Contains(value) ? getClassesObj.HolidayBrush : getClassesObj.TagBrush;
                                                                 break;
-                                                            case RecessDayMode.YYYYMMDD:
+                                                            case RecessDayMode.Date:
                                                                 day.DayBrush = getRule.HolidaySet.Contains(day.Key) ? getClassesObj.HolidayBrush : getClassesObj.TagBrush;
                                                                 break;
                                                         }

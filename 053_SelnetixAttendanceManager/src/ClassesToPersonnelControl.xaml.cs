@@ -75,9 +75,9 @@ namespace Selnetix.AttendanceManager
             // collected; a personnel node under two checked nodes can appear twice.
             PersonnelTreeHelper.Single.ServiceNode.Foreach(PersonnelTreeHelper.Single.ServiceNode, (getNode) =>
             {
-                if (getNode.ObjectInfo.Identity.TypeID != ObjectType.OBJECT_USER && getNode.IsChecked)
+                if (getNode.ObjectInfo.Identity.TypeID != ObjectType.Personnel && getNode.IsChecked)
                 {
-                    var childList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(getNode, ObjectType.OBJECT_PERSONNEL, false);
+                    var childList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(getNode, ObjectType.Personnel, false);
                     if (childList != null)
                     {
                         nodeList.AddRange(childList);
@@ -128,12 +128,12 @@ namespace Selnetix.AttendanceManager
             // falls back to the TOP form.
             switch (YKTCmdHelper.DBType)
             {
-                case DataBase.DataBaseType.MSSQL:
-                case DataBase.DataBaseType.ACCESS:
+                case DataBase.DataBaseType.SqlServer:
+                case DataBase.DataBaseType.Access:
                 default:
                     sql = string.Format("SELECT TOP 1 [Data] FROM [AttendanceArrange] WHERE PersonnelID={0}", PersonnelNode.Identity.ID);
                     break;
-                case DataBase.DataBaseType.MYSQL:
+                case DataBase.DataBaseType.MySql:
                     sql = string.Format("SELECT Data FROM AttendanceArrange WHERE PersonnelID={0} limit 1", PersonnelNode.Identity.ID);
                     break;
             }
@@ -174,15 +174,15 @@ namespace Selnetix.AttendanceManager
                                     // 7 with Sunday as 7, so Sunday maps to 7 and Monday stays 1.
                                     dayid = dayid == 0 ? 7 : dayid;
                                     day.Value.ClassesID = person.ClassesID;
-                                    // Under HOLIDAY the rest set holds weekday numbers; under
-                                    // HOLIDAYDATE it holds day keys. Any other mode leaves the
+                                    // Under DayOfWeek the rest set holds weekday numbers; under
+                                    // Date it holds day keys. Any other mode leaves the
                                     // brush unchanged.
                                     switch (rule.RecessMode)
                                     {
-                                        case RecessDayMode.HOLIDAY:
+                                        case RecessDayMode.DayOfWeek:
                                             day.Value.DayBrush = rule.HolidaySet.Contains(dayid) ? classes.HolidayBrush : classes.TagBrush;
                                             break;
-                                        case RecessDayMode.HOLIDAYDATE:
+                                        case RecessDayMode.Date:
                                             day.Value.DayBrush = rule.HolidaySet.Contains(day.Value.Key) ? classes.HolidayBrush : classes.TagBrush;
                                             break;
                                     }
@@ -220,10 +220,10 @@ namespace Selnetix.AttendanceManager
                                             day.ClassesID = person.ClassesID;
                                             switch (rule.RecessMode)
                                             {
-                                                case RecessDayMode.HOLIDAY:
+                                                case RecessDayMode.DayOfWeek:
                                                     day.DayBrush = rule.HolidaySet.Contains(dayid) ? classes.HolidayBrush : classes.TagBrush;
                                                     break;
-                                                case RecessDayMode.HOLIDAYDATE:
+                                                case RecessDayMode.Date:
                                                     day.DayBrush = rule.HolidaySet.Contains(day.Key) ? classes.HolidayBrush : classes.TagBrush;
                                                     break;
                                             }

@@ -72,7 +72,7 @@ namespace Selnetix.AttendanceManager
                     return;
                 }
 
-                CmdType cmdType = CmdType.Del;
+                CmdType cmdType = CmdType.Delete;
 
                 // All ticked holidays are deleted in one request. The list is reloaded only on
                 // success, so after a failure the rows stay as they were.

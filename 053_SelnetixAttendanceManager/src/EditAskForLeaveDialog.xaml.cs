@@ -55,7 +55,7 @@ namespace Selnetix.AttendanceManager
             new PropertyMetadata(null));
         public static readonly DependencyProperty SelectedAskForLeaveTypeProperty =
             DependencyProperty.Register("SelectedAskForLeaveType", typeof(AskForLeaveType), typeof(EditAskForLeaveDialog), 
-            new PropertyMetadata(AskForLeaveType.Absence));
+            new PropertyMetadata(AskForLeaveType.CasualLeave));
         public static readonly DependencyProperty CauseProperty =
             DependencyProperty.Register("Cause", typeof(string), typeof(EditAskForLeaveDialog), 
             new PropertyMetadata(string.Empty));
@@ -71,7 +71,7 @@ namespace Selnetix.AttendanceManager
             InitializeComponent();
             Record = record;
             AskForLeaveList = askList;
-            this.AskForLeaveTypeList = CommHelper.Fill<AskForLeaveType>();
+            this.AskForLeaveTypeList = Selnetix.YKT.Windows.CommHelper.Fill<AskForLeaveType>();
             if (Record != null)
             {
                 // An existing record belongs to one person, so the person cannot be changed while
@@ -148,7 +148,7 @@ namespace Selnetix.AttendanceManager
             }
             else
             {
-                tmpCmdType = CmdType.Edit;
+                tmpCmdType = CmdType.Modify;
                 // Changes go on a clone so the caller's record stays unchanged if the server
                 // rejects the edit; it is copied back only on success.
                 tmpRecord = Record.Clone() as AskForLeaveRecord;

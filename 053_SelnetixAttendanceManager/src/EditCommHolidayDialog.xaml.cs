@@ -125,7 +125,7 @@ namespace Selnetix.AttendanceManager
                 curRecord.DateList = new ObservableCollection<HolidayTime>(this.TimeList);
                 // The dialog closes only in the callback when the device result is OK; on failure
                 // it stays open with the result text.
-                YKTCmdHelper.Cmd0x003C(CmdType.New, new List<CommHoliday> { curRecord }, (resultCode) =>
+                YKTCmdHelper.Cmd0x003C(CmdType.Add, new List<CommHoliday> { curRecord }, (resultCode) =>
                 {
                     if (YKTResultCodeHelper.IsOK(resultCode))
                     {
@@ -158,7 +158,7 @@ namespace Selnetix.AttendanceManager
                 this.HolidayBrush.Color.G.ToString("X2"), this.HolidayBrush.Color.B.ToString("X2"));
             curRecord.PersonnelIDList = new HashSet<int>(this.SelectedPerIDList);
             curRecord.DateList = new ObservableCollection<HolidayTime> (this.TimeList);
-            YKTCmdHelper.Cmd0x003C(CmdType.Edit, new List<CommHoliday> { curRecord }, (resultCode) =>
+            YKTCmdHelper.Cmd0x003C(CmdType.Modify, new List<CommHoliday> { curRecord }, (resultCode) =>
             {
                 if (YKTResultCodeHelper.IsOK(resultCode))
                 {

@@ -2,7 +2,6 @@
 
 using Selnetix.Comm;
 using Selnetix.CustomControl;
-using Selnetix.CustomControl.TabItemHelp;
 using Selnetix.DataStructure;
 using Selnetix.Language;
 using Selnetix.YKT.Comm;
@@ -46,7 +45,7 @@ namespace Selnetix.AttendanceManager
            "SelectedSignCardType",
            typeof(SignCardType),
             typeof(EditSignCardDialog),
-            new PropertyMetadata(SignCardType.SignIn, (o, e) =>
+            new PropertyMetadata(SignCardType.Single, (o, e) =>
             {
             }));
         public static readonly DependencyProperty SelectedPersonnelsProperty = DependencyProperty.Register
@@ -68,7 +67,7 @@ namespace Selnetix.AttendanceManager
             this.InitializeComponent();
              // The combo box binds to this list by Key, so SelectedSignCardType must be one of the
              // enum values that Fill returns.
-             SignCardTypeList = CommHelper.Fill<SignCardType>();
+             SignCardTypeList = Selnetix.YKT.Windows.CommHelper.Fill<SignCardType>();
              Record = record;
             // In edit mode the person is fixed, so the picker button is disabled and only the
             // time, type and cause can change.
@@ -170,7 +169,7 @@ namespace Selnetix.AttendanceManager
             }
             else
             {
-                tmpCmdType = CmdType.Edit;
+                tmpCmdType = CmdType.Modify;
                 // Edits go into a clone so that Record keeps its old values if the server rejects
                 // the change.
                 tmpRecord = this.Record.Clone() as SignCardRecord;

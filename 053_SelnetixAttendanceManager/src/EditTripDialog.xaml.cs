@@ -1,7 +1,6 @@
 #region using
 
 using Selnetix.CustomControl;
-using Selnetix.CustomControl.TabItemHelp;
 using Selnetix.DataStructure;
 using Selnetix.Language;
 using Selnetix.YKT.Comm;
@@ -208,7 +207,7 @@ namespace Selnetix.AttendanceManager
             }
             else
             {
-                tmpCmdType = CmdType.Edit;
+                tmpCmdType = CmdType.Modify;
                 tmpRecord = this.Record.Clone() as TripRecord;
                 tmpRecord.BeginTime = BeginTime;
                 tmpRecord.EndTime = EndTime;

@@ -130,12 +130,12 @@ namespace Selnetix.AttendanceManager
         #endregion 是否可编辑
         private void btnAddPer_Click(object sende, RoutedEventArgs e)
         {
-            var dialog = new SelectedTreeNodeDialog(SelectedTreeType.BySelectMode, SelectedMode.Multi);
-            // The list only changes when the picker closes with Yes; any other result leaves it as
+            var dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
+            // The list only changes when the picker closes with OK; any other result leaves it as
             // it was.
             dialog.ShowDialog(dialogArgs =>
             {
-                if (dialogArgs.DialogResult == DialogResultEx.Yes)
+                if (dialogArgs.DialogResult == DialogResultEx.OK)
                 {
                     foreach (var item in dialog.SelectedTreeNodeList)
                     {

@@ -76,7 +76,7 @@ namespace Selnetix.AttendanceManager
 
             // The final argument asks the privilege check to report a refusal itself, so nothing
             // else is shown here when it fails.
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.AttendanceManager_AskForLeaveForAdd, true))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Add, true))
             {
                 // A null record opens the dialog in create mode.
                 EditSignCardDialog ed = new EditSignCardDialog(null);
@@ -140,7 +140,7 @@ namespace Selnetix.AttendanceManager
             if (node != null)
             {
 
-                List<BaseViewNode> personList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(node, ObjectType.Persion, true);
+                List<BaseViewNode> personList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(node, ObjectType.Personnel, true);
 
                 if (personList == null || personList.Count == 0)
                 {
@@ -200,7 +200,7 @@ namespace Selnetix.AttendanceManager
                         menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key1166);
                         menuItem.Click += (o, ex) =>
                         {
-                            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.AttendanceManager_AskForLeaveForModify, true))
+                            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Modify, true))
                             {
 
                                 // The list is not reloaded after this dialog closes.
@@ -219,7 +219,7 @@ namespace Selnetix.AttendanceManager
                         menuItem.Click += (o, ex) =>
                         {
 
-                            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.AttendanceManager_AskForLeaveForDelete, true))
+                            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Delete, true))
                             {
                                 // One delete command carries every chosen record. Rows leave the
                                 // lists only after the server reports success, so a failure leaves
@@ -280,7 +280,7 @@ namespace Selnetix.AttendanceManager
             BaseNotifyPropertyChanged dt = personnelDataGrid.GetRow(sender, e.GetPosition(sender as DataGrid));
             if (dt != null)
             {
-                if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.AttendanceManager_AskForLeaveForModify, true))
+                if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Modify, true))
                 {
                     EditSignCardDialog ed = new EditSignCardDialog(dt as SignCardRecord);
                     ed.ShowDialog();

@@ -70,7 +70,7 @@ namespace Selnetix.AttendanceManager
         private void btnAddTrip_Click(object sender, System.Windows.RoutedEventArgs e)
         {
 
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.AttendanceManager_AskForLeaveForAdd, true))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Add, true))
             {
             
                 // The dialog receives a snapshot of the visible trips along with a null record,
@@ -130,7 +130,7 @@ namespace Selnetix.AttendanceManager
             if (node != null)
             {
 
-                List<BaseViewNode> personList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(node, ObjectType.Persion, true);
+                List<BaseViewNode> personList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(node, ObjectType.Personnel, true);
 
                 if (personList == null || personList.Count == 0)
                 {
@@ -186,7 +186,7 @@ namespace Selnetix.AttendanceManager
                     menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key1166);
                     menuItem.Click += (o, ex) =>
                     {
-                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.AttendanceManager_AskForLeaveForModify, true))
+                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Modify, true))
                         {
 
                             // Edit receives a snapshot of the visible list, not CacheList. The
@@ -206,7 +206,7 @@ namespace Selnetix.AttendanceManager
                     menuItem.Click += (o, ex) =>
                     {
 
-                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.AttendanceManager_AskForLeaveForDelete, true))
+                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Delete, true))
                         {
                             // All chosen trips are sent in one delete command. The local lists
                             // change only when the result is not an error.

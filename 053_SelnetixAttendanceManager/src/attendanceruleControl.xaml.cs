@@ -74,7 +74,7 @@ namespace Selnetix.AttendanceManager
                     menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key1166);
                     menuItem.Click += delegate
                     {
-                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceRule, PrivilegeTag.Modify))
+                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Modify))
                         {
                             var dialog = new AttendanceRuleDialog(recordList[0]);
                             dialog.ShowDialog();
@@ -89,7 +89,7 @@ namespace Selnetix.AttendanceManager
                     //删除
                     menuItem.Click += delegate
                     {
-                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceRule, PrivilegeTag.Delete))
+                        if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Delete))
                         {
                             // Deletions run one at a time: the next rule is handled only after
                             // nextAction is called. The final callback confirms completion once
@@ -141,7 +141,7 @@ namespace Selnetix.AttendanceManager
             var record = ruleGrid.GetRow(sender, e.GetPosition(sender as ItemsControl));
             if (record != null)
             {
-                if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceRule, PrivilegeTag.Modify))
+                if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Modify))
                 {
                     var dialog = new AttendanceRuleDialog(record as AttendanceRule);
                     dialog.ShowDialog();
@@ -151,7 +151,7 @@ namespace Selnetix.AttendanceManager
 
         private void btnAddRule_Click(object sende, RoutedEventArgs e)
         {
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceRule, PrivilegeTag.Add))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AttendanceManager, PrivilegeTag.Add))
             {
                 // A null rule opens the dialog for adding a new rule.
                 var dialog = new AttendanceRuleDialog(null as AttendanceRule);

@@ -448,6 +448,11 @@ namespace Selnetix.Mellatro.Struct
     public enum HolidayFuncType
     {
         /// <summary>
+        /// 关闭节假日功能
+        /// </summary>
+        [Description("关闭节假日功能")]
+        NoUse = '0',
+        /// <summary>
         /// 节假日禁止开门
         /// </summary>
         [Description("节假日禁止开门")]

@@ -17,6 +17,7 @@ using Selnetix.DataStructure;
 using Selnetix.FC8800.Struct;
 
 using BasePersonnelInfo = Selnetix.YKT.Windows.BasePeronnelInfo;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 
 namespace Selnetix.LK.DeviceManager
 {
@@ -73,7 +74,7 @@ namespace Selnetix.LK.DeviceManager
         #endregion
 
         #region Public Function
-        public ObjectType TreeType => (ObjectType)YKTDeviceTreeType.BL_DOOR;
+        public ObjectType TreeType => ObjectType.BHCommDoor;
         /// <summary>
         /// Applies visibility first, then loads the focused door if it is a BHCommDoor.
         /// </summary>
@@ -159,7 +160,7 @@ namespace Selnetix.LK.DeviceManager
         }
 
         public static readonly DependencyProperty SelectedReadCardTypeProperty =
-            DependencyProperty.Register("SelectedReadCardType", typeof(ReadCardType), typeof(BH804DoorControl), new PropertyMetadata(ReadCardType.WG26));
+            DependencyProperty.Register("SelectedReadCardType", typeof(ReadCardType), typeof(BH804DoorControl), new PropertyMetadata(ReadCardType.Wiegand26Byte3));
         public ReadCardType SelectedReadCardType
         {
             get { return (ReadCardType)GetValue(SelectedReadCardTypeProperty); }
@@ -177,7 +178,7 @@ namespace Selnetix.LK.DeviceManager
         }
 
         public static readonly DependencyProperty SelectedRelayOutputTypeProperty =
-            DependencyProperty.Register("SelectedRelayOutputType", typeof(RelayOutputType), typeof(BH804DoorControl), new PropertyMetadata(RelayOutputType.CommandModeOpenDoor));
+            DependencyProperty.Register("SelectedRelayOutputType", typeof(RelayOutputType), typeof(BH804DoorControl), new PropertyMetadata(RelayOutputType.NoOutput));
         public RelayOutputType SelectedRelayOutputType
         {
             get { return (RelayOutputType)GetValue(SelectedRelayOutputTypeProperty); }
@@ -263,18 +264,18 @@ namespace Selnetix.LK.DeviceManager
         }
 
         /// <summary>
-        /// Leaving Assemble mode forces the valid mode back to Normal, since that setting only
-        /// applies to Assemble. This is skipped in the designer, where the control has no real
+        /// Leaving MutilCard mode forces the valid mode back to Enabled, since that setting only
+        /// applies to MutilCard. This is skipped in the designer, where the control has no real
         /// state.
         /// </summary>
         public static readonly DependencyProperty SelectedOpenDoorModeProperty =
-            DependencyProperty.Register("SelectedOpenDoorMode", typeof(OpenDoorMode), typeof(BH804DoorControl), new PropertyMetadata(OpenDoorMode.NormalMode, (obj, e) =>
+            DependencyProperty.Register("SelectedOpenDoorMode", typeof(OpenDoorMode), typeof(BH804DoorControl), new PropertyMetadata(OpenDoorMode.Normal, (obj, e) =>
             {
                 BH804DoorControl tmpControl = obj as BH804DoorControl;
                 var tmpValue = (OpenDoorMode)e.NewValue;
-                if (!System.ComponentModel.DesignerProperties.GetIsInDesignMode(tmpControl) && tmpValue != OpenDoorMode.AssembleMode)
+                if (!System.ComponentModel.DesignerProperties.GetIsInDesignMode(tmpControl) && tmpValue != OpenDoorMode.MutilCard)
                 {
-                    tmpControl.SelectedOpenDoorValidMode = OpenDoorValidMode.Normal;
+                    tmpControl.SelectedOpenDoorValidMode = OpenDoorValidMode.Enabled;
                 }
             }));
         public OpenDoorMode SelectedOpenDoorMode
@@ -292,7 +293,7 @@ namespace Selnetix.LK.DeviceManager
         }
 
         public static readonly DependencyProperty SelectedNormallyOpenModeProperty =
-            DependencyProperty.Register("SelectedNormallyOpenMode", typeof(NormallyOpenMode), typeof(BH804DoorControl), new PropertyMetadata(NormallyOpenMode.NoNormallyOpen));
+            DependencyProperty.Register("SelectedNormallyOpenMode", typeof(NormallyOpenMode), typeof(BH804DoorControl), new PropertyMetadata(NormallyOpenMode.Mode1));
         public NormallyOpenMode SelectedNormallyOpenMode
         {
             get { return (NormallyOpenMode)GetValue(SelectedNormallyOpenModeProperty); }
@@ -406,7 +407,7 @@ namespace Selnetix.LK.DeviceManager
             set { SetValue(CheckModeListProperty, value); }
         }
         public static readonly DependencyProperty SelectedCheckModeProperty =
-            DependencyProperty.Register("SelectedCheckMode", typeof(CheckMode), typeof(BH804DoorControl), new PropertyMetadata(CheckMode.CheckLocalAfterCheckServer));
+            DependencyProperty.Register("SelectedCheckMode", typeof(CheckMode), typeof(BH804DoorControl), new PropertyMetadata(CheckMode.Mode1));
         public CheckMode SelectedCheckMode
         {
             get { return (CheckMode)GetValue(SelectedCheckModeProperty); }
@@ -436,7 +437,7 @@ namespace Selnetix.LK.DeviceManager
             set { SetValue(AlarmModeListProperty, value); }
         }
         public static readonly DependencyProperty SelectedAlarmModeProperty =
-            DependencyProperty.Register("SelectedAlarmMode", typeof(AlarmMode), typeof(BH804DoorControl), new PropertyMetadata(AlarmMode.LocalAlarm));
+            DependencyProperty.Register("SelectedAlarmMode", typeof(AlarmMode), typeof(BH804DoorControl), new PropertyMetadata(AlarmMode.Mode1));
         public AlarmMode SelectedAlarmMode
         {
             get { return (AlarmMode)GetValue(SelectedAlarmModeProperty); }
@@ -467,7 +468,7 @@ namespace Selnetix.LK.DeviceManager
         }
 
         public static readonly DependencyProperty SelectedRelayOutputTypeV2Property =
-            DependencyProperty.Register("SelectedRelayOutputTypeV2", typeof(RelayOutputTypeV2), typeof(BH804DoorControl), new PropertyMetadata(RelayOutputTypeV2.NormallyClose));
+            DependencyProperty.Register("SelectedRelayOutputTypeV2", typeof(RelayOutputTypeV2), typeof(BH804DoorControl), new PropertyMetadata(RelayOutputTypeV2.NoOutput));
         public RelayOutputTypeV2 SelectedRelayOutputTypeV2
         {
             get { return (RelayOutputTypeV2)GetValue(SelectedRelayOutputTypeV2Property); }
@@ -498,7 +499,7 @@ namespace Selnetix.LK.DeviceManager
             set { SetValue(TimeIntervalGroupListProperty, value); }
         }
         public static readonly DependencyProperty SelectedAutoRegisterOrderProperty =
-            DependencyProperty.Register("SelectedAutoRegisterOrder", typeof(TimeIntervalGroup), typeof(BH804DoorControl), new PropertyMetadata(TimeIntervalGroup.One));
+            DependencyProperty.Register("SelectedAutoRegisterOrder", typeof(TimeIntervalGroup), typeof(BH804DoorControl), new PropertyMetadata(TimeIntervalGroup.Group1));
         public TimeIntervalGroup SelectedAutoRegisterOrder
         {
             get { return (TimeIntervalGroup)GetValue(SelectedAutoRegisterOrderProperty); }
@@ -521,7 +522,7 @@ namespace Selnetix.LK.DeviceManager
             set { SetValue(FirstCardMode1ListProperty, value); }
         }
         public static readonly DependencyProperty SelectedFirstCardMode1Property =
-            DependencyProperty.Register("SelectedFirstCardMode1", typeof(FirstCardMode1), typeof(BH804DoorControl), new PropertyMetadata(FirstCardMode1.FirstCardMode1));
+            DependencyProperty.Register("SelectedFirstCardMode1", typeof(FirstCardMode1), typeof(BH804DoorControl), new PropertyMetadata(FirstCardMode1.Mode1));
         public FirstCardMode1 SelectedFirstCardMode1
         {
             get { return (FirstCardMode1)GetValue(SelectedFirstCardMode1Property); }
@@ -536,7 +537,7 @@ namespace Selnetix.LK.DeviceManager
             set { SetValue(FirstCardMode2ListProperty, value); }
         }
         public static readonly DependencyProperty SelectedFirstCardMode2Property =
-            DependencyProperty.Register("SelectedFirstCardMode2", typeof(FirstCardMode2), typeof(BH804DoorControl), new PropertyMetadata(FirstCardMode2.Open));
+            DependencyProperty.Register("SelectedFirstCardMode2", typeof(FirstCardMode2), typeof(BH804DoorControl), new PropertyMetadata(FirstCardMode2.Mode1));
         public FirstCardMode2 SelectedFirstCardMode2
         {
             get { return (FirstCardMode2)GetValue(SelectedFirstCardMode2Property); }
@@ -551,7 +552,7 @@ namespace Selnetix.LK.DeviceManager
             set { SetValue(BrushCardModeListProperty, value); }
         }
         public static readonly DependencyProperty SelectedBrushCardModeProperty =
-            DependencyProperty.Register("SelectedBrushCardMode", typeof(BrushCardMode), typeof(BH804DoorControl), new PropertyMetadata(BrushCardMode.LockedDoor));
+            DependencyProperty.Register("SelectedBrushCardMode", typeof(BrushCardMode), typeof(BH804DoorControl), new PropertyMetadata(BrushCardMode.Wait));
         public BrushCardMode SelectedBrushCardMode
         {
             get { return (BrushCardMode)GetValue(SelectedBrushCardModeProperty); }
@@ -566,7 +567,7 @@ namespace Selnetix.LK.DeviceManager
             set { SetValue(FQHCheckListProperty, value); }
         }
         public static readonly DependencyProperty SelectedFQHCheckProperty =
-            DependencyProperty.Register("SelectedFQHCheck", typeof(FQHCheck), typeof(BH804DoorControl), new PropertyMetadata(FQHCheck.CheckLocal));
+            DependencyProperty.Register("SelectedFQHCheck", typeof(FQHCheck), typeof(BH804DoorControl), new PropertyMetadata(FQHCheck.Yes));
         public FQHCheck SelectedFQHCheck
         {
             get { return (FQHCheck)GetValue(SelectedFQHCheckProperty); }
@@ -582,7 +583,7 @@ namespace Selnetix.LK.DeviceManager
             set { SetValue(OpenDoorValidModeListProperty, value); }
         }
         public static readonly DependencyProperty SelectedOpenDoorValidModeProperty =
-            DependencyProperty.Register("SelectedOpenDoorValidMode", typeof(OpenDoorValidMode), typeof(BH804DoorControl), new PropertyMetadata(OpenDoorValidMode.A));
+            DependencyProperty.Register("SelectedOpenDoorValidMode", typeof(OpenDoorValidMode), typeof(BH804DoorControl), new PropertyMetadata(OpenDoorValidMode.AAndBValid));
         public OpenDoorValidMode SelectedOpenDoorValidMode
         {
             get { return (OpenDoorValidMode)GetValue(SelectedOpenDoorValidModeProperty); }
@@ -623,7 +624,7 @@ namespace Selnetix.LK.DeviceManager
             set { SetValue(GroupTypeListProperty, value); }
         }
         public static readonly DependencyProperty SelectedGroupTypeProperty =
-            DependencyProperty.Register("SelectedGroupType", typeof(GroupType), typeof(BH804DoorControl), new PropertyMetadata(GroupType.A));
+            DependencyProperty.Register("SelectedGroupType", typeof(GroupType), typeof(BH804DoorControl), new PropertyMetadata(GroupType.GroupA));
         public GroupType SelectedGroupType
         {
             get { return (GroupType)GetValue(SelectedGroupTypeProperty); }
@@ -655,7 +656,7 @@ namespace Selnetix.LK.DeviceManager
             set { SetValue(SubordinateTypeListProperty, value); }
         }
         public static readonly DependencyProperty SelectedSubordinateTypeProperty =
-            DependencyProperty.Register("SelectedSubordinateType", typeof(SubordinateType), typeof(BH804DoorControl), new PropertyMetadata(SubordinateType.NoSubordinate));
+            DependencyProperty.Register("SelectedSubordinateType", typeof(SubordinateType), typeof(BH804DoorControl), new PropertyMetadata(SubordinateType.Main));
         public SubordinateType SelectedSubordinateType
         {
             get { return (SubordinateType)GetValue(SelectedSubordinateTypeProperty); }
@@ -697,7 +698,7 @@ namespace Selnetix.LK.DeviceManager
             set { SetValue(UseAreaInterlockingProperty, value); }
         }
         public static readonly DependencyProperty SelectedSubordinateType2Property =
-            DependencyProperty.Register("SelectedSubordinateType2", typeof(SubordinateType), typeof(BH804DoorControl), new PropertyMetadata(SubordinateType.NoSubordinate));
+            DependencyProperty.Register("SelectedSubordinateType2", typeof(SubordinateType), typeof(BH804DoorControl), new PropertyMetadata(SubordinateType.Main));
         public SubordinateType SelectedSubordinateType2
         {
             get { return (SubordinateType)GetValue(SelectedSubordinateType2Property); }
@@ -730,7 +731,7 @@ namespace Selnetix.LK.DeviceManager
         #endregion
 
         public static readonly DependencyProperty ModeProperty =
-          DependencyProperty.Register("Mode", typeof(TreeMode), typeof(BH804DoorControl), new FrameworkPropertyMetadata(TreeMode.Batch, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+          DependencyProperty.Register("Mode", typeof(TreeMode), typeof(BH804DoorControl), new FrameworkPropertyMetadata(TreeMode.Batches, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
         public TreeMode Mode
         {
             get { return (TreeMode)GetValue(ModeProperty); }
@@ -768,10 +769,10 @@ namespace Selnetix.LK.DeviceManager
         /// </summary>
         private void btnDefault_Click(object sender, RoutedEventArgs e)
         {
-            SelectedReadCardType = ReadCardType.WG26;
-            SelectedRelayOutputType = RelayOutputType.CommandModeOpenDoor;
-            SelectedOpenDoorMode = OpenDoorMode.NormalMode;
-            SelectedNormallyOpenMode = NormallyOpenMode.TimingNormallyOpen;
+            SelectedReadCardType = ReadCardType.Wiegand26Byte3;
+            SelectedRelayOutputType = RelayOutputType.NoOutput;
+            SelectedOpenDoorMode = OpenDoorMode.Normal;
+            SelectedNormallyOpenMode = NormallyOpenMode.Mode2;
             OpenDoorSecond = 3;
             UseFQH = false;
             UseRepeatCardInterval = false;
@@ -790,7 +791,7 @@ namespace Selnetix.LK.DeviceManager
                 foreach (var tmpItem in tmpRecord.Items)
                 {
                     var tmpValidataInfo = tmpItem as ValidataTimeIntervalRecord;
-                    tmpValidataInfo.Mode = ReadCardValidataMode.ReadCardAndInput;
+                    tmpValidataInfo.Mode = ReadCardValidataMode.ReadCardAndPwd;
                     tmpItem.BeginTime = TimeSpan.Zero;
                     tmpItem.EndTime = TimeSpan.Zero;
                 }
@@ -880,20 +881,20 @@ namespace Selnetix.LK.DeviceManager
                         {
                             Dictionary<int, YKTResultCode> result = resultObj as Dictionary<int, YKTResultCode>;
                             // The controller answers with one result code per sub-item. Any single
-                            // error turns the whole upload into ERROR_ClientParamsError.
+                            // error turns the whole upload into ParamsError.
                             int tmpCount = result.Values.Count(c => YKTResultCodeHelper.IsError(c));
                             if (tmpCount == 0)
                             {
-                                resultAction.Invoke(YKTResultCode.SUCCEED);
+                                resultAction.Invoke(YKTResultCode.OK);
                             }
                             else
                             {
-                                resultAction.Invoke(YKTResultCode.ERROR_ClientParamsError);
+                                resultAction.Invoke(YKTResultCode.ParamsError);
                             }
                         }
                         else
                         {
-                            resultAction.Invoke(YKTResultCode.ERROR_ClientParamsError);
+                            resultAction.Invoke(YKTResultCode.ParamsError);
                         }
                     }
                     else
@@ -905,9 +906,9 @@ namespace Selnetix.LK.DeviceManager
                 });
             });
 
-            // When Mode is anything other than Single, the focused door is uploaded after a
-            // confirmation. When Mode is Single, the batch dialog is opened with processAction.
-            if (Mode != TreeMode.Single)
+            // When Mode is anything other than Normal, the focused door is uploaded after a
+            // confirmation. When Mode is Normal, the batch dialog is opened with processAction.
+            if (Mode != TreeMode.Normal)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key363), MessageBoxButtons.OKCancel, dialogResult =>
                 {
@@ -1010,7 +1011,7 @@ namespace Selnetix.LK.DeviceManager
                 YKTCmdHelper.Cmd0x8040016(8405016, device, tmpDoor, resultCode => { resultAction.Invoke(resultCode); });
             });
 
-            if (Mode != TreeMode.Single)
+            if (Mode != TreeMode.Normal)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key371), MessageBoxButtons.OKCancel, dialogResult =>
                 {
@@ -1105,12 +1106,12 @@ namespace Selnetix.LK.DeviceManager
                 newDoor.Tag = door.Tag;
                 newDoor.Childs = door.Childs;
                 
-                // The command depends on the open-door mode. TogetherMode sends 8405035 first and
-                // sends 8405018 only if that succeeds. AssembleMode uses its own command. Every
+                // The command depends on the open-door mode. FirstCard sends 8405035 first and
+                // sends 8405018 only if that succeeds. MutilCard uses its own command. Every
                 // other mode sends 8405018 alone.
                 switch (this.SelectedOpenDoorMode)
                 {
-                    case OpenDoorMode.TogetherMode:
+                    case OpenDoorMode.FirstCard:
                         YKTCmdHelper.Cmd0x8040016(8405035, device, newDoor, resultCode =>
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode))
@@ -1125,7 +1126,7 @@ namespace Selnetix.LK.DeviceManager
                             }
                         });
                         break;
-                    case OpenDoorMode.AssembleMode:
+                    case OpenDoorMode.MutilCard:
                         YKTCmdHelper.Cmd0x804002C(device, newDoor, resultCode => {
                             if (YKTResultCodeHelper.IsOK(resultCode))
                             {
@@ -1147,7 +1148,7 @@ namespace Selnetix.LK.DeviceManager
                 }
             });
 
-            if (Mode != TreeMode.Single)
+            if (Mode != TreeMode.Normal)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key378), MessageBoxButtons.OKCancel, dialogResult =>
                 {
@@ -1248,7 +1249,7 @@ namespace Selnetix.LK.DeviceManager
                 YKTCmdHelper.Cmd0x8040016(8405020, device, tmpDoor, resultCode => { resultAction.Invoke(resultCode); });
             });
 
-            if (Mode != TreeMode.Single)
+            if (Mode != TreeMode.Normal)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key385), MessageBoxButtons.OKCancel, dialogResult =>
                 {
@@ -1342,7 +1343,7 @@ namespace Selnetix.LK.DeviceManager
                 YKTCmdHelper.Cmd0x8040016(8405022, device, tmpDoor, resultCode => { resultAction.Invoke(resultCode); });
             });
 
-            if (Mode != TreeMode.Single)
+            if (Mode != TreeMode.Normal)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key392), MessageBoxButtons.OKCancel, dialogResult =>
                 {
@@ -1436,7 +1437,7 @@ namespace Selnetix.LK.DeviceManager
                 YKTCmdHelper.Cmd0x8040016(8405024, device, tmpDoor, resultCode => { resultAction.Invoke(resultCode); });
             });
 
-            if (Mode != TreeMode.Single)
+            if (Mode != TreeMode.Normal)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key399), MessageBoxButtons.OKCancel, dialogResult =>
                 {
@@ -1530,7 +1531,7 @@ namespace Selnetix.LK.DeviceManager
                 YKTCmdHelper.Cmd0x8040016(8405026, device, tmpDoor, resultCode => { resultAction.Invoke(resultCode); });
             });
 
-            if (Mode != TreeMode.Single)
+            if (Mode != TreeMode.Normal)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key406), MessageBoxButtons.OKCancel, dialogResult =>
                 {
@@ -1622,7 +1623,7 @@ namespace Selnetix.LK.DeviceManager
                 tmpDoor.Tag = door.Tag;
                 tmpDoor.Childs = door.Childs;
                 // Per-item results are folded as in the device-parameter upload. A failed command
-                // is reported as ERROR_ClientParamsError instead of its own code.
+                // is reported as ParamsError instead of its own code.
                 YKTCmdHelper.Cmd0x8040016(8405028, device, tmpDoor, (resultCode, resultObj) =>
                 {
                     if (YKTResultCodeHelper.IsOK(resultCode))
@@ -1633,26 +1634,26 @@ namespace Selnetix.LK.DeviceManager
                             int tmpCount = result.Values.Count(c => YKTResultCodeHelper.IsError(c));
                             if (tmpCount == 0)
                             {
-                                resultAction.Invoke(YKTResultCode.SUCCEED);
+                                resultAction.Invoke(YKTResultCode.OK);
                             }
                             else
                             {
-                                resultAction.Invoke(YKTResultCode.ERROR_ClientParamsError);
+                                resultAction.Invoke(YKTResultCode.ParamsError);
                             }
                         }
                         else
                         {
-                            resultAction.Invoke(YKTResultCode.ERROR_ClientParamsError);
+                            resultAction.Invoke(YKTResultCode.ParamsError);
                         }
                     }
                     else
                     {
-                        resultAction.Invoke(YKTResultCode.ERROR_ClientParamsError);
+                        resultAction.Invoke(YKTResultCode.ParamsError);
                     }
                 });
             });
 
-            if (Mode != TreeMode.Single)
+            if (Mode != TreeMode.Normal)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key413), MessageBoxButtons.OKCancel, dialogResult =>
                 {
@@ -1736,7 +1737,7 @@ namespace Selnetix.LK.DeviceManager
 
         /// <summary>
         /// One handler serves all setting buttons. The button's Tag (1–7) selects the command ID,
-        /// and any other Tag reports ERROR_ClientParamsError without sending anything.
+        /// and any other Tag reports ParamsError without sending anything.
         /// </summary>
         private void btnSetting_Click(object sender, RoutedEventArgs e)
         {
@@ -1789,14 +1790,14 @@ namespace Selnetix.LK.DeviceManager
                 }
                 else
                 {
-                    resultAction(YKTResultCode.ERROR_ClientParamsError);
+                    resultAction(YKTResultCode.ParamsError);
                 }
 
             });
 
             // Unlike the expander actions, this path sends straight away with no confirmation and
             // does not check that Device is present.
-            if (Mode != TreeMode.Single)
+            if (Mode != TreeMode.Normal)
             {
                 var tmpDoor = GetCloneDoor();
                 processAction(Device, tmpDoor, resultCode =>
@@ -1874,9 +1875,9 @@ namespace Selnetix.LK.DeviceManager
             door.BrushCardMode = (int)this.SelectedBrushCardMode;
             door.FQHCheck = (int)this.SelectedFQHCheck;
             door.OpenDoorValidMode = (int)this.SelectedOpenDoorValidMode;
-            // In Assemble mode the A count field carries the assemble count. The separate
+            // In CountValid mode the A count field carries the assemble count. The separate
             // BrushCardCountToA value is not used then.
-            if (this.SelectedOpenDoorValidMode == OpenDoorValidMode.Assemble)
+            if (this.SelectedOpenDoorValidMode == OpenDoorValidMode.CountValid)
             {
                 door.BrushCardCountToA = this.BrushCardCountToAssemble;
             }
@@ -1949,7 +1950,7 @@ namespace Selnetix.LK.DeviceManager
             // The A/B list is five A groups followed by five B groups. Entries are later matched
             // by both group number and group type, because numbers repeat between A and B.
             List<MultiCardGroupRecord> A = MultiCardGroupRecord.CreateEmptyList(5, "A", "组").ToList();//A门刷卡
-            List<MultiCardGroupRecord> B = MultiCardGroupRecord.CreateEmptyList(5, "B", "组", GroupType.B).ToList();//B门刷卡
+            List<MultiCardGroupRecord> B = MultiCardGroupRecord.CreateEmptyList(5, "B", "组", GroupType.GroupB).ToList();//B门刷卡
             A.AddRange(B);
             ABMutiCardGroupList = new ObservableCollection<MultiCardGroupRecord>(A);
 

@@ -68,10 +68,10 @@ namespace Selnetix.LK.DeviceManager
             if (record != null && record.Items.Count < 8)
             {
                 // Multiple selection lets several personnel be picked in one dialog pass.
-                var dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multiple);
+                var dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
                 dialog.ShowDialog((dialogResultArgs) =>
                     {
-                        if (dialogResultArgs.DialogResult == Selnetix.CustomControl.DialogResultEx.YES)
+                        if (dialogResultArgs.DialogResult == Selnetix.CustomControl.DialogResultEx.Yes)
                         {
                             if (dialog.SelectedTreeNodeList != null && dialog.SelectedTreeNodeList.Count > 0)
                             {

@@ -16,6 +16,7 @@ using Selnetix.YKT.Protocol;
 using Selnetix.YKT.Windows;
 using Selnetix.Config;
 using Selnetix.Config.Comm;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 
 namespace Selnetix.LK.DeviceManager
 {
@@ -105,7 +106,7 @@ namespace Selnetix.LK.DeviceManager
 
 		public ObjectType TreeType
 		{
-			get { return ObjectType.YKTBH804; }
+			get { return ObjectType.BH804; }
 		}
 
 		/// <summary>
@@ -239,7 +240,7 @@ namespace Selnetix.LK.DeviceManager
 			set { base.SetValue(SelectedSaveRecordModeProperty, value); }
 		}
 		public static readonly DependencyProperty SelectedSaveRecordModeProperty =
-			DependencyProperty.Register("SelectedSaveRecordMode", typeof(SaveRecordMode), typeof(BH804Control), new PropertyMetadata(SaveRecordMode.SaveOrdered, null));
+			DependencyProperty.Register("SelectedSaveRecordMode", typeof(SaveRecordMode), typeof(BH804Control), new PropertyMetadata(SaveRecordMode.Loop, null));
 
 		public ObservableCollection<KeyValuePair<FireFightingAlarmType, string>> FireFightingAlarmList
 		{
@@ -255,7 +256,7 @@ namespace Selnetix.LK.DeviceManager
 			set { base.SetValue(SelectedFireFightingAlarmTypeProperty, value); }
 		}
 		public static readonly DependencyProperty SelectedFireFightingAlarmTypeProperty =
-			DependencyProperty.Register("SelectedFireFightingAlarmType", typeof(FireFightingAlarmType), typeof(BH804Control), new PropertyMetadata(FireFightingAlarmType.Immediately, null));
+			DependencyProperty.Register("SelectedFireFightingAlarmType", typeof(FireFightingAlarmType), typeof(BH804Control), new PropertyMetadata(FireFightingAlarmType.Mode1, null));
 
 		public ObservableCollection<KeyValuePair<BanditAlarmType, string>> BanditAlarmTypeList
 		{
@@ -271,7 +272,7 @@ namespace Selnetix.LK.DeviceManager
 			set { base.SetValue(SelectedBanditAlarmTypeProperty, value); }
 		}
 		public static readonly DependencyProperty SelectedBanditAlarmTypeProperty =
-			DependencyProperty.Register("SelectedBanditAlarmType", typeof(BanditAlarmType), typeof(BH804Control), new PropertyMetadata(BanditAlarmType.Immediately, null));
+			DependencyProperty.Register("SelectedBanditAlarmType", typeof(BanditAlarmType), typeof(BH804Control), new PropertyMetadata(BanditAlarmType.Mode1, null));
 
 		public ObservableCollection<KeyValuePair<AlarmType, string>> DiscardAlarmTypeList
 		{
@@ -287,7 +288,7 @@ namespace Selnetix.LK.DeviceManager
 			set { base.SetValue(SelectedDiscardAlarmTypeProperty, value); }
 		}
 		public static readonly DependencyProperty SelectedDiscardAlarmTypeProperty =
-			DependencyProperty.Register("SelectedDiscardAlarmType", typeof(AlarmType), typeof(BH804Control), new PropertyMetadata(AlarmType.CardNoBank_BankEmpty_WrongPW_No_Normal, null));
+			DependencyProperty.Register("SelectedDiscardAlarmType", typeof(AlarmType), typeof(BH804Control), new PropertyMetadata(AlarmType.InvalidCard, null));
 
 		public ObservableCollection<KeyValuePair<SmogAlarmType, string>> SmogAlarmTypeList
 		{
@@ -303,7 +304,7 @@ namespace Selnetix.LK.DeviceManager
 			set { base.SetValue(SelectedSmogAlarmTypeProperty, value); }
 		}
 		public static readonly DependencyProperty SelectedSmogAlarmTypeProperty =
-			DependencyProperty.Register("SelectedSmogAlarmType", typeof(SmogAlarmType), typeof(BH804Control), new PropertyMetadata(SmogAlarmType.Immediately, null));
+			DependencyProperty.Register("SelectedSmogAlarmType", typeof(SmogAlarmType), typeof(BH804Control), new PropertyMetadata(SmogAlarmType.Mode1, null));
 
 		public ObservableCollection<KeyValuePair<FQHMode, string>> FQHModeList
 		{
@@ -319,7 +320,7 @@ namespace Selnetix.LK.DeviceManager
 			set { base.SetValue(SelectedFQHModeProperty, value); }
 		}
 		public static readonly DependencyProperty SelectedFQHModeProperty =
-			DependencyProperty.Register("SelectedFQHMode", typeof(FQHMode), typeof(BH804Control), new PropertyMetadata(FQHMode.FourLock, null));
+			DependencyProperty.Register("SelectedFQHMode", typeof(FQHMode), typeof(BH804Control), new PropertyMetadata(FQHMode.None, null));
 
 		public ObservableCollection<KeyValuePair<ReadCardDataValidataMode, string>> ReadCardDataValidataModeList
 		{
@@ -359,7 +360,7 @@ namespace Selnetix.LK.DeviceManager
 			set { base.SetValue(SoundMsgTypeProperty, value); }
 		}
 		public static readonly DependencyProperty SoundMsgTypeProperty =
-			DependencyProperty.Register("SelectedSoundMsgType", typeof(SoundMsgType), typeof(BH804Control), new PropertyMetadata(SoundMsgType.WelcomeUser, null));
+			DependencyProperty.Register("SelectedSoundMsgType", typeof(SoundMsgType), typeof(BH804Control), new PropertyMetadata(SoundMsgType.Rent, null));
 
 		public bool BFAlarmState
 		{
@@ -383,7 +384,7 @@ namespace Selnetix.LK.DeviceManager
 			set { base.SetValue(SelectedBFTypeProperty, value); }
 		}
 		public static readonly DependencyProperty SelectedBFTypeProperty =
-			DependencyProperty.Register("SelectedBFType", typeof(BFType), typeof(BH804Control), new PropertyMetadata(BFType.DoorOpenFailureAlarmLocked, null));
+			DependencyProperty.Register("SelectedBFType", typeof(BFType), typeof(BH804Control), new PropertyMetadata(BFType.DelayBF, null));
 
 		public string SN
 		{
@@ -545,7 +546,7 @@ namespace Selnetix.LK.DeviceManager
 			set { base.SetValue(SelectedTimeIntervalGroupProperty, value); }
 		}
 		public static readonly DependencyProperty SelectedTimeIntervalGroupProperty =
-			DependencyProperty.Register("SelectedTimeIntervalGroup", typeof(TimeIntervalGroup), typeof(BH804Control), new PropertyMetadata(TimeIntervalGroup.GROUP1, null));
+			DependencyProperty.Register("SelectedTimeIntervalGroup", typeof(TimeIntervalGroup), typeof(BH804Control), new PropertyMetadata(TimeIntervalGroup.Group1, null));
 
 		public ObservableCollection<TimeIntervalBH804RecordV2> OpenDoorTimeIntervalList
 		{
@@ -786,7 +787,7 @@ namespace Selnetix.LK.DeviceManager
 			set { base.SetValue(ModeProperty, value); }
 		}
 		public static readonly DependencyProperty ModeProperty =
-			DependencyProperty.Register("Mode", typeof(TreeMode), typeof(BH804Control), new FrameworkPropertyMetadata(TreeMode.Single, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+			DependencyProperty.Register("Mode", typeof(TreeMode), typeof(BH804Control), new FrameworkPropertyMetadata(TreeMode.Normal, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
 		#endregion
 
@@ -827,7 +828,7 @@ namespace Selnetix.LK.DeviceManager
 		private void PathButton_Click(object sender, RoutedEventArgs e)
 		{
 			MessageBoxEx.ShowDialog(
-				Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key232/*确定要使BH804功能恢复到初始值吗？*/), Selnetix.CustomControl.MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResultEx) {
+				Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key232/*确定要使BH804功能恢复到初始值吗？*/), Selnetix.CustomControl.MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResultEx) {
 				if (dialogResultEx == DialogResultEx.Yes) {
 					YKTCmdHelper.Cmd0x804001F(Device, delegate(YKTResultCode resultCode) {
 						if (resultCode.IsOK()) {
@@ -843,7 +844,7 @@ namespace Selnetix.LK.DeviceManager
 		private void upload_Click()
 		{
 			MessageBoxEx.ShowDialog(
-				Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key235/*确定要上传[功能设定]参数吗？*/), Selnetix.CustomControl.MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult) {
+				Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key235/*确定要上传[功能设定]参数吗？*/), Selnetix.CustomControl.MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult) {
 
 					});
 		}
@@ -988,7 +989,7 @@ namespace Selnetix.LK.DeviceManager
 		{
 			// Shared by single and batch mode. The device's own object is updated through
 			// FillParams only after every command reports no error. Otherwise the code reports
-			// NetError.
+			// DeviceOffline.
 			Action<MJNetDevice, Action<YKTResultCode>> processAction = delegate(MJNetDevice device, Action<YKTResultCode> resultAction)
 			{
 				YKTCmdHelper.Cmd0x8040004(device, this.SelectedSaveRecordMode, this.SelectedFQHMode,
@@ -1008,19 +1009,19 @@ namespace Selnetix.LK.DeviceManager
 						}
 						else
 						{
-							resultAction(YKTResultCode.NetError);
+							resultAction(YKTResultCode.DeviceOffline);
 						}
 					}
 					else
 					{
-						resultAction(YKTResultCode.NetError);
+						resultAction(YKTResultCode.DeviceOffline);
 					}
 				});
 			};
 
 			// In batch mode callback runs first, and the batch dialog then applies processAction
 			// to each chosen device.
-			if (Mode == TreeMode.Multiple)
+			if (Mode == TreeMode.Batches)
 			{
 				callback();
 				var dialog = new BatchDeviceParamsDialog(this.TreeType, processAction);
@@ -1029,7 +1030,7 @@ namespace Selnetix.LK.DeviceManager
 			else
 			{
 
-				MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key238/*确定要上传[功能设定]参数吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult)
+				MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key238/*确定要上传[功能设定]参数吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
 				 {
 					 if (dialogResult == DialogResultEx.Yes)
 					 {
@@ -1062,7 +1063,7 @@ namespace Selnetix.LK.DeviceManager
 		/// </summary>
 		private void DownloadFuncParamsAction(Action callback)
 		{
-			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key241/*确定要下载[功能设定]参数吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult) {
+			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key241/*确定要下载[功能设定]参数吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult) {
 				if (dialogResult == DialogResultEx.Yes)
 				{
 					var device = this.Device as BHCommDevice;
@@ -1117,17 +1118,17 @@ namespace Selnetix.LK.DeviceManager
 						}
 						else
 						{
-							resultAction(YKTResultCode.NetError);
+							resultAction(YKTResultCode.DeviceOffline);
 						}
 					}
 					else
 					{
-						resultAction(YKTResultCode.NetError);
+						resultAction(YKTResultCode.DeviceOffline);
 					}
 				});
 			};
 
-			if (Mode == TreeMode.Multiple)
+			if (Mode == TreeMode.Batches)
 			{
 				callback();
 				var dialog = new BatchDeviceParamsDialog(this.TreeType, processAction);
@@ -1136,7 +1137,7 @@ namespace Selnetix.LK.DeviceManager
 			else
 			{
 
-				MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key245/*确定要上传[火警等参数]参数吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult)
+				MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key245/*确定要上传[火警等参数]参数吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
 				{
 					if (dialogResult == DialogResultEx.Yes)
 					{
@@ -1167,7 +1168,7 @@ namespace Selnetix.LK.DeviceManager
 		/// </summary>
 		private void DownloadAlarmParamsAction(Action callback)
 		{
-			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key248/*确定要下载[火警等参数]参数吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult) {
+			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key248/*确定要下载[火警等参数]参数吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult) {
 				if (dialogResult == DialogResultEx.Yes)
 				{
 					var deivce = this.Device;
@@ -1220,17 +1221,17 @@ namespace Selnetix.LK.DeviceManager
 						}
 						else
 						{
-							resultAction(YKTResultCode.NetError);
+							resultAction(YKTResultCode.DeviceOffline);
 						}
 					}
 					else
 					{
-						resultAction(YKTResultCode.NetError);
+						resultAction(YKTResultCode.DeviceOffline);
 					}
 				});
 			};
 
-			if (Mode == TreeMode.Multiple)
+			if (Mode == TreeMode.Batches)
 			{
 				callback();
 				var dialog = new BatchDeviceParamsDialog(this.TreeType, processAction);
@@ -1239,7 +1240,7 @@ namespace Selnetix.LK.DeviceManager
 			else
 			{
 
-				MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key251/*确定要上传[门关时段]参数吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult)
+				MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key251/*确定要上传[门关时段]参数吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
 				{
 					if (dialogResult == DialogResultEx.Yes)
 					{
@@ -1271,7 +1272,7 @@ namespace Selnetix.LK.DeviceManager
 		/// </summary>
 		private void DownloadOpenDoorTimeIntervalParamsAction(Action callback)
 		{
-			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key254/*确定要下载[门关时段]参数吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult) {
+			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key254/*确定要下载[门关时段]参数吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult) {
 				if (dialogResult == DialogResultEx.Yes)
 				{
 					var deivce = this.Device;
@@ -1320,7 +1321,7 @@ namespace Selnetix.LK.DeviceManager
 		{
 
 
-			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key257/*确定要上传[假日]参数吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult) {
+			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key257/*确定要上传[假日]参数吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult) {
 				if (dialogResult == DialogResultEx.Yes)
 				{
 					if (this.HolidayList != null)
@@ -1397,17 +1398,17 @@ namespace Selnetix.LK.DeviceManager
 						}
 						else
 						{
-							resultAction(YKTResultCode.NetError);
+							resultAction(YKTResultCode.DeviceOffline);
 						}
 					}
 					else
 					{
-						resultAction(YKTResultCode.NetError);
+						resultAction(YKTResultCode.DeviceOffline);
 					}
 				});
 			};
 
-			if (Mode == TreeMode.Multiple)
+			if (Mode == TreeMode.Batches)
 			{
 				callback();
 				var dialog = new BatchDeviceParamsDialog(this.TreeType, processAction);
@@ -1416,7 +1417,7 @@ namespace Selnetix.LK.DeviceManager
 			else
 			{
 
-				MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key263/*确定要上传[其他参数]参数吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult)
+				MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key263/*确定要上传[其他参数]参数吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
 				{
 					if (dialogResult == DialogResultEx.Yes)
 					{
@@ -1446,7 +1447,7 @@ namespace Selnetix.LK.DeviceManager
 		/// </summary>
 		private void DownloadOtherParamsAction(Action callback)
 		{
-			MessageBoxEx.ShowDialog((Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key266/*确定要下载[其他参数]参数吗？*/)), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult)
+			MessageBoxEx.ShowDialog((Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key266/*确定要下载[其他参数]参数吗？*/)), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
 			{
 				if (dialogResult == DialogResultEx.Yes)
 				{
@@ -1526,12 +1527,12 @@ namespace Selnetix.LK.DeviceManager
 					}
 					else
 					{
-						resultAction(YKTResultCode.NetError);
+						resultAction(YKTResultCode.DeviceOffline);
 					}
 				});
 			};
 
-			if (Mode == TreeMode.Multiple)
+			if (Mode == TreeMode.Batches)
 			{
 				callback();
 				var dialog = new BatchDeviceParamsDialog(this.TreeType, processAction);
@@ -1540,7 +1541,7 @@ namespace Selnetix.LK.DeviceManager
 			else
 			{
 
-				MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key269/*确定要上传[密码表库]参数吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult)
+				MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key269/*确定要上传[密码表库]参数吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
 				 {
 					 if (dialogResult == DialogResultEx.Yes)
 					 {
@@ -1571,7 +1572,7 @@ namespace Selnetix.LK.DeviceManager
 		/// </summary>
 		private void DownloadPasswordTableAction(Action callback)
 		{
-			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key272/*确定要下载[密码表库]参数吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult) {
+			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key272/*确定要下载[密码表库]参数吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult) {
 				if (dialogResult == DialogResultEx.Yes)
 				{
 					var device = this.GetCloneDevice();
@@ -1601,7 +1602,7 @@ namespace Selnetix.LK.DeviceManager
 		/// </summary>
 		private void DownloadSoundAction(Action callback)
 		{
-			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key275/*确定要下载语音参数吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult)
+			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key275/*确定要下载语音参数吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
 			{
 				if (dialogResult == DialogResultEx.Yes)
 				{
@@ -1651,11 +1652,11 @@ namespace Selnetix.LK.DeviceManager
 					}
 					else
 					{
-						resultAction(YKTResultCode.NetError);
+						resultAction(YKTResultCode.DeviceOffline);
 					}
 				});
 			};
-			if (Mode == TreeMode.Multiple)
+			if (Mode == TreeMode.Batches)
 			{
 				callback();
 				var dialog = new BatchDeviceParamsDialog(this.TreeType, processAction);
@@ -1664,7 +1665,7 @@ namespace Selnetix.LK.DeviceManager
 			else
 			{
 
-				MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key278/*确定要上传[语音参数]参数吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult)
+				MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key278/*确定要上传[语音参数]参数吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
 				{
 					if (dialogResult == DialogResultEx.Yes)
 					{
@@ -1695,7 +1696,7 @@ namespace Selnetix.LK.DeviceManager
 		/// </summary>
 		private void DownloadDevRunInfoRefreshAction(Action callback)
 		{
-			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key282/*确定要刷新设备工作信息吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult)
+			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key282/*确定要刷新设备工作信息吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
 			  {
 				  // callback runs before the answer is acted on, whichever button was chosen.
 				  callback();
@@ -1741,7 +1742,7 @@ namespace Selnetix.LK.DeviceManager
 			{
 				if (this.Password2.Length >= 4)
 				{
-					if (Mode == TreeMode.Multiple)
+					if (Mode == TreeMode.Batches)
 					{
 						var dialog = new BatchDeviceParamsDialog(this.TreeType, processAction);
 						dialog.ShowDialog(null);
@@ -1787,7 +1788,7 @@ namespace Selnetix.LK.DeviceManager
 			};
 
 			// Single mode sends to the selected device directly, without a clone.
-			if (Mode != TreeMode.Multiple)
+			if (Mode != TreeMode.Batches)
 			{
 				processAction(this.Device, resultCode =>
 				{
@@ -1822,7 +1823,7 @@ namespace Selnetix.LK.DeviceManager
 				});
 			};
 
-			if (Mode != TreeMode.Multiple)
+			if (Mode != TreeMode.Batches)
 			{
 				processAction(this.Device, resultCode =>
 				{
@@ -1857,7 +1858,7 @@ namespace Selnetix.LK.DeviceManager
 				});
 			};
 
-			if (Mode != TreeMode.Multiple)
+			if (Mode != TreeMode.Batches)
 			{
 				processAction(this.Device, resultCode =>
 				{
@@ -1892,7 +1893,7 @@ namespace Selnetix.LK.DeviceManager
 				});
 			};
 
-			if (Mode != TreeMode.Multiple)
+			if (Mode != TreeMode.Batches)
 			{
 				processAction(this.Device, resultCode =>
 				{
@@ -1927,7 +1928,7 @@ namespace Selnetix.LK.DeviceManager
 				});
 			};
 
-			if (Mode != TreeMode.Multiple)
+			if (Mode != TreeMode.Batches)
 			{
 				processAction(this.Device, resultCode =>
 				{
@@ -1962,7 +1963,7 @@ namespace Selnetix.LK.DeviceManager
 				});
 			};
 
-			if (Mode != TreeMode.Multiple)
+			if (Mode != TreeMode.Batches)
 			{
 				processAction(this.Device, resultCode =>
 				{
@@ -1997,7 +1998,7 @@ namespace Selnetix.LK.DeviceManager
 				});
 			};
 
-			if (Mode != TreeMode.Multiple)
+			if (Mode != TreeMode.Batches)
 			{
 				processAction(this.Device, resultCode =>
 				{
@@ -2032,7 +2033,7 @@ namespace Selnetix.LK.DeviceManager
 				});
 			};
 
-			if (Mode != TreeMode.Multiple)
+			if (Mode != TreeMode.Batches)
 			{
 				processAction(this.Device, resultCode =>
 				{
@@ -2068,7 +2069,7 @@ namespace Selnetix.LK.DeviceManager
 				});
 			};
 
-			if (Mode != TreeMode.Multiple)
+			if (Mode != TreeMode.Batches)
 			{
 				processAction(this.Device, resultCode =>
 				{
@@ -2103,7 +2104,7 @@ namespace Selnetix.LK.DeviceManager
 				});
 			};
 
-			if (Mode != TreeMode.Multiple)
+			if (Mode != TreeMode.Batches)
 			{
 				processAction(this.Device, resultCode =>
 				{
@@ -2141,7 +2142,7 @@ namespace Selnetix.LK.DeviceManager
 			// Requires the selected node to be a BHCommDevice before sending.
 			if (this.DeviceNode != null && this.DeviceNode.ObjectInfo != null && this.DeviceNode.ObjectInfo is BHCommDevice)
 			{
-				if (Mode != TreeMode.Multiple)
+				if (Mode != TreeMode.Batches)
 				{
 					processAction(this.Device, resultCode =>
 					{
@@ -2181,7 +2182,7 @@ namespace Selnetix.LK.DeviceManager
 
 			if (this.DeviceNode != null && this.DeviceNode.ObjectInfo != null && this.DeviceNode.ObjectInfo is BHCommDevice)
 			{
-				if (Mode != TreeMode.Multiple)
+				if (Mode != TreeMode.Batches)
 				{
 					processAction(this.Device, resultCode =>
 					{
@@ -2236,7 +2237,7 @@ namespace Selnetix.LK.DeviceManager
 
 		private void btnAllDownload_Click(object sender, RoutedEventArgs e)
 		{
-			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key294/*成功需从设备上读取设备和门数据，是否继续？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult) {
+			MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key294/*成功需从设备上读取设备和门数据，是否继续？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult) {
 				if (dialogResult == DialogResultEx.Yes)
 				{
 					try
@@ -2254,7 +2255,7 @@ namespace Selnetix.LK.DeviceManager
 						this.Device.Childs.ToList().ForEach(c =>
 						{
 							var doorNode = DeviceTreeHelper.Single.GetNode(c);
-							if (doorNode != null && BaseObject.IsSubclassOf((ObjectType)doorNode.TypeID, ObjectType.YKTDOOR504))
+							if (doorNode != null && BaseObject.IsSubclassOf((ObjectType)doorNode.TypeID, ObjectType.BHCommDoor))
 							{
 								var door = doorNode.ObjectInfo as BHCommDoor;
 								doorList.Add(door);
@@ -2310,13 +2311,13 @@ namespace Selnetix.LK.DeviceManager
 			// length keep their state.
 			var strKeyboardRank = "00000100010111110011111111000000";
 
-			this.SelectedSaveRecordMode = SaveRecordMode.SaveOrdered;
+			this.SelectedSaveRecordMode = SaveRecordMode.Loop;
 
 			KeyboardList.ToList().ForEach(c => c.IsChecked = true);
 			InterlockList.ToList().ForEach(c => c.IsChecked = false);
 
-			this.SelectedFireFightingAlarmType = FireFightingAlarmType.Immediately;
-			this.SelectedBanditAlarmType = BanditAlarmType.Immediately;
+			this.SelectedFireFightingAlarmType = FireFightingAlarmType.Mode1;
+			this.SelectedBanditAlarmType = BanditAlarmType.Mode1;
 
 
 			this.ReadCardTimeIntervalSecond = 10;
@@ -2348,9 +2349,9 @@ namespace Selnetix.LK.DeviceManager
 
 			var deviceCloned = this.Device as BHCommDevice;
 
-			// One byte per door, passed with DoorAction.StayOpen to Cmd0x804001A.
+			// One byte per door, passed with DoorAction.NormallyOpen to Cmd0x804001A.
 			List<byte> tmpList = new List<byte>() { 1, 1, 1,1 };
-			YKTCmdHelper.Cmd0x804001A(deviceCloned, tmpList, DoorAction.StayOpen, delegate(YKTResultCode resultCode)
+			YKTCmdHelper.Cmd0x804001A(deviceCloned, tmpList, DoorAction.NormallyOpen, delegate(YKTResultCode resultCode)
 			{
 				MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key302/*配置成功，请点击[上传按钮]保存配置到设备*/));
 			});
@@ -2367,7 +2368,7 @@ namespace Selnetix.LK.DeviceManager
 			{
 				if (dialog.IsSuccessed)
 				{
-					MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key303/*确定要重置功能吗？*/), MessageBoxButtons.YesOrNo, delegate(DialogResultEx dialogResult) {
+					MessageBoxEx.ShowDialog(Selnetix.Language.LanguageManager.GetString(CommKey.Comm_Key303/*确定要重置功能吗？*/), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult) {
 
 						if (dialogResult == DialogResultEx.Yes)
 						{

@@ -24,11 +24,11 @@ namespace Selnetix.LK.DeviceManager
             this.DeviceList = new ObservableCollection<BaseNotifyPropertyChanged>();
         }
         /// <summary>
-        /// Always reports LK5XXRoot, whatever the focused node is.
+        /// Always reports Container, whatever the focused node is.
         /// </summary>
         public ObjectType TreeType
         {
-            get { return ObjectType.LK5XXRoot; }
+            get { return ObjectType.Container; }
         }
 
         #region IBindingControl成员
@@ -80,7 +80,7 @@ namespace Selnetix.LK.DeviceManager
                 ctrlParm.SerialNumber = device.SerialNumber;
                 // Only the connected state maps to online; every other node state is reported as
                 // offline.
-                ctrlParm.State = node.NodeState == TreeNodeState.连接 ? DeviceConnState.在线 : DeviceConnState.离线;
+                ctrlParm.State = node.NodeState == TreeNodeState.Online ? DeviceConnState.AlreadConnect : DeviceConnState.NoConnect;
                 ctrlParm.SubMask = device.SubMask;
                 ctrlParm.Location = node.Location;
             }

@@ -30,13 +30,13 @@ namespace Selnetix.LK.DeviceManager
 			new PropertyMetadata(null));
 
 		public static readonly DependencyProperty SelectedSignalProperty = DependencyProperty.Register("SelectedSignal", typeof(OutputSignalType), typeof(DK402Control),
-			new PropertyMetadata(OutputSignalType.PulseFalling));
+			new PropertyMetadata(OutputSignalType.SwitchSignal));
 
 		public static readonly DependencyProperty TimeModeListProperty = DependencyProperty.Register("TimeModeList", typeof(ObservableCollection<KeyValuePair<TimeCheckMode, string>>), typeof(DK402Control),
 			new PropertyMetadata(null));
 
 		public static readonly DependencyProperty SelectedTimeModeProperty = DependencyProperty.Register("SelectedTimeMode", typeof(TimeCheckMode), typeof(DK402Control),
-			new PropertyMetadata(TimeCheckMode.Keep));
+			new PropertyMetadata(TimeCheckMode.Fast));
 
 		public static readonly DependencyProperty SetSecondProperty = DependencyProperty.Register("SetSecond", typeof(int), typeof(DK402Control),
 			new PropertyMetadata(0));
@@ -168,9 +168,9 @@ namespace Selnetix.LK.DeviceManager
 			expander2.UploadAction = upload_Click;
 
 			// Both lists are filled when the control loads, before any upload can take place.
-			OutputSignalList = CommHelper.Fill<OutputSignalType>();
+			OutputSignalList = Selnetix.YKT.Windows.CommHelper.Fill<OutputSignalType>();
 
-			TimeModeList = CommHelper.Fill<TimeCheckMode>();
+			TimeModeList = Selnetix.YKT.Windows.CommHelper.Fill<TimeCheckMode>();
 
 			// Changes to the config re-apply expander visibility while the control is alive. The
 			// handler is never detached here.
@@ -179,7 +179,7 @@ namespace Selnetix.LK.DeviceManager
 
 		private void PathButton_Click(object sender, RoutedEventArgs e)
 		{
-			MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key232), MessageBoxButtons.YesNo,
+			MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key232), MessageBoxButtons.YesNO,
 					dialogResultEx =>
 					{
 						if (dialogResultEx == DialogResultEx.Yes)
@@ -215,7 +215,7 @@ namespace Selnetix.LK.DeviceManager
 		/// </summary>
 		private void upload_Click(Action callback)
 		{
-			MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key235), MessageBoxButtons.YesNo,
+			MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key235), MessageBoxButtons.YesNO,
 				dialogResult =>
 				{
 					if (dialogResult == DialogResultEx.Yes)

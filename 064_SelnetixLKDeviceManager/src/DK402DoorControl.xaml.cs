@@ -35,7 +35,7 @@ namespace Selnetix.LK.DeviceManager
             TimeIntervalThroughRecordList = new ObservableCollection<TimeIntervalThroughRecord>();
             GroupRecordList = new ObservableCollection<TimeIntervalGroupRecord>();
             HolidayList = new ObservableCollection<HolidayRecord>();
-            HolidayModeList = CommHelper.Fill<HolidayFuncType>();
+            HolidayModeList = Selnetix.YKT.Windows.CommHelper.Fill<HolidayFuncType>();
             WeekendList = new ObservableCollection<ListBoxItemRecord>();
             // Tag is the value sent for that weekday and stored in door.WeekHoliday. Init matches
             // saved values back to these tags, so the values must stay as they are.
@@ -156,7 +156,7 @@ namespace Selnetix.LK.DeviceManager
                 }
                 else
                 {
-                    SelectedHolidayMode = HolidayFuncType.关闭节假日功能;
+                    SelectedHolidayMode = HolidayFuncType.NoUse;
                 }
 
                 UseWeekendFunc = door.UseWeekendFunc;
@@ -374,7 +374,7 @@ namespace Selnetix.LK.DeviceManager
 
             TimeIntervalModeRecord newItem = new TimeIntervalModeRecord();
             newItem.Order = defaultOrder;
-            newItem.SelectedOpenDoorMode = OpenDoorMode.普通开门;
+            newItem.SelectedOpenDoorMode = OpenDoorMode.CardOrPassword;
             // Order is the slot number of the time group. The list is kept so that a row's index
             // equals its Order, which lets Insert(defaultOrder) place the new row at its slot.
             List<int> indexList = TimeIntervalModeRecordList.Select(c => c.Order).ToList();
@@ -434,7 +434,7 @@ namespace Selnetix.LK.DeviceManager
             int num = 0;
             TimeIntervalThroughRecord newItem = new TimeIntervalThroughRecord();
             newItem.Order = defaultOrder;
-            newItem.SelectedThroughType = ThroughType.常开模式;
+            newItem.SelectedThroughType = ThroughType.NormallyOpen;
             if (TimeIntervalThroughRecordList != null && TimeIntervalThroughRecordList.Count > 0)
             {
                 // The cap is three blocks of DeviceInfo.TimeGroup rows, one per through type, so
@@ -686,7 +686,7 @@ namespace Selnetix.LK.DeviceManager
 
         // Using a DependencyProperty as the backing store for Mode.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty ModeProperty =
-            DependencyProperty.Register("Mode", typeof(TreeMode), typeof(DK402DoorControl), new FrameworkPropertyMetadata(TreeMode.MultiSelect, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+            DependencyProperty.Register("Mode", typeof(TreeMode), typeof(DK402DoorControl), new FrameworkPropertyMetadata(TreeMode.Batches, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
 
         public ObservableCollection<KeyValuePair<HolidayFuncType, string>> HolidayModeList
@@ -705,7 +705,7 @@ namespace Selnetix.LK.DeviceManager
         }
 
         public static readonly DependencyProperty SelectedHolidayModeProperty =
-            DependencyProperty.Register("SelectedHolidayMode", typeof(HolidayFuncType), typeof(DK402DoorControl), new PropertyMetadata(HolidayFuncType.关闭节假日功能));
+            DependencyProperty.Register("SelectedHolidayMode", typeof(HolidayFuncType), typeof(DK402DoorControl), new PropertyMetadata(HolidayFuncType.NoUse));
 
         public ObservableCollection<ListBoxItemRecord> WeekendList
         {
@@ -1584,19 +1584,19 @@ namespace Selnetix.LK.DeviceManager
 
                     item2 = new MenuItem();
                     item2.Header = "常开时段";
-                    item2.Tag = ThroughType.常开模式;
+                    item2.Tag = ThroughType.NormallyOpen;
                     item2.Click += new RoutedEventHandler(addTimePermit_Click);
                     item1.Items.Add(item2);
 
                     item2 = new MenuItem();
                     item2.Header = LanguageManager.GetString(CommKey.Comm_Key634);
-                    item2.Tag = ThroughType.常闭模式;
+                    item2.Tag = ThroughType.NormallyClose;
                     item2.Click += new RoutedEventHandler(addTimePermit_Click);
                     item1.Items.Add(item2);
 
                     item2 = new MenuItem();
                     item2.Header = "管理卡时段";
-                    item2.Tag = ThroughType.管理卡常开;
+                    item2.Tag = ThroughType.ManagerCard;
                     item2.Click += new RoutedEventHandler(addTimePermit_Click);
                     item1.Items.Add(item2);
 
@@ -1693,7 +1693,7 @@ namespace Selnetix.LK.DeviceManager
                 record.HolidayTime = it;
                 HolidayList.Add(record);
             }
-            SelectedHolidayMode = HolidayFuncType.关闭节假日功能;
+            SelectedHolidayMode = HolidayFuncType.NoUse;
             WeekendList.ToList().ForEach(c => c.IsChecked = false);
             UseWeekendFunc = false;
         }

@@ -22,7 +22,7 @@ namespace Selnetix.LK.DeviceManager
 					new PropertyMetadata(null));
 
 		public static readonly DependencyProperty SelectedModuleTypeProperty = DependencyProperty.Register("SelectedModuleType", typeof(ModuleType), typeof(DeviceObjectTreeControl),
-					new PropertyMetadata(ModuleType.None));
+					new PropertyMetadata(ModuleType.Unknown));
 
 		public static readonly DependencyProperty TipsProperty = DependencyProperty.Register("Tips", typeof(string), typeof(DeviceObjectTreeControl),
 					new PropertyMetadata(string.Empty));
@@ -65,15 +65,15 @@ namespace Selnetix.LK.DeviceManager
 			{
 				m_DevTreeType = value;
 
-				// Filter mode switches the tree to multiple selection; every other mode uses
+				// Batches mode switches the tree to multiple selection; every other mode uses
 				// normal single selection.
 				switch (m_DevTreeType)
 				{
-					case TreeMode.Filter:
-						TreeCtr.Mode = SelectedMode.Multiple;
+					case TreeMode.Batches:
+						TreeCtr.Mode = SelectedMode.Multi;
 						break;
 					default:
-						TreeCtr.Mode = SelectedMode.Normal;
+						TreeCtr.Mode = SelectedMode.Single;
 						break;
 				}
 
@@ -142,10 +142,10 @@ namespace Selnetix.LK.DeviceManager
 					m_SelectorTemplateDic.Add(ObjectType.DK402Door, dk402DoorControl);
 
 					m_SelectorTemplateDic.Add(ObjectType.BH804, bh804Control);
-					m_SelectorTemplateDic.Add(ObjectType.BH804Door, bh804DoorControl);
+					m_SelectorTemplateDic.Add(ObjectType.BHCommDoor, bh804DoorControl);
 
-					m_SelectorTemplateDic.Add(ObjectType.IPCamera, ipCameraControl);
-					m_SelectorTemplateDic.Add(ObjectType.ElectronicMap, electronicMapControl);
+					m_SelectorTemplateDic.Add(ObjectType.Video, ipCameraControl);
+					m_SelectorTemplateDic.Add(ObjectType.Map, electronicMapControl);
 				}
 
 				return m_SelectorTemplateDic;
@@ -258,7 +258,7 @@ namespace Selnetix.LK.DeviceManager
 					// these exact control types. A mismatch would give null here and then throw on
 					// the Mode assignments below.
 					var bh804Ctr = SelectorTemplateDic[ObjectType.BH804] as BH804Control;
-					var bh804DoorCtr = SelectorTemplateDic[ObjectType.BH804Door] as BH804DoorControl;
+					var bh804DoorCtr = SelectorTemplateDic[ObjectType.BHCommDoor] as BH804DoorControl;
 
 					var dk402Ctr = SelectorTemplateDic[ObjectType.DK402] as DK402Control;
 					var dk402DoorCtr = SelectorTemplateDic[ObjectType.DK402Door] as DK402DoorControl;
@@ -353,11 +353,11 @@ namespace Selnetix.LK.DeviceManager
 
 			MJMenuManager.Single.SetTreeView((int)CurrentModuleType, TreeCtr.Tree);
 
-			// In every mode other than Filter, the service node is forced back to single
+			// In every mode other than Batches, the service node is forced back to single
 			// selection.
-			if(DevTreeType != TreeMode.Filter && LKDeviceTreeHelper.Single.ServiceNode !=null)
+			if(DevTreeType != TreeMode.Batches && LKDeviceTreeHelper.Single.ServiceNode !=null)
 			{
-				LKDeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Normal;
+				LKDeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
 			}
 
 			// Removing the handler before adding it means a repeated Init attaches only one

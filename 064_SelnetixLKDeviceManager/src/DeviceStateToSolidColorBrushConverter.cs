@@ -6,6 +6,7 @@ using System.Windows.Media;
 using Selnetix.CustomControl;
 using Selnetix.Language;
 using Selnetix.Communication;
+using Selnetix.DataStructure;
 
 
 
@@ -20,31 +21,31 @@ namespace Selnetix.LK.DeviceManager
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // White is returned for null or non-state values, and for Close or unknown states when
+            // White is returned for null or non-state values, and for Unknown or unlisted states when
             // the theme resource is not a SolidColorBrush.
             SolidColorBrush retValue = new SolidColorBrush(Colors.White);
             if (value != null && value is DeviceConnState)
             {
                 switch ((DeviceConnState)value)
                 {
-                    case DeviceConnState.Open:
+                    case DeviceConnState.AlreadConnect:
                         {
                             retValue = new SolidColorBrush(Colors.Lime);
                             break;
                         }
-                    case DeviceConnState.Openning:
+                    case DeviceConnState.AlreadyAdd:
                         {
                             retValue = new SolidColorBrush(Colors.Orange);
                             break;
                         }
-                    case DeviceConnState.Fail:
+                    case DeviceConnState.NoConnect:
                         {
                             retValue = new SolidColorBrush(Colors.Red);
                             break;
                         }
-                    // Close shares the default branch, so closed and any unlisted state both take
+                    // Unknown shares the default branch, so unknown and any unlisted state both take
                     // the theme foreground brush.
-                    case DeviceConnState.Close:
+                    case DeviceConnState.Unknown:
                     default:
                         {
                             Object bgJ = CustomResource.GetResource(CustomResource.ForegroundBrush);

@@ -1,4 +1,5 @@
 using Selnetix.Comm;
+using Selnetix.BM.Protocol;
 using Selnetix.Communication;
 using Selnetix.CustomControl;
 using Selnetix.FC8800.Protocol;
@@ -219,7 +220,7 @@ namespace Selnetix.LK.DeviceManager
 
                     // The message is addressed with the controller's stored serial number and
                     // password, not the editable SerialNumber property.
-                    MessageBagFC8800 msg = new MessageBagFC8800(0x04, CurrentParams.SerialNumber, CurrentParams.Password);
+                    MessageBagBM msg = new MessageBagBM(0x04, CurrentParams.SerialNumber, CurrentParams.Password);
                     msg.MessageData.Add(info);
                     byte[] data = msg.ToBytes();
                     // The close is tied to the confirmation callback, so the window closes only

@@ -42,7 +42,7 @@ namespace Selnetix.LK.DeviceManager
             StretchList.Add(new KeyValuePair<string, Stretch>("适合目标尺寸", Stretch.Uniform));
             StretchList.Add(new KeyValuePair<string, Stretch>("保留内容原有纵横比的同时调整内容的大小", Stretch.UniformToFill));
 
-            CommandList = CommHelper.Fill<MapCommandType>();
+            CommandList = Selnetix.YKT.Windows.CommHelper.Fill<MapCommandType>();
         }
 
         public ObjectType TreeType
@@ -215,7 +215,7 @@ namespace Selnetix.LK.DeviceManager
             var dialog = new MapDeviceFilterDialog(CacheMapCtrList);
             dialog.ShowDialog(dialogArgs =>
             {
-                if (dialogArgs.DialogResult == DialogResultEx.DRE_OK)
+                if (dialogArgs.DialogResult == DialogResultEx.OK)
                 {
                     foreach (var item in dialog.DoorlList)
                     {

@@ -31,7 +31,7 @@ namespace Selnetix.LK.DeviceManager
 
         private void Single_NodeRemove(object sender, Selnetix.CustomControl.TreeNodeEventArgs e)
         {
-            if (BaseObject.IsSubclassOf(e.Node.TypeID, ObjectType.IPCAMERA))
+            if (BaseObject.IsSubclassOf((ObjectType)e.Node.TypeID, ObjectType.Video))
             {
                 Video node = e.Node.ObjectInfo as Video;
                 if (node.ID == CurrentObject.ID)
@@ -43,7 +43,7 @@ namespace Selnetix.LK.DeviceManager
 
         private void Single_NodeChanged(object sender, Selnetix.CustomControl.TreeNodeChangedEventArgs e)
         {
-            if (BaseObject.IsSubclassOf(e.OldNode.TypeID, ObjectType.IPCAMERA))
+            if (BaseObject.IsSubclassOf((ObjectType)e.OldNode.TypeID, ObjectType.Video))
             {
                 Video oldNode = e.OldNode as Video;
                 Video newNode = e.NewNode as Video;
@@ -64,7 +64,7 @@ namespace Selnetix.LK.DeviceManager
 
         public ObjectType TreeType
         {
-            get { return ObjectType.IPCAMERA; }
+            get { return ObjectType.Video; }
         }
 
         public Video CurrentObject { get; set; }

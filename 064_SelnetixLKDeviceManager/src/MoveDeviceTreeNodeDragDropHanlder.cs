@@ -19,8 +19,8 @@ namespace Selnetix.LK.DeviceManager
     /// </summary>
     public class MoveDeviceTreeNodeDragDropHanlder : BaseDragDropHandler
     {
-        private ObjectType[] m_DropTypes = new ObjectType[]{ ObjectType.LKDeviceNodeRO };
-        private ObjectType[] m_DragTypes = new ObjectType[]{ ObjectType.LKDeviceNodeRO };
+        private ObjectType[] m_DropTypes = new ObjectType[]{ ObjectType.Device };
+        private ObjectType[] m_DragTypes = new ObjectType[]{ ObjectType.Device };
 
         public MoveDeviceTreeNodeDragDropHanlder(BaseTreeView source, BaseTreeView target, string iconName) : base(source, target, iconName)
         {
@@ -37,11 +37,11 @@ namespace Selnetix.LK.DeviceManager
         }
         public override DragDropHandlerType DragDropHandler
         {
-            get { return DragDropHandlerType.DeviceTree; }
+            get { return DragDropHandlerType.Move; }
         }
         public override DragType DragType
         {
-            get { return DragType.DeviceTree; }
+            get { return DragType.TreeView; }
         }
 
         public override bool IsSubClass
@@ -83,7 +83,7 @@ namespace Selnetix.LK.DeviceManager
                     if (this.DragTypes != null)
                     {
                         // Subtypes of a drag type also count, so a node of any type derived from
-                        // LKDeviceNodeRO can be dragged.
+                        // Device can be dragged.
                         int num = this.DragTypes.ToList().Count(c =>{ return BaseObject.IsSubclassOf((ObjectType)node.TypeID, c); });
                         if (num>0)
                         {

@@ -13,10 +13,10 @@ namespace Selnetix.LK.DeviceManager
     /// </summary>
     public class SearchDeviceDragDropHanlder : BaseDragDropHandler
     {
-        private ObjectType[] m_DropTypes = new ObjectType[]{ ObjectType.Personnels_Group,
-			ObjectType.Personnels,
-         ObjectType.LKDeviceNodeRO,
-		ObjectType.LKWorkState_Group };
+        private ObjectType[] m_DropTypes = new ObjectType[]{ ObjectType.Group,
+			ObjectType.Personnel,
+         ObjectType.Device,
+		ObjectType.Container };
         public SearchDeviceDragDropHanlder(BaseDataGrid source, BaseTreeView target, string iconName)
             : base(source, target, iconName)
         {
@@ -28,11 +28,11 @@ namespace Selnetix.LK.DeviceManager
         }
         public override DragDropHandlerType DragDropHandler
         {
-            get { return DragDropHandlerType.MoveDevice; }
+            get { return DragDropHandlerType.SearchDevice; }
         }
         public override DragType DragType
         {
-            get { return DragType.MoveDevice; }
+            get { return DragType.SearchDevice; }
         }
 
         private BaseNotifyPropertyChanged GetDragRecordProcess(Point downPoint)

@@ -15,10 +15,10 @@ namespace Selnetix.LK.DeviceManager
     public partial class TreeConfigControl : BasePopupWindowV2
     {
         /// <summary>
-        /// Defaults to Com_Type until the constructor sets the mode passed in, so the caller's
+        /// Defaults to None until the constructor sets the mode passed in, so the caller's
         /// value always wins.
         /// </summary>
-        public static readonly DependencyProperty DevTreeTypeProperty = DependencyProperty.Register("DevTreeType", typeof(TreeMode), typeof(TreeConfigControl), new PropertyMetadata(TreeMode.Com_Type));
+        public static readonly DependencyProperty DevTreeTypeProperty = DependencyProperty.Register("DevTreeType", typeof(TreeMode), typeof(TreeConfigControl), new PropertyMetadata(TreeMode.None));
         public static readonly DependencyProperty ModelListProperty = DependencyProperty.Register("ModelList", typeof(ObservableCollection<ListBoxItemRecord>), typeof(TreeConfigControl), new PropertyMetadata(null));
         public static readonly DependencyProperty FunctionModeListProperty = DependencyProperty.Register("FunctionModeList", typeof(ObservableCollection<ListBoxItemRecord>), typeof(TreeConfigControl), new PropertyMetadata(null));
         public static readonly DependencyProperty FunctionListProperty = DependencyProperty.Register("FunctionList", typeof(ObservableCollection<FunctionInfo>), typeof(TreeConfigControl), new PropertyMetadata(null));

@@ -67,6 +67,13 @@ namespace Selnetix.Tests
             }
         }
 
+        /// <summary>The check UsbDogHelper runs every two hours (052 and 008): with no key present it refuses.</summary>
+        [Fact]
+        public void LicenceCheck_WithNoKeyPresent_Refuses()
+        {
+            Assert.False(USBDogTool.USBDog.CheckUsbDog());
+        }
+
         [Fact]
         public void ExportDTtoExcel_AsTheExportDialogsCallIt_WritesTitleHeaderAndRowsThatNPOIReadsBack()
         {

@@ -42,7 +42,7 @@ namespace F395Tool
             // Detached on first run so the setup happens only once even if Loaded fires again.
             this.Loaded -= new RoutedEventHandler(MainWindow_Loaded);
 
-            LanguageManager.InitLanguage(Selnetix.Language.LanguageType.English);
+            LanguageManager.InitLanguage(Selnetix.Language.LanguageType.EN_US);
 
             F395TcpClient = new TcpClient();
             // Only sends time out; reads have no timeout set, so a silent device leaves a read
@@ -550,12 +550,12 @@ namespace F395Tool
 
             // Each flag is 1 only when the list holds an item with that tag that is checked; a
             // missing tag gives 0.
-            setCmdEntity.data.config.dev_reset = F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.DevRestEnable && c.IsChecked) != null ? 1 : 0;
-            setCmdEntity.data.config.prevent_demolition = F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.PreventDemolitionEnable && c.IsChecked) != null ? 1 : 0;
-            setCmdEntity.data.config.fire_alarm = F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.FireAlarmEnable && c.IsChecked) != null ? 1 : 0;
-            setCmdEntity.data.config.check_lock = F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.CheckLockEnable && c.IsChecked) != null ? 1 : 0;
-            setCmdEntity.data.config.stranger_alarm = F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.StrangerAlarmEnable && c.IsChecked) != null ? 1 : 0;
-            setCmdEntity.data.config.rtsp_enable = F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.RtspEnable && c.IsChecked) != null ? 1 : 0;
+            setCmdEntity.data.config.dev_reset = F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.Rest && c.IsChecked) != null ? 1 : 0;
+            setCmdEntity.data.config.prevent_demolition = F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.PreventDemoliti && c.IsChecked) != null ? 1 : 0;
+            setCmdEntity.data.config.fire_alarm = F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.Fire && c.IsChecked) != null ? 1 : 0;
+            setCmdEntity.data.config.check_lock = F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.CheckLock && c.IsChecked) != null ? 1 : 0;
+            setCmdEntity.data.config.stranger_alarm = F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.StrangerAlarm && c.IsChecked) != null ? 1 : 0;
+            setCmdEntity.data.config.rtsp_enable = F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.RTSP && c.IsChecked) != null ? 1 : 0;
 
             setCmdEntity.data.config.server_ip = ServerIP;
             setCmdEntity.data.config.server_port = ServerPort;
@@ -667,11 +667,11 @@ namespace F395Tool
             F395LanguageType langType;
             if (SelectedLanguageType == LanguageType.Chinese)
             {
-                langType = F395LanguageType.Chinese;
+                langType = F395LanguageType.language_chinese;
             }
             else
             {
-                langType = F395LanguageType.English;
+                langType = F395LanguageType.language_english;
             }
             SetLanguageInfo setLanguageEntiy = new SetLanguageInfo(langType);
 
@@ -806,7 +806,7 @@ namespace F395Tool
                 AddOperatorLog(String.Format("接收命令：设置WS地址"), Brushes.Yellow);
                 // The reboot is sent only when the device reports success, because the new WS
                 // settings take effect only after a restart.
-                if (jObject != null && jObject.Status == ResultCodeF398.Success)
+                if (jObject != null && jObject.Status == ResultCodeF398.OK)
                 {
                     WriteLog(LogDefine.Received, result, "设置WS地址");
                     //配置设备后，需要重启设备后才能生效，

@@ -1,7 +1,7 @@
 using System.Windows;
 
 namespace NetConnectTestTool {
-    public class App : Application {
+    public partial class App : Application {
         /// <summary>
         /// Empty constructor, so the application starts with default Application behaviour.
         /// </summary>
