@@ -9,7 +9,7 @@ namespace Selnetix.CustomControl
     /// 服务树的根节点（一卡通服务或云服务），记录与该服务的通讯对象
     /// </summary>
     [Serializable]
-    public class ServiceViewNode : BaseViewNode
+    public class ServiceViewNode : NormalViewNode
     {
         [NonSerialized] private object m_Communication;
 
@@ -19,6 +19,7 @@ namespace Selnetix.CustomControl
         /// <param name="serviceObject">服务对象</param>
         /// <param name="communication">与该服务的通讯对象</param>
         public ServiceViewNode(BaseObject serviceObject, object communication)
+            : base(serviceObject, null, null)
         {
             ObjectInfo = serviceObject;
             Data = BaseDataNode.NewDataNode(serviceObject);
