@@ -36,7 +36,7 @@ namespace Selnetix.LK.MonitorManager
                    , new PropertyMetadata(null));
         public static readonly DependencyProperty SelectedModuleTypeProperty =
                    DependencyProperty.Register("SelectedModuleType", typeof(ModuleType), typeof(MonitorTreeControl)
-                   , new PropertyMetadata(ModuleType.None));
+                   , new PropertyMetadata(ModuleType.Unknown));
         public static readonly DependencyProperty UseDeviceFilterProperty =
                    DependencyProperty.Register("UseDeviceFilter", typeof(bool), typeof(MonitorTreeControl)
                    , new PropertyMetadata(false));
@@ -150,9 +150,9 @@ namespace Selnetix.LK.MonitorManager
                         node.CheckedChanged -= new EventHandler(Single_NodeCheckChanged);
                         node.CheckedChanged += new EventHandler(Single_NodeCheckChanged);
                     });
-                    if (CloudCmdHelper.CurrentModuleType == ModuleType.RecordMonitor)
+                    if (CloudCmdHelper.CurrentModuleType == ModuleType.MonitorManager)
                     {
-                        LKDeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.ToggleButton;
+                        LKDeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
                     }
                 };
 
@@ -164,9 +164,9 @@ namespace Selnetix.LK.MonitorManager
                         node.CheckedChanged -= new EventHandler(Single_NodeCheckChanged);
                         node.CheckedChanged += new EventHandler(Single_NodeCheckChanged);
                     });
-                    if (CloudCmdHelper.CurrentModuleType == ModuleType.RecordMonitor)
+                    if (CloudCmdHelper.CurrentModuleType == ModuleType.MonitorManager)
                     {
-                        LKPersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.ToggleButton;
+                        LKPersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
                     }
                 };
                 LKDeviceTreeHelper.Single.ActualTimeState -= new DeviceActualTimeStateHandlerV2(Single_ActualTimeState);
@@ -199,7 +199,7 @@ namespace Selnetix.LK.MonitorManager
                     {
                         // Only door-type nodes that are checked count as selected doors. Parent
                         // nodes such as devices or services are never included.
-                        if (BaseObject.IsSubclassOf(getNode.ObjectInfo.ObjectType, ObjectType.OFFLINE_DOOR_UNKNOWN)
+                        if (BaseObject.IsSubclassOf(getNode.ObjectInfo.ObjectType, ObjectType.Door)
                             && getNode.IsChecked)
                         {
                             resultList.Add(getNode);
@@ -490,7 +490,7 @@ namespace Selnetix.LK.MonitorManager
         }
         #endregion
         #region IModuleControl成员
-        public ModuleType CurrentModuleType { get { return ModuleType.RecordMonitor; } }
+        public ModuleType CurrentModuleType { get { return ModuleType.MonitorManager; } }
         /// <summary>
         /// 初始化控件
         /// </summary>
@@ -499,14 +499,14 @@ namespace Selnetix.LK.MonitorManager
             // Init expects both service nodes to exist already. LoadMenu is called even when they
             // are null, and the wiring after it is skipped in that case.
             EffectRadius = 0;
-            NormalViewNode.LoadMenu(LKDeviceTreeHelper.Single.ServiceNode, (int)this.CurrentModuleType);
-            NormalViewNode.LoadMenu(LKPersonnelTreeHelper.Single.ServiceNode, (int)this.CurrentModuleType);
+            NormalViewNode.LoadMenu(LKDeviceTreeHelper.Single.ServiceNode, (int)this.CurrentModuleType, true);
+            NormalViewNode.LoadMenu(LKPersonnelTreeHelper.Single.ServiceNode, (int)this.CurrentModuleType, true);
             if (LKDeviceTreeHelper.Single.ServiceNode != null && LKPersonnelTreeHelper.Single.ServiceNode != null)
             {
                 LKDeviceTreeHelper.Single.TreeView = devTreeCtr.Tree;
                 MJMenuManager.Single.SetTreeView((int)this.CurrentModuleType, devTreeCtr.Tree);
-                LKDeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.ToggleButton;
-                LKPersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.ToggleButton;
+                LKDeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
+                LKPersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
                 LKDeviceTreeHelper.Single.ServiceNode.Foreach(LKDeviceTreeHelper.Single.ServiceNode, node =>
                 {
                     node.CheckedChanged -= new EventHandler(Single_NodeCheckChanged);
@@ -588,7 +588,7 @@ namespace Selnetix.LK.MonitorManager
             BaseViewNode currentNode = sender as BaseViewNode;
             // Only door check changes refilter the grid. Checking person or device nodes does not
             // trigger a refresh here.
-            if (BaseObject.IsSubclassOf(currentNode.ObjectInfo.ObjectType, ObjectType.OFFLINE_DOOR_UNKNOWN))
+            if (BaseObject.IsSubclassOf(currentNode.ObjectInfo.ObjectType, ObjectType.Door))
             {
                 swingCardDataGrid.SetFilterCondition(SelectedDoor);
                 swingCardDataGrid.Refresh();

@@ -6,7 +6,7 @@ using System.Windows;
 namespace Selnetix.PersonnelManager
 {
     /// <summary>
-    /// Drag handler for moving people onto tree nodes; only Personnel is accepted as a drop target
+    /// Drag handler for binding cards to people; only Personnel is accepted as a drop target
     /// type.
     /// </summary>
     public class CardInfoDragDropHanlder : BaseDragDropHandler
@@ -21,9 +21,9 @@ namespace Selnetix.PersonnelManager
 
         public override ObjectType[] DropTypes { get { return m_DropTypes; } }
 
-        public override DragDropHandlerType DragDropHandler { get { return DragDropHandlerType.Move; } }
+        public override DragDropHandlerType DragDropHandler { get { return DragDropHandlerType.BindCardInfo; } }
 
-        public override DragType DragType { get { return DragType.Custom; } }
+        public override DragType DragType { get { return DragType.PersonnelTable; } }
 
         
 

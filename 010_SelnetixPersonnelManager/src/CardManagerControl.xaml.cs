@@ -3,7 +3,7 @@ using Selnetix.Comm.Helper;
 using Selnetix.Config;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
-using Selnetix.FC8800.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.Language;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Windows;
@@ -27,10 +27,10 @@ namespace Selnetix.PersonnelManager
         {
             InitializeComponent();
 
-            this.WiegandTypeList = CommHelper.Fill<WiegandType>();
-            this.CardSenderTypeList = CommHelper.Fill<CardSenderType>();
+            this.WiegandTypeList = Selnetix.YKT.Windows.CommHelper.Fill<WiegandType>();
+            this.CardSenderTypeList = Selnetix.YKT.Windows.CommHelper.Fill<CardSenderType>();
 
-            this.SelectedWiegandType = WiegandType.Type26B;
+            this.SelectedWiegandType = WiegandType.Wiegand26Byte3;
 
             this.SerialPortUtil = new FCSerialPortUtil();
             this.SerialPortUtil.Type = SelectedWiegandType;
@@ -83,7 +83,7 @@ namespace Selnetix.PersonnelManager
         /// </summary>
         public ObjectType TreeType
         {
-            get { return ObjectType.CardManagerRootNode; }
+            get { return ObjectType.CardManager; }
         }
 
         #endregion
@@ -95,7 +95,7 @@ namespace Selnetix.PersonnelManager
         /// </summary>
         public void Init()
         {
-            if (this.SelectedCardSenderType == CardSenderType.CpuCardSender)
+            if (this.SelectedCardSenderType == CardSenderType.Keyboard)
                 this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Render, new Action(() => { this.txtCard.Focus(); }));
 
             //查询数据
@@ -181,7 +181,7 @@ namespace Selnetix.PersonnelManager
         /// Keeps the serial reader's Wiegand format in step with the combo box selection.
         /// </summary>
         public static readonly DependencyProperty SelectedWiegandTypeProperty =
-            DependencyProperty.Register("SelectedWiegandType", typeof(WiegandType), typeof(CardManagerControl), new PropertyMetadata(WiegandType.Type26B, (o, e) =>
+            DependencyProperty.Register("SelectedWiegandType", typeof(WiegandType), typeof(CardManagerControl), new PropertyMetadata(WiegandType.Wiegand26Byte3, (o, e) =>
             {
                 var control = o as CardManagerControl;
                 var wiegandType = (WiegandType)e.NewValue;
@@ -227,10 +227,10 @@ namespace Selnetix.PersonnelManager
         /// layout.
         /// </summary>
         public static readonly DependencyProperty SelectedCardSenderTypeProperty =
-            DependencyProperty.Register("SelectedCardSenderType", typeof(CardSenderType), typeof(CardManagerControl), new PropertyMetadata(CardSenderType.CpuCardSender, (o, e) =>
+            DependencyProperty.Register("SelectedCardSenderType", typeof(CardSenderType), typeof(CardManagerControl), new PropertyMetadata(CardSenderType.Keyboard, (o, e) =>
             {
                 var sender = o as CardManagerControl;
-                if (sender.SelectedCardSenderType == CardSenderType.CpuCardSender)
+                if (sender.SelectedCardSenderType == CardSenderType.Keyboard)
                 {
                     sender.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Render, new Action(() => { sender.txtCard.Focus(); }));
                 }
@@ -295,7 +295,7 @@ namespace Selnetix.PersonnelManager
                     // blacklisted; a blacklisted card can only have the blacklist removed.
                     switch (this.SelectedRecords[0].CardState)
                     {
-                        case CardState.Normal:
+                        case CardState.Used:
                             item = new MenuItem();
                             item.Header = LanguageManager.GetString(CommKey.Comm_Key1873);//挂失卡片
                             item.Click += item_AddLoss_Click;
@@ -364,7 +364,7 @@ namespace Selnetix.PersonnelManager
         /// </summary>
         private void item_AddCard_Click(object sender, RoutedEventArgs e)
         {
-            var editDialog = new EditCardInfoDialog(BusinessType.AddInfo);
+            var editDialog = new EditCardInfoDialog(BusinessType.Add);
             editDialog.ShowDialog();
         }
 
@@ -465,7 +465,7 @@ namespace Selnetix.PersonnelManager
         {
             if (this.SelectedRecords != null && this.SelectedRecords.Count > 0)
             {
-                var editDialog = new EditCardInfoDialog(BusinessType.Update, this.SelectedRecords[0]);
+                var editDialog = new EditCardInfoDialog(BusinessType.Modify, this.SelectedRecords[0]);
                 editDialog.ShowDialog();
             }
         }
@@ -536,8 +536,8 @@ namespace Selnetix.PersonnelManager
 
                             //修改卡状态
                             item.CardInfo.PersonnelID = 0;
-                            item.CardInfo.CardState = (int)CardState.Unbound;
-                            item.CardState = CardState.Unbound;
+                            item.CardInfo.CardState = (int)CardState.NoUse;
+                            item.CardState = CardState.NoUse;
 
                             YKTCmdHelper.Cmd0x0005((newObject, resultCode) =>
                             {
@@ -581,7 +581,7 @@ namespace Selnetix.PersonnelManager
 
                         blAuthorize = new BLAuthorize();
 
-                        if (item.Key.IsSubclassOf(ObjectType.BLBL))
+                        if (BaseObject.IsSubclassOf(item.Key, ObjectType.BHCommDevice))
                         {
                             // nextAction is called only when the controller returns results. If it
                             // returns none, the loop stops and the completion message is never
@@ -624,7 +624,7 @@ namespace Selnetix.PersonnelManager
 
             // Clears the loss by pushing the Normal status, in the same way as reporting a card
             // lost.
-            GetAuthorizeByCardNo(this.SelectedRecords[0].CardNo, CardState.Normal, resultDic =>
+            GetAuthorizeByCardNo(this.SelectedRecords[0].CardNo, CardState.Used, resultDic =>
             {
                 if (resultDic.Count > 0)
                 {
@@ -636,13 +636,13 @@ namespace Selnetix.PersonnelManager
 
                         blAuthorize = new BLAuthorize();
 
-                        if (item.Key.IsSubclassOf(ObjectType.BLBL))
+                        if (BaseObject.IsSubclassOf(item.Key, ObjectType.BHCommDevice))
                         {
                             blAuthorize.Authorize(item.Value, (resultList, isFinished) =>
                             {
                                 if (resultList != null && resultList.Count > 0)
                                 {
-                                    this.SelectedRecords[0].CardInfo.CardState = (int)CardState.Normal;
+                                    this.SelectedRecords[0].CardInfo.CardState = (int)CardState.Used;
 
                                     YKTCmdHelper.Cmd0x0005((newObj, resultCode) =>
                                     {
@@ -689,7 +689,7 @@ namespace Selnetix.PersonnelManager
 
                         blAuthorize = new BLAuthorize();
 
-                        if (item.Key.IsSubclassOf(ObjectType.BLBL))
+                        if (BaseObject.IsSubclassOf(item.Key, ObjectType.BHCommDevice))
                         {
                             blAuthorize.Authorize(item.Value, (resultList, isFinished) =>
                             {
@@ -729,7 +729,7 @@ namespace Selnetix.PersonnelManager
                 return;
 
             // Removes the blacklist by pushing the Normal status to the controllers.
-            GetAuthorizeByCardNo(this.SelectedRecords[0].CardNo, CardState.Normal, resultDic =>
+            GetAuthorizeByCardNo(this.SelectedRecords[0].CardNo, CardState.Used, resultDic =>
             {
                 if (resultDic.Count > 0)
                 {
@@ -741,13 +741,13 @@ namespace Selnetix.PersonnelManager
 
                         blAuthorize = new BLAuthorize();
 
-                        if (item.Key.IsSubclassOf(ObjectType.BLBL))
+                        if (BaseObject.IsSubclassOf(item.Key, ObjectType.BHCommDevice))
                         {
                             blAuthorize.Authorize(item.Value, (resultList, isFinished) =>
                             {
                                 if (resultList != null && resultList.Count > 0)
                                 {
-                                    this.SelectedRecords[0].CardInfo.CardState = (int)CardState.Normal;
+                                    this.SelectedRecords[0].CardInfo.CardState = (int)CardState.Used;
 
                                     YKTCmdHelper.Cmd0x0005((newObj, resultCode) =>
                                     {
@@ -911,7 +911,7 @@ namespace Selnetix.PersonnelManager
                         //找到设备节点
                         var deviceNode = DeviceTreeHelper.Single.GetNode(itemInfo.DeviceGuid);
 
-                        if (deviceType.IsSubclassOf(ObjectType.BLBL))
+                        if (BaseObject.IsSubclassOf(deviceType, ObjectType.BHCommDevice))
                         {
                             var authorizeParams = new BLAuthorizeParamsInfo();
                             authorizeParams.Read(data, ref index);
@@ -929,12 +929,12 @@ namespace Selnetix.PersonnelManager
                                 case CardState.Blacklist:
                                     authorizeParams.Status = 0x02;
                                     break;
-                                case CardState.Normal:
+                                case CardState.Used:
                                     authorizeParams.Status = 0x00;
                                     break;
                             }
                         }
-                        else if (deviceType.IsSubclassOf(ObjectType.DKDK))
+                        else if (BaseObject.IsSubclassOf(deviceType, ObjectType.DK402))
                         {
                             var authorizeParams = new DKAuthorizeParamsInfo();
                             authorizeParams.Read(data, ref index);
@@ -1041,8 +1041,8 @@ namespace Selnetix.PersonnelManager
                         var newCardInfo = BaseObject.Create(ObjectType.Card) as Card;
                         newCardInfo.Name = e.DataReceived;
                         newCardInfo.CardNo = e.DataReceived;
-                        newCardInfo.CardType = (int)CardType.NormalCard;
-                        newCardInfo.CardState = (int)CardState.Unbound;
+                        newCardInfo.CardType = (int)CardType.IC;
+                        newCardInfo.CardState = (int)CardState.NoUse;
                         newCardInfo.Remark = string.Empty;
 
                         CardHelper.Single.CreateCardObject(newCardInfo, (resultCode, newCard) =>
@@ -1085,7 +1085,7 @@ namespace Selnetix.PersonnelManager
                                             // keeps the stored card from pointing at a person that
                                             // was never created.
                                             newCard.PersonnelID = 0;
-                                            newCard.CardState = (int)CardState.Unbound;
+                                            newCard.CardState = (int)CardState.NoUse;
 
                                             YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                             {
@@ -1148,7 +1148,7 @@ namespace Selnetix.PersonnelManager
                                 else
                                 {
                                     newCardInfo.PersonnelID = 0;
-                                    newCardInfo.CardState = (int)CardState.Unbound;
+                                    newCardInfo.CardState = (int)CardState.NoUse;
 
                                     YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                     {
@@ -1196,8 +1196,8 @@ namespace Selnetix.PersonnelManager
                 // example, "007" is stored as "7", which matches the key used in the lookup above.
                 newCardInfo.Name = result.ToString();
                 newCardInfo.CardNo = result.ToString();
-                newCardInfo.CardType = (int)CardType.NormalCard;
-                newCardInfo.CardState = (int)CardState.Unbound;
+                newCardInfo.CardType = (int)CardType.IC;
+                newCardInfo.CardState = (int)CardState.NoUse;
                 newCardInfo.Remark = string.Empty;
 
                 CardHelper.Single.CreateCardObject(newCardInfo, (resultCode, newCard) =>
@@ -1238,7 +1238,7 @@ namespace Selnetix.PersonnelManager
                                 else
                                 {
                                     newCard.PersonnelID = 0;
-                                    newCard.CardState = (int)CardState.Unbound;
+                                    newCard.CardState = (int)CardState.NoUse;
 
                                     YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                     {
@@ -1299,7 +1299,7 @@ namespace Selnetix.PersonnelManager
                         else
                         {
                             newCardInfo.PersonnelID = 0;
-                            newCardInfo.CardState = (int)CardState.Unbound;
+                            newCardInfo.CardState = (int)CardState.NoUse;
 
                             YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                             {

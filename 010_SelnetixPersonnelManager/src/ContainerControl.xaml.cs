@@ -10,7 +10,6 @@ using Selnetix.Comm;
 using System.Collections.ObjectModel;
 using Selnetix.Language;
 using Selnetix.DataStructure;
-using Selnetix.YKT.Comm.Model;
 using System.Linq;
 
 #region 人员容器
@@ -63,7 +62,7 @@ namespace Selnetix.PersonnelManager
         /// </summary>
         public bool IsImportPersonnel { get; private set; }
 
-        public ObjectType TreeType { get { return ObjectType.UserControl; } }
+        public ObjectType TreeType { get { return ObjectType.Container; } }
 
         public void Init()
         {
@@ -91,7 +90,7 @@ namespace Selnetix.PersonnelManager
                 {
                     // Only requery when the focused node is a group shown as a list, and only when
                     // the added node sits directly under it.
-                    if (BaseObject.IsSubclassOf(focusNode.Identity.TypeID, ObjectType.UserControl))
+                    if (BaseObject.IsSubclassOf(focusNode.Identity.TypeID, ObjectType.Container))
                     {
                         if (e.Node.Parent != null && e.Node.Parent.Identity == focusNode.Identity)
                         {
@@ -212,7 +211,7 @@ namespace Selnetix.PersonnelManager
                 BaseViewNode focusNode = PersonnelTreeHelper.Single.TreeView.FocusNode;
                 if (focusNode != null)
                 {
-                    if (BaseObject.IsSubclassOf(focusNode.Identity.TypeID, ObjectType.UserControl))
+                    if (BaseObject.IsSubclassOf(focusNode.Identity.TypeID, ObjectType.Container))
                     {
                         // Compares the changed node's parent with the focused group, so only edits
                         // to people in the visible list trigger a requery.
@@ -252,7 +251,7 @@ namespace Selnetix.PersonnelManager
         {
             // Editing requires the personnel operation privilege; the check runs before any dialog
             // is built.
-            if (!PrivilegeHelper.Single.CheckPrivilege(3, PrivilegeTag.OperationPersonnel, true))
+            if (!PrivilegeHelper.Single.CheckPrivilege(3, PrivilegeTag.Modify, true))
             {
                 return;
             }
@@ -263,7 +262,7 @@ namespace Selnetix.PersonnelManager
                 BaseViewNode selectedNode = PersonnelTreeHelper.Single.GetNode(SelectedRecords[0].ID);
                 if (selectedNode != null)
                 {
-                    EditPersonnelDialog dia = new EditPersonnelDialog(BusinessType.Personnel, selectedNode);
+                    EditPersonnelDialog dia = new EditPersonnelDialog(BusinessType.Modify, selectedNode);
                     dia.ShowDialog(delegate(DialogResultEventArgs dialogResult)
                     {
 
@@ -300,7 +299,7 @@ namespace Selnetix.PersonnelManager
             var selectedList = recordList.Cast<PersonnelInfoRecord>().ToList().FindAll(c => c.IsChecked);
             if (selectedList.Count > 0)
             {
-                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key98), MessageBoxButtons.YesNo, delegate(DialogResultEx dialogResult)
+                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key98), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult)
                 {
                     if (dialogResult == DialogResultEx.Yes)
                     {
@@ -354,11 +353,11 @@ namespace Selnetix.PersonnelManager
                         personnelList.Add(selectedTreeNode.ObjectInfo);
                     }
                 });
-                // The target picker filters on departments and shows group nodes; only the first
+                // The target picker hides people and shows container nodes; only the first
                 // chosen node is used as the destination.
-                SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Team, SelectedMode.BlankBack);
-                dialog.FilterType.Add(ObjectType.Department);
-                dialog.VisibilityType.Add(ObjectType.UserControl);
+                SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Single);
+                dialog.FilterType.Add(ObjectType.Personnel);
+                dialog.VisibilityType.Add(ObjectType.Container);
                 dialog.ShowDialog(delegate(DialogResultEventArgs dialogResultArgs)
                   {
                       if (dialogResultArgs.DialogResult == DialogResultEx.OK)

@@ -17,11 +17,11 @@ namespace Selnetix.PersonnelManager
         /// entries are in a different order.
         /// </summary>
         ObjectType[] m_DropTypes = new ObjectType[] { 
-            ObjectType.OBJECT_TYPE_FLOOR, 
-            ObjectType.OBJECT_TYPE_DEPARTMENT,
-            ObjectType.OBJECT_TYPE_POSITION,
-            ObjectType.OBJECT_TYPE_AREA,
-            ObjectType.OBJECT_TYPE_BUILDINGNO
+            ObjectType.Floor, 
+            ObjectType.Group,
+            ObjectType.Room,
+            ObjectType.Area,
+            ObjectType.Building
         };
 
         public MovePersonnelDragDropHanlder(BaseDataGrid source, BaseTreeView target, string iconName)
@@ -47,7 +47,7 @@ namespace Selnetix.PersonnelManager
         {
             get
             {
-                return DragDropHandlerType.SEARCH_TO_DEPARTMENT;
+                return DragDropHandlerType.PersonnelToTree;
             }
         }
 
@@ -55,7 +55,7 @@ namespace Selnetix.PersonnelManager
         {
             get
             {
-                return Selnetix.CustomControl.DragType.ROW_DRAG;
+                return Selnetix.CustomControl.DragType.PersonnelTable;
             }
         }
 

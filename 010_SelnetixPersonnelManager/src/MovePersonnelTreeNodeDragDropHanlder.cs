@@ -21,12 +21,12 @@ namespace Selnetix.PersonnelManager
         /// nobody can be moved under a person.
         /// </summary>
         ObjectType[] m_DropTypes = new ObjectType[] { 
-            ObjectType.OBJECT_TYPE_DEPARTMENT, 
-            ObjectType.OBJECT_TYPE_POSITION,
-            ObjectType.OBJECT_TYPE_AREA,
-            ObjectType.OBJECT_TYPE_BUILDINGNO,
-            ObjectType.OBJECT_TYPE_FLOOR,
-            ObjectType.OBJECT_TYPE_STAGNATE_FINDER,
+            ObjectType.Group, 
+            ObjectType.Room,
+            ObjectType.Area,
+            ObjectType.Building,
+            ObjectType.Floor,
+            ObjectType.NoDistributionGroup,
         };
 
         /// <summary>
@@ -34,12 +34,12 @@ namespace Selnetix.PersonnelManager
         /// stagnate finder are not listed, so they cannot be dragged.
         /// </summary>
         ObjectType[] m_DragTypes = new ObjectType[] { 
-            ObjectType.OBJECT_TYPE_DEPARTMENT, 
-            ObjectType.OBJECT_TYPE_POSITION,
-            ObjectType.OBJECT_TYPE_AREA,
-            ObjectType.OBJECT_TYPE_BUILDINGNO,
-            ObjectType.OBJECT_TYPE_FLOOR,
-            ObjectType.OBJECT_TYPE_PERSONNEL
+            ObjectType.Group, 
+            ObjectType.Room,
+            ObjectType.Area,
+            ObjectType.Building,
+            ObjectType.Floor,
+            ObjectType.Personnel
         };
 
         public MovePersonnelTreeNodeDragDropHanlder(BaseTreeView source, BaseTreeView target, string iconName)
@@ -76,7 +76,7 @@ namespace Selnetix.PersonnelManager
         {
             get
             {
-                return DragDropHandlerType.BROWSER_TO_BROWSER_DRAG;
+                return DragDropHandlerType.Move;
             }
         }
 
@@ -84,7 +84,7 @@ namespace Selnetix.PersonnelManager
         {
             get
             {
-                return Selnetix.CustomControl.DragType.NODE_DRAG;
+                return Selnetix.CustomControl.DragType.TreeView;
             }
         }
 

@@ -5,7 +5,6 @@ using Selnetix.CustomControl;
 using Selnetix.YKT.Comm;
 using Selnetix.DataStructure;
 using Selnetix.Comm;
-using Selnetix.CustomControl.ExtendToolkit;
 
 #region 人员管理器
 

@@ -90,9 +90,9 @@ namespace Selnetix.PersonnelManager
 
                     // Only these three types have panels. Other types resolve through their
                     // nearest listed base type in SetCurrentTemplate.
-                    m_SelectorTemplateDic.Add(ObjectType.OBJECT_TYPE_CONTAINER, containerTemplate);
-                    m_SelectorTemplateDic.Add(ObjectType.OBJECT_TYPE_PERSONNEL, personnelTemplate);
-                    m_SelectorTemplateDic.Add(ObjectType.OBJECT_TYPE_CARD, cardManagerTemplate);
+                    m_SelectorTemplateDic.Add(ObjectType.Container, containerTemplate);
+                    m_SelectorTemplateDic.Add(ObjectType.Personnel, personnelTemplate);
+                    m_SelectorTemplateDic.Add(ObjectType.CardManager, cardManagerTemplate);
 
 
                 }
@@ -140,7 +140,7 @@ namespace Selnetix.PersonnelManager
             }
         }
         public static readonly DependencyProperty TreeHolderTypeProperty =
-            DependencyProperty.Register("TreeHolderType", typeof(Controls.TreeHolderType), typeof(PersonnelObjectTreeControl), new PropertyMetadata(Controls.TreeHolderType.SINGLE_TREE_HOLDER));
+            DependencyProperty.Register("TreeHolderType", typeof(Controls.TreeHolderType), typeof(PersonnelObjectTreeControl), new PropertyMetadata(Controls.TreeHolderType.Tree));
 
         /// <summary>
         /// 动态选中的模块类型
@@ -157,7 +157,7 @@ namespace Selnetix.PersonnelManager
             }
         }
         public static readonly DependencyProperty SelectedModuleTypeProperty =
-            DependencyProperty.Register("SelectedModuleType", typeof(ModuleType), typeof(PersonnelObjectTreeControl), new PropertyMetadata(ModuleType.MODULE_NONE));
+            DependencyProperty.Register("SelectedModuleType", typeof(ModuleType), typeof(PersonnelObjectTreeControl), new PropertyMetadata(ModuleType.Unknown));
 
         /// <summary>
         /// 影响的半径：0，表示影响自身及子类对象。1，表示只影响自已
@@ -216,11 +216,11 @@ namespace Selnetix.PersonnelManager
                 else
                 {
                     // Find returns default(ObjectType) when nothing matches. The check below
-                    // treats OBJECT_TYPE_NONE as "no match", which relies on that being the enum's
+                    // treats Unknown as "no match", which relies on that being the enum's
                     // default value.
                     ObjectType key = SelectorTemplateDic.Keys.ToList().Find((c) => BaseObject.IsSubclassOf(m_TypeID, c));
 
-                    if (key != ObjectType.OBJECT_TYPE_NONE)
+                    if (key != ObjectType.Unknown)
                     {
                         return SelectorTemplateDic[key];
                     }
@@ -236,7 +236,7 @@ namespace Selnetix.PersonnelManager
         {
             get
             {
-                return ModuleType.MODULE_PERSONNEL;
+                return ModuleType.PersonnelManager;
             }
         }
 
@@ -247,14 +247,14 @@ namespace Selnetix.PersonnelManager
         {
             // Without read privilege, the menu, tree setup and selection handler are all skipped,
             // and only EffectRadius changes.
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.PRIVILEGE_PERSONNEL, PrivilegeTag.READ, false))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.PersonnelManager, PrivilegeTag.Browse, false))
             {
                 EffectRadius = 0;
                 NormalViewNode.LoadMenu(PersonnelTreeHelper.Single.ServiceNode as NormalViewNode, (int)CurrentModuleType, true);
                 PersonnelTreeHelper.Single.TreeView = TreeCtr.Tree;
                 MJMenuManager.Single.SetTreeView((int)CurrentModuleType, TreeCtr.Tree);
 
-                PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.LAZY_LOAD;
+                PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
                 // Each call to Init adds another handler. Dispose removes one, so every Init must
                 // be paired with a Dispose, or selections will fire the handler more than once.
                 TreeCtr.Tree.SelectedItemChanged += new RoutedPropertyChangedEventHandler<object>(Tree_SelectedItemChanged);

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Selnetix.DataStructure;
 using Selnetix.Controls;
-using Selnetix.Controls.Chart;
 using Selnetix.CustomControl;
 using Selnetix.Comm;
 namespace Selnetix.AuthorizeManager
@@ -25,25 +24,21 @@ namespace Selnetix.AuthorizeManager
         /// </summary>
         ObjectType[] m_DropTypes = new ObjectType[]
                                        {
-                                           ObjectType.AUTHORIZE_USERROLE, ObjectType.AUTHORIZE_ROLEMENU,
-                                           ObjectType.AUTHORIZE_ROLEREPORT, ObjectType.AUTHORIZE_SENCE,
-                                           ObjectType.USER,
-                                           ObjectType.ROLE,
-                                           ObjectType.MENUTREE,
-                                           ObjectType.MENUNODE,
+                                           ObjectType.Service, ObjectType.DeviceServer,
+                                           ObjectType.Device, ObjectType.Door,
+                                           ObjectType.Personnel,
+                                           ObjectType.NoDistributionGroup,
                                            ObjectType.Area,
-                                           ObjectType.Log,ObjectType.AGENCY
+                                           ObjectType.Organize
                                        };
         ObjectType[] m_DrapTypes = new ObjectType[]
                                        {
-                                           ObjectType.AUTHORIZE_USERROLE, ObjectType.AUTHORIZE_ROLEMENU,
-                                           ObjectType.AUTHORIZE_ROLEREPORT, ObjectType.AUTHORIZE_SENCE,
-                                           ObjectType.USER,
-                                           ObjectType.ROLE,
-                                           ObjectType.MENUTREE,
-                                           ObjectType.MENUNODE,
+                                           ObjectType.Service, ObjectType.DeviceServer,
+                                           ObjectType.Device, ObjectType.Door,
+                                           ObjectType.Personnel,
+                                           ObjectType.NoDistributionGroup,
                                            ObjectType.Area,
-                                           ObjectType.Log,ObjectType.AGENCY
+                                           ObjectType.Organize
                                        };
        
         public AuthorizeDragDropHanlder(BaseTreeView source, BaseTreeView target,
@@ -76,11 +71,11 @@ namespace Selnetix.AuthorizeManager
         }
         public override DragDropHandlerType DragDropHandler
         {
-            get { return DragDropHandlerType.AUTHORIZETREES; }
+            get { return DragDropHandlerType.Authorize; }
         }
         public override DragType DragType
         {
-            get { return DragType.Copy; }
+            get { return DragType.TreeView; }
         }
         #endregion
         /// <summary>

@@ -135,13 +135,13 @@ namespace Selnetix.AuthorizeManager
         {
             // Selecting in either tree replaces the grid's filter; the mode tells the grid whether
             // the node is a device or a personnel node.
-            personnelDataGrid.SetCurrentTreeNode(devTreeCtr.Tree.FocusNode, AuthorizePagingMode.FromDistribution);
+            personnelDataGrid.SetCurrentTreeNode(devTreeCtr.Tree.FocusNode, AuthorizePagingMode.Device);
             personnelDataGrid.Refresh();
         }
 
         void PersonnelTree_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            personnelDataGrid.SetCurrentTreeNode(perTreeCtr.Tree.FocusNode, AuthorizePagingMode.FromPersonnel);
+            personnelDataGrid.SetCurrentTreeNode(perTreeCtr.Tree.FocusNode, AuthorizePagingMode.Personnel);
             personnelDataGrid.Refresh();
         }
 
@@ -514,14 +514,14 @@ namespace Selnetix.AuthorizeManager
 
         public ModuleType CurrentModuleType
         {
-            get { return ModuleType.PersonnelAuthorize; }
+            get { return ModuleType.AuthorityManager; }
         }
 
         public void Init()
         {
-            // Without the authorize operation privilege, the tree and menu wiring is skipped and
+            // Without the authorize browse privilege, the tree and menu wiring is skipped and
             // the screen is blurred via EffectRadius, which the root Grid's BlurEffect binds to.
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.Authorize, PrivilegeTag.Operation, false))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.AuthorizeManager, PrivilegeTag.Browse, false))
             {
                 EffectRadius = 0;
                 NormalViewNode.LoadMenu(DeviceTreeHelper.Single.ServiceNode as NormalViewNode, (int)CurrentModuleType, true);

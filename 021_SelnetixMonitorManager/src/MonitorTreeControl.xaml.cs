@@ -47,7 +47,7 @@ namespace Selnetix.MonitorManager
         public static readonly DependencyProperty SelectedModuleTypeProperty = DependencyProperty.Register("SelectedModuleType",
             typeof(ModuleType),
             typeof(MonitorTreeControl),
-            new PropertyMetadata(ModuleType.Live));
+            new PropertyMetadata(ModuleType.MonitorManager));
 
         public static readonly DependencyProperty UseDeviceFilterProperty = DependencyProperty.Register("UseDeviceFilter",
             typeof(bool),
@@ -58,7 +58,7 @@ namespace Selnetix.MonitorManager
                 {
                     // Switching the mode when the filter turns on keeps the tree's default node
                     // from becoming checked.
-                    DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.RecursiveOne2Parent;//防止默认节点被选中
+                    DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;//防止默认节点被选中
                 }
             }));
 
@@ -69,7 +69,7 @@ namespace Selnetix.MonitorManager
            {
                if ((bool)e.NewValue)
                {
-                   PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.RecursiveOne2Parent;//防止默认节点被选中
+                   PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;//防止默认节点被选中
                }
            }));
 
@@ -232,7 +232,7 @@ namespace Selnetix.MonitorManager
                         node.CheckedChanged -= new EventHandler(Single_NodeCheckChanged);
                         node.CheckedChanged += new EventHandler(Single_NodeCheckChanged);
                     });
-                    DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.RecursiveOne2Parent;//防止默认节点被选中
+                    DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;//防止默认节点被选中
                 };
                 PersonnelTreeHelper.Single.EndLoading += delegate(Object o, EventArgs ex)
                 {
@@ -243,7 +243,7 @@ namespace Selnetix.MonitorManager
                         node.CheckedChanged -= new EventHandler(Single_NodeCheckChanged);
                         node.CheckedChanged += new EventHandler(Single_NodeCheckChanged);
                     });
-                    PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.RecursiveOne2Parent;//防止默认节点被选中
+                    PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;//防止默认节点被选中
                 };
 
                 // Removes the handlers before adding them, so static singleton events hold at most
@@ -293,9 +293,9 @@ namespace Selnetix.MonitorManager
                     NormalViewNode root = DevTreeNodeList[0];
                     root.Foreach(root, delegate(BaseViewNode getNode)
                     {
-                        // A door is any node whose type derives from SC_AccessGroup. Each door ID
+                        // A door is any node whose type derives from Door. Each door ID
                         // is kept once per type.
-                        if (BaseObject.IsSubclassOf(getNode.ObjectInfo.ObjectType, ObjectType.SC_AccessGroup)
+                        if (BaseObject.IsSubclassOf(getNode.ObjectInfo.ObjectType, ObjectType.Door)
                             && getNode.IsChecked)
                         {
                             if (!resultDic.ContainsKey(getNode.ObjectInfo.ObjectType))
@@ -334,7 +334,7 @@ namespace Selnetix.MonitorManager
                     NormalViewNode root = DevTreeNodeList[0];
                     root.Foreach(root, delegate(BaseViewNode getNode)
                     {
-                        if (BaseObject.IsSubclassOf(getNode.ObjectInfo.ObjectType, ObjectType.SC_AccessGroup)
+                        if (BaseObject.IsSubclassOf(getNode.ObjectInfo.ObjectType, ObjectType.Door)
                             && getNode.IsChecked)
                         {
                             if (!resultDic.ContainsKey(getNode.ObjectInfo.ObjectType))
@@ -360,7 +360,7 @@ namespace Selnetix.MonitorManager
                     {
                         root.Foreach(root, delegate(BaseViewNode getNode)
                         {
-                            if (BaseObject.IsSubclassOf(getNode.ObjectInfo.ObjectType, ObjectType.SC_AccessGroup))
+                            if (BaseObject.IsSubclassOf(getNode.ObjectInfo.ObjectType, ObjectType.Door))
                             {
                                 if (!resultDic.ContainsKey(getNode.ObjectInfo.ObjectType))
                                 {
@@ -401,10 +401,10 @@ namespace Selnetix.MonitorManager
                     {
                         // Skips the root so checking it does not pull in all personnel by itself.
                         // Personnel are gathered from each checked node below it.
-                        if (getNode.ObjectInfo.Identity.TypeID != ObjectType.SC_Personnel_Root //去掉人员根节点
+                        if (getNode.ObjectInfo.Identity.TypeID != ObjectType.Organize //去掉人员根节点
                             && getNode.IsChecked)
                         {
-                            List<BaseViewNode> tmpList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(getNode, ObjectType.SC_Personnel, false);//根据选中节点找管辖的人员
+                            List<BaseViewNode> tmpList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(getNode, ObjectType.Personnel, false);//根据选中节点找管辖的人员
                             if (tmpList != null)
                             {
                                 nodeList.AddRange(tmpList);
@@ -418,7 +418,7 @@ namespace Selnetix.MonitorManager
                         // such as a parent and a child that are both checked, is returned twice by
                         // GetSpecifyTypeNodes.
                         Dictionary<int, BaseViewNode> personnelDic = nodeList.ToDictionary(c => c.Identity.ID, c => c);
-                        resultDic.Add(ObjectType.SC_Personnel, personnelDic);
+                        resultDic.Add(ObjectType.Personnel, personnelDic);
                     }
                 }
 
@@ -439,9 +439,9 @@ namespace Selnetix.MonitorManager
 
                     PersonnelTreeHelper.Single.ServiceNode.Foreach(PersonnelTreeHelper.Single.ServiceNode, delegate(BaseViewNode getNode)
                     {
-                        if (getNode.ObjectInfo.Identity.TypeID != ObjectType.SC_Personnel_Root)//去掉人员根节点
+                        if (getNode.ObjectInfo.Identity.TypeID != ObjectType.Organize)//去掉人员根节点
                         {
-                            List<BaseViewNode> tmpList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(getNode, ObjectType.SC_Personnel, false);//根据节点找管辖的人员
+                            List<BaseViewNode> tmpList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(getNode, ObjectType.Personnel, false);//根据节点找管辖的人员
                             if (tmpList != null)
                             {
                                 nodeList.AddRange(tmpList);
@@ -454,7 +454,7 @@ namespace Selnetix.MonitorManager
                         // Every non-root node adds its own people, so nested nodes return the same
                         // person more than once, and ToDictionary throws on the duplicate key.
                         Dictionary<int, BaseViewNode> personnelDic = nodeList.ToDictionary(c => c.Identity.ID, c => c);
-                        resultDic.Add(ObjectType.SC_Personnel, personnelDic);
+                        resultDic.Add(ObjectType.Personnel, personnelDic);
                     }
                 }
 
@@ -605,7 +605,7 @@ namespace Selnetix.MonitorManager
                     // personnel filter.
                     if (personnelList.Count > 0 && e.ActualTimeState != null && !string.IsNullOrWhiteSpace(e.ActualTimeState.CardNo))
                     {
-                        BaseViewNode personnelNode = personnelList.Find(d => d.ObjectInfo.Identity == e.ActualTimeState.PersonnelIdentityGuid);
+                        BaseViewNode personnelNode = personnelList.Find(d => d.ObjectInfo.ID == e.ActualTimeState.PersonnelID);
                         if (personnelNode == null) // 不在选中的人员范围内，则不添加
                         {
                             return;
@@ -694,7 +694,7 @@ namespace Selnetix.MonitorManager
         private void AddPersonnelImgRecord(SwingCardRecord record)
         {
             if (record != null
-                && record.MonitorType == MonitorType.Identify
+                && record.MonitorType == MonitorType.Device
                 && record.PersonnelID != 0)
             {
                 // Runs after the head portrait is resolved, whether from the cache or from the
@@ -793,7 +793,7 @@ namespace Selnetix.MonitorManager
         {
             get
             {
-                return ModuleType.Monitor;
+                return ModuleType.MonitorManager;
             }
         }
 
@@ -801,7 +801,7 @@ namespace Selnetix.MonitorManager
         {
             // Without view privilege the trees are not loaded, and the screen is blurred with
             // radius CaptureCount (10) through the Grid's BlurEffect.
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.RealTimeInfo, PrivilegeTag.View, false))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.MonitorManager, PrivilegeTag.Browse, false))
             {
                 EffectRadius = 0;
                 NormalViewNode.LoadMenu(DeviceTreeHelper.Single.ServiceNode, (int)((IModuleControl)this).CurrentModuleType, true);
@@ -809,9 +809,9 @@ namespace Selnetix.MonitorManager
                 if (DeviceTreeHelper.Single.ServiceNode != null && PersonnelTreeHelper.Single.ServiceNode != null)
                 {
                     DeviceTreeHelper.Single.TreeView = this.devTreeCtr.Tree;
-                    MJMenuManager.Single.SetTreeView((int)ModuleType.Monitor, this.devTreeCtr.Tree);
-                    DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.RecursiveOne2Parent;
-                    PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.RecursiveOne2Parent;
+                    MJMenuManager.Single.SetTreeView((int)ModuleType.MonitorManager, this.devTreeCtr.Tree);
+                    DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
+                    PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
                     // Starts with nothing checked, after the mode is switched, so no default node
                     // becomes selected.
                     DeviceTreeHelper.Single.ServiceNode.IsChecked = false;
@@ -920,8 +920,8 @@ namespace Selnetix.MonitorManager
             NormalViewNode node = sender as NormalViewNode;
             // Only door nodes or nodes under a server reload the grid. Other check changes are
             // ignored.
-            if (BaseObject.IsSubclassOf(node.ObjectInfo.ObjectType, ObjectType.SC_AccessGroup)
-                || node.ServiceNode.ObjectInfo.ObjectType == ObjectType.SC_Server) //特殊处理根节点 
+            if (BaseObject.IsSubclassOf(node.ObjectInfo.ObjectType, ObjectType.Door)
+                || node.ServiceNode.ObjectInfo.ObjectType == ObjectType.DeviceServer) //特殊处理根节点 
             {
                 // Non-super-admins use SelectedDoorV2, so an empty selection still limits the grid
                 // to the doors in their tree.
@@ -1031,7 +1031,7 @@ namespace Selnetix.MonitorManager
                     SelectAreaMonitorDialog dialog = new SelectAreaMonitorDialog();
                     dialog.ShowDialog(delegate(DialogResultEventArgs dialogArgs)
                     {
-                        if (dialogArgs.DialogResult == DialogResultEx.Yes)
+                        if (dialogArgs.DialogResult == DialogResultEx.OK)
                         {
                             LCDFullScreenDialog.Single.SetMonitorList(dialog.AreaMonitorList);
                         }
@@ -1059,13 +1059,13 @@ namespace Selnetix.MonitorManager
         /// </summary>
         private void btnGather_Click(Object sender, RoutedEventArgs e)
         {
-            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.All, SelectedMode.RecursiveOne2Parent);
-            dialog.VisibilityType.Add(ObjectType.SC_Location); //只显示区域和门节点
-            dialog.VisibilityType.Add(ObjectType.SC_AccessGroup);
+            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Device, SelectedMode.Multi);
+            dialog.VisibilityType.Add(ObjectType.Area); //只显示区域和门节点
+            dialog.VisibilityType.Add(ObjectType.Door);
             dialog.ShowDialog(delegate(DialogResultEventArgs dialogResultArgs)
             {
                 Dictionary<IdentityGUID, BaseViewNode> dic = new Dictionary<IdentityGUID, BaseViewNode>();
-                if (dialogResultArgs.DialogResult == DialogResultEx.Yes)
+                if (dialogResultArgs.DialogResult == DialogResultEx.OK)
                 {
                     if (dialog.SelectedTreeNodeList != null && dialog.SelectedTreeNodeList.Count > 0)
                     {
@@ -1074,7 +1074,7 @@ namespace Selnetix.MonitorManager
                             IdentityGUID guid = record.Node.Identity;
                             // Clicking a device's checkbox yields its child equipment nodes, so
                             // the parent MJNetDevice is collected instead, once per identity.
-                            if (BaseObject.IsSubclassOf(guid.TypeID, ObjectType.SC_EquipmentType_Root))//点击复选框获取设备
+                            if (BaseObject.IsSubclassOf(guid.TypeID, ObjectType.Door))//点击复选框获取设备
                             {
                                 if (record.Node.Parent != null && record.Node.Parent.ObjectInfo != null
                                     && record.Node.Parent.ObjectInfo is MJNetDevice
@@ -1084,14 +1084,14 @@ namespace Selnetix.MonitorManager
                                     dic.Add(record.Node.Parent.ObjectInfo.Identity, record.Node.Parent);
                                 }
                             }
-                            else if (BaseObject.IsSubclassOf(record.Node.Identity.TypeID, ObjectType.SC_AccessGroup) && record.IsChecked)
+                            else if (BaseObject.IsSubclassOf(record.Node.Identity.TypeID, ObjectType.Door) && record.IsChecked)
                             {
                                 if (!dic.ContainsKey(record.Node.ObjectInfo.Identity))
                                 {
                                     dic.Add(record.Node.ObjectInfo.Identity, record.Node);
                                 }
                             }
-                            else if (BaseObject.IsSubclassOf(record.Node.Identity.TypeID, ObjectType.SC_Location) && record.IsChecked)
+                            else if (BaseObject.IsSubclassOf(record.Node.Identity.TypeID, ObjectType.Area) && record.IsChecked)
                             {
                                 if (!dic.ContainsKey(record.Node.ObjectInfo.Identity))
                                 {

@@ -100,7 +100,7 @@ namespace Selnetix.PatrolManager
 
 		private void btnSelected_Click(object sender, RoutedEventArgs e)
 		{
-			SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Door, SelectedMode.Single);
+			SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Device, SelectedMode.Single);
 			dialog.ShowDialog(dialogResultArgs =>
 									{
 										if (dialogResultArgs.DialogResult == Selnetix.CustomControl.DialogResultEx.OK && dialog.SelectedTreeNodeList != null

@@ -219,10 +219,10 @@ namespace Selnetix.PatrolManager
                         string msg = string.Format(LanguageManager.GetString(CommKey.Comm_Key2318), LanguageManager.GetString(resultCode));
                         MessageBoxEx.ShowDialog(msg, (dialogResult) =>
                         {
-                            this.DialogResult = DialogResultEx.No;
+                            this.DialogResult = DialogResultEx.NO;
                         });
                     }
-                }, CmdType.CMD_ADD, new List<PatrolRouteLine> { m_PatrolRouteLine });
+                }, CmdType.Add, new List<PatrolRouteLine> { m_PatrolRouteLine });
             }
             else
             {
@@ -276,7 +276,7 @@ namespace Selnetix.PatrolManager
                                 YKTCmdHelper.Cmd0x0035((resultCode2) =>
                                 {
                                     nextAction();
-                                }, CmdType.CMD_MODIFY, new List<PatrolPlan> { item });
+                                }, CmdType.Modify, new List<PatrolPlan> { item });
                             }, () =>
                             {
                                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key292), (dialogResult) =>
@@ -299,10 +299,10 @@ namespace Selnetix.PatrolManager
                         string msg = string.Format(LanguageManager.GetString(CommKey.Comm_Key2321), LanguageManager.GetString(resultCode));
                         MessageBoxEx.ShowDialog(msg, (dialogResult) =>
                         {
-                            this.DialogResult = DialogResultEx.No;
+                            this.DialogResult = DialogResultEx.NO;
                         });
                     }
-                }, CmdType.CMD_MODIFY, new List<PatrolRouteLine> { this.ModifyObj });
+                }, CmdType.Modify, new List<PatrolRouteLine> { this.ModifyObj });
             }
         }
     }

@@ -144,7 +144,7 @@ namespace Selnetix.PatrolManager
             set { SetValue(PatrolCauseListProperty, value); }
         }
 
-        public static readonly DependencyProperty SelectedCauseProperty = DependencyProperty.Register("SelectedCause", typeof(SignCardCauseType), typeof(EditPatrolSignCardDialog), new PropertyMetadata(SignCardCauseType.Normal));
+        public static readonly DependencyProperty SelectedCauseProperty = DependencyProperty.Register("SelectedCause", typeof(SignCardCauseType), typeof(EditPatrolSignCardDialog), new PropertyMetadata(SignCardCauseType.ForgetBrushCard));
         public SignCardCauseType SelectedCause
         {
             get { return (SignCardCauseType)GetValue(SelectedCauseProperty); }
@@ -166,7 +166,7 @@ namespace Selnetix.PatrolManager
             PatrolRouteLineList = new ObservableCollection<PatrolRouteLine>(PatrolHelper.Single.PatrolRouteLineList);
             PatrolPointList = new ObservableCollection<PatrolPointInfo>();
 
-            PatrolCauseList = CommHelper.Fill<SignCardCauseType>();
+            PatrolCauseList = Selnetix.YKT.Windows.CommHelper.Fill<SignCardCauseType>();
 
             if (CurrentRecord != null)
             {
@@ -238,7 +238,7 @@ namespace Selnetix.PatrolManager
             CmdType tmpCmdType;
             if (this.CurrentRecord != null)
             {
-                tmpCmdType = CmdType.Edit;
+                tmpCmdType = CmdType.Modify;
             }
             else
             {

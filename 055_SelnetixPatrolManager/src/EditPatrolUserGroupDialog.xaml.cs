@@ -143,7 +143,7 @@ namespace Selnetix.PatrolManager
 
         private void btnAddPatrolPersonnel_Click(object sender, RoutedEventArgs e)
         {
-            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.PersonnelTree, SelectedMode.Multi);
+            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
             dialog.ShowDialog((dialogResultArgs) =>
             {
                 if (dialogResultArgs.DialogResult == DialogResultEx.OK && dialog.SelectedTreeNodeList != null && dialog.SelectedTreeNodeList.Count > 0)
@@ -206,7 +206,7 @@ namespace Selnetix.PatrolManager
                             DialogResult = DialogResultEx.Cancel;
                         });
                     }
-                }, CmdType.Create, new List<PatrolUserGroup> { group });
+                }, CmdType.Add, new List<PatrolUserGroup> { group });
             }
             //修改
             else

@@ -273,7 +273,7 @@ namespace Selnetix.PatrolManager
 
          private void btnGather_Click(object sender, RoutedEventArgs e)
          {
-             SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Department, CustomControl.SelectedMode.Multpile);
+             SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Device, CustomControl.SelectedMode.Multi);
              dialog.ShowDialog((dialogResultArgs) =>
              {
                  Dictionary<IdentityGUID, BaseViewNode> deviceDict = new Dictionary<IdentityGUID, BaseViewNode>();
@@ -285,7 +285,7 @@ namespace Selnetix.PatrolManager
                          {
                              IdentityGUID identity = selectedRecord.Node.Identity;
                              // A checked door adds its parent network device; a checked
-                             // personnel-manager node adds itself. The dictionary keys by
+                             // device node adds itself. The dictionary keys by
                              // identity, so a device reached through several doors is collected
                              // once.
                              if (BaseObject.IsSubclassOf(identity.TypeID, ObjectType.Door))
@@ -295,7 +295,7 @@ namespace Selnetix.PatrolManager
                                      deviceDict.Add(selectedRecord.Node.Parent.ObjectInfo.Identity, selectedRecord.Node.Parent);
                                  }
                              }
-                             else if (BaseObject.IsSubclassOf(selectedRecord.Node.Identity.TypeID, ObjectType.PersonnelManager))
+                             else if (BaseObject.IsSubclassOf(selectedRecord.Node.Identity.TypeID, ObjectType.Device))
                              {
                                  if (selectedRecord.IsChecked && !deviceDict.ContainsKey(selectedRecord.Node.ObjectInfo.Identity))
                                  {

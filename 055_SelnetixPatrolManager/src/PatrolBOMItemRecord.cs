@@ -31,7 +31,7 @@ namespace Selnetix.PatrolManager
             this.PatrolPointTimeList = new System.Collections.ObjectModel.ObservableCollection<PatrolPointTimeRecord>();
 
             // UserGroup 0 means every patrol group's personnel; an unknown group id leaves the set
-            // empty, so nothing matches and every checkpoint stays No.
+            // empty, so nothing matches and every checkpoint stays LeaveOut.
             HashSet<int> userSet = new HashSet<int>();
             if (plan.UserGroup == 0)
             {
@@ -52,7 +52,7 @@ namespace Selnetix.PatrolManager
                 string name = string.Empty;
                 string cause = string.Empty;
                 DateTime dtime = DateTime.MinValue;
-                PatrolResultType result = PatrolResultType.No;
+                PatrolResultType result = PatrolResultType.LeaveOut;
 
                 // Checkpoint i's window opens at startTime plus the previous checkpoint's
                 // IntervalTime, not a running sum; e.g. start 08:00 with door 1 IntervalTime 20
@@ -77,7 +77,7 @@ namespace Selnetix.PatrolManager
                     // and time.
                     if (userSet.Contains(signCardList[m].PersonnelID) && signCardList[m].SignCardTime >= pointTime && signCardList[m].SignCardTime <= pointEndTime)
                     {
-                        result = PatrolResultType.ManualCardOK;
+                        result = PatrolResultType.SignCard;
                         cause = signCardList[m].CauseDes;
                         name = signCardList[m].PersonnelName;
                         dtime = signCardList[m].SignCardTime;
@@ -91,7 +91,7 @@ namespace Selnetix.PatrolManager
 
                 // A manual sign-in overrides swipes, so swipes are left unconsumed for this
                 // checkpoint.
-                if (result != PatrolResultType.ManualCardOK)
+                if (result != PatrolResultType.SignCard)
                 {
                     if (swingRecordList != null && swingRecordList.Count > 0)
                     {
@@ -117,7 +117,7 @@ namespace Selnetix.PatrolManager
                             {
                                 name = node.ObjectInfo.Name;
                                 dtime = swingRecordList[n].CreateDateTime;
-                                // An on-time swipe can overwrite an earlier Advance or Delay found
+                                // An on-time swipe can overwrite an earlier Advance or BeLate found
                                 // in the same pass, and every on-time swipe is consumed.
                                 result = PatrolResultType.OK;
 
@@ -127,9 +127,9 @@ namespace Selnetix.PatrolManager
                             else
                             {
                                 // Early: within LeaveTime minutes before pointTime; allowed while
-                                // the result is still No or Advance, so a later early swipe
+                                // the result is still LeaveOut or Advance, so a later early swipe
                                 // replaces an earlier one.
-                                if (result == PatrolResultType.No || result == PatrolResultType.Advance)
+                                if (result == PatrolResultType.LeaveOut || result == PatrolResultType.Advance)
                                 {
                                     if (swingRecordList[n].CreateDateTime < pointTime && swingRecordList[n].CreateDateTime >= pointTime.AddMinutes(-routeLine.DoorList[i].LeaveTime))
                                     {
@@ -146,13 +146,13 @@ namespace Selnetix.PatrolManager
 
                                 // Late: within BelateTime minutes after pointEndTime, taken only
                                 // while nothing else matched, so early beats late.
-                                if (result == PatrolResultType.No)
+                                if (result == PatrolResultType.LeaveOut)
                                 {
                                     if (swingRecordList[n].CreateDateTime > pointEndTime && swingRecordList[n].CreateDateTime <= pointEndTime.AddMinutes(routeLine.DoorList[i].BelateTime))
                                     {
                                         name = node.ObjectInfo.Name;
                                         dtime = swingRecordList[n].CreateDateTime;
-                                        result = PatrolResultType.Delay;
+                                        result = PatrolResultType.BeLate;
 
                                         swingRecordList.RemoveAt(n);
                                         n--;
@@ -166,7 +166,7 @@ namespace Selnetix.PatrolManager
                 //正常情况下，并且不需要显示漏巡的
                 if (useLeaveOut == false)
                 {
-                    if (result == PatrolResultType.No)
+                    if (result == PatrolResultType.LeaveOut)
                     {
                         continue;
                     }

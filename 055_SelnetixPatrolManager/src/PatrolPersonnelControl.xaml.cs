@@ -166,9 +166,9 @@ namespace Selnetix.PatrolManager
                     menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key455);
                     menuItem.Click += delegate
                     {
-                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2319), MessageBoxButtons.OkCancel, delegate(DialogResultEx dialogResult)
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2319), MessageBoxButtons.OKCancel, delegate(DialogResultEx dialogResult)
                         {
-                            if (dialogResult == DialogResultEx.Ok)
+                            if (dialogResult == DialogResultEx.OK)
                             {
                                 // Sends the delete command for every targeted group. The list is
                                 // reloaded before the result is shown, so the grid is refreshed

@@ -144,7 +144,7 @@ namespace Selnetix.PatrolManager
                                         MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key779));
                                     else
                                         MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key2320), LanguageManager.GetString(resultCode)));
-                                }, CmdType.PatrolPlan, recordList);
+                                }, CmdType.Delete, recordList);
                             }
                         });
                     };

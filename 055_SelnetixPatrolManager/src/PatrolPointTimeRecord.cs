@@ -102,7 +102,7 @@ namespace Selnetix.PatrolManager
                 {
                     return System.Windows.Media.Brushes.Lime;
                 }
-                else if (ResultType == PatrolResultType.Delay)
+                else if (ResultType == PatrolResultType.BeLate)
                 {
                     return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(254, 238, 28));//黄色
                 }
@@ -110,7 +110,7 @@ namespace Selnetix.PatrolManager
                 {
                     return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(0, 122, 255));//蓝色
                 }
-                else if (ResultType == PatrolResultType.ManualCardOK)
+                else if (ResultType == PatrolResultType.SignCard)
                 {
                     return System.Windows.Media.Brushes.Pink;//粉色
                 }

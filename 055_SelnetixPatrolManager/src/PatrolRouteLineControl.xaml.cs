@@ -138,9 +138,9 @@ namespace Selnetix.PatrolManager
                     menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key455);
                     menuItem.Click += delegate
                     {
-                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2319), MessageBoxButtons.OkCancel, delegate(DialogResultEx dialogResult)
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2319), MessageBoxButtons.OKCancel, delegate(DialogResultEx dialogResult)
                         {
-                            if (dialogResult == DialogResultEx.Ok)
+                            if (dialogResult == DialogResultEx.OK)
                             {
                                 // The delete command takes the whole target list. The routes are
                                 // reloaded before the result is reported, so the grid shows the

@@ -46,7 +46,7 @@ namespace Selnetix.PatrolManager
 
         public void Init()
         {
-            this.perTreeCtr.Mode = SelectedMode.OnlySelect;
+            this.perTreeCtr.Mode = SelectedMode.Single;
         }
 
         public void Dispose()
@@ -300,7 +300,7 @@ namespace Selnetix.PatrolManager
                                      });
                                     
                                     
-                                }, CmdType.PatrolSignCard, recordList);
+                                }, CmdType.Delete, recordList);
 
                             }
                         });

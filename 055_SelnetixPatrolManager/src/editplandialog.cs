@@ -270,7 +270,7 @@ namespace Selnetix.PatrolManager
                      {
                          MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key2349), LanguageManager.GetString(resultCode)), (dialogResult) => { this.DialogResult = DialogResultEx.Cancel; });
                      }
-                 }, CmdType.New, new List<PatrolPlan> { m_PatrolPlan });
+                 }, CmdType.Add, new List<PatrolPlan> { m_PatrolPlan });
             }
             else
             {

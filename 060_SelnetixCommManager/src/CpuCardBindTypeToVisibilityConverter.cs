@@ -18,13 +18,13 @@ namespace Selnetix.CommManager
 
             switch (bindType)
             {
-                case CpuCardBindType.None:
+                case CpuCardBindType.NewUser:
                     return bindTypeOrder == 1 ? Visibility.Visible : Visibility.Collapsed;
 
-                case CpuCardBindType.ISO14443A:
+                case CpuCardBindType.Modify:
                     return bindTypeOrder == 2 ? Visibility.Visible : Visibility.Collapsed;
 
-                case CpuCardBindType.PSAM_ID:
+                case CpuCardBindType.OnlyMachine:
                     return bindTypeOrder == 3 ? Visibility.Visible : Visibility.Collapsed;
                     
                 default:

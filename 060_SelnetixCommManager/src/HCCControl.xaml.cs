@@ -33,7 +33,7 @@ namespace Selnetix.CommManager
             FilterFieldList.Add(new FilterItem("CHECK_DATE", LanguageManager.GetString(CommKey.Comm_Key2891), FilterType.Time));
             FilterFieldList.Add(new FilterItem("ATTEND_TYPE", LanguageManager.GetString(CommKey.Comm_Key2892), FilterType.Enum)
             {
-                EnumList = CommHelper.FillV2<ATTEND_TYPE>()
+                EnumList = Selnetix.YKT.Windows.CommHelper.FillV2<ATTEND_TYPE>()
             });
 
             HCCRecordList = new ObservableCollection<HCCKQRecord>();

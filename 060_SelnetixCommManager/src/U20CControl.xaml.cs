@@ -61,12 +61,12 @@ namespace Selnetix.CommManager
             UserCardRecordList = new System.Collections.ObjectModel.ObservableCollection<UserCardRecord>();
 
             DepartmentList = new ObservableCollection<KeyValuePair<IdentityGUID, string>>();
-            WiegandTypeList = CommHelper.Fill<WiegandType>();
-            OutputTypeList = CommHelper.Fill<OutputType>();
-            CardFormatList = CommHelper.Fill<CardFormat>();
-            CardAddTypeList = CommHelper.Fill<CardAddType>();
-            CpuCardBindTypeList = CommHelper.Fill<CpuCardBindType>();
-            CpuCardCreateTypeList = CommHelper.Fill<CpuCardCreateType>();
+            WiegandTypeList = Selnetix.YKT.Windows.CommHelper.Fill<WiegandType>();
+            OutputTypeList = Selnetix.YKT.Windows.CommHelper.Fill<OutputType>();
+            CardFormatList = Selnetix.YKT.Windows.CommHelper.Fill<CardFormat>();
+            CardAddTypeList = Selnetix.YKT.Windows.CommHelper.Fill<CardAddType>();
+            CpuCardBindTypeList = Selnetix.YKT.Windows.CommHelper.Fill<CpuCardBindType>();
+            CpuCardCreateTypeList = Selnetix.YKT.Windows.CommHelper.Fill<CpuCardCreateType>();
 
 
             
@@ -78,7 +78,7 @@ namespace Selnetix.CommManager
                 // every create or read action asks for a password first.
                 if (File.Exists(pwdFilePath))
                 {
-                    using (FileStream fs = new FileStream(pwdFilePath, FileMode.Open))
+                    using (FileStream fs = new FileStream(pwdFilePath, System.IO.FileMode.Open))
                     {
                         int startIndex = 0;
                         int fileSize = (int)fs.Length;
@@ -140,7 +140,7 @@ namespace Selnetix.CommManager
                 SectionList.Add(new KeyValuePair<int, string>(i, i.ToString()));
             }
 
-            U20CWHelper.Single.U20CHandler.ReadCardNotify += new ReadCardHandler(Single_ReadCardNotify);
+            U20CWHelper.Single.U20CHandler.ReadCardNotify += new Selnetix.YKT.Devices.ReadCardHandler(Single_ReadCardNotify);
         }
 
         private void SetUIState(bool isConnect)
@@ -220,7 +220,7 @@ namespace Selnetix.CommManager
             DependencyProperty.Register("SelectedWiegandType",
                                         typeof(WiegandType),
                                         typeof(U20CControl),
-                                        new PropertyMetadata(WiegandType.W34));
+                                        new PropertyMetadata(WiegandType.Wiegand34Byte4));
 
         public WiegandType SelectedWiegandType
         {
@@ -250,7 +250,7 @@ namespace Selnetix.CommManager
             DependencyProperty.Register("SelectedOutputType",
                                         typeof(OutputType),
                                         typeof(U20CControl),
-                                        new PropertyMetadata(OutputType.OriginalValue));
+                                        new PropertyMetadata(OutputType.ASC));
 
         public OutputType SelectedOutputType
         {
@@ -280,7 +280,7 @@ namespace Selnetix.CommManager
             DependencyProperty.Register("SelectedCardFormat",
                                         typeof(CardFormat),
                                         typeof(U20CControl),
-                                        new PropertyMetadata(CardFormat.DEC10));
+                                        new PropertyMetadata(CardFormat.Card));
 
         public CardFormat SelectedCardFormat
         {
@@ -614,7 +614,7 @@ namespace Selnetix.CommManager
             DependencyProperty.Register("SelectedCpuCardBindType",
                                         typeof(CpuCardBindType),
                                         typeof(U20CControl),
-                                        new PropertyMetadata(CpuCardBindType.New));
+                                        new PropertyMetadata(CpuCardBindType.NewUser));
 
         public CpuCardBindType SelectedCpuCardBindType
         {
@@ -644,7 +644,7 @@ namespace Selnetix.CommManager
             DependencyProperty.Register("SelectedCpuCardCreateType",
                                         typeof(CpuCardCreateType),
                                         typeof(U20CControl),
-                                        new PropertyMetadata(CpuCardCreateType.NewPersonnel));
+                                        new PropertyMetadata(CpuCardCreateType.Department));
 
         public CpuCardCreateType SelectedCpuCardCreateType
         {
@@ -925,7 +925,7 @@ namespace Selnetix.CommManager
                 }
 
                 // CreateNew is safe here only because any existing file was deleted just above.
-                using (FileStream fs = new FileStream(pwdFilePath, FileMode.CreateNew, FileAccess.Write))
+                using (FileStream fs = new FileStream(pwdFilePath, System.IO.FileMode.CreateNew, FileAccess.Write))
                 {
                     fs.Write(ms.ToArray());
                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key694));
@@ -1263,7 +1263,7 @@ namespace Selnetix.CommManager
             if (UseForeReset)
             {
                 string msg = LanguageManager.GetString(CommKey.Comm_Key2719);
-                MessageBoxButtons dialogButtons = MessageBoxButtons.YesNo;
+                MessageBoxButtons dialogButtons = MessageBoxButtons.YesNO;
                 
                 MessageBoxEx.ShowDialog(msg, dialogButtons, new Action<DialogResultEx>(dialogResult =>
                 {
@@ -1286,7 +1286,7 @@ namespace Selnetix.CommManager
             }
         }
 
-        void Single_ReadCardNotify(ReadCardEventArgs e)
+        void Single_ReadCardNotify(Selnetix.YKT.Devices.ReadCardEventArgs e)
         {
             // Swipes that arrive less than one second after the last accepted one are dropped. The
             // timestamp is not refreshed for a dropped swipe, so a card held on the encoder is
@@ -1312,10 +1312,10 @@ namespace Selnetix.CommManager
                     switch (CurrentFuncType)
                     {
                         case U20CFuncType.UserCard:
-                            // With SpecifyNumber the typed InputCardNo is written and the swiped
+                            // With ManualInput the typed InputCardNo is written and the swiped
                             // card's own number is ignored. Every other add type uses the number
                             // the encoder reported.
-                            uint cardNo = SelectedCardAddType == CardAddType.SpecifyNumber ? InputCardNo : e.CardNo;
+                            uint cardNo = SelectedCardAddType == CardAddType.ManualInput ? InputCardNo : e.CardNo;
                             // Card numbers must stay below CARD_MAX, 4000000000, so that they fit
                             // the range used by GetCardNo and CheckOnlyUserCard.
                             if (cardNo >= CARD_MAX)
@@ -1350,13 +1350,13 @@ namespace Selnetix.CommManager
                             // the card without touching personnel data.
                             switch (SelectedCpuCardBindType)
                             {
-                                case CpuCardBindType.New:
+                                case CpuCardBindType.NewUser:
                                     ProcessNewUserCard(cardNo, tmpCard);
                                     break;
                                 case CpuCardBindType.Modify:
                                     ProcessModifyUserCard(cardNo);
                                     break;
-                                case CpuCardBindType.Only:
+                                case CpuCardBindType.OnlyMachine:
                                     ProcessOnlyUserCard(cardNo);
                                     break;
                             }
@@ -1373,7 +1373,7 @@ namespace Selnetix.CommManager
                             U20CWHelper.Single.U20CHandler.IsBusy = true;
                             UInt64 tmpPwd;
                             // The selected password text must parse as an unsigned 64-bit number.
-                            // Anything else reports error 0xFFFC and sends nothing to the device.
+                            // Anything else reports PasswordIsNone and sends nothing to the device.
                             if (UInt64.TryParse(SelectedUserCardPassword, out tmpPwd))
                             {
                                 // The password goes to the device as the 8 bytes of the UInt64 in
@@ -1411,7 +1411,7 @@ namespace Selnetix.CommManager
                             }
                             else
                             {
-                                this.UserCardDescript = string.Format(LanguageManager.GetString(CommKey.Comm_Key2710), 0, LanguageManager.GetString(YKTResultCode.YKT_E_0xFFFC));
+                                this.UserCardDescript = string.Format(LanguageManager.GetString(CommKey.Comm_Key2710), 0, LanguageManager.GetString(YKTResultCode.PasswordIsNone));
                             }
                             
                             break;
@@ -1489,7 +1489,7 @@ namespace Selnetix.CommManager
                             }
                             else
                             {
-                                SettingCardDescript = string.Format(LanguageManager.GetString(CommKey.Comm_Key2681), LanguageManager.GetString(YKTResultCode.YKT_E_0xFFFC));
+                                SettingCardDescript = string.Format(LanguageManager.GetString(CommKey.Comm_Key2681), LanguageManager.GetString(YKTResultCode.PasswordIsNone));
                             }
                             
                             break;
@@ -1535,7 +1535,7 @@ namespace Selnetix.CommManager
                             }
                             else
                             {
-                                SettingCardDescript = string.Format(LanguageManager.GetString(CommKey.Comm_Key2713), LanguageManager.GetString(YKTResultCode.YKT_E_0xFFFC));
+                                SettingCardDescript = string.Format(LanguageManager.GetString(CommKey.Comm_Key2713), LanguageManager.GetString(YKTResultCode.PasswordIsNone));
                             }
                             
                             break;
@@ -1576,7 +1576,7 @@ namespace Selnetix.CommManager
                                         }
                                         else
                                         {
-                                            EmptyCardDescript = string.Format(LanguageManager.GetString(CommKey.Comm_Key2689), LanguageManager.GetString(YKTResultCode.YKT_E_0xFFFC));
+                                            EmptyCardDescript = string.Format(LanguageManager.GetString(CommKey.Comm_Key2689), LanguageManager.GetString(YKTResultCode.PasswordIsNone));
                                         }
                                     }
                                     else
@@ -1740,7 +1740,7 @@ namespace Selnetix.CommManager
         /// <returns></returns>
         private bool CheckNewUserCard()
         {
-            if (SelectedCpuCardCreateType == CpuCardCreateType.NewPersonnel)
+            if (SelectedCpuCardCreateType == CpuCardCreateType.Department)
             { 
                 if (string.IsNullOrWhiteSpace(PersonnelName))
                 {
@@ -1881,7 +1881,7 @@ namespace Selnetix.CommManager
                                                 Card newCardInfo = BaseObject.Create(ObjectType.Card) as Card;
                                                 newCardInfo.Name = tmpCardNo.ToString();
                                                 newCardInfo.CardNo = tmpCardNo.ToString();
-                                                newCardInfo.CardType = (int)CardType.Normal;
+                                                newCardInfo.CardType = (int)CardType.IC;
                                                 newCardInfo.CardState = (int)CardState.Used;
                                                 newCardInfo.Remark = string.Empty;
                                                 newCardInfo.PersonnelID = newPersonnel.ID;
@@ -1929,7 +1929,7 @@ namespace Selnetix.CommManager
                             else
                             {
                                 isbusy = false;
-                                UserCardDescript = LanguageManager.GetString(YKTResultCode.YKT_E_0xFFFC);
+                                UserCardDescript = LanguageManager.GetString(YKTResultCode.PasswordIsNone);
                             }
                         }
                         else
@@ -1978,7 +1978,7 @@ namespace Selnetix.CommManager
                 }
                 else
                 {
-                    UserCardDescript = LanguageManager.GetString(YKTResultCode.YKT_E_0xFFFC);
+                    UserCardDescript = LanguageManager.GetString(YKTResultCode.PasswordIsNone);
                     isbusy = false;
                 }
             }
@@ -2056,7 +2056,7 @@ namespace Selnetix.CommManager
                                                     Card newCardInfo = BaseObject.Create(ObjectType.Card) as Card;
                                                     newCardInfo.Name = tmpCardNo.ToString();
                                                     newCardInfo.CardNo = tmpCardNo.ToString();
-                                                    newCardInfo.CardType = (int)CardType.Normal;
+                                                    newCardInfo.CardType = (int)CardType.IC;
                                                     newCardInfo.CardState = (int)CardState.Used;
                                                     newCardInfo.Remark = string.Empty;
                                                     newCardInfo.PersonnelID = tmpPersonnelNode.ObjectInfo.ID;
@@ -2110,7 +2110,7 @@ namespace Selnetix.CommManager
                             else
                             {
                                 isbusy = false;
-                                UserCardDescript = string.Format(LanguageManager.GetString(YKTResultCode.YKT_E_0xFFFC));
+                                UserCardDescript = string.Format(LanguageManager.GetString(YKTResultCode.PasswordIsNone));
                             }
                         }
                         else
@@ -2155,7 +2155,7 @@ namespace Selnetix.CommManager
                 }
                 else
                 {
-                    UserCardDescript = string.Format(LanguageManager.GetString(YKTResultCode.YKT_E_0xFFFC));
+                    UserCardDescript = string.Format(LanguageManager.GetString(YKTResultCode.PasswordIsNone));
                     isbusy = false;
                 }
             }
@@ -2235,7 +2235,7 @@ namespace Selnetix.CommManager
                             else
                             {
                                 isbusy = false;
-                                UserCardDescript = string.Format(LanguageManager.GetString(YKTResultCode.YKT_E_0xFFFC));
+                                UserCardDescript = string.Format(LanguageManager.GetString(YKTResultCode.PasswordIsNone));
                             }
                         }
                         else
@@ -2281,7 +2281,7 @@ namespace Selnetix.CommManager
                 else
                 {
                     isbusy = false;
-                    UserCardDescript = string.Format(LanguageManager.GetString(YKTResultCode.YKT_E_0xFFFC));
+                    UserCardDescript = string.Format(LanguageManager.GetString(YKTResultCode.PasswordIsNone));
                 }
             }
             else
@@ -2304,9 +2304,9 @@ namespace Selnetix.CommManager
                 List<BaseViewNode> departmentTypeList = new List<BaseViewNode>();
                 foreach (var item in departmentKeyList)
                 {
-                    // Nodes of every service-object subtype are collected. The service root itself
+                    // Organize nodes and their subtypes (groups) are collected. The service root itself
                     // is left out below.
-                    if (BaseObject.IsSubclassOf(item.Key, ObjectType.ServiceObject))
+                    if (BaseObject.IsSubclassOf(item.Key, ObjectType.Organize))
                     {
                         var departmentList = item.Value.Select(c => c.Value).ToList();
                         departmentTypeList.AddRange(departmentList);
@@ -2315,7 +2315,7 @@ namespace Selnetix.CommManager
 
                 departmentTypeList.ForEach(c =>
                 {
-                    if (c.ObjectInfo.ObjectType != ObjectType.ServiceRootObject)
+                    if (c.ObjectInfo.ObjectType != ObjectType.Organize)
                     {
                         // The root service node's name and the slash after it are removed from the
                         // path. For example, "Root/A/B" becomes "A/B" when the root is named

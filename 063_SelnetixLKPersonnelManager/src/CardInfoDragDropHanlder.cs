@@ -33,7 +33,7 @@ namespace Selnetix.LK.PersonnelManager
         {
             get
             {
-                return CustomControl.DragDropHandlerType.DragCardToTree;
+                return CustomControl.DragDropHandlerType.BindCardInfo;
             }
         }
 
@@ -42,7 +42,7 @@ namespace Selnetix.LK.PersonnelManager
         {
             get
             {
-                return Selnetix.CustomControl.DragType.Down;
+                return Selnetix.CustomControl.DragType.PersonnelTable;
             }
         }
 

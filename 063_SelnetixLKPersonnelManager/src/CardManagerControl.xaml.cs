@@ -51,7 +51,7 @@ namespace Selnetix.LK.PersonnelManager
         {
             get
             {
-                return ObjectType.CardNode;
+                return ObjectType.CardManager;
             }
         }
 
@@ -128,9 +128,9 @@ namespace Selnetix.LK.PersonnelManager
 
         private void item_DeleteCard_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key71), MessageBoxButtons.OkCancel, (dialogResult) =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key71), MessageBoxButtons.OKCancel, (dialogResult) =>
             {
-                if (DialogResultEx.Ok != dialogResult)
+                if (DialogResultEx.OK != dialogResult)
                 {
                     return;
                 }
@@ -187,9 +187,9 @@ namespace Selnetix.LK.PersonnelManager
 
         private void item_DeleteBinding_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key73), MessageBoxButtons.OkCancel, (dialogResult) =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key73), MessageBoxButtons.OKCancel, (dialogResult) =>
             {
-                if (DialogResultEx.Ok != dialogResult)
+                if (DialogResultEx.OK != dialogResult)
                 {
                     return;
                 }
@@ -213,7 +213,7 @@ namespace Selnetix.LK.PersonnelManager
                         // whatever result code comes back.
                         LKCardHelper.Single.RemoveBindingReletion(item.CardInfo);
                         item.CardInfo.PersonnelID = 0;
-                        item.CardInfo.CardState = (int)CardState.UnAuthorize;
+                        item.CardInfo.CardState = (int)CardState.NoUse;
                         YKTCmdHelper.Cmd0x0005((newObject, resultCode) =>
                         {
                             nextAction();
@@ -242,7 +242,7 @@ namespace Selnetix.LK.PersonnelManager
             // Only the first selected record is processed, even when several are selected. Each
             // controller group is authorized in sequence. When a group is not a BaseDevice type,
             // the loop skips it by calling nextAction directly.
-            GetAuthorizeByCardNo(SelectedRecords[0].CardNo, CardState.AddLoss, (resultDic) =>
+            GetAuthorizeByCardNo(SelectedRecords[0].CardNo, CardState.Loss, (resultDic) =>
             {
                 CommFunction.AsynForeachList(resultDic.ToList(),
                     (item, nextAction) =>
@@ -250,7 +250,7 @@ namespace Selnetix.LK.PersonnelManager
                         DKAuthorize dkAuthorize = new DKAuthorize();
 
                         BLAuthorize blAuthorize = new BLAuthorize();
-                        if (BaseObject.IsSubclassOf(item.Key, ObjectType.BaseDevice))
+                        if (BaseObject.IsSubclassOf(item.Key, ObjectType.BHCommDevice))
                         {
                             blAuthorize.Authorize(item.Value, (resultList, isFinished) =>
                             {
@@ -260,7 +260,7 @@ namespace Selnetix.LK.PersonnelManager
                                 // reach the completion message.
                                 if (resultList != null && resultList.Count > 0)
                                 {
-                                    SelectedRecords[0].CardInfo.CardState = (int)CardState.AddLoss;
+                                    SelectedRecords[0].CardInfo.CardState = (int)CardState.Loss;
                                     YKTCmdHelper.Cmd0x0005((newObj, resultCode) =>
                                     {
                                         nextAction();
@@ -291,7 +291,7 @@ namespace Selnetix.LK.PersonnelManager
             }
             // This follows the same flow as reporting a loss, but it writes status 0 to the
             // controllers and saves the card as Normal.
-            GetAuthorizeByCardNo(SelectedRecords[0].CardNo, CardState.Normal, (resultDic) =>
+            GetAuthorizeByCardNo(SelectedRecords[0].CardNo, CardState.Used, (resultDic) =>
             {
                 CommFunction.AsynForeachList(resultDic.ToList(),
                    (item, nextAction) =>
@@ -299,13 +299,13 @@ namespace Selnetix.LK.PersonnelManager
                        DKAuthorize dkAuthorize = new DKAuthorize();
 
                        BLAuthorize blAuthorize = new BLAuthorize();
-                       if (BaseObject.IsSubclassOf(item.Key, ObjectType.BaseDevice))
+                       if (BaseObject.IsSubclassOf(item.Key, ObjectType.BHCommDevice))
                        {
                            blAuthorize.Authorize(item.Value, (resultList, isFinished) =>
                            {
                                if (resultList != null && resultList.Count > 0)
                                {
-                                   SelectedRecords[0].CardInfo.CardState = (int)CardState.Normal;
+                                   SelectedRecords[0].CardInfo.CardState = (int)CardState.Used;
                                    YKTCmdHelper.Cmd0x0005((newObj, resultCode) =>
                                    {
                                        nextAction();
@@ -336,7 +336,7 @@ namespace Selnetix.LK.PersonnelManager
             }
             // This follows the same flow as reporting a loss, but it writes status 2 to the
             // controllers and saves the card as BlackList.
-            GetAuthorizeByCardNo(SelectedRecords[0].CardNo, CardState.BlackList, (resultDic) =>
+            GetAuthorizeByCardNo(SelectedRecords[0].CardNo, CardState.Blacklist, (resultDic) =>
             {
                 CommFunction.AsynForeachList(resultDic.ToList(),
                     (item, nextAction) =>
@@ -344,13 +344,13 @@ namespace Selnetix.LK.PersonnelManager
                         DKAuthorize dkAuthorize = new DKAuthorize();
 
                         BLAuthorize blAuthorize = new BLAuthorize();
-                        if (BaseObject.IsSubclassOf(item.Key, ObjectType.BaseDevice))
+                        if (BaseObject.IsSubclassOf(item.Key, ObjectType.BHCommDevice))
                         {
                             blAuthorize.Authorize(item.Value, (resultList, isFinished) =>
                             {
                                 if (resultList != null && resultList.Count > 0)
                                 {
-                                    SelectedRecords[0].CardInfo.CardState = (int)CardState.BlackList;
+                                    SelectedRecords[0].CardInfo.CardState = (int)CardState.Blacklist;
                                     YKTCmdHelper.Cmd0x0005((newObj, resultCode) =>
                                     {
                                         nextAction();
@@ -381,7 +381,7 @@ namespace Selnetix.LK.PersonnelManager
             }
             // Removing a card from the blacklist uses the same Normal path as clearing a loss:
             // status 0 is written and the card is saved as Normal.
-            GetAuthorizeByCardNo(SelectedRecords[0].CardNo, CardState.Normal, (resultDic) =>
+            GetAuthorizeByCardNo(SelectedRecords[0].CardNo, CardState.Used, (resultDic) =>
             {
                 CommFunction.AsynForeachList(resultDic.ToList(),
                     (item, nextAction) =>
@@ -389,13 +389,13 @@ namespace Selnetix.LK.PersonnelManager
                         DKAuthorize dkAuthorize = new DKAuthorize();
 
                         BLAuthorize blAuthorize = new BLAuthorize();
-                        if (BaseObject.IsSubclassOf(item.Key, ObjectType.BaseDevice))
+                        if (BaseObject.IsSubclassOf(item.Key, ObjectType.BHCommDevice))
                         {
                             blAuthorize.Authorize(item.Value, (resultList, isFinished) =>
                             {
                                 if (resultList != null && resultList.Count > 0)
                                 {
-                                    SelectedRecords[0].CardInfo.CardState = (int)CardState.Normal;
+                                    SelectedRecords[0].CardInfo.CardState = (int)CardState.Used;
                                     YKTCmdHelper.Cmd0x0005((newObj, resultCode) =>
                                     {
                                         nextAction();
@@ -520,7 +520,7 @@ namespace Selnetix.LK.PersonnelManager
                          }
                          var itemNode = DeviceTreeHelper.Single.GetNode(cardAuthorize.DeviceGuid);
 
-                         if (BaseObject.IsSubclassOf(deviceTypeValue, ObjectType.BaseDevice))
+                         if (BaseObject.IsSubclassOf(deviceTypeValue, ObjectType.BHCommDevice))
                          {
                              var authorizeParams = new BLAuthorizeParamsInfo();
                              authorizeParams.Read(dataValue, ref valueRead);
@@ -531,20 +531,20 @@ namespace Selnetix.LK.PersonnelManager
                              // rows keep their stored parameters unchanged.
                              switch (cardState)
                              {
-                                 case CardState.AddLoss:
+                                 case CardState.Loss:
                                      authorizeParams.Status = 1;
                                      break;
-                                 case CardState.BlackList:
+                                 case CardState.Blacklist:
                                      authorizeParams.Status = 2;
                                      break;
-                                 case CardState.Normal:
+                                 case CardState.Used:
                                      authorizeParams.Status = 0;
                                      break;
                                  default:
                                      break;
                              }
                          }
-                         else if (BaseObject.IsSubclassOf(deviceTypeValue, ObjectType.DKDevice))
+                         else if (BaseObject.IsSubclassOf(deviceTypeValue, ObjectType.DK402))
                          {
                              var authorizeParams = new DKAuthorizeParamsInfo();
                              authorizeParams.Read(dataValue, ref valueRead);

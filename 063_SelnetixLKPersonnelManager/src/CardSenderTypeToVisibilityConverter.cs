@@ -20,8 +20,8 @@ namespace Selnetix.LK.PersonnelManager
             // Procreant.
             switch (conditionParameter)
             {
-                case 1: return senderType == CardSenderType.Manual ? Visibility.Visible : Visibility.Collapsed;
-                default: return senderType == CardSenderType.Procreant ? Visibility.Visible : Visibility.Collapsed;
+                case 1: return senderType == CardSenderType.Keyboard ? Visibility.Visible : Visibility.Collapsed;
+                default: return senderType == CardSenderType.SerialPort ? Visibility.Visible : Visibility.Collapsed;
             }
         }
 

@@ -19,13 +19,13 @@ namespace Selnetix.LK.PersonnelManager
             // on every call, so bound cells never share a brush instance.
             switch (state)
             {
-                case CardState.Inactive:
+                case CardState.NoUse:
                     return new SolidColorBrush(Colors.White);
                 case CardState.Loss:
                     return new SolidColorBrush(Colors.Lime);
-                case CardState.Destroyed:
+                case CardState.Blacklist:
                     return new SolidColorBrush(Colors.Orange);
-                case CardState.Normal:
+                case CardState.Used:
                     return new SolidColorBrush(Colors.Red);
                 default:
                     return new SolidColorBrush(Colors.White);

@@ -15,7 +15,7 @@ namespace Selnetix.LK.PersonnelManager
        /// Only PersonnelContainer nodes accept a drop; with IsSubClass true, nodes of any type
        /// derived from BaseObject can be dragged.
        /// </summary>
-       ObjectType[] m_DropTypes = new ObjectType[] { ObjectType.PersonnelContainer };
+       ObjectType[] m_DropTypes = new ObjectType[] { ObjectType.Container };
        ObjectType[] m_DragTypes = new ObjectType[] { ObjectType.BaseObject };
 
         public MovePersonnelTreeNodeDragDropHanlder(BaseTreeView source, BaseTreeView target, string iconName)
@@ -44,7 +44,7 @@ namespace Selnetix.LK.PersonnelManager
         {
             get
             {
-                return DragDropHandlerType.DragNodeToNodeMove;
+                return DragDropHandlerType.Move;
             }
         }
 
@@ -52,7 +52,7 @@ namespace Selnetix.LK.PersonnelManager
         {
             get
             {
-                return CustomControl.DragType.Move;
+                return CustomControl.DragType.TreeView;
             }
         }
 

@@ -42,9 +42,9 @@ namespace Selnetix.LK.PersonnelManager
             if (LKPersonnelTreeHelper.Single.TreeView != null && LKPersonnelTreeHelper.Single.TreeView.FocusNode != null)
             {
                 BaseViewNode node = LKPersonnelTreeHelper.Single.TreeView.FocusNode;
-                // The conversion is done by PersonnelPagingDataGrid, not by
+                // The conversion is done by PersonnelInfoRecord, not by
                 // TemplateHelper.ConvertToPersonnelInfo.
-                this.CurrentRecord = PersonnelPagingDataGrid.ConvertToPersonnelInfo(node);
+                this.CurrentRecord = PersonnelInfoRecord.ConvertToPersonnelInfo(node);
             }
         }
 
@@ -87,7 +87,7 @@ namespace Selnetix.LK.PersonnelManager
 
         public ObjectType TreeType
         {
-            get { return ObjectType.CustomerContainer; }
+            get { return ObjectType.Container; }
         }
 
         public void Init()

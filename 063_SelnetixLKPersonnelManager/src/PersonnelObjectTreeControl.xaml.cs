@@ -110,9 +110,9 @@ namespace Selnetix.LK.PersonnelManager
 
                     // Keys are tree node types. Any other type is resolved through its base type
                     // in SetCurrentTemplate.
-                    m_SelectorTemplateDic.Add(ObjectType.CustomerContainer, ucDevice);
+                    m_SelectorTemplateDic.Add(ObjectType.Container, ucDevice);
                     m_SelectorTemplateDic.Add(ObjectType.Personnel, ucControlPanel);
-                    m_SelectorTemplateDic.Add(ObjectType.Card_Info, ucControlArea);
+                    m_SelectorTemplateDic.Add(ObjectType.CardManager, ucControlArea);
                 }
                 return m_SelectorTemplateDic;
             }
@@ -215,7 +215,7 @@ namespace Selnetix.LK.PersonnelManager
         /// </summary>
         public ModuleType CurrentModuleType
         {
-            get { return ModuleType.Personnel; }
+            get { return ModuleType.PersonnelManager; }
         }
 
         /// <summary>
@@ -229,8 +229,8 @@ namespace Selnetix.LK.PersonnelManager
             NormalViewNode.LoadMenu(LKPersonnelTreeHelper.Single.ServiceNode, (int)this.CurrentModuleType, true);
             LKPersonnelTreeHelper.Single.TreeView = this.TreeCtr.Tree;
 
-            MJMenuManager.Single.SetTreeView((int)ModuleType.Personnel, this.TreeCtr.Tree);
-            LKPersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.SingleSelected; //初始化树为单选状态
+            MJMenuManager.Single.SetTreeView((int)ModuleType.PersonnelManager, this.TreeCtr.Tree);
+            LKPersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single; //初始化树为单选状态
             // Init and Dispose must be paired; calling Init twice without Dispose subscribes the
             // handler twice.
             this.TreeCtr.Tree.SelectedItemChanged += new RoutedPropertyChangedEventHandler<object>(Tree_SelectedItemChanged);
