@@ -2,9 +2,7 @@ using System;
 using System.Windows;
 using Selnetix.Comm.Helper;
 using Selnetix.CustomControl;
-using Selnetix.CustomControl.Win;
 using Selnetix.Language;
-using Selnetix.YKT.Common;
 using Selnetix.YKT.Windows;
 
 namespace SyleFen

@@ -262,7 +262,7 @@ SELECT CorName
                     // On failure the callback runs before the error is logged, with whatever state
                     // was already held.
                     resultAction.Invoke();
-                    Log.WriteLog(string.Format("查询卡信息表时异常 原因：{0}", exception.Message), LogLevel.Exception);
+                    Log.WriteLog(string.Format("查询卡信息表时异常 原因：{0}", exception.Message), LogLevel.Error);
                 }
             }, false);
         }
@@ -386,7 +386,7 @@ SELECT [UserID]
                 else
                 {
                     resultAction.Invoke();
-                    Log.WriteLog(string.Format("查询操作员表时异常 原因：{0}", exception.Message), LogLevel.Exception);
+                    Log.WriteLog(string.Format("查询操作员表时异常 原因：{0}", exception.Message), LogLevel.Error);
                 }
             }, false);
         }
@@ -492,7 +492,7 @@ SELECT [CardData]
                 else
                 {
                     resultAction.Invoke();
-                    Log.WriteLog(string.Format("查询卡信息表时异常 原因：{0}", exception.Message), LogLevel.Exception);
+                    Log.WriteLog(string.Format("查询卡信息表时异常 原因：{0}", exception.Message), LogLevel.Error);
                 }
             }, false);
         }
@@ -623,7 +623,7 @@ SELECT [DeptID]
                 else
                 {
                     resultAction.Invoke();
-                    Log.WriteLog(string.Format("查询人员位置表时异常 原因：{0}", exception.Message), LogLevel.Exception);
+                    Log.WriteLog(string.Format("查询人员位置表时异常 原因：{0}", exception.Message), LogLevel.Error);
                 }
             }, false);
         }
@@ -774,7 +774,7 @@ SELECT [LctnID]
                 else
                 {
                     resultAction.Invoke();
-                    Log.WriteLog(string.Format("查询设备位置表时异常 原因：{0}", exception.Message), LogLevel.Exception);
+                    Log.WriteLog(string.Format("查询设备位置表时异常 原因：{0}", exception.Message), LogLevel.Error);
                 }
             }, false);
         }
@@ -1011,7 +1011,7 @@ SELECT [IPAddr]
                 else
                 {
                     resultAction.Invoke();
-                    Log.WriteLog(string.Format("查询设备表时异常 原因：{0}", exception.Message), LogLevel.Exception);
+                    Log.WriteLog(string.Format("查询设备表时异常 原因：{0}", exception.Message), LogLevel.Error);
                 }
             }, false);
         }
@@ -1234,7 +1234,7 @@ SELECT
                 else
                 {
                     resultAction.Invoke();
-                    Log.WriteLog(string.Format("查询人员表时异常 原因：{0}", exception.Message), LogLevel.Exception);
+                    Log.WriteLog(string.Format("查询人员表时异常 原因：{0}", exception.Message), LogLevel.Error);
                 }
             }, false);
         }

@@ -14,7 +14,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using System.ComponentModel;
 using System.Windows.Media;
 
 namespace SyleFen
@@ -166,7 +165,7 @@ namespace SyleFen
             }
 
             //初始化语言环境
-            LanguageManager.InitLanguage(LanguageType.Chinese);
+            LanguageManager.InitLanguage(LanguageType.ZH_CN);
 
             //初始化云控通讯模块
             YKTCommunication.AsyncProcessCommMethod = (AsyncProcessCommCallBack)((method, args) =>
@@ -181,7 +180,7 @@ namespace SyleFen
             AccessHelper.Single.InitDataBase(true);
 
             //初始化地址帮助对象
-            AddressHelper.Init(AddressType.IPAddress);
+            AddressHelper.Init();
 
             // The service chain runs only when the main database is open or configured as SQL
             // Server. It switches to the service database, then initialises object IDs, caches,
@@ -359,7 +358,7 @@ namespace SyleFen
                 //连接数据库
                 var dbInfo = new DBInfo()
                 {
-                    CurrentDBType = this.radio1.IsChecked == true ? DataBaseType.AccessDB : DataBaseType.SqlServer,
+                    CurrentDBType = this.radio1.IsChecked == true ? DataBaseType.Access : DataBaseType.SqlServer,
                     DBName = this.DBName,
                     DBServiceName = string.Format("{0},1433", this.ServiceAddress),
                     Pwd = this.password.Password,
@@ -369,7 +368,7 @@ namespace SyleFen
                 };
 
                 SynDBHandler.Single.Info = dbInfo;
-                SynDBHandler.Single.CurrentDBType = this.radio1.IsChecked == true ? DataBaseType.AccessDB : DataBaseType.SqlServer;
+                SynDBHandler.Single.CurrentDBType = this.radio1.IsChecked == true ? DataBaseType.Access : DataBaseType.SqlServer;
                 // After a successful connection the connection panel is locked, so the settings
                 // cannot change in the middle of a run. If the connection fails, the panel stays
                 // editable.
@@ -656,7 +655,7 @@ delete from attendancedayrecord;";
                         // the next item, and the final action runs once the whole list is done.
                         CommFunction.AsynForeachList(this.DevLoctionInfo.DevLocationList, (item, nextAction) =>
                         {
-                            var locationObj = BaseObject.Create(ObjectType.DeviceLocation);
+                            var locationObj = BaseObject.Create(ObjectType.Group);
                             locationObj.Name = item.Name;
                             locationObj.Remark = item.Descript;
                             locationObj.Parent = devService.Identity;
@@ -754,7 +753,7 @@ delete from attendancedayrecord;";
                                     {
                                         // Creates the device together with its door list from the
                                         // source data.
-                                        ObjectHanlder.Single.CreateObjectV2(new IdentityGUID(ObjectType.DeviceLocation, item.YKTID, 0), devObj, info.DoorList, (resultCode, newObject) =>
+                                        ObjectHanlder.Single.CreateObjectV2(new IdentityGUID(ObjectType.Group, item.YKTID, 0), devObj, info.DoorList, (resultCode, newObject) =>
                                         {
                                             this.AddResult(string.Format("正在创建设备 名称：{0}，IP：{1}", devObj.Name, devObj.IP), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败 ：" + LanguageManager.GetString(resultCode));
                                             callBack();
@@ -800,7 +799,7 @@ delete from attendancedayrecord;";
             // Iterates over a copy of the child list.
             CommFunction.AsynForeachList(container.Childs.ToList(), (item, nextAction) =>
             {
-                var locationObj = BaseObject.Create(ObjectType.DeviceLocation);
+                var locationObj = BaseObject.Create(ObjectType.Group);
                 locationObj.Name = item.Name;
                 locationObj.Remark = item.Descript;
                 locationObj.Parent = parentObj.Identity;
@@ -862,10 +861,10 @@ delete from attendancedayrecord;";
                             this.UpdateValue();
                             if (!IsCancel)
                             {
-                                // Person location nodes are created with the DeviceLocation object
+                                // Person location nodes are created with the Group object
                                 // type, the same type used for device locations. Staff are later
                                 // placed under them by that type.
-                                var locationObj = BaseObject.Create(ObjectType.DeviceLocation);
+                                var locationObj = BaseObject.Create(ObjectType.Group);
                                 locationObj.Name = item.Name;
                                 locationObj.Remark = item.Descript;
                                 locationObj.Parent = organize.Identity;
@@ -916,7 +915,7 @@ delete from attendancedayrecord;";
             {
                 CommFunction.AsynForeachList(container.Childs.ToList(), (item, nextAction) =>
                 {
-                    var locationObj = BaseObject.Create(ObjectType.DeviceLocation);
+                    var locationObj = BaseObject.Create(ObjectType.Group);
                     locationObj.Name = item.Name;
                     locationObj.Remark = item.Descript;
                     locationObj.Parent = parentObj.Identity;
@@ -974,7 +973,7 @@ delete from attendancedayrecord;";
                     int countryID = 0;
                     var nation = NationType.None;
                     var education = EducationType.HighSchool;
-                    var academicDegreeType = AcademicDegreeType.None;
+                    var academicDegreeType = AcademicDegreeType.Other;
 
                     var personnel = BaseObject.Create(ObjectType.Personnel) as Personnel;
                     personnel.Name = item.Name;
@@ -983,14 +982,14 @@ delete from attendancedayrecord;";
                     // never null.
                     if (!string.IsNullOrWhiteSpace(item.Nation.Trim()))
                     {
-                        var nationType = item.Nation.Trim().GetEnumType<NationType>();
+                        var nationType = CommHelper.GetEnumType<NationType>(item.Nation.Trim());
                         if (nationType != null)
                         {
                             nation = (NationType)nationType;
                         }
                     }
-                    // If the nation is blank or cannot be parsed, NationType.Han is used.
-                    personnel.Nation = nation == NationType.None ? NationType.Han : nation;
+                    // If the nation is blank or cannot be parsed, NationType.Key1 is used.
+                    personnel.Nation = nation == NationType.None ? NationType.Key1 : nation;
 
                     if (!string.IsNullOrWhiteSpace(item.Country.Trim()))
                     {
@@ -1027,7 +1026,7 @@ delete from attendancedayrecord;";
 
                     if (!string.IsNullOrWhiteSpace(item.Study.Trim()))
                     {
-                        var studyType = item.Study.Trim().GetEnumType<EducationType>();
+                        var studyType = CommHelper.GetEnumType<EducationType>(item.Study.Trim());
                         if (studyType != null)
                         {
                             education = (EducationType)studyType;
@@ -1037,7 +1036,7 @@ delete from attendancedayrecord;";
 
                     if (!string.IsNullOrWhiteSpace(item.Degree.Trim()))
                     {
-                        var type = item.Degree.Trim().GetEnumType<AcademicDegreeType>();
+                        var type = CommHelper.GetEnumType<AcademicDegreeType>(item.Degree.Trim());
                         if (type != null)
                         {
                             academicDegreeType = (AcademicDegreeType)type;
@@ -1084,7 +1083,7 @@ delete from attendancedayrecord;";
                                 {
                                     if (child != null)
                                     {
-                                        ObjectHanlder.Single.CreateObject(new IdentityGUID(ObjectType.DeviceLocation, child.YKTID, 0), personnel, (resultCode, newObject) =>
+                                        ObjectHanlder.Single.CreateObject(new IdentityGUID(ObjectType.Group, child.YKTID, 0), personnel, (resultCode, newObject) =>
                                         {
                                             this.AddResult(string.Format("正在创建人员 名称：{0}", personnel.Name), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败：" + LanguageManager.GetString(resultCode));
                                             // Stores the new personnel ID. CreateCard uses it to
@@ -1245,10 +1244,10 @@ delete from attendancedayrecord;";
                     operatorObj.Job = string.Empty;
                     operatorObj.HeadPortraitBuff = new byte[] { };
                     // Every migrated operator is bound to privilege 1, and gets the fixed
-                    // MotherName question with the old answer.
+                    // Question1 question with the old answer.
                     operatorObj.BindPrivilegeID = 1;
                     operatorObj.Remark = string.Empty;
-                    operatorObj.Question = PwdQuestion.MotherName;
+                    operatorObj.Question = PwdQuestion.Question1;
                     operatorObj.PwdAnswer = info.Answer;
 
                     // Operators are matched by full name. If the name already exists, it is logged
@@ -1264,7 +1263,7 @@ delete from attendancedayrecord;";
                                 // Takes a new ID from the ID manager and inserts the operator
                                 // directly, instead of going through ObjectHanlder. If either
                                 // lookup fails, nextAction is not called.
-                                if (BaseObjectManager.TryGetInstanceManager(operatorObj.ObjectType, out instanceManager) && ObjectIDManager.Single.TryGetObjectID(operatorObj.ObjectType, ref operatorID))
+                                if (BaseObjectManager.TryGetInstanceManager(operatorObj.ObjectType, out instanceManager) && ObjectIDManager.Single.TryGetObjectID(operatorObj.ObjectType, out operatorID))
                                 {
                                     operatorObj.ID = operatorID;
                                     operatorObj.Insert((isInsert, errorStr) =>

@@ -11,7 +11,6 @@ using Selnetix.Config;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Devices;
 using Selnetix.YKT.Protocol;
-using Selnetix.YKT.Protocol.Report;
 
 namespace SyleFen
 {
@@ -64,10 +63,10 @@ namespace SyleFen
 
             switch (DBHandler.Single.CurrentDBType)
             {
-                // The Access branch skips the insert when an identical parent/child row already
-                // exists, so repeated calls leave one row. The MySql and ODBC branches have no
+                // The SqlServer branch skips the insert when an identical parent/child row already
+                // exists, so repeated calls leave one row. The MySql and Access branches have no
                 // such guard, and a repeated call there adds a duplicate row.
-                case DataBaseType.Access:
+                case DataBaseType.SqlServer:
                     sql = string.Format(@"
                         if not exists (select 1 from Relation where ParentTypeID={0} and ParentID={1} and ChildTypeID={2} and ChildID={3})
                         begin
@@ -105,7 +104,7 @@ namespace SyleFen
                         ,{4}
                         ,{5})", (int)parentGuid.TypeID, parentGuid.ID, parentGuid.ServiceID, (int)childGuid.TypeID, childGuid.ID, childGuid.ServiceID);
                     break;
-                case DataBaseType.ODBC:
+                case DataBaseType.Access:
                     sql = string.Format(@"
                         INSERT INTO [Relation]
                         ([ParentTypeID]
@@ -141,7 +140,7 @@ namespace SyleFen
                 }
                 else
                 {
-                    Log.WriteLog(string.Format("添加容器关系出错, 原因: {0}", exception.Message), LogLevel.Hint); 
+                    Log.WriteLog(string.Format("添加容器关系出错, 原因: {0}", exception.Message), LogLevel.Error); 
                     if (resultAction != null)
                     {
                         resultAction(false);
@@ -188,7 +187,7 @@ namespace SyleFen
                 }
                 else
                 {
-                    Log.WriteLog(string.Format("移除容器关系出错, 原因: {0}", exception.Message), LogLevel.Hint);
+                    Log.WriteLog(string.Format("移除容器关系出错, 原因: {0}", exception.Message), LogLevel.Error);
                     if (resultAction != null)
                     {
                         resultAction(false);
@@ -239,7 +238,7 @@ namespace SyleFen
                 }
                 else
                 {
-                    Log.WriteLog(string.Format("移除容器关系出错, 原因: {0}", exception.Message), LogLevel.Hint);
+                    Log.WriteLog(string.Format("移除容器关系出错, 原因: {0}", exception.Message), LogLevel.Error);
                     if (resultAction != null)
                     {
                         resultAction(false);
@@ -353,7 +352,7 @@ namespace SyleFen
                                 {
                                     if (!updateResult)
                                     {
-                                        Log.WriteLog(string.Format("删除对象时 清除父容器中的子对象失败 原因：{0}", errorMsg), LogLevel.Hint);
+                                        Log.WriteLog(string.Format("删除对象时 清除父容器中的子对象失败 原因：{0}", errorMsg), LogLevel.Error);
                                         resultAction(updateResult, removeObj);
                                     }
                                     else
@@ -373,7 +372,7 @@ namespace SyleFen
                         }
                         else
                         {
-                            Log.WriteLog(string.Format("删除对象时 清除父容器中的子对象失败 原因：未获取到父对象"), LogLevel.Hint);
+                            Log.WriteLog(string.Format("删除对象时 清除父容器中的子对象失败 原因：未获取到父对象"), LogLevel.Error);
                             resultAction(false, removeObj);
                         }
                     });
@@ -391,16 +390,16 @@ namespace SyleFen
         /// <param name="resultAction"></param>
         void CheckCreateObj(BaseObject baseObject, Action<YKTResultCode> resultAction)
         {
-            // Name uniqueness is enforced only for AccessArea types, and only against the
-            // AccessArea type and its child entity types. Every other type goes straight to OK.
-            if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.AccessArea))
+            // Name uniqueness is enforced only for Area types, and only against the
+            // Area type and its child entity types. Every other type goes straight to OK.
+            if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.Area))
             {
                 var childTypeStr = string.Empty;
                 HashSet<ObjectType> childList = null;
                 // Builds a comma-separated list of type numbers for the IN clause. Child types 3
-                // and 5 give "3,5". If no child list is registered, the AccessArea type number
+                // and 5 give "3,5". If no child list is registered, the Area type number
                 // alone is used.
-                if (BaseObject.TryGetChildEntityID(ObjectType.AccessArea, out childList))
+                if (BaseObject.TryGetChildEntityID(ObjectType.Area, out childList))
                 {
                     foreach (var item in childList)
                     {
@@ -414,7 +413,7 @@ namespace SyleFen
                 }
                 else
                 {
-                    childTypeStr = ((int)(ObjectType.AccessArea)).ToString();
+                    childTypeStr = ((int)(ObjectType.Area)).ToString();
                 }
                 // Single quotes are doubled so a name such as O'Brien becomes O''Brien inside the
                 // SQL literal. A null name is compared as an empty string.
@@ -435,11 +434,11 @@ namespace SyleFen
 
                         // Any existing row with the same name in these types blocks creation,
                         // whatever its parent container.
-                        resultAction(tmpCount > 0 ? YKTResultCode.ObjNameRepeatErr : YKTResultCode.OK);
+                        resultAction(tmpCount > 0 ? YKTResultCode.DATADOUBLE : YKTResultCode.OK);
                     }
                     else
                     {
-                        resultAction(YKTResultCode.SelectDBErr);
+                        resultAction(YKTResultCode.DBError);
                     }
                 });
             }
@@ -456,7 +455,7 @@ namespace SyleFen
         internal void DeleteObject(BaseObject baseObj, Action<YKTResultCode, BaseObject> resultAction, int messageID)
         {
             // The order is: delete the record, then the relation rows, then the cache. If relation
-            // removal fails, the record is already gone but the cache entry remains, and SaveDBErr
+            // removal fails, the record is already gone but the cache entry remains, and DBError
             // is returned.
             baseObj.Delete((rlt, errMsg) =>
             {
@@ -469,8 +468,8 @@ namespace SyleFen
                     {
                         if (!deleteResult)
                         {
-                            Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})数据库中的容器关系失败", identityGuid.TypeID, identityGuid.ID), LogLevel.Hint);
-                            resultAction(YKTResultCode.SaveDBErr, null);
+                            Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})数据库中的容器关系失败", identityGuid.TypeID, identityGuid.ID), LogLevel.Error);
+                            resultAction(YKTResultCode.DBError, null);
                         }
                         else
                         {
@@ -490,7 +489,7 @@ namespace SyleFen
                 }
                 else
                 {
-                    resultAction(YKTResultCode.SaveDBErr, null);
+                    resultAction(YKTResultCode.DBError, null);
                 }
             });
         }
@@ -521,7 +520,7 @@ namespace SyleFen
                             }
                             else
                             {
-                                resultAction(YKTResultCode.DeleteParentErr, null);
+                                resultAction(YKTResultCode.RemoveChildIdentity, null);
                             }
                         });
                     }
@@ -533,8 +532,8 @@ namespace SyleFen
             }
             else
             {
-                resultAction(YKTResultCode.NoFindObjectInstanceErr, null);
-                Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})失败, 原因: 没找到对象实例管理器", identityGuid.TypeID, identityGuid.ID), LogLevel.Hint); 
+                resultAction(YKTResultCode.ServiceError, null);
+                Log.WriteLog(string.Format("删除对象(类型: {0}; id: {1})失败, 原因: 没找到对象实例管理器", identityGuid.TypeID, identityGuid.ID), LogLevel.Error); 
             }
         }
 
@@ -549,11 +548,11 @@ namespace SyleFen
             // and in CreateObject.
             if (string.IsNullOrEmpty(obj.Name))
             {
-                Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", obj.TypeID, obj.ID), LogLevel.Hint);
+                Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", obj.TypeID, obj.ID), LogLevel.Error);
 
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.ObjNameNullErr, null, null);
+                    resultAction(YKTResultCode.NameIsNull, null, null);
                 }
 
                 return;
@@ -582,37 +581,37 @@ namespace SyleFen
 
                                 if (resultAction != null)
                                 {
-                                    var newObj = SaveDataAsObject<BaseObject>(objCopy);
+                                    var newObj = objCopy.SaveDataAsEntity();
                                     resultAction(YKTResultCode.OK, newObj, oldObject);
                                 }
                             }
                             else
                             {
-                                Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", obj.TypeID, objCopy.ID, objCopy.Name, errMsg2), LogLevel.Hint);
+                                Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", obj.TypeID, objCopy.ID, objCopy.Name, errMsg2), LogLevel.Error);
 
                                 if (resultAction != null)
                                 {
-                                    resultAction(YKTResultCode.SaveDBErr, null, null);
+                                    resultAction(YKTResultCode.DBError, null, null);
                                 }
                             }
                         });
                     }
                     else
                     {
-                        Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 对象不存在", obj.TypeID, obj.ID, obj.Name), LogLevel.Hint);
+                        Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 对象不存在", obj.TypeID, obj.ID, obj.Name), LogLevel.Error);
                         if (resultAction != null)
                         {
-                            resultAction(YKTResultCode.OjbNotExistErr, null, null);
+                            resultAction(YKTResultCode.ObjectNotFound, null, null);
                         }
                     }
                 });
             }
             else
             {
-                Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象管理器", obj.TypeID, obj.ID, obj.Name), LogLevel.Hint);
+                Log.WriteLog(string.Format("设置对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象管理器", obj.TypeID, obj.ID, obj.Name), LogLevel.Error);
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.NoFindObjectInstanceErr, null, null);
+                    resultAction(YKTResultCode.ServiceError, null, null);
                 }
             }
         }
@@ -631,11 +630,11 @@ namespace SyleFen
             // not undo changes already made in memory.
             if (string.IsNullOrEmpty(baseObject.Name))
             {
-                Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Hint);
+                Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Error);
 
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.ObjNameNullErr, null);
+                    resultAction(YKTResultCode.NameIsNull, null);
                 }
 
                 return;
@@ -671,13 +670,13 @@ namespace SyleFen
                                                 {
                                                     if (addResult)
                                                     {
-                                                        BaseObject newObj = SaveDataAsObject<BaseObject>(baseObject);
+                                                        BaseObject newObj = baseObject.SaveDataAsEntity();
                                                         // Network and serial controllers get one door object
                                                         // for each door from CreateDoorList. Each door is
                                                         // created through this same method, one after
                                                         // another. The controller's own callback fires only
                                                         // after the last door finishes.
-                                                        if (BaseObject.IsSubclassOf(baseObject.ObjectType,ObjectType.NetDevice))
+                                                        if (BaseObject.IsSubclassOf(baseObject.ObjectType,ObjectType.MJNetDevice))
                                                         {
                                                             HashSet<IdentityGUID> identityList = new HashSet<IdentityGUID>();
                                                             List<BaseObject> doorObjList = new List<BaseObject>();
@@ -718,7 +717,7 @@ namespace SyleFen
                                                             });
 
                                                         }
-                                                        else if (BaseObject.IsSubclassOf(baseObject.ObjectType,ObjectType.SerialPortDevice))
+                                                        else if (BaseObject.IsSubclassOf(baseObject.ObjectType,ObjectType.MJSerialPortDevice))
                                                         {
                                                             HashSet<IdentityGUID> identityList = new HashSet<IdentityGUID>();
                                                             List<BaseObject> doorObjList = new List<BaseObject>();
@@ -751,7 +750,7 @@ namespace SyleFen
                                                                 }
                                                             });
                                                         }
-                                                        else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.IPCamera))
+                                                        else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.Video))
                                                         {
                                                             var tmpMj = baseObject as Video;
                                                             // Cameras are registered with IPCameraManager before
@@ -781,10 +780,10 @@ namespace SyleFen
                                                         // 回滚数据库和缓存
                                                         baseObject.Delete(null);
 
-                                                        Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加容器关系数据库失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Hint);
+                                                        Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加容器关系数据库失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                                         if (resultAction != null)
                                                         {
-                                                            resultAction(YKTResultCode.SaveDBErr, null);
+                                                            resultAction(YKTResultCode.DBError, null);
                                                         }
                                                     }
                                                 });
@@ -794,50 +793,50 @@ namespace SyleFen
                                             // 将数据从数据中删除
                                             baseObject.Delete(null);
 
-                                            Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加子对象失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Hint);
+                                            Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加子对象失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                             if (resultAction != null)
                                             {
-                                                resultAction(YKTResultCode.SaveDBErr, null);
+                                                resultAction(YKTResultCode.DBError, null);
                                             }
                                         }
                                     });                        
                                 }
                                 else
                                 {
-                                    Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Hint);
+                                    Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Error);
                                     if (resultAction != null)
                                     {
-                                        resultAction(YKTResultCode.SaveDBErr, null);
+                                        resultAction(YKTResultCode.DBError, null);
                                     }
                                 }
                             });                     
                         }
                         else
                         {
-                            Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 无法为对象分配id", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Hint);
+                            Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 无法为对象分配id", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
 
                             if (resultAction != null)
                             {
                                 // A failed ID allocation is reported with the same code as a
                                 // missing instance manager, so callers cannot tell the two apart.
-                                resultAction(YKTResultCode.NoFindObjectInstanceErr, null);
+                                resultAction(YKTResultCode.ServiceError, null);
                             }
                         }
                     }
                     else
                     {
-                        Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象实例管理器", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Hint);
+                        Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象实例管理器", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
 
                         if (resultAction != null)
                         {
-                            resultAction(YKTResultCode.NoFindObjectInstanceErr, null);
+                            resultAction(YKTResultCode.ServiceError, null);
                         }
                     }
                 }
                 else
                 {
                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID,
-                            baseObject.Name, checkResultCode), LogLevel.Hint);
+                            baseObject.Name, checkResultCode), LogLevel.Error);
 
                     if (resultAction != null)
                     {
@@ -857,11 +856,11 @@ namespace SyleFen
         {
             if (string.IsNullOrEmpty(baseObject.Name))
             {
-                Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Hint);
+                Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1})失败, 原因: 对象名称为空", baseObject.TypeID, baseObject.ID), LogLevel.Error);
 
                 if (resultAction != null)
                 {
-                    resultAction(YKTResultCode.ObjNameNullErr, null);
+                    resultAction(YKTResultCode.NameIsNull, null);
                 }
 
                 return;
@@ -895,8 +894,8 @@ namespace SyleFen
                                             {
                                                 if (addResult)
                                                 {
-                                                    BaseObject newObj = SaveDataAsObject<BaseObject>(baseObject);
-                                                    if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.NetDevice))
+                                                    BaseObject newObj = baseObject.SaveDataAsEntity();
+                                                    if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.MJNetDevice))
                                                     {
                                                         HashSet<IdentityGUID> identityList = new HashSet<IdentityGUID>();
                                                         List<BaseObject> doorObjList = new List<BaseObject>();
@@ -927,7 +926,7 @@ namespace SyleFen
                                                         });
 
                                                     }
-                                                    else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.SerialPortDevice))
+                                                    else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.MJSerialPortDevice))
                                                     {
                                                         HashSet<IdentityGUID> identityList = new HashSet<IdentityGUID>();
                                                         List<BaseObject> doorObjList = new List<BaseObject>();
@@ -956,7 +955,7 @@ namespace SyleFen
                                                             }
                                                         });
                                                     }
-                                                    else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.IPCamera))
+                                                    else if (BaseObject.IsSubclassOf(baseObject.ObjectType, ObjectType.Video))
                                                     {
                                                         var tmpMj = baseObject as Video;
                                                         IPCameraManager.Single.AddDevice(tmpMj);
@@ -984,10 +983,10 @@ namespace SyleFen
                                                     // 回滚数据库和缓存
                                                     baseObject.Delete(null);
 
-                                                    Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加容器关系数据库失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Hint);
+                                                    Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加容器关系数据库失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                                     if (resultAction != null)
                                                     {
-                                                        resultAction(YKTResultCode.SaveDBErr, null);
+                                                        resultAction(YKTResultCode.DBError, null);
                                                     }
                                                 }
                                             });
@@ -997,48 +996,48 @@ namespace SyleFen
                                             // 将数据从数据中删除
                                             baseObject.Delete(null);
 
-                                            Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加子对象失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Hint);
+                                            Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 添加子对象失败", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
                                             if (resultAction != null)
                                             {
-                                                resultAction(YKTResultCode.SaveDBErr, null);
+                                                resultAction(YKTResultCode.DBError, null);
                                             }
                                         }
                                     });
                                 }
                                 else
                                 {
-                                    Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Hint);
+                                    Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID, baseObject.Name, errMsg), LogLevel.Error);
                                     if (resultAction != null)
                                     {
-                                        resultAction(YKTResultCode.SaveDBErr, null);
+                                        resultAction(YKTResultCode.DBError, null);
                                     }
                                 }
                             });
                         }
                         else
                         {
-                            Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 无法为对象分配id", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Hint);
+                            Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 无法为对象分配id", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
 
                             if (resultAction != null)
                             {
-                                resultAction(YKTResultCode.NoFindObjectInstanceErr, null);
+                                resultAction(YKTResultCode.ServiceError, null);
                             }
                         }
                     }
                     else
                     {
-                        Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象实例管理器", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Hint);
+                        Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象实例管理器", baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
 
                         if (resultAction != null)
                         {
-                            resultAction(YKTResultCode.NoFindObjectInstanceErr, null);
+                            resultAction(YKTResultCode.ServiceError, null);
                         }
                     }
                 }
                 else
                 {
                     Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: {3}", baseObject.TypeID, baseObject.ID,
-                            baseObject.Name, checkResultCode), LogLevel.Hint);
+                            baseObject.Name, checkResultCode), LogLevel.Error);
 
                     if (resultAction != null)
                     {
@@ -1095,22 +1094,22 @@ namespace SyleFen
                 {
                     if (result)
                     {
-                        // The caller gets a copy made by SaveDataAsObject, not the cached
+                        // The caller gets a copy made by SaveDataAsEntity, not the cached
                         // instance, so changes to it do not reach the cache until ModifyObject is
                         // called.
-                        resultAction(YKTResultCode.OK, SaveDataAsObject(getObject));
+                        resultAction(YKTResultCode.OK, getObject.SaveDataAsEntity());
                     }
                     else
                     {
-                        resultAction(YKTResultCode.OjbNotExistErr, null);
+                        resultAction(YKTResultCode.ObjectNotFound, null);
                     }
                 });
             }
             else
             {
-                Log.WriteLog(string.Format("获取对象失败, 原因: 没有找到对象类型为({0})的对象实例管理器", identityGuid.TypeID), LogLevel.Hint); 
+                Log.WriteLog(string.Format("获取对象失败, 原因: 没有找到对象类型为({0})的对象实例管理器", identityGuid.TypeID), LogLevel.Error); 
 
-                resultAction(YKTResultCode.NoFindObjectInstanceErr, null);
+                resultAction(YKTResultCode.ServiceError, null);
             }
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using Selnetix.YKT.Model;
 namespace SyleFen
 {
     /// <summary>

@@ -90,8 +90,8 @@ namespace SyleFen
                     case DataBaseType.SqlServer:
                         DBService = new SqlDataBaseService();
                         break;
-                    case DataBaseType.SqlServerCE:
-                        // SqlServerCE reuses one shared OleDB service, while the other types get a
+                    case DataBaseType.Access:
+                        // Access reuses one shared OleDB service, while the other types get a
                         // fresh service each time this is set.
                         DBService = OleDBDataBaseService.Single;
                         break;
@@ -129,7 +129,7 @@ namespace SyleFen
                 case DataBaseType.MySql:
                 case DataBaseType.SqlServer:
                     return DBService.Open( Info.DBServiceName, Info.DBName, Info.UserName, Info.Pwd, Info.IsUseUserName);
-                case DataBaseType.SqlServerCE:
+                case DataBaseType.Access:
                     return DBService.Open(Info.DBPath, Info.Pwd);
                 default:
                     return false;
@@ -161,11 +161,11 @@ namespace SyleFen
             // gets no answer.
             switch (CurrentDBType)
             {
-                case DataBaseType.SqlServerCE:
+                case DataBaseType.Access:
                     {
-                        // The local-file case checks AppDataPath plus DBName plus ".mdb" and
+                        // The local-file case checks the Service path plus DBName plus ".mdb" and
                         // ignores Info.DBPath. It never queries a database.
-                        string path = Path.Combine(PathHelper.GetPath(PathType.AppDataPath), Info.DBName + ".mdb");
+                        string path = Path.Combine(PathHelper.GetPath(PathType.Service), Info.DBName + ".mdb");
                         bool result = File.Exists(path);
                         resultAction.Invoke(result);
                     }

@@ -13,6 +13,23 @@ namespace Selnetix.Comm
             return new DirectoryInfo(path).GetFiles();
         }
 
+        /// <summary> 目录及其子目录下扩展名为 extension 的文件(不分大小写), 追加到 fileList </summary>
+        public static void GetAllFile(string path, string extension, ref System.Collections.Generic.List<FileInfo> fileList)
+        {
+            DirectoryInfo dir = new DirectoryInfo(path);
+            foreach (FileInfo file in dir.GetFiles())
+            {
+                if (string.Equals(file.Extension, extension, System.StringComparison.OrdinalIgnoreCase))
+                {
+                    fileList.Add(file);
+                }
+            }
+            foreach (DirectoryInfo sub in dir.GetDirectories())
+            {
+                GetAllFile(sub.FullName, extension, ref fileList);
+            }
+        }
+
         /// <summary>
         /// 设置程序是否随 Windows 登录自启动: 在当前用户的 Run 注册表项下以文件名(不含扩展名)写入或删除该路径
         /// </summary>
