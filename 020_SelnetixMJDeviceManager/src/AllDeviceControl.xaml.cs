@@ -6,7 +6,6 @@ using Selnetix.DataStructure;
 
 using Selnetix.YKT.Windows;
 using Selnetix.CustomControl;
-using Selnetix.CustomControl.BaseView;
 using Selnetix.Controls;
 using Selnetix.Config;
 using Selnetix.FC8800.Protocol;
@@ -57,7 +56,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         public ObjectType TreeType
         {
-            get { return ObjectType.D_MJDeviceManager; }
+            get { return ObjectType.DeviceServer; }
         }
 
         #endregion

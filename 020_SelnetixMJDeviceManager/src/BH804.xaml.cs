@@ -8,8 +8,6 @@ using Selnetix.Language;
 using Selnetix.Search;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Windows;
-using LEDComm.Protocol;
-using LEDComm.Struct;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -112,7 +110,7 @@ namespace Selnetix.MJDeviceManager
         #region 特殊日期
         private void btnAddHoliday_Click(object sender, RoutedEventArgs e)
         {
-            EditHolidayDialog dialog = new EditHolidayDialog(BusinessType.BH804, null);
+            EditHolidayDialog dialog = new EditHolidayDialog(BusinessType.Add, null);
             dialog.ShowDialog((dialogArgs) =>
             {
                 if (dialogArgs.DialogResult == DialogResultEx.Yes)
@@ -389,16 +387,16 @@ namespace Selnetix.MJDeviceManager
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Dev_UploadParameterFail);
+                            resultAction(YKTResultCode.OperatorFaild);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Dev_UploadParameterFail);
+                        resultAction(YKTResultCode.OperatorFaild);
                     }
                 });
             };
-            if (this.Mode == TreeMode.Device)
+            if (this.Mode == TreeMode.Batches)
             {
                 // In device-tree mode the caller is released at once and the batch dialog does the
                 // sending and reporting. Every branch calls callback exactly once.
@@ -501,16 +499,16 @@ namespace Selnetix.MJDeviceManager
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Dev_UploadParameterFail);
+                            resultAction(YKTResultCode.OperatorFaild);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Dev_UploadParameterFail);
+                        resultAction(YKTResultCode.OperatorFaild);
                     }
                 });
             };
-            if (this.Mode == TreeMode.Device)
+            if (this.Mode == TreeMode.Batches)
             {
                 // In device-tree mode callback runs before the batch dialog opens, just as for
                 // function parameters.

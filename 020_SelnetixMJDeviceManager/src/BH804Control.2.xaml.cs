@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Selnetix.Controls.GroupControl;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.FC8800.Protocol;
@@ -50,16 +49,16 @@ namespace Selnetix.MJDeviceManager
                                        if (isOK)
                                        {
                                            FillParams(device as BHCommDevice, null);
-                                           resultAction(YKTResultCode.V_OK);
+                                           resultAction(YKTResultCode.OK);
                                        }
                                        else
                                        {
-                                           resultAction(YKTResultCode.V_RC_CONN_ERROR);
+                                           resultAction(YKTResultCode.OperatorFaild);
                                        }
                                    }
                                    else
                                    {
-                                       resultAction(YKTResultCode.V_RC_CONN_ERROR);
+                                       resultAction(YKTResultCode.OperatorFaild);
                                    }
                                }
                             );
@@ -68,7 +67,7 @@ namespace Selnetix.MJDeviceManager
                        // Outside batch mode the user confirms and the upload goes to a clone of
                        // the current device; in batch mode the dialog takes over and runs
                        // processAction for each chosen device.
-                       if (Mode != TreeMode.BatchDevice)
+                       if (Mode != TreeMode.Batches)
                        {
                            string msg = LanguageManager.GetString(CommKey.Comm_Key251);
                            MessageBoxButtons buttons = MessageBoxButtons.OKCancel;
@@ -271,22 +270,22 @@ namespace Selnetix.MJDeviceManager
                                        if (isOK)
                                        {
                                            FillParams(device as BHCommDevice, null);
-                                           resultAction(YKTResultCode.V_OK);
+                                           resultAction(YKTResultCode.OK);
                                        }
                                        else
                                        {
-                                           resultAction(YKTResultCode.V_RC_CONN_ERROR);
+                                           resultAction(YKTResultCode.OperatorFaild);
                                        }
                                    }
                                    else
                                    {
-                                       resultAction(YKTResultCode.V_RC_CONN_ERROR);
+                                       resultAction(YKTResultCode.OperatorFaild);
                                    }
                                }
                             );
                        };
 
-                       if (Mode != TreeMode.BatchDevice)
+                       if (Mode != TreeMode.Batches)
                        {
                            string msg = LanguageManager.GetString(CommKey.Comm_Key263);
                            MessageBoxButtons buttons = MessageBoxButtons.OKCancel;
@@ -414,22 +413,22 @@ namespace Selnetix.MJDeviceManager
                            // The device sees only the command code and the device object; the
                            // password table itself is not passed here, so whatever the device
                            // holds is what gets sent.
-                           YKTCmdHelper.Cmd0x8040018((uint)8405040, device, delegate(YKTResultCode resultCode)
+                           YKTCmdHelper.Cmd0x8040018(8405040, device, delegate(YKTResultCode resultCode)
                                    {
                                        if (YKTResultCodeHelper.IsOK(resultCode))
                                        {
                                            FillParams(device as BHCommDevice, null);
-                                           resultAction(YKTResultCode.V_OK);
+                                           resultAction(YKTResultCode.OK);
                                        }
                                        else
                                        {
-                                           resultAction(YKTResultCode.V_RC_CONN_ERROR);
+                                           resultAction(YKTResultCode.OperatorFaild);
                                        }
                                    }
                             );
                        };
 
-                       if (Mode != TreeMode.BatchDevice)
+                       if (Mode != TreeMode.Batches)
                        {
                            string msg = LanguageManager.GetString(CommKey.Comm_Key269);
                            MessageBoxButtons buttons = MessageBoxButtons.OKCancel;
@@ -484,7 +483,7 @@ namespace Selnetix.MJDeviceManager
                     // the reply is checked.
                     BHCommDevice device = GetCloneDevice();
 
-                    YKTCmdHelper.Cmd0x8040019((uint)8405041, device, null,
+                    YKTCmdHelper.Cmd0x8040019(8405041, device, null,
                         delegate(YKTResultCode resultCode, BHCommDevice resultObj)
                         {
                             callback();
@@ -575,17 +574,17 @@ namespace Selnetix.MJDeviceManager
                                    if (YKTResultCodeHelper.IsOK(resultCode))
                                    {
                                        FillParams(device as BHCommDevice, null);
-                                       resultAction(YKTResultCode.V_OK);
+                                       resultAction(YKTResultCode.OK);
                                    }
                                    else
                                    {
-                                       resultAction(YKTResultCode.V_RC_CONN_ERROR);
+                                       resultAction(YKTResultCode.OperatorFaild);
                                    }
                                }
                             );
                        };
 
-                       if (Mode != TreeMode.BatchDevice)
+                       if (Mode != TreeMode.Batches)
                        {
                            string msg = LanguageManager.GetString(CommKey.Comm_Key278);
                            MessageBoxButtons buttons = MessageBoxButtons.OKCancel;

@@ -9,7 +9,6 @@ using Selnetix.Language;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Protocol;
 using Selnetix.YKT.Windows;
-using MonitorClient.DeviceContext;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -52,7 +51,7 @@ namespace Selnetix.MJDeviceManager
                 // "1234" or "00000" is sent. No maximum length is enforced here.
                 if (Password2.Length >= 4)
                 {
-                    if (Mode == TreeMode.Batch)
+                    if (Mode == TreeMode.Batches)
                     {
                         // In batch mode the dialog picks the target devices and runs the action
                         // for each. No per-device message box appears here; reporting is left to
@@ -106,7 +105,7 @@ namespace Selnetix.MJDeviceManager
                     }
                 );
             };
-            if (Mode == TreeMode.Batch)
+            if (Mode == TreeMode.Batches)
             {
                 BatchDeviceParamsDialog opeDialog = new BatchDeviceParamsDialog(TreeType, action);
                 opeDialog.ShowDialog();
@@ -145,7 +144,7 @@ namespace Selnetix.MJDeviceManager
                     }
                 );
             };
-            if (Mode == TreeMode.Batch)
+            if (Mode == TreeMode.Batches)
             {
                 BatchDeviceParamsDialog opeDialog = new BatchDeviceParamsDialog(TreeType, action);
                 opeDialog.ShowDialog();
@@ -183,7 +182,7 @@ namespace Selnetix.MJDeviceManager
                     }
                 );
             };
-            if (Mode == TreeMode.Batch)
+            if (Mode == TreeMode.Batches)
             {
                 BatchDeviceParamsDialog opeDialog = new BatchDeviceParamsDialog(TreeType, action);
                 opeDialog.ShowDialog();
@@ -220,7 +219,7 @@ namespace Selnetix.MJDeviceManager
                     }
                 );
             };
-            if (Mode == TreeMode.Batch)
+            if (Mode == TreeMode.Batches)
             {
                 BatchDeviceParamsDialog opeDialog = new BatchDeviceParamsDialog(TreeType, action);
                 opeDialog.ShowDialog();
@@ -256,7 +255,7 @@ namespace Selnetix.MJDeviceManager
                     }
                 );
             };
-            if (Mode == TreeMode.Batch)
+            if (Mode == TreeMode.Batches)
             {
                 BatchDeviceParamsDialog opeDialog = new BatchDeviceParamsDialog(TreeType, action);
                 opeDialog.ShowDialog();
@@ -292,7 +291,7 @@ namespace Selnetix.MJDeviceManager
                     }
                 );
             };
-            if (Mode == TreeMode.Batch)
+            if (Mode == TreeMode.Batches)
             {
                 BatchDeviceParamsDialog opeDialog = new BatchDeviceParamsDialog(TreeType, action);
                 opeDialog.ShowDialog();
@@ -331,7 +330,7 @@ namespace Selnetix.MJDeviceManager
                     }
                 );
             };
-            if (Mode == TreeMode.Batch)
+            if (Mode == TreeMode.Batches)
             {
                 BatchDeviceParamsDialog opeDialog = new BatchDeviceParamsDialog(TreeType, action);
                 opeDialog.ShowDialog();
@@ -368,7 +367,7 @@ namespace Selnetix.MJDeviceManager
                     }
                 );
             };
-            if (Mode == TreeMode.Batch)
+            if (Mode == TreeMode.Batches)
             {
                 BatchDeviceParamsDialog opeDialog = new BatchDeviceParamsDialog(TreeType, action);
                 opeDialog.ShowDialog();
@@ -408,7 +407,7 @@ namespace Selnetix.MJDeviceManager
                     }
                 );
             };
-            if (Mode == TreeMode.Batch)
+            if (Mode == TreeMode.Batches)
             {
                 BatchDeviceParamsDialog opeDialog = new BatchDeviceParamsDialog(TreeType, action);
                 opeDialog.ShowDialog();
@@ -446,7 +445,7 @@ namespace Selnetix.MJDeviceManager
                     }
                 );
             };
-            if (Mode == TreeMode.Batch)
+            if (Mode == TreeMode.Batches)
             {
                 BatchDeviceParamsDialog opeDialog = new BatchDeviceParamsDialog(TreeType, action);
                 opeDialog.ShowDialog();
@@ -490,7 +489,7 @@ namespace Selnetix.MJDeviceManager
             // anything is sent. Otherwise only Comm_Key289 is shown.
             if (DeviceNode != null && DeviceNode.ObjectInfo != null && DeviceNode.ObjectInfo as BHCommDevice != null)
             {
-                if (Mode == TreeMode.Batch)
+                if (Mode == TreeMode.Batches)
                 {
                     BatchDeviceParamsDialog opeDialog = new BatchDeviceParamsDialog(TreeType, action);
                     opeDialog.ShowDialog();
@@ -535,7 +534,7 @@ namespace Selnetix.MJDeviceManager
             };
             if (DeviceNode != null && DeviceNode.ObjectInfo != null && DeviceNode.ObjectInfo as BHCommDevice != null)
             {
-                if (Mode == TreeMode.Batch)
+                if (Mode == TreeMode.Batches)
                 {
                     BatchDeviceParamsDialog opeDialog = new BatchDeviceParamsDialog(TreeType, action);
                     opeDialog.ShowDialog();

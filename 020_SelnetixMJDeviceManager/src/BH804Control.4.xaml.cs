@@ -21,7 +21,7 @@ namespace Selnetix.MJDeviceManager
     {
         private void btnAllDownload_Click(object sender, RoutedEventArgs e)
         {
-            CustomControl.MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key294), CustomControl.MessageBoxButtons.OKAndCancel, (dialogResult) =>
+            CustomControl.MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key294), CustomControl.MessageBoxButtons.OKCancel, (dialogResult) =>
             {
                 if (dialogResult == CustomControl.DialogResultEx.OK)
                 {
@@ -33,7 +33,7 @@ namespace Selnetix.MJDeviceManager
                         IsInProcessOfLoading = true;
                         List<BHCommDoor> doorList = new List<BHCommDoor>();
                         var cloneDevice = GetCloneDevice();
-                        ((Container)Device).Childs.ToList().ForEach(c => {
+                        ((Selnetix.DataStructure.Container)Device).Childs.ToList().ForEach(c => {
                             CustomControl.BaseViewNode nodData = YKT.Windows.DeviceTreeHelper.Single.GetNode(c);
                             if (nodData != null && BaseObject.IsSubclassOf((ObjectType)nodData.TypeID, ObjectType.BH804))
                             {
@@ -82,14 +82,14 @@ namespace Selnetix.MJDeviceManager
             // Prompts past the end of this string keep their current state. Characters past the
             // prompt count are ignored.
             string str = "00000100010111110011111111000000";
-            SelectedSaveRecordMode = SaveRecordMode.Null;
+            SelectedSaveRecordMode = SaveRecordMode.Loop;
 
             KeyboardList.ToList().ForEach(c => { c.IsChecked = true; });
             InterlockList.ToList().ForEach(c => { c.IsChecked = false; });
-            SelectedFireFightingAlarmType = FireFightingAlarmType.IO1;
-            SelectedBanditAlarmType = BanditAlarmType.IO1;
+            SelectedFireFightingAlarmType = FireFightingAlarmType.Mode1;
+            SelectedBanditAlarmType = BanditAlarmType.Mode1;
             ReadCardTimeIntervalSecond = 10;
-            SelectedReadCardDataValidataMode = ReadCardDataValidataMode.NoValidata;
+            SelectedReadCardDataValidataMode = ReadCardDataValidataMode.Close;
             UseMainBoardBuzzer = true;
             UseMonitor = true;
             HolidayList.Clear();
@@ -123,7 +123,7 @@ namespace Selnetix.MJDeviceManager
             // whatever result code comes back.
             List<byte> doorList = new List<byte> { 0x01, 0x01, 0x01, 0x01 };
 
-            YKT.Windows.YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.Normal, resultCode => { CustomControl.MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key302)); });
+            YKT.Windows.YKTCmdHelper.Cmd0x804001A(device, doorList, DoorAction.CloseDoor, resultCode => { CustomControl.MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key302)); });
         }
 
         private void btnReset_Click(object sender, RoutedEventArgs e)
@@ -135,7 +135,7 @@ namespace Selnetix.MJDeviceManager
             {
                 if (dialog.IsSuccessed)
                 {
-                    CustomControl.MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key303), CustomControl.MessageBoxButtons.OKAndCancel, dialogResult =>
+                    CustomControl.MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key303), CustomControl.MessageBoxButtons.OKCancel, dialogResult =>
                     {
                         if (dialogResult == CustomControl.DialogResultEx.OK)
                         {
@@ -226,7 +226,7 @@ namespace Selnetix.MJDeviceManager
             var InputList = KeyboardList.Where(c => c.IsChecked);
             if (InputList != null)
             {
-                KeyboardHeadType m_KeyboardHeadType = KeyboardHeadType.Null;
+                KeyboardHeadType m_KeyboardHeadType = KeyboardHeadType.None;
                 InputList.ToList().ForEach(c => { m_KeyboardHeadType |= (KeyboardHeadType)c.Tag; });
                 device.KeyboardHead = (int)m_KeyboardHeadType;
             }

@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using Selnetix.DataStructure;
 using Selnetix.CustomControl;
 using Selnetix.YKT.Windows;
-using Selnetix.YKT.Windows.Control;
 using Selnetix.Language;
 
 namespace Selnetix.MJDeviceManager
@@ -209,23 +208,23 @@ namespace Selnetix.MJDeviceManager
         #region 常规设置
         private KeyboardInfo GetKeyboardInfo()
         {
-            // Each checked keypad with Order 1 to 4 adds its flag. Other orders are ignored. If
+            // Each checked keypad with head 1 to 4 adds its flag. Other heads are ignored. If
             // none are checked, the result is None.
             KeyboardHeadType headType = KeyboardHeadType.None;
             KeyboardList.ToList().ForEach(c => {
-                switch (c.Order)
+                switch (c.Tag)
                 {
-                    case 1:
-                        headType = c.IsChecked == true ? headType | KeyboardHeadType.One : headType;
+                    case KeyboardHeadType.Head1:
+                        headType = c.IsChecked == true ? headType | KeyboardHeadType.Head1 : headType;
                         break;
-                    case 2:
-                        headType = c.IsChecked == true ? headType | KeyboardHeadType.Two : headType;
+                    case KeyboardHeadType.Head2:
+                        headType = c.IsChecked == true ? headType | KeyboardHeadType.Head2 : headType;
                         break;
-                    case 3:
-                        headType = c.IsChecked == true ? headType | KeyboardHeadType.Three : headType;
+                    case KeyboardHeadType.Head3:
+                        headType = c.IsChecked == true ? headType | KeyboardHeadType.Head3 : headType;
                         break;
-                    case 4:
-                        headType = c.IsChecked == true ? headType | KeyboardHeadType.Four : headType;
+                    case KeyboardHeadType.Head4:
+                        headType = c.IsChecked == true ? headType | KeyboardHeadType.Head4 : headType;
                         break;
                     default:
                         break;

@@ -36,15 +36,15 @@ namespace Selnetix.MJDeviceManager
         /// <summary>
         /// The default mode applies until a value is loaded or chosen.
         /// </summary>
-        public static readonly DependencyProperty SelectedSaveRecordModeProperty = DependencyProperty.Register("SelectedSaveRecordMode", typeof(SaveRecordMode), typeof(BH804Control), new PropertyMetadata(SaveRecordMode.发送新记录, null));
+        public static readonly DependencyProperty SelectedSaveRecordModeProperty = DependencyProperty.Register("SelectedSaveRecordMode", typeof(SaveRecordMode), typeof(BH804Control), new PropertyMetadata(SaveRecordMode.Loop, null));
 
         public static readonly DependencyProperty FireFightingAlarmListProperty = DependencyProperty.Register("FireFightingAlarmList", typeof(ObservableCollection<KeyValuePair<FireFightingAlarmType, string>>), typeof(BH804Control), new PropertyMetadata(null, null));
 
-        public static readonly DependencyProperty SelectedFireFightingAlarmTypeProperty = DependencyProperty.Register("SelectedFireFightingAlarmType", typeof(FireFightingAlarmType), typeof(BH804Control), new PropertyMetadata(FireFightingAlarmType.NC, null));
+        public static readonly DependencyProperty SelectedFireFightingAlarmTypeProperty = DependencyProperty.Register("SelectedFireFightingAlarmType", typeof(FireFightingAlarmType), typeof(BH804Control), new PropertyMetadata(FireFightingAlarmType.Close, null));
 
         public static readonly DependencyProperty BanditAlarmTypeListProperty = DependencyProperty.Register("BanditAlarmTypeList", typeof(ObservableCollection<KeyValuePair<BanditAlarmType, string>>), typeof(BH804Control), new PropertyMetadata(null, null));
 
-        public static readonly DependencyProperty SelectedBanditAlarmTypeProperty = DependencyProperty.Register("SelectedBanditAlarmType", typeof(BanditAlarmType), typeof(BH804Control), new PropertyMetadata(BanditAlarmType.NOTUSE, null));
+        public static readonly DependencyProperty SelectedBanditAlarmTypeProperty = DependencyProperty.Register("SelectedBanditAlarmType", typeof(BanditAlarmType), typeof(BH804Control), new PropertyMetadata(BanditAlarmType.Close, null));
 
         public static readonly DependencyProperty DiscardAlarmTypeListProperty = DependencyProperty.Register("DiscardAlarmTypeList", typeof(ObservableCollection<KeyValuePair<AlarmType, string>>), typeof(BH804Control), new PropertyMetadata(null, null));
 
@@ -52,19 +52,19 @@ namespace Selnetix.MJDeviceManager
         /// The default is a flag combination of several alarm kinds, so this property holds a
         /// bitwise set rather than a single choice.
         /// </summary>
-        public static readonly DependencyProperty SelectedDiscardAlarmTypeProperty = DependencyProperty.Register("SelectedDiscardAlarmType", typeof(AlarmType), typeof(BH804Control), new PropertyMetadata(AlarmType.DoorNC | AlarmType.DoorFault | AlarmType.Illegalforced | AlarmType.Casefinger | AlarmType.DuressPassword | AlarmType.PressBtnRepeatedly | AlarmType.SwitchingValueMagneticField | AlarmType.Reverse1 | AlarmType.Reverse2, null));
+        public static readonly DependencyProperty SelectedDiscardAlarmTypeProperty = DependencyProperty.Register("SelectedDiscardAlarmType", typeof(AlarmType), typeof(BH804Control), new PropertyMetadata(AlarmType.All, null));
 
         public static readonly DependencyProperty SmogAlarmTypeListProperty = DependencyProperty.Register("SmogAlarmTypeList", typeof(ObservableCollection<KeyValuePair<SmogAlarmType, string>>), typeof(BH804Control), new PropertyMetadata(null, null));
 
-        public static readonly DependencyProperty SelectedSmogAlarmTypeProperty = DependencyProperty.Register("SelectedSmogAlarmType", typeof(SmogAlarmType), typeof(BH804Control), new PropertyMetadata(SmogAlarmType.NOTUSE, null));
+        public static readonly DependencyProperty SelectedSmogAlarmTypeProperty = DependencyProperty.Register("SelectedSmogAlarmType", typeof(SmogAlarmType), typeof(BH804Control), new PropertyMetadata(SmogAlarmType.Close, null));
 
         public static readonly DependencyProperty FQHModeListProperty = DependencyProperty.Register("FQHModeList", typeof(ObservableCollection<KeyValuePair<FQHMode, string>>), typeof(BH804Control), new PropertyMetadata(null, null));
 
-        public static readonly DependencyProperty SelectedFQHModeProperty = DependencyProperty.Register("SelectedFQHMode", typeof(FQHMode), typeof(BH804Control), new PropertyMetadata(FQHMode.FQHIdle, null));
+        public static readonly DependencyProperty SelectedFQHModeProperty = DependencyProperty.Register("SelectedFQHMode", typeof(FQHMode), typeof(BH804Control), new PropertyMetadata(FQHMode.None, null));
 
         public static readonly DependencyProperty ReadCardDataValidataModeListProperty = DependencyProperty.Register("ReadCardDataValidataModeList", typeof(ObservableCollection<KeyValuePair<ReadCardDataValidataMode, string>>), typeof(BH804Control), new PropertyMetadata(null, null));
 
-        public static readonly DependencyProperty SelectedReadCardDataValidataModeProperty = DependencyProperty.Register("SelectedReadCardDataValidataMode", typeof(ReadCardDataValidataMode), typeof(BH804Control), new PropertyMetadata(ReadCardDataValidataMode.WGIn, null));
+        public static readonly DependencyProperty SelectedReadCardDataValidataModeProperty = DependencyProperty.Register("SelectedReadCardDataValidataMode", typeof(ReadCardDataValidataMode), typeof(BH804Control), new PropertyMetadata(ReadCardDataValidataMode.Close, null));
 
         /// <summary>
         /// The default read-card interval is 10 seconds.
@@ -77,7 +77,7 @@ namespace Selnetix.MJDeviceManager
         /// This field is registered under the name "SelectedSoundMsgType". Bindings and any CLR
         /// wrapper must use that registered name, not the field name.
         /// </summary>
-        public static readonly DependencyProperty SoundMsgTypeProperty = DependencyProperty.Register("SelectedSoundMsgType", typeof(SoundMsgType), typeof(BH804Control), new PropertyMetadata(SoundMsgType.门未按顺序打开, null));
+        public static readonly DependencyProperty SoundMsgTypeProperty = DependencyProperty.Register("SelectedSoundMsgType", typeof(SoundMsgType), typeof(BH804Control), new PropertyMetadata(SoundMsgType.Rent, null));
 
         public static readonly DependencyProperty BFAlarmStateProperty = DependencyProperty.Register("BFAlarmState", typeof(bool), typeof(BH804Control), new PropertyMetadata(false, null));
 
@@ -87,7 +87,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         public static readonly DependencyProperty BFTypeListProperty = DependencyProperty.Register("BFTypeList", typeof(ObservableCollection<KeyValuePair<BFType, string>>), typeof(BH804Control), new PropertyMetadata(null));
 
-        public static readonly DependencyProperty SelectedBFTypeProperty = DependencyProperty.Register("SelectedBFType", typeof(BFType), typeof(BH804Control), new PropertyMetadata(BFType.LeaveMachineTwoTimesValidate, null));
+        public static readonly DependencyProperty SelectedBFTypeProperty = DependencyProperty.Register("SelectedBFType", typeof(BFType), typeof(BH804Control), new PropertyMetadata(BFType.DelayBF, null));
 
         public static readonly DependencyProperty SNProperty = DependencyProperty.Register("SN", typeof(string), typeof(BH804Control), new PropertyMetadata(string.Empty, null));
 
@@ -142,13 +142,13 @@ namespace Selnetix.MJDeviceManager
         /// The selected group, cast to int, is the key under which TimeIntervalName stores names in
         /// the period name table.
         /// </summary>
-        public static readonly DependencyProperty SelectedTimeIntervalGroupProperty = DependencyProperty.Register("SelectedTimeIntervalGroup", typeof(TimeIntervalGroup), typeof(BH804Control), new PropertyMetadata(TimeIntervalGroup.Time1, null));
+        public static readonly DependencyProperty SelectedTimeIntervalGroupProperty = DependencyProperty.Register("SelectedTimeIntervalGroup", typeof(TimeIntervalGroup), typeof(BH804Control), new PropertyMetadata(TimeIntervalGroup.Group1, null));
 
         /// <summary>
         /// This is a second, independent period selection with its own default. It does not drive
         /// the name table, which follows SelectedTimeIntervalGroup only.
         /// </summary>
-        public static readonly DependencyProperty SelectedTimeIntervalGroup2Property = DependencyProperty.Register("SelectedTimeIntervalGroup2", typeof(TimeIntervalGroup), typeof(BH804Control), new PropertyMetadata(TimeIntervalGroup.Time1, null));
+        public static readonly DependencyProperty SelectedTimeIntervalGroup2Property = DependencyProperty.Register("SelectedTimeIntervalGroup2", typeof(TimeIntervalGroup), typeof(BH804Control), new PropertyMetadata(TimeIntervalGroup.Group1, null));
 
         public static readonly DependencyProperty OpenDoorTimeIntervalListProperty = DependencyProperty.Register("OpenDoorTimeIntervalList", typeof(ObservableCollection<TimeIntervalBH804RecordV2>), typeof(BH804Control), new PropertyMetadata(null, null));
 
@@ -238,7 +238,7 @@ namespace Selnetix.MJDeviceManager
         /// This property binds two-way by default, so a binding to Mode writes changes back to its
         /// source without needing Mode=TwoWay.
         /// </summary>
-        public static readonly DependencyProperty ModeProperty = DependencyProperty.Register("Mode", typeof(TreeMode), typeof(BH804Control), new FrameworkPropertyMetadata(TreeMode.Query, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, null));
+        public static readonly DependencyProperty ModeProperty = DependencyProperty.Register("Mode", typeof(TreeMode), typeof(BH804Control), new FrameworkPropertyMetadata(TreeMode.Normal, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, null));
 
         /// <summary>
         /// 时间段名称

@@ -6,16 +6,12 @@ using System.Windows;
 using Selnetix.Config;
 using Selnetix.Language;
 using Selnetix.FC8800.Struct;
-using Selnetix.YKT.Windows.Conmmon;
 using Selnetix.Config.Comm;
 using Selnetix.YKT.Comm;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Selnetix.DataStructure.Report;
 using System.Collections.Generic;
-using Selnetix.YKT.Windows.Other;
-using Selnetix.DataStructure.Report.Statistics;
-using Selnetix.YKT.Comm.FC8800;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 
 namespace Selnetix.MJDeviceManager
 {
@@ -35,7 +31,7 @@ namespace Selnetix.MJDeviceManager
         #region 属性
         public ObjectType TreeType
         {
-            get { return ObjectType.BHDev; }
+            get { return ObjectType.BHCommDevice; }
         }
 
         #region 开门时段
@@ -724,9 +720,9 @@ namespace Selnetix.MJDeviceManager
                     {
                         Password2 = dev.Password;
                     }
-                    // BH-specific parameters are shown only for the BHDev, BH803Dev and BH801Dev
+                    // BH-specific parameters are shown only for the BHCommDevice, BH804 and BH801
                     // object types and are collapsed for all others.
-                    if (dev.ObjectType == ObjectType.BHDev || dev.ObjectType == ObjectType.BH803Dev || dev.ObjectType == ObjectType.BH801Dev)
+                    if (dev.ObjectType == ObjectType.BHCommDevice || dev.ObjectType == ObjectType.BH804 || dev.ObjectType == ObjectType.BH801)
                     {
                         BHParameterVisibility = Visibility.Visible;
                     }

@@ -58,7 +58,7 @@ namespace Selnetix.MJDeviceManager
             // opening the picker.
             if (record != null && record.Items.Count < 8)
             {
-                SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(Selnetix.YKT.Windows.SelectedTreeType.Personnel, SelectedMode.Multiple);
+                SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(Selnetix.YKT.Windows.SelectedTreeType.Personnel, SelectedMode.Multi);
                 // The limit is checked again per picked person, since the dialog allows several to
                 // be chosen at once.
                 dialog.ShowDialog(dialogResultArgs =>

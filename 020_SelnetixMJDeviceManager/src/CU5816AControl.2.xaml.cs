@@ -136,12 +136,12 @@ namespace Selnetix.MJDeviceManager
                 byteResultList = AuthorizeCardInfo64.ConvertStateToByte(resultList, 9);
                 switch (type)
                 {
-                    case 1: tmpAction = DoorAction.Open; break;
-                    case 2: tmpAction = DoorAction.Mormal; break;
-                    case 3: tmpAction = DoorAction.Long; break;
+                    case 1: tmpAction = DoorAction.OpenDoor; break;
+                    case 2: tmpAction = DoorAction.CloseDoor; break;
+                    case 3: tmpAction = DoorAction.NormallyOpen; break;
                     case 4: tmpAction = DoorAction.Unlock; break;
                     case 5: tmpAction = DoorAction.Lock; break;
-                    default: tmpAction = DoorAction.Open; break;
+                    default: tmpAction = DoorAction.OpenDoor; break;
                 }
 
                 YKTCmdHelper.Cmd0x5816001A(Device as CU5816A, byteResultList, tmpAction, (resultCode) =>
@@ -161,7 +161,7 @@ namespace Selnetix.MJDeviceManager
                             }
                         }
 
-                        if (tmpAction == DoorAction.Long || tmpAction == DoorAction.Mormal)
+                        if (tmpAction == DoorAction.NormallyOpen || tmpAction == DoorAction.CloseDoor)
                         {
                             var doorInfo = DoorItems.ToList().FindAll(c => c.IsChecked == true);
                             foreach (var door in doorInfo)
@@ -170,13 +170,13 @@ namespace Selnetix.MJDeviceManager
                                 // to normal (Mormal) moves PowerOn back to NormallyOpen only when
                                 // the door has UseNormallyOpen set. Otherwise the relay type stays
                                 // as it is.
-                                if (door.RelayOutputType == RelayOutputType.NormallyOpen && tmpAction == DoorAction.Long)
+                                if (door.RelayOutputType == RelayOutputType.ChangingOver && tmpAction == DoorAction.NormallyOpen)
                                 {
-                                    door.RelayOutputType = RelayOutputType.PowerOn;
+                                    door.RelayOutputType = RelayOutputType.Output;
                                 }
-                                else if (door.RelayOutputType == RelayOutputType.PowerOn && tmpAction == DoorAction.Mormal && door.UseNormallyOpen)
+                                else if (door.RelayOutputType == RelayOutputType.Output && tmpAction == DoorAction.CloseDoor && door.UseNormallyOpen)
                                 {
-                                    door.RelayOutputType = RelayOutputType.NormallyOpen;
+                                    door.RelayOutputType = RelayOutputType.ChangingOver;
                                 }
                             }
                         }
@@ -403,12 +403,12 @@ namespace Selnetix.MJDeviceManager
                         }
                         else
                         {
-                            resultAction(YKTResultCode.Error_257);
+                            resultAction(YKTResultCode.OperatorFaild);
                         }
                     }
                     else
                     {
-                        resultAction(YKTResultCode.Error_257);
+                        resultAction(YKTResultCode.OperatorFaild);
                     }
                 });
             };
@@ -416,7 +416,7 @@ namespace Selnetix.MJDeviceManager
             // In any tree mode other than Single, the upload goes to a cloned device after
             // confirmation. In Single mode, the callback runs first and the batch dialog takes
             // over the same processAction.
-            if (Mode != TreeMode.Single)
+            if (Mode != TreeMode.Normal)
             {
                 string msgBox = LanguageManager.GetString(CommKey.Comm_Key251);
                 MessageBoxButtons buttonType = MessageBoxButtons.OKCancel;

@@ -137,17 +137,17 @@ namespace Selnetix.MJDeviceManager
                     if (YKTResultCodeHelper.IsOK(resultCode))
                     {
                         this.FillParams(device as CU5816A, null);
-                        resultAction(YKTResultCode.YKT_SUCCESS);
+                        resultAction(YKTResultCode.OK);
                     }
                     else
                     {
-                        resultAction(YKTResultCode.YKT_ER_CMD_RUN_FAILED);
+                        resultAction(YKTResultCode.OperatorFaild);
                     }
                 });
             };
             // When Mode is not Single, one confirmed upload goes to a clone of the current device.
             // When Mode is Single, the batch dialog drives processAction across devices instead.
-            if (this.Mode != TreeMode.Single)
+            if (this.Mode != TreeMode.Normal)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key278), MessageBoxButtons.OKCancel, (dialogResult) => {
                     if (dialogResult == DialogResultEx.OK)
@@ -303,8 +303,8 @@ namespace Selnetix.MJDeviceManager
                             // default branch breaks without calling callback or showing a message.
                             switch (this.SelectedOpenDoorMode)
                             {
-                                case OpenDoorMode.Combine:
-                                case OpenDoorMode.Exclusion:
+                                case OpenDoorMode.MutilCard:
+                                case OpenDoorMode.FirstCard:
                                     YKTCmdHelper.Cmd0x58160038((resultCode, resultDic) => {//SetDoorPatternInfoRequest
                                         callback();
                                         if (YKTResultCodeHelper.IsOK(resultCode))
@@ -313,7 +313,7 @@ namespace Selnetix.MJDeviceManager
                                             // doors fail. The local door items are updated only
                                             // when every per-door result is YKT_SUCCESS, so a
                                             // partial failure changes nothing locally.
-                                            int failCount = resultDic.Values.ToList().Count(c => c != YKTResultCode.YKT_SUCCESS);
+                                            int failCount = resultDic.Values.ToList().Count(c => c != YKTResultCode.OK);
                                             if (failCount == 0)
                                             {
                                                 // The new mode settings are copied onto the local
@@ -427,7 +427,7 @@ namespace Selnetix.MJDeviceManager
                                 {
                                     // As with work modes, the local UseTimingLockedDoor changes
                                     // only when every per-door result reports success.
-                                    int failCount = resultDic.Values.ToList().Count(c => c != YKTResultCode.YKT_SUCCESS);
+                                    int failCount = resultDic.Values.ToList().Count(c => c != YKTResultCode.OK);
                                     if (failCount == 0)
                                     {
                                         itemList.ForEach((c) => {

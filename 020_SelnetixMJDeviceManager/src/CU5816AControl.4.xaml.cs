@@ -22,7 +22,7 @@ namespace Selnetix.MJDeviceManager
         /// <param name="callback">上传后需要调用的委托</param>
         private void UploadOutDoorSwitchAction(Action callback)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key392), MessageBoxButtons.YesNo, (DialogResultEx dialogResult) => {
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key392), MessageBoxButtons.YesNO, (DialogResultEx dialogResult) => {
                 if (dialogResult == DialogResultEx.Yes)
                 {
                     if (Device != null)
@@ -45,7 +45,7 @@ namespace Selnetix.MJDeviceManager
                                     // entry counts as failure, so the local door items and the
                                     // panel keep their old values even if other doors were
                                     // written.
-                                    var failCount = resultDic.Values.ToList().Count(c => c != YKTResultCode.Success);
+                                    var failCount = resultDic.Values.ToList().Count(c => c != YKTResultCode.OK);
                                     if (failCount == 0)
                                     {
                                         // The panel's current switch values are copied onto the
@@ -98,7 +98,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         private void DownloadOutDoorSwitchAction(Action callback)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key395), MessageBoxButtons.YesNo, (DialogResultEx dialogResult) => {
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key395), MessageBoxButtons.YesNO, (DialogResultEx dialogResult) => {
                 if (dialogResult == DialogResultEx.Yes)
                 {
                     if (Device != null)
@@ -192,7 +192,7 @@ namespace Selnetix.MJDeviceManager
                     // Outside batch search, the action runs once on Device and the result is shown
                     // here. In batch search, the dialog picks the devices, runs the action on each
                     // one and handles the results itself.
-                    if (Mode != TreeMode.BatchDeviceSearch)
+                    if (Mode != TreeMode.Batches)
                     {
                         action(Device, resultCode =>
                         {
@@ -239,7 +239,7 @@ namespace Selnetix.MJDeviceManager
                               resultAction(resultCode);
                           });
             };
-            if (Mode != TreeMode.BatchDeviceSearch)
+            if (Mode != TreeMode.Batches)
             {
                 action(Device, resultCode =>
                 {
@@ -277,7 +277,7 @@ namespace Selnetix.MJDeviceManager
                                resultAction(resultCode);
                            });
             };
-            if (Mode != TreeMode.BatchDeviceSearch)
+            if (Mode != TreeMode.Batches)
             {
                 action(Device, resultCode =>
                 {
@@ -329,7 +329,7 @@ namespace Selnetix.MJDeviceManager
                                resultAction(resultCode);
                            });
             };
-            if (Mode != TreeMode.BatchDeviceSearch)
+            if (Mode != TreeMode.Batches)
             {
                 action(Device, resultCode =>
                 {
@@ -366,7 +366,7 @@ namespace Selnetix.MJDeviceManager
                                resultAction(resultCode);
                            });
             };
-            if (Mode != TreeMode.BatchDeviceSearch)
+            if (Mode != TreeMode.Batches)
             {
                 action(Device, resultCode =>
                 {
@@ -407,7 +407,7 @@ namespace Selnetix.MJDeviceManager
                                resultAction(resultCode);
                            });
             };
-            if (Mode != TreeMode.BatchDeviceSearch)
+            if (Mode != TreeMode.Batches)
             {
                 action(Device, resultCode =>
                 {
@@ -444,7 +444,7 @@ namespace Selnetix.MJDeviceManager
                                resultAction(resultCode);
                            });
             };
-            if (Mode != TreeMode.BatchDeviceSearch)
+            if (Mode != TreeMode.Batches)
             {
                 action(Device, resultCode =>
                 {
@@ -487,7 +487,7 @@ namespace Selnetix.MJDeviceManager
             // batch mode, so batch use needs such a node to be selected as well.
             if (DeviceNode != null && DeviceNode.ObjectInfo != null && DeviceNode.ObjectInfo is CU5816A)
             {
-                if (Mode != TreeMode.BatchDeviceSearch)
+                if (Mode != TreeMode.Batches)
                 {
                     action(Device, resultCode =>
                     {
@@ -530,7 +530,7 @@ namespace Selnetix.MJDeviceManager
             // Clearing an alarm needs the same CU5816A node check as raising one.
             if (DeviceNode != null && DeviceNode.ObjectInfo != null && DeviceNode.ObjectInfo is CU5816A)
             {
-                if (Mode != TreeMode.BatchDeviceSearch)
+                if (Mode != TreeMode.Batches)
                 {
                     action(Device, resultCode =>
                     {

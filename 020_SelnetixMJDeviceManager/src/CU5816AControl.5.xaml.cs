@@ -29,12 +29,12 @@ namespace Selnetix.MJDeviceManager
             // entries past the 32 characters of this string keep their current state.
             string boardReadCardType = "00000100010111110011111111000000";
 
-            SelectedSaveRecordMode = SaveRecordMode.SaveAllRecord;
+            SelectedSaveRecordMode = SaveRecordMode.Loop;
             KeyboardList.ToList().ForEach(c => c.IsChecked = true);
-            SelectedFireFightingAlarmType = FireFightingAlarmType64.AlarmForActive;
-            SelectedBanditAlarmType = BanditAlarmType.Break;
+            SelectedFireFightingAlarmType = FireFightingAlarmType64.Mode1;
+            SelectedBanditAlarmType = BanditAlarmType.Mode1;
             ReadCardTimeIntervalSecond = 10;
-            SelectedReadCardDataValidataMode = ReadCardDataValidataMode.OpenDoorPrivilege;
+            SelectedReadCardDataValidataMode = ReadCardDataValidataMode.Close;
             UseMainBoardBuzzer = true;
             UseMonitor = true;
             HolidayList.Clear();
@@ -64,9 +64,9 @@ namespace Selnetix.MJDeviceManager
             // own Reset, so that group carries whatever default Reset defines while the others
             // stay empty.
             OpenDoorTimeIntervalList[0].Items.ToList().ForEach(c => c.Reset());
-            SelectedReadCardType = ReadCardType.One;
-            SelectedRelayOutputType = RelayOutputType.Common;
-            SelectedNormallyOpenMode = NormallyOpenMode.AllTime;
+            SelectedReadCardType = ReadCardType.Wiegand26Byte3;
+            SelectedRelayOutputType = RelayOutputType.NoOutput;
+            SelectedNormallyOpenMode = NormallyOpenMode.Mode3;
             OpenDoorSecond = 3;
 
             UseRepeatCardInterval = false;
@@ -84,7 +84,7 @@ namespace Selnetix.MJDeviceManager
             {
                 foreach (ValidataTimeIntervalRecord item in weekItem.Items)
                 {
-                    item.Mode = ReadCardValidataMode.All;
+                    item.Mode = ReadCardValidataMode.ReadCard;
                     item.BeginTime = TimeSpan.Zero;
                     item.EndTime = TimeSpan.Zero;
                 }

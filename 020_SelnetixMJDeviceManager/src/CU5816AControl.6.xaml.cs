@@ -263,42 +263,42 @@ namespace Selnetix.MJDeviceManager
 
             this.KeyboardList.ToList().ForEach(c =>
             {
-                switch (c.Key)
+                switch (c.Tag)
                 {
-                    case "S1":
-                        if (c.IsOpen)
+                    case KeyboardHeadType.Head1:
+                        if (c.IsChecked)
                         {
-                            headType |= KeyboardHeadType.S1;
+                            headType |= KeyboardHeadType.Head1;
                         }
                         break;
-                    case "S2":
-                        if (c.IsOpen)
+                    case KeyboardHeadType.Head2:
+                        if (c.IsChecked)
                         {
-                            headType |= KeyboardHeadType.S2;
+                            headType |= KeyboardHeadType.Head2;
                         }
                         break;
-                    case "S3":
-                        if (c.IsOpen)
+                    case KeyboardHeadType.Head3:
+                        if (c.IsChecked)
                         {
-                            headType |= KeyboardHeadType.S3;
+                            headType |= KeyboardHeadType.Head3;
                         }
                         break;
-                    case "S4":
-                        if (c.IsOpen)
+                    case KeyboardHeadType.Head4:
+                        if (c.IsChecked)
                         {
-                            headType |= KeyboardHeadType.S4;
+                            headType |= KeyboardHeadType.Head4;
                         }
                         break;
-                    case "#":
-                        if (c.IsOpen)
+                    case KeyboardHeadType.Head5:
+                        if (c.IsChecked)
                         {
-                            headType |= KeyboardHeadType.Jin;
+                            headType |= KeyboardHeadType.Head5;
                         }
                         break;
-                    case "*":
-                        if (c.IsOpen)
+                    case KeyboardHeadType.Head6:
+                        if (c.IsChecked)
                         {
-                            headType |= KeyboardHeadType.Xing;
+                            headType |= KeyboardHeadType.Head6;
                         }
                         break;
                     default:
@@ -380,17 +380,17 @@ namespace Selnetix.MJDeviceManager
                                 item.OpenDoorTime = timeList[count];
                                 item.UseLock = portInfo.LockStateList[count];
                                 // A true relay flag means PushButton, and false means FireControl.
-                                item.RelayOutputType = portInfo.RelayOutputStateList[count] ? RelayOutputType.PushButton : RelayOutputType.FireControl;
+                                item.RelayOutputType = portInfo.RelayOutputStateList[count] ? RelayOutputType.Output : RelayOutputType.NoOutput;
                                 item.UseNormallyOpen = portInfo.NormallyOpenStateList[count];
 
                                 //继电器方式为常开时，点动方式自动设置为持续
-                                if (item.RelayOutputType != RelayOutputType.PushButton)
+                                if (item.RelayOutputType != RelayOutputType.Output)
                                 {
                                     // A door that is normally open is always shown as PushButton,
                                     // whatever the relay flag said.
                                     if (portInfo.NormallyOpenStateList[count])
                                     {
-                                        item.RelayOutputType = RelayOutputType.PushButton;
+                                        item.RelayOutputType = RelayOutputType.Output;
                                     }
                                 }
 

@@ -7,6 +7,14 @@ namespace Selnetix.MJDeviceManager
 {
     public partial class CU5816AControl : UserControl,IBindingControl
     {
+        // The parts InitializeComponent builds below; this view has no XAML.
+        private CU5816AControl dialog;
+        private BaseExpander expander1, expander2, expander3, expander4, expander5, expander7, expander8;
+        private Clock clock;
+        private RadioButton radioBtn;
+        private BH804TimeIntervalControlV3 timeIntervalControlV2;
+        private Border border;
+
         private void InitializeComponent()
         {
             dialog = this;

@@ -29,11 +29,11 @@ namespace Selnetix.MJDeviceManager
 
         public static readonly DependencyProperty OpenDoorModeListProperty = DependencyProperty.Register("OpenDoorModeList", typeof(ObservableCollection<KeyValuePair<OpenDoorMode, string>>), typeof(CU5816AControl), new PropertyMetadata(null));
 
-        public static readonly DependencyProperty SelectedOpenDoorModeProperty = DependencyProperty.Register("SelectedOpenDoorMode", typeof(OpenDoorMode), typeof(CU5816AControl), new PropertyMetadata(OpenDoorMode.k刷卡开门));
+        public static readonly DependencyProperty SelectedOpenDoorModeProperty = DependencyProperty.Register("SelectedOpenDoorMode", typeof(OpenDoorMode), typeof(CU5816AControl), new PropertyMetadata(OpenDoorMode.Normal));
 
         public static readonly DependencyProperty NormallyOpenModeListProperty = DependencyProperty.Register("NormallyOpenModeList", typeof(ObservableCollection<KeyValuePair<NormallyOpenMode, string>>), typeof(CU5816AControl), new PropertyMetadata(null));
 
-        public static readonly DependencyProperty SelectedNormallyOpenModeProperty = DependencyProperty.Register("SelectedNormallyOpenMode", typeof(NormallyOpenMode), typeof(CU5816AControl), new PropertyMetadata(NormallyOpenMode.k关门等有效卡到来开门));
+        public static readonly DependencyProperty SelectedNormallyOpenModeProperty = DependencyProperty.Register("SelectedNormallyOpenMode", typeof(NormallyOpenMode), typeof(CU5816AControl), new PropertyMetadata(NormallyOpenMode.Mode1));
 
         public static readonly DependencyProperty DoorWorkModeListProperty = DependencyProperty.Register("DoorWorkModeList", typeof(ObservableCollection<TimeIntervalBH804RecordV2>), typeof(CU5816AControl), new PropertyMetadata(null));
 
@@ -55,7 +55,7 @@ namespace Selnetix.MJDeviceManager
 
         public static readonly DependencyProperty CheckModeListProperty = DependencyProperty.Register("CheckModeList", typeof(ObservableCollection<KeyValuePair<CheckMode, string>>), typeof(CU5816AControl), new PropertyMetadata(null));
 
-        public static readonly DependencyProperty SelectedCheckModeProperty = DependencyProperty.Register("SelectedCheckMode", typeof(CheckMode), typeof(CU5816AControl), new PropertyMetadata(CheckMode.k精确卡号));
+        public static readonly DependencyProperty SelectedCheckModeProperty = DependencyProperty.Register("SelectedCheckMode", typeof(CheckMode), typeof(CU5816AControl), new PropertyMetadata(CheckMode.Mode1));
 
         public static readonly DependencyProperty UseDuressAlarmPasswordProperty = DependencyProperty.Register("UseDuressAlarmPassword", typeof(bool), typeof(CU5816AControl), new PropertyMetadata(false));
 
@@ -67,7 +67,7 @@ namespace Selnetix.MJDeviceManager
 
         public static readonly DependencyProperty AlarmModeListProperty = DependencyProperty.Register("AlarmModeList", typeof(ObservableCollection<KeyValuePair<AlarmMode, string>>), typeof(CU5816AControl), new PropertyMetadata(null));
 
-        public static readonly DependencyProperty SelectedAlarmModeProperty = DependencyProperty.Register("SelectedAlarmMode", typeof(AlarmMode), typeof(CU5816AControl), new PropertyMetadata(AlarmMode.都不报警));
+        public static readonly DependencyProperty SelectedAlarmModeProperty = DependencyProperty.Register("SelectedAlarmMode", typeof(AlarmMode), typeof(CU5816AControl), new PropertyMetadata(AlarmMode.Mode1));
 
         public static readonly DependencyProperty UseOpenDoorTimeoutProperty = DependencyProperty.Register("UseOpenDoorTimeout", typeof(bool), typeof(CU5816AControl), new PropertyMetadata(false));
 
@@ -78,7 +78,7 @@ namespace Selnetix.MJDeviceManager
 
         public static readonly DependencyProperty RelayOutputTypeV2ListProperty = DependencyProperty.Register("RelayOutputTypeV2List", typeof(ObservableCollection<KeyValuePair<RelayOutputTypeV2, string>>), typeof(CU5816AControl), new PropertyMetadata(null));
 
-        public static readonly DependencyProperty SelectedRelayOutputTypeV2Property = DependencyProperty.Register("SelectedRelayOutputTypeV2", typeof(RelayOutputTypeV2), typeof(CU5816AControl), new PropertyMetadata(RelayOutputTypeV2.k安保联动));
+        public static readonly DependencyProperty SelectedRelayOutputTypeV2Property = DependencyProperty.Register("SelectedRelayOutputTypeV2", typeof(RelayOutputTypeV2), typeof(CU5816AControl), new PropertyMetadata(RelayOutputTypeV2.Output));
 
         public static readonly DependencyProperty ManagerPasswordProperty = DependencyProperty.Register("ManagerPassword", typeof(uint), typeof(CU5816AControl), new PropertyMetadata(123456789u));
 
@@ -88,19 +88,19 @@ namespace Selnetix.MJDeviceManager
         /// Both first-card selections share the same change callback, so changing either one runs
         /// OnSelectedFirstCardMode1Changed.
         /// </summary>
-        public static readonly DependencyProperty SelectedFirstCardMode1Property = DependencyProperty.Register("SelectedFirstCardMode1", typeof(FirstCardMode1), typeof(CU5816AControl), new PropertyMetadata(FirstCardMode1.普通卡开门, new PropertyChangedCallback(CU5816AControl.OnSelectedFirstCardMode1Changed)));
+        public static readonly DependencyProperty SelectedFirstCardMode1Property = DependencyProperty.Register("SelectedFirstCardMode1", typeof(FirstCardMode1), typeof(CU5816AControl), new PropertyMetadata(FirstCardMode1.Mode1, new PropertyChangedCallback(CU5816AControl.OnSelectedFirstCardMode1Changed)));
 
         public static readonly DependencyProperty FirstCardMode2ListProperty = DependencyProperty.Register("FirstCardMode2List", typeof(ObservableCollection<KeyValuePair<FirstCardMode2, string>>), typeof(CU5816AControl), new PropertyMetadata(null));
 
-        public static readonly DependencyProperty SelectedFirstCardMode2Property = DependencyProperty.Register("SelectedFirstCardMode2", typeof(FirstCardMode2), typeof(CU5816AControl), new PropertyMetadata(FirstCardMode2.首卡常开刷卡要求常闭, new PropertyChangedCallback(CU5816AControl.OnSelectedFirstCardMode1Changed)));
+        public static readonly DependencyProperty SelectedFirstCardMode2Property = DependencyProperty.Register("SelectedFirstCardMode2", typeof(FirstCardMode2), typeof(CU5816AControl), new PropertyMetadata(FirstCardMode2.Mode1, new PropertyChangedCallback(CU5816AControl.OnSelectedFirstCardMode1Changed)));
 
-        public static readonly DependencyProperty SelectedBrushCardModeProperty = DependencyProperty.Register("SelectedBrushCardMode", typeof(BrushCardMode), typeof(CU5816AControl), new PropertyMetadata(BrushCardMode.key无次数限制));
+        public static readonly DependencyProperty SelectedBrushCardModeProperty = DependencyProperty.Register("SelectedBrushCardMode", typeof(BrushCardMode), typeof(CU5816AControl), new PropertyMetadata(BrushCardMode.Wait));
 
         public static readonly DependencyProperty GroupTypeListProperty = DependencyProperty.Register("GroupTypeList", typeof(ObservableCollection<KeyValuePair<GroupType, string>>), typeof(CU5816AControl), new PropertyMetadata(null));
 
         public static readonly DependencyProperty UseIllegalCardAlarmProperty = DependencyProperty.Register("UseIllegalCardAlarm", typeof(bool), typeof(CU5816AControl), new PropertyMetadata(false));
 
-        public static readonly DependencyProperty BoardModeProperty = DependencyProperty.Register("BoardMode", typeof(BoardMode), typeof(CU5816AControl), new PropertyMetadata(BoardMode.k6GroupPort));
+        public static readonly DependencyProperty BoardModeProperty = DependencyProperty.Register("BoardMode", typeof(BoardMode), typeof(CU5816AControl), new PropertyMetadata(BoardMode.Lift));
 
         public static readonly DependencyProperty UseExpandBoardProperty = DependencyProperty.Register("UseExpandBoard", typeof(bool), typeof(CU5816AControl), new PropertyMetadata(false));
 
@@ -392,7 +392,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         private void btnAddHoliday_Click(object sender, RoutedEventArgs e)
         {
-            EditHolidayDialog dialog = new EditHolidayDialog(BusinessType.普通门禁下发, null);
+            EditHolidayDialog dialog = new EditHolidayDialog(BusinessType.Add, null);
             dialog.ShowDialog((DialogResultEventArgs dialogArgs) =>
             {
                 if (dialogArgs.DialogResult == DialogResultEx.OK)
@@ -430,7 +430,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         private void PathButton_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key232), MessageBoxButtons.YesNo, (dialogResultEx) =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key232), MessageBoxButtons.YesNO, (dialogResultEx) =>
             {
                 if (dialogResultEx == DialogResultEx.Yes)
                 {
@@ -455,7 +455,7 @@ namespace Selnetix.MJDeviceManager
 
         private void upload_Click()
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key235), MessageBoxButtons.YesNo, (dialogResult) =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key235), MessageBoxButtons.YesNO, (dialogResult) =>
             {
             });
         }

@@ -38,7 +38,7 @@ namespace Selnetix.MJDeviceManager
         //不考虑多次加载的情况
         public ObjectType TreeType
         {
-            get { return ObjectType.MJ_NET_DEVICE; }
+            get { return ObjectType.MJNetDevice; }
         }
 
         //绑定数据
@@ -130,7 +130,7 @@ namespace Selnetix.MJDeviceManager
         private void item_ModifyDevice_Click(object sender, RoutedEventArgs e)
         {
             //判断权限
-            if (!PrivilegeHelper.Single.CheckPrivilege(2, PrivilegeTag.Update, true))
+            if (!PrivilegeHelper.Single.CheckPrivilege(2, PrivilegeTag.Modify, true))
             {
                 return;
             }
@@ -142,7 +142,7 @@ namespace Selnetix.MJDeviceManager
                 var treeNode = DeviceTreeHelper.Single.GetNode(new IdentityGUID((ObjectType)SelectedRecords[0].ObjectType, SelectedRecords[0].ID, 0));
                 if (treeNode != null)
                 {
-                    EditMJNetDeviceDialog dialog = new EditMJNetDeviceDialog(BusinessType.Edit, treeNode, treeNode.Identity.TypeID);
+                    EditMJNetDeviceDialog dialog = new EditMJNetDeviceDialog(BusinessType.Modify, treeNode, treeNode.Identity.TypeID);
                     dialog.ShowDialog(null);
                 }
             }
@@ -181,17 +181,17 @@ namespace Selnetix.MJDeviceManager
                     }
                 });
 
-                SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.TreeDeviceCodeAccessory, SelectedMode.Single);
-                dialog.FilterType.Add(ObjectType.CONTROLLER_GROUP);
-                dialog.FilterType.Add(ObjectType.CHUANTOU_AREA);
-                dialog.VisibilityType.Add(ObjectType.REGION_GROUP);
+                SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Device, SelectedMode.Single);
+                dialog.FilterType.Add(ObjectType.Group);
+                dialog.FilterType.Add(ObjectType.Area);
+                dialog.VisibilityType.Add(ObjectType.Organize);
                 dialog.ShowDialog(dialogResultArgs =>
                     {
                         if (dialogResultArgs.DialogResult == DialogResultEx.OK)
                         {
                             if (dialog.SelectedTreeNodeList != null && dialog.SelectedTreeNodeList.Count > 0)
                             {
-                                MoveNodeDialog md = new MoveNodeDialog(devList, dialog.SelectedTreeNodeList[0].Node, ObjectType.MJ_NET_DEVICE);
+                                MoveNodeDialog md = new MoveNodeDialog(devList, dialog.SelectedTreeNodeList[0].Node, ObjectType.MJNetDevice);
                                 md.ShowDialog(dialogArgs =>
                                     {
                                         // Runs whatever the move dialog's result is, so the grid
@@ -285,7 +285,7 @@ namespace Selnetix.MJDeviceManager
                 dvr.Model = dev.Model;
                 dvr.SerialNumber = dev.SerialNumber;
                 // Any node state other than Online is shown as a communication error.
-                dvr.State = node.NodeState == TreeNodeState.Online ? DeviceConnState.NormalCommunication : DeviceConnState.CommunicationError;               
+                dvr.State = node.NodeState == TreeNodeState.Online ? DeviceConnState.AlreadConnect : DeviceConnState.NoConnect;               
                 dvr.SubMask = dev.SubMask;
             }
 

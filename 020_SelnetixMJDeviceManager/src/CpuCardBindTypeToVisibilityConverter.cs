@@ -17,13 +17,13 @@ namespace Selnetix.MJDeviceManager
             int currentNum = int.Parse(parameter.ToString());
             switch (cpuCardBindType)
             {
-                case CpuCardBindType.BindDevice:
+                case CpuCardBindType.NewUser:
                     // Each bind type shows only the element whose parameter matches it; every
                     // other element is collapsed.
                     return currentNum == 1 ? Visibility.Visible : Visibility.Collapsed;
-                case CpuCardBindType.BindRoom:
+                case CpuCardBindType.Modify:
                     return currentNum == 2 ? Visibility.Visible : Visibility.Collapsed;
-                case CpuCardBindType.BindDeviceAndRoom:
+                case CpuCardBindType.OnlyMachine:
                     return currentNum == 3 ? Visibility.Visible : Visibility.Collapsed;
                 // An unknown bind type hides every element.
                 default:

@@ -12,6 +12,7 @@ using Selnetix.DataStructure;
 using Selnetix.Language;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Windows;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 
 namespace Selnetix.MJDeviceManager
 {
@@ -141,7 +142,7 @@ namespace Selnetix.MJDeviceManager
         /// selection.
         /// </summary>
         public static readonly DependencyProperty SelectedSignalProperty =
-            DependencyProperty.Register("SelectedSignal", typeof(OutputSignalType), typeof(DK402Control), new PropertyMetadata(OutputSignalType.Weiegand26_CardNumber));
+            DependencyProperty.Register("SelectedSignal", typeof(OutputSignalType), typeof(DK402Control), new PropertyMetadata(OutputSignalType.DriveLock));
 
 
         /// <summary>
@@ -166,7 +167,7 @@ namespace Selnetix.MJDeviceManager
         }
 
         public static readonly DependencyProperty SelectedTimeModeProperty =
-            DependencyProperty.Register("SelectedTimeMode", typeof(TimeCheckMode), typeof(DK402Control), new PropertyMetadata(TimeCheckMode.Manual));
+            DependencyProperty.Register("SelectedTimeMode", typeof(TimeCheckMode), typeof(DK402Control), new PropertyMetadata(TimeCheckMode.Fast));
 
         /// <summary>
         /// 设置秒
@@ -190,7 +191,7 @@ namespace Selnetix.MJDeviceManager
             set { SetValue(ModeProperty, value); }
         }
         public static readonly DependencyProperty ModeProperty =
-            DependencyProperty.Register("Mode", typeof(TreeMode), typeof(DK402Control), new FrameworkPropertyMetadata(TreeMode.DataView, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+            DependencyProperty.Register("Mode", typeof(TreeMode), typeof(DK402Control), new FrameworkPropertyMetadata(TreeMode.Normal, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
         #endregion
 
         #region Private Method

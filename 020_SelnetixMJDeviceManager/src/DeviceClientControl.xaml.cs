@@ -6,7 +6,6 @@ using Selnetix.Language;
 
 using Selnetix.YKT.Windows;
 using Selnetix.CustomControl;
-using Selnetix.CustomControl.BaseView;
 using Selnetix.Controls;
 using Selnetix.DataStructure;
 using Selnetix.Config;

@@ -10,6 +10,7 @@ using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.YKT.Windows;
 using Selnetix.Language;
+using Selnetix.LK.DeviceManager;
 
 namespace Selnetix.MJDeviceManager
 {
@@ -30,14 +31,14 @@ namespace Selnetix.MJDeviceManager
                 
                 m_DevTreeType = value;
                 // Only Multi switches the tree to multi-select. Single and Normal both map to
-                // SelectedMode.Normal.
+                // SelectedMode.Single.
                 switch (m_DevTreeType)
                 {
-                    case TreeMode.Multi:
+                    case TreeMode.Batches:
                         this.TreeCtr.Mode = SelectedMode.Multi;
                         break;
                     default:
-                        this.TreeCtr.Mode = SelectedMode.Normal;
+                        this.TreeCtr.Mode = SelectedMode.Single;
                         break;
                 }
                 // The text always reflects the current FilterType count. FilterType must therefore
@@ -98,26 +99,26 @@ namespace Selnetix.MJDeviceManager
                     UserControl DeviceCU5816A = this.FindResource("DeviceCU5816ATemplate") as UserControl;
                     UserControl DeviceF396 = this.FindResource("DeviceF396Template") as UserControl;
 
-                    m_SelectorTemplateDic.Add(ObjectType.DefOrgType, AllDevice);
-                    m_SelectorTemplateDic.Add(ObjectType.ContainerType, ContainerDp);
+                    m_SelectorTemplateDic.Add(ObjectType.DeviceServer, AllDevice);
+                    m_SelectorTemplateDic.Add(ObjectType.Container, ContainerDp);
                     // Both types share one view instance on purpose. A setting applied through one
                     // key also applies to the other.
-                    m_SelectorTemplateDic.Add(ObjectType.Def201AuxiliaryType, DK402);
-                    m_SelectorTemplateDic.Add(ObjectType.Def301AuxiliaryType, DK402);
-                    m_SelectorTemplateDic.Add(ObjectType.Def501AuxiliaryType, DK402Dm);
-                    m_SelectorTemplateDic.Add(ObjectType.Def202AuxiliaryType, S7);
-                    m_SelectorTemplateDic.Add(ObjectType.Def502AuxiliaryType, S7Dm);
-                    m_SelectorTemplateDic.Add(ObjectType.Def400AuxiliaryType, DeviceF390);
-                    m_SelectorTemplateDic.Add(ObjectType.Def401AuxiliaryType, DeviceF390Dm);
-                    m_SelectorTemplateDic.Add(ObjectType.Def204AuxiliaryType, DeviceBH804);
-                    m_SelectorTemplateDic.Add(ObjectType.Def504AuxiliaryType, DeviceBH804Dm);
-                    m_SelectorTemplateDic.Add(ObjectType.Def600AuxiliaryType, IpCamera);
-                    m_SelectorTemplateDic.Add(ObjectType.Def601AuxiliaryType, IpLed);
-                    m_SelectorTemplateDic.Add(ObjectType.ElectronicMapType, EleMap);
-                    m_SelectorTemplateDic.Add(ObjectType.F398AuxiliaryType, DeviceF398);
-                    m_SelectorTemplateDic.Add(ObjectType.F003AuxiliaryType, DeviceU20C);
-                    m_SelectorTemplateDic.Add(ObjectType.F226AuxiliaryType, DeviceCU5816A);
-                    m_SelectorTemplateDic.Add(ObjectType.F416AuxiliaryType, DeviceF396);
+                    m_SelectorTemplateDic.Add(ObjectType.DK402, DK402);
+                    m_SelectorTemplateDic.Add(ObjectType.DK402_SP, DK402);
+                    m_SelectorTemplateDic.Add(ObjectType.DK402Door, DK402Dm);
+                    m_SelectorTemplateDic.Add(ObjectType.S7, S7);
+                    m_SelectorTemplateDic.Add(ObjectType.S7Door, S7Dm);
+                    m_SelectorTemplateDic.Add(ObjectType.F390CommDevice, DeviceF390);
+                    m_SelectorTemplateDic.Add(ObjectType.F390CommDoor, DeviceF390Dm);
+                    m_SelectorTemplateDic.Add(ObjectType.BHCommDevice, DeviceBH804);
+                    m_SelectorTemplateDic.Add(ObjectType.BHCommDoor, DeviceBH804Dm);
+                    m_SelectorTemplateDic.Add(ObjectType.Video, IpCamera);
+                    m_SelectorTemplateDic.Add(ObjectType.LED, IpLed);
+                    m_SelectorTemplateDic.Add(ObjectType.Map, EleMap);
+                    m_SelectorTemplateDic.Add(ObjectType.F398CommDevice, DeviceF398);
+                    m_SelectorTemplateDic.Add(ObjectType.U20C, DeviceU20C);
+                    m_SelectorTemplateDic.Add(ObjectType.CU5816A, DeviceCU5816A);
+                    m_SelectorTemplateDic.Add(ObjectType.F396Device, DeviceF396);
                 }
                 return m_SelectorTemplateDic;
             }
@@ -135,7 +136,7 @@ namespace Selnetix.MJDeviceManager
             this.Loaded -= new RoutedEventHandler(DeviceObjectTreeControl_Loaded);
             this.treeCtr.SettingAction = devTreeSetting_Click;
             this.FilterType = new List<ObjectType>();
-            this.DevTreeType = TreeMode.Single;
+            this.DevTreeType = TreeMode.Normal;
             if (!DesignerProperties.GetIsInDesignMode(this))
             {
                 // Registers this control's tree and layout parts with process-wide singletons. The
@@ -166,11 +167,11 @@ namespace Selnetix.MJDeviceManager
         {
             // A change to any LED node refreshes the open view only when that view is the LED one.
             // Other views ignore node changes.
-            if (BaseObject.IsSubclassOf((ObjectType)e.OldNode.TypeID, ObjectType.Def601AuxiliaryType))
+            if (BaseObject.IsSubclassOf((ObjectType)e.OldNode.TypeID, ObjectType.LED))
             {
                 // CurrentContent is assumed to be an IBindingControl. Content of another type
                 // gives a null from the cast and throws here.
-                if (this.CurrentContent != null && (this.CurrentContent as IBindingControl).TreeType == ObjectType.Def601AuxiliaryType)
+                if (this.CurrentContent != null && (this.CurrentContent as IBindingControl).TreeType == ObjectType.LED)
                 {
                     IBindingControl bind = this.CurrentContent as IBindingControl;
                     bind.Init();
@@ -218,7 +219,7 @@ namespace Selnetix.MJDeviceManager
         }
 
         public static readonly DependencyProperty SelectedModuleTypeProperty =
-          DependencyProperty.Register("SelectedModuleType", typeof(ModuleType), typeof(DeviceObjectTreeControl), new PropertyMetadata(ModuleType.None));
+          DependencyProperty.Register("SelectedModuleType", typeof(ModuleType), typeof(DeviceObjectTreeControl), new PropertyMetadata(ModuleType.Unknown));
 
         public ModuleType SelectedModuleType
         {
@@ -274,9 +275,9 @@ namespace Selnetix.MJDeviceManager
                     this.PreviousControl = bind;
                     // EffectRadiusContent is 0 when the user may edit device parameters and 10
                     // otherwise. The electronic map view always gets 0, whatever the rights.
-                    if (bind.TreeType != ObjectType.ElectronicMapType)
+                    if (bind.TreeType != ObjectType.Map)
                     {
-                        EffectRadiusContent = (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.DEVICE_PARAM, PrivilegeTag.MODIFY, false) ? 0 : 10); 
+                        EffectRadiusContent = (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.DeviceManager, PrivilegeTag.Modify, false) ? 0 : 10); 
                     }
                     else
                     {
@@ -293,7 +294,7 @@ namespace Selnetix.MJDeviceManager
             // also refreshes Tips.
             if (this.DevTreeType == TreeMode.Normal)
             {
-                this.DevTreeType = TreeMode.Single;
+                this.DevTreeType = TreeMode.Normal;
             }
             TreeConfigControl dialog = new TreeConfigControl(this.DevTreeType, this.FilterType);
             dialog.ShowDialog(delegate(DialogResultEventArgs dialogArgs)
@@ -311,15 +312,15 @@ namespace Selnetix.MJDeviceManager
                     // Each lookup assumes its key exists and that the view resource has this exact
                     // type. A changed resource makes the cast yield null, and the Mode assignment
                     // below then throws.
-                    BH804Control bh804 = this.SelectorTemplateDic[ObjectType.Def204AuxiliaryType] as BH804Control;
-                    BH804DoorControl bh804Dm = this.SelectorTemplateDic[ObjectType.Def504AuxiliaryType] as BH804DoorControl;
-                    DK402Control dk402 = this.SelectorTemplateDic[ObjectType.Def201AuxiliaryType] as DK402Control;
-                    DK402DoorControl dk402Dm = this.SelectorTemplateDic[ObjectType.Def501AuxiliaryType] as DK402DoorControl;
-                    F390Control f390Control = this.SelectorTemplateDic[ObjectType.Def400AuxiliaryType] as F390Control;
-                    F390DoorControl f390Dm = this.SelectorTemplateDic[ObjectType.Def401AuxiliaryType] as F390DoorControl;
-                    F398Control f398 = this.SelectorTemplateDic[ObjectType.F398AuxiliaryType] as F398Control;
-                    CU5816AControl cu5816a = this.SelectorTemplateDic[ObjectType.F226AuxiliaryType] as CU5816AControl;
-                    F396Control f396Control = this.SelectorTemplateDic[ObjectType.F416AuxiliaryType] as F396Control;
+                    BH804Control bh804 = this.SelectorTemplateDic[ObjectType.BHCommDevice] as BH804Control;
+                    BH804DoorControl bh804Dm = this.SelectorTemplateDic[ObjectType.BHCommDoor] as BH804DoorControl;
+                    DK402Control dk402 = this.SelectorTemplateDic[ObjectType.DK402] as DK402Control;
+                    DK402DoorControl dk402Dm = this.SelectorTemplateDic[ObjectType.DK402Door] as DK402DoorControl;
+                    F390Control f390Control = this.SelectorTemplateDic[ObjectType.F390CommDevice] as F390Control;
+                    F390DoorControl f390Dm = this.SelectorTemplateDic[ObjectType.F390CommDoor] as F390DoorControl;
+                    F398Control f398 = this.SelectorTemplateDic[ObjectType.F398CommDevice] as F398Control;
+                    CU5816AControl cu5816a = this.SelectorTemplateDic[ObjectType.CU5816A] as CU5816AControl;
+                    F396Control f396Control = this.SelectorTemplateDic[ObjectType.F396Device] as F396Control;
 
 
                     // Only the controller and door views listed here get the new mode. The camera,
@@ -350,20 +351,20 @@ namespace Selnetix.MJDeviceManager
             {
                 // Stays DefOrgType only until a search runs. List.Find returns default(ObjectType)
                 // when nothing matches, and that value reaches the lookup below.
-                ObjectType type = ObjectType.DefOrgType;
+                ObjectType type = ObjectType.DeviceServer;
                 if (this.SelectorTemplateDic.ContainsKey(m_TypeID))
                 {
                     return this.SelectorTemplateDic[m_TypeID];
                 }
-                else if (BaseObject.IsSubclassOf(m_TypeID, ObjectType.AuxiliaryDeviceType)
-                    || BaseObject.IsSubclassOf(m_TypeID, ObjectType.AuxiliaryDoorType))
+                else if (BaseObject.IsSubclassOf(m_TypeID, ObjectType.Device)
+                    || BaseObject.IsSubclassOf(m_TypeID, ObjectType.Door))
                 {
                     // Only the key is tested against AuxiliaryDeviceType here; the door test
                     // repeats on the incoming type, so for a door type any key it derives from can
                     // match, including DefOrgType or ContainerType. The first such key in
                     // dictionary order wins.
-                    type = this.SelectorTemplateDic.Keys.ToList().Find(c => (BaseObject.IsSubclassOf(c, ObjectType.AuxiliaryDeviceType)
-                        || BaseObject.IsSubclassOf(m_TypeID, ObjectType.AuxiliaryDoorType))
+                    type = this.SelectorTemplateDic.Keys.ToList().Find(c => (BaseObject.IsSubclassOf(c, ObjectType.Device)
+                        || BaseObject.IsSubclassOf(m_TypeID, ObjectType.Door))
                         && BaseObject.IsSubclassOf(m_TypeID, c));
                 }
                 else
@@ -409,7 +410,7 @@ namespace Selnetix.MJDeviceManager
         {
             // Without view rights, only EffectRadius is set to 10. No menu is loaded and the
             // selection handler is not attached, so the content pane never changes.
-            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.DEVICE_PARAM, PrivilegeTag.VIEW, false))
+            if (PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.DeviceManager, PrivilegeTag.Browse, false))
             {
                 EffectRadius = 0;
                 NormalViewNode.LoadMenu(DeviceTreeHelper.Single.ServiceNode, (int)CurrentModuleType, true);
@@ -419,9 +420,9 @@ namespace Selnetix.MJDeviceManager
                 {
                     // Mirrors the DevTreeType setter. Only Multi gives multi-select on the service
                     // node.
-                    if (this.DevTreeType != TreeMode.Multi)
+                    if (this.DevTreeType != TreeMode.Batches)
                     {
-                        DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Normal;
+                        DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
                     }
                     else
                     {

@@ -23,13 +23,13 @@ namespace Selnetix.MJDeviceManager
             {
                 switch ((DeviceConnState)value)
                 {
-                    case DeviceConnState.Online:
+                    case DeviceConnState.AlreadConnect:
                         brush = new SolidColorBrush(Colors.Lime);
                         break;
-                    case DeviceConnState.Pending:
+                    case DeviceConnState.AlreadyAdd:
                         brush = new SolidColorBrush(Colors.Orange);
                         break;
-                    case DeviceConnState.Offline:
+                    case DeviceConnState.NoConnect:
                         brush = new SolidColorBrush(Colors.Red);
                         break;
                     case DeviceConnState.Unknown:

@@ -14,7 +14,9 @@ using Selnetix.YKT.Windows;
 using Selnetix.FC8800.Protocol;
 using Selnetix.FC8800.Struct;
 using Selnetix.FC8864.Protocol;
+using Selnetix.BM.Protocol;
 using Selnetix.DataStructure;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 
 namespace Selnetix.MJDeviceManager
 {
@@ -59,7 +61,7 @@ namespace Selnetix.MJDeviceManager
     /// The default is Server, and in that mode Check skips the target IP and domain checks.
     /// </summary>
     public static readonly DependencyProperty SelectedWorkModeProperty = DependencyProperty.Register
-        ("SelectedWorkMode", typeof(TcpWorkMode), typeof(EditTcpParamsDialog), new PropertyMetadata(TcpWorkMode.Server));
+        ("SelectedWorkMode", typeof(TcpWorkMode), typeof(EditTcpParamsDialog), new PropertyMetadata(TcpWorkMode.TcpServer));
     /// <summary>
     /// 对方IP
     /// </summary>
@@ -111,13 +113,13 @@ namespace Selnetix.MJDeviceManager
       TargetTcpPort = m_BLControllerParams.TargetPort;
       TargetDomainName = m_BLControllerParams.TargetDomainName;
 
-      // The alarm-centre label is shown only for FC8810, FC8830 and FC8850 models, compared with
+      // The alarm-centre label is shown only for FC8810A, FC8820A and FC8840A models, compared with
       // any "CU-" prefix removed, and for the exact model "CU-DT16". For every other model it
       // stays at its registered default, Collapsed.
       string model = m_BLControllerParams.Model.Replace("CU-", "");
-      if (model == ObjectType.FC8810.ToString()
-        || model == ObjectType.FC8830.ToString()
-        || model == ObjectType.FC8850.ToString())
+      if (model == ObjectType.FC8810A.ToString()
+        || model == ObjectType.FC8820A.ToString()
+        || model == ObjectType.FC8840A.ToString())
       {
         this.BLBHVisble = Visibility.Visible;
       }
@@ -291,7 +293,7 @@ namespace Selnetix.MJDeviceManager
 
       // Target IP and domain only matter when the device is not a server. An empty domain is
       // allowed; only a non-empty one is checked.
-      if (SelectedWorkMode != TcpWorkMode.Server)
+      if (SelectedWorkMode != TcpWorkMode.TcpServer)
       {
         if (!IPAddress.TryParse(TargetIP, out ip))
         {
@@ -407,12 +409,12 @@ namespace Selnetix.MJDeviceManager
 
           // Both message forms are built from the same IPInfo before the model is known; only one
           // of them is sent.
-          byte[] fcData = new MessageBagFC8800((int)MessageCategory.SetNetParamsData, CurrentParams.SerialNumber, CurrentParams.Password)
+          byte[] fcData = new MessageBagBM(MessageIDBM.RST_BM_0x00000004, CurrentParams.SerialNumber, CurrentParams.Password)
           {
             MessageData = { netInfo }
           }.ToBytes();
 
-          byte[] fc8864Data = new MessageBagFC8864((int)MessageCategory.SetNetParamsData, CurrentParams.SerialNumber, CurrentParams.Password)
+          byte[] fc8864Data = new MessageBagFC8864((int)MessageIdFC8864.WRITE_IPINFO_INTERFACE, CurrentParams.SerialNumber, CurrentParams.Password)
           {
             MessageData = { netInfo }
           }.ToBytes();
@@ -427,9 +429,9 @@ namespace Selnetix.MJDeviceManager
           }
           else
           {
-            if (model == ObjectType.FC8810.ToString()
-              || model == ObjectType.FC8830.ToString()
-              || model == ObjectType.FC8850.ToString())
+            if (model == ObjectType.FC8810A.ToString()
+              || model == ObjectType.FC8820A.ToString()
+              || model == ObjectType.FC8840A.ToString())
             {
               //模式问题
               netInfo.Mode = 2;

@@ -18,11 +18,8 @@ using System.Windows.Media.Imaging;
 using System.Collections.ObjectModel;
 using Selnetix.Language;
 using Selnetix.F370_390.SDK;
-using Selnetix.DataStructure.BioPara;
 using System.Windows.Threading;
-using Selnetix.DataStructure.Para;
-using Selnetix.DataStructure._3950;
-using Selnetix.Definition;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 
 namespace Selnetix.MJDeviceManager
 {
@@ -185,7 +182,7 @@ namespace Selnetix.MJDeviceManager
                     return;
                 }
                 this.MapSource = ImageHelper.ByteArrayToBitmapImage(this.CurrentArea.MapBuff);
-                List<BaseViewNode> list = DeviceTreeHelper.Single.GetSpecifyTypeNodes(baseViewNode, ObjectType.MapDevice);
+                List<BaseViewNode> list = DeviceTreeHelper.Single.GetSpecifyTypeNodes(baseViewNode, ObjectType.Door);
                 foreach (BaseViewNode node in list)
                 {
                     MapDeviceControl ctr = new MapDeviceControl(node);
@@ -252,7 +249,7 @@ namespace Selnetix.MJDeviceManager
                 {
                     // Send a clone of the tree node's area with the new device map. The live area
                     // object is not changed here.
-                    Area newOne = (node.ObjectInfo as Area).Clone<Area>();
+                    Area newOne = BaseObject.Clone<Area>(node.ObjectInfo as Area);
                     newOne.MapDeviceList = mapDevList;
                     // The result is only logged. Exit raises no dialog, because the view may
                     // already be going away.
@@ -475,7 +472,7 @@ namespace Selnetix.MJDeviceManager
                 BaseViewNode node = DeviceTreeHelper.Single.GetNode(CurrentArea.Identity);
                 if (node != null)
                 {
-                    Area newOne = (node.ObjectInfo as Area).Clone<Area>();
+                    Area newOne = BaseObject.Clone<Area>(node.ObjectInfo as Area);
                     newOne.MapDeviceList = mapDevList;
                     YKTCmdHelper.Cmd0x0005((newObject, resultCode) =>
                         {
@@ -612,7 +609,7 @@ namespace Selnetix.MJDeviceManager
 
             switch (doorType)
             {
-                case ObjectType.JFQDoor:
+                case ObjectType.BHCommDoor:
                     {
                         // One byte per door slot, numbered 1 to 4. The door's Tag picks its slot,
                         // so a Tag of 2 sets status[1]. A Tag outside 1 to 4 throws.
@@ -622,7 +619,7 @@ namespace Selnetix.MJDeviceManager
                         switch (cmdType)
                         {
                             case MapCommandType.OpenDoor:
-                                YKTCmdHelper.Cmd0x804001A(device as BHCommDevice, status.ToList(), DoorAction.Open, resultCode =>
+                                YKTCmdHelper.Cmd0x804001A(device as BHCommDevice, status.ToList(), DoorAction.OpenDoor, resultCode =>
                                     {
                                         if (resultCode.IsOK())
                                         {
@@ -636,7 +633,7 @@ namespace Selnetix.MJDeviceManager
                                     });
                                 break;
                             case MapCommandType.CloseDoor:
-                                YKTCmdHelper.Cmd0x804001A(device as BHCommDevice, status.ToList(), DoorAction.Close, resultCode =>
+                                YKTCmdHelper.Cmd0x804001A(device as BHCommDevice, status.ToList(), DoorAction.CloseDoor, resultCode =>
                                 {
                                     if (resultCode.IsOK())
                                     {
@@ -654,7 +651,7 @@ namespace Selnetix.MJDeviceManager
                     }
                     break;
                 // This model's reply may be null. A null reply shows no dialog at all.
-                case ObjectType.YKT08Door:
+                case ObjectType.DK402Door:
                     {
                         Door door = mapDevCtr.Node.ObjectInfo as Door;
                         DevBaseInfo para = new DevBaseInfo();
@@ -688,7 +685,7 @@ namespace Selnetix.MJDeviceManager
                         }
                     }
                     break;
-                case ObjectType.BMJDoor:
+                case ObjectType.F398CommDoor:
                     {
                         BaseViewNode node = mapDevCtr.Node;
                         if (node != null)
@@ -713,7 +710,7 @@ namespace Selnetix.MJDeviceManager
                         }
                     }
                     break;
-                case ObjectType.FC8800Door:
+                case ObjectType.F390CommDoor:
                     {
                         BaseViewNode node = mapDevCtr.Node;
                         if (node != null)
@@ -721,7 +718,7 @@ namespace Selnetix.MJDeviceManager
                             MJNetDevice tmpDev = node.Parent.ObjectInfo as MJNetDevice;
                             if (tmpDev != null)
                             {
-                                YKTCmdHelper.Cmd0xF3900015(tmpDev.IP, DoorState.OpenState, resultCode =>
+                                YKTCmdHelper.Cmd0xF3900015(tmpDev.IP, DoorState.OPEND, resultCode =>
                                 {
                                     if (resultCode.IsOK())
                                     {
@@ -776,7 +773,7 @@ namespace Selnetix.MJDeviceManager
                 Device device = mapKey.Value[0].Node.Parent.ObjectInfo as Device; //获取设备上层资源（设备节点）
                 switch (doorType)
                 {
-                    case ObjectType.JFQDoor:
+                    case ObjectType.BHCommDoor:
                         {
                             // Every checked door on this controller is set in the same 4-slot
                             // mask, so one command covers them all. For example, Tags 1 and 3 give
@@ -791,23 +788,23 @@ namespace Selnetix.MJDeviceManager
                             switch (cmdType)
                             {
                                 case MapCommandType.OpenDoor:
-                                    doorAction = DoorAction.Open;
+                                    doorAction = DoorAction.OpenDoor;
                                     break;
                                 case MapCommandType.CloseDoor:
-                                    doorAction = DoorAction.Close;
+                                    doorAction = DoorAction.CloseDoor;
                                     break;
-                                case MapCommandType.NormalOpen:
-                                    doorAction = DoorAction.Normal_Open;
+                                case MapCommandType.NormallyOpen:
+                                    doorAction = DoorAction.NormallyOpen;
                                     break;
-                                case MapCommandType.NormalClose:
-                                    doorAction = DoorAction.Normal_Close;
+                                case MapCommandType.Unlock:
+                                    doorAction = DoorAction.Unlock;
                                     break;
                                 case MapCommandType.Lock:
                                     doorAction = DoorAction.Lock;
                                     break;
                                 // Commands with no door action mapped fall back to Open.
                                 default:
-                                    doorAction = DoorAction.Open;
+                                    doorAction = DoorAction.OpenDoor;
                                     break;
                             }
                             YKTCmdHelper.Cmd0x804001A(device as BHCommDevice, status.ToList(), doorAction, resultCode =>
@@ -820,7 +817,7 @@ namespace Selnetix.MJDeviceManager
                                 });
                         }
                         break;
-                    case ObjectType.YKT08Door:
+                    case ObjectType.DK402Door:
                         {
                             // YKT08 doors are addressed one at a time. The next door is only sent
                             // after the previous reply arrives, through nextAction.
@@ -864,7 +861,7 @@ namespace Selnetix.MJDeviceManager
                                 );
                         }
                         break;
-                    case ObjectType.BMJDoor:
+                    case ObjectType.F398CommDoor:
                         {
                             // BMJ, FC8800 and S7 act on the whole device, so one call per group is
                             // enough no matter how many doors are checked.
@@ -889,7 +886,7 @@ namespace Selnetix.MJDeviceManager
                             }
                         }
                         break;
-                    case ObjectType.FC8800Door:
+                    case ObjectType.F390CommDoor:
                         {
                             BaseViewNode node = mapKey.Value[0].Node;
                             if (node != null)
@@ -897,7 +894,7 @@ namespace Selnetix.MJDeviceManager
                                 MJNetDevice tmpDev = node.Parent.ObjectInfo as MJNetDevice;
                                 if (tmpDev != null)
                                 {
-                                    YKTCmdHelper.Cmd0xF3900015(tmpDev.IP, DoorState.OpenState, resultCode =>
+                                    YKTCmdHelper.Cmd0xF3900015(tmpDev.IP, DoorState.OPEND, resultCode =>
                                     {
                                         if (resultCode.IsOK())
                                         {

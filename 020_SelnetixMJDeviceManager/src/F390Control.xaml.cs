@@ -19,6 +19,7 @@ namespace Selnetix.MJDeviceManager
     using System.Windows.Controls;
     using System.Windows.Input;
     using System.IO;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 
     public partial class F390Control : UserControl, IBindingControl
     {
@@ -77,16 +78,16 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         public static readonly DependencyProperty AdminLoginCountProperty = DependencyProperty.Register("AdminLoginCount", typeof(int), typeof(F390Control), new PropertyMetadata(5));
         public static readonly DependencyProperty LanguageListProperty = DependencyProperty.Register("LanguageList", typeof(ObservableCollection<KeyValuePair<F390LanguageType, string>>), typeof(F390Control), new PropertyMetadata(null));
-        public static readonly DependencyProperty SelectedLanguageProperty = DependencyProperty.Register("SelectedLanguage", typeof(F390LanguageType), typeof(F390Control), new PropertyMetadata(F390LanguageType.Chinese));
+        public static readonly DependencyProperty SelectedLanguageProperty = DependencyProperty.Register("SelectedLanguage", typeof(F390LanguageType), typeof(F390Control), new PropertyMetadata(F390LanguageType.Mode2));
         public static readonly DependencyProperty BaudRateListProperty = DependencyProperty.Register("BaudRateList", typeof(ObservableCollection<KeyValuePair<F390BaudRate, string>>), typeof(F390Control), new PropertyMetadata(null));
-        public static readonly DependencyProperty SelectedBaudRateProperty = DependencyProperty.Register("SelectedBaudRate", typeof(F390BaudRate), typeof(F390Control), new PropertyMetadata(F390BaudRate.Bps115200));
+        public static readonly DependencyProperty SelectedBaudRateProperty = DependencyProperty.Register("SelectedBaudRate", typeof(F390BaudRate), typeof(F390Control), new PropertyMetadata(F390BaudRate.BPS_115200));
         public static readonly DependencyProperty TargetIPAddressProperty = DependencyProperty.Register("TargetIPAddress", typeof(string), typeof(F390Control), new PropertyMetadata(string.Empty));
         public static readonly DependencyProperty TargetPortProperty = DependencyProperty.Register("TargetPort", typeof(int), typeof(F390Control), new PropertyMetadata(7005));
         public static readonly DependencyProperty UseTransmissionProperty = DependencyProperty.Register("UseTransmission", typeof(bool), typeof(F390Control), new PropertyMetadata(false));
         public static readonly DependencyProperty BackupNumberListProperty = DependencyProperty.Register("BackupNumberList", typeof(ObservableCollection<KeyValuePair<RemoveBackupNumber, string>>), typeof(F390Control), new PropertyMetadata(null));
-        public static readonly DependencyProperty SelectedBackupNumberProperty = DependencyProperty.Register("SelectedBackupNumber", typeof(RemoveBackupNumber), typeof(F390Control), new PropertyMetadata(RemoveBackupNumber.None));
+        public static readonly DependencyProperty SelectedBackupNumberProperty = DependencyProperty.Register("SelectedBackupNumber", typeof(RemoveBackupNumber), typeof(F390Control), new PropertyMetadata(RemoveBackupNumber.All));
         public static readonly DependencyProperty MachinePrivilegeListProperty = DependencyProperty.Register("MachinePrivilegeList", typeof(ObservableCollection<KeyValuePair<MachinePrivilege, string>>), typeof(F390Control), new PropertyMetadata(null));
-        public static readonly DependencyProperty SelectedMachinePrivilegeProperty = DependencyProperty.Register("SelectedMachinePrivilege", typeof(MachinePrivilege), typeof(F390Control), new PropertyMetadata(MachinePrivilege.User));
+        public static readonly DependencyProperty SelectedMachinePrivilegeProperty = DependencyProperty.Register("SelectedMachinePrivilege", typeof(MachinePrivilege), typeof(F390Control), new PropertyMetadata(MachinePrivilege.MP_NONE));
         public static readonly DependencyProperty UsbSwingCardRecordListProperty = DependencyProperty.Register("UsbSwingCardRecordList", typeof(ObservableCollection<SwingCardInfo>), typeof(F390Control), new PropertyMetadata(null));
         public static readonly DependencyProperty ParamsVisibilityProperty = DependencyProperty.Register("ParamsVisibility", typeof(Visibility), typeof(F390Control), new PropertyMetadata(Visibility.Collapsed));
         public static readonly DependencyProperty RequestSecondProperty = DependencyProperty.Register("RequestSecond", typeof(int), typeof(F390Control), new PropertyMetadata(5));
@@ -114,7 +115,7 @@ namespace Selnetix.MJDeviceManager
         public static readonly DependencyProperty AlarmDelayTimeProperty = DependencyProperty.Register("AlarmDelayTime", typeof(int), typeof(F390Control), new PropertyMetadata(1));
         public static readonly DependencyProperty UseFQHProperty = DependencyProperty.Register("UseFQH", typeof(bool), typeof(F390Control), new PropertyMetadata(false));
         public static readonly DependencyProperty UseAntiALarmProperty = DependencyProperty.Register("UseAntiALarm", typeof(bool), typeof(F390Control), new PropertyMetadata(true));
-        public static readonly DependencyProperty CurrentObjTypeProperty = DependencyProperty.Register("CurrentObjType", typeof(ObjectType), typeof(F390Control), new PropertyMetadata(ObjectType.F370Device));
+        public static readonly DependencyProperty CurrentObjTypeProperty = DependencyProperty.Register("CurrentObjType", typeof(ObjectType), typeof(F390Control), new PropertyMetadata(ObjectType.F370));
         public static readonly DependencyProperty StartTimeProperty = DependencyProperty.Register("StartTime", typeof(DateTime), typeof(F390Control), new PropertyMetadata(DateTime.Now.Date));
         public static readonly DependencyProperty EndTimeProperty = DependencyProperty.Register("EndTime", typeof(DateTime), typeof(F390Control), new PropertyMetadata(new DateTime(2099, 12, 31)));
         public static readonly DependencyProperty Week7Property = DependencyProperty.Register("Week7", typeof(int), typeof(F390Control), new PropertyMetadata(1));
@@ -127,7 +128,7 @@ namespace Selnetix.MJDeviceManager
         public static readonly DependencyProperty UseValidityProperty = DependencyProperty.Register("UseValidity", typeof(bool), typeof(F390Control), new PropertyMetadata(false));
         public static readonly DependencyProperty UseTimeIntervalProperty = DependencyProperty.Register("UseTimeInterval", typeof(bool), typeof(F390Control), new PropertyMetadata(false));
         public static readonly DependencyProperty AccessSignTypeListProperty = DependencyProperty.Register("AccessSignTypeList", typeof(ObservableCollection<KeyValuePair<AccessSignType, string>>), typeof(F390Control), new PropertyMetadata(null));
-        public static readonly DependencyProperty SelectedAccessSignTypeProperty = DependencyProperty.Register("SelectedAccessSignType", typeof(AccessSignType), typeof(F390Control), new PropertyMetadata(AccessSignType.Button));
+        public static readonly DependencyProperty SelectedAccessSignTypeProperty = DependencyProperty.Register("SelectedAccessSignType", typeof(AccessSignType), typeof(F390Control), new PropertyMetadata(AccessSignType.None));
         private CheckBox TimeIntervalChkBox;
         private CheckBox UsbChkBox;
         private Dictionary<int, BaseExpander> m_ExpanderDic = null;
@@ -136,7 +137,7 @@ namespace Selnetix.MJDeviceManager
         {
             get
             {
-                return ObjectType.F390Tree;
+                return ObjectType.F390CommDevice;
             }
         }
 
@@ -154,7 +155,7 @@ namespace Selnetix.MJDeviceManager
             CurrentObjType = DevObj.ObjectType;
             // Each device type offers a different language set. Types not listed here get every
             // F390LanguageType value.
-            if (DevObj.ObjectType == ObjectType.F390Device)
+            if (DevObj.ObjectType == ObjectType.F390)
             {
                 WiegandType = new ObservableCollection<KeyValuePair<int, string>>();
                 DoorStateType = new ObservableCollection<KeyValuePair<string, string>>();
@@ -165,22 +166,22 @@ namespace Selnetix.MJDeviceManager
                 DoorStateType.Add(new KeyValuePair<string, string>("close", LanguageManager.GetString(CommKey.Comm_Key2437)));
                 SelectedDoorStateType = "no";
                 LanguageList = new ObservableCollection<KeyValuePair<F390LanguageType, string>>();
-                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Korea, LanguageManager.GetString(F390LanguageType.Korea)));
-                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Chinese, LanguageManager.GetString(F390LanguageType.Chinese)));
+                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Mode0, LanguageManager.GetString(F390LanguageType.Mode0)));
+                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Mode2, LanguageManager.GetString(F390LanguageType.Mode2)));
             }
-            else if (DevObj.ObjectType == ObjectType.F393Device)
+            else if (DevObj.ObjectType == ObjectType.F392)
             {
                 LanguageList = new ObservableCollection<KeyValuePair<F390LanguageType, string>>();
-                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Korea, LanguageManager.GetString(F390LanguageType.Korea)));
-                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Thai, LanguageManager.GetString(F390LanguageType.Thai)));
-                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Chinese, LanguageManager.GetString(F390LanguageType.Chinese)));
-                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Hebrew, LanguageManager.GetString(F390LanguageType.Hebrew)));
+                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Mode0, LanguageManager.GetString(F390LanguageType.Mode0)));
+                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Mode1, LanguageManager.GetString(F390LanguageType.Mode1)));
+                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Mode2, LanguageManager.GetString(F390LanguageType.Mode2)));
+                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Mode3, LanguageManager.GetString(F390LanguageType.Mode3)));
             }
             else if (DevObj.ObjectType == ObjectType.F394Device)
             {
                 LanguageList = new ObservableCollection<KeyValuePair<F390LanguageType, string>>();
-                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Korea, LanguageManager.GetString(F390LanguageType.Korea)));
-                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Chinese, LanguageManager.GetString(F390LanguageType.Chinese)));
+                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Mode0, LanguageManager.GetString(F390LanguageType.Mode0)));
+                LanguageList.Add(new KeyValuePair<F390LanguageType, string>(F390LanguageType.Mode2, LanguageManager.GetString(F390LanguageType.Mode2)));
             }
             else
             {
@@ -693,7 +694,7 @@ namespace Selnetix.MJDeviceManager
                 switch ((FeatureType)item)
                 {
                     case FeatureType.Pwd:
-                    case FeatureType.Card:
+                    case FeatureType.IDCard:
                     case FeatureType.Face:
                         break;
                     default:
@@ -824,7 +825,7 @@ namespace Selnetix.MJDeviceManager
                     {
                         DevDateTime = dTime;
                         var machineIP2 = DevObj.IP;
-                        var reqAmounts = GetAmountType.All;
+                        var reqAmounts = GetAmountType.Personnel | GetAmountType.RegisterCard | GetAmountType.AllNormalRecord | GetAmountType.AllAdminRecord;
                         YKTCmdHelper.Cmd0xF3900007(machineIP2, reqAmounts, (resultTuple) =>
                         {
                             // The busy state is released before the counts are applied. Counts
@@ -839,18 +840,18 @@ namespace Selnetix.MJDeviceManager
                                         this.AdminCount = data[GetAmountType.Admin];
                                     if (data.ContainsKey(GetAmountType.Face))
                                         this.FaceCount = data[GetAmountType.Face];
-                                    if (data.ContainsKey(GetAmountType.User))
-                                        this.UserCount = data[GetAmountType.User];
+                                    if (data.ContainsKey(GetAmountType.Personnel))
+                                        this.UserCount = data[GetAmountType.Personnel];
                                     if (data.ContainsKey(GetAmountType.Finger))
                                         this.FingerCount = data[GetAmountType.Finger];
                                     if (data.ContainsKey(GetAmountType.Password))
                                         this.PasswordCount = data[GetAmountType.Password];
-                                    if (data.ContainsKey(GetAmountType.Card))
-                                        this.CardCount = data[GetAmountType.Card];
-                                    if (data.ContainsKey(GetAmountType.UserRecord))
-                                        this.UserRecordCount = data[GetAmountType.UserRecord];
-                                    if (data.ContainsKey(GetAmountType.AdminRecord))
-                                        this.AdminRecordCount = data[GetAmountType.AdminRecord];
+                                    if (data.ContainsKey(GetAmountType.RegisterCard))
+                                        this.CardCount = data[GetAmountType.RegisterCard];
+                                    if (data.ContainsKey(GetAmountType.AllNormalRecord))
+                                        this.UserRecordCount = data[GetAmountType.AllNormalRecord];
+                                    if (data.ContainsKey(GetAmountType.AllAdminRecord))
+                                        this.AdminRecordCount = data[GetAmountType.AllAdminRecord];
                                 }
                             }
                         });
@@ -999,7 +1000,7 @@ namespace Selnetix.MJDeviceManager
                             {
                                 if (!isFinished)
                                 {
-                                    if (this.Mode != TreeMode.Control)
+                                    if (this.Mode != TreeMode.Batches)
                                     {
                                         foreach (var item in this.DownloadPersonnelList)
                                         {
@@ -1019,11 +1020,11 @@ namespace Selnetix.MJDeviceManager
                         }
                         else
                         {
-                            resultAction(YKTResultCode.PersonnelNotSelect);
+                            resultAction(YKTResultCode.PersonnelNoExist);
                         }
                     };
 
-                    if (this.Mode != TreeMode.Control)
+                    if (this.Mode != TreeMode.Batches)
                     {
                         // Outside Control mode the user confirms first. The result message is
                         // shown only after the final callback.
@@ -1075,10 +1076,10 @@ namespace Selnetix.MJDeviceManager
                 {
                     // More than five administrators in one request are accepted only on an
                     // F390Device.
-                    if (recordList.Count > 5 && this.SelectedMachinePrivilege == MachinePrivilege.Administrator)
+                    if (recordList.Count > 5 && this.SelectedMachinePrivilege == MachinePrivilege.MP_ALL)
                     {
                         var identityGUID = this.DevObj.Identity;
-                        if (identityGUID.TypeID != ObjectType.F390Device)
+                        if (identityGUID.TypeID != ObjectType.F390)
                         {
                             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1906));
                             return;
@@ -1090,7 +1091,7 @@ namespace Selnetix.MJDeviceManager
                     // request, and other types at most five when the target is Administrator.
                     if (recordList.Count > 10)
                     {
-                        if (this.DevObj.Identity.TypeID == ObjectType.F390Device)
+                        if (this.DevObj.Identity.TypeID == ObjectType.F390)
                         {
                             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2463));
                             return;
@@ -1106,7 +1107,7 @@ namespace Selnetix.MJDeviceManager
                             {
                                 if (!isFinished)
                                 {
-                                    if (this.Mode != TreeMode.Control)
+                                    if (this.Mode != TreeMode.Batches)
                                     {
                                         foreach (var item in this.DownloadPersonnelList)
                                         {
@@ -1126,11 +1127,11 @@ namespace Selnetix.MJDeviceManager
                         }
                         else
                         {
-                            resultAction(YKTResultCode.PersonnelNotSelect);
+                            resultAction(YKTResultCode.PersonnelNoExist);
                         }
                     };
 
-                    if (this.Mode != TreeMode.Control)
+                    if (this.Mode != TreeMode.Batches)
                     {
                         MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1907), MessageBoxButtons.OKCancel, dialogResult =>
                         {
@@ -1296,7 +1297,7 @@ namespace Selnetix.MJDeviceManager
                                                 }
                                                 else
                                                 {
-                                                    item.ResultCode = YKTResultCode.PersonnelHasBindingCard;
+                                                    item.ResultCode = YKTResultCode.CardAlreadyExist;
                                                     nextAction();
                                                 }
                                             }
@@ -1502,7 +1503,7 @@ namespace Selnetix.MJDeviceManager
                                         // A reply whose personnel ID is not in the grid is not
                                         // counted. The result is set on the temporary record, not
                                         // on any visible row.
-                                        record.ResultCode = YKTResultCode.PersonnelNotSelect;
+                                        record.ResultCode = YKTResultCode.PersonnelNoExist;
                                         nextAction();
                                     }
                                 }
@@ -1585,7 +1586,7 @@ namespace Selnetix.MJDeviceManager
                     // Starts from Card rather than None, so the card is always sent even when its
                     // box is unchecked. The checked features are OR-ed on top. For example, Face
                     // checked alone gives Card | Face.
-                    var m_FeatureType = FeatureType.Card;
+                    var m_FeatureType = FeatureType.IDCard;
                     FeatureTypeListForUpload.ToList().ForEach(c =>
                     {
                         if (c.IsChecked)
@@ -1639,7 +1640,7 @@ namespace Selnetix.MJDeviceManager
                             {
                                 // Per-row results are written to the grid only outside Control
                                 // mode. In batch runs the rows do not belong to any single device.
-                                if (this.Mode != TreeMode.Control)
+                                if (this.Mode != TreeMode.Batches)
                                 {
                                     foreach (var item in this.UploadPersonnelList)
                                     {
@@ -1659,21 +1660,21 @@ namespace Selnetix.MJDeviceManager
                     }
                     else
                     {
-                        // An empty list after filtering is reported as NoPersonnel instead of
+                        // An empty list after filtering is reported as PersonnelNoExist instead of
                         // sending a command.
-                        resultAction(YKTResultCode.NoPersonnel);
+                        resultAction(YKTResultCode.PersonnelNoExist);
                     }
                 }
                 else
                 {
-                    resultAction(YKTResultCode.PersonnelNotSelect);
+                    resultAction(YKTResultCode.PersonnelNoExist);
                 }
             };
 
             // In normal mode the user confirms and then only the focused device is processed. In
             // Control mode the same processAction is handed to the batch dialog, which supplies
             // each device in turn.
-            if (this.Mode != TreeMode.Control)
+            if (this.Mode != TreeMode.Batches)
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key545), MessageBoxButtons.OKCancel, dialogResult =>
                 {
@@ -1815,7 +1816,7 @@ namespace Selnetix.MJDeviceManager
                                         }
                                         else
                                         {
-                                            item.ResultCode = YKTResultCode.PersonnelHasBindingCard;
+                                            item.ResultCode = YKTResultCode.CardAlreadyExist;
                                             nextAction();
                                         }
                                     }
@@ -2019,7 +2020,7 @@ namespace Selnetix.MJDeviceManager
                     DateTime dtTime = DateTime.MinValue;
 
                     var tmpRecordList = new List<SwingRecord>();
-                    if (DevObj.ObjectType != ObjectType.F393Device && DevObj.ObjectType != ObjectType.F394Device)
+                    if (DevObj.ObjectType != ObjectType.F392 && DevObj.ObjectType != ObjectType.F394Device)
                     {
                         int ret = F370_390_SDK.FK_USBLoadGeneralLogDataFromFile(0, strFileName);
                         // The machine ID comes from the file name, between the last underscore and
@@ -2030,7 +2031,7 @@ namespace Selnetix.MJDeviceManager
                         int iMachineID = -1;
                         if (int.TryParse(lastName2, out iMachineID))
                         {
-                            if ((ErrorCode)ret != ErrorCode.SDK_SUCCESS)
+                            if ((ErrorCode)ret != ErrorCode.OK)
                             {
                                 MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key2261), LanguageManager.GetString((ErrorCode)ret)));
                             }
@@ -2075,7 +2076,7 @@ namespace Selnetix.MJDeviceManager
                         int iMachineID = -1;
                         if (int.TryParse(lastName2, out iMachineID))
                         {
-                            if ((ErrorCode)ret != ErrorCode.SDK_SUCCESS)
+                            if ((ErrorCode)ret != ErrorCode.OK)
                             {
                                 MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key2261), LanguageManager.GetString((ErrorCode)ret)));
                             }
@@ -2179,7 +2180,7 @@ namespace Selnetix.MJDeviceManager
                         swingCardInfo.CreateDateTime = item.DTime;
                         swingCardInfo.DeviceGuid = DevNode.Identity;
                         swingCardInfo.State = (int)item.Mode;
-                        swingCardInfo.MonitorType = MonitorType.General;
+                        swingCardInfo.MonitorType = MonitorType.Device;
                         swingCardInfo.AccessSign = (int)1;
                         swingCardInfo.DoorGuid = DevNode.FirstChild.Identity;
                         swingCardInfo.SDID = 1;
@@ -2274,7 +2275,7 @@ namespace Selnetix.MJDeviceManager
 
         private void btnSelectedPersonnel_Click(object sender, RoutedEventArgs e)
         {
-            var dialog = new SelectedTreeNodeDialog(SelectedTreeType.PersonnelTree, SelectedMode.Multi);
+            var dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
             dialog.ShowDialog(dialogResultArgs =>
             {
                 if (dialogResultArgs.DialogResult == DialogResultEx.Yes)
@@ -2283,7 +2284,7 @@ namespace Selnetix.MJDeviceManager
                     {
                         // The flag is false for F390, F393 and F394 devices and true for every
                         // other device type.
-                        var machinePerson = DevObj.ObjectType != ObjectType.F390Device && DevObj.ObjectType != ObjectType.F393Device && DevObj.ObjectType != ObjectType.F394Device;
+                        var machinePerson = DevObj.ObjectType != ObjectType.F390 && DevObj.ObjectType != ObjectType.F392 && DevObj.ObjectType != ObjectType.F394Device;
                         foreach (var item in dialog.SelectedTreeNodeList)
                         {
                             var personnel = MachinePersonnelRecord.Create(item.Node.ObjectInfo as Personnel, machinePerson);
@@ -2296,7 +2297,7 @@ namespace Selnetix.MJDeviceManager
 
         private void btnSelectedPersonnel2_Click(object sender, RoutedEventArgs e)
         {
-            var dialog = new SelectedTreeNodeDialog(SelectedTreeType.PersonnelTree, SelectedMode.Multi);
+            var dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
             dialog.ShowDialog(dialogResultArgs =>
             {
                 if (dialogResultArgs.DialogResult == DialogResultEx.Yes)
@@ -2437,7 +2438,7 @@ namespace Selnetix.MJDeviceManager
                     {
                         if (YKTResultCodeHelper.IsOK(resultCode))
                         {
-                            if (this.Mode != TreeMode.Control)
+                            if (this.Mode != TreeMode.Batches)
                             {
                                 this.TargetIPAddress = targetIP;
                                 this.TargetPort = port;
@@ -2454,11 +2455,11 @@ namespace Selnetix.MJDeviceManager
                 }
                 else
                 {
-                    resultAction(YKTResultCode.PersonnelNotSelect);
+                    resultAction(YKTResultCode.PersonnelNoExist);
                 }
             };
 
-            if (this.Mode != TreeMode.Control)
+            if (this.Mode != TreeMode.Batches)
             {
                 processAction(DevObj, resultCode =>
                 {
@@ -2499,11 +2500,11 @@ namespace Selnetix.MJDeviceManager
                 }
                 else
                 {
-                    resultAction(YKTResultCode.PersonnelNotSelect);
+                    resultAction(YKTResultCode.PersonnelNoExist);
                 }
             };
 
-            if (this.Mode != TreeMode.Control)
+            if (this.Mode != TreeMode.Batches)
             {
                 processAction(DevObj, resultCode =>
                 {
@@ -2532,7 +2533,7 @@ namespace Selnetix.MJDeviceManager
                 if (device != null)
                 {
                     var tag = 0;
-                    var machineIndex = DeviceInfoIndex.AdminLoginCount;
+                    var machineIndex = DeviceInfoIndex.DI_MANAGERS;
                     // The button Tag selects the parameter. The panel uses 1 for the admin login
                     // count and 3 for the language. Any other tag falls back to the admin login
                     // count index.
@@ -2540,16 +2541,16 @@ namespace Selnetix.MJDeviceManager
                     switch (tag)
                     {
                         case 1:
-                            machineIndex = DeviceInfoIndex.AdminLoginCount;
+                            machineIndex = DeviceInfoIndex.DI_MANAGERS;
                             break;
                         case 2:
-                            machineIndex = DeviceInfoIndex.Volume;
+                            machineIndex = DeviceInfoIndex.DI_MACHINENUM;
                             break;
                         case 3:
-                            machineIndex = DeviceInfoIndex.Language;
+                            machineIndex = DeviceInfoIndex.DI_LANGAUGE;
                             break;
                         case 4:
-                            machineIndex = DeviceInfoIndex.BaudRate;
+                            machineIndex = DeviceInfoIndex.DI_RSCOM_BPS;
                             break;
                     }
                     var machineIP = device.IP;
@@ -2557,7 +2558,7 @@ namespace Selnetix.MJDeviceManager
                     {
                         if (YKTResultCodeHelper.IsOK(resultCode))
                         {
-                            if (this.Mode != TreeMode.Control)
+                            if (this.Mode != TreeMode.Batches)
                             {
                                 switch (tag)
                                 {
@@ -2567,13 +2568,13 @@ namespace Selnetix.MJDeviceManager
                                     case 3:
                                         if (DevObj == null)
                                             break;
-                                        if (DevObj.ObjectType == ObjectType.F390Device)
+                                        if (DevObj.ObjectType == ObjectType.F390)
                                         {
                                             // F390 devices encode language as 0 for Chinese and
                                             // any other value for Korea.
-                                            SelectedLanguage = tmpValue == 0 ? F390LanguageType.Chinese : F390LanguageType.Korea;
+                                            SelectedLanguage = tmpValue == 0 ? F390LanguageType.Mode2 : F390LanguageType.Mode0;
                                         }
-                                        else if (DevObj.ObjectType == ObjectType.F393Device || DevObj.ObjectType == ObjectType.F394Device)
+                                        else if (DevObj.ObjectType == ObjectType.F392 || DevObj.ObjectType == ObjectType.F394Device)
                                         {
                                             // F393 and F394 encode 0 Korea, 1 Thai, 2 Chinese and
                                             // 3 Hebrew. Other values leave the selection
@@ -2581,16 +2582,16 @@ namespace Selnetix.MJDeviceManager
                                             switch (tmpValue)
                                             {
                                                 case 0:
-                                                    this.SelectedLanguage = F390LanguageType.Korea;
+                                                    this.SelectedLanguage = F390LanguageType.Mode0;
                                                     break;
                                                 case 1:
-                                                    this.SelectedLanguage = F390LanguageType.Thai;
+                                                    this.SelectedLanguage = F390LanguageType.Mode1;
                                                     break;
                                                 case 2:
-                                                    this.SelectedLanguage = F390LanguageType.Chinese;
+                                                    this.SelectedLanguage = F390LanguageType.Mode2;
                                                     break;
                                                 case 3:
-                                                    this.SelectedLanguage = F390LanguageType.Hebrew;
+                                                    this.SelectedLanguage = F390LanguageType.Mode3;
                                                     break;
                                             }
                                         }
@@ -2612,11 +2613,11 @@ namespace Selnetix.MJDeviceManager
                 }
                 else
                 {
-                    resultAction(YKTResultCode.PersonnelNotSelect);
+                    resultAction(YKTResultCode.PersonnelNoExist);
                 }
             };
 
-            if (this.Mode != TreeMode.Control)
+            if (this.Mode != TreeMode.Batches)
             {
                 processAction(DevObj, resultCode =>
                 {
@@ -2646,46 +2647,46 @@ namespace Selnetix.MJDeviceManager
                 {
                     int tag;
                     int noTransValue;
-                    var machineIndex = DeviceInfoIndex.AdminLoginCount;
+                    var machineIndex = DeviceInfoIndex.DI_MANAGERS;
                     // noTransValue starts at 0, so a tag or language without a mapping sends 0.
                     tag = noTransValue = 0;
                     tag = System.Convert.ToInt32((sender as PathButton).Tag);
                     switch (tag)
                     {
                         case 1:
-                            machineIndex = DeviceInfoIndex.AdminLoginCount;
+                            machineIndex = DeviceInfoIndex.DI_MANAGERS;
                             noTransValue = this.AdminLoginCount;
                             break;
                         case 3:
-                            machineIndex = DeviceInfoIndex.Language;
+                            machineIndex = DeviceInfoIndex.DI_LANGAUGE;
                             if (DevObj != null)
                             {
-                                if (DevObj.ObjectType == ObjectType.F390Device)
+                                if (DevObj.ObjectType == ObjectType.F390)
                                 {
                                     var thisLanguageValue = this.SelectedLanguage;
                                     // Mirror of the F390 read mapping: Chinese is sent as 0 and
                                     // everything else as 1.
-                                    if (thisLanguageValue == F390LanguageType.Chinese)
+                                    if (thisLanguageValue == F390LanguageType.Mode2)
                                         noTransValue = 0;
                                     else
                                         noTransValue = 1;
                                 }
-                                else if (DevObj.ObjectType == ObjectType.F393Device || DevObj.ObjectType == ObjectType.F394Device)
+                                else if (DevObj.ObjectType == ObjectType.F392 || DevObj.ObjectType == ObjectType.F394Device)
                                 {
                                     // Mirror of the F393/F394 read mapping, so a value read back
                                     // selects the same language.
                                     switch (this.SelectedLanguage)
                                     {
-                                        case F390LanguageType.Korea:
+                                        case F390LanguageType.Mode0:
                                             noTransValue = 0;
                                             break;
-                                        case F390LanguageType.Thai:
+                                        case F390LanguageType.Mode1:
                                             noTransValue = 1;
                                             break;
-                                        case F390LanguageType.Chinese:
+                                        case F390LanguageType.Mode2:
                                             noTransValue = 2;
                                             break;
-                                        case F390LanguageType.Hebrew:
+                                        case F390LanguageType.Mode3:
                                             noTransValue = 3;
                                             break;
                                     }
@@ -2697,7 +2698,7 @@ namespace Selnetix.MJDeviceManager
                             }
                             break;
                         case 4:
-                            machineIndex = DeviceInfoIndex.BaudRate;
+                            machineIndex = DeviceInfoIndex.DI_RSCOM_BPS;
                             noTransValue = (int)this.SelectedBaudRate;
                             break;
                     }
@@ -2713,11 +2714,11 @@ namespace Selnetix.MJDeviceManager
                 }
                 else
                 {
-                    resultAction(YKTResultCode.PersonnelNotSelect);
+                    resultAction(YKTResultCode.PersonnelNoExist);
                 }
             };
 
-            if (this.Mode != TreeMode.Control)
+            if (this.Mode != TreeMode.Batches)
             {
                 processAction(DevObj, resultCode =>
                 {
@@ -2815,15 +2816,15 @@ namespace Selnetix.MJDeviceManager
             if (device == null)
                 return;
             // The extra parameters are hidden only for F390 devices.
-            ParamsVisibility = device.ObjectType != ObjectType.F390Device ? Visibility.Visible : Visibility.Collapsed;
+            ParamsVisibility = device.ObjectType != ObjectType.F390 ? Visibility.Visible : Visibility.Collapsed;
             TargetIPAddress = device.ServiceIP;
             TargetPort = device.ServicePort;
             UseTransmission = device.UseTransmission;
             AdminLoginCount = device.AdminLoginCount;
             SelectedBaudRate = (F390BaudRate)device.BaudRate;
             SelectedAccessSignType = device.AccessSignType;
-            if (device.ObjectType == ObjectType.F390Device && device.Language == 0)
-                SelectedLanguage = F390LanguageType.Chinese;
+            if (device.ObjectType == ObjectType.F390 && device.Language == 0)
+                SelectedLanguage = F390LanguageType.Mode2;
             else
                 SelectedLanguage = (F390LanguageType)device.Language;
         }

@@ -213,7 +213,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         public static readonly DependencyProperty ModeProperty =
           DependencyProperty.Register("Mode", typeof(TreeMode), typeof(F390DoorControl),
-                new FrameworkPropertyMetadata(TreeMode.Single, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+                new FrameworkPropertyMetadata(TreeMode.Normal, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
         public TreeMode Mode
         {
             get { return (TreeMode)GetValue(ModeProperty); }
@@ -226,7 +226,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         public static readonly DependencyProperty DevTypeProperty =
           DependencyProperty.Register("DevType", typeof(ObjectType), typeof(F390DoorControl),
-                new PropertyMetadata(ObjectType.None));
+                new PropertyMetadata(ObjectType.Unknown));
         public ObjectType DevType
         {
             get { return (ObjectType)GetValue(DevTypeProperty); }
@@ -246,11 +246,11 @@ namespace Selnetix.MJDeviceManager
         {
             // The same reset button serves both time-slot grids. DevType decides which list is
             // cleared, so the F371 list is reset only for an F371Device.
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key571), MessageBoxButtons.YesNo, dialogResult =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key571), MessageBoxButtons.YesNO, dialogResult =>
             {
                 if (dialogResult == DialogResultEx.Yes)
                 {
-                    if (DevType == ObjectType.F371Device)
+                    if (DevType == ObjectType.F371)
                     {
                         foreach (var item in TimeIntervalF371List)
                         {
@@ -575,7 +575,7 @@ namespace Selnetix.MJDeviceManager
             // over from an earlier run.
             TimeIntervalList.ToList().ForEach(c =>
             {
-                c.ResultCode = (YKTResultCode)Convert.ToInt32(YKTCmdProtocol.ResultCode.NOEXECUTE);
+                c.ResultCode = (YKTResultCode)(-1);
             });
 
             var getAllList = TimeIntervalList.ToList().FindAll(c => c.IsChecked);
@@ -631,7 +631,7 @@ namespace Selnetix.MJDeviceManager
             // Nothing is sent unless at least one row is ticked.
             if (getAllList != null && getAllList.Count > 0)
             {
-                if (Mode == TreeMode.Single)
+                if (Mode == TreeMode.Normal)
                 {
                     // Single mode needs the selected node's parent to be an MJNetDevice. Otherwise
                     // no command is sent.
@@ -661,7 +661,7 @@ namespace Selnetix.MJDeviceManager
                                             int index = TimeIntervalList.ToList().FindIndex(c => c.Index == d);
                                             if (index != -1)
                                             {
-                                                TimeIntervalList[index].ResultCode = YKTResultCode.ExecuteFailed;
+                                                TimeIntervalList[index].ResultCode = YKTResultCode.OperatorFaild;
                                             }
                                         });
                                     }
@@ -737,7 +737,7 @@ namespace Selnetix.MJDeviceManager
         {
             this.TimeIntervalList.ToList().ForEach(c =>
             {
-                c.ResultCode = (YKTResultCode)Convert.ToInt32(YKTCmdProtocol.ResultCode.NOEXECUTE);
+                c.ResultCode = (YKTResultCode)(-1);
             });
 
             var uploadList = TimeIntervalList.ToList().FindAll(c => c.IsChecked);
@@ -772,7 +772,7 @@ namespace Selnetix.MJDeviceManager
                     }
                 };
 
-                if (Mode == TreeMode.Single)
+                if (Mode == TreeMode.Normal)
                 {
                     // Single mode uses Device directly with no null check, unlike the download
                     // path.
@@ -824,7 +824,7 @@ namespace Selnetix.MJDeviceManager
         {
             TimeIntervalF371List.ToList().ForEach(c =>
             {
-                c.ResultCode = (YKTResultCode)Convert.ToInt32(YKTCmdProtocol.ResultCode.NOEXECUTE);
+                c.ResultCode = (YKTResultCode)(-1);
             });
 
             // Mirrors DownloadTimeInterval but works on the F371 list. It uses the same device
@@ -870,7 +870,7 @@ namespace Selnetix.MJDeviceManager
 
             if (getAllList != null && getAllList.Count > 0)
             {
-                if (Mode == TreeMode.Single)
+                if (Mode == TreeMode.Normal)
                 {
                     if (Device != null)
                     {
@@ -892,7 +892,7 @@ namespace Selnetix.MJDeviceManager
                                             int index = TimeIntervalF371List.ToList().FindIndex(c => c.Index == d);
                                             if (index != -1)
                                             {
-                                                TimeIntervalF371List[index].ResultCode = YKTResultCode.ExecuteFailed;
+                                                TimeIntervalF371List[index].ResultCode = YKTResultCode.OperatorFaild;
                                             }
                                         });
                                     }
@@ -962,7 +962,7 @@ namespace Selnetix.MJDeviceManager
         {
             this.TimeIntervalF371List.ToList().ForEach(c =>
             {
-                c.ResultCode = (YKTResultCode)Convert.ToInt32(YKTCmdProtocol.ResultCode.NOEXECUTE);
+                c.ResultCode = (YKTResultCode)(-1);
             });
 
             var uploadList = TimeIntervalF371List.ToList().FindAll(c => c.IsChecked);
@@ -996,7 +996,7 @@ namespace Selnetix.MJDeviceManager
                     }
                 };
 
-                if (Mode == TreeMode.Single)
+                if (Mode == TreeMode.Normal)
                 {
                     YKTCmdHelper.Cmd0xF3900016(Device.IP, uploadDic, resultDic =>
                     {
@@ -1046,7 +1046,7 @@ namespace Selnetix.MJDeviceManager
         {
             TimeIntervalGroupList.ToList().ForEach(c =>
             {
-                c.ResultCode = (YKTResultCode)Convert.ToInt32(YKTCmdProtocol.ResultCode.NOEXECUTE);
+                c.ResultCode = (YKTResultCode)(-1);
             });
 
             var getAllList = TimeIntervalGroupList.ToList().FindAll(c => c.IsChecked);
@@ -1093,7 +1093,7 @@ namespace Selnetix.MJDeviceManager
                     }
 
                 };
-                if (Mode == TreeMode.Single)
+                if (Mode == TreeMode.Normal)
                 {
                     var hashint = getAllList.Select(c => c.Index).ToList().Distinct();
                     YKTCmdHelper.Cmd0xF390001A(Device.IP, new HashSet<int>(hashint), (resultCode, resultDic) =>
@@ -1113,7 +1113,7 @@ namespace Selnetix.MJDeviceManager
                                     int index = TimeIntervalGroupList.ToList().FindIndex(c => c.Index == d);
                                     if (index != -1)
                                     {
-                                        TimeIntervalGroupList[index].ResultCode = YKTResultCode.ExecuteFailed;
+                                        TimeIntervalGroupList[index].ResultCode = YKTResultCode.OperatorFaild;
                                     }
                                 });
                             }
@@ -1165,7 +1165,7 @@ namespace Selnetix.MJDeviceManager
         {
             this.TimeIntervalGroupList.ToList().ForEach(c =>
             {
-                c.ResultCode = (YKTResultCode)Convert.ToInt32(YKTCmdProtocol.ResultCode.NOEXECUTE);
+                c.ResultCode = (YKTResultCode)(-1);
             });
 
             var uploadList = TimeIntervalGroupList.ToList().FindAll(c => c.IsChecked);
@@ -1194,7 +1194,7 @@ namespace Selnetix.MJDeviceManager
                         resultAction2(YKTResultCode.ParamsError);
                     }
                 };
-                if (Mode == TreeMode.Single)
+                if (Mode == TreeMode.Normal)
                 {
                     YKTCmdHelper.Cmd0xF390001B(Device.IP, uploadDic, (resultCode, resultDic) =>
                     {
@@ -1258,7 +1258,7 @@ namespace Selnetix.MJDeviceManager
                 {
                     TimeIntervalUserList.ToList().ForEach(c =>
                     {
-                        c.ResultCode = (YKTResultCode)Convert.ToInt32(YKTCmdProtocol.ResultCode.NOEXECUTE);
+                        c.ResultCode = (YKTResultCode)(-1);
                     });
 
                     // Every listed person is requested, not only ticked ones. MachinePersonnelID
@@ -1280,7 +1280,7 @@ namespace Selnetix.MJDeviceManager
                                     int index = TimeIntervalUserList.ToList().FindIndex(c => c.MachinePersonnelID == d);
                                     if (index != -1)
                                     {
-                                        TimeIntervalUserList[index].ResultCode = YKTResultCode.ExecuteFailed;
+                                        TimeIntervalUserList[index].ResultCode = YKTResultCode.OperatorFaild;
                                     }
                                 });
                             }
@@ -1333,7 +1333,7 @@ namespace Selnetix.MJDeviceManager
                 {
                     TimeIntervalUserList.ToList().ForEach(c =>
                     {
-                        c.ResultCode = (YKTResultCode)Convert.ToInt32(YKTCmdProtocol.ResultCode.NOEXECUTE);
+                        c.ResultCode = (YKTResultCode)(-1);
                     });
 
                     // btnSelectedPersonnel_Click never adds two rows with the same
@@ -1423,7 +1423,7 @@ namespace Selnetix.MJDeviceManager
                 }
             };
 
-            if (Mode == TreeMode.Single)
+            if (Mode == TreeMode.Normal)
             {
                 YKTCmdHelper.Cmd0xF390001E(Device.IP, (resultCode, resultDic) =>
                 {
@@ -1483,7 +1483,7 @@ namespace Selnetix.MJDeviceManager
                 }
             };
 
-            if (Mode == TreeMode.Single)
+            if (Mode == TreeMode.Normal)
             {
                 if (Device != null)
                 {
@@ -1573,7 +1573,7 @@ namespace Selnetix.MJDeviceManager
                 }
             };
 
-            if (Mode == TreeMode.Single)
+            if (Mode == TreeMode.Normal)
             {
                 if (Device != null)
                 {
@@ -1641,7 +1641,7 @@ namespace Selnetix.MJDeviceManager
                 }
             };
 
-            if (Mode == TreeMode.Single)
+            if (Mode == TreeMode.Normal)
             {
                 if (Device != null)
                 {

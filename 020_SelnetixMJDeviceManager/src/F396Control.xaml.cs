@@ -11,12 +11,14 @@ using Selnetix.FC8800.Protocol;
 using Selnetix.Comm;
 using Selnetix.DataStructure;
 using Selnetix.F396.Struct;
+using LanguageType = Selnetix.F396.Struct.LanguageType;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Windows;
 using Selnetix.YKT.Protocol;
 using System.Windows.Threading;
 using System.ComponentModel;
 using Selnetix.Config;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 
 namespace Selnetix.MJDeviceManager
 {
@@ -49,8 +51,8 @@ namespace Selnetix.MJDeviceManager
             // English. ParseParams sets the combo box by index and assumes that order, with
             // Chinese at 0 and English at 1.
             this.LanguageList = new ObservableCollection<KeyValuePair<LanguageType, string>>();
-            this.LanguageList.Add(new KeyValuePair<LanguageType, string>(LanguageType.Chinese, LanguageManager.GetString(LanguageType.Chinese)));
-            this.LanguageList.Add(new KeyValuePair<LanguageType, string>(LanguageType.English, LanguageManager.GetString(LanguageType.English)));
+            this.LanguageList.Add(new KeyValuePair<LanguageType, string>(LanguageType.CHS, LanguageManager.GetString(LanguageType.CHS)));
+            this.LanguageList.Add(new KeyValuePair<LanguageType, string>(LanguageType.EN, LanguageManager.GetString(LanguageType.EN)));
 
             if (ServiceInfoConfig.Single.ServiceInfoList != null)
             {
@@ -539,7 +541,7 @@ namespace Selnetix.MJDeviceManager
         }
         public static readonly DependencyProperty ModeProperty
             = DependencyProperty.Register("Mode", typeof(TreeMode), typeof(F396Control),
-            new FrameworkPropertyMetadata(TreeMode.Single, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+            new FrameworkPropertyMetadata(TreeMode.Normal, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
         #endregion
 
         #region DownloadPeronnelList
@@ -640,7 +642,7 @@ namespace Selnetix.MJDeviceManager
         }
         public static readonly DependencyProperty SelectedLanguageProperty
             = DependencyProperty.Register("SelectedLanguage", typeof(LanguageType), typeof(F396Control),
-            new PropertyMetadata(LanguageType.English));
+            new PropertyMetadata(LanguageType.EN));
         #endregion
 
         #region UserTypeList
@@ -667,7 +669,7 @@ namespace Selnetix.MJDeviceManager
         }
         public static readonly DependencyProperty SelectedUserTypeProperty
             = DependencyProperty.Register("SelectedUserType", typeof(UserType), typeof(F396Control),
-            new PropertyMetadata(UserType.AllPerAndManager));
+            new PropertyMetadata(UserType.User));
         #endregion
 
         #region StartTime
@@ -862,7 +864,7 @@ namespace Selnetix.MJDeviceManager
         }
         public static readonly DependencyProperty SelectedAccessSignTypeProperty
             = DependencyProperty.Register("SelectedAccessSignType", typeof(AccessSignType), typeof(F396Control),
-            new PropertyMetadata(AccessSignType.RemoteControl));
+            new PropertyMetadata(AccessSignType.None));
         #endregion
 
         #region DoorStatusList
@@ -917,7 +919,7 @@ namespace Selnetix.MJDeviceManager
         }
         public static readonly DependencyProperty SelectedEnterEnrollTypeProperty
             = DependencyProperty.Register("SelectedEnterEnrollType", typeof(EnterEnrollType), typeof(F396Control),
-            new PropertyMetadata(EnterEnrollType.Prohibit));
+            new PropertyMetadata(EnterEnrollType.Face));
         #endregion
 
         #region WiegandTypeList
@@ -1199,7 +1201,7 @@ namespace Selnetix.MJDeviceManager
         }
         public static readonly DependencyProperty SelectedVerifyModeProperty
             = DependencyProperty.Register("SelectedVerifyMode", typeof(VerifyMode396), typeof(F396Control),
-            new PropertyMetadata(VerifyMode396.PwdOrFpOrFace));
+            new PropertyMetadata(VerifyMode396.FaceAndFinger));
         #endregion
 
         #region Living
@@ -1553,7 +1555,7 @@ namespace Selnetix.MJDeviceManager
                                     // Row results are written only in single-device mode, because
                                     // in batch mode the grid does not belong to each device being
                                     // processed.
-                                    if (Mode != TreeMode.MultiSelected)
+                                    if (Mode != TreeMode.Batches)
                                     {
                                         foreach (var item in this.DownloadPersonnelList)
                                         {
@@ -1574,12 +1576,12 @@ namespace Selnetix.MJDeviceManager
                         }
                         else
                         {
-                            resultAction(YKTResultCode.操作失败_找不到需要操作的对象);
+                            resultAction(YKTResultCode.ObjectNotFound);
                         }
                     };
 
                     //统一处理
-                    if (Mode != TreeMode.MultiSelected)
+                    if (Mode != TreeMode.Batches)
                     {
                         MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1901)
                         , MessageBoxButtons.OKCancel
@@ -1656,11 +1658,11 @@ namespace Selnetix.MJDeviceManager
                             }
                             else
                             {
-                                resultAction(YKTResultCode.操作失败_找不到需要操作的对象);
+                                resultAction(YKTResultCode.ObjectNotFound);
                             }
                         };
 
-                        if (Mode != TreeMode.MultiSelected)
+                        if (Mode != TreeMode.Batches)
                         {
                             processAction(DevObj, (resultCode) =>
                             {
@@ -1791,20 +1793,20 @@ namespace Selnetix.MJDeviceManager
                                                         }
                                                         else
                                                         {
-                                                            resultItem.ResultCode = YKTResultCode.操作成功;
+                                                            resultItem.ResultCode = YKTResultCode.OK;
                                                             resultAction();
                                                         }
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    resultItem.ResultCode = YKTResultCode.操作成功;
+                                                    resultItem.ResultCode = YKTResultCode.OK;
                                                     resultAction();
                                                 }
                                             }
                                             else
                                             {
-                                                resultItem.ResultCode = YKTResultCode.操作成功;
+                                                resultItem.ResultCode = YKTResultCode.OK;
                                                 resultAction();
                                             }
                                         };
@@ -1831,7 +1833,7 @@ namespace Selnetix.MJDeviceManager
                                                 }
                                                 else
                                                 {
-                                                    resultItem.ResultCode = YKTResultCode.操作失败_添加到设备上的人员在服务上已存在;
+                                                    resultItem.ResultCode = YKTResultCode.PersonnelExist;
                                                     nextAction();
                                                 }
                                             }
@@ -2055,7 +2057,7 @@ namespace Selnetix.MJDeviceManager
                                     }
                                     else
                                     {
-                                        resultItem.ResultCode = YKTResultCode.操作失败_找不到需要操作的对象;
+                                        resultItem.ResultCode = YKTResultCode.ObjectNotFound;
                                         nextAction();
                                     }
                                 }
@@ -2415,7 +2417,7 @@ namespace Selnetix.MJDeviceManager
 
         private void btnSelectedPersonnel_Click(object sender, RoutedEventArgs e)
         {
-            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.MutilSelected);
+            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
             dialog.ShowDialog((dialogResultArgs) =>
             {
                 if (dialogResultArgs.DialogResult == DialogResultEx.OK && dialog.SelectedTreeNodeList != null && dialog.SelectedTreeNodeList.Count > 0)
@@ -2584,7 +2586,7 @@ namespace Selnetix.MJDeviceManager
             // Devices saved without light settings get an empty BrightLed before it is filled.
             if (device.BrightLed == null)
             {
-                device.BrightLed = new BrightLed();
+                device.BrightLed = new Selnetix.DataStructure.BrightLed();
             }
             device.BrightLed.Mode = BrightLedType;
             // Stored as four digits in HHmm form, for example 07:05 becomes "0705". ParseParams
@@ -2640,10 +2642,10 @@ namespace Selnetix.MJDeviceManager
             // constructor. Any other language leaves the selection unchanged.
             switch (SelectedLanguage)
             {
-                case LanguageType.English:
+                case LanguageType.EN:
                     cmbBox.SelectedIndex = 1;
                     break;
-                case LanguageType.Chinese:
+                case LanguageType.CHS:
                     cmbBox.SelectedIndex = 0;
                     break;
                 default:

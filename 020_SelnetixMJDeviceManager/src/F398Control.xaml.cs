@@ -15,6 +15,7 @@ using System.Net;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 namespace Selnetix.MJDeviceManager
 {
     /// <summary>
@@ -52,8 +53,8 @@ namespace Selnetix.MJDeviceManager
             // Drops the first AccessSignType entry so the combo box cannot offer it.
             this.AccessSignTypeList.RemoveAt(0);
             this.LanguageList = new ObservableCollection<KeyValuePair<F395LanguageType, string>>();
-            LanguageList.Add(new KeyValuePair<F395LanguageType, string>(F395LanguageType.中文, LanguageManager.GetString(F395LanguageType.中文)));
-            LanguageList.Add(new KeyValuePair<F395LanguageType, string>(F395LanguageType.英文, LanguageManager.GetString(F395LanguageType.英文)));
+            LanguageList.Add(new KeyValuePair<F395LanguageType, string>(F395LanguageType.language_chinese, LanguageManager.GetString(F395LanguageType.language_chinese)));
+            LanguageList.Add(new KeyValuePair<F395LanguageType, string>(F395LanguageType.language_english, LanguageManager.GetString(F395LanguageType.language_english)));
             // The expanders call these delegates from their download, upload and refresh buttons.
             // Each delegate must invoke its callback exactly once on every path, or the expander
             // stays busy.
@@ -70,7 +71,7 @@ namespace Selnetix.MJDeviceManager
         /// Tree type handed to BatchDeviceParamsDialog when one operation runs against several
         /// devices.
         /// </summary>
-        public ObjectType TreeType { get { return ObjectType.F398DevGroup; } }
+        public ObjectType TreeType { get { return ObjectType.F398CommDevice; } }
         /// <summary>
         /// Header check box of the personnel grid. It is captured in CheckBox_Loaded and stays null
         /// until the grid has rendered its header.
@@ -213,7 +214,7 @@ namespace Selnetix.MJDeviceManager
 
         // Using a DependencyProperty as the backing store for SelectedCameraDetectType.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty SelectedCameraDetectTypeProperty =
-            DependencyProperty.Register("SelectedCameraDetectType", typeof(CameraDetectType), typeof(F398Control), new PropertyMetadata(CameraDetectType.关闭));
+            DependencyProperty.Register("SelectedCameraDetectType", typeof(CameraDetectType), typeof(F398Control), new PropertyMetadata(CameraDetectType.NoLivingBody));
 
         /// <summary>
         /// UI value is a percentage. The device value is a fraction, multiplied by 100 on read and
@@ -259,7 +260,7 @@ namespace Selnetix.MJDeviceManager
 
         // Using a DependencyProperty as the backing store for SelectedOpenDoorValid.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty SelectedOpenDoorValidProperty =
-            DependencyProperty.Register("SelectedOpenDoorValid", typeof(OpenDoorValid), typeof(F398Control), new PropertyMetadata(OpenDoorValid.安全认证通过与非安全认证通过都可开门));
+            DependencyProperty.Register("SelectedOpenDoorValid", typeof(OpenDoorValid), typeof(F398Control), new PropertyMetadata(OpenDoorValid.Face));
 
 
         public int OpenDoorContinueTime
@@ -292,7 +293,7 @@ namespace Selnetix.MJDeviceManager
 
         // Using a DependencyProperty as the backing store for SelectedDoorType.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty SelectedDoorTypeProperty =
-            DependencyProperty.Register("SelectedDoorType", typeof(OpenDoorType), typeof(F398Control), new PropertyMetadata(OpenDoorType.无感应));
+            DependencyProperty.Register("SelectedDoorType", typeof(OpenDoorType), typeof(F398Control), new PropertyMetadata(OpenDoorType.ElectricRelay));
 
         public int IdCardFaceFeaturePairNumber
         {
@@ -389,7 +390,7 @@ namespace Selnetix.MJDeviceManager
 
         // Using a DependencyProperty as the backing store for SelectedOpenDoor.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty SelectedOpenDoorProperty =
-            DependencyProperty.Register("SelectedOpenDoor", typeof(OpenDoor), typeof(F398Control), new PropertyMetadata(OpenDoor.门1));
+            DependencyProperty.Register("SelectedOpenDoor", typeof(OpenDoor), typeof(F398Control), new PropertyMetadata(OpenDoor.OpenDoor));
 
         /// <summary>
         /// 补光灯时间集合
@@ -412,7 +413,7 @@ namespace Selnetix.MJDeviceManager
 
         // Using a DependencyProperty as the backing store for Mode.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty ModeProperty =
-            DependencyProperty.Register("Mode", typeof(TreeMode), typeof(F398Control), new FrameworkPropertyMetadata(TreeMode.Multiple, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+            DependencyProperty.Register("Mode", typeof(TreeMode), typeof(F398Control), new FrameworkPropertyMetadata(TreeMode.Normal, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
 
 
@@ -524,7 +525,7 @@ namespace Selnetix.MJDeviceManager
 
         // Using a DependencyProperty as the backing store for SelectedVisitorType.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty SelectedVisitorTypeProperty =
-            DependencyProperty.Register("SelectedVisitorType", typeof(PassType), typeof(F398Control), new PropertyMetadata(PassType.本地卡));
+            DependencyProperty.Register("SelectedVisitorType", typeof(PassType), typeof(F398Control), new PropertyMetadata(PassType.Disenable));
 
         public string DeviceName
         {
@@ -565,7 +566,7 @@ namespace Selnetix.MJDeviceManager
 
         // Using a DependencyProperty as the backing store for SelectedLanguage.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty SelectedLanguageProperty =
-            DependencyProperty.Register("SelectedLanguage", typeof(F395LanguageType), typeof(F398Control), new PropertyMetadata(F395LanguageType.中文));
+            DependencyProperty.Register("SelectedLanguage", typeof(F395LanguageType), typeof(F398Control), new PropertyMetadata(F395LanguageType.language_chinese));
 
         public ObjectType CurrentObjType
         {
@@ -575,7 +576,7 @@ namespace Selnetix.MJDeviceManager
 
         // Using a DependencyProperty as the backing property for CurrentObjType.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty CurrentObjTypeProperty =
-            DependencyProperty.Register("CurrentObjType", typeof(ObjectType), typeof(F398Control), new PropertyMetadata(ObjectType.F398Dev));
+            DependencyProperty.Register("CurrentObjType", typeof(ObjectType), typeof(F398Control), new PropertyMetadata(ObjectType.F398));
 
         /// <summary>
         /// 已上传人员集合
@@ -644,7 +645,7 @@ namespace Selnetix.MJDeviceManager
 
         // Using a DependencyProperty as the backing store for SelectedAccessSignType.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty SelectedAccessSignTypeProperty =
-            DependencyProperty.Register("SelectedAccessSignType", typeof(AccessSignType), typeof(F398Control), new PropertyMetadata(AccessSignType.身份证标签));
+            DependencyProperty.Register("SelectedAccessSignType", typeof(AccessSignType), typeof(F398Control), new PropertyMetadata(AccessSignType.None));
 
         /// <summary>
         /// 查询填充文字
@@ -711,7 +712,7 @@ namespace Selnetix.MJDeviceManager
                 // down to rows 2 and 4. Other types keep them at rows 0 and 2. Both branches must
                 // set all four rows because the same control instance is reused across device
                 // types.
-                if (this.CurrentObjType == ObjectType.F398Dev)
+                if (this.CurrentObjType == ObjectType.F398)
                 {
                     Grid.SetRow(txt1, 2);
                     Grid.SetRow(cmb1, 2);
@@ -859,11 +860,11 @@ namespace Selnetix.MJDeviceManager
             {
                 switch (this.DevObj.ObjectType)
                 {
-                    case ObjectType.F398Dev:
+                    case ObjectType.F398:
                         RefreshPersonnelF398(callback);
                         break;
-                    case ObjectType.YKTF395Dev:
-                    case ObjectType.YKTF395PlusDev:
+                    case ObjectType.F395:
+                    case ObjectType.F397:
                         RefreshPersonnelF395(callback);
                         break;
                 }
@@ -1018,7 +1019,7 @@ namespace Selnetix.MJDeviceManager
                         finishAction(allRefreshCount);
                     }
                 }
-                else if(resultCode== YKTResultCode.E_DEVICE_YKTF380_INUSE)
+                else if(resultCode== YKTResultCode.DevBusy)
                 {
                     GetPersonnelF395(personnelList, count, offset, allRefreshCount, finishAction);                 
                 }
@@ -1219,7 +1220,7 @@ namespace Selnetix.MJDeviceManager
                            // F398Dev deletes the whole ID list in one request with one reply.
                            // Other types use the V2 call, which replies once per deleted ID and
                            // once more with isFinish set.
-                           if ((int)device.ObjectType == (int)ObjectType.F398Dev)
+                           if ((int)device.ObjectType == (int)ObjectType.F398)
                            {                  
                                YKTCmdHelper.Cmd0xF3980009(device.IP,ids,
                                (resultCode) =>
@@ -1227,7 +1228,7 @@ namespace Selnetix.MJDeviceManager
                                    // The local lists are changed only in single-device mode. In
                                    // batch mode they show one device and must not reflect
                                    // deletions on others.
-                                   if (Mode != TreeMode.PersonnelDistribution)
+                                   if (Mode != TreeMode.Batches)
                                    {
                                        if (YKTResultCodeHelper.IsOK(resultCode))
                                        {
@@ -1265,7 +1266,7 @@ namespace Selnetix.MJDeviceManager
                                YKTCmdHelper.Cmd0xF3980009V2(device.IP, ids,
                               (resultCode, isFinish, resultID) =>
                               {
-                                  if (Mode != TreeMode.PersonnelDistribution)
+                                  if (Mode != TreeMode.Batches)
                                   {
                                       // Each intermediate V2 reply names one deleted ID, which is
                                       // removed from the local lists right away. The final reply
@@ -1305,13 +1306,13 @@ namespace Selnetix.MJDeviceManager
                        }
                        else
                        {
-                           resultAction(YKTResultCode.E_DEVICE);
+                           resultAction(YKTResultCode.ParamsError);
                        }
                    };
 
-                    if (this.Mode != TreeMode.PersonnelDistribution)
+                    if (this.Mode != TreeMode.Batches)
                     {
-                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2523), MessageBoxButtons.okCancel,
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2523), MessageBoxButtons.OKCancel,
                          (dialogResult) =>
                          {
                              if (dialogResult == DialogResultEx.OK)
@@ -1361,7 +1362,7 @@ namespace Selnetix.MJDeviceManager
                       List<string> ids = new List<string>();
                       YKTCmdHelper.Cmd0xF3980009(device.IP, ids, (resultCode) =>
                       {
-                          if (Mode != TreeMode.PersonnelDistribution)
+                          if (Mode != TreeMode.Batches)
                           {
                               if (YKTResultCodeHelper.IsOK(resultCode))
                               {
@@ -1385,13 +1386,13 @@ namespace Selnetix.MJDeviceManager
                   }
                   else
                   {
-                      resultAction(YKTResultCode.E_DEVICE);
+                      resultAction(YKTResultCode.ParamsError);
                   }
               };
 
-            if (Mode != TreeMode.PersonnelDistribution)
+            if (Mode != TreeMode.Batches)
             {
-                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2527), MessageBoxButtons.okCancel,
+                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2527), MessageBoxButtons.OKCancel,
                  (dialogResult) =>
                  {
                      if (dialogResult == DialogResultEx.OK)
@@ -1503,7 +1504,7 @@ namespace Selnetix.MJDeviceManager
         #region 选择人员下发列表
         private void btnSelectedPersonnel_Click(object sender, RoutedEventArgs e)
         {
-            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.MultiSelect);
+            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
             dialog.ShowDialog((dialogResultArgs) =>
             {
                 if (dialogResultArgs.DialogResult == DialogResultEx.Yes)
@@ -1537,7 +1538,7 @@ namespace Selnetix.MJDeviceManager
         {
             if (this.DevObj == null)
                 return;
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key232), MessageBoxButtons.okCancel, (dialogResultEx) =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key232), MessageBoxButtons.OKCancel, (dialogResultEx) =>
                  {
                      if (dialogResultEx == DialogResultEx.OK)
                      {
@@ -1574,7 +1575,7 @@ namespace Selnetix.MJDeviceManager
             {
                 return;
             }
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2506), MessageBoxButtons.okCancel
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2506), MessageBoxButtons.OKCancel
               , (dialogResultEx) =>
               {
                   if (dialogResultEx == DialogResultEx.OK)
@@ -1607,7 +1608,7 @@ namespace Selnetix.MJDeviceManager
         {
             if (this.FillLightTimesList.Count < FILLLIGHT_TIME_COUNT )
             {
-                if(this.DevObj.ObjectType== ObjectType.F398Dev)
+                if(this.DevObj.ObjectType== ObjectType.F398)
                 {
                     this.FillLightTimesList.Add(new FillLightTimeRecord(LanguageManager.GetString(CommKey.Comm_Key2598)));
                     return;
@@ -1652,11 +1653,11 @@ namespace Selnetix.MJDeviceManager
         {
             var m_SetNetInfo = new SetNetInfo();
           
-            m_SetNetInfo.data.config.dev_reset = this.F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.进设备固定功能键位 && c.IsChecked) != null ? 1 : 0;
-            m_SetNetInfo.data.config.prevent_demolition = this.F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.防拆功能 && c.IsChecked) != null ? 1 : 0;
-            m_SetNetInfo.data.config.fire_alarm = this.F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.火灾触发功能 && c.IsChecked) != null ? 1 : 0;
-            m_SetNetInfo.data.config.check_lock = this.F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.门磁功能 && c.IsChecked) != null ? 1 : 0;
-            m_SetNetInfo.data.config.stranger_alarm = this.F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.陌生人报警 && c.IsChecked) != null ? 1 : 0;
+            m_SetNetInfo.data.config.dev_reset = this.F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.Rest && c.IsChecked) != null ? 1 : 0;
+            m_SetNetInfo.data.config.prevent_demolition = this.F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.PreventDemoliti && c.IsChecked) != null ? 1 : 0;
+            m_SetNetInfo.data.config.fire_alarm = this.F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.Fire && c.IsChecked) != null ? 1 : 0;
+            m_SetNetInfo.data.config.check_lock = this.F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.CheckLock && c.IsChecked) != null ? 1 : 0;
+            m_SetNetInfo.data.config.stranger_alarm = this.F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.StrangerAlarm && c.IsChecked) != null ? 1 : 0;
             m_SetNetInfo.data.config.rtsp_enable = this.F395SysFuncList.ToList().Find(c => c.Tag == SysFuncType.RTSP && c.IsChecked) != null ? 1 : 0;
             m_SetNetInfo.data.config.server_ip = "203.0.113.10";
             m_SetNetInfo.data.config.server_port = 1600;
@@ -1705,7 +1706,7 @@ namespace Selnetix.MJDeviceManager
                 // A blank name is sent as a single space rather than empty.
                 m_SetNetInfo.data.config.dev_name = " ";
             }
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2588),MessageBoxButtons.okCancel
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2588),MessageBoxButtons.OKCancel
                 ,(dialogResult)=>
                 {
                     if(dialogResult==DialogResultEx.OK)
@@ -1737,7 +1738,7 @@ namespace Selnetix.MJDeviceManager
                               {
                                   // An unusable-IP reply gets its own message. Every other error
                                   // shares one message.
-                                  if(resultCode== YKTResultCode.E_RETURN_ERROR_IP_CANNT_USE)
+                                  if(resultCode== YKTResultCode.BLIPSettingError)
                                   {
                                       MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key2587),LanguageManager.GetString(resultCode)));
                                   }
@@ -1760,7 +1761,7 @@ namespace Selnetix.MJDeviceManager
         {
 
             var m_SetLanguageInfo = new SetLanguageInfo(this.SelectedLanguage);
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2589), MessageBoxButtons.okCancel
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2589), MessageBoxButtons.OKCancel
             , (dialogResult2) =>
               {
                   if (dialogResult2 == DialogResultEx.OK)
@@ -1823,13 +1824,13 @@ namespace Selnetix.MJDeviceManager
                         }
                         else
                         {
-                            resultAction(YKTResultCode.E_DEVICE);
+                            resultAction(YKTResultCode.ParamsError);
                         }
                     };
 
-                    if (this.Mode != TreeMode.PersonnelDistribution)
+                    if (this.Mode != TreeMode.Batches)
                     {
-                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2523), MessageBoxButtons.okCancel,
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2523), MessageBoxButtons.OKCancel,
                             (dialogResult) =>
                             {
                                 if (dialogResult == DialogResultEx.OK)
@@ -2078,7 +2079,7 @@ namespace Selnetix.MJDeviceManager
                 FillLightTimesList.Add(new FillLightTimeRecord(new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, device.LowPowerTime.Begin.Hours, device.LowPowerTime.Begin.Minutes, device.LowPowerTime.Begin.Seconds),
                     new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, device.LowPowerTime.End.Hours, device.LowPowerTime.End.Minutes, device.LowPowerTime.End.Seconds)));
             }
-            if(DevObj.ObjectType== ObjectType.F398Dev)
+            if(DevObj.ObjectType== ObjectType.F398)
             {
                 foreach (var item in device.FillLightTimes)
                 {

@@ -99,7 +99,7 @@ namespace Selnetix.MJDeviceManager
 
         void Single_NodeRemove(object sender, TreeNodeEventArgs e)
         {
-            if (DataStructure.BaseObject.IsSubclassOf((ObjectType)e.Node.TypeID, ObjectType.OTVideo))
+            if (DataStructure.BaseObject.IsSubclassOf((ObjectType)e.Node.TypeID, ObjectType.Video))
             {
                 Video video = e.Node.ObjectInfo as Video;
                 // When the camera being shown is deleted, clearing UseMonitor unchecks the switch
@@ -115,7 +115,7 @@ namespace Selnetix.MJDeviceManager
 
         private void Single_NodeChanged(object sender, TreeNodeChangedEventArgs e)
         {
-            if (DataStructure.BaseObject.IsSubclassOf((ObjectType)e.OldNode.TypeID, ObjectType.OTVideo))
+            if (DataStructure.BaseObject.IsSubclassOf((ObjectType)e.OldNode.TypeID, ObjectType.Video))
             {
                 // OldNode and NewNode are cast directly as Video here, while Single_NodeRemove
                 // reads ObjectInfo instead.
@@ -169,7 +169,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         public ObjectType TreeType
         {
-            get { return ObjectType.OTVideo; }
+            get { return ObjectType.Video; }
         }
 
         public Video CurrentObject
@@ -196,10 +196,10 @@ namespace Selnetix.MJDeviceManager
 
             VideoPath = VideoNode.Location;
 
-            // The camera is rebuilt only for a node in the Iplicity state. The order matters:
+            // The camera is rebuilt only for a node in the Online state. The order matters:
             // monitoring is switched off first, the old SDK is disposed, and only then is a new
             // one created on the same picture box handle.
-            if (VideoNode.NodeState == TreeNodeState.Iplicity)
+            if (VideoNode.NodeState == TreeNodeState.Online)
             {
                 UseMonitor = false;
 
@@ -334,7 +334,7 @@ namespace Selnetix.MJDeviceManager
         {
             if (VideoNode != null)
             {
-                if (VideoNode.NodeState == TreeNodeState.Iplicity)
+                if (VideoNode.NodeState == TreeNodeState.Online)
                 {
                     //播放视频
                     if (IPCSDK != null && IPCSDK.LoginID >= 0)

@@ -10,6 +10,7 @@ using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.YKT.Windows;
 using Selnetix.Language;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 
 
 namespace Selnetix.MJDeviceManager

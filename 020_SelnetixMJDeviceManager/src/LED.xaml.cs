@@ -11,6 +11,7 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Windows;
 using System.Windows.Media;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 using Brushes = System.Windows.Media.Brushes;
 using Color = System.Windows.Media.Color;
 

@@ -468,7 +468,7 @@ namespace Selnetix.MJDeviceManager
                 EditLEDRowContentDialog dialog = new EditLEDRowContentDialog(tmpRow);
                 dialog.ShowDialog((dialogArgs) =>
                     {
-                        if (dialogArgs.DialogResult == DialogResultEx.SaveAndClose)
+                        if (dialogArgs.DialogResult == DialogResultEx.OK)
                         {
                             List<RowContent> rowContentList = this.CurrentPage.Rows.ToList();
                             // The edited row is found again by its Order, so row Orders need to be
@@ -485,11 +485,11 @@ namespace Selnetix.MJDeviceManager
 
         private void btnAddDoor_Click(object sender, RoutedEventArgs e)
         {
-            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.DeviceTreeType, SelectedMode.Multi);
+            SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Device, SelectedMode.Multi);
             dialog.ShowDialog((dialogResultArgs) =>
                 {
                     // Nothing changes unless the dialog was saved and returned at least one node.
-                    if (dialogResultArgs.DialogResult == DialogResultEx.SaveAndClose
+                    if (dialogResultArgs.DialogResult == DialogResultEx.OK
                     && dialog.SelectedTreeNodeList != null
                     && dialog.SelectedTreeNodeList.Count > 0)
                     {

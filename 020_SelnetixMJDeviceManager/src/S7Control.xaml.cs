@@ -4,20 +4,23 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Selnetix.Config;
-using Selnetix.Controls.Skin;
 using Selnetix.Comm;
 using System.IO;
 using System.Media;
 using Selnetix.DataStructure;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Windows;
-using Selnetix.MJDeviceManager.Function.ReadRecord;
 using System.Collections.ObjectModel;
 using Selnetix.Mellatro.Struct;
 using Selnetix.S7.Struct;
+using TimeCheckMode = Selnetix.S7.Struct.TimeCheckMode;
+using UseType = Selnetix.S7.Struct.UseType;
+using StateType = Selnetix.S7.Struct.StateType;
+using AuthorizeGroup = Selnetix.Mellatro.Struct.AuthorizeGroup;
 using System.Linq;
 using Selnetix.Language;
 using Selnetix.CustomControl;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 
 namespace Selnetix.MJDeviceManager
 {
@@ -31,11 +34,11 @@ namespace Selnetix.MJDeviceManager
         public static readonly DependencyProperty DevDateTimeProperty = DependencyProperty.Register("DevDateTime", typeof(DateTime), typeof(S7Control), new PropertyMetadata(DateTime.Now));
         public static readonly DependencyProperty SysDateTimeProperty = DependencyProperty.Register("SysDateTime", typeof(DateTime), typeof(S7Control), new PropertyMetadata(DateTime.Now));
         public static readonly DependencyProperty OutputSignalListProperty = DependencyProperty.Register("OutputSignalList", typeof(ObservableCollection<KeyValuePair<OutputSignalType, string>>), typeof(S7Control), new PropertyMetadata(null));
-        public static readonly DependencyProperty SelectedSignalProperty = DependencyProperty.Register("SelectedSignal", typeof(OutputSignalType), typeof(S7Control), new PropertyMetadata(OutputSignalType.Freeze));
+        public static readonly DependencyProperty SelectedSignalProperty = DependencyProperty.Register("SelectedSignal", typeof(OutputSignalType), typeof(S7Control), new PropertyMetadata(OutputSignalType.DriveLock));
         public static readonly DependencyProperty TimeModeListProperty = DependencyProperty.Register("TimeModeList", typeof(ObservableCollection<KeyValuePair<TimeCheckMode, string>>), typeof(S7Control), new PropertyMetadata(null));
-        public static readonly DependencyProperty SelectedTimeModeProperty = DependencyProperty.Register("SelectedTimeMode", typeof(TimeCheckMode), typeof(S7Control), new PropertyMetadata(TimeCheckMode.Input));
+        public static readonly DependencyProperty SelectedTimeModeProperty = DependencyProperty.Register("SelectedTimeMode", typeof(TimeCheckMode), typeof(S7Control), new PropertyMetadata(TimeCheckMode.Fast));
         public static readonly DependencyProperty SetSecondProperty = DependencyProperty.Register("SetSecond", typeof(int), typeof(S7Control), new PropertyMetadata(0));
-        public static readonly DependencyProperty ModeProperty = DependencyProperty.Register("Mode", typeof(TreeMode), typeof(S7Control), new FrameworkPropertyMetadata(TreeMode.Tree, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        public static readonly DependencyProperty ModeProperty = DependencyProperty.Register("Mode", typeof(TreeMode), typeof(S7Control), new FrameworkPropertyMetadata(TreeMode.Normal, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
         public static readonly DependencyProperty CommPasswordProperty = DependencyProperty.Register("CommPassword", typeof(string), typeof(S7Control), new PropertyMetadata(string.Empty));
         public static readonly DependencyProperty CommunicationPasswordProperty = DependencyProperty.Register("CommunicationPassword", typeof(string), typeof(S7Control), new PropertyMetadata(string.Empty));
         public static readonly DependencyProperty SysPasswordProperty = DependencyProperty.Register("SysPassword", typeof(string), typeof(S7Control), new PropertyMetadata(string.Empty));
@@ -43,7 +46,7 @@ namespace Selnetix.MJDeviceManager
         public static readonly DependencyProperty UploadPersonnelListProperty = DependencyProperty.Register("UploadPersonnelList", typeof(ObservableCollection<PersonnelInfoRecord>), typeof(S7Control), new PropertyMetadata(null));
         public static readonly DependencyProperty DownloadPersonnelListProperty = DependencyProperty.Register("DownloadPersonnelList", typeof(ObservableCollection<S7AuthorizeRecord>), typeof(S7Control), new PropertyMetadata(null));
         public static readonly DependencyProperty UserCardTypeS7ListProperty = DependencyProperty.Register("UserCardTypeS7List", typeof(ObservableCollection<KeyValuePair<UserCardTypeS7, string>>), typeof(S7Control), new PropertyMetadata(null));
-        public static readonly DependencyProperty SelectedUserCardTypeS7Property = DependencyProperty.Register("SelectedUserCardTypeS7", typeof(UserCardTypeS7), typeof(S7Control), new PropertyMetadata(UserCardTypeS7.Time));
+        public static readonly DependencyProperty SelectedUserCardTypeS7Property = DependencyProperty.Register("SelectedUserCardTypeS7", typeof(UserCardTypeS7), typeof(S7Control), new PropertyMetadata(UserCardTypeS7.NumOfTime));
         public static readonly DependencyProperty TimeIntervalListS7Property = DependencyProperty.Register("TimeIntervalListS7", typeof(ObservableCollection<PassageOfTimeRecord>), typeof(S7Control), new PropertyMetadata(null));
         public static readonly DependencyProperty UseHolidayLimitToS7Property = DependencyProperty.Register("UseHolidayLimitToS7", typeof(bool), typeof(S7Control), new PropertyMetadata(true));
         /// <summary>
@@ -350,7 +353,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         private void PathButton_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key232), MessageBoxButtons.YesNo, dialogResultEx =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key232), MessageBoxButtons.YesNO, dialogResultEx =>
             {
                 if (dialogResultEx == DialogResultEx.Yes)
                 {
@@ -375,7 +378,7 @@ namespace Selnetix.MJDeviceManager
         }
         private void btnSetTimeValid_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key604), MessageBoxButtons.YesNo, dialogResult =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key604), MessageBoxButtons.YesNO, dialogResult =>
             {
                 if (dialogResult == DialogResultEx.Yes)
                 {
@@ -444,7 +447,7 @@ namespace Selnetix.MJDeviceManager
             {
                 if (dialog.IsSuccessed)
                 {
-                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key605), MessageBoxButtons.YesNo, dialogResult =>
+                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key605), MessageBoxButtons.YesNO, dialogResult =>
                     {
                         if (dialogResult == DialogResultEx.Yes)
                         {
@@ -583,7 +586,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         private void btnResetSysPwd_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1912), MessageBoxButtons.YesNo, dialogResult =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1912), MessageBoxButtons.YesNO, dialogResult =>
             {
                 if (dialogResult == DialogResultEx.Yes)
                 {
@@ -856,7 +859,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         private void btnSelectedPersonnel_Click(object sender, RoutedEventArgs e)
         {
-            var dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multiple);
+            var dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
             dialog.ShowDialog(dialogResultArgs =>
             {
                 if (DialogResultEx.OK == dialogResultArgs.DialogResult && dialog.SelectedTreeNodeList != null && dialog.SelectedTreeNodeList.Count > 0)
@@ -1019,8 +1022,8 @@ namespace Selnetix.MJDeviceManager
                                                 // export, so the padding is stripped here.
                                                 record.PersonnelName = name.Replace("\0", "").Trim();
                                                 record.CardNo = number.ToString();
-                                                record.AuthorizeType = UserCardTypeS7.Part;
-                                                record.UseHolidayLimit = UseType.NotUsed;
+                                                record.AuthorizeType = UserCardTypeS7.User;
+                                                record.UseHolidayLimit = UseType.No;
                                                 if (!string.IsNullOrWhiteSpace(number.ToString()))
                                                     DownloadPersonnelList.Add(record);
                                                 index2++;
@@ -1059,10 +1062,10 @@ namespace Selnetix.MJDeviceManager
                                                 var record = new S7AuthorizeRecord();
                                                 record.PersonnelName = name.Replace("\0", "").Trim();
                                                 record.CardNo = number.ToString();
-                                                record.AuthorizeType = UserCardTypeS7.Time;
+                                                record.AuthorizeType = UserCardTypeS7.NumOfTime;
                                                 // Byte 0 is the holiday flag, byte 1 the permission
                                                 // limit, and bytes 2 to 4 the expiry date.
-                                                record.UseHolidayLimit = use_Holiday[0] == 0x31 ? UseType.Used : UseType.NotUsed;
+                                                record.UseHolidayLimit = use_Holiday[0] == 0x31 ? UseType.Yes : UseType.No;
                                                 record.PermissionLimit = (int)use_Holiday[1];
                                                 // The date bytes hold decimal digits written as hex,
                                                 // so each byte is printed in base 16 and parsed as
@@ -1115,8 +1118,8 @@ namespace Selnetix.MJDeviceManager
                                                 var record = new S7AuthorizeRecord();
                                                 record.PersonnelName = name.Replace("\0", "").Trim();
                                                 record.CardNo = number.ToString();
-                                                record.AuthorizeType = UserCardTypeS7.TimeAndPass;
-                                                record.UseHolidayLimit = use_Holiday[0] == 0x31 ? UseType.Used : UseType.NotUsed;
+                                                record.AuthorizeType = UserCardTypeS7.Main;
+                                                record.UseHolidayLimit = use_Holiday[0] == 0x31 ? UseType.Yes : UseType.No;
                                                 record.PermissionLimit = (int)use_Holiday[1];
                                                 // Byte 2 is the remaining count, stored as a single
                                                 // byte, so 0 to 255.
@@ -1210,7 +1213,7 @@ namespace Selnetix.MJDeviceManager
                         }
                         else
                         {
-                            item.ResultCode = YKTResultCode.CreateFailedBecuaseTheIDExisted; nextAction();
+                            item.ResultCode = YKTResultCode.PersonnelExist; nextAction();
                         }
                     }, () =>
                     {
@@ -1256,7 +1259,7 @@ namespace Selnetix.MJDeviceManager
                     var groupOfDayByte = PassageOfTimeRecord.ConvertToByte(TimeIntervalListS7.ToList());
                     switch (this.SelectedUserCardTypeS7)
                     {
-                        case UserCardTypeS7.Part:
+                        case UserCardTypeS7.User:
                             BaseParseUtility.WriteByteArrayV2(memory, new byte[] { 0xff, 0xff, 0xff, 0xff });
                             BaseParseUtility.WriteByteArrayV2(memory, new byte[] { 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 });
                             foreach (var item in UploadPersonnelList)
@@ -1305,7 +1308,7 @@ namespace Selnetix.MJDeviceManager
                             // the action quietly without writing anything.
                             callback();
                             break;
-                        case UserCardTypeS7.Time:
+                        case UserCardTypeS7.NumOfTime:
                             BaseParseUtility.WriteByteArrayV2(memory, new byte[] { 0xff, 0xff, 0xff, 0xff });
                             BaseParseUtility.WriteByteArrayV2(memory, new byte[] { 0xff, 0xff, 0xff, 0xff, 0xff });
                             BaseParseUtility.WriteByteArrayV2(memory, new byte[] { 2, 2, 2, 2, 2, 2, 2, 2, 2, 2 });
@@ -1363,7 +1366,7 @@ namespace Selnetix.MJDeviceManager
                             }
                             callback();
                             break;
-                        case UserCardTypeS7.TimeAndPass:
+                        case UserCardTypeS7.Main:
                             BaseParseUtility.WriteByteArrayV2(memory, new byte[] { 0xff, 0xff, 0xff, 0xff });
                             BaseParseUtility.WriteByteArrayV2(memory, new byte[] { 0xff, 0xff, 0xff });
                             BaseParseUtility.WriteByteArrayV2(memory, new byte[] { 3, 3, 3, 3, 3, 3, 3, 3, 3, 3 });
@@ -1491,12 +1494,12 @@ namespace Selnetix.MJDeviceManager
                                             // The MAC is shown as six colon-separated hex pairs,
                                             // for example 00:1A:2B:3C:4D:5E.
                                             var BeName = string.Format("{0:X2}:{1:X2}:{2:X2}:{3:X2}:{4:X2}:{5:X2}", de2[0], de2[1], de2[2], de2[3], de2[4], de2[5]);
-                                            var type = ObjectType.CardReader;
+                                            var type = ObjectType.S7;
                                             DeviceTreeHelper.Single.GetNode(type, true);
                                             // Records are only built while the focused node is an
                                             // access-type device. That node's location is stamped
                                             // on every record, whatever device the file came from.
-                                            if (DevNode != null && BaseObject.IsSubclassOf(DevNode.ObjectInfo.ObjectType, ObjectType.Access))
+                                            if (DevNode != null && BaseObject.IsSubclassOf(DevNode.ObjectInfo.ObjectType, ObjectType.MJNetDevice))
                                                 for (int j = 0; j < groupOfQuantity; j++)
                                                 {
                                                     CustomControl.BaseViewNode treeNode = null;
@@ -1568,7 +1571,7 @@ namespace Selnetix.MJDeviceManager
         {
             if (SwingCardList != null && SwingCardList.Count > 0)
             {
-                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2263), MessageBoxButtons.YesNo, dialogResult =>
+                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2263), MessageBoxButtons.YesNO, dialogResult =>
                     {
                         if (dialogResult == DialogResultEx.Yes)
                         {

@@ -15,10 +15,12 @@ using Selnetix.Config;
 using Selnetix.CustomControl;
 using Selnetix.DataStructure;
 using Selnetix.S7.Struct;
+using LanguageType = Selnetix.S7.Struct.LanguageType;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Protocol;
 using Selnetix.YKT.Windows;
 using Selnetix.Language;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 
 #endregion
 
@@ -110,7 +112,7 @@ namespace Selnetix.MJDeviceManager
 
         public ObjectType TreeType
         {
-            get { return ObjectType.Door_Os_S7; }
+            get { return ObjectType.S7Door; }
         }
 
         public void Init()
@@ -171,7 +173,7 @@ namespace Selnetix.MJDeviceManager
             // nothing to select for 0.
             if (door.HolidayFuncMode == 0)
             {
-                SelectedHolidayMode = HolidayFuncType.设置所有星期内日期为假日;
+                SelectedHolidayMode = HolidayFuncType.NoUse;
             }
             else
             {
@@ -333,7 +335,7 @@ namespace Selnetix.MJDeviceManager
         /// 界面模式
         /// </summary>
         public static readonly DependencyProperty ModeProperty =
-           DependencyProperty.Register( "Mode", typeof( TreeMode ), typeof( S7DoorControl ), new FrameworkPropertyMetadata( TreeMode.Query, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault ) );
+           DependencyProperty.Register( "Mode", typeof( TreeMode ), typeof( S7DoorControl ), new FrameworkPropertyMetadata( TreeMode.Normal, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault ) );
         public TreeMode Mode
         {
             get { return ( TreeMode )GetValue( ModeProperty ); }
@@ -355,7 +357,7 @@ namespace Selnetix.MJDeviceManager
 
          //选中的假日模式
         public static readonly DependencyProperty SelectedHolidayModeProperty =
-            DependencyProperty.Register( "SelectedHolidayMode", typeof( HolidayFuncType ), typeof( S7DoorControl ), new PropertyMetadata( HolidayFuncType.设置所有星期内日期为假日 ) );
+            DependencyProperty.Register( "SelectedHolidayMode", typeof( HolidayFuncType ), typeof( S7DoorControl ), new PropertyMetadata( HolidayFuncType.NoUse ) );
         public HolidayFuncType SelectedHolidayMode
         {
             get { return ( HolidayFuncType )GetValue( SelectedHolidayModeProperty ); }
@@ -408,7 +410,7 @@ namespace Selnetix.MJDeviceManager
 
         //选中的卡行格式
         public static readonly DependencyProperty SelectedWeganTypeProperty =
-            DependencyProperty.Register( "SelectedWeganType", typeof( WiegandType ), typeof( S7DoorControl ), new PropertyMetadata( WiegandType.二六行格式 ) );
+            DependencyProperty.Register( "SelectedWeganType", typeof( WiegandType ), typeof( S7DoorControl ), new PropertyMetadata( WiegandType.Wiegand26Byte3 ) );
         public WiegandType SelectedWeganType
         {
             get { return ( WiegandType )GetValue( SelectedWeganTypeProperty ); }
@@ -427,7 +429,7 @@ namespace Selnetix.MJDeviceManager
 
         //选中的语言类型
         public static readonly DependencyProperty SelectedLanguageTypeProperty =
-            DependencyProperty.Register( "SelectedLanguageType", typeof( LanguageType ), typeof( S7DoorControl ), new PropertyMetadata( LanguageType.中文 ) );
+            DependencyProperty.Register( "SelectedLanguageType", typeof( LanguageType ), typeof( S7DoorControl ), new PropertyMetadata( LanguageType.Chinese ) );
         public LanguageType SelectedLanguageType
         {
             get { return ( LanguageType )GetValue( SelectedLanguageTypeProperty ); }
@@ -446,7 +448,7 @@ namespace Selnetix.MJDeviceManager
 
         //选中的开门方式
         public static readonly DependencyProperty SelectedOpenDoorModeProperty =
-            DependencyProperty.Register( "SelectedOpenDoorMode", typeof( OpenDoorMode ), typeof( S7DoorControl ), new PropertyMetadata( OpenDoorMode.刷卡 ) );
+            DependencyProperty.Register( "SelectedOpenDoorMode", typeof( OpenDoorMode ), typeof( S7DoorControl ), new PropertyMetadata( OpenDoorMode.ReadCard ) );
         public OpenDoorMode SelectedOpenDoorMode
         {
             get { return ( OpenDoorMode )GetValue( SelectedOpenDoorModeProperty ); }
@@ -522,7 +524,7 @@ namespace Selnetix.MJDeviceManager
         /// 选中的安全等级类型
         /// </summary>
         public static readonly DependencyProperty SelectedSafeModeProperty =
-            DependencyProperty.Register( "SelectedSafeMode", typeof( SafeMode ), typeof( S7DoorControl ), new PropertyMetadata( SafeMode.差不安全 ) );
+            DependencyProperty.Register( "SelectedSafeMode", typeof( SafeMode ), typeof( S7DoorControl ), new PropertyMetadata( SafeMode.Close ) );
         public SafeMode SelectedSafeMode
         {
             get { return ( SafeMode )GetValue( SelectedSafeModeProperty ); }
@@ -548,7 +550,7 @@ namespace Selnetix.MJDeviceManager
 
             TimeIntervalThroughRecordV2 record = new TimeIntervalThroughRecordV2();
             record.Order = newGroup;
-            record.SelectedThroughType = ThroughType.有效;
+            record.SelectedThroughType = ThroughType.NormallyOpen;
             if (TimeIntervalThroughRecordList != null && TimeIntervalThroughRecordList.Count > 0)
             {
                 //判断最大组数
@@ -556,7 +558,7 @@ namespace Selnetix.MJDeviceManager
                 {
                     List<ThroughType> typelist = new List<ThroughType>();
                     Dictionary<ThroughType, List<int>> typeDic = TimeIntervalThroughRecordList.GroupBy(c => c.SelectedThroughType).ToDictionary(c => c.Key, c => c.Select(d => d.Order).ToList());
-                    typelist.Add(ThroughType.有效);
+                    typelist.Add(ThroughType.NormallyOpen);
                     foreach (ThroughType type in typelist)
                     {
                         if (typeDic.ContainsKey(type))
@@ -645,7 +647,7 @@ namespace Selnetix.MJDeviceManager
                             if (newGroup == 1)
                             {
                                 //先插入正常的，再在插入授权时段的
-                                typelist.Add(ThroughType.有效);
+                                typelist.Add(ThroughType.NormallyOpen);
                                 for (int i = 0; i < typelist.Count; i++)
                                 {
                                     if (typelist[i] == type)
@@ -684,7 +686,7 @@ namespace Selnetix.MJDeviceManager
         /// <param name="e"></param>
         private void btnDeleteTimePermit_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key639), MessageBoxButtons.YesNo,
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key639), MessageBoxButtons.YesNO,
                 dialogResult =>
                 {
                     if (dialogResult == DialogResultEx.Yes)
@@ -800,7 +802,7 @@ namespace Selnetix.MJDeviceManager
 
                     leftMenuItem = new MenuItem();
                     leftMenuItem.Header = LanguageManager.GetString(CommKey.Comm_Key634);
-                    leftMenuItem.Tag = ThroughType.有效;
+                    leftMenuItem.Tag = ThroughType.NormallyOpen;
                     leftMenuItem.Click += addTimePermit_Click;
                     m_ControlMenuItem.Items.Add(leftMenuItem);
                     #endregion
@@ -815,7 +817,7 @@ namespace Selnetix.MJDeviceManager
 
                     m_ControlMenuItem.Click += delegate(object o, RoutedEventArgs ex)
                     {
-                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key468), MessageBoxButtons.YesNo, dialogResult =>
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key468), MessageBoxButtons.YesNO, dialogResult =>
                         {
                             if (dialogResult == DialogResultEx.Yes)
                             {
@@ -890,7 +892,7 @@ namespace Selnetix.MJDeviceManager
         /// <param name="callback"></param>
         private void upload_BaseInfo_Click(Action callback)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key472), MessageBoxButtons.YesNo,
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key472), MessageBoxButtons.YesNO,
                 dialogResult =>
                 {
                     if (dialogResult == DialogResultEx.Yes)
@@ -944,7 +946,7 @@ namespace Selnetix.MJDeviceManager
         /// <param name="callback"></param>
         private void download_throughInfo_Click(Action callback)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key640), MessageBoxButtons.YesNo,
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key640), MessageBoxButtons.YesNO,
                 dialogResult =>
                 {
                     if (dialogResult == DialogResultEx.Yes)
@@ -986,7 +988,7 @@ namespace Selnetix.MJDeviceManager
                                         // Reverses the +48 applied when writing, so a device group
                                         // of 48 shows as Order 0 and 51 as Order 3.
                                         record.Order = item.Group - 48;
-                                        record.SelectedThroughType = ThroughType.有效;
+                                        record.SelectedThroughType = ThroughType.NormallyOpen;
                                         record.BeginTime = item.StartTimeSpan;
                                         record.EndTime = item.EndTimeSpan;
                                         TimeIntervalThroughRecordList.Add(record);
@@ -1016,7 +1018,7 @@ namespace Selnetix.MJDeviceManager
         /// <param name="callback"></param>
         private void upload_throughInfo_Click(Action callback)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key641), MessageBoxButtons.YesNo,
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key641), MessageBoxButtons.YesNO,
                 dialogResult =>
                 {
                     if (dialogResult == DialogResultEx.Yes)
@@ -1072,7 +1074,7 @@ namespace Selnetix.MJDeviceManager
         /// <param name="callback"></param>
         private void download_holiday_Click(Action callback)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key496), MessageBoxButtons.YesNo, dialogResult =>
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key496), MessageBoxButtons.YesNO, dialogResult =>
             {
                 if (dialogResult == DialogResultEx.Yes)
                 {
@@ -1141,7 +1143,7 @@ namespace Selnetix.MJDeviceManager
         /// <param name="callback"></param>
         private void upload_holiday_Click(Action callback)
         {
-            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key499), MessageBoxButtons.YesNo,
+            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key499), MessageBoxButtons.YesNO,
                 dialogResult =>
                 {
                     if (dialogResult == DialogResultEx.Yes)
@@ -1390,7 +1392,7 @@ namespace Selnetix.MJDeviceManager
                 record.HolidayTime = item;
                 HolidayList.Add(record);
             }
-            SelectedHolidayMode = HolidayFuncType.设置所有星期内日期为假日;
+            SelectedHolidayMode = HolidayFuncType.NoUse;
             WeekendList.ToList().ForEach(c => c.IsChecked = false);
             // Setting this to false also clears the weekend checks through the property callback.
             UseWeekendFunc = false; //周末功能

@@ -11,6 +11,7 @@ using Selnetix.Config;
 using Selnetix.DataStructure;
 using Selnetix.Search;
 using Selnetix.Controls;
+using Selnetix.LK.DeviceManager;
 
 namespace Selnetix.MJDeviceManager
 {
@@ -103,7 +104,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         public Selnetix.DataStructure.ObjectType TreeType
         {
-            get { return Selnetix.DataStructure.ObjectType.SearchDevice; }
+            get { return Selnetix.DataStructure.ObjectType.SearchDev; }
         }
 
         /// <summary>
@@ -148,14 +149,14 @@ namespace Selnetix.MJDeviceManager
                 if (DeviceConfig.Single.DeviceInfoDic.TryGetValue(ctrl.Model, out devStruct))
                 {
                     // 大开设备
-                    if (BaseObject.IsSubclassOf((ObjectType)devStruct.TypeID, ObjectType.BL) || BaseObject.IsSubclassOf((ObjectType)devStruct.TypeID, ObjectType.BLGW))
+                    if (BaseObject.IsSubclassOf((ObjectType)devStruct.TypeID, ObjectType.BHCommDevice) || BaseObject.IsSubclassOf((ObjectType)devStruct.TypeID, ObjectType.BHCommDevice))
                     {
                         // The "as" cast yields null if a BL-typed model row is not a
                         // BLControllerParams.
                         EditTcpParamsDialog dialog = new EditTcpParamsDialog(ctrl as BLControllerParams);
                         dialog.ShowDialog(null);
                     }
-                    else if (BaseObject.IsSubclassOf((ObjectType)devStruct.TypeID, ObjectType.DK) || BaseObject.IsSubclassOf((ObjectType)devStruct.TypeID, ObjectType.DKGW))
+                    else if (BaseObject.IsSubclassOf((ObjectType)devStruct.TypeID, ObjectType.DK402) || BaseObject.IsSubclassOf((ObjectType)devStruct.TypeID, ObjectType.DK808))
                     {
                         EditDKTcpParamsDialog dialog = new EditDKTcpParamsDialog(ctrl);
                         dialog.ShowDialog(null);

@@ -90,7 +90,7 @@ namespace Selnetix.MJDeviceManager
             // Each count is written before its pairs, so Read knows how many key/data pairs
             // follow. For example, two fingers write 2, then key, bytes, key, bytes.
             var mStream = new MemoryStream();
-            BaseParseUtility.WriteObject<string>(mStream, Name);
+            BaseParseUtility.WriteObject(mStream, Name);
             BaseParseUtility.WriteByteArray(mStream, FaceData);
 
             BaseParseUtility.WriteObject<int>(mStream, FingerData.Count);

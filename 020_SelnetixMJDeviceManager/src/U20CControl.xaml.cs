@@ -14,6 +14,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using CommHelper = Selnetix.YKT.Windows.CommHelper;
 
 namespace Selnetix.MJDeviceManager
 {
@@ -159,7 +160,7 @@ namespace Selnetix.MJDeviceManager
         }
 
         public static readonly DependencyProperty SelectedWiegandTypeProperty =
-           DependencyProperty.Register("SelectedWiegandType", typeof(WiegandType), typeof(U20CControl), new PropertyMetadata(WiegandType.WG26));
+           DependencyProperty.Register("SelectedWiegandType", typeof(WiegandType), typeof(U20CControl), new PropertyMetadata(WiegandType.Wiegand26Byte3));
         public WiegandType SelectedWiegandType
         {
             get { return (WiegandType)GetValue(SelectedWiegandTypeProperty); }
@@ -181,7 +182,7 @@ namespace Selnetix.MJDeviceManager
         }
 
         public static readonly DependencyProperty SelectedOutputTypeProperty =
-           DependencyProperty.Register("SelectedOutputType", typeof(OutputType), typeof(U20CControl), new PropertyMetadata(OutputType.All));
+           DependencyProperty.Register("SelectedOutputType", typeof(OutputType), typeof(U20CControl), new PropertyMetadata(OutputType.ASC));
         public OutputType SelectedOutputType
         {
             get { return (OutputType)GetValue(SelectedOutputTypeProperty); }
@@ -203,7 +204,7 @@ namespace Selnetix.MJDeviceManager
         }
 
         public static readonly DependencyProperty SelectedCardFormatProperty =
-          DependencyProperty.Register("SelectedCardFormat", typeof(CardFormat), typeof(U20CControl), new PropertyMetadata(CardFormat.Normal));
+          DependencyProperty.Register("SelectedCardFormat", typeof(CardFormat), typeof(U20CControl), new PropertyMetadata(CardFormat.Card));
         public CardFormat SelectedCardFormat
         {
             get { return (CardFormat)GetValue(SelectedCardFormatProperty); }
@@ -482,7 +483,7 @@ namespace Selnetix.MJDeviceManager
         }
 
         public static readonly DependencyProperty SelectedCpuCardBindTypeProperty =
-           DependencyProperty.Register("SelectedCpuCardBindType", typeof(CpuCardBindType), typeof(U20CControl), new PropertyMetadata(CpuCardBindType.SingleBindNew));
+           DependencyProperty.Register("SelectedCpuCardBindType", typeof(CpuCardBindType), typeof(U20CControl), new PropertyMetadata(CpuCardBindType.NewUser));
         public CpuCardBindType SelectedCpuCardBindType
         {
             get { return (CpuCardBindType)GetValue(SelectedCpuCardBindTypeProperty); }
@@ -504,7 +505,7 @@ namespace Selnetix.MJDeviceManager
         }
 
         public static readonly DependencyProperty SelectedCpuCardCreateTypeProperty =
-           DependencyProperty.Register("SelectedCpuCardCreateType", typeof(CpuCardCreateType), typeof(U20CControl), new PropertyMetadata(CpuCardCreateType.New));
+           DependencyProperty.Register("SelectedCpuCardCreateType", typeof(CpuCardCreateType), typeof(U20CControl), new PropertyMetadata(CpuCardCreateType.Department));
         public CpuCardCreateType SelectedCpuCardCreateType
         {
             get { return (CpuCardCreateType)GetValue(SelectedCpuCardCreateTypeProperty); }
@@ -1104,13 +1105,13 @@ namespace Selnetix.MJDeviceManager
                             // branch here clears it.
                             switch (this.SelectedCpuCardBindType)
                             {
-                                case CpuCardBindType.SingleBindNew:
+                                case CpuCardBindType.NewUser:
                                     this.ProcessNewUserCard(newCardNo, curCard);
                                     break;
-                                case CpuCardBindType.SingleBindModify:
+                                case CpuCardBindType.Modify:
                                     this.ProcessModifyUserCard(newCardNo);
                                     break;
-                                case CpuCardBindType.OnlyWriteCard:
+                                case CpuCardBindType.OnlyMachine:
                                     this.ProcessOnlyUserCard(newCardNo);
                                     break;
                             }
@@ -1388,7 +1389,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         private bool CheckNewUserCard()
         {
-            if (SelectedCpuCardCreateType == CpuCardCreateType.New)
+            if (SelectedCpuCardCreateType == CpuCardCreateType.Department)
             {
                 if (string.IsNullOrWhiteSpace(PersonnelName))
                 {
@@ -1485,8 +1486,8 @@ namespace Selnetix.MJDeviceManager
                                     Card newCardInfo = BaseObject.Create(ObjectType.Card) as Card;
                                     newCardInfo.Name = tmpCardNo.ToString();
                                     newCardInfo.CardNo = tmpCardNo.ToString();
-                                    newCardInfo.CardType = (int)CardType.CpuCard;
-                                    newCardInfo.CardState = (int)CardState.Normal;
+                                    newCardInfo.CardType = (int)CardType.CPU;
+                                    newCardInfo.CardState = (int)CardState.Used;
                                     newCardInfo.Remark = string.Empty;
                                     newCardInfo.PersonnelID = newPersonnel.ID;
                                     CardHelper.Single.CreateCardObject(newCardInfo, (resultCode2, newCard) =>
@@ -1506,7 +1507,7 @@ namespace Selnetix.MJDeviceManager
                                 else
                                 {
                                     tmpCard.PersonnelID = newPersonnel.ID;
-                                    tmpCard.CardState = (int)CardState.Normal;
+                                    tmpCard.CardState = (int)CardState.Used;
                                   YKTCmdHelper.Cmd0x0005((newObject2,resultCode2)=>
                                   {
                                       isbusy = false;
@@ -1608,8 +1609,8 @@ namespace Selnetix.MJDeviceManager
                                     Card newCardInfo = BaseObject.Create(ObjectType.Card) as Card;
                                     newCardInfo.Name = tmpCardNo.ToString();
                                     newCardInfo.CardNo = tmpCardNo.ToString();
-                                    newCardInfo.CardType = (int)CardType.CpuCard;
-                                    newCardInfo.CardState = (int)CardState.Normal;
+                                    newCardInfo.CardType = (int)CardType.CPU;
+                                    newCardInfo.CardState = (int)CardState.Used;
                                     newCardInfo.Remark = string.Empty;
                                     newCardInfo.PersonnelID = getNode.ObjectInfo.ID;
 
@@ -1743,7 +1744,7 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         private bool CheckOnlyUserCard()
         {
-            if (SelectedCpuCardCreateType == CpuCardCreateType.New)
+            if (SelectedCpuCardCreateType == CpuCardCreateType.Department)
             {
                 if (string.IsNullOrWhiteSpace(this.BeginCardNo))
                 {
@@ -1784,7 +1785,7 @@ namespace Selnetix.MJDeviceManager
                 List<BaseViewNode> getNodeList = new List<BaseViewNode>();
                 foreach (var departmentItem in PersonnelTreeHelper.Single.AllNodeDic)
                 {
-                    if (BaseObject.IsSubclassOf(departmentItem.Key, ObjectType.Department))
+                    if (BaseObject.IsSubclassOf(departmentItem.Key, ObjectType.Organize))
                     {
                         List<BaseViewNode> getList = departmentItem.Value.Select(c => c.Value).ToList();
                         getNodeList.AddRange(getList);
@@ -1793,7 +1794,7 @@ namespace Selnetix.MJDeviceManager
                 getNodeList.ForEach(c =>
                 {
                     // The service node is the tree root, and it is not offered as a department.
-                    if (c.ObjectInfo.ObjectType != ObjectType.ServiceNode)
+                    if (c.ObjectInfo.ObjectType != ObjectType.Organize)
                     {
                         // The root's name and slash are removed from the path. Example:
                         // "Root/Sales/East" becomes "Sales/East" when the service node is named
