@@ -201,6 +201,10 @@ namespace Selnetix.YKT.Service
                                                             YKTClientManager.Single.StartListen();
                                                             BHClientManager.Single.StartListen();
                                                             G7ClientManager.Single.StartListen();
+                                                            if (MelnoNexConfig.Single.UseMelnoNexAbutment)
+                                                            {
+                                                                Selnetix.MelnoNex.Handler.DHClientManager.Single.StartListen();
+                                                            }
 
                                                             DeviceTree.Single.EndLoading += Single_EndLoading;
                                                             PersonnelTree.Single.EndLoading += Single_EndLoading;
