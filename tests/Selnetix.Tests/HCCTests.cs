@@ -46,6 +46,7 @@ namespace Selnetix.Tests
                 + (inner == null ? "<soap:Fault><faultcode>soap:Server</faultcode><faultstring>down</faultstring></soap:Fault>"
                 : "<m:" + method + "Response xmlns:m=\"http://tempuri.org/\">" + inner + "</m:" + method + "Response>") + "</soap:Body></soap:Envelope>");
             ctx.Response.ContentType = "text/xml; charset=utf-8";
+            ctx.Response.KeepAlive = false; // Mono's client and listener now and then stall on a kept-alive connection
             ctx.Response.OutputStream.Write(reply, 0, reply.Length);
             ctx.Response.Close();
         }
