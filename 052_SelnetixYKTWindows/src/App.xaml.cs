@@ -58,8 +58,12 @@ namespace Selnetix.YKT.Windows
                 {
                     mainWin = new YKTFrameworkWindow();
                     mainWin.LoginWin = loginWin;
-                    mainWin.Show();
-                    loginWin.Close();
+                    // The privilege objects the operator's checks read are fetched before the main window opens.
+                    PrivilegeHelper.Single.GetPrivilegeObj(loaded =>
+                    {
+                        mainWin.Show();
+                        loginWin.Close();
+                    });
                 }
             };
             loginWin.LoginStateChanged += (o, args) =>
