@@ -64,6 +64,18 @@ namespace Selnetix.YKT.Windows
                         mainWin.Show();
                         loginWin.Close();
                     });
+                    // The USB key check, as the service runs it: a message on each failed check, and
+                    // after three days without a key the client closes.
+                    UsbDogHelper.Single.StartCheckUsbDog(() =>
+                    {
+                        Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key2763), UsbDogHelper.Single.LastDateTime.AddHours(2).ToString("yyyy-MM-dd HH:mm:ss")));
+                        }));
+                    }, () =>
+                    {
+                        Dispatcher.Invoke(new Action(() => Shutdown()));
+                    });
                 }
             };
             loginWin.LoginStateChanged += (o, args) =>
