@@ -322,6 +322,9 @@ namespace Selnetix.YKT.Windows
             this.Loaded -= YKTFrameworkWindow_Loaded;
             // Registers the application-wide exception monitor with an empty callback.
             Selnetix.Comm.ExceptionHelper.Single.Monitor(Application.Current, () => { });
+            // The device and personnel trees the modules show are read from the service once.
+            DeviceTreeHelper.Single.LoadTreeNode();
+            PersonnelTreeHelper.Single.LoadTreeNode();
             LoadModules();
         }
 
