@@ -24,11 +24,11 @@ namespace Selnetix.Tests
         }
 
         /// <summary>
-        /// Only the request half: Excute's reply callback logs through LanguageManager, which needs WPF,
-        /// so under Mono it cannot run.
+        /// Runs send with YKTCmdHelper connected to a service listening on 127.0.0.1 and returns the
+        /// request it received. Only the request half: Excute's reply callback logs through
+        /// LanguageManager, which needs WPF, so under Mono it cannot run.
         /// </summary>
-        [Fact]
-        public void CmdHelper_GetObject_SendsCommandWithIdentityToService()
+        internal static YKTMessageBag RequestAtService(Action send)
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -51,12 +51,9 @@ namespace Selnetix.Tests
                 client.BeginConnect(() => opened.Set());
                 Assert.True(opened.Wait(5000), "client did not connect");
                 YKTCmdHelper.Communication = client;
-
-                YKTCmdHelper.Cmd0x0006(o => { }, new IdentityGUID(ObjectType.PrivilegeObject, 3));
-
+                send();
                 Assert.True(received.Wait(5000), "no request at the service");
-                Assert.Equal(YKTMessageID.YKT_0x00000006, request.Head.MsgID);
-                Assert.Equal(new object[] { new IdentityGUID(ObjectType.PrivilegeObject, 3) }, request.MessageData);
+                return request;
             }
             finally
             {
@@ -65,6 +62,14 @@ namespace Selnetix.Tests
                 accepted?.Close();
                 server.EndListen();
             }
+        }
+
+        [Fact]
+        public void CmdHelper_GetObject_SendsCommandWithIdentityToService()
+        {
+            var request = RequestAtService(() => YKTCmdHelper.Cmd0x0006(o => { }, new IdentityGUID(ObjectType.PrivilegeObject, 3)));
+            Assert.Equal(YKTMessageID.YKT_0x00000006, request.Head.MsgID);
+            Assert.Equal(new object[] { new IdentityGUID(ObjectType.PrivilegeObject, 3) }, request.MessageData);
         }
 
         /// <summary>The check UsbDogHelper runs every two hours (052 and 008): with no key present it refuses.</summary>

@@ -7,6 +7,8 @@ using Xunit;
 using CloudDB = Selnetix.Cloud.DBManager;
 using YktDB = Selnetix.YKT.DBManager;
 
+using static Selnetix.Tests.DataStructureTests;
+
 namespace Selnetix.Tests
 {
     /// <summary>
@@ -18,15 +20,6 @@ namespace Selnetix.Tests
     public class DBManagerTests
     {
         static string NewName() => "dbm_" + Guid.NewGuid().ToString("N").Substring(0, 12);
-
-        static T Wait<T>(Action<Action<T>> run)
-        {
-            T result = default(T);
-            var done = new ManualResetEventSlim();
-            run(r => { result = r; done.Set(); });
-            Assert.True(done.Wait(TimeSpan.FromSeconds(60)), "callback not called");
-            return result;
-        }
 
         /// <summary>Runs sql with @db set to db, connected to database (none by default).</summary>
         static object Scalar(string sql, string db, string database = null)

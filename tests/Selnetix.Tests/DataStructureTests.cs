@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Threading;
 using MySql.Data.MySqlClient;
 using Selnetix.Config;
@@ -19,7 +20,7 @@ namespace Selnetix.Tests
     [Collection("YKTServiceConfig")]
     public class DataStructureTests
     {
-        static T Wait<T>(Action<Action<T>> run)
+        internal static T Wait<T>(Action<Action<T>> run)
         {
             T result = default(T);
             var done = new ManualResetEventSlim();
@@ -60,7 +61,7 @@ namespace Selnetix.Tests
             return device;
         }
 
-        static DataTable Query(string db, string sql)
+        internal static DataTable Query(string db, string sql)
         {
             using (var conn = new MySqlConnection(MariaDb.ConnectionString(db)))
             using (var adapter = new MySqlDataAdapter(sql, conn))
@@ -69,6 +70,29 @@ namespace Selnetix.Tests
                 adapter.Fill(table);
                 return table;
             }
+        }
+
+        /// <summary>
+        /// A YKT database in factory state (device server 1 and organize 1), its IDs and caches loaded, as
+        /// the sync tools' reset buttons leave it (their InitServiceObject/InitOrganizeObject name the two
+        /// objects through GetString, which Mono cannot run, so they are inserted here). Under Mono
+        /// BaseObject's own scan stops early (a WPF constructor), so the types used are registered.
+        /// </summary>
+        internal static string FactoryDatabase(string prefix, params Type[] types)
+        {
+            foreach (var type in new[] { typeof(DeviceServer), typeof(Organize), typeof(Group) }.Concat(types))
+                BaseObject.InstanceCreator.RegisterObjectType(((BaseObject)Activator.CreateInstance(type)).TypeID, type);
+            string db = ServiceDatabase(prefix);
+            ObjectIDManager.Single.DBService = YktDB.DBHandler.Single.DBService;
+            foreach (var type in new[] { ObjectType.DeviceServer, ObjectType.Organize })
+            {
+                var root = BaseObject.Create(type);
+                root.ID = 1; root.Name = type.ToString();
+                Assert.True(Run(root.Insert).Item1);
+            }
+            Assert.True(Run(ObjectIDManager.Single.InitObjectID).Item1);
+            Assert.True(Run(BaseObjectManager.InitInstanceManagers).Item1);
+            return db;
         }
 
         [Fact]

@@ -1,8 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
-using Selnetix.Communication;
 using Selnetix.DataStructure;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Protocol;
@@ -18,11 +14,6 @@ namespace Selnetix.Tests
     /// </summary>
     public class MJDeviceManagerTests
     {
-        static MJDeviceManagerTests()
-        {
-            YKTCommunication.AsyncProcessCommMethod = (method, args) => method.DynamicInvoke(args);
-        }
-
         [Fact]
         public void F390DoorParams_SavedWithCmd0x0005_ArriveInTheDoorTheServiceReads()
         {
@@ -33,46 +24,14 @@ namespace Selnetix.Tests
             door.OpenDoorAssemble[3] = 135;
             door.BellInfoList[23].Hour = 17;
 
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            var server = new YKTCommunication(new ServerInfo("server", "127.0.0.1", port));
-            YKTCommunication accepted = null;
-            YKTMessageBag request = null;
-            var received = new ManualResetEventSlim();
-            server.ClientConnected += (s, e) =>
-            {
-                accepted = e.ClientCommunicator;
-                accepted.MessageBagReceived += (s2, e2) => { request = e2.MessageBag; received.Set(); };
-            };
-            server.BeginListen();
-            var client = new YKTCommunication(new ServerInfo("client", "127.0.0.1", port));
-            try
-            {
-                var opened = new ManualResetEventSlim();
-                client.BeginConnect(() => opened.Set());
-                Assert.True(opened.Wait(5000), "client did not connect");
-                YKTCmdHelper.Communication = client;
-
-                YKTCmdHelper.Cmd0x0005((o, code) => { }, door);
-
-                Assert.True(received.Wait(5000), "no request at the service");
-                Assert.Equal(YKTMessageID.YKT_0x00000005, request.Head.MsgID);
-                var got = Assert.IsType<F390CommDoor>(request.MessageData[0]);
-                Assert.Equal(new TimeSpan(8, 30, 0), got.TimeIntervalList[2].Items[1].StartTime);
-                Assert.Equal(7, got.TimeIntervalGroupList[1].SelectedTimeInterval2);
-                Assert.Equal(2, got.TimeIntervalGroupList[1].Index);
-                Assert.Equal(135, got.OpenDoorAssemble[3]);
-                Assert.Equal(17, got.BellInfoList[23].Hour);
-            }
-            finally
-            {
-                YKTCmdHelper.Communication = null;
-                client.Close();
-                accepted?.Close();
-                server.EndListen();
-            }
+            var request = ClientTests.RequestAtService(() => YKTCmdHelper.Cmd0x0005((o, code) => { }, door));
+            Assert.Equal(YKTMessageID.YKT_0x00000005, request.Head.MsgID);
+            var got = Assert.IsType<F390CommDoor>(request.MessageData[0]);
+            Assert.Equal(new TimeSpan(8, 30, 0), got.TimeIntervalList[2].Items[1].StartTime);
+            Assert.Equal(7, got.TimeIntervalGroupList[1].SelectedTimeInterval2);
+            Assert.Equal(2, got.TimeIntervalGroupList[1].Index);
+            Assert.Equal(135, got.OpenDoorAssemble[3]);
+            Assert.Equal(17, got.BellInfoList[23].Hour);
         }
     }
 }

@@ -11,6 +11,8 @@ using SyleFen;
 using Xunit;
 using YktDB = Selnetix.YKT.DBManager;
 
+using static Selnetix.Tests.DataStructureTests;
+
 namespace Selnetix.Tests
 {
     /// <summary>
@@ -23,15 +25,6 @@ namespace Selnetix.Tests
     [Collection("YKTServiceConfig")]
     public class SyleFenTests
     {
-        static T Wait<T>(Action<Action<T>> run)
-        {
-            T result = default(T);
-            var done = new ManualResetEventSlim();
-            run(r => { result = r; done.Set(); });
-            Assert.True(done.Wait(TimeSpan.FromSeconds(60)), "callback not called");
-            return result;
-        }
-
         /// <summary>ObjectHanlder's object methods are internal (MainWindow calls them).</summary>
         static void Call(string method, params object[] args) =>
             typeof(ObjectHanlder).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ObjectHanlder.Single, args);
@@ -39,46 +32,10 @@ namespace Selnetix.Tests
         static Tuple<YKTResultCode, BaseObject> Create(IdentityGUID parent, BaseObject obj) =>
             Wait<Tuple<YKTResultCode, BaseObject>>(done => Call("CreateObject", parent, obj, new Action<YKTResultCode, BaseObject>((code, o) => done(Tuple.Create(code, o)))));
 
-        static DataTable Query(string db, string sql)
-        {
-            using (var conn = new MySqlConnection(MariaDb.ConnectionString(db)))
-            using (var adapter = new MySqlDataAdapter(sql, conn))
-            {
-                var table = new DataTable();
-                adapter.Fill(table);
-                return table;
-            }
-        }
-
-        /// <summary>A YKT database in factory state: device server 1 and organize 1, caches loaded.</summary>
-        static string FactoryDatabase()
-        {
-            // Under Mono BaseObject's own scan stops early (a WPF constructor); register what is used.
-            var types = new Dictionary<ObjectType, Type>
-            {
-                { ObjectType.DeviceServer, typeof(DeviceServer) }, { ObjectType.Organize, typeof(Organize) },
-                { ObjectType.Group, typeof(Group) }, { ObjectType.Area, typeof(Area) }, { ObjectType.Personnel, typeof(Personnel) },
-            };
-            foreach (var pair in types)
-                BaseObject.InstanceCreator.RegisterObjectType((int)pair.Key, pair.Value);
-
-            string db = DataStructureTests.ServiceDatabase("sylefen");
-            ObjectIDManager.Single.DBService = YktDB.DBHandler.Single.DBService;
-            foreach (var type in new[] { ObjectType.DeviceServer, ObjectType.Organize })
-            {
-                var root = BaseObject.Create(type);
-                root.ID = 1; root.Name = type.ToString();
-                Assert.True(Wait<bool>(done => root.Insert((ok, err) => done(ok))));
-            }
-            Assert.True(Wait<bool>(done => ObjectIDManager.Single.InitObjectID((ok, err) => done(ok))));
-            Assert.True(Wait<bool>(done => BaseObjectManager.InitInstanceManagers((ok, err) => done(ok))));
-            return db;
-        }
-
         [Fact]
         public void OldCompany_BecomesTheOrganize_WithDepartmentAndPerson()
         {
-            string ykt = FactoryDatabase();
+            string ykt = FactoryDatabase("sylefen", typeof(Area), typeof(Personnel));
             string old = MariaDb.CreateDatabase("sylefen_old");
             try
             {
@@ -121,7 +78,7 @@ namespace Selnetix.Tests
         [Fact]
         public void AreaName_AlreadyTaken_IsRefused()
         {
-            string ykt = FactoryDatabase();
+            string ykt = FactoryDatabase("sylefen", typeof(Area), typeof(Personnel));
             try
             {
                 var parent = new IdentityGUID(ObjectType.DeviceServer, 1, 0);

@@ -11,6 +11,8 @@ using SynDKDataBaseTool;
 using Xunit;
 using YktDB = Selnetix.YKT.DBManager;
 
+using static Selnetix.Tests.DataStructureTests;
+
 namespace Selnetix.Tests
 {
     /// <summary>
@@ -21,64 +23,13 @@ namespace Selnetix.Tests
     [Collection("YKTServiceConfig")]
     public class SynDKTests
     {
-        static T Wait<T>(Action<Action<T>> run)
-        {
-            T result = default(T);
-            var done = new ManualResetEventSlim();
-            run(r => { result = r; done.Set(); });
-            Assert.True(done.Wait(TimeSpan.FromSeconds(60)), "callback not called");
-            return result;
-        }
-
         static Tuple<YKTResultCode, BaseObject> Create(IdentityGUID parent, BaseObject obj, List<DoorInfo> doors = null) =>
             Wait<Tuple<YKTResultCode, BaseObject>>(done => ObjectHanlder.Single.CreateObjectV2(parent, obj, doors, (code, o) => done(Tuple.Create(code, o))));
-
-        static DataTable Query(string db, string sql)
-        {
-            using (var conn = new MySqlConnection(MariaDb.ConnectionString(db)))
-            using (var adapter = new MySqlDataAdapter(sql, conn))
-            {
-                var table = new DataTable();
-                adapter.Fill(table);
-                return table;
-            }
-        }
-
-        /// <summary>
-        /// A fresh YKT database holding device server 1 and organize 1, loaded as the tool finds it.
-        /// (The reset button's InitServiceObject/InitOrganizeObject name their objects through WPF
-        /// resource keys, which Mono lacks, so the two objects are inserted here.)
-        /// </summary>
-        static string FactoryDatabase()
-        {
-            // Under Mono BaseObject's own scan stops early (a WPF constructor); register what is used.
-            var types = new Dictionary<ObjectType, Type>
-            {
-                { ObjectType.DeviceServer, typeof(DeviceServer) }, { ObjectType.Organize, typeof(Organize) },
-                { ObjectType.Group, typeof(Group) }, { ObjectType.DK402, typeof(DK402) }, { ObjectType.DK402Door, typeof(DK402Door) },
-            };
-            foreach (var pair in types)
-                BaseObject.InstanceCreator.RegisterObjectType((int)pair.Key, pair.Value);
-
-            string db = DataStructureTests.ServiceDatabase("syndk");
-            var handler = YktDB.DBHandler.Single;
-            ObjectIDManager.Single.DBService = handler.DBService;
-            foreach (var type in new[] { ObjectType.DeviceServer, ObjectType.Organize })
-            {
-                var root = BaseObject.Create(type);
-                root.ID = 1; root.Name = type.ToString();
-                Assert.True(Wait<bool>(done => root.Insert((ok, err) => done(ok))));
-            }
-
-            Assert.True(Wait<bool>(done => ObjectIDManager.Single.InitObjectID((ok, err) => done(ok))));
-            Assert.True(Wait<bool>(done => BaseObjectManager.InitInstanceManagers((ok, err) => done(ok))));
-            return db;
-        }
 
         [Fact]
         public void CompanyName_IsWrittenToTheOrganize()
         {
-            string db = FactoryDatabase();
+            string db = FactoryDatabase("syndk", typeof(DK402), typeof(DK402Door));
             try
             {
                 var organize = Wait<BaseObject>(done => ObjectHanlder.Single.GetObject(new IdentityGUID(ObjectType.Organize, 1, 0), (code, o) => done(o)));
@@ -97,7 +48,7 @@ namespace Selnetix.Tests
         [Fact]
         public void Department_IsCreatedUnderTheOrganize_WithRelationAndParentLink()
         {
-            string db = FactoryDatabase();
+            string db = FactoryDatabase("syndk", typeof(DK402), typeof(DK402Door));
             try
             {
                 var group = BaseObject.Create(ObjectType.Group);
@@ -119,7 +70,7 @@ namespace Selnetix.Tests
         [Fact]
         public void NetController_GetsItsDoorsNamedFromTheOldRecord()
         {
-            string db = FactoryDatabase();
+            string db = FactoryDatabase("syndk", typeof(DK402), typeof(DK402Door));
             try
             {
                 var device = (DK402)BaseObject.Create(ObjectType.DK402);
@@ -142,7 +93,7 @@ namespace Selnetix.Tests
         [Fact]
         public void EmptyName_IsRefusedAndNothingIsWritten()
         {
-            string db = FactoryDatabase();
+            string db = FactoryDatabase("syndk", typeof(DK402), typeof(DK402Door));
             try
             {
                 var group = BaseObject.Create(ObjectType.Group);
