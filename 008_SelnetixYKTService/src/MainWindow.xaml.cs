@@ -220,6 +220,7 @@ namespace Selnetix.YKT.Service
                                                                 DeviceServerManager.Single.Init();
                                                                 LEDManager.Single.Init();
                                                                 IPCameraManager.Single.Init();
+                                                                CaptureManager.Single.Init();
                                                                 DeviceServerManager.Single.CheckTimeNotify += (object o, EventArgs e) =>
                                                                 {
                                                                     this.Dispatcher.Invoke(new Action(() =>
@@ -262,6 +263,11 @@ namespace Selnetix.YKT.Service
                                                                 SchoolHelper.Single.AsynPersonnelNotify += Single_AsynPersonnelNotify;
                                                             }
                                                             #endregion
+
+                                                            if (SystemSettingConfig.Single.UseSmartSite)
+                                                            {
+                                                                SmartSiteHelper.Single.StartCheckTime();
+                                                            }
 
                                                             #region 设置是否开启自启动
                                                             string filePath = System.Windows.Forms.Application.StartupPath + "\\Selnetix.YKT.Service.exe";

@@ -30,13 +30,8 @@ namespace Selnetix.Tests
         internal static void Install(string assembly) =>
             Place(Path.Combine(Directory.CreateDirectory(PathHelper.AppPath).FullName, assembly + ".dll"), t => File.Copy(System.Reflection.Assembly.Load(assembly).Location, t));
 
-        /// <summary>The 401 command set and the Config/MessageConfig.xml that names it for MsgBagParserManager.</summary>
-        internal static void Install401()
-        {
-            Install("Selnetix.Mellatro.Command");
-            Place(Path.Combine(Directory.CreateDirectory(PathHelper.GetPath(PathType.Config)).FullName, "MessageConfig.xml"),
-                t => File.WriteAllText(t, "<Config><DLL FileName=\"Selnetix.Mellatro.Command.dll\" ProtocolType=\"4096\" /></Config>"));
-        }
+        /// <summary>The 401 command set; the Config/MessageConfig.xml that names it ships with 029 (copied beside the tests).</summary>
+        internal static void Install401() => Install("Selnetix.Mellatro.Command");
 
         [Fact]
         public void DK401_ManagerConnectsToDevice_SendsTimeAndDecodesDeviceReply()
