@@ -29,6 +29,7 @@ namespace Selnetix.YKT.Windows
             // Unsubscribed again on first load, so the exception monitor in the handler is
             // attached only once per window instance.
             this.Loaded += YKTFrameworkWindow_Loaded;
+            this.Activated += YKTFrameworkWindow_Activated;
         }
         #endregion
 
@@ -325,6 +326,12 @@ namespace Selnetix.YKT.Windows
             // The device and personnel trees the modules show are read from the service once.
             DeviceTreeHelper.Single.LoadTreeNode();
             PersonnelTreeHelper.Single.LoadTreeNode();
+            // Locations (the nationality lists of the personnel screens), the service's system settings
+            // (SysConfig), its remote login (capture pictures on its share) and the spoken door alarms.
+            LocationHelper.Single.Init();
+            YKTCmdHelper.Cmd0x0022(resultCode => { });
+            YKTCmdHelper.Cmd0x0015((ip, userName, pwd) => YKTCmdHelper.Remote = new RemoteInfo(ip, userName, pwd));
+            Helper.SpeechSoundsHelper.Single.StartAlarmTime();
             LoadModules();
         }
 
