@@ -182,6 +182,12 @@ namespace SyleFen
             //初始化地址帮助对象
             AddressHelper.Init();
 
+            // The service database as btnConnect_Click sets it up, so the chain below finds it open.
+            DBHandler.Single.CurrentDBType = YKTServiceConfig.Single.CurrentDBType;
+            ObjectIDManager.Single.DBService = DBHandler.Single.DBService;
+            DBServiceHelper.DBService = DBHandler.Single.DBService;
+            DBServiceHelper.CurrentDBType = DBHandler.Single.CurrentDBType;
+
             // The service chain runs only when the main database is open or configured as SQL
             // Server. It switches to the service database, then initialises object IDs, caches,
             // the service object, the organization, the super administrator and the locations, in
