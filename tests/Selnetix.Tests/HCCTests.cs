@@ -5,7 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
+using System.Threading;
 using Selnetix.Comm;
 using Selnetix.Config;
 using Selnetix.FC8800.Struct;
@@ -32,7 +32,10 @@ namespace Selnetix.Tests
             url = "http://127.0.0.1:" + port + "/InterFaceService.asmx";
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
-            Task.Run(() => { while (listener.IsListening) Serve(listener.GetContext()); });
+            // Mono's HTTP client and listener complete on pool threads, which the earlier tests' managers
+            // may hold: the server gets its own thread, and the pool starts wide enough.
+            ThreadPool.SetMinThreads(64, 64);
+            new Thread(() => { try { while (listener.IsListening) Serve(listener.GetContext()); } catch (Exception) { } }) { IsBackground = true }.Start();
         }
 
         void Serve(HttpListenerContext ctx)
@@ -78,6 +81,7 @@ namespace Selnetix.Tests
         {
             var hcc = new HCCHanlder("user", "pwd", "S1", "name", "addr");
             hcc.IFS.Url = url;
+            hcc.IFS.Timeout = 20000;
             return hcc;
         }
 
