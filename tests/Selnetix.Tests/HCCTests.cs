@@ -32,9 +32,7 @@ namespace Selnetix.Tests
             url = "http://127.0.0.1:" + port + "/InterFaceService.asmx";
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
-            // Mono's HTTP client and listener complete on pool threads, which the earlier tests' managers
-            // may hold: the server gets its own thread, and the pool starts wide enough.
-            ThreadPool.SetMinThreads(64, 64);
+            // Mono's HTTP client and listener complete on pool threads, which earlier tests' managers may hold.
             new Thread(() => { try { while (listener.IsListening) Serve(listener.GetContext()); } catch (Exception) { } }) { IsBackground = true }.Start();
         }
 
