@@ -7,8 +7,6 @@ using Selnetix.Cloud.Comm;
 using Selnetix.Cloud.Handler;
 using Selnetix.Cloud.Protocol;
 using Selnetix.Config;
-using Selnetix.DataBase;
-using Selnetix.DataStructure;
 using Xunit;
 using YktDB = Selnetix.YKT.DBManager;
 
@@ -31,7 +29,7 @@ namespace Selnetix.Tests
         static void WithConnection(Action<Action<string>, YKTServiceHandler> body)
         {
             LogicTests.Install("Selnetix.Cloud.Cmd");
-            string db = MariaDb.CreateDatabase("cloud");
+            string db = DataStructureTests.ServiceDatabase("cloud");
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -50,13 +48,6 @@ namespace Selnetix.Tests
             var dbHandler = YktDB.DBHandler.Single;
             try
             {
-                dbHandler.CurrentDBType = DataBaseType.MySql;
-                Assert.True(dbHandler.DBService.Open(MariaDb.Host, db, MariaDb.User, MariaDb.Password, true));
-                var made = new ManualResetEventSlim();
-                dbHandler.ExcuteScript((total, cur, next) => next(), made.Set);
-                Assert.True(made.Wait(60000), "schema not made");
-                DBServiceHelper.DBService = dbHandler.DBService;
-                DBServiceHelper.CurrentDBType = DataBaseType.MySql;
                 using (var conn = new MySqlConnection(MariaDb.ConnectionString(db)))
                 using (var cmd = new MySqlCommand("INSERT INTO YKTService (ID, Name, ServiceGuid, ParentID) VALUES (3, @n3, 'guid-3', 0), (4, @n4, 'guid-4', 0)", conn))
                 {

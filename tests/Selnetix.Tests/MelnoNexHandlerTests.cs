@@ -7,7 +7,6 @@ using System.Threading;
 using MySql.Data.MySqlClient;
 using Selnetix.Communication;
 using Selnetix.Config;
-using Selnetix.DataBase;
 using Selnetix.MelnoNex.Handler;
 using Selnetix.MelnoNex.Protocol;
 using Xunit;
@@ -76,15 +75,10 @@ namespace Selnetix.Tests
         [Fact]
         public void LoggedInPlatform_GetsTheDoorListFromTheDatabase()
         {
-            string db = MariaDb.CreateDatabase("dh");
+            string db = DataStructureTests.ServiceDatabase("dh");
             var dbHandler = YktDB.DBHandler.Single;
             try
             {
-                dbHandler.CurrentDBType = DataBaseType.MySql;
-                Assert.True(dbHandler.DBService.Open(MariaDb.Host, db, MariaDb.User, MariaDb.Password, true));
-                var made = new ManualResetEventSlim();
-                dbHandler.ExcuteScript((total, cur, next) => next(), made.Set);
-                Assert.True(made.Wait(60000), "schema not made");
                 using (var conn = new MySqlConnection(MariaDb.ConnectionString(db)))
                 using (var cmd = new MySqlCommand("INSERT INTO Door (ID, TypeID, ServiceID, Name) VALUES (5, 101, 0, @door), (6, 102, 0, 'panel')", conn))
                 {
