@@ -110,7 +110,7 @@ namespace Selnetix.YKT.Windows
                 EditOperatorDialog editOperatorDialog = new EditOperatorDialog(BusinessType.Modify, item as OperatorRecord);
                 editOperatorDialog.ShowDialog(dialogArgs =>
                 {
-                    if (dialogArgs.DialogResult == DialogResultEx.Yes)
+                    if (dialogArgs.DialogResult == DialogResultEx.OK)
                     {
                         operatorGrid.Refresh();
                     }
@@ -207,7 +207,7 @@ namespace Selnetix.YKT.Windows
                 EditOperatorDialog editOperatorDialog = new EditOperatorDialog(BusinessType.Add);
                 editOperatorDialog.ShowDialog(dialogResultArgs =>
                 {
-                    if (dialogResultArgs.DialogResult == DialogResultEx.Yes)
+                    if (dialogResultArgs.DialogResult == DialogResultEx.OK)
                     {
                         operatorGrid.Refresh();
                     }
@@ -244,7 +244,7 @@ namespace Selnetix.YKT.Windows
                             EditOperatorDialog editOperatorDialog = new EditOperatorDialog(BusinessType.Modify, checkedRecord);
                             editOperatorDialog.ShowDialog(dialogArgs =>
                             {
-                                if (dialogArgs.DialogResult == DialogResultEx.Yes)
+                                if (dialogArgs.DialogResult == DialogResultEx.OK)
                                 {
                                     operatorGrid.Refresh();
                                 }
