@@ -496,25 +496,25 @@ namespace Selnetix.YKT.Windows
                             // remain.
                             switch (item2.DoorGuid.TypeID)
                             {
-                                case ObjectType.DK402:
+                                case ObjectType.DK402Door:
                                     {
                                         YKTCmdHelper.Cmd0x000B(deleteCallback, (ObjectType)deviceNodeTD.TypeID, deviceNodeTD.ObjectInfo, item2);
                                     }
                                     break;
-                                case ObjectType.S7:
+                                case ObjectType.S7Door:
                                     {
                                         Dictionary<string, List<CardAuthorize>> authorizeDic = new Dictionary<string, List<CardAuthorize>>();
                                         authorizeDic.Add((deviceNodeTD.ObjectInfo as MJNetDevice).IP, new List<CardAuthorize>() { item2 });
                                         YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.S7, authorizeDic);
                                     }
                                     break;
-                                case ObjectType.BHCommDevice:
+                                case ObjectType.BHCommDoor:
                                     {
                                         YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.BHCommDevice, new List<BHCommDevice>()
                                         { deviceNodeTD.ObjectInfo as BHCommDevice}, item2.CardNo, id);
                                     }
                                     break;
-                                case ObjectType.F398:
+                                case ObjectType.F398CommDoor:
                                     {
                                         Dictionary<int, string> idFaceDic = new Dictionary<int, string>();
                                         BaseViewNode personnelTD = PersonnelTreeHelper.Single.GetNode(id);
@@ -679,7 +679,7 @@ namespace Selnetix.YKT.Windows
                             };
                             switch (item2.DoorGuid.TypeID)
                             {
-                                case ObjectType.DK402:
+                                case ObjectType.DK402Door:
                                     {
                                         DK402CommInfo commInfo = new DK402CommInfo();
                                         commInfo.Device = deviceNodeTD.ObjectInfo as Device;
@@ -687,14 +687,14 @@ namespace Selnetix.YKT.Windows
                                         YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.DK402, commInfo, item2);
                                     }
                                     break;
-                                case ObjectType.S7:
+                                case ObjectType.S7Door:
                                     {
                                         Dictionary<string, List<CardAuthorize>> authorizeDic = new Dictionary<string, List<CardAuthorize>>();
                                         authorizeDic.Add((deviceNodeTD.ObjectInfo as MJNetDevice).IP, new List<CardAuthorize>() { item2 });
                                         YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.S7, authorizeDic);
                                     }
                                     break;
-                                case ObjectType.BHCommDevice:
+                                case ObjectType.BHCommDoor:
                                     {
                                         YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.BHCommDevice, new List<BHCommDevice>()
                                    { deviceNodeTD.ObjectInfo as BHCommDevice}, item2.CardNo, 0);
@@ -822,9 +822,9 @@ namespace Selnetix.YKT.Windows
                             var doorNode = DeviceTreeHelper.Single.GetNode(item.Value[0].DoorGuid);
                             switch ((ObjectType)doorNode.TypeID)
                             {
-                                case ObjectType.DK402: authorizeHelper = new DKAuthorize(); break;
-                                case ObjectType.S7: authorizeHelper = new S7Authorize(); break;
-                                case ObjectType.BHCommDevice: authorizeHelper = new BLAuthorize(); break;
+                                case ObjectType.DK402Door: authorizeHelper = new DKAuthorize(); break;
+                                case ObjectType.S7Door: authorizeHelper = new S7Authorize(); break;
+                                case ObjectType.BHCommDoor: authorizeHelper = new BLAuthorize(); break;
                             }
                         }
 
@@ -901,9 +901,9 @@ namespace Selnetix.YKT.Windows
                         var doorNode = DeviceTreeHelper.Single.GetNode(item.Value[0].DoorGuid);
                         switch ((ObjectType)doorNode.TypeID)
                         {
-                            case ObjectType.DK402: authorizeHelper = new DKAuthorize(); break;
-                            case ObjectType.S7: authorizeHelper = new S7Authorize(); break;
-                            case ObjectType.BHCommDevice: authorizeHelper = new BLAuthorize(); break;
+                            case ObjectType.DK402Door: authorizeHelper = new DKAuthorize(); break;
+                            case ObjectType.S7Door: authorizeHelper = new S7Authorize(); break;
+                            case ObjectType.BHCommDoor: authorizeHelper = new BLAuthorize(); break;
                         }
                     }
 
@@ -1066,7 +1066,7 @@ namespace Selnetix.YKT.Windows
                         {
                             //根节点 第一个放未分配人员组 第二个放无人权限组
                             int index;
-                            index = reslutList.FindIndex(c => c.ObjectType == ObjectType.NoDistributionGroup);
+                            index = reslutList.FindIndex(c => c.ObjectType == ObjectType.CardManager);
                             if (index != -1)
                             {
                                 reslutList.RemoveAt(index);
@@ -1077,12 +1077,11 @@ namespace Selnetix.YKT.Windows
                                 reslutList.RemoveAt(index);
                             }
                             // The two built-in groups are pulled out of the sorted list and
-                            // reinserted at the front. The group inserted last, the
-                            // unassigned-personnel group, ends up first, and the no-permission
-                            // group ends up second. This needs both keys in objDic, or the indexer
-                            // throws.
+                            // reinserted at the front. The one inserted last, the card
+                            // manager, ends up first, and the unassigned group ends up second.
+                            // This needs both keys in objDic, or the indexer throws.
                             reslutList.Insert(0, objDic[ObjectType.NoDistributionGroup][0]);
-                            reslutList.Insert(0, objDic[ObjectType.NoDistributionGroup][0]);
+                            reslutList.Insert(0, objDic[ObjectType.CardManager][0]);
                         }
                         // Children are processed one at a time. The next child starts only after
                         // nextAction runs, so a nested container loads fully before its next
@@ -1099,7 +1098,7 @@ namespace Selnetix.YKT.Windows
                                         ServiceNode.Hint = string.Format(LanguageManager.GetString(CommKey.Comm_Key2255), getObject.Name);
                                         NormalViewNode newNode = null;
                                         newNode = new NormalViewNode(getObject, parentNode, ServiceNode);
-                                        if (getObject.ObjectType == ObjectType.NoDistributionGroup)
+                                        if (getObject.ObjectType == ObjectType.CardManager)
                                         {
                                             newNode.NodeName = LanguageManager.GetString(CommKey.Comm_Key1778);
                                         }
