@@ -27,6 +27,8 @@ namespace Selnetix.CustomControl
                 if (!DesignerProperties.GetIsInDesignMode(tc))
                 {
                     TimeSpan currentValue = (TimeSpan)e.NewValue;
+                    // A bound value can arrive before the first layout has built the template.
+                    tc.ApplyTemplate();
                     tc.TxtBoxHour.Text = currentValue.Hours.ToString().PadLeft(2, '0');
                     tc.TxtBoxMinute.Text = currentValue.Minutes.ToString().PadLeft(2, '0');
                 }
