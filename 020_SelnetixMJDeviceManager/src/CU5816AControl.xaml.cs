@@ -55,11 +55,6 @@ namespace Selnetix.MJDeviceManager
             }
             foreach (OpenDoorMode item in Enum.GetValues(typeof(OpenDoorMode)))
             {
-                // These two modes are left out of the open-door mode choices.
-                if (item == OpenDoorMode.NormallyOpen|| item == OpenDoorMode.NormallyOpen)
-                {
-                    continue;
-                }
                 OpenDoorModeList.Add(new KeyValuePair<OpenDoorMode, string>(item, LanguageManager.GetString(item)));
             }
             SelectedOpenDoorMode = OpenDoorMode.Normal;

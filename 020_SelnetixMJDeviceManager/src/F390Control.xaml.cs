@@ -2278,7 +2278,7 @@ using CommHelper = Selnetix.YKT.Windows.CommHelper;
             var dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
             dialog.ShowDialog(dialogResultArgs =>
             {
-                if (dialogResultArgs.DialogResult == DialogResultEx.Yes)
+                if (dialogResultArgs.DialogResult == DialogResultEx.OK)
                 {
                     if (dialog.SelectedTreeNodeList != null && dialog.SelectedTreeNodeList.Count > 0)
                     {
@@ -2300,7 +2300,7 @@ using CommHelper = Selnetix.YKT.Windows.CommHelper;
             var dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
             dialog.ShowDialog(dialogResultArgs =>
             {
-                if (dialogResultArgs.DialogResult == DialogResultEx.Yes)
+                if (dialogResultArgs.DialogResult == DialogResultEx.OK)
                 {
                     if (dialog.SelectedTreeNodeList != null && dialog.SelectedTreeNodeList.Count > 0)
                     {

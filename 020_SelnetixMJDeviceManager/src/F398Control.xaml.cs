@@ -1507,7 +1507,7 @@ namespace Selnetix.MJDeviceManager
             SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
             dialog.ShowDialog((dialogResultArgs) =>
             {
-                if (dialogResultArgs.DialogResult == DialogResultEx.Yes)
+                if (dialogResultArgs.DialogResult == DialogResultEx.OK)
                 {
                     if (dialog.SelectedTreeNodeList != null && dialog.SelectedTreeNodeList.Count > 0)
                     {

@@ -717,7 +717,7 @@ namespace Selnetix.MJDeviceManager
             AddHolidayDialog dialog = new AddHolidayDialog();
             dialog.ShowDialog(dialogResult =>
             {
-                if (dialogResult.DialogResult == DialogResultEx.Yes)
+                if (dialogResult.DialogResult == DialogResultEx.OK)
                 {
                     HolidayRecord record = dialog.GetRecord();
 
