@@ -110,7 +110,7 @@ namespace Selnetix.CustomControl
         /// </summary>
         public static readonly DependencyProperty DayThicknessProperty =
             DependencyProperty.Register("DayThickness", typeof(Thickness), typeof(DayControl),
-            new PropertyMetadata(null));
+            new PropertyMetadata(new Thickness()));
 
         /// <summary>
         /// Mode

@@ -112,9 +112,7 @@ namespace Selnetix.YKT.Windows
                     AddHolidayDialog dialog2 = new AddHolidayDialog();
                     dialog2.ShowDialog(delegate (DialogResultEventArgs dialogResult)
                     {
-                        // The date dialog reports confirmation as Retry. Any other result sends
-                        // nothing.
-                        if (dialogResult.DialogResult == DialogResultEx.Yes)
+                        if (dialogResult.DialogResult == DialogResultEx.OK)
                         {
                             // StartTime carries the chosen date as the cut-off for deletion.
                             S7CommInfo urgentInfo = new S7CommInfo
