@@ -44,9 +44,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                 foreach (ObjectType type in DeviceTree.Single.AllNodeDic.Keys)
                 {
-                    // Only node types derived from DoorType are included; other device kinds in
+                    // Only node types derived from MJNetDevice are included; other device kinds in
                     // the tree are left out.
-                    if (BaseObject.IsSubclassOf(type, ObjectType.Door))
+                    if (BaseObject.IsSubclassOf(type, ObjectType.MJNetDevice))
                     {
                         foreach (BaseViewNode baseView in DeviceTree.Single.AllNodeDic[type].Values)
                         {

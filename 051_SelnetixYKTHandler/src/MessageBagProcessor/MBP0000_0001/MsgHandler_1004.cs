@@ -65,16 +65,16 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     // no handler, so those devices are left out of the reply.
                     switch (devItem.DoorType)
                     {
-                        case ObjectType.BH804:
+                        case ObjectType.BHCommDoor:
                             devHandler = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(devItem.IP);
                             break;
-                        case ObjectType.S7:
+                        case ObjectType.S7Door:
                             devHandler = DeviceServerManager.Single.GetServerHander<OS_S7ServerHandler>(devItem.IP);
                             break;
-                        case ObjectType.DK402:
+                        case ObjectType.DK402Door:
                             devHandler = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>(devItem.IP);
                             break;
-                        case ObjectType.F390CommDevice:
+                        case ObjectType.F390CommDoor:
                             devHandler = DeviceServerManager.Single.GetServerHander<F390ServerHandler>(devItem.IP);
                             break;
                         default:

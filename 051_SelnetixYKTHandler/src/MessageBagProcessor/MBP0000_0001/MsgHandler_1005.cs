@@ -71,16 +71,16 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                         switch (devItem.DoorType)
                         {
-                            case ObjectType.BH804:
+                            case ObjectType.BHCommDoor:
                                 cctServerHander = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(devItem.IP);
                                 break;
-                            case ObjectType.S7:
+                            case ObjectType.S7Door:
                                 cctServerHander = DeviceServerManager.Single.GetServerHander<OS_S7ServerHandler>(devItem.IP);
                                 break;
-                            case ObjectType.DK402:
+                            case ObjectType.DK402Door:
                                 cctServerHander = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>(devItem.IP);
                                 break;
-                            case ObjectType.F390:
+                            case ObjectType.F390CommDoor:
                                 cctServerHander = DeviceServerManager.Single.GetServerHander<F390ServerHandler>(devItem.IP);
                                 break;
                             default:

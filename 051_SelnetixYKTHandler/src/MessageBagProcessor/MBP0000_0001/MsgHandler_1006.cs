@@ -50,23 +50,21 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     if (belonNode != null)
                     {
                         BaseDeviceServerHandler cctServerHander = null;
-                        if (BaseObject.IsSubclassOf(belonNode.ObjectInfo.Identity.TypeID, ObjectType.Door))
+                        if (BaseObject.IsSubclassOf(belonNode.ObjectInfo.Identity.TypeID, ObjectType.MJNetDevice))
                         {
-                            // A DoorType node whose ObjectInfo is not an MJNetDevice makes device
-                            // null here, and the switch below then throws.
                             MJNetDevice device = belonNode.ObjectInfo as MJNetDevice;                           
                             switch (device.DoorType)
                             {
-                                case ObjectType.BH804:
+                                case ObjectType.BHCommDoor:
                                     cctServerHander = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(device.IP);
                                     break;
-                                case ObjectType.S7:
+                                case ObjectType.S7Door:
                                     cctServerHander = DeviceServerManager.Single.GetServerHander<OS_S7ServerHandler>(device.IP);
                                     break;
-                                case ObjectType.DK402:
+                                case ObjectType.DK402Door:
                                     cctServerHander = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>(device.IP);
                                     break;
-                                case ObjectType.F390:
+                                case ObjectType.F390CommDoor:
                                     cctServerHander = DeviceServerManager.Single.GetServerHander<F390ServerHandler>(device.IP);
                                     break;
                                 default:
@@ -98,8 +96,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     doorStateList.Add(dorrByteDoor);
                                 }
                             }
-                            // This reply is sent only when the node exists and is a DoorType; an
-                            // unknown GUID or a non-door node gets no reply at all.
+                            // This reply is sent only when the node exists and is an MJNetDevice; an
+                            // unknown GUID or a non-device node gets no reply at all.
                             yktClientHandler.SendRespondMessageBag(communicator, replyID, YKTResultCode.OK,
                                            ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object> { doorStateList });
                             return;

@@ -78,7 +78,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 MJNetDevice devItem = dev.ObjectInfo as MJNetDevice;
                 BaseDeviceServerHandler baseDevHadler = null;
-                if (devItem.DoorType == ObjectType.BH804)
+                if (devItem.DoorType == ObjectType.BHCommDoor)
                 {
                     baseDevHadler = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(devItem.IP) as BaseDeviceServerHandler;
                 }
