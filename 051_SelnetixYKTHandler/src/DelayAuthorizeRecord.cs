@@ -9,9 +9,9 @@ namespace Selnetix.YKT.Handler
     public class DelayAuthorizeRecord
     {
         /// <summary>
-        /// 参数顺序与 0x1011 报文数据一致: 控制器 SN, 人员名称, 开始时间, 时长
+        /// 参数顺序与 0x1011 报文数据一致: 人员名称, 控制器 SN, 开始时间, 时长
         /// </summary>
-        public DelayAuthorizeRecord(string sn, string personnelName, DateTime beginTime, int hours)
+        public DelayAuthorizeRecord(string personnelName, string sn, DateTime beginTime, int hours)
         {
             SN = sn;
             PersonnelName = personnelName;

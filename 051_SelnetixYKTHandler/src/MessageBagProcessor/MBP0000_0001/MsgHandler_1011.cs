@@ -45,7 +45,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 // answered in the catch block.
                 if (messageBag.MessageData.Count > 0)
                 {
-                    // Expected order is door IP, card number, time, then a count in seconds.
+                    // Expected order is person name, controller SN, begin time, then a count in hours.
                     var doorIP = (string)messageBag.MessageData[0];
                     var cardNO = (string)messageBag.MessageData[1];
                     var time = (DateTime)messageBag.MessageData[2];
