@@ -24,7 +24,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public static void Cmd0xS700018(S7CommInfo commInfo, Action<YKTResultCode> resultAction)
         {
-            Excute("S7 设置卡当天失效时间", 0x60018,
+            Excute("S7 设置卡当天失效时间", 0x60218,
                 resultMsg =>
                 {
                     if (resultMsg != null)
@@ -44,7 +44,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public static void Cmd0xS700019(S7SysInfo commInfo, Action<YKTResultCode> resultAction)
         {
-            Excute("S7 修改公共开门密码", 0x60019,
+            Excute("S7 修改公共开门密码", 0x60219,
                 resultMsg =>
                 {
                     if (resultMsg != null)
@@ -64,7 +64,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public static void Cmd0xS70001A(S7SysInfo commInfo, Action<YKTResultCode> resultAction)
         {
-            Excute("S7 修改控制器编程密码", 0x6001A,
+            Excute("S7 修改控制器编程密码", 0x6021A,
                 resultMsg =>
                 {
                     if (resultMsg != null)
@@ -80,7 +80,7 @@ namespace Selnetix.YKT.Windows
 
         public static void Cmd0xS70001B(S7CommInfo commInfo, Action<YKTResultCode> resultAction)
         {
-            Excute("S7 恢复系统默认参数", 0x6001B,
+            Excute("S7 恢复系统默认参数", 0x6021B,
                 resultMsg =>
                 {
                     if (resultMsg != null)
@@ -100,7 +100,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public static void Cmd0xS70001C(S7SysInfo commInfo, Action<YKTResultCode> resultAction)
         {
-            Excute("S7 恢复出厂设置", 0x6001C,
+            Excute("S7 恢复出厂设置", 0x6021C,
                 resultMsg =>
                 {
                     if (resultMsg != null)
@@ -116,7 +116,7 @@ namespace Selnetix.YKT.Windows
 
         public static void Cmd0xS70001D(S7CommInfo commInfo, Action<YKTResultCode> resultAction)
         {
-            Excute("S7 设置用户显示商标", 0x6001D,
+            Excute("S7 设置用户显示商标", 0x6021D,
                 resultMsg =>
                 {
                     if (resultMsg != null)
@@ -134,7 +134,7 @@ namespace Selnetix.YKT.Windows
         {
             // Only the result code reaches the caller. Any status data in the reply is not passed
             // on here.
-            Excute("S7 读取OS-S7状态", 0x6001E,
+            Excute("S7 读取OS-S7状态", 0x6021E,
                 resultMsg =>
                 {
                     if (resultMsg != null)
@@ -152,7 +152,7 @@ namespace Selnetix.YKT.Windows
         {
             // Only the result code is passed on; product details in the reply are not handed to
             // the caller.
-            Excute("S7 读取OS-S7产品信息", 0x60020,
+            Excute("S7 读取OS-S7产品信息", 0x60220,
                 resultMsg =>
                 {
                     if (resultMsg != null)
@@ -168,7 +168,7 @@ namespace Selnetix.YKT.Windows
 
         public static void Cmd0xS700021(S7CommInfo commInfo, Action<YKTResultCode> resultAction)
         {
-            Excute("S7 远程控制开锁", 0x60021,
+            Excute("S7 远程控制开锁", 0x60221,
                 resultMsg =>
                 {
                     if (resultMsg != null)
@@ -184,7 +184,7 @@ namespace Selnetix.YKT.Windows
 
         public static void Cmd0xS700022(S7CommInfo commInfo, Action<YKTResultCode> resultAction)
         {
-            Excute("S7 紧急工作状态", 0x60022,
+            Excute("S7 紧急工作状态", 0x60222,
                 resultMsg =>
                 {
                     if (resultMsg != null)
@@ -200,7 +200,7 @@ namespace Selnetix.YKT.Windows
 
         public static void Cmd0xS700023(S7CommInfo commInfo, Action<YKTResultCode> resultAction)
         {
-            Excute("S7 删除单个卡资料", 0x60023,
+            Excute("S7 删除单个卡资料", 0x60223,
                 resultMsg =>
                 {
                     if (resultMsg != null)
@@ -219,7 +219,7 @@ namespace Selnetix.YKT.Windows
             // Unlike the other S7 commands, this one sends the controller parameters and a
             // password rather than a comm or system info object, and reports a connection flag
             // alongside the result code.
-            Excute(" S7 测试S7/G7通讯连接是否正常", 0x60024,
+            Excute(" S7 测试S7/G7通讯连接是否正常", 0x60224,
                 resultMsg =>
                 {
                     if (resultMsg != null)
