@@ -204,7 +204,7 @@ namespace Selnetix.AttendanceManager
                             return;
                         }
                         this.Close();
-                    }, Classes, new IdentityGUID(ObjectType.Service, 1, 0));
+                    }, Classes, new IdentityGUID(ObjectType.Organize, 1, 0));
                 }
                 else
                 {
