@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Selnetix.DataStructure;
+using Selnetix.S7.Struct;
+using Selnetix.YKT.Comm;
+using Selnetix.YKT.Handler;
+using Selnetix.YKT.Handler.MessageBagProcessor;
+using Selnetix.YKT.Protocol;
+using Selnetix.YKT.Windows;
+using Xunit;
+
+namespace Selnetix.Tests
+{
+    /// <summary>
+    /// Service commands from the client and the SDK demo: the IDs the client sends reach 051's processors
+    /// (registered as the service registers them, by YKTClientHandler), their bags pass 038's analyzers, and
+    /// the records and links the processors make hold what was sent. The device and personnel trees
+    /// (BaseViewNode) need WPF, so the lookups in them are followed by reading.
+    /// </summary>
+    [Collection("YKTServiceConfig")]
+    public class ServiceCommandTests
+    {
+        static ServiceCommandTests()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(YKTProtocolTests).TypeHandle);
+        }
+
+        /// <summary>The processor the service's client handler registers for msgID.</summary>
+        static BaseMessageBagProcessor Processor(int msgID)
+        {
+            var dic = (Dictionary<int, BaseMessageBagProcessor>)typeof(CommunicationHandler)
+                .GetField("m_messageBagProcessorWithLogList", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(new YKTClientHandler());
+            Assert.True(dic.TryGetValue(msgID, out var processor), $"no processor for 0x{msgID:X}");
+            return processor;
+        }
+
+        static YKTMessageBag RoundTrip(int msgID, YKTResultCode resultCode, params object[] data)
+        {
+            var bag = new YKTMessageBag(msgID);
+            bag.Head.ResultCode = resultCode;
+            bag.MessageData.AddRange(data);
+            return YKTMessageBag.ParseMessageBag(bag.ToBytes());
+        }
+
+        [Fact]
+        public void S7DoorOpenAndUrgentState_SentByTheClient_ReachTheS7Processors()
+        {
+            BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.S7, typeof(CU_S7));
+            var device = new CU_S7 { ID = 4, IP = "127.0.0.1" };
+            // S7DoorMenuHandle.OnOpenDoor and S7MenuHandle.OnUrgentOpenDoor (State 50).
+            var open = ClientTests.RequestAtService(() => YKTCmdHelper.Cmd0xS700021(new S7CommInfo { Device = device }, rc => { }));
+            var urgent = ClientTests.RequestAtService(() => YKTCmdHelper.Cmd0xS700022(new S7CommInfo { Device = device, State = 50 }, rc => { }));
+            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.S7.MsgHandler_0021>(Processor(open.Head.MsgID));
+            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.S7.MsgHandler_0022>(Processor(urgent.Head.MsgID));
+            Assert.Equal("127.0.0.1", ((MJNetDevice)((S7CommInfo)open.MessageData.Single()).Device).IP);
+            Assert.Equal(50, ((S7CommInfo)urgent.MessageData.Single()).State);
+            // The processors answer request + 0x10000 with an empty list.
+            Assert.Equal(YKTResultCode.OK, RoundTrip(open.Head.MsgID + 0x10000, YKTResultCode.OK).Head.ResultCode);
+            Assert.Equal(YKTResultCode.OK, RoundTrip(urgent.Head.MsgID + 0x10000, YKTResultCode.OK).Head.ResultCode);
+        }
+
+        [Fact]
+        public void DK402RemoteAndUrgentOpen_OKRepliesStayOK()
+        {
+            BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.DK402, typeof(DK402));
+            // DK402DoorMenuHandle.OnOpenDoor: the door's controller and the door's tag.
+            var sent = ClientTests.RequestAtService(() => YKTCmdHelper.Excute("DK402 远程开门", (int)TXCode.TX1003_InitiativeOpenDoor, m => { },
+                new DevBaseInfo { Device = new DK402 { ID = 2, IP = "127.0.0.1" }, SDID = 3 }));
+            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_40226>(Processor(sent.Head.MsgID));
+            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_40227>(Processor((int)TXCode.TX1610_MJUrgentOpenDoor));
+            Assert.Equal(3, ((DevBaseInfo)sent.MessageData.Single()).SDID);
+
+            // MsgHandler_40226 answers OK with the controller's DevBaseInfo, MsgHandler_40227 with an empty list.
+            Assert.Equal(YKTResultCode.OK, RoundTrip(0x50226, YKTResultCode.OK, new DevBaseInfo { SDID = 3 }).Head.ResultCode);
+            Assert.Equal(YKTResultCode.OK, RoundTrip(0x50227, YKTResultCode.OK).Head.ResultCode);
+            Assert.Equal(YKTResultCode.DeviceOffline, RoundTrip(0x50226, YKTResultCode.DeviceOffline).Head.ResultCode);
+        }
+
+        [Fact]
+        public void SDK0x1011_QueuesARecordNamingThePersonAndTheController()
+        {
+            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_1011>(Processor(0x1011));
+            // 004's _0x1011SetAuthorizeV2: person name, device serial number, now, 2 (hours).
+            var begin = new DateTime(2026, 12, 13, 8, 0, 0);
+            var d = RoundTrip(0x1011, YKTResultCode.OK, "张三", "SN-0001", begin, 2).MessageData;
+            // As MsgHandler_1011 builds it; DelayAuthorizeHelper.Excute looks the person up by
+            // PersonnelName and the controller by SN.
+            var record = new DelayAuthorizeRecord((string)d[0], (string)d[1], (DateTime)d[2], (int)d[3]);
+            Assert.Equal("张三", record.PersonnelName);
+            Assert.Equal("SN-0001", record.SN);
+            Assert.Equal(begin.AddHours(2), record.BeginTime.AddHours(record.Hours));
+        }
+
+        [Fact]
+        public void NewShift_IsLinkedUnderOrganize_AndRefusedUnderService()
+        {
+            string db = DataStructureTests.FactoryDatabase("sc", typeof(AttendanceClasses));
+            try
+            {
+                var handler = new YKTClientHandler();
+                var classes = new AttendanceClasses { ID = 2, Name = "夜班", BindRuleID = 1 };
+                Assert.True(DataStructureTests.Wait<bool>(done => classes.Insert((ok, msg) => done(ok))));
+
+                // ClassesDialog's parent before the mend: Service is no container, so CreateObject deletes the row again.
+                Assert.False(DataStructureTests.Wait<bool>(done => handler.AddChildIdentity(new IdentityGUID(ObjectType.Service, 1, 0), classes, (ok, parent) => done(ok))));
+                // ClassesDialog's parent now, as AttendanceRuleDialog's.
+                var organize = DataStructureTests.Wait<BaseObject>(done => handler.AddChildIdentity(new IdentityGUID(ObjectType.Organize, 1, 0), classes, (ok, parent) => done(ok ? parent : null)));
+                Assert.Contains(classes.Identity, ((Container)organize).Childs);
+                Assert.Equal(organize.Identity, classes.Parent);
+            }
+            finally
+            {
+                MariaDb.DropDatabase(db);
+            }
+        }
+    }
+}
