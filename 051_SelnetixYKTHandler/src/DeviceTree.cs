@@ -201,16 +201,13 @@ namespace Selnetix.YKT.Handler
                 {
                     foreach (var type in AllNodeDic)
                     {
-                        // Only device and serial-port-device types are searched; a node of any
-                        // other type is never returned.
-                        if (BaseObject.IsSubclassOf(type.Key, ObjectType.Device) || BaseObject.IsSubclassOf(type.Key, ObjectType.MJSerialPortDevice))
+                        // Only net-device and serial-port-device types are searched (doors, video and
+                        // LED derive from Device too and carry no serial number).
+                        if (BaseObject.IsSubclassOf(type.Key, ObjectType.MJNetDevice) || BaseObject.IsSubclassOf(type.Key, ObjectType.MJSerialPortDevice))
                         {
                             foreach (var baseObj in type.Value)
                             {
-                                // Device subclasses are expected to be MJNetDevice and the rest
-                                // MJSerialPortDevice; any other type behind these categories
-                                // throws on the cast.
-                                if (BaseObject.IsSubclassOf(baseObj.Value.ObjectInfo.ObjectType, ObjectType.Device))
+                                if (BaseObject.IsSubclassOf(baseObj.Value.ObjectInfo.ObjectType, ObjectType.MJNetDevice))
                                 {
                                     if ((baseObj.Value.ObjectInfo as MJNetDevice).SerialNumber == sn)
                                     {
