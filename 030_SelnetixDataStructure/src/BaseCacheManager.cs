@@ -127,9 +127,28 @@ namespace Selnetix.DataStructure
         }
 
         /// <summary>
-        /// 获取缓存项, 回调(是否找到, 缓存项)
+        /// 获取缓存项, 回调(是否找到, 缓存项); 缓存中没有时先从数据源加载该项
         /// </summary>
         public virtual void TryGetCacheItem<TKey1, TKey2, TValue>(TKey1 tKey1, TKey2 tKey2, Action<bool, TValue> resultAction)
+        {
+            bool cached;
+            lock (m_CacheLock)
+            {
+                var itemDic = GetItemDic(tKey1, false);
+                cached = itemDic != null && itemDic.Contains(tKey2);
+            }
+            if (!cached)
+            {
+                RefreshCacheItem(tKey1, tKey2, (key1, key2) => AnswerCacheItem(key1, key2, resultAction));
+                return;
+            }
+            AnswerCacheItem(tKey1, tKey2, resultAction);
+        }
+
+        /// <summary>
+        /// 从缓存中取缓存项并回调(是否找到, 缓存项)
+        /// </summary>
+        private void AnswerCacheItem<TKey1, TKey2, TValue>(TKey1 tKey1, TKey2 tKey2, Action<bool, TValue> resultAction)
         {
             object item = null;
             bool result = false;
