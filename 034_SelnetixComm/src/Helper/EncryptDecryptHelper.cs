@@ -19,7 +19,10 @@ namespace Selnetix.Comm.Helper
         public static string Decrypt(string text)
         {
             if (string.IsNullOrEmpty(text)) return text;
-            return Encoding.UTF8.GetString(new AESEncrypt().Decrypt(Convert.FromBase64String(text), Key));
+            byte[] data;
+            try { data = Convert.FromBase64String(text); } catch (FormatException) { return text; }
+            var plain = new AESEncrypt().Decrypt(data, Key);
+            return plain == null ? text : Encoding.UTF8.GetString(plain);
         }
 
         /// <summary>
