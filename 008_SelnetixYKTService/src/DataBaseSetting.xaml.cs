@@ -316,6 +316,7 @@ namespace Selnetix.YKT.Service
             YKTServiceConfig.Single.Pwd = EncryptDecryptHelper.Encrypt(DBLoginPwd);
             YKTServiceConfig.Single.IP = IPAddress;
             YKTServiceConfig.Single.SaveConfig();
+            DBHandler.Single.CurrentDBType = YKTServiceConfig.Single.CurrentDBType;
         }
 
         /// <summary>
