@@ -160,7 +160,7 @@ namespace Selnetix.YKT.Windows
             AllNodeDic = new Dictionary<ObjectType, Dictionary<int, BaseViewNode>>();
             Task.Factory.StartNew(() =>
             {
-                // The server root is fetched with a fixed identity of type Device and ID 1. If the
+                // The server root is fetched with a fixed identity of type DeviceServer and ID 1. If the
                 // reply is null, loading stops, IsFinished stays false and EndLoading is not
                 // raised.
                 YKTCmdHelper.Cmd0x0006(serviceObj =>
@@ -199,7 +199,7 @@ namespace Selnetix.YKT.Windows
                             InitDeviceState();
                             OnEndLoading();
                         });
-                }, new IdentityGUID(ObjectType.Device, 1, 0));
+                }, new IdentityGUID(ObjectType.DeviceServer, 1, 0));
             });
         }
 
