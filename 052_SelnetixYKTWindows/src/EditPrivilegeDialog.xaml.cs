@@ -418,7 +418,7 @@ namespace Selnetix.YKT.Windows
                                     });
                                 }
 
-                            }, newPrivilege, new IdentityGUID(ObjectType.BaseAuthority, 1, 0));
+                            }, newPrivilege, new IdentityGUID(ObjectType.Organize, 1, 0));
                         }
                         else
                         {

@@ -120,7 +120,7 @@ namespace Selnetix.YKT.Windows
                 };
                 Selnetix.Comm.CommFunction.AsynForeachList<IdentityGUID>(childs, idenFunc, completed);
 
-            }, new IdentityGUID(ObjectType.BaseAuthority, 1, 0));
+            }, new IdentityGUID(ObjectType.Organize, 1, 0));
         }
 
         /// <summary>
