@@ -20,6 +20,11 @@ namespace Selnetix.CustomControl
         /// </summary>
         private static MouseProc mouseHookProc;
 
+        /// <summary>
+        /// The window whose hit testing RegisterHook turned off; LogoutHook gives it back.
+        /// </summary>
+        private Window m_Owner;
+
         public void RegisterHook()
         {
             if (System.Windows.Application.Current == null) return;
@@ -43,6 +48,7 @@ namespace Selnetix.CustomControl
 
                            newWin.Owner = windows[i];
                            newWin.Owner.IsHitTestVisible = false;
+                           m_Owner = newWin.Owner;
                            break;
                        }
                    }
@@ -67,6 +73,11 @@ namespace Selnetix.CustomControl
             if (System.Windows.Application.Current == null) return;
 
             WindowCollection windows = Application.Current.Windows;
+
+            if (m_Owner != null)
+            {
+                m_Owner.IsHitTestVisible = true;
+            }
 
             if (windows != null)
             {

@@ -61,6 +61,7 @@ namespace Selnetix.YKT.Windows
                     // The privilege objects the operator's checks read are fetched before the main window opens.
                     PrivilegeHelper.Single.GetPrivilegeObj(loaded =>
                     {
+                        MainWindow = mainWin;
                         mainWin.Show();
                         loginWin.Close();
                     });
