@@ -227,6 +227,7 @@ namespace Selnetix.YKT.Windows
                     {
                         // Restarts whichever button is pressed, because the result is not checked;
                         // the saved language already takes effect on the next start either way.
+                        IsIgnoreClose = true;
                         RestartApplication();
                     });
             }
