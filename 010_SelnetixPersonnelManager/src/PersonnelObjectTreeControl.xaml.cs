@@ -38,6 +38,11 @@ namespace Selnetix.PersonnelManager
                 PersonnelTreeHelper.Single.TreeView = TreeCtr.Tree;
                 PersonnelTreeHelper.Single.BeginLoading += new EventHandler(Single_BeginLoading);
                 PersonnelTreeHelper.Single.EndLoading += new EventHandler(Single_EndLoading);
+                // The tree may have been read before this page was first shown.
+                if (PersonnelTreeHelper.Single.ServiceNode != null)
+                {
+                    Single_BeginLoading(this, EventArgs.Empty);
+                }
 
 
                 // The handler is not stored anywhere. It is assumed to stay alive through the

@@ -67,14 +67,19 @@ namespace Selnetix.AuthorizeManager
             // one-item list so each tree shows a single root.
             if (!DesignerProperties.GetIsInDesignMode(this))
             {
-                DeviceTreeHelper.Single.EndLoading += (o, ex) =>
+                EventHandler devTreeLoaded = (o, ex) =>
                 {
                     DevTreeNodeList = new ObservableCollection<NormalViewNode>(new List<NormalViewNode>() { DeviceTreeHelper.Single.ServiceNode as NormalViewNode });
                 };
-                PersonnelTreeHelper.Single.EndLoading += (o, ex) =>
+                EventHandler perTreeLoaded = (o, ex) =>
                 {
                     PerTreeNodeList = new ObservableCollection<NormalViewNode>(new List<NormalViewNode>() { PersonnelTreeHelper.Single.ServiceNode as NormalViewNode });
                 };
+                DeviceTreeHelper.Single.EndLoading += devTreeLoaded;
+                PersonnelTreeHelper.Single.EndLoading += perTreeLoaded;
+                // The trees may have been read before this page was first shown.
+                if (DeviceTreeHelper.Single.IsFinished) { devTreeLoaded(this, EventArgs.Empty); }
+                if (PersonnelTreeHelper.Single.IsFinished) { perTreeLoaded(this, EventArgs.Empty); }
             }
             // Two handlers are created, one per drag direction: person to device and device to
             // person.

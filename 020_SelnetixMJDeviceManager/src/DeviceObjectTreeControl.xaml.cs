@@ -153,6 +153,8 @@ namespace Selnetix.MJDeviceManager
                 DeviceTreeHelper.Single.BeginLoading += Single_BeginLoading;
                 DeviceTreeHelper.Single.EndLoading += Single_EndLoading;
                 PersonnelTreeHelper.Single.EndLoading += Single_Personnel_EndLoading;
+                // The tree may have been read before this page was first shown.
+                if (DeviceTreeHelper.Single.ServiceNode != null) { Single_BeginLoading(this, EventArgs.Empty); }
 
                 // Constructed only for its side effects. The instance is not stored anywhere.
                 new MoveDeviceTreeNodeDragDropHanlder(treeCtr.Tree, treeCtr.Tree, string.Empty);

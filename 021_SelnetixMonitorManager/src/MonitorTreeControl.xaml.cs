@@ -223,7 +223,7 @@ namespace Selnetix.MonitorManager
             {
                 // EndLoading handlers are added with anonymous delegates, so they can never be
                 // removed. Dispose does not remove them either.
-                DeviceTreeHelper.Single.EndLoading += delegate(Object o, EventArgs ex)
+                EventHandler devTreeLoaded = delegate(Object o, EventArgs ex)
                 {
                     DevTreeNodeList = new ObservableCollection<NormalViewNode>(new List<NormalViewNode>() { DeviceTreeHelper.Single.ServiceNode });
                     Refresh();
@@ -234,7 +234,7 @@ namespace Selnetix.MonitorManager
                     });
                     DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;//防止默认节点被选中
                 };
-                PersonnelTreeHelper.Single.EndLoading += delegate(Object o, EventArgs ex)
+                EventHandler perTreeLoaded = delegate(Object o, EventArgs ex)
                 {
                     PerTreeNodeList = new ObservableCollection<NormalViewNode>(new List<NormalViewNode>() { PersonnelTreeHelper.Single.ServiceNode });
                     Refresh();
@@ -245,6 +245,11 @@ namespace Selnetix.MonitorManager
                     });
                     PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;//防止默认节点被选中
                 };
+                DeviceTreeHelper.Single.EndLoading += devTreeLoaded;
+                PersonnelTreeHelper.Single.EndLoading += perTreeLoaded;
+                // The trees may have been read before this page was first shown.
+                if (DeviceTreeHelper.Single.IsFinished) { devTreeLoaded(this, EventArgs.Empty); }
+                if (PersonnelTreeHelper.Single.IsFinished) { perTreeLoaded(this, EventArgs.Empty); }
 
                 // Removes the handlers before adding them, so static singleton events hold at most
                 // one subscription to this control.

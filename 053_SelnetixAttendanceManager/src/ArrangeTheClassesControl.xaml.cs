@@ -221,13 +221,16 @@ namespace Selnetix.AttendanceManager
                 // The organisation tree loads asynchronously. The tree source is set only when
                 // loading ends, so PerTreeNodeList stays null or empty until then, and the set,
                 // delete and target buttons refuse to act while it is.
-                PersonnelTreeHelper.Single.EndLoading += new EventHandler((o, ex) =>
+                EventHandler perTreeLoaded = new EventHandler((o, ex) =>
                 {
                     this.PerTreeNodeList = new ObservableCollection<NormalViewNode>(new List<NormalViewNode>()
                     {
                         PersonnelTreeHelper.Single.ServiceNode
                     });
                 });
+                PersonnelTreeHelper.Single.EndLoading += perTreeLoaded;
+                // The tree may have been read before this page was first shown.
+                if (PersonnelTreeHelper.Single.IsFinished) { perTreeLoaded(this, EventArgs.Empty); }
             }
 
             // The container view is the default workspace. The personnel view is shown only after

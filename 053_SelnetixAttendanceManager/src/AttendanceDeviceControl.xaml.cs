@@ -56,14 +56,19 @@ namespace Selnetix.AttendanceManager
             {
                 // Each time the device tree finishes loading, the bound list is rebuilt with the
                 // service node as its only root.
-                DeviceTreeHelper.Single.EndLoading += (o, ex) =>
+                EventHandler devTreeLoaded = (o, ex) =>
                     {
                         DevTreeNodeList = new ObservableCollection<NormalViewNode>(new List<NormalViewNode>() { DeviceTreeHelper.Single.ServiceNode as NormalViewNode });
                     };
-                PersonnelTreeHelper.Single.EndLoading += (o, ex) =>
+                EventHandler perTreeLoaded = (o, ex) =>
                 {
                     PerTreeNodeList = new ObservableCollection<NormalViewNode>(new List<NormalViewNode>() { PersonnelTreeHelper.Single.ServiceNode as NormalViewNode });
                 };
+                DeviceTreeHelper.Single.EndLoading += devTreeLoaded;
+                PersonnelTreeHelper.Single.EndLoading += perTreeLoaded;
+                // The trees may have been read before this page was first shown.
+                if (DeviceTreeHelper.Single.IsFinished) { devTreeLoaded(this, EventArgs.Empty); }
+                if (PersonnelTreeHelper.Single.IsFinished) { perTreeLoaded(this, EventArgs.Empty); }
 
                 // Two handlers, one per drag direction: staff onto devices and devices onto staff.
                 PersonnelAuthorizeDragDropHanlder = new BindingDeviceDragDropHanlder(perTreeCtr.Tree, devTreeCtr.Tree, "");

@@ -76,7 +76,7 @@ namespace Selnetix.AttendanceManager
                 // The tree root and the first query of every tab wait for the personnel tree to
                 // finish loading. Each tab receives the same begin and end times, and its
                 // completion callback does nothing.
-                PersonnelTreeHelper.Single.EndLoading += delegate(object o, EventArgs ex)
+                EventHandler perTreeLoaded = delegate(object o, EventArgs ex)
                 {
                     this.PerTreeNodeList = new ObservableCollection<NormalViewNode>(new List<NormalViewNode>() { PersonnelTreeHelper.Single.ServiceNode });
                     foreach (object item in tabControl.Items)
@@ -90,6 +90,9 @@ namespace Selnetix.AttendanceManager
                         }, BeginTime, EndTime);
                     }
                 };
+                PersonnelTreeHelper.Single.EndLoading += perTreeLoaded;
+                // The tree may have been read before this page was first shown.
+                if (PersonnelTreeHelper.Single.IsFinished) { perTreeLoaded(this, EventArgs.Empty); }
             }
         }
 

@@ -270,11 +270,14 @@ namespace Selnetix.AttendanceManager
             // 针对设计模式不会触发如下事件
             if (!DesignerProperties.GetIsInDesignMode(this))
             {
-                PersonnelTreeHelper.Single.EndLoading += (o, ex) =>
+                EventHandler perTreeLoaded = (o, ex) =>
                 {
                     PerTreeNodeList = new ObservableCollection<NormalViewNode>(
                         new List<NormalViewNode>() { PersonnelTreeHelper.Single.ServiceNode });
                 };
+                PersonnelTreeHelper.Single.EndLoading += perTreeLoaded;
+                // The tree may have been read before this page was first shown.
+                if (PersonnelTreeHelper.Single.IsFinished) { perTreeLoaded(this, EventArgs.Empty); }
             }
         }
 
