@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Selnetix.CustomControl;
 
 namespace Selnetix.Controls
@@ -23,6 +24,22 @@ namespace Selnetix.Controls
             // Nodes may arrive after Mode was set (a new ItemsSource, or a root added to the
             // bound collection), so the mode is pushed again whenever the top-level items change.
             ((INotifyCollectionChanged)tree.Items).CollectionChanged += (s, e) => ApplyMode();
+
+            // A drag over a node runs that node's commands, as 035's nodes expect them to be bound:
+            // the event args and the node itself (the target the node checks) go in the parameter.
+            tree.DragEnter += (s, e) => RunNodeCommand(e, node => node.DragEnterCommand);
+            tree.DragLeave += (s, e) => RunNodeCommand(e, node => node.DragLeaveCommand);
+            tree.Drop += (s, e) => RunNodeCommand(e, node => node.DropCommand);
+        }
+
+        private static void RunNodeCommand(DragEventArgs e, Func<BaseViewNode, ICommand> command)
+        {
+            var source = e.OriginalSource as FrameworkElement;
+            var node = source != null ? source.DataContext as BaseViewNode : null;
+            if (node != null && command(node) != null)
+            {
+                command(node).Execute(new EveCommandParameter { Sender = source, EventArgs = e, Parameter = node });
+            }
         }
 
         /// <summary>
