@@ -301,7 +301,7 @@ namespace Selnetix.MJDeviceManager
             TreeConfigControl dialog = new TreeConfigControl(this.DevTreeType, this.FilterType);
             dialog.ShowDialog(delegate(DialogResultEventArgs dialogArgs)
             {
-                if (dialogArgs.DialogResult == DialogResultEx.Yes)
+                if (dialogArgs.DialogResult == DialogResultEx.OK)
                 {
                     this.DevTreeType = dialog.DevTreeType;
                     this.FilterType = dialog.FilterType;

@@ -176,7 +176,7 @@ namespace Selnetix.AttendanceManager
                 EditAskForLeaveDialog editAskForLeaveDialog = new EditAskForLeaveDialog(AskForLeaveInfoList.ToList(), null);
                 editAskForLeaveDialog.ShowDialog(dialogArgs =>
                 {
-                    if(dialogArgs.DialogResult == DialogResultEx.Yes)
+                    if(dialogArgs.DialogResult == DialogResultEx.OK)
                     {
                         // The requery rebuilds CacheList and the shown list from every record in
                         // range, so any department filter applied earlier is not reapplied here.

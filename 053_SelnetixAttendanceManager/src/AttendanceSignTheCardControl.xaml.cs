@@ -173,7 +173,7 @@ namespace Selnetix.AttendanceManager
             dialog.ShowDialog(delegate(DialogResultEventArgs dialogResult)
             {
                 // Nothing is sent unless the dialog is confirmed and holds at least one record.
-                if (dialogResult.DialogResult == DialogResultEx.Yes && dialog.ImportTagRecordList != null && dialog.ImportTagRecordList.Count > 0)
+                if (dialogResult.DialogResult == DialogResultEx.OK && dialog.ImportTagRecordList != null && dialog.ImportTagRecordList.Count > 0)
                 {
                     // Each type has its own insert command. The records are cast to the matching
                     // record class, so the dialog's list must hold that class or the cast throws.

@@ -101,7 +101,7 @@ namespace Selnetix.AttendanceManager
             SelectedTreeNodeDialog selectedDialog = new SelectedTreeNodeDialog(SelectedTreeType.Personnel, SelectedMode.Multi);
             selectedDialog.ShowDialog(dialogResultArgs => 
             {
-                if (dialogResultArgs.DialogResult == DialogResultEx.Yes)
+                if (dialogResultArgs.DialogResult == DialogResultEx.OK)
                 {
                     // An empty selection or a cancelled dialog keeps the list picked before.
                     if (selectedDialog.SelectedTreeNodeList != null && selectedDialog.SelectedTreeNodeList.Count > 0)
