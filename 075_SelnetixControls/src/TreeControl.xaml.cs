@@ -30,6 +30,17 @@ namespace Selnetix.Controls
             tree.DragEnter += (s, e) => RunNodeCommand(e, node => node.DragEnterCommand);
             tree.DragLeave += (s, e) => RunNodeCommand(e, node => node.DragLeaveCommand);
             tree.Drop += (s, e) => RunNodeCommand(e, node => node.DropCommand);
+
+            // A right click selects its node: a node's menu handler acts on the tree's selected node
+            // (BaseMenuHandle.FocusNode).
+            tree.PreviewMouseRightButtonDown += (s, e) =>
+            {
+                var source = e.OriginalSource as FrameworkElement;
+                if (source != null && source.DataContext is BaseViewNode)
+                {
+                    (source.DataContext as BaseViewNode).IsSelected = true;
+                }
+            };
         }
 
         private static void RunNodeCommand(DragEventArgs e, Func<BaseViewNode, ICommand> command)
