@@ -414,9 +414,9 @@ namespace Selnetix.YKT.Windows
                     {
                         List<BaseObject> objectList = objDic.SelectMany(c => c.Value).ToList();
                         // Only the first object decides whether sorting happens. Lists headed by
-                        // an AuthorizePersonnel subtype keep the server's order. All other lists
+                        // a door type keep the server's order. All other lists
                         // are sorted by StrCmpLogicalW, so "Door2" comes before "Door10".
-                        if (!BaseObject.IsSubclassOf(objectList[0].ObjectType, ObjectType.Personnel))
+                        if (!BaseObject.IsSubclassOf(objectList[0].ObjectType, ObjectType.Door))
                         {
                             objectList.Sort((obj1, obj2) =>
                             {
@@ -632,9 +632,9 @@ namespace Selnetix.YKT.Windows
                 }
 
                 // Device-side nodes start Offline until a state query or notification says
-                // otherwise. Authorization-personnel nodes are excluded and keep their state.
+                // otherwise. Door nodes (the authorizable ones) are excluded and keep their state.
                 if (BaseObject.IsSubclassOf(((ObjectType)addNode.TypeID), ObjectType.Device) &&
-                    !BaseObject.IsSubclassOf(((ObjectType)addNode.TypeID), ObjectType.Personnel))
+                    !BaseObject.IsSubclassOf(((ObjectType)addNode.TypeID), ObjectType.Door))
                 {
                     addNode.NodeState = TreeNodeState.Offline;
                 }
@@ -1155,9 +1155,9 @@ namespace Selnetix.YKT.Windows
             NormalViewNode dropNode = e.DropNode as NormalViewNode;
 
             // The drop is rejected when no persons are found. It is also rejected when there is
-            // neither an AuthorizePersonnel target nor an F2_LED among the door and output nodes.
+            // neither a door nor an F2_LED among the door and output nodes.
             List<BaseViewNode> personNodes = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(dragNode, ObjectType.Personnel, true);
-            List<BaseViewNode> deviceNodes = dropNode.FindChildrenAll(dropNode, ObjectType.Personnel, true, true);
+            List<BaseViewNode> deviceNodes = dropNode.FindChildrenAll(dropNode, ObjectType.Door, true, true);
             List<BaseViewNode> doorNodes = dropNode.FindChildrenAll(dropNode, ObjectType.MJNetDevice, true, false);
             List<BaseViewNode> outPutNodes = dropNode.FindChildrenAll(dropNode, ObjectType.Device, true, true);
 
@@ -1208,7 +1208,7 @@ namespace Selnetix.YKT.Windows
                 NormalViewNode dropNode = e.DropNode as NormalViewNode;
 
                 List<BaseViewNode> personNodes = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(dragNode, ObjectType.Personnel, true);
-                List<BaseViewNode> deviceNodes = dropNode.FindChildrenAll(dropNode, ObjectType.Personnel, true, false);
+                List<BaseViewNode> deviceNodes = dropNode.FindChildrenAll(dropNode, ObjectType.Door, true, false);
 
                 // Devices are checked before persons, so an empty device set reports its own
                 // message first.
