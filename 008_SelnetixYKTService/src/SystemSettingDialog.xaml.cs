@@ -935,9 +935,8 @@ namespace Selnetix.YKT.Service
                 this.Config.TargetTableDelaySecond = this.TargetTableDelaySecond;
                 this.Config.IP = this.IP;
                 this.Config.DBUser = this.DBUser;
-                // The password is stored only after passing through EncryptDecryptHelper.Encrypt;
-                // the other password fields here are stored as entered.
-                this.Config.Password = EncryptDecryptHelper.Encrypt(this.Password);
+                // Kept plain, as loading gives it; the settings file encrypts it (WriteConfig).
+                this.Config.Password = this.Password;
                 this.Config.DBName = this.DBName;
                 this.Config.TableName = this.TableName;
                 this.Config.ComputerPwd = this.ComputerPassword;

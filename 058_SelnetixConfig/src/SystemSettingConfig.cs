@@ -431,8 +431,7 @@ namespace Selnetix.Config
                     IP = xInterface.Attribute("IP").Value;
                 if (xInterface.Attribute("DBUser") != null && xInterface.Attribute("DBUser").Value != null)
                     DBUser = xInterface.Attribute("DBUser").Value;
-                // The stored password is passed through Decrypt on load. WriteConfig writes the
-                // Password property as it stands, so the two paths are not symmetric.
+                // The stored password is passed through Decrypt on load; WriteConfig encrypts it.
                 if (xInterface.Attribute("Password") != null && xInterface.Attribute("Password").Value != null)
                     Password = Selnetix.Comm.Helper.EncryptDecryptHelper.Decrypt(xInterface.Attribute("Password").Value);
                 if (xInterface.Attribute("DBName") != null && xInterface.Attribute("DBName").Value != null)
@@ -450,8 +449,7 @@ namespace Selnetix.Config
                 // Windows user, not the saved name.
                 if (xRemote.Attribute("UserName") != null && xRemote.Attribute("UserName").Value != null)
                     UserName = Environment.UserName;
-                // Decrypted on load in the same way as the database password, while WriteConfig
-                // writes ComputerPwd unchanged.
+                // Decrypted on load in the same way as the database password.
                 if (xRemote.Attribute("ComputerPwd") != null && xRemote.Attribute("ComputerPwd").Value != null)
                     ComputerPwd = Selnetix.Comm.Helper.EncryptDecryptHelper.Decrypt(xRemote.Attribute("ComputerPwd").Value);
                 #endregion
@@ -562,9 +560,9 @@ namespace Selnetix.Config
                 // Clears the root's children and attributes, so sections not written below are
                 // dropped from the file.
                 xRoot.RemoveAll();
-                // Writes every XAttribute directly from the property. In LINQ to XML a null value
-                // throws, and the catch then skips the save. Only the HCC strings are given an
-                // empty-string fallback.
+                // A null string is written as empty text (LINQ to XML throws on a null value, after
+                // the root was cleared). The two passwords are stored encrypted, as ReadConfig
+                // decrypts them.
                 XElement xService = new XElement("Service", new XAttribute("ListenPort", ListenPort),
                             new XAttribute("BHListenPort", BHListenPort),
                             new XAttribute("G7ListenPort", G7ListenPort),
@@ -576,11 +574,11 @@ namespace Selnetix.Config
                             new XAttribute("UseLogRecord", UseLogRecord),
                             new XAttribute("SelectedSysLogTime", SelectedSysLogTime),
                             new XAttribute("UseDBBackup", UseDBBackup),
-                            new XAttribute("DBSavePath", DBSavePath),
+                            new XAttribute("DBSavePath", DBSavePath ?? string.Empty),
                             new XAttribute("UseWatchDog", UseWatchDog),
                             new XAttribute("UseAutoRun", UseAutoRun),
                             new XAttribute("UseTTSAlarm", UseTTSAlarm));
-                XElement xDevice = new XElement("Device", new XAttribute("FuncType", FuncType),
+                XElement xDevice = new XElement("Device", new XAttribute("FuncType", FuncType ?? string.Empty),
                             new XAttribute("UseCardRecord", UseCardRecord),
                             new XAttribute("SelectedCardRecordTime", SelectedCardRecordTime),
                             new XAttribute("UseCaptureRecord", UseCaptureRecord),
@@ -590,28 +588,28 @@ namespace Selnetix.Config
                             new XAttribute("TableDelaySecond", TableDelaySecond),
                             new XAttribute("UseTargetTable", UseTargetTable),
                             new XAttribute("TargetTableDelaySecond", TargetTableDelaySecond),
-                            new XAttribute("IP", IP),
-                            new XAttribute("DBUser", DBUser),
-                            new XAttribute("Password", Password),
-                            new XAttribute("DBName", DBName),
-                            new XAttribute("TableName", TableName));
+                            new XAttribute("IP", IP ?? string.Empty),
+                            new XAttribute("DBUser", DBUser ?? string.Empty),
+                            new XAttribute("Password", EncryptDecryptHelper.Encrypt(Password) ?? string.Empty),
+                            new XAttribute("DBName", DBName ?? string.Empty),
+                            new XAttribute("TableName", TableName ?? string.Empty));
                 // ServiceIP and UserName are saved from the live machine values, not from the
                 // properties. This matches how ReadConfig ignores their stored text.
                 XElement xRemote = new XElement("Remote", new XAttribute("ServiceIP", NetHelper.GetIP()),
                             new XAttribute("UserName", Environment.UserName),
-                            new XAttribute("ComputerPwd", ComputerPwd));
+                            new XAttribute("ComputerPwd", EncryptDecryptHelper.Encrypt(ComputerPwd) ?? string.Empty));
                 XElement xAutoGather = new XElement("AutoGather", new XAttribute("UseAutoGatherRecord", UseAutoGatherRecord),
                             new XAttribute("SelectedAutoGatherType", SelectedAutoGatherType),
-                            new XAttribute("AutoGatherValue", AutoGatherValue));
+                            new XAttribute("AutoGatherValue", AutoGatherValue ?? string.Empty));
                 XElement xPhoneNumberToCardNo = new XElement("PhoneNumberToCardNo",
                             new XAttribute("UsePhoneNumberToCardNo", UsePhoneNumberToCardNo));
                 XElement xIPAddressList = new XElement("IPAddressList",
                             new XAttribute("UseReserveService", UseReserveService));
                 XElement xSmartSite = new XElement("SmartSite", new XAttribute("UseSmartSite", UseSmartSite),
-                            new XAttribute("AppKey", AppKey),
-                            new XAttribute("AppSecret", AppSecret),
-                            new XAttribute("AppIP", AppIP),
-                            new XAttribute("AppPort", AppPort),
+                            new XAttribute("AppKey", AppKey ?? string.Empty),
+                            new XAttribute("AppSecret", AppSecret ?? string.Empty),
+                            new XAttribute("AppIP", AppIP ?? string.Empty),
+                            new XAttribute("AppPort", AppPort ?? string.Empty),
                             new XAttribute("SmartSiteMinute", SmartSiteMinute));
                 XElement xHCC = new XElement("HCC", new XAttribute("UseHCC", UseHCC),
                             new XAttribute("HCCUserName", HCCUserName ?? string.Empty),
