@@ -242,7 +242,7 @@ namespace Selnetix.YKT.Service
                                                                             {
                                                                                 if (ex2 == null)
                                                                                 {
-                                                                                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1463), dialogResult2 => this.DialogResult = DialogResultEx.Cancel);
+                                                                                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1463), dialogResult2 => this.DialogResult = DialogResultEx.OK);
                                                                                 }
                                                                                 else
                                                                                 {
@@ -298,7 +298,7 @@ namespace Selnetix.YKT.Service
                                                 // DataBaseStore by overwriting it with the chosen
                                                 // file.
                                                 sourceFile.CopyTo(accessFullPath, true);
-                                                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1463), dialogResult2 => this.DialogResult = DialogResultEx.Cancel);
+                                                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1463), dialogResult2 => this.DialogResult = DialogResultEx.OK);
                                             }
                                             else
                                             {
@@ -342,7 +342,7 @@ namespace Selnetix.YKT.Service
                                             {
                                                 cmd.Connection = mysqlService.Connection;
                                                 mb.ImportFromFile(this.DBLocation);
-                                                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1466), dialogResult => this.DialogResult = DialogResultEx.Cancel);
+                                                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1466), dialogResult => this.DialogResult = DialogResultEx.OK);
                                             }
                                         }
                                     }
