@@ -117,7 +117,7 @@ namespace Selnetix.Interop.School
                 RecordDic = new Dictionary<string, SchoolPersonnelRecord>();
                 // Both the database name and the table name come from configuration and are
                 // spliced into the SQL text as they stand.
-                string targetTableName = string.Format("use {0};SELECT * FROM {1}", SchoolConfig.Single.DBName, SchoolConfig.Single.TableName);
+                string targetTableName = string.Format("use {0};SELECT * FROM {1}", SystemSettingConfig.Single.DBName, SystemSettingConfig.Single.TableName);
                 if (SynDBHandler.Single.DBService != null && SynDBHandler.Single.DBService.IsOpened)
                 {
                     SynDBHandler.Single.DBService.ExcuteSqlQuery(targetTableName, new Action<DataTable, Exception>((table, seleceExc) =>

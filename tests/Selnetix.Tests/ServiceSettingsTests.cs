@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Threading;
+using MySql.Data.MySqlClient;
 using Selnetix.Comm.Helper;
 using Selnetix.Config;
+using Selnetix.DataBase;
+using Selnetix.Interop.School;
 using Xunit;
 
 namespace Selnetix.Tests
@@ -42,6 +47,46 @@ namespace Selnetix.Tests
             Assert.Equal(new object[] { 12528, 12530, 5060, true, true, "http://127.0.0.1:1/InterFaceService.asmx", "u", true, "127.0.0.1", "sa", "p@ss", "school", "mid", true, 2, "1,2", "" },
                 new object[] { cfg.ListenPort, cfg.BHListenPort, cfg.G7ListenPort, cfg.UseWatchDog, cfg.UseHCC, cfg.HCCServiceAddr, cfg.HCCUserName,
                     cfg.UseTargetTable, cfg.IP, cfg.DBUser, cfg.Password, cfg.DBName, cfg.TableName, cfg.UseCardRecord, cfg.SelectedCardRecordTime, cfg.FuncType, cfg.ComputerPwd });
+        }
+
+        [Fact]
+        public void SchoolSync_QueriesTheMiddleTableNamedInSavedSettings()
+        {
+            string db = MariaDb.CreateDatabase("school");
+            var notes = new List<string>();
+            SchoolHelper.AsynPersonnelEventHandler note = e => { lock (notes) notes.Add(e.Content); };
+            var timer = typeof(SchoolHelper).GetField("m_CheckTimer", BindingFlags.NonPublic | BindingFlags.Instance);
+            try
+            {
+                using (var conn = new MySqlConnection(MariaDb.ConnectionString(db)))
+                using (var cmd = new MySqlCommand("CREATE TABLE mid (cardid varchar(20), jobnumber varchar(20), name varchar(20))", conn))
+                {
+                    conn.Open();
+                    cmd.ExecuteNonQuery();
+                }
+                var cfg = SystemSettingConfig.Single;
+                cfg.DBName = db; cfg.TableName = "mid"; cfg.TargetTableDelaySecond = 3600;
+                Assert.True(cfg.SaveConfig());
+                cfg.DBName = cfg.TableName = null;
+                cfg.Init();
+
+                // SchoolHelper.Init opens SQL Server on port 1433 from these settings; here the same database name on MariaDB
+                SynDBHandler.Single.Info = new DBInfo { CurrentDBType = DataBaseType.MySql, DBServiceName = MariaDb.Host, DBName = cfg.DBName, UserName = MariaDb.User, Pwd = MariaDb.Password, IsUseUserName = true };
+                SynDBHandler.Single.CurrentDBType = DataBaseType.MySql;
+                SchoolHelper.Single.AsynPersonnelNotify += note;
+                SchoolHelper.Single.StartCheckTime();
+                typeof(SchoolHelper).GetMethod("m_Timer_Elapsed", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(SchoolHelper.Single, new object[] { null, null });
+
+                Assert.True(SpinWait.SpinUntil(() => { lock (notes) return notes.Count >= 2; }, 10000));
+                Assert.EndsWith("没有查询到任何数据", notes[1]); // the table was read (a missing one reports its error)
+            }
+            finally
+            {
+                SchoolHelper.Single.AsynPersonnelNotify -= note;
+                ((System.Timers.Timer)timer.GetValue(SchoolHelper.Single))?.Stop();
+                SynDBHandler.Single.DBService?.Close();
+                MariaDb.DropDatabase(db);
+            }
         }
     }
 }
