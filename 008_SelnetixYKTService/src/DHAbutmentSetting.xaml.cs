@@ -137,7 +137,7 @@ namespace Selnetix.YKT.Service
 
         /// <summary>
         /// Rejects the save if any name or any password appears twice, because saved entries are
-        /// keyed by password.
+        /// keyed by the password's MD5 (as MelnoNexConfig reads them back).
         /// </summary>
         protected override void OnOKClick(object sender, RoutedEventArgs e)
         {
@@ -162,9 +162,9 @@ namespace Selnetix.YKT.Service
                 info.MD5 = EncryptDecryptHelper.MD5Encrypt32(item.Password);
                 // The duplicate check above already makes passwords unique; this guard only keeps
                 // Add from throwing.
-                if (!MelnoNexConfig.Single.UserInfoDic.ContainsKey(info.Password))
+                if (!MelnoNexConfig.Single.UserInfoDic.ContainsKey(info.MD5))
                 {
-                    MelnoNexConfig.Single.UserInfoDic.Add(info.Password, info);
+                    MelnoNexConfig.Single.UserInfoDic.Add(info.MD5, info);
                 }
             }
 

@@ -131,7 +131,7 @@ namespace Selnetix.Config
                     {
                         xItem = new XElement("Item",                     
                         new XAttribute("Name", item.Value.Name),
-                        new XAttribute("Password", item.Key),
+                        new XAttribute("Password", item.Value.Password),
                         new XAttribute("MD5", item.Value.MD5));
 
                         xNew.Add(xItem);

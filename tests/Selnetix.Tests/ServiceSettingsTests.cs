@@ -8,6 +8,7 @@ using Selnetix.Comm.Helper;
 using Selnetix.Config;
 using Selnetix.DataBase;
 using Selnetix.Interop.School;
+using Selnetix.MelnoNex.Protocol;
 using Xunit;
 
 namespace Selnetix.Tests
@@ -86,6 +87,35 @@ namespace Selnetix.Tests
                 ((System.Timers.Timer)timer.GetValue(SchoolHelper.Single))?.Stop();
                 SynDBHandler.Single.DBService?.Close();
                 MariaDb.DropDatabase(db);
+            }
+        }
+
+        [Fact]
+        public void DHPlatformUser_SavedBySettings_LogsInAfterReload()
+        {
+            var configPath = typeof(MelnoNexConfig).GetField("ConfigPath", BindingFlags.NonPublic | BindingFlags.Static);
+            var single = typeof(MelnoNexConfig).GetField("m_Single", BindingFlags.NonPublic | BindingFlags.Static);
+            Action<Func<DHMessageBag, int, DHMessageBag>> body = send =>
+            {
+                string md5 = EncryptDecryptHelper.MD5Encrypt32("password");
+                // as DHAbutmentSetting.OnOKClick fills it
+                MelnoNexConfig.Single.UserInfoDic = new Dictionary<string, DHPasswordInfo> { { md5, new DHPasswordInfo { Name = "platform", Password = "password", MD5 = md5 } } };
+                Assert.True(MelnoNexConfig.Single.SaveConfig());
+                single.SetValue(null, null); // the next start reads the file
+
+                var login = new DHMessageBag(1);
+                login.MessageData.Add(md5);
+                Assert.Equal(0, Assert.Single(send(login, 0x10001).MessageData));
+                Assert.Equal("password", MelnoNexConfig.Single.UserInfoDic[md5].Password); // the dialog shows it again as entered
+            };
+            try
+            {
+                typeof(MelnoNexHandlerTests).GetMethod("WithPlatform", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { body });
+            }
+            finally
+            {
+                File.Delete((string)configPath.GetValue(null));
+                single.SetValue(null, null);
             }
         }
     }
