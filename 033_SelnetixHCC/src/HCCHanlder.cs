@@ -29,6 +29,7 @@ namespace Selnetix.HCC
             ServiceID = serID;
             ServiceName = serName;
             ServiceAddr = serAddr;
+            IFS.Url = serAddr;
         }
         /// <summary>
         /// 接口服务

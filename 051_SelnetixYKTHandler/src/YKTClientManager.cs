@@ -511,7 +511,7 @@ namespace Selnetix.YKT.Handler
                                         //设置插入实时数据库s
                                         HCCKQRecord m_HCCKQRecord = HCCHelper.Single.Convert(e.ActualTimeState);
 
-                                        if (m_HCCKQRecord != null)
+                                        if (m_HCCKQRecord != null && HCCHelper.Single.HCC != null)
                                         {
                                             DataSet m_HCCKQRecordInfo = HCCHelper.Single.HCC.GetIServiceStruct();
                                             HCCKQRecord.ConvertToRows(m_HCCKQRecordInfo.Tables[0], new List<HCCKQRecord>() { m_HCCKQRecord });

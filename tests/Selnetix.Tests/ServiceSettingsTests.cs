@@ -9,6 +9,7 @@ using Selnetix.Config;
 using Selnetix.DataBase;
 using Selnetix.Interop.School;
 using Selnetix.MelnoNex.Protocol;
+using Selnetix.YKT.Handler;
 using Xunit;
 
 namespace Selnetix.Tests
@@ -26,6 +27,7 @@ namespace Selnetix.Tests
         {
             if (File.Exists(SettingsFile)) File.Delete(SettingsFile);
             typeof(SystemSettingConfig).GetField("m_Single", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(SystemSettingHelper).GetField("m_Single", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         [Fact]
@@ -116,6 +118,34 @@ namespace Selnetix.Tests
             {
                 File.Delete((string)configPath.GetValue(null));
                 single.SetValue(null, null);
+            }
+        }
+
+        [Fact]
+        public void HCC_CallsTheServiceAddressFromSavedSettings()
+        {
+            var server = new HCCTests(); // its SOAP stand-in on 127.0.0.1
+            try
+            {
+                Func<string, string> fault = m => null;
+                typeof(HCCTests).GetField("answer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(server, fault);
+                var cfg = SystemSettingConfig.Single;
+                cfg.HCCUserName = "u"; cfg.HCCPwd = "p"; cfg.HCCServiceID = "S1"; cfg.HCCServiceName = "n";
+                cfg.HCCServiceAddr = (string)typeof(HCCTests).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+                Assert.True(cfg.SaveConfig());
+                cfg.HCCServiceAddr = null;
+                cfg.Init();
+
+                HCCHelper.Single.InitHCC();
+                HCCHelper.Single.HCC.IFS.Timeout = 20000;
+                Assert.Null(HCCHelper.Single.HCC.GetIServiceStruct());
+                var requests = (List<string>)typeof(HCCTests).GetField("requests", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+                Assert.Contains("<serviceID>S1</serviceID>", Assert.Single(requests));
+            }
+            finally
+            {
+                HCCHelper.Single.HCC = null;
+                server.Dispose();
             }
         }
     }

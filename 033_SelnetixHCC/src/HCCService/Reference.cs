@@ -2,7 +2,7 @@
 // Visual Studio generates as the "HCCService" web reference of this project; the generated source
 // is not in the repository and the service's WSDL cannot be had. Written again by hand as such a
 // proxy: only the web methods HCCHanlder calls, against the URL in Settings
-// (Selnetix_HCC_HCCService_InterFaceService). The XML namespace (http://tempuri.org/, the ASMX
+// (Selnetix_HCC_HCCService_InterFaceService) until HCCHanlder sets the configured address. The XML namespace (http://tempuri.org/, the ASMX
 // default) and the parameter names are assumed.
 using System.Data;
 using System.Web.Services;
