@@ -151,9 +151,8 @@ namespace Selnetix.YKT.Handler
         }
 
         /// <summary>
-        /// Unlike UpdateDeviceTime, this version ignores FuncType. Its default branch never calls
-        /// nextAction, so a device of any type not listed here stops the loop and callback is never
-        /// reached.
+        /// Unlike UpdateDeviceTime, this version ignores FuncType. A device of a type not listed
+        /// here is skipped.
         /// </summary>
         public void UpdateDeviceTimeV2(Action callback)
         {
@@ -224,6 +223,7 @@ namespace Selnetix.YKT.Handler
                                 break;
                             }
                         default:
+                            nextAction();
                             break;
                     }
                 };
@@ -248,8 +248,7 @@ namespace Selnetix.YKT.Handler
         /// </summary>
         private void ClearOperatorLog(Action callback)
         {
-            // Both swipe-record and operator-log purging depend on UseLogRecord. Each method reads
-            // its own retention setting.
+            // Operator-log purging depends on UseLogRecord, swipe-record purging on UseCardRecord.
             if (this.Config != null && this.Config.UseLogRecord)
             {
                 string sql = string.Empty;
@@ -314,7 +313,7 @@ namespace Selnetix.YKT.Handler
         /// </summary>
         private void ClearCardRecord(Action callback)
         {
-            if (this.Config != null && this.Config.UseLogRecord)
+            if (this.Config != null && this.Config.UseCardRecord)
             {
                 string sql = string.Empty;
                 DateTime deleteTime = DateTime.Now;
