@@ -451,16 +451,17 @@ namespace Selnetix.YKT.Handler
         /// <param name="resultAction"></param>
         public void InitToken(Action resultAction)
         {
-            // The cached token is used as it is, without checking expireTime. A new one is fetched
-            // only when nothing is cached. resultAction runs on every path, so the timer cycle
-            // always goes on.
+            // The cached token is used while DTime plus expireTime (seconds) lies ahead. A new one is
+            // fetched when nothing is cached or it has expired. resultAction runs on every path, so
+            // the timer cycle always goes on.
             SystemTable.GetValueByKey(KEY, delegate (bool isOK, string m_Value)
             {
                 if (isOK)
                 {
-                    if (!string.IsNullOrWhiteSpace(m_Value))
+                    OpenAccessTokenResponseItemEx cached = string.IsNullOrWhiteSpace(m_Value) ? null : JsonHelper.ToObject(m_Value, typeof(OpenAccessTokenResponseItemEx)) as OpenAccessTokenResponseItemEx;
+                    if (cached != null && cached.DTime.AddSeconds(cached.expireTime) > DateTime.Now)
                     {
-                        TokenItem = JsonHelper.ToObject(m_Value, typeof(OpenAccessTokenResponseItemEx)) as OpenAccessTokenResponseItemEx;
+                        TokenItem = cached;
                         Log.WriteLog("获取本地缓存智慧工地平台令牌成功！", LogLevel.Info);
                         resultAction();
                     }

@@ -432,6 +432,11 @@ namespace Selnetix.YKT.Handler
 
                                 SendBrushCardToLED(e);
 
+                                if (SystemSettingConfig.Single.UseSmartSite)
+                                {
+                                    SmartSiteHelper.Single.UploadBrushCardRecord(e.ActualTimeState, string.Empty, string.Empty, (resultCode) => { });
+                                }
+
                                 // Attendance goes to the authority only when HCC is enabled, the
                                 // record is an authentication by a known person on a known door,
                                 // and that person has an ID number. Without an ID number the
