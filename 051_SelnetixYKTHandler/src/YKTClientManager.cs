@@ -432,6 +432,11 @@ namespace Selnetix.YKT.Handler
 
                                 SendBrushCardToLED(e);
 
+                                if (SystemSettingConfig.Single.UseSmartSite)
+                                {
+                                    SmartSiteHelper.Single.UploadBrushCardRecord(e.ActualTimeState, string.Empty, string.Empty, (resultCode) => { });
+                                }
+
                                 // Attendance goes to the authority only when HCC is enabled, the
                                 // record is an authentication by a known person on a known door,
                                 // and that person has an ID number. Without an ID number the
@@ -511,7 +516,7 @@ namespace Selnetix.YKT.Handler
                                         //设置插入实时数据库s
                                         HCCKQRecord m_HCCKQRecord = HCCHelper.Single.Convert(e.ActualTimeState);
 
-                                        if (m_HCCKQRecord != null)
+                                        if (m_HCCKQRecord != null && HCCHelper.Single.HCC != null)
                                         {
                                             DataSet m_HCCKQRecordInfo = HCCHelper.Single.HCC.GetIServiceStruct();
                                             HCCKQRecord.ConvertToRows(m_HCCKQRecordInfo.Tables[0], new List<HCCKQRecord>() { m_HCCKQRecord });
