@@ -21,9 +21,9 @@ namespace Selnetix.Tests
     public class HCCTests : IDisposable
     {
         readonly HttpListener listener = new HttpListener();
-        readonly string url;
-        readonly List<string> requests = new List<string>();
-        Func<string, string> answer; // web method -> inner XML of its response element, null for a SOAP fault
+        internal readonly string url;
+        internal readonly List<string> requests = new List<string>();
+        internal Func<string, string> answer; // web method -> inner XML of its response element, null for a SOAP fault
 
         public HCCTests()
         {
@@ -77,8 +77,7 @@ namespace Selnetix.Tests
 
         HCCHanlder Handler()
         {
-            var hcc = new HCCHanlder("user", "pwd", "S1", "name", "addr");
-            hcc.IFS.Url = url;
+            var hcc = new HCCHanlder("user", "pwd", "S1", "name", url);
             hcc.IFS.Timeout = 20000;
             return hcc;
         }

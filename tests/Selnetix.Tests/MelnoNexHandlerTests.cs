@@ -25,7 +25,7 @@ namespace Selnetix.Tests
         const string Password = "5f4dcc3b5aa765d61d8327deb882cf99";
 
         /// <summary>Runs body with a platform client connected to the manager; send(bag, replyID) returns the reply with that ID, or null when three tries got none.</summary>
-        static void WithPlatform(Action<Func<DHMessageBag, int, DHMessageBag>> body)
+        internal static void WithPlatform(Action<Func<DHMessageBag, int, DHMessageBag>> body)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

@@ -112,7 +112,7 @@ namespace Selnetix.Tests
             };
             try
             {
-                typeof(MelnoNexHandlerTests).GetMethod("WithPlatform", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { body });
+                MelnoNexHandlerTests.WithPlatform(body);
             }
             finally
             {
@@ -127,11 +127,10 @@ namespace Selnetix.Tests
             var server = new HCCTests(); // its SOAP stand-in on 127.0.0.1
             try
             {
-                Func<string, string> fault = m => null;
-                typeof(HCCTests).GetField("answer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(server, fault);
+                server.answer = m => null;
                 var cfg = SystemSettingConfig.Single;
                 cfg.HCCUserName = "u"; cfg.HCCPwd = "p"; cfg.HCCServiceID = "S1"; cfg.HCCServiceName = "n";
-                cfg.HCCServiceAddr = (string)typeof(HCCTests).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+                cfg.HCCServiceAddr = server.url;
                 Assert.True(cfg.SaveConfig());
                 cfg.HCCServiceAddr = null;
                 cfg.Init();
@@ -139,8 +138,7 @@ namespace Selnetix.Tests
                 HCCHelper.Single.InitHCC();
                 HCCHelper.Single.HCC.IFS.Timeout = 20000;
                 Assert.Null(HCCHelper.Single.HCC.GetIServiceStruct());
-                var requests = (List<string>)typeof(HCCTests).GetField("requests", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
-                Assert.Contains("<serviceID>S1</serviceID>", Assert.Single(requests));
+                Assert.Contains("<serviceID>S1</serviceID>", Assert.Single(server.requests));
             }
             finally
             {
