@@ -840,13 +840,13 @@ namespace Selnetix.Communication
                                     messageBagInteractiveData.IsRemoveCallback = messageBag.IsRemoveCallback;
                                     messageBagInteractiveData.ResponseCallback = responseCallback;
                                     messageBagInteractiveData.UserData = userData;
-                                    // Requests that expect follow-up messages are keyed by MsgID
+                                    // Requests that a follow-up entry names are keyed by MsgID
                                     // instead of order ID, so the follow-up table can find them
                                     // when replies come in. If that MsgID is already taken and the
                                     // head lists this MsgID as a relation, the entry falls back to
                                     // the order ID key. Without a relation, a second request with
                                     // the same MsgID is not registered at all.
-                                    if (messageBag.Head.FollowMsgID != null && messageBag.Head.FollowMsgID.Count > 0)
+                                    if (messageBag.Head.FollowMsgID != null && messageBag.Head.FollowMsgID.Values.Any(f => f != null && f.ContainsKey(messageBag.Head.MsgID)))
                                     {
                                         if (messageBag.Head.FollowMsgRelation != null
                                             && messageBag.Head.FollowMsgRelation.Count > 0
