@@ -27,7 +27,7 @@ namespace Selnetix.YKT.Devices
 					if (e.MessageBag.MessageData.Count > 0)
 					{
 						ulong SWINGCARD_DISPOSABLECARD_CODE = 0uL;
-						RecordReadCardFormatInfo recordInfo = e.MessageBag.MessageData[0] as RecordReadCardFormatInfo;
+						RecordReadCardFormatInfoBM recordInfo = e.MessageBag.MessageData[0] as RecordReadCardFormatInfoBM;
 						// The card number is parsed as an unsigned integer only to test it against
 						// the alarm codes. The swipe event keeps the original string. A number
 						// that does not parse is logged and raises no event.
