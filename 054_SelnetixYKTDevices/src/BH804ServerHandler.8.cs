@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Devices
                 CommFunction.AsynForeachList(tmpAuthorizeList, (item10AuthorizeList, nextAction) =>
                 {
                     MessageBagBM authorizeMsg = new MessageBagBM(0x7D, SN, Password);
-                    authorizeMsg.MessageData.Add(item10AuthorizeList);
+                    authorizeMsg.MessageData.Add(AuthorizeCardInfoBM.ConvertBMAuthorize(item10AuthorizeList));
                     CmdHandler.SendMessageBag(authorizeMsg, (comm, msgRnd, msgRst, timeout, data) =>
                     {
                         // Holds the callback thread for 50 ms after each reply before the next
@@ -51,11 +51,11 @@ namespace Selnetix.YKT.Devices
                             {
                                 if (msgRnd.MessageData.Count > 0)
                                 {
-                                    // The reply's first data item is the list of cards the
-                                    // controller rejected. The errors collect across all batches,
+                                    // The reply's second data item, after its count, is the
+                                    // list of cards the controller rejected. The errors collect across all batches,
                                     // so each resultAction call receives the running total, not
                                     // only this batch's failures.
-                                    List<AuthorizeCardInfo> errorItemList = msgRnd.MessageData[0] as List<AuthorizeCardInfo>;
+                                    List<AuthorizeCardInfo> errorItemList = AuthorizeCardInfoBM.ConvertBHAuthorize(msgRnd.MessageData[1] as List<AuthorizeCardInfoBM>);
                                     errorList.AddRange(errorItemList);
                                 }
 
@@ -139,7 +139,7 @@ namespace Selnetix.YKT.Devices
                 CommFunction.AsynForeachList(tmpAuthorizeList, (item10AuthorizeList, nextAction) =>
                 {
                     MessageBagBM authorizeMsg = new MessageBagBM(0x7D, SN, Password);
-                    authorizeMsg.MessageData.Add(item10AuthorizeList);
+                    authorizeMsg.MessageData.Add(AuthorizeCardInfoBM.ConvertBMAuthorize(item10AuthorizeList));
                     CmdHandler.SendMessageBag(authorizeMsg, (comm, msgRnd, msgRst, timeout, data) =>
                     {
                         Thread.Sleep(50);
@@ -149,7 +149,7 @@ namespace Selnetix.YKT.Devices
                             {
                                 if (msgRnd.MessageData.Count > 0)
                                 {
-                                    List<AuthorizeCardInfo> errorItemList = msgRnd.MessageData[0] as List<AuthorizeCardInfo>;
+                                    List<AuthorizeCardInfo> errorItemList = AuthorizeCardInfoBM.ConvertBHAuthorize(msgRnd.MessageData[1] as List<AuthorizeCardInfoBM>);
                                     errorList.AddRange(errorItemList);
                                 }
 
@@ -262,7 +262,7 @@ namespace Selnetix.YKT.Devices
                                 List<AuthorizeCardInfo> errorAuthorizeList = new List<AuthorizeCardInfo>();
                                 MessageBagBM bagPartTwo = new MessageBagBM(0x80, SN, Password);
                                 bagPartTwo.MessageData.Add(index);
-                                bagPartTwo.MessageData.Add(item10AuthorizeList);
+                                bagPartTwo.MessageData.Add(AuthorizeCardInfoBM.ConvertBMAuthorize(item10AuthorizeList));
                                 CmdHandler.SendMessageBag(bagPartTwo, (comm2, msgRnd2, msgRst2, timeout2, data2) =>
                                 {
                                     // Advanced before checking for timeout, so a failed batch
@@ -349,7 +349,7 @@ namespace Selnetix.YKT.Devices
                                 List<AuthorizeCardInfo> errorAuthorizeList = new List<AuthorizeCardInfo>();
                                 MessageBagBM bagPartTwo = new MessageBagBM(0x80, SN, Password);
                                 bagPartTwo.MessageData.Add(index);
-                                bagPartTwo.MessageData.Add(item10AuthorizeList);
+                                bagPartTwo.MessageData.Add(AuthorizeCardInfoBM.ConvertBMAuthorize(item10AuthorizeList));
                                 CmdHandler.SendMessageBag(bagPartTwo, (comm2, msgRnd2, msgRst2, timeout2, data2) =>
                                 {
                                     index += item10AuthorizeList.Count;

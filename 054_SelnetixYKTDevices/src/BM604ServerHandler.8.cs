@@ -83,8 +83,8 @@ namespace Selnetix.YKT.Devices
                                 List<AuthorizeCardInfoBM> temperrorList = null;
                                 if (msgRnd.MessageData.Count > 0)
                                 {
-                                    temperrorList = msgRnd.MessageData[0] as List<AuthorizeCardInfoBM>;
-                                    // Cards the device rejects come back as the first item of the
+                                    temperrorList = msgRnd.MessageData[1] as List<AuthorizeCardInfoBM>;
+                                    // Cards the device rejects come back as the second item (after the count) of the
                                     // reply data. If the reply carries no data, this batch adds
                                     // nothing to the error list.
                                     errorList.AddRange(temperrorList);
@@ -172,7 +172,7 @@ namespace Selnetix.YKT.Devices
                                 List<AuthorizeCardInfoBM> temperrorList = null;
                                 if (msgRnd.MessageData.Count > 0)
                                 {
-                                    temperrorList = msgRnd.MessageData[0] as List<AuthorizeCardInfoBM>;
+                                    temperrorList = msgRnd.MessageData[1] as List<AuthorizeCardInfoBM>;
                                     errorList.AddRange(temperrorList);
                                 }
                                 List<Selnetix.DataStructure.CardAuthorize> successtList = new List<Selnetix.DataStructure.CardAuthorize>();
@@ -252,7 +252,7 @@ namespace Selnetix.YKT.Devices
                             {
                                 if (msgRnd.MessageData.Count > 0)
                                 {
-                                    List<AuthorizeCardInfoBM> error = msgRnd.MessageData[0] as List<AuthorizeCardInfoBM>;
+                                    List<AuthorizeCardInfoBM> error = msgRnd.MessageData[1] as List<AuthorizeCardInfoBM>;
                                     errorList.AddRange(error);
                                 }
                             }
