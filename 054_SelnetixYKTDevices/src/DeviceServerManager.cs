@@ -406,8 +406,11 @@ namespace Selnetix.YKT.Devices
                 BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.CU5816A))
             {
 
-                BHCommDevice tmpNewDev = newDevice as BHCommDevice;
-                BHCommDevice tmpOldDev = oldDevice as BHCommDevice;
+                // A CU5816A is no BHCommDevice: its TCP settings, under the same names, are read into one.
+                Func<MJNetDevice, BHCommDevice> asBH = d => d as BHCommDevice ?? new BHCommDevice { TcpListenPort = d.TcpListenPort, UdpListenPort = d.UdpListenPort,
+                    DNS_Reserve = (d as CU5816A).DNS_Reserve, TcpMode = (d as CU5816A).TcpMode, TargetIP = (d as CU5816A).TargetIP, TargetPort = (d as CU5816A).TargetPort, UseAutoIP = (d as CU5816A).UseAutoIP, TargetDomainName = (d as CU5816A).TargetDomainName };
+                BHCommDevice tmpNewDev = asBH(newDevice);
+                BHCommDevice tmpOldDev = asBH(oldDevice);
                 // Builds an IPInfo from the new settings and sends it as command 4, using the SN
                 // and password of the new device. Blank values are replaced by placeholder
                 // defaults, so every field has a value.
