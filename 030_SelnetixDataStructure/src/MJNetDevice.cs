@@ -7,9 +7,32 @@ using Selnetix.Comm;
 
 namespace Selnetix.DataStructure
 {
-    [Serializable]
-    public class MJNetDevice : Device
+    /// <summary>
+    /// 子系统: 门的上级对象(设备), 由它呼叫其下的门。
+    /// </summary>
+    public interface YKTSubSystem
     {
+        /// <summary>
+        /// 呼叫下级对象(开这一扇门), 完成后回调是否成功
+        /// </summary>
+        /// <param name="identity">下级对象(门)标识</param>
+        /// <param name="resultAction">结果回调</param>
+        void CallObject(IdentityGUID identity, Action<bool> resultAction);
+    }
+
+    [Serializable]
+    public class MJNetDevice : Device, YKTSubSystem
+    {
+        /// <summary>
+        /// The service's open-door path for a device's door; the device server manager (054) sets it.
+        /// </summary>
+        public static Action<MJNetDevice, IdentityGUID, Action<bool>> CallObjectAction;
+
+        public void CallObject(IdentityGUID identity, Action<bool> resultAction)
+        {
+            CallObjectAction(this, identity, resultAction);
+        }
+
         public override ObjectType ObjectType
         {
             get { return DataStructure.ObjectType.MJNetDevice; }

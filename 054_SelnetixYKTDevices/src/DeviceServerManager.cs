@@ -56,7 +56,35 @@ namespace Selnetix.YKT.Devices
             SerialPortCommDic = new Dictionary<int, object>();
             DeviceServerManagerDic = new Dictionary<string, BaseDeviceServerHandler>();
             SerialDeviceServerManagerDic = new Dictionary<int, Dictionary<int, BaseDeviceServerHandler>>();
+            MJNetDevice.CallObjectAction = CallDoor;
             StartPingTime();
+        }
+
+        /// <summary>
+        /// 呼叫门: 门的上级设备由其服务句柄开这一扇门, 与客户端开门同一路径(MsgHandler_804032)。
+        /// Only BH/BM handlers take it; another device, or a door not in the cache, answers false.
+        /// </summary>
+        private void CallDoor(MJNetDevice device, IdentityGUID doorIdentity, Action<bool> resultAction)
+        {
+            BaseObjectManager doorMgr;
+            BH804ServerHandler handler = GetServerHander<BH804ServerHandler>(device.IP);
+            if (handler == null || !BaseObjectManager.TryGetInstanceManager(doorIdentity.TypeID, out doorMgr))
+            {
+                resultAction(false);
+                return;
+            }
+            doorMgr.TryGetCacheItem(doorIdentity.TypeID, doorIdentity.ID, (result, door) =>
+            {
+                // One byte per door, door 1 to door 4; 1 selects the door (as BH804MenuHandle's single-door open).
+                List<byte> doorList = new List<byte>(4) { 0, 0, 0, 0 };
+                if (!result)
+                {
+                    resultAction(false);
+                    return;
+                }
+                doorList[(door as Door).Tag - 1] = 1;
+                handler.Msg0xBL804055Handler(DoorAction.OpenDoor, doorList, device as BHCommDevice, resultCode => resultAction(YKTResultCodeHelper.IsOK(resultCode)));
+            });
         }
 
         public static DeviceServerManager Single
