@@ -1,0 +1,285 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using Selnetix.BM.Protocol;
+using Selnetix.Communication;
+using Selnetix.Comm;
+using Selnetix.Comm.Helper;
+using Selnetix.Config;
+using Selnetix.DataStructure;
+using Selnetix.FC8800.Struct;
+using Selnetix.FC8864.Protocol;
+using Selnetix.U20C.Protocol;
+using Selnetix.YKT.Comm;
+using Selnetix.YKT.Devices;
+using Xunit;
+
+namespace Selnetix.Tests
+{
+    /// <summary>054 device handlers as DeviceServerManager joins them, against fake BM and FC8864 devices on 127.0.0.1: replies reach their callbacks (032), swipes, authorization downloads and FC8864 events (071).</summary>
+    public class DeviceReplyTests
+    {
+        /// <summary>Listens on 127.0.0.1 at a free port, takes the one connection the handler makes, cuts its stream into 7E..7E frames and answers each through Answer.</summary>
+        sealed class FakeDevice : IDisposable
+        {
+            readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            readonly Func<byte[], byte[]> decipher;
+            TcpClient client;
+            public readonly BlockingCollection<byte[]> Frames = new BlockingCollection<byte[]>();
+            public Func<byte[], byte[]> Answer = raw => null;
+
+            public FakeDevice(Func<byte[], byte[]> decipher) { this.decipher = decipher; listener.Start(); }
+            public ushort Port => (ushort)((IPEndPoint)listener.LocalEndpoint).Port;
+
+            public void Serve() => listener.AcceptTcpClientAsync().ContinueWith(t =>
+            {
+                client = t.Result;
+                var s = client.GetStream();
+                List<byte> cur = null;
+                int b;
+                while ((b = s.ReadByte()) >= 0)
+                {
+                    if (cur == null) { if (b == 0x7E) cur = new List<byte> { 0x7E }; continue; }
+                    cur.Add((byte)b);
+                    if (b != 0x7E) continue;
+                    if (cur.Count == 2) { cur.RemoveAt(1); continue; }
+                    byte[] raw = decipher(cur.ToArray()), reply = Answer(raw);
+                    cur = null;
+                    Frames.Add(raw);
+                    if (reply != null) Send(reply);
+                }
+            });
+
+            public void Send(byte[] frame) { lock (this) client.GetStream().Write(frame, 0, frame.Length); }
+            public void Dispose() { client?.Close(); listener.Stop(); }
+        }
+
+        /// <summary>A device frame from a PC-form frame of the same command: order first, then SN and password, the command triple, the body's length and the body; sum recomputed.</summary>
+        static byte[] DeviceFrame(byte[] pcFrame, Func<byte[], byte[]> decipher, Func<byte[], byte[]> escape, byte[] body)
+        {
+            byte[] raw = decipher(pcFrame);
+            var f = new byte[] { 0x7E }.Concat(raw.Skip(21).Take(4)).Concat(raw.Skip(1).Take(20)).Concat(raw.Skip(25).Take(3))
+                .Concat(Enumerable.Reverse(BitConverter.GetBytes(body.Length))).Concat(body).Concat(new byte[] { 0, 0x7E }).ToArray();
+            f[f.Length - 2] = (byte)f.Skip(1).Take(f.Length - 3).Sum(x => x);
+            return escape(f);
+        }
+
+        static int OrderOf(byte[] raw) => (raw[21] << 24) | (raw[22] << 16) | (raw[23] << 8) | raw[24];
+
+        static byte[] BMFrame(BH804ServerHandler h, int msgID, int order, byte[] body) =>
+            DeviceFrame(new MessageBagBM(msgID, h.SN, h.Password) { OrderID = order }.ToBytes(), MessageBagBM.DecipheringTranslate, MessageBagBM.EncryptTranslate, body);
+
+        static byte[] FC8864Frame(CU5816AServerHandler h, int msgID, int order, byte[] body) =>
+            DeviceFrame(new MessageBagFC8864(msgID, h.SN, h.Password) { OrderID = order }.ToBytes(), MessageBagFC8864.DecipheringTranslate, MessageBagFC8864.EncryptTranslate, body);
+
+        static byte[] Body(IStructSerializable s) { var m = new MemoryStream(); m.WriteClassV2(s); return m.ToArray(); }
+
+        /// <summary>The request the fake device received with this MsgID's command triple (from a PC-form frame of it).</summary>
+        static byte[] Received(FakeDevice fake, Func<byte[], byte[]> decipher, byte[] pcFrame)
+        {
+            byte[] triple = decipher(pcFrame).Skip(25).Take(3).ToArray(), raw;
+            while (fake.Frames.TryTake(out raw, 5000))
+                if (raw.Skip(25).Take(3).SequenceEqual(triple)) return raw;
+            throw new Xunit.Sdk.XunitException("the fake device received no such request");
+        }
+
+        /// <summary>Adds the device through DeviceServerManager.AddDevice, as the service does, with the fake device listening on its port; the handler the manager made.</summary>
+        static T Join<T>(MJNetDevice device, FakeDevice fake, int doors = 4) where T : BaseDeviceServerHandler
+        {
+            LogicTests.Install("Selnetix.BM.Command");
+            LogicTests.Install("Selnetix.FC8864.Command");
+            var cfg = DeviceConfig.Single;
+            lock (cfg)
+                (cfg.DeviceInfoDic ?? (cfg.DeviceInfoDic = new Dictionary<string, DeviceStruct>()))[device.ObjectType.ToString()] =
+                    new DeviceStruct { Model = device.ObjectType.ToString(), TypeID = (int)device.ObjectType, IsUse = true, Minmum = 1, Maxmum = doors };
+            device.IP = "127.0.0.1";
+            device.TcpListenPort = fake.Port;
+            fake.Serve();
+            var joined = new ManualResetEventSlim();
+            bool ok = false;
+            DeviceServerManager.Single.AddDevice(device, r => { ok = r; joined.Set(); });
+            Assert.True(joined.Wait(10000) && ok, "the handler did not connect to the fake device");
+            return DeviceServerManager.Single.GetServerHander<T>(device.IP);
+        }
+
+        /// <summary>First data item of each bag with this MsgID, taken ahead of the handler's own listener: the handler's next step builds a SwingCardInfo, whose WPF image field Mono cannot load, and its throw ends the event before any later listener.</summary>
+        static BlockingCollection<object> DataAhead<THead, TBag>(Communicator<THead, TBag> c, int msgID, Func<TBag, object> first)
+            where THead : MessageBagHead where TBag : MessageBag<THead>, new()
+        {
+            var got = new BlockingCollection<object>();
+            var f = typeof(Communicator<THead, TBag>).GetField("MessageBagReceived", BindingFlags.Instance | BindingFlags.NonPublic);
+            EventHandler<MessageBagEventArgs<THead, TBag>> mine = (o, e) => { if (e.MessageBag.Head.MsgID == msgID) got.Add(first(e.MessageBag)); };
+            f.SetValue(c, Delegate.Combine(mine, (Delegate)f.GetValue(c)));
+            return got;
+        }
+
+        static BH804 NewBH804() => new BH804 { Model = "BH804", SerialNumber = "00000000001", Name = "BH804" };
+
+        [Fact]
+        public void BMCommand_ReplyWithItsOrderReachesTheCallback()
+        {
+            var device = NewBH804();
+            using (var fake = new FakeDevice(MessageBagBM.DecipheringTranslate))
+            {
+                var h = Join<BH804ServerHandler>(device, fake);
+                try
+                {
+                    // Read clock (0x35) is answered by 0x1035: seconds, minutes, hours, day, month, week, year, BCD, lowest first.
+                    fake.Answer = raw => raw[25] == 0x02 && raw[26] == 0x01 ? BMFrame(h, 0x1035, OrderOf(raw), new byte[] { 0x09, 0x08, 0x07, 0x06, 0x05, 0x01, 0x24 }) : null;
+                    var got = new BlockingCollection<Tuple<YKTResultCode, DateTime>>();
+                    h.Msg0xBL804063Handler((code, time) => got.Add(Tuple.Create(code, time)));
+                    Tuple<YKTResultCode, DateTime> r;
+                    Assert.True(got.TryTake(out r, 5000), "no callback");
+                    Assert.Equal(YKTResultCode.OK, r.Item1);
+                    Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 9), r.Item2);
+                }
+                finally { DeviceServerManager.Single.DeleteDevice(device); }
+            }
+        }
+
+        [Fact]
+        public void U20CRequestNamedByAFollowUpEntry_StillTakesItsFollowUpReply()
+        {
+            LogicTests.Install("Selnetix.U20C.Command");
+            var c = new U20CSerialPortCommunicator("COM_TEST");
+            var bag = new MessageBagU20C(0x30);
+            bag.MessageData.Add(new byte[] { 0x12, 0x34 });
+            var got = new List<MessageBagU20C>();
+            c.MessageBagReceived += (o, e) => got.Add(e.MessageBag);
+            try
+            {
+                // The closed port drops the frame but the request stays registered (a closed port also runs no callback, so the match is read from the bag).
+                c.SendMessageBag(bag, (comm, rnd, rst, timeout, data) => { }, 5000);
+                // The device answers 0x30 with the reply head, 0x30 again and a result count of 7; XOR, then SUM, close it.
+                byte[] request = bag.ToBytes(), reply = MessageHeadU20C.RND_HEAD.Concat(new byte[] { 8, request[3], request[4], 0, 0, 0, 7, 0, 0 }).ToArray();
+                reply[reply.Length - 2] = CheckCodeHelper.XOR(reply.Take(reply.Length - 2).ToArray());
+                reply[reply.Length - 1] = CheckCodeHelper.SUM(reply.Take(reply.Length - 1).ToArray());
+                c.MessagePackager.PackageMessage(reply);
+                c.MessagePackager.PackageMessage(reply);
+                Assert.Equal(2, got.Count);
+                Assert.True(got[0].IsCallbackMsg && !got[0].HasFollowMsg, "the follow-up table did not give the reply to its request");
+                Assert.False(got[1].IsCallbackMsg, "the final follow-up reply left its request registered");
+                Assert.Equal(7u, Assert.Single(got[0].MessageData));
+            }
+            finally { c.Close(); }
+        }
+
+        [Fact]
+        public void BH804SwipeFrame_ReachesTheHandlerAsTheBMRecordItReads()
+        {
+            var device = NewBH804();
+            using (var fake = new FakeDevice(MessageBagBM.DecipheringTranslate))
+            {
+                var h = Join<BH804ServerHandler>(device, fake);
+                try
+                {
+                    var swipes = DataAhead(h.CmdHandler.TcpClient, 0xF001, b => b.MessageData[0]);
+                    var card = new RecordReadCardFormatInfoBM { CardNo = "12345678", DTime = new DateTime(2024, 5, 6, 7, 8, 9), DoorTag = 3, State = (ReadCardRecordState)1 };
+                    fake.Send(BMFrame(h, 0xF001, 0, Body(card)));
+                    object data;
+                    Assert.True(swipes.TryTake(out data, 5000), "no swipe bag");
+                    var r = Assert.IsType<RecordReadCardFormatInfoBM>(data); // the type BH804ServerHandler.2.cs now reads the swipe as
+                    Assert.Equal(new object[] { "12345678", (byte)2, new DateTime(2024, 5, 6, 7, 8, 9), AccessSignType.IN }, new object[] { r.CardNo, r.DoorNum, r.DTime, r.AccessSign });
+                }
+                finally { DeviceServerManager.Single.DeleteDevice(device); }
+            }
+        }
+
+        [Fact]
+        public void BH804AuthorizationDownload_Encodes0x7D_AndTheDeviceReceivesTheCard()
+        {
+            var device = NewBH804();
+            using (var fake = new FakeDevice(MessageBagBM.DecipheringTranslate))
+            {
+                var h = Join<BH804ServerHandler>(device, fake);
+                try
+                {
+                    byte[] download = new MessageBagBM(0x7D, h.SN, h.Password) { MessageData = { new List<AuthorizeCardInfoBM>() } }.ToBytes();
+                    // The device takes every card (0x107D with no rejected card: a zero count).
+                    fake.Answer = raw => raw.Skip(25).Take(3).SequenceEqual(MessageBagBM.DecipheringTranslate(download).Skip(25).Take(3)) ? BMFrame(h, 0x107D, OrderOf(raw), new byte[4]) : null;
+                    var card = new AuthorizeCardInfo { CardNo = "12345678", TermOfValidity = new DateTime(2030, 1, 1), Authorize = (OpenDoorAuthorize)1 };
+                    var finished = new BlockingCollection<Tuple<YKTResultCode, List<AuthorizeCardInfo>>>();
+                    h.Msg0xBL804060HandlerV2(new List<CardAuthorize>(), new List<AuthorizeCardInfo> { card }, (c, batch, errors) => { }, (c, errors) => finished.Add(Tuple.Create(c, errors)));
+
+                    byte[] body = Received(fake, MessageBagBM.DecipheringTranslate, download).Skip(32).ToArray();
+                    int offSet = 0;
+                    Assert.Equal(1u, BaseParseUtility.ReadUInt32Rev(body, ref offSet));
+                    Assert.Equal("12345678", BaseParseUtility.ReadClassV2<AuthorizeCardInfoBM>(body, ref offSet).CardNo);
+                    Tuple<YKTResultCode, List<AuthorizeCardInfo>> r;
+                    Assert.True(finished.TryTake(out r, 5000), "the download did not finish");
+                    Assert.Equal(YKTResultCode.OK, r.Item1);
+                    Assert.Empty(r.Item2);
+                }
+                finally { DeviceServerManager.Single.DeleteDevice(device); }
+            }
+        }
+
+        /// <summary>A CU5816A as the service holds it; its constructor names its doors through GetString (no WPF here), so only the fields the handler reads are set.</summary>
+        static CU5816A NewCU5816A()
+        {
+            var cu = (CU5816A)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(CU5816A));
+            cu.Name = "CU5816A";
+            cu.SerialNumber = "00000001";
+            cu.Password = "FFFFFFFF";
+            return cu;
+        }
+
+        [Fact]
+        public void CU5816AEvent0xF001_CarriesItsRecord()
+        {
+            var device = NewCU5816A();
+            using (var fake = new FakeDevice(MessageBagFC8864.DecipheringTranslate))
+            {
+                var h = Join<CU5816AServerHandler>(device, fake, 16);
+                try
+                {
+                    var swipes = DataAhead(h.CmdHandler.TcpClient, 0xF001, b => b.MessageData[0]);
+                    var card = new RecordReadCardFormatInfo { CardNo = "12345678", DTime = new DateTime(2024, 5, 6, 7, 8, 9), DoorTag = 4, State = (ReadCardRecordState)1 };
+                    fake.Send(FC8864Frame(h, 0xF001, 0, Body(card)));
+                    object data;
+                    Assert.True(swipes.TryTake(out data, 5000), "no swipe bag");
+                    var r = Assert.IsType<RecordReadCardFormatInfo>(data); // the type CU5816AServerHandler.cs reads 0xF001 as
+                    Assert.Equal(new object[] { "12345678", (byte)2, new DateTime(2024, 5, 6, 7, 8, 9), AccessSignType.IN }, new object[] { r.CardNo, r.DoorNum, r.DTime, r.AccessSign });
+                }
+                finally { DeviceServerManager.Single.DeleteDevice(device); }
+            }
+        }
+
+        [Fact]
+        public void CU5816AOpenDoorTimePeriods_0x1055IsDecoded_Until0x1056()
+        {
+            var device = NewCU5816A();
+            using (var fake = new FakeDevice(MessageBagFC8864.DecipheringTranslate))
+            {
+                var h = Join<CU5816AServerHandler>(device, fake, 16);
+                try
+                {
+                    // Group 3: seven days of eight periods, the first 08:30-17:45, the others empty.
+                    var periods = Enumerable.Range(0, 56).Select(i => i == 0 ? new TimeIntervalInfoV2(new TimeSpan(8, 30, 0), new TimeSpan(17, 45, 0)) : new TimeIntervalInfoV2()).ToList();
+                    byte[] group = new byte[] { 0, 3 }.Concat(periods.SelectMany(p => Body(p))).ToArray();
+                    fake.Answer = raw =>
+                    {
+                        if (raw[25] != (byte)'F' || raw[26] != 2) return null;
+                        fake.Send(FC8864Frame(h, 0x1055, OrderOf(raw), group));
+                        return FC8864Frame(h, 0x1056, OrderOf(raw), new byte[] { 1, 0, 0, 0 });
+                    };
+                    var got = new BlockingCollection<Tuple<YKTResultCode, Dictionary<int, List<TimeIntervalInfoV2>>>>();
+                    h.Msg0xCU5816006Handler((code, dic) => got.Add(Tuple.Create(code, dic)));
+                    Tuple<YKTResultCode, Dictionary<int, List<TimeIntervalInfoV2>>> r;
+                    Assert.True(got.TryTake(out r, 5000), "no callback");
+                    Assert.Equal(YKTResultCode.OK, r.Item1);
+                    var list = Assert.Single(r.Item2, kv => kv.Key == 3).Value;
+                    Assert.Equal(56, list.Count);
+                    Assert.Equal(new[] { new TimeSpan(8, 30, 0), new TimeSpan(17, 45, 0) }, new[] { list[0].StartTime, list[0].EndTime });
+                }
+                finally { DeviceServerManager.Single.DeleteDevice(device); }
+            }
+        }
+    }
+}
