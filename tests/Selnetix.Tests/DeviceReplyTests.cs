@@ -19,10 +19,12 @@ using Selnetix.U20C.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Devices;
 using Xunit;
+using YktDB = Selnetix.YKT.DBManager;
 
 namespace Selnetix.Tests
 {
     /// <summary>054 device handlers as DeviceServerManager joins them, against fake BM and FC8864 devices on 127.0.0.1: replies reach their callbacks (032), swipes, authorization downloads and FC8864 events (071).</summary>
+    [Collection("YKTServiceConfig")]
     public class DeviceReplyTests
     {
         /// <summary>Listens on 127.0.0.1 at a free port, takes the one connection the handler makes, cuts its stream into 7E..7E frames and answers each through Answer.</summary>
@@ -279,6 +281,47 @@ namespace Selnetix.Tests
                     Assert.Equal(new[] { new TimeSpan(8, 30, 0), new TimeSpan(17, 45, 0) }, new[] { list[0].StartTime, list[0].EndTime });
                 }
                 finally { DeviceServerManager.Single.DeleteDevice(device); }
+            }
+        }
+
+        [Fact]
+        public void DoorCall_ThroughTheDoorsParentDevice_OpensThatDoorOnTheBHDevice()
+        {
+            // 003's MsgHandler_0004 takes the door's parent from the cache and calls (parent as YKTSubSystem).CallObject(door); this is that call.
+            string db = DataStructureTests.ServiceDatabase("call");
+            BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.BH804, typeof(BH804));
+            BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.BHCommDoor, typeof(BHCommDoor));
+            var device = NewBH804();
+            device.ID = 31;
+            using (var fake = new FakeDevice(MessageBagBM.DecipheringTranslate))
+            {
+                var h = Join<BH804ServerHandler>(device, fake);
+                try
+                {
+                    var door = new BHCommDoor { ID = 32, Name = "door 2", Parent = device.Identity, Tag = 2 };
+                    Assert.True(DataStructureTests.Wait<bool>(done => device.Insert((ok, msg) => done(ok))));
+                    Assert.True(DataStructureTests.Wait<bool>(done => door.Insert((ok, msg) => done(ok))));
+                    Assert.True(DataStructureTests.Wait<bool>(done => BaseObjectManager.InitInstanceManagers((ok, err) => done(ok))));
+                    Assert.True(BaseObjectManager.TryGetInstanceManager(ObjectType.BH804, out var manager));
+                    var parent = DataStructureTests.Wait<BaseObject>(done => manager.TryGetCacheItem(ObjectType.BH804, 31, (found, obj) => done(obj)));
+
+                    byte[] open = new MessageBagBM(62, h.SN, h.Password) { MessageData = { new List<byte>() } }.ToBytes();
+                    // The device answers the open-door command with its general success reply (0x10FF).
+                    fake.Answer = raw => raw.Skip(25).Take(3).SequenceEqual(MessageBagBM.DecipheringTranslate(open).Skip(25).Take(3)) ? BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]) : null;
+                    var got = new BlockingCollection<bool>();
+                    ((YKTSubSystem)parent).CallObject(door.Identity, got.Add);
+                    byte[] request = Received(fake, MessageBagBM.DecipheringTranslate, open);
+                    Assert.Equal(new byte[] { 0, 1, 0, 0 }, request.Skip(32).Take(4)); // door 2 of four
+                    bool opened;
+                    Assert.True(got.TryTake(out opened, 5000), "no result");
+                    Assert.True(opened);
+                }
+                finally
+                {
+                    DeviceServerManager.Single.DeleteDevice(device);
+                    YktDB.DBHandler.Single.DBService.Close();
+                    MariaDb.DropDatabase(db);
+                }
             }
         }
     }
