@@ -105,7 +105,10 @@ namespace Selnetix.Tests
             fake.Serve();
             var joined = new ManualResetEventSlim();
             bool ok = false;
-            DeviceServerManager.Single.AddDevice(device, r => { ok = r; joined.Set(); });
+            // The manager's 30 s ping reconnects a device still offline, which would supersede the connection under test.
+            DeviceServerManager.Single.StopPingTime();
+            // The handler's constructor reads the device table unlocked; other tests write it under this lock.
+            lock (cfg) DeviceServerManager.Single.AddDevice(device, r => { ok = r; joined.Set(); });
             Assert.True(joined.Wait(10000) && ok, "the handler did not connect to the fake device");
             return DeviceServerManager.Single.GetServerHander<T>(device.IP);
         }
@@ -229,6 +232,7 @@ namespace Selnetix.Tests
             cu.Name = "CU5816A";
             cu.SerialNumber = "00000001";
             cu.Password = "FFFFFFFF";
+            cu.Childs = new HashSet<IdentityGUID>(); // read by the MelnoNex link's device-state notice when it is subscribed
             return cu;
         }
 
@@ -269,7 +273,9 @@ namespace Selnetix.Tests
                     {
                         if (raw[25] != (byte)'F' || raw[26] != 2) return null;
                         fake.Send(FC8864Frame(h, 0x1055, OrderOf(raw), group));
-                        return FC8864Frame(h, 0x1056, OrderOf(raw), new byte[] { 1, 0, 0, 0 });
+                        // The end packet follows a little later: the communicator starts a reply's callback task before the previous one of the same order has run.
+                        System.Threading.Tasks.Task.Delay(300).ContinueWith(t => fake.Send(FC8864Frame(h, 0x1056, OrderOf(raw), new byte[] { 1, 0, 0, 0 })));
+                        return null;
                     };
                     var got = new BlockingCollection<Tuple<YKTResultCode, Dictionary<int, List<TimeIntervalInfoV2>>>>();
                     h.Msg0xCU5816006Handler((code, dic) => got.Add(Tuple.Create(code, dic)));
