@@ -61,29 +61,40 @@ namespace Selnetix.YKT.Devices
         }
 
         /// <summary>
-        /// 呼叫门: 门的上级设备由其服务句柄开这一扇门, 与客户端开门同一路径(MsgHandler_804032)。
-        /// Only BH/BM handlers take it; another device, or a door not in the cache, answers false.
+        /// 呼叫门: 门的上级设备由其服务句柄开这一扇门, 与客户端开门同一路径(MsgHandler_804032, MsgHandler_5816A032)。
+        /// Only BH/BM and CU5816A handlers take it; another device, or a door not in the cache, answers false.
         /// </summary>
         private void CallDoor(MJNetDevice device, IdentityGUID doorIdentity, Action<bool> resultAction)
         {
             BaseObjectManager doorMgr;
-            BH804ServerHandler handler = GetServerHander<BH804ServerHandler>(device.IP);
-            if (handler == null || !BaseObjectManager.TryGetInstanceManager(doorIdentity.TypeID, out doorMgr))
+            BaseDeviceServerHandler handler = GetServerHander<BaseDeviceServerHandler>(device.IP);
+            if (!(handler is BH804ServerHandler || handler is CU5816AServerHandler) || !BaseObjectManager.TryGetInstanceManager(doorIdentity.TypeID, out doorMgr))
             {
                 resultAction(false);
                 return;
             }
             doorMgr.TryGetCacheItem(doorIdentity.TypeID, doorIdentity.ID, (result, door) =>
             {
-                // One byte per door, door 1 to door 4; 1 selects the door (as BH804MenuHandle's single-door open).
-                List<byte> doorList = new List<byte>(4) { 0, 0, 0, 0 };
                 if (!result)
                 {
                     resultAction(false);
                     return;
                 }
-                doorList[(door as Door).Tag - 1] = 1;
-                handler.Msg0xBL804055Handler(DoorAction.OpenDoor, doorList, device as BHCommDevice, resultCode => resultAction(YKTResultCodeHelper.IsOK(resultCode)));
+                int tag = (door as Door).Tag;
+                Action<YKTResultCode> doneAction = resultCode => resultAction(YKTResultCodeHelper.IsOK(resultCode));
+                if (handler is CU5816AServerHandler)
+                {
+                    // One state per door, packed as CU5816AControl packs its ticked doors.
+                    List<bool> doorStates = Enumerable.Range(1, tag).Select(c => c == tag).ToList();
+                    (handler as CU5816AServerHandler).Msg0xCU5816031Handler(DoorAction.OpenDoor, AuthorizeCardInfo64.ConvertStateToByte(doorStates, 9), device as CU5816A, doneAction);
+                }
+                else
+                {
+                    // One byte per door, door 1 to door 4; 1 selects the door (as BH804MenuHandle's single-door open).
+                    List<byte> doorList = new List<byte>(4) { 0, 0, 0, 0 };
+                    doorList[tag - 1] = 1;
+                    (handler as BH804ServerHandler).Msg0xBL804055Handler(DoorAction.OpenDoor, doorList, device as BHCommDevice, doneAction);
+                }
             });
         }
 
