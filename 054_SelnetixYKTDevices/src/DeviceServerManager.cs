@@ -56,7 +56,46 @@ namespace Selnetix.YKT.Devices
             SerialPortCommDic = new Dictionary<int, object>();
             DeviceServerManagerDic = new Dictionary<string, BaseDeviceServerHandler>();
             SerialDeviceServerManagerDic = new Dictionary<int, Dictionary<int, BaseDeviceServerHandler>>();
+            MJNetDevice.CallObjectAction = CallDoor;
             StartPingTime();
+        }
+
+        /// <summary>
+        /// 呼叫门: 门的上级设备由其服务句柄开这一扇门, 与客户端开门同一路径(MsgHandler_804032, MsgHandler_5816A032)。
+        /// Only BH/BM and CU5816A handlers take it; another device, or a door not in the cache, answers false.
+        /// </summary>
+        private void CallDoor(MJNetDevice device, IdentityGUID doorIdentity, Action<bool> resultAction)
+        {
+            BaseObjectManager doorMgr;
+            BaseDeviceServerHandler handler = GetServerHander<BaseDeviceServerHandler>(device.IP);
+            if (!(handler is BH804ServerHandler || handler is CU5816AServerHandler) || !BaseObjectManager.TryGetInstanceManager(doorIdentity.TypeID, out doorMgr))
+            {
+                resultAction(false);
+                return;
+            }
+            doorMgr.TryGetCacheItem(doorIdentity.TypeID, doorIdentity.ID, (result, door) =>
+            {
+                if (!result)
+                {
+                    resultAction(false);
+                    return;
+                }
+                int tag = (door as Door).Tag;
+                Action<YKTResultCode> doneAction = resultCode => resultAction(YKTResultCodeHelper.IsOK(resultCode));
+                if (handler is CU5816AServerHandler)
+                {
+                    // One state per door, packed as CU5816AControl packs its ticked doors.
+                    List<bool> doorStates = Enumerable.Range(1, tag).Select(c => c == tag).ToList();
+                    (handler as CU5816AServerHandler).Msg0xCU5816031Handler(DoorAction.OpenDoor, AuthorizeCardInfo64.ConvertStateToByte(doorStates, 9), device as CU5816A, doneAction);
+                }
+                else
+                {
+                    // One byte per door, door 1 to door 4; 1 selects the door (as BH804MenuHandle's single-door open).
+                    List<byte> doorList = new List<byte>(4) { 0, 0, 0, 0 };
+                    doorList[tag - 1] = 1;
+                    (handler as BH804ServerHandler).Msg0xBL804055Handler(DoorAction.OpenDoor, doorList, device as BHCommDevice, doneAction);
+                }
+            });
         }
 
         public static DeviceServerManager Single
@@ -406,8 +445,11 @@ namespace Selnetix.YKT.Devices
                 BaseObject.IsSubclassOf(oldDevice.ObjectType, ObjectType.CU5816A))
             {
 
-                BHCommDevice tmpNewDev = newDevice as BHCommDevice;
-                BHCommDevice tmpOldDev = oldDevice as BHCommDevice;
+                // A CU5816A is no BHCommDevice: its TCP settings, under the same names, are read into one.
+                Func<MJNetDevice, BHCommDevice> asBH = d => d as BHCommDevice ?? new BHCommDevice { TcpListenPort = d.TcpListenPort, UdpListenPort = d.UdpListenPort,
+                    DNS_Reserve = (d as CU5816A).DNS_Reserve, TcpMode = (d as CU5816A).TcpMode, TargetIP = (d as CU5816A).TargetIP, TargetPort = (d as CU5816A).TargetPort, UseAutoIP = (d as CU5816A).UseAutoIP, TargetDomainName = (d as CU5816A).TargetDomainName };
+                BHCommDevice tmpNewDev = asBH(newDevice);
+                BHCommDevice tmpOldDev = asBH(oldDevice);
                 // Builds an IPInfo from the new settings and sends it as command 4, using the SN
                 // and password of the new device. Blank values are replaced by placeholder
                 // defaults, so every field has a value.
