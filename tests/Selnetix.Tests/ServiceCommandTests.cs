@@ -47,6 +47,16 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void CU5816ARevoke_SentByTheClient_ReachesItsProcessorAndItsReplyStaysOK()
+        {
+            // PersonnelTreeHelper's revoke on a CU5816A device: Cmd0x000B sends 0x5816038.
+            var revoke = ClientTests.RequestAtService(() => YKTCmdHelper.Cmd0x000B(rc => { }, ObjectType.CU5816A, new Dictionary<string, List<CardAuthorize>>()));
+            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_5816A038>(Processor(revoke.Head.MsgID));
+            var reply = RoundTrip(0x6816038, YKTResultCode.OK, new Dictionary<string, YKTResultCode> { { "127.0.0.1", YKTResultCode.OK } });
+            Assert.Equal(YKTResultCode.OK, reply.Head.ResultCode);
+        }
+
+        [Fact]
         public void S7DoorOpenAndUrgentState_SentByTheClient_ReachTheS7Processors()
         {
             BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.S7, typeof(CU_S7));

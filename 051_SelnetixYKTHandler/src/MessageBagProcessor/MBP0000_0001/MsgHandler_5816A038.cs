@@ -23,7 +23,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return 0x5816A038;
+                return 0x5816038;
             }
         }
         public override string Descript
@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = 0x68141178;
+                int rndMsgID = 0x6816038;
                 // MessageData[0] must be a Dictionary keyed by device IP. With any other type,
                 // "as" yields null and the Select below throws.
                 var cardAuthorizeDic = messageBag.MessageData[0] as Dictionary<string, List<DataStructure.CardAuthorize>>;

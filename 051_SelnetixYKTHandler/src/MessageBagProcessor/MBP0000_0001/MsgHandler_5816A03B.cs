@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return 0x5816A03B;
+                return 0x581603B;
             }
         }
         public override string Descript
@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = 0x6814117B;
+                int rndMsgID = 0x681603B;
                 // Both entries must be strings. Any other type throws InvalidCastException on the
                 // cast.
                 var devIp = (string)messageBag.MessageData[0];

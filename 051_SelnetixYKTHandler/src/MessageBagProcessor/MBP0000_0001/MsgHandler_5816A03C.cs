@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return 0x5816A03C;
+                return 0x581603C;
             }
         }
         public override string Descript
@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = 0x6814117C;
+                int rndMsgID = 0x681603C;
                 // MessageData[0] must be the device IP as a string, otherwise the cast throws.
                 var devIp = (string)messageBag.MessageData[0];
                 if (yktClientHandler.HasLogin)//判断是否已经登录

@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return 0x5816A03D;
+                return 0x581603D;
             }
         }
         public override string Descript
@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = 0x6814117D;
+                int rndMsgID = 0x681603D;
                 // MessageData[0] must be the device IP as a string, otherwise the cast throws.
                 var devIp = (string)messageBag.MessageData[0];
                 if (yktClientHandler.HasLogin)//判断是否已经登录

@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return 0x5816A03E;
+                return 0x581603E;
             }
         }
         public override string Descript
@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = 0x6814117E;
+                int rndMsgID = 0x681603E;
                 // MessageData[0] must be the device IP as a string, otherwise the cast throws.
                 var devIp = (string)messageBag.MessageData[0];
                 if (yktClientHandler.HasLogin)//判断是否已经登录

@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return 0x5816A03F;
+                return 0x581603F;
             }
         }
         public override string Descript
@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = 0x6814117F;
+                int rndMsgID = 0x681603F;
                 // MessageData[0] must be a HashSet of IPs, so no device is rebooted twice. Any
                 // other type gives null, and ToList throws.
                 var devIpSet = messageBag.MessageData[0] as HashSet<string>;

@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return 0x5816A040;
+                return 0x5816040;
             }
         }
         public override string Descript
@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = 0x68141180;
+                int rndMsgID = 0x6816040;
                 // MessageData[0] must be the device IP as a string, otherwise the cast throws.
                 var devIp = (string)messageBag.MessageData[0];
                 if (yktClientHandler.HasLogin)//判断是否已经登录
