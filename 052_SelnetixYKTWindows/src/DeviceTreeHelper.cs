@@ -1156,7 +1156,9 @@ namespace Selnetix.YKT.Windows
 
             // The drop is rejected when no persons are found. It is also rejected when there is
             // neither a door nor an F2_LED among the door and output nodes.
-            List<BaseViewNode> personNodes = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(dragNode, ObjectType.Personnel, true);
+            // A dragged person is taken itself, a group or department with the persons under it.
+            List<BaseViewNode> personNodes = BaseObject.IsSubclassOf((ObjectType)dragNode.TypeID, ObjectType.Personnel)
+                ? new List<BaseViewNode>() { dragNode } : PersonnelTreeHelper.Single.GetSpecifyTypeNodes(dragNode, ObjectType.Personnel, true);
             List<BaseViewNode> deviceNodes = dropNode.FindChildrenAll(dropNode, ObjectType.Door, true, true);
             List<BaseViewNode> doorNodes = dropNode.FindChildrenAll(dropNode, ObjectType.MJNetDevice, true, false);
             List<BaseViewNode> outPutNodes = dropNode.FindChildrenAll(dropNode, ObjectType.Device, true, true);
