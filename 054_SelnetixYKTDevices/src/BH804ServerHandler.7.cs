@@ -385,10 +385,10 @@ namespace Selnetix.YKT.Devices
 					{
 						if (msgRnd != null)
 						{
-							// Only the first item of the reply is collected, and resultAction runs
-							// once per reply with the list gathered so far.
-							AuthorizeCardInfo item = ((List<object>)msgRnd.MessageData)[0] as AuthorizeCardInfo;
-							authorizeList.Add(item);
+							// Each 0x107A reply holds its count and then its cards (the closing 0x107B only
+							// the count), and resultAction runs once per reply with the list gathered so far.
+							if (msgRnd.MessageData.Count > 1)
+								authorizeList.AddRange(AuthorizeCardInfoBM.ConvertBHAuthorize(msgRnd.MessageData[1] as List<AuthorizeCardInfoBM>));
 							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), authorizeList);
 						}
 						else
@@ -425,7 +425,7 @@ namespace Selnetix.YKT.Devices
 						// The card record is taken from the first data item of any reply received
 						// in time; a reply of another type yields null with the device's result
 						// code.
-						AuthorizeCardInfo item = msgRnd.MessageData[0] as AuthorizeCardInfo;
+						AuthorizeCardInfo item = (msgRnd.MessageData[0] as AuthorizeCardInfoBM)?.Copy();
 						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), item);
 					}
 					else

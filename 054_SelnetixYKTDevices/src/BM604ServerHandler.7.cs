@@ -536,16 +536,17 @@ namespace Selnetix.YKT.Devices
                         if (msgRnd != null)
                         {
                             // A reply holding exactly 255 items is treated as a partial batch: its
-                            // first record is kept and nothing is passed on yet. Any other count
-                            // takes this batch's first record and then converts everything
-                            // collected so far.
+                            // cards (after its count) are kept and nothing is passed on yet. Any other
+                            // count takes this batch's cards (the closing 0x107B holds only the count)
+                            // and then converts everything collected so far.
                             if (msgRnd.MessageData.Count == 255)
                             {
-                                authorizeListBM.Add((AuthorizeCardInfoBM)msgRnd.MessageData[0]);
+                                authorizeListBM.AddRange((List<AuthorizeCardInfoBM>)msgRnd.MessageData[1]);
                             }
                             else
                             {
-                                authorizeListBM.Add((AuthorizeCardInfoBM)msgRnd.MessageData[0]);
+                                if (msgRnd.MessageData.Count > 1)
+                                    authorizeListBM.AddRange((List<AuthorizeCardInfoBM>)msgRnd.MessageData[1]);
 
                                 // Each collected record is copied into the platform's
                                 // authorization type, field by field.

@@ -28,7 +28,7 @@ namespace Selnetix.Tests
     public class DeviceReplyTests
     {
         /// <summary>Listens on 127.0.0.1 at a free port, takes the one connection the handler makes, cuts its stream into 7E..7E frames and answers each through Answer.</summary>
-        sealed class FakeDevice : IDisposable
+        internal sealed class FakeDevice : IDisposable
         {
             readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             readonly Func<byte[], byte[]> decipher;
@@ -72,15 +72,15 @@ namespace Selnetix.Tests
             return escape(f);
         }
 
-        static int OrderOf(byte[] raw) => (raw[21] << 24) | (raw[22] << 16) | (raw[23] << 8) | raw[24];
+        internal static int OrderOf(byte[] raw) => (raw[21] << 24) | (raw[22] << 16) | (raw[23] << 8) | raw[24];
 
-        static byte[] BMFrame(BH804ServerHandler h, int msgID, int order, byte[] body) =>
+        internal static byte[] BMFrame(BH804ServerHandler h, int msgID, int order, byte[] body) =>
             DeviceFrame(new MessageBagBM(msgID, h.SN, h.Password) { OrderID = order }.ToBytes(), MessageBagBM.DecipheringTranslate, MessageBagBM.EncryptTranslate, body);
 
         static byte[] FC8864Frame(CU5816AServerHandler h, int msgID, int order, byte[] body) =>
             DeviceFrame(new MessageBagFC8864(msgID, h.SN, h.Password) { OrderID = order }.ToBytes(), MessageBagFC8864.DecipheringTranslate, MessageBagFC8864.EncryptTranslate, body);
 
-        static byte[] Body(IStructSerializable s) { var m = new MemoryStream(); m.WriteClassV2(s); return m.ToArray(); }
+        internal static byte[] Body(IStructSerializable s) { var m = new MemoryStream(); m.WriteClassV2(s); return m.ToArray(); }
 
         /// <summary>The request the fake device received with this MsgID's command triple (from a PC-form frame of it).</summary>
         static byte[] Received(FakeDevice fake, Func<byte[], byte[]> decipher, byte[] pcFrame)
@@ -92,7 +92,7 @@ namespace Selnetix.Tests
         }
 
         /// <summary>Adds the device through DeviceServerManager.AddDevice, as the service does, with the fake device listening on its port; the handler the manager made.</summary>
-        static T Join<T>(MJNetDevice device, FakeDevice fake, int doors = 4) where T : BaseDeviceServerHandler
+        internal static T Join<T>(MJNetDevice device, FakeDevice fake, int doors = 4) where T : BaseDeviceServerHandler
         {
             LogicTests.Install("Selnetix.BM.Command");
             LogicTests.Install("Selnetix.FC8864.Command");
@@ -124,7 +124,7 @@ namespace Selnetix.Tests
             return got;
         }
 
-        static BH804 NewBH804() => new BH804 { Model = "BH804", SerialNumber = "00000000001", Name = "BH804" };
+        internal static BH804 NewBH804() => new BH804 { Model = "BH804", SerialNumber = "00000000001", Name = "BH804" };
 
         [Fact]
         public void BMCommand_ReplyWithItsOrderReachesTheCallback()
