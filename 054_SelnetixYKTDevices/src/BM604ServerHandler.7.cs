@@ -548,17 +548,17 @@ namespace Selnetix.YKT.Devices
                                 if (msgRnd.MessageData.Count > 1)
                                     authorizeListBM.AddRange((List<AuthorizeCardInfoBM>)msgRnd.MessageData[1]);
 
-                                // Each collected record is copied into the platform's
+                                // Each record not yet converted is copied into the platform's
                                 // authorization type, field by field.
-                                for (int item = 0; item < authorizeListBM.Count; ++item)
+                                for (int item = index; item < authorizeListBM.Count; ++item)
                                 {
                                     AuthorizeCardInfo authorizeInfo = authorizeListBM[item].Copy();
 
                                     authorizeList.Add(authorizeInfo);
 
-                                    // index only goes up while it stays below the collected count,
-                                    // so the loop always runs through every collected record and
-                                    // this break is never reached inside it.
+                                    // index counts the records already converted (so a later reply,
+                                    // such as the closing 0x107B, adds none twice); this break is
+                                    // never reached inside the loop.
                                     if (index < authorizeListBM.Count)
                                     {
                                         index++;
