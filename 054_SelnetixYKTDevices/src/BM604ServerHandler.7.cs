@@ -536,28 +536,29 @@ namespace Selnetix.YKT.Devices
                         if (msgRnd != null)
                         {
                             // A reply holding exactly 255 items is treated as a partial batch: its
-                            // first record is kept and nothing is passed on yet. Any other count
-                            // takes this batch's first record and then converts everything
-                            // collected so far.
+                            // cards (after its count) are kept and nothing is passed on yet. Any other
+                            // count takes this batch's cards (the closing 0x107B holds only the count)
+                            // and then converts everything collected so far.
                             if (msgRnd.MessageData.Count == 255)
                             {
-                                authorizeListBM.Add((AuthorizeCardInfoBM)msgRnd.MessageData[0]);
+                                authorizeListBM.AddRange((List<AuthorizeCardInfoBM>)msgRnd.MessageData[1]);
                             }
                             else
                             {
-                                authorizeListBM.Add((AuthorizeCardInfoBM)msgRnd.MessageData[0]);
+                                if (msgRnd.MessageData.Count > 1)
+                                    authorizeListBM.AddRange((List<AuthorizeCardInfoBM>)msgRnd.MessageData[1]);
 
-                                // Each collected record is copied into the platform's
+                                // Each record not yet converted is copied into the platform's
                                 // authorization type, field by field.
-                                for (int item = 0; item < authorizeListBM.Count; ++item)
+                                for (int item = index; item < authorizeListBM.Count; ++item)
                                 {
                                     AuthorizeCardInfo authorizeInfo = authorizeListBM[item].Copy();
 
                                     authorizeList.Add(authorizeInfo);
 
-                                    // index only goes up while it stays below the collected count,
-                                    // so the loop always runs through every collected record and
-                                    // this break is never reached inside it.
+                                    // index counts the records already converted (so a later reply,
+                                    // such as the closing 0x107B, adds none twice); this break is
+                                    // never reached inside the loop.
                                     if (index < authorizeListBM.Count)
                                     {
                                         index++;
