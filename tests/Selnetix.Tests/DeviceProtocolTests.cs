@@ -71,8 +71,12 @@ namespace Selnetix.Tests
         [Fact]
         public void F396_RequestHead_AndJsonReplyGivesCmdAndResultCode()
         {
-            // No command plug-in (Selnetix.F396.Command.dll) is in the build, so the request body is empty.
-            Assert.Equal(BitConverter.GetBytes(0).Concat(BitConverter.GetBytes(404232216)).Concat(new byte[24]), new MessageBagF396(1, "GetDeviceInfo").ToBytes());
+            // 076's request analyzer (Selnetix.F396.Command.dll) writes the handler's JSON as the body, counted in the head.
+            LogicTests.Install("Selnetix.F396.Command");
+            const string request = "{\"cmd\":\"GetDeviceInfo\",\"data\":null}";
+            var rst = new MessageBagF396(1, "GetDeviceInfo");
+            rst.MessageData.Add(request);
+            Assert.Equal(BitConverter.GetBytes(request.Length).Concat(BitConverter.GetBytes(404232216)).Concat(new byte[24]).Concat(Encoding.UTF8.GetBytes(request)), rst.ToBytes());
 
             const string json = "{\"cmd\":\"GetDeviceInfo\",\"result_code\":-3}";
             var bag = Receive(new TcpClientF396("127.0.0.1", 1), F396Reply(json));
