@@ -539,9 +539,7 @@ namespace Selnetix.YKT.Devices
                         {
                             if (msgRnd.MessageData.Count > 0)
                             {
-                                // Unlike the other handlers, this one reads the reply item as a
-                                // raw JSON string and parses it itself.
-                                ResultJsonF396 resultJson = JsonHelper.ToObject<ResultJsonF396>((string)(msgRnd.MessageData)[0], typeof(ResultJsonF396));
+                                ResultJsonF396 resultJson = msgRnd.MessageData[0] as ResultJsonF396;
                                 resultAction(ResultCodeConverter.ToYKTResultCode((ResultCodeF396)resultJson.result_code), false);
                             }
                         }
