@@ -113,7 +113,7 @@ namespace Selnetix.MJDeviceManager
             EditHolidayDialog dialog = new EditHolidayDialog(BusinessType.Add, null);
             dialog.ShowDialog((dialogArgs) =>
             {
-                if (dialogArgs.DialogResult == DialogResultEx.Yes)
+                if (dialogArgs.DialogResult == DialogResultEx.OK)
                 {
                     this.HolidayList.Add(dialog.CurrentRecord);
                 }

@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Windows
             // around the focused node.
             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1337), MessageBoxButtons.OKCancel, delegate(DialogResultEx dialogResult)
             {
-                if (dialogResult == DialogResultEx.Yes)
+                if (dialogResult == DialogResultEx.OK)
                 {
                     VideoWallDialog videoDialog = new VideoWallDialog(base.FocusNode);
                     videoDialog.ShowDialog();

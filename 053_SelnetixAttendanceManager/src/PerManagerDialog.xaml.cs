@@ -170,7 +170,7 @@ namespace Selnetix.AttendanceManager
 
         protected override void OnOKClick(object sender, RoutedEventArgs e)
         {
-            DialogResult = DialogResultEx.Yes;
+            DialogResult = DialogResultEx.OK;
         }
     }
 
