@@ -685,7 +685,7 @@ namespace Selnetix.CustomControl
                     if (item.Items != null && item.Items.Count > 0)
                         resultList.AddRange(FindChildrenAll(item, objType, isSub, false));
                 }
-            else if (BaseObject.IsSubclassOf(baseViewNode.ObjectInfo.ObjectType, objType))
+            else if (!isIncludeCurrent && BaseObject.IsSubclassOf(baseViewNode.ObjectInfo.ObjectType, objType))
                 resultList.Add(baseViewNode);
             return resultList;
         }
