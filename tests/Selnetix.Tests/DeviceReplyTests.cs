@@ -15,6 +15,7 @@ using Selnetix.Config;
 using Selnetix.DataStructure;
 using Selnetix.FC8800.Struct;
 using Selnetix.FC8864.Protocol;
+using Selnetix.Mellatro.Protocol;
 using Selnetix.U20C.Protocol;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Devices;
@@ -98,8 +99,12 @@ namespace Selnetix.Tests
             LogicTests.Install("Selnetix.FC8864.Command");
             var cfg = DeviceConfig.Single;
             lock (cfg)
-                (cfg.DeviceInfoDic ?? (cfg.DeviceInfoDic = new Dictionary<string, DeviceStruct>()))[device.ObjectType.ToString()] =
-                    new DeviceStruct { Model = device.ObjectType.ToString(), TypeID = (int)device.ObjectType, IsUse = true, Minmum = 1, Maxmum = doors };
+            {
+                var dic = cfg.DeviceInfoDic ?? (cfg.DeviceInfoDic = new Dictionary<string, DeviceStruct>());
+                // The table beside the program may name the type by another model (CU-DK402); a handler that connects to its type's ListenPort (DK402) takes the first entry of the type.
+                string model = dic.Values.FirstOrDefault(v => v.TypeID == (int)device.ObjectType)?.Model ?? device.ObjectType.ToString();
+                dic[model] = new DeviceStruct { Model = model, TypeID = (int)device.ObjectType, IsUse = true, Minmum = 1, Maxmum = doors, ListenPort = fake.Port };
+            }
             device.IP = "127.0.0.1";
             device.TcpListenPort = fake.Port;
             fake.Serve();
@@ -285,6 +290,79 @@ namespace Selnetix.Tests
                     var list = Assert.Single(r.Item2, kv => kv.Key == 3).Value;
                     Assert.Equal(56, list.Count);
                     Assert.Equal(new[] { new TimeSpan(8, 30, 0), new TimeSpan(17, 45, 0) }, new[] { list[0].StartTime, list[0].EndTime });
+                }
+                finally { DeviceServerManager.Single.DeleteDevice(device); }
+            }
+        }
+
+        [Fact]
+        public void CU5816ADownload_IsAnsweredAfterItsCapacityRead()
+        {
+            var device = NewCU5816A();
+            using (var fake = new FakeDevice(MessageBagFC8864.DecipheringTranslate))
+            {
+                var h = Join<CU5816AServerHandler>(device, fake, 16);
+                try
+                {
+                    // The device answers the capacity read (88, 'G' 1) with 0x1058 and the download (0x5D, 'G' 4) with 0x105D rejecting no card.
+                    var capacity = new AuthorizeCapacityInfo { SortAreaCapacity = 1000, NoSortAreaCapacity = 30000, NoSortAreaCurrentCount = 28500 };
+                    fake.Answer = raw => raw[25] != (byte)'G' ? null : raw[26] == 1 ? FC8864Frame(h, 0x1058, OrderOf(raw), Body(capacity))
+                        : raw[26] == 4 ? FC8864Frame(h, 0x105D, OrderOf(raw), new byte[4]) : null;
+                    var card = new AuthorizeCardInfo64 { CardNo = "12345678", TermOfValidity = new DateTime(2030, 1, 1) };
+                    var finished = new BlockingCollection<Tuple<YKTResultCode, AuthorizeCapacityInfo, YKTResultCode, List<AuthorizeCardInfo64>>>();
+                    // MsgHandler_5816A037's order: the capacity first, the download on its OK.
+                    h.Msg0xCU5816032Handler((code, info) => h.Msg0xCU5816036HandlerV2(new List<CardAuthorize>(), new List<AuthorizeCardInfo64> { card },
+                        (c, batch, errors) => { }, (c, errors) => finished.Add(Tuple.Create(code, info, c, errors))));
+
+                    Tuple<YKTResultCode, AuthorizeCapacityInfo, YKTResultCode, List<AuthorizeCardInfo64>> r;
+                    Assert.True(finished.TryTake(out r, 5000), "the download did not finish");
+                    Assert.Equal(YKTResultCode.OK, r.Item1);
+                    Assert.Equal(1500u, r.Item2.NoSortAreaCapacity - r.Item2.NoSortAreaCurrentCount); // the processor's fast path needs 1000 free
+                    Assert.Equal(YKTResultCode.OK, r.Item3);
+                    Assert.Empty(r.Item4);
+                    byte[] body = Received(fake, MessageBagFC8864.DecipheringTranslate, new MessageBagFC8864(0x5D, h.SN, h.Password) { MessageData = { new List<AuthorizeCardInfo64>() } }.ToBytes()).Skip(32).ToArray();
+                    int offSet = 0;
+                    Assert.Equal(1, BaseParseUtility.ReadInt32Rev(body, ref offSet));
+                    Assert.Equal("12345678", BaseParseUtility.ReadClassV2<AuthorizeCardInfo64>(body, ref offSet).CardNo);
+                }
+                finally { DeviceServerManager.Single.DeleteDevice(device); }
+            }
+        }
+
+        class ShippedDeviceConfig : DeviceConfig
+        {
+            public ShippedDeviceConfig(string path) { UseEncrypt = true; Init(path, "Config"); }
+        }
+
+        [Fact]
+        public void DK402SwipeWithSDID0x40_FindsTheFirstDoorTheShippedDeviceConfigGives()
+        {
+            // The door tags DeviceServerManager.CreateDoorList gives a new DK402 (Minmum..Maxmum of the shipped table); YKTClientManager.DevServerManager_ActualTimeState
+            // takes the door whose Tag equals the swipe's SDID (both read by code Mono does not run: GetString).
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "008_SelnetixYKTService")))
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            var dk402 = new ShippedDeviceConfig(Path.Combine(dir, "008_SelnetixYKTService", "files", "File", "DeviceConfig.xml")).GetDeviceStruct((int)ObjectType.DK402);
+            var tags = Enumerable.Range(dk402.Minmum, dk402.Maxmum - dk402.Minmum + 1).ToList();
+
+            LogicTests.Install401();
+            var device = new DK402 { Name = "DK402", SerialNumber = "00000002" };
+            using (var fake = new FakeDevice(raw => raw))
+            {
+                var h = Join<DK402ServerHandler>(device, fake);
+                try
+                {
+                    var swipes = DataAhead(h.CmdHandler.TcpClient, 0x60, b => b.MessageData[0]);
+                    // 0x60 from the controller: SDID 0x40, state 0x30, six ASCII characters, YMDHM; XOR, then SUM.
+                    byte[] body = new byte[] { 0x40, 0x30 }.Concat(System.Text.Encoding.ASCII.GetBytes("000001")).Concat(new DateTime(2024, 5, 6, 7, 8, 0).ConvertToByteArrayV2(DateTimeType.YMDHM)).ToArray();
+                    byte[] frame = new byte[] { MessageHead401.RND_HEAD, (byte)(MessageHead401.MSG_HEAD_LENGTH + body.Length), 0x20, 0x60 }.Concat(body).Concat(new byte[2]).ToArray();
+                    frame[frame.Length - 2] = CheckCodeHelper.XOR(frame.Take(frame.Length - 2).ToArray());
+                    frame[frame.Length - 1] = CheckCodeHelper.SUM(frame.Take(frame.Length - 1).ToArray());
+                    fake.Send(frame);
+                    object sdid;
+                    Assert.True(swipes.TryTake(out sdid, 5000), "no swipe bag");
+                    Assert.Equal(tags[0], (int)sdid); // DK402ServerHandler: info.SDID = (int)MessageData[0]
+                    Assert.Equal(4, tags.Count);
                 }
                 finally { DeviceServerManager.Single.DeleteDevice(device); }
             }
