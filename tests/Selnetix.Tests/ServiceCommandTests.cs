@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Selnetix.DataStructure;
+using Selnetix.FC8800.Struct;
 using Selnetix.S7.Struct;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Handler;
@@ -53,6 +54,20 @@ namespace Selnetix.Tests
             var revoke = ClientTests.RequestAtService(() => YKTCmdHelper.Cmd0x000B(rc => { }, ObjectType.CU5816A, new Dictionary<string, List<CardAuthorize>>()));
             Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_5816A038>(Processor(revoke.Head.MsgID));
             var reply = RoundTrip(0x6816038, YKTResultCode.OK, new Dictionary<string, YKTResultCode> { { "127.0.0.1", YKTResultCode.OK } });
+            Assert.Equal(YKTResultCode.OK, reply.Head.ResultCode);
+        }
+
+        [Fact]
+        public void CU5816ARunInfoAndOpenDoorPeriods_SentByTheClient_ReachTheirProcessors()
+        {
+            // CU5816AControl.6's run info (Cmd0x58160002) and CU5816AControl.2's upload (Cmd0x58160006); any net device carries them here, a CU5816A's constructor needs WPF.
+            BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.BH804, typeof(BH804));
+            var runInfo = ClientTests.RequestAtService(() => YKTCmdHelper.Cmd0x58160002(DeviceReplyTests.NewBH804(), (c, i) => { }));
+            var upload = ClientTests.RequestAtService(() => YKTCmdHelper.Cmd0x58160006(DeviceReplyTests.NewBH804(), new Dictionary<TimeIntervalGroup, List<TimeIntervalInfoV2>>(), d => { }));
+            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801.MsgHandler_5816A002>(Processor(runInfo.Head.MsgID));
+            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801.MsgHandler_5816A006>(Processor(upload.Head.MsgID));
+            // MsgHandler_5816A006 answers OK with a result per group.
+            var reply = RoundTrip(0x6816006, YKTResultCode.OK, new Dictionary<TimeIntervalGroup, YKTResultCode> { { TimeIntervalGroup.Group1, YKTResultCode.OK } });
             Assert.Equal(YKTResultCode.OK, reply.Head.ResultCode);
         }
 

@@ -29,7 +29,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
         /// </summary>
         public override int MsgID
         {
-            get { return 0x5816A001; }
+            get { return 0x5816001; }
         }
 
         public override string Descript
@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
             if (communicator != null && messageBag != null)
             {
                 // The reply ID is the request ID with its 0x5816 head turned to 0x6816.
-                int rndMsgID = 0x6816A001;
+                int rndMsgID = 0x6816001;
                 // This cast runs before the login check. A payload of the wrong type still becomes
                 // null here, and using IP on it throws.
                 CU5816A cu12c = messageBag.MessageData[0] as CU5816A;

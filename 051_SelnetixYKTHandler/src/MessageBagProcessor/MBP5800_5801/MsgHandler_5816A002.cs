@@ -29,7 +29,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
         /// </summary>
         public override int MsgID
         {
-            get { return 0x5816A002; }
+            get { return 0x5816002; }
         }
 
         public override string Descript
@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
             if (communicator != null && messageBag != null)
             {
                 // The reply ID is the request ID with its 0x5816 head turned to 0x6816.
-                int rndMsgID = 0x6816A002;
+                int rndMsgID = 0x6816002;
                 // This is read before the login check. A payload that is not an MJNetDevice gives
                 // null, and accessing IP then throws.
                 MJNetDevice mjNetDevice = messageBag.MessageData[0] as MJNetDevice;

@@ -28,7 +28,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
         /// </summary>
         public override int MsgID
         {
-            get { return 0x5816A004; }
+            get { return 0x5816004; }
         }
 
         public override string Descript
@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
             if (communicator != null && messageBag != null)
             {
                 // The reply ID is the request ID with its 0x5816 head turned to 0x6816.
-                int rndMsgID = 0x6816A004;
+                int rndMsgID = 0x6816004;
                 // This cast runs before the login check. A payload of the wrong type gives null,
                 // and accessing IP then throws.
                 CU5816A cu12c = messageBag.MessageData[0] as CU5816A;

@@ -28,7 +28,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
         /// </summary>
         public override int MsgID
         {
-            get { return 0x5816A006; }
+            get { return 0x5816006; }
         }
 
         public override string Descript
@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP5800_5801
             if (communicator != null && messageBag != null)
             {
                 // The reply ID is the request ID with its 0x5816 head turned to 0x6816.
-                int rndMsgID = 0x6816A006;
+                int rndMsgID = 0x6816006;
                 // The first item picks the controller, and the second holds the interval lists
                 // grouped by TimeIntervalGroup.
                 CU5816A cu12c = messageBag.MessageData[0] as CU5816A;
