@@ -76,16 +76,16 @@ namespace Selnetix.YKT.Windows
             if (PrivilegeHelper.Single.CheckPrivilege(base.ModuleType, PrivilegeTag.Add, true))
             {
                 ObjectType objectType = (ObjectType)devType;
-                // Any type derived from U20C opens the network door-controller dialog with that
-                // exact type. S7 instead opens a search for U20C devices under the focused node,
-                // and needs a focus node because it uses its Identity. Any other type does
+                // Any type derived from MJNetDevice opens the network door-controller dialog with
+                // that exact type. U20C instead opens a search for U20C devices under the focused
+                // node, and needs a focus node because it uses its Identity. Any other type does
                 // nothing.
-                if (BaseObject.IsSubclassOf(objectType, ObjectType.U20C))
+                if (BaseObject.IsSubclassOf(objectType, ObjectType.MJNetDevice))
                 {
                     EditMJNetDeviceDialog dialog = new Selnetix.YKT.Windows.EditMJNetDeviceDialog(BusinessType.Add, base.FocusNode, (ObjectType)devType);
                     dialog.ShowDialog(null);
                 }
-                else if ((objectType == ObjectType.S7) && (base.FocusNode != null))
+                else if ((objectType == ObjectType.U20C) && (base.FocusNode != null))
                 {
                     SearchU20CDialog dialog2 = new SearchU20CDialog(base.FocusNode.Identity);
                     dialog2.ShowDialog(null);

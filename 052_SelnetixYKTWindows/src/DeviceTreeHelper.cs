@@ -1155,7 +1155,8 @@ namespace Selnetix.YKT.Windows
             NormalViewNode dropNode = e.DropNode as NormalViewNode;
 
             // The drop is rejected when no persons are found. It is also rejected when there is
-            // neither a door nor an F2_LED among the door and output nodes.
+            // neither a door nor an F2_LED or a CU5816A (a controller without doors) among the
+            // device and output nodes.
             // A dragged person is taken itself, a group or department with the persons under it.
             List<BaseViewNode> personNodes = BaseObject.IsSubclassOf((ObjectType)dragNode.TypeID, ObjectType.Personnel)
                 ? new List<BaseViewNode>() { dragNode } : PersonnelTreeHelper.Single.GetSpecifyTypeNodes(dragNode, ObjectType.Personnel, true);
@@ -1167,12 +1168,12 @@ namespace Selnetix.YKT.Windows
             {
                 // Output nodes are merged into doorNodes only when both lists are non-null. The
                 // dialog receives them together.
-                doorNodes.AddRange(outPutNodes);
+                doorNodes.AddRange(outPutNodes.Except(doorNodes));
             }
 
             if (personNodes != null && personNodes.Count > 0)
             {
-                if (deviceNodes != null && deviceNodes.Count > 0 || doorNodes.Count(c => c.ObjectInfo.TypeID == (int)ObjectType.LED) > 0)
+                if (deviceNodes != null && deviceNodes.Count > 0 || doorNodes.Count(c => c.ObjectInfo.TypeID == (int)ObjectType.LED || c.ObjectInfo.TypeID == (int)ObjectType.CU5816A) > 0)
                 {
                     List<AuthorizePersonnelRecord> authorizeList = AuthorizePersonnelRecord.CreateRecordList(personNodes);
                     if (authorizeList.Count > 0)

@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Windows
 
                 // The command runs asynchronously. Success and failure are each shown in a message
                 // box, and a failure adds the localised result code.
-                YKTCmdHelper.Cmd0xF398000F(info.IP, delegate (YKTResultCode resultCode)
+                YKTCmdHelper.Cmd0xF396000F(info.IP, Selnetix.F396.Struct.DoorStatus.OpenClose, delegate (YKTResultCode resultCode)
                 {
                     if (resultCode.IsOK())
                     {

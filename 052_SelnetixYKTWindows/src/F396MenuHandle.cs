@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Windows
 
                 // The result arrives in the callback. A failure message adds the localised result
                 // code.
-                YKTCmdHelper.Cmd0xF398000F(info.IP, delegate (YKTResultCode resultCode)
+                YKTCmdHelper.Cmd0xF396000F(info.IP, Selnetix.F396.Struct.DoorStatus.OpenClose, delegate (YKTResultCode resultCode)
                 {
                     if (resultCode.IsOK())
                     {

@@ -406,9 +406,10 @@ namespace Selnetix.YKT.Windows
             int cmdID = 0;
             switch (devType)
             {
-                // DK402 and DK808 share one command number.
+                // DK402, DK808 and the serial DK402_SP share one command number.
                 case ObjectType.DK402:
                 case ObjectType.DK808:
+                case ObjectType.DK402_SP:
                     cmdID = 262657;
                     break;
                 // All of these listed controller models share one command number. A new model of
@@ -444,6 +445,7 @@ namespace Selnetix.YKT.Windows
             {
                 case ObjectType.DK402:
                 case ObjectType.DK808:
+                case ObjectType.DK402_SP:
                     cmdID = 262658;
                     break;
                 case ObjectType.BHCommDevice:
