@@ -31,11 +31,11 @@ namespace SDKDemo
 			MainWindow mainWindow = objects[0] as MainWindow;
 			YKTMessageBag bag = new YKTMessageBag((ushort)4103);
 			bag.MessageData.Add(mainWindow.SelectedDevice);
-			// The two byte flags, the null slot and both time strings are positional, so their
-			// order must stay as it is.
+			// The two byte flags, the reserved text and both time strings are positional, so their
+			// order must stay as it is. The service reads the reserved text as 10 characters.
 			bag.MessageData.Add((byte)1);
 			bag.MessageData.Add((byte)0);
-			bag.MessageData.Add(null);
+			bag.MessageData.Add("0000000000");
 			// The range runs from the start of 2019 to the start of 2020 and is sent as plain
 			// text.
 			bag.MessageData.Add("2019-01-01 00:00:00");

@@ -198,6 +198,9 @@ namespace Selnetix.YKT.Service
                                                     {
                                                         if (isOK5)
                                                         {
+                                                            // The counters were read before the fixed-ID rows above went in (a new database
+                                                            // had none): read again so a new privilege, rule or shift passes them.
+                                                            ObjectIDManager.Single.InitObjectID((bool isOK6, string errorMsg6) => { });
                                                             YKTClientManager.Single.StartListen();
                                                             BHClientManager.Single.StartListen();
                                                             G7ClientManager.Single.StartListen();
@@ -551,7 +554,7 @@ namespace Selnetix.YKT.Service
                 connectDialog.ShowDialog((o) =>
                 {
                     IsShowDialog = false;
-                    if (connectDialog.DialogResult == DialogResultEx.NO)
+                    if (connectDialog.DialogResult == DialogResultEx.OK)
                     {
                         RestartApplication();
                     }

@@ -259,9 +259,13 @@ namespace Selnetix.PersonnelManager
                 PersonnelTreeHelper.Single.TreeView = TreeCtr.Tree;
                 MJMenuManager.Single.SetTreeView((int)CurrentModuleType, TreeCtr.Tree);
 
-                PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
-                // Each call to Init adds another handler. Dispose removes one, so every Init must
-                // be paired with a Dispose, or selections will fire the handler more than once.
+                // The root is set only once the tree has been read from the service.
+                if (PersonnelTreeHelper.Single.ServiceNode != null)
+                {
+                    PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
+                }
+                // Init runs on every visit: removing before adding keeps a single subscription.
+                TreeCtr.Tree.SelectedItemChanged -= new RoutedPropertyChangedEventHandler<object>(Tree_SelectedItemChanged);
                 TreeCtr.Tree.SelectedItemChanged += new RoutedPropertyChangedEventHandler<object>(Tree_SelectedItemChanged);
             }
             else

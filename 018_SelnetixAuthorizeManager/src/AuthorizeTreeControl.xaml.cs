@@ -534,11 +534,18 @@ namespace Selnetix.AuthorizeManager
 
                 DeviceTreeHelper.Single.TreeView = devTreeCtr.Tree;
                 MJMenuManager.Single.SetTreeView((int)CurrentModuleType, devTreeCtr.Tree);
-                // Both trees are switched to multi-select while this module owns them.
-                DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
+                // Both trees are switched to multi-select while this module owns them (each root
+                // is set only once its tree has been read from the service).
+                if (DeviceTreeHelper.Single.ServiceNode != null)
+                {
+                    DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
+                }
 
                 PersonnelTreeHelper.Single.TreeView = perTreeCtr.Tree;
-                PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
+                if (PersonnelTreeHelper.Single.ServiceNode != null)
+                {
+                    PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
+                }
             }
             else
             {

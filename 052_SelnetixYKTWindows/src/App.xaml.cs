@@ -75,7 +75,7 @@ namespace Selnetix.YKT.Windows
                         }));
                     }, () =>
                     {
-                        Dispatcher.Invoke(new Action(() => Shutdown()));
+                        Dispatcher.Invoke(new Action(() => { mainWin.IsIgnoreClose = true; Shutdown(); }));
                     });
                 }
             };

@@ -249,9 +249,10 @@ namespace Selnetix.YKT.Windows
             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1303), CustomControl.MessageBoxButtons.OKCancel,
                 (dialgoResult) =>
                 {
-                    // Only OK shuts down; Cancel leaves the application running.
+                    // Only OK shuts down; Cancel leaves the application running. The answer is
+                    // given, so the close during shutdown does not ask again.
                     if (dialgoResult == DialogResultEx.OK)
-                    { Application.Current.Shutdown(); }
+                    { IsIgnoreClose = true; Application.Current.Shutdown(); }
                 });
         }
 

@@ -59,20 +59,27 @@ namespace Selnetix.AttendanceManager
                 NormalViewNode.LoadMenu(PersonnelTreeHelper.Single.ServiceNode as NormalViewNode, (int)CurrentModuleType, true);
                 DeviceTreeHelper.Single.TreeView = attendCtr.devTreeCtr.Tree;
                 MJMenuManager.Single.SetTreeView((int)CurrentModuleType, attendCtr.devTreeCtr.Tree);
-                DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
+                // Each root is set only once its tree has been read from the service.
+                if (DeviceTreeHelper.Single.ServiceNode != null)
+                {
+                    DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
+                }
                 PersonnelTreeHelper.Single.TreeView = attendCtr.perTreeCtr.Tree;
                 // Tabs at index 3 and 6 (scheduling and statistics, in the XAML's order) use
                 // multi-select on the staff tree; the others use single-select. Reordering the
                 // tabs changes which tabs get this.
-                if (tabControl.SelectedIndex == 3 || tabControl.SelectedIndex == 6)
+                if (PersonnelTreeHelper.Single.ServiceNode != null)
                 {
-                    PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
+                    if (tabControl.SelectedIndex == 3 || tabControl.SelectedIndex == 6)
+                    {
+                        PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
 
-                }
-                else
-                {
-                    PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
+                    }
+                    else
+                    {
+                        PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
 
+                    }
                 }
             }
             else

@@ -12,10 +12,10 @@ namespace Selnetix.Tests
 {
     /// <summary>
     /// The service's first start as 008's MainWindow runs it (InitObjectID, the managers' caches, then the
-    /// server, the organize and the administrator), the login's password check, and the shipped device
-    /// settings file. InitServiceObject and InitOrganizeObject name their objects through GetString, which
-    /// Mono cannot compile, so their two inserts are made here as they make them (ID 1, Insert), after the
-    /// caches were loaded.
+    /// server, the organize and the administrator, then InitObjectID again), the login's password check, and
+    /// the shipped device settings file. InitServiceObject and InitOrganizeObject name their objects through
+    /// GetString, which Mono cannot compile, so their inserts (the server, the organize and its privilege) are
+    /// made here as they make them (ID 1, Insert), after the caches were loaded.
     /// </summary>
     [Collection("YKTServiceConfig")]
     public class FirstStartTests
@@ -32,7 +32,7 @@ namespace Selnetix.Tests
         [Fact]
         public void FirstStart_FindsServerOrganizeAndAdmin_AndAdminLogsInWithItsPassword()
         {
-            foreach (var type in new[] { typeof(DeviceServer), typeof(Organize), typeof(SuperAdministrator) })
+            foreach (var type in new[] { typeof(DeviceServer), typeof(Organize), typeof(SuperAdministrator), typeof(PrivilegeObject) })
                 BaseObject.InstanceCreator.RegisterObjectType(((BaseObject)Activator.CreateInstance(type)).TypeID, type);
             string db = ServiceDatabase("fs");
             try
@@ -40,13 +40,19 @@ namespace Selnetix.Tests
                 ObjectIDManager.Single.DBService = YktDB.DBHandler.Single.DBService;
                 Assert.True(Run(ObjectIDManager.Single.InitObjectID).Item1);
                 Assert.True(Run(BaseObjectManager.InitInstanceManagers).Item1);
-                foreach (var type in new[] { ObjectType.DeviceServer, ObjectType.Organize })
+                foreach (var type in new[] { ObjectType.DeviceServer, ObjectType.Organize, ObjectType.PrivilegeObject })
                 {
                     var root = BaseObject.Create(type);
                     root.ID = 1; root.Name = type.ToString();
                     Assert.True(Run(root.Insert).Item1);
                 }
                 Assert.True(Run(done => BaseObjectManager.InitSuperAdministrator(null, done)).Item1);
+                // The counters are read again (the queries run on the query thread: one more query waits for them);
+                // a new privilege then gets an ID the fixed row does not hold.
+                Assert.True(Run(ObjectIDManager.Single.InitObjectID).Item1);
+                Wait<bool>(done => DBServiceHelper.DBService.ExcuteSqlQuery("select 1", (table, ex) => done(ex == null)));
+                Assert.True(ObjectIDManager.Single.TryGetObjectID(ObjectType.PrivilegeObject, out int privilegeID));
+                Assert.Equal(2, privilegeID);
 
                 Assert.IsType<DeviceServer>(Find(ObjectType.DeviceServer, 1));
                 Assert.IsType<Organize>(Find(ObjectType.Organize, 1));

@@ -1,13 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Selnetix.DataStructure;
 using Selnetix.F370_390.SDK;
+using Selnetix.FC8800.Struct;
+using Selnetix.YKT.Protocol;
 using Xunit;
 using TimeInterval = Selnetix.F370_390.SDK.TimeInterval;
 
 namespace Selnetix.Tests
 {
-    /// <summary>F370/F390 fingerprint-terminal records (059): the byte layouts sent to the device and between service and client.</summary>
+    /// <summary>F370/F390 fingerprint-terminal records (059): the byte layouts sent to the device and between service and client;
+    /// and the SDK demo's (004) requests as 038's analyzers carry them to the service.</summary>
     public class SDKTests
     {
         [Fact]
@@ -74,6 +78,24 @@ namespace Selnetix.Tests
             Assert.Equal("1234", p.Password);
             Assert.Equal((int)MachinePrivilege.MP_ALL, p.MachinePrivilege);
             Assert.Equal(new byte[] { 9, 8 }, p.FingerData[6]);
+        }
+
+        [Fact]
+        public void Demo0x1007_DecodesToItsSixValues()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(YKTProtocolTests).TypeHandle);
+            // 004's _0x1007GetDeviceDBRecord: the selected device, 1, 0, the reserved text, the range.
+            var bag = new YKTMessageBag(0x1007);
+            bag.MessageData.AddRange(new object[] { new IdentityGUID(ObjectType.BH804, 3), (byte)1, (byte)0, "0000000000", "2019-01-01 00:00:00", "2020-01-01 00:00:00" });
+            var d = YKTMessageBag.ParseMessageBag(bag.ToBytes()).MessageData;
+            // As MsgHandler_1007 reads them: device, record type, all-flag, reserved, start, end.
+            Assert.Equal(6, d.Count);
+            Assert.Equal(new IdentityGUID(ObjectType.BH804, 3), (IdentityGUID)d[0]);
+            Assert.Equal(RecordModuleType.ReadCard, (RecordModuleType)d[1]);
+            Assert.Equal((byte)0, (byte)d[2]);
+            Assert.Equal("0000000000", (string)d[3]);
+            Assert.Equal(new DateTime(2019, 1, 1), (DateTime)d[4]);
+            Assert.Equal(new DateTime(2020, 1, 1), (DateTime)d[5]);
         }
     }
 }
