@@ -767,7 +767,8 @@ namespace Selnetix.AttendanceManager
             this.perTreeCtr.Tree.SelectedItemChanged += new RoutedPropertyChangedEventHandler<object>(PersonnelTree_SelectedItemChanged);
             // This puts the shared service tree into normal selection mode, which every user of
             // that tree sees.
-            PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
+            if (PersonnelTreeHelper.Single.ServiceNode != null)
+                PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
             this.ClassesList = new ObservableCollection<AttendanceClasses>();
             // A null or empty dictionary leaves an empty list, and the set, delete and target
             // actions then stop at the "select a shift" message.

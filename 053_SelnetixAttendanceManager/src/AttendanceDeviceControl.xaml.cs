@@ -373,8 +373,10 @@ namespace Selnetix.AttendanceManager
         /// </summary>
         public void Init()
         {
-            PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
-            DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
+            if (PersonnelTreeHelper.Single.ServiceNode != null)
+                PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
+            if (DeviceTreeHelper.Single.ServiceNode != null)
+                DeviceTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
         }
 
         public void Dispose()

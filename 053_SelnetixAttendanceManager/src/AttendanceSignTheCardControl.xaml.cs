@@ -269,7 +269,8 @@ namespace Selnetix.AttendanceManager
         public void Init()
         {
             // The shared personnel tree is put into single-node selection mode for this module.
-            PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
+            if (PersonnelTreeHelper.Single.ServiceNode != null)
+                PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Single;
         }
 
         public AttendanceModuleType CurrentModuleType

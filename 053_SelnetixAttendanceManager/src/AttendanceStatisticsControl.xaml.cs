@@ -613,7 +613,8 @@ SUM(SignCardNum) as SignCardNum
 
         public void Init()
         {
-            PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
+            if (PersonnelTreeHelper.Single.ServiceNode != null)
+                PersonnelTreeHelper.Single.ServiceNode.Mode = SelectedMode.Multi;
         }
 
         public void Dispose()
