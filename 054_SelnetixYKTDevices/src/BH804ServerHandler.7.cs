@@ -386,10 +386,12 @@ namespace Selnetix.YKT.Devices
 						if (msgRnd != null)
 						{
 							// Each 0x107A reply holds its count and then its cards (the closing 0x107B only
-							// the count), and resultAction runs once per reply with the list gathered so far.
+							// the count), and resultAction runs once, at the closing reply (the one with no
+							// follow message), with every batch's cards.
 							if (msgRnd.MessageData.Count > 1)
 								authorizeList.AddRange(AuthorizeCardInfoBM.ConvertBHAuthorize(msgRnd.MessageData[1] as List<AuthorizeCardInfoBM>));
-							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), authorizeList);
+							if (!msgRnd.HasFollowMsg)
+								resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), authorizeList);
 						}
 						else
 							resultAction(YKTResultCode.OperatorFaild, null);

@@ -580,7 +580,9 @@ namespace Selnetix.YKT.Devices
                                 int nDvrNo = (int)(((int)authorizeList[i].Authorize - (int)authorizeList[i].Authorize % 1000) / 10000);
                                 authorizeList[i].Authorize = (OpenDoorAuthorize)((int)authorizeList[i].Authorize - nDvrNo * 10000);
                             }
-                            resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), authorizeList);
+                            // Passed on once, at the closing 0x107B (no follow message), with every batch's cards.
+                            if (!msgRnd.HasFollowMsg)
+                                resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), authorizeList);
                         }
                         else
                         {

@@ -304,11 +304,11 @@ namespace Selnetix.Tests
                 var h = Join<CU5816AServerHandler>(device, fake, 16);
                 try
                 {
-                    // The device answers the capacity read (88, 'G' 1) with 0x1058 and the download (0x5D, 'G' 4) with 0x105D rejecting no card.
+                    // The device answers the capacity read (88, 'G' 1) with 0x1058 and the download (0x5D, 'G' 4) with 0x105D rejecting the card (a count, then the card as sent).
                     var capacity = new AuthorizeCapacityInfo { SortAreaCapacity = 1000, NoSortAreaCapacity = 30000, NoSortAreaCurrentCount = 28500 };
-                    fake.Answer = raw => raw[25] != (byte)'G' ? null : raw[26] == 1 ? FC8864Frame(h, 0x1058, OrderOf(raw), Body(capacity))
-                        : raw[26] == 4 ? FC8864Frame(h, 0x105D, OrderOf(raw), new byte[4]) : null;
                     var card = new AuthorizeCardInfo64 { CardNo = "12345678", TermOfValidity = new DateTime(2030, 1, 1) };
+                    fake.Answer = raw => raw[25] != (byte)'G' ? null : raw[26] == 1 ? FC8864Frame(h, 0x1058, OrderOf(raw), Body(capacity))
+                        : raw[26] == 4 ? FC8864Frame(h, 0x105D, OrderOf(raw), new byte[] { 0, 0, 0, 1 }.Concat(Body(card)).ToArray()) : null;
                     var finished = new BlockingCollection<Tuple<YKTResultCode, AuthorizeCapacityInfo, YKTResultCode, List<AuthorizeCardInfo64>>>();
                     // MsgHandler_5816A037's order: the capacity first, the download on its OK.
                     h.Msg0xCU5816032Handler((code, info) => h.Msg0xCU5816036HandlerV2(new List<CardAuthorize>(), new List<AuthorizeCardInfo64> { card },
@@ -319,7 +319,7 @@ namespace Selnetix.Tests
                     Assert.Equal(YKTResultCode.OK, r.Item1);
                     Assert.Equal(1500u, r.Item2.NoSortAreaCapacity - r.Item2.NoSortAreaCurrentCount); // the processor's fast path needs 1000 free
                     Assert.Equal(YKTResultCode.OK, r.Item3);
-                    Assert.Empty(r.Item4);
+                    Assert.Equal("12345678", Assert.Single(r.Item4).CardNo); // the rejected card, decoded from 0x105D
                     byte[] body = Received(fake, MessageBagFC8864.DecipheringTranslate, new MessageBagFC8864(0x5D, h.SN, h.Password) { MessageData = { new List<AuthorizeCardInfo64>() } }.ToBytes()).Skip(32).ToArray();
                     int offSet = 0;
                     Assert.Equal(1, BaseParseUtility.ReadInt32Rev(body, ref offSet));
