@@ -1276,7 +1276,7 @@ namespace Selnetix.Communication
                     if (responseCallbackList.Count > 0)
                     {
                         var responseAction = responseCallbackList[0];
-                        // The head entry stays in the list until this task starts. While the list
+                        // The head entry stays in the list until its action has run. While the list
                         // is not empty, a new arrival for the same order ID only appends and does
                         // not start a second task, so actions for one order ID run one at a time,
                         // in arrival order.
@@ -1284,25 +1284,6 @@ namespace Selnetix.Communication
                         {
                             try
                             {
-                                lock (m_responseCallbackDic)
-                                {
-                                    if (m_responseCallbackDic.TryGetValue(orderID, out responseCallbackList))
-                                    {
-                                        responseCallbackList.RemoveAt(0);
-                                        if (responseCallbackList.Count == 0)
-                                        {
-                                            m_responseCallbackDic.Remove(orderID);
-                                        }
-                                    }
-                                    // This check runs after the list may have been removed from
-                                    // the dictionary. The list still holds its last count, so the
-                                    // next queued action starts only while entries remain for this
-                                    // order ID.
-                                    if (responseCallbackList.Count > 0)
-                                    {
-                                        FireResponseCallBackOnWorkThreadNext(orderID);
-                                    }
-                                }
                                 if (IsOpen)
                                 {
                                     if (responseAction != null)
@@ -1315,6 +1296,25 @@ namespace Selnetix.Communication
                                         {
                                             Log.WriteLog(string.Format("引发消息回调异常, 原因: {0}", ex.Message), LogLevel.Error);
                                         }
+                                    }
+                                }
+                                lock (m_responseCallbackDic)
+                                {
+                                    if (m_responseCallbackDic.TryGetValue(orderID, out responseCallbackList))
+                                    {
+                                        responseCallbackList.RemoveAt(0);
+                                        if (responseCallbackList.Count == 0)
+                                        {
+                                            m_responseCallbackDic.Remove(orderID);
+                                        }
+                                    }
+                                    // This check runs after the list may have been removed from
+                                    // the dictionary. The list still holds its last count, so the
+                                    // next queued action starts, once this one has run, only while
+                                    // entries remain for this order ID.
+                                    if (responseCallbackList.Count > 0)
+                                    {
+                                        FireResponseCallBackOnWorkThreadNext(orderID);
                                     }
                                 }
                             }

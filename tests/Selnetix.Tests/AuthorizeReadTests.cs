@@ -27,14 +27,12 @@ namespace Selnetix.Tests
                 try
                 {
                     var cards = new[] { "12345678", "87654321" }.Select(n => new AuthorizeCardInfoBM { CardNo = n, TermOfValidity = new DateTime(2030, 1, 1) }).ToList();
-                    // Read authorizations (0x07 0x03 0x00) is answered by two 0x107A batches (a count, then its cards) and the closing 0x107B (the count), a little apart.
-                    fake.Answer = raw =>
-                    {
-                        if (raw[25] != 0x07 || raw[26] != 0x03 || raw[27] != 0x00) return null;
-                        System.Threading.Tasks.Task.Delay(300).ContinueWith(t => fake.Send(BMFrame(h, 0x107A, OrderOf(raw), new byte[] { 0, 0, 0, 1 }.Concat(Body(cards[1])).ToArray())));
-                        System.Threading.Tasks.Task.Delay(600).ContinueWith(t => fake.Send(BMFrame(h, 0x107B, OrderOf(raw), new byte[] { 0, 0, 0, 2 })));
-                        return BMFrame(h, 0x107A, OrderOf(raw), new byte[] { 0, 0, 0, 1 }.Concat(Body(cards[0])).ToArray());
-                    };
+                    // Read authorizations (0x07 0x03 0x00) is answered by two 0x107A batches (a count, then its cards) and the closing 0x107B (the count),
+                    // back to back: the callbacks of one order run one at a time, in arrival order (032 Communicator).
+                    fake.Answer = raw => raw[25] != 0x07 || raw[26] != 0x03 || raw[27] != 0x00 ? null
+                        : BMFrame(h, 0x107A, OrderOf(raw), new byte[] { 0, 0, 0, 1 }.Concat(Body(cards[0])).ToArray())
+                            .Concat(BMFrame(h, 0x107A, OrderOf(raw), new byte[] { 0, 0, 0, 1 }.Concat(Body(cards[1])).ToArray()))
+                            .Concat(BMFrame(h, 0x107B, OrderOf(raw), new byte[] { 0, 0, 0, 2 })).ToArray();
                     var got = new BlockingCollection<Tuple<YKTResultCode, string[]>>();
                     h.Msg0xBL804058Handler(AreaType.All, (code, list) => got.Add(Tuple.Create(code, list?.Select(c => c.CardNo).ToArray())));
                     // One callback, so 051 answers the client's one callback (0x904035) once, with both batches.
