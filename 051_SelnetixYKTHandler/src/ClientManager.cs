@@ -253,6 +253,8 @@ namespace Selnetix.YKT.Handler
         void tcpCommunicationV2_Closed(object sender, EventArgs e)
         {
             YKTCommunication comm = sender as YKTCommunication;
+            // Close below raises Closed again on this closed connection: without this the two would loop forever
+            comm.Closed -= new EventHandler<EventArgs>(tcpCommunicationV2_Closed);
             lock (m_clientList)
             {
                 m_clientList.Remove(comm);

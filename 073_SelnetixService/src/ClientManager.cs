@@ -205,6 +205,8 @@ namespace Selnetix.Service
         private void uiServerTcpCommunicationV2_Closed(object sender, EventArgs e)
         {
             YKTCommunication comm = sender as YKTCommunication;
+            // Close below raises Closed again on this closed connection: without this the two would loop forever
+            comm.Closed -= new EventHandler<EventArgs>(uiServerTcpCommunicationV2_Closed);
             lock (m_clientList)
             {
                 m_clientList.Remove(comm);

@@ -105,5 +105,20 @@ namespace Selnetix.Tests
                 Assert.Equal(new List<string> { "mine" }, bag.MessageData[1]);
             });
         }
+
+        [Fact]
+        public void ManagerClosingAConnection_DoesNotCloseItOverAndOver()
+        {
+            WithClient((manager, client) =>
+            {
+                int closed = 0;
+                manager.Accepted.Closed += (s, e) => Interlocked.Increment(ref closed);
+                manager.Release();
+                Assert.True(SpinWait.SpinUntil(() => closed > 0, 5000), "not closed");
+                Thread.Sleep(500);
+                // the Close of Release, then the manager's own Close of the closed connection: no more
+                Assert.InRange(closed, 1, 2);
+            });
+        }
     }
 }
