@@ -60,7 +60,7 @@ namespace Selnetix.Tests
         public void EveryAnalyzerOfTheLibrary_IsRegisteredUnderItsOwnMsgID_AndUnknownIDsAreNot()
         {
             // A duplicate MsgID makes the manager's Add throw and drops every analyzer after it.
-            var types = Find(YKTMessageID.YKT_0x00398008).GetType().Assembly.GetTypes().Where(t => typeof(IMsgAnalyze).IsAssignableFrom(t));
+            var types = Find(YKTMessageID.YKT_0x00398008).GetType().Assembly.GetTypes().Where(t => typeof(IMsgAnalyze).IsAssignableFrom(t) && !t.IsAbstract);
             foreach (var t in types)
                 Assert.IsType(t, Find(((IMsgAnalyze)System.Activator.CreateInstance(t)).MsgID));
 
