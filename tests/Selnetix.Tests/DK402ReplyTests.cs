@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using Selnetix.Comm;
 using Selnetix.DataStructure;
 using Selnetix.YKT.Comm;
-using Selnetix.YKT.Handler;
-using Selnetix.YKT.Handler.MessageBagProcessor;
 using Selnetix.YKT.Protocol;
 using Selnetix.YKT.Windows;
 using Xunit;
@@ -56,10 +53,7 @@ namespace Selnetix.Tests
 
             object sent = ListReplies.Contains(msgID) ? new List<DK402CommInfo> { Period(1), Period(2) }
                 : InfoReplies.Contains(msgID) ? Period(3) : (object)new DK402SysInfo { OutputSignal = 2, SpeedMode = 1, Second = 5 };
-            var bag = new YKTMessageBag(msgID);
-            bag.Head.ResultCode = YKTResultCode.OK;
-            bag.MessageData.Add(sent);
-            var reply = YKTMessageBag.ParseMessageBag(bag.ToBytes());
+            var reply = ServiceCommandTests.RoundTrip(msgID, YKTResultCode.OK, sent);
 
             Assert.Equal(YKTResultCode.OK, reply.Head.ResultCode);
             if (sent is List<DK402CommInfo> list)
@@ -75,10 +69,7 @@ namespace Selnetix.Tests
             // DK402DoorControl.download_modeInfo_Click: the door's controller and the door's tag.
             var sent = ClientTests.RequestAtService(() => YKTCmdHelper.Cmd0x4020004(
                 new DevBaseInfo { Device = new DK402 { ID = 2, IP = "127.0.0.1" }, SDID = 0x40 }, (rc, list) => { }));
-            var processors = (Dictionary<int, BaseMessageBagProcessor>)typeof(CommunicationHandler)
-                .GetField("m_messageBagProcessorWithLogList", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(new YKTClientHandler());
-            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_40213>(processors[sent.Head.MsgID]);
+            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_40213>(ServiceCommandTests.Processor(sent.Head.MsgID));
             Assert.Equal(0x40, ((DevBaseInfo)sent.MessageData.Single()).SDID);
         }
     }

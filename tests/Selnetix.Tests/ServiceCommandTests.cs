@@ -30,7 +30,7 @@ namespace Selnetix.Tests
         }
 
         /// <summary>The processor the service's client handler registers for msgID.</summary>
-        static BaseMessageBagProcessor Processor(int msgID)
+        internal static BaseMessageBagProcessor Processor(int msgID)
         {
             var dic = (Dictionary<int, BaseMessageBagProcessor>)typeof(CommunicationHandler)
                 .GetField("m_messageBagProcessorWithLogList", BindingFlags.NonPublic | BindingFlags.Instance)
@@ -39,7 +39,7 @@ namespace Selnetix.Tests
             return processor;
         }
 
-        static YKTMessageBag RoundTrip(int msgID, YKTResultCode resultCode, params object[] data)
+        internal static YKTMessageBag RoundTrip(int msgID, YKTResultCode resultCode, params object[] data)
         {
             var bag = new YKTMessageBag(msgID);
             bag.Head.ResultCode = resultCode;
