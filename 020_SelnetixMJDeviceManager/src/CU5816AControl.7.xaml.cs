@@ -42,6 +42,10 @@ namespace Selnetix.MJDeviceManager
             usePassword.SetBinding(ToggleButton.IsCheckedProperty, new Binding("UseBLPassword") { Source = dialog });
             usePassword.Checked += usePasswod_Checked;
             passwordPanel.Children.Add(usePassword);
+            var password = new TextBox();
+            password.SetBinding(TextBox.TextProperty, new Binding("Password2") { Source = dialog });
+            password.SetBinding(UIElement.IsEnabledProperty, new Binding("UseBLPassword") { Source = dialog });
+            passwordPanel.Children.Add(password);
             AddPathButton(passwordPanel, btnSetPassword_Click);
             AddPathButton(passwordPanel, btnSetDefaultPassword_Click);
             expander2.Content = passwordPanel;
