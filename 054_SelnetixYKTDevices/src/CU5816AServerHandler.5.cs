@@ -63,9 +63,6 @@ namespace Selnetix.YKT.Devices
                     // 查询下索引0开始
                     if (!timeout)
                     {
-                        // Cleared before filling so the callback only ever holds cards from this
-                        // reply.
-                        authorizeList.Clear();
                         if ((msgRnd != null) && ((msgRnd.MessageData.Count > 0)))
                         {
                             // Direct cast, so the first reply item must be a List of
@@ -73,7 +70,10 @@ namespace Selnetix.YKT.Devices
                             List<AuthorizeCardInfo64> tmpList = (List<AuthorizeCardInfo64>)msgRnd.MessageData[0];
                             authorizeList.AddRange(tmpList);    
                         }
-                        resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), authorizeList);
+                        // Each 0x105A part adds its cards (the closing 0x105B decodes to nothing), and
+                        // resultAction runs once, at the closing reply (no follow message), with every part's cards.
+                        if (!msgRnd.HasFollowMsg)
+                            resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), authorizeList);
                     }
                     else
                     {
