@@ -78,13 +78,13 @@ namespace Selnetix.Tests
         internal static byte[] BMFrame(BH804ServerHandler h, int msgID, int order, byte[] body) =>
             DeviceFrame(new MessageBagBM(msgID, h.SN, h.Password) { OrderID = order }.ToBytes(), MessageBagBM.DecipheringTranslate, MessageBagBM.EncryptTranslate, body);
 
-        static byte[] FC8864Frame(CU5816AServerHandler h, int msgID, int order, byte[] body) =>
+        internal static byte[] FC8864Frame(CU5816AServerHandler h, int msgID, int order, byte[] body) =>
             DeviceFrame(new MessageBagFC8864(msgID, h.SN, h.Password) { OrderID = order }.ToBytes(), MessageBagFC8864.DecipheringTranslate, MessageBagFC8864.EncryptTranslate, body);
 
         internal static byte[] Body(IStructSerializable s) { var m = new MemoryStream(); m.WriteClassV2(s); return m.ToArray(); }
 
         /// <summary>The request the fake device received with this MsgID's command triple (from a PC-form frame of it).</summary>
-        static byte[] Received(FakeDevice fake, Func<byte[], byte[]> decipher, byte[] pcFrame)
+        internal static byte[] Received(FakeDevice fake, Func<byte[], byte[]> decipher, byte[] pcFrame)
         {
             byte[] triple = decipher(pcFrame).Skip(25).Take(3).ToArray(), raw;
             while (fake.Frames.TryTake(out raw, 5000))
@@ -119,7 +119,7 @@ namespace Selnetix.Tests
         }
 
         /// <summary>First data item of each bag with this MsgID, taken ahead of the handler's own listener: the handler's next step builds a SwingCardInfo, whose WPF image field Mono cannot load, and its throw ends the event before any later listener.</summary>
-        static BlockingCollection<object> DataAhead<THead, TBag>(Communicator<THead, TBag> c, int msgID, Func<TBag, object> first)
+        internal static BlockingCollection<object> DataAhead<THead, TBag>(Communicator<THead, TBag> c, int msgID, Func<TBag, object> first)
             where THead : MessageBagHead where TBag : MessageBag<THead>, new()
         {
             var got = new BlockingCollection<object>();
@@ -231,7 +231,7 @@ namespace Selnetix.Tests
         }
 
         /// <summary>A CU5816A as the service holds it; its constructor names its doors through GetString (no WPF here), so only the fields the handler reads are set.</summary>
-        static CU5816A NewCU5816A()
+        internal static CU5816A NewCU5816A()
         {
             var cu = (CU5816A)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(CU5816A));
             cu.Name = "CU5816A";
