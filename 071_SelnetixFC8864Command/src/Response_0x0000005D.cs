@@ -9,13 +9,13 @@ namespace Selnetix.FC8864.Command
     /// <summary>
     /// Decodes the authorization download reply to request 93: the cards the controller rejected,
     /// laid out as the request sends them (a reversed 32-bit count, then that many
-    /// AuthorizeCardInfo64), as BM's 0x107D.
+    /// AuthorizeCardInfo64), as BM's 0x107D. 0x105A and 0x1061 carry the same list.
     /// </summary>
     internal class Response_0x0000005D : IMsgAnalyze
     {
         #region IMsgAnalyze 成员
 
-        public int MsgID
+        public virtual int MsgID
         {
             get { return 0x105D; }
         }

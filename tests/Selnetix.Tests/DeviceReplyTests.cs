@@ -93,21 +93,25 @@ namespace Selnetix.Tests
         }
 
         /// <summary>Adds the device through DeviceServerManager.AddDevice, as the service does, with the fake device listening on its port; the handler the manager made.</summary>
-        internal static T Join<T>(MJNetDevice device, FakeDevice fake, int doors = 4) where T : BaseDeviceServerHandler
+        internal static T Join<T>(MJNetDevice device, FakeDevice fake, int doors = 4) where T : BaseDeviceServerHandler => Join<T>(device, fake.Port, fake.Serve, doors);
+
+        /// <summary>Join for a fake that listens on port and starts serving with serve.</summary>
+        internal static T Join<T>(MJNetDevice device, ushort port, Action serve, int doors) where T : BaseDeviceServerHandler
         {
             LogicTests.Install("Selnetix.BM.Command");
             LogicTests.Install("Selnetix.FC8864.Command");
+            LogicTests.Install("Selnetix.S7.Command");
             var cfg = DeviceConfig.Single;
             lock (cfg)
             {
                 var dic = cfg.DeviceInfoDic ?? (cfg.DeviceInfoDic = new Dictionary<string, DeviceStruct>());
                 // The table beside the program may name the type by another model (CU-DK402); a handler that connects to its type's ListenPort (DK402) takes the first entry of the type.
                 string model = dic.Values.FirstOrDefault(v => v.TypeID == (int)device.ObjectType)?.Model ?? device.ObjectType.ToString();
-                dic[model] = new DeviceStruct { Model = model, TypeID = (int)device.ObjectType, IsUse = true, Minmum = 1, Maxmum = doors, ListenPort = fake.Port };
+                dic[model] = new DeviceStruct { Model = model, TypeID = (int)device.ObjectType, IsUse = true, Minmum = 1, Maxmum = doors, ListenPort = port };
             }
             device.IP = "127.0.0.1";
-            device.TcpListenPort = fake.Port;
-            fake.Serve();
+            device.TcpListenPort = port;
+            serve();
             var joined = new ManualResetEventSlim();
             bool ok = false;
             // The manager's 30 s ping reconnects a device still offline, which would supersede the connection under test.

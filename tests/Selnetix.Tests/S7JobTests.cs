@@ -107,33 +107,12 @@ namespace Selnetix.Tests
             public void Dispose() { client?.Close(); listener.Stop(); }
         }
 
-        /// <summary>DeviceReplyTests.Join for an S7 (that Join takes its 7E FakeDevice): the S7 row of the device table names the fake's port, and the handler the manager made connects to it.</summary>
-        static OS_S7ServerHandler Join(CU_S7 device, FakeS7 fake)
-        {
-            LogicTests.Install("Selnetix.S7.Command");
-            var cfg = DeviceConfig.Single;
-            lock (cfg)
-            {
-                var dic = cfg.DeviceInfoDic ?? (cfg.DeviceInfoDic = new Dictionary<string, DeviceStruct>());
-                string model = dic.Values.FirstOrDefault(v => v.TypeID == (int)ObjectType.S7)?.Model ?? ObjectType.S7.ToString();
-                dic[model] = new DeviceStruct { Model = model, TypeID = (int)ObjectType.S7, IsUse = true, Minmum = 1, Maxmum = 1, ListenPort = fake.Port };
-            }
-            device.IP = "127.0.0.1";
-            fake.Serve();
-            DeviceServerManager.Single.StopPingTime();
-            var joined = new ManualResetEventSlim();
-            bool ok = false;
-            lock (cfg) DeviceServerManager.Single.AddDevice(device, r => { ok = r; joined.Set(); });
-            Assert.True(joined.Wait(10000) && ok, "the handler did not connect to the fake S7");
-            return DeviceServerManager.Single.GetServerHander<OS_S7ServerHandler>(device.IP);
-        }
-
         static void WithS7(Action<OS_S7ServerHandler, FakeS7> job)
         {
             var device = new CU_S7 { Name = "S7", SerialNumber = "000000000001" };
             using (var fake = new FakeS7())
             {
-                var h = Join(device, fake);
+                var h = DeviceReplyTests.Join<OS_S7ServerHandler>(device, fake.Port, fake.Serve, 1);
                 try { job(h, fake); }
                 finally { DeviceServerManager.Single.DeleteDevice(device); }
             }
