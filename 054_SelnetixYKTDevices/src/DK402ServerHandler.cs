@@ -1763,7 +1763,7 @@ namespace Selnetix.YKT.Devices
                                 if (msgRnd.MessageData.Count >= 3)
                                 {
                                     tmpInfo = new DK402CommInfo();
-                                    tmpInfo.SDID = (int) msgRnd.MessageData[0];
+                                    tmpInfo.SDID = (int) ((byte) msgRnd.MessageData[0]);
                                     tmpInfo.CardNo1 = msgRnd.MessageData[1].ToString();
                                     tmpInfo.Password = (uint) msgRnd.MessageData[2];
                                     isReceiveFinish = false;
@@ -1787,7 +1787,7 @@ namespace Selnetix.YKT.Devices
                                 if (msgRnd.MessageData.Count >= 3)
                                 {
                                     tmpInfo = new DK402CommInfo();
-                                    tmpInfo.SDID = (int) msgRnd.MessageData[0];
+                                    tmpInfo.SDID = (int) ((byte) msgRnd.MessageData[0]);
                                     tmpInfo.CardNo1 = msgRnd.MessageData[1].ToString();
                                     tmpInfo.Password = (uint) msgRnd.MessageData[2];
                                     tmpInfo.HolidayTypeLimit = (int) msgRnd.MessageData[3];
@@ -1797,10 +1797,10 @@ namespace Selnetix.YKT.Devices
                                 break;
 
                             case 0x26:
-                                if (msgRnd.MessageData.Count >= 3)
+                                if (msgRnd.MessageData.Count >= 2)
                                 {
                                     tmpInfo = new DK402CommInfo();
-                                    tmpInfo.SDID = (int) msgRnd.MessageData[0];
+                                    tmpInfo.SDID = (int) ((byte) msgRnd.MessageData[0]);
                                     tmpInfo.CardNo1 = msgRnd.MessageData[1].ToString();
                                     isReceiveFinish = false;
                                 }
@@ -1943,10 +1943,10 @@ namespace Selnetix.YKT.Devices
                         switch (msgRnd.Head.MsgID)
                         {
                             case 40:
-                                if (msgRnd.MessageData.Count >= 3)
+                                if (msgRnd.MessageData.Count >= 2)
                                 {
                                     tmpInfo = new CardInfo {
-                                        SDID = (SDIDType) msgRnd.MessageData[0],
+                                        SDID = (SDIDType) ((byte) msgRnd.MessageData[0]),
                                         CardNo = msgRnd.MessageData[1].ToString()
                                     };
                                     isReceiveFinish = false;

@@ -2013,7 +2013,7 @@ namespace Selnetix.YKT.Devices
                                 if (msgRnd.MessageData.Count >= 3)
                                 {
                                     tmpCardInfo = new DK402CommInfo();
-                                    tmpCardInfo.SDID = (int)msgRnd.MessageData[0];
+                                    tmpCardInfo.SDID = (byte)msgRnd.MessageData[0];
                                     tmpCardInfo.CardNo1 = msgRnd.MessageData[1].ToString();
                                     tmpCardInfo.Password = (uint)msgRnd.MessageData[2];
                                     isReceiveFinish = false;
@@ -2023,9 +2023,6 @@ namespace Selnetix.YKT.Devices
                                 if (msgRnd.MessageData.Count >= 3)
                                 {
                                     tmpCardInfo = new DK402CommInfo();
-                                    // In this branch SDID is unboxed as byte, while the other
-                                    // branches unbox it as int. The boxed type must match exactly
-                                    // or the cast throws.
                                     tmpCardInfo.SDID = (byte)msgRnd.MessageData[0];
                                     tmpCardInfo.CardNo1 = msgRnd.MessageData[1].ToString();
                                     tmpCardInfo.Password = (uint)msgRnd.MessageData[2];
@@ -2038,7 +2035,7 @@ namespace Selnetix.YKT.Devices
                                 if (msgRnd.MessageData.Count >= 3)
                                 {
                                     tmpCardInfo = new DK402CommInfo();
-                                    tmpCardInfo.SDID = (int)msgRnd.MessageData[0];
+                                    tmpCardInfo.SDID = (byte)msgRnd.MessageData[0];
                                     tmpCardInfo.CardNo1 = msgRnd.MessageData[1].ToString();
                                     tmpCardInfo.Password = (uint)msgRnd.MessageData[2];
                                     tmpCardInfo.HolidayTypeLimit = (int)msgRnd.MessageData[3];
@@ -2047,10 +2044,10 @@ namespace Selnetix.YKT.Devices
                                 }
                                 break;
                             case 38:
-                                if (msgRnd.MessageData.Count >= 3)
+                                if (msgRnd.MessageData.Count >= 2)
                                 {
                                     tmpCardInfo = new DK402CommInfo();
-                                    tmpCardInfo.SDID = (int)msgRnd.MessageData[0];
+                                    tmpCardInfo.SDID = (byte)msgRnd.MessageData[0];
                                     tmpCardInfo.CardNo1 = msgRnd.MessageData[1].ToString();
                                     isReceiveFinish = false;
                                 }
@@ -2219,14 +2216,10 @@ namespace Selnetix.YKT.Devices
                         switch (msgRnd.Head.MsgID)
                         {
                             case 40:
-                                // Only SDID and card number are taken, although three fields are
-                                // required to be present.
-                                if (msgRnd.MessageData.Count >= 3)
+                                if (msgRnd.MessageData.Count >= 2)
                                 {
                                     tmpCardInfo = new Struct.CardInfo();
-                                    // SDID is cast straight to the enum, so the boxed value must
-                                    // already be an SDIDType.
-                                    tmpCardInfo.SDID = (Struct.SDIDType)msgRnd.MessageData[0];
+                                    tmpCardInfo.SDID = (Struct.SDIDType)(byte)msgRnd.MessageData[0];
                                     tmpCardInfo.CardNo = msgRnd.MessageData[1].ToString();
                                     isReceiveFinish = false;
                                 }
