@@ -109,7 +109,7 @@ namespace Selnetix.YKT.Windows
             this.CacheList = new List<BaseNotifyPropertyChanged>();
             this.RecordList = new System.Collections.ObjectModel.ObservableCollection<BaseNotifyPropertyChanged>();
 
-            // The command is sent with the node type, the parent node's device object and the
+            // The command is sent with the parent node's device type and object and the
             // door's Tag; the node must have a parent and its object must be a Door, or building
             // these arguments throws before anything is sent.
             YKTCmdHelper.Cmd0x000D((resultCode, cardInfoList, isFollowUp) =>
@@ -140,7 +140,7 @@ namespace Selnetix.YKT.Windows
                 {
                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1003), LanguageManager.GetString(resultCode)), MessageBoxType.Hint);                    
                 }
-            }, (ObjectType)node.TypeID, node.Parent.ObjectInfo, (node.ObjectInfo as Selnetix.DataStructure.Door).Tag);
+            }, (ObjectType)node.Parent.TypeID, node.Parent.ObjectInfo, (node.ObjectInfo as Selnetix.DataStructure.Door).Tag);
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace Selnetix.YKT.Windows
                 {
                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1003), LanguageManager.GetString(resultCode)), MessageBoxType.Hint);
                 }
-            }, (ObjectType)node.TypeID, node.Parent.ObjectInfo, (node.ObjectInfo as Selnetix.DataStructure.Door).Tag);
+            }, (ObjectType)node.Parent.TypeID, node.Parent.ObjectInfo, (node.ObjectInfo as Selnetix.DataStructure.Door).Tag);
         }
 
         /// <summary>
