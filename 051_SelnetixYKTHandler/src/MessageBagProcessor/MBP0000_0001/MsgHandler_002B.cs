@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // This reply ID is a fixed literal, while the sibling handlers add two enum values
                 // together.
-                int rndMsgID = 0x1002C;
+                int rndMsgID = 0x1002B;
                 // A client that is not logged in gets no reply at all, not an error code.
                 if (!yktClientHandler.HasLogin) { return; }
                 string ids = string.Empty;
