@@ -53,8 +53,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     {
                         var type = f398ServerHandler.DeviceType;
 
-                        // Mdu replies carry just the address; other types add the two upload
-                        // flags.
+                        // Mdu terminals report just the address, so their flags go out false (as
+                        // the F395 query gives 0 and 0 when the terminal reports none).
                         if (type == ObjectType.F398)
                         {
                             f398ServerHandler.Msg0x0000000DHandler((resultCode, resultUrl) =>
@@ -64,7 +64,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                                 resultCode,//结果代码
                                 messageBag.Head.OrderID,
                                 operatorLog,
-                                new List<object>() { resultUrl },
+                                new List<object>() { resultUrl, false, false },
                                 msgOrderNO: 0);
                             });
                         }
