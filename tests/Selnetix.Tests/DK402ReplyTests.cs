@@ -1,9 +1,14 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text;
 using Selnetix.Comm;
+using Selnetix.Comm.Helper;
 using Selnetix.DataStructure;
+using Selnetix.Mellatro.Protocol;
+using Selnetix.YKT.Devices;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Protocol;
 using Selnetix.YKT.Windows;
@@ -71,6 +76,63 @@ namespace Selnetix.Tests
                 new DevBaseInfo { Device = new DK402 { ID = 2, IP = "127.0.0.1" }, SDID = 0x40 }, (rc, list) => { }));
             Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_40213>(ServiceCommandTests.Processor(sent.Head.MsgID));
             Assert.Equal(0x40, ((DevBaseInfo)sent.MessageData.Single()).SDID);
+        }
+
+        /// <summary>A 401 reply as the DK402 sends it (as DeviceReplyTests' swipe): RND_HEAD, length, DID, CTR, body, XOR, SUM.</summary>
+        static byte[] Frame401(byte ctr, params byte[][] parts)
+        {
+            byte[] body = parts.SelectMany(p => p).ToArray();
+            byte[] frame = new byte[] { MessageHead401.RND_HEAD, (byte)(MessageHead401.MSG_HEAD_LENGTH + body.Length), 0x20, ctr }.Concat(body).Concat(new byte[2]).ToArray();
+            frame[frame.Length - 2] = CheckCodeHelper.XOR(frame.Take(frame.Length - 2).ToArray());
+            frame[frame.Length - 1] = CheckCodeHelper.SUM(frame.Take(frame.Length - 1).ToArray());
+            return frame;
+        }
+
+        static byte[] A(string s) => Encoding.ASCII.GetBytes(s);
+
+        /// <summary>Runs query on the DK402ServerHandler DeviceServerManager joins to a fake DK402, which then sends frames; the list handed over with the stream's end.</summary>
+        static List<T> QueryThroughFake<T>(Action<DK402ServerHandler, Action<YKTResultCode, List<T>, bool>> query, params byte[][] frames)
+        {
+            LogicTests.Install401();
+            var device = new DK402 { Name = "DK402", SerialNumber = "00000030" };
+            using (var fake = new DeviceReplyTests.FakeDevice(raw => raw))
+            {
+                var h = DeviceReplyTests.Join<DK402ServerHandler>(device, fake);
+                try
+                {
+                    var ends = new BlockingCollection<List<T>>();
+                    query(h, (rc, list, end) => { if (end) ends.Add(list); });
+                    foreach (var f in frames) fake.Send(f);
+                    Assert.True(ends.TryTake(out var got, 5000), "the query never ended");
+                    return got;
+                }
+                finally { DeviceServerManager.Single.DeleteDevice(device); }
+            }
+        }
+
+        [Fact]
+        public void DK402AuthorizationQuery_ListsTheCardsTheDeviceSends()
+        {
+            // DKAuthorize.Query through 051's MsgHandler_4022E: the door's tag and the user card type. The device answers
+            // 0x22 (SDID, card, serial), 0x24 (the same, holiday, result), 0x26 (result, state), then 0x25.
+            var cards = QueryThroughFake<DK402CommInfo>((h, done) => h.Msg0x0004022EHandler(new DK402CommInfo { SDID = 0x40, CardType = (int)Selnetix.Mellatro.Struct.CardUserType.User }, done),
+                Frame401(0x22, new byte[] { 0x40 }, A("000011"), BitConverter.GetBytes(7u)),
+                Frame401(0x24, new byte[] { 0x40 }, A("000012"), BitConverter.GetBytes(8u), new byte[] { 0x30, 0 }),
+                Frame401(0x26, new byte[] { 0x40 }, BitConverter.GetBytes(13ul)),
+                Frame401(0x25, A("00000")));
+            Assert.Equal(new[] { (0x40, "000011"), (0x40, "000012"), (0x40, "13") }, cards.Select(c => (c.SDID, c.CardNo1)));
+            Assert.Equal(7u, cards[0].Password);
+        }
+
+        [Fact]
+        public void DK402InDoorQuery_ListsTheUsersTheDeviceSends()
+        {
+            // QueryInDoorUser_DK402Dialog through 051's MsgHandler_40230: the door's tag. The device answers 0x28 (SDID, card) per user, then 0x25.
+            var users = QueryThroughFake<Selnetix.Mellatro.Struct.CardInfo>((h, done) => h.Msg0x00040230Handler(0x41, done),
+                Frame401(0x28, new byte[] { 0x41 }, A("000021")),
+                Frame401(0x28, new byte[] { 0x41 }, A("000022")),
+                Frame401(0x25, A("00000")));
+            Assert.Equal(new[] { (Selnetix.Mellatro.Struct.SDIDType.SDID2, "21"), (Selnetix.Mellatro.Struct.SDIDType.SDID2, "22") }, users.Select(u => (u.SDID, u.CardNo)));
         }
     }
 }

@@ -48,6 +48,21 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void TypeDelete_SentByTheClient_IsAnsweredWithAReplyThatStaysOK()
+        {
+            // TypeExManagerDialog's delete: Cmd0x002C sends 0x2B with the type IDs.
+            var sent = ClientTests.RequestAtService(() => YKTCmdHelper.Cmd0x002C(new List<int> { 5 }, rc => { }));
+            var processor = Processor(sent.Head.MsgID);
+            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_002B>(processor);
+            // Under Mono its reply path (SendRespondMessageBag) cannot load (WPF), so the reply ID it answers with is read from its code (ldc.i4).
+            byte[] il = processor.GetType().GetMethod("ProcessMessageBag").GetMethodBody().GetILAsByteArray();
+            int reply = sent.Head.MsgID + 0x10000;
+            Assert.Contains(Enumerable.Range(0, il.Length - 4), i => il[i] == 0x20 && BitConverter.ToInt32(il, i + 1) == reply);
+            // After the delete it answers OK with no data.
+            Assert.Equal(YKTResultCode.OK, RoundTrip(reply, YKTResultCode.OK).Head.ResultCode);
+        }
+
+        [Fact]
         public void CU5816ARevoke_SentByTheClient_ReachesItsProcessorAndItsReplyStaysOK()
         {
             // PersonnelTreeHelper's revoke on a CU5816A device: Cmd0x000B sends 0x5816038.
