@@ -53,8 +53,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     {
                         var type = f398ServerHandler.DeviceType;
 
-                        // Mdu terminals report just the address, so their flags go out false (as
-                        // the F395 query gives 0 and 0 when the terminal reports none).
+                        // Mdu terminals report just the address; the two flags go out as the
+                        // device's saved ones, so the client keeps what it shows.
                         if (type == ObjectType.F398)
                         {
                             f398ServerHandler.Msg0x0000000DHandler((resultCode, resultUrl) =>
@@ -64,7 +64,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                                 resultCode,//结果代码
                                 messageBag.Head.OrderID,
                                 operatorLog,
-                                new List<object>() { resultUrl, false, false },
+                                new List<object>() { resultUrl, f398ServerHandler.CurrentDevice.UseCaptureHead, f398ServerHandler.CurrentDevice.UseOfflineRecord },
                                 msgOrderNO: 0);
                             });
                         }
