@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Devices
                 SN, Password);
             // A timeout is reported as Timeout. Any answer is passed through as
             // the device's own result code.
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
+            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
                 if (!timeout)
                 {
                     resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode());
@@ -65,7 +65,7 @@ namespace Selnetix.YKT.Devices
             List<RecordHandleInfo> handleInfoList = new List<RecordHandleInfo>();
             MessageBagBM msgRnd = new MessageBagBM(MsgIdGetRecordHandleInfoList,
                 SN, Password);
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
+            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
                 if (!timeout)
                 {
                     // An empty reply leaves the empty list in place. A first item of another type
@@ -93,7 +93,7 @@ namespace Selnetix.YKT.Devices
 
             MessageBagBM msgRnd = new MessageBagBM(MsgIdClearAllRecordHandleInfo,
                 SN, Password);
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
+            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
                 if (!timeout)
                 {
                     resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode());
@@ -122,7 +122,7 @@ namespace Selnetix.YKT.Devices
 
             msgRnd.MessageData.Add(moduleType);
 
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
+            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
                 if (!timeout)
                 {
                     resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode());
@@ -152,7 +152,7 @@ namespace Selnetix.YKT.Devices
             msgRnd.MessageData.Add(moduleType);
             msgRnd.MessageData.Add(handleInfo);
 
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
+            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
                 if (!timeout)
                 {
                     resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode());
@@ -178,7 +178,7 @@ namespace Selnetix.YKT.Devices
             MessageBagBM msgRnd = new MessageBagBM(MsgIdClearAllRecordHandleInfoV2,
                 SN, Password);
             msgRnd.MessageData.Add(handleInfo);
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
+            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
                 if (!timeout)
                 {
                     resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode());
@@ -220,7 +220,7 @@ namespace Selnetix.YKT.Devices
             {
                 count = order;
             }
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
+            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
                 if (!timeout)
                 {
                     if (msgRnd2.Head.IsSucceeded)
@@ -321,7 +321,7 @@ namespace Selnetix.YKT.Devices
                     MessageBagBM msgRnd = new MessageBagBM(MsgIdSetMutilOpenDoorInfoByAB,
                          SN, Password);
                     msgRnd.MessageData.Add(item);
-                    CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
+                    CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
                         // The first group the device rejects ends the loop with that result code,
                         // and later groups are never sent. The final Successfully is reported only
                         // if all 25 are accepted.
@@ -363,7 +363,7 @@ namespace Selnetix.YKT.Devices
                     SN, Password);
                 msgRnd.MessageData.Add(groupType);
                 msgRnd.MessageData.Add(groupNum);
-                CmdHandler.SendMessageBag(msgRnd, (comm, msgRst, msgRnd2, timeout, data) => {
+                CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
                     if (!timeout)
                     {
                         // If no reply object arrives, resultInfoAction is not called, so next2
