@@ -22,6 +22,7 @@ namespace Selnetix.YKT.Devices
             {
                 var msg = new MessageBagBM(93, this.SN, this.Password);
                 msg.MessageData.Add((byte)doorObj.Tag);
+                List<BLMutilCardOpenDoorInfo> bLMutilCardOpenDoorInfos = new List<BLMutilCardOpenDoorInfo>();
 
                 this.CmdHandler.SendMessageBag(msg, (comm, msgRnd, msgRst, timeout, data) =>
                 {
@@ -31,11 +32,9 @@ namespace Selnetix.YKT.Devices
                         // resultAction, so the caller is never told about an empty answer.
                         if (msgRnd.MessageData.Count > 0)
                         {
-                            List<BLMutilCardOpenDoorInfo> bLMutilCardOpenDoorInfos = new List<BLMutilCardOpenDoorInfo>();
-
-                            // Index 1 of the reply must be a dictionary from group number to card
-                            // info; the foreach throws if the cast gives null.
-                            var findcards = (msgRnd.MessageData[1] as Dictionary<int, FC8800.Struct.MutilCardOpenDoorInfo>);
+                            // Each 0x105D reply holds one group at index 1, a dictionary from group
+                            // number to card info; the groups gather over the replies.
+                            var findcards = (msgRnd.MessageData[1] as Dictionary<int, FC8800.Struct.MutilCardOpenDoorInfoBM>);
                             foreach (var item in findcards)
                             {
                                 var temp = new BLMutilCardOpenDoorInfo();
@@ -43,8 +42,14 @@ namespace Selnetix.YKT.Devices
                                 // the numbering the device sent.
                                 temp.GroupNum = item.Key;
                                 temp.Mode = (int)item.Value.Mode;
-                                temp.CardNoList = item.Value.CardNoList;
+                                temp.CardNoList = item.Value.CardNoList.ConvertAll(c => (uint)c);
                                 bLMutilCardOpenDoorInfos.Add(temp);
+                            }
+                            // The door is answered once group 10, the last of the ten groups the
+                            // write sends, has come.
+                            if (!findcards.ContainsKey(10))
+                            {
+                                return;
                             }
                             doorObj.MutilCardOpenDoorInfoList = bLMutilCardOpenDoorInfos;
 

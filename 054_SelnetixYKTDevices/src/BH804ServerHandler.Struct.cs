@@ -550,10 +550,10 @@ namespace Selnetix.YKT.Devices
             if (IsConnect)
             {
 
-                List<MutilCardOpenDoorInfo> mutilCards = new List<MutilCardOpenDoorInfo>();
+                List<MutilCardOpenDoorInfoBM> mutilCards = new List<MutilCardOpenDoorInfoBM>();
                 foreach (BLMutilCardOpenDoorInfo info in doorObj.MutilCardOpenDoorInfoList)
                 {
-                    MutilCardOpenDoorInfo household = new MutilCardOpenDoorInfo();
+                    MutilCardOpenDoorInfoBM household = new MutilCardOpenDoorInfoBM();
                     // The casts to byte rely on the caller keeping GroupNum within 0 to 255.
                     // Larger values wrap around in the default unchecked context.
                     household.GroupNum = (byte)info.GroupNum;
@@ -584,7 +584,7 @@ namespace Selnetix.YKT.Devices
                         var card = mutilCards.Find(e => { return e.GroupNum == i; });
                         if (null == card)
                         {
-                            var add = new MutilCardOpenDoorInfo();
+                            var add = new MutilCardOpenDoorInfoBM();
                             add.GroupNum = (byte)i;
                             add.Mode = (MutilCardMode)0;
                             mutilCards.Add(add);
@@ -595,8 +595,9 @@ namespace Selnetix.YKT.Devices
                 CommFunction.AsynForeachList(mutilCards, (t, s) =>
                 {
                     // A new message is built for each group because each write carries exactly one
-                    // group.
+                    // group, after the door's number.
                     MessageBagBM Msg = new MessageBagBM(MessageIDBM.RST_BM_0x0000005C, SN, Password);
+                    Msg.MessageData.Add((byte)doorObj.Tag);
                     Msg.MessageData.Add(t);
                     CmdHandler.SendMessageBag(Msg,
                     (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data) =>

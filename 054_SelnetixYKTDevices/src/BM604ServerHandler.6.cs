@@ -119,10 +119,10 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                var info = new List<Selnetix.FC8800.Struct.MutilCardOpenDoorInfo>();
+                var info = new List<Selnetix.FC8800.Struct.MutilCardOpenDoorInfoBM>();
                foreach(var t in doorObj.MutilCardOpenDoorInfoList)
                {
-                   var item= new  Selnetix.FC8800.Struct.MutilCardOpenDoorInfo();
+                   var item= new  Selnetix.FC8800.Struct.MutilCardOpenDoorInfoBM();
                    // GroupNum and Mode are narrowed to Byte and to the device enum, so values
                    // outside their range are not rejected here.
                    item.GroupNum=(Byte)t.GroupNum;
@@ -150,7 +150,7 @@ namespace Selnetix.YKT.Devices
                         var item = info.Find(m => m.GroupNum == i);
                         if (item == null)
                         {
-                            item = new Selnetix.FC8800.Struct.MutilCardOpenDoorInfo();
+                            item = new Selnetix.FC8800.Struct.MutilCardOpenDoorInfoBM();
                             item.GroupNum = (Byte)i;
                             item.Mode = (Selnetix.FC8800.Struct.MutilCardMode)0;
                             info.Add(item);
@@ -164,6 +164,7 @@ namespace Selnetix.YKT.Devices
                 CommFunction.AsynForeachList(info,
                     (x, next) => {
                         var SendMsg = new MessageBagBM(MessageIDBM.RST_BM_0x0000005C, SN, Password);
+                        SendMsg.MessageData.Add((Byte)doorObj.Tag);
                         SendMsg.MessageData.Add(x);
                         CmdHandler.SendMessageBag(SendMsg,
                             (comm, msgRnd, msgRst, timeout, data) =>
