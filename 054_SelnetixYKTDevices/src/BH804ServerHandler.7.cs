@@ -157,24 +157,15 @@ namespace Selnetix.YKT.Devices
 				var cmd = new MessageBagBM(113, SN, Password);
 				CmdHandler.SendMessageBag(cmd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 				{
-					if (msgRnd != null && msgRnd.MessageData.Count > 1)
+					// Each 0x1071 part adds its passwords; the closing 0x1072 (a count) answers.
+					if (msgRnd != null && msgRnd.Head.MsgID == 0x1071)
 					{
-						var advancedAuthorizedCount = (int)msgRnd.MessageData[1];
-						var singleAuthorizedCount = (int)msgRnd.MessageData[2];
-						var advancedAuthorizedList = msgRnd.MessageData[3] as List<PwdInfo>;
-						var singleAuthorizedList = msgRnd.MessageData[4] as List<PwdInfo>;
-						if (advancedAuthorizedList != null && advancedAuthorizedList.Count > 0)
-						{
-							foreach (var pwd in advancedAuthorizedList)
-								pwdList.Add(pwd);
-						}
-						if (singleAuthorizedList != null && singleAuthorizedList.Count > 0)
-						{
-							foreach (var pwd in singleAuthorizedList)
-								pwdList.Add(pwd);
-						}
-						// The device's password list is replaced, not merged, with the advanced
-						// entries first and then the single entries.
+						pwdList.AddRange(msgRnd.MessageData[0] as List<PwdInfo>);
+					}
+					else if (msgRnd != null && msgRnd.MessageData.Count > 0)
+					{
+						// The device's password list is replaced, not merged, in the order the
+						// parts came.
 						device.PasswordList = new List<PasswordInfo>();
 						// Passwords arrive as numbers and are stored as decimal strings, the same
 						// form the update handlers parse back with uint.Parse.

@@ -260,17 +260,21 @@ namespace Selnetix.YKT.Devices
                     {
                         resultAction(YKTResultCode.Timeout, device);
                     }
+                    else if (msgRnd.Head.MsgID == 0x1071)
+                    {
+                        // Each 0x1071 part adds its passwords; the closing 0x1072 (a count)
+                        // answers.
+                        pwdList.AddRange(msgRnd.MessageData[0] as List<PwdInfo>);
+                    }
                     else
                     {
-                        if (msgRnd.MessageData.Count > 0)
+                        if (pwdList.Count > 0)
                         {
-                            // The list is cleared only when the reply has data, so a non-empty
-                            // reply fully replaces the local passwords.
+                            // The list is cleared only when the device gave passwords, so they
+                            // fully replace the local passwords.
                             device.PasswordList.Clear();
 
-                            // Every reply item is cast to PwdInfo; an item of another
-                            // type throws inside the callback.
-                            foreach (PwdInfo item in msgRnd.MessageData)
+                            foreach (PwdInfo item in pwdList)
                             {
                                 PasswordInfo pwd = new PasswordInfo();
                                 pwd.Authorize = (int)item.Authority;
@@ -280,9 +284,9 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            // An empty reply leaves an existing list as it is. Only a device with
-                            // no passwords at all gets one entry for all four doors, with an
-                            // empty password.
+                            // No password from the device leaves an existing list as it is. Only a
+                            // device with no passwords at all gets one entry for all four doors,
+                            // with an empty password.
                             if (device.PasswordList.Count < 1)
                             {
                                 PasswordInfo pwd2 = new PasswordInfo();
