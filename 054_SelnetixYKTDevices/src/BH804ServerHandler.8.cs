@@ -274,8 +274,10 @@ namespace Selnetix.YKT.Devices
                                     {
                                         if (msgRnd2 != null && msgRnd2.MessageData.Count > 0)
                                         {
-                                            List<AuthorizeCardInfo> errorItemList = msgRnd2.MessageData[0] as List<AuthorizeCardInfo>;
-                                            errorAuthorizeList.AddRange(errorItemList);
+                                            // 0x1081 gives a count, then the numbers of the
+                                            // cards the device rejected.
+                                            List<UInt64> errorNoList = msgRnd2.MessageData[1] as List<UInt64>;
+                                            errorAuthorizeList.AddRange(item10AuthorizeList.FindAll(c => errorNoList.Exists(n => n.ToString() == c.CardNo)));
                                         }
                                     }
                                     else
@@ -358,8 +360,10 @@ namespace Selnetix.YKT.Devices
                                     {
                                         if (msgRnd2 != null && msgRnd2.MessageData.Count > 0)
                                         {
-                                            List<AuthorizeCardInfo> errorItemList = msgRnd2.MessageData[0] as List<AuthorizeCardInfo>;
-                                            errorAuthorizeList.AddRange(errorItemList);
+                                            // 0x1081 gives a count, then the numbers of the
+                                            // cards the device rejected.
+                                            List<UInt64> errorNoList = msgRnd2.MessageData[1] as List<UInt64>;
+                                            errorAuthorizeList.AddRange(item10AuthorizeList.FindAll(c => errorNoList.Exists(n => n.ToString() == c.CardNo)));
                                         }
                                     }
                                     else

@@ -390,8 +390,10 @@ namespace Selnetix.YKT.Devices
                                     {
                                         if (msgRnd2.MessageData.Count > 0)
                                         {
-                                            List<AuthorizeCardInfoBM> error = msgRnd2.MessageData[0] as List<AuthorizeCardInfoBM>;
-                                            errorAuthorizeList.AddRange(error);
+                                            // 0x1081 gives a count, then the numbers of the
+                                            // cards the device rejected.
+                                            List<UInt64> error = msgRnd2.MessageData[1] as List<UInt64>;
+                                            errorAuthorizeList.AddRange(item10AuthorizeList.FindAll(c => error.Exists(n => n.ToString() == c.CardNo)));
                                         }
                                     }
                                 }

@@ -82,10 +82,10 @@ namespace Selnetix.YKT.Devices
                                 {
                                     if (msgRnd2 != null && msgRnd2.MessageData.Count > 0)
                                     {
-                                        // On a reply, the first data item is taken as the list of
-                                        // cards the device reported back for this batch.
-                                        var rstList = msgRnd2.MessageData[0] as List<AuthorizeCardInfoBM>;
-                                        errorAuthorizeList.AddRange(rstList);
+                                        // On a reply (0x1081: a count, then numbers), the cards of
+                                        // this batch whose numbers the device reported back.
+                                        var rstList = msgRnd2.MessageData[1] as List<UInt64>;
+                                        errorAuthorizeList.AddRange(item10AuthorizeList.FindAll(c => rstList.Exists(n => n.ToString() == c.CardNo)));
                                     }
                                 }
                                 else
