@@ -64,7 +64,7 @@ namespace Selnetix.Tests
         }
 
         /// <summary>A device frame from a PC-form frame of the same command: order first, then SN and password, the command triple, the body's length and the body; sum recomputed.</summary>
-        static byte[] DeviceFrame(byte[] pcFrame, Func<byte[], byte[]> decipher, Func<byte[], byte[]> escape, byte[] body)
+        internal static byte[] DeviceFrame(byte[] pcFrame, Func<byte[], byte[]> decipher, Func<byte[], byte[]> escape, byte[] body)
         {
             byte[] raw = decipher(pcFrame);
             var f = new byte[] { 0x7E }.Concat(raw.Skip(21).Take(4)).Concat(raw.Skip(1).Take(20)).Concat(raw.Skip(25).Take(3))

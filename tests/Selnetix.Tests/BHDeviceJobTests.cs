@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Selnetix.BM.Protocol;
+using Selnetix.DataStructure;
+using Selnetix.FC8800.Struct;
+using Selnetix.YKT.Comm;
+using Selnetix.YKT.Devices;
+using Xunit;
+using static Selnetix.Tests.DeviceReplyTests;
+
+namespace Selnetix.Tests
+{
+    /// <summary>054's BH804 and BM604 jobs of issue 27 (record gathering, multi-card opening, passwords, the sorted-area download) against a fake BM device on 127.0.0.1, as DeviceServerManager joins it; replies as 027 decodes them.</summary>
+    [Collection("YKTServiceConfig")]
+    public class BHDeviceJobTests
+    {
+        /// <summary>Joins a BH804 or a BM604 behind a fake device, runs the job with the handler 051 finds for it, and removes the device.</summary>
+        static void OnDevice(bool bm604, Action<FakeDevice, BH804ServerHandler, BHCommDevice> job)
+        {
+            BHCommDevice device = bm604 ? new BM604 { Model = "BM604", SerialNumber = "00000000002", Name = "BM604" } : (BHCommDevice)NewBH804();
+            using (var fake = new FakeDevice(MessageBagBM.DecipheringTranslate))
+            {
+                var h = Join<BH804ServerHandler>(device, fake);
+                try { job(fake, h, device); }
+                finally { DeviceServerManager.Single.DeleteDevice(device); }
+            }
+        }
+
+        static bool Is(byte[] raw, byte type, byte cmd, byte param) => raw[25] == type && raw[26] == cmd && raw[27] == param;
+
+        static byte[] Frames(params byte[][] frames) => frames.SelectMany(f => f).ToArray();
+
+        static T Take<T>(BlockingCollection<T> got)
+        {
+            T r;
+            Assert.True(got.TryTake(out r, 5000), "no result");
+            return r;
+        }
+
+        [Fact]
+        public void BH804RecordGathering_GivesTheHandles_AndTheRecords() => OnDevice(false, (fake, h, device) =>
+        {
+            // 0x83 (08 01 00) is answered by 0x1083: six record handles; 0x88 (08 04 00) by a 0x1088 batch (a count, then a slot and a record each) and the closing 0x1089.
+            var card = new RecordReadCardFormatInfoBM { CardNo = "12345678", DTime = new DateTime(2024, 5, 6, 7, 8, 9), DoorTag = 3, State = (ReadCardRecordState)1 };
+            // (0x1083's own analyzer writes a list, so its frame is cut from one with an empty list.)
+            fake.Answer = raw => Is(raw, 8, 1, 0) ? DeviceFrame(new MessageBagBM(0x1083, h.SN, h.Password) { OrderID = OrderOf(raw), MessageData = { new List<RecordHandleInfo>() } }.ToBytes(), MessageBagBM.DecipheringTranslate, MessageBagBM.EncryptTranslate, Enumerable.Range(1, 6).SelectMany(i => Body(new RecordHandleInfo { MaxCount = 1000, LastIndex = 25, FirstInde = i })).ToArray())
+                : Is(raw, 8, 4, 0) ? Frames(BMFrame(h, 0x1088, OrderOf(raw), new byte[] { 0, 0, 0, 1, 0, 0, 0, 1 }.Concat(Body(card)).ToArray()), BMFrame(h, 0x1089, OrderOf(raw), new byte[4])) : null;
+            var handles = new BlockingCollection<Tuple<YKTResultCode, List<RecordHandleInfo>>>();
+            h.Msg0xBL804066Handler((code, list) => handles.Add(Tuple.Create(code, list)));
+            var r = Take(handles);
+            Assert.Equal(YKTResultCode.OK, r.Item1);
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, r.Item2.Select(c => c.FirstInde));
+            var records = new BlockingCollection<Tuple<YKTResultCode, List<BaseRecordHandle>, bool>>();
+            h.Msg0xBL804070Handler(RecordModuleType.ReadCard, 1, 1, (code, list, finished) => records.Add(Tuple.Create(code, list, finished)));
+            var r2 = Take(records);
+            Assert.Equal(YKTResultCode.OK, r2.Item1);
+            Assert.Equal("12345678", Assert.IsType<RecordReadCardFormatInfoBM>(Assert.Single(r2.Item2)).CardNo);
+        });
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void MultiCardOpening_WrittenThenReadBack(bool bm604) => OnDevice(bm604, (fake, h, device) =>
+        {
+            // The fake keeps each group 0x5C (03 12 02) writes (door, group, count, mode, eight cards of whatever width the write uses), answering 0x10FF,
+            // and answers 0x5D (03 12 03) with one 0x105D per kept group: the door, the group's head and its cards in nine bytes, as 027 reads them.
+            var kept = new List<byte[]>();
+            fake.Answer = raw =>
+            {
+                byte[] body = raw.Skip(32).Take(raw.Length - 34).ToArray();
+                int width = (body.Length - 4) / 8;
+                if (Is(raw, 3, 0x12, 2))
+                {
+                    lock (kept) kept.Add(body.Take(4).Concat(Enumerable.Range(0, 8).SelectMany(i => new byte[1].Concat(Enumerable.Reverse(BitConverter.GetBytes(body.Skip(4 + i * width).Take(width).Aggregate(0UL, (a, b) => a << 8 | b)))))).ToArray());
+                    return BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]);
+                }
+                lock (kept) return Is(raw, 3, 0x12, 3) ? Frames(kept.Select(k => BMFrame(h, 0x105D, OrderOf(raw), k)).ToArray()) : null;
+            };
+            var door = new BHCommDoor { Tag = 1 };
+            door.MutilCardOpenDoorInfoList.Add(new BLMutilCardOpenDoorInfo { GroupNum = 1, Mode = 1, CardNoList = new List<uint> { 12345678, 87654321 } });
+            var written = new BlockingCollection<YKTResultCode>();
+            h.Msg0xBL804037Handler(door, written.Add);
+            Assert.Equal(YKTResultCode.OK, Take(written));
+            Assert.Equal(10, kept.Count); // groups 1 to 10, the missing ones closed
+
+            var read = new BlockingCollection<Tuple<YKTResultCode, BHCommDoor>>();
+            h.Msg0xBL804038Handler(new BHCommDoor { Tag = 1 }, (code, d) => read.Add(Tuple.Create(code, d)));
+            var r = Take(read);
+            Assert.Equal(YKTResultCode.OK, r.Item1);
+            Assert.Equal(Enumerable.Range(1, 10), r.Item2.MutilCardOpenDoorInfoList.Select(g => g.GroupNum));
+            var group1 = r.Item2.MutilCardOpenDoorInfoList[0];
+            Assert.Equal(1, group1.Mode);
+            Assert.Equal(new uint[] { 12345678, 87654321, 0 }, group1.CardNoList.Take(3));
+        });
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Passwords_AreGatheredFromBothParts_UntilTheClosingReply(bool bm604) => OnDevice(bm604, (fake, h, device) =>
+        {
+            // 0x71 (05 03 00) is answered by two 0x1071 parts (a count, then its passwords) and the closing 0x1072 (the count).
+            // Each password then becomes a PasswordInfo, whose constructor names the doors through WPF (not under Mono), so the passwords are
+            // read from the list the handler's callback gathers them in, taken from the request while it waits (032 Communicator).
+            Func<uint, byte[]> part = pwd => new byte[] { 0, 0, 0, 1 }.Concat(Body(new PwdInfo { Authority = 3, Password = pwd })).ToArray();
+            List<PwdInfo> gathered = null;
+            fake.Answer = raw =>
+            {
+                if (!Is(raw, 5, 3, 0)) return null;
+                var pending = ((System.Collections.IDictionary)typeof(Selnetix.Communication.Communicator<MessageHeadBM, MessageBagBM>).GetField("m_messageBagInteractiveDataDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue((bm604 ? ((BM604ServerHandler)h).CmdHandler : h.CmdHandler).TcpClient))[113];
+                var callback = (Delegate)pending.GetType().GetProperty("ResponseCallback").GetValue(pending);
+                gathered = (List<PwdInfo>)callback.Target.GetType().GetField("pwdList").GetValue(callback.Target);
+                return Frames(BMFrame(h, 0x1071, OrderOf(raw), part(123456)), BMFrame(h, 0x1071, OrderOf(raw), part(654321)), BMFrame(h, 0x1072, OrderOf(raw), new byte[] { 0, 0, 0, 2 }));
+            };
+            var got = new BlockingCollection<YKTResultCode>();
+            h.Msg0xBL804051Handler(device, (code, d) => got.Add(code));
+            System.Threading.SpinWait.SpinUntil(() => gathered?.Count == 2, 5000);
+            Assert.Equal(new uint[] { 123456, 654321 }, gathered.Select(p => p.Password));
+            Assert.All(got, c => Assert.Equal(YKTResultCode.OK, c)); // no failure answered for a part
+        });
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void SortedAreaDownload_GivesTheRejectedCards_AndFinishes(bool bm604) => OnDevice(bm604, (fake, h, device) =>
+        {
+            // 0x7F (07 07 00) and 0x82 (07 07 02) are answered by 0x10FF, each 0x80 batch (07 07 01) by 0x1081: a count and the rejected card numbers, nine bytes each.
+            fake.Answer = raw => Is(raw, 7, 7, 0) || Is(raw, 7, 7, 2) ? BMFrame(h, 0x10FF, OrderOf(raw), new byte[0])
+                : Is(raw, 7, 7, 1) ? BMFrame(h, 0x1081, OrderOf(raw), new byte[] { 0, 0, 0, 1 }.Concat(new byte[5]).Concat(Enumerable.Reverse(BitConverter.GetBytes(87654321u))).ToArray()) : null;
+            var cards = new[] { "12345678", "87654321" }.Select(n => new AuthorizeCardInfo { CardNo = n, TermOfValidity = new DateTime(2030, 1, 1), Authorize = (OpenDoorAuthorize)1 }).ToList();
+            var batches = new BlockingCollection<string[]>();
+            var finished = new BlockingCollection<YKTResultCode>();
+            h.Msg0xBL804062Handler(cards, (code, batch, errors) => batches.Add(errors.Select(c => c.CardNo).ToArray()), finished.Add);
+            Assert.Equal(new[] { "87654321" }, Take(batches));
+            Assert.Equal(YKTResultCode.OK, Take(finished));
+            Assert.Contains(fake.Frames.ToArray(), raw => Is(raw, 7, 7, 2)); // the store step
+        });
+    }
+}
