@@ -56,7 +56,7 @@ namespace Selnetix.FC8800.Struct
             CardNoList.ForEach(cc => {
                 // Every entry in CardNoList is written, zero slots included, so the list length
                 // sets the record size.
-                FormatConvertHelper.CardNoToByteArray(ms, cc.ToString());
+                FormatConvertHelper.CardNoToByteArrayBM(ms, cc.ToString());
             });
             return ms.ToArray();
         }

@@ -65,16 +65,15 @@ namespace Selnetix.Tests
         [InlineData(true)]
         public void MultiCardOpening_WrittenThenReadBack(bool bm604) => OnDevice(bm604, (fake, h, device) =>
         {
-            // The fake keeps each group 0x5C (03 12 02) writes (door, group, count, mode, eight cards of whatever width the write uses), answering 0x10FF,
-            // and answers 0x5D (03 12 03) with one 0x105D per kept group: the door, the group's head and its cards in nine bytes, as 027 reads them.
+            // The fake keeps each group 0x5C (03 12 02) writes (door, group, count, mode, eight 9-byte cards), answering 0x10FF,
+            // and answers 0x5D (03 12 03) with one 0x105D per kept group, as it was written: 027 reads the same layout.
             var kept = new List<byte[]>();
             fake.Answer = raw =>
             {
                 byte[] body = raw.Skip(32).Take(raw.Length - 34).ToArray();
-                int width = (body.Length - 4) / 8;
                 if (Is(raw, 3, 0x12, 2))
                 {
-                    lock (kept) kept.Add(body.Take(4).Concat(Enumerable.Range(0, 8).SelectMany(i => new byte[1].Concat(Enumerable.Reverse(BitConverter.GetBytes(body.Skip(4 + i * width).Take(width).Aggregate(0UL, (a, b) => a << 8 | b)))))).ToArray());
+                    lock (kept) kept.Add(body);
                     return BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]);
                 }
                 lock (kept) return Is(raw, 3, 0x12, 3) ? Frames(kept.Select(k => BMFrame(h, 0x105D, OrderOf(raw), k)).ToArray()) : null;
