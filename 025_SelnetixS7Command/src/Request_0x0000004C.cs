@@ -8,13 +8,13 @@ namespace Selnetix.S7.Command
 {
     /// <summary>
     /// OS-S7 0x4C (Msg0x0000004CHandler): the holiday date as the ASCII "MMdd" Response_0x0000004C
-    /// reads.
+    /// reads; 0x4D deletes a date sent the same way.
     /// </summary>
     class Request_0x0000004C : IMsgAnalyze
     {
         #region IMsgAnalyze 成员
 
-        public int MsgID
+        public virtual int MsgID
         {
             get { return 0x4C; }
         }
