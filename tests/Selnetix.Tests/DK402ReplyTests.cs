@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
 using Selnetix.Comm;
-using Selnetix.Comm.Helper;
 using Selnetix.DataStructure;
 using Selnetix.Mellatro.Protocol;
 using Selnetix.YKT.Devices;
@@ -79,13 +78,10 @@ namespace Selnetix.Tests
         }
 
         /// <summary>A 401 reply as the DK402 sends it (as DeviceReplyTests' swipe): RND_HEAD, length, DID, CTR, body, XOR, SUM.</summary>
-        static byte[] Frame401(byte ctr, params byte[][] parts)
+        internal static byte[] Frame401(byte ctr, params byte[][] parts)
         {
             byte[] body = parts.SelectMany(p => p).ToArray();
-            byte[] frame = new byte[] { MessageHead401.RND_HEAD, (byte)(MessageHead401.MSG_HEAD_LENGTH + body.Length), 0x20, ctr }.Concat(body).Concat(new byte[2]).ToArray();
-            frame[frame.Length - 2] = CheckCodeHelper.XOR(frame.Take(frame.Length - 2).ToArray());
-            frame[frame.Length - 1] = CheckCodeHelper.SUM(frame.Take(frame.Length - 1).ToArray());
-            return frame;
+            return ProtocolTests.Sealed(new byte[] { MessageHead401.RND_HEAD, (byte)(MessageHead401.MSG_HEAD_LENGTH + body.Length), 0x20, ctr }, body);
         }
 
         static byte[] A(string s) => Encoding.ASCII.GetBytes(s);

@@ -10,7 +10,6 @@ using System.Threading;
 using Selnetix.BM.Protocol;
 using Selnetix.Communication;
 using Selnetix.Comm;
-using Selnetix.Comm.Helper;
 using Selnetix.Config;
 using Selnetix.DataStructure;
 using Selnetix.FC8800.Struct;
@@ -100,7 +99,6 @@ namespace Selnetix.Tests
         {
             LogicTests.Install("Selnetix.BM.Command");
             LogicTests.Install("Selnetix.FC8864.Command");
-            LogicTests.Install("Selnetix.S7.Command");
             var cfg = DeviceConfig.Single;
             lock (cfg)
             {
@@ -171,9 +169,7 @@ namespace Selnetix.Tests
                 // The closed port drops the frame but the request stays registered (a closed port also runs no callback, so the match is read from the bag).
                 c.SendMessageBag(bag, (comm, rnd, rst, timeout, data) => { }, 5000);
                 // The device answers 0x30 with the reply head, 0x30 again and a result count of 7; XOR, then SUM, close it.
-                byte[] request = bag.ToBytes(), reply = MessageHeadU20C.RND_HEAD.Concat(new byte[] { 8, request[3], request[4], 0, 0, 0, 7, 0, 0 }).ToArray();
-                reply[reply.Length - 2] = CheckCodeHelper.XOR(reply.Take(reply.Length - 2).ToArray());
-                reply[reply.Length - 1] = CheckCodeHelper.SUM(reply.Take(reply.Length - 1).ToArray());
+                byte[] request = bag.ToBytes(), reply = ProtocolTests.Sealed(MessageHeadU20C.RND_HEAD, new byte[] { 8, request[3], request[4], 0, 0, 0, 7 });
                 c.MessagePackager.PackageMessage(reply);
                 c.MessagePackager.PackageMessage(reply);
                 Assert.Equal(2, got.Count);
@@ -359,10 +355,7 @@ namespace Selnetix.Tests
                     var swipes = DataAhead(h.CmdHandler.TcpClient, 0x60, b => b.MessageData[0]);
                     // 0x60 from the controller: SDID 0x40, state 0x30, six ASCII characters, YMDHM; XOR, then SUM.
                     byte[] body = new byte[] { 0x40, 0x30 }.Concat(System.Text.Encoding.ASCII.GetBytes("000001")).Concat(new DateTime(2024, 5, 6, 7, 8, 0).ConvertToByteArrayV2(DateTimeType.YMDHM)).ToArray();
-                    byte[] frame = new byte[] { MessageHead401.RND_HEAD, (byte)(MessageHead401.MSG_HEAD_LENGTH + body.Length), 0x20, 0x60 }.Concat(body).Concat(new byte[2]).ToArray();
-                    frame[frame.Length - 2] = CheckCodeHelper.XOR(frame.Take(frame.Length - 2).ToArray());
-                    frame[frame.Length - 1] = CheckCodeHelper.SUM(frame.Take(frame.Length - 1).ToArray());
-                    fake.Send(frame);
+                    fake.Send(DK402ReplyTests.Frame401(0x60, body));
                     object sdid;
                     Assert.True(swipes.TryTake(out sdid, 5000), "no swipe bag");
                     Assert.Equal(tags[0], (int)sdid); // DK402ServerHandler: info.SDID = (int)MessageData[0]

@@ -64,9 +64,7 @@ namespace Selnetix.Tests
                     Assert.Equal(expected, frame);
 
                     // The device answers with time reply 0x18 carrying the same body.
-                    var answer = new byte[] { MessageHead401.RND_HEAD, frame[1], frame[2], 0x18 }.Concat(frame.Skip(4).Take(frame.Length - 6)).Concat(new byte[2]).ToArray();
-                    answer[answer.Length - 2] = CheckCodeHelper.XOR(answer.Take(answer.Length - 2).ToArray());
-                    answer[answer.Length - 1] = CheckCodeHelper.SUM(answer.Take(answer.Length - 1).ToArray());
+                    var answer = ProtocolTests.Sealed(new byte[] { MessageHead401.RND_HEAD, frame[1], frame[2], 0x18 }, frame.Skip(4).Take(frame.Length - 6));
                     stream.Write(answer, 0, answer.Length);
                     Assert.True(received.Wait(5000), "no message decoded");
                 }

@@ -15,7 +15,7 @@ namespace Selnetix.Tests
     public class ProtocolTests
     {
         /// <summary>Head and body followed by XOR over them, then SUM over them and the XOR: the check bytes each of these protocols ends a frame with.</summary>
-        static byte[] Sealed(params IEnumerable<byte>[] parts)
+        internal static byte[] Sealed(params IEnumerable<byte>[] parts)
         {
             var f = parts.SelectMany(p => p).Concat(new byte[2]).ToArray();
             f[f.Length - 2] = CheckCodeHelper.XOR(f.Take(f.Length - 2).ToArray());

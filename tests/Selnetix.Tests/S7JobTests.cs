@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Selnetix.Comm;
-using Selnetix.Comm.Helper;
 using Selnetix.Config;
 using Selnetix.DataStructure;
 using Selnetix.S7.Protocol;
@@ -56,13 +55,7 @@ namespace Selnetix.Tests
             }
 
             /// <summary>A reply frame as ProtocolTests' S7 reply: A9 16, body length + 5, 74, DID, MsgID, body, XOR, SUM.</summary>
-            static byte[] Frame(int id, byte[] body)
-            {
-                byte[] f = new byte[] { 0xA9, 0x16, (byte)(body.Length + 5), 0x74, 0x20, (byte)id }.Concat(body).Concat(new byte[2]).ToArray();
-                f[f.Length - 2] = CheckCodeHelper.XOR(f.Take(f.Length - 2).ToArray());
-                f[f.Length - 1] = CheckCodeHelper.SUM(f.Take(f.Length - 1).ToArray());
-                return f;
-            }
+            static byte[] Frame(int id, byte[] body) => ProtocolTests.Sealed(new byte[] { 0xA9, 0x16, (byte)(body.Length + 5), 0x74, 0x20, (byte)id }, body);
 
             static List<object> Read(int replyId, byte[] body)
             {
@@ -109,6 +102,7 @@ namespace Selnetix.Tests
 
         static void WithS7(Action<OS_S7ServerHandler, FakeS7> job)
         {
+            LogicTests.Install("Selnetix.S7.Command");
             var device = new CU_S7 { Name = "S7", SerialNumber = "000000000001" };
             using (var fake = new FakeS7())
             {
