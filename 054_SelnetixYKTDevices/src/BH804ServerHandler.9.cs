@@ -22,6 +22,7 @@ namespace Selnetix.YKT.Devices
         private const ushort MsgIdGetRecordHandleInfo = 136;
         private const ushort MsgIdSetMutilOpenDoorInfoByAB = 140;
         private const ushort MsgIdGetMutilOpenDoorInfoByAB = 141;
+        private Selnetix.DataStructure.BLMutilCardOpenDoorInfoByAB lastObject;
         private const ushort MsgIdGetRecordHandleInfoAck = 4232;
         private const ushort MsgIdGetRecordHandleInfoFinishAck = 4233;
 
@@ -262,159 +263,214 @@ namespace Selnetix.YKT.Devices
             }, 12000);
         }
 
+        /// <summary>
+        /// Uploads the door's A/B multi-card groups. Every slot (A 1–5, B 1–20) is written, so a
+        /// slot the door does not list is sent with an empty card list rather than left as it was
+        /// on the controller.
+        /// </summary>
         public virtual void Msg0xBL804071Handler(BHCommDoor doorObj, Action<YKTResultCode> resultAction)
         {
-            if (!IsConnect)
+            if (IsConnect)
             {
-                resultAction(YKTResultCode.DeviceOffline);
-                return;
-            }
-
-            // The write always sends the full set of 25 groups (A 1–5, B 1–20). Any group the door
-            // does not list goes out with an empty card list.
-            var infoList = new List<MutilCardOpenDoorInfoByAB>();
-            for (var groupNum = 1; groupNum <= 5; groupNum++)
-            {
-                var openDoorInfo = new MutilCardOpenDoorInfoByAB();
-                openDoorInfo.GroupType = GroupType.GroupA;
-                openDoorInfo.GroupNum = (byte)groupNum;
-                openDoorInfo.CardNoList = new List<uint>();
-                infoList.Add(openDoorInfo);
-            }
-
-            for (var groupNum = 1; groupNum <= 20; groupNum++)
-            {
-                var openDoorInfo = new MutilCardOpenDoorInfoByAB();
-                openDoorInfo.GroupType = GroupType.GroupB;
-                openDoorInfo.GroupNum = (byte)groupNum;
-                openDoorInfo.CardNoList = new List<uint>();
-                infoList.Add(openDoorInfo);
-            }
-
-            // Groups from the door replace the matching empty default. An entry whose type and
-            // number match no default is dropped. If two entries match the same group, the later
-            // one wins.
-            foreach (var item in doorObj.MutilCardOpenDoorInfoByABList)
-            {
-                var openDoorInfo = new MutilCardOpenDoorInfoByAB();
-                openDoorInfo.GroupType = (GroupType)item.GroupType;
-                openDoorInfo.GroupNum = (byte)item.GroupNum;
-                openDoorInfo.CardNoList = item.CardNoList;
-
-                // The type is compared as an int and the number as a byte, so a GroupNum of 257 on
-                // the door matches group 1 here.
-                var index = infoList.FindIndex((c) =>
+                // Header items, one per group, in send order: all A groups first, then all B
+                // groups.
+                List<MutilCardOpenDoorInfoByABBM> setMsgRndBody = new List<MutilCardOpenDoorInfoByABBM>();
+                // Card-list items per group type, keyed by group number, kept parallel to
+                // setMsgRndBody.
+                Dictionary<GroupType, List<Tuple<byte, MutilCardOpenDoorInfoByABCardBM>>> m_MutilCardOpenDoorInfoListByCardABDic = new Dictionary<GroupType, List<Tuple<byte, MutilCardOpenDoorInfoByABCardBM>>>();
+                m_MutilCardOpenDoorInfoListByCardABDic.Add(GroupType.GroupA, new List<Tuple<byte, MutilCardOpenDoorInfoByABCardBM>>());
+                m_MutilCardOpenDoorInfoListByCardABDic.Add(GroupType.GroupB, new List<Tuple<byte, MutilCardOpenDoorInfoByABCardBM>>());
+                // Fill the five A slots with empty defaults so unlisted groups get cleared.
+                for (int i = 1; i <= 5; i++)
                 {
-                    return (int)c.GroupType == item.GroupType && c.GroupNum == (byte)item.GroupNum;
-                });
-
-                if (index != -1)
-                {
-                    infoList[index] = openDoorInfo;
+                    MutilCardOpenDoorInfoByABBM tmpItem = new MutilCardOpenDoorInfoByABBM();
+                    tmpItem.GroupType = GroupType.GroupA;
+                    tmpItem.GroupNum = (byte)i;
+                    setMsgRndBody.Add(tmpItem);
+                    MutilCardOpenDoorInfoByABCardBM tmpCardBM = new MutilCardOpenDoorInfoByABCardBM();
+                    m_MutilCardOpenDoorInfoListByCardABDic[GroupType.GroupA].Add(new Tuple<byte, MutilCardOpenDoorInfoByABCardBM>((byte)i, tmpCardBM));
                 }
-            }
-
-            // Groups are sent one after another. The next group is sent only after the device
-            // accepts the previous one.
-            infoList.AsynForeachList(
-                (MutilCardOpenDoorInfoByAB item, Action next) => {
-                    MessageBagBM msgRnd = new MessageBagBM(MsgIdSetMutilOpenDoorInfoByAB,
-                         SN, Password);
-                    msgRnd.MessageData.Add(item);
-                    CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
-                        // The first group the device rejects ends the loop with that result code,
-                        // and later groups are never sent. The final Successfully is reported only
-                        // if all 25 are accepted.
-                        if (msgRnd2.Head.ResultCode.IsOK())
+                // Fill the twenty B slots with empty defaults.
+                for (int i = 1; i <= 20; i++)
+                {
+                    MutilCardOpenDoorInfoByABBM tmpItem = new MutilCardOpenDoorInfoByABBM();
+                    tmpItem.GroupType = GroupType.GroupB;
+                    tmpItem.GroupNum = (byte)i;
+                    setMsgRndBody.Add(tmpItem);
+                    MutilCardOpenDoorInfoByABCardBM tmpCardBM = new MutilCardOpenDoorInfoByABCardBM();
+                    m_MutilCardOpenDoorInfoListByCardABDic[GroupType.GroupB].Add(new Tuple<byte, MutilCardOpenDoorInfoByABCardBM>((byte)i, tmpCardBM));
+                }
+                // Overlay the door's own groups onto the default slots. A group whose type/number
+                // matches no slot is dropped silently, so A numbers above 5, B numbers above 20,
+                // and 0 are never sent.
+                foreach (var item in doorObj.MutilCardOpenDoorInfoByABList)
+                {
+                    List<ulong> tmpLong = new List<ulong>();
+                    // Copy the card numbers into a new list so the message does not share the door
+                    // object's list.
+                    item.CardNoList.ForEach(c =>
+                    {
+                        tmpLong.Add(c);
+                    });
+                    MutilCardOpenDoorInfoByABBM tmpItem = new MutilCardOpenDoorInfoByABBM();
+                    tmpItem.GroupType = (GroupType)item.GroupType;
+                    tmpItem.GroupNum = (byte)item.GroupNum;
+                    tmpItem.CardCount = (byte)tmpLong.Count;
+                    MutilCardOpenDoorInfoByABCardBM tmpCardBM = new MutilCardOpenDoorInfoByABCardBM();
+                    tmpCardBM.CardNoList = tmpLong;
+                    // Count is taken from the copied list so it always matches the cards actually
+                    // sent.
+                    tmpCardBM.Count = tmpLong.Count;
+                    var index = setMsgRndBody.FindIndex(c => c.GroupType == (GroupType)item.GroupType && c.GroupNum == (byte)item.GroupNum);
+                    if (index != -1)
+                    {
+                        setMsgRndBody[index] = tmpItem;
+                        // Replace at the same position rather than appending, so the lookup by
+                        // group number in the send loop finds the new entry and not the empty
+                        // default.
+                        var ABIndex = m_MutilCardOpenDoorInfoListByCardABDic[(GroupType)item.GroupType].FindIndex(c => c.Item1 == (byte)item.GroupNum);
+                        m_MutilCardOpenDoorInfoListByCardABDic[(GroupType)item.GroupType].RemoveAt(ABIndex);
+                        m_MutilCardOpenDoorInfoListByCardABDic[(GroupType)item.GroupType].Insert(ABIndex, new Tuple<byte, MutilCardOpenDoorInfoByABCardBM>((byte)item.GroupNum, tmpCardBM));
+                    }
+                }
+                // Runs only after every slot has been sent, so OK means all 25 groups were
+                // accepted.
+                Action endAction = () =>
+                {
+                    resultAction(YKTResultCode.OK);
+                };
+                // Groups are sent one at a time: the next slot starts only from nextAction, after
+                // both messages for the current slot succeed.
+                CommFunction.AsynForeachList(setMsgRndBody, (item, nextAction) =>
+                {
+                    // First message of a slot carries the group header (type and number).
+                    var msg0x846Rnd = new MessageBagBM(MsgIdSetMutilOpenDoorInfoByAB, SN, Password);
+                    msg0x846Rnd.MessageData.Add(item);
+                    CmdHandler.SendMessageBag(msg0x846Rnd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
+                    {
+                        // The card list is sent only after the controller accepts the header; a
+                        // rejected header ends the whole upload with the controller's code.
+                        if (SUResultCodeHelper.IsOK(msgRnd.Head.ResultCode))
                         {
-                            next();
+                            // Look up this slot's card list by the header's group number.
+                            var cardItem = m_MutilCardOpenDoorInfoListByCardABDic[item.GroupType].Find(c => c.Item1 == item.GroupNum);
+                            // Second message of the slot carries the card list itself.
+                            var msg0x8466Rnd = new MessageBagBM(0x88C, SN, Password);
+                            msg0x8466Rnd.MessageData.Add(cardItem.Item2);
+                            CmdHandler.SendMessageBag(msg0x8466Rnd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm2, MessageBagBM msgRnd2, MessageBagBM msgRst2, bool timeout2, object data2)
+                            {
+                                if (SUResultCodeHelper.IsOK(msgRnd2.Head.ResultCode))
+                                {
+                                    nextAction();
+                                }
+                            });
                         }
                         else
                         {
-                            resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode());
-                            return;
+                            resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                         }
-                    }, 12000);
-                }, () => {
-                    resultAction(YKTResultCode.OK);
-                });
+                    });
+                }, endAction);
+            }
+            else
+            {
+                resultAction(YKTResultCode.DeviceOffline);
+            }
         }
 
-        public virtual void Msg0xBL804072Handler(Selnetix.DataStructure.BHCommDoor doorObj,
-            Action<YKTResultCode, BHCommDoor> resultAction)
+        /// <summary>
+        /// Reads back groups 1–5 of both A and B and replaces the door's group list with what the
+        /// controller returns.
+        /// </summary>
+        public virtual void Msg0xBL804072Handler(BHCommDoor doorObj, Action<YKTResultCode, BHCommDoor> resultAction)
         {
-            if (!IsConnect)
+            if (IsConnect)
             {
-                resultAction(YKTResultCode.DeviceOffline, doorObj);
-                return;
-            }
-
-            List<BLMutilCardOpenDoorInfoByAB> resultInfoList = new List<BLMutilCardOpenDoorInfoByAB>();
-
-            // Reads cover groups 1–5 of each type, so 10 requests are made in total.
-            Dictionary<byte, List<byte>> groupDict = new Dictionary<byte, List<byte>>();
-            groupDict.Add((byte)GroupType.GroupA, new List<byte>() {1,2,3,4,5});
-            groupDict.Add((byte)GroupType.GroupB, new List<byte>() { 1, 2, 3, 4, 5 });
-
-
-            Action<byte, byte, Action<YKTResultCode, BLMutilCardOpenDoorInfoByAB>> excuteAction =
-                (byte groupType, byte groupNum, Action<YKTResultCode, BLMutilCardOpenDoorInfoByAB> resultInfoAction) => {
-                MessageBagBM msgRnd = new MessageBagBM(MsgIdGetMutilOpenDoorInfoByAB,
-                    SN, Password);
-                msgRnd.MessageData.Add(groupType);
-                msgRnd.MessageData.Add(groupNum);
-                CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
-                    if (!timeout)
-                    {
-                        // If no reply object arrives, resultInfoAction is not called, so next2
-                        // never runs and this read sequence stops without calling resultAction.
-                        if (msgRnd2 != null)
-                        {
-                            var openDoorInfo = msgRnd2.MessageData[0] as MutilCardOpenDoorInfoByAB;
-                            var blOpenDoorInfo = new BLMutilCardOpenDoorInfoByAB();
-                            blOpenDoorInfo.GroupType = (int)openDoorInfo.GroupType;
-                            blOpenDoorInfo.GroupNum = openDoorInfo.GroupNum;
-                            blOpenDoorInfo.CardNoList = openDoorInfo.CardNoList;
-                            resultInfoAction(msgRnd2.Head.ResultCode.ToYKTResultCode(), blOpenDoorInfo);
-
-                        }
-                    }
-                    else
-                    {
-                        resultInfoAction(YKTResultCode.Timeout, null);
-                    }
-                }, 12000);
-            };
-
-            // The outer loop moves to the next group type only after all of its group numbers have
-            // been read. resultInfoList therefore holds the A groups first, then the B groups,
-            // each in numeric order.
-            groupDict.ToList().AsynForeachList(
-                (KeyValuePair<byte,List<byte>> item, Action next) =>
-            {
-                item.Value.AsynForeachList((byte num, Action next2) =>
+                // Only numbers 1–5 are queried for B here, although the upload writes B slots up
+                // to 20.
+                Dictionary<byte, List<byte>> groupDic = new Dictionary<byte, List<byte>>()
+                    { { (byte)GroupType.GroupA, new List<byte>(){ 1, 2, 3, 4, 5 } }, { (byte)GroupType.GroupB, new List<byte>(){ 1, 2, 3, 4, 5 } } };
+                List<BLMutilCardOpenDoorInfoByAB> resultInfoList = new List<BLMutilCardOpenDoorInfoByAB>();
+                // Queries one group. The reply arrives as a header followed by a separate card-list
+                // reply, which closes the request (056's follow table).
+                Action<byte, byte, Action<YKTResultCode, BLMutilCardOpenDoorInfoByAB>> excuteAction = (groupType, groupNum, resultInfoAction) =>
                 {
-                    // The per-group result code is not checked. Every answered group is added and
-                    // the loop moves on, so the final result is always Successfully once all reads
-                    // return.
-                    excuteAction(item.Key, num, (resultCode, blDoorInfo) => {
-                        // On a timeout blDoorInfo is null, and that null is still added to the
-                        // list.
-                        resultInfoList.Add(blDoorInfo);
-                        next2();
+                    var msg0x8465Rnd = new MessageBagBM(MsgIdGetMutilOpenDoorInfoByAB, SN, Password);
+                    msg0x8465Rnd.MessageData.Add(groupType);
+                    msg0x8465Rnd.MessageData.Add(groupNum);
+                    CmdHandler.SendMessageBag(msg0x8465Rnd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
+                    {
+                        if (!timeout)
+                        {
+                            if (msgRnd != null)
+                            {
+                                switch (msgRnd.Head.MsgID)
+                                {
+                                    // Header reply. It is held in lastObject so the card-list
+                                    // reply that follows can attach its cards to it.
+                                    case 0x108D:
+                                        var item = msgRnd.MessageData[0] as MutilCardOpenDoorInfoByABBM;
+                                        BLMutilCardOpenDoorInfoByAB tmpResult = new BLMutilCardOpenDoorInfoByAB();
+                                        tmpResult.GroupType = (int)item.GroupType;
+                                        tmpResult.GroupNum = (int)item.GroupNum;
+                                        this.lastObject = tmpResult;
+                                        break;
+                                    // Card-list reply; it belongs to the header stored just before
+                                    // it.
+                                    case 0x188D:
+                                        var cardItem = msgRnd.MessageData[0] as MutilCardOpenDoorInfoByABCardBM;
+                                        List<uint> tmpUintList = new List<uint>();
+                                        cardItem.CardNoList.ForEach(c =>
+                                        {
+                                            // Convert.ToUInt32 throws OverflowException for a card
+                                            // number above uint.MaxValue.
+                                            tmpUintList.Add(Convert.ToUInt32(c));
+                                        });
+                                        if (this.lastObject != null)
+                                        {
+                                            this.lastObject.CardNoList = tmpUintList;
+                                        }
+                                        resultInfoAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), this.lastObject);
+                                        break;
+                                }
+                            }
+                        }
+                        else
+                        {
+                            // A timeout yields null, and the caller leaves that group out of the
+                            // result list instead of failing the read.
+                            resultInfoAction(YKTResultCode.Timeout, null);
+                        }
                     });
+                };
+
+                // Group types are walked in dictionary order: A, then B; a group is read once the
+                // one before it has been answered.
+                CommFunction.AsynForeachList(groupDic.ToList(), (item, nextAction) =>
+                {
+                    item.Value.AsynForeachList((innerItem, nextAction2) =>
+                    {
+                        excuteAction(item.Key, innerItem, (resultCode1, resultInfo) =>
+                        {
+                            if (resultInfo != null)
+                            {
+                                resultInfoList.Add(resultInfo);
+                            }
+                            nextAction2();
+                        });
+                    }, nextAction);
                 }, () =>
                 {
-                    next();
-                });
-            },
-
-                () => {
-                    // The door's group list is replaced as a whole, not merged, so the door keeps
-                    // only the groups read here.
+                    // The door's list is replaced, not merged, so groups that were not returned
+                    // disappear from it.
                     doorObj.MutilCardOpenDoorInfoByABList = resultInfoList;
                     resultAction(YKTResultCode.OK, doorObj);
                 });
+            }
+            else
+            {
+                resultAction(YKTResultCode.DeviceOffline, doorObj);
+            }
         }
     }
 }

@@ -26,15 +26,11 @@ namespace Selnetix.YKT.Devices
 
         public static bool IsShowMsg = false;
 
-        private Selnetix.DataStructure.BLMutilCardOpenDoorInfoByAB lastObject;
-
         public BM604ServerHandler(MJNetDevice device)
             : base(device)
         {
 
         }
-
-        public Selnetix.BM.Protocol.ServerComHandlerBM CmdHandler { get; set; }
 
         public override ObjectType DeviceType
         {

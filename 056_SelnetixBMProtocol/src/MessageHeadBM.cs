@@ -573,7 +573,8 @@ namespace Selnetix.BM.Protocol
                     m_FollowMsgID.Add(4219, new Dictionary<int, bool>() { { 122, true } }); // 终端睡眠参数回复
                     m_FollowMsgID.Add(4232, new Dictionary<int, bool>() { { 136, false } });// 蓝牙模式读取
                     m_FollowMsgID.Add(4233, new Dictionary<int, bool>() { { 136, true } }); // 蓝牙模式回复
-                    // The reply ID 141 for 6285 is registered with flag true.
+                    // 0x8D (141) is answered by its header 4237, then closed by its cards 6285.
+                    m_FollowMsgID.Add(4237, new Dictionary<int, bool>() { { 141, false } });
                     m_FollowMsgID.Add(6285, new Dictionary<int, bool>() { { 141, true } });// 收到终端会话密钥  
                 }
                 return m_FollowMsgID;

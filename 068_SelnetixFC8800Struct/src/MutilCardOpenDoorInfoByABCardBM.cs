@@ -34,8 +34,8 @@ namespace Selnetix.FC8800.Struct
         {
             CardNoList = new List<ulong>();
             BaseParseUtility.ReadByte(buffer, ref offSet);
-            // Count must be set before Read, because it alone decides how many 9-byte cards are
-            // consumed.
+            // The cards fill the rest of the body, 9 bytes each.
+            this.Count = (buffer.Length - offSet) / 9;
             for (int i = 0; i < this.Count; i++)
             {
                 string card = FormatConvertHelper.ByteArrayToCardNoBM(buffer, ref offSet, 9);

@@ -108,7 +108,7 @@ namespace Selnetix.Tests
             fake.Answer = raw =>
             {
                 if (!Is(raw, 5, 3, 0)) return null;
-                var pending = ((System.Collections.IDictionary)typeof(Selnetix.Communication.Communicator<MessageHeadBM, MessageBagBM>).GetField("m_messageBagInteractiveDataDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue((bm604 ? ((BM604ServerHandler)h).CmdHandler : h.CmdHandler).TcpClient))[113];
+                var pending = ((System.Collections.IDictionary)typeof(Selnetix.Communication.Communicator<MessageHeadBM, MessageBagBM>).GetField("m_messageBagInteractiveDataDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(h.CmdHandler.TcpClient))[113];
                 var callback = (Delegate)pending.GetType().GetProperty("ResponseCallback").GetValue(pending);
                 gathered = (List<PwdInfo>)callback.Target.GetType().GetField("pwdList").GetValue(callback.Target);
                 return Frames(BMFrame(h, 0x1071, OrderOf(raw), part(123456)), BMFrame(h, 0x1071, OrderOf(raw), part(654321)), BMFrame(h, 0x1072, OrderOf(raw), new byte[] { 0, 0, 0, 2 }));
@@ -135,6 +135,82 @@ namespace Selnetix.Tests
             Assert.Equal(new[] { "87654321" }, Take(batches));
             Assert.Equal(YKTResultCode.OK, Take(finished));
             Assert.Contains(fake.Frames.ToArray(), raw => Is(raw, 7, 7, 2)); // the store step
+        });
+
+        /// <summary>A fake's A/B groups: 0x8C (03 18 02) keeps a group's header (type, number, card count), 0x88C (03 18 52) its cards, each answered by 0x10FF;
+        /// 0x8D (03 18 03) is answered by the group's 0x108D header, then its 0x188D cards (an unwritten group: none), as 027 reads them.</summary>
+        static Func<byte[], byte[]> ABGroups(BH804ServerHandler h)
+        {
+            var kept = new Dictionary<int, byte[][]>();
+            int last = 0;
+            return raw =>
+            {
+                byte[] body = raw.Skip(32).Take(raw.Length - 34).ToArray(), none = { 1 };
+                if (Is(raw, 3, 0x18, 2)) kept[last = body[0] << 8 | body[1]] = new[] { body, none };
+                else if (Is(raw, 3, 0x18, 0x52)) kept[last][1] = body;
+                else if (!Is(raw, 3, 0x18, 3)) return null;
+                else
+                {
+                    byte[][] g;
+                    if (!kept.TryGetValue(body[0] << 8 | body[1], out g)) g = new[] { new byte[] { body[0], body[1], 0 }, none };
+                    return Frames(BMFrame(h, 0x108D, OrderOf(raw), g[0]), BMFrame(h, 0x188D, OrderOf(raw), g[1]));
+                }
+                return BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]);
+            };
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ABGroups_WrittenThenReadBack(bool bm604) => OnDevice(bm604, (fake, h, device) =>
+        {
+            fake.Answer = ABGroups(h);
+            var door = new BHCommDoor { Tag = 1 };
+            door.MutilCardOpenDoorInfoByABList.Add(new BLMutilCardOpenDoorInfoByAB { GroupType = (int)GroupType.GroupA, GroupNum = 2, CardNoList = new List<uint> { 12345678, 87654321 } });
+            door.MutilCardOpenDoorInfoByABList.Add(new BLMutilCardOpenDoorInfoByAB { GroupType = (int)GroupType.GroupB, GroupNum = 5, CardNoList = new List<uint> { 11223344 } });
+            var written = new BlockingCollection<YKTResultCode>();
+            h.Msg0xBL804071Handler(door, written.Add);
+            Assert.Equal(YKTResultCode.OK, Take(written));
+            Assert.Equal(25, fake.Frames.Count(raw => Is(raw, 3, 0x18, 0x52))); // A 1-5, B 1-20
+
+            var read = new BlockingCollection<BHCommDoor>();
+            h.Msg0xBL804072Handler(new BHCommDoor { Tag = 1 }, (code, d) => read.Add(d));
+            var groups = Take(read).MutilCardOpenDoorInfoByABList;
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 1, 2, 3, 4, 5 }, groups.Select(g => g.GroupNum));
+            Assert.Equal(new uint[] { 12345678, 87654321 }, groups[1].CardNoList);
+            Assert.Equal(new uint[] { 11223344 }, groups[9].CardNoList);
+            Assert.Equal(3, groups.Sum(g => g.CardNoList.Count));
+            Assert.False(read.TryTake(out _, 1000), "the read answered more than once");
+        });
+
+        [Fact]
+        public void BH804DoorWorkTypeDownload_AnswersOnceWithTheDoor() => OnDevice(false, (fake, h, device) =>
+        {
+            // The steps 051 MsgHandler_80404E runs on a BH804 (its ProcessMessageBag calls GetString, which Mono cannot compile), each on the one before's OK:
+            // 0x46 (03 06 00) the work mode, 0x8B (03 18 01) the validation mode, 0x5D (03 12 03) ten 0x105D groups, then the A/B groups.
+            var ab = ABGroups(h);
+            var times = Enumerable.Range(0, 56).Select(i => new TimeIntervalInfoV2()).ToList();
+            fake.Answer = raw => Is(raw, 3, 6, 0) ? BMFrame(h, 0x1046, OrderOf(raw), Body(new DoorWorkModeInfo { Port = 1, IsUse = true, DoorMode = (OpenDoorMode)2, TimeIntervalList = times }))
+                : Is(raw, 3, 0x18, 1) ? BMFrame(h, 0x108B, OrderOf(raw), new byte[] { 0, (byte)OpenDoorValidMode.AAndBValid, 2, 3 })
+                : Is(raw, 3, 0x12, 3) ? Frames(Enumerable.Range(1, 10).Select(g => BMFrame(h, 0x105D, OrderOf(raw), new byte[] { 1 }.Concat(Body(new MutilCardOpenDoorInfoBM { GroupNum = (byte)g, CardNoList = new List<ulong>(new ulong[8]) })).ToArray())).ToArray())
+                : ab(raw);
+            var answers = new BlockingCollection<Tuple<YKTResultCode, BHCommDoor>>();
+            var door = new BHCommDoor { Tag = 1 };
+            bool finished = false;
+            h.Msg0xBL804030Handler(door, (c1, d1) => h.Msg0xBL804048Handler(door, (c2, d2) => h.Msg0xBL804038Handler(door, (c3, d3) =>
+            {
+                if (finished) return;
+                finished = true;
+                h.Msg0xBL804072Handler(door, (c4, d4) => answers.Add(Tuple.Create(c4, d4)));
+            })));
+            var r = Take(answers);
+            Assert.Equal(YKTResultCode.OK, r.Item1);
+            Assert.Same(door, r.Item2);
+            Assert.Equal(2, door.OpenDoorMode);
+            Assert.Equal((int)OpenDoorValidMode.AAndBValid, door.OpenDoorValidMode);
+            Assert.Equal(10, door.MutilCardOpenDoorInfoList.Count);
+            Assert.Equal(10, door.MutilCardOpenDoorInfoByABList.Count);
+            Assert.False(answers.TryTake(out _, 1000), "the download answered more than once");
         });
     }
 }
