@@ -35,7 +35,7 @@ namespace Selnetix.MJDeviceManager
                         var cloneDevice = GetCloneDevice();
                         ((Selnetix.DataStructure.Container)Device).Childs.ToList().ForEach(c => {
                             CustomControl.BaseViewNode nodData = YKT.Windows.DeviceTreeHelper.Single.GetNode(c);
-                            if (nodData != null && BaseObject.IsSubclassOf((ObjectType)nodData.TypeID, ObjectType.BH804))
+                            if (nodData != null && BaseObject.IsSubclassOf((ObjectType)nodData.TypeID, ObjectType.BHCommDoor))
                             {
                                 BHCommDoor door = nodData.ObjectInfo as BHCommDoor;
                                 doorList.Add(door);

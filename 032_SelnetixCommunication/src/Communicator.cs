@@ -602,6 +602,20 @@ namespace Selnetix.Communication
                 }
             }
         }
+        /// <summary>
+        /// 结束请求: 之后它不再接收后续应答, 也不再超时回调(供由应答内容判断读取完结的请求使用)
+        /// </summary>
+        /// <param name="requestMessageBag">请求的消息包</param>
+        public void RemoveCallback(TMessageBag requestMessageBag)
+        {
+            lock (m_msgBagCallbackLock)
+            {
+                foreach (var key in m_messageBagInteractiveDataDic.Where(d => d.Value.RequestMessageBag == requestMessageBag).Select(d => d.Key).ToList())
+                {
+                    m_messageBagInteractiveDataDic.Remove(key);
+                }
+            }
+        }
         #endregion
 
         #region 通用方法

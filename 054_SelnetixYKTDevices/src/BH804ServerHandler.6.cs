@@ -46,11 +46,13 @@ namespace Selnetix.YKT.Devices
                                 bLMutilCardOpenDoorInfos.Add(temp);
                             }
                             // The door is answered once group 10, the last of the ten groups the
-                            // write sends, has come.
+                            // write sends, has come; the read is over then, so its request no
+                            // longer waits (0x105D has no closing reply) and the next 0x5D gets its own replies.
                             if (!findcards.ContainsKey(10))
                             {
                                 return;
                             }
+                            comm.RemoveCallback(msgRst);
                             doorObj.MutilCardOpenDoorInfoList = bLMutilCardOpenDoorInfos;
 
                             resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), doorObj);

@@ -349,7 +349,7 @@ namespace Selnetix.YKT.Devices
                     CmdHandler.SendMessageBag(msg0x846Rnd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
                     {
                         // The card list is sent only after the controller accepts the header; a
-                        // rejected header ends the whole upload with the controller's code.
+                        // rejected header or card list ends the whole upload with the controller's code.
                         if (SUResultCodeHelper.IsOK(msgRnd.Head.ResultCode))
                         {
                             // Look up this slot's card list by the header's group number.
@@ -362,6 +362,10 @@ namespace Selnetix.YKT.Devices
                                 if (SUResultCodeHelper.IsOK(msgRnd2.Head.ResultCode))
                                 {
                                     nextAction();
+                                }
+                                else
+                                {
+                                    resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                                 }
                             });
                         }

@@ -218,10 +218,11 @@ namespace Selnetix.YKT.Devices
                                }
 
                                // The result is only handed back when group 10 is present in the
-                               // reply. Otherwise doorObj keeps its old list and resultAction is
-                               // never called.
+                               // reply, and the read's request ends there. Otherwise doorObj keeps
+                               // its old list and resultAction is not called yet.
                                if (info.ContainsKey(10))
                                {
+                                    comm.RemoveCallback(msgRst);
                                     doorObj.MutilCardOpenDoorInfoList = blInfoList;
 
                                 resultAction(

@@ -2009,7 +2009,15 @@ namespace Selnetix.LK.DeviceManager
             SelectedBrushCardMode = (BrushCardMode)door.BrushCardMode;
             SelectedFQHCheck = (FQHCheck)door.FQHCheck;
             SelectedOpenDoorValidMode = (OpenDoorValidMode)door.OpenDoorValidMode;
-            BrushCardCountToA = door.BrushCardCountToA;
+            // In CountValid mode the A count field carries the assemble count, as FillParams sends it.
+            if (SelectedOpenDoorValidMode == OpenDoorValidMode.CountValid)
+            {
+                BrushCardCountToAssemble = door.BrushCardCountToA;
+            }
+            else
+            {
+                BrushCardCountToA = door.BrushCardCountToA;
+            }
             BrushCardCountToB = door.BrushCardCountToB;
             SelectedGroupType = (GroupType)door.GroupType;
             GroupNumber = door.GroupNumber;

@@ -183,6 +183,41 @@ namespace Selnetix.Tests
             Assert.False(read.TryTake(out _, 1000), "the read answered more than once");
         });
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ABUpload_EndsWithTheDevicesCode_WhenACardListIsRefused(bool bm604) => OnDevice(bm604, (fake, h, device) =>
+        {
+            // The first 0x88C (03 18 52) is refused with 0x10FE (21 02 00), which 056 reads as PasswordError.
+            var ab = ABGroups(h);
+            fake.Answer = raw => Is(raw, 3, 0x18, 0x52) ? BMFrame(h, 0x10FE, OrderOf(raw), new byte[1]) : ab(raw);
+            var written = new BlockingCollection<YKTResultCode>();
+            h.Msg0xBL804071Handler(new BHCommDoor { Tag = 1 }, written.Add);
+            Assert.Equal(ResultCodeConverter.ToYKTResultCode(Selnetix.FC8800.Protocol.ResultCodeFC8800.PasswordError), Take(written));
+            Assert.False(written.TryTake(out _, 1000), "the upload answered more than once");
+            Assert.Equal(1, fake.Frames.Count(raw => Is(raw, 3, 0x18, 2))); // no group after the refused one
+        });
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void MultiCardGroups_OfTwoDoorsReadOneAfterAnother_EachAnswerOnceWithTheirOwn(bool bm604) => OnDevice(bm604, (fake, h, device) =>
+        {
+            // 0x5D (03 12 03) names the door; the fake answers with ten 0x105D, one group each, every group's mode the door's number.
+            fake.Answer = raw => Is(raw, 3, 0x12, 3) ? Frames(Enumerable.Range(1, 10).Select(g => BMFrame(h, 0x105D, OrderOf(raw), new[] { raw[32] }.Concat(Body(new MutilCardOpenDoorInfoBM { GroupNum = (byte)g, Mode = (MutilCardMode)raw[32], CardNoList = new List<ulong>(new ulong[8]) })).ToArray())).ToArray()) : null;
+            var answers = new BlockingCollection<Tuple<YKTResultCode, BHCommDoor>>();
+            foreach (int tag in new[] { 1, 2 }) // door 2 once door 1 has answered, as a device's whole parameter download reads them
+            {
+                h.Msg0xBL804038Handler(new BHCommDoor { Tag = tag }, (code, d) => answers.Add(Tuple.Create(code, d)));
+                var r = Take(answers);
+                Assert.Equal(YKTResultCode.OK, r.Item1);
+                Assert.Equal(tag, r.Item2.Tag);
+                Assert.Equal(Enumerable.Range(1, 10), r.Item2.MutilCardOpenDoorInfoList.Select(g => g.GroupNum));
+                Assert.All(r.Item2.MutilCardOpenDoorInfoList, g => Assert.Equal(tag, g.Mode));
+            }
+            Assert.False(answers.TryTake(out _, 1000), "a door answered twice");
+        });
+
         [Fact]
         public void BH804DoorWorkTypeDownload_AnswersOnceWithTheDoor() => OnDevice(false, (fake, h, device) =>
         {
