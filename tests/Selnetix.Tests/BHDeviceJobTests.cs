@@ -33,6 +33,10 @@ namespace Selnetix.Tests
 
         static byte[] Frames(params byte[][] frames) => frames.SelectMany(f => f).ToArray();
 
+        /// <summary>A fake's answer to 0x5D (03 12 03): ten 0x105D, one group each, every group's mode the number of the door asked for.</summary>
+        static byte[] TenGroups(BH804ServerHandler h, byte[] raw) =>
+            Frames(Enumerable.Range(1, 10).Select(g => BMFrame(h, 0x105D, OrderOf(raw), new[] { raw[32] }.Concat(Body(new MutilCardOpenDoorInfoBM { GroupNum = (byte)g, Mode = (MutilCardMode)raw[32], CardNoList = new List<ulong>(new ulong[8]) })).ToArray())).ToArray());
+
         static T Take<T>(BlockingCollection<T> got)
         {
             T r;
@@ -203,8 +207,7 @@ namespace Selnetix.Tests
         [InlineData(true)]
         public void MultiCardGroups_OfTwoDoorsReadOneAfterAnother_EachAnswerOnceWithTheirOwn(bool bm604) => OnDevice(bm604, (fake, h, device) =>
         {
-            // 0x5D (03 12 03) names the door; the fake answers with ten 0x105D, one group each, every group's mode the door's number.
-            fake.Answer = raw => Is(raw, 3, 0x12, 3) ? Frames(Enumerable.Range(1, 10).Select(g => BMFrame(h, 0x105D, OrderOf(raw), new[] { raw[32] }.Concat(Body(new MutilCardOpenDoorInfoBM { GroupNum = (byte)g, Mode = (MutilCardMode)raw[32], CardNoList = new List<ulong>(new ulong[8]) })).ToArray())).ToArray()) : null;
+            fake.Answer = raw => Is(raw, 3, 0x12, 3) ? TenGroups(h, raw) : null;
             var answers = new BlockingCollection<Tuple<YKTResultCode, BHCommDoor>>();
             foreach (int tag in new[] { 1, 2 }) // door 2 once door 1 has answered, as a device's whole parameter download reads them
             {
@@ -227,7 +230,7 @@ namespace Selnetix.Tests
             var times = Enumerable.Range(0, 56).Select(i => new TimeIntervalInfoV2()).ToList();
             fake.Answer = raw => Is(raw, 3, 6, 0) ? BMFrame(h, 0x1046, OrderOf(raw), Body(new DoorWorkModeInfo { Port = 1, IsUse = true, DoorMode = (OpenDoorMode)2, TimeIntervalList = times }))
                 : Is(raw, 3, 0x18, 1) ? BMFrame(h, 0x108B, OrderOf(raw), new byte[] { 0, (byte)OpenDoorValidMode.AAndBValid, 2, 3 })
-                : Is(raw, 3, 0x12, 3) ? Frames(Enumerable.Range(1, 10).Select(g => BMFrame(h, 0x105D, OrderOf(raw), new byte[] { 1 }.Concat(Body(new MutilCardOpenDoorInfoBM { GroupNum = (byte)g, CardNoList = new List<ulong>(new ulong[8]) })).ToArray())).ToArray())
+                : Is(raw, 3, 0x12, 3) ? TenGroups(h, raw)
                 : ab(raw);
             var answers = new BlockingCollection<Tuple<YKTResultCode, BHCommDoor>>();
             var door = new BHCommDoor { Tag = 1 };
