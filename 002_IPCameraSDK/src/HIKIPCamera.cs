@@ -8,6 +8,9 @@ namespace IPCameraSDK
     {
         public HIKIPCamera(Video video, IntPtr ctrHandle) : base(video, ctrHandle) { }
 
+        private bool _loggedIn;
+        private bool _playing;
+
         public override VideoBrand Brand => VideoBrand.HIK_VISON;
 
         public override bool Init()
@@ -19,11 +22,12 @@ namespace IPCameraSDK
         public override int Login()
         {
             CHCNetSDK.NET_DVR_DEVICEINFO_V30 deviceInfo = new CHCNetSDK.NET_DVR_DEVICEINFO_V30();
-            // A new login is made only while LoginID is 0. Any other value, negative or positive,
+            // A new login is made until one succeeds; after that the same LoginID
             // is returned unchanged.
-            if (LoginID == 0)
+            if (!_loggedIn)
             {
                 LoginID = CHCNetSDK.NET_DVR_Login_V30(CurrentVideo.IP, CurrentVideo.Port, CurrentVideo.UserName, CurrentVideo.Password, ref deviceInfo);
+                _loggedIn = LoginID >= 0;
             }
             return LoginID;
         }
@@ -44,6 +48,7 @@ namespace IPCameraSDK
                 lpPreviewInfo.bBlocked = true;
                 lpPreviewInfo.dwDisplayBufNum = 15;
                 RealPlayHandle = CHCNetSDK.NET_DVR_RealPlay_V40(LoginID, ref lpPreviewInfo, null, IntPtr.Zero);
+                _playing = RealPlayHandle >= 0;
                 
                 return RealPlayHandle;
             }
@@ -55,9 +60,10 @@ namespace IPCameraSDK
 
         public override bool Stop()
         {
-            // Both here and in Dispose, a handle of 0 is treated as a live preview.
+            // Here a handle of 0 is treated as a live preview.
             if (RealPlayHandle >= 0)
             {
+                _playing = false;
                 return CHCNetSDK .NET_DVR_StopRealPlay(RealPlayHandle);
             }
             return false;
@@ -77,14 +83,16 @@ namespace IPCameraSDK
 
         public override void Dispose()
         {
-            if (RealPlayHandle >= 0)
+            if (_playing)
             {
                 CHCNetSDK.NET_DVR_StopRealPlay(RealPlayHandle);
+                _playing = false;
             }
             // Logout runs after the preview is stopped, because the preview belongs to this login.
-            if (LoginID >= 0)
+            if (_loggedIn)
             {
                 CHCNetSDK.NET_DVR_Logout(LoginID);
+                _loggedIn = false;
             }
             
         }
