@@ -111,9 +111,14 @@ namespace Selnetix.MelnoNex.Handler
             GetObject(doorGuid, (resultDoor) =>
             {
                 int doorTag;
-                // The cast expects a Door. If the object is not a Door, or is null, dereferencing
-                // Tag throws.
-                doorTag = (resultDoor as Door).Tag;
+                // The cast expects a Door. If the object is not a Door, or is null, no notice is
+                // sent.
+                Door door = resultDoor as Door;
+                if (door == null)
+                {
+                    return;
+                }
+                doorTag = door.Tag;
                 messageBag.MessageData.Add(((int)doorGuid.TypeID).ToString() + doorGuid.ID.ToString());
 
                 //通道
@@ -216,9 +221,17 @@ namespace Selnetix.MelnoNex.Handler
                         DHMessageBag messageBag = new DHMessageBag(61441);
                         messageBag.IsNotifyMsg = true;
 
+                        // A door that is no longer cached gets no notice, and the loop
+                        // goes on to the next door.
+                        Door door = resultDoor as Door;
+                        if (door == null)
+                        {
+                            nextAction();
+                            return;
+                        }
                         int doorTag;
                         string unEvent = string.Empty;
-                        doorTag = (resultDoor as Door).Tag;
+                        doorTag = door.Tag;
                         int state_new;
                         if (state == DeviceState.Online)
                         {
