@@ -7,6 +7,7 @@ using System.Threading;
 using MySql.Data.MySqlClient;
 using Selnetix.Communication;
 using Selnetix.Config;
+using Selnetix.DataStructure;
 using Selnetix.MelnoNex.Handler;
 using Selnetix.MelnoNex.Protocol;
 using Xunit;
@@ -110,6 +111,38 @@ namespace Selnetix.Tests
                 Assert.Equal(1, Assert.Single(send(Bag(1, "wrong"), 0x10001).MessageData));
                 Assert.Null(send(Bag(3), 0x10003));
             });
+        }
+
+        [Fact]
+        public void DoorCall_ByDeviceIP_WithNoDoorOnThatChannel_IsAnsweredDoorNotFound()
+        {
+            string db = DataStructureTests.ServiceDatabase("dhcall");
+            var dbHandler = YktDB.DBHandler.Single;
+            try
+            {
+                BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.BH804, typeof(BH804));
+                BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.BHCommDoor, typeof(BHCommDoor));
+                var device = new BH804 { ID = 41, Name = "BH804", IP = "192.168.5.41" };
+                var door = new BHCommDoor { ID = 42, Name = "door 2", Parent = device.Identity, Tag = 2 };
+                device.Childs.Add(door.Identity);
+                Assert.True(DataStructureTests.Wait<bool>(done => device.Insert((ok, msg) => done(ok))));
+                Assert.True(DataStructureTests.Wait<bool>(done => door.Insert((ok, msg) => done(ok))));
+                Assert.True(DataStructureTests.Wait<bool>(done => BaseObjectManager.InitInstanceManagers((ok, err) => done(ok))));
+
+                WithPlatform(send =>
+                {
+                    Assert.Equal(0, Assert.Single(send(Bag(1, Password), 0x10001).MessageData));
+                    // the device's only door (tag 2) is channel 1; channel 3 finds no door, and the last item 1 says so
+                    var reply = send(Bag(4, "", "192.168.5.41", "3"), 0x10004);
+                    Assert.NotNull(reply);
+                    Assert.Equal(1, reply.MessageData[3]);
+                });
+            }
+            finally
+            {
+                dbHandler.DBService.Close();
+                MariaDb.DropDatabase(db);
+            }
         }
     }
 }

@@ -139,8 +139,8 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                                         List<IdentityGUID> childList = (resultObj as Container).Childs.ToList();
 
                                         // Children are searched in order and the search stops at
-                                        // the first channel match. If nothing matches, no response
-                                        // is sent.
+                                        // the first channel match. If nothing matches, the door is
+                                        // reported as not found.
                                         childList.AsynForeachList((identity, nextAction) =>
                                         {
                                             GetObject(identity, resultDoorObj =>
@@ -154,7 +154,10 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                                                     nextAction();
                                                 }
                                             });
-                                        }, () => { });
+                                        }, () =>
+                                        {
+                                            dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
+                                        });
                                     }
                                     else
                                     {
