@@ -557,6 +557,8 @@ namespace SDKDemo
             viewMenuItem.Click += delegate(object o, RoutedEventArgs ex)
             {
                 CmdLogRecord cmd = listBox.SelectedItem as CmdLogRecord;
+                if (cmd == null)
+                    return;
                 Clipboard.SetText(cmd.LogContent);
             };
             viewMenu.Items.Add(viewMenuItem);
