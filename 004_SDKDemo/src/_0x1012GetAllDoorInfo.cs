@@ -75,6 +75,16 @@ namespace SDKDemo
                 if (!timeout && msgRnd.MessageData.Count > 0 && msgRnd.MessageData[0] is Dictionary<IdentityGUID, List<Door_SDK>>)
                 {
                     Dictionary<IdentityGUID, List<Door_SDK>> doorList = msgRnd.MessageData[0] as Dictionary<IdentityGUID, List<Door_SDK>>;
+                    foreach (KeyValuePair<IdentityGUID, List<Door_SDK>> pair in doorList)
+                    {
+                        if (pair.Key.Equals(selectedDevice))
+                        {
+                            foreach (Door_SDK door in pair.Value)
+                            {
+                                tmpWindow.QueryDoorList.Add(new KeyValuePair<IdentityGUID, string>(door.DoorGuid, door.Location));
+                            }
+                        }
+                    }
                 }
                 resultAction(timeout, msgRnd, msgRst);
             }, 8000, null);
