@@ -36,9 +36,11 @@ namespace Selnetix.YKT.Service
             ClicentInfoList = new ObservableCollection<ClientInfoRecord>();
             foreach (YKTCommunication item in YKTClientManager.Single.ClientConnectList)
             {
-                // Create returns null for sessions with no CurrentOperator, so null rows can be
-                // added here.
-                ClicentInfoList.Add(ClientInfoRecord.Create(item));
+                // Create returns null for sessions with no CurrentOperator, so those are skipped
+                // here.
+                ClientInfoRecord record = ClientInfoRecord.Create(item);
+                if (record != null)
+                    ClicentInfoList.Add(record);
             }
         }
 
@@ -63,9 +65,9 @@ namespace Selnetix.YKT.Service
                     ClicentInfoList.Clear();
                     foreach (YKTCommunication item in YKTClientManager.Single.ClientConnectList)
                     {
-                        // Skips null sessions only; sessions without an operator still add null
-                        // records.
-                        if (item != null)
+                        // Skips null sessions and sessions without an operator, for which
+                        // Create returns null.
+                        if (item != null && item.CurrentOperator != null)
                             ClicentInfoList.Add(ClientInfoRecord.Create(item));
                     }
                 });
