@@ -124,6 +124,7 @@ namespace Selnetix.YKT.Service
             DBLoginPwd = YKTServiceConfig.Single.Pwd;
             DBName = YKTServiceConfig.Single.DBName;
             IPAddress = YKTServiceConfig.Single.IP;
+            SelectedValid = YKTServiceConfig.Single.ValidType;
             // Setting SelectedDBType runs its change callback and sets which login fields can be
             // edited; the create and init steps, however, follow DBHandler's current type and not
             // the choice in the combo box.
@@ -271,9 +272,15 @@ namespace Selnetix.YKT.Service
 
         private void save_Click(object sender, RoutedEventArgs e)
         {
+            string loginIP, loginPort;
+            NetHelper.ParseHostName(IPAddress, out loginIP, out loginPort);
             SaveConfig();
+            if (string.IsNullOrWhiteSpace(loginIP) && string.IsNullOrWhiteSpace(loginPort))
+            {
+                return;
+            }
             // The dialog closes with OK only after the user confirms the message. SaveConfig
-            // returns without saving on a bad address but this message is still shown.
+            // returns without saving on a bad address and then this message is not shown.
             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1449),
                 MessageBoxButtons.OK, delegate(DialogResultEx dialogResult)
                     {
@@ -424,10 +431,17 @@ namespace Selnetix.YKT.Service
                             this.Dispatcher.BeginInvoke(new Action(() =>
                             {
                                 CreateDBEnabled = true;
-                                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1478), delegate(DialogResultEx dialogResult)
+                                if (exception == null)
                                 {
-                                    this.DialogResult = DialogResultEx.OK;
-                                });
+                                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1478), delegate(DialogResultEx dialogResult)
+                                    {
+                                        this.DialogResult = DialogResultEx.OK;
+                                    });
+                                }
+                                else
+                                {
+                                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1480));
+                                }
                             }));
                         });
                     });
@@ -527,8 +541,8 @@ namespace Selnetix.YKT.Service
                     this.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         CreateDBEnabled = true;
-                        // Only Access shows a separate failure message when the version update
-                        // throws; the SQL path always reports success.
+                        // A separate failure message is shown when the version update
+                        // throws.
                         if (exception == null)
                         {
                             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1478), (ds) =>
