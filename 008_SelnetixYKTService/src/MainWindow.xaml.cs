@@ -372,6 +372,7 @@ namespace Selnetix.YKT.Service
                 {
                     string message = string.Format(LanguageManager.GetString(CommKey.Comm_Key1488), newVersion, oldVersion);
                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OKCancel;
+                    Dispatcher.BeginInvoke(new Action(() =>
                     MessageBoxEx.ShowDialog(message, messageBoxButtons, (dialogResult) =>
                      {
                          if (dialogResult == DialogResultEx.OK)
@@ -394,7 +395,7 @@ namespace Selnetix.YKT.Service
                          {
                              initAction();
                          }
-                     });
+                     })));
                 }
                 else
                 {
