@@ -184,29 +184,28 @@ namespace Selnetix.MelnoNex.Cmd
         {
             try
             {
-                // Setting XElement.Value to null throws ArgumentNullException, and the catch then
-                // adds none of these elements, so every string property must be non-null before
-                // Write.
+                // Setting XElement.Value to null throws ArgumentNullException, so a null string
+                // property is written as empty text.
                 var xNo = new XElement("DoorNo");
-                xNo.Value = DoorNo;
+                xNo.Value = DoorNo ?? string.Empty;
                 var xIP = new XElement("DoorIP");
-                xIP.Value = DoorIP;
+                xIP.Value = DoorIP ?? string.Empty;
                 var xChannelNo = new XElement("ChannelNo");
                 xChannelNo.Value = ChannelNo.ToString();
                 var xEventID = new XElement("EventID");
                 xEventID.Value = EventID.ToString();
                 var xEventTime = new XElement("EventTime");
-                xEventTime.Value = EventTime;
+                xEventTime.Value = EventTime ?? string.Empty;
                 var xEventName = new XElement("EventName");
-                xEventName.Value = EventName;
+                xEventName.Value = EventName ?? string.Empty;
                 var xCardNo = new XElement("CardNo");
-                xCardNo.Value = CardNo;
+                xCardNo.Value = CardNo ?? string.Empty;
                 var xEmpNo = new XElement("EmpNo");
-                xEmpNo.Value = EmpNo;
+                xEmpNo.Value = EmpNo ?? string.Empty;
                 var xEmpName = new XElement("EmpName");
-                xEmpName.Value = EmpName;
+                xEmpName.Value = EmpName ?? string.Empty;
                 var xDeptName = new XElement("DeptName");
-                xDeptName.Value = DeptName;
+                xDeptName.Value = DeptName ?? string.Empty;
 
                 // Elements are added in this order, which is the field order of the event message.
                 xRoot.Add(xNo);
