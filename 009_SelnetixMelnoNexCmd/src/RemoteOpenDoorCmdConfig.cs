@@ -99,9 +99,9 @@ namespace Selnetix.MelnoNex.Cmd
                 }
                 if (xCmdParam != null)
                 {
-                    // double.Parse uses the current culture, so a decimal comma or point in
-                    // CmdParam is read differently on different locales.
-                    CmdParam = double.Parse(xCmdParam.Value);
+                    // CmdParam is read with the invariant culture, matching how it is written,
+                    // so the result does not depend on the locale.
+                    CmdParam = double.Parse(xCmdParam.Value, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 if (xResult != null)
                 {
