@@ -45,9 +45,10 @@ namespace F395Tool
             LanguageManager.InitLanguage(Selnetix.Language.LanguageType.EN_US);
 
             F395TcpClient = new TcpClient();
-            // Only sends time out; reads have no timeout set, so a silent device leaves a read
-            // blocked.
+            // Sends and reads time out after 3 seconds, so a silent device does not leave a
+            // read blocked.
             F395TcpClient.SendTimeout = 3000;
+            F395TcpClient.ReceiveTimeout = 3000;
 
             OperatorLogList = new ObservableCollection<OperatorRecord>();
 
@@ -411,6 +412,7 @@ namespace F395Tool
                 {//如果此进，则F395TcpClient有问题
                     F395TcpClient = new TcpClient();
                     F395TcpClient.SendTimeout = 3000;
+                    F395TcpClient.ReceiveTimeout = 3000;
 
                     this.btnConnect_Click(null, null);
                 }
@@ -431,37 +433,44 @@ namespace F395Tool
                 return;
             }
             var sendCommand = JsonHelper.ToJson(cmdInfo);
-            NetworkStream ns = F395TcpClient.GetStream();
-            if (ns.CanWrite)
+            try
             {
-                AddOperatorLog(String.Format("发送命令：读取MAC地址"), Brushes.Orange);
-                WriteLog(LogDefine.Send, sendCommand, "读取MAC地址");
+                NetworkStream ns = F395TcpClient.GetStream();
+                if (ns.CanWrite)
+                {
+                    AddOperatorLog(String.Format("发送命令：读取MAC地址"), Brushes.Orange);
+                    WriteLog(LogDefine.Send, sendCommand, "读取MAC地址");
 
-                Byte[] sendBytes = Encoding.UTF8.GetBytes(sendCommand);
-                // The frame is the UTF-8 JSON followed by two zero bytes; the array is allocated 2
-                // longer and only the payload is copied, so the tail stays 0. Example: a 20-byte
-                // command goes out as 22 bytes.
-                var sendB = new byte[sendBytes.Length + 2];
-                Array.Copy(sendBytes, sendB, sendBytes.Length);
-                ns.Write(sendB, 0, sendB.Length);
+                    Byte[] sendBytes = Encoding.UTF8.GetBytes(sendCommand);
+                    // The frame is the UTF-8 JSON followed by two zero bytes; the array is allocated 2
+                    // longer and only the payload is copied, so the tail stays 0. Example: a 20-byte
+                    // command goes out as 22 bytes.
+                    var sendB = new byte[sendBytes.Length + 2];
+                    Array.Copy(sendBytes, sendB, sendBytes.Length);
+                    ns.Write(sendB, 0, sendB.Length);
 
-                Byte[] buff = new Byte[8196];
-                var resultJson = string.Empty;
+                    Byte[] buff = new Byte[8196];
+                    var resultJson = string.Empty;
 
-                // A single Read is taken as the whole reply; it blocks the UI thread until the
-                // device sends something, and only the first buffer's worth (up to 8196 bytes) is
-                // decoded.
-                var resultLen = ns.Read(buff, 0, buff.Length);
-                resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
+                    // A single Read is taken as the whole reply; it waits on the UI thread at most
+                    // as long as the receive timeout, and only the first buffer's worth (up to 8196 bytes) is
+                    // decoded.
+                    var resultLen = ns.Read(buff, 0, buff.Length);
+                    resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
 
-                AddOperatorLog(String.Format("接收命令：读取MAC地址"), Brushes.Yellow);
-                WriteLog(LogDefine.Received, resultJson, "读取MAC地址");
+                    AddOperatorLog(String.Format("接收命令：读取MAC地址"), Brushes.Yellow);
+                    WriteLog(LogDefine.Received, resultJson, "读取MAC地址");
 
-                // The MAC reply is plain text, not JSON: the "[cmd:readmac] mac:" prefix and the
-                // trailing newline-plus-NUL are stripped, and whatever remains is shown as the
-                // MAC.
-                string mac = resultJson.Replace("[cmd:readmac] mac:", "").Replace("\n\0", "");
-                this.MAC = mac;
+                    // The MAC reply is plain text, not JSON: the "[cmd:readmac] mac:" prefix and the
+                    // trailing newline-plus-NUL are stripped, and whatever remains is shown as the
+                    // MAC.
+                    string mac = resultJson.Replace("[cmd:readmac] mac:", "").Replace("\n\0", "");
+                    this.MAC = mac;
+                }
+            }
+            catch (System.IO.IOException ex)
+            {
+                AddOperatorLog(String.Format("读取MAC地址失败：{0}", ex.Message), Brushes.Red);
             }
         }
 
@@ -475,32 +484,39 @@ namespace F395Tool
                 return;
             }
             var sendCommand = JsonHelper.ToJson(cmdInfo);
-            NetworkStream ns = F395TcpClient.GetStream();
-            if (ns.CanWrite)
+            try
             {
+                NetworkStream ns = F395TcpClient.GetStream();
+                if (ns.CanWrite)
+                {
 
-                AddOperatorLog(String.Format("发送命令：读取UUID"), Brushes.Orange);
-                WriteLog(LogDefine.Send, sendCommand, "读取UUID地址");
+                    AddOperatorLog(String.Format("发送命令：读取UUID"), Brushes.Orange);
+                    WriteLog(LogDefine.Send, sendCommand, "读取UUID地址");
 
-                Byte[] sendBytes = Encoding.UTF8.GetBytes(sendCommand);
-                var sendB = new byte[sendBytes.Length + 2];
-                Array.Copy(sendBytes, sendB, sendBytes.Length);
-                ns.Write(sendB, 0, sendB.Length);
+                    Byte[] sendBytes = Encoding.UTF8.GetBytes(sendCommand);
+                    var sendB = new byte[sendBytes.Length + 2];
+                    Array.Copy(sendBytes, sendB, sendBytes.Length);
+                    ns.Write(sendB, 0, sendB.Length);
 
-                Byte[] buff = new Byte[8196];
-                var resultJson = string.Empty;
+                    Byte[] buff = new Byte[8196];
+                    var resultJson = string.Empty;
 
-                var resultLen = ns.Read(buff, 0, buff.Length);
-                resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
+                    var resultLen = ns.Read(buff, 0, buff.Length);
+                    resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
 
-                AddOperatorLog(String.Format("接收命令：读取UUID"), Brushes.Yellow);
-                WriteLog(LogDefine.Received, resultJson, "读取UUID");
+                    AddOperatorLog(String.Format("接收命令：读取UUID"), Brushes.Yellow);
+                    WriteLog(LogDefine.Received, resultJson, "读取UUID");
 
-                // The UUID reply is taken as a one-field JSON object; instead of parsing, the
-                // opening key text and the closing quote-brace are removed, so any extra field or
-                // spacing stays in the displayed value.
-                string cpuid = resultJson.Replace("{\"uuid\":\"", "").Replace("\"}", "");
-                this.CPUID = cpuid;
+                    // The UUID reply is taken as a one-field JSON object; instead of parsing, the
+                    // opening key text and the closing quote-brace are removed, so any extra field or
+                    // spacing stays in the displayed value.
+                    string cpuid = resultJson.Replace("{\"uuid\":\"", "").Replace("\"}", "");
+                    this.CPUID = cpuid;
+                }
+            }
+            catch (System.IO.IOException ex)
+            {
+                AddOperatorLog(String.Format("读取UUID失败：{0}", ex.Message), Brushes.Red);
             }
         }
 
@@ -514,31 +530,38 @@ namespace F395Tool
                 return;
             }
             var sendCommand = JsonHelper.ToJson(cmdInfo);
-            NetworkStream ns = F395TcpClient.GetStream();
-            if (ns.CanWrite)
+            try
             {
-                AddOperatorLog(String.Format("发送命令：读取SN"), Brushes.Orange);
-                WriteLog(LogDefine.Send, sendCommand, "读取SN地址");
+                NetworkStream ns = F395TcpClient.GetStream();
+                if (ns.CanWrite)
+                {
+                    AddOperatorLog(String.Format("发送命令：读取SN"), Brushes.Orange);
+                    WriteLog(LogDefine.Send, sendCommand, "读取SN地址");
 
-                Byte[] sendBytes = Encoding.UTF8.GetBytes(sendCommand);
-                var sendB = new byte[sendBytes.Length + 2];
-                Array.Copy(sendBytes, sendB, sendBytes.Length);
-                ns.Write(sendB, 0, sendB.Length);
+                    Byte[] sendBytes = Encoding.UTF8.GetBytes(sendCommand);
+                    var sendB = new byte[sendBytes.Length + 2];
+                    Array.Copy(sendBytes, sendB, sendBytes.Length);
+                    ns.Write(sendB, 0, sendB.Length);
 
-                Byte[] buff = new Byte[8196];
-                var resultJson = string.Empty;
+                    Byte[] buff = new Byte[8196];
+                    var resultJson = string.Empty;
 
-                var resultLen = ns.Read(buff, 0, buff.Length);
-                resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
+                    var resultLen = ns.Read(buff, 0, buff.Length);
+                    resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
 
-                AddOperatorLog(String.Format("接收命令：读取SN"), Brushes.Yellow);
-                WriteLog(LogDefine.Received, resultJson, "读取SN");
+                    AddOperatorLog(String.Format("接收命令：读取SN"), Brushes.Yellow);
+                    WriteLog(LogDefine.Received, resultJson, "读取SN");
 
-                // The SN reply is text like the MAC reply; the prefix, any quote-brace and the
-                // newline-plus-NUL are removed in that order.
-                string sn = resultJson.Replace("[cmd:readss_sn] ss_sn:", "").Replace("\"}", "").Replace("\n\0", "");
-                this.SN = sn;
+                    // The SN reply is text like the MAC reply; the prefix, any quote-brace and the
+                    // newline-plus-NUL are removed in that order.
+                    string sn = resultJson.Replace("[cmd:readss_sn] ss_sn:", "").Replace("\"}", "").Replace("\n\0", "");
+                    this.SN = sn;
 
+                }
+            }
+            catch (System.IO.IOException ex)
+            {
+                AddOperatorLog(String.Format("读取SN失败：{0}", ex.Message), Brushes.Red);
             }
         }
 
@@ -621,110 +644,117 @@ namespace F395Tool
             // in the protocol command may contain "rd_name".
             sendProtocolCommand = sendProtocolCommand.Replace("rd_name", "3rd_name");
 
-            NetworkStream ns = F395TcpClient.GetStream();
-            if (ns.CanWrite)
+            try
             {
-                AddOperatorLog(String.Format("发送命令：设置网络协议"), Brushes.Orange);
-                WriteLog(LogDefine.Send, sendProtocolCommand, "设置网络协议");
+                NetworkStream ns = F395TcpClient.GetStream();
+                if (ns.CanWrite)
+                {
+                    AddOperatorLog(String.Format("发送命令：设置网络协议"), Brushes.Orange);
+                    WriteLog(LogDefine.Send, sendProtocolCommand, "设置网络协议");
 
-                Byte[] sendBytes = Encoding.UTF8.GetBytes(sendProtocolCommand);
-                var sendB = new byte[sendBytes.Length + 2];
-                Array.Copy(sendBytes, sendB, sendBytes.Length);
-                ns.Write(sendB, 0, sendB.Length);
+                    Byte[] sendBytes = Encoding.UTF8.GetBytes(sendProtocolCommand);
+                    var sendB = new byte[sendBytes.Length + 2];
+                    Array.Copy(sendBytes, sendB, sendBytes.Length);
+                    ns.Write(sendB, 0, sendB.Length);
 
-                Byte[] buff = new Byte[8196];
-                var resultJson = string.Empty;
+                    Byte[] buff = new Byte[8196];
+                    var resultJson = string.Empty;
 
-                var resultLen = ns.Read(buff, 0, buff.Length);
-                resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
+                    var resultLen = ns.Read(buff, 0, buff.Length);
+                    resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
 
-                AddOperatorLog(String.Format("接收命令：设置网络协议"), Brushes.Yellow);
-                WriteLog(LogDefine.Received, resultJson, "设置网络协议");
+                    AddOperatorLog(String.Format("接收命令：设置网络协议"), Brushes.Yellow);
+                    WriteLog(LogDefine.Received, resultJson, "设置网络协议");
+                }
+
+                var sendCommand = JsonHelper.ToJson(setCmdEntity);
+                NetworkStream ns1 = F395TcpClient.GetStream();
+                if (ns1.CanWrite)
+                {
+                    AddOperatorLog(String.Format("发送命令：设置网络信息"), Brushes.Orange);
+                    WriteLog(LogDefine.Send, sendCommand, "设置网络参数");
+
+                    Byte[] sendBytes = Encoding.UTF8.GetBytes(sendCommand);
+                    var sendB = new byte[sendBytes.Length + 2];
+                    Array.Copy(sendBytes, sendB, sendBytes.Length);
+                    ns1.Write(sendB, 0, sendB.Length);
+
+                    Byte[] buff = new Byte[8196];
+                    var resultJson = string.Empty;
+
+                    var resultLen = ns1.Read(buff, 0, buff.Length);
+                    resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
+
+                    AddOperatorLog(String.Format("接收命令：设置网络信息"), Brushes.Yellow);
+                    WriteLog(LogDefine.Received, resultJson, "设置网络参数");
+                }
+
+                F395LanguageType langType;
+                if (SelectedLanguageType == LanguageType.Chinese)
+                {
+                    langType = F395LanguageType.language_chinese;
+                }
+                else
+                {
+                    langType = F395LanguageType.language_english;
+                }
+                SetLanguageInfo setLanguageEntiy = new SetLanguageInfo(langType);
+
+                var setLanguageCommand = JsonHelper.ToJson(setLanguageEntiy);
+                NetworkStream ns2 = F395TcpClient.GetStream();
+                if (ns2.CanWrite)
+                {
+                    AddOperatorLog(String.Format("发送命令：设置语言信息"), Brushes.Orange);
+                    WriteLog(LogDefine.Send, setLanguageCommand, "设置语言参数");
+
+                    Byte[] sendBytes = Encoding.UTF8.GetBytes(setLanguageCommand);
+                    var sendB = new byte[sendBytes.Length + 2];
+                    Array.Copy(sendBytes, sendB, sendBytes.Length);
+                    ns2.Write(sendB, 0, sendB.Length);
+
+                    Byte[] buff = new Byte[8196];
+                    var resultJson = string.Empty;
+
+                    var resultLen = ns2.Read(buff, 0, buff.Length);
+                    resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
+
+                    AddOperatorLog(String.Format("接收命令：设置语言信息"), Brushes.Yellow);
+                    WriteLog(LogDefine.Received, resultJson, "设置语言信息");
+
+                }
+
+                SetReboot rebootEntiy = new SetReboot();
+
+                var rebootCommand = JsonHelper.ToJson(rebootEntiy);
+                NetworkStream ns5 = F395TcpClient.GetStream();
+                if (ns5.CanWrite)
+                {
+                    AddOperatorLog(String.Format("发送命令：重启设备"), Brushes.Orange);
+                    WriteLog(LogDefine.Send, rebootCommand, "重启设备");
+                    Byte[] sendBytes = Encoding.UTF8.GetBytes(rebootCommand);
+                    var sendB = new byte[sendBytes.Length + 2];
+                    Array.Copy(sendBytes, sendB, sendBytes.Length);
+                    ns5.Write(sendB, 0, sendB.Length);
+
+                    Byte[] buff = new Byte[8196];
+                    var resultJson = string.Empty;
+
+                    var resultLen = ns5.Read(buff, 0, buff.Length);
+                    resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
+
+                    AddOperatorLog(String.Format("接收命令：重启设备"), Brushes.Yellow);
+                    WriteLog(LogDefine.Received, resultJson, "重启设备");
+                    AddOperatorLog(String.Format("正在重启设备..."));
+
+                    ns5.Flush();
+                    // Closing the stream also ends the client's socket, so after a reboot the
+                    // connection has to be made again before any further command.
+                    ns5.Close();
+                }
             }
-
-            var sendCommand = JsonHelper.ToJson(setCmdEntity);
-            NetworkStream ns1 = F395TcpClient.GetStream();
-            if (ns1.CanWrite)
+            catch (System.IO.IOException ex)
             {
-                AddOperatorLog(String.Format("发送命令：设置网络信息"), Brushes.Orange);
-                WriteLog(LogDefine.Send, sendCommand, "设置网络参数");
-
-                Byte[] sendBytes = Encoding.UTF8.GetBytes(sendCommand);
-                var sendB = new byte[sendBytes.Length + 2];
-                Array.Copy(sendBytes, sendB, sendBytes.Length);
-                ns1.Write(sendB, 0, sendB.Length);
-
-                Byte[] buff = new Byte[8196];
-                var resultJson = string.Empty;
-
-                var resultLen = ns1.Read(buff, 0, buff.Length);
-                resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
-
-                AddOperatorLog(String.Format("接收命令：设置网络信息"), Brushes.Yellow);
-                WriteLog(LogDefine.Received, resultJson, "设置网络参数");
-            }
-
-            F395LanguageType langType;
-            if (SelectedLanguageType == LanguageType.Chinese)
-            {
-                langType = F395LanguageType.language_chinese;
-            }
-            else
-            {
-                langType = F395LanguageType.language_english;
-            }
-            SetLanguageInfo setLanguageEntiy = new SetLanguageInfo(langType);
-
-            var setLanguageCommand = JsonHelper.ToJson(setLanguageEntiy);
-            NetworkStream ns2 = F395TcpClient.GetStream();
-            if (ns2.CanWrite)
-            {
-                AddOperatorLog(String.Format("发送命令：设置语言信息"), Brushes.Orange);
-                WriteLog(LogDefine.Send, setLanguageCommand, "设置语言参数");
-
-                Byte[] sendBytes = Encoding.UTF8.GetBytes(setLanguageCommand);
-                var sendB = new byte[sendBytes.Length + 2];
-                Array.Copy(sendBytes, sendB, sendBytes.Length);
-                ns2.Write(sendB, 0, sendB.Length);
-
-                Byte[] buff = new Byte[8196];
-                var resultJson = string.Empty;
-
-                var resultLen = ns2.Read(buff, 0, buff.Length);
-                resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
-
-                AddOperatorLog(String.Format("接收命令：设置语言信息"), Brushes.Yellow);
-                WriteLog(LogDefine.Received, resultJson, "设置语言信息");
-
-            }
-
-            SetReboot rebootEntiy = new SetReboot();
-
-            var rebootCommand = JsonHelper.ToJson(rebootEntiy);
-            NetworkStream ns5 = F395TcpClient.GetStream();
-            if (ns5.CanWrite)
-            {
-                AddOperatorLog(String.Format("发送命令：重启设备"), Brushes.Orange);
-                WriteLog(LogDefine.Send, rebootCommand, "重启设备");
-                Byte[] sendBytes = Encoding.UTF8.GetBytes(rebootCommand);
-                var sendB = new byte[sendBytes.Length + 2];
-                Array.Copy(sendBytes, sendB, sendBytes.Length);
-                ns5.Write(sendB, 0, sendB.Length);
-
-                Byte[] buff = new Byte[8196];
-                var resultJson = string.Empty;
-
-                var resultLen = ns5.Read(buff, 0, buff.Length);
-                resultJson = Encoding.UTF8.GetString(buff, 0, resultLen);
-
-                AddOperatorLog(String.Format("接收命令：重启设备"), Brushes.Yellow);
-                WriteLog(LogDefine.Received, resultJson, "重启设备");
-                AddOperatorLog(String.Format("正在重启设备..."));
-
-                ns5.Flush();
-                // Closing the stream also ends the client's socket, so after a reboot the
-                // connection has to be made again before any further command.
-                ns5.Close();
+                AddOperatorLog(String.Format("发送命令失败：{0}", ex.Message), Brushes.Red);
             }
         }
 
