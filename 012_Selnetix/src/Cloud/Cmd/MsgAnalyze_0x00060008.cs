@@ -49,7 +49,6 @@ namespace Selnetix.Cloud.Cmd
             for (int i = 0; i < count; i++)
             {
                 ObjectType tp = (ObjectType)bytes.ReadInt32(ref offSet);
-                int objCount=bytes.ReadInt32(ref offSet);
                 List<BaseObject> ls = bytes.ReadClassListEx<List<BaseObject>, BaseObject>(ref offSet, BaseObject.InstanceCreator.CreateInstance<BaseObject>);
 
                 // A repeated type keeps its first list. Its bytes have already been read, so later
