@@ -37,6 +37,7 @@ namespace Selnetix.Mellatro.Command
             // Begin is bytes 0–3 and end is bytes 4–7 of that span.
             Array.Copy(bodyByteArray, offSet, beginTimeArray, 0, beginTimeArray.Length);
             Array.Copy(bodyByteArray, offSet + beginTimeArray.Length, endTimeArray, 0, endTimeArray.Length);
+            offSet += beginTimeArray.Length + endTimeArray.Length;
 
             // Both times use the HM format. The results are times of day, not full dates.
             TimeSpan beginTime = FormatConvertHelper.ConvertToTimeV2(beginTimeArray, DateTimeType.HM);
