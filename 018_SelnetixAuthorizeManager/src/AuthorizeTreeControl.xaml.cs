@@ -294,11 +294,11 @@ namespace Selnetix.AuthorizeManager
                    Selnetix.Comm.CommFunction.AsynForeachList(authorizeList,
                        (authorizeItem, nextAction) =>
                        {
-                           // Here the next handler starts on the first callback, whatever
-                           // isFinished says.
+                           // Here the next handler starts only once isFinished is true.
                            authorizeItem.Authorize(authorizeDic, (resultDic, isFinished) =>
                            {
-                               nextAction.Invoke();
+                               if (isFinished)
+                                   nextAction.Invoke();
                            });
                        },
                        () =>
