@@ -160,7 +160,7 @@ namespace Selnetix.Cloud.DBManager
                 Action<List<string>, bool, Action> excuteAction = null;
                 excuteAction = (cList, isAgain, callback) =>
                 {
-                    // againList is cleared here, but the retry pass iterates that same list while
+                    // againList is cleared here; the retry pass iterates a copy of it while
                     // failures are appended back onto it.
                     againList.Clear();
                     CommFunction.AsynForeachList(cList, (cmd, nextAction) =>
@@ -194,7 +194,7 @@ namespace Selnetix.Cloud.DBManager
 
                     if (againList.Count > 0)
                     {
-                        excuteAction(againList, true, () =>
+                        excuteAction(new List<string>(againList), true, () =>
                         {
                             finishCallback();
                         });
@@ -347,7 +347,7 @@ namespace Selnetix.Cloud.DBManager
                     else
                     {
                         // This branch covers Access and any other type, using bracketed names.
-                        sql = "select count(*) from System where Key = 'Version'";
+                        sql = "select count(*) from System where [Key] = 'Version'";
                         DBService.ExcuteSqlQuery(sql, (table, exception) =>
                         {
                             if (table != null)
