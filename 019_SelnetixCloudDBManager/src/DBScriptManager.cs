@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Selnetix.Cloud.DBManager
 {
@@ -120,11 +121,10 @@ namespace Selnetix.Cloud.DBManager
                         stream.Read(byts, 0, byts.Length);
                         stream.Seek(0, System.IO.SeekOrigin.Begin);
 
-                        // The text is decoded with the system ANSI code page. Every case variant
-                        // of "go" is uppercased, including ones inside identifiers or text, before
-                        // the split on GO.
-                        var cmd = Encoding.Default.GetString(byts).Replace("go", "GO").Replace("Go", "GO").Replace("gO", "GO");
-                        var cmds = cmd.Split(new string[] { splitStr }, StringSplitOptions.RemoveEmptyEntries);
+                        // The text is decoded with the system ANSI code page. Only lines that hold
+                        // nothing but a case variant of "go" are uppercased, before the split on GO.
+                        var cmd = Regex.Replace(Encoding.Default.GetString(byts), @"^[ \t]*go[ \t]*(?=\r?$)", "GO", RegexOptions.IgnoreCase | RegexOptions.Multiline);
+                        var cmds = Regex.Split(cmd, Regex.Escape(splitStr) + (char.IsLetter(splitStr[splitStr.Length - 1]) ? @"(?=\r?\n|$)" : ""));
 
                         foreach (var item in cmds)
                         {
