@@ -564,9 +564,10 @@ namespace Selnetix.MJDeviceManager
                            callback();
                            if (allFuncInfo != null)
                            {
-                               // Only the fire-fighting and bandit alarm types are copied from the
+                               // The fire-fighting, smog and bandit alarm types are copied from the
                                // reply before the stored parameters are refreshed.
                                this.SelectedFireFightingAlarmType = allFuncInfo.FireFightingAlarm;
+                               this.SelectedSmogAlarmType = allFuncInfo.SmogAlarm;
                                this.SelectedBanditAlarmType = allFuncInfo.BanditAlarm;
                                this.FillParams(this.Device as BHCommDevice, null);
                                MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key249));
