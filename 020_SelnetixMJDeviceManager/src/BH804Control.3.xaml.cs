@@ -42,10 +42,10 @@ namespace Selnetix.MJDeviceManager
             };
             int value = 0;
             // Only digit strings get through: int.TryParse rejects "12a4", which shows
-            // Comm_Key286. A whitespace-only value also passes this test, but the length check
-            // below then turns it away. TryParse accepts a leading sign, so "-123" passes both
+            // Comm_Key286. A null or whitespace-only value is turned away here as well. TryParse
+            // accepts a leading sign, so "-123" passes both
             // checks and is sent as is.
-            if (string.IsNullOrWhiteSpace(Password2) || int.TryParse(Password2, out value))
+            if (!string.IsNullOrWhiteSpace(Password2) && int.TryParse(Password2, out value))
             {
                 // The minimum is four characters, not four digits. "123" shows Comm_Key285, and
                 // "1234" or "00000" is sent. No maximum length is enforced here.
