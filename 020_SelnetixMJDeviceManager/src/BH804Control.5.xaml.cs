@@ -144,6 +144,8 @@ namespace Selnetix.MJDeviceManager
                         YKTCmdHelper.Cmd0x804001C(Device.IP, (resultCode2, ipInfo) =>
                         {
                           
+                            if (!YKTResultCodeHelper.IsOK(resultCode2) || ipInfo == null)
+                                return;
                             Device.MAC = ipInfo.MAC;
                             YKTCmdHelper.Cmd0x0005((newObj, resultCode3) =>
                             {
