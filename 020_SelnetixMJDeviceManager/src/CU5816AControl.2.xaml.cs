@@ -460,7 +460,7 @@ namespace Selnetix.MJDeviceManager
             {
                 if (dialogResult == DialogResultEx.OK)
                 {
-                    // Here the callback runs only on a successful reply.
+                    // Here the callback runs once a reply arrives, whatever its result code.
                     YKTCmdHelper.Cmd0x5816000D(Device, (resultCode, timeIntervalDic) =>
                     {
                         if (YKTResultCodeHelper.IsOK(resultCode))
@@ -491,6 +491,7 @@ namespace Selnetix.MJDeviceManager
                         }
                         else
                         {
+                            callback();
                             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key256));
                         }
                     });
