@@ -90,6 +90,10 @@ namespace Selnetix.MJDeviceManager
                         MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key366));
                     }
                 }
+                else
+                {
+                    callback();
+                }
             });
         }
 
