@@ -311,8 +311,10 @@ namespace Selnetix.MJDeviceManager
 
             // These collections are cleared first so that reloading a device does not add its
             // names, passwords and doors on top of the previous device's.
+            var timeIntervalNames = device.TimeIntervalNameDic.ToList();
             DoorItems.Clear();
-            OpenDoorTimeIntervalDic.Clear();
+            foreach (var group in OpenDoorTimeIntervalDic.Values)
+                group.ForEach(r => r.Items.ToList().ForEach(c => { c.StartTime = TimeSpan.Zero; c.EndTime = TimeSpan.Zero; }));
             OpenDoorTimeIntervalNameDic.Clear();
             PasswordList.Clear();
 
@@ -329,7 +331,7 @@ namespace Selnetix.MJDeviceManager
             SelectedFireFightingAlarmType = (FireFightingAlarmType64)device.CurrentFireFightingAlarmType;
             SelectedBanditAlarmType = (BanditAlarmType)device.CurrentBanditAlarmType;
 
-            foreach (var item in device.TimeIntervalNameDic)
+            foreach (var item in timeIntervalNames)
             {
                 OpenDoorTimeIntervalNameDic.Add(item.Key, item.Value);
             }
