@@ -412,7 +412,7 @@ DependencyProperty.Register("GroupTypeList", typeof(ObservableCollection<KeyValu
 typeof(CU5816AControl), new PropertyMetadata(null));
 
         public static readonly DependencyProperty UseIllegalCardAlarmProperty =
-DependencyProperty.Register(" UseIllegalCardAlarm", typeof(bool), typeof(CU5816AControl), new PropertyMetadata(false));
+DependencyProperty.Register("UseIllegalCardAlarm", typeof(bool), typeof(CU5816AControl), new PropertyMetadata(false));
 
         public static readonly DependencyProperty BoardModeProperty =
         DependencyProperty.Register("BoardMode", typeof(BoardMode), typeof(CU5816AControl), new PropertyMetadata(BoardMode.主机和扩展板));
