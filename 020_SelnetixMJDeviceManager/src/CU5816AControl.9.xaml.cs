@@ -234,8 +234,9 @@ namespace Selnetix.MJDeviceManager
 
             List<PageType> flags = new List<PageType>();
             // Each set flag names a page toggle. Flags whose names contain "Enable" or "Number"
-            // have no page and are skipped; every other name must parse as a PageType, or
-            // Enum.Parse throws.
+            // have no page and are skipped; Expanded, OutsideCard and VirtualCardNo map to Expand,
+            // OutCard and VireCard, and every other name must parse as a PageType, or Enum.Parse
+            // throws.
             var head = m_KeyboardHeadType.GetFlags<KeyboardHeadType>();
             foreach (KeyboardHeadType h in head)
             {
@@ -247,7 +248,10 @@ namespace Selnetix.MJDeviceManager
                 {
                     continue;
                 }
-                flags.Add((PageType)Enum.Parse(typeof(PageType), h.ToString()));
+                flags.Add(h == KeyboardHeadType.Expanded ? PageType.Expand
+                    : h == KeyboardHeadType.OutsideCard ? PageType.OutCard
+                    : h == KeyboardHeadType.VirtualCardNo ? PageType.VireCard
+                    : (PageType)Enum.Parse(typeof(PageType), h.ToString()));
             }
 
             Dictionary<PageType, ToggleButton> dicShowButton = new Dictionary<PageType, ToggleButton>();
