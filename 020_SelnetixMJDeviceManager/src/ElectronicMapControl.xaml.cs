@@ -169,6 +169,9 @@ namespace Selnetix.MJDeviceManager
             // build the saved list only from the cache.
             this.canvas.Children.Clear();
             this.CacheMapCtrList.Clear();
+            this.tmpX = 0;
+            this.setTop = 0;
+            index2 = 1;
             // With no focused tree node the map stays empty and CurrentArea keeps its previous
             // value.
             if (DeviceTreeHelper.Single.TreeView != null && DeviceTreeHelper.Single.TreeView.FocusNode != null)
@@ -283,8 +286,8 @@ namespace Selnetix.MJDeviceManager
         #region SetMapDeviceControlLayout
         /// <summary>
         /// Row counter for the automatic layout. It starts at 1 so that the first wrap lands one
-        /// control height down. PathButtonLayout_Click resets it together with tmpX and setTop, but
-        /// Init does not reset any of the three.
+        /// control height down. PathButtonLayout_Click and Init reset it together with tmpX and
+        /// setTop.
         /// </summary>
         int index2 = 1;
         /// <summary>
