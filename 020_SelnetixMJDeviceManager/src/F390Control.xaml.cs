@@ -817,14 +817,14 @@ using CommHelper = Selnetix.YKT.Windows.CommHelper;
             if (DevObj != null)
             {
                 var machineIP = DevObj.IP;
-                // DevObj follows the tree focus, so it is re-read inside the callback rather than
-                // trusted from before the request.
+                // DevObj follows the tree focus, so the IP captured before the request is reused
+                // inside the callback rather than re-read.
                 YKTCmdHelper.Cmd0xF3900003(machineIP, (resultCode, dTime) =>
                 {
                     if (YKTResultCodeHelper.IsOK(resultCode))
                     {
                         DevDateTime = dTime;
-                        var machineIP2 = DevObj.IP;
+                        var machineIP2 = machineIP;
                         var reqAmounts = GetAmountType.Personnel | GetAmountType.RegisterCard | GetAmountType.AllNormalRecord | GetAmountType.AllAdminRecord;
                         YKTCmdHelper.Cmd0xF3900007(machineIP2, reqAmounts, (resultTuple) =>
                         {
@@ -1574,7 +1574,7 @@ using CommHelper = Selnetix.YKT.Windows.CommHelper;
             List<DevToPersonnelRecord> tmpList;
             // Rows whose MachinePeronnelID is 0 or less are dropped before sending. The Create
             // flag is true only for read-card machines.
-            if (!DevObj.UseReadCardMachine)
+            if (DevObj == null || !DevObj.UseReadCardMachine)
                 tmpList = UploadPersonnelList.ToList().FindAll(c => c.MachinePeronnelID > 0).Select(c => c.Create(false)).ToList();
             else
                 tmpList = UploadPersonnelList.ToList().FindAll(c => c.MachinePeronnelID > 0).Select(c => c.Create(true)).ToList();
