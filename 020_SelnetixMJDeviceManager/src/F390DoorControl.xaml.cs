@@ -602,7 +602,7 @@ namespace Selnetix.MJDeviceManager
                             {
                                 // The keys returned by the device are used to index the door's
                                 // list.
-                                var ids = f390Door.TimeIntervalList.ToList()[item.Key].Items;
+                                var ids = f390Door.TimeIntervalList.ToList()[item.Key - 1].Items;
                                 // The copy length comes from the door row's item count, so the
                                 // device reply must carry at least that many items for each key.
                                 for (int i = 0; i < ids.Count; i++)
@@ -612,12 +612,12 @@ namespace Selnetix.MJDeviceManager
                                 }
                             }
 
-                            // The door is first filled from the grid, then the grid is re-read
-                            // from the door. The order matters: reversing it would show the values
-                            // from before the read.
-                            FillParams(f390Door);
-
+                            // The grid is first re-read from the door, then the door is filled
+                            // from the grid. The order matters: reversing it would overwrite the
+                            // values just read.
                             this.ParseParams(f390Door);
+
+                            FillParams(f390Door);
                         }
                         resultAction2(resultCode);
                     });
@@ -774,8 +774,13 @@ namespace Selnetix.MJDeviceManager
 
                 if (Mode == TreeMode.Normal)
                 {
-                    // Single mode uses Device directly with no null check, unlike the download
-                    // path.
+                    // Single mode needs the selected node's parent to be an MJNetDevice.
+                    if (Device == null)
+                    {
+                        callback();
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key576));
+                        return;
+                    }
                     YKTCmdHelper.Cmd0xF3900016(Device.IP, uploadDic, resultDic =>
                     {
                         callback();
@@ -1080,9 +1085,9 @@ namespace Selnetix.MJDeviceManager
                                     }
                                 }
 
-                                FillParams(f390Door);
-
                                 this.ParseParams(f390Door);
+
+                                FillParams(f390Door);
                             }
                             resultAction2(resultCode);
                         });
@@ -1425,6 +1430,12 @@ namespace Selnetix.MJDeviceManager
 
             if (Mode == TreeMode.Normal)
             {
+                if (Device == null)
+                {
+                    callback();
+                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key576));
+                    return;
+                }
                 YKTCmdHelper.Cmd0xF390001E(Device.IP, (resultCode, resultDic) =>
                 {
                     callback();
@@ -1558,9 +1569,9 @@ namespace Selnetix.MJDeviceManager
                                 }
                             }
 
-                            FillParams(f390Door);
-
                             this.ParseParams(f390Door);
+
+                            FillParams(f390Door);
                         }
 
                         resultAction2(resultCode);
