@@ -1722,6 +1722,7 @@ namespace Selnetix.MJDeviceManager
                         });
 
                         List<int> recordIDList = DownloadPersonnelList.ToList().FindAll(c => c.IsChecked).Select(d => d.UserId).ToList();
+                        F396Device focusDevice = DevObj;
 
                         //添加成功的数量
                         int succeedCount = 0;
@@ -1731,7 +1732,7 @@ namespace Selnetix.MJDeviceManager
                         // callback never run.
                         CommFunction.AsynForeachList(recordIDList, (tmpItem, nextAction) =>
                         {
-                            YKTCmdHelper.Cmd0xF3960013(DevObj.IP, tmpItem.ToString(), (resultCode, resultObj) =>
+                            YKTCmdHelper.Cmd0xF3960013(focusDevice.IP, tmpItem.ToString(), (resultCode, resultObj) =>
                             {
                                 if (resultCode.IsOK())
                                 {
@@ -1757,7 +1758,7 @@ namespace Selnetix.MJDeviceManager
                                         Action<string, int, Action> action3 = (cardNo, personnelID, resultAction) =>
                                         {
                                             //卡号分配
-                                            if (this.DevObj.UseReadCardMachine)
+                                            if (focusDevice.UseReadCardMachine)
                                             {
                                                 if (personnelID > 0)
                                                 {
@@ -1994,7 +1995,7 @@ namespace Selnetix.MJDeviceManager
                                         // found goes to personnelAction, and no usable number
                                         // falls back to matching by MachineID alone. With a card
                                         // reader, the UserId text is used as the card number.
-                                        if (this.DevObj.UseReadCardMachine == false)
+                                        if (focusDevice.UseReadCardMachine == false)
                                         {
                                             uint tmpUInt;
                                             if (uint.TryParse(resultItem.Card, out tmpUInt) && tmpUInt > 0)
@@ -2531,6 +2532,10 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         private void btnSetEnterEnroll_Click(object sender, RoutedEventArgs e)
         {
+            if (DevObj == null)
+            {
+                return;
+            }
             EnterEnrollRecord record = new EnterEnrollRecord();
             record.Feature = this.SelectedEnterEnrollType;
             YKTCmdHelper.Cmd0xF396000B(DevObj.IP, record, (resultCode) =>
