@@ -1383,13 +1383,14 @@ namespace Selnetix.MJDeviceManager
                 new DateTime(DateTime.Now.Year, 10, 2),
                 new DateTime(DateTime.Now.Year, 10, 3)
             };
-            // The default holidays get no DeleteCommand, so their × buttons do nothing until the
-            // list is reloaded.
+            // The default holidays get the same DeleteCommand as loaded ones, so their × buttons
+            // remove them.
             foreach (DateTime item in holidayList)
             {
                 HolidayRecord record = new HolidayRecord();
                 record.BackgroundBrush = GetBrush();
                 record.HolidayTime = item;
+                record.DeleteCommand = new DelegateCommand<HolidayRecord>( btnDeleteHoliday_Click );
                 HolidayList.Add(record);
             }
             SelectedHolidayMode = HolidayFuncType.NoUse;
