@@ -40,8 +40,8 @@ namespace Selnetix.MJDeviceManager
         /// </summary>
         private bool isbusy;
         /// <summary>
-        /// Numbers already used by known cards. Filled only by GetCardNo and read when choosing a
-        /// begin number, so it may be null or out of date.
+        /// Numbers already used by known cards. Filled by GetCardNo and by the write-only mode, and
+        /// read when choosing a begin number, so it may be null or out of date.
         /// </summary>
         private List<uint> cardHash;
         private DateTime lastReadCardTime = DateTime.Now;
@@ -73,13 +73,8 @@ namespace Selnetix.MJDeviceManager
                 {
                     PwdList = new ObservableCollection<CpuPwdRecord>(DevObj.PasswordList);
 
-                    if (PasswordList == null)
-                    {
-                        PasswordList = new HashSet<ulong>();
-                    }
-                    // Here the existing set is refilled in place. Bound combo boxes see the change
-                    // only if the set was newly created above.
-                    PasswordList.Clear();
+                    // A new set is assigned so that bound combo boxes see the change.
+                    PasswordList = new HashSet<ulong>();
 
                     PwdList.ToList().ForEach(c => 
                     {
@@ -1086,10 +1081,10 @@ namespace Selnetix.MJDeviceManager
                             if (existCard != null && ((Card)existCard.ObjectInfo).PersonnelID > 0)
                             {
                                 var existPersonnel = PersonnelTreeHelper.Single.GetNode(((Card)existCard.ObjectInfo).PersonnelID);
-                                // The operation is refused only when a personnel node is found and
-                                // its ID differs from the card's PersonnelID. In every other case
+                                // When issuing a new card, the operation is refused if a personnel
+                                // node is found for the card's PersonnelID. In every other case
                                 // the existing card record is reused as curCard.
-                                if (existPersonnel != null && ((Card)existCard.ObjectInfo).PersonnelID != existPersonnel.ObjectInfo.ID)
+                                if (existPersonnel != null && this.SelectedCpuCardBindType == CpuCardBindType.NewUser)
                                 {
                                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1886), newCardNo, existPersonnel.NodeName));
                                     isbusy = false;
@@ -1687,10 +1682,22 @@ namespace Selnetix.MJDeviceManager
                 if (uint.TryParse(this.BeginCardNo, out beginNo))
                 {
                     tmpCardNo = beginNo;
+                    if (cardHash == null)
+                    {
+                        cardHash = new List<uint>();
+                        CardHelper.Single.CardNodeDic.Select(c => ((Card)c.Value.ObjectInfo).CardNo).ToList().ForEach(c =>
+                        {
+                            uint tmpResult;
+                            if (uint.TryParse(c, out tmpResult))
+                            {
+                                cardHash.Add(tmpResult);
+                            }
+                        });
+                    }
                     // Example: BeginCardNo 1000000005, with cardHash holding 1000000005 and
-                    // 1000000006, gives 1000000007. When cardHash is null, the begin number is
-                    // used as typed. The loop stops at CARD_MAX, so a begin of CARD_MAX or higher
-                    // is used unchanged.
+                    // 1000000006, gives 1000000007. cardHash is filled from the known cards on
+                    // first use, and each number written is added to it. The loop stops at
+                    // CARD_MAX, so a begin of CARD_MAX or higher is used unchanged.
                     for (; tmpCardNo < CARD_MAX; tmpCardNo++)
                     {
                         if (cardHash == null || !cardHash.Contains(tmpCardNo))
@@ -1710,6 +1717,10 @@ namespace Selnetix.MJDeviceManager
                     if (YKTResultCodeHelper.IsOK(resultCode))
                     {
                         UserCardDescript = string.Format(LanguageManager.GetString(CommKey.Comm_Key2677), cardNo);
+                        if (cardHash != null)
+                        {
+                            cardHash.Add(tmpCardNo);
+                        }
                         UserCardRecord userCardRecord = new UserCardRecord();
                         userCardRecord.CardNo = tmpCardNo;
                         userCardRecord.Password = SelectedUserCardPassword;
