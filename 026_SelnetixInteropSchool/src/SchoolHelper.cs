@@ -561,6 +561,7 @@ namespace Selnetix.Interop.School
                                                 if (YKTResultCodeHelper.IsError(resultCode))
                                                 {
                                                     Log.WriteLog("创建组对象失败 原因：" + LanguageManager.GetString(resultCode), LogLevel.Info);
+                                                    nextAction();
                                                 }
                                                 else
                                                 {
@@ -728,7 +729,7 @@ namespace Selnetix.Interop.School
                         // The department is the first one whose Location contains the record's
                         // Organize text. If none matches, the person is not added, and the next
                         // pass tries again.
-                        BaseViewNode findNode2 = oudDic.Values.ToList().Find(c => c.Location.Contains(record.Organize));
+                        BaseViewNode findNode2 = oudDic.Values.ToList().Find(c => (c.Location + "/").Contains(record.Organize + "/"));
                         if (findNode2 != null)
                         {
                             ObjectHanlder.Single.CreateObject(findNode2.Identity, personnel, new Action<YKTResultCode, BaseObject>((resultCode, newObject) =>
@@ -1062,7 +1063,8 @@ namespace Selnetix.Interop.School
                 // The first path segment and the last path segment are removed. For example,
                 // "Root/A/B/Tom" gives "A/B", which is compared with the record's Organize.
                 string locationStr = personnelNode.Location.Substring(personnelNode.Location.IndexOf('/') + 1);
-                locationStr = locationStr.Substring(0, locationStr.LastIndexOf('/'));
+                int lastSlashIndex = locationStr.LastIndexOf('/');
+                locationStr = lastSlashIndex >= 0 ? locationStr.Substring(0, lastSlashIndex) : string.Empty;
                 if (locationStr != record.Organize)
                 {
                     //修改组织关系图
