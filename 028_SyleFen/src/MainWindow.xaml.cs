@@ -691,6 +691,7 @@ delete from attendancedayrecord;";
                                     else
                                     {
                                         this.AddResult(string.Format("创建设备位置信息失败 名称：{0}", item.Name), "失败");
+                                        nextAction();
                                     }
                                 });
                             }
@@ -749,12 +750,14 @@ delete from attendancedayrecord;";
                         // the device's LctnID. The device is then created under the platform ID
                         // stored in YKTID on that node.
                         Action<List<DevLocationInfo>, Action> findChild = null;
+                        var isFound = false;
                         findChild = (childs, callBack) =>
                         {
                             foreach (var item in childs)
                             {
                                 if (item.ID == keyPair.Value.LctnID)
                                 {
+                                    isFound = true;
                                     if (item != null)
                                     {
                                         // Creates the device together with its door list from the
@@ -782,6 +785,12 @@ delete from attendancedayrecord;";
                         {
                             nextAction();
                         });
+
+                        if (!isFound)
+                        {
+                            this.AddResult(string.Format("正在创建设备失败 名称：{0}，IP：{1}，原因：{2}", devObj.Name, devObj.IP, "未找到父位置节点 ID:" + keyPair.Value.LctnID), "失败");
+                            nextAction();
+                        }
                     }
                 }
                 else
@@ -1078,6 +1087,7 @@ delete from attendancedayrecord;";
                     {
                         //递归查找所有的子节点
                         Action<List<PerLocationInfo>, Action> findChild = null;
+                        var isFound = false;
                         // Depth-first search for the department node. The person is created under
                         // the platform ID stored on that node, and a default attendance
                         // arrangement is then added for the new person.
@@ -1087,6 +1097,7 @@ delete from attendancedayrecord;";
                             {
                                 if (child.ID == item.DepartmentID)
                                 {
+                                    isFound = true;
                                     if (child != null)
                                     {
                                         ObjectHanlder.Single.CreateObject(new IdentityGUID(ObjectType.Group, child.YKTID, 0), personnel, (resultCode, newObject) =>
@@ -1119,11 +1130,18 @@ delete from attendancedayrecord;";
                         {
                             nextAction();
                         });
+
+                        if (!isFound)
+                        {
+                            this.AddResult(string.Format("正在创建人员失败 名称：{0}，原因：{1}", item.Name, "未找到父位置节点 ID:" + item.DepartmentID), "失败");
+                            nextAction();
+                        }
                     }
                 }
                 catch (Exception exp)
                 {
                     this.AddResult(string.Format("正在创建人员失败 名称：{0}，原因：{1}", item.Name, exp.Message), "失败");
+                    nextAction();
                 }
             }, () =>
             {
