@@ -418,6 +418,10 @@ namespace SyleFen
                 // Single quotes are doubled so a name such as O'Brien becomes O''Brien inside the
                 // SQL literal. A null name is compared as an empty string.
                 var safeName = (baseObject.Name ?? string.Empty).Replace("'", "''");
+                if (DBHandler.Single.CurrentDBType == DataBaseType.MySql)
+                {
+                    safeName = safeName.Replace("\\", "\\\\");
+                }
                 var sql = string.Format("select count(*) from ObjectInfo where TypeID in ({0}) and Name = '{1}'", childTypeStr, safeName);
                 DBHandler.Single.DBService.ExcuteSqlQuery(sql,
                 (table, seleceExc) =>
@@ -691,15 +695,18 @@ namespace SyleFen
                                                                      (resultCode, newObject) =>
                                                                      {
                                                                          // The door callback runs on failure too, with a null
-                                                                         // newObject. In that case the Add calls and
-                                                                         // newObject.Identity operate on null.
-                                                                         doorObjList.Add(newObject);
-                                                                         identityList.Add(newObject.Identity);
-                                                                         // CreateObject has already cached the door in its
-                                                                         // own final branch, so this AddCacheItem adds the
-                                                                         // same key a second time.
-                                                                         instanceManager.AddCacheItem<ObjectType, int, BaseObject>(
-                                                                             newObject.ObjectType, newObject.ID, newObject);
+                                                                         // newObject. In that case the door is skipped and
+                                                                         // the next one is created.
+                                                                         if (newObject != null)
+                                                                         {
+                                                                             doorObjList.Add(newObject);
+                                                                             identityList.Add(newObject.Identity);
+                                                                             // CreateObject has already cached the door in its
+                                                                             // own final branch, so this AddCacheItem adds the
+                                                                             // same key a second time.
+                                                                             instanceManager.AddCacheItem<ObjectType, int, BaseObject>(
+                                                                                 newObject.ObjectType, newObject.ID, newObject);
+                                                                         }
                                                                          nextAction();        
                                                                      });
                                                             }, () =>
@@ -908,10 +915,13 @@ namespace SyleFen
                                                             this.CreateObject(tmpMj.Identity, doorItem,
                                                                 (resultCode, newObject) =>
                                                                 {
-                                                                    doorObjList.Add(newObject);
-                                                                    identityList.Add(newObject.Identity);
-                                                                    instanceManager.AddCacheItem<ObjectType, int, BaseObject>(
-                                                                        newObject.ObjectType, newObject.ID, newObject);
+                                                                    if (newObject != null)
+                                                                    {
+                                                                        doorObjList.Add(newObject);
+                                                                        identityList.Add(newObject.Identity);
+                                                                        instanceManager.AddCacheItem<ObjectType, int, BaseObject>(
+                                                                            newObject.ObjectType, newObject.ID, newObject);
+                                                                    }
                                                                     nextAction();
                                                                 });
                                                         }, () =>

@@ -94,5 +94,25 @@ namespace Selnetix.Tests
                 MariaDb.DropDatabase(ykt);
             }
         }
+
+        [Fact]
+        public void AreaName_EndingInBackslash_IsCreated_AndThenTakenOnce()
+        {
+            string ykt = FactoryDatabase("sylefen", typeof(Area), typeof(Personnel));
+            try
+            {
+                var parent = new IdentityGUID(ObjectType.DeviceServer, 1, 0);
+                var first = BaseObject.Create(ObjectType.Area); first.Name = @"Hall\";
+                var second = BaseObject.Create(ObjectType.Area); second.Name = @"Hall\";
+
+                Assert.Equal(YKTResultCode.OK, Create(parent, first).Item1);
+                Assert.Equal(YKTResultCode.DATADOUBLE, Create(parent, second).Item1);
+                Assert.Equal(1, Query(ykt, "SELECT * FROM ObjectInfo WHERE TypeID = 7").Rows.Count);
+            }
+            finally
+            {
+                MariaDb.DropDatabase(ykt);
+            }
+        }
     }
 }
