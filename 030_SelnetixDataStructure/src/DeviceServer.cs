@@ -87,7 +87,7 @@ namespace Selnetix.DataStructure
 
         /// <summary>
         /// Confirms a DeviceServer row exists for serviceID, then fetches the cache item with
-        /// serviceID as the object ID, not the ID the query found.
+        /// the object ID the query found.
         /// </summary>
         public static void GetService(int serviceID, Action<bool, DeviceServer> resultAction)
         {
@@ -114,9 +114,9 @@ namespace Selnetix.DataStructure
                         BaseObjectManager manager;
                         if (BaseObjectManager.TryGetInstanceManager(ObjectType.DeviceServer, out manager))
                         {
-                            // The cache key is serviceID; this only finds the server when its ID
-                            // equals its ServiceID.
-                            manager.TryGetCacheItem(ObjectType.DeviceServer, serviceID,
+                            // The cache key is the object ID found by the query.
+                            int id = dataTable.Rows[0][0].GetData<Int32>();
+                            manager.TryGetCacheItem(ObjectType.DeviceServer, id,
                             (result, entity) =>
                             {
                                 if (resultAction != null)
