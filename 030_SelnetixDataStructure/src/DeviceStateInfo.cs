@@ -58,7 +58,7 @@ namespace Selnetix.DataStructure
                 }
                 else
                 {
-                    bool doorSenserResult = true;
+                    bool doorSenserResult = this.DoorSensorList.Count == temp.DoorSensorList.Count;
                     if (this.DoorSensorList.Count == temp.DoorSensorList.Count)
                     {
                         for (int i = 0; i < this.DoorSensorList.Count; i++)
