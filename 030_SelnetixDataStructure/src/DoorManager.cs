@@ -63,7 +63,7 @@ namespace Selnetix.DataStructure
                                     // wrapped as the derived table u3.
                                     sql = string.Format(@"select u1.ID from Door u1 where u1.ID >= 
                                         ( select min(u2.ID) from Door u2 where u2.ID not in (
-                                          select * from (select ID from Door order by ID limit {1}) as u3)) limit {0}", 200, 200 * j);
+                                          select * from (select ID from Door order by ID limit {1}) as u3)) order by u1.ID limit {0}", 200, 200 * j);
                                     break;
                                 case DataBase.DataBaseType.Access:
                                 case DataBase.DataBaseType.SqlServer:
@@ -72,7 +72,7 @@ namespace Selnetix.DataStructure
                                     // first 200*j IDs, and takes the next 200 IDs from there.
                                     sql = string.Format(@"select top {0} u1.[ID] from Door u1 where u1.[ID] >= 
                                     ( select min(u2.[ID]) from Door u2 where u2.[ID] not in (
-                                      select top {1} u3.[ID] from Door u3 order by u3.[ID]))", 200, 200 * j);
+                                      select top {1} u3.[ID] from Door u3 order by u3.[ID])) order by u1.[ID]", 200, 200 * j);
                                     break;
                             }
 
