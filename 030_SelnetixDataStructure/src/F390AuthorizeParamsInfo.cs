@@ -106,6 +106,7 @@ namespace Selnetix.DataStructure
             Week5 = BaseParseUtility.ReadInt32(buffer, ref offSet);
             Week6 = BaseParseUtility.ReadInt32(buffer, ref offSet);
             //周六开始时段= 周日
+            BaseParseUtility.ReadInt32(buffer, ref offSet);
         }
 
 
