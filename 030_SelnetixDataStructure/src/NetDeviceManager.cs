@@ -75,7 +75,7 @@ namespace Selnetix.DataStructure
                                     // limit directly inside an "in" subquery.
                                     sql = string.Format(@"select u1.ID from NetDevice u1 where u1.ID >= 
                                         ( select min(u2.ID) from NetDevice u2 where u2.ID not in (
-                                          select * from (select ID from NetDevice order by ID limit {1}) as u3)) limit {0}", 200, 200 * j);
+                                          select * from (select ID from NetDevice order by ID limit {1}) as u3)) order by u1.ID limit {0}", 200, 200 * j);
                                     break;
                                 case DataBase.DataBaseType.Access:
                                 case DataBase.DataBaseType.SqlServer:
@@ -85,7 +85,7 @@ namespace Selnetix.DataStructure
                                     // smallest remaining one.
                                     sql = string.Format(@"select top {0} u1.[ID] from NetDevice u1 where u1.[ID] >= 
                                         ( select min(u2.[ID]) from NetDevice u2 where u2.[ID] not in (
-                                          select top {1} u3.[ID] from NetDevice u3 order by u3.[ID]))", 200, 200 * j);
+                                          select top {1} u3.[ID] from NetDevice u3 order by u3.[ID])) order by u1.[ID]", 200, 200 * j);
                                     break;
                             }
 
