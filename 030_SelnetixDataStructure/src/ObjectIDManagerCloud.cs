@@ -64,7 +64,7 @@ namespace Selnetix.DataStructure
             string strSqlOperator = string.Empty;
             string strSqlYKTService = string.Empty;
             // Only SQL Server and MySQL get statements. For any other database type the three
-            // strings stay empty and are still passed on.
+            // strings stay empty and init reports failure.
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.SqlServer:
@@ -81,15 +81,33 @@ namespace Selnetix.DataStructure
                     
                     break;
             }
+            if (string.IsNullOrEmpty(sqlString))
+            {
+                resultAction(false, "Unsupported database type");
+                return;
+            }
             //执行SQL
-            ExcuteObjectIDSql(sqlString, null);
             // These run after the ObjectCloud query. If ObjectCloud also holds these types, the
             // later result replaces the stored value.
-            ExcuteObjectIDSqlV2(strSqlOperator, ObjectType.Operator, null);
-            ExcuteObjectIDSqlV2(strSqlYKTService, ObjectType.YKTService, null);
-            // Always reports success. The three queries get no callback, so their results never
-            // reach resultAction.
-            resultAction(true, string.Empty);
+            // Each query runs only after the previous one succeeds; the first failure, or the
+            // last query's result, reaches resultAction.
+            ExcuteObjectIDSql(sqlString, (result, message) =>
+            {
+                if (!result)
+                {
+                    resultAction(false, message);
+                    return;
+                }
+                ExcuteObjectIDSqlV2(strSqlOperator, ObjectType.Operator, (resultOperator, messageOperator) =>
+                {
+                    if (!resultOperator)
+                    {
+                        resultAction(false, messageOperator);
+                        return;
+                    }
+                    ExcuteObjectIDSqlV2(strSqlYKTService, ObjectType.YKTService, resultAction);
+                });
+            });
         }
 
         /// <summary>
