@@ -102,12 +102,12 @@ namespace Selnetix.DataStructure
                                     break;
 
                                 case DataBaseType.MySql:
-                                    // The MySQL form does not filter by TypeID and selects only
-                                    // ID, so its batches and columns differ from the SQL Server
-                                    // form.
-                                    sql = string.Format(@"select u1.ID from ObjectInfo u1 where u1.ID >= 
+                                    // The MySQL form filters by TypeID and selects TypeID and ID,
+                                    // matching the batches and columns of the SQL Server form.
+                                    sql = string.Format(@"select u1.TypeID,u1.ID from ObjectInfo u1 where u1.ID >= 
                                         ( select min(u2.ID) from ObjectInfo u2 where u2.ID not in (
-                                          select * from (select ID from ObjectInfo order by ID limit {1}) as u3)) limit {0}", 200, 200 * times);
+                                          select * from (select ID from ObjectInfo where TypeID = {2} order by ID limit {1}) as u3)
+                                          and u2.TypeID = {2}) and u1.TypeID = {2} order by u1.ID limit {0}", 200, 200 * times, (int)objType);
                                     break;
                             }
                             tempList.Add(sql);
