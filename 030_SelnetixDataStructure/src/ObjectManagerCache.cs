@@ -67,7 +67,7 @@ namespace Selnetix.DataStructure
                 return;
             }
 
-            var sql = "select count(*) from SPDevice";
+            var sql = string.Format("select count(*) from SPDevice where TypeID = {0}", (int)objType);
 
             DBServiceHelper.DBService.ExcuteSqlQuery(sql,
                  (dataTable, exception) =>
@@ -105,9 +105,9 @@ namespace Selnetix.DataStructure
                                              // next 200 from there. Example: counter = 2 skips the
                                              // first 400 IDs and yields IDs 401 to 600 by rank.
                                              sql = string.Format(@"select top {0} u1.[ID] from SPDevice u1 where u1.[ID] >= 
-                                    ( select min(u2.[ID]) from SPDevice u2 where u2.[ID] not in (
-                                      select top {1} u3.[ID] from SPDevice u3 order by u3.[ID]))",
-                                                 200, 200 * counter);
+                                    ( select min(u2.[ID]) from SPDevice u2 where u2.[TypeID] = {2} and u2.[ID] not in (
+                                      select top {1} u3.[ID] from SPDevice u3 where u3.[TypeID] = {2} order by u3.[ID])) and u1.[TypeID] = {2}",
+                                                 200, 200 * counter, (int)objType);
                                              break;
                                          }
                                      //Mysql 分页方式不同
@@ -118,9 +118,9 @@ namespace Selnetix.DataStructure
                                              // derived table (u3). The outer LIMIT {0} caps the
                                              // batch at 200 rows.
                                              sql = string.Format(@"select u1.ID from SPDevice u1 where u1.ID >= 
-                                        ( select min(u2.ID) from SPDevice u2 where u2.ID not in (
-                                          select * from (select ID from SPDevice order by ID limit {1}) as u3)) limit {0}",
-                                                 200, 200 * counter);
+                                        ( select min(u2.ID) from SPDevice u2 where u2.TypeID = {2} and u2.ID not in (
+                                          select * from (select ID from SPDevice where TypeID = {2} order by ID limit {1}) as u3)) and u1.TypeID = {2} limit {0}",
+                                                 200, 200 * counter, (int)objType);
                                              break;
                                          }
                                  }
@@ -136,7 +136,7 @@ namespace Selnetix.DataStructure
                          {
                              // At 200 records or fewer, including zero, one unpaged query returns
                              // every ID.
-                             sqlList.Add("select ID from SPDevice");
+                             sqlList.Add(string.Format("select ID from SPDevice where TypeID = {0}", (int)objType));
                          }
 
                          // The callback gets a list with at least one statement on success and
