@@ -62,7 +62,7 @@ namespace Selnetix.DataStructure
                                     // The default branch uses SQL Server style "top" paging, which
                                     // skips the first 200*index IDs in ID order.
                                     sql = String.Format(@"select top {0} u1.[ID] from Operator u1 where u1.[ID] >= 
-                                        ( select min(u2.[index]) from Operator u2 where u2.[ID] not in (
+                                        ( select min(u2.[ID]) from Operator u2 where u2.[ID] not in (
                                           select top {1} u3.[ID] from Operator u3 order by u3.[ID]))", 200, 200 * index);
                                     break;
                                 case DataBaseType.MySql:
