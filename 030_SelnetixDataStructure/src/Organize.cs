@@ -88,8 +88,8 @@ namespace Selnetix.DataStructure
         }
 
         /// <summary>
-        /// Checks that an Organize row exists for serviceID, then fetches the cache item keyed by
-        /// serviceID itself rather than by the row's ID. Callback results match the overload
+        /// Looks up the Organize row for serviceID, then fetches the cache item keyed by
+        /// the row's ID. Callback results match the overload
         /// without a serviceID.
         /// </summary>
         public static void GetOrganize(int serviceID, Action<bool, Organize> resultAction)
@@ -113,12 +113,12 @@ namespace Selnetix.DataStructure
                 {
                     if (dataTable.Rows.Count > 0)
                     {
+                        int id = dataTable.Rows[0][0].GetData<Int32>();
                         BaseObjectManager manager;
                         if (BaseObjectManager.TryGetInstanceManager(ObjectType.Organize, out manager))
                         {
-                            // The lookup key is serviceID, not the ID from the query; this only
-                            // finds the row when the two values are equal.
-                            manager.TryGetCacheItem(ObjectType.Organize, serviceID,
+                            // The lookup key is the ID from the query.
+                            manager.TryGetCacheItem(ObjectType.Organize, id,
                             (result, entity) =>
                             {
                                 if (resultAction != null)
