@@ -174,7 +174,7 @@ namespace Selnetix.DataStructure
                                     // IDs in ascending order.
                                     sql = string.Format(@"select top {0} u1.[ID] from Personnel u1 where u1.[ID] >= 
                                         ( select min(u2.[ID]) from Personnel u2 where u2.[ID] not in (
-                                          select top {1} u3.[ID] from Personnel u3 order by u3.[ID]))",
+                                          select top {1} u3.[ID] from Personnel u3 order by u3.[ID])) order by u1.[ID]",
                                         200, index * 200);
                                     break;
                                 case DataBase.DataBaseType.MySql:
@@ -183,7 +183,7 @@ namespace Selnetix.DataStructure
                                     // inside NOT IN.
                                     sql = string.Format(@"select u1.ID from Personnel u1 where u1.ID >= 
                                         ( select min(u2.ID) from Personnel u2 where u2.ID not in (
-                                          select * from (select ID from Personnel order by ID limit {1}) as u3)) limit {0}",
+                                          select * from (select ID from Personnel order by ID limit {1}) as u3)) order by u1.ID limit {0}",
                                         200, index * 200);
                                     break;
                             }
