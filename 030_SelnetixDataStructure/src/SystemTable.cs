@@ -130,7 +130,7 @@ namespace Selnetix.DataStructure
                 //先查询数据库是否存在该key
                 DBServiceHelper.DBService.ExcuteSqlQuery(sql, (table, exception) =>
                 {
-                    // If the count query returns no table, resultAction is never invoked.
+                    // If the count query returns no table, the failure is logged and reported as false.
                     if (table != null)
                     {
                         // With no rows, sql still holds the count query, and that count query is
@@ -161,6 +161,12 @@ namespace Selnetix.DataStructure
                                 resultAction(false);
                             }
                         });
+                    }
+                    else
+                    {
+                        Log.WriteLog("插入或更新System表异常 原因：" + (exception != null ? exception.Message : string.Empty), LogLevel.Error);
+
+                        resultAction(false);
                     }
                 });
             }
