@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using Selnetix.Comm;
 using Selnetix.Comm.Helper;
@@ -127,9 +128,8 @@ namespace Selnetix.DataStructure
             switch (DBServiceHelper.CurrentDBType)
             {
                 case DataBaseType.SqlServer:
-                    // TimeDuration goes in unquoted through string.Format, which uses the current
-                    // culture. A culture with a comma decimal separator would turn 1.5 into 1,5
-                    // inside the VALUES list.
+                    // TimeDuration goes in unquoted and is formatted with the invariant culture,
+                    // so the decimal separator inside the VALUES list is always a point.
                     sql = string.Format(@"INSERT INTO [TripRecord]
                    ([PersonnelID]
                    ,[BeginTime]
@@ -145,7 +145,7 @@ namespace Selnetix.DataStructure
                    ,{3}
                    ,'{4}'
                    ,'{5}'
-                   ,'{6}')", PersonnelID, BeginTime.ToString("yyyy-MM-dd HH:mm:ss"), EndTime.ToString("yyyy-MM-dd HH:mm:ss"), TimeDuration, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSqlText(Cause, false));
+                   ,'{6}')", PersonnelID, BeginTime.ToString("yyyy-MM-dd HH:mm:ss"), EndTime.ToString("yyyy-MM-dd HH:mm:ss"), TimeDuration.ToString(CultureInfo.InvariantCulture), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSqlText(Cause, false));
                     break;
                 case DataBaseType.MySql:
                     sql = string.Format(@"INSERT INTO `TripRecord`
@@ -163,7 +163,7 @@ namespace Selnetix.DataStructure
                    ,{3}
                    ,'{4}'
                    ,'{5}'
-                   ,'{6}')", PersonnelID, BeginTime.ToString("yyyy-MM-dd HH:mm:ss"), EndTime.ToString("yyyy-MM-dd HH:mm:ss"), TimeDuration, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSqlText(Cause, true));
+                   ,'{6}')", PersonnelID, BeginTime.ToString("yyyy-MM-dd HH:mm:ss"), EndTime.ToString("yyyy-MM-dd HH:mm:ss"), TimeDuration.ToString(CultureInfo.InvariantCulture), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSqlText(Cause, true));
                     break;
             }
 
@@ -204,7 +204,7 @@ UPDATE [TripRecord]
       ,[TimeDuration] = '{3}'
       ,[ModifyTime] = '{4}'
       ,[Cause] = '{5}'
- WHERE [ID] = {6}", PersonnelID, BeginTime.ToString("yyyy-MM-dd HH:mm:ss"), EndTime.ToString("yyyy-MM-dd HH:mm:ss"), TimeDuration, ModifyTime.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSqlText(Cause, false), ID);
+ WHERE [ID] = {6}", PersonnelID, BeginTime.ToString("yyyy-MM-dd HH:mm:ss"), EndTime.ToString("yyyy-MM-dd HH:mm:ss"), TimeDuration.ToString(CultureInfo.InvariantCulture), ModifyTime.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSqlText(Cause, false), ID);
                     break;
                 case DataBaseType.MySql:
                     sql = string.Format(@"
@@ -215,7 +215,7 @@ UPDATE `TripRecord`
       ,`TimeDuration` = '{3}'
       ,`ModifyTime` = '{4}'
       ,`Cause` = '{5}'
- WHERE `ID` = {6}", PersonnelID, BeginTime.ToString("yyyy-MM-dd HH:mm:ss"), EndTime.ToString("yyyy-MM-dd HH:mm:ss"), TimeDuration, ModifyTime.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSqlText(Cause, true), ID);
+ WHERE `ID` = {6}", PersonnelID, BeginTime.ToString("yyyy-MM-dd HH:mm:ss"), EndTime.ToString("yyyy-MM-dd HH:mm:ss"), TimeDuration.ToString(CultureInfo.InvariantCulture), ModifyTime.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSqlText(Cause, true), ID);
                     break;
             }
 

@@ -183,5 +183,24 @@ namespace Selnetix.Tests
                 MariaDb.DropDatabase(db);
             }
         }
+
+        [Fact]
+        public void TripRecord_OfOneAndAHalfHours_IsStoredUnderACommaDecimalCulture()
+        {
+            string db = ServiceDatabase();
+            var culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                var trip = new TripRecord { PersonnelID = 3, BeginTime = new DateTime(2024, 5, 6, 8, 0, 0), EndTime = new DateTime(2024, 5, 6, 9, 30, 0), TimeDuration = 1.5, Cause = "visit" };
+                Assert.True(Run(trip.Insert).Item1);
+                Assert.Equal(1.5, Convert.ToDouble(Query(db, "SELECT TimeDuration FROM TripRecord").Rows[0][0]));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                MariaDb.DropDatabase(db);
+            }
+        }
     }
 }
