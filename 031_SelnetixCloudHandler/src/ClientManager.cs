@@ -127,6 +127,7 @@ namespace Selnetix.Cloud.Handler
                     }
                     catch (Exception ex)
                     {
+                        if (m_serverComm != null) m_serverComm.ServerPort = 0;
                         Log.WriteLog(string.Format("启动连接失败，原因: {0}", ex.Message), LogLevel.Debug);
                     }
                 }
@@ -161,6 +162,7 @@ namespace Selnetix.Cloud.Handler
             if (e.ErrorCode == 10048)
             {
                 StopListen();
+                if (m_serverComm != null) m_serverComm.ServerPort = 0;
                 Log.WriteLog(string.Format("监听端口({0})失败!", ListenPort), LogLevel.Debug);
             }
         }
@@ -292,7 +294,14 @@ namespace Selnetix.Cloud.Handler
                         {
                             if (operatorIDSet == null || operatorIDSet.Contains(client.ServiceID))
                             {
-                                client.SendMessageBag(messageBag);
+                                try
+                                {
+                                    client.SendMessageBag(messageBag);
+                                }
+                                catch (Exception ex)
+                                {
+                                    Log.WriteLog(string.Format("发送消息到所有客户端失败, 原因: {0}", ex.Message), LogLevel.Debug);
+                                }
                             }
                         }
                     }
