@@ -156,11 +156,14 @@ namespace Selnetix.Cloud.Handler
 
             DBServiceHelper.DBService.ExcuteSqlNonQuery(sql, (erc, exception) =>
             {
+                if (exception == null)
+                {
+                    Add(record);
+                }
                 if (resultAction != null)
                 {
                     if (exception == null)
                     {
-                        Add(record);
                         resultAction(true, "");
                     }
                     else
@@ -215,11 +218,14 @@ namespace Selnetix.Cloud.Handler
 
             DBServiceHelper.DBService.ExcuteSqlNonQuery(sql, (erc, exception) =>
             {
+                if (exception == null)
+                {
+                    Remove(record);
+                }
                 if (resultAction != null)
                 {
                     if (exception == null)
                     {
-                        Remove(record);
                         resultAction(true, "");
                     }
                     else
