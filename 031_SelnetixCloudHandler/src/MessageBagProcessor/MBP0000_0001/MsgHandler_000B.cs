@@ -55,7 +55,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             Container container = getObj as Container;
 
-                            List<IdentityGUID> subObjs = container.Childs.ToList();
+                            List<IdentityGUID> subObjs = container != null ? container.Childs.ToList() : new List<IdentityGUID>();
 
                             Action<IdentityGUID, Action> forAction = (item, nextAction) =>
                                 {
