@@ -130,7 +130,12 @@ namespace Selnetix.Cloud.Handler
                 {
                     return;
                 }
-                List<SwingCardInfo> insertSwingCardList = InsertDic.SelectMany(c => c.Value).ToList();
+                List<SwingCardInfo> insertSwingCardList;
+                lock (InsertLock)
+                {
+                    insertSwingCardList = InsertDic.SelectMany(c => c.Value).ToList();
+                    InsertDic.Clear();
+                }
                 StringBuilder sb = new StringBuilder();
                 insertSwingCardList.ForEach(c =>
                     {
@@ -140,8 +145,6 @@ namespace Selnetix.Cloud.Handler
                 lock (InsertLock)
                 {
                     LKNotificationManager.SingleInstance.NotifyActualTimeState(insertSwingCardList);
-
-                    InsertDic.Clear();
 
                     Cloud.DBManager.DBHandler.Single.DBService.ExcuteSqlNonQuery(sql, (count, exception) =>
                     {
