@@ -408,13 +408,13 @@ namespace Selnetix.Cloud.Handler
                 // second identical row. With any other database type the SQL string stays empty.
                 case DataBaseType.MySql:
                     sqlString = string.Format(@"
-                        INSERT INTO [{5}]
-                        ([ParentTypeID]
-                        ,[ParentID]
-                        ,[ParentServiceID]
-                        ,[ChildTypeID]
-                        ,[ChildID]
-                        ,[ChildServiceID])
+                        INSERT INTO `{5}`
+                        (`ParentTypeID`
+                        ,`ParentID`
+                        ,`ParentServiceID`
+                        ,`ChildTypeID`
+                        ,`ChildID`
+                        ,`ChildServiceID`)
                         VALUES
                         ({0}
                         ,{1}
@@ -1163,6 +1163,15 @@ namespace Selnetix.Cloud.Handler
                     }
                 });
             }
+            else
+            {
+                Log.WriteLog(string.Format("创建对象(类型: {0}; id: {1}; 名称: {2})失败, 原因: 没找到对象实例管理器或无法为对象分配id",
+                    baseObject.TypeID, baseObject.ID, baseObject.Name), LogLevel.Error);
+                if (resultAction != null)
+                {
+                    resultAction(CloudResultCode.ObjectNotFound, null);
+                }
+            }
         }
 
 
@@ -1402,7 +1411,22 @@ namespace Selnetix.Cloud.Handler
                                  }
                              });
                         }
+                        else
+                        {
+                            if (resultAction != null)
+                            {
+                                resultAction(CloudResultCode.ObjectNotFound, null, null);
+                            }
+                        }
                     });
+            }
+            else
+            {
+                Log.WriteLog(string.Format("设置对象失败, 原因: 没有找到对象类型为({0})的对象实例管理器", obj.TypeID), LogLevel.Error);
+                if (resultAction != null)
+                {
+                    resultAction(CloudResultCode.ObjectNotFound, null, null);
+                }
             }
         }
 

@@ -7,7 +7,10 @@ using Selnetix.Cloud.Comm;
 using Selnetix.Cloud.Handler;
 using Selnetix.Cloud.Protocol;
 using Selnetix.Config;
+using Selnetix.DataBase;
+using Selnetix.DataStructure;
 using Xunit;
+using CloudDB = Selnetix.Cloud.DBManager;
 using YktDB = Selnetix.YKT.DBManager;
 
 namespace Selnetix.Tests
@@ -105,6 +108,24 @@ namespace Selnetix.Tests
                 Assert.True(SpinWait.SpinUntil(() => handler.LoginService != null, 5000), "service not logged in");
                 login("guid-4");
                 Assert.False(SpinWait.SpinUntil(() => handler.LoginService.ID != 3, 1000), "second login taken");
+            });
+        }
+
+        [Fact]
+        public void AddRelation_OnMySql_StoresTheLink()
+        {
+            WithConnection((login, handler) =>
+            {
+                var cloud = CloudDB.DBHandler.Single;
+                cloud.DBService = YktDB.DBHandler.Single.DBService;
+                cloud.CurrentDBType = DataBaseType.MySql;
+                bool? added = null;
+                var done = new ManualResetEventSlim();
+                handler.AddRelation(new IdentityGUID(ObjectType.Group, 7, 3), new IdentityGUID(ObjectType.Door, 8, 3), ok => { added = ok; done.Set(); });
+                Assert.True(done.Wait(5000), "no result");
+                Assert.True(added);
+                Assert.Equal(1, DataStructureTests.Query(YKTServiceConfig.Single.DBName,
+                    "SELECT * FROM Relation WHERE ParentTypeID = 6 AND ParentID = 7 AND ChildTypeID = 101 AND ChildID = 8 AND ChildServiceID = 3").Rows.Count);
             });
         }
     }
