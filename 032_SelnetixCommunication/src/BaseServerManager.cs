@@ -514,16 +514,17 @@ namespace Selnetix.Communication
                 // The handlers are still attached while Close runs, so a synchronous Closed event
                 // is handled by tcpClient_Closed as usual before the dictionaries are cleaned up
                 // here.
-                m_mainTcpClient.Close();
+                var mainTcpClient = m_mainTcpClient;
+                mainTcpClient.Close();
 
                 TcpServerComHandler<TMessageBagHead, TMessageBag> tcpServerComHandler;
                 lock (this.m_tcpServerHandlerLock)
                 {
-                    m_tcpServerHandlerDic.TryRemove(m_mainTcpClient, out tcpServerComHandler);
+                    m_tcpServerHandlerDic.TryRemove(mainTcpClient, out tcpServerComHandler);
                 }
 
-                m_mainTcpClient.Opened -= tcpClient_Opened;
-                m_mainTcpClient.Closed -= tcpClient_Closed;
+                mainTcpClient.Opened -= tcpClient_Opened;
+                mainTcpClient.Closed -= tcpClient_Closed;
 
                 // The connect and low-level actions for this client are not removed here.
                 m_mainTcpClient = null;
