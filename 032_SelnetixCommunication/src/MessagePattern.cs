@@ -218,7 +218,7 @@ namespace Selnetix.Communication
           {
             // 是否新开始一包
             var index = HeadArray.ToList().FindIndex(new Predicate<byte>(c => c != 0x00));
-            if (index == -1)
+            if (index == -1 || (IsHeadReading && m_bytesCountRead == 0))
             {
               for (int i = 0; i < FixedHead.Length; i++)
               {
