@@ -49,7 +49,7 @@ namespace Selnetix.Communication.Pipes
         /// <summary>
         /// Maps each pending BeginWaitForConnection result to the stream that issued it, so
         /// EndAcceptNamePipeClient can find the stream from the IAsyncResult alone. Entries are
-        /// added and never removed in this class, so one entry per accept attempt stays.
+        /// removed by EndAcceptNamePipeClient. Access is guarded by locking the dictionary.
         /// </summary>
         private Dictionary<IAsyncResult, NamedPipeServerStream> m_namedPipeServerStreamDicByIAsyncResult;
         /// <summary>
@@ -172,12 +172,14 @@ namespace Selnetix.Communication.Pipes
                         this.BackBlog, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
                     // PipeOptions.Asynchronous is required for BeginWaitForConnection to complete
                     // through the callback rather than blocking a thread.
-                    asyncResult = pipeStream.BeginWaitForConnection(callback, state);
-                    if (asyncResult != null)
+                    lock (m_namedPipeServerStreamDicByIAsyncResult)
                     {
-                        // Dictionary is not thread-safe. Concurrent Begin and End calls from
-                        // different threads touch it without a lock.
-                        m_namedPipeServerStreamDicByIAsyncResult.Add(asyncResult, pipeStream);
+                        asyncResult = pipeStream.BeginWaitForConnection(callback, state);
+                        if (asyncResult != null)
+                        {
+                            // Dictionary is not thread-safe, so Begin and End share this lock.
+                            m_namedPipeServerStreamDicByIAsyncResult.Add(asyncResult, pipeStream);
+                        }
                     }
                 }
             }
@@ -198,10 +200,19 @@ namespace Selnetix.Communication.Pipes
             // Returns null when the IAsyncResult is unknown, when the wait fails, or when no
             // usable constructor exists. Every failure is only logged.
             TNamePipeClient tNamePipeClient = default(TNamePipeClient);
+            NamedPipeServerStream pipeStream = null;
             try
             {
-                NamedPipeServerStream pipeStream;
-                if (m_namedPipeServerStreamDicByIAsyncResult.TryGetValue(asyncResult, out pipeStream))
+                bool found;
+                lock (m_namedPipeServerStreamDicByIAsyncResult)
+                {
+                    found = m_namedPipeServerStreamDicByIAsyncResult.TryGetValue(asyncResult, out pipeStream);
+                    if (found)
+                    {
+                        m_namedPipeServerStreamDicByIAsyncResult.Remove(asyncResult);
+                    }
+                }
+                if (found)
                 {
                     // Must be called before the stream is handed to the client, because it
                     // completes the wait and throws if the connection failed. That exception skips
@@ -229,6 +240,10 @@ namespace Selnetix.Communication.Pipes
             catch (Exception e)
             {
                 Log.WriteLog(string.Format("反射命名管道客户端失败, 原因: {0}", e.Message), LogLevel.Debug);
+            }
+            if (tNamePipeClient == null && pipeStream != null)
+            {
+                pipeStream.Dispose();
             }
             return tNamePipeClient;
         }
