@@ -356,13 +356,14 @@ namespace Selnetix.Communication.Sockets.APM
         {
             // Can be reached concurrently from send, receive and user threads. The finally block
             // makes later calls take the no-socket branch.
+            var socket = m_socket;
             try
             {
                 // 检查Socket对象
-                if (m_socket != null)
+                if (socket != null)
                 {
                     // 断开连接开始后的操作
-                    m_socket.BeginDisconnect(false, DisconnectCallback, m_socket);
+                    socket.BeginDisconnect(false, DisconnectCallback, socket);
                 }
                 else
                 {
@@ -378,6 +379,18 @@ namespace Selnetix.Communication.Sockets.APM
             {
                 // 打印日志
                 Log.WriteLog(string.Format("断开与Tcp服务器(IP: {1}; 端口: {2})的连接失败, 原因: {0}", ex.Message, IPAddress, Port), LogLevel.Error);
+
+                // 关闭Socket对象
+                if (socket != null)
+                {
+                    socket.Close();
+                }
+
+                // 需要建立连接关闭事件
+                Task.Factory.StartNew(() =>
+                {
+                    OnClosed(new EventArgs());
+                });
             }
             finally
             {
