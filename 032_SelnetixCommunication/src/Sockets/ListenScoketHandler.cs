@@ -80,7 +80,7 @@ namespace Selnetix.Communication.Sockets
         {
             // An empty or null address falls back to the first address the host name resolves to,
             // or to the loopback address if none resolve. That first address may be IPv6, and
-            // Start then fails because it only creates InterNetwork sockets.
+            // Start then creates a socket of the matching address family.
             string targetIPAddress = ipAddress;
 
             // 若没有指定IP地址, 则获取本机的IP地址
@@ -173,9 +173,9 @@ namespace Selnetix.Communication.Sockets
                         if (System.Net.IPAddress.TryParse(IPAddress, out targetIPAddress))
                         {
                             IPEndPoint ipe = new IPEndPoint(targetIPAddress, ListenPort);
-                            // Only IPv4 is created, so an IPv6 address that parses here will fail
-                            // in Bind and be reported through the catch.
-                            m_socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                            // The socket uses the address family of the parsed address, so both
+                            // IPv4 and IPv6 addresses can be bound.
+                            m_socket = new Socket(targetIPAddress.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 
                             m_socket.Bind(ipe);
                             m_socket.Listen(BackBlog);
@@ -236,6 +236,7 @@ namespace Selnetix.Communication.Sockets
                 finally
                 {
                     m_socket = null;
+                    m_isOpen = false;
                 }
             }
 
