@@ -319,8 +319,8 @@ namespace Selnetix.Communication.Sockets.SAEA
                         // 继续异步接收
                         if (!result)
                         {
-                            // 此方法为同步指令, 因此可以直接在此调用相应的异步事件(当ReceiveAsync未返回true, 表示数据已接收完毕, 此时不会触发异步事件)
-                            ProcessReceiveData(ioToken.ReceiveAsyncEventArgs);
+                            // 此方法为同步指令, 因此在新任务中调用相应的异步事件(当ReceiveAsync未返回true, 表示数据已接收完毕, 此时不会触发异步事件)
+                            Task.Factory.StartNew(() => ProcessReceiveData(ioToken.ReceiveAsyncEventArgs));
                         }
                     }
                     else
@@ -340,7 +340,6 @@ namespace Selnetix.Communication.Sockets.SAEA
             {
                 // 非手动关闭, 非异常
                 if (!IsManualClosed &&
-                    e.SocketError != SocketError.Success && e.SocketError != SocketError.ConnectionReset &&
                     e.SocketError != SocketError.OperationAborted)
                 {
                     Log.WriteLog(string.Format("接收数据失败, 原因: BytesTransferred({0}), SocketError({1})", e.BytesTransferred, e.SocketError), LogLevel.Error);
@@ -405,6 +404,8 @@ namespace Selnetix.Communication.Sockets.SAEA
                             else
                             {
                                 Log.WriteLog(string.Format("SendBufferData发送Tcp客户端(IP: {0}; 端口: {1})的消息失败, 原因: 从缓存中读取的数据为空", IPAddress, Port), LogLevel.Error);
+                                ioToken.SendBufferManager.RemoveFirstPacket();
+                                AsyncSendBufferData();
                             }
                         }
                         // 若没有数据时处理已结束
@@ -730,6 +731,15 @@ namespace Selnetix.Communication.Sockets.SAEA
             catch (Exception ex)
             {
                 Log.WriteLog(string.Format("断开与Tcp服务器(IP: {1}; 端口: {2})的连接失败, 原因: {0}", ex.Message, IPAddress, Port), LogLevel.Error);
+                Socket socket = m_socket;
+                if (socket != null)
+                {
+                    socket.Close();
+                }
+                Task.Factory.StartNew(() =>
+                {
+                    OnClosed(new EventArgs());
+                });
             }
             finally
             {
