@@ -219,6 +219,7 @@ namespace Selnetix.Communication.Sockets.SAEA
                     if (m_socket != null)
                     {
                         var listenSocket = m_socket;
+                        var maxClients = m_maxNumberAcceptedClients;
                         if (m_acceptAsyncResult == null)
                             m_acceptAsyncResult = new HPAsyncResult { AsyncState = state };
                         m_acceptAsyncResult.CompletedSynchronously = false;
@@ -238,6 +239,16 @@ namespace Selnetix.Communication.Sockets.SAEA
                         }
                         context.Post(new SendOrPostCallback((obj) =>
                         {
+                            // Blocks while 20000 clients hold slots, without holding
+                            // m_socketLock.
+                            try
+                            {
+                                maxClients.WaitOne();
+                            }
+                            catch (ObjectDisposedException)
+                            {
+                                return;
+                            }
                             lock (m_socketLock)
                             {
                                 // Skips the accept if Stop or Start has swapped the listening
@@ -246,9 +257,6 @@ namespace Selnetix.Communication.Sockets.SAEA
                                 {
                                     m_acceptEventArgs.UserToken = listenSocket;
                                     m_acceptEventArgs.AcceptSocket = null;
-                                    // Blocks while 20000 clients hold slots, and does so while
-                                    // holding m_socketLock.
-                                    m_maxNumberAcceptedClients.WaitOne();
                                     bool willRaiseEvent = listenSocket.AcceptAsync(m_acceptEventArgs);
                                     // AcceptAsync returning false means it completed synchronously
                                     // and Completed will not fire, so the result is processed here
