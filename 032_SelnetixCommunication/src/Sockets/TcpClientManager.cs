@@ -126,7 +126,7 @@ namespace Selnetix.Communication.Sockets
 
                     OnTcpClientConnected(new TcpClientEventArgs(tcpClient));
                 }
-                tcpServer.BeginAcceptTcpClient(AppectTcpClientCallback, TcpServer);
+                tcpServer.BeginAcceptTcpClient(AppectTcpClientCallback, tcpServer);
             }
         }
 
