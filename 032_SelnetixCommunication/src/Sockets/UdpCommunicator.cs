@@ -110,7 +110,7 @@ namespace Selnetix.Communication.Sockets
                     else
                     {
                         ipAddress = System.Net.IPAddress.Any;
-                        port = 0;
+                        port = ListenPort > 0 ? ListenPort : 0;
                     }
 
                     localEndPoint = new IPEndPoint(ipAddress, port);
@@ -167,9 +167,9 @@ namespace Selnetix.Communication.Sockets
                     }
                     else
                     {
-                        // A zero-length datagram closes the communicator; m_isOpened is not reset
-                        // here.
-                        CloseCore();
+                        // A zero-length datagram carries no data; the next receive is posted.
+                        clientSocket.BeginReceiveFrom(client.Buffer, client.BufferOffSet, client.BufferLength,
+                            SocketFlags.None, ref remoteEndPoint, ReceiveCallback, client);
                     }
                 }
             }
@@ -272,6 +272,7 @@ namespace Selnetix.Communication.Sockets
             finally
             {
                 m_socket = null;
+                m_isOpened = false;
             }
         }
     }
