@@ -2430,9 +2430,9 @@ namespace Selnetix.Comm
         {
             if (checkZero)
             {
-                for (int i = index; i < index + length; i++)
+                for (int i = index; i + 1 < index + length; i += 2)
                 {
-                    if (buffer[i] == 0)
+                    if (buffer[i] == 0 && buffer[i + 1] == 0)
                     {
                         length = i - index;
                         break;
@@ -2462,14 +2462,22 @@ namespace Selnetix.Comm
         /// <returns>返回字符串</returns>
         public static string ToString(byte[] buffer, ref int position)
         {
-            var length = GetLengthForStringEnd(buffer, position);
+            var length = buffer.Length - position;
+            for (int i = position; i + 1 < buffer.Length; i += 2)
+            {
+                if (buffer[i] == 0 && buffer[i + 1] == 0)
+                {
+                    length = i - position;
+                    break;
+                }
+            }
             try
             {
                 return s_encoding.GetString(buffer, position, length);
             }
             finally
             {
-                position += length + 1;
+                position += length + 2;
             }
         }
 
