@@ -478,8 +478,9 @@ namespace Selnetix.Comm
                     int hour = 0;
                     int min = 0;
                     int second = 0;
+                    int fields = type == DateTimeType.Y ? 1 : type == DateTimeType.YM ? 2 : type == DateTimeType.YMD ? 3 : type == DateTimeType.YMDH ? 4 : type == DateTimeType.YMDHM ? 5 : 6;
 
-                    // Reads ASCII digit pairs until the buffer runs out. Fields that are not
+                    // Reads ASCII digit pairs for the fields of the type until the buffer runs out. Fields that are not
                     // present stay 0, and offset advances 2 bytes per field read.
                     if (offset + 2 <= dateBuffer.Length)
                     {
@@ -490,31 +491,31 @@ namespace Selnetix.Comm
                         offset += 2;
                     }
 
-                    if (offset + 2 <= dateBuffer.Length)
+                    if (fields >= 2 && offset + 2 <= dateBuffer.Length)
                     {
                         month = Int32.Parse(Encoding.ASCII.GetString(dateBuffer, offset, 2));
                         offset += 2;
                     }
 
-                    if (offset + 2 <= dateBuffer.Length)
+                    if (fields >= 3 && offset + 2 <= dateBuffer.Length)
                     {
                         day = Int32.Parse(Encoding.ASCII.GetString(dateBuffer, offset, 2));
                         offset += 2;
                     }
 
-                    if (offset + 2 <= dateBuffer.Length)
+                    if (fields >= 4 && offset + 2 <= dateBuffer.Length)
                     {
                         hour = Int32.Parse(Encoding.ASCII.GetString(dateBuffer, offset, 2));
                         offset += 2;
                     }
 
-                    if (offset + 2 <= dateBuffer.Length)
+                    if (fields >= 5 && offset + 2 <= dateBuffer.Length)
                     {
                         min =Int32.Parse(Encoding.ASCII.GetString(dateBuffer, offset, 2));
                         offset += 2;
                     }
 
-                    if (offset + 2 <= dateBuffer.Length)
+                    if (fields >= 6 && offset + 2 <= dateBuffer.Length)
                     {
                         second = Int32.Parse(Encoding.ASCII.GetString(dateBuffer, offset, 2));
                         offset += 2;
