@@ -654,10 +654,12 @@ namespace Selnetix.Comm.Helper
                     using (FileStream fs = new FileStream(imagePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                     {
                         sourceImageLength = (int)fs.Length;
-                        // Image.FromStream needs its stream for the life of the image, but drawing
-                        // happens after this using block has closed the file; it depends on GDI+
-                        // having already decoded enough to draw.
-                        sourceImage = System.Drawing.Image.FromStream(fs);
+                        // Image.FromStream needs its stream for the life of the image, so the
+                        // picture is copied into a Bitmap before this using block closes the file.
+                        using (System.Drawing.Image streamImage = System.Drawing.Image.FromStream(fs))
+                        {
+                            sourceImage = new System.Drawing.Bitmap(streamImage);
+                        }
                     }
                     CompressImage = new System.Drawing.Bitmap(CompressWidth, CompressHeight);
                     g = System.Drawing.Graphics.FromImage(CompressImage);
@@ -726,26 +728,28 @@ namespace Selnetix.Comm.Helper
         /// <returns></returns>
         public static bool GetCompressImage(string sFile, string dFile, int dHeight, int dWidth, int flag)
         {
-            // GetFromImage returns null on failure, and the next line then throws
-            // NullReferenceException because it sits outside any try.
+            // GetFromImage returns null on failure, and the method then returns false.
             System.Drawing.Image oSourceImage = GetFromImage(sFile);
+            if (oSourceImage == null)
+            {
+                return false;
+            }
 
             //将原图片以指定大小画到目标图片上
             System.Drawing.Imaging.ImageFormat tFormat = oSourceImage.RawFormat;
             int sW = 0, sH = 0;
             //按比例缩放
             System.Drawing.Size tem_size = new System.Drawing.Size(oSourceImage.Width, oSourceImage.Height);
-            // Scaling starts when the width goes past either bound; the height is only considered
-            // through the ratio. The product test compares the two bounds and works out to dHeight
-            // > dWidth, for any positive width.
-            if (tem_size.Width > dHeight || tem_size.Width > dWidth)
+            // Scaling starts when either side goes past its bound. The product test compares the
+            // source ratio with the target ratio; a relatively wider source is fitted to the
+            // width, otherwise to the height.
+            if (tem_size.Height > dHeight || tem_size.Width > dWidth)
             {
-                if ((tem_size.Width * dHeight) > (tem_size.Width * dWidth))
+                if ((tem_size.Width * dHeight) > (tem_size.Height * dWidth))
                 {
                     sW = dWidth;
-                    // For a 1000x500 source with a 400 wide by 300 high target, the else branch
-                    // runs: sH is 300 and sW is 600, which is wider than the canvas, so the sides
-                    // get cut.
+                    // For a 1000x500 source with a 400 wide by 300 high target, this branch
+                    // runs: sW is 400 and sH is 200, so the picture fits the canvas width.
                     sH = (dWidth * tem_size.Height) / tem_size.Width;
                 }
                 else
@@ -795,10 +799,11 @@ namespace Selnetix.Comm.Helper
                         break;
                     }
                 }
-                // When saving over the source, the source file is deleted first because GDI+ holds
-                // it open. If the save then fails the original is gone.
+                // When saving over the source, the loaded source is released and the source file
+                // deleted first because GDI+ holds it open. If the save then fails the original is gone.
                 if (sFile == dFile)
                 {
+                    oSourceImage.Dispose();
                     File.Delete(sFile);
                 }
                 if (jpegIcIinfo != null)
@@ -841,9 +846,9 @@ namespace Selnetix.Comm.Helper
                 // The scaling rules are the same as the file overload, and the quality settings
                 // and encoder lookup below are worked out but not used; the canvas is returned
                 // without encoding.
-                if (tem_size.Width > dHeight || tem_size.Width > dWidth)
+                if (tem_size.Height > dHeight || tem_size.Width > dWidth)
                 {
-                    if ((tem_size.Width * dHeight) > (tem_size.Width * dWidth))
+                    if ((tem_size.Width * dHeight) > (tem_size.Height * dWidth))
                     {
                         sW = dWidth;
                         sH = (dWidth * tem_size.Height) / tem_size.Width;
@@ -912,11 +917,13 @@ namespace Selnetix.Comm.Helper
                 System.Drawing.Image sourceImage = GetFromImage(imagePath);
                 if (sourceImage != null)
                 {
-                    // The file is opened a second time here, and neither image is disposed, so the
-                    // file stays locked until they are collected.
+                    // The file is opened a second time here; each image is disposed once it is no
+                    // longer needed, which releases the file.
+                    sourceImage.Dispose();
                     sourceImage = System.Drawing.Image.FromFile(imagePath);
                     sourceWidth = sourceImage.Width;
                     sourceHeight = sourceImage.Height;
+                    sourceImage.Dispose();
                 }
             }
             catch (Exception ex)
@@ -1271,6 +1278,7 @@ namespace Selnetix.Comm.Helper
             {
                 MemoryStream ms = new MemoryStream();
                 bitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                ms.Seek(0, SeekOrigin.Begin);
                 BitmapImage bitImg = new BitmapImage();
                 bitImg.BeginInit();
                 // CacheOption keeps its default here, so ms must stay readable for as long as the
@@ -1486,11 +1494,15 @@ namespace Selnetix.Comm.Helper
             try
             {
                 System.Net.WebRequest request = System.Net.WebRequest.Create(url);
-                // Neither the response nor its stream is disposed; the saved format follows
-                // Image.Save's default for images from a stream.
-                System.Drawing.Image sourceImg = System.Drawing.Image.FromStream(request.GetResponse().GetResponseStream());
-                sourceImg.Save(path);
-                sourceImg.Dispose();
+                // The response and its stream are disposed once the image is saved; the saved
+                // format follows Image.Save's default for images from a stream.
+                using (System.Net.WebResponse response = request.GetResponse())
+                using (Stream responseStream = response.GetResponseStream())
+                {
+                    System.Drawing.Image sourceImg = System.Drawing.Image.FromStream(responseStream);
+                    sourceImg.Save(path);
+                    sourceImg.Dispose();
+                }
             }
             catch (Exception ex)
             {
@@ -1507,12 +1519,16 @@ namespace Selnetix.Comm.Helper
             try
             {
                 System.Net.WebRequest request = System.Net.WebRequest.Create(url);
-                System.Drawing.Image sourceImg = System.Drawing.Image.FromStream(request.GetResponse().GetResponseStream());
-                MemoryStream ms = new MemoryStream();
-                sourceImg.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
-                sourceImg.Dispose();
+                using (System.Net.WebResponse response = request.GetResponse())
+                using (Stream responseStream = response.GetResponseStream())
+                {
+                    System.Drawing.Image sourceImg = System.Drawing.Image.FromStream(responseStream);
+                    MemoryStream ms = new MemoryStream();
+                    sourceImg.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    sourceImg.Dispose();
 
-                return ms.ToArray();
+                    return ms.ToArray();
+                }
             }
             catch (Exception ex)
             {
