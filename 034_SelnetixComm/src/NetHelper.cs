@@ -195,8 +195,8 @@ namespace Selnetix.Comm
             try
             {
                 proc.StartInfo.FileName = "net.exe";
-                // Empty password or user become empty strings, so "/user:" is passed bare.
-                proc.StartInfo.Arguments = "use " + QuoteArgument(path) + " " + QuoteArgument(passWord) + " /user:" + QuoteArgument(userName);
+                // An empty password becomes an empty string; "/user:" is passed only with a user name.
+                proc.StartInfo.Arguments = "use " + QuoteArgument(path) + " " + QuoteArgument(passWord) + (string.IsNullOrEmpty(userName) ? string.Empty : " /user:" + QuoteArgument(userName));
                 proc.StartInfo.UseShellExecute = false;
                 proc.StartInfo.RedirectStandardOutput = true;
                 proc.StartInfo.RedirectStandardError = true;
@@ -252,8 +252,8 @@ namespace Selnetix.Comm
 
             try
             {
-                // src is a file path here, passed to "net use" with no credentials.
-                if (ConnectState(src))
+                // The share root of src is passed to "net use" with no credentials.
+                if (ConnectState(System.IO.Path.GetPathRoot(src)))
                 {
                     using (System.IO.FileStream inFileStream = new System.IO.FileStream(src, System.IO.FileMode.Open))
                     {
