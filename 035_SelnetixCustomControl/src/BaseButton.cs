@@ -64,7 +64,7 @@ namespace Selnetix.CustomControl
                 {
                     // The callback runs only when the value changes and before the template may
                     // exist, so with IsApplyToolTip set in markup before the template is applied,
-                    // Template or Text can still be null and no tooltip is made; the check of
+                    // Template or Text can still be null and OnApplyTemplate makes the tooltip; the check of
                     // IsApplyToolTip repeats the new value, and an existing ToolTip is never
                     // replaced.
                     BaseButton ctr = o as BaseButton;
@@ -147,10 +147,23 @@ namespace Selnetix.CustomControl
         public BaseButton()
         {
             Loaded += new RoutedEventHandler(BaseButton_Loaded);
-            // The handler is attached to a static event, which keeps a reference to every button
-            // and so keeps them reachable; the finalizer that detaches it cannot run while that
-            // reference exists.
+            // The theme handler is attached to the static event while the button is loaded and
+            // detached when it is unloaded, so the static event does not keep the button reachable;
+            // on load the brushes are recomputed in case the theme changed meanwhile.
+            Loaded += new RoutedEventHandler(BaseButton_ThemeLoaded);
+            Unloaded += new RoutedEventHandler(BaseButton_ThemeUnloaded);
+        }
+
+        private void BaseButton_ThemeLoaded(object sender, RoutedEventArgs e)
+        {
+            ResourceDictionaryManager.ThemeValueChanged -= ResourceDictionaryManager_ThemeValueChanged;
             ResourceDictionaryManager.ThemeValueChanged += new ChangeThemeHandler(ResourceDictionaryManager_ThemeValueChanged);
+            ResourceDictionaryManager_ThemeValueChanged(null);
+        }
+
+        private void BaseButton_ThemeUnloaded(object sender, RoutedEventArgs e)
+        {
+            ResourceDictionaryManager.ThemeValueChanged -= ResourceDictionaryManager_ThemeValueChanged;
         }
 
         ~BaseButton()
@@ -405,6 +418,13 @@ namespace Selnetix.CustomControl
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
+            if (IsApplyToolTip && !DesignerProperties.GetIsInDesignMode(this)
+                && ToolTip == null && Text != null && Text.Content is string)
+            {
+                ToolTipEx toolTip = new ToolTipEx(Text.Content.ToString());
+                toolTip.Placement = PlacementToTip;
+                ToolTip = toolTip;
+            }
             // Without the panel part no reordering happens, and IconCtr and Text are then not
             // touched here.
             if (Panel != null)
