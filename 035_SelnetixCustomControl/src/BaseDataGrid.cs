@@ -63,6 +63,7 @@ namespace Selnetix.CustomControl
         /// </summary>
         protected override void OnLoadingRow(DataGridRowEventArgs e)
         {
+            base.OnLoadingRow(e);
             EventHandler layoutUpdated = null;
 
             RoutedEventHandler rowUnloaded = null;
