@@ -139,19 +139,32 @@ namespace Selnetix.CustomControl
         #region Constructors
 
         /// <summary>
-        /// The handler subscribes to a static event, which holds a reference to every button
-        /// created.
+        /// The theme handler is subscribed to a static event while the button is loaded and
+        /// removed when it is unloaded, so only loaded buttons are referenced by it; on load the
+        /// brushes are recomputed in case the theme changed meanwhile.
         /// </summary>
         public BaseRadioButton()
         {
             Loaded += new RoutedEventHandler(BaseButton_Loaded);
+            Loaded += new RoutedEventHandler(BaseButton_ThemeLoaded);
+            Unloaded += new RoutedEventHandler(BaseButton_ThemeUnloaded);
+        }
+
+        private void BaseButton_ThemeLoaded(object sender, RoutedEventArgs e)
+        {
+            ResourceDictionaryManager.ThemeValueChanged -= new ChangeThemeHandler(ResourceDictionaryManager_ThemeValueChanged);
             ResourceDictionaryManager.ThemeValueChanged += new ChangeThemeHandler(ResourceDictionaryManager_ThemeValueChanged);
+            ResourceDictionaryManager_ThemeValueChanged(null);
+        }
+
+        private void BaseButton_ThemeUnloaded(object sender, RoutedEventArgs e)
+        {
+            ResourceDictionaryManager.ThemeValueChanged -= new ChangeThemeHandler(ResourceDictionaryManager_ThemeValueChanged);
         }
 
         /// <summary>
-        /// The finalizer runs only once nothing else references the object, but the static event
-        /// subscription keeps it referenced, so this removal cannot run while the subscription is
-        /// still in place.
+        /// The finalizer runs only once nothing else references the object; the subscription is
+        /// removed on unload, so this removal is then already done.
         /// </summary>
         ~BaseRadioButton()
         {
