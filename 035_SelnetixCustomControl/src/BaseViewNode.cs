@@ -417,7 +417,7 @@ namespace Selnetix.CustomControl
 
             OnPropertyChanged("Items");
             OnPropertyChanged("HasItems");
-            if (preNode != null)
+            if (preNode != null && preNode.Next == null)
             {
                 // The previous sibling becomes the new last child and gets the short connector,
                 // computed from this node's icon size, e.g. (25 + 14) / 2 = 19.5.
@@ -567,7 +567,7 @@ namespace Selnetix.CustomControl
 
         /// <summary>
         /// Each copied child is added under fillNode unless its type is in filterList, yet its own
-        /// children are copied into it either way, and filterList is not passed to deeper levels.
+        /// children are copied into it either way, and filterList applies at every level.
         /// </summary>
         public void Clone(BaseViewNode fillNode, BaseViewNode node, List<ObjectType> filterList = null)
         {
@@ -580,7 +580,7 @@ namespace Selnetix.CustomControl
                         isFilter = filterList.Contains(cloneNode.ObjectInfo.ObjectType);
                     if (!isFilter)
                         fillNode.Items.Add(cloneNode);
-                    Clone(cloneNode, c);
+                    Clone(cloneNode, c, filterList);
                 });
         }
 
@@ -696,7 +696,7 @@ namespace Selnetix.CustomControl
 
         public bool FindParentAll(Func<BaseViewNode, bool> func)
         {
-            for (var node = Parent; node != null; node = node.Next)
+            for (var node = Parent; node != null; node = node.Parent)
             {
                 if (func(node))
                     return true;
@@ -709,7 +709,7 @@ namespace Selnetix.CustomControl
 
         public BaseViewNode FindParentAll(Func<BaseViewNode, BaseViewNode> func)
         {
-            for (var node = Parent; node != null; node = node.Next)
+            for (var node = Parent; node != null; node = node.Parent)
             {
                 var result = func(node);
                 if (result != null)
@@ -727,7 +727,7 @@ namespace Selnetix.CustomControl
 
         public bool FindParent(Func<BaseViewNode, bool> func)
         {
-            for (var node = Parent; node != null; node = node.Next)
+            for (var node = Parent; node != null; node = node.Parent)
                 if (func(node))
                     return true;
             return false;
@@ -735,7 +735,7 @@ namespace Selnetix.CustomControl
 
         public BaseViewNode FindParent(Func<BaseViewNode, BaseViewNode> func)
         {
-            for (var node = Parent; node != null; node = node.Next)
+            for (var node = Parent; node != null; node = node.Parent)
             {
                 var result = func(node);
                 if (result != null)
@@ -882,6 +882,8 @@ namespace Selnetix.CustomControl
             {
                 var targetPoint = checkResult.Item3.GetPosition(checkResult.Item2.TargetElement as BaseTreeView);
                 var baseTreeView = checkResult.Item2.TargetElement as BaseTreeView;
+                if (baseTreeView == null)
+                    return;
                 var p = checkResult.Item2.TargetElement.PointToScreen(targetPoint);
                 // The drop is only raised when the pointer is over a tree item in the target tree
                 // view.
