@@ -131,6 +131,7 @@ namespace Selnetix.CustomControl
 
         public override void OnApplyTemplate()
         {
+            base.OnApplyTemplate();
             // Recomputes once the template exists, so Value and the tag sets reflect the initial
             // IsChecked states.
             SetValue();
