@@ -57,6 +57,9 @@ namespace Selnetix.CustomControl
     public static string GetMonth(DateTime datetime)
     {
       int month = ChineseCalendar.GetMonth(datetime);
+      int leapMonth = ChineseCalendar.GetLeapMonth(ChineseCalendar.GetYear(datetime));
+      if (leapMonth > 0 && month >= leapMonth)
+        month--;
       return ChineseCalendarHelper.GetMonth(month);
     }
 
