@@ -17,8 +17,8 @@ namespace Selnetix.CustomControl
         public static readonly DependencyProperty IsInProcessOfLoadingProperty = DependencyProperty.Register("IsInProcessOfLoading", typeof(bool), typeof(LoadingControl), new PropertyMetadata(false, delegate(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
             LoadingControl l = o as LoadingControl;
-            // A change made before Loaded is ignored, so a flag already true at load time does not
-            // start the animation.
+            // A change made before Loaded is ignored here; Loaded applies the flag's current value
+            // once the storyboard is fetched.
             if (!DesignerProperties.GetIsInDesignMode(l) && l.CurrentStoryboard != null)
             {
                 if ((bool)e.NewValue)
@@ -44,8 +44,15 @@ namespace Selnetix.CustomControl
             // The storyboard is a resource of this control; a missing or renamed key makes it null
             // and the next line throws.
             CurrentStoryboard = FindResource("OnLoaded1") as Storyboard;
-            // Stopped right away so the spinner is idle until IsInProcessOfLoading turns true.
-            CurrentStoryboard.Stop(this);
+            // Started if IsInProcessOfLoading is already true, otherwise stopped so the spinner is idle.
+            if (IsInProcessOfLoading && !DesignerProperties.GetIsInDesignMode(this))
+            {
+                CurrentStoryboard.Begin(this, true);
+            }
+            else
+            {
+                CurrentStoryboard.Stop(this);
+            }
         }
 
         public Storyboard CurrentStoryboard
