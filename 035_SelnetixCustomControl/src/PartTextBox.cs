@@ -84,9 +84,11 @@ namespace Selnetix.CustomControl
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            // When the box is full and nothing is selected, focus moves to NextBox; in the last
-            // box the key is swallowed instead.
-            if (Text.Length == TextLength && SelectionLength == 0)
+            // When the box is full and nothing is selected, a key other than Backspace, Delete or
+            // an arrow (e.g. the "." after an IP part) moves focus to NextBox; in the last box the
+            // key is swallowed instead.
+            bool isEditKey = e.Key == Key.Back || e.Key == Key.Delete || (e.Key >= Key.Left && e.Key <= Key.Down);
+            if (!isEditKey && Text.Length == TextLength && SelectionLength == 0)
             {
                 if (NextBox != null)
                 {
@@ -121,8 +123,15 @@ namespace Selnetix.CustomControl
                 else
                 {
                     int temp = 0;
-                    // Text longer than int can hold makes Convert throw.
-                    temp = UseHex ? Convert.ToInt32(Text, 16) : Convert.ToInt32(Text);
+                    // Text longer than int can hold is treated as above Max.
+                    try
+                    {
+                        temp = UseHex ? Convert.ToInt32(Text, 16) : Convert.ToInt32(Text);
+                    }
+                    catch (OverflowException)
+                    {
+                        temp = int.MaxValue;
+                    }
                     if (temp < Min)
                     {
                         // Below Min, the text is replaced with Min, e.g. Min 10 in hex gives "A".
