@@ -253,6 +253,10 @@ namespace Selnetix.CustomControl
     /// </summary>
     public class PathToggleButton : PathButton
     {
+        // Background before the last check, and the shaded brush that check put in its place
+        private Brush _uncheckedBackground;
+        private Brush _checkedBackground;
+
         public PathToggleButton()
         {
             LostFocus += PathToggleButton_LostFocus;
@@ -308,10 +312,16 @@ namespace Selnetix.CustomControl
             IsChecked = !IsChecked;
             if (IsChecked)
             {
+                if (_checkedBackground != null && Background == _checkedBackground)
+                {
+                    Background = _uncheckedBackground;
+                }
+                _uncheckedBackground = Background;
                 base.OnMouseDown(e);
                 // The darkened pressed brush is made the visible background so the checked state
                 // stays shaded.
                 Background = ShowBackgroundBrush;
+                _checkedBackground = Background;
             }
         }
 
