@@ -260,6 +260,7 @@ namespace Selnetix.CustomControl
         /// </summary>
         public override void OnApplyTemplate()
         {
+            base.OnApplyTemplate();
 
             if (IsEditable && TextBoxCtr != null)
             {
