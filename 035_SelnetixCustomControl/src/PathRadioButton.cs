@@ -122,10 +122,10 @@ namespace Selnetix.CustomControl
                         break;
                     case ShowMode.MouseBackground:
 
-                        // Throws if Foreground is not a SolidColorBrush. A white foreground falls
+                        // A Foreground that is not a SolidColorBrush is used as is. A white foreground falls
                         // back to the theme background, since white text on a white fill would
                         // vanish.
-                        if ((Foreground as SolidColorBrush).Color != Colors.White)
+                        if (!(Foreground is SolidColorBrush) || ((SolidColorBrush)Foreground).Color != Colors.White)
                         {
                             ShowBackgroundBrush = Foreground;
                         }
@@ -265,6 +265,11 @@ namespace Selnetix.CustomControl
                     case ShowMode.MouseBackground:
                     case ShowMode.MouseBorderBackground:
                         ShowBackgroundBrush = CacheBrush;
+                        Background = Brushes.Transparent;
+                        if (ShowMode == ShowMode.MouseBackground)
+                        {
+                            ShowNoBackgroundBrush = Foreground;
+                        }
                         break;
                 }
             }
