@@ -107,9 +107,8 @@ namespace Selnetix.CustomControl
         protected Path PathEye { get { return CommHelper.GetWidget<Path>(this, "PART_EYE"); } }
 
         /// <summary>
-        /// Text holds masked characters, so Password is kept in step by comparing lengths. A
-        /// shorter Text drops one character from the end of Password, and a longer Text appends the
-        /// new tail of Text.
+        /// Text holds masked characters, so Password is kept in step by comparing lengths. When
+        /// they differ, each reported change removes and inserts the same range in Password.
         /// </summary>
         protected override void OnTextChanged(System.Windows.Controls.TextChangedEventArgs e)
         {
@@ -126,23 +125,33 @@ namespace Selnetix.CustomControl
 
             if (Text.Length > 0)
             {
-                // Only one character is removed per change, so deleting a selection of several
-                // characters shortens Password by just one.
+                // The removed range is cut from Password at the offset of the change.
                 if (Password != null && Password.Length > Text.Length)
                 {
-                    Password = Password.Substring(0, Password.Length - 1);
+                    Password = ApplyTextChanges(e);
                 }
                 else if (Password != null && Password.Length < Text.Length)
                 {
-                    // Characters are taken from the same offset in Text, e.g. Password "ab" with
-                    // Text "●●c" becomes "abc".
-                    Password += Text.Substring(Password.Length);
+                    // Inserted characters are taken from the same offset in Text, e.g. Password
+                    // "ab" with Text "●c●" becomes "acb".
+                    Password = ApplyTextChanges(e);
                 }
             }
             else
             {
                 Password = string.Empty;
             }
+        }
+
+        private string ApplyTextChanges(System.Windows.Controls.TextChangedEventArgs e)
+        {
+            string pwd = Password;
+            foreach (TextChange change in e.Changes)
+            {
+                pwd = pwd.Remove(change.Offset, change.RemovedLength)
+                         .Insert(change.Offset, Text.Substring(change.Offset, change.AddedLength));
+            }
+            return pwd;
         }
 
         /// <summary>
