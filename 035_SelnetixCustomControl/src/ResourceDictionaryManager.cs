@@ -165,9 +165,12 @@ namespace Selnetix.CustomControl
                         case ThemeResource.HighBackgroundBrush:
                             {
                                 //动态背景颜色                             
-                                System.Windows.Media.Color destColor = ColorHelper.ChangeColor(((brush as SolidColorBrush).Color), -0.3f);
-                                Application.Current.Resources.Remove(resourceKey);
-                                Application.Current.Resources.Add(resourceKey, new SolidColorBrush(destColor));
+                                if (brush is SolidColorBrush)
+                                {
+                                    System.Windows.Media.Color destColor = ColorHelper.ChangeColor(((brush as SolidColorBrush).Color), -0.3f);
+                                    Application.Current.Resources.Remove(resourceKey);
+                                    Application.Current.Resources.Add(resourceKey, new SolidColorBrush(destColor));
+                                }
                             }
                             break;      
                     }
