@@ -90,10 +90,10 @@ namespace Selnetix.CustomControl
 		}
 
 		/// <summary>
-		/// The null default becomes an all-zero Thickness, because Thickness is a value type.
+		/// The default is an all-zero Thickness, because Thickness is a value type.
 		/// </summary>
 		public static readonly DependencyProperty CheckMarginProperty
-			= DependencyProperty.Register("CheckMargin", typeof(Thickness), typeof(SwitchButton), new PropertyMetadata(null));
+			= DependencyProperty.Register("CheckMargin", typeof(Thickness), typeof(SwitchButton), new PropertyMetadata(new Thickness()));
 
 		private Thickness CheckMargin
 		{
@@ -133,11 +133,13 @@ namespace Selnetix.CustomControl
 			if (Panel != null)
 			{
 				// Moves the thumb from the left edge to the right, for example Width 60 and
-				// ThumbWidth 30 gives a left margin of 29. Uses Width, while unchecking uses
-				// ActualWidth.
+				// ThumbWidth 30 gives a left margin of 29. With Width unset, ActualWidth is used
+				// and ThumbWidth, then NaN, is taken as half of it.
+				double width = double.IsNaN(Width) ? ActualWidth : Width;
+				double thumbWidth = double.IsNaN(ThumbWidth) ? width / 2 : ThumbWidth;
 				var animation = new ThicknessAnimation(
 					new Thickness(0),
-					new Thickness(Width - ThumbWidth - 1, 0, 0, 0),
+					new Thickness(width - thumbWidth - 1, 0, 0, 0),
 					new Duration(System.TimeSpan.FromSeconds(0.1)));
 
 				// With no From value, the colour runs from the current near-white brush to
@@ -168,7 +170,7 @@ namespace Selnetix.CustomControl
 			if (Panel != null)
 			{
 				var animation = new ThicknessAnimation(
-					new Thickness(ActualWidth - ThumbWidth, 0, 0, 0),
+					new Thickness(ActualWidth - (double.IsNaN(ThumbWidth) ? ActualWidth / 2 : ThumbWidth), 0, 0, 0),
 					new Thickness(0),
 					new Duration(System.TimeSpan.FromSeconds(0.1)));
 
