@@ -32,7 +32,7 @@ namespace Selnetix.CustomControl
             // Clear any border left from an earlier mode; only the modes below put a one-pixel
             // border back.
             BorderThickness = new Thickness(0);
-            BorderBrush = Brushes.Transparent;
+            ClearValue(BorderBrushProperty);
 			
             // Switches on the current ShowMode property, not the mode argument.
             // ShowMode.Background is not listed, so it keeps its own style and no border.
