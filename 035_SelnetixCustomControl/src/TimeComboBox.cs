@@ -84,6 +84,7 @@ namespace Selnetix.CustomControl
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
+            base.OnSelectionChanged(e);
             int year = 0;
             // SelectedItem is null when the selection is cleared, so this cast and the Length
             // check below would throw; the year list is never cleared here.
@@ -144,7 +145,7 @@ namespace Selnetix.CustomControl
                             {
                                 // The day list is rebuilt on every DTime change so it always
                                 // matches the month: February 2023 gets 28 items.
-                                var count = System.Threading.Thread.CurrentThread.CurrentUICulture.Calendar.GetDaysInMonth(curDateTime.Year, curDateTime.Month);
+                                var count = DateTime.DaysInMonth(curDateTime.Year, curDateTime.Month);
                                 timeCom.Items.Clear();
                                 for (int i = 1; i <= count; i++)
                                 {
@@ -243,6 +244,7 @@ namespace Selnetix.CustomControl
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
+            base.OnSelectionChanged(e);
             // Null after Items.Clear during a TimeType or day rebuild; such a change must not
             // write DTime.
             if (SelectedItem != null)
