@@ -63,8 +63,8 @@ namespace Selnetix.CustomControl
                 // Skipped in the designer, where the language resources may not be loaded.
                 if (!DesignerProperties.GetIsInDesignMode(tc))
                 {
-                    // Without the template the change is dropped. Nothing reapplies it in
-                    // OnApplyTemplate, so it only takes effect if set after the template.
+                    // Without the template the change is skipped here; OnApplyTemplate
+                    // reapplies the current value once the template is present.
                     if (tc.Block1 != null)
                     {
                         TimeLanguage currentValue = (TimeLanguage)e.NewValue;
@@ -214,6 +214,15 @@ namespace Selnetix.CustomControl
         #region 方法
 
         /// <summary>
+        /// 控件卸载时停止计时器，重新加载时恢复
+        /// </summary>
+        public TimeControlForDate()
+        {
+            this.Loaded += (s, e) => { if (CurrentTimer != null) CurrentTimer.Start(); };
+            this.Unloaded += (s, e) => { if (CurrentTimer != null) CurrentTimer.Stop(); };
+        }
+
+        /// <summary>
         /// 注册模板完成回调方法
         /// </summary>
         public override void OnApplyTemplate()
@@ -224,6 +233,11 @@ namespace Selnetix.CustomControl
                 YearCtr.DTime = this.DTime;
                 MonthCtr.DTime = this.DTime;
                 DayCtr.DTime = this.DTime;
+            }
+            PropertyChangedCallback languageChanged = LanguageProperty.GetMetadata(this).PropertyChangedCallback;
+            if (languageChanged != null)
+            {
+                languageChanged(this, new DependencyPropertyChangedEventArgs(LanguageProperty, this.Language, this.Language));
             }
         }
 
