@@ -144,6 +144,15 @@ namespace Selnetix.CustomControl
         #region 方法
 
         /// <summary>
+        /// 构造函数,控件卸载时暂停计时器,重新加载时恢复
+        /// </summary>
+        public TimeControlForTime()
+        {
+            this.Loaded += (s, e) => { if (CurrentTimer != null) CurrentTimer.Start(); };
+            this.Unloaded += (s, e) => { if (CurrentTimer != null) CurrentTimer.Stop(); };
+        }
+
+        /// <summary>
         /// 注册模板完成回调方法
         /// </summary>
         public override void OnApplyTemplate()
