@@ -251,7 +251,11 @@ namespace Selnetix.CustomControl
                         TxtBoxMinute.Text = 59.ToString();
                     }
                 }
-                DTime = TimeSpan.Parse((TxtBoxHour.Text + ":" + TxtBoxMinute.Text + ":00"));
+                TimeSpan tmpTime;
+                if (TimeSpan.TryParse((TxtBoxHour.Text + ":" + TxtBoxMinute.Text + ":00"), out tmpTime))
+                {
+                    DTime = tmpTime;
+                }
             }
         }
 
