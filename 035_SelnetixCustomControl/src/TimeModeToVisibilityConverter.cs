@@ -25,7 +25,7 @@ namespace Selnetix.CustomControl
             {
                 // The full mode shows every slot, whatever the parameter.
                 case TimeMode.YMDWHMS: return Visibility.Visible;
-                case TimeMode.YMDWHM: return p == 6 ? Visibility.Collapsed : Visibility.Visible;
+                case TimeMode.YMDWHM: return (p == 9 || p == 10) ? Visibility.Collapsed : Visibility.Visible;
                 case TimeMode.YMDHMS: return p == 11 ? Visibility.Collapsed : Visibility.Visible;
                 case TimeMode.YMDW:
                     switch (p)
