@@ -321,8 +321,9 @@ namespace Selnetix.Search
                                 bl.LocalTcpPort = BaseParseUtility.ReadUInt16Rev(buff, ref offSet);//TCP端口链接设置端
                                 bl.LocalUdpPort = BaseParseUtility.ReadUInt16Rev(buff, ref offSet);//UDP端口链接设置端
                                 bl.TargetPort = BaseParseUtility.ReadUInt16Rev(buff, ref offSet);//目标端口链接设置端
-                                bl.TargetIP = String.Format("{0:D}.{1:D}.{2:D}.{3:D}", buff[offSet + 1],
-                                    buff[offSet + 2], buff[offSet + 3], buff[offSet + 4]);
+                                // The ports are read with ReadUInt16Rev, so offSet is on the target IP itself.
+                                bl.TargetIP = String.Format("{0:D}.{1:D}.{2:D}.{3:D}", buff[offSet],
+                                    buff[offSet + 1], buff[offSet + 2], buff[offSet + 3]);
                                 offSet += 4;//跳过目标 IP端
                                 bl.UseAutoIP = BaseParseUtility.ReadByte(buff, ref offSet) > 0;
                                 bl.TargetDomainName = BaseParseUtility.ReadASCII(buff, ref offSet, 99).Replace('\0', ' ').Trim();
