@@ -7,7 +7,8 @@ using System.IO;
 namespace Selnetix.YKT.Cmd
 {
     /// <summary>
-    /// Codec for message 0x00001008: an action byte, an optional four-byte time, and the door GUID.
+    /// Codec for message 0x00001008: an action byte, a four-byte time (zeros when none is given),
+    /// and the door GUID.
     /// </summary>
     public class MsgAnalyze_0x00001008 : IMsgAnalyze
     {
@@ -31,9 +32,8 @@ namespace Selnetix.YKT.Cmd
                 IdentityGUID guid = (IdentityGUID)msgDataList[2];//门guid
 
                 stream.WriteObject((byte)action);//门动作
-                // The four time bytes are written only when the list holds exactly 4 entries.
-                // ToBody always reads four bytes, so a list of any other length shifts the GUID by
-                // 4 bytes on the receiving side.
+                // The four time bytes come from the list when it holds exactly 4 entries; otherwise
+                // four zero bytes are written, since ToBody always reads four bytes before the GUID.
                 if (openDoorTimeout.Count == 4)
                 {
                     //关门之后有意义
@@ -41,6 +41,13 @@ namespace Selnetix.YKT.Cmd
                     stream.WriteObject(openDoorTimeout[1]);//开门时间：分
                     stream.WriteObject(openDoorTimeout[2]);//开门时间：秒
                     stream.WriteObject(openDoorTimeout[3]);//开门时间：毫秒
+                }
+                else
+                {
+                    stream.WriteObject((byte)0);//开门时间：时
+                    stream.WriteObject((byte)0);//开门时间：分
+                    stream.WriteObject((byte)0);//开门时间：秒
+                    stream.WriteObject((byte)0);//开门时间：毫秒
                 }
                 stream.WriteClassV2(guid);//口ID
             }

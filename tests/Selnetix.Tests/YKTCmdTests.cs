@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Selnetix.Comm;
+using Selnetix.DataStructure;
 using Selnetix.F398.Struct;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Protocol;
@@ -54,6 +55,15 @@ namespace Selnetix.Tests
             Assert.Equal(new[] { "张三", "李四" }, list.Select(p => p.name));
             Assert.Equal(3, list[0].passCount);
             Assert.True(list[0].visitor);
+        }
+
+        [Fact]
+        public void DoorAction_WithoutOpenTime_StillCarriesTheDoorGUID()
+        {
+            // ToBody always reads four time bytes before the GUID, so an empty time list must put four on the wire.
+            var door = new IdentityGUID(ObjectType.Door, 5);
+            var data = RoundTrip(YKTMessageID.SDK_0x00000008, DoorAction.OpenDoor, new List<byte>(), door).MessageData;
+            Assert.Equal(new object[] { DoorAction.OpenDoor, new List<byte> { 0, 0, 0, 0 }, door }, data);
         }
 
         [Fact]
