@@ -38,14 +38,14 @@ namespace Selnetix.YKT.Cmd
         {
             Dictionary<string, Tuple<YKTResultCode,List<CardAuthorize>>> specialCardCodeList = msgDataList[0] as Dictionary<string, Tuple<YKTResultCode, List<CardAuthorize>>>;
             // The count comes first so the reader knows how many entries follow.
-            BaseParseUtility.WriteObject(stream, specialCardCodeList.Count);
+            BaseParseUtility.WriteObject(stream, specialCardCodeList.Count(x => x.Value != null));
             foreach (var item in specialCardCodeList)
             {
                 // Each entry is key, then code, then list, and the reader expects all three for
                 // every entry.
-                BaseParseUtility.WriteObject(stream, item.Key);
                 if (item.Value != null)
                 {
+                    BaseParseUtility.WriteObject(stream, item.Key);
                    BaseParseUtility.WriteObject<YKTResultCode>(stream, item.Value.Item1);
                      BaseParseUtility.WriteClassList<List<CardAuthorize>, CardAuthorize>(stream, item.Value.Item2);
                 }
