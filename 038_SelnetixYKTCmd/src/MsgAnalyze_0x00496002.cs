@@ -42,6 +42,10 @@ namespace Selnetix.YKT.Cmd
                     BaseParseUtility.WriteObject(stream, pair.Value);
                 }
             }
+            else
+            {
+                BaseParseUtility.WriteObject(stream, 0);
+            }
             BaseParseUtility.WriteObject(stream, success);
         }
 
