@@ -36,6 +36,7 @@ namespace Selnetix.YKT.Cmd
             List<AuthorizeCardInfo> cards = new List<AuthorizeCardInfo>();
             // The list is decoded here, which moves offSet past the card entries.
             cards = BaseParseUtility.ReadClassList<List<AuthorizeCardInfo>, AuthorizeCardInfo>(bytes, ref offSet);
+            msgDataList.Add(cards);
            
         }
 
