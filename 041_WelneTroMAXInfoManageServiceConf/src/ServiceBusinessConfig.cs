@@ -332,16 +332,21 @@ namespace WelneTro.MAXInfoManageService.Config
                     Directory.CreateDirectory(serviceConfigPath);
                 }
                 var fileName = Path.Combine(serviceConfigPath, m_configFileName);
+                var tempFileName = fileName + ".tmp";
+                doc.Save(tempFileName);
                 if (System.IO.File.Exists(fileName))
                 {
-                    // Clears attributes such as read-only first, because File.Delete throws on a
+                    // Clears attributes such as read-only first, because File.Replace throws on a
                     // read-only file.
                     File.SetAttributes(fileName, FileAttributes.Normal);
-                    // The old file is deleted before the new one is written, so if Save then
-                    // fails, no file is left on disk.
-                    File.Delete(fileName);
+                    // The new file is written completely before it replaces the old one, so if
+                    // Save fails, the old file stays on disk.
+                    File.Replace(tempFileName, fileName, null);
                 }
-                doc.Save(fileName);
+                else
+                {
+                    File.Move(tempFileName, fileName);
+                }
                 // Raised only after the file has been written, so handlers that reload from disk
                 // see the new values.
                 OnConfigChanged(new EventArgs());
