@@ -167,7 +167,7 @@ namespace Selnetix.DataBase
             {
                 dbTransaction = BeginTransaction();
             }
-            ExcuteSqlNonQuery(commandTextList, 
+            ExcuteSqlNonQueryInTransaction(commandTextList, dbTransaction, 
                 (commandText, effectRecordCount, exception) =>
                 {
                     if (executeResult != null)
@@ -197,6 +197,35 @@ namespace Selnetix.DataBase
                     }
                 }, executeFirst);
         }
+        private void ExcuteSqlNonQueryInTransaction(List<String> commandTextList, DbTransaction dbTransaction, Action<string, int, Exception> executeResult, Action finalResult, bool executeFirst)
+        {
+            if (dbTransaction == null)
+            {
+                ExcuteSqlNonQuery(commandTextList, executeResult, finalResult, executeFirst);
+                return;
+            }
+            if (commandTextList != null && commandTextList.Count > 0)
+            {
+                var commandText = commandTextList[0];
+                commandTextList.RemoveAt(0);
+                ExcuteSqlNonQuery(commandText, dbTransaction, (effectRecordCount, exception) =>
+                {
+                    if (executeResult != null)
+                    {
+                        executeResult(commandText, effectRecordCount, exception);
+                    }
+                    if (exception == null)
+                    {
+                        ExcuteSqlNonQueryInTransaction(commandTextList, dbTransaction, executeResult, finalResult, executeFirst);
+                    }
+                }, executeFirst);
+            }
+            else if (finalResult != null)
+            {
+                finalResult();
+            }
+        }
+
         /// <summary>
         /// The list is consumed in place, so the caller's list is empty after a full successful
         /// run. A null or empty list calls finalResult at once, which commits an empty transaction.
@@ -570,8 +599,7 @@ namespace Selnetix.DataBase
         }
         /// <summary>
         /// Reads the connection before Commit, because a committed transaction no longer exposes
-        /// it. The connection is then closed, and errors are logged rather than thrown, which
-        /// differs from the class rule of letting exceptions propagate.
+        /// it. The connection is then closed, and errors are logged and then rethrown.
         /// </summary>
         public virtual void CommitTransaction(DbTransaction dbTransaction)
         {
@@ -590,12 +618,13 @@ namespace Selnetix.DataBase
                 catch (Exception ex)
                 {
                     Log.WriteLog(String.Format("提交事务失败 类型: {0}， 原因: {1}", dbTransaction, ex.Message), LogLevel.Error);
+                    throw;
                 }
             }
         }
         /// <summary>
-        /// Like CommitTransaction, this closes the transaction's connection and logs failures
-        /// instead of throwing.
+        /// Like CommitTransaction, this closes the transaction's connection; failures are logged
+        /// instead of thrown.
         /// </summary>
         public virtual void RollbackTransaction(DbTransaction dbTransaction)
         {

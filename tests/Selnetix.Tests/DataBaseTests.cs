@@ -70,5 +70,22 @@ namespace Selnetix.Tests
                 Assert.Null(Wait<DataTable>(cb => s.ExcuteSqlQuery("SELECT 1", cb)).Item2);
             });
         }
+
+        [Fact]
+        public void FailedStatementInTransactionListRollsBackTheEarlierOnes()
+        {
+            WithService("dbt_tran", s =>
+            {
+                Assert.Null(Wait<int>(cb => s.ExcuteSqlNonQuery("CREATE TABLE Card (Id INT) ENGINE=InnoDB", cb)).Item2);
+                var failed = Wait<string>(cb => s.ExcuteSqlNonQuery(
+                    new List<string> { "INSERT INTO Card (Id) VALUES (1)", "INSERT INTO NoSuchTable VALUES (1)" },
+                    (sql, count, ex) => { if (ex != null) cb(sql, ex); }, null));
+                Assert.Equal("INSERT INTO NoSuchTable VALUES (1)", failed.Item1);
+
+                var rows = Wait<DataTable>(cb => s.ExcuteSqlQuery("SELECT Id FROM Card", cb));
+                Assert.Null(rows.Item2);
+                Assert.Equal(0, rows.Item1.Rows.Count);
+            });
+        }
     }
 }
