@@ -82,10 +82,11 @@ namespace Selnetix.DataBase
         public bool Open(string server, string dataBaseName)
         {
             bool result = true;
-            // A connection that is open, broken or connecting is reused as is, and the method
+            // A connection that is open or connecting is reused as is, and the method
             // reports success without reconnecting.
             if (m_sqlConnection == null
-                || m_sqlConnection.State == ConnectionState.Closed)
+                || m_sqlConnection.State == ConnectionState.Closed
+                || (m_sqlConnection.State & ConnectionState.Broken) == ConnectionState.Broken)
             {
                 //出错标志,只有查询执行失败后才会打印出错日志
                 result = false;
