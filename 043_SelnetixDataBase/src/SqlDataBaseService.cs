@@ -106,12 +106,16 @@ namespace Selnetix.DataBase
             {
                 // The script runner connects without a catalog, so the scripts under "DabaBase"
                 // must create or select the database themselves.
-                string connString = string.Format(@"data source={0};Trusted_Connection=true", serverName);
+                string connString = string.Format(@"data source={0}", serverName);
                 // Only an exactly empty user name skips the credentials. A null user name still
                 // appends them.
                 if (userName != @"")
                 {
                     connString += string.Format(@";user id={0};password={1}", userName, password);
+                }
+                else
+                {
+                    connString += @";Trusted_Connection=true";
                 }
                 if (string.IsNullOrEmpty(scriptDir))
                 {
@@ -219,36 +223,35 @@ namespace Selnetix.DataBase
                             fs.Read(bytes, (Int32)0, bytes.Length);
                             sCommandSql = Encoding.Default.GetString(bytes);
                             //增补对 GO 的判断支持 忽略大小写
-                            sCommandSql = Regex.Replace(sCommandSql, @"\bgo\b", " ", RegexOptions.IgnoreCase);
-                            dbCommand.CommandText = sCommandSql;
-                            dbCommand.ExecuteNonQuery();
-                        }
-
-                        bool bContinu = true;
-
-                        //执行该文件夹下子文件夹
-                        DirectoryInfo[] driectoryInfoArray = directoryInfo.GetDirectories();
-                        foreach (DirectoryInfo driectory in driectoryInfoArray)
-                        {
-                            if ((nRet = ExecuteCreateSql(sqlConnection, driectory, useTransaction, out errMsg)) != 0)
+                            foreach (string sBatch in Regex.Split(sCommandSql, @"^\s*go\s*$", RegexOptions.IgnoreCase | RegexOptions.Multiline))
                             {
-                                retValue = false;
-                                bContinu = false;
-                                break;//跳出
+                                if (sBatch.Trim().Length > 0)
+                                {
+                                    dbCommand.CommandText = sBatch;
+                                    dbCommand.ExecuteNonQuery();
+                                }
                             }
-                        }
-                        if (!bContinu)
-                        {
-                            break;
                         }
 
                     }
                     //提交事务
                     if (useTransaction)
                     {
-                        // This commit is reached even after a subfolder failed. A failing
+                        // This commit happens before the subfolders run in their own transactions. A failing
                         // subfolder therefore does not roll back the files already run here.
                         dbTransaction.Commit();
+                        dbTransaction = null;
+                    }
+
+                    //执行该文件夹下子文件夹
+                    DirectoryInfo[] driectoryInfoArray = directoryInfo.GetDirectories();
+                    foreach (DirectoryInfo driectory in driectoryInfoArray)
+                    {
+                        if ((nRet = ExecuteCreateSql(sqlConnection, driectory, useTransaction, out errMsg)) != 0)
+                        {
+                            retValue = false;
+                            break;//跳出
+                        }
                     }
                     //执行结果
                     if (retValue)
