@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Selnetix.Comm;
 using System.IO;
 
@@ -523,10 +524,18 @@ namespace Selnetix.F396.Struct
             // Blank start or end times are skipped and stay at TimeSpan.Zero; non-blank text must
             // parse as a TimeSpan or an exception is thrown.
             if (!string.IsNullOrWhiteSpace(paramsInfo.brightLed.start))
-                record.Start = TimeSpan.Parse(paramsInfo.brightLed.start);
+                record.Start = ParseLedTime(paramsInfo.brightLed.start);
             if (!string.IsNullOrWhiteSpace(paramsInfo.brightLed.end))
-                record.End = TimeSpan.Parse(paramsInfo.brightLed.end);
+                record.End = ParseLedTime(paramsInfo.brightLed.end);
             return record;
+        }
+
+        private static TimeSpan ParseLedTime(string text)
+        {
+            TimeSpan result;
+            if (TimeSpan.TryParseExact(text.Trim(), @"hhmm", CultureInfo.InvariantCulture, out result))
+                return result;
+            return TimeSpan.Parse(text);
         }
 
         /// <summary>
@@ -562,8 +571,8 @@ namespace Selnetix.F396.Struct
             paramsInfo.adminPwd.oldPwd = record.OldPwd;
             paramsInfo.adminPwd.newPwd = record.NewPwd;
             // Times are sent as four digits, hours then minutes, each padded to two places: 7:05
-            // becomes "0705". Seconds are dropped, and because this form has no colon it is not
-            // the text that TimeSpan.Parse in the other Create expects.
+            // becomes "0705". Seconds are dropped; the other Create reads this four-digit form
+            // back as hours and minutes.
             paramsInfo.brightLed.start = string.Format(@"{0}{1}", record.Start.Hours.ToString().PadLeft(2, '0'),record.Start.Minutes.ToString().PadLeft(2,'0'));
             paramsInfo.brightLed.end = string.Format(@"{0}{1}", record.End.Hours.ToString().PadLeft(2, '0'), record.End.Minutes.ToString().PadLeft(2, '0'));
 
