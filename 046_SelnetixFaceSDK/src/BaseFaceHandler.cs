@@ -185,6 +185,11 @@ namespace Selnetix.Face.SDK
         DateTime dtime2 = DateTime.Now;
 
         /// <summary>
+        /// 首次识别不受间隔限制
+        /// </summary>
+        bool first = true;
+
+        /// <summary>
         /// 计算实时人脸分析结果图片的帧率
         /// </summary>
         Stopwatch watch = new Stopwatch();
@@ -216,9 +221,8 @@ namespace Selnetix.Face.SDK
                 }
                 if (CaptureObj != null)
                 {
-                    // first is local and is set true on every call, so the interval test below
-                    // always passes and every frame that gets here is recognised.
-                    bool first = true;
+                    // first is true only until the first recognition attempt, so later frames
+                    // follow the interval test below.
                     if (SystemSettingConfig.Single.UseFace && CurrentVideo.UseFaceRecognition)
                     {
                         Mat frame = new Mat();
@@ -243,8 +247,8 @@ namespace Selnetix.Face.SDK
                                 // engine fills, at most one match is read back here.
                                 int ret = RSFaceSDK.AmRecognizeFaceFromImage(bgrData, width, height, format, (float)threshold, 7, faceID, out count);
                                 // faceID.Length is always 1 because of the allocation above, so
-                                // this test passes whenever ret is 0; count is not checked.
-                                if (ret == 0 && faceID.Length > 0)
+                                // count decides whether a match was returned.
+                                if (ret == 0 && count > 0 && faceID.Length > 0)
                                 {
                                     Log.WriteLog("检测到人脸 标识：" + new string(faceID[0].faceId.data), LogLevel.Error);
                                     OnFaceRecognitionNotify(new FaceRecognitionArgs(faceID, CurrentVideo));
@@ -395,22 +399,27 @@ namespace Selnetix.Face.SDK
                             bool readRes = CaptureObj.Retrieve(frame, 0);
                             if (readRes && frame.Bitmap != null && BindPictureBox != null)
                             {
-                                // The previous image is disposed before the new one is set so each
-                                // frame does not leak a GDI bitmap; this runs on a pool thread,
-                                // not the UI thread.
-                                if (BindPictureBox.Image != null)
-                                {
-                                    BindPictureBox.Image.Dispose();
-                                }
+                                // The previous image is disposed on the UI thread after the new
+                                // one is set so each frame does not leak a GDI bitmap.
 
                                 ///处理图片
                                 FaceDetectedObj detectedObj = OpenCVHelper.Single.FaceRecognize(frame);
                                 // FaceRecognize returns null while another frame is being
-                                // processed, so the picture box keeps its disposed image until the
+                                // processed, so the picture box keeps its current image until the
                                 // next frame that gets through.
-                                if (detectedObj != null && detectedObj.originalImg.Bitmap != null)
+                                Bitmap newImg = detectedObj != null ? detectedObj.originalImg.Bitmap : null;
+                                if (newImg != null)
                                 {
-                                    BindPictureBox.Image = detectedObj.originalImg.Bitmap;
+                                    PictureBox box = BindPictureBox;
+                                    box.BeginInvoke(new Action(() =>
+                                    {
+                                        Image oldImg = box.Image;
+                                        box.Image = newImg;
+                                        if (oldImg != null)
+                                        {
+                                            oldImg.Dispose();
+                                        }
+                                    }));
                                 }
                             }
                             frame.Dispose();
