@@ -185,14 +185,14 @@ namespace Selnetix.Face.SDK.OpenCV
                     }
                 }
 
-                // IsRun is only reset on success; after any exception it stays true and every
-                // later call returns null.
+                // IsRun is reset here on success, and in the catch block after an exception.
                 IsRun = false;
                 return detectedObj;
             }
             catch (Exception ex)
             {
                 Log.WriteLog("执行人脸追踪异常 原因：" + ex.Message, LogLevel.Error);
+                IsRun = false;
                 return null;
             }
         }
