@@ -151,8 +151,8 @@ namespace Selnetix.Face.SDK
                     return;
                 }
 
-                // The lock only guards starting the thread; the CaptureDic.Add inside runs later
-                // on that thread without the lock.
+                // The lock guards starting the thread; the CaptureDic.Add inside runs later
+                // on that thread and takes the lock again.
                 lock (CaptureLock)
                 {
                     // Opening an RTSP capture can block, so it runs on a background thread that
@@ -184,8 +184,13 @@ namespace Selnetix.Face.SDK
                             //事件绑定
                             captureObj.FaceRecognitionNotify += OnFaceRecognitionNotify;
                             //缓存加入
-                            if (!CaptureDic.ContainsKey(video.Identity))
-                                CaptureDic.Add(video.Identity, captureObj);
+                            lock (CaptureLock)
+                            {
+                                if (!CaptureDic.ContainsKey(video.Identity))
+                                    CaptureDic.Add(video.Identity, captureObj);
+                                else
+                                    captureObj.Dispose();
+                            }
                         }
                     }))
                     { IsBackground = true }.Start();
@@ -236,8 +241,11 @@ namespace Selnetix.Face.SDK
                         captureObj.StartFaceTracking();
 
                         //缓存加入
-                        if (!CaptureDic.ContainsKey(video.Identity))
-                            CaptureDic.Add(video.Identity, captureObj);
+                        lock (CaptureLock)
+                        {
+                            if (!CaptureDic.ContainsKey(video.Identity))
+                                CaptureDic.Add(video.Identity, captureObj);
+                        }
                     }
                 });
             }
@@ -303,11 +311,12 @@ namespace Selnetix.Face.SDK
                 {
                     if (CaptureDic.ContainsKey(video.Identity))
                     {
-                        // When recognition is switched back on, StartFaceRecognition does not
-                        // replace the cached entry, because the key already exists.
+                        // When recognition is switched back on, the cached entry is stopped and
+                        // removed first, so StartFaceRecognition can cache the new handler.
                         if (!CaptureDic[video.Identity].CurrentVideo.UseFaceRecognition && video.UseFaceRecognition)
                         {
-                            CaptureDic[video.Identity].CurrentVideo = video;
+                            CaptureDic[video.Identity].Stop();
+                            StopFaceRecognition(video);
                             StartFaceRecognition(video);
                         }
                         else
