@@ -130,6 +130,18 @@ namespace Selnetix.F396.Protocol
                                     }
                                 }
                             }
+                            else
+                            {
+                                lock (ConnectLock)
+                                {
+                                    Action<ServerComHandlerF396> getResultActionOld;
+                                    if (CurrentConnectDic.TryGetValue(ipAddress, out getResultActionOld) && getResultActionOld == getResultAction)
+                                    {
+                                        CurrentConnectDic.Remove(ipAddress);
+                                        getResultActionOld(null);
+                                    }
+                                }
+                            }
                         }, false, suTcpClient =>
                         {
                             // Runs with the new socket. If the request was abandoned, or a newer
