@@ -148,6 +148,18 @@ namespace Selnetix.S7.Protocol
                                 }
                             }
                         }
+                        else
+                        {
+                            lock (ConnectLock) //关闭链接
+                            {
+                                Action<ServerComHandlerS7> getResultActionOld;
+                                if (CurrentConnectDic.TryGetValue(ipAddress, out getResultActionOld) && getResultActionOld == getResultAction)
+                                {
+                                    CurrentConnectDic.Remove(ipAddress);
+                                    getResultActionOld.Invoke(null);
+                                }
+                            }
+                        }
                     }, false, (TcpClient_S7 suTcpClient) =>
                     {
                         // Runs as the connection is made; the socket is closed when no request is
@@ -173,12 +185,12 @@ namespace Selnetix.S7.Protocol
                 };
 
                 // A found but closed handler is closed first and reconnection waits for its Closed
-                // event, so the old socket is down before the new one opens. The handler stays
-                // attached, so each later close starts another connect.
+                // event, so the old socket is down before the new one opens. The handler detaches
+                // itself on the first close, so later closes start no further connect.
                 if (serverComHandlerFound != null && serverComHandlerFound.TcpClient != null)
                 {
                     var clientTcp = serverComHandlerFound.TcpClient;
-                    closedMethod = (object o, EventArgs e) => { connectAction(); };
+                    closedMethod = (object o, EventArgs e) => { clientTcp.Closed -= closedMethod; connectAction(); };
                     clientTcp.Closed += closedMethod;
                     serverComHandlerFound.TcpClient.Close();
                 }
