@@ -181,7 +181,7 @@ namespace Selnetix.YKT.Handler
                     // On SQL Server an identical existing row is left alone, so repeating the call
                     // does not add a second row.
                     cmd = string.Format(@"
-                        if not exists (select 1 from Relation where ParentTypeID={0} and ParentID={1} and ChildTypeID={2} and ChildID={3})
+                        if not exists (select 1 from Relation where ParentTypeID={0} and ParentID={1} and ChildTypeID={3} and ChildID={4})
                         begin
                         INSERT INTO [Relation]
                         ([ParentTypeID]
@@ -328,9 +328,12 @@ namespace Selnetix.YKT.Handler
                                                             {
                                                                 CreateObject(tmpMj.Identity, doorItem, new Action<YKTResultCode, BaseObject>((resultCode, doorObject) =>
                                                                     {
-                                                                        doorObjList.Add(doorObject);
-                                                                        identityList.Add(doorObject.Identity);
-                                                                        instanceManager.AddCacheItem(doorObject.ObjectType, doorObject.ID, doorObject);
+                                                                        if (doorObject != null)
+                                                                        {
+                                                                            doorObjList.Add(doorObject);
+                                                                            identityList.Add(doorObject.Identity);
+                                                                            instanceManager.AddCacheItem(doorObject.ObjectType, doorObject.ID, doorObject);
+                                                                        }
                                                                         nextAction();
                                                                     }));
                                                             }, () =>
@@ -362,9 +365,12 @@ namespace Selnetix.YKT.Handler
                                                         {
                                                             CreateObject(tmpMj.Identity, doorItem, new Action<YKTResultCode, BaseObject>((resultCode, doorObject) =>
                                                             {
-                                                                doorObjList.Add(doorObject);
-                                                                identityList.Add(doorObject.Identity);
-                                                                instanceManager.AddCacheItem(doorObject.ObjectType, doorObject.ID, doorObject);
+                                                                if (doorObject != null)
+                                                                {
+                                                                    doorObjList.Add(doorObject);
+                                                                    identityList.Add(doorObject.Identity);
+                                                                    instanceManager.AddCacheItem(doorObject.ObjectType, doorObject.ID, doorObject);
+                                                                }
                                                                 nextAction();
                                                             }));
                                                         }, () =>
@@ -555,7 +561,7 @@ namespace Selnetix.YKT.Handler
             }
             instanceManager.TryGetCacheItem(identityGuid.TypeID, identityGuid.ID, new Action<bool, BaseObject>((result, deleteObj) =>
                 {
-                    if (CloudServiceManager.Single.Service != null)
+                    if (CloudServiceManager.Single.Service != null && deleteObj != null)
                     {
                         deleteObj.ServiceID = CloudServiceManager.Single.Service.ID;
                     }
