@@ -560,9 +560,9 @@ namespace Selnetix.YKT.Handler
                 instanceManager.TryGetCacheItem(identityGuid.TypeID, identityGuid.ID,
                     (result, deleteObj) =>
                     {
-                        // The service ID is set before the result is checked, so this line runs
-                        // even when the cache lookup failed.
-                        if (CloudServiceManager.Single.Service != null)
+                        // The service ID is set before the result is checked, only when an
+                        // object was returned.
+                        if (CloudServiceManager.Single.Service != null && deleteObj != null)
                         {
                             deleteObj.ServiceID = CloudServiceManager.Single.Service.ID;
                         }
@@ -864,13 +864,16 @@ namespace Selnetix.YKT.Handler
                                                             CommFunction.AsynForeachList(doorList, (doorItem, nextAction) =>
                                                             {
                                                                 // The result code of a door's creation is not
-                                                                // checked, so a failed door passes a null object on
+                                                                // checked; a failed door's null object is skipped
                                                                 // and the loop goes on to the next one.
                                                                 CreateObject(tmpMj.Identity, doorItem, (resultCode, newObject) =>
                                                                {
-                                                                   doorObjList.Add(newObject);
-                                                                   identityList.Add(newObject.Identity);
-                                                                   instanceManager.AddCacheItem(newObject.ObjectType, newObject.ID, newObject);
+                                                                   if (newObject != null)
+                                                                   {
+                                                                       doorObjList.Add(newObject);
+                                                                       identityList.Add(newObject.Identity);
+                                                                       instanceManager.AddCacheItem(newObject.ObjectType, newObject.ID, newObject);
+                                                                   }
                                                                    nextAction();
                                                                });
                                                             }, () =>
@@ -928,9 +931,12 @@ namespace Selnetix.YKT.Handler
                                                             {
                                                                 CreateObject(tmpMj.Identity, doorItem, (resultCode, newObject) =>
                                                                 {
-                                                                    doorObjList.Add(newObject);
-                                                                    identityList.Add(newObject.Identity);
-                                                                    instanceManager.AddCacheItem(newObject.ObjectType, newObject.ID, newObject);
+                                                                    if (newObject != null)
+                                                                    {
+                                                                        doorObjList.Add(newObject);
+                                                                        identityList.Add(newObject.Identity);
+                                                                        instanceManager.AddCacheItem(newObject.ObjectType, newObject.ID, newObject);
+                                                                    }
                                                                     nextAction();
                                                                 });
                                                             }, () =>
@@ -1124,9 +1130,12 @@ namespace Selnetix.YKT.Handler
                                                     {
                                                         CreateObject(tmpMj.Identity, doorItem, (resultCode, newObject) =>
                                                         {
-                                                            doorObjList.Add(newObject);
-                                                            identityList.Add(newObject.Identity);
-                                                            instanceManager.AddCacheItem(newObject.ObjectType, newObject.ID, newObject);
+                                                            if (newObject != null)
+                                                            {
+                                                                doorObjList.Add(newObject);
+                                                                identityList.Add(newObject.Identity);
+                                                                instanceManager.AddCacheItem(newObject.ObjectType, newObject.ID, newObject);
+                                                            }
                                                             nextAction();
                                                         });
                                                     }, () =>
