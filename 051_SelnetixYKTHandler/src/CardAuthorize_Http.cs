@@ -123,12 +123,13 @@ namespace Selnetix.YKT.Handler
                 switch (CardAuthorize_Http.DoorGuid.TypeID)
                 {
                     case ObjectType.DK402Door:
-                        // The parameters built in this branch are never attached to cardAuthorize,
-                        // so single-port door controllers get no AuthorizeParams.
+                        // The parameters built in this branch are attached to cardAuthorize
+                        // as its AuthorizeParams.
                         DKAuthorizeParamsInfo dk = new DKAuthorizeParamsInfo();
                         dk.AuthorizeType = 50;
                         dk.HolidayLimit = 48;
                         dk.PermissionLimit = 0;
+                        cardAuthorize.AuthorizeParams = dk;
                         break;
                     case ObjectType.S7Door:
                         S7AuthorizeParamsInfo s7 = new S7AuthorizeParamsInfo();
