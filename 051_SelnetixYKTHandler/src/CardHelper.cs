@@ -165,8 +165,8 @@ namespace Selnetix.YKT.Handler
                     // return the new card data.
                     node.ObjectInfo = newCardInfo;
 
-                    // Only bind and unbind transitions are handled; moving a card straight from
-                    // one person to another leaves it listed under the old person and not the new
+                    // Bind, unbind and rebind transitions are handled; moving a card straight from
+                    // one person to another lists it under the new person and not the old
                     // one.
                     if (oldCardInfo.PersonnelID != default(int) && newCardInfo.PersonnelID == default(int))//解绑
                     {
@@ -174,6 +174,11 @@ namespace Selnetix.YKT.Handler
                     }
                     else if (oldCardInfo.PersonnelID == default(int) && newCardInfo.PersonnelID != default(int))//绑定
                     {
+                        AddBindingRelation(newCardInfo);
+                    }
+                    else if (oldCardInfo.PersonnelID != default(int) && newCardInfo.PersonnelID != default(int) && oldCardInfo.PersonnelID != newCardInfo.PersonnelID)//换绑
+                    {
+                        RemoveBindingReletion(oldCardInfo);
                         AddBindingRelation(newCardInfo);
                     }
                 }
