@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using Selnetix.YKT.Comm;
 using Selnetix.DataStructure;
 using Selnetix.Comm.Helper;
@@ -89,14 +90,14 @@ namespace Selnetix.YKT.Handler
             // literal early: O'Neil becomes O''Neil.
             string safeDescription = Description == null ? null : Description.Replace("'", "''");
             // Status and ResultCode are written as their integer enum values. The time is
-            // formatted with the current culture's DateTime.ToString.
+            // formatted as yyyy-MM-dd HH:mm:ss whatever the machine's culture.
             string sqlStr = string.Format(@"
 UPDATE [PublicCmdInfo]
    SET [Status] = {0}
       ,[ResultCode] = {1}
       ,[Description] = '{2}'
       ,[ModifyDateTime] = '{3}'
- WHERE [ID] = {4}", (int)Status, (Int32)ResultCode, safeDescription, curTime, ID);
+ WHERE [ID] = {4}", (int)Status, (Int32)ResultCode, safeDescription, curTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), ID);
             // The update runs through DBServiceHelper, and the outcome is reported only through
             // the callback.
             DBServiceHelper.DBService.ExcuteSqlNonQuery(sqlStr,
