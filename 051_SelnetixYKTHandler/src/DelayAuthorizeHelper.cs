@@ -252,13 +252,14 @@ namespace Selnetix.YKT.Handler
                                 if (doorDic.ContainsKey(c.CardNo))
                                 {
                                     List<MessageBagProcessor.MBP0000_0001.QueryDoorTag> tagList = doorDic[c.CardNo];
-                                    MessageBagProcessor.MBP0000_0001.QueryDoorTag tag = tagList.Find(e => getHandler.Device.Identity == new DataStructure.IdentityGUID(e.Type, e.ID, 0));
-                                    if (tag != null)
+                                    if (getHandler != null)
                                     {
-                                        // Casts the stored SDID directly to a door flag. This
-                                        // matches the switch below only where flag value equals
-                                        // door number.
-                                        c.Authorize |= (OpenDoorAuthorize)tag.SDID;
+                                        foreach (MessageBagProcessor.MBP0000_0001.QueryDoorTag tag in tagList.FindAll(e => getHandler.Device.Identity == new DataStructure.IdentityGUID(e.Type, e.ID, 0)))
+                                        {
+                                            // Maps each stored SDID to its door flag the same way
+                                            // as the switch below.
+                                            c.Authorize |= ToDoorFlag(tag.SDID);
+                                        }
                                     }
                                 }
                             });
@@ -352,6 +353,25 @@ namespace Selnetix.YKT.Handler
             });
         }
 
+        private OpenDoorAuthorize ToDoorFlag(int sdid)
+        {
+            switch (sdid)
+            {
+                case 0xFF:
+                    return OpenDoorAuthorize.Door1 | OpenDoorAuthorize.Door2 | OpenDoorAuthorize.Door3 | OpenDoorAuthorize.Door4;
+                case 1:
+                    return OpenDoorAuthorize.Door1;
+                case 2:
+                    return OpenDoorAuthorize.Door2;
+                case 3:
+                    return OpenDoorAuthorize.Door3;
+                case 4:
+                    return OpenDoorAuthorize.Door4;
+                default:
+                    return OpenDoorAuthorize.None;
+            }
+        }
+
         /// <summary>
         /// 转换指定门禁数据
         /// </summary>
@@ -433,15 +453,15 @@ namespace Selnetix.YKT.Handler
                 // minutes.
                 StopCheckTimer();
 
-                // The lock covers only the synchronous part. If the callbacks run later, the
-                // completion block changes the list outside the lock, and an Add during the scan
-                // could disturb the enumeration.
+                // The scan runs over a copy of the list, and the completion block takes the lock
+                // again before removing entries, since callbacks may run after this lock is
+                // released.
                 lock (RecordLock)
                 {
                     if (DelayAuthorizeList != null && DelayAuthorizeList.Count > 0)
                     {
                         List<DelayAuthorizeRecord> deleteList = new List<DelayAuthorizeRecord>();
-                        CommFunction.AsynForeachList(DelayAuthorizeList, (item, nextAction) =>
+                        CommFunction.AsynForeachList(DelayAuthorizeList.ToList(), (item, nextAction) =>
                         {
                             // Grants that are not yet due stay queued. Grants whose window has
                             // already passed are dropped without being pushed.
@@ -470,12 +490,15 @@ namespace Selnetix.YKT.Handler
                             }
                         }, () =>
                         {
-                            for (int i = 0; i < deleteList.Count; i++)
+                            lock (RecordLock)
                             {
-                                int index = DelayAuthorizeList.FindIndex(c => c.Equals(deleteList[i]));
+                                for (int i = 0; i < deleteList.Count; i++)
+                                {
+                                    int index = DelayAuthorizeList.FindIndex(c => c.Equals(deleteList[i]));
 
-                                if (index != -1)
-                                    DelayAuthorizeList.RemoveAt(index);
+                                    if (index != -1)
+                                        DelayAuthorizeList.RemoveAt(index);
+                                }
                             }
 
                             StartCheckTime();
