@@ -1303,6 +1303,7 @@ namespace Selnetix.YKT.Handler
                 if (authorizeDic.Count > 0)
                 {
                     List<string> ipList = authorizeDic.Select(c => c.Key).ToList();
+                    YKTResultCode tmpResultCode = YKTResultCode.OK;
                     CommFunction.AsynForeachList(ipList, (ip, nextAction) =>
                     {
                         string cardStr = string.Empty;
@@ -1429,8 +1430,6 @@ namespace Selnetix.YKT.Handler
                                                     m_authorizeCardInfo.Add(tmpAuthorizeInfo);
                                                 }
 
-                                                List<CardAuthorize> allErrorList = new List<CardAuthorize>();
-
                                                 getHandler.Msg0xBL804060HandlerV3(cardAuthorizeList,
                                                     m_authorizeCardInfo,
                                                     (resultCode2, allError) =>
@@ -1440,7 +1439,7 @@ namespace Selnetix.YKT.Handler
                                                             List<CardAuthorize> tmpInsertList = new List<CardAuthorize>();
                                                             foreach (var item in tmpAuthorizeList)
                                                             {
-                                                                CardAuthorize tmpInfo = allErrorList.Find(d => d.CardNo == item.CardNo);
+                                                                AuthorizeCardInfo tmpInfo = allError.Find(d => d.CardNo == item.CardNo);
                                                                 if (tmpInfo == null)
                                                                 {
                                                                     tmpInsertList.Add(item);
@@ -1470,6 +1469,7 @@ namespace Selnetix.YKT.Handler
                                                         }
                                                         else
                                                         {
+                                                            tmpResultCode = resultCode2;
                                                             m_authorizeCardInfo.ForEach(c =>
                                                             {
                                                                 var errorInfo = cardAuthorizeList.Find(d => d.CardNo == c.CardNo);
@@ -1606,6 +1606,7 @@ namespace Selnetix.YKT.Handler
                                                                  }
                                                                  else
                                                                  {
+                                                                     tmpResultCode = resultCode2;
                                                                      m_authorizeCardInfo.ForEach(c =>
                                                                      {
                                                                          var errorInfo = cardAuthorizeList.Find(d => d.CardNo == c.CardNo);
@@ -1621,6 +1622,7 @@ namespace Selnetix.YKT.Handler
                                                          }
                                                          else
                                                          {
+                                                             tmpResultCode = resultCode8;
                                                              nextAction.Invoke();
                                                          }
                                                      });
@@ -1644,17 +1646,19 @@ namespace Selnetix.YKT.Handler
                                  }
                                  else
                                  {
+                                     tmpResultCode = resultCode9;
                                      nextAction.Invoke();
                                  }
                              });
                         }
                         else
                         {
+                            tmpResultCode = YKTResultCode.DeviceOffline;
                             nextAction.Invoke();
                         }
                     }, () =>
                     {
-                        resultAction.Invoke(YKTResultCode.OK);
+                        resultAction.Invoke(tmpResultCode);
                     });
                 }
                 else
@@ -1964,10 +1968,10 @@ namespace Selnetix.YKT.Handler
                         OS_S7ServerHandler getHandler = DeviceServerManager.Single.GetServerHander<OS_S7ServerHandler>(ip);
                         if (getHandler != null && getHandler.IsConnect)
                         {
+                            List<CardAuthorize> resultList = new List<CardAuthorize>();
                             CommFunction.AsynForeachList(cardAuthorizeList, (authorizeInfo, nextAction2) =>
                             {
                                 UserCardTypeS7 cardType = (UserCardTypeS7)(cardAuthorizeList[0].AuthorizeParams as S7AuthorizeParamsInfo).AuthorizeType;
-                                List<CardAuthorize> resultList = new List<CardAuthorize>();
                                 Thread.Sleep(5);
                                 switch (cardType)
                                 {
@@ -2007,6 +2011,11 @@ namespace Selnetix.YKT.Handler
                             {
                                 CommFunction.AsynForeachList(authorizeDic[ip], (authorize, nextAction3) =>
                                 {
+                                    if (resultList.Contains(authorize))
+                                    {
+                                        nextAction3.Invoke();
+                                        return;
+                                    }
                                     CardAuthorize.AddCardAuthorize(authorize, (isOK) =>
                                     {
                                         if (!isOK)
