@@ -414,10 +414,20 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                                 else
                                 {
                                     // If no stored picture is found, the short photo string goes
-                                    // to the terminal as it is. No database authorization is added
-                                    // on this path, even if the terminal accepts the user.
+                                    // to the terminal as it is. The database authorization is added
+                                    // only if the terminal accepts the user.
                                     faceServerHandler.Msg0x00000006Handler(personnelInfo, delegate (YKTResultCode resultCode)
                                     {
+                                        if (resultCode.IsOK())
+                                        {
+                                            CardAuthorize.AddCardAuthorizeV2(cardAuthorize, delegate (bool isOK)
+                                            {
+                                                if (!isOK)
+                                                {
+                                                    Log.WriteLog(string.Format("插入F398授权记录失败 设备：{0}，人员：{1}", cardAuthorize.DeviceGuid.ToString(), cardAuthorize.PersonnelName), Selnetix.Comm.LogLevel.Error);
+                                                }
+                                            });
+                                        }
                                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode,
                                             messageBag.Head.OrderID, operatorLog, new List<object>() { personnelInfo }, 0);
                                     });
