@@ -65,13 +65,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             if (!yktClientHandler.HasLogin) return;
             //获取工作状态控制器
             SP_U20CServerHandler deviceHandler = DeviceServerManager.Single.GetServerHander<SP_U20CServerHandler>(u20c);
-            // The card number and password are written to the log only when a device is found.
+            // The card number is written to the log only when a device is found.
             if (deviceHandler != null && deviceHandler.Device != null)
             {
                 operatorLog.DetailContent =
                     String.Format(LanguageManager.GetString(CommKey.Comm_Key1989), deviceHandler.Device.Name,
                                   deviceHandler.Device.ObjectType, deviceHandler.Device.ID);
-                operatorLog.DetailContent += String.Format("，卡号：{0}，密码：{1}",cardNo,pwd);
+                operatorLog.DetailContent += String.Format("，卡号：{0}",cardNo);
             }
             // Unlike the other handlers, IsBusy is not touched on this path. The reply echoes
             // cardNo instead of 0.
