@@ -125,10 +125,20 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
                             else
                             {
                                 // When the head-image lookup fails or has no entry for this
-                                // person, the record is sent as received and no authorization
-                                // record is stored.
+                                // person, the record is sent as received. The authorization
+                                // record is still stored on success.
                                 getHandler.MsgF396014Handler(perRecord, ((resultCode) =>
                                 {
+                                    if (YKTResultCodeHelper.IsOK(resultCode))
+                                    {
+                                        CardAuthorize.AddCardAuthorizeV2(cardAuthorize, (isOK) =>
+                                        {
+                                            if (!isOK)
+                                            {
+                                                Log.WriteLog($"插入F396授权记录失败 设备：{cardAuthorize.DeviceGuid.ToString()}，人员：{cardAuthorize.PersonnelName}");
+                                            }
+                                        });
+                                    }
                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID,
                                         operatorLog, new List<object>());
                                 }));
