@@ -90,6 +90,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                         DBHandler.Single.DBService.ExcuteSqlNonQuery(sql.ToString(), (count, exception) =>
                         {
+                            if (exception != null)
+                            {
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
+                                    messageBag.Head.OrderID, operatorLog, new List<object> { 0 }, 0);
+                                return;
+                            }
                             orderID++;
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                                 messageBag.Head.OrderID, operatorLog, new List<object> { sqlGroup.Count }, (int)(orderID | 2147483648L));
