@@ -63,6 +63,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			                        	ids+=string.Format("{0},",c);
 			                        });
 			
+			if (ids.Length == 0)
+			{
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
+				                                       messageBag.Head.OrderID, operatorLog, new List<object>(){M_AttendanceArrangeList});
+				return;
+			}
+			
 			// Substring drops the trailing comma, so "3,7," becomes "3,7" inside IN(...).
 			var sqlStr = string.Format("SELECT Data FROM AttendanceArrange where PersonnelID in({0})",ids.Substring(0,ids.Length-1));
 			
