@@ -57,6 +57,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			                        	// "3,7,". The Substring below removes the last comma.
 			                        	ids+=string.Format("{0},",c);
 			                        });
+			if (ids.Length == 0)
+			{
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
+				                                       messageBag.Head.OrderID, operatorLog, new List<object>(){personnelIDList});
+				return;
+			}
 			var sqlStr = string.Format("DELETE FROM AttendanceArrange where PersonnelID in({0})",ids.Substring(0,ids.Length-1));
 			
 			DBHandler.Single.DBService.ExcuteSqlNonQuery(sqlStr, delegate(int dataTable, Exception exception)
