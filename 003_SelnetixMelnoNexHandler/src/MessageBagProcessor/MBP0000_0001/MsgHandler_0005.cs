@@ -148,7 +148,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
 
                                             // Children are checked one at a time. The search stops
                                             // at the first door whose Tag minus 1 equals the
-                                            // channel, and no response is sent if none matches.
+                                            // channel; if none matches, the door is reported as not found.
                                             childList.AsynForeachList((identity, nextAction) =>
                                             {
                                                 GetObject(identity, resultDoorObj =>
@@ -164,7 +164,10 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                                                         nextAction();
                                                     }
                                                 });
-                                            }, () => { });
+                                            }, () =>
+                                            {
+                                                dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
+                                            });
                                         }
                                         else
                                         {
