@@ -145,7 +145,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                                         {
                                             GetObject(identity, resultDoorObj =>
                                             {
-                                                if ((resultDoorObj as Door).Tag - 1 == channelNo)
+                                                if (resultDoorObj is Door && (resultDoorObj as Door).Tag - 1 == channelNo)
                                                 {
                                                     excuteAction(resultDoorObj.TypeID, resultDoorObj.ID);
                                                 }
