@@ -153,7 +153,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                                             {
                                                 GetObject(identity, resultDoorObj =>
                                                 {
-                                                    if ((resultDoorObj as Door).Tag - 1 == channelNo)
+                                                    if (resultDoorObj is Door && (resultDoorObj as Door).Tag - 1 == channelNo)
                                                     {
                                                         TypeID = resultDoorObj.TypeID;
                                                         ID = resultDoorObj.ID;
@@ -243,7 +243,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                                 {
                                     GetObject(identity, resultDoorObj =>
                                     {
-                                        if ((resultDoorObj as Door).Tag - 1 == channelNo)
+                                        if (resultDoorObj is Door && (resultDoorObj as Door).Tag - 1 == channelNo)
                                         {
                                             TypeID = resultDoorObj.TypeID;
                                             ID = resultDoorObj.ID;
