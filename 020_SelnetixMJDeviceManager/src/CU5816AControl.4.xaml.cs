@@ -184,14 +184,12 @@ namespace Selnetix.MJDeviceManager
             };
 
             int _result;
-            // The password must be blank or parse as an int, and then be at least 4 characters
-            // long. A null password passes the first test but fails the length test. A digit
-            // string too large for int, such as "12345678901", fails TryParse and is rejected with
-            // Comm_Key286.
-            if ((string.IsNullOrWhiteSpace(Password2) || int.TryParse(Password2, out _result)))
+            // The password must parse as an int, and then be at least 4 characters long. A null
+            // or blank password, or a digit string too large for int, such as "12345678901",
+            // fails the first test and is rejected with Comm_Key286.
+            if (!string.IsNullOrWhiteSpace(Password2) && int.TryParse(Password2, out _result))
             {
-                // Blank input of 4 or more spaces passes both checks and is sent as is.
-                if (Password2 != null && Password2.Length >= 4)
+                if (Password2.Length >= 4)
                 {
                     // Outside batch search, the action runs once on Device and the result is shown
                     // here. In batch search, the dialog picks the devices, runs the action on each
