@@ -189,6 +189,8 @@ namespace Selnetix.MJDeviceManager
                         {
                             YKTCmdHelper.Cmd0x5816001C(this.Device.IP, (YKTResultCode resultCode2, IPInfo ipInfo) =>
                             {
+                                if (!YKTResultCodeHelper.IsOK(resultCode2) || ipInfo == null)
+                                    return;
                                 Device.MAC = ipInfo.MAC;     
                                 YKTCmdHelper.Cmd0x0005((newObj,resultCode3)=>{ }, Device);
                             });
