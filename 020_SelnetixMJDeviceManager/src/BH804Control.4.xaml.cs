@@ -276,6 +276,9 @@ namespace Selnetix.MJDeviceManager
                 return;
             }
 
+            // FillParams hands the form's name dictionary to the device, so the names are copied
+            // before it is cleared.
+            var timeIntervalNames = device.TimeIntervalNameDic.ToList();
             OpenDoorTimeIntervalDic.Clear();
             OpenDoorTimeIntervalNameDic.Clear();
             PasswordList.Clear();
@@ -300,7 +303,7 @@ namespace Selnetix.MJDeviceManager
             UseBanditAlarm = device.UseBanditAlarm;
             SelectedBanditAlarmType = (BanditAlarmType)device.CurrentBanditAlarmType;
 
-            foreach (var kv in device.TimeIntervalNameDic)
+            foreach (var kv in timeIntervalNames)
             {
                 OpenDoorTimeIntervalNameDic.Add(kv.Key, kv.Value);
             }
