@@ -130,8 +130,8 @@ namespace Selnetix.MJDeviceManager
                     YKTCmdHelper.Cmd0x804000D(device,
                         delegate(YKTResultCode resultCode, Dictionary<int, List<TimeIntervalInfoV2>> timeIntervalDic)
                         {
-                            // callback is called only on success; on failure only the error
-                            // message is shown.
+                            // callback is called once the reply arrives, whatever its result
+                            // code.
                             if (YKTResultCodeHelper.IsOK(resultCode))
                             {
                                 callback();
@@ -162,6 +162,7 @@ namespace Selnetix.MJDeviceManager
                             }
                             else
                             {
+                                callback();
                                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key256));
                             }
                         }
