@@ -852,7 +852,7 @@ namespace Selnetix.MJDeviceManager
 
                             foreach (var item in resultDic)
                             {
-                                var ids = f390Door.TimeIntervalList.ToList()[item.Key].Items;
+                                var ids = f390Door.TimeIntervalList.ToList()[item.Key - 1].Items;
                                 for (int i = 0; i < ids.Count; i++)
                                 {
                                     ids[i].StartTime = item.Value.Items[i].StartTime;
@@ -860,9 +860,9 @@ namespace Selnetix.MJDeviceManager
                                 }
                             }
 
-                            FillParams(f390Door);
-
                             this.ParseParams(f390Door);
+
+                            FillParams(f390Door);
                         }
                         resultAction2(resultCode);
                     });
@@ -1003,6 +1003,12 @@ namespace Selnetix.MJDeviceManager
 
                 if (Mode == TreeMode.Normal)
                 {
+                    if (Device == null)
+                    {
+                        callback();
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key576));
+                        return;
+                    }
                     YKTCmdHelper.Cmd0xF3900016(Device.IP, uploadDic, resultDic =>
                     {
                         callback();
@@ -1100,6 +1106,12 @@ namespace Selnetix.MJDeviceManager
                 };
                 if (Mode == TreeMode.Normal)
                 {
+                    if (Device == null)
+                    {
+                        callback();
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key576));
+                        return;
+                    }
                     var hashint = getAllList.Select(c => c.Index).ToList().Distinct();
                     YKTCmdHelper.Cmd0xF390001A(Device.IP, new HashSet<int>(hashint), (resultCode, resultDic) =>
                     {
@@ -1201,6 +1213,12 @@ namespace Selnetix.MJDeviceManager
                 };
                 if (Mode == TreeMode.Normal)
                 {
+                    if (Device == null)
+                    {
+                        callback();
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key576));
+                        return;
+                    }
                     YKTCmdHelper.Cmd0xF390001B(Device.IP, uploadDic, (resultCode, resultDic) =>
                     {
                         callback();
@@ -1415,9 +1433,9 @@ namespace Selnetix.MJDeviceManager
                                 }
                             }
 
-                            FillParams(f390Door);
-
                             this.ParseParams(f390Door);
+
+                            FillParams(f390Door);
                         }
                         resultAction2(resultCode);
                     });
