@@ -886,6 +886,7 @@ using CommHelper = Selnetix.YKT.Windows.CommHelper;
                 var count = 0;
                 var downloadCount = 0;
                 var machineIP = this.DevObj.IP;
+                var useReadCardMachine = this.DevObj.UseReadCardMachine;
                 // Streams terminal users one at a time. isFinish true marks the end, and only then
                 // is the summary shown.
                 YKTCmdHelper.Cmd0xF390000E(machineIP, 500, (resultCode, resultObj, isFinish) =>
@@ -913,7 +914,7 @@ using CommHelper = Selnetix.YKT.Windows.CommHelper;
                                 // Without a card reader, only the first bound local card is
                                 // compared with the terminal card. A person with no bound card
                                 // never differs on the card.
-                                if (!DevObj.UseReadCardMachine)
+                                if (!useReadCardMachine)
                                 {
                                     record.IsDownload = targetPersonnel.FeatureType != (int)resultObj.Feature
                                         || targetPersonnel.Password != password
@@ -1188,6 +1189,7 @@ using CommHelper = Selnetix.YKT.Windows.CommHelper;
                         FeatureTypeListForDownload.ToList().Count(c => c.IsChecked);
                         var succeedCount = 0;
                         var machineIP = this.DevObj.IP;
+                        var useReadCardMachine = this.DevObj.UseReadCardMachine;
                         // Starts from None, so with no box checked the device is asked for
                         // FeatureType.None.
                         var m_FeatureType = FeatureType.None;
@@ -1221,7 +1223,7 @@ using CommHelper = Selnetix.YKT.Windows.CommHelper;
                                         // resultAction. On other machines it only reports success.
                                         Action<string, int, Action> action3 = (cardNo, personnelID, resultAction) =>
                                         {
-                                            if (this.DevObj.UseReadCardMachine)
+                                            if (useReadCardMachine)
                                             {
                                                 if (personnelID > 0)
                                                 {
@@ -1451,7 +1453,7 @@ using CommHelper = Selnetix.YKT.Windows.CommHelper;
                                         // routes through the card-based or person-based handler.
                                         // Both of them advance the sequence themselves, hence the
                                         // return.
-                                        if (!this.DevObj.UseReadCardMachine)
+                                        if (!useReadCardMachine)
                                         {
                                             if (item.CardNo > 0)
                                             {
