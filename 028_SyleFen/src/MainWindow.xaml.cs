@@ -825,7 +825,7 @@ delete from attendancedayrecord;";
                     // 创建子节点
                     ObjectHanlder.Single.CreateObject(parentObj.Identity, locationObj, (resultCode, newObject) =>
                     {
-                        this.AddResult(string.Format("正在创建设备位置信息 名称：{0}", newObject.Name), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败 ：" + LanguageManager.GetString(resultCode));
+                        this.AddResult(string.Format("正在创建设备位置信息 名称：{0}", item.Name), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败 ：" + LanguageManager.GetString(resultCode));
                         if (YKTResultCodeHelper.IsOK(resultCode))
                         {
                             item.YKTID = newObject.ID;
@@ -941,7 +941,7 @@ delete from attendancedayrecord;";
                         // 创建子节点
                         ObjectHanlder.Single.CreateObject(parentObj.Identity, locationObj, (resultCode, newObject) =>
                         {
-                            this.AddResult(string.Format("正在创建人员位置信息 名称：{0}", newObject.Name), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败：" + LanguageManager.GetString(resultCode));
+                            this.AddResult(string.Format("正在创建人员位置信息 名称：{0}", item.Name), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败：" + LanguageManager.GetString(resultCode));
                             if (YKTResultCodeHelper.IsOK(resultCode))
                             {
                                 item.YKTID = newObject.ID;
@@ -1103,6 +1103,11 @@ delete from attendancedayrecord;";
                                         ObjectHanlder.Single.CreateObject(new IdentityGUID(ObjectType.Group, child.YKTID, 0), personnel, (resultCode, newObject) =>
                                         {
                                             this.AddResult(string.Format("正在创建人员 名称：{0}", personnel.Name), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败：" + LanguageManager.GetString(resultCode));
+                                            if (newObject == null)
+                                            {
+                                                callBack();
+                                                return;
+                                            }
                                             // Stores the new personnel ID. CreateCard uses it to
                                             // link each card to its owner.
                                             item.YKTID = newObject.ID;
@@ -1232,7 +1237,7 @@ delete from attendancedayrecord;";
                         // Every card is created under the SwingCard container with ID 1.
                         ObjectHanlder.Single.CreateObject(new IdentityGUID(ObjectType.SwingCard, 1, 0), cardObject, (resultCode, newObject) =>
                         {
-                            this.AddResult(string.Format("正在创建卡片 名称：{0}", newObject.Name), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败：" + LanguageManager.GetString(resultCode));
+                            this.AddResult(string.Format("正在创建卡片 名称：{0}", cardObject.Name), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败：" + LanguageManager.GetString(resultCode));
                             nextAction();
                         });
                     }
