@@ -740,10 +740,13 @@ namespace SyleFen
                                                                 this.CreateObject(tmpMj.Identity, doorItem,
                                                                     (resultCode, newObject) =>
                                                                     {
-                                                                        doorObjList.Add(newObject);
-                                                                        identityList.Add(newObject.Identity);
-                                                                        instanceManager.AddCacheItem<ObjectType, int, BaseObject>(
-                                                                            newObject.ObjectType, newObject.ID, newObject);
+                                                                        if (newObject != null)
+                                                                        {
+                                                                            doorObjList.Add(newObject);
+                                                                            identityList.Add(newObject.Identity);
+                                                                            instanceManager.AddCacheItem<ObjectType, int, BaseObject>(
+                                                                                newObject.ObjectType, newObject.ID, newObject);
+                                                                        }
                                                                         nextAction();
                                                                     });
                                                             }, () =>
@@ -948,10 +951,13 @@ namespace SyleFen
                                                             this.CreateObject(tmpMj.Identity, doorItem,
                                                                 (resultCode, newObject) =>
                                                                 {
-                                                                    doorObjList.Add(newObject);
-                                                                    identityList.Add(newObject.Identity);
-                                                                    instanceManager.AddCacheItem<ObjectType, int, BaseObject>(
-                                                                        newObject.ObjectType, newObject.ID, newObject);
+                                                                    if (newObject != null)
+                                                                    {
+                                                                        doorObjList.Add(newObject);
+                                                                        identityList.Add(newObject.Identity);
+                                                                        instanceManager.AddCacheItem<ObjectType, int, BaseObject>(
+                                                                            newObject.ObjectType, newObject.ID, newObject);
+                                                                    }
                                                                     nextAction();
                                                                 });
                                                         }, () =>
