@@ -375,6 +375,10 @@ namespace Selnetix.Interop.School
                 // Doubling single quotes keeps the name inside the SQL string literal. A null name
                 // is treated as an empty string.
                 var safeName = (baseObject.Name ?? string.Empty).Replace("'", "''");
+                if (DBHandler.Single.CurrentDBType == DataBaseType.MySql)
+                {
+                    safeName = safeName.Replace("\\", "\\\\");
+                }
                 var selectExistedObjSql = string.Format("select count(*) from ObjectInfo where TypeID in ({0}) and Name = '{1}'", subTypes, safeName);
                 DBHandler.Single.DBService.ExcuteSqlQuery(selectExistedObjSql, (table, seleceExc) =>
                 {
