@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 using System.IO;
 
 using System.Data;
+using System.Globalization;
 
 using Selnetix.Comm;
 using Selnetix.Comm.Helper;
@@ -538,7 +539,7 @@ namespace Selnetix.DataStructure
                        ,'{7}')",
                          this.PersonnelID,
                         (int)this.Type, this.BeginTime.ToString("yyyy-MM-dd HH:mm:ss"),
-                        this.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), this.TimeDuration, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), OperatorLogInfo.EscapeSqlText(this.Cause)
+                        this.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), this.TimeDuration.ToString(CultureInfo.InvariantCulture), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), OperatorLogInfo.EscapeSqlText(this.Cause)
                         );
                     }
                     break;
@@ -564,7 +565,7 @@ namespace Selnetix.DataStructure
                        ,'{7}')",
                         this.PersonnelID,
                         (int)this.Type, this.BeginTime.ToString("yyyy-MM-dd HH:mm:ss"),
-                        this.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), this.TimeDuration, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), OperatorLogInfo.EscapeSqlText(this.Cause)
+                        this.EndTime.ToString("yyyy-MM-dd HH:mm:ss"), this.TimeDuration.ToString(CultureInfo.InvariantCulture), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), OperatorLogInfo.EscapeSqlText(this.Cause)
                         );
                     }
                     break;
@@ -611,7 +612,7 @@ namespace Selnetix.DataStructure
           ,[Cause] = '{6}'
      WHERE [ID] = {7}",
                         this.PersonnelID, (int)this.Type, this.BeginTime.ToString("yyyy-MM-dd HH:mm:ss"), this.EndTime.ToString("yyyy-MM-dd HH:mm:ss"),
-                        this.TimeDuration, this.ModifyTime.ToString("yyyy-MM-dd HH:mm:ss"), OperatorLogInfo.EscapeSqlText(this.Cause), this.ID);
+                        this.TimeDuration.ToString(CultureInfo.InvariantCulture), this.ModifyTime.ToString("yyyy-MM-dd HH:mm:ss"), OperatorLogInfo.EscapeSqlText(this.Cause), this.ID);
                     }
                     break;
                 case DataBaseType.MySql:
@@ -627,7 +628,7 @@ namespace Selnetix.DataStructure
           ,`Cause` = '{6}'
      WHERE `ID` = {7}",
                         this.PersonnelID, (int)this.Type, this.BeginTime.ToString("yyyy-MM-dd HH:mm:ss"), this.EndTime.ToString("yyyy-MM-dd HH:mm:ss"),
-                        this.TimeDuration, this.ModifyTime.ToString("yyyy-MM-dd HH:mm:ss"), OperatorLogInfo.EscapeSqlText(this.Cause), this.ID);
+                        this.TimeDuration.ToString(CultureInfo.InvariantCulture), this.ModifyTime.ToString("yyyy-MM-dd HH:mm:ss"), OperatorLogInfo.EscapeSqlText(this.Cause), this.ID);
                     }
                     break;
             }
