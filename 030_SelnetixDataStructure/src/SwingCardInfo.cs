@@ -5,6 +5,7 @@ using System.Text;
 using Selnetix.Comm;
 using Selnetix.Comm.Helper;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using Selnetix.Language;
 using System.Windows.Media;
@@ -589,7 +590,7 @@ namespace Selnetix.DataStructure
                     ToSqlText(CredentialsNum), (int)Sex, ToSqlText(NativePlace), ToSqlText(Nation),
                     ToSqlText(CardNo = CardNo == "0" ? string.Empty : CardNo), CardType, State, (int)MonitorType, AccessSign,
                     ToSqlText(DevLocation), ToSqlText(PerLocation), DeviceGuid.ID, (int)DeviceGuid.TypeID, DoorGuid.ID, (int)DoorGuid.TypeID, SDID,
-                    CreateDateTime.ToString("yyyy-MM-dd HH:mm:ss.fff"), ServiceID, blobStr, Temperature);
+                    CreateDateTime.ToString("yyyy-MM-dd HH:mm:ss.fff"), ServiceID, blobStr, Temperature.ToString(CultureInfo.InvariantCulture));
                         break;
                     }
                 case DataBase.DataBaseType.MySql:
@@ -646,7 +647,7 @@ namespace Selnetix.DataStructure
                                                    ToSqlText(CredentialsNum), (int)Sex, ToSqlText(NativePlace), ToSqlText(Nation),
                                                    ToSqlText(CardNo = CardNo == "0" ? string.Empty : CardNo), CardType, State, (int)MonitorType, AccessSign,
                                                    ToSqlText(DevLocation), ToSqlText(PerLocation), DeviceGuid.ID, (int)DeviceGuid.TypeID, DoorGuid.ID, (int)DoorGuid.TypeID, SDID,
-                                                   CreateDateTime.ToString("yyyy-MM-dd HH:mm:ss.fff"), ServiceID, blobStr, Temperature);
+                                                   CreateDateTime.ToString("yyyy-MM-dd HH:mm:ss.fff"), ServiceID, blobStr, Temperature.ToString(CultureInfo.InvariantCulture));
 
                         break;
                     }
