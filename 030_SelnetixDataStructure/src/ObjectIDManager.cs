@@ -103,18 +103,33 @@ namespace Selnetix.DataStructure
                     serialPortDevSql = @"select iif(isnull(max([ID])),0,max([ID])) as  maxID from SPDevice";
                     break;
             }
-            // The last argument is false, which may make the queries run before the callback
-            // returns; resultAction then reports success whatever those queries returned.
-            ExcuteObjectIDSql(objectInfoSql, null);
-            ExcuteObjectIDSqlV2(operatorSql, ObjectType.Operator, null);
-            ExcuteObjectIDSqlV2(netDeviceSql, ObjectType.MJNetDevice, null);
-            ExcuteObjectIDSqlV2(doorInfo, ObjectType.Door, null);
-            ExcuteObjectIDSqlV2(personnelInfo, ObjectType.Personnel, null);
-            ExcuteObjectIDSqlV2(cardInfo, ObjectType.Card, null);
-            ExcuteObjectIDSqlV2(authSql, ObjectType.CardAuthorize, null);
-            ExcuteObjectIDSqlV2(serialPortDevSql, ObjectType.MJSerialPortDevice, null);
-
-            resultAction(true, string.Empty);
+            // resultAction runs once all eight queries have answered, with the first failure if
+            // any, so a caller never goes on with counters that were not loaded.
+            Int32 pendingCount = 8;
+            Boolean allResult = true;
+            String firstErrInfo = String.Empty;
+            Action<Boolean, String> queryResult = (result, errInfo) =>
+            {
+                lock (IDLock)
+                {
+                    if (!result && allResult)
+                    {
+                        allResult = false;
+                        firstErrInfo = errInfo;
+                    }
+                    if (--pendingCount > 0)
+                        return;
+                }
+                resultAction(allResult, firstErrInfo);
+            };
+            ExcuteObjectIDSql(objectInfoSql, queryResult);
+            ExcuteObjectIDSqlV2(operatorSql, ObjectType.Operator, queryResult);
+            ExcuteObjectIDSqlV2(netDeviceSql, ObjectType.MJNetDevice, queryResult);
+            ExcuteObjectIDSqlV2(doorInfo, ObjectType.Door, queryResult);
+            ExcuteObjectIDSqlV2(personnelInfo, ObjectType.Personnel, queryResult);
+            ExcuteObjectIDSqlV2(cardInfo, ObjectType.Card, queryResult);
+            ExcuteObjectIDSqlV2(authSql, ObjectType.CardAuthorize, queryResult);
+            ExcuteObjectIDSqlV2(serialPortDevSql, ObjectType.MJSerialPortDevice, queryResult);
         }
 
         private void ExcuteObjectIDSql(String sql, Action<Boolean, String> resultAction)
