@@ -170,6 +170,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         }
                                     });
                                 }
+                                else
+                                {
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.ObjectNotFound, messageBag.Head.OrderID, operatorLog);
+                                }
+                            }
+                            else
+                            {
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, result ? CloudResultCode.ObjectNotFound : CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                             }
                         });
 
