@@ -66,6 +66,16 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                                 }
                             });
                         }
+                        else
+                        {
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.ObjectNotFound, messageBag.Head.OrderID,
+                                operatorLog, null, 0);
+                        }
+                    }
+                    else
+                    {
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, result ? CloudResultCode.ObjectNotFound : CloudResultCode.DBError, messageBag.Head.OrderID,
+                            operatorLog, null, 0);
                     }
                 });
                 #endregion
