@@ -101,11 +101,19 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 }
                                             });
                                     }
+                                    else
+                                    {
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.ObjectNotFound, messageBag.Head.OrderID, operatorLog);
+                                    }
                                 }
                                 else
                                 {
                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.OperatorNameExist, messageBag.Head.OrderID, operatorLog, new List<object>() { operatorObj });
                                 }
+                            }
+                            else
+                            {
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                             }
                         });
 
