@@ -67,7 +67,7 @@ namespace Selnetix.Communication.Sockets.APM
                         if (System.Net.IPAddress.TryParse(IPAddress, out targetIPAddress))
                         {
                             IPEndPoint ipe = new IPEndPoint(targetIPAddress, ListenPort);
-                            m_socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                            m_socket = new Socket(targetIPAddress.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 
                             m_socket.Bind(ipe);
                             m_socket.Listen(BackBlog);
@@ -125,6 +125,7 @@ namespace Selnetix.Communication.Sockets.APM
                 finally
                 {
                     m_socket = null;
+                    m_isOpen = false;
                 }
             }
 
