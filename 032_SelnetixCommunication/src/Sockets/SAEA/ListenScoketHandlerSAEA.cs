@@ -81,8 +81,8 @@ namespace Selnetix.Communication.Sockets.SAEA
 
         #region 函数...
         /// <summary>
-        /// Does nothing and returns false if a socket is already open. Only IPv4 (InterNetwork)
-        /// addresses are bound.
+        /// Does nothing and returns false if a socket is already open. The socket takes the address
+        /// family of the parsed address.
         /// </summary>
         public override bool Start(out string errMsg)
         {
@@ -99,7 +99,7 @@ namespace Selnetix.Communication.Sockets.SAEA
                         if (System.Net.IPAddress.TryParse(this.IPAddress, out ipAddr))
                         {
                             IPEndPoint localEndPoint = new IPEndPoint(ipAddr, ListenPort);
-                            m_socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                            m_socket = new Socket(ipAddr.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
                             m_socket.Bind(localEndPoint);
                             m_socket.Listen(BackBlog);
                             // Runs after Listen succeeds, so a failed bind never builds a token
@@ -174,6 +174,7 @@ namespace Selnetix.Communication.Sockets.SAEA
                 finally
                 {
                     m_socket = null;
+                    m_isOpen = false;
                 }
             }
 
