@@ -40,9 +40,9 @@ namespace Selnetix.YKT.Cmd
             //获取要发送的数据内容
             List<AuthorizeCardInfo64> modes = new List<AuthorizeCardInfo64>();
 
-            // The decoded list is not added to msgDataList. Reading it still moves offSet past the
-            // body.
+            // The list is decoded here, which moves offSet past the card entries.
             modes = BaseParseUtility.ReadClassList<List<AuthorizeCardInfo64>, AuthorizeCardInfo64>(bytes, ref offSet);
+            msgDataList.Add(modes);
         }
         #endregion
     }
