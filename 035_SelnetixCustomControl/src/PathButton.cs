@@ -64,7 +64,7 @@ namespace Selnetix.CustomControl
             // The border is cleared first so a switch from a bordered mode does not leave a border
             // behind.
             BorderThickness = new Thickness(0);
-            BorderBrush = Brushes.Transparent;
+            ClearValue(BorderBrushProperty);
             // The switch reads the ShowMode property rather than the mode argument; both hold the
             // new value when called from the property callback.
             switch (ShowMode)
