@@ -82,7 +82,7 @@ namespace Selnetix.CustomControl
         protected override void ProcessShowMode(ShowMode mode)
         {
             BorderThickness = new Thickness(0);
-            BorderBrush = System.Windows.Media.Brushes.Transparent;
+            ClearValue(BorderBrushProperty);
 
             switch (ShowMode)
             {
