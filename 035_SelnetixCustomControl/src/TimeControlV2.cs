@@ -378,6 +378,7 @@ namespace Selnetix.CustomControl
 
         public override void OnApplyTemplate()
         {
+            base.OnApplyTemplate();
             if(YearCtr==null)
             {
                 return;
