@@ -399,7 +399,11 @@ namespace Selnetix.CustomControl
                 }
                 textbox.Text = formatNum(n);
             }
-            DTime = TimeSpan.Parse((TxtBoxHour.Text + ":" + TxtBoxMinute.Text + ":00"));
+            TimeSpan tmpTime;
+            if (TimeSpan.TryParse((TxtBoxHour.Text + ":" + TxtBoxMinute.Text + ":00"), out tmpTime))
+            {
+                DTime = tmpTime;
+            }
         }
 
         #endregion
