@@ -47,13 +47,11 @@ namespace Selnetix.CustomControl
                     if (!DesignerProperties.GetIsInDesignMode(control))
                     {
                         // In Day mode the item list depends on the month, so it is rebuilt on
-                        // every value change. The count comes from the current UI culture's
-                        // calendar for the new year and month, for example 29 items for February
-                        // 2024 in the Gregorian calendar.
+                        // every value change. The count is the Gregorian month length of the
+                        // new year and month, for example 29 items for February 2024.
                         if (control.TimeType == TimeType.Day)
                         {
-                            var cultureinfo = System.Threading.Thread.CurrentThread.CurrentUICulture;
-                            int count = cultureinfo.Calendar.GetDaysInMonth(Value.Year, Value.Month);
+                            int count = DateTime.DaysInMonth(Value.Year, Value.Month);
                             // Clearing the list before the loop keeps the item count equal to the
                             // days in the month. Without it, the items would pile up across value
                             // changes.
