@@ -151,9 +151,8 @@ namespace Selnetix.YKT.DBManager
                 {
                     Action<List<string>, bool, Action> excuteAction = (cList, isAgain, callback) =>
                     {
-                        // Clearing againList here empties it before the retry pass walks that same
-                        // list. The retry's own failures are then appended to the list being
-                        // iterated.
+                        // againList is cleared here; the retry pass walks a copy of it while its
+                        // own failures are appended back onto it.
                         againList.Clear();
 
                         CommFunction.AsynForeachList<string>(cList, (cmd, nextAction) =>
@@ -201,7 +200,7 @@ namespace Selnetix.YKT.DBManager
                             {
                                 // There is only one retry pass. Commands that fail again are
                                 // logged, and finishCallback still fires as if the run succeeded.
-                                excuteAction.Invoke(againList, true, () =>
+                                excuteAction.Invoke(new List<string>(againList), true, () =>
                                 {
                                     //执行完成的回调   
                                     finishCallback.Invoke();
@@ -420,9 +419,8 @@ namespace Selnetix.YKT.DBManager
                             break;
                         default:
                             {
-                                // Access uses the bare Key column name in the probe query. The
-                                // UPDATE and INSERT statements below use brackets.
-                                sql = "select count(*) from System where Key = 'Version'";
+                                // Access uses bracketed names, as Key is a reserved word there.
+                                sql = "select count(*) from System where [Key] = 'Version'";
                                 this.DBService.ExcuteSqlQuery(sql, (DataTable table, Exception exception) =>
                                 {
                                     if (table != null)
