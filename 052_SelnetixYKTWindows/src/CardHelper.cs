@@ -201,12 +201,20 @@ namespace Selnetix.YKT.Windows
             BaseViewNode node;
             lock (NodeDicLock)
             {
-                // Only the node's ObjectInfo is replaced; BindRelationDic is not touched, so a
-                // change of PersonnelID leaves the old binding in place.
+                // The node's ObjectInfo is replaced; a change of PersonnelID (bind, unbind or
+                // rebind) moves the card in BindRelationDic from the old person to the new one.
                 if (CardNodeDic.ContainsKey(oldCardInfo.ID))
                 {
                     node = CardNodeDic[oldCardInfo.ID];
                     node.ObjectInfo = newCardInfo;
+                    if (oldCardInfo.PersonnelID != newCardInfo.PersonnelID)
+                    {
+                        RemoveBindingReletion(oldCardInfo);
+                        if (newCardInfo.PersonnelID > 0)
+                        {
+                            AddBindingRelation(newCardInfo);
+                        }
+                    }
                     OnCardInfoChanged(new CardInfoChangedEventArgs(oldCardInfo, newCardInfo));
                 }
             }
