@@ -1691,6 +1691,7 @@ namespace Selnetix.LK.DeviceManager
                 HolidayRecord record = new HolidayRecord();
                 record.BackgroundBrush = GetBrush();
                 record.HolidayTime = it;
+                record.DeleteCommand = new DelegateCommand<HolidayRecord>(btnDeleteHoliday_Click);
                 HolidayList.Add(record);
             }
             SelectedHolidayMode = HolidayFuncType.NoUse;
