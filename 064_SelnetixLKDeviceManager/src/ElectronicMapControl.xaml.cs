@@ -104,6 +104,9 @@ namespace Selnetix.LK.DeviceManager
             // icons behind.
             canvas.Children.Clear();
             CacheMapCtrList.Clear();
+            tmpX = 0;
+            setTop = 0;
+            index2 = 1;
 
             if (LKDeviceTreeHelper.Single.TreeView != null && LKDeviceTreeHelper.Single.TreeView.FocusNode != null)
             {
@@ -147,8 +150,8 @@ namespace Selnetix.LK.DeviceManager
         }
 
         /// <summary>
-        /// This layout state lives on the control and is not reset by Init, so auto-placement
-        /// continues from wherever the last placed icon left off.
+        /// This layout state lives on the control and is reset by Init, so auto-placement starts
+        /// at the top left for each area.
         /// </summary>
         int index2 = 1;
         double setTop;
