@@ -8,9 +8,8 @@ namespace Selnetix.S7.Command
 {
     /// <summary>
     /// OS-S7 0x30 (Msg0x00000030Handler): the card number pattern (padded by the handler with '?'
-    /// to 10 characters), then the start and end times as the ASCII digit pairs Response_0x00000030
-    /// reads its time with (ConvertToDateV2 takes up to six pairs, so each time is sent as all six,
-    /// YYMMDDhhmmss, and the end time reads back after the start).
+    /// to 10 characters), then the start and end times, each as six ASCII digit pairs YYMMDDhhmmss
+    /// (Response_0x00000030 reads its time with ConvertToDateV2 as YMDHM, the first five pairs).
     /// </summary>
     class Request_0x00000030 : IMsgAnalyze
     {
