@@ -1962,6 +1962,7 @@ namespace Selnetix.YKT.Handler
                 if (authorizeDic.Count > 0)
                 {
                     List<string> ipList = authorizeDic.Select(c => c.Key).ToList();
+                    YKTResultCode tmpResultCode = YKTResultCode.OK;
                     CommFunction.AsynForeachList(ipList, (ip, nextAction) =>
                     {
                         var cardAuthorizeList = authorizeDic[ip];
@@ -2034,11 +2035,12 @@ namespace Selnetix.YKT.Handler
                         }
                         else
                         {
+                            tmpResultCode = YKTResultCode.DeviceOffline;
                             nextAction.Invoke();
                         }
                     }, () =>
                     {
-                        resultAction.Invoke(YKTResultCode.OK);
+                        resultAction.Invoke(tmpResultCode);
                     });
                 }
                 else
@@ -2231,6 +2233,7 @@ namespace Selnetix.YKT.Handler
                 if (authorizeDic.Count > 0)
                 {
                     List<string> ipList = authorizeDic.Select(c => c.Key).ToList();
+                    YKTResultCode tmpResultCode = YKTResultCode.OK;
                     CommFunction.AsynForeachList(ipList, (ip, nextAction) =>
                     {
                         var cardAuthorizeList = authorizeDic[ip];
@@ -2315,11 +2318,12 @@ namespace Selnetix.YKT.Handler
                         }
                         else
                         {
+                            tmpResultCode = YKTResultCode.DeviceOffline;
                             nextAction.Invoke();
                         }
                     }, () =>
                     {
-                        resultAction.Invoke(YKTResultCode.OK);
+                        resultAction.Invoke(tmpResultCode);
                     });
                 }
                 else
