@@ -2273,6 +2273,15 @@ namespace Selnetix.YKT.Handler
                                             {
                                                 getHandler.Msg0x00000006Handler(tmpPerson, resultCode2 =>
                                                 {
+                                                    if (YKTResultCodeHelper.IsOK(resultCode2))
+                                                    {
+                                                        CardAuthorize.AddCardAuthorizeV2(cardAuthorize, isOK => {
+                                                            if (!isOK)
+                                                            {
+                                                                Log.WriteLog(string.Format("插入F398授权记录失败 设备：{0}，人员：{1}", cardAuthorize.DeviceGuid.ToString(), cardAuthorize.PersonnelName), LogLevel.Error);
+                                                            }
+                                                        });
+                                                    }
                                                     nextAction2.Invoke();
                                                 });
                                             }
