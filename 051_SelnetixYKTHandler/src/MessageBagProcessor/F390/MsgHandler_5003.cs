@@ -71,7 +71,6 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 operatorLog.DetailContent =
                     String.Format(LanguageManager.GetString(CommKey.Comm_Key1989), deviceHandler.Device.Name,
                                   deviceHandler.Device.ObjectType, deviceHandler.Device.ID);
-                operatorLog.DetailContent += String.Format("，密码：{0}",pwd);
             }
             // An unknown or disconnected device gets DeviceOffline with payload { 0 }, and
             // none of the three steps run.
