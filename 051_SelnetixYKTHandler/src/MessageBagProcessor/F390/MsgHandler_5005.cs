@@ -70,7 +70,6 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 operatorLog.DetailContent =
                     String.Format(LanguageManager.GetString(CommKey.Comm_Key1989), deviceHandler.Device.Name,
                                   deviceHandler.Device.ObjectType, deviceHandler.Device.ID);
-                operatorLog.DetailContent += String.Format("，密码：{0}",pwd);
             }
             // An unknown or disconnected device gets DeviceOffline with a single 0 as
             // payload, which keeps the reply list at one element like the success path.
