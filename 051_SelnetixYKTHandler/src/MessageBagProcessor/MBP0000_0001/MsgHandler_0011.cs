@@ -56,7 +56,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
                                     YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                             });
+                    else
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
+                            YKTResultCode.ObjectNotFound, messageBag.Head.OrderID, operatorLog);
+                    return;
                 }
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
+                    result ? YKTResultCode.ObjectNotFound : YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
             });
         }
     }
