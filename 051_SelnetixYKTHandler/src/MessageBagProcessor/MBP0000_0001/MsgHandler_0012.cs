@@ -57,7 +57,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     YKTResultCode.DBError, messageBag.Head.OrderID,
                                     operatorLog);
                             });
+                    else
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
+                            YKTResultCode.ObjectNotFound, messageBag.Head.OrderID, operatorLog);
+                    return;
                 }
+                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID,
+                    result ? YKTResultCode.ObjectNotFound : YKTResultCode.DBError, messageBag.Head.OrderID, operatorLog);
             });
         }
     }
