@@ -107,7 +107,7 @@ namespace Selnetix.F396.Protocol
                 {
                     // An existing handler that is closed or points elsewhere is closed first.
                     // Reconnecting starts only from its Closed event, so the old and new sockets
-                    // never overlap.
+                    // never overlap. The listener detaches itself on the first close.
                     EventHandler<EventArgs> closeAction = null;
                     Action connectAction = () =>
                     {
@@ -166,7 +166,8 @@ namespace Selnetix.F396.Protocol
 
                     if (serverComHandlerFound != null && serverComHandlerFound.TcpClient != null)
                     {
-                        closeAction = (sender, args) => connectAction();
+                        var clientTcp = serverComHandlerFound.TcpClient;
+                        closeAction = (sender, args) => { clientTcp.Closed -= closeAction; connectAction(); };
                         serverComHandlerFound.TcpClient.Closed += closeAction;
                         serverComHandlerFound.TcpClient.Close();
                     }
