@@ -129,13 +129,20 @@ namespace WelneTro.MAXInfoManageService.Config
                      Directory.CreateDirectory(serviceConfigFilePath);
                  }
                  string configFilePath = Path.Combine(serviceConfigFilePath, m_configFileName);
+                 // The new file is written completely before it replaces the old one, so if Save
+                 // fails, the old file stays on disk.
+                 string tempFilePath = configFilePath + ".tmp";
+                 xmlDocument.Save(tempFilePath);
                  if (File.Exists(configFilePath))
                  {
-                     // Clearing the attributes first lets a read-only file be deleted.
+                     // Clearing the attributes first lets a read-only file be replaced.
                      File.SetAttributes(configFilePath, FileAttributes.Normal);
-                     File.Delete(configFilePath);
+                     File.Replace(tempFilePath, configFilePath, null);
                  }
-                 xmlDocument.Save(configFilePath);
+                 else
+                 {
+                     File.Move(tempFilePath, configFilePath);
+                 }
                  //每次更新配置之后激发配置更新事件
                  this.OnConfigChanged(EventArgs.Empty);
             }
