@@ -154,16 +154,23 @@ namespace WelneTro.MAXInfoManageService.Config
                  }
 
                 string configFilePath = Path.Combine(serviceConfigFilePath, m_configFileName);
-                if (File.Exists(configFilePath))
-                {
-                    // Clearing the read-only attribute lets FileMode.Create truncate and overwrite
-                    // the existing file.
-                    File.SetAttributes(configFilePath, FileAttributes.Normal);
-                }
-
-                using (FileStream configStream = new FileStream(configFilePath, FileMode.Create, FileAccess.Write))
+                // The new file is written completely before it replaces the old one, so if Save
+                // fails, the old file stays on disk.
+                string tempFilePath = configFilePath + ".tmp";
+                using (FileStream configStream = new FileStream(tempFilePath, FileMode.Create, FileAccess.Write))
                 {
                     xmlDocument.Save(configStream);
+                }
+                if (File.Exists(configFilePath))
+                {
+                    // Clearing the read-only attribute lets File.Replace overwrite the existing
+                    // file.
+                    File.SetAttributes(configFilePath, FileAttributes.Normal);
+                    File.Replace(tempFilePath, configFilePath, null);
+                }
+                else
+                {
+                    File.Move(tempFilePath, configFilePath);
                 }
                 //每次更新配置之后激发配置更新事件
                 this.OnConfigUpdated(EventArgs.Empty);
