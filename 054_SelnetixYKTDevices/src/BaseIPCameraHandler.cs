@@ -7,7 +7,7 @@ namespace Selnetix.YKT.Devices
 {
    /// <summary>
    /// Base for one network camera connection. Subclasses log in through a vendor SDK and keep
-   /// LoginID above zero while connected. A repeating timer then calls OnKeepAlive to check the
+   /// LoginID valid while connected. A repeating timer then calls OnKeepAlive to check the
    /// link.
    /// </summary>
    public abstract class BaseIPCameraHandler

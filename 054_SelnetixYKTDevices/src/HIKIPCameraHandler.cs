@@ -12,6 +12,8 @@ namespace Selnetix.YKT.Devices
         public HIKIPCameraHandler(Video video):base(video)
         {
             CurrentVideo = video;
+            // The SDK's first valid login ID is 0, so -1 marks no login.
+            LoginID = -1;
             base.StateInfo = new VideoStateInfo();
 
         }
@@ -22,14 +24,14 @@ namespace Selnetix.YKT.Devices
 
         public override bool IsConnect
         {
-            get { return LoginID > 0; }
+            get { return LoginID >= 0; }
         }
 
         public override DeviceState State
         {
             get
             {
-                return (LoginID > 0) ? DeviceState.Online : DeviceState.Offline;
+                return (LoginID >= 0) ? DeviceState.Online : DeviceState.Offline;
             }
         }
 
@@ -40,14 +42,13 @@ namespace Selnetix.YKT.Devices
                 CHCNetSDK.NET_DVR_DEVICEINFO_V30 m_struDeviceInfo = new CHCNetSDK.NET_DVR_DEVICEINFO_V30();
                 // Init runs on every Connect, not once per process.
                 CHCNetSDK.NET_DVR_Init();
-                // A result of zero or below means the login failed. IsConnect and State treat only
-                // values above zero as online.
+                // A result below zero means the login failed; 0 is the first valid ID.
                 LoginID = CHCNetSDK.NET_DVR_Login_V30(CurrentVideo.IP, CurrentVideo.Port, CurrentVideo.UserName, CurrentVideo.Password, ref m_struDeviceInfo);
                 StateInfo.LoginID = LoginID;
                 StateInfo.State = State;
                 if (resultAction != null)
                 {
-                    resultAction.Invoke(LoginID>0);
+                    resultAction.Invoke(LoginID>=0);
                 }
                 // The timer starts even when login failed. OnKeepAlive then just re-arms it while
                 // IsConnect is false, so the login is not retried.
@@ -64,7 +65,7 @@ namespace Selnetix.YKT.Devices
             // LoginID is cleared whether or not the SDK logout succeeds. The callback receives the
             // SDK result.
             bool result = CHCNetSDK.NET_DVR_Logout(LoginID);
-            LoginID = 0;
+            LoginID = -1;
             if (resultAction != null)
             {
                 resultAction.Invoke(result);
@@ -76,7 +77,6 @@ namespace Selnetix.YKT.Devices
         {
             try
             {
-                // Passes when LoginID is 0, although IsConnect needs a value above zero.
                 if (this.LoginID >= 0)
                 {
                     CHCNetSDK.NET_DVR_JPEGPARA lpJpegPara = new CHCNetSDK.NET_DVR_JPEGPARA();
