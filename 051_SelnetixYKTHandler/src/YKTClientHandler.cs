@@ -1333,11 +1333,14 @@ namespace Selnetix.YKT.Handler
                                                                                  delegate (YKTResultCode resultCode, BaseObject newObject)
                                                                                  {
                                                                                      // The door's result code is not checked. A failed
-                                                                                     // door still passes through here with a null object.
-                                                                                     doorObjList.Add(newObject);
+                                                                                     // door passes a null object and is skipped.
+                                                                                     if (newObject != null)
+                                                                                     {
+                                                                                         doorObjList.Add(newObject);
 
-                                                                                     identityList.Add(newObject.Identity);
-                                                                                     instanceManager.AddCacheItem(newObject.ObjectType, newObject.ID, newObject);
+                                                                                         identityList.Add(newObject.Identity);
+                                                                                         instanceManager.AddCacheItem(newObject.ObjectType, newObject.ID, newObject);
+                                                                                     }
                                                                                      nextAction();
                                                                                  });
 
@@ -1399,10 +1402,13 @@ namespace Selnetix.YKT.Handler
                                                                                  doorItem,
                                                                                  delegate (YKTResultCode resultCode, BaseObject newObject)
                                                                                  {
-                                                                                     doorObjList.Add(newObject);
+                                                                                     if (newObject != null)
+                                                                                     {
+                                                                                         doorObjList.Add(newObject);
 
-                                                                                     identityList.Add(newObject.Identity);
-                                                                                     instanceManager.AddCacheItem(newObject.ObjectType, newObject.ID, newObject);
+                                                                                         identityList.Add(newObject.Identity);
+                                                                                         instanceManager.AddCacheItem(newObject.ObjectType, newObject.ID, newObject);
+                                                                                     }
                                                                                      nextAction();
                                                                                  });
 
@@ -1599,10 +1605,13 @@ namespace Selnetix.YKT.Handler
                                                                          doorItem,
                                                                          delegate (YKTResultCode resultCode, BaseObject newObject)
                                                                          {
-                                                                             doorObjList.Add(newObject);
+                                                                             if (newObject != null)
+                                                                             {
+                                                                                 doorObjList.Add(newObject);
 
-                                                                             identityList.Add(newObject.Identity);
-                                                                             instanceManager.AddCacheItem(newObject.ObjectType, newObject.ID, newObject);
+                                                                                 identityList.Add(newObject.Identity);
+                                                                                 instanceManager.AddCacheItem(newObject.ObjectType, newObject.ID, newObject);
+                                                                             }
                                                                              nextAction();
                                                                          });
 
