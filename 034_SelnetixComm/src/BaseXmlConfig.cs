@@ -209,17 +209,13 @@ namespace Selnetix.Comm
                 // WriteConfig runs before the old file is touched, so an exception in the subclass
                 // leaves the existing file in place.
                 WriteConfig(xRoot.Root);
-                if (File.Exists(fileName))
-                {
-                    // Clearing read-only or hidden attributes lets the delete and the following
-                    // create succeed.
-                    File.SetAttributes(fileName, FileAttributes.Normal);
-                    File.Delete(fileName);
-                }
+                // The new file is written completely before it replaces the old one, so if the
+                // write fails, the old file stays on disk.
+                var tempFileName = fileName + ".tmp";
 
                 if (UseEncrypt)
                 {
-                    using (var fs = new FileStream(fileName, FileMode.Create,
+                    using (var fs = new FileStream(tempFileName, FileMode.Create,
                                                    FileAccess.Write, FileShare.Write))
                     {
                         using (var sw = new StreamWriter(fs))
@@ -234,11 +230,23 @@ namespace Selnetix.Comm
                 }
                 else
                 {
-                    using (var fs = new FileStream(fileName, FileMode.Create,
+                    using (var fs = new FileStream(tempFileName, FileMode.Create,
                                                    FileAccess.Write, FileShare.Write))
                     {
                         xRoot.Save(fs);
                     }
+                }
+
+                if (File.Exists(fileName))
+                {
+                    // Clearing read-only or hidden attributes lets File.Replace overwrite the
+                    // existing file.
+                    File.SetAttributes(fileName, FileAttributes.Normal);
+                    File.Replace(tempFileName, fileName, null);
+                }
+                else
+                {
+                    File.Move(tempFileName, fileName);
                 }
 
                 //引发配置改变事件 供上层订阅
