@@ -38,7 +38,7 @@ namespace Selnetix.CustomControl
         }
 
         /// <summary>
-        /// 复制整棵服务树：根为 NormalViewNode，第一层子节点中类型在 filterList 内的不复制
+        /// 复制整棵服务树：根为 NormalViewNode，各层子节点中类型在 filterList 内的（连同其下级）不复制
         /// </summary>
         public override BaseViewNode Clone(List<ObjectType> filterList = null)
         {
