@@ -602,7 +602,7 @@ namespace Selnetix.MJDeviceManager
                             {
                                 // The keys returned by the device are used to index the door's
                                 // list.
-                                var ids = f390Door.TimeIntervalList.ToList()[item.Key].Items;
+                                var ids = f390Door.TimeIntervalList.ToList()[item.Key - 1].Items;
                                 // The copy length comes from the door row's item count, so the
                                 // device reply must carry at least that many items for each key.
                                 for (int i = 0; i < ids.Count; i++)
@@ -612,12 +612,12 @@ namespace Selnetix.MJDeviceManager
                                 }
                             }
 
-                            // The door is first filled from the grid, then the grid is re-read
-                            // from the door. The order matters: reversing it would show the values
-                            // from before the read.
-                            FillParams(f390Door);
-
+                            // The grid is first re-read from the door, then the door is filled
+                            // from the grid. The order matters: reversing it would overwrite the
+                            // values just read.
                             this.ParseParams(f390Door);
+
+                            FillParams(f390Door);
                         }
                         resultAction2(resultCode);
                     });
@@ -774,8 +774,13 @@ namespace Selnetix.MJDeviceManager
 
                 if (Mode == TreeMode.Normal)
                 {
-                    // Single mode uses Device directly with no null check, unlike the download
-                    // path.
+                    // Single mode needs the selected node's parent to be an MJNetDevice.
+                    if (Device == null)
+                    {
+                        callback();
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key576));
+                        return;
+                    }
                     YKTCmdHelper.Cmd0xF3900016(Device.IP, uploadDic, resultDic =>
                     {
                         callback();
@@ -847,7 +852,7 @@ namespace Selnetix.MJDeviceManager
 
                             foreach (var item in resultDic)
                             {
-                                var ids = f390Door.TimeIntervalList.ToList()[item.Key].Items;
+                                var ids = f390Door.TimeIntervalList.ToList()[item.Key - 1].Items;
                                 for (int i = 0; i < ids.Count; i++)
                                 {
                                     ids[i].StartTime = item.Value.Items[i].StartTime;
@@ -855,9 +860,9 @@ namespace Selnetix.MJDeviceManager
                                 }
                             }
 
-                            FillParams(f390Door);
-
                             this.ParseParams(f390Door);
+
+                            FillParams(f390Door);
                         }
                         resultAction2(resultCode);
                     });
@@ -998,6 +1003,12 @@ namespace Selnetix.MJDeviceManager
 
                 if (Mode == TreeMode.Normal)
                 {
+                    if (Device == null)
+                    {
+                        callback();
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key576));
+                        return;
+                    }
                     YKTCmdHelper.Cmd0xF3900016(Device.IP, uploadDic, resultDic =>
                     {
                         callback();
@@ -1080,9 +1091,9 @@ namespace Selnetix.MJDeviceManager
                                     }
                                 }
 
-                                FillParams(f390Door);
-
                                 this.ParseParams(f390Door);
+
+                                FillParams(f390Door);
                             }
                             resultAction2(resultCode);
                         });
@@ -1095,6 +1106,12 @@ namespace Selnetix.MJDeviceManager
                 };
                 if (Mode == TreeMode.Normal)
                 {
+                    if (Device == null)
+                    {
+                        callback();
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key576));
+                        return;
+                    }
                     var hashint = getAllList.Select(c => c.Index).ToList().Distinct();
                     YKTCmdHelper.Cmd0xF390001A(Device.IP, new HashSet<int>(hashint), (resultCode, resultDic) =>
                     {
@@ -1196,6 +1213,12 @@ namespace Selnetix.MJDeviceManager
                 };
                 if (Mode == TreeMode.Normal)
                 {
+                    if (Device == null)
+                    {
+                        callback();
+                        MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key576));
+                        return;
+                    }
                     YKTCmdHelper.Cmd0xF390001B(Device.IP, uploadDic, (resultCode, resultDic) =>
                     {
                         callback();
@@ -1410,9 +1433,9 @@ namespace Selnetix.MJDeviceManager
                                 }
                             }
 
-                            FillParams(f390Door);
-
                             this.ParseParams(f390Door);
+
+                            FillParams(f390Door);
                         }
                         resultAction2(resultCode);
                     });
@@ -1425,6 +1448,12 @@ namespace Selnetix.MJDeviceManager
 
             if (Mode == TreeMode.Normal)
             {
+                if (Device == null)
+                {
+                    callback();
+                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key576));
+                    return;
+                }
                 YKTCmdHelper.Cmd0xF390001E(Device.IP, (resultCode, resultDic) =>
                 {
                     callback();
@@ -1558,9 +1587,9 @@ namespace Selnetix.MJDeviceManager
                                 }
                             }
 
-                            FillParams(f390Door);
-
                             this.ParseParams(f390Door);
+
+                            FillParams(f390Door);
                         }
 
                         resultAction2(resultCode);

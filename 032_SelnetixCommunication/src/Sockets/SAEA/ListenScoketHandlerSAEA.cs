@@ -81,8 +81,8 @@ namespace Selnetix.Communication.Sockets.SAEA
 
         #region 函数...
         /// <summary>
-        /// Does nothing and returns false if a socket is already open. Only IPv4 (InterNetwork)
-        /// addresses are bound.
+        /// Does nothing and returns false if a socket is already open. The socket takes the address
+        /// family of the parsed address.
         /// </summary>
         public override bool Start(out string errMsg)
         {
@@ -99,7 +99,7 @@ namespace Selnetix.Communication.Sockets.SAEA
                         if (System.Net.IPAddress.TryParse(this.IPAddress, out ipAddr))
                         {
                             IPEndPoint localEndPoint = new IPEndPoint(ipAddr, ListenPort);
-                            m_socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                            m_socket = new Socket(ipAddr.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
                             m_socket.Bind(localEndPoint);
                             m_socket.Listen(BackBlog);
                             // Runs after Listen succeeds, so a failed bind never builds a token
@@ -174,6 +174,7 @@ namespace Selnetix.Communication.Sockets.SAEA
                 finally
                 {
                     m_socket = null;
+                    m_isOpen = false;
                 }
             }
 
@@ -219,6 +220,7 @@ namespace Selnetix.Communication.Sockets.SAEA
                     if (m_socket != null)
                     {
                         var listenSocket = m_socket;
+                        var maxClients = m_maxNumberAcceptedClients;
                         if (m_acceptAsyncResult == null)
                             m_acceptAsyncResult = new HPAsyncResult { AsyncState = state };
                         m_acceptAsyncResult.CompletedSynchronously = false;
@@ -238,6 +240,16 @@ namespace Selnetix.Communication.Sockets.SAEA
                         }
                         context.Post(new SendOrPostCallback((obj) =>
                         {
+                            // Blocks while 20000 clients hold slots, without holding
+                            // m_socketLock.
+                            try
+                            {
+                                maxClients.WaitOne();
+                            }
+                            catch (ObjectDisposedException)
+                            {
+                                return;
+                            }
                             lock (m_socketLock)
                             {
                                 // Skips the accept if Stop or Start has swapped the listening
@@ -246,9 +258,6 @@ namespace Selnetix.Communication.Sockets.SAEA
                                 {
                                     m_acceptEventArgs.UserToken = listenSocket;
                                     m_acceptEventArgs.AcceptSocket = null;
-                                    // Blocks while 20000 clients hold slots, and does so while
-                                    // holding m_socketLock.
-                                    m_maxNumberAcceptedClients.WaitOne();
                                     bool willRaiseEvent = listenSocket.AcceptAsync(m_acceptEventArgs);
                                     // AcceptAsync returning false means it completed synchronously
                                     // and Completed will not fire, so the result is processed here

@@ -101,11 +101,19 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 }
                                             });
                                     }
+                                    else
+                                    {
+                                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.ObjectNotFound, messageBag.Head.OrderID, operatorLog);
+                                    }
                                 }
                                 else
                                 {
                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.OperatorNameExist, messageBag.Head.OrderID, operatorLog, new List<object>() { operatorObj });
                                 }
+                            }
+                            else
+                            {
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                             }
                         });
 
@@ -170,6 +178,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         }
                                     });
                                 }
+                                else
+                                {
+                                    yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.ObjectNotFound, messageBag.Head.OrderID, operatorLog);
+                                }
+                            }
+                            else
+                            {
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, result ? CloudResultCode.ObjectNotFound : CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog);
                             }
                         });
 
