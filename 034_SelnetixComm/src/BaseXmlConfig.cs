@@ -237,17 +237,7 @@ namespace Selnetix.Comm
                     }
                 }
 
-                if (File.Exists(fileName))
-                {
-                    // Clearing read-only or hidden attributes lets File.Replace overwrite the
-                    // existing file.
-                    File.SetAttributes(fileName, FileAttributes.Normal);
-                    File.Replace(tempFileName, fileName, null);
-                }
-                else
-                {
-                    File.Move(tempFileName, fileName);
-                }
+                FileHelper.ReplaceFile(tempFileName, fileName);
 
                 //引发配置改变事件 供上层订阅
                 try

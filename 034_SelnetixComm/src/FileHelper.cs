@@ -30,6 +30,20 @@ namespace Selnetix.Comm
             }
         }
 
+        /// <summary> 用已写完的临时文件 tempFileName 替换 fileName(先清除只读、隐藏等属性), fileName 不存在时改名为它; 写临时文件失败时旧文件仍在 </summary>
+        public static void ReplaceFile(string tempFileName, string fileName)
+        {
+            if (File.Exists(fileName))
+            {
+                File.SetAttributes(fileName, FileAttributes.Normal);
+                File.Replace(tempFileName, fileName, null);
+            }
+            else
+            {
+                File.Move(tempFileName, fileName);
+            }
+        }
+
         /// <summary>
         /// 设置程序是否随 Windows 登录自启动: 在当前用户的 Run 注册表项下以文件名(不含扩展名)写入或删除该路径
         /// </summary>

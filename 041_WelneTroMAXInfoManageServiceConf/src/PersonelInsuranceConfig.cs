@@ -133,16 +133,7 @@ namespace WelneTro.MAXInfoManageService.Config
                  // fails, the old file stays on disk.
                  string tempFilePath = configFilePath + ".tmp";
                  xmlDocument.Save(tempFilePath);
-                 if (File.Exists(configFilePath))
-                 {
-                     // Clearing the attributes first lets a read-only file be replaced.
-                     File.SetAttributes(configFilePath, FileAttributes.Normal);
-                     File.Replace(tempFilePath, configFilePath, null);
-                 }
-                 else
-                 {
-                     File.Move(tempFilePath, configFilePath);
-                 }
+                 FileHelper.ReplaceFile(tempFilePath, configFilePath);
                  //每次更新配置之后激发配置更新事件
                  this.OnConfigChanged(EventArgs.Empty);
             }

@@ -334,19 +334,9 @@ namespace WelneTro.MAXInfoManageService.Config
                 var fileName = Path.Combine(serviceConfigPath, m_configFileName);
                 var tempFileName = fileName + ".tmp";
                 doc.Save(tempFileName);
-                if (System.IO.File.Exists(fileName))
-                {
-                    // Clears attributes such as read-only first, because File.Replace throws on a
-                    // read-only file.
-                    File.SetAttributes(fileName, FileAttributes.Normal);
-                    // The new file is written completely before it replaces the old one, so if
-                    // Save fails, the old file stays on disk.
-                    File.Replace(tempFileName, fileName, null);
-                }
-                else
-                {
-                    File.Move(tempFileName, fileName);
-                }
+                // The new file is written completely before it replaces the old one, so if
+                // Save fails, the old file stays on disk.
+                FileHelper.ReplaceFile(tempFileName, fileName);
                 // Raised only after the file has been written, so handlers that reload from disk
                 // see the new values.
                 OnConfigChanged(new EventArgs());

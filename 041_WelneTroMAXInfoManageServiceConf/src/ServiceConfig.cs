@@ -161,17 +161,7 @@ namespace WelneTro.MAXInfoManageService.Config
                 {
                     xmlDocument.Save(configStream);
                 }
-                if (File.Exists(configFilePath))
-                {
-                    // Clearing the read-only attribute lets File.Replace overwrite the existing
-                    // file.
-                    File.SetAttributes(configFilePath, FileAttributes.Normal);
-                    File.Replace(tempFilePath, configFilePath, null);
-                }
-                else
-                {
-                    File.Move(tempFilePath, configFilePath);
-                }
+                FileHelper.ReplaceFile(tempFilePath, configFilePath);
                 //每次更新配置之后激发配置更新事件
                 this.OnConfigUpdated(EventArgs.Empty);
             }
