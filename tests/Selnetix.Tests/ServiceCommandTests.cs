@@ -1,8 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Threading;
+using MySql.Data.MySqlClient;
+using Selnetix.Comm;
+using Selnetix.Communication;
 using Selnetix.DataStructure;
 using Selnetix.FC8800.Struct;
 using Selnetix.S7.Struct;
@@ -133,6 +138,41 @@ namespace Selnetix.Tests
             Assert.Equal("张三", record.PersonnelName);
             Assert.Equal("SN-0001", record.SN);
             Assert.Equal(begin.AddHours(2), record.BeginTime.AddHours(record.Hours));
+        }
+
+        [Fact]
+        public void DayRecordTable_ReplacesTheStoredDaysOfItsPeriod()
+        {
+            string db = DataStructureTests.ServiceDatabase("sc");
+            try
+            {
+                Func<string, long> count = sql =>
+                {
+                    using (var conn = new MySqlConnection(MariaDb.ConnectionString(db)))
+                    using (var cmd = new MySqlCommand(sql, conn)) { conn.Open(); return Convert.ToInt64(cmd.ExecuteScalar()); }
+                };
+                count("INSERT INTO AttendanceDayRecord (PersonnelID, `Date`, WorkLong) VALUES (7, '2026-12-01', 1), (7, '2026-12-02', 1); SELECT 0");
+                // AttendanceStatisticsDialog's statistics (Cmd0x0020): the day records of the period, its begin and end (23:59:59) and "Date";
+                // a count the row leaves empty is DBNull.
+                var table = new DataTable("AttendanceDayRecord");
+                table.Columns.Add("PersonnelID", typeof(ulong));
+                table.Columns.Add("Date", typeof(string));
+                table.Columns.Add("WorkLong", typeof(int));
+                table.Rows.Add(7UL, "2026-12-01", 480);
+                table.Rows.Add(7UL, "2026-12-02", DBNull.Value);
+                var bag = new YKTMessageBag(0x20);
+                bag.MessageData.AddRange(new object[] { table, new DateTime(2026, 12, 1), new DateTime(2026, 12, 2, 23, 59, 59), "Date" });
+                var handler = new YKTClientHandler { LoginOperator = new Operator { Name = "admin" } };
+                // The reply (SendRespondMessageBag) cannot go out under Mono; the table is what the job leaves.
+                Processor(0x20).ProcessMessageBag(handler, new YKTCommunication(new ServerInfo("client", "127.0.0.1", 1)), bag, new OperatorLog());
+                Assert.True(SpinWait.SpinUntil(() => count("SELECT COUNT(*) FROM AttendanceDayRecord WHERE WorkLong <> 1 OR WorkLong IS NULL") == 2, 5000), "the sent rows were not stored");
+                Assert.Equal(0, count("SELECT COUNT(*) FROM AttendanceDayRecord WHERE WorkLong = 1"));
+                Assert.Equal(1, count("SELECT COUNT(*) FROM AttendanceDayRecord WHERE `Date` = '2026-12-02' AND WorkLong IS NULL"));
+            }
+            finally
+            {
+                MariaDb.DropDatabase(db);
+            }
         }
 
         [Fact]

@@ -48,7 +48,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             var endTime = (DateTime)messageBag.MessageData[2];
             var timeColumnName = (string)messageBag.MessageData[3];
 
-            string deleteSql = string.Format("use {4};delete from {0} where {1} between '{2}' and '{3}'", QuoteIdentifier(dataTable.TableName), QuoteIdentifier(timeColumnName), startTime.Date.ToString("yyyy-MM-dd HH:mm:ss"), endTime.Date.ToString("yyyy-MM-dd HH:mm:ss"),YKTServiceConfig.Single.DBName);
+            string deleteSql = string.Format("use {4};delete from {0} where {1} >= '{2}' and {1} < '{3}'", QuoteIdentifier(dataTable.TableName), QuoteIdentifier(timeColumnName), startTime.Date.ToString("yyyy-MM-dd HH:mm:ss"), endTime.Date.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"),YKTServiceConfig.Single.DBName);
             DBHandler.Single.DBService.ExcuteSqlNonQuery(deleteSql, (count, exception) =>
             {
                 if (exception == null)
@@ -151,7 +151,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             var value = dataRow[j];
                             if (IsLiteralValue(value))
-                                insertValues.Append(string.Format("{0},", value));
+                                insertValues.Append(string.Format("{0},", value is DBNull ? "NULL" : value));
                             else
                                 insertValues.Append(string.Format("'{0}',", MySqlHelper.EscapeString(Convert.ToString(value))));
                         }
