@@ -87,11 +87,18 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 delete from TypeEx;
 delete from AreaManager;";
 
-            // The row count and exception from the delete are not checked, so the reload chain
-            // starts whether or not the delete succeeded.
+            // The row count from the delete is not checked. If the delete raises an exception, the
+            // client is told of the failure and the reload chain does not start.
             DBHandler.Single.DBService.ExcuteSqlNonQuery(deleteDataSql,new Action<int,Exception>(
                 (count,exception)=>
                 {
+                    if (null != exception)
+                    {
+                        //响应客户端消息
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DBError,
+                            messageBag.Head.OrderID, operatorLog);
+                        return;
+                    }
 
             // Each step below starts only after the one before it succeeds: object IDs, instance
             // managers, service objects, organization objects, then the super administrator. Any
