@@ -74,8 +74,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             return;
                         }
 
-                        // There is no null check on the handler returned for the device IP.
+                        // The handler is looked up by the device IP; without a live connection none is found.
                         f398 = DeviceServerManager.Single.GetServerHander<F398ServerHandler>((deviceNode.ObjectInfo as MJNetDevice).IP);
+                        if (f398 == null)
+                        {
+                            yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
+                                                                 ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object>());
+                            return;
+                        }
 
                         PersonnelInfo personnelInfo = new PersonnelInfo();
                         personnelInfo.id = faceId;
