@@ -57,9 +57,15 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         BaseViewNode devNode = DeviceTree.Single.GetNode(deviceGuid);
                         if (devNode != null)
                         {
-                            // The handler is looked up by the device IP and used without a null
-                            // check, so a device with no live F398 connection throws here.
+                            // The handler is looked up by the device IP; a device with no live
+                            // F398 connection gets an immediate reply.
                             f398 = DeviceServerManager.Single.GetServerHander<F398ServerHandler>((devNode.ObjectInfo as MJNetDevice).IP);
+                            if (f398 == null)
+                            {
+                                yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline,
+                                    ((MessageBagHead)messageBag.Head).OrderID, operatorLog, new List<object>());
+                                return;
+                            }
                             // A one-element list goes to the batch delete command, so only one
                             // face ID is revoked per request.
                             f398.Msg0x00000009V2Handler(new List<string>()
