@@ -56,8 +56,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
 
-            // This handler replies with 0x4002, the same reply ID the clock-setting handler uses.
-            int rndMsgID = 0x4002;//设备返回的消息ID
+            // This handler replies with 0x4004, the reply ID matching the 0x3004 request.
+            int rndMsgID = 0x4004;//设备返回的消息ID
 
             // Clients that are not logged in get no reply.
             if (false == yktClientHandler.HasLogin)
