@@ -46,12 +46,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             SP_U20CServerHandler m_SP_U20CServerHandler = new SP_U20CServerHandler(tmpU20C);
                             m_SP_U20CServerHandler.TestPort(portName, (resultCode) =>
                             {
-                                tmpU20C.COM = int.Parse(portName.Substring(portName.Length - 1));
+                                string tmpPortDigits = new string(portName.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray());
                                 int tmpPortIndex = -1;
-                                if (int.TryParse(portName.Substring(portName.Length - 1), out tmpPortIndex))
+                                m_SP_U20CServerHandler.U20CComm.Close();
+                                m_SP_U20CServerHandler.U20CComm.CloseSerialPort();
+                                if (int.TryParse(tmpPortDigits, out tmpPortIndex))
                                 {
-                                    m_SP_U20CServerHandler.U20CComm.Close();
-                                    m_SP_U20CServerHandler.U20CComm.CloseSerialPort();
+                                    tmpU20C.COM = tmpPortIndex;
                                     if (YKTResultCodeHelper.IsOK(resultCode))
                                     {
                                         Dictionary<int, BaseViewNode> tmpIDDevNodeDic;
@@ -60,6 +61,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                             U20C tmpSaveU20C = tmpIDDevNodeDic.First().Value.ObjectInfo as U20C;
                                             if (tmpSaveU20C.COM != tmpPortIndex)
                                             {
+                                                tmpSaveU20C.COM = tmpPortIndex;
                                                 yktClientHandler.ModifyObject(yktClientHandler.LoginOperator, tmpSaveU20C, (resultCode2, newObj, oldObj) =>
                                                 {
                                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode2, messageBag.Head.OrderID, operatorLog, new List<object> { tmpPorts.Length, portName, LanguageManager.GetString(CommKey.Comm_Succeed), true }, (orderID > 0) ? (int)(orderID | 0x80000000) : orderID);
