@@ -75,14 +75,18 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     // Card numbers are quoted and single quotes are doubled so they can be placed
                     // inside the SQL IN list. The trailing comma is cut on the next line.
                     m_authorizeCardInfo.ForEach(c => { cardStr += string.Format("'{0}',", (c.CardNo ?? string.Empty).Replace("'", "''")); });
-                    // This assumes the list for each ip is non-empty. With no cards, cardStr is
-                    // empty and Substring(0, -1) throws.
+                    // An ip with no cards has nothing to write, so it is skipped.
+                    if (m_authorizeCardInfo.Count == 0)
+                    {
+                        nextAction();
+                        return;
+                    }
                     cardStr = cardStr.Substring(0, cardStr.Length - 1);
                     // The log entry takes the validity period from the first card only, and it
-                    // reads handler.Device before the null check below.
+                    // uses the ip as the name when no handler is registered.
                     operatorLog.DetailContent +=
                         string.Format(LanguageManager.GetString(CommKey.Comm_Key2239),
-                    handler.Device.Name,
+                    handler != null ? handler.Device.Name : ip,
                     m_authorizeCardInfo[0].TermOfValidity.ToString("yyyy-MM-dd HH:mm:ss"),
                     cardStr.Replace("'", ""));
 
@@ -268,6 +272,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                 }
                                                             }, () =>
                                                             {
+                                                                yktClientHandler.SendRespondMessageBag(
+                                                                    communicator,
+                                                                    rndMsgID,
+                                                                    (YKTResultCode)0,
+                                                                    messageBag.Head.OrderID,
+                                                                    operatorLog,
+                                                                    new List<object>() { true, handler.Device.Identity, resultList,
+                                                                    tmpErrorList });
                                                                 nextAction();
                                                             });
                                                     }
@@ -284,6 +296,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                 resultList.Add(card);
                                                             }
                                                         });
+                                                        yktClientHandler.SendRespondMessageBag(
+                                                            communicator,
+                                                            rndMsgID,
+                                                            (YKTResultCode)0,
+                                                            messageBag.Head.OrderID,
+                                                            operatorLog,
+                                                            new List<object>() { true, handler.Device.Identity, resultList,
+                                                            tmpErrorList });
                                                         nextAction();
                                                     }
                                                 });
@@ -358,13 +378,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 {
                                                     // A stored row and a new row with the same card and
                                                     // the same SDID are treated as duplicates, and the
-                                                    // stored one is kept. Rows with a different SDID are
+                                                    // new one replaces the stored one. Rows with a different SDID are
                                                     // kept side by side and merged into one device
                                                     // record below.
-                                                    if (tmpDic2[c.CardNo].Find(d => d.SDID == c.SDID) == null)
-                                                    {
-                                                        tmpDic2[c.CardNo].Add(c);
-                                                    }
+                                                    tmpDic2[c.CardNo].RemoveAll(d => d.SDID == c.SDID);
+                                                    tmpDic2[c.CardNo].Add(c);
                                                 }
                                             });
 
@@ -600,15 +618,15 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     }
                     else
                     {
-                        // The controller is not found or not connected (65550). Note that
-                        // handler.Device is read here even when handler is null.
+                        // The controller is not found or not connected (65550). An unknown
+                        // controller is reported with an empty identity.
                         yktClientHandler.SendRespondMessageBag(
                                         communicator,
                                         rndMsgID,
                                         (YKTResultCode)65550,
                                         messageBag.Head.OrderID,
                                         operatorLog,
-                                        new List<object>() { true, handler.Device.Identity, null,
+                                        new List<object>() { true, handler != null ? handler.Device.Identity : IdentityGUID.Empty, null,
                                         authorizeDic[ip] });
 
                         nextAction();
