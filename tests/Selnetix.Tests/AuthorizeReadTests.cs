@@ -45,5 +45,20 @@ namespace Selnetix.Tests
                 finally { DeviceServerManager.Single.DeleteDevice(device); }
             }
         }
+
+        [Fact]
+        public void AuthorizationCapacity_IsAnsweredWithTheReplyThatCarriesIt()
+        {
+            // 051 MsgHandler_804033 answers 0x804033 with the controller's AuthorizeCapacityInfo (Msg0xBL804056Handler).
+            var processor = ServiceCommandTests.Processor(0x804033);
+            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_804033>(processor);
+            // Its reply cannot be sent under Mono (WPF), so the reply ID is read from its code (ldc.i4): 0x904033, the reply whose analyzer carries the capacity.
+            byte[] il = processor.GetType().GetMethod("ProcessMessageBag").GetMethodBody().GetILAsByteArray();
+            Assert.Contains(Enumerable.Range(0, il.Length - 4), i => il[i] == 0x20 && BitConverter.ToInt32(il, i + 1) == 0x904033);
+            var info = new AuthorizeCapacityInfo { SortAreaCapacity = 30000, SortAreaCurrentCount = 12, NoSortAreaCapacity = 2000 };
+            var reply = (AuthorizeCapacityInfo)ServiceCommandTests.RoundTrip(0x904033, YKTResultCode.OK, info).MessageData.Single();
+            Assert.Equal(30000u, reply.SortAreaCapacity);
+            Assert.Equal(12u, reply.SortAreaCurrentCount);
+        }
     }
 }

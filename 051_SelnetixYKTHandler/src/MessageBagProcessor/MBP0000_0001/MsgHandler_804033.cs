@@ -26,7 +26,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			if (communicator != null && messageBag != null)
 			{
 				// This response ID is paired with request ID 8405043.
-				int rndMsgID = 9453618;
+				int rndMsgID = 9453619;
 				// Only element 0 is read, and its IP selects the handler; the device call itself
 				// is not given deviceObj.
 				MJNetDevice deviceObj = ((List<object>)messageBag.MessageData)[0] as MJNetDevice;
