@@ -170,10 +170,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     {
                                         if (YKTResultCodeHelper.IsOK(resultCode))
                                         {
-                                            // After a successful device call, every stored record
-                                            // requested for this controller is deleted, not only
-                                            // those of the cards in this batch.
-                                            var cardAuthorizeList = cardAuthorizeDic[storeIP];
+                                            // After a successful device call, the stored records of
+                                            // this controller are deleted, except those of the cards
+                                            // left to the single-door batch.
+                                            var cardAuthorizeList = cardAuthorizeDic[storeIP].FindAll(c => !devAuthorizeDic.Any(d => d.Key == c.CardNo && d.Value.Authorize != OpenDoorAuthorize.None));
                                             CommFunction.AsynForeachList(cardAuthorizeList,
                                             (cardAuthorize, nextAction2) =>
                                             {
@@ -191,9 +191,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                             },
                                             () =>
                                             {
-                                                // Only the first result per controller is kept; when
-                                                // both batches run, the full-removal result takes
-                                                // precedence over the single-door result.
+                                                // The first result per controller is kept, except
+                                                // that a failed single-door result replaces it when
+                                                // both batches run.
                                                 if (!resultCodeDic.ContainsKey(storeIP))
                                                 {
                                                     resultCodeDic.Add(storeIP, resultCode);
@@ -247,10 +247,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                             }
                                             else
                                             {
-                                                if (!resultCodeDic.ContainsKey(storeIP1))
-                                                {
-                                                    resultCodeDic.Add(storeIP1, resultCode);
-                                                }
+                                                resultCodeDic[storeIP1] = resultCode;
                                                 callback1.Invoke();
                                             }
                                         });
