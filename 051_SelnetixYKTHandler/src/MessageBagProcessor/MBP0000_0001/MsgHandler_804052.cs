@@ -109,7 +109,6 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                messageBag.Head.OrderID, operatorLog, new List<object>());
                                     }
                                 });
-                                nextAction();
                             }
                         });
                     }
