@@ -85,15 +85,16 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                                             // to the next card.
                                             Selnetix.Comm.CommFunction.AsynForeachList(cardAuthorizeList, (authorizeInfo, nextAction2) => 
                                             {
-                                                // The card type is always taken from the list's
-                                                // first entry, so every permission in one IP's list
-                                                // is written with that same command.
-                                                UserCardTypeS7 authorizeType = (UserCardTypeS7)(cardAuthorizeList[0].AuthorizeParams as S7AuthorizeParamsInfo).AuthorizeType;
-                                                // This list is created fresh for each card. Only the
-                                                // first card's list is stored in resultDic (see
-                                                // below), so failures are recorded only if the
-                                                // callback adds to that same first list.
-                                                List<CardAuthorize> resultList = new List<CardAuthorize>();
+                                                // The card type is taken from each permission, so
+                                                // every permission is written with its own command.
+                                                UserCardTypeS7 authorizeType = (UserCardTypeS7)(authorizeInfo.AuthorizeParams as S7AuthorizeParamsInfo).AuthorizeType;
+                                                // One failure list per IP is stored in resultDic and
+                                                // shared by every card for that IP.
+                                                if (!resultDic.ContainsKey(ip))
+                                                {
+                                                    resultDic.Add(ip, new Tuple<YKTResultCode, List<CardAuthorize>>(YKTResultCode.OK, new List<CardAuthorize>()));
+                                                }
+                                                List<CardAuthorize> resultList = resultDic[ip].Item2;
                                                 System.Threading.Thread.Sleep(5);
                                                 switch (authorizeType)
                                                 {
@@ -127,20 +128,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                                                             nextAction2();
                                                         });
                                                         break;
-                                                    // An unrecognised card type never calls nextAction2,
-                                                    // so the loop over that controller's cards never
-                                                    // continues.
+                                                    // An unrecognised card type is skipped and the loop
+                                                    // moves on to the next card.
                                                     default:
+                                                        nextAction2();
                                                         break;
                                                 }
                                                 System.Threading.Thread.Sleep(10);
-                                                // Only the first card for each IP stores an entry.
-                                                // The code is OK, with failures collected in its
-                                                // list rather than in the code.
-                                                if (!resultDic.ContainsKey(ip))
-                                                {
-                                                    resultDic.Add(ip, new Tuple<YKTResultCode, List<CardAuthorize>>(YKTResultCode.OK, resultList));
-                                                }
                                             }, () => 
                                             {
                                                 // After all cards are sent, every permission for
