@@ -637,19 +637,19 @@ namespace Selnetix.YKT.Handler
                     }
                     else
                     {
-                        // Once the ceiling is hit, the code scans upward from zero for a free
-                        // number. The loop's result is not what gets returned; every path that
-                        // reaches the end of the method returns 1.
-                        machineID = 0;
+                        // Once the ceiling is hit, the code scans upward from one for a free
+                        // number. The free number found by the loop is returned.
+                        machineID = 1;
                         if (listMachineID.Count < 999999998)
                         {
                             while (listMachineID.Contains(machineID++)) ;
+                            return machineID - 1;
                         }
                     }
                 }
             }
-            // Reached on null input, on a non-Personnel object, when no Personnel nodes are
-            // loaded, and after the ceiling scan. In all these cases the caller gets 1.
+            // Reached on null input, on a non-Personnel object, or when no Personnel nodes are
+            // loaded. In these cases the caller gets 1.
             return 1;
         }
         /// <summary>
@@ -680,16 +680,17 @@ namespace Selnetix.YKT.Handler
                     }
                     else
                     {
-                        machineID = 0;
+                        machineID = 1;
                         if (listMachineID.Count < 999999998)
                         {
                             while (listMachineID.Contains(machineID++)) ;
+                            return machineID - 1;
                         }
                     }
                 }
             }
-            // Reached when no Personnel bucket exists yet (for example before loading finishes)
-            // and after the ceiling scan, so the caller gets 1.
+            // Reached when no Personnel bucket exists yet (for example before loading finishes),
+            // so the caller gets 1.
             return 1;
         }
 
