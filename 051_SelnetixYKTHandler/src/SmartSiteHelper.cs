@@ -184,7 +184,7 @@ namespace Selnetix.YKT.Handler
                 // Downloads the face photo from the platform's photo URL while the person is being
                 // converted, so each person costs one image fetch.
                 result.HeadPortraitBuff = ImageHelper.UrlImageToByteArray(item.idPhoto);
-                result.PersonnelType = item.psnType.Trim();
+                result.PersonnelType = item.psnType == null ? null : item.psnType.Trim();
                 // Sex is Man only when the text equals the localized Man string; any other value,
                 // including empty, becomes Woman.
                 result.Sex = item.sex == LanguageManager.GetString(SexType.Man) ? SexType.Man : SexType.Woman;
@@ -207,7 +207,7 @@ namespace Selnetix.YKT.Handler
                 // The face photos are compared by byte length only. Two different photos of the
                 // same size therefore count as unchanged.
                 if (personnel1.CredentialsNum == personnel2.CredentialsNum
-                        && personnel1.HeadPortraitBuff.Length == personnel2.HeadPortraitBuff.Length
+                        && (personnel1.HeadPortraitBuff == null ? -1 : personnel1.HeadPortraitBuff.Length) == (personnel2.HeadPortraitBuff == null ? -1 : personnel2.HeadPortraitBuff.Length)
                        && personnel1.PersonnelType == personnel2.PersonnelType
                        && personnel1.Sex == personnel2.Sex
                        && personnel1.Name == personnel2.Name)
