@@ -9,8 +9,8 @@ namespace Selnetix.YKT.Windows
     public partial class EditOrganizeServiceDialog : BasePopupWindowV2
     {
         /// <summary>
-        /// A node whose ObjectInfo is null leaves ModifyObject null, and OK would then throw when
-        /// it reads ModifyObject.Name.
+        /// A node whose ObjectInfo is null leaves ModifyObject null, and OK then shows a message
+        /// instead of sending.
         /// </summary>
         public EditOrganizeServiceDialog(BaseViewNode focusNode)
         {
@@ -80,7 +80,7 @@ namespace Selnetix.YKT.Windows
             // update twice.
             this.OKButton.IsEnabled = false;
 
-            if (this.FocusNode == null)
+            if (this.FocusNode == null || this.ModifyObject == null)
             {
                 this.OKButton.IsEnabled = true;
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1085));
@@ -91,8 +91,10 @@ namespace Selnetix.YKT.Windows
             // re-enabled.
             if (this.ModifyObject.Name != this.DeviceServiceName || this.ModifyObject.Remark != this.Remark)
             {
-                // The edits are written onto the shared object before the server answers, so a
-                // failed update leaves the local object already changed.
+                // The edits are written onto the shared object before the server answers, and the
+                // previous values are put back if the update fails.
+                string oldName = this.ModifyObject.Name;
+                string oldRemark = this.ModifyObject.Remark;
                 this.ModifyObject.Name = this.DeviceServiceName;
                 this.ModifyObject.Remark = this.Remark;
 
@@ -103,6 +105,8 @@ namespace Selnetix.YKT.Windows
                     // key for the reason, and the dialog stays open.
                     if (newObject == null)
                     {
+                        this.ModifyObject.Name = oldName;
+                        this.ModifyObject.Remark = oldRemark;
                         MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key293), LanguageManager.GetString(resultCode)));
                         return;
                     }
