@@ -894,9 +894,9 @@ namespace Selnetix.YKT.Windows
                                 }
                                 break;
                             case AttendanceBrushCardMode.OnDuty:
-                                // Only the on punch is judged here. The stay-late flag gates use
-                                // of the actual on time when it is marked overtime.
-                                if (RuleObj.UseStayLateWorkOvertime && tmpOnDutyException == AttendanceExceptionType.WorkOvertime)
+                                // Only the on punch is judged here. The early-arrival flag gates
+                                // use of the actual on time when it is marked overtime.
+                                if (RuleObj.UseEarlyArrivalWorkOvertime && tmpOnDutyException == AttendanceExceptionType.WorkOvertime)
                                 {
                                     if (tmpOnDuty > tmpOffDutyTime)
                                     {
