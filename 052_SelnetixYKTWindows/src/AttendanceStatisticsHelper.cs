@@ -2077,8 +2077,8 @@ namespace Selnetix.YKT.Windows
                 personnelList.ForEach(c => ids += $"{c.ID},");
                 ids = ids.Substring(0, ids.Length - 1);
                 //寻找时间段内的申报记录列表
-                string sql1 = $"SELECT * FROM AskForLeaveRecord where (BeginTime between '{beginTime}' and '{endTime}' or EndTime between '{beginTime}' and '{endTime}') and PersonnelID in ({ids}) ";
-                string sql2 = $"SELECT * FROM TripRecord where (BeginTime between '{beginTime}' and '{endTime}' or EndTime between '{beginTime}' and '{endTime}') and PersonnelID in ({ids}) ";
+                string sql1 = $"SELECT * FROM AskForLeaveRecord where (BeginTime <= '{endTime}' and EndTime >= '{beginTime}') and PersonnelID in ({ids}) ";
+                string sql2 = $"SELECT * FROM TripRecord where (BeginTime <= '{endTime}' and EndTime >= '{beginTime}') and PersonnelID in ({ids}) ";
                 string sql3 = $"SELECT * FROM SignCardRecord where (SignCardTime between '{beginTime}' and '{endTime}' or SignCardTime between '{beginTime}' and '{endTime}') and PersonnelID in ({ids}) ";
 
                 string sql4 = $"SELECT * FROM CommHoliday";
