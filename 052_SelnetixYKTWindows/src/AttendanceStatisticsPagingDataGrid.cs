@@ -177,9 +177,11 @@ namespace Selnetix.YKT.Windows
         {
             if (!string.IsNullOrWhiteSpace(ConditionString))
             {
-                // Counts day rows, not people, while the SQL Server and MySQL page query groups by
-                // person, so the total and the row count of a page can differ.
-                return string.Format("SELECT count(*) FROM AttendanceDayRecord  WHERE 1=2 {0}",ConditionString);
+                // Access pages day rows, so it counts day rows; SQL Server and MySQL page
+                // per-person totals, so they count people.
+                return YKTCmdHelper.DBType == DataBaseType.Access
+                    ? string.Format("SELECT count(*) FROM AttendanceDayRecord  WHERE 1=2 {0}",ConditionString)
+                    : string.Format("SELECT count(*) FROM (SELECT PersonnelID FROM AttendanceDayRecord WHERE 1=2 {0} group by PersonnelID) t", ConditionString);
             }
             else
             {
@@ -215,8 +217,8 @@ namespace Selnetix.YKT.Windows
                     case DataBaseType.SqlServer:
                     case DataBaseType.MySql:
                         {
-                            // Returns one total row per person over the range with no TOP or
-                            // LIMIT, so this path does not limit the result to one page.
+                            // Returns one total row per person over the range, then keeps only
+                            // the rows of the current page.
                             strSql = string.Format(@"
                             SELECT PersonnelID, 
 sum(WorkLong) as WorkLong,
@@ -237,15 +239,18 @@ SUM(TripTime) as TripTime,
 SUM(SignCardNum) as SignCardNum
                             FROM AttendanceDayRecord WHERE {0}
                             group by PersonnelID  ", conditionSql);
+                            strSql = YKTCmdHelper.DBType == DataBaseType.MySql
+                                ? string.Format("{0} ORDER BY PersonnelID LIMIT {1},{2}", strSql, sInt, ShowCount)
+                                : string.Format("SELECT * FROM (SELECT ROW_NUMBER() OVER (ORDER BY PersonnelID) AS RowNo, t.* FROM ({0}) t) r WHERE RowNo > {1} AND RowNo <= {2} ORDER BY RowNo", strSql, sInt, sInt + ShowCount);
                             break;
                         }
                     case DataBaseType.Access:
                         {
                             // Access has no row offset, so it takes the first N IDs in descending
                             // order and then the last part of those in ascending order. On the
-                            // last page N is the rows still left.
-                            var tmp1Int = CurrentPage == TotalPage ? TotalCount - (CurrentPage - 1) * ShowCount : ShowCount + sInt;
-                            var tmp2Int = CurrentPage == TotalPage ? ShowCount : (CurrentPage - 1) * ShowCount + tmp1Int;
+                            // last page that last part is the rows still left.
+                            var tmp1Int = CurrentPage == TotalPage ? TotalCount : ShowCount + sInt;
+                            var tmp2Int = CurrentPage == TotalPage ? TotalCount - sInt : ShowCount;
                             strSql = string.Format(@"SELECT * FROM AttendanceDayRecord w1   
                                 WHERE ID in   
                                     (  
