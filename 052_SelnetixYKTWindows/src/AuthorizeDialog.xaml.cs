@@ -1456,13 +1456,21 @@ namespace Selnetix.YKT.Windows
                                         }
                                         if (!doorSet.Contains(c.Door))
                                         {
-                                            var node = DeviceTreeHelper.Single.GetNode(c.Door);
-                                            // Retry doors are rebuilt with DoorInfoRecord.Create
-                                            // from the tree node, the same path used for ordinary
-                                            // doors, not CreateToCU5816.
-                                            DoorInfoRecord doorinfo = DoorInfoRecord.Create(node);
-                                            doorinfo.IsChecked = true;
-                                            doorList.Add(doorinfo);
+                                            // A CU5816 lift controller's result carries an empty
+                                            // door and not the controller, so the CU5816 rows of
+                                            // this run are taken again as they were; other doors
+                                            // are rebuilt from the tree node with Create.
+                                            if (c.Door.IsEmpty)
+                                            {
+                                                doorList.AddRange(filterDevList6);
+                                            }
+                                            else
+                                            {
+                                                var node = DeviceTreeHelper.Single.GetNode(c.Door);
+                                                DoorInfoRecord doorinfo = DoorInfoRecord.Create(node);
+                                                doorinfo.IsChecked = true;
+                                                doorList.Add(doorinfo);
+                                            }
                                             doorSet.Add(c.Door);
                                         }
 
