@@ -337,7 +337,7 @@ namespace Selnetix.YKT.Windows
                             // the earlier pages.
                             tmpSQl = string.Format(
                  @"SELECT c1.* FROM CardAuthorize c1,(SELECT @rownum := @rownum+1 AS n, ID
-                            FROM CardAuthorize,(SELECT @rownum:=0) r WHERE 1 = 2 {1}  ORDER BY {3} limit {0} ) c2 
+                            FROM (SELECT ID FROM CardAuthorize WHERE 1 = 2 {1}  ORDER BY {3} limit {0}) t,(SELECT @rownum:=0) r ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", ShowCount + showPage, ConditionString, showPage, GetOrderField()); ;
                         }
@@ -345,10 +345,10 @@ namespace Selnetix.YKT.Windows
                         {
                             // On the last page, only the rows left are taken. For example,
                             // TotalCount 45, ShowCount 20 and page 3 give maxpage 5 and minpage
-                            // 45. The other pages take ShowCount + showPage and ShowCount.
+                            // 45. The other pages take ShowCount and ShowCount + showPage.
                             // Ordering here is by ID, not CreateDateTime.
-                            int maxpage = CurrentPage != TotalPage ? ShowCount + showPage : TotalCount - (CurrentPage - 1) * ShowCount;
-                            int minpage = CurrentPage != TotalPage ? ShowCount : (CurrentPage - 1) * ShowCount + maxpage;
+                            int maxpage = CurrentPage != TotalPage ? ShowCount : TotalCount - (CurrentPage - 1) * ShowCount;
+                            int minpage = CurrentPage != TotalPage ? ShowCount + showPage : (CurrentPage - 1) * ShowCount + maxpage;
                             tmpSQl = string.Format(@"SELECT * FROM CardAuthorize w1   
                             WHERE ID in   
                                 (  
