@@ -214,7 +214,7 @@ namespace Selnetix.YKT.Windows
                                     switch (SelectedFilterField.DBField)
                                     {
                                         case "Name":
-                                            hasAdd = record.PersonnelName.Contains(SearchText);
+                                            hasAdd = record.PersonnelName != null && record.PersonnelName.Contains(SearchText);
                                             break;
                                         case "CardNo":
                                             {
