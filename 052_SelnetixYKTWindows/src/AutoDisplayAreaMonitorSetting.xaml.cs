@@ -82,7 +82,7 @@ namespace Selnetix.YKT.Windows
         }
 
         public static readonly DependencyProperty SecondProperty =
-            DependencyProperty.Register("Second", typeof(int), typeof(AutoDisplayAreaMonitorSetting), new PropertyMetadata(null));
+            DependencyProperty.Register("Second", typeof(int), typeof(AutoDisplayAreaMonitorSetting), new PropertyMetadata(0));
 
         #endregion
 
