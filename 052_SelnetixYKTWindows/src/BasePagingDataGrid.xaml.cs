@@ -287,9 +287,8 @@ namespace Selnetix.YKT.Windows
 
             if (uiDataGridView != null)
             {
-                // The point is given in grid coordinates, and GetRow is given the screen position
-                // of that point.
-                var hoverPoint = CurrentDataGrid.PointToScreen(draggingPoint);
+                // The point is given in grid coordinates, and GetRow is given that same point.
+                var hoverPoint = draggingPoint;
 
                 var hoverNode = CurrentDataGrid.GetRow(CurrentDataGrid, hoverPoint);
                 hoverDataGridRow = CurrentDataGrid.ItemContainerGenerator.ContainerFromItem(hoverNode) as DataGridRow;
@@ -549,8 +548,7 @@ namespace Selnetix.YKT.Windows
         {
             var sql = GetTotalCountSql();
 
-            // With no query text or no open connection, this method returns without calling the
-            // callback. Refresh then never reaches its page step or its own callback.
+            // With no query text or no open connection, the callback is called right away.
             if (!string.IsNullOrWhiteSpace(sql) && Communication != null && Communication.IsOpen)
             {
                 YKTCmdHelper.Cmd0x0008((dataTable) =>
@@ -567,6 +565,13 @@ namespace Selnetix.YKT.Windows
                          callBack();
                      }
                  }, sql);
+            }
+            else
+            {
+                if (callBack != null)
+                {
+                    callBack();
+                }
             }
         }
 
@@ -967,6 +972,11 @@ namespace Selnetix.YKT.Windows
                 else
                 {
                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1001), LanguageManager.GetString(resultCode)), MessageBoxType.Error);
+                }
+
+                if (callback != null)
+                {
+                    callback();
                 }
             });
         }
