@@ -227,9 +227,9 @@ namespace Selnetix.YKT.Windows
                     }, new PointHitTestParameters(draggingPoint));
             if (dataGrid != null)
             {
-                // GetRow is given a screen point here, while the mouse-move handler passes a point
-                // relative to the sender.
-                Point p1 = this.CurrentDataGrid.PointToScreen(draggingPoint);
+                // GetRow is given a point relative to the grid, as the mouse-move handler passes a
+                // point relative to the sender.
+                Point p1 = draggingPoint;
                 var recordSource = this.CurrentDataGrid.GetRow(this.CurrentDataGrid, p1);
                 if (recordSource != null)
                 {
@@ -344,13 +344,12 @@ namespace Selnetix.YKT.Windows
                 return;
             }
             // Page numbers are 1-based: page 1 has skipNum 0, and with ShowCount 20 page 3 starts
-            // at index 40. A CurrentPage of 0 gives a negative skipNum, which only the middle
-            // branch can absorb.
+            // at index 40. A CurrentPage of 0 is treated as page 1, so skipNum is never negative.
             RecordList.Clear();
             // When a search is active the page is cut from IncludeList, otherwise from CacheList,
             // so whichever list is chosen must be set before paging in Cache mode.
             var sourceList = UseSearch ? IncludeList : CacheList;
-            var skipNum = (this.CurrentPage - 1) * this.ShowCount;
+            var skipNum = Math.Max(0, (this.CurrentPage - 1) * this.ShowCount);
             // Strictly more items than the end of this page means a full page: with 50 items,
             // ShowCount 20 and page 2, 50 > 40, so indexes 20 to 39 are copied.
             if (sourceList.Count > skipNum + this.ShowCount)
@@ -442,8 +441,8 @@ namespace Selnetix.YKT.Windows
         private void GetTotalCountByDataBase(Action callBack = null)
         {
             string sqlstr = GetTotalCountSql();
-            // Unlike the page query, when there is no count query or no open connection the
-            // callback is never called, so Refresh does not go on to load the current page.
+            // As with the page query, when there is no count query or no open connection the
+            // callback is still called, so Refresh goes on to load the current page.
             if (!string.IsNullOrWhiteSpace(sqlstr))
             {
                 if (this.Communication != null && this.Communication.IsOpen)
@@ -463,6 +462,14 @@ namespace Selnetix.YKT.Windows
                     };
                     CloudCmdHelper.Cmd0x0008(action, sqlstr);
                 }
+                else if (callBack != null)
+                {
+                    callBack();
+                }
+            }
+            else if (callBack != null)
+            {
+                callBack();
             }
         }
 
