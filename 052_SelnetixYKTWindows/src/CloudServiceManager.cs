@@ -130,7 +130,7 @@ namespace Selnetix.YKT.Windows
             // close.
             if (comm != null && comm.IsManualClose)
             {
-                this.DetachCommunicatorEvent(this.Communication);
+                this.DetachCommunicatorEvent(comm);
             }
             OnOfflineNotify();
         }
