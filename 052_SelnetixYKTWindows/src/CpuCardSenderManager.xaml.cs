@@ -357,10 +357,10 @@ namespace Selnetix.YKT.Windows
                 return;
             }
 
-            // A record counts as set only when its Pwd is nonzero, so a list holding only blank
-            // records still lets another blank be added. Once any record carries a nonzero Pwd, no
-            // further record can be added from this button.
-            int usedCount = PwdList.Count(c => c.Pwd != 0);
+            // A record counts as set only when its Pwd is nonzero. A new record can be added only
+            // when every existing record is set; while any record is still blank, this button
+            // refuses to add another.
+            int usedCount = PwdList.Count(c => c.Pwd == 0);
             if (usedCount == 0)
             {
                 PwdList.Add(new CpuPwdRecord());
