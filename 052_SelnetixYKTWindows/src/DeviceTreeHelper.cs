@@ -1017,11 +1017,11 @@ namespace Selnetix.YKT.Windows
                       newDevice.KeyboardPwd = cu5816AInitDeviceInfo.KeyboardPwd;
                       newDevice.UseExpandBoard = cu5816AInitDeviceInfo.UseExpandBoard;
 
-                      // Door names and open times are copied by index. This happens only while the
-                      // device has more doors than expander entries.
+                      // Door names and open times are copied by index, for each expander entry
+                      // that has a matching door on the device.
                       for (int i = 0; i < cu5816AInitDeviceInfo.ExpanderList.Count; i++)
                       {
-                          if (newDevice.DoorItems != null && newDevice.DoorItems.Count > cu5816AInitDeviceInfo.ExpanderList.Count)
+                          if (newDevice.DoorItems != null && newDevice.DoorItems.Count > i)
                           {
                               newDevice.DoorItems[i].Name = cu5816AInitDeviceInfo.ExpanderList[i].Name;
                               newDevice.DoorItems[i].OpenDoorTime = cu5816AInitDeviceInfo.ExpanderList[i].SelectedTime;
