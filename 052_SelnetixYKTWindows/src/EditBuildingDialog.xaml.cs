@@ -27,7 +27,7 @@ namespace Selnetix.YKT.Windows
             this.FocusNode = focusNode;
 
             // Edit mode with no object on the node leaves ModifyObject null, and pressing OK in
-            // that state would fail when the names are compared.
+            // that state warns the user and sends nothing.
             if (this.BusinessType == BusinessType.Modify && focusNode.ObjectInfo != null)
             {
                 // This is the node's own object, not a copy, so the edit branch changes it in
@@ -81,9 +81,9 @@ namespace Selnetix.YKT.Windows
             // twice. Every path below has to enable it again.
             this.BtnOK.IsEnabled = false;
 
-            // There is no node to create under or to edit, so the dialog warns the user and sends
-            // nothing.
-            if (this.FocusNode == null)
+            // There is no node to create under or no object to edit, so the dialog warns the user
+            // and sends nothing.
+            if (this.FocusNode == null || (this.BusinessType == BusinessType.Modify && this.ModifyObject == null))
             {
                 this.BtnOK.IsEnabled = true;
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1085));
@@ -124,7 +124,9 @@ namespace Selnetix.YKT.Windows
                         if (this.ModifyObject.Name != this.BuildingName || this.ModifyObject.Remark != this.Remark)
                         {
                             // The shared object is changed before the request is sent. If the
-                            // server rejects it, the local object keeps the new values.
+                            // server rejects it, the previous values are put back.
+                            string oldName = this.ModifyObject.Name;
+                            string oldRemark = this.ModifyObject.Remark;
                             this.ModifyObject.Name = this.BuildingName;
                             this.ModifyObject.Remark = this.Remark;
 
@@ -135,6 +137,8 @@ namespace Selnetix.YKT.Windows
                                        // A null object in the reply means the update failed.
                                        if (newObject == null)
                                        {
+                                           this.ModifyObject.Name = oldName;
+                                           this.ModifyObject.Remark = oldRemark;
                                            MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1084), LanguageManager.GetString(resultCode)));
                                        }
                                        else
