@@ -115,8 +115,12 @@ namespace Selnetix.YKT.Windows {
                     if (IsChanged(ModifyObject)) {
                         Card modifyCard = ModifyObject as Card;
                         // The shared card object and the displayed record are both updated before
-                        // the command is sent, so a failed send still leaves them holding the
-                        // edited values.
+                        // the command is sent; a failed send restores their previous values.
+                        var prevCardNo = modifyCard.CardNo;
+                        var prevCardType = modifyCard.CardType;
+                        var prevRemark = modifyCard.Remark;
+                        var prevRecordCardNo = CurrentRecord.CardNo;
+                        var prevRecordCardType = CurrentRecord.CardType;
                         modifyCard.CardNo = CardNo;
                         modifyCard.CardType = (int)SelectedCardType;
                         modifyCard.Remark = Remark;
@@ -126,6 +130,11 @@ namespace Selnetix.YKT.Windows {
                             // A null result object is treated as failure, and the result code is
                             // shown inside the localized message.
                             if (newObject == null) {
+                                modifyCard.CardNo = prevCardNo;
+                                modifyCard.CardType = prevCardType;
+                                modifyCard.Remark = prevRemark;
+                                CurrentRecord.CardNo = prevRecordCardNo;
+                                CurrentRecord.CardType = prevRecordCardType;
                                 MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1088), LanguageManager.GetString(resultCode)));
                             } else {
                                 this.Close();
