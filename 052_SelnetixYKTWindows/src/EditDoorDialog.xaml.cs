@@ -95,8 +95,14 @@ namespace Selnetix.YKT.Windows
                     case BusinessType.Add:
                         break;
                     case BusinessType.Modify:
-                        // The new name and remark go into the object before the command is sent,
-                        // so after a failed command the object still holds the edited values.
+                        if (ModifyObject == null)
+                        {
+                            break;
+                        }
+                        // The new name and remark go into the object before the command is sent;
+                        // a failed command puts the previous values back.
+                        var oldName = ModifyObject.Name;
+                        var oldRemark = ModifyObject.Remark;
                         ModifyObject.Name = DoorName;
                         ModifyObject.Remark = Remark;
                         // 后台进行修改操作
@@ -107,6 +113,8 @@ namespace Selnetix.YKT.Windows
                             // operator can retry.
                             if (newObject == null)
                             {
+                                ModifyObject.Name = oldName;
+                                ModifyObject.Remark = oldRemark;
                                 MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1090), LanguageManager.GetString(resultCode)));
                             }
                             else
