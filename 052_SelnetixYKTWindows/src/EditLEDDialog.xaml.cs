@@ -31,10 +31,10 @@ namespace Selnetix.YKT.Windows
                 // the next line throws.
                 LED modifyObject = this.ModifyObject as LED;
 
-				// Port is not copied back here, so an edited LED shows the default 8881 in the
-				// port box until the user changes it, and saving writes that value over the stored
-				// port.
+				// Port is copied back here as well, so an edited LED shows its stored port in the
+				// port box.
 				this.IP = modifyObject.IP;
+                this.Port = modifyObject.Port;
                 this.LEDName = modifyObject.Name;
                 this.Remark = modifyObject.Remark;
                 this.LEDWidth = modifyObject.Width;
@@ -155,9 +155,10 @@ namespace Selnetix.YKT.Windows
                         break;
                     case CustomControl.BusinessType.Modify:
                         // The edits are written straight onto the existing object before the
-                        // server confirms, so a failed update leaves the in-memory object already
-                        // changed.
+                        // server confirms; a failed update puts the previous values back.
                         LED updateObject = this.ModifyObject as LED;
+                        string oldName = updateObject.Name, oldIP = updateObject.IP, oldRemark = updateObject.Remark;
+                        int oldPort = updateObject.Port, oldWidth = updateObject.Width, oldHeight = updateObject.Height;
                         updateObject.Name = this.LEDName;
                         updateObject.IP = this.IP;
                         updateObject.Port = this.Port;
@@ -171,6 +172,12 @@ namespace Selnetix.YKT.Windows
                             {
                                 if (newObject == null)
                                 {
+                                    updateObject.Name = oldName;
+                                    updateObject.IP = oldIP;
+                                    updateObject.Port = oldPort;
+                                    updateObject.Remark = oldRemark;
+                                    updateObject.Width = oldWidth;
+                                    updateObject.Height = oldHeight;
                                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1102), LanguageManager.GetString(resultCode)));
                                 }
                                 else
