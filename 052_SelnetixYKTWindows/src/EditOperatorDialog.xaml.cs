@@ -30,7 +30,7 @@ namespace Selnetix.YKT.Windows
             InitializeComponent();
 
             // The question list is filled before any record values are applied. SelectedQuestion
-            // defaults to PwdQuestion.Null and is not loaded from the record here.
+            // defaults to PwdQuestion.Unknown until it is loaded from a record below.
             QuestionList = CommHelper.Fill<PwdQuestion>();
 
             // The file button reports the chosen path through this callback. It must be wired
@@ -70,6 +70,8 @@ namespace Selnetix.YKT.Windows
                 this.Department = ModifyObject.Department;
                 this.Job = ModifyObject.Job;
                 this.Remark = ModifyObject.Remark;
+                this.SelectedQuestion = ModifyObject.Question;
+                this.Answer = ModifyObject.PwdAnswer;
                 this.HeadPortrait = ImageHelper.GetBitmapImage(ModifyObject.HeadPortraitBuff);
             }
             else
