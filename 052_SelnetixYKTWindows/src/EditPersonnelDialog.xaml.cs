@@ -803,8 +803,8 @@ namespace Selnetix.YKT.Windows
 
                 JobList = new ObservableCollection<string>();
                 TypeList = new ObservableCollection<string>();
-                AuthorizeGroupList = new ObservableCollection<KeyValuePair<int, string>>();
-                AuthorizeGroupManagerRecordList = new List<AuthorizeGroupManagerRecord>();
+                AuthorizeGroupList = AuthorizeGroupList ?? new ObservableCollection<KeyValuePair<int, string>>();
+                AuthorizeGroupManagerRecordList = AuthorizeGroupManagerRecordList ?? new List<AuthorizeGroupManagerRecord>();
 
                 PersonnelName = string.Empty;
                 Email = string.Empty;
@@ -978,7 +978,7 @@ namespace Selnetix.YKT.Windows
                                                         tmpCard.CardState = 1;
                                                         YKTCmdHelper.Cmd0x0005((newObject2, resultCode2) =>
                                                             {
-                                                                PersonnelTreeHelper.Single.BindingCardInfo(tmpCard, tmpPersonnel.ID, (replyResult) =>
+                                                                PersonnelTreeHelper.Single.BindingCardInfo(tmpCard, newPersonnel.ID, (replyResult) =>
                                                                     {
                                                                         if (YKTResultCodeHelper.IsError(replyResult))
                                                                         {
@@ -1203,9 +1203,12 @@ namespace Selnetix.YKT.Windows
                                                 {
                                                     // Card numbers are normalised through ulong so that
                                                     // "00123" compares equal to the stored "123".
-                                                    // ulong.Parse throws on any text that is not a
-                                                    // number.
-                                                    List<string> cardStrList = CardRecordList.Select(c => ulong.Parse(c.CardNo).ToString()).ToList();
+                                                    // Text that is not a number is kept as typed.
+                                                    List<string> cardStrList = CardRecordList.Select(c =>
+                                                        {
+                                                            ulong tmpCardNo;
+                                                            return ulong.TryParse(c.CardNo, out tmpCardNo) ? tmpCardNo.ToString() : c.CardNo;
+                                                        }).ToList();
 
                                                     //获取原卡号的授权对象
                                                     PersonnelTreeHelper.Single.GetCardAuthorize(tmpCardInfoList[0], (resultDic) =>
