@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Windows
             FocusNode = focusNode;
 
             // In Edit mode the fields are prefilled from the node's object; if ObjectInfo is null,
-            // ModifyObject stays null and OK in Edit mode would throw.
+            // ModifyObject stays null and OK in Edit mode sends nothing.
             if (BusinessType == BusinessType.Modify && focusNode.ObjectInfo != null)
             {
                 ModifyObject = focusNode.ObjectInfo;
@@ -90,11 +90,13 @@ namespace Selnetix.YKT.Windows
                         break;
                     case BusinessType.Modify:
                         //修改时，注意是否有改动
-                        if (ModifyObject.Name == GroupName && ModifyObject.Remark == Remark)
+                        if (ModifyObject == null || (ModifyObject.Name == GroupName && ModifyObject.Remark == Remark))
                             return;
                         // ModifyObject is the node's own object, so these edits are already
-                        // applied locally before the server answers, and a failed update does not
-                        // undo them.
+                        // applied locally before the server answers; a failed update restores
+                        // the previous values.
+                        var oldName = ModifyObject.Name;
+                        var oldRemark = ModifyObject.Remark;
                         ModifyObject.Name = GroupName;
                         ModifyObject.Remark = Remark;
 
@@ -104,6 +106,8 @@ namespace Selnetix.YKT.Windows
                             // resultCode then holds the reason.
                             if (newObject == null)
                             {
+                                ModifyObject.Name = oldName;
+                                ModifyObject.Remark = oldRemark;
                                 MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1161), LanguageManager.GetString(resultCode)));
                                 return;
                             }
