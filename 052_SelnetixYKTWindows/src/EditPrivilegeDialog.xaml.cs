@@ -543,9 +543,20 @@ namespace Selnetix.YKT.Windows
                 }
             }
 
-            // OK reads the selection from this snapshot of the right-hand list, not from the tree.
+            // OK reads the selection from this full list of recorded nodes, not from the tree.
             // A node counts only if its record is still ticked in the grid.
-            AllTreeNodeListDev = SelectedDevTreeNodeList.ToList();
+            if (thisNode.IsChecked)
+            {
+                AllTreeNodeListDev.Add(SelectedDevTreeNodeList[SelectedDevTreeNodeList.Count - 1]);
+            }
+            else
+            {
+                var allIndex = AllTreeNodeListDev.FindIndex(c => c.Node.Identity == thisNode.Identity);
+                if (allIndex != -1)
+                {
+                    AllTreeNodeListDev.RemoveAt(allIndex);
+                }
+            }
         }
 
         /// <summary>
@@ -576,8 +587,19 @@ namespace Selnetix.YKT.Windows
                 }
             }
 
-            // OK reads department selections from this snapshot.
-            AllTreeNodeListPer = SelectedPerTreeNodeList.ToList();
+            // OK reads department selections from this full list.
+            if (thisNode.IsChecked)
+            {
+                AllTreeNodeListPer.Add(SelectedPerTreeNodeList[SelectedPerTreeNodeList.Count - 1]);
+            }
+            else
+            {
+                var allIndex = AllTreeNodeListPer.FindIndex(c => c.Node.Identity == thisNode.Identity);
+                if (allIndex != -1)
+                {
+                    AllTreeNodeListPer.RemoveAt(allIndex);
+                }
+            }
         }
 
         /// <summary>
