@@ -27,7 +27,7 @@ namespace Selnetix.YKT.Windows
             this.FocusNode = focusNode;
 
             // Edit mode with no object on the node leaves ModifyObject null, and pressing OK in
-            // that state would fail when the names are compared.
+            // that state sends nothing.
             if (this.BusinessType == BusinessType.Modify && focusNode.ObjectInfo != null)
             {
                 // This is the node's own object, not a copy, so the edit branch changes it in
@@ -125,10 +125,12 @@ namespace Selnetix.YKT.Windows
                     {
                         // Nothing is sent when neither field changed, and OK is simply enabled
                         // again.
-                        if (this.ModifyObject.Name != this.RoomName || this.ModifyObject.Remark != this.Remark)
+                        if (this.ModifyObject != null && (this.ModifyObject.Name != this.RoomName || this.ModifyObject.Remark != this.Remark))
                         {
                             // The shared object is changed before the request is sent. If the
-                            // server rejects it, the local object keeps the new values.
+                            // server rejects it, the local object gets its old values back.
+                            string oldName = this.ModifyObject.Name;
+                            string oldRemark = this.ModifyObject.Remark;
                             this.ModifyObject.Name = this.RoomName;
                             this.ModifyObject.Remark = this.Remark;
 
@@ -139,6 +141,8 @@ namespace Selnetix.YKT.Windows
                                        // A null object in the reply means the update failed.
                                        if (newObject == null)
                                        {
+                                           this.ModifyObject.Name = oldName;
+                                           this.ModifyObject.Remark = oldRemark;
                                            MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1175), LanguageManager.GetString(resultCode)));
                                        }
                                        else
