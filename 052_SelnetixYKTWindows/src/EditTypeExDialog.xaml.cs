@@ -129,12 +129,14 @@ namespace Selnetix.YKT.Windows
                     break;
                 case BusinessType.Modify:
                     // In edit mode the new name is written into the caller's TypeEx before the
-                    // command runs, so it keeps that name even if the server reports an error.
+                    // command runs; the previous name is put back if the server reports an error.
+                    var previousName = CurrentTypeEx.Name;
                     CurrentTypeEx.Name = TypeName;
                     YKTCmdHelper.Cmd0x002B(CurrentTypeEx, (ret) =>
                     {
                         if (YKTResultCodeHelper.IsError(ret))
                         {
+                            CurrentTypeEx.Name = previousName;
                             MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1926), LanguageManager.GetString(ret))); return;
                         }
                         this.DialogResult = DialogResultEx.OK;
