@@ -324,7 +324,7 @@ namespace Selnetix.YKT.Windows
                         break;
                     case BusinessType.Modify://修改
                         {
-                            if (IsCheck())
+                            if (this.ModifyObject is Video && IsCheck())
                             {
                                 // Here the existing object is updated in place and then sent,
                                 // rather than a new one being built.
