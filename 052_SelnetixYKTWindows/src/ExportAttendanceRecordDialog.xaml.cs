@@ -175,7 +175,7 @@ namespace Selnetix.YKT.Windows
             resultTable.Columns.Add(LanguageManager.GetString(CommKey.Comm_Key821));
 
             //去掉 where
-            condition = this.ConditionStr.Substring(3);
+            condition = string.IsNullOrWhiteSpace(this.ConditionStr) ? "1=1" : this.ConditionStr.Substring(3);
             // Totals are summed per person over the filtered day records, so each output row is
             // one person for the whole period.
             sql2 = string.Format(@" SELECT PersonnelID, 
@@ -196,7 +196,7 @@ SUM(TripNum) as TripNum,
 SUM(TripTime) as TripTime,
 SUM(SignCardNum) as SignCardNum
                             FROM AttendanceDayRecord WHERE {0}
-                            group by PersonnelID  ", !string.IsNullOrWhiteSpace(ConditionStr) ? condition : string.Empty);
+                            group by PersonnelID  ", condition);
             YKTCmdHelper.Cmd0x0008((dataTable2) =>
             {
                 if (dataTable2 == null || dataTable2.Rows == null)
@@ -343,11 +343,11 @@ SUM(SignCardNum) as SignCardNum
             resultTable.Columns.Add(LanguageManager.GetString(CommKey.Comm_Key821));
 
             //去掉 where
-            string condition = this.ConditionStr.Substring(3);
-            // The count query is built from the trimmed condition even when ConditionStr is blank.
+            string condition = string.IsNullOrWhiteSpace(this.ConditionStr) ? "1=1" : this.ConditionStr.Substring(3);
+            // The count query is built from the trimmed condition.
             sql = string.Format("SELECT count(*) FROM AttendanceDayRecord WHERE {0}", condition);
-            // A blank condition leaves "WHERE" with nothing after it.
-            sql2 = string.Format(@"SELECT * FROM AttendanceDayRecord  WHERE {0} order by Date asc ", !string.IsNullOrWhiteSpace(ConditionStr) ? condition : string.Empty);
+            // A blank condition selects every day record.
+            sql2 = string.Format(@"SELECT * FROM AttendanceDayRecord  WHERE {0} order by Date asc ", condition);
             YKTCmdHelper.Cmd0x0008((dataTable2) =>
             {
                 if (dataTable2 == null || dataTable2.Rows == null)
@@ -460,9 +460,9 @@ SUM(SignCardNum) as SignCardNum
             resultTable.Columns.Add(LanguageManager.GetString(CommKey.Comm_Key821));
 
             //去掉 where
-            string condition = this.ConditionStr.Substring(3);
+            string condition = string.IsNullOrWhiteSpace(this.ConditionStr) ? "1=1" : this.ConditionStr.Substring(3);
             sql = string.Format("SELECT count(*) FROM AttendanceDayRecord WHERE {0}", condition);
-            sql2 = string.Format(@"SELECT * FROM AttendanceDayRecord  WHERE {0} order by Date asc ", !string.IsNullOrWhiteSpace(ConditionStr) ? condition : string.Empty);
+            sql2 = string.Format(@"SELECT * FROM AttendanceDayRecord  WHERE {0} order by Date asc ", condition);
             YKTCmdHelper.Cmd0x0008((dataTable2) =>
             {
                 if (dataTable2 == null || dataTable2.Rows == null)
@@ -1248,11 +1248,9 @@ SUM(SignCardNum) as SignCardNum
                 #region  循环
                 while (tmpDate2 <= endTime)
                 {
-                    // Days are matched only on day-of-month, not on month or year. This lines up
-                    // with the date header only while the range from beginTime to endTime stays
-                    // within one month; a longer range would put two dates with the same day
-                    // number into the same record.
-                    var tmpRecord = record.Value.FindIndex(c => c.CreateTime.Day == tmpDate2.Day);
+                    // Days are matched on the full calendar date, so each date header column
+                    // lines up with that date's record even across months.
+                    var tmpRecord = record.Value.FindIndex(c => c.CreateTime.Date == tmpDate2.Date);
                     if (tmpRecord != -1)
                     {
                         desResultArray = ConvertToAttendanceDes(record.Value[tmpRecord]);
