@@ -169,9 +169,9 @@ namespace Selnetix.YKT.Windows
             resultTable.Columns.Add(LanguageManager.GetString(CommKey.Comm_Key821));
 
             // The condition is expected to start with a three-character prefix ahead of the actual
-            // clause, which is removed here. A string shorter than three characters throws before
-            // the blank check below is reached.
-            var tmpCondition = ConditionStr.Substring(3);
+            // clause, which is removed here. A string shorter than three characters selects every
+            // record.
+            var tmpCondition = ConditionStr != null && ConditionStr.Length >= 3 ? ConditionStr.Substring(3) : "1=1";
             string cmdString = string.Format(@" SELECT PersonnelID, 
 sum(WorkLong) as WorkLong,
 SUM(WorkingDays) as WorkingDays,
@@ -190,7 +190,7 @@ SUM(TripNum) as TripNum,
 SUM(TripTime) as TripTime,
 SUM(SignCardNum) as SignCardNum
                             FROM AttendanceDayRecord WHERE {0}
-                            group by PersonnelID  ", !string.IsNullOrWhiteSpace(ConditionStr) ? tmpCondition : string.Empty);
+                            group by PersonnelID  ", tmpCondition);
             // Everything from here runs inside the command's callback. The progress bar and the
             // message boxes are updated from there, not from this method's own flow.
             YKTCmdHelper.Cmd0x0008(dataTable2 =>
@@ -334,10 +334,10 @@ SUM(SignCardNum) as SignCardNum
             resultTable.Columns.Add(LanguageManager.GetString(CommKey.Comm_Key819));
             resultTable.Columns.Add(LanguageManager.GetString(CommKey.Comm_Key820));
             resultTable.Columns.Add(LanguageManager.GetString(CommKey.Comm_Key821));
-            var tmpCondition = ConditionStr.Substring(3);
+            var tmpCondition = ConditionStr != null && ConditionStr.Length >= 3 ? ConditionStr.Substring(3) : "1=1";
             var cmdString = string.Format("SELECT count(*) FROM AttendanceDayRecord WHERE {0}", tmpCondition);
 
-            var sql2 = string.Format("SELECT * FROM AttendanceDayRecord  WHERE {0} order by Date asc ", !string.IsNullOrWhiteSpace(ConditionStr) ? tmpCondition : string.Empty);
+            var sql2 = string.Format("SELECT * FROM AttendanceDayRecord  WHERE {0} order by Date asc ", tmpCondition);
 
             YKTCmdHelper.Cmd0x0008(dataTable2 =>
             {
@@ -495,10 +495,10 @@ SUM(SignCardNum) as SignCardNum
             resultTable.Columns.Add(LanguageManager.GetString(CommKey.Comm_Key819));
             resultTable.Columns.Add(LanguageManager.GetString(CommKey.Comm_Key820));
             resultTable.Columns.Add(LanguageManager.GetString(CommKey.Comm_Key821));
-            var tmpCondition = ConditionStr.Substring(3);
+            var tmpCondition = ConditionStr != null && ConditionStr.Length >= 3 ? ConditionStr.Substring(3) : "1=1";
             var cmdString = string.Format("SELECT count(*) FROM AttendanceDayRecord WHERE {0}", tmpCondition);
 
-            var sql2 = string.Format("SELECT * FROM AttendanceDayRecord  WHERE {0} order by Date asc ", !string.IsNullOrWhiteSpace(ConditionStr) ? tmpCondition : string.Empty);
+            var sql2 = string.Format("SELECT * FROM AttendanceDayRecord  WHERE {0} order by Date asc ", tmpCondition);
 
             YKTCmdHelper.Cmd0x0008(dataTable2 =>
             {
@@ -1023,10 +1023,9 @@ SUM(SignCardNum) as SignCardNum
                 var column = 0;
                 for (var date = beginDate; date <= endDate; date = date.AddDays(1), column++)
                 {
-                    // The day is matched by day-of-month only. A range that crosses a month
-                    // boundary would match the 1st of one month to the 1st of the other, and
-                    // FindIndex returns the first such record.
-                    var found = records.FindIndex(c => c.CreateTime.Day == date.Day);
+                    // The day is matched by full calendar date, and FindIndex returns the first
+                    // such record.
+                    var found = records.FindIndex(c => c.CreateTime.Date == date.Date);
                     if (found != -1)
                     {
                         var dayRecord = records[found];
@@ -1038,24 +1037,23 @@ SUM(SignCardNum) as SignCardNum
                         otherRows[0].CreateCell(5 + column).SetCellValue(dutyDes[1]);
                         otherRows[0].GetCell(5 + column).CellStyle = getStyle(dayRecord.OffDutyException1, 0, found);
                         // The Count checks follow rowSpan. With rowSpan 4 there are 3 other rows,
-                        // so the second pair is written only when Count > 2. dutyDes must then
-                        // hold at least 4 entries, which it does only if that day's shift has at
-                        // least two segments.
-                        if (otherRows.Count > 2)
+                        // so the second pair is written only when Count > 2. Each pair is also
+                        // skipped when that day's shift has too few segments to fill it.
+                        if (otherRows.Count > 2 && dutyDes.Length > 3)
                         {
                             otherRows[1].CreateCell(5 + column).SetCellValue(dutyDes[2]);
                             otherRows[1].GetCell(5 + column).CellStyle = getStyle(dayRecord.OnDutyException2, 1, found);
                             otherRows[2].CreateCell(5 + column).SetCellValue(dutyDes[3]);
                             otherRows[2].GetCell(5 + column).CellStyle = getStyle(dayRecord.OffDutyException2, 1, found);
                         }
-                        if (otherRows.Count > 4)
+                        if (otherRows.Count > 4 && dutyDes.Length > 5)
                         {
                             otherRows[3].CreateCell(5 + column).SetCellValue(dutyDes[4]);
                             otherRows[3].GetCell(5 + column).CellStyle = getStyle(dayRecord.OnDutyException3, 2, found);
                             otherRows[4].CreateCell(5 + column).SetCellValue(dutyDes[5]);
                             otherRows[4].GetCell(5 + column).CellStyle = getStyle(dayRecord.OffDutyException3, 2, found);
                         }
-                        if (otherRows.Count > 6)
+                        if (otherRows.Count > 6 && dutyDes.Length > 7)
                         {
                             otherRows[5].CreateCell(5 + column).SetCellValue(dutyDes[6]);
                             otherRows[5].GetCell(5 + column).CellStyle = getStyle(dayRecord.OnDutyException4, 3, found);
