@@ -221,12 +221,18 @@ namespace Selnetix.YKT.Windows
                         if (ObjectType.Device != record.DeviceGuid.TypeID)
                         {
                             BaseViewNode doorNode = DeviceTreeHelper.Single.GetNode(record.DoorGuid);
-                            strContr.Append(string.Format("{0}，", doorNode.NodeName));
+                            if (doorNode != null)
+                            {
+                                strContr.Append(string.Format("{0}，", doorNode.NodeName));
+                            }
                         }
                         else
                         {
                             BaseViewNode devNode = DeviceTreeHelper.Single.GetNode(record.DeviceGuid);
-                            strContr.Append(string.Format("{0}，", devNode.NodeName));
+                            if (devNode != null)
+                            {
+                                strContr.Append(string.Format("{0}，", devNode.NodeName));
+                            }
                         }
                     }
                     if (strContr.Length > 0)
