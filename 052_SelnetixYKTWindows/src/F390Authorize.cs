@@ -100,9 +100,8 @@ namespace Selnetix.YKT.Windows
                     // not invoked.
                     if (IsStop) { return; }
                     BaseViewNode deviceInfo = DeviceTreeHelper.Single.GetNode(item2.DeviceGuid);
-                    // A door whose device node is missing, or is not an MJNetDevice, never calls
-                    // nextAction2. The inner loop stops at that door, so later doors, later people
-                    // and the final resultAction(null, true) are not reached.
+                    // A door whose device node is missing, or is not an MJNetDevice, is skipped
+                    // and the inner loop moves on to the next door.
                     if (deviceInfo != null
                         && deviceInfo.ObjectInfo != null
                         && deviceInfo.ObjectInfo is MJNetDevice)
@@ -162,6 +161,10 @@ namespace Selnetix.YKT.Windows
                             resultAction(new List<AuthorizeResultRecord>() { authorizeResult }, false);
                             nextAction2();
                         });
+                    }
+                    else
+                    {
+                        nextAction2();
                     }
                 },
                 () =>
@@ -293,9 +296,8 @@ namespace Selnetix.YKT.Windows
                         if (dataTable != null && dataTable.Rows != null && dataTable.Rows.Count > 0)
                         {
                             tmpInfo.ID = dataTable.Rows[0][0].GetData<int>();
-                            // Results are keyed by device IP. On success the callback receives the
-                            // IP, not the card number, so the batch dictionary built from these
-                            // callbacks holds IPs in that case.
+                            // The authorization dictionary is keyed by device IP. The callback
+                            // receives the card number.
                             cardAuthorizeDic.Add((record.MJDevice as MJNetDevice).IP, new List<CardAuthorize>());
                             cardAuthorizeDic[(record.MJDevice as MJNetDevice).IP].Add(tmpInfo);
                             this.Authorize(cardAuthorizeDic, (rsultRecordList, isFinished) =>
@@ -305,7 +307,7 @@ namespace Selnetix.YKT.Windows
                                 // the next one.
                                 if (rsultRecordList.Count > 0)
                                 {
-                                    resultAction((record.MJDevice as MJNetDevice).IP, rsultRecordList[0].ResultCode);
+                                    resultAction(cardNo, rsultRecordList[0].ResultCode);
                                 }
                             });
                         }
@@ -317,7 +319,7 @@ namespace Selnetix.YKT.Windows
                             {
                                 if (rsultRecordList.Count > 0)
                                 {
-                                    resultAction((record.MJDevice as MJNetDevice).IP, rsultRecordList[0].ResultCode);
+                                    resultAction(cardNo, rsultRecordList[0].ResultCode);
                                 }
                             });
                         }
@@ -348,7 +350,7 @@ namespace Selnetix.YKT.Windows
                                     }
                                     else
                                     {
-                                        deleteAction(existCardInfo.Identity);
+                                        deleteAction(newPersonnel.Identity);
                                         Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                         resultAction(cardNo, resultCode3);
                                     }
@@ -356,15 +358,14 @@ namespace Selnetix.YKT.Windows
                             }
                             else
                             {
-                                // When the placeholder person cannot be created, the card is first
-                                // marked unbound with CardState 1 and saved, and only then
-                                // deleted. The caller is told about the failure right away,
-                                // without waiting for the save or the delete.
+                                // When the placeholder person cannot be created, the card is
+                                // marked unbound with CardState 1 and saved. The caller is told
+                                // about the failure right away, without waiting for the save.
                                 existCardInfo.PersonnelID = 0;
                                 existCardInfo.CardState = 1;
                                 YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                 {
-                                    deleteAction(existCardInfo.Identity);
+                                    if (resultCode6.IsError()) { Log.WriteLog(string.Format("快速授权失败 原因：{0}", LanguageManager.GetString(resultCode6)), LogLevel.Error); }
                                 }, existCardInfo);
                                 resultAction(cardNo, resultCode2);
                             }
@@ -524,7 +525,7 @@ namespace Selnetix.YKT.Windows
                             {
                                 // 作为输出参数，取得 AuthorizeRecord
                                 // 调用者才知道是什么权限组的
-                                F390AuthorizeRecord tmpAuthorizeRecord = tmpList.Cast<F390AuthorizeRecord>().ToList().Find(c => personnel.MachineID == machineID);
+                                F390AuthorizeRecord tmpAuthorizeRecord = tmpList.Cast<F390AuthorizeRecord>().ToList().Find(c => c == record && personnel.MachineID == machineID);
 
                                 var item = new Tuple<YKTResultCode, AuthorizeRecord>(resultBag.Head.ResultCode, tmpAuthorizeRecord);
                                 resultList.Add(item);
