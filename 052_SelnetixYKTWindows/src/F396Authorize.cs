@@ -140,6 +140,8 @@ namespace Selnetix.YKT.Windows
                             nextAction2();
                         });
                     }
+                    else
+                        nextAction2();
                 }, delegate
                 {
                     nextAction();
@@ -184,8 +186,7 @@ namespace Selnetix.YKT.Windows
         {
             // Same collection rule as the list of AuthorizeRecord: first result per key wins, and
             // blank keys are skipped. On the authorize path the single-record call reports the
-            // device IP rather than the card number, so several cards on one device collapse into
-            // one entry.
+            // card number, so each card keeps its own entry.
             Dictionary<string, YKTResultCode> resultDic = new Dictionary<string, YKTResultCode>();
             CommFunction.AsynForeachList<SwingCardRecord>(authorizeList, delegate(SwingCardRecord record, Action nextAction)
             {
@@ -255,7 +256,7 @@ namespace Selnetix.YKT.Windows
                                 // Only the first result is forwarded, and only when the list is
                                 // non-empty. isFinished is not looked at here.
                                 if (rsultRecordList.Count > 0)
-                                    resultAction(((MJNetDevice)record.MJDevice).IP, rsultRecordList[0].ResultCode);
+                                    resultAction(record.CardNo, rsultRecordList[0].ResultCode);
                             });
                         }
                         else
@@ -264,7 +265,7 @@ namespace Selnetix.YKT.Windows
                             Authorize(cardAuthorizeDic, delegate(List<AuthorizeResultRecord> rsultRecordList, Boolean isFinished)
                             {
                                 if (rsultRecordList.Count > 0)
-                                    resultAction(((MJNetDevice)record.MJDevice).IP, rsultRecordList[0].ResultCode);
+                                    resultAction(record.CardNo, rsultRecordList[0].ResultCode);
                             });
                         }
                     }, new object[] { sql });
@@ -389,9 +390,9 @@ namespace Selnetix.YKT.Windows
                                         authorize((cardNode.ObjectInfo as Card), newPersonnel);
                                     else
                                     {
-                                        // On binding failure this path deletes the card object
-                                        // that was looked up, not a newly created one.
-                                        deleteAction((cardNode.ObjectInfo as Card).Identity);
+                                        // On binding failure the generated holder is deleted;
+                                        // the card that was looked up is kept.
+                                        deleteAction(newPersonnel.Identity);
                                         Log.WriteLog(String.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                         resultAction(cardNo, resultCode3);
                                     }
@@ -399,14 +400,13 @@ namespace Selnetix.YKT.Windows
                             }
                             else
                             {
-                                // Same unassign, save, then delete order as for a new card,
-                                // applied to the existing card.
+                                // Same unassign and save as for a new card, applied to the
+                                // existing card, which is kept.
                                 Card cardInfo = (cardNode.ObjectInfo as Card);
                                 cardInfo.PersonnelID = 0;
                                 cardInfo.CardState = (Byte)CardState.NoUse;
                                 YKTCmdHelper.Cmd0x0005(delegate(BaseObject resultObject, YKTResultCode resultCode6)
                                 {
-                                    deleteAction(cardInfo.Identity);
                                 }, cardInfo);
                                 resultAction(cardNo, resultCode2);
                             }
@@ -474,7 +474,7 @@ namespace Selnetix.YKT.Windows
                                     // an empty list with isFinished false.
                                     if (YKTResultCodeHelper.IsOK(resultBag.Head.ResultCode))
                                     {
-                                        F396AuthorizeRecord authorize = tmpList.Cast<F396AuthorizeRecord>().ToList().Find(c => personnel.MachineID.ToString() == machineID);
+                                        F396AuthorizeRecord authorize = tmpList.Cast<F396AuthorizeRecord>().ToList().Find(c => c == record && personnel.MachineID.ToString() == machineID);
                                         resultTupleList.Add(new Tuple<YKTResultCode, AuthorizeRecord>(resultBag.Head.ResultCode, authorize));
                                     }
                                     resultAction(resultTupleList, false);
