@@ -110,8 +110,8 @@ namespace Selnetix.YKT.Windows
 
                     BaseViewNode deviceNode = DeviceTreeHelper.Single.GetNode(doorInfo.DeviceGuid);
 
-                    // Only network devices carry the IP that the command is sent to. For any other
-                    // device nextAction2 is not called, so the walk for that door goes no further.
+                    // Only network devices carry the IP that the command is sent to. Any other
+                    // device is skipped and the walk moves on to the next person.
                     if ((deviceNode != null) && (deviceNode.ObjectInfo != null) && (deviceNode.ObjectInfo is MJNetDevice))
                     {
                         List<CardAuthorize> m_AuthorizeInfoList = CreateCardAuthorize(doorInfo, personnel, paramsInfo);
@@ -122,6 +122,10 @@ namespace Selnetix.YKT.Windows
                             resultAction(new List<AuthorizeResultRecord> { resultRecord }, false);
                             nextAction2();
                         });
+                    }
+                    else
+                    {
+                        nextAction2();
                     }
                 }, () =>
                 {
@@ -221,11 +225,11 @@ namespace Selnetix.YKT.Windows
                             cardAuthorizeDic.Add((record.MJDevice as MJNetDevice).IP, new List<CardAuthorize>() { cardAuthorize });
                             this.Authorize(cardAuthorizeDic, (rsultRecordList, isFinished) =>
                             {
-                                // Only the first result is passed back, and it is keyed by device
-                                // IP rather than card number, unlike the other result paths here.
+                                // Only the first result is passed back, keyed by card number like
+                                // the other result paths here.
                                 if (rsultRecordList.Count > 0)
                                 {
-                                    resultAction((record.MJDevice as MJNetDevice).IP, rsultRecordList[0].ResultCode);
+                                    resultAction(newCardInfo.CardNo, rsultRecordList[0].ResultCode);
                                 }
                             });
                         }
@@ -237,7 +241,7 @@ namespace Selnetix.YKT.Windows
                             {
                                 if (rsultRecordList.Count > 0)
                                 {
-                                    resultAction((record.MJDevice as MJNetDevice).IP, rsultRecordList[0].ResultCode);
+                                    resultAction(newCardInfo.CardNo, rsultRecordList[0].ResultCode);
                                 }
                             });
                         }
@@ -366,7 +370,7 @@ namespace Selnetix.YKT.Windows
                                        }
                                        else
                                        {
-                                           deleteAction(newCardInfo.Identity);
+                                           deleteAction(newPersonnel2.Identity);
                                            Selnetix.Comm.Log.WriteLog(String.Format("绑定卡号失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(resultCode3)), Selnetix.Comm.LogLevel.Error);
                                            resultAction(record.CardNo, resultCode3);
                                        }
@@ -379,7 +383,6 @@ namespace Selnetix.YKT.Windows
                                    newCardInfo.CardState = (int)CardState.NoUse;
                                    YKTCmdHelper.Cmd0x0005((BaseObject newObject, YKTResultCode resultCode6) =>
                                    {
-                                       deleteAction(newCardInfo.Identity);
                                    }, newCardInfo);
                                    resultAction(record.CardNo, resultCode2);
                                }
@@ -415,10 +418,9 @@ namespace Selnetix.YKT.Windows
                     F398AuthorizeRecord record = c as F398AuthorizeRecord;
 
                     BaseViewNode deviceNode = DeviceTreeHelper.Single.GetNode(c.DeviceGuid);
-                    if ((deviceNode != null) && (deviceNode.ObjectInfo != null))
+                    if ((deviceNode != null) && (deviceNode.ObjectInfo != null) && (deviceNode.ObjectInfo is MJNetDevice))
                     {
-                        // A device node whose object is not a network device gives null here and
-                        // the IP read throws.
+                        // Only network devices reach here, so the IP can be read directly.
                         string strIP = (deviceNode.ObjectInfo as MJNetDevice).IP;
 
                         if (!authorizeDic.ContainsKey(strIP))
@@ -457,10 +459,13 @@ namespace Selnetix.YKT.Windows
                             List<Tuple<YKTResultCode, AuthorizeRecord>> listResultRecord = new List<Tuple<YKTResultCode, AuthorizeRecord>>();
                             if (YKTResultCodeHelper.IsOK(resultBag.Head.ResultCode) && !string.IsNullOrWhiteSpace(faceID))
                             {
-                                // The matching record is found by face ID among all records, not
-                                // only those for this device, so identical face IDs on different
-                                // devices match the first record in the list.
-                                F398AuthorizeRecord authorizeRecord = (tmpList.Cast<F398AuthorizeRecord>().ToList()).Find(c => (c.AuthorizeParams as F398AuthorizeParamsInfo).FaceID == faceID);
+                                // The matching record is found by face ID among the records for
+                                // this device only.
+                                F398AuthorizeRecord authorizeRecord = (tmpList.Cast<F398AuthorizeRecord>().ToList()).Find(c =>
+                                {
+                                    BaseViewNode recordNode = DeviceTreeHelper.Single.GetNode(c.DeviceGuid);
+                                    return ((c.AuthorizeParams as F398AuthorizeParamsInfo).FaceID == faceID) && (recordNode != null) && (recordNode.ObjectInfo is MJNetDevice) && ((recordNode.ObjectInfo as MJNetDevice).IP == item.Key);
+                                });
                                 listResultRecord.Add(new Tuple<YKTResultCode, AuthorizeRecord>(resultBag.Head.ResultCode, authorizeRecord));
                             }
 
