@@ -782,8 +782,15 @@ namespace Selnetix.YKT.Windows
                                             else
                                             {
                                                 // A null list on the final reply still advances to
-                                                // the next batch instead of ending the module.
-                                                excuteAction(firstIndex + downloadCount, lastIndex, moduleType, resultAction);
+                                                // the next batch while the range has records left.
+                                                if (downloadCount > 0 && ((firstIndex + downloadCount) <= lastIndex))
+                                                {
+                                                    excuteAction(firstIndex + downloadCount, lastIndex, moduleType, resultAction);
+                                                }
+                                                else
+                                                {
+                                                    resultAction();
+                                                }
                                             }
                                         }
                                     });
@@ -1310,6 +1317,10 @@ namespace Selnetix.YKT.Windows
                             callBack(resultCode, recordList);
                         }
                     });
+            }
+            else
+            {
+                callBack(Selnetix.YKT.Comm.YKTResultCode.DevNotExist, recordList);
             }
         }
 
