@@ -41,8 +41,8 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                // Returns 0 when end is not after start, so equal dates give 0, not 1.
-                if (EndHolidayTime > StartHolidayTime)
+                // Returns 0 when end is before start; equal dates give 1.
+                if (EndHolidayTime >= StartHolidayTime)
                 {
                     // Days drops partial days, e.g. Jan 1 00:00 to Jan 3 12:00 is 2 days and
                     // DayCount 3; a gap under one day gives 0, which is raised to 1.

@@ -44,5 +44,18 @@ namespace Selnetix.Tests
             // On at 08:00 (an hour early, marked overtime) on a 09:00 to 18:00 on-punch-only slot.
             Assert.Equal(10.0, record.TotalDuration);
         }
+
+        [Fact]
+        public void OneDayHoliday_StartEqualsEnd_CountsOneDay()
+        {
+            var holiday = new HolidayRecordV2
+            {
+                StartHolidayTime = new DateTime(2024, 5, 1),
+                EndHolidayTime = new DateTime(2024, 5, 1),
+            };
+
+            // BH804control sends DayCount days to the device, so a one-day holiday must give 1.
+            Assert.Equal(1, holiday.DayCount);
+        }
     }
 }
