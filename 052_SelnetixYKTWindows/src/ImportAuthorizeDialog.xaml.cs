@@ -371,8 +371,8 @@ namespace Selnetix.YKT.Windows
 
                         if (AsynCompleteAction == null)
                         {
-                            // This runs once after the last controller. It is the only place that
-                            // clears IsInProcessOfLoading.
+                            // This runs once after the last controller. It clears
+                            // IsInProcessOfLoading when the walk completes.
                             AsynCompleteAction = () =>
                             {
                                 IsInProcessOfLoading = false;
@@ -394,6 +394,7 @@ namespace Selnetix.YKT.Windows
             }
             catch (Exception ex)
             {
+                IsInProcessOfLoading = false;
                 MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1216),ex.Message));
                 return;
             }
