@@ -394,7 +394,7 @@ namespace Selnetix.YKT.Windows
             DeviceStruct deviceStruct;
             // CurrentParams.Model is the lookup key. On a miss, Model keeps its default rather
             // than failing.
-            if (DeviceConfig.Single.DeviceInfoDic.TryGetValue(CurrentParams.Model, out deviceStruct))
+            if (CurrentParams != null && DeviceConfig.Single.DeviceInfoDic.TryGetValue(CurrentParams.Model, out deviceStruct))
             {
                 Model = (ObjectType)deviceStruct.TypeID;
             }
