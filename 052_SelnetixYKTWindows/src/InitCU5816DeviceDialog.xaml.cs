@@ -183,7 +183,7 @@ namespace Selnetix.YKT.Windows
             CacheList = new List<ExpandItemRecord>();
             ExpandItemRecordList = new ObservableCollection<ExpandItemRecord>();
             // The mode is read once here. Records made later keep this suffix until a radio button
-            // handler renames the visible ones.
+            // handler renames them.
             string mstrName = this.Mode == BoardMode.Lift ? LanguageManager.GetString(CommKey.Comm_Key2866) : LanguageManager.GetString(CommKey.Comm_Key2867);
             
             // CacheList always holds 32 records, numbered 1 to 32. It is the single source that
@@ -202,7 +202,7 @@ namespace Selnetix.YKT.Windows
             DeviceStruct model;
             // A model name that is not found in the device config leaves Model at its default of
             // CU5816.
-            if (DeviceConfig.Single.DeviceInfoDic.TryGetValue(CurrentParams.Model, out model))
+            if (CurrentParams != null && DeviceConfig.Single.DeviceInfoDic.TryGetValue(CurrentParams.Model, out model))
             {
                 Model = (ObjectType)model.TypeID;
             }
@@ -280,17 +280,16 @@ namespace Selnetix.YKT.Windows
         }
 
         /// <summary>
-        /// Only visible records are renamed and reset to 2. Records beyond the first 16 in
-        /// CacheList keep their old name and time until they are shown.
+        /// Every record in CacheList is renamed and reset to 2, whether it is shown or not.
         /// </summary>
         private void RadioButton_Checked(object sender, RoutedEventArgs e)
         {
             if (ExpandItemRecordList != null)
             {
-                for (int i = 0; i < ExpandItemRecordList.Count; i++)
+                for (int i = 0; i < CacheList.Count; i++)
                 {
-                    ExpandItemRecordList[i].Name = string.Format("{0}{1}", i + 1, LanguageManager.GetString(CommKey.Comm_Key2866));
-                    ExpandItemRecordList[i].SelectedTime = 2;
+                    CacheList[i].Name = string.Format("{0}{1}", i + 1, LanguageManager.GetString(CommKey.Comm_Key2866));
+                    CacheList[i].SelectedTime = 2;
                 }
             }
         }
@@ -303,10 +302,10 @@ namespace Selnetix.YKT.Windows
         {
             if (ExpandItemRecordList != null)
             {
-                for (int i = 0; i < ExpandItemRecordList.Count; i++)
+                for (int i = 0; i < CacheList.Count; i++)
                 {
-                    ExpandItemRecordList[i].Name = string.Format("{0}{1}", i + 1, LanguageManager.GetString(CommKey.Comm_Key2867));
-                    ExpandItemRecordList[i].SelectedTime = 0.5;
+                    CacheList[i].Name = string.Format("{0}{1}", i + 1, LanguageManager.GetString(CommKey.Comm_Key2867));
+                    CacheList[i].SelectedTime = 0.5;
                 }
             }
         }
