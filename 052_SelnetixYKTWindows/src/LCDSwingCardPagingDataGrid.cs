@@ -65,7 +65,7 @@ namespace Selnetix.YKT.Windows
             // Substring(3) drops the leading " or", so the example becomes "and ( (DoorTypeID = 5
             // and DoorID = 1) or (...))". The text starts with "and" because callers append it
             // after their own fixed WHERE terms.
-            this.ConditionString = string.Format("and ({0})  ", tmpCondition.Substring(3));
+            this.ConditionString = string.IsNullOrEmpty(tmpCondition) ? string.Empty : string.Format("and ({0})  ", tmpCondition.Substring(3));
         }
         /// <summary>
         /// 设置过滤条件(带时间限制)  
@@ -118,7 +118,7 @@ namespace Selnetix.YKT.Windows
                 var tmpBaseFirstIndex = ShowCount * (CurrentPage - 1);
                 // Uses the same filtering as GetTotalCountSql, so the page contents agree with the
                 // total count.
-                string tmpCondition = string.IsNullOrWhiteSpace(this.ConditionString) ? "1 = 1" : string.Format("MonitorType=1 and PersonnelID>0 {0}", this.ConditionString);
+                string tmpCondition = string.IsNullOrWhiteSpace(this.ConditionString) ? "MonitorType=1" : string.Format("MonitorType=1 and PersonnelID>0 {0}", this.ConditionString);
                 var tmpFirstIndex = 0;
                 var tmpLastIndex = 0;
                 switch (YKTCmdHelper.DBType)
@@ -133,7 +133,7 @@ namespace Selnetix.YKT.Windows
                     //MySQL 
                     case DataBaseType.MySql:
                         tmpReSql = string.Format(@"SELECT c1.* FROM SwingCard c1,(SELECT @rownum := @rownum+1 AS n, ID
-                            FROM SwingCard,(SELECT @rownum:=0) r WHERE {1}  ORDER BY {3} limit {0} ) c2 
+                            FROM (SELECT ID FROM SwingCard WHERE {1}  ORDER BY {3} limit {0}) t,(SELECT @rownum:=0) r ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", ShowCount + tmpBaseFirstIndex, tmpCondition, tmpBaseFirstIndex, GetOrderField());
                         break;
@@ -165,7 +165,7 @@ namespace Selnetix.YKT.Windows
             if (CurrentPage > 0)
             {
                 // Builds the export and all-rows query, with no paging window.
-                string tmpCondition = string.IsNullOrWhiteSpace(this.ConditionString) ? "1 = 1" : string.Format("1 = 2 {0}", this.ConditionString);
+                string tmpCondition = string.IsNullOrWhiteSpace(this.ConditionString) ? "1 = 1" : string.Format("MonitorType=1 and PersonnelID>0 {0}", this.ConditionString);
                 tmpReSql = String.Format("SELECT c1.* FROM SwingCard c1 WHERE {0} Order By {1}", tmpCondition, GetOrderField());
             }
             return tmpReSql;
