@@ -79,6 +79,8 @@ namespace Selnetix.YKT.Windows
                 this.Department = ModifyObject.Department;
                 this.Job = ModifyObject.Job;
                 this.Remark = this.ModifyObject.Remark;
+                this.SelectedQuestion = this.ModifyObject.Question;
+                this.Answer = this.ModifyObject.PwdAnswer;
                 this.HeadPortrait = ImageHelper.GetBitmapImage(this.ModifyObject.HeadPortraitBuff);
 
                 // The query is built from the numeric TypeID and ID of the record being edited. It
