@@ -173,9 +173,9 @@ namespace Selnetix.YKT.Windows
                 // closes only when the reply reports no failure, and on failure the error is shown
                 // and the dialog stays open.
                 privilegeObj = BaseObject.Create(ObjectType.PrivilegeObject) as PrivilegeObject;
-                privilegeObj.Name = dialog.PrivilegeName;
-                privilegeObj.Remark = dialog.Remark;
-                privilegeObj.PrivilegeDic = dialog.PrivilegeDic;
+                privilegeObj.Name = PrivilegeName;
+                privilegeObj.Remark = Remark;
+                privilegeObj.PrivilegeDic = PrivilegeDic;
 
                 CloudCmdHelper.Cmd0x5003((CloudMessageBag messageBag) =>
                 {
