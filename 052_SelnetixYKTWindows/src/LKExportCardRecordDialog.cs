@@ -219,10 +219,11 @@ namespace Selnetix.YKT.Windows
                             {
                                 this.ConditionStr = this.ConditionStr.Substring(this.ConditionStr.IndexOf('('));
                             }
-                            sql = string.Format(@"SELECT count(*) FROM SwingCard where MonitorType in ({0}) and {1}", types, this.ConditionStr);
+                            string condition = string.IsNullOrWhiteSpace(this.ConditionStr) ? string.Empty : " and " + this.ConditionStr;
+                            sql = string.Format(@"SELECT count(*) FROM SwingCard where MonitorType in ({0}){1}", types, condition);
 
                             sql2 = string.Format(@"SELECT * FROM SwingCard
-                                                where MonitorType in ({0}) and {1} order by CreateDateTime desc ", types, this.ConditionStr);
+                                                where MonitorType in ({0}){1} order by CreateDateTime desc ", types, condition);
                         }
                         break;
                 }
