@@ -194,13 +194,9 @@ namespace Selnetix.YKT.Windows
                                             }
                                             else
                                             {
-                                                // Any successful deletion removes every record of
-                                                // the batch from the list, including the admin
-                                                // object and ones whose own call later fails.
-                                                recordList.ForEach((c) =>
-                                                {
-                                                    this.PrivilegeList.Remove(c);
-                                                });
+                                                // A successful deletion removes only that record
+                                                // from the list.
+                                                this.PrivilegeList.Remove(itemRecord);
                                             }
 
                                             // Must run on both success and failure or the loop
