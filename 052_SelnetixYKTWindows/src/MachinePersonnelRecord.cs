@@ -647,8 +647,8 @@ namespace Selnetix.YKT.Windows
                 tmpRecord.FaceCount = 0;
             }
             tmpRecord.FingerCount = personnel.FingerData != null ? personnel.FingerData.Count : 0;
-            // Throws if PalmveinData is null, unlike the finger count above.
-            tmpRecord.PalmveinCount = personnel.PalmveinData.Count;
+            // Zero when PalmveinData is null, like the finger count above.
+            tmpRecord.PalmveinCount = personnel.PalmveinData != null ? personnel.PalmveinData.Count : 0;
 
 
             uint tmp1 = 0;
