@@ -35,9 +35,10 @@ namespace Selnetix.YKT.Windows
                 PendingList = recordList;
                 PendingCount = recordList.Count;
             }
-            // Subscribes to a singleton, and nothing here unsubscribes. The helper keeps this
-            // window referenced after it closes.
+            // Subscribes to a singleton, and unsubscribes when the window closes so the helper
+            // does not keep this window referenced.
             SpeechSoundsHelper.Single.AlarmListNotify += Single_AlarmListNotify;
+            this.Closed += (s, args) => SpeechSoundsHelper.Single.AlarmListNotify -= Single_AlarmListNotify;
         }
         private void NotifyPopupDialog_Loaded(object sender, RoutedEventArgs e)
         {
