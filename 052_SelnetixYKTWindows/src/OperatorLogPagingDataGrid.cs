@@ -90,17 +90,17 @@ namespace Selnetix.YKT.Windows
                             // The user variable counts rows in order; it is reset to 0 in the same
                             // query so numbering starts at 1 each time.
                             strSql = string.Format(@"SELECT c1.* FROM OperatorLog c1,(SELECT @rownum := @rownum+1 AS n, ID
-                            FROM OperatorLog,(SELECT @rownum:=0) r WHERE 1 = 2 {1}  ORDER BY {3} limit {0} ) c2 
+                            FROM (SELECT ID FROM OperatorLog WHERE 1 = 2 {1}  ORDER BY {3} limit {0}) t,(SELECT @rownum:=0) r ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", ShowCount + btn, ConditionString, btn, GetOrderField());
                             break;
                         }
                     case DataBaseType.Access:
                         {
-                            // In the Access query tmpEtn is the outer count N and tmpBtn is the
-                            // inner TOP.
-                            var tmpBtn = CurrentPage == TotalPage ? TotalCount - (CurrentPage - 1) * ShowCount : ShowCount + btn;
-                            var tmpEtn = CurrentPage == TotalPage ? ShowCount : (CurrentPage - 1) * ShowCount + tmpBtn;
+                            // In the Access query tmpEtn is the inner TOP and tmpBtn is the
+                            // outer count N.
+                            var tmpBtn = CurrentPage == TotalPage ? TotalCount - btn : ShowCount;
+                            var tmpEtn = CurrentPage == TotalPage ? TotalCount : ShowCount + btn;
                             strSql = string.Format(@"SELECT * FROM OperatorLog w1   
                                 WHERE ID in   
                                     (  
