@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Windows
                         {
                             result = string.Format(
                                 @"SELECT c1.* FROM Operator c1,(SELECT TOP {0} row_number() OVER (ORDER BY {3}) n, [ID] 
-                            FROM Operator WHERE 1 = 1 {1}) c2 
+                            FROM Operator WHERE 1 = 2 {1}) c2 
                             WHERE c1.[ID] = c2.[ID] AND c2.n > {2}
                             ORDER BY {3}  ", ShowCount + skip, ConditionString, skip, GetOrderField());
                             break;
@@ -58,16 +58,16 @@ namespace Selnetix.YKT.Windows
                         {
                             result = string.Format(
                                @"SELECT c1.* FROM Operator c1,(SELECT @rownum := @rownum+1 AS n, ID
-                            FROM Operator,(SELECT @rownum:=0) r WHERE 1 = 1 {1}  ORDER BY {3} limit {0} ) c2 
+                            FROM (SELECT ID FROM Operator WHERE 1 = 2 {1}  ORDER BY {3} limit {0}) t,(SELECT @rownum:=0) r ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", ShowCount + skip, ConditionString, skip, GetOrderField());
                             break;
                         }
                         {
-                            // On the last page, before holds the rows left over; for example, 45
-                            // rows at 20 per page give 5 on page 3.
-                            var before = CurrentPage == TotalPage ? TotalCount - (CurrentPage - 1) * ShowCount : ShowCount + skip;
-                            var after = CurrentPage == TotalPage ? ShowCount : (CurrentPage - 1) * ShowCount + before;
+                            // before is the number of rows on this page and after the rows up to its
+                            // end; for example, 45 rows at 20 per page give 5 and 45 on page 3.
+                            var before = take - skip;
+                            var after = take;
                             result = string.Format(@"SELECT * FROM Operator w1   
                                 WHERE ID in   
                                     (  
