@@ -145,8 +145,9 @@ namespace Selnetix.YKT.Windows
         #region 翻页UI
         /// <summary>
         /// The ten numbered buttons form a window that moves only when the current page is not
-        /// among the shown numbers. With 25 pages, moving to page 11 shows 11 to 20; jumping to the
-        /// last page shows 16 to 25; otherwise the window stays as it is.
+        /// among the shown numbers. With 25 pages, moving to page 11 shows 11 to 20; moving to a
+        /// page past 16 that is not shown, such as the last page, shows 16 to 25; otherwise the
+        /// window stays as it is.
         /// </summary>
         private void RefreshUI()
         {
@@ -169,8 +170,8 @@ namespace Selnetix.YKT.Windows
                 {
                     if (CurrentPage + 10 - 1 <= TotalPage || CurrentPage == 1)
                         currentPageButton.Content = CurrentPage + i - 1;
-                    else if (CurrentPage == TotalPage && TotalPage >= 10)
-                        currentPageButton.Content = CurrentPage - 10 + i;
+                    else if (TotalPage >= 10)
+                        currentPageButton.Content = TotalPage - 10 + i;
                 }
 
                 num = int.Parse(currentPageButton.Content.ToString());
@@ -237,7 +238,7 @@ namespace Selnetix.YKT.Windows
                     // A negative number is taken by its size and capped at the last page, e.g. -30
                     // with 25 pages goes to 25. The box then shows the page actually used.
                     var absPosition = Math.Abs(position);
-                    absPosition = absPosition > TotalPage ? TotalPage : absPosition;
+                    absPosition = absPosition > TotalPage ? TotalPage : (absPosition < 1 ? 1 : absPosition);
                     CurrentPage = absPosition;
                     navigationText.Text = absPosition.ToString();
                 }
