@@ -984,6 +984,9 @@ namespace Selnetix.YKT.Windows
                 calling.UseFaceRecognition = person.UseFaceRecognition;
                 calling.FaceID = person.FaceID;
                 calling.MachineID = person.MachineID;
+                calling.MachinePrivilege = person.MachinePrivilege;
+                calling.CardNoData = person.CardNoData;
+                calling.PasswordData = person.PasswordData;
                 calling.FeatureType = person.FeatureType;
                 calling.FingerData = person.FingerData;
                 calling.FaceData = person.FaceData;
