@@ -867,16 +867,16 @@ namespace Selnetix.YKT.Windows
                                 {
                                     case "Name":
                                         // Contains is an ordinal, case-sensitive substring test.
-                                        isMatch = record.Name.Contains(this.SearchText);
+                                        isMatch = record.Name != null && record.Name.Contains(this.SearchText);
                                         break;
                                     case "CredentialsNum":
-                                        isMatch = record.CredentialsNum.Contains(this.SearchText);
+                                        isMatch = record.CredentialsNum != null && record.CredentialsNum.Contains(this.SearchText);
                                         break;
                                     case "PhoneNumber":
-                                        isMatch = record.PhoneNumber.Contains(this.SearchText);
+                                        isMatch = record.PhoneNumber != null && record.PhoneNumber.Contains(this.SearchText);
                                         break;
                                     case "Location":
-                                        isMatch = record.Location.Contains(this.SearchText);
+                                        isMatch = record.Location != null && record.Location.Contains(this.SearchText);
                                         break;
                                 }
 
