@@ -259,9 +259,9 @@ namespace Selnetix.YKT.Windows
         public PersonnelInfo ConvertToPersonnelInfo(bool savePhoto = true)
         {
             PersonnelInfo info = new PersonnelInfo();
-            // ID_NO on the device info is filled from the card number, not from this record's
-            // ID_NO.
-            info.ID_NO = IC_NO;
+            // ID_NO on the device info is filled from this record's ID_NO, not from the card
+            // number.
+            info.ID_NO = ID_NO;
             info.id = ID;
             info.name = Name;
             info.IC_NO = IC_NO;
