@@ -287,10 +287,10 @@ namespace Selnetix.YKT.Windows
             if (baseObject != null &&
                 AllNodeDic != null &&
                 AllNodeDic.Count > 0 &&
-                AllNodeDic.ContainsKey(baseObject.ObjectType))
+                AllNodeDic.ContainsKey(baseObject.ObjectType) &&
+                AllNodeDic[baseObject.ObjectType].ContainsKey(baseObject.ID))
             {
-                // Unlike the IdentityGUID overload, this overload does not check the ID, so an
-                // unknown ID throws KeyNotFoundException instead of returning null.
+                // Like the IdentityGUID overload, an unknown ID returns null.
                 return AllNodeDic[baseObject.ObjectType][baseObject.ID];
             }
             return null;
