@@ -265,8 +265,8 @@ namespace Selnetix.YKT.Windows
                     List<CardAuthorize> m_AuthorizeInfoList = CreateCardAuthorize(d, p, paramsInfo);
                     var node = DeviceTreeHelper.Single.GetNode(d.DeviceGuid);
                     
-                    // For a device that is not a network device, nextAction2 is never called. The
-                    // door loop stops there and completion is never reported.
+                    // For a device that is not a network device, the door is skipped and the
+                    // door loop moves on.
                     if (node != null && node.ObjectInfo != null && (node.ObjectInfo is MJNetDevice))
                     {
                         var device = node.ObjectInfo as MJNetDevice;
@@ -298,6 +298,10 @@ namespace Selnetix.YKT.Windows
 
                             nextAction2.Invoke();
                         });
+                    }
+                    else
+                    {
+                        nextAction2.Invoke();
                     }
                     
                 }, () =>
@@ -468,15 +472,17 @@ namespace Selnetix.YKT.Windows
                             cardAuthorizeDic.Add((record.MJDevice as MJNetDevice).IP, new List<CardAuthorize>() { cardAuthorize });
                             this.Authorize(cardAuthorizeDic, (List<AuthorizeResultRecord> rsultRecordList, bool isFinished) =>
                             {
-                                // The per-card result is forwarded only when the batch returned at
-                                // least one record. On a failed command nothing is reported and
-                                // the caller's callback never fires.
+                                // The per-card result is forwarded when the batch returned at
+                                // least one record. On a failed command a failure code is reported.
                                 if (rsultRecordList.Count > 0)
                                 {
-                                    // The device IP is passed where the caller reads a card
-                                    // number. FastAuthorize on a list keys its result dictionary
-                                    // by this value.
-                                    resultAction.Invoke((record.MJDevice as MJNetDevice).IP, rsultRecordList[0].ResultCode);
+                                    // The swiped card number is passed. FastAuthorize on a list
+                                    // keys its result dictionary by this value.
+                                    resultAction.Invoke(resultCardNo, rsultRecordList[0].ResultCode);
+                                }
+                                else
+                                {
+                                    resultAction.Invoke(resultCardNo, YKTResultCode.Unkown);
                                 }
                             });
                         }
@@ -487,7 +493,11 @@ namespace Selnetix.YKT.Windows
                             {
                                 if (rsultRecordList.Count > 0)
                                 {
-                                    resultAction.Invoke((record.MJDevice as MJNetDevice).IP, rsultRecordList[0].ResultCode);
+                                    resultAction.Invoke(resultCardNo, rsultRecordList[0].ResultCode);
+                                }
+                                else
+                                {
+                                    resultAction.Invoke(resultCardNo, YKTResultCode.Unkown);
                                 }
                             });
                         }
@@ -615,7 +625,7 @@ namespace Selnetix.YKT.Windows
                                     }
                                     else
                                     {
-                                        deleteAction.Invoke(newCardInfo.Identity);
+                                        deleteAction.Invoke(newPersonnel2.Identity);
 
                                         Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                         resultAction.Invoke(resultCardNo, resultCode3);
@@ -628,7 +638,6 @@ namespace Selnetix.YKT.Windows
                                 newCardInfo.CardState = 1;
                                 YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                 {
-                                    deleteAction.Invoke(newCardInfo.Identity);
                                 }, new object[] { newCardInfo });
 
                                 resultAction.Invoke(resultCardNo, resultCode2);
@@ -697,10 +706,14 @@ namespace Selnetix.YKT.Windows
 
                     foreach (var keyPair in resultDic)
                     {
-                        // The records are matched to an IP by card number alone. The same card
-                        // number sent to two devices gets one result tuple per device.
+                        // The records are matched to an IP by their device's IP and card number.
                         var itemList = authorizeList.FindAll((c) =>
                         {
+                            var deviceNode = DeviceTreeHelper.Single.GetNode(c.DeviceGuid);
+                            if (deviceNode == null || !(deviceNode.ObjectInfo is MJNetDevice) || (deviceNode.ObjectInfo as MJNetDevice).IP != keyPair.Key)
+                            {
+                                return false;
+                            }
                             return authorizeDic[keyPair.Key].Find(d =>
                             {
                                 return d.CardNo == c.CardNo;
