@@ -135,7 +135,10 @@ namespace Selnetix.YKT.Windows
                         }
                     }
                     else
+                    {
+                        Dispatcher.BeginInvoke(new Action(() => { IsInProcessOfLoading = false; }));
                         callback();
+                    }
                 }
                 else
                 {
