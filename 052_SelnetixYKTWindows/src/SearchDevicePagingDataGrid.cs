@@ -30,9 +30,9 @@ namespace Selnetix.YKT.Windows
 
             YKTCmdHelper.Cmd0x00FD((resultCode, resultDic) =>
             {
-                // The callback may run off the UI thread, yet this flag and CacheList are set here
-                // directly, while Refresh is dispatched.
-                IsInProcessOfLoading = false;
+                // The callback may run off the UI thread, so this flag, CacheList and Refresh are
+                // all updated through the dispatcher.
+                Dispatcher.BeginInvoke(new Action(() => IsInProcessOfLoading = false));
                 if (YKTResultCodeHelper.IsOK(resultCode))
                 {
                     foreach (var dicItem in resultDic)
@@ -47,11 +47,12 @@ namespace Selnetix.YKT.Windows
                         {
                             dicItem.Value.Descript = devStruct.Remark;
                         }
-                        CacheList.Add(dicItem.Value);
+                        var foundDevice = dicItem.Value;
                         // One refresh is queued for each found device, so the list grows as
                         // results are processed.
                         Dispatcher.BeginInvoke(new Action(() =>
                         {
+                            CacheList.Add(foundDevice);
                             Refresh(null);
                         }));
                     }
