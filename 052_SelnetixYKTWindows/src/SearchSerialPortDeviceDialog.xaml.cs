@@ -61,6 +61,8 @@ namespace Selnetix.YKT.Windows
 
         public DKSerialPortCommunicator Comm { get; set; }
 
+        private int searchedSerialPortNum;
+
         public CheckBox DevChkBox { get; private set; }
 
         public ObservableCollection<SerialPortDeviceRecord> DevList
@@ -164,9 +166,8 @@ namespace Selnetix.YKT.Windows
                                             device.MAC = dev.MAC;
                                             device.SerialNumber = dev.SerialNumber;
                                             device.Model = dev.Model;
-                                            // The port is read when the add runs, so it is
-                                            // whichever port is selected at that moment.
-                                            device.COM = this.SelectedSerialPortNum;
+                                            // The port is the one the last search ran on.
+                                            device.COM = this.searchedSerialPortNum;
                                             device.Address = dev.Address;
                                             if (list != null)
                                             {
@@ -174,7 +175,7 @@ namespace Selnetix.YKT.Windows
                                                 // the same type under the service node has the same
                                                 // address and port. Such devices are skipped without
                                                 // a message.
-                                                exsit = list.Count(c => (c.ObjectInfo as MJSerialPortDevice).Address == dev.Address && (c.ObjectInfo as MJSerialPortDevice).COM == this.SelectedSerialPortNum) > 0;
+                                                exsit = list.Count(c => (c.ObjectInfo as MJSerialPortDevice).Address == dev.Address && (c.ObjectInfo as MJSerialPortDevice).COM == this.searchedSerialPortNum) > 0;
                                             }
                                             if (!exsit)
                                             {
@@ -238,6 +239,7 @@ namespace Selnetix.YKT.Windows
             if (this.SelectedDeviceModel > 0 && this.SelectedSerialPortNum > 0)
             {
                 this.IsInProcessOfLoading = true;
+                this.searchedSerialPortNum = this.SelectedSerialPortNum;
 
                 DeviceTreeHelper.Single.GetSpecifyTypeNodes(DeviceTreeHelper.Single.ServiceNode, (ObjectType)this.SelectedDeviceModel);
                 // A fresh collection replaces the old one, so earlier results are dropped. The
@@ -279,6 +281,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
+                        this.IsInProcessOfLoading = false;
                         MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1233), LanguageManager.GetString(resultCode)));
                     }
                 }, (ObjectType)this.SelectedDeviceModel, this.SelectedSerialPortNum);
