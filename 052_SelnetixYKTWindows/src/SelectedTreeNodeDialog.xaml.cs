@@ -243,11 +243,11 @@ namespace Selnetix.YKT.Windows
 
         protected void OnOKClick(object sender, RoutedEventArgs e)
         {
-            if (SelectedTreeNodeList.Count > 0)
+            if (AllTreeNodeList.Count > 0)
             {
                 // On OK the list is cut down to the rows still ticked, so the caller reads only
                 // the confirmed picks from SelectedTreeNodeList.
-                var list = SelectedTreeNodeList.ToList().FindAll(c => c.IsChecked);
+                var list = AllTreeNodeList.FindAll(c => c.IsChecked);
                 SelectedTreeNodeList = new ObservableCollection<SelectedNodeRecord>(list);
             }
             DialogResult = DialogResultEx.OK;
@@ -292,6 +292,8 @@ namespace Selnetix.YKT.Windows
         private void Single_NodeCheckChanged(object sender, EventArgs e)
         {
             BaseViewNode node = sender as BaseViewNode;
+            // Rows currently hidden by a search, so the snapshot below can keep them.
+            var hiddenRows = AllTreeNodeList.Except(SelectedTreeNodeList).ToList();
             //此代码块只需要第二次弹窗才使用的代码
             if (SelectedTreeMode == SelectedMode.Multi)
             {
@@ -456,9 +458,21 @@ namespace Selnetix.YKT.Windows
                     }
                 }
             }
+            if (SelectedTreeMode != SelectedMode.Multi)
+            {
+                if (node.ObjectInfo != null && node.IsSelected)
+                    hiddenRows.Clear();
+            }
+            else if (node.ObjectInfo != null)
+            {
+                var ids = SelectedType == SelectedTreeType.Personnel
+                    ? PersonnelTreeHelper.Single.GetSpecifyTypeNodes(node, ObjectType.Personnel, true).Select(d => d.Identity).ToList()
+                    : new List<IdentityGUID>() { node.Identity };
+                hiddenRows.RemoveAll(h => ids.Contains(h.Node.Identity));
+            }
             // Rebuilt after every change, so a later search filters from the list as it stands
-            // now; while a search is active this snapshot holds only the filtered rows.
-            AllTreeNodeList = SelectedTreeNodeList.ToList();
+            // now; rows hidden by an active search are kept unless this change touched them.
+            AllTreeNodeList = hiddenRows.Concat(SelectedTreeNodeList).ToList();
         }
         private void search_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
         {
