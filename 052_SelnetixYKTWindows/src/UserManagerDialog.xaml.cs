@@ -98,14 +98,14 @@ namespace Selnetix.YKT.Windows
         }
 
         /// <summary>
-        /// Double-click opens the edit dialog directly, without the Modify privilege check the
+        /// Double-click opens the edit dialog directly, after the same Modify privilege check the
         /// button performs.
         /// </summary>
         void CurrentGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             object item = CurrentGrid.SelectedItem;
 
-            if (item != null)
+            if (item != null && PrivilegeHelper.Single.CheckPrivilege(PrivilegeType.UserManager, PrivilegeTag.Modify))
             {
                 EditOperatorDialog editOperatorDialog = new EditOperatorDialog(BusinessType.Modify, item as OperatorRecord);
                 editOperatorDialog.ShowDialog(dialogArgs =>
