@@ -58,6 +58,9 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public List<BaseIPCamera> IPCList { get; set; }
 
+        private readonly object ipcLock = new object();
+        private bool isClosed;
+
         public static readonly DependencyProperty CapturePictureListProperty = DependencyProperty.Register("CapturePictureList", typeof(ObservableCollection<CapturePicturelRecord>), typeof(VideoWallDialog));
 
         /// <summary>
@@ -105,7 +108,7 @@ namespace Selnetix.YKT.Windows
                 });
                 if (VideoList.Count > 0)
                 {
-                    // Layout: 2 to 4 videos get 2x3 cells, 5 to 9 get 2x4, and 10 to 16 get 3x4.
+                    // Layout: 2 to 4 videos get 2x3 cells, 5 to 9 get 3x3, and 10 to 16 get 4x4.
                     // Beyond 16 no rows are added, so only the single-video branch below places
                     // anything, and it does not apply.
                     if (VideoList.Count > 1 && VideoList.Count <= 4)
@@ -120,13 +123,14 @@ namespace Selnetix.YKT.Windows
                     {
                         grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Star) });
                         grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Star) });
-                        grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
+                        grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Star) });
                         grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
                         grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
                         grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
                     }
                     else if (VideoList.Count > 9 && VideoList.Count <= 16)
                     {
+                        grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Star) });
                         grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Star) });
                         grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Star) });
                         grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Star) });
@@ -173,7 +177,13 @@ namespace Selnetix.YKT.Windows
                                 var ipc = BaseIPCamera.Create(item.Value, item.Key);
                                 if (ipc != null)
                                 {
-                                    IPCList.Add(ipc);
+                                    lock (ipcLock)
+                                    {
+                                        if (isClosed)
+                                            ipc.Dispose();
+                                        else
+                                            IPCList.Add(ipc);
+                                    }
                                 }
                             }
                             // Plays the cameras one after another; each call advances to the next
@@ -204,12 +214,16 @@ namespace Selnetix.YKT.Windows
 
         void VideoWallDialog_Closed(object sender, EventArgs e)
         {
-            // Every camera created by the background task is disposed. A camera still being added
-            // when the window closes can be missed.
-            this.IPCList.ForEach(c =>
-                {
-                    c.Dispose();
-                });
+            // Every camera created by the background task is disposed. A camera created after the
+            // window closes is disposed as soon as it is created.
+            lock (ipcLock)
+            {
+                isClosed = true;
+                this.IPCList.ForEach(c =>
+                    {
+                        c.Dispose();
+                    });
+            }
         }
         #endregion
 
@@ -231,9 +245,12 @@ namespace Selnetix.YKT.Windows
                 {
                     // The check runs before the insert, so the list can grow to 11 entries; the
                     // oldest entry is at the end.
-                    if (SwingCardRecordList.Count > 10)
-                        SwingCardRecordList.RemoveAt(SwingCardRecordList.Count - 1);
-                    SwingCardRecordList.Insert(0, record);
+                    this.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        if (SwingCardRecordList.Count > 10)
+                            SwingCardRecordList.RemoveAt(SwingCardRecordList.Count - 1);
+                        SwingCardRecordList.Insert(0, record);
+                    }));
                 }
                 // A portrait is added only for state 255 with a known personnel ID; a buffer of
                 // length 0 or 1 is skipped.
