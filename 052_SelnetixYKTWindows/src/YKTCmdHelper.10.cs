@@ -741,11 +741,15 @@ namespace Selnetix.YKT.Windows
                 {
                     if (resultMsg != null)
                     {
-                        // With fewer than two items, no callback is invoked at all, so the caller
-                        // can wait forever for a result.
+                        // With fewer than two items, the head code is reported with true and an
+                        // empty string for the two extra values.
                         if (resultMsg.MessageData.Count>1)
                         {
                             resultAction(resultMsg.Head.ResultCode,(bool)resultMsg.MessageData[0],(string)resultMsg.MessageData[1]);
+                        }
+                        else
+                        {
+                            resultAction(resultMsg.Head.ResultCode, true, string.Empty);
                         }
                     }
                     else
