@@ -201,6 +201,7 @@ namespace Selnetix.YKT.Windows
                         // null.
                         return;
                     }
+                    resultAction.Invoke(resultMsg.Head.ResultCode, 0, string.Empty, string.Empty, true);
                 }
                 else
                 {
@@ -228,6 +229,7 @@ namespace Selnetix.YKT.Windows
                         resultAction.Invoke(resultMsg.Head.ResultCode, cardId);
                         return;
                     }
+                    resultAction.Invoke(resultMsg.Head.ResultCode, 0);
                 }
                 else
                 {
