@@ -664,10 +664,11 @@ namespace Selnetix.YKT.Windows
             {
                 if (resultMsg != null)
                 {
-                    // The type list replaces ExDataList whenever a message arrives, whatever the
-                    // result code; MessageData must hold at least one item or this indexer throws.
-                    List<TypeEx> exDataList = resultMsg.MessageData[0] as List<TypeEx>;
-                    ExDataList = exDataList;
+                    // The type list replaces ExDataList only when an OK reply carries a type list;
+                    // otherwise the earlier value is kept.
+                    List<TypeEx> exDataList = resultMsg.Head.ResultCode.IsOK() && resultMsg.MessageData != null && resultMsg.MessageData.Count > 0
+                        ? resultMsg.MessageData[0] as List<TypeEx> : null;
+                    if (exDataList != null) ExDataList = exDataList;
 
                     resultAction(resultMsg.Head.ResultCode);
                 }
