@@ -287,6 +287,7 @@ namespace Selnetix.YKT.Windows
                             resultAction(returnData);
                             return;
                         }
+                        resultAction(null);
                     }
                     else
                     {
@@ -321,18 +322,22 @@ namespace Selnetix.YKT.Windows
             // resultAction fires exactly once.
             Excute("DK402 设置系统参数", 0x40220, (resultMsg) =>
             {
+                if (resultMsg == null) { resultAction(YKTResultCode.MsgError); return; }
                 if (YKTResultCodeHelper.IsOK(resultMsg.Head.ResultCode))
                 {
                     Excute("DK402 修改公共开门密码", 0x40225, (resultMsg2) =>
                     {
+                        if (resultMsg2 == null) { resultAction(YKTResultCode.MsgError); return; }
                         if (YKTResultCodeHelper.IsOK(resultMsg2.Head.ResultCode))
                         {
                             Excute("DK402 设置系统功能选项", 0x40221,  (resultMsg3) =>
                             {
+                                if (resultMsg3 == null) { resultAction(YKTResultCode.MsgError); return; }
                                 if (YKTResultCodeHelper.IsOK(resultMsg3.Head.ResultCode))
                                 {
                                     Excute("DK402 设置保存通行记录",  0x40222, (resultMsg4) =>
                                     {
+                                        if (resultMsg4 == null) { resultAction(YKTResultCode.MsgError); return; }
                                         resultAction(resultMsg4.Head.ResultCode);
                                     },
                                     sysInfo);
@@ -378,6 +383,7 @@ namespace Selnetix.YKT.Windows
             {
                 Excute(cmdStr, msgID, (resultMsg) =>
                 {
+                    if (resultMsg == null) { finishAction(YKTResultCode.MsgError, null); return; }
                     List<DK402CommInfo> dataList = null;
                     if (YKTResultCodeHelper.IsOK(resultMsg.Head.ResultCode) && resultMsg.MessageData.Count > 0)
                     {
@@ -466,6 +472,7 @@ namespace Selnetix.YKT.Windows
                     
                     Excute(string.Format("DK402 设置{0}", LanguageManager.GetString(tempThroughType)), msgID, (resultMsg) =>
                     {
+                        if (resultMsg == null) { resultAction(YKTResultCode.MsgError); return; }
                         if (YKTResultCodeHelper.IsOK(resultMsg.Head.ResultCode))
                         {
                             nextAction();
@@ -497,6 +504,7 @@ namespace Selnetix.YKT.Windows
         {
             Excute("DK402 查询模式时段", 0x40213, (resultMsg) =>
             {
+                if (resultMsg == null) { resultAction(YKTResultCode.MsgError, null); return; }
                 List<DK402CommInfo> dataList = null;
                 // Data is returned only with an OK result; otherwise the list is null.
                 if (YKTResultCodeHelper.IsOK(resultMsg.Head.ResultCode) && resultMsg.MessageData.Count > 0)
