@@ -194,7 +194,7 @@ namespace Selnetix.YKT.Windows
                     // flags, then the time-period dictionary, then the holiday list. The order of
                     // these reads must match the order in which the protocol layer fills
                     // MessageData.
-                    if (resultMsg.MessageData.Count > 5)
+                    if (resultMsg.MessageData.Count > 9)
                     {
                         AllFunctionInfo allFunction = resultMsg.MessageData[0] as AllFunctionInfo;
                         // These are unboxing casts, so a non-bool item at these positions throws,
@@ -342,7 +342,7 @@ namespace Selnetix.YKT.Windows
                         Dictionary<int, YKTResultCode> resultDic = resultMsg.MessageData[0] as Dictionary<int, YKTResultCode>;
                         // The BH device is expected as the second reply item, alongside the result
                         // dictionary.
-                        BHCommDevice bhComm = resultMsg.MessageData[1] as BHCommDevice;
+                        BHCommDevice bhComm = resultMsg.MessageData.Count > 1 ? resultMsg.MessageData[1] as BHCommDevice : null;
                         resultAction(resultDic, bhComm);
                     }
                 }
