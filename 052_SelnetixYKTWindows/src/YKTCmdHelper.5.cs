@@ -19,9 +19,15 @@ namespace Selnetix.YKT.Windows
             // parameters. Their order must match what the handler for code 8405011 expects.
             Excute(cmdName, 8405011, (resultMsg) =>
             {
-                // The reply is dereferenced without a null check, unlike the door and device
-                // commands below.
-                resultAction(resultMsg.Head.ResultCode);
+                // A null reply is reported as Unknown, like the door and device commands below.
+                if (resultMsg != null)
+                {
+                    resultAction(resultMsg.Head.ResultCode);
+                }
+                else
+                {
+                    resultAction(YKTResultCode.Unkown);
+                }
             }, device, fireFightingAlarmType);
         }
 
@@ -32,7 +38,14 @@ namespace Selnetix.YKT.Windows
                 device.ObjectType, smogAlarmType);
             Excute(cmdName, 8405012, (resultMsg) =>
             {
-                resultAction(resultMsg.Head.ResultCode);
+                if (resultMsg != null)
+                {
+                    resultAction(resultMsg.Head.ResultCode);
+                }
+                else
+                {
+                    resultAction(YKTResultCode.Unkown);
+                }
             }, device, smogAlarmType);
         }
 
@@ -44,7 +57,14 @@ namespace Selnetix.YKT.Windows
 
             Excute(cmdName, 8405013, (resultMsg) =>
             {
-                resultAction(resultMsg.Head.ResultCode);
+                if (resultMsg != null)
+                {
+                    resultAction(resultMsg.Head.ResultCode);
+                }
+                else
+                {
+                    resultAction(YKTResultCode.Unkown);
+                }
             }, device, banditAlarmType);
         }
 
