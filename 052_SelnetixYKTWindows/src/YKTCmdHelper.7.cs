@@ -30,14 +30,19 @@ namespace Selnetix.YKT.Windows
             string sendLog = string.Format("设置匪警报警模式  名称：{0}，型号：{1}，模式：{2}",
                 device.Name, device.ObjectType, banditAlarmType);
             
-            // This method does not check for a null reply before reading Head, unlike the other
-            // methods here. The callback is only safe if Excute never passes null for this
-            // command.
+            // A null reply is reported as MsgError, like the other methods here.
             Excute(sendLog,
                 0x05816015,
                 (resultMsg) =>
                 {
-                    resultAction(resultMsg.Head.ResultCode);
+                    if (resultMsg != null)
+                    {
+                        resultAction(resultMsg.Head.ResultCode);
+                    }
+                    else
+                    {
+                        resultAction(YKTResultCode.MsgError);
+                    }
                 },
                 device, banditAlarmType);
         }
