@@ -390,13 +390,13 @@ namespace Selnetix.YKT.Windows
                 // code is passed on unchanged.
                 Excute("OS-S7 设置设备时间", 393729, (resultMsg) =>
                 {
-                    if (resultMsg.MessageData.Count > 0)
+                    if (resultMsg != null && resultMsg.MessageData.Count > 0)
                     {
                         commInfo = resultMsg.MessageData[0] as S7CommInfo;
                     }
 
 
-                    resultAction(resultMsg.Head.ResultCode, commInfo);
+                    resultAction(resultMsg != null ? resultMsg.Head.ResultCode : YKTResultCode.Timeout, commInfo);
                 }, baseInfo);
             }
         }
@@ -418,13 +418,13 @@ namespace Selnetix.YKT.Windows
                 S7CommInfo commInfo = null;
                 Excute("OS-S7 查询控制器的日期、时间", 393730, (resultMsg) =>
                 {
-                    if (resultMsg.MessageData.Count > 0)
+                    if (resultMsg != null && resultMsg.MessageData.Count > 0)
                     {
                         commInfo = resultMsg.MessageData[0] as S7CommInfo;
                     }
 
 
-                    resultAction(resultMsg.Head.ResultCode, commInfo);
+                    resultAction(resultMsg != null ? resultMsg.Head.ResultCode : YKTResultCode.Timeout, commInfo);
                 }, baseInfo);
             }
         }
@@ -448,13 +448,13 @@ namespace Selnetix.YKT.Windows
                 // data yields null.
                 Excute("OS-S7 时间校正", 393731, (resultMsg) =>
                 {
-                    if (resultMsg.MessageData.Count > 0)
+                    if (resultMsg != null && resultMsg.MessageData.Count > 0)
                     {
                         commInfo = resultMsg.MessageData[0] as S7SysInfo;
                     }
 
 
-                    resultAction(resultMsg.Head.ResultCode, commInfo);
+                    resultAction(resultMsg != null ? resultMsg.Head.ResultCode : YKTResultCode.Timeout, commInfo);
                 }, sysInfo);
             }
         }
