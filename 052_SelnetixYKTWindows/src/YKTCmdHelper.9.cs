@@ -234,7 +234,7 @@ namespace Selnetix.YKT.Windows
                     }
                     else
                     {
-                        resultAction(false, YKTResultCode.OK);
+                        resultAction(false, YKTResultCode.Timeout);
                     }
                 }, m_BaseControllerParams, pwd);
         }
