@@ -243,11 +243,11 @@ namespace Selnetix.YKT.Windows
         {
             if (this.Communication != null)
             {
-                // An open connection returns early, so no logout event is raised; the event and
-                // the handler detach happen only once the link is no longer open.
+                // An open connection is closed first; the logout event is then raised and the
+                // handlers are detached.
                 if (this.Communication.IsOpen)
                 {
-                    return;
+                    this.Communication.Close();
                 }
                 LogoutEventArgs e = new LogoutEventArgs(this.Communication.ServerInfo.ServerName, this.Communication.UserName, YKTResultCode.OK, this.Communication);
                 this.OnLogoutCompleted(e);
