@@ -41,9 +41,9 @@ namespace Selnetix.YKT.Windows
                             }
                             else
                             {
-                                // The condition begins with " or " because the paging SQL appends
+                                // The condition begins with " and " because the paging SQL appends
                                 // it straight after its own fixed WHERE clause.
-                                ConditionString = string.Format(" or {0} like '%{1}%' ", SelectedFilterField.DBField, EscapeLiteral(SearchText));
+                                ConditionString = string.Format(" and {0} like '%{1}%' ", SelectedFilterField.DBField, EscapeLiteral(SearchText));
                             }
                         }
                         break;
@@ -98,7 +98,7 @@ namespace Selnetix.YKT.Windows
 
         protected override string GetTotalCountSql()
         {
-            return string.Format("SELECT COUNT(*) FROM YKTService WHERE 1=2 {0}", ConditionString);
+            return string.Format("SELECT COUNT(*) FROM YKTService WHERE 1=1 {0}", ConditionString);
         }
 
         protected override string GetOrderField()
@@ -134,22 +134,22 @@ namespace Selnetix.YKT.Windows
                         // @rownum:=0) resets it for each run, and limit skip+show caps the rows
                         // before the n > skip filter.
                         sql = string.Format(@"SELECT c1.* FROM YKTService c1,(SELECT @rownum := @rownum+1 AS n, ID
-                            FROM YKTService,(SELECT @rownum:=0) r WHERE 1 = 1 {1}  ORDER BY {3} limit {0} ) c2 
+                            FROM (SELECT ID FROM YKTService WHERE 1 = 1 {1}  ORDER BY {3} limit {0}) t,(SELECT @rownum:=0) r ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", ShowCount + skipCount, ConditionString, skipCount, GetOrderField());
                         break;
 
                         // Example with TotalCount 45, ShowCount 20 and TotalPage 3. Page 2 gives
-                        // ti 40 and ci 20. The last page gives ti = 45 - 40 = 5 and ci = 40 + 5 =
+                        // ti 20 and ci 40. The last page gives ti = 45 - 40 = 5 and ci = 40 + 5 =
                         // 45.
-                        int ti = CurrentPage != TotalPage ? ShowCount + skipCount : TotalCount - (CurrentPage - 1) * ShowCount;
-                        int ci = CurrentPage != TotalPage ? ShowCount : (CurrentPage - 1) * ShowCount + ti;
+                        int ti = CurrentPage != TotalPage ? ShowCount : TotalCount - (CurrentPage - 1) * ShowCount;
+                        int ci = CurrentPage != TotalPage ? ShowCount + skipCount : (CurrentPage - 1) * ShowCount + ti;
                         sql = string.Format(@"SELECT * FROM YKTService w1   
                                 WHERE ID in   
                                     (  
                                         SELECT top {2} ID FROM   
                                         (  
-                                            SELECT top {0} ID FROM YKTService WHERE 1 = 2 {1} ORDER BY ID DESC  
+                                            SELECT top {0} ID FROM YKTService WHERE 1 = 1 {1} ORDER BY ID DESC  
                                         ) w ORDER BY w.ID ASC  
                                     )   
                                 ORDER BY  w1.ID DESC ", ci, ConditionString, ti);
