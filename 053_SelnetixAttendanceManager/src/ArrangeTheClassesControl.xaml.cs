@@ -475,6 +475,7 @@ namespace Selnetix.AttendanceManager
                                        // The schedule for each person is matched by personnel ID
                                        // among the rows returned for the IN list.
                                        var arrange = m_AttendanceArrangeList.Find(c => c.PersonnelID == personnel.ID);
+                                       if (arrange == null) return;
                                        // The loop walks every day of the set range, both ends
                                        // included, and applies one rule per day.
                                        for (DateTime date = this.BeginTime; date <= this.EndTime; date = date.AddDays(1))
@@ -642,6 +643,7 @@ namespace Selnetix.AttendanceManager
                                       var personnel = perNode.ObjectInfo as Personnel;
                                       var classes = this.classesListBox.SelectedItem as AttendanceClasses;
                                       var arrange = m_AttendanceArrangeList.Find(c => c.PersonnelID == personnel.ID);
+                                      if (arrange == null) return;
                                       for (DateTime date = this.BeginTime; date <= this.EndTime; date = date.AddDays(1))
                                       {
                                           // A day is cleared only when it holds exactly the
