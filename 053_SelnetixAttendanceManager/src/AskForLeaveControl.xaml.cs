@@ -98,10 +98,9 @@ namespace Selnetix.AttendanceManager
         /// <param name="endTime">结束时间</param>
         public void Query(System.Action callBack,System.DateTime beginTime,System.DateTime endTime)
         {
-            // The range is sent as dates only, so "between" compares against midnight of each day;
-            // with a CreateTime that carries a time of day, records created after midnight on the
-            // end date fall outside the range.
-            string sql = string.Format("select * from AskForLeaveRecord where CreateTime between '{0}' and '{1}'", beginTime.ToString("yyyy-MM-dd"), endTime.ToString("yyyy-MM-dd"));
+            // The range is sent as dates only; the upper bound is midnight of the day after the
+            // end date, so records created at any time on the end date fall inside the range.
+            string sql = string.Format("select * from AskForLeaveRecord where CreateTime >= '{0}' and CreateTime < '{1}'", beginTime.ToString("yyyy-MM-dd"), endTime.AddDays(1).ToString("yyyy-MM-dd"));
             YKTCmdHelper.Cmd0x0008((DataTable dataTable) =>
             {
                 // Both lists are emptied inside the callback so the old rows stay visible until
