@@ -214,10 +214,9 @@ namespace Selnetix.AttendanceManager
                                             DateTime dt = day.DTime;
                                             int dayid = (int)dt.DayOfWeek;
                                             dayid = dayid == 0 ? 7 : dayid;
-                                            // The cell's ClassesID is set to the person's default
-                                            // shift, while the colour comes from the arranged
-                                            // shift.
-                                            day.ClassesID = person.ClassesID;
+                                            // The cell's ClassesID and colour both come from the
+                                            // arranged shift.
+                                            day.ClassesID = keyPair.Value;
                                             switch (rule.RecessMode)
                                             {
                                                 case RecessDayMode.DayOfWeek:
