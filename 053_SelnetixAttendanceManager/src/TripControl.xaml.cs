@@ -96,7 +96,7 @@ namespace Selnetix.AttendanceManager
         /// </summary>
         public void Query(Action callBack, DateTime beginTime, DateTime endTime)
         {
-            string selectDataBaseCmd = string.Format("select * from TripRecord where CreateTime between '{0}' and '{1}'", beginTime.ToString("yyyy-MM-dd"), endTime.ToString("yyyy-MM-dd"));
+            string selectDataBaseCmd = string.Format("select * from TripRecord where CreateTime >= '{0}' and CreateTime < '{1}'", beginTime.ToString("yyyy-MM-dd"), endTime.Date.AddDays(1).ToString("yyyy-MM-dd"));
             YKTCmdHelper.Cmd0x0008(new Action<DataTable>((DataTable dataTable) =>
             {
                 TripList.Clear();
