@@ -56,13 +56,13 @@ namespace Selnetix.YKT.Devices
                             {
                                 CmdHandler.SendMessageBag(m_MsgBag0x0068, (comm3, msgRnd3, msgRst3, timeout3, data3) =>
                                 {
-                                    if (YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode)))
+                                    if (msgRnd3 != null && YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode)))
                                     {
                                         Msg0xBL804037Handler(doorObj, resultCode4 => { resultAction(resultCode4); });
                                     }
                                     else
                                     {
-                                        resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode));
+                                        resultAction(msgRnd3 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode));
                                     }
                                 }, 12000);
                             }
@@ -82,23 +82,23 @@ namespace Selnetix.YKT.Devices
                             {
                                 CmdHandler.SendMessageBag(m_MsgBag0x008A, (comm2, msgRnd2, msgRst2, timeout2, data2) =>
                                 {
-                                    if (YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode)))
+                                    if (msgRnd2 != null && YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode)))
                                     {
                                         CmdHandler.SendMessageBag(m_MsgBag0x0068, (comm3, msgRnd3, msgRst3, timeout3, data3) =>
                                         {
-                                            if (YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode)))
+                                            if (msgRnd3 != null && YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode)))
                                             {
                                                 Msg0xBL804071Handler(doorObj, resultCode4 => { resultAction(resultCode4); });
                                             }
                                             else
                                             {
-                                                resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode));
+                                                resultAction(msgRnd3 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode));
                                             }
                                         }, 12000);
                                     }
                                     else
                                     {
-                                        resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
+                                        resultAction(msgRnd2 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                                     }
                                 }, 12000);
                             }
@@ -117,16 +117,16 @@ namespace Selnetix.YKT.Devices
                             {
                                 CmdHandler.SendMessageBag(m_MsgBag0x008A, (comm2, msgRnd2, msgRst2, timeout2, data2) =>
                                 {
-                                    if (YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode)))
+                                    if (msgRnd2 != null && YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode)))
                                     {
                                         CmdHandler.SendMessageBag(m_MsgBag0x0068, (comm3, msgRnd3, msgRst3, timeout3, data3) =>
                                         {
-                                            resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode));
+                                            resultAction(msgRnd3 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode));
                                         }, 12000);
                                     }
                                     else
                                     {
-                                        resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
+                                        resultAction(msgRnd2 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                                     }
                                 }, 12000);
                             }
@@ -312,6 +312,11 @@ namespace Selnetix.YKT.Devices
                                 break;
                             case 0x1076:
                                 {
+                                    if (m_AllFunctionInfo == null)
+                                    {
+                                        resultAction((YKTResultCode)65551, comDevice, doorList);
+                                        break;
+                                    }
                                     comDevice.UseCardBecomeDueRemind = isCardExpire;
                                     comDevice.UseMonitor = isMonitor;
                                     comDevice.UseBlackListAlarm = blacklistAlarm;
@@ -319,8 +324,8 @@ namespace Selnetix.YKT.Devices
                                     comDevice.UseChecked485 = is485;
                                     comDevice.UseFireFightingAlarm = fireState; //烟感
                                     comDevice.UseSmogAlarm = smogState;  //烟雾
-                                    // m_AllFunctionInfo is read here without a check. It is null
-                                    // when the all-functions query got no usable reply.
+                                    // m_AllFunctionInfo is null when the all-functions query got
+                                    // no usable reply; that case ends above with code 65551.
                                     comDevice.SaveRecordMode = (int)m_AllFunctionInfo.RecordMode;//存储记录模式
                                     comDevice.FQHMode = (int)m_AllFunctionInfo.FQH;//防回潮
                                     comDevice.ReadCardTimeIntervalSecond = (int)m_AllFunctionInfo.ReadCardIntervalSecond;
