@@ -186,6 +186,10 @@ namespace Selnetix.YKT.Devices
 						{
 							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), (string)msgRnd.MessageData[0]);
 						}
+						else
+						{
+							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), null);
+						}
 					}
 					else
 					{
@@ -306,6 +310,10 @@ namespace Selnetix.YKT.Devices
 						if (msgRnd.MessageData.Count > 0)
 						{
 							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), msgRnd.MessageData[0] as RunInfo);
+						}
+						else
+						{
+							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), null);
 						}
 					}
 					else

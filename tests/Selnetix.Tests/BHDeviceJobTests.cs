@@ -202,6 +202,80 @@ namespace Selnetix.Tests
             Assert.Equal(1, fake.Frames.Count(raw => Is(raw, 3, 0x18, 2))); // no group after the refused one
         });
 
+        /// <summary>A device's refusal: 0x10FE (21 02 00), which 056 reads as PasswordError and 027 decodes to no data items.</summary>
+        static byte[] Refused(BH804ServerHandler h, byte[] raw) => BMFrame(h, 0x10FE, OrderOf(raw), new byte[1]);
+
+        static readonly YKTResultCode RefusedCode = ResultCodeConverter.ToYKTResultCode(Selnetix.FC8800.Protocol.ResultCodeFC8800.PasswordError);
+
+        [Fact]
+        public void BM604MultiCardUpload_EndsWithTheDevicesCode_WhenAGroupIsRefused() => OnDevice(true, (fake, h, device) =>
+        {
+            // The first 0x5C (03 12 02) is refused; the others would be taken with 0x10FF.
+            fake.Answer = raw => !Is(raw, 3, 0x12, 2) ? null : fake.Frames.Count(f => Is(f, 3, 0x12, 2)) == 0 ? Refused(h, raw) : BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]);
+            var written = new BlockingCollection<YKTResultCode>();
+            h.Msg0xBL804037Handler(new BHCommDoor { Tag = 1 }, written.Add);
+            Assert.Equal(RefusedCode, Take(written));
+            Assert.False(written.TryTake(out _, 1000), "the upload answered more than once");
+            Assert.Equal(1, fake.Frames.Count(raw => Is(raw, 3, 0x12, 2))); // no group after the refused one
+        });
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void MultiCardRead_Answers_WhenTheReplyHoldsNoGroup(bool bm604) => OnDevice(bm604, (fake, h, device) =>
+        {
+            // 0x5D (03 12 03) is answered by one 0x105D with an empty body, which reaches the handler with no data items.
+            fake.Answer = raw => Is(raw, 3, 0x12, 3) ? BMFrame(h, 0x105D, OrderOf(raw), new byte[0]) : null;
+            var read = new BlockingCollection<YKTResultCode>();
+            h.Msg0xBL804038Handler(new BHCommDoor { Tag = 1 }, (code, d) => read.Add(code));
+            Assert.Equal(YKTResultCode.ParamsError, Take(read));
+        });
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void RunInfoRead_AnswersWithTheDevicesCode_WhenTheDeviceRefusesIt(bool bm604) => OnDevice(bm604, (fake, h, device) =>
+        {
+            // 0x06 (01 09 00), as 051 MsgHandler_804002 reads it for a client.
+            fake.Answer = raw => Is(raw, 1, 9, 0) ? Refused(h, raw) : null;
+            var read = new BlockingCollection<Tuple<YKTResultCode, RunInfo>>();
+            h.Msg0xBL804006Handler((code, info) => read.Add(Tuple.Create(code, info)));
+            var r = Take(read);
+            Assert.Equal(RefusedCode, r.Item1);
+            Assert.Null(r.Item2);
+        });
+
+        [Fact]
+        public void BM604CardLookup_AnswersWithTheDevicesCode_WhenNoCardComesBack() => OnDevice(true, (fake, h, device) =>
+        {
+            // 124 (07 03 01) looks one card up; a refusal carries no card record.
+            fake.Answer = raw => Is(raw, 7, 3, 1) ? Refused(h, raw) : null;
+            var read = new BlockingCollection<Tuple<YKTResultCode, AuthorizeCardInfo>>();
+            h.Msg0xBL804059Handler("12345678", (code, card) => read.Add(Tuple.Create(code, card)));
+            var r = Take(read);
+            Assert.Equal(RefusedCode, r.Item1);
+            Assert.Null(r.Item2);
+        });
+
+        [Fact]
+        public void BH804DoorModeSetting_ReportsATimeout_WhenTheSwipeModeGetsNoReply() => OnDevice(false, (fake, h, device) =>
+        {
+            // 0x47 (03 06 01), the work mode, is taken with 0x10FF; 0x68 (03 17 00), the swipe mode, is never answered, so its 12 s wait ends.
+            fake.Answer = raw => Is(raw, 3, 6, 1) ? BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]) : null;
+            // 056 hands a timeout to the WPF application's dispatcher, which the service has and Mono lacks; a task stands in for it here.
+            var dispatcher = TcpClientBM.AsyncProcessCommMethod;
+            TcpClientBM.AsyncProcessCommMethod = (method, args) => System.Threading.Tasks.Task.Run(() => method.DynamicInvoke(args));
+            try
+            {
+                var got = new BlockingCollection<YKTResultCode>();
+                h.Msg0xBL804073Handler(new BHCommDoor { Tag = 1, OpenDoorValidMode = (int)OpenDoorValidMode.Enabled }, got.Add);
+                YKTResultCode r;
+                Assert.True(got.TryTake(out r, 20000), "no result");
+                Assert.Equal(YKTResultCode.Timeout, r);
+            }
+            finally { TcpClientBM.AsyncProcessCommMethod = dispatcher; }
+        });
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
