@@ -28,8 +28,8 @@ namespace Selnetix.YKT.Devices
                 {
                     if (timeout == false)
                     {
-                        // When the reply has no data, the method returns without calling
-                        // resultAction, so the caller is never told about an empty answer.
+                        // When the reply has no data, resultAction is called with ParamsError,
+                        // so the caller is still told about an empty answer.
                         if (msgRnd.MessageData.Count > 0)
                         {
                             // Each 0x105D reply holds one group at index 1, a dictionary from group
@@ -58,6 +58,7 @@ namespace Selnetix.YKT.Devices
                             resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), doorObj);
                             return;
                         }
+                        resultAction.Invoke(YKTResultCode.ParamsError, doorObj);
                         return;
                     }
                     else
