@@ -151,6 +151,10 @@ namespace Selnetix.YKT.Devices
                             {
                                 resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), msgRnd.MessageData[0] as RunInfo);
                             }
+                            else
+                            {
+                                resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), null);
+                            }
                         }
                         else
                         {
