@@ -38,6 +38,11 @@ namespace Selnetix.YKT.Devices
                 {
                     // The result code is taken from the reply head, and a failure is logged before
                     // being converted for the caller.
+                    if (msgRnd == null)
+                    {
+                        resultAction(YKTResultCode.Timeout);
+                        return;
+                    }
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
                         Log.WriteLog(String.Format("上传开门时段信息失败 原因：{0}", Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.Error);
@@ -157,6 +162,11 @@ namespace Selnetix.YKT.Devices
                 realmsg.MessageData.Add(holidayList);
                 CmdHandler.SendMessageBag(realmsg, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool isTimeout, Object userData)
                 {
+                    if (msgRnd == null)
+                    {
+                        resultAction(YKTResultCode.Timeout);
+                        return;
+                    }
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
                         Log.WriteLog(String.Format("添加节假日失败 原因：{0}", Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.Error);
@@ -288,7 +298,7 @@ namespace Selnetix.YKT.Devices
                 CmdHandler.SendMessageBag(realmsg, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool isTimeout, Object userData)
                 {
                     // Unlike the other writes here, a failure is passed on without being logged.
-                    resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+                    resultAction(msgRnd == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                 }, 12000);
             }
             else
