@@ -169,8 +169,19 @@ namespace Selnetix.YKT.Devices
                         CmdHandler.SendMessageBag(SendMsg,
                             (comm, msgRnd, msgRst, timeout, data) =>
                             {
-                                // next() runs whatever the reply's result or timeout is, so the
-                                // loop always ends in 成功 even if single groups failed.
+                                // The loop stops at the first group that times out or fails, and
+                                // that result is handed back instead of 成功.
+                                if (timeout)
+                                {
+                                    resultAction(ResultCodeConverter.ToYKTResultCode(Selnetix.FC8800.Protocol.ResultCodeFC8800.无应答));
+                                    return;
+                                }
+                                var code = ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode);
+                                if (YKTResultCodeHelper.IsError(code))
+                                {
+                                    resultAction(code);
+                                    return;
+                                }
                                 next();
                             });
                     },
@@ -228,6 +239,10 @@ namespace Selnetix.YKT.Devices
                                 resultAction(
                                    ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), doorObj);
                                }
+                           }
+                           else
+                           {
+                               resultAction(YKTResultCode.ParamsError, doorObj);
                            }
                        }
                        else
