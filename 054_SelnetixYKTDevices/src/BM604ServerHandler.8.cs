@@ -25,8 +25,8 @@ namespace Selnetix.YKT.Devices
                             {
                                 // The reply's first data item is expected to be an
                                 // AuthorizeCardInfoBM, and it is copied before being passed on.
-                                AuthorizeCardInfoBM cardAuthInfo = msgRnd.MessageData[0] as AuthorizeCardInfoBM;
-                                resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), cardAuthInfo.Copy());
+                                AuthorizeCardInfoBM cardAuthInfo = msgRnd.MessageData.Count > 0 ? msgRnd.MessageData[0] as AuthorizeCardInfoBM : null;
+                                resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), cardAuthInfo != null ? cardAuthInfo.Copy() : null);
                             }
                             else
                             {
