@@ -572,11 +572,15 @@ namespace Selnetix.YKT.Devices
                     {
                         if (!timeout)
                         {
-                            // If a reply arrives with no data, the callback is never invoked, so
-                            // callers waiting on it get no answer.
+                            // If a reply arrives with no data, the callback gets the reply's
+                            // result code with a null value.
                             if (msgRnd.MessageData.Count > 0)
                             {
                                 resultAction((YKTResultCode)ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), (string)msgRnd.MessageData[0]);
+                            }
+                            else
+                            {
+                                resultAction((YKTResultCode)ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), null);
                             }
                         }
                         else
