@@ -211,7 +211,8 @@ namespace Selnetix.YKT.Devices
             {
                 if (!this.Comm.IsOpen)//如果串口关闭
                 {
-                    this.Comm.CloseSerialPort();
+                    string errMsg;
+                    this.Comm.OpenSerialPort(out errMsg);
                 }
             }
             catch (Exception ex)
