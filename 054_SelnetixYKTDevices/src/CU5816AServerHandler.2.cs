@@ -110,6 +110,10 @@ namespace Selnetix.YKT.Devices
                          resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), runInfo);
                          return;
                      }
+                     else
+                     {
+                         resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), null);
+                     }
                  });
             }
             else
@@ -138,6 +142,11 @@ namespace Selnetix.YKT.Devices
                 msgSnd.MessageData.Add(openDoorTimeIntervalList);
                 CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
+                    if (isTimeout)
+                    {
+                        resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答));
+                        return;
+                    }
                     // The failure is logged here, but the converted result code is still passed to
                     // the caller on both success and failure.
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
@@ -264,6 +273,11 @@ namespace Selnetix.YKT.Devices
 
                 CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
+                    if (isTimeout)
+                    {
+                        resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答));
+                        return;
+                    }
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
                         Selnetix.Comm.Log.WriteLog($"添加节假日失败 原因：{LanguageManager.GetString(msgRnd.Head.ResultCode)}", Selnetix.Comm.LogLevel.Error);
@@ -288,6 +302,11 @@ namespace Selnetix.YKT.Devices
 
                 CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
+                    if (isTimeout)
+                    {
+                        resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答), 0, 0);
+                        return;
+                    }
                     // max and seg stay 0 when the device returns an error, so callers must check
                     // the result code before trusting the counts.
                     ushort max = 0;
@@ -330,6 +349,11 @@ namespace Selnetix.YKT.Devices
 
                 CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
+                    if (isTimeout)
+                    {
+                        resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答));
+                        return;
+                    }
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
                         Selnetix.Comm.Log.WriteLog($"删除节假日失败 原因：{LanguageManager.GetString(msgRnd.Head.ResultCode)}", Selnetix.Comm.LogLevel.Error);
@@ -358,6 +382,11 @@ namespace Selnetix.YKT.Devices
 
                 CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
+                    if (isTimeout)
+                    {
+                        resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答), null, true);
+                        return;
+                    }
                     // The callback runs once per reply packet. The bool tells the caller whether
                     // the read is finished: false for each data packet, true on the end packet or
                     // on an error.
@@ -411,6 +440,11 @@ namespace Selnetix.YKT.Devices
 
                 CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
+                    if (isTimeout)
+                    {
+                        resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答));
+                        return;
+                    }
                     // Clearing holidays reports the device's converted result code with no
                     // logging.
                     resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
@@ -438,6 +472,11 @@ namespace Selnetix.YKT.Devices
 
                 CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
+                    if (isTimeout)
+                    {
+                        resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答));
+                        return;
+                    }
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
                         Selnetix.Comm.Log.WriteLog($"设备语音播报开关失败 原因：{LanguageManager.GetString(msgRnd.Head.ResultCode)}", Selnetix.Comm.LogLevel.Error);
@@ -458,6 +497,11 @@ namespace Selnetix.YKT.Devices
 
                 CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
+                    if (isTimeout)
+                    {
+                        resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答), null);
+                        return;
+                    }
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
                         // On error the caller gets a null info and the data items are not read.

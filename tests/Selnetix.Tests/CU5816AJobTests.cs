@@ -74,6 +74,40 @@ namespace Selnetix.Tests
             });
 
         [Fact]
+        public void RunInfoRead_AnsweredWithoutRunInfo_StillCallsBack() => WithCU5816A(
+            // The device answers the run-info read with its general reply, which carries no data item.
+            Ok,
+            (h, fake) =>
+            {
+                var got = new BlockingCollection<Tuple<YKTResultCode, RunInfo>>();
+                h.Msg0xCU5816005Handler((code, info) => got.Add(Tuple.Create(code, info)));
+                Tuple<YKTResultCode, RunInfo> r;
+                Assert.True(got.TryTake(out r, 5000), "no callback");
+                Assert.Null(r.Item2);
+            });
+
+        [Fact]
+        public void HolidayClear_TheDeviceDoesNotAnswer_CallsBackWithAnError() => WithCU5816A(
+            (h, raw) => null,
+            (h, fake) =>
+            {
+                // TcpClientFC8864 queues a timeout on the WPF dispatcher, which the service has and Mono has not; here it runs in place, and
+                // as with the dispatcher's queue, a callback that throws (others name LanguageManager, which Mono cannot load) does not stop the next.
+                var dispatch = TcpClientFC8864.AsyncProcessCommMethod;
+                TcpClientFC8864.AsyncProcessCommMethod = (method, args) => { try { method.DynamicInvoke(args); } catch (System.Reflection.TargetInvocationException) { } };
+                try
+                {
+                    var got = new BlockingCollection<YKTResultCode>();
+                    h.Msg0xCU5816008Handler(got.Add);
+                    YKTResultCode r;
+                    // ServerComHandlerFC8864 times a request out after 12 s, checked every 5 s.
+                    Assert.True(got.TryTake(out r, 25000), "no callback");
+                    Assert.NotEqual(YKTResultCode.OK, r);
+                }
+                finally { TcpClientFC8864.AsyncProcessCommMethod = dispatch; }
+            });
+
+        [Fact]
         public void PortStatusRead_DecodesTheStatus_AndAsksTheUnlockTimes() => WithCU5816A(
             // 41 ('A' 14 0) is answered by 0x1029: three 9-byte state fields, the alarm byte, the monitor byte last.
             (h, raw) => raw[25] == (byte)'A' && raw[26] == 14 ? FC8864Frame(h, 0x1029, OrderOf(raw), new byte[28].Concat(new byte[] { 1 }).ToArray()) : null,
