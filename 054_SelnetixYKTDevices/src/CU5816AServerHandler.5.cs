@@ -389,13 +389,13 @@ namespace Selnetix.YKT.Devices
                                         errorAuthorizeList.AddRange(errorAuthorizeInfo);
                                     }
 
-                                    resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), item3AuthorizeList, errorAuthorizeList);
+                                    resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode), item3AuthorizeList, errorAuthorizeList);
                                     nextAction();
                                 }
                                 else
                                 {
                                     errorAuthorizeList.AddRange(item3AuthorizeList);
-                                    resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), item3AuthorizeList, errorAuthorizeList);
+                                    resultAction(YKTResultCode.Timeout, item3AuthorizeList, errorAuthorizeList);
                                     nextAction();
                                 }
 
