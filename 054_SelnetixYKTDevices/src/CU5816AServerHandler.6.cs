@@ -417,9 +417,13 @@ namespace Selnetix.YKT.Devices
                             CmdHandler.SendMessageBag(msgAsk2, new MessageBagResponseCallback<MessageHeadFC8864, MessageBagFC8864>((comm2, msgRnd2, msgRst2, isTimeout2, userData2) =>
                             {
                                 List<ushort> result = new List<ushort>();
-                                // The timeout flag of this second request is not checked; the
-                                // result code of the reply alone decides between logging and
-                                // reading.
+                                if (isTimeout2)
+                                {
+                                    resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8864.无应答), msgRnd.MessageData[0] as PortStatusInfo64, result);
+                                    return;
+                                }
+                                // Once a reply has arrived, its result code alone decides
+                                // between logging and reading.
                                 if (msgRnd2.Head.ResultCode.IsError())
                                 {
                                     Log.WriteLog(string.Format("获取开锁时长失败 原因：{0}", LanguageManager.GetString(msgRnd2.Head.ResultCode)), LogLevel.Error);
