@@ -170,22 +170,29 @@ namespace Selnetix.YKT.Devices
                     {
                         try
                         {
-                            // An entry whose camera IP has no handler stays in the queue and is
-                            // retried on every later pass.
-                            if (IPCameraManager.Single.IPCameraManagerDic.ContainsKey(this.CaptureDic[keyPair.Key].Item1.IP))
+                            Tuple<Video, SwingCardInfo> captureItem;
+                            BaseIPCameraHandler cameraHandler = null;
+                            lock (CaptureLock)
                             {
-                                BaseIPCameraHandler cameraHandler = IPCameraManager.Single.IPCameraManagerDic[this.CaptureDic[keyPair.Key].Item1.IP];
+                                // An entry whose camera IP has no handler stays in the queue and is
+                                // retried on every later pass.
+                                if (this.CaptureDic.TryGetValue(keyPair.Key, out captureItem) && IPCameraManager.Single.IPCameraManagerDic.ContainsKey(captureItem.Item1.IP))
+                                {
+                                    cameraHandler = IPCameraManager.Single.IPCameraManagerDic[captureItem.Item1.IP];
+                                    // The entry is removed when the capture is requested, before
+                                    // it finishes, so a failed capture is not retried.
+                                    this.CaptureDic.Remove(keyPair.Key);
+                                }
+                            }
+                            if (cameraHandler != null)
+                            {
                                 // nextAction is only called from the capture callback, so the next
                                 // entry waits until this capture reports back.
-                                cameraHandler.Capture(this.CaptureDic[keyPair.Key].Item2.DeviceGuid, this.CaptureDic[keyPair.Key].Item2.DoorGuid, this.CaptureDic[keyPair.Key].Item2.SDID, this.CaptureDic[keyPair.Key].Item2.CreateDateTime, delegate(bool isOK, string imgPath, string dirPath)
+                                cameraHandler.Capture(captureItem.Item2.DeviceGuid, captureItem.Item2.DoorGuid, captureItem.Item2.SDID, captureItem.Item2.CreateDateTime, delegate(bool isOK, string imgPath, string dirPath)
                                 {
                                     OnCaptureNotify(imgPath, dirPath);
                                     nextAction();
                                 });
-
-                                // The entry is removed as soon as the capture is requested, before
-                                // it finishes, so a failed capture is not retried.
-                                this.CaptureDic.Remove(keyPair.Key);
                             }
                             else
                             {
