@@ -18,10 +18,30 @@ namespace Selnetix.YKT.Devices
         }
 
         /// <summary>
-        /// Static, so every DH camera shares one snapshot callback. The most recent Capture call
-        /// replaces it. The field keeps the delegate reachable while native code still holds it.
+        /// Static, so every DH camera shares one snapshot callback, which passes each image to the
+        /// handlers in SnapReceived. The field keeps the delegate reachable while native code still holds it.
         /// </summary>
-        private static fSnapRev m_SnapRecv;
+        private static fSnapRev m_SnapRecv = (lLoginID, pBuf, RevLen, EncodeType, CmdSerial, dwUser) =>
+        {
+            fSnapRev h = SnapReceived;
+            if (h != null)
+            {
+                h(lLoginID, pBuf, RevLen, EncodeType, CmdSerial, dwUser);
+            }
+        };
+        private static event fSnapRev SnapReceived;
+        private fSnapRev m_OwnSnapRecv;
+
+        private static fDisConnect m_DisConnect = (lLoginID, pchDVRIP, nDVRPort, dwUser) =>
+        {
+            fDisConnect h = DisConnected;
+            if (h != null)
+            {
+                h(lLoginID, pchDVRIP, nDVRPort, dwUser);
+            }
+        };
+        private static event fDisConnect DisConnected;
+        private fDisConnect m_OwnDisConnect;
 
         public override VideoBrand Brand
         {
@@ -61,9 +81,12 @@ namespace Selnetix.YKT.Devices
                         this.LoginID = 0;
                     }
                 };
-                // Init is passed this instance's disconnect lambda, so the most recent Connect
-                // decides which handler clears its LoginID.
-                this.IsInit = DHClient.DHInit(disConnect, IntPtr.Zero);
+                // Init is passed the shared static dispatcher, which forwards every drop to each
+                // connected handler's lambda.
+                DisConnected -= m_OwnDisConnect;
+                m_OwnDisConnect = disConnect;
+                DisConnected += m_OwnDisConnect;
+                this.IsInit = DHClient.DHInit(m_DisConnect, IntPtr.Zero);
                 LoginID = DHClient.DHLogin(CurrentVideo.IP, (UInt16)CurrentVideo.Port, CurrentVideo.UserName, CurrentVideo.Password, out deviceInfo, out err);
                 StateInfo.LoginID = LoginID;
                 StateInfo.State = State;
@@ -93,37 +116,52 @@ namespace Selnetix.YKT.Devices
         {
             try
             {
-                // Runs later, when the SDK delivers the image. It captures this call's device,
-                // door and time, so any snapshot that arrives is saved under the names from the
-                // latest Capture.
-                m_SnapRecv = (lLoginID, pBuf, RevLen, EncodeType, CmdSerial, dwUser) =>
+                // Runs later, when the SDK delivers an image for this handler's login. It captures
+                // this call's device, door and time, so a snapshot from this camera is saved under
+                // the names from its latest Capture.
+                SnapReceived -= m_OwnSnapRecv;
+                m_OwnSnapRecv = (lLoginID, pBuf, RevLen, EncodeType, CmdSerial, dwUser) =>
                 {
+                    if (lLoginID != this.LoginID)
+                    {
+                        return;
+                    }
                     string path = Path.Combine(PathHelper.AppPath, "Cache", "Capture", dTime.ToString("yyyyMMdd"));
                     string fileName = string.Format("{0}_{1}_{2}_{3}_{4}_{5}", (int)devGuid.TypeID, devGuid.ID, (int)doorGuid.TypeID, doorGuid.ID,doorNum, dTime.ToString("HHmmss")+ ".jpg");
-                    if (!Directory.Exists(path))
+                    try
                     {
-                        Directory.CreateDirectory(path);
-                    }
-                    string filePath = Path.Combine(path,fileName);
-                    // If the file already exists, the new buffer is thrown away, but the callback
-                    // still reports success.
-                    if (!File.Exists(filePath))
-                    {
-                        byte[] ImgData = new byte[RevLen];
-                        // Copies RevLen bytes from unmanaged memory before the SDK reuses the
-                        // buffer. The cast to int limits a single image to int.MaxValue bytes.
-                        Marshal.Copy(pBuf, ImgData, 0, (int)RevLen);
-
-                        using (FileStream fs = File.Create(filePath))
+                        if (!Directory.Exists(path))
                         {
-                            fs.Write(ImgData, 0, (int)RevLen);
+                            Directory.CreateDirectory(path);
                         }
-                        int width, height;
-                        ImageHelper.GetCompressImage(filePath, filePath, 640, 480, out width, out height);
+                        string filePath = Path.Combine(path,fileName);
+                        // If the file already exists, the new buffer is thrown away, but the callback
+                        // still reports success.
+                        if (!File.Exists(filePath))
+                        {
+                            byte[] ImgData = new byte[RevLen];
+                            // Copies RevLen bytes from unmanaged memory before the SDK reuses the
+                            // buffer. The cast to int limits a single image to int.MaxValue bytes.
+                            Marshal.Copy(pBuf, ImgData, 0, (int)RevLen);
+
+                            using (FileStream fs = File.Create(filePath))
+                            {
+                                fs.Write(ImgData, 0, (int)RevLen);
+                            }
+                            int width, height;
+                            ImageHelper.GetCompressImage(filePath, filePath, 640, 480, out width, out height);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.WriteLog(string.Format("摄像头抓拍保存异常 原因：{0}", ex.Message), LogLevel.Error);
+                        resultAction(false, string.Empty, string.Empty);
+                        return;
                     }
                     resultAction(true, fileName, dTime.ToString("yyyyMMdd"));
 
                 };
+                SnapReceived += m_OwnSnapRecv;
                 //设置回调，以便在设置抓拍时回调
                 DHClient.DHSetSnapRevCallBack(m_SnapRecv, 0);
                 // Channel 0, mode 0 (a single snapshot request) and serial 1 are sent on every
