@@ -955,7 +955,7 @@ namespace Selnetix.YKT.Devices
                             lock (ServerHandlerLock)
                             {
                                 outDic.Remove(mjObject.Address);
-                                if (outDic.Count == 0)
+                                if ((outDic.Count == 0) && (!SerialPortCommDic.ContainsKey(mjObject.COM)))
                                 {
                                     SerialDeviceServerManagerDic.Remove(mjObject.COM);
                                 }
