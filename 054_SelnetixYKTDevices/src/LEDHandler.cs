@@ -29,6 +29,10 @@ namespace Selnetix.YKT.Devices
 
         System.Timers.Timer m_keepAliveTime;
 
+        private static readonly object s_ledHelperLock = new object();
+        private readonly object m_keepAliveLock = new object();
+        private volatile bool m_keepAliveStopped;
+
 
         public  void Connect(Action<bool> resultAction = null)
         {
@@ -37,12 +41,20 @@ namespace Selnetix.YKT.Devices
 
         public void DisConnect(Action<bool> resultAction = null)
         { 
-            StopKeepAliveTime();
+            lock (m_keepAliveLock)
+            {
+                m_keepAliveStopped = true;
+                StopKeepAliveTime();
+            }
         }
 
         internal virtual void Dispose()
         {
-            StopKeepAliveTime();
+            lock (m_keepAliveLock)
+            {
+                m_keepAliveStopped = true;
+                StopKeepAliveTime();
+            }
         }
 
         /// <summary>
@@ -60,6 +72,7 @@ namespace Selnetix.YKT.Devices
             // Stopping first discards any running timer, so calling Connect twice never leaves two
             // timers firing.
             StopKeepAliveTime();
+            m_keepAliveStopped = false;
             if (m_keepAliveTime == null)
             {
                 m_keepAliveTime = new System.Timers.Timer();
@@ -102,8 +115,12 @@ namespace Selnetix.YKT.Devices
                 {
                     // LEDHelper.Single is one shared instance, so it is re-pointed at this board
                     // on every tick before reading its power state.
-                    LEDHelper.Single.Init(CurrentLED);
-                    int iPowerStatus = LEDHelper.Single.GetPowerState();
+                    int iPowerStatus;
+                    lock (s_ledHelperLock)
+                    {
+                        LEDHelper.Single.Init(CurrentLED);
+                        iPowerStatus = LEDHelper.Single.GetPowerState();
+                    }
                     //LED状态的判断条件： 1.如果ping通,且iPowerStatus为0或1为在线 2.其他状态为离线状态
                     if (Selnetix.Comm.NetHelper.CheckIP(CurrentLED.IP) && Selnetix.Comm.NetHelper.Ping(this.CurrentLED.IP))
                     {
@@ -124,13 +141,21 @@ namespace Selnetix.YKT.Devices
                 Selnetix.Comm.Log.WriteLog("LED设备保活异常 原因：" + ex.Message, Selnetix.Comm.LogLevel.Error);
                 // The finally block restarts the timer again after this, but StartKeepAliveTime
                 // stops any existing timer first, so only one timer is left running.
-                StartKeepAliveTime();
+                lock (m_keepAliveLock)
+                {
+                    if (!m_keepAliveStopped)
+                        StartKeepAliveTime();
+                }
             }
             finally
             {
                 // The finally block restarts the timer whether or not the check threw, so checks
-                // continue every five seconds until StopKeepAliveTime is called.
-                StartKeepAliveTime();
+                // continue every five seconds until DisConnect or Dispose is called.
+                lock (m_keepAliveLock)
+                {
+                    if (!m_keepAliveStopped)
+                        StartKeepAliveTime();
+                }
             }
         }
 
