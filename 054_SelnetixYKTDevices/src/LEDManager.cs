@@ -119,9 +119,8 @@ namespace Selnetix.YKT.Devices
             // IP has changed. Any other edit just swaps the device on the existing handler.
             if (oldDevice != null && NetHelper.CheckIP(oldDevice.IP) && newDevice != null && NetHelper.CheckIP(newDevice.IP) && oldDevice.IP != newDevice.IP)
             {
-                // The new device is connected only from the disconnect callback. That callback
-                // runs only when the old IP was registered, so if it was not, the new device is
-                // never connected.
+                // The new device is connected only from the disconnect callback, which runs
+                // whether or not the old IP was registered.
                 DisConnect(oldDevice, (result) =>
                 {
                     Connect(newDevice, (result2) =>
@@ -185,9 +184,10 @@ namespace Selnetix.YKT.Devices
             lock (ServerHandlerLock)
             {
                 // Replace rather than Add, because Dictionary.Add throws on a duplicate key. The
-                // previous handler is dropped without StopKeepAliveTime being called.
+                // previous handler's keep-alive is stopped before it is dropped.
                 if (LEDManagerDic.ContainsKey(mjObject.IP))
                 {
+                    LEDManagerDic[mjObject.IP].DisConnect();
                     LEDManagerDic.Remove(mjObject.IP);
                 }
                 LEDManagerDic.Add(mjObject.IP, m_LEDHandler);
@@ -209,12 +209,12 @@ namespace Selnetix.YKT.Devices
         private void DisConnect(LED mjObject, Action<bool> resultAction = null)
         {
             LEDHandler m_LEDHandler = null;
-            // If the IP is not registered, nothing is done and resultAction is never called.
+            // If the IP is not registered, nothing is removed and resultAction is called with false.
             if (mjObject != null && LEDManagerDic.TryGetValue(mjObject.IP, out m_LEDHandler))
             {
                 // Keep-alive is stopped before removal so the handler stops raising events once it
                 // leaves the registry.
-                m_LEDHandler.StopKeepAliveTime();
+                m_LEDHandler.DisConnect();
                 lock (ServerHandlerLock)
                 {
                     LEDManagerDic.Remove(mjObject.IP);
@@ -223,6 +223,10 @@ namespace Selnetix.YKT.Devices
                 {
                     resultAction(true);
                 }
+            }
+            else if (resultAction != null)
+            {
+                resultAction(false);
             }
         }
 

@@ -366,6 +366,39 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void LEDModifiedToANewIP_WhoseOldIPWasNotConnected_IsConnected()
+        {
+            var oldLed = new LED { Name = "LED", IP = "127.0.0.81" };
+            var newLed = new LED { Name = "LED", IP = "127.0.0.82" };
+            // As BaseCmdInfo passes an edit of a screen the manager holds no handler for.
+            LEDManager.Single.ModifyDevice(oldLed, newLed);
+            try
+            {
+                Assert.True(LEDManager.Single.LEDManagerDic.ContainsKey(newLed.IP), "the screen at its new IP was not connected");
+            }
+            finally { LEDManager.Single.DeleteDevice(newLed); }
+        }
+
+        [Fact]
+        public void U20CAddedAgainOnItsPort_AfterTheLastOneWasDeleted_IsInTheMapThePortReads()
+        {
+            LogicTests.Install("Selnetix.U20C.Command");
+            var u20c = new DataStructure.U20C { Name = "U20C", COM = 91, Address = 1 };
+            DeviceServerManager.Single.AddDevice(u20c);
+            DeviceServerManager.Single.DeleteDevice(u20c);
+            var again = new DataStructure.U20C { Name = "U20C", COM = 91, Address = 1 };
+            DeviceServerManager.Single.AddDevice(again);
+            try
+            {
+                // The port's communicator, made for the first U20C, routes what it reads to the handlers in its map.
+                var port = (U20CSPCommunicatorHelper)DeviceServerManager.Single.SerialPortCommDic[91];
+                Assert.Same(DeviceServerManager.Single.SerialDeviceServerManagerDic[91], port.DevServerDic);
+                Assert.True(port.DevServerDic.ContainsKey(1), "the port's communicator does not see the device added again");
+            }
+            finally { DeviceServerManager.Single.DeleteDevice(again); }
+        }
+
+        [Fact]
         public void DoorCall_ThroughTheDoorsParentDevice_OpensThatDoorOnTheBHDevice()
         {
             // 003's MsgHandler_0004 takes the door's parent from the cache and calls (parent as YKTSubSystem).CallObject(door); this is that call.
