@@ -110,11 +110,18 @@ namespace Selnetix.YKT.Devices
 
         public override void DisConnect(Action<bool> resultAction = null)
         {
-            // When a communicator exists but is already closed, resultAction is not called. It is
-            // called with false only when there is no communicator at all.
+            // When a communicator of this handler's own exists but is already closed, resultAction
+            // is not called. It is called with false only when there is no communicator at all.
+            // A communicator shared through the manager is left open and only released here.
             if (m_U20CComm != null)
             {
-                if (m_U20CComm.IsOpen)
+                if (CurrentComm != null && ReferenceEquals(CurrentComm.Comm, m_U20CComm))
+                {
+                    m_U20CComm = null;
+                    CurrentComm = null;
+                    if (resultAction != null) { resultAction(true); }
+                }
+                else if (m_U20CComm.IsOpen)
                 {
                     m_U20CComm.CloseSerialPort();
                     // This reports true when the port is no longer open after CloseSerialPort
