@@ -27,6 +27,7 @@ namespace Selnetix.PatrolManager
             this.InitializeComponent();
             this.Loaded += new RoutedEventHandler(EditPatrolSignCardDialog_Loaded);
 
+            this.SignCardTime = DateTime.Now;
             this.CurrentRecord = record;
         }
 
