@@ -49,7 +49,7 @@ namespace Selnetix.PatrolManager
                             if (i + 1 < tmprouteLine.DoorList.Count)
                             {
                                 //当前时间累加等待时间
-                                tsbeginTime = tsbeginTime.Add(TimeSpan.FromMinutes((i + 1) * tmprouteLine.DoorList[i].IntervalTime));
+                                tsbeginTime = tsbeginTime.Add(TimeSpan.FromMinutes(tmprouteLine.DoorList[i].IntervalTime));
                             }
 
                             if (tmprouteLine.DoorList.Count == i + 1)
