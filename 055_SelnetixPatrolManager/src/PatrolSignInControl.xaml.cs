@@ -178,6 +178,7 @@ namespace Selnetix.PatrolManager
                 List<int> tmpIDList = specifyTypeNodes.Select(c => c.Identity.ID).ToList();
                 // CacheList is set only when a query returns. A selection made before the first
                 // result arrives finds no cache to filter.
+                if (CacheList == null) return;
                 CacheList.ForEach(c =>
                 {
                     if (tmpIDList.Contains(c.PersonnelID))
@@ -255,11 +256,12 @@ namespace Selnetix.PatrolManager
                         EditPatrolSignCardDialog dialog = new EditPatrolSignCardDialog(recordList[0]);
                         dialog.ShowDialog(dialogArgs =>
                         {
-                            // Reloads whatever the dialog returns, and CacheList is left as it
-                            // was. A tree selection made afterwards filters the older cache.
+                            // Reloads whatever the dialog returns, and CacheList is refreshed
+                            // too, so a tree selection made afterwards filters the new result.
                             PatrolHelper.Single.QueryPatrolSignIn(BeginTime, EndTime, resultList =>
                             {
                                 this.PatrolSignCardInfoList = new ObservableCollection<PatrolSignCard>(resultList);
+                                CacheList = resultList;
                             });
                         });
                     };
@@ -297,6 +299,7 @@ namespace Selnetix.PatrolManager
                                          int index = PatrolSignCardInfoList.ToList().FindIndex(d => { return d.ID == c.ID; });
                                          if (index != -1)
                                              PatrolSignCardInfoList.RemoveAt(index);
+                                         CacheList.RemoveAll(d => d.ID == c.ID);
                                      });
                                     
                                     
@@ -334,6 +337,7 @@ namespace Selnetix.PatrolManager
                      PatrolHelper.Single.QueryPatrolSignIn(BeginTime, EndTime, resultList =>
                      {
                          this.PatrolSignCardInfoList = new ObservableCollection<PatrolSignCard>(resultList);
+                         CacheList = resultList;
                      });
                 }
             });
