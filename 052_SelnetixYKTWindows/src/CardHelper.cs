@@ -292,14 +292,18 @@ namespace Selnetix.YKT.Windows
             Card card;
             if (ulong.TryParse(cardNo, out cardNoInt))
             {
-                // Linear scan over every cached card, returning the first match.
-                foreach (var item in CardNodeDic)
+                // Linear scan over every cached card, returning the first match. The scan holds
+                // the node lock, as adds and removes do.
+                lock (NodeDicLock)
                 {
-                    card = item.Value.ObjectInfo as Card;
-                    if (ulong.TryParse(card.CardNo, out cardNoTem) && cardNoTem == cardNoInt)
+                    foreach (var item in CardNodeDic)
                     {
-                        value = item.Value;
-                        break;
+                        card = item.Value.ObjectInfo as Card;
+                        if (ulong.TryParse(card.CardNo, out cardNoTem) && cardNoTem == cardNoInt)
+                        {
+                            value = item.Value;
+                            break;
+                        }
                     }
                 }
             }
