@@ -490,7 +490,7 @@ namespace Selnetix.YKT.Handler
             {
                 sql = string.Format(
 @"
-                        if not exists (select 1 from Relation where ParentTypeID={0} and ParentID={1} and ChildTypeID={2} and ChildID={3})
+                        if not exists (select 1 from Relation where ParentTypeID={0} and ParentID={1} and ChildTypeID={3} and ChildID={4})
                         begin
                         INSERT INTO [Relation]
                         ([ParentTypeID]
@@ -1016,9 +1016,9 @@ namespace Selnetix.YKT.Handler
             {
                 instanceManager.TryGetCacheItem(identityGuid.TypeID, identityGuid.ID, delegate (bool result, BaseObject deleteObj)
                 {
-                    // The service ID is set before result is checked, so deleteObj is used even
-                    // when the lookup reported failure.
-                    if (CloudServiceManager.Single.Service != null)
+                    // The service ID is set before result is checked, whenever the lookup
+                    // returned an object.
+                    if (CloudServiceManager.Single.Service != null && deleteObj != null)
                     {
                         deleteObj.ServiceID = CloudServiceManager.Single.Service.ID;
                     }
@@ -1896,9 +1896,8 @@ namespace Selnetix.YKT.Handler
             }
 
             string sql = string.Empty;
-            // With no type filter, the Relation table is queried. With a filter, RelationCloud is
-            // queried, and that query selects no ChildServiceID column, which the row loop below
-            // reads.
+            // The Relation table is queried, with the type filter when one is given. Both queries
+            // select the ChildServiceID column, which the row loop below reads.
             if (string.IsNullOrWhiteSpace(ids2))
             {
 
@@ -1916,7 +1915,7 @@ namespace Selnetix.YKT.Handler
             {
                 sql = string.Format(@"select 
                         ChildTypeID
-                        ,ChildID  from RelationCloud 
+                        ,ChildID,ChildServiceID from Relation 
                         where ParentTypeID = {0} and ParentID = {1} and ParentServiceID = {2} and ChildTypeID in ({3})"
                                                         , (int)containerIdentity.TypeID
                                                         , containerIdentity.ID

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -8,6 +9,8 @@ using Selnetix.Communication;
 using Selnetix.Service;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Protocol;
+using MySql.Data.MySqlClient;
+using Selnetix.DataStructure;
 using Xunit;
 
 namespace Selnetix.Tests
@@ -119,6 +122,42 @@ namespace Selnetix.Tests
                 // the Close of Release, then the manager's own Close of the closed connection: no more
                 Assert.InRange(closed, 1, 2);
             });
+        }
+
+        /// <summary>
+        /// 051's YKTClientHandler.GetObjectToChilds, MsgHandler_000D's job (a client asks for a container's
+        /// children of some types): with a type filter it reads the container's Relation rows of those types.
+        /// </summary>
+        [Fact]
+        public void ChildrenOfAContainer_WithATypeFilter_AreTheContainersChildrenOfThatType()
+        {
+            string db = DataStructureTests.FactoryDatabase("svc");
+            try
+            {
+                var group = BaseObject.Create(ObjectType.Group);
+                group.ID = 5; group.Name = "north";
+                Assert.True(DataStructureTests.Wait<bool>(done => group.Insert((ok, msg) => done(ok))));
+                using (var conn = new MySqlConnection(MariaDb.ConnectionString(db)))
+                using (var cmd = new MySqlCommand("INSERT INTO Relation VALUES (@o, 1, 0, @g, 5, 0), (@o, 1, 0, @d, 8, 0)", conn))
+                {
+                    conn.Open();
+                    cmd.Parameters.AddWithValue("@o", (int)ObjectType.Organize);
+                    cmd.Parameters.AddWithValue("@g", (int)ObjectType.Group);
+                    cmd.Parameters.AddWithValue("@d", (int)ObjectType.Door);
+                    cmd.ExecuteNonQuery();
+                }
+                var r = DataStructureTests.Wait<Tuple<YKTResultCode, Dictionary<ObjectType, List<BaseObject>>>>(done =>
+                    Selnetix.YKT.Handler.YKTClientHandler.GetObjectToChilds(new IdentityGUID(ObjectType.Organize, 1, 0), new HashSet<ObjectType> { ObjectType.Group },
+                        (code, children) => done(Tuple.Create(code, children))));
+                Assert.Equal(YKTResultCode.OK, r.Item1);
+                Assert.Equal(new[] { ObjectType.Group }, r.Item2.Keys.ToArray());
+                Assert.Equal(new[] { "north" }, r.Item2[ObjectType.Group].Select(c => c.Name));
+            }
+            finally
+            {
+                Selnetix.YKT.DBManager.DBHandler.Single.DBService.Close();
+                MariaDb.DropDatabase(db);
+            }
         }
     }
 }
