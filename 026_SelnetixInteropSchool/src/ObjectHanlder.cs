@@ -53,13 +53,9 @@ namespace Selnetix.Interop.School
             switch (DBHandler.Single.CurrentDBType)
             {
                 case DataBaseType.SqlServer:
-                    // The existence check compares ParentTypeID, ParentID, ChildTypeID and ChildID
-                    // against placeholders {0},{1},{2},{3}. In the VALUES list, {2} and {3} are
-                    // ParentServiceID and ChildTypeID, so the check and the inserted row use
-                    // different column-to-value pairings.
                     insertRelationSql = string.Format(
                         @"
-                        if not exists (select 1 from Relation where ParentTypeID={0} and ParentID={1} and ChildTypeID={2} and ChildID={3})
+                        if not exists (select 1 from Relation where ParentTypeID={0} and ParentID={1} and ChildTypeID={3} and ChildID={4})
                         begin
                         INSERT INTO [Relation]
                         ([ParentTypeID]
