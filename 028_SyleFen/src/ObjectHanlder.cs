@@ -68,7 +68,7 @@ namespace SyleFen
                 // such guard, and a repeated call there adds a duplicate row.
                 case DataBaseType.SqlServer:
                     sql = string.Format(@"
-                        if not exists (select 1 from Relation where ParentTypeID={0} and ParentID={1} and ChildTypeID={2} and ChildID={3})
+                        if not exists (select 1 from Relation where ParentTypeID={0} and ParentID={1} and ChildTypeID={3} and ChildID={4})
                         begin
                         INSERT INTO [Relation]
                         ([ParentTypeID]
