@@ -176,10 +176,9 @@ namespace Selnetix.PatrolManager
         public void QueryPatrolSignIn(DateTime beginTime, DateTime endTime, Action<List<PatrolSignCard>> resultAction)
         {
             var tmpSignCardList = new List<PatrolSignCard>();
-            // Only the date part is sent, so with between the end day counts only up to its
-            // midnight, not its whole day.
-            string queryCmd = string.Format("select * from PatrolSignCard where CreateTime between '{0}' and '{1}'",
-             beginTime.ToString("yyyy-MM-dd"), endTime.ToString("yyyy-MM-dd"));
+            // Only the date part is sent; the end bound is the midnight after the end day, so that day counts whole.
+            string queryCmd = string.Format("select * from PatrolSignCard where CreateTime >= '{0}' and CreateTime < '{1}'",
+             beginTime.ToString("yyyy-MM-dd"), endTime.Date.AddDays(1).ToString("yyyy-MM-dd"));
             YKTCmdHelper.Cmd0x0008(dataTable =>
             {
                 BaseViewNode node;
