@@ -96,12 +96,14 @@ namespace Selnetix.YKT.Windows
                             return;
                         }
                     case BusinessType.Modify:
-                        // Unchanged name and remark send nothing, and the dialog stays open with
-                        // OK enabled again.
-                        if ((this.ModifyObject.Name != this.GroupName) || (this.ModifyObject.Remark != this.Remark))
+                        // Unchanged name and remark, or no object, send nothing, and the dialog
+                        // stays open with OK enabled again.
+                        if ((this.ModifyObject != null) && ((this.ModifyObject.Name != this.GroupName) || (this.ModifyObject.Remark != this.Remark)))
                         {
-                            // The shared object is changed before the request goes out, so a
-                            // failed save still leaves the new text on it.
+                            // The shared object is changed before the request goes out; a failed
+                            // save puts the old text back.
+                            string oldName = this.ModifyObject.Name;
+                            string oldRemark = this.ModifyObject.Remark;
                             this.ModifyObject.Name = this.GroupName;
                             this.ModifyObject.Remark = this.Remark;
                             // A null result object means the save failed; resultCode then supplies
@@ -110,6 +112,8 @@ namespace Selnetix.YKT.Windows
                                 base.BtnOK.IsEnabled = true;
                                 if (newObject == null)
                                 {
+                                    this.ModifyObject.Name = oldName;
+                                    this.ModifyObject.Remark = oldRemark;
                                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1096), LanguageManager.GetString(resultCode)));
                                 }
                                 else
