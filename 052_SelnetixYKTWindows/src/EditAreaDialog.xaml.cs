@@ -193,7 +193,10 @@ namespace Selnetix.YKT.Windows
                 case BusinessType.Modify:
                     {
                         // The shared object is changed before the request is sent. If the server
-                        // rejects it, the local object keeps the new values.
+                        // rejects it, the previous values are put back.
+                        string oldName = this.ModifyObject.Name;
+                        string oldRemark = this.ModifyObject.Remark;
+                        byte[] oldMap = (this.ModifyObject as Area).MapBuff;
                         this.ModifyObject.Name = this.AreaName;
                         this.ModifyObject.Remark = this.Remark;
                         (this.ModifyObject as Area).MapBuff = ImageHelper.BitmapImageToByteArray(this.MapSource as BitmapImage);
@@ -205,6 +208,9 @@ namespace Selnetix.YKT.Windows
                                    // A null object in the reply means the update failed.
                                    if (newObject == null)
                                    {
+                                       this.ModifyObject.Name = oldName;
+                                       this.ModifyObject.Remark = oldRemark;
+                                       (this.ModifyObject as Area).MapBuff = oldMap;
                                        MessageBoxEx.ShowDialog(String.Format(LanguageManager.GetString(CommKey.Comm_Key1084), LanguageManager.GetString(resultCode)));
                                    }
                                    else
