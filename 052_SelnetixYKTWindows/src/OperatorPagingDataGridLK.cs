@@ -48,21 +48,21 @@ namespace Selnetix.YKT.Windows
                 {
                     case DataBaseType.SqlServer:
                         sql = string.Format(@"SELECT c1.* FROM Operator c1,(SELECT TOP {0} row_number() OVER (ORDER BY {3}) n, [ID] 
-                            FROM Operator WHERE 1 = 1 {1}) c2 
+                            FROM Operator WHERE 1 = 2 {1}) c2 
                             WHERE c1.[ID] = c2.[ID] AND c2.n > {2}
                             ORDER BY {3}  ", ShowCount + skipCount, ConditionString, skipCount, GetOrderField());
                         break;
                     case DataBaseType.MySql:
                         sql = string.Format(@"SELECT c1.* FROM Operator c1,(SELECT @rownum := @rownum+1 AS n, ID
-                            FROM Operator,(SELECT @rownum:=0) r WHERE 1 = 1 {1}  ORDER BY {3} limit {0} ) c2 
+                            FROM (SELECT ID FROM Operator WHERE 1 = 2 {1}  ORDER BY {3} limit {0}) t,(SELECT @rownum:=0) r ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", ShowCount + skipCount, ConditionString, skipCount, GetOrderField());
                         break;
 
                         // Same sizing as the service list. With TotalCount 32, ShowCount 15 and
                         // last page 3, ti = 32 - 30 = 2 and ci = 30 + 2 = 32.
-                        int ti = CurrentPage != TotalPage ? ShowCount + skipCount : TotalCount - (CurrentPage - 1) * ShowCount;
-                        int ci = CurrentPage != TotalPage ? ShowCount : (CurrentPage - 1) * ShowCount + ti;
+                        int ti = CurrentPage != TotalPage ? ShowCount : TotalCount - (CurrentPage - 1) * ShowCount;
+                        int ci = CurrentPage != TotalPage ? ShowCount + skipCount : (CurrentPage - 1) * ShowCount + ti;
                         sql = string.Format(@"SELECT * FROM Operator w1   
                                 WHERE ID in   
                                     (  
