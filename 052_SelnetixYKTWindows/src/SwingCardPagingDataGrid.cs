@@ -267,7 +267,7 @@ namespace Selnetix.YKT.Windows
                         // MySQL has no row_number here, so a session variable numbers the ordered
                         // rows and is reset to 0 by the derived table.
                         sql = string.Format(@"SELECT c1.* FROM SwingCard c1,(SELECT @rownum := @rownum+1 AS n, ID
-                            FROM SwingCard,(SELECT @rownum:=0) r WHERE {1}  ORDER BY {3} limit {0} ) c2 
+                            FROM (SELECT ID FROM SwingCard WHERE {1}  ORDER BY {3} limit {0}) t,(SELECT @rownum:=0) r ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", ShowCount + startCount, whereStr, startCount, GetOrderField());
                         break;
