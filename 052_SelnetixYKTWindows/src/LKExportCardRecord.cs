@@ -804,7 +804,7 @@ namespace Selnetix.YKT.Windows
                             // the reset were removed, the numbering would carry over between
                             // calls.
                             sql = string.Format(@"SELECT c1.* FROM SwingCard c1,(SELECT @rownum := @rownum+1 AS n, ID
-                            FROM SwingCard,(SELECT @rownum:=0) r WHERE {1}  ORDER BY {3} limit {0} ) c2 
+                            FROM (SELECT ID FROM SwingCard WHERE {1}  ORDER BY {3} limit {0}) t,(SELECT @rownum:=0) r ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", this.ShowCount + minIndex, WhereCondtion, minIndex, GetOrderField());
                             break;
@@ -838,7 +838,7 @@ namespace Selnetix.YKT.Windows
                             break;
                         case DataBase.DataBaseType.MySql:
                             sql = string.Format(@"SELECT c1.* FROM SwingCard c1,(SELECT @rownum := @rownum+1 AS n, ID
-                            FROM SwingCard,(SELECT @rownum:=0) r WHERE {1}  ORDER BY {3} limit {0} ) c2 
+                            FROM (SELECT ID FROM SwingCard WHERE {1}  ORDER BY {3} limit {0}) t,(SELECT @rownum:=0) r ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", this.ShowCount + minIndex, WhereCondtion, minIndex, GetOrderField());
                             break;
