@@ -181,7 +181,7 @@ namespace Selnetix.YKT.Windows
                         {
                             result = string.Format(
                                @"SELECT c1.* FROM AttendanceDayRecord c1,(SELECT @rownum := @rownum+1 AS n, ID
-                            FROM AttendanceDayRecord,(SELECT @rownum:=0) r WHERE {1}  ORDER BY @rownum limit {0} ) c2 
+                            FROM (SELECT ID FROM AttendanceDayRecord WHERE {1}  ORDER BY {3} limit {0}) t,(SELECT @rownum:=0) r ) c2 
                             WHERE c1.ID = c2.ID AND c2.n > {2}
                             ORDER BY {3}", ShowCount + skip, condition, skip, GetOrderField());
                             break;
