@@ -328,7 +328,8 @@ namespace Selnetix.YKT.Windows
         {
             if (baseObject != null && AllNodeDic != null && AllNodeDic.Count > 0)
             {
-                if (AllNodeDic.TryGetValue(baseObject.Identity.ServiceID, out var serviceNodeDic) && serviceNodeDic.TryGetValue(baseObject.ObjectType, out var nodeDic))
+                if (AllNodeDic.TryGetValue(baseObject.Identity.ServiceID, out var serviceNodeDic) && serviceNodeDic.TryGetValue(baseObject.ObjectType, out var nodeDic)
+                    && nodeDic.ContainsKey(baseObject.ID))
                     return nodeDic[baseObject.ID];
             }
             return null;
