@@ -125,13 +125,13 @@ namespace Selnetix.YKT.Windows
                                     switch (SelectedFilterField.DBField)
                                     {
                                         case "Name":
-                                            isOk = personnel.Name.Contains(SearchText);
+                                            isOk = personnel.Name != null && personnel.Name.Contains(SearchText);
                                             break;
                                         case "PCode":
-                                            isOk = personnel.PCode.Contains(SearchText);
+                                            isOk = personnel.PCode != null && personnel.PCode.Contains(SearchText);
                                             break;
                                         case "Location":
-                                            isOk = personnel.Location.Contains(SearchText);
+                                            isOk = personnel.Location != null && personnel.Location.Contains(SearchText);
                                             break;
                                     }
 
