@@ -101,7 +101,7 @@ namespace Selnetix.YKT.Windows
         {
             if (this.Communication != null)
             {
-                if (this.Communication.IsOpen) return;
+                if (this.Communication.IsOpen) this.Communication.Close();
                 LogoutEventArgsLK e = new LogoutEventArgsLK(this.Communication.ServerInfo.ServerName, this.Communication.UserName, CloudResultCode.OK, this.Communication);
                 this.OnLogoutCompleted(e);
                 DetachCommunicatorEvent(this.Communication);
