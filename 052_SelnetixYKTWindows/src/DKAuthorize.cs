@@ -417,7 +417,7 @@ namespace Selnetix.YKT.Windows
                                     }
                                     else
                                     {
-                                        deleteAction(newCardInfo.Identity);
+                                        deleteAction(newPersonnel.Identity);
                                         Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                         resultAction(cardNo, resultCode3);
                                     }
@@ -430,7 +430,6 @@ namespace Selnetix.YKT.Windows
                                 newCardInfo.CardState = (int)CardState.Loss;
                                 YKTCmdHelper.Cmd0x0005((newObject,resultCode6) =>
                                 {
-                                    deleteAction(newCardInfo.Identity);
                                 }, newCardInfo);
                                 resultAction(cardNo, resultCode2);
                             }
@@ -573,7 +572,7 @@ namespace Selnetix.YKT.Windows
                                     }
                                     else
                                     {
-                                        deleteAction(newCardInfo.Identity);
+                                        deleteAction(newPersonnel.Identity);
                                         Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                         resultAction(cardNo, resultCode3);
                                     }
@@ -585,7 +584,6 @@ namespace Selnetix.YKT.Windows
                                 newCardInfo.CardState = (int)CardState.Loss;
                                 YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                 {
-                                    deleteAction(newCardInfo.Identity);
                                 }, newCardInfo);
                                 resultAction(cardNo, resultCode2);
                             }
