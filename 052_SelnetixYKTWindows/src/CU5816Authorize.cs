@@ -460,9 +460,7 @@ namespace Selnetix.YKT.Windows
                 FastAuthorize(record, (resultCardNo, resultCode) =>
                 {
                     // Results are keyed by card number, and the first result for a card number
-                    // wins. In the shown code the callbacks from the AuthorizeRecord and
-                    // SwingCardRecord overloads pass the controller IP on success, so swipes on
-                    // the same controller collapse into one entry.
+                    // wins.
                     if (!resultDic.ContainsKey(resultCardNo) && !string.IsNullOrWhiteSpace(resultCardNo))
                     {
                         resultDic.Add(resultCardNo, resultCode);
@@ -543,10 +541,9 @@ namespace Selnetix.YKT.Windows
                             {
                                 if (rsultRecordList.Count > 0)
                                 {
-                                    // The callback carries the controller IP and the code of the
-                                    // first result record only, not the card number, even though
-                                    // the documentation says the key is the card number.
-                                    resultAction.Invoke((record.MJDevice as MJNetDevice).IP, rsultRecordList[0].ResultCode);
+                                    // The callback carries the card number and the code of the first
+                                    // result record only.
+                                    resultAction.Invoke(record.CardNo, rsultRecordList[0].ResultCode);
                                 }
                             });
                         }
@@ -559,7 +556,7 @@ namespace Selnetix.YKT.Windows
                                 {
                                     if (rsultRecordList.Count > 0)
                                     {
-                                        resultAction.Invoke((record.MJDevice as MJNetDevice).IP, rsultRecordList[0].ResultCode);
+                                        resultAction.Invoke(record.CardNo, rsultRecordList[0].ResultCode);
                                     }
                                 });
                             }
@@ -694,7 +691,7 @@ namespace Selnetix.YKT.Windows
                                     }
                                     else
                                     {
-                                        deleteAction.Invoke(newCardInfo.Identity);
+                                        deleteAction.Invoke(newPersonnel.Identity);
                                         Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                         resultAction.Invoke(cardNo, resultCode3);
                                     }
@@ -706,7 +703,7 @@ namespace Selnetix.YKT.Windows
                                 //修改卡状态
                                 newCardInfo.PersonnelID = 0;
                                 newCardInfo.CardState = (int)CardState.NoUse;
-                                YKTCmdHelper.Cmd0x0005((newObject, resultCode6) => { deleteAction.Invoke(newCardInfo.Identity); }, newCardInfo);
+                                YKTCmdHelper.Cmd0x0005((newObject, resultCode6) => { }, newCardInfo);
                                 resultAction.Invoke(cardNo, resultCode2);
                             }
 
@@ -759,7 +756,7 @@ namespace Selnetix.YKT.Windows
                         {
                             if (rsultRecordList != null && rsultRecordList.Count > 0)
                             {
-                                resultAction.Invoke(dev.IP, rsultRecordList[0].ResultCode);
+                                resultAction.Invoke(record.CardNo, rsultRecordList[0].ResultCode);
                             }
                         });
                     }
@@ -854,7 +851,7 @@ namespace Selnetix.YKT.Windows
                                     }
                                     else
                                     {
-                                        deleteAction.Invoke(newCardInfo.Identity);
+                                        deleteAction.Invoke(newPersonnel.Identity);
                                         Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                         resultAction.Invoke(cardNo, resultCode3);
                                     }
@@ -866,7 +863,7 @@ namespace Selnetix.YKT.Windows
                                 //修改卡状态
                                 newCardInfo.PersonnelID = 0;
                                 newCardInfo.CardState = (int)CardState.NoUse;
-                                YKTCmdHelper.Cmd0x0005((newObject, resultCode6) => { deleteAction.Invoke(newCardInfo.Identity); }, newCardInfo);
+                                YKTCmdHelper.Cmd0x0005((newObject, resultCode6) => { }, newCardInfo);
                                 resultAction.Invoke(cardNo, resultCode2);
                             }
                         }, new IdentityGUID(), true);
