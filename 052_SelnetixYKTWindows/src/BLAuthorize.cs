@@ -565,11 +565,11 @@ namespace Selnetix.YKT.Windows
                                     Authorize(cardAuthorizeDic, (rsultRecordList, isFinished) =>
                                     {
                                         // Only the first result code is passed on, keyed by the
-                                        // controller IP. Later callbacks, including the final one
+                                        // card number. Later callbacks, including the final one
                                         // with an empty list, are ignored by the Count check.
                                         if (rsultRecordList.Count > 0)
                                         {
-                                            resultAction((record.MJDevice as MJNetDevice).IP, rsultRecordList[0].ResultCode);
+                                            resultAction(record.CardNo, rsultRecordList[0].ResultCode);
                                         }
                                     });
                             }
@@ -582,7 +582,7 @@ namespace Selnetix.YKT.Windows
                                     {
                                         if (rsultRecordList.Count > 0)
                                         {
-                                            resultAction((record.MJDevice as MJNetDevice).IP, rsultRecordList[0].ResultCode);
+                                            resultAction(record.CardNo, rsultRecordList[0].ResultCode);
                                         }
                                     });
                                 }
@@ -702,8 +702,8 @@ namespace Selnetix.YKT.Windows
                         //未绑定人员,初始化门禁刷卡人员账号
                         Personnel personnel = (Personnel)BaseObject.Create(ObjectType.Personnel);
 
-                        // The card already exists here, so any failure below still deletes it
-                        // through deleteAction, even though this swipe did not create it.
+                        // The card already exists here, so a failure below keeps it; a failed bind
+                        // deletes only the placeholder personnel.
                         Card newCardInfo = (node.ObjectInfo as Card);
 
                         personnel.Name = string.Format("{0}{1}", LanguageManager.GetString(CommKey.Comm_Key3235), record.CardNo);
@@ -722,7 +722,7 @@ namespace Selnetix.YKT.Windows
                                     }
                                     else
                                     {
-                                        deleteAction(newCardInfo.Identity);
+                                        deleteAction(newPersonnel.Identity);
                                         Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                         resultAction(record.CardNo, resultCode3);
                                     }
@@ -734,7 +734,6 @@ namespace Selnetix.YKT.Windows
                                 newCardInfo.CardState = (byte)CardState.NoUse;
                                 YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                 {
-                                    deleteAction(newCardInfo.Identity);
                                 }, newCardInfo);
                                 resultAction(record.CardNo, resultCode2);
                             }
@@ -789,7 +788,7 @@ namespace Selnetix.YKT.Windows
                             {
                                 if (rsultRecordList != null && rsultRecordList.Count > 0)
                                 {
-                                    resultAction(device.IP, rsultRecordList[0].ResultCode);
+                                    resultAction(record.CardNo, rsultRecordList[0].ResultCode);
                                 }
                             });
                         }
@@ -887,7 +886,7 @@ namespace Selnetix.YKT.Windows
                                     }
                                     else
                                     {
-                                        deleteAction(newCardInfo.Identity);
+                                        deleteAction(newPersonnel.Identity);
                                         Log.WriteLog(string.Format("绑定卡号失败 原因：{0}", LanguageManager.GetString(resultCode3)), LogLevel.Error);
                                         resultAction(record.CardNo, resultCode3);
                                     }
@@ -899,7 +898,6 @@ namespace Selnetix.YKT.Windows
                                 newCardInfo.CardState = (byte)CardState.NoUse;
                                 YKTCmdHelper.Cmd0x0005((newObject, resultCode6) =>
                                     {
-                                        deleteAction(newCardInfo.Identity);
                                     }, newCardInfo);
                                 resultAction(record.CardNo, resultCode2);
                             }
