@@ -87,10 +87,9 @@ namespace Selnetix.PatrolManager
 
                             if ((j + 1) < routeLine.DoorList.Count)
                             {
-                                // Adds (j + 1) times this door's IntervalTime to a running time,
-                                // which differs from the per-round windows built in
-                                // PatrolBOMItemRecord.
-                                tempTime = tempTime.Add(TimeSpan.FromMinutes((j + 1) * (routeLine.DoorList[j].IntervalTime)));
+                                // Adds this door's IntervalTime to a running time, as the
+                                // per-round windows built in PatrolBOMItemRecord do.
+                                tempTime = tempTime.Add(TimeSpan.FromMinutes(routeLine.DoorList[j].IntervalTime));
                             }
                         }
 
