@@ -42,6 +42,11 @@ namespace Selnetix.YKT.Devices
             {
                 CmdHandler.SendMessageBag(cmdMsg, (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
+                    if (isTimeout)
+                    {
+                        resultAction(YKTResultCode.Timeout);
+                        return;
+                    }
                     // Errors are only logged. The converted code is passed to resultAction either
                     // way, so every reply reaches the caller once.
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
@@ -78,6 +83,11 @@ namespace Selnetix.YKT.Devices
             cmdMsg.MessageData.Add(keyboardInfo);
             CmdHandler.SendMessageBag(cmdMsg, (comm, msgRnd, msgRst, isTimeout, userData) =>
             {
+                if (isTimeout)
+                {
+                    resultAction(YKTResultCode.Timeout);
+                    return;
+                }
                 if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                 {
                     Log.WriteLog(string.Format("设置键盘参数失败 原因：{0}", Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.Error);
@@ -107,6 +117,11 @@ namespace Selnetix.YKT.Devices
             cmdMsg.MessageData.Add(readCardSoundInfo);
             CmdHandler.SendMessageBag(cmdMsg, (comm, msgRnd, msgRst, isTimeout, userData) =>
             {
+                if (isTimeout)
+                {
+                    resultAction(YKTResultCode.Timeout);
+                    return;
+                }
                 if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                 {
                     Log.WriteLog(string.Format("定时读卡播报语音消息失败 原因：{0}", Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.Error);
@@ -136,6 +151,11 @@ namespace Selnetix.YKT.Devices
             cmdMsg.MessageData.Add(fireType);
             CmdHandler.SendMessageBag(cmdMsg, (comm, msgRnd, msgRst, isTimeout, userData) =>
             {
+                if (isTimeout)
+                {
+                    resultAction(YKTResultCode.Timeout);
+                    return;
+                }
                 if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                 {
                     Log.WriteLog(string.Format("设置消防报警模式失败 原因：{0}", Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.Error);
@@ -321,9 +341,8 @@ namespace Selnetix.YKT.Devices
                     CmdHandler.SendMessageBag(cmdMsg,
                         (comm, msgRnd, msgRst, timeout, data) =>
                         {
-                            // msgRnd.Head.ResultCode is read here even when the reply timed out,
-                            // so a timeout is recorded as whatever code that head carries.
-                            if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
+                            // A timed-out door is recorded as Timeout.
+                            if (!timeout && SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                             {
                                 Log.WriteLog("梯控上传门的工作方式失败 原因：" + Language.LanguageManager.GetString(msgRnd.Head.ResultCode), LogLevel.Error);
                             }
@@ -332,7 +351,7 @@ namespace Selnetix.YKT.Devices
                             // their results are dropped.
                             if (!resultDic.ContainsKey(doorItem.Index))
                             {
-                                resultDic.Add(doorItem.Index, ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+                                resultDic.Add(doorItem.Index, timeout ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                             }
                             nextAction();
                         },
@@ -455,13 +474,13 @@ namespace Selnetix.YKT.Devices
                     CmdHandler.SendMessageBag(cmdMsg,
                         (comm, msgRnd, msgRst, timeout, data) =>
                         {
-                            if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
+                            if (!timeout && SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                             {
                                 Log.WriteLog("梯控上传门的定时锁定门失败 原因：" + Language.LanguageManager.GetString(msgRnd.Head.ResultCode), LogLevel.Error);
                             }
                             if (!resultDic.ContainsKey(doorItem.Index))
                             {
-                                resultDic.Add(doorItem.Index, ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+                                resultDic.Add(doorItem.Index, timeout ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                             }
                             nextAction();
                         },
