@@ -114,13 +114,13 @@ namespace Selnetix.YKT.Devices
                         // A failed door is logged but does not stop the loop. Its code is still
                         // stored in resultDic, and the overall result stays Success, so callers
                         // must check each entry.
-                        if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
+                        if (!timeout && SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                         {
                             Log.WriteLog("梯控上传出门开关信息失败 原因：" + LanguageManager.GetString(msgRnd.Head.ResultCode), LogLevel.Error);
                         }
                         if (!resultDic.ContainsKey(doorItem.Index))
                         {
-                            resultDic.Add(doorItem.Index, msgRnd.Head.ResultCode.ToYKTResultCode());
+                            resultDic.Add(doorItem.Index, timeout ? YKTResultCode.Timeout : msgRnd.Head.ResultCode.ToYKTResultCode());
                         }
                         nextAction();
                     }, 4000);
@@ -220,9 +220,9 @@ namespace Selnetix.YKT.Devices
                 CmdHandler.SendMessageBag(bag, (comm, msgRnd, msgRst, timeout, data) =>
                 {
 
-                    // The result code is passed on without checking timeout, unlike the password
-                    // and state handlers further down.
-                    resultAction(msgRnd.Head.ResultCode.ToYKTResultCode());
+                    // A timeout is reported as Timeout, as in the password and state handlers
+                    // further down.
+                    resultAction(timeout ? YKTResultCode.Timeout : msgRnd.Head.ResultCode.ToYKTResultCode());
                 }, TimeOutMillSec);
             }
             else
@@ -247,7 +247,7 @@ namespace Selnetix.YKT.Devices
                 CmdHandler.SendMessageBag(bag, (comm, msgRnd, msgRst, timeout, data) =>
                 {
 
-                    resultAction(msgRnd.Head.ResultCode.ToYKTResultCode());
+                    resultAction(timeout ? YKTResultCode.Timeout : msgRnd.Head.ResultCode.ToYKTResultCode());
                 }, TimeOutMillSec);
             }
             else
@@ -275,7 +275,7 @@ namespace Selnetix.YKT.Devices
                 CmdHandler.SendMessageBag(bag, (comm, msgRnd, msgRst, timeout, data) =>
                 {
 
-                    resultAction(msgRnd.Head.ResultCode.ToYKTResultCode());
+                    resultAction(timeout ? YKTResultCode.Timeout : msgRnd.Head.ResultCode.ToYKTResultCode());
                 }, TimeOutMillSec);
             }
             else
@@ -298,7 +298,7 @@ namespace Selnetix.YKT.Devices
                 CmdHandler.SendMessageBag(bag, (comm, msgRnd, msgRst, timeout, data) =>
                 {
 
-                    resultAction(msgRnd.Head.ResultCode.ToYKTResultCode());
+                    resultAction(timeout ? YKTResultCode.Timeout : msgRnd.Head.ResultCode.ToYKTResultCode());
                 }, TimeOutMillSec);
             }
             else
@@ -400,7 +400,7 @@ namespace Selnetix.YKT.Devices
                     CmdHandler.SendMessageBag(bagST, (comm, msgRnd, msgRst, timeout, data) =>
                     {
 
-                        resultAction(msgRnd.Head.ResultCode.ToYKTResultCode());
+                        resultAction(timeout ? YKTResultCode.Timeout : msgRnd.Head.ResultCode.ToYKTResultCode());
                     }, TimeOutMillSec);
                 }
                 else
