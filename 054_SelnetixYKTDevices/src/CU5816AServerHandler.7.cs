@@ -127,6 +127,11 @@ namespace Selnetix.YKT.Devices
                 msgBag = new MessageBagFC8864(37, SN, Password);
                 CmdHandler.SendMessageBag(msgBag, new MessageBagResponseCallback<MessageHeadFC8864, MessageBagFC8864>((comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
+                    if (isTimeout)
+                    {
+                        resultAction(ResultCode.Timeout);
+                        return;
+                    }
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                         Selnetix.Comm.Log.WriteLog(String.Format("触发报警失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), Selnetix.Comm.LogLevel.Error);
                     resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
@@ -151,6 +156,11 @@ namespace Selnetix.YKT.Devices
                 msgBag = new MessageBagFC8864(38, SN, Password);
                 CmdHandler.SendMessageBag(msgBag, new MessageBagResponseCallback<MessageHeadFC8864, MessageBagFC8864>((comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
+                    if (isTimeout)
+                    {
+                        resultAction(ResultCode.Timeout);
+                        return;
+                    }
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                         Selnetix.Comm.Log.WriteLog(String.Format("解除消防报警失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), Selnetix.Comm.LogLevel.Error);
                     resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
@@ -173,6 +183,11 @@ namespace Selnetix.YKT.Devices
                 MessageBagFC8864 msgBag = new MessageBagFC8864(63, SN, Password);
                 CmdHandler.SendMessageBag(msgBag, new MessageBagResponseCallback<MessageHeadFC8864, MessageBagFC8864>((comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
+                    if (isTimeout)
+                    {
+                        resultAction(ResultCode.Timeout);
+                        return;
+                    }
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
                         Selnetix.Comm.Log.WriteLog(String.Format("获取开锁时长失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), Selnetix.Comm.LogLevel.Error);
@@ -198,7 +213,7 @@ namespace Selnetix.YKT.Devices
                     msgBag1.MessageData.Add(timeList);
                     CmdHandler.SendMessageBag(msgBag1, new MessageBagResponseCallback<MessageHeadFC8864, MessageBagFC8864>((comm2, msgRnd2, msgRst2, isTimeout2, userData2) =>
                     {
-                        // Only a timeout of the write is reported as Timeout. Otherwise the
+                        // A timeout of the write is reported as Timeout. Otherwise the
                         // device's write result code is converted and reported.
                         if (isTimeout2)
                         {
@@ -228,6 +243,11 @@ namespace Selnetix.YKT.Devices
                 MessageBagFC8864 msgBag = new MessageBagFC8864(51, SN, Password);
                 CmdHandler.SendMessageBag(msgBag, new MessageBagResponseCallback<MessageHeadFC8864, MessageBagFC8864>((comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
+                    if (isTimeout)
+                    {
+                        resultAction(ResultCode.Timeout);
+                        return;
+                    }
                     if (SUResultCodeHelper.IsError(msgRnd.Head.ResultCode))
                     {
                         Selnetix.Comm.Log.WriteLog(String.Format("获取继电器状态失败 原因：{0}", Selnetix.Language.LanguageManager.GetString(msgRnd.Head.ResultCode)), Selnetix.Comm.LogLevel.Error);
