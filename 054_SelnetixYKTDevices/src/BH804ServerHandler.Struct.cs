@@ -128,8 +128,8 @@ namespace Selnetix.YKT.Devices
                 (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data) =>
                 {
                     // The device result code in the reply header is passed through unchanged in
-                    // meaning. The timeout flag is not checked separately here.
-                    resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+                    // meaning. A timeout leaves no reply and is reported as 65537 (Timeout).
+                    resultAction(msgRnd == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                 },
                 1000 * 12, null);
             }
@@ -602,8 +602,19 @@ namespace Selnetix.YKT.Devices
                     CmdHandler.SendMessageBag(Msg,
                     (Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data) =>
                     {
-                        // This must be called on every reply path, or the sequence stops and
-                        // resultAction never fires.
+                        // The sequence stops at the first group that times out or fails, and
+                        // that result is handed back instead of OK.
+                        if (timeout)
+                        {
+                            resultAction(ResultCodeConverter.ToYKTResultCode(ResultCodeFC8800.无应答));
+                            return;
+                        }
+                        var code = ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode);
+                        if (YKTResultCodeHelper.IsError(code))
+                        {
+                            resultAction(code);
+                            return;
+                        }
                         s();
 
                     },

@@ -219,6 +219,18 @@ namespace Selnetix.Tests
             Assert.Equal(1, fake.Frames.Count(raw => Is(raw, 3, 0x12, 2))); // no group after the refused one
         });
 
+        [Fact]
+        public void BH804MultiCardUpload_EndsWithTheDevicesCode_WhenAGroupIsRefused() => OnDevice(false, (fake, h, device) =>
+        {
+            // BH804's own 0x5C (03 12 02) loop, as 051 MsgHandler_804022 runs it; the first group is refused, the others would be taken with 0x10FF.
+            fake.Answer = raw => !Is(raw, 3, 0x12, 2) ? null : fake.Frames.Count(f => Is(f, 3, 0x12, 2)) == 0 ? Refused(h, raw) : BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]);
+            var written = new BlockingCollection<YKTResultCode>();
+            h.Msg0xBL804037Handler(new BHCommDoor { Tag = 1 }, written.Add);
+            Assert.Equal(RefusedCode, Take(written));
+            Assert.False(written.TryTake(out _, 1000), "the upload answered more than once");
+            Assert.Equal(1, fake.Frames.Count(raw => Is(raw, 3, 0x12, 2))); // no group after the refused one
+        });
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
