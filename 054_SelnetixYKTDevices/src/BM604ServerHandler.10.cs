@@ -48,7 +48,7 @@ namespace Selnetix.YKT.Devices
                                     delegate(Communicator<MessageHeadBM, MessageBagBM> comm2,
                                             MessageBagBM msgRnd2, MessageBagBM msgRst2, bool timeout2, object data2)
                                     {
-                                        if (YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode)))
+                                        if (msgRnd2 != null && YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode)))
                                         {
                                             Msg0xBL804037Handler(doorObj, resultCode =>
                                             {
@@ -57,7 +57,7 @@ namespace Selnetix.YKT.Devices
                                         }
                                         else
                                         {
-                                            resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
+                                            resultAction(msgRnd2 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                                         }
                                     });
                             }
@@ -78,13 +78,13 @@ namespace Selnetix.YKT.Devices
                                     delegate(Communicator<MessageHeadBM, MessageBagBM> comm,
                                          MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
                                     {
-                                        if (YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode)))
+                                        if (msgRnd != null && YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode)))
                                         {
                                             CmdHandler.SendMessageBag(m_MsgBag0x0068,
                                                 delegate(Communicator<MessageHeadBM, MessageBagBM> comm2,
                                                         MessageBagBM msgRnd2, MessageBagBM msgRst2, bool timeout2, object data2)
                                                 {
-                                                    if (YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode)))
+                                                    if (msgRnd2 != null && YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode)))
                                                     {
                                                         Msg0xBL804071Handler(doorObj, resultCode =>
                                                         {
@@ -93,13 +93,13 @@ namespace Selnetix.YKT.Devices
                                                     }
                                                     else
                                                     {
-                                                        resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
+                                                        resultAction(msgRnd2 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                                                     }
                                                 });
                                         }
                                         else
                                         {
-                                            resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+                                            resultAction(msgRnd == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                                         }
                                     });
                             }
@@ -120,25 +120,25 @@ namespace Selnetix.YKT.Devices
                                     delegate(Communicator<MessageHeadBM, MessageBagBM> comm,
                                          MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
                                     {
-                                        if (YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode)))
+                                        if (msgRnd != null && YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode)))
                                         {
                                             CmdHandler.SendMessageBag(m_MsgBag0x0068,
                                                 delegate(Communicator<MessageHeadBM, MessageBagBM> comm2,
                                                         MessageBagBM msgRnd2, MessageBagBM msgRst2, bool timeout2, object data2)
                                                 {
-                                                    if (YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode)))
+                                                    if (msgRnd2 != null && YKTResultCodeHelper.IsOK(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode)))
                                                     {
                                                         resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                                                     }
                                                     else
                                                     {
-                                                        resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
+                                                        resultAction(msgRnd2 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                                                     }
                                                 });
                                         }
                                         else
                                         {
-                                            resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+                                            resultAction(msgRnd == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                                         }
                                     });
                             }
