@@ -310,7 +310,12 @@ namespace Selnetix.YKT.Devices
                 (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     // An error code is logged in the configured language, and the code is still
-                    // passed to the caller in both cases.
+                    // passed to the caller in both cases. No reply within the wait is a timeout.
+                    if (msgRnd == null)
+                    {
+                        resultAction.Invoke(YKTResultCode.Timeout);
+                        return;
+                    }
                     if (msgRnd.Head.ResultCode.IsError())
                     {
                         Log.WriteLog(string.Format("上传开门时段信息失败 原因：{0}", LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.Error);
@@ -435,7 +440,12 @@ namespace Selnetix.YKT.Devices
                 (comm, msgRnd, msgRst, isTimeout, userData) =>
                 {
                     // The error is only logged here. The caller still gets the mapped code and
-                    // decides what to do.
+                    // decides what to do. No reply within the wait is a timeout.
+                    if (msgRnd == null)
+                    {
+                        resultAction.Invoke(YKTResultCode.Timeout);
+                        return;
+                    }
                     if (msgRnd.Head.ResultCode.IsError())
                     {
                         Log.WriteLog(string.Format("添加节假日失败 原因：{0}", LanguageManager.GetString(msgRnd.Head.ResultCode)), LogLevel.Error);
