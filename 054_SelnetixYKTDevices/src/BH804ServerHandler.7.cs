@@ -416,9 +416,9 @@ namespace Selnetix.YKT.Devices
 					if (!timeout)
 					{
 						// The card record is taken from the first data item of any reply received
-						// in time; a reply of another type yields null with the device's result
-						// code.
-						AuthorizeCardInfo item = (msgRnd.MessageData[0] as AuthorizeCardInfoBM)?.Copy();
+						// in time; a reply of another type or with no data yields null with the
+						// device's result code.
+						AuthorizeCardInfo item = msgRnd.MessageData.Count > 0 ? (msgRnd.MessageData[0] as AuthorizeCardInfoBM)?.Copy() : null;
 						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), item);
 					}
 					else

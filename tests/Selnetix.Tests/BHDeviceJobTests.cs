@@ -231,6 +231,18 @@ namespace Selnetix.Tests
             Assert.Equal(1, fake.Frames.Count(raw => Is(raw, 3, 0x12, 2))); // no group after the refused one
         });
 
+        [Fact]
+        public void BH804CardLookup_AnswersWithTheDevicesCode_WhenNoCardComesBack() => OnDevice(false, (fake, h, device) =>
+        {
+            // BH804's own 124 (07 03 01), as 051 MsgHandler_804038 runs it per card; a refusal carries no card record.
+            fake.Answer = raw => Is(raw, 7, 3, 1) ? Refused(h, raw) : null;
+            var read = new BlockingCollection<Tuple<YKTResultCode, AuthorizeCardInfo>>();
+            h.Msg0xBL804059Handler("12345678", (code, card) => read.Add(Tuple.Create(code, card)));
+            var r = Take(read);
+            Assert.Equal(RefusedCode, r.Item1);
+            Assert.Null(r.Item2);
+        });
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
