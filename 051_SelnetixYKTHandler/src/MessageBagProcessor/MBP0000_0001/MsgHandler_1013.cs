@@ -99,7 +99,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         if (YKTResultCodeHelper.IsOK(isOK))
                         {
-                            if (authorize.IsRead)
+                            if (authorize != null && authorize.IsRead)
                             {
                                 tmpBH.Msg0xBL804055Handler(DoorAction.OpenDoor, new List<byte> { 1, 1, 1, 1 }, devItem as BHCommDevice, (resultCode) =>
                                 {
