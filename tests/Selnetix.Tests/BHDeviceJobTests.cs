@@ -300,6 +300,24 @@ namespace Selnetix.Tests
             finally { TcpClientBM.AsyncProcessCommMethod = dispatcher; }
         });
 
+        [Fact]
+        public void BM604DoorModeSetting_ReportsATimeout_WhenTheWorkModeGetsNoReply() => OnDevice(true, (fake, h, device) =>
+        {
+            // BM604's own 0x47 (03 06 01), the work mode and the first step, is never answered, so its 12 s wait ends.
+            fake.Answer = raw => null;
+            var dispatcher = TcpClientBM.AsyncProcessCommMethod;
+            TcpClientBM.AsyncProcessCommMethod = (method, args) => System.Threading.Tasks.Task.Run(() => method.DynamicInvoke(args));
+            try
+            {
+                var got = new BlockingCollection<YKTResultCode>();
+                h.Msg0xBL804073Handler(new BHCommDoor { Tag = 1, OpenDoorValidMode = (int)OpenDoorValidMode.Enabled }, got.Add);
+                YKTResultCode r;
+                Assert.True(got.TryTake(out r, 20000), "no result");
+                Assert.Equal(YKTResultCode.Timeout, r);
+            }
+            finally { TcpClientBM.AsyncProcessCommMethod = dispatcher; }
+        });
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
