@@ -95,7 +95,7 @@ namespace Selnetix.YKT.Devices
                 {
                     // The result code is passed on with no check of its own. Nothing is logged on
                     // failure here, unlike the setter methods below.
-                    resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+                    resultAction(msgRnd == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                 }, 12000);
             }
             else
