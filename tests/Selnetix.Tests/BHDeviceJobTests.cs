@@ -207,40 +207,18 @@ namespace Selnetix.Tests
 
         static readonly YKTResultCode RefusedCode = ResultCodeConverter.ToYKTResultCode(Selnetix.FC8800.Protocol.ResultCodeFC8800.PasswordError);
 
-        [Fact]
-        public void BM604MultiCardUpload_EndsWithTheDevicesCode_WhenAGroupIsRefused() => OnDevice(true, (fake, h, device) =>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void MultiCardUpload_EndsWithTheDevicesCode_WhenAGroupIsRefused(bool bm604) => OnDevice(bm604, (fake, h, device) =>
         {
-            // The first 0x5C (03 12 02) is refused; the others would be taken with 0x10FF.
+            // The 0x5C (03 12 02) loop, BH804's own (as 051 MsgHandler_804022 runs it) or BM604's; the first group is refused, the others would be taken with 0x10FF.
             fake.Answer = raw => !Is(raw, 3, 0x12, 2) ? null : fake.Frames.Count(f => Is(f, 3, 0x12, 2)) == 0 ? Refused(h, raw) : BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]);
             var written = new BlockingCollection<YKTResultCode>();
             h.Msg0xBL804037Handler(new BHCommDoor { Tag = 1 }, written.Add);
             Assert.Equal(RefusedCode, Take(written));
             Assert.False(written.TryTake(out _, 1000), "the upload answered more than once");
             Assert.Equal(1, fake.Frames.Count(raw => Is(raw, 3, 0x12, 2))); // no group after the refused one
-        });
-
-        [Fact]
-        public void BH804MultiCardUpload_EndsWithTheDevicesCode_WhenAGroupIsRefused() => OnDevice(false, (fake, h, device) =>
-        {
-            // BH804's own 0x5C (03 12 02) loop, as 051 MsgHandler_804022 runs it; the first group is refused, the others would be taken with 0x10FF.
-            fake.Answer = raw => !Is(raw, 3, 0x12, 2) ? null : fake.Frames.Count(f => Is(f, 3, 0x12, 2)) == 0 ? Refused(h, raw) : BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]);
-            var written = new BlockingCollection<YKTResultCode>();
-            h.Msg0xBL804037Handler(new BHCommDoor { Tag = 1 }, written.Add);
-            Assert.Equal(RefusedCode, Take(written));
-            Assert.False(written.TryTake(out _, 1000), "the upload answered more than once");
-            Assert.Equal(1, fake.Frames.Count(raw => Is(raw, 3, 0x12, 2))); // no group after the refused one
-        });
-
-        [Fact]
-        public void BH804CardLookup_AnswersWithTheDevicesCode_WhenNoCardComesBack() => OnDevice(false, (fake, h, device) =>
-        {
-            // BH804's own 124 (07 03 01), as 051 MsgHandler_804038 runs it per card; a refusal carries no card record.
-            fake.Answer = raw => Is(raw, 7, 3, 1) ? Refused(h, raw) : null;
-            var read = new BlockingCollection<Tuple<YKTResultCode, AuthorizeCardInfo>>();
-            h.Msg0xBL804059Handler("12345678", (code, card) => read.Add(Tuple.Create(code, card)));
-            var r = Take(read);
-            Assert.Equal(RefusedCode, r.Item1);
-            Assert.Null(r.Item2);
         });
 
         [Theory]
@@ -269,10 +247,12 @@ namespace Selnetix.Tests
             Assert.Null(r.Item2);
         });
 
-        [Fact]
-        public void BM604CardLookup_AnswersWithTheDevicesCode_WhenNoCardComesBack() => OnDevice(true, (fake, h, device) =>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void CardLookup_AnswersWithTheDevicesCode_WhenNoCardComesBack(bool bm604) => OnDevice(bm604, (fake, h, device) =>
         {
-            // 124 (07 03 01) looks one card up; a refusal carries no card record.
+            // 124 (07 03 01) looks one card up, BH804's own (as 051 MsgHandler_804038 runs it per card) or BM604's; a refusal carries no card record.
             fake.Answer = raw => Is(raw, 7, 3, 1) ? Refused(h, raw) : null;
             var read = new BlockingCollection<Tuple<YKTResultCode, AuthorizeCardInfo>>();
             h.Msg0xBL804059Handler("12345678", (code, card) => read.Add(Tuple.Create(code, card)));
