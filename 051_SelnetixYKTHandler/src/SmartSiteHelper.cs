@@ -205,9 +205,10 @@ namespace Selnetix.YKT.Handler
             if (personnel2 != null && personnel1 != null)
             {
                 // The face photos are compared by byte length only. Two different photos of the
-                // same size therefore count as unchanged.
+                // same size therefore count as unchanged. A platform photo that did not come down
+                // (null) leaves the local one as it is.
                 if (personnel1.CredentialsNum == personnel2.CredentialsNum
-                        && (personnel1.HeadPortraitBuff == null ? -1 : personnel1.HeadPortraitBuff.Length) == (personnel2.HeadPortraitBuff == null ? -1 : personnel2.HeadPortraitBuff.Length)
+                        && (personnel2.HeadPortraitBuff == null || (personnel1.HeadPortraitBuff != null && personnel1.HeadPortraitBuff.Length == personnel2.HeadPortraitBuff.Length))
                        && personnel1.PersonnelType == personnel2.PersonnelType
                        && personnel1.Sex == personnel2.Sex
                        && personnel1.Name == personnel2.Name)
@@ -220,7 +221,7 @@ namespace Selnetix.YKT.Handler
                     // personnel2's values before false is returned. If either argument is null,
                     // the method returns true and nothing is copied.
                     personnel1.CredentialsNum = personnel2.CredentialsNum;
-                    personnel1.HeadPortraitBuff = personnel2.HeadPortraitBuff;
+                    personnel1.HeadPortraitBuff = personnel2.HeadPortraitBuff ?? personnel1.HeadPortraitBuff;
                     personnel1.PersonnelType = personnel2.PersonnelType;
                     personnel1.Sex = personnel2.Sex;
                     personnel1.Name = personnel2.Name;

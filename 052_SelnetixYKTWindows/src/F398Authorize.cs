@@ -438,8 +438,8 @@ namespace Selnetix.YKT.Windows
                             }
                         }
                     }
-                    // Records are kept even when their device is not found, so a face ID answer
-                    // can still be matched to them.
+                    // Every record is kept in tmpList; an answer is matched only to a record of
+                    // the answering device.
                     tmpList.Add(c);
                 }
             }

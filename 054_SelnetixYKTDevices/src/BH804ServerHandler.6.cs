@@ -58,6 +58,7 @@ namespace Selnetix.YKT.Devices
                             resultAction.Invoke(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), doorObj);
                             return;
                         }
+                        comm.RemoveCallback(msgRst);
                         resultAction.Invoke(YKTResultCode.ParamsError, doorObj);
                         return;
                     }

@@ -242,6 +242,7 @@ namespace Selnetix.YKT.Devices
                            }
                            else
                            {
+                               comm.RemoveCallback(msgRst);
                                resultAction(YKTResultCode.ParamsError, doorObj);
                            }
                        }

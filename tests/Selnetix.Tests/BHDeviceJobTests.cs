@@ -228,9 +228,17 @@ namespace Selnetix.Tests
         {
             // 0x5D (03 12 03) is answered by one 0x105D with an empty body, which reaches the handler with no data items.
             fake.Answer = raw => Is(raw, 3, 0x12, 3) ? BMFrame(h, 0x105D, OrderOf(raw), new byte[0]) : null;
-            var read = new BlockingCollection<YKTResultCode>();
-            h.Msg0xBL804038Handler(new BHCommDoor { Tag = 1 }, (code, d) => read.Add(code));
-            Assert.Equal(YKTResultCode.ParamsError, Take(read));
+            // The read's request must end with that answer, or its 12 s wait would answer again (a timeout goes to a task here, as below).
+            var dispatcher = TcpClientBM.AsyncProcessCommMethod;
+            TcpClientBM.AsyncProcessCommMethod = (method, args) => System.Threading.Tasks.Task.Run(() => method.DynamicInvoke(args));
+            try
+            {
+                var read = new BlockingCollection<YKTResultCode>();
+                h.Msg0xBL804038Handler(new BHCommDoor { Tag = 1 }, (code, d) => read.Add(code));
+                Assert.Equal(YKTResultCode.ParamsError, Take(read));
+                Assert.False(read.TryTake(out _, 15000), "the read answered again");
+            }
+            finally { TcpClientBM.AsyncProcessCommMethod = dispatcher; }
         });
 
         [Theory]

@@ -299,7 +299,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         yktClientHandler.SendRespondMessageBag(
                                                             communicator,
                                                             rndMsgID,
-                                                            (YKTResultCode)0,
+                                                            resultCode2,
                                                             messageBag.Head.OrderID,
                                                             operatorLog,
                                                             new List<object>() { true, handler.Device.Identity, resultList,
@@ -378,11 +378,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 {
                                                     // A stored row and a new row with the same card and
                                                     // the same SDID are treated as duplicates, and the
-                                                    // new one replaces the stored one. Rows with a different SDID are
-                                                    // kept side by side and merged into one device
+                                                    // new one replaces the stored one and goes first, so
+                                                    // its values lead the device record. Rows with a different
+                                                    // SDID are kept side by side and merged into one device
                                                     // record below.
                                                     tmpDic2[c.CardNo].RemoveAll(d => d.SDID == c.SDID);
-                                                    tmpDic2[c.CardNo].Add(c);
+                                                    tmpDic2[c.CardNo].Insert(0, c);
                                                 }
                                             });
 
