@@ -228,17 +228,14 @@ namespace Selnetix.Tests
         {
             // 0x5D (03 12 03) is answered by one 0x105D with an empty body, which reaches the handler with no data items.
             fake.Answer = raw => Is(raw, 3, 0x12, 3) ? BMFrame(h, 0x105D, OrderOf(raw), new byte[0]) : null;
-            // The read's request must end with that answer, or its 12 s wait would answer again (a timeout goes to a task here, as below).
-            var dispatcher = TcpClientBM.AsyncProcessCommMethod;
-            TcpClientBM.AsyncProcessCommMethod = (method, args) => System.Threading.Tasks.Task.Run(() => method.DynamicInvoke(args));
-            try
+            // The read's request must end with that answer, or its 12 s wait would answer again.
+            TimeoutsOnATask(() =>
             {
                 var read = new BlockingCollection<YKTResultCode>();
                 h.Msg0xBL804038Handler(new BHCommDoor { Tag = 1 }, (code, d) => read.Add(code));
                 Assert.Equal(YKTResultCode.ParamsError, Take(read));
                 Assert.False(read.TryTake(out _, 15000), "the read answered again");
-            }
-            finally { TcpClientBM.AsyncProcessCommMethod = dispatcher; }
+            });
         });
 
         [Theory]
@@ -269,42 +266,32 @@ namespace Selnetix.Tests
             Assert.Null(r.Item2);
         });
 
-        [Fact]
-        public void BH804DoorModeSetting_ReportsATimeout_WhenTheSwipeModeGetsNoReply() => OnDevice(false, (fake, h, device) =>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void DoorModeSetting_ReportsATimeout_WhenAStepGetsNoReply(bool bm604) => OnDevice(bm604, (fake, h, device) =>
         {
-            // 0x47 (03 06 01), the work mode, is taken with 0x10FF; 0x68 (03 17 00), the swipe mode, is never answered, so its 12 s wait ends.
-            fake.Answer = raw => Is(raw, 3, 6, 1) ? BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]) : null;
-            // 056 hands a timeout to the WPF application's dispatcher, which the service has and Mono lacks; a task stands in for it here.
-            var dispatcher = TcpClientBM.AsyncProcessCommMethod;
-            TcpClientBM.AsyncProcessCommMethod = (method, args) => System.Threading.Tasks.Task.Run(() => method.DynamicInvoke(args));
-            try
+            // BH804: 0x47 (03 06 01), the work mode, is taken with 0x10FF and 0x68 (03 17 00), the swipe mode, is never answered;
+            // BM604: its own 0x47, the first step, is never answered. Either 12 s wait ends.
+            fake.Answer = raw => !bm604 && Is(raw, 3, 6, 1) ? BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]) : null;
+            TimeoutsOnATask(() =>
             {
                 var got = new BlockingCollection<YKTResultCode>();
                 h.Msg0xBL804073Handler(new BHCommDoor { Tag = 1, OpenDoorValidMode = (int)OpenDoorValidMode.Enabled }, got.Add);
                 YKTResultCode r;
                 Assert.True(got.TryTake(out r, 20000), "no result");
                 Assert.Equal(YKTResultCode.Timeout, r);
-            }
-            finally { TcpClientBM.AsyncProcessCommMethod = dispatcher; }
+            });
         });
 
-        [Fact]
-        public void BM604DoorModeSetting_ReportsATimeout_WhenTheWorkModeGetsNoReply() => OnDevice(true, (fake, h, device) =>
+        /// <summary>056 hands a timeout to the WPF application's dispatcher, which the service has and Mono lacks; a task stands in for it while the body runs.</summary>
+        static void TimeoutsOnATask(Action body)
         {
-            // BM604's own 0x47 (03 06 01), the work mode and the first step, is never answered, so its 12 s wait ends.
-            fake.Answer = raw => null;
             var dispatcher = TcpClientBM.AsyncProcessCommMethod;
             TcpClientBM.AsyncProcessCommMethod = (method, args) => System.Threading.Tasks.Task.Run(() => method.DynamicInvoke(args));
-            try
-            {
-                var got = new BlockingCollection<YKTResultCode>();
-                h.Msg0xBL804073Handler(new BHCommDoor { Tag = 1, OpenDoorValidMode = (int)OpenDoorValidMode.Enabled }, got.Add);
-                YKTResultCode r;
-                Assert.True(got.TryTake(out r, 20000), "no result");
-                Assert.Equal(YKTResultCode.Timeout, r);
-            }
+            try { body(); }
             finally { TcpClientBM.AsyncProcessCommMethod = dispatcher; }
-        });
+        }
 
         [Theory]
         [InlineData(false)]
