@@ -52,10 +52,9 @@ namespace Selnetix.PatrolManager
                           this.PatrolPlanName = ModifyObj.Name;
                           this.SelectedPatrolUserGroup = ModifyObj.UserGroup;
                           this.Remark = ModifyObj.Remark;
-                          // The grid is bound to the plan's own collection, so adding or removing
-                          // rows changes ModifyObj before OK is pressed, even if the dialog is
-                          // then cancelled.
-                          this.PatrolRouteLinePlanList = ModifyObj.RouteLineList;
+                          // The grid is bound to a copy of the plan's collection, so adding or
+                          // removing rows reaches ModifyObj only when OK is pressed.
+                          this.PatrolRouteLinePlanList = new ObservableCollection<PatrolRouteLinePlan>(ModifyObj.RouteLineList);
                       }
                   });
         }
