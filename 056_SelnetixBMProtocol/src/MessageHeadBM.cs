@@ -174,7 +174,7 @@ namespace Selnetix.BM.Protocol
                         #region 消息格式转MsgID
                         // Reverse lookup from a received command triple to a message ID by linear
                         // search over the whole table. The first entry whose three bytes match
-                        // wins. If two IDs share a triple, as 26 and 27 do, the ID returned
+                        // wins. If two IDs share a triple, the ID returned
                         // depends on dictionary enumeration order, not on the numbers.
                         foreach (var tmpKV in MsgIDDic)
                         {
@@ -317,7 +317,7 @@ namespace Selnetix.BM.Protocol
                     m_MsgIDDic.Add(24, new byte[] { 0x01, 0x0a, 0x0A });
                     m_MsgIDDic.Add(25, new byte[] { 0x01, 0x0a, 0x8A });
                     m_MsgIDDic.Add(4121, new byte[] { 0x31, 0x0a, 0x8A });
-                    m_MsgIDDic.Add(26, new byte[] { 0x01, 0x0a, 0x8B });
+                    m_MsgIDDic.Add(26, new byte[] { 0x01, 0x0a, 0x0B });
                     m_MsgIDDic.Add(27, new byte[] { 0x01, 0x0a, 0x8B });
                     m_MsgIDDic.Add(4123, new byte[] { 0x31, 0x0a, 0x8B });
                     m_MsgIDDic.Add(28, new byte[] { 0x01, 0x0a, 0x0C });

@@ -65,6 +65,18 @@ namespace Selnetix.Tests
             Assert.Equivalent(Count, Assert.Single(bag.MessageData), strict: true);
         }
 
+        [Fact]
+        public void BM_SmokeAlarmSetGoesOutAs0B_AndA8BHeadReadsAsTheRead()
+        {
+            // 0x1A sets the smoke alarm (01 0A 0B); 0x1B reads it (01 0A 8B), as every set/read pair.
+            var set = new MessageBagBM(0x1A, SN, "12345678");
+            set.MessageData.Add(SmogAlarmType.Close);
+            Assert.Equal(new byte[] { 0x01, 0x0A, 0x0B }, MessageBagBM.DecipheringTranslate(set.ToBytes()).Skip(25).Take(3));
+            var head = new byte[32];
+            head[0] = 0x7E; head[25] = 0x01; head[26] = 0x0A; head[27] = 0x8B;
+            Assert.Equal(0x1B, MessageHeadBM.ParseHead(head).MsgID);
+        }
+
         // F396: a 32-byte head (body length, token, password, 20 reserved) and a JSON body; no check code.
         static byte[] F396Reply(string json) => BitConverter.GetBytes(Encoding.UTF8.GetByteCount(json)).Concat(new byte[28]).Concat(Encoding.UTF8.GetBytes(json)).ToArray();
 
