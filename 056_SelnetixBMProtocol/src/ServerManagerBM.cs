@@ -154,12 +154,26 @@ namespace Selnetix.BM.Protocol
                                     }
                                 }
                             }
+                            else
+                            {
+                                lock (ConnectLock)
+                                {
+                                    //连接失败时通知仍在等待的本次连接函数
+                                    if (CurrentConnectDic.TryGetValue(ipAddress, out getResultActionOld) && getResultActionOld == getResultAction)
+                                    {
+                                        CurrentConnectDic.Remove(ipAddress);
+                                        getResultActionOld(null);
+                                    }
+                                }
+                            }
 
                         }, false, tmpSuTcpClient =>
                         {
-                            // This runs for the raw client. If the pending entry is gone or now
-                            // belongs to a newer request, this connection is closed so it does not
-                            // linger as an orphan for the IP.
+                            // This runs for the raw client when it closes before it ever opened,
+                            // i.e. the connect failed. If the pending entry is gone or now belongs
+                            // to a newer request, this connection is closed so it does not linger
+                            // as an orphan for the IP; if it is still this request's, the caller
+                            // is told null.
                             lock (ConnectLock)
                             {
                                 //尝试通过IP地址获取连接函数
@@ -169,6 +183,12 @@ namespace Selnetix.BM.Protocol
                                     if (getResultActionOld != getResultAction)
                                     {
                                         tmpSuTcpClient.Close();
+                                    }
+                                    else
+                                    {
+                                        //连接失败时通知仍在等待的本次连接函数
+                                        CurrentConnectDic.Remove(ipAddress);
+                                        getResultActionOld(null);
                                     }
                                 }
                                 else
