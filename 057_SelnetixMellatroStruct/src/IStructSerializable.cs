@@ -138,13 +138,12 @@ namespace Selnetix.Mellatro.Struct
             // code itself, so every member must stay within 0 to 255.
             BaseParseUtility.WriteObject(ms, (byte)this.SDID);
             BaseParseUtility.WriteObject(ms, (byte)this.CardType);
-            // The card number is written with whatever length the setter left it, while Read
-            // always takes 6 characters. It only round-trips when the stored number is exactly 6
-            // digits.
-            BaseParseUtility.WriteObjectASCII(ms, this.CardNo);
-            // The password is sent as its decimal digit text, not as four raw bytes. Read decodes
-            // it back with ReadUInt32ASCII.
-            BaseParseUtility.WriteObjectASCII(ms, this.Password.ToString());
+            // The card number is padded with leading zeros to the 6 characters that Read always
+            // takes.
+            BaseParseUtility.WriteObjectASCII(ms, (this.CardNo ?? string.Empty).PadLeft(6, '0'));
+            // The password is sent as its decimal digit text, not as four raw bytes, padded with
+            // leading zeros to the 4 characters that Read decodes with ReadUInt32ASCII.
+            BaseParseUtility.WriteObjectASCII(ms, this.Password.ToString().PadLeft(4, '0'));
             BaseParseUtility.WriteObject(ms, (byte)this.UseHolidayLimit);
             BaseParseUtility.WriteObject(ms, this.PassAuthority);
             return ms.ToArray();
@@ -154,9 +153,8 @@ namespace Selnetix.Mellatro.Struct
         {
             SDID = (SDIDType)BaseParseUtility.ReadByte(buffer, ref offSet);
             CardType = (CardUserType)BaseParseUtility.ReadByte(buffer, ref offSet);
-            // The card number is read as a fixed 6-character ASCII field. Because the setter then
-            // strips leading zeros, reading and writing the same card can give two different
-            // lengths.
+            // The card number is read as a fixed 6-character ASCII field. The setter then strips
+            // leading zeros, which Write pads back.
             CardNo = BaseParseUtility.ReadASCII(buffer, ref offSet, 6);
             Password = BaseParseUtility.ReadUInt32ASCII(buffer, ref offSet);
             UseHolidayLimit = (UseType)BaseParseUtility.ReadByte(buffer, ref offSet);

@@ -79,6 +79,22 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void MellatroCardInfo_ReadBackFromTheDevice_WritesAndReadsBackFieldByField()
+        {
+            // The setter keeps "000123" as "123" and a password read as "0007" is 7; Read takes 6 and 4 characters.
+            var card = new Selnetix.Mellatro.Struct.CardInfo { CardNo = "000123", Password = 7, UseHolidayLimit = Selnetix.Mellatro.Struct.UseType.Yes, PassAuthority = 0x05 };
+            byte[] buf = WriteClass(card);
+
+            int pos = 0;
+            var back = BaseParseUtility.ReadClass<Selnetix.Mellatro.Struct.CardInfo>(buf, ref pos);
+            Assert.Equal(buf.Length, pos);
+            Assert.Equal("123", back.CardNo);
+            Assert.Equal(7u, back.Password);
+            Assert.Equal(Selnetix.Mellatro.Struct.UseType.Yes, back.UseHolidayLimit);
+            Assert.Equal((byte)0x05, back.PassAuthority);
+        }
+
+        [Fact]
         public void ReadClass_RecordShorterThanItsLengthPrefix_ThrowsOutOfRange()
         {
             byte[] buf = WriteClass(new S7Struct.CardInfo { CardNo = "0000000001", Name = "A" });
