@@ -136,17 +136,17 @@ namespace Selnetix.Config
                 // Pwd is written as held in memory, while ReadConfig decrypts it on load, so what
                 // is saved is not passed back through encryption here.
                 var xNew = new XElement("Service",
-                    new XAttribute("Name", ServiceName),
-                    new XAttribute("DBServiceName", DBServiceName),
+                    new XAttribute("Name", ServiceName ?? string.Empty),
+                    new XAttribute("DBServiceName", DBServiceName ?? string.Empty),
                     new XAttribute("ListenPort", ListenPort),
                     new XAttribute("ListenLKPort", ListenLKPort),
-                    new XAttribute("IP", IP),
-                    new XAttribute("DBName", DBName),
-                    new XAttribute("Version", Version),
+                    new XAttribute("IP", IP ?? string.Empty),
+                    new XAttribute("DBName", DBName ?? string.Empty),
+                    new XAttribute("Version", Version ?? string.Empty),
                     new XAttribute("DBType", (int)CurrentDBType),
                     new XAttribute("ValidType", (int)ValidType),
-                    new XAttribute("UserName", UserName),
-                    new XAttribute("Pwd", Pwd));
+                    new XAttribute("UserName", UserName ?? string.Empty),
+                    new XAttribute("Pwd", Pwd ?? string.Empty));
 
                 xRoot.Add(xNew);
                 xRoot.Save(ConfigPath);
