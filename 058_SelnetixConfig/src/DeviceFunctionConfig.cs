@@ -77,9 +77,10 @@ namespace Selnetix.Config
                     foreach (var gb in groupbox)
                     {
                         FunctionInfo func = new FunctionInfo();
-                        // Header is stored translated, so a write saves the translated text and
-                        // the next read looks that text up as a key.
+                        // Header is shown translated; HeaderKey keeps the untranslated key so that
+                        // a write stores the key instead of the translated text.
                         func.Header = LanguageManager.GetString(gb.Attribute("Header").Value);
+                        func.HeaderKey = gb.Attribute("Header").Value;
 
                         int res;
                         if (int.TryParse(gb.Attribute("DevTypeID").Value, out res))
@@ -170,7 +171,7 @@ namespace Selnetix.Config
                     foreach (var func in FuncList)
                     {
                         XElement groupBox = new XElement("GroupBox",
-                            new XAttribute("Header", func.Header),
+                            new XAttribute("Header", func.HeaderKey ?? func.Header),
                             new XAttribute("DevTypeID", func.DevTypeID),
                             new XAttribute("DoorTypeID", func.DoorTypeID));
                         // Device and Door are always written, even when empty, because the read
@@ -272,6 +273,11 @@ namespace Selnetix.Config
                 OnPropertyChanged("Header");
             }
         }
+
+        /// <summary>
+        /// 标题缓存Key
+        /// </summary>
+        public string HeaderKey { get; set; }
 
         /// <summary>
         /// 对应的设备类型
