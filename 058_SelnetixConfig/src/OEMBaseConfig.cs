@@ -143,23 +143,22 @@ namespace Selnetix.Config
                 // RemoveAll also clears attributes on the root, so the written file holds only the
                 // BaseInfo element.
                 xRoot.RemoveAll();
-                // Only SelectedIconPath is replaced by an empty string when null; a null in any
-                // other property makes the XAttribute constructor throw, so nothing is added and
-                // the error is only logged.
+                // A null in any property is replaced by an empty string, so the XAttribute
+                // constructor does not throw after the root has been cleared.
                 var xNew = new XElement("BaseInfo",
-                    new XAttribute("SoftwareName", SoftwareName),
-                    new XAttribute("MainMenuName", MainMenuName),
-                    new XAttribute("SoftwareNameEN", SoftwareNameEN),
-                    new XAttribute("Version", Version),
-                    new XAttribute("CompanyName", CompanyName),
-                    new XAttribute("CompanyName2", CompanyName2),
-                    new XAttribute("Phone", Phone),
-                    new XAttribute("Email", Email),
-                    new XAttribute("CompanyNameEN", CompanyNameEN),
-                    new XAttribute("Address", Address),
-                    new XAttribute("URL", URL),
-                    new XAttribute("Descript", Descript),
-                    new XAttribute("DBName", DBName),
+                    new XAttribute("SoftwareName", SoftwareName ?? string.Empty),
+                    new XAttribute("MainMenuName", MainMenuName ?? string.Empty),
+                    new XAttribute("SoftwareNameEN", SoftwareNameEN ?? string.Empty),
+                    new XAttribute("Version", Version ?? string.Empty),
+                    new XAttribute("CompanyName", CompanyName ?? string.Empty),
+                    new XAttribute("CompanyName2", CompanyName2 ?? string.Empty),
+                    new XAttribute("Phone", Phone ?? string.Empty),
+                    new XAttribute("Email", Email ?? string.Empty),
+                    new XAttribute("CompanyNameEN", CompanyNameEN ?? string.Empty),
+                    new XAttribute("Address", Address ?? string.Empty),
+                    new XAttribute("URL", URL ?? string.Empty),
+                    new XAttribute("Descript", Descript ?? string.Empty),
+                    new XAttribute("DBName", DBName ?? string.Empty),
                      new XAttribute("SelectedIconPath", SelectedIconPath ?? string.Empty));
                 xRoot.Add(xNew);
             }
