@@ -143,13 +143,12 @@ namespace Selnetix.Config
             try
             {
                 // Nothing is written unless a current colour is set and the dictionary has
-                // entries; CurrentImageBrush is not checked, so a null one throws on the next line
-                // and is logged.
+                // entries; a null CurrentImageBrush is written as an empty ImageKey.
                 if (SkinManagerDic != null && SkinManagerDic.Count > 0 && CurrentSolidBrush != null)
                 {
                     xRoot.RemoveAll();
                     xRoot.SetAttributeValue("SolidKey", CurrentSolidBrush.Key);
-                    xRoot.SetAttributeValue("ImageKey", CurrentImageBrush.Key);
+                    xRoot.SetAttributeValue("ImageKey", CurrentImageBrush != null ? CurrentImageBrush.Key : string.Empty);
                     xRoot.SetAttributeValue("MaskValue", MaskValue);
                     xRoot.SetAttributeValue("UseWallpaper", UseWallpaper);
 

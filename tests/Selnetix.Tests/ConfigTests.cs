@@ -58,6 +58,18 @@ namespace Selnetix.Tests
             Assert.Equal("old", cfg.ServiceName);
         }
 
+        [Fact]
+        public void SkinManagerConfig_SavedWithNoImageSkin_KeepsItsColours()
+        {
+            string skinFile = Path.Combine(Dir, "Skin.xml");
+            Directory.CreateDirectory(Dir);
+            File.WriteAllText(skinFile, "<Config SolidKey=\"blue\" ImageKey=\"\" MaskValue=\"5\" UseWallpaper=\"false\"><ImageBrushList />"
+                + "<SolidColorBrushList><SolodColor key=\"blue\" value=\"#FF0000FF\" /></SolidColorBrushList></Config>");
+            Assert.True(SkinManagerConfig.Single.SaveConfig());
+
+            Assert.Contains("<SolodColor key=\"blue\" value=\"#FF0000FF\" />", File.ReadAllText(skinFile));
+        }
+
         static SystemSettingConfig Sample() => new SystemSettingConfig
         {
             ListenPort = 8001, BHListenPort = 8002, G7ListenPort = 8007, UseFace = true, FaceThreshold = 80,
