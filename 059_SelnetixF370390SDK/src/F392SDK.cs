@@ -168,7 +168,7 @@ namespace Selnetix.F370_390.SDK
         public static extern int FK_SetUDiskFileFKModel(int anHandleIndex, String strFKModel);
         
         [DllImport("FingerLib\\F392\\FK623Attend.dll")]
-        public static extern int FK_USBReadAllEnrollDataCount(int anHandleIndex, int apnValue);
+        public static extern int FK_USBReadAllEnrollDataCount(int anHandleIndex, ref int apnValue);
         
         /// <summary>
         /// Walks enrollment records previously loaded from a USB file with
