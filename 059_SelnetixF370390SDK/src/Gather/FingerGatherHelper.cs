@@ -54,6 +54,8 @@ namespace Selnetix.F370_390.SDK.Gather
         /// </summary>
         private int Sleep = 5;
         private byte[] vstrTmp = new byte[256];
+        private readonly object m_SessionLock = new object();
+        private volatile int m_nSession;
 
         public static FingerGatherHelper Single
         {
@@ -138,9 +140,14 @@ namespace Selnetix.F370_390.SDK.Gather
                 CurrentDevID = devID;
                 // A context left from an earlier Open is released before a new one is created into
                 // the same field.
-                if (ContextID > 0)
+                lock (m_SessionLock)
                 {
-                    FingerGatherSDK.pisDestroyContext(ContextID);
+                    m_nSession++;
+                    if (ContextID > 0)
+                    {
+                        FingerGatherSDK.pisDestroyContext(ContextID);
+                        ContextID = 0;
+                    }
                 }
                 //创建上下文
                 int nReturn = FingerGatherSDK.pisCreateContext(ref ContextID);
@@ -271,6 +278,7 @@ namespace Selnetix.F370_390.SDK.Gather
                     vnFpExtractCount = 0;
                     int vnContinuosFpPressCount = 0;
                     vCapFpStatus = CaptureFpStatus.CapFp_Init;
+                    int session = m_nSession;
 
                     Task.Factory.StartNew(() =>
                     {
@@ -294,12 +302,15 @@ namespace Selnetix.F370_390.SDK.Gather
                         while (true)
                         {
                             Thread.Sleep(Sleep);
-                            if (IsOpen == false)
+                            if (IsOpen == false || session != m_nSession)
                             {
-                                if (ContextID > 0)
+                                lock (m_SessionLock)
                                 {
-                                    nReturn = FingerGatherSDK.pisDestroyContext(ContextID);
-                                    ContextID = 0;
+                                    if (session == m_nSession && ContextID > 0)
+                                    {
+                                        nReturn = FingerGatherSDK.pisDestroyContext(ContextID);
+                                        ContextID = 0;
+                                    }
                                 }
                                 break;
                             }
