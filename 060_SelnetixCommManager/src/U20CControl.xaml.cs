@@ -1327,21 +1327,24 @@ namespace Selnetix.CommManager
 
                             var cardNode = CardHelper.Single.GetCardInfo(cardNo.ToString());
                             // A stored card that already carries a personnel ID is checked against
-                            // the personnel tree before it is reused. Only a card with no owner,
-                            // or one whose owner matches, goes on to be bound.
+                            // the personnel tree before it is reused. In the New flow, a card
+                            // whose owner exists in the tree is refused.
                             if (cardNode != null && ((cardNode.ObjectInfo as Card).PersonnelID > 0))
                             {
                                 var personnelNode = PersonnelTreeHelper.Single.GetNode((cardNode.ObjectInfo as Card).PersonnelID);
-                                if (personnelNode != null && ((cardNode.ObjectInfo as Card).PersonnelID != personnelNode.ObjectInfo.ID))
+                                if (personnelNode != null && SelectedCpuCardBindType == CpuCardBindType.NewUser)
                                 {
                                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1886), cardNo, personnelNode.NodeName));//卡'{0}'已经与人员'{1}'绑定.
                                     isbusy = false;
                                     break;
                                 }
+                            }
 
-                                // tmpCard stays null for a card number the store does not know.
-                                // ProcessNewUserCard then creates a new card object instead of
-                                // updating an existing one.
+                            // tmpCard stays null for a card number the store does not know.
+                            // ProcessNewUserCard then creates a new card object instead of
+                            // updating an existing one.
+                            if (cardNode != null)
+                            {
                                 tmpCard = cardNode.ObjectInfo as Card;
                             }
 
@@ -1917,6 +1920,7 @@ namespace Selnetix.CommManager
                                         }
                                         else
                                         {
+                                            isbusy = false;
                                             UserCardDescript = LanguageManager.GetString(CommKey.Comm_Key2743)+LanguageManager.GetString(resultCode);
                                         }
                                     }), SelectedDepartment, false);
@@ -2020,7 +2024,8 @@ namespace Selnetix.CommManager
 
                                 Dictionary<string, List<CardAuthorize>> copyDic = null;
 
-                                var tmpCardList = CardHelper.Single.GetBindingCardInfo(tmpPersonnelNode.ObjectInfo.ID);
+                                var tmpCardList = CardHelper.Single.GetBindingCardInfo(tmpPersonnelNode.ObjectInfo.ID) ?? new List<Card>();
+                                var firstCard = tmpCardList.FirstOrDefault();
                                 // A placeholder for the swiped number is added to the person's
                                 // card list, so the loop below creates it when it does not exist
                                 // yet. Cards that already exist are passed over.
@@ -2089,12 +2094,11 @@ namespace Selnetix.CommManager
                                                 UserCardDescript = string.Format(LanguageManager.GetString(CommKey.Comm_Key2747), cardNo);
                                             }));
                                 });
-                                // The list always holds at least the placeholder. Because of this,
-                                // authorizations are read from whichever card comes first, and
-                                // that may be the placeholder itself.
-                                if (tmpCardList != null && tmpCardList.Count > 0)
+                                // Authorizations are read from the person's first bound card,
+                                // taken before the placeholder was added.
+                                if (firstCard != null)
                                 {
-                                    PersonnelTreeHelper.Single.GetCardAuthorize(tmpCardList[0], new Action<Dictionary<string, List<CardAuthorize>>>(resultDic =>
+                                    PersonnelTreeHelper.Single.GetCardAuthorize(firstCard, new Action<Dictionary<string, List<CardAuthorize>>>(resultDic =>
                                         {
                                             copyDic = resultDic;
                                             modifyAction();
