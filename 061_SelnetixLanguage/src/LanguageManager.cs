@@ -17,12 +17,15 @@ namespace Selnetix.Language
     {
         /// <summary>
         /// Reads the key of the configured record once. If the config file gave no matching record,
-        /// CurrentRecord is null and this type fails to initialise.
+        /// CurrentRecord is null and CurrentLanguageType keeps its default value.
         /// </summary>
         static LanguageManager()
         {
             Config = LanguageConfig.Single;
-            CurrentLanguageType = Config.CurrentRecord.Key;
+            if (Config.CurrentRecord != null)
+            {
+                CurrentLanguageType = Config.CurrentRecord.Key;
+            }
         }
 
         /// <summary>
@@ -226,9 +229,12 @@ namespace Selnetix.Language
 
             //语言版本
             CurrentLanguageType = m_LanguageType;
-            // This updates the in-memory record only. CurrentLanguage and the file are not written
-            // here.
-            LanguageManager.Config.CurrentRecord.Key = m_LanguageType;
+            // This updates the in-memory record only, when there is one. CurrentLanguage and the
+            // file are not written here.
+            if (LanguageManager.Config.CurrentRecord != null)
+            {
+                LanguageManager.Config.CurrentRecord.Key = m_LanguageType;
+            }
             
         }
 

@@ -11,7 +11,7 @@ namespace Selnetix.Tests
         /// <summary>
         /// LanguageManager loads its languages once, from Config\LanguageConfig.xml beside the program
         /// (LanguageConfig.Single): the file 061 ships into the output of every program that uses it, and so
-        /// beside the tests. Without it CurrentRecord stays null and LanguageManager cannot start.
+        /// beside the tests. Without it CurrentRecord stays null and CurrentLanguageType stays Unknown.
         /// </summary>
         [Fact]
         public void LanguageManager_LoadsTheShippedLanguageFile()
