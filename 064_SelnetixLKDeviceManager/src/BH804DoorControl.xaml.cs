@@ -785,8 +785,8 @@ namespace Selnetix.LK.DeviceManager
             UseSoundMsg = true;
 
             // Only the general multi-card groups are cleared; the A/B groups keep their members.
-            MutiCardGroupList.Clear();
-            foreach (TimeIntervalBH804Record tmpRecord in ReadCardValidataList)
+            MutiCardGroupList?.Clear();
+            foreach (TimeIntervalBH804Record tmpRecord in ReadCardValidataList ?? Enumerable.Empty<TimeIntervalBH804Record>())
             {
                 foreach (var tmpItem in tmpRecord.Items)
                 {
@@ -799,7 +799,7 @@ namespace Selnetix.LK.DeviceManager
                 // may give it values other than zero.
                 tmpRecord.Items[0].Reset();
             }
-            foreach (TimeIntervalBH804RecordV2 tmpRecord in OutputDoorSwitchList)
+            foreach (TimeIntervalBH804RecordV2 tmpRecord in OutputDoorSwitchList ?? Enumerable.Empty<TimeIntervalBH804RecordV2>())
             {
                 foreach (ItemTimeRecord tmpItem in tmpRecord.Items)
                 {
@@ -808,7 +808,7 @@ namespace Selnetix.LK.DeviceManager
                 }
                 tmpRecord.Items[0].Reset();
             }
-            foreach (TimeIntervalBH804RecordV2 tmpRecord in DoorSensorAlarmList)
+            foreach (TimeIntervalBH804RecordV2 tmpRecord in DoorSensorAlarmList ?? Enumerable.Empty<TimeIntervalBH804RecordV2>())
             {
                 foreach (var tmpItem in tmpRecord.Items)
                 {
@@ -899,9 +899,10 @@ namespace Selnetix.LK.DeviceManager
                     }
                     else
                     {
-                        // On a failed command this branch only shows a message; resultAction is
-                        // not invoked here.
+                        // On a failed command this branch shows a message and then passes the
+                        // code to resultAction.
                         MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key362), LanguageManager.GetString(resultCode)));
+                        resultAction.Invoke(resultCode);
                     }
                 });
             });
@@ -934,6 +935,7 @@ namespace Selnetix.LK.DeviceManager
                         }
                         else
                         {
+                            callback();
                             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key366));
                         }
                     }
@@ -1085,6 +1087,7 @@ namespace Selnetix.LK.DeviceManager
                     }
                     else
                     {
+                        callback();
                         MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key366));
                     }
                 }
@@ -1123,6 +1126,10 @@ namespace Selnetix.LK.DeviceManager
                                     FillParams(newDoor);
                                     resultAction.Invoke(resultCode2);
                                 });
+                            }
+                            else
+                            {
+                                resultAction.Invoke(resultCode);
                             }
                         });
                         break;
@@ -1277,6 +1284,10 @@ namespace Selnetix.LK.DeviceManager
                             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key366));
                         }
                     }
+                    else
+                    {
+                        callback();
+                    }
                 });
             }
             else
@@ -1371,6 +1382,10 @@ namespace Selnetix.LK.DeviceManager
                             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key366));
                         }
                     }
+                    else
+                    {
+                        callback();
+                    }
                 });
             }
             else
@@ -1464,6 +1479,10 @@ namespace Selnetix.LK.DeviceManager
                             callback();
                             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key366));
                         }
+                    }
+                    else
+                    {
+                        callback();
                     }
                 });
             }
@@ -1681,6 +1700,10 @@ namespace Selnetix.LK.DeviceManager
                             MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key366));
                         }
                     }
+                    else
+                    {
+                        callback();
+                    }
                 });
             }
             else
@@ -1800,6 +1823,11 @@ namespace Selnetix.LK.DeviceManager
             if (Mode != TreeMode.Normal)
             {
                 var tmpDoor = GetCloneDoor();
+                if (tmpDoor == null)
+                {
+                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key366));
+                    return;
+                }
                 processAction(Device, tmpDoor, resultCode =>
                 {
                     if (YKTResultCodeHelper.IsOK(resultCode))
