@@ -1278,12 +1278,12 @@ namespace Selnetix.LK.DeviceManager
 					var deivce = this.Device;
 					// The reply is keyed by group number, and each group is converted from 56
 					// entries back to eight records. Groups already added are not overwritten.
-					// callback runs here only on success.
+					// callback runs here whatever the result.
 					YKTCmdHelper.Cmd0x804000D(deivce, delegate(YKTResultCode resultCode, Dictionary<int, List<TimeIntervalInfoV2>> timeIntervalDic)
 					{
+						callback();
 						if (resultCode.IsOK())
 						{
-							callback();
 							if (timeIntervalDic != null && timeIntervalDic.Count > 0)
 							{
 								this.OpenDoorTimeIntervalDic.Clear();
@@ -1618,7 +1618,7 @@ namespace Selnetix.LK.DeviceManager
 							{
 								if (this.SoundRecordList.Count > i)
 								{
-									this.SoundRecordList[i].IsOpen = device.SoundSwitch[i];
+									this.SoundRecordList[i].IsOpen = resultInfo.SoundsSwitchList[i];
 								}
 							}
 							this.FillParams(device, null);
