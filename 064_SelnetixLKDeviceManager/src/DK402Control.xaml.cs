@@ -193,15 +193,17 @@ namespace Selnetix.LK.DeviceManager
 							YKTCmdHelper.Cmd0x402000C(commInfo,
 								(resultCode, resultInfo) =>
 								{
-									// resultCode is not checked before resultInfo is used, unlike
-									// in Init.
-									clock.Start(resultInfo.StartTime);
+									// resultInfo is used only when resultCode is OK, as in Init.
+									if (YKTResultCodeHelper.IsOK(resultCode) && resultInfo != null)
+									{
+										clock.Start(resultInfo.StartTime);
 
-									DevDateTime = resultInfo.StartTime;
+										DevDateTime = resultInfo.StartTime;
 
-									// After a sync, device time and system time are both set to
-									// the same value.
-									SysDateTime = resultInfo.StartTime;
+										// After a sync, device time and system time are both set to
+										// the same value.
+										SysDateTime = resultInfo.StartTime;
+									}
 								});
 						}
 					});
