@@ -531,6 +531,7 @@ namespace Selnetix.LK.DeviceManager
                             // new row inside its own type's block.
                             if (newGroup == 1)
                             {
+                                insertIndex = 1;
                                 foreach (ThroughType item in Enum.GetValues(typeof(ThroughType)))
                                 {
                                     allType.Add(item);
@@ -1179,6 +1180,7 @@ namespace Selnetix.LK.DeviceManager
                             // Example: (A,B) and (B,A) count as the same pair.
                             if (GroupRecordList.ToList().Count(c => ((c.CardNo1 == item.CardNo1 && c.CardNo2 == item.CardNo2) || (c.CardNo1 == item.CardNo2 && c.CardNo2 == item.CardNo1))) > 1)
                             {
+                                callback();
                                 MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key493), item.PersonnelName1, item.PersonnelName2));
                                 return;
                             }
