@@ -115,6 +115,11 @@ namespace Selnetix.LK.DeviceManager
                 // The edited FunctionInfo objects are written back before OnConfigChanged fires,
                 // so listeners see the new ticks.
                 DeviceFunctionConfig.Single.FuncList = FunctionList.ToList();
+                var selectedMode = FunctionModeList.FirstOrDefault(c => c.IsChecked);
+                if (selectedMode != null)
+                {
+                    DeviceFunctionConfig.Single.Mode = (int)selectedMode.Tag;
+                }
                 DeviceFunctionConfig.Single.OnConfigChanged();
             }
             this.DialogResult = DialogResultEx.OK;
