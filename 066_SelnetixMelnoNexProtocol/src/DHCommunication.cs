@@ -160,9 +160,10 @@ namespace Selnetix.MelnoNex.Protocol {
         /// <param name="uiOverlappedSocketFactory"></param>
         private void SetSocketFactory(UiOverlappedSocketFactory uiOverlappedSocketFactory)
         {
-            // The previous factory is disposed before replacement; Mode hands in the shared static
-            // factory, so disposing here also affects other instances holding it.
-            if (null != m_uiOverlappedSocketFactory)
+            // The previous factory is disposed before replacement, unless it is the shared static
+            // factory that other instances still hold, or the same factory handed in again.
+            if (null != m_uiOverlappedSocketFactory && m_uiOverlappedSocketFactory != s_uiOverlappedSocketFactory
+                && m_uiOverlappedSocketFactory != uiOverlappedSocketFactory)
             {
                 m_uiOverlappedSocketFactory.Dispose();
             }
@@ -290,8 +291,9 @@ namespace Selnetix.MelnoNex.Protocol {
 
                 if (port > 0)
                 {
-                    // Unlike BeginConnect this does not set Mode, so m_uiOverlappedSocketFactory
-                    // must already be set, for example by a prior Mode assignment.
+                    // Unlike BeginConnect this keeps the current Mode; reassigning it makes sure
+                    // m_uiOverlappedSocketFactory is set when no factory exists yet.
+                    Mode = m_mode;
                     m_UiOverlappedSocketListen = m_uiOverlappedSocketFactory.CreateSocket(this, (uint)port, ip);
                     if (null != m_UiOverlappedSocketListen)
                     {
@@ -995,7 +997,7 @@ namespace Selnetix.MelnoNex.Protocol {
 			// Checks only messages of at least one header length, 12 bytes; anything else counts
 			// as a mismatch.
 			if(null != messageBytes && messageBytes.Length >= 12
-				&& null != checkCodeBytes && 0 == checkCodeBytes.Length)
+				&& null != checkCodeBytes && 4 <= checkCodeBytes.Length)
 			{
 				int checkCodeOffset = 0;
 
