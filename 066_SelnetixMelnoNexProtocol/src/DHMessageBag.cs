@@ -265,7 +265,9 @@ namespace Selnetix.MelnoNex.Protocol
 
                     int _tempCurrentIndex = 0;
                     uint headBodySum = CheckCodeAlgorithmHelper.Sum(_messageHeadBytes, _messageBodyBytes);
-                    uint checkCodeSum = BaseParseUtility.ReadUInt32(_checkCodeBytes, ref _tempCurrentIndex);
+                    uint checkCodeSum = _checkCodeBytes.Length == 0
+                                            ? headBodySum
+                                            : BaseParseUtility.ReadUInt32(_checkCodeBytes, ref _tempCurrentIndex);
 
                     // A bag is returned only when the sums match. A mismatch falls through and the
                     // method returns null.
