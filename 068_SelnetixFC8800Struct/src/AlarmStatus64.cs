@@ -11,7 +11,7 @@ namespace Selnetix.FC8800.Struct
         /// <summary>
         /// 无效卡报警
         /// </summary>
-        InvalidCard = 0x00,
+        InvalidCard = 0x01,
         /// <summary>
         /// 劫持报警
         /// </summary>
