@@ -62,8 +62,7 @@ namespace Selnetix.FC8800.Struct
                 // above 255.
                 byte[] ipbyte = IP.Split('.').Select(cc => byte.Parse(cc)).ToArray();
                 ms.WriteByteArrayV2(ipbyte);
-                // The port is written in reversed byte order, but Read uses ReadUInt16 without
-                // Rev.
+                // The port is written in reversed byte order, and Read reverses it back.
                 ms.WriteObjectRev(Port);
             }
 
@@ -87,7 +86,7 @@ namespace Selnetix.FC8800.Struct
             byte[] nByte = BaseParseUtility.ReadByteArray(buffer, ref offSet, 4);
             this.IP = string.Format("{0}.{1}.{2}.{3}", nByte[0], nByte[1], nByte[2], nByte[3]);
 
-            Port = BaseParseUtility.ReadUInt16(buffer, ref offSet);
+            Port = BaseParseUtility.ReadUInt16Rev(buffer, ref offSet);
         }
     }
 }

@@ -75,5 +75,17 @@ namespace Selnetix.Tests
             var info = new SpeechSoundSwitchInfo { SoundsSwitchList = Enumerable.Range(0, 80).Select(i => i % 3 == 0 || i == 79).ToList() };
             Assert.Equivalent(info, Read(asm, 0x100F, Write(asm, 0x0E, info)), strict: true);
         }
+
+        /// <summary>A BM struct as it is sent (its request writes it whole), then what its reply reads back when that is not the same.</summary>
+        public static IEnumerable<object[]> BMStructs()
+        {
+            // 0x1091: the port in the byte order 0x91 sends it.
+            yield return new object[] { 0x1091, new AreaFQHFunctionInfo { Identity = 1, IsUse = true, SN = "1234567890123456", IP = "192.168.1.2", Port = 8101 }, null };
+        }
+
+        [Theory]
+        [MemberData(nameof(BMStructs))]
+        public void BM_StructReadsBackThroughItsReply(int replyId, IStructSerializable sent, IStructSerializable expected) =>
+            Assert.Equivalent(expected ?? sent, Read("Selnetix.BM.Command", replyId, sent.Write()), strict: true);
     }
 }
