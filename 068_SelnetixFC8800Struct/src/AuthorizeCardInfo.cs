@@ -206,9 +206,9 @@ namespace Selnetix.FC8800.Struct
 
             InOutSignList.Add((InOutSignType)((((vlaue & 0xf0) >> 4) & (~0X0C))));
 
-            InOutSignList.Add((InOutSignType)(((vlaue & 0x0F) & (~0X03))));
+            InOutSignList.Add((InOutSignType)((((vlaue & 0x0F) & (~0X03)) >> 2)));
 
-            InOutSignList.Add((InOutSignType)(((vlaue & 0xf0) & (~0X0C))));
+            InOutSignList.Add((InOutSignType)(((vlaue & 0x0F) & (~0X0C))));
 
             // The last read time uses a different date layout from the validity date.
             this.LastReadCardTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.YMDHMS, ref offSet);
