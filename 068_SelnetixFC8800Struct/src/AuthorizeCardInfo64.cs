@@ -293,12 +293,11 @@ namespace Selnetix.FC8800.Struct
             {
                 var temAuthorList = AuthorizeCardInfo64.ConvertByteToState(AuthorizeList, 64);
 
-                var temAuthor8800 = temAuthorList.FindAll(c => c == true);
-                // The result holds 1 through the number of granted bits, not the positions of
-                // those bits; bits 1 and 5 set give {1, 2}.
-                for (int j = 1; j <= temAuthor8800.Count; j++)
+                // The result holds the 1-based position of each granted bit.
+                for (int j = 1; j <= temAuthorList.Count; j++)
                 {
-                    tempArrayList.Add(j);
+                    if (temAuthorList[j - 1])
+                        tempArrayList.Add(j);
                 }
             }
 
