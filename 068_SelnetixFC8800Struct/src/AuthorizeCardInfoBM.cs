@@ -242,9 +242,9 @@ namespace Selnetix.FC8800.Struct
             // Four entries are always added, each taken from a different mask and shift of the
             // same flag byte.
             InOutSignList.Add((InOutSignType)((InOutSign & 0xF0) >> 6));
-            InOutSignList.Add((InOutSignType)((InOutSign & 0xF0) >> 4 & ~(1 << 3)));
+            InOutSignList.Add((InOutSignType)((InOutSign & 0xF0) >> 4 & ~(3 << 2)));
             InOutSignList.Add((InOutSignType)((InOutSign & 0x0F) & ~(3 << 2)));
-            InOutSignList.Add((InOutSignType)((InOutSign & 0xF0) & ~(1 << 3)));
+            InOutSignList.Add((InOutSignType)((InOutSign & 0x0F) >> 2));
 
             // The last read time is parsed from the bytes that follow the in/out flag byte.
             LastReadCardTime = FormatConvertHelper.ConvertToDate(buffer, DateTimeType.YMDHMS, ref offSet);
