@@ -40,17 +40,14 @@ namespace Selnetix.FC8800.Struct
         {
             var ms = new MemoryStream();
 
-            // An empty or null slot list writes nothing at all, not even Port or IsUse.
-            if (IntervalTimeInfoList != null && IntervalTimeInfoList.Count > 0)
+            // Port and IsUse are always written, followed by exactly 56 slots; missing slots are
+            // written as empty entries.
+            ms.WriteByte(Port);
+            ms.WriteByte(IsUse ? (byte)1 : (byte)0);
+            for (int index = 0; index < 56; index++)
             {
-                ms.WriteByte(Port);
-                ms.WriteByte(IsUse ? (byte)1 : (byte)0);
-                foreach (var item in IntervalTimeInfoList)
-                {
-                    // Every list entry is written, but Read always expects exactly 56, so a list
-                    // of any other length will not round-trip.
-                    ms.WriteClass(item, false);
-                }
+                var item = (IntervalTimeInfoList != null && index < IntervalTimeInfoList.Count) ? IntervalTimeInfoList[index] : new TimeIntervalInfoV2();
+                ms.WriteClass(item, false);
             }
 
             return ms.ToArray();

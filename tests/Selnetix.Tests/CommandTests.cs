@@ -81,6 +81,8 @@ namespace Selnetix.Tests
         {
             // 0x1091: the port in the byte order 0x91 sends it.
             yield return new object[] { 0x1091, new AreaFQHFunctionInfo { Identity = 1, IsUse = true, SN = "1234567890123456", IP = "192.168.1.2", Port = 8101 }, null };
+            // 0x1058: a door with no alarm times still sends its port and 56 empty times.
+            yield return new object[] { 0x1058, new DoorSensorAlarmInfo { Port = 2 }, new DoorSensorAlarmInfo { Port = 2, IntervalTimeInfoList = Enumerable.Range(0, 56).Select(i => new TimeIntervalInfoV2()).ToList() } };
         }
 
         [Theory]
