@@ -125,8 +125,8 @@ namespace Selnetix.FC8800.Struct
             action(TargetIP, ".", false);
             ms.WriteByte((byte)(UseAutoIP ? 1 : 0));
             // The domain is left-padded with NULs to 99 characters, so short names end up
-            // right-aligned. A null TargetDomainName throws here.
-            BaseParseUtility.WriteObjectASCII(ms, TargetDomainName.PadLeft(99, '\0'));
+            // right-aligned. A null TargetDomainName is written as all NULs.
+            BaseParseUtility.WriteObjectASCII(ms, (TargetDomainName ?? string.Empty).PadLeft(99, '\0'));
 
             return ms.ToArray();
         }

@@ -83,6 +83,9 @@ namespace Selnetix.Tests
             yield return new object[] { 0x1091, new AreaFQHFunctionInfo { Identity = 1, IsUse = true, SN = "1234567890123456", IP = "192.168.1.2", Port = 8101 }, null };
             // 0x1058: a door with no alarm times still sends its port and 56 empty times.
             yield return new object[] { 0x1058, new DoorSensorAlarmInfo { Port = 2 }, new DoorSensorAlarmInfo { Port = 2, IntervalTimeInfoList = Enumerable.Range(0, 56).Select(i => new TimeIntervalInfoV2()).ToList() } };
+            // 0x1003: network settings with no domain name.
+            Func<string, IPInfo> ip = domain => new IPInfo { MAC = "00:1A:2B:3C:4D:5E", IP = "192.168.1.2", SubMask = "255.255.255.0", Gateway = "192.168.1.1", DNS = "192.168.1.1", DNS_Reserve = "0.0.0.0", TargetDomainName = domain };
+            yield return new object[] { 0x1003, ip(null), ip("") };
         }
 
         [Theory]
