@@ -229,9 +229,8 @@ namespace Selnetix.FC8800.Struct
             DeviceAlarmStatus = (DeviceAlarmType)BaseParseUtility.ReadByte(buffer, ref offSet);
             byte[] isRelayOpen = BaseParseUtility.ReadByteArray(buffer, ref offSet, 4);
             RelayStatus = BaseParseUtility.ReadClass<ElectricRelayStatus>(buffer, ref offSet);
-            // The four lock bytes are read past to keep the offset aligned with the following
-            // fields.
-            BaseParseUtility.ReadByteArray(buffer, ref offSet, 4);
+            // The four lock bytes give each door's lock state.
+            byte[] isLocked = BaseParseUtility.ReadByteArray(buffer, ref offSet, 4);
             MonitorStatus = BaseParseUtility.ReadByte(buffer, ref offSet) == 1;
             string personnelCount = BaseParseUtility.ReadASCII(buffer, ref offSet, 20);
             // If the twenty characters do not parse, PersonnelCount keeps whatever value it held
@@ -249,7 +248,7 @@ namespace Selnetix.FC8800.Struct
                 doorInfo.RunStatus = isWork[i] == 1;
                 doorInfo.DoorSensorStatus = isAlarm[i] == 1;
                 doorInfo.DoorAlarm = (AlarmType)isAlarm2[i];
-                doorInfo.IsLocked = isWork[i] == 1;
+                doorInfo.IsLocked = isLocked[i] == 1;
                 doorInfo.DoorRelayStatus = isRelayOpen[i] == 1;
 
                 DoorStatusList.Add(doorInfo);
@@ -656,7 +655,7 @@ namespace Selnetix.FC8800.Struct
 
             for (int i = CardCount; i < 8; i++)
             {
-                 CardNoList.Add(0);
+                 CardNoList[i] = 0;
             }
         }
     }

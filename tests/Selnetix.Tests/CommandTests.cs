@@ -86,6 +86,9 @@ namespace Selnetix.Tests
             // 0x1003: network settings with no domain name.
             Func<string, IPInfo> ip = domain => new IPInfo { MAC = "00:1A:2B:3C:4D:5E", IP = "192.168.1.2", SubMask = "255.255.255.0", Gateway = "192.168.1.1", DNS = "192.168.1.1", DNS_Reserve = "0.0.0.0", TargetDomainName = domain };
             yield return new object[] { 0x1003, ip(null), ip("") };
+            // 0x1032: each door's lock byte, apart from its run byte.
+            var doors = Enumerable.Range(0, 4).Select(i => new DoorStatusInfo { RunStatus = i == 0, IsLocked = i == 1 }).ToList();
+            yield return new object[] { 0x1032, new PortStatusInfo { DoorStatusList = doors, RelayStatus = new ElectricRelayStatus() }, null };
         }
 
         [Theory]
