@@ -83,7 +83,7 @@ namespace Selnetix.FC8800.Struct
             //随机码处理
             for (int i = CardCount; i < 8; i++)
             {
-                CardNoList.Add(0);
+                CardNoList[i] = 0;
             }
         }
     }
