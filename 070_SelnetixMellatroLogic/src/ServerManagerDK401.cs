@@ -142,11 +142,25 @@ namespace Selnetix.Mellatro.Logic
                                     }
                                 }
                             }
+                            else
+                            {
+                                lock (ConnectLock)
+                                {
+                                    Action<ServerComHandlerDK401> getResultActionOld;
+                                    if (CurrentConnectDic.TryGetValue(ipAddress, out getResultActionOld) && (getResultActionOld == getResultAction))
+                                    {
+                                        CurrentConnectDic.Remove(ipAddress);
+                                        getResultActionOld(null);
+                                    }
+                                }
+                            }
                         }, false, (suTcpClient =>
                         {
-                            // If this call's callback is no longer the pending one, the fresh
-                            // client belongs to nobody and is closed. This runs under ConnectLock,
-                            // so a newer request cannot slip in between the check and the close.
+                            // This runs when the client closes before it ever opened (the connect
+                            // failed). If this call's callback is no longer the pending one, the
+                            // fresh client belongs to nobody and is closed; if it still is, the
+                            // caller is told null. This runs under ConnectLock, so a newer request
+                            // cannot slip in between the check and the close.
                             lock (ConnectLock)
                             {
                                 Action<ServerComHandlerDK401> getResultActionOld;
@@ -155,6 +169,11 @@ namespace Selnetix.Mellatro.Logic
                                     if (getResultActionOld != getResultAction)
                                     {
                                         suTcpClient.Close();
+                                    }
+                                    else
+                                    {
+                                        CurrentConnectDic.Remove(ipAddress);
+                                        getResultActionOld(null);
                                     }
                                 }
                                 else
@@ -202,6 +221,18 @@ namespace Selnetix.Mellatro.Logic
                                     }
                                 }
                             }
+                            else
+                            {
+                                lock (ConnectLock)
+                                {
+                                    Action<ServerComHandlerDK401> getResultActionOld;
+                                    if (CurrentConnectDic.TryGetValue(ipAddress, out getResultActionOld) && (getResultActionOld == getResultAction))
+                                    {
+                                        CurrentConnectDic.Remove(ipAddress);
+                                        getResultActionOld(null);
+                                    }
+                                }
+                            }
                         }, false, (suTcpClient =>
                         {
                             lock (ConnectLock)
@@ -212,6 +243,11 @@ namespace Selnetix.Mellatro.Logic
                                     if (getResultActionOld != getResultAction)
                                     {
                                         suTcpClient.Close();
+                                    }
+                                    else
+                                    {
+                                        CurrentConnectDic.Remove(ipAddress);
+                                        getResultActionOld(null);
                                     }
                                 }
                                 else

@@ -79,6 +79,22 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void BMAndDK401_Managers_AnswerNullWhenTheDeviceRefusesTheConnect()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var bm = new System.Threading.Tasks.TaskCompletionSource<object>();
+            var dk = new System.Threading.Tasks.TaskCompletionSource<object>();
+            Selnetix.BM.Protocol.ServerManagerBM.Single.GetServerComHandler("127.0.0.3", port, h => bm.TrySetResult(h));
+            ServerManagerDK401.Single.GetServerComHandler("127.0.0.3", port, h => dk.TrySetResult(h));
+            Assert.True(bm.Task.Wait(5000) && dk.Task.Wait(5000), "a caller never heard back");
+            Assert.Null(bm.Task.Result);
+            Assert.Null(dk.Task.Result);
+        }
+
+        [Fact]
         public void U20C_SetParamsRequestBody_ReadsBackThroughParamsReply()
         {
             Install("Selnetix.U20C.Command");
