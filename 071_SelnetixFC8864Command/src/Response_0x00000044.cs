@@ -33,7 +33,7 @@ namespace Selnetix.FC8864.Command
             byte index = BaseParseUtility.ReadByte(bodyByteArray, ref offSet);
             paramDatas.Add(frstInputTime);
             paramDatas.Add(firstCardMode1);
-            paramDatas.Add(firstCardMode1);
+            paramDatas.Add(index);
         }
 
         public void ToBytes(Stream stream, List<object> paramDatas)
