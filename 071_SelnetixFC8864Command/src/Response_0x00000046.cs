@@ -34,12 +34,13 @@ namespace Selnetix.FC8864.Command
             {
                 // Convert.ToString with base 2 drops leading zeros. For example, 5 gives "101",
                 // three characters, not eight.
-                string binaryStr = Convert.ToString(week, 2);
+                string binaryStr = Convert.ToString(week, 2).PadLeft(8, '0');
                 for (int i = 0; i < binaryStr.Length; i++)
                 {
-                    weeks.Add((byte) binaryStr[i]);
+                    weeks.Add((byte) (binaryStr[i] - '0'));
                 }
             }
+            paramDatas.Add(weeks);
         }
 
         public void ToBytes(Stream stream, List<object> paramDatas)
