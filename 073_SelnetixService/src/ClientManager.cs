@@ -18,6 +18,8 @@ namespace Selnetix.Service
     public class ClientManager
     {
         protected YKTCommunication m_serverComm = null;
+        //监听因端口被占用而停止, 下次StartListen时需要重新监听
+        private volatile bool m_listenFailed = false;
         //已经建立的连接列表
         private HashSet<YKTCommunication> m_clientList = new HashSet<YKTCommunication>();
         //消息包处理方法哈希表
@@ -67,12 +69,13 @@ namespace Selnetix.Service
         #region 2.客户端连接管理
 
         /// <summary>
-        /// Does nothing while a listener exists on an unchanged port, so repeated calls are
-        /// harmless; a changed port stops the old listener and relistens on the same communicator.
+        /// Does nothing while a listener exists on an unchanged port and its last listen did not
+        /// fail on a port in use, so repeated calls are harmless; otherwise it stops the old
+        /// listener and relistens on the same communicator.
         /// </summary>
         public void StartListen()
         {
-            if (m_serverComm == null || HasListenPortChanged())
+            if (m_serverComm == null || HasListenPortChanged() || m_listenFailed)
             {
                 StopListen();
 
@@ -112,6 +115,7 @@ namespace Selnetix.Service
                             m_serverComm.ServerInfo.ServerPort = ListenPort;
                             m_serverComm.ServerPort = ListenPort;
                             Log.WriteLog(string.Format("开始监听端口: {0}", ListenPort), Selnetix.Comm.LogLevel.Info);
+                            m_listenFailed = false;
                             m_serverComm.BeginListen();
                         }
                     }
@@ -157,6 +161,7 @@ namespace Selnetix.Service
             {
                 //监听失败停止监听服务，则端口不可用，重点提示用户
                 StopListen();
+                m_listenFailed = true;
                 Log.WriteLog(string.Format("监听端口({0})失败!", ListenPort), Selnetix.Comm.LogLevel.Info);
             }
         }

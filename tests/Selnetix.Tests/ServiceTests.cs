@@ -75,6 +75,42 @@ namespace Selnetix.Tests
             }
         }
 
+        class YKTHandlerManager : Selnetix.YKT.Handler.ClientManager { } // 051's twin; its port is SystemSettingConfig's
+
+        /// <summary>
+        /// The first StartListen meets a taken port (the listener reports it as 10048); once the port is
+        /// free, StartListen again listens on it. 073's ClientManager and 051's twin.
+        /// </summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void StartListen_OnceATakenPortIsFreed_Listens(bool yktHandler)
+        {
+            var busy = new TcpListener(IPAddress.Any, 0);
+            busy.Start();
+            int port = ((IPEndPoint)busy.LocalEndpoint).Port;
+            YKTCommunication.AsyncProcessCommMethod = (m, a) => m.DynamicInvoke(a);
+            Selnetix.Config.SystemSettingConfig.Single.ListenPort = port;
+            var twin = yktHandler ? new YKTHandlerManager() : null;
+            var manager = yktHandler ? null : new ServiceInfoManager(port);
+            Action startListen = yktHandler ? (Action)twin.StartListen : manager.StartListen;
+            var client = new YKTCommunication(new ServerInfo("client", "127.0.0.1", port));
+            try
+            {
+                startListen();
+                busy.Stop();
+                startListen();
+                var opened = new ManualResetEventSlim();
+                client.BeginConnect(() => opened.Set());
+                Assert.True(opened.Wait(5000), "not connected");
+            }
+            finally
+            {
+                client.Close();
+                if (yktHandler) { twin.Release(); twin.StopListen(); } else { manager.Release(); manager.StopListen(); }
+            }
+        }
+
         [Fact]
         public void Listener_HandsEachBagToTheHandlerForItsMsgID_AndTheReplyComesBack()
         {
