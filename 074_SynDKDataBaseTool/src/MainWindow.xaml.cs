@@ -537,7 +537,8 @@ delete from attendancedayrecord;";
                 //把服务器属性保存到服务对象中
                 if (serviceObj != null)
                 {
-                    serviceObj.Name = CorporationInfo.Info.CorName.Trim();
+                    if (CorporationInfo.Info != null)
+                        serviceObj.Name = CorporationInfo.Info.CorName.Trim();
                     ObjectHanlder.Single.ModifyObject(serviceObj, (resultCode2, newObject, oldObject) =>
                     {
                         AddResult("正在同步公司信息", YKTResultCodeHelper.IsOK(resultCode2) ? "成功" : "失败：" + LanguageManager.GetString(resultCode2));
@@ -607,7 +608,7 @@ delete from attendancedayrecord;";
                     {
                         ObjectHanlder.Single.CreateObject(parentObj.Identity, obj, (resultCode, newObject) =>
                         {
-                            AddResult(string.Format("正在创建人员位置信息 名称：{0}", newObject.Name), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败：" + LanguageManager.GetString(resultCode));
+                            AddResult(string.Format("正在创建人员位置信息 名称：{0}", obj.Name), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败：" + LanguageManager.GetString(resultCode));
                             if (YKTResultCodeHelper.IsOK(resultCode))
                             {
                                 item.YKTID = newObject.ID;
@@ -686,15 +687,17 @@ delete from attendancedayrecord;";
                     if (IsCancel == false)
                     {
                         //把Map转换为id对应的对象
+                        bool found = false;
                         Action<List<PerLocationInfo>, Action> findChild = null;
                         findChild = (childs, callBack) =>
                         {
                             // callBack runs once for each matching node. If no node matches at any
-                            // depth, callBack is never called and the staff loop does not move on.
+                            // depth, callBack is never called and the caller moves on instead.
                             foreach (var child in childs)
                             {
                                 if (child.ID == item.DepartmentID)
                                 {
+                                    found = true;
                                     if (child != null)
                                     {
 
@@ -702,9 +705,13 @@ delete from attendancedayrecord;";
                                         {
                                             AddResult(string.Format("正在创建人员 名称：{0}", personnel.Name), YKTResultCodeHelper.IsOK(resultCode) ? "成功" : "失败：" + LanguageManager.GetString(resultCode));
 
-                                            // newObject is read before resultCode is checked; the
-                                            // attendance record is written even when the person
-                                            // failed to be created.
+                                            // A person that failed to be created gets no
+                                            // attendance record and no card.
+                                            if (!YKTResultCodeHelper.IsOK(resultCode))
+                                            {
+                                                callBack();
+                                                return;
+                                            }
                                             item.YKTID = newObject.ID;
                                             var atte = new AttendanceArrange();
                                             atte.PersonnelID = newObject.ID;
@@ -728,7 +735,7 @@ delete from attendancedayrecord;";
                                                     {
                                                         ObjectHanlder.Single.CreateObject(new IdentityGUID(ObjectType.CardManager, 1, 0), card, (resultCode2, newObject2) =>
                                                         {
-                                                            AddResult(string.Format("正在创建卡片 名称：{0}", newObject2.Name), YKTResultCodeHelper.IsOK(resultCode2) ? "成功" : "失败：" + LanguageManager.GetString(resultCode2));
+                                                            AddResult(string.Format("正在创建卡片 名称：{0}", card.Name), YKTResultCodeHelper.IsOK(resultCode2) ? "成功" : "失败：" + LanguageManager.GetString(resultCode2));
 
                                                             callBack();
                                                         });
@@ -757,11 +764,17 @@ delete from attendancedayrecord;";
                         {
                             nextAction.Invoke();
                         });
+                        if (!found)
+                        {
+                            AddResult(string.Format("正在创建人员失败 名称：{0}，原因：{1}", personnel.Name, "未找到父位置节点 ID:" + item.DepartmentID), "失败");
+                            nextAction.Invoke();
+                        }
                     }
                 }
                 catch (Exception ex)
                 {
                     AddResult(string.Format("正在创建人员失败 名称：{0}，原因：{1}", item.Name, ex.Message), "失败");
+                    nextAction.Invoke();
                 }
             }, () =>
             {
