@@ -171,7 +171,7 @@ namespace Selnetix.Config
                 // saved text must already be in the form Decrypt expects. DataBaseType and
                 // IsUseUserName are not stored in XML; IsUseUserName is rebuilt from ValidType on
                 // read.
-                XElement xDbElement = new XElement("Service", new XAttribute("Name", this.ServiceName), new XAttribute("DBServiceName", this.DBServiceName), new XAttribute("DHListenPort", this.DHListenPort), new XAttribute("IP", this.IP), new XAttribute("DBName", this.DBName), new XAttribute("Version", this.Version), new XAttribute("DBType", (int)this.CurrentDBType), new XAttribute("ValidType", (int)this.ValidType), new XAttribute("UserName", this.UserName), new XAttribute("Pwd", this.Pwd));
+                XElement xDbElement = new XElement("Service", new XAttribute("Name", this.ServiceName ?? string.Empty), new XAttribute("DBServiceName", this.DBServiceName ?? string.Empty), new XAttribute("DHListenPort", this.DHListenPort), new XAttribute("IP", this.IP ?? string.Empty), new XAttribute("DBName", this.DBName ?? string.Empty), new XAttribute("Version", this.Version ?? string.Empty), new XAttribute("DBType", (int)this.CurrentDBType), new XAttribute("ValidType", (int)this.ValidType), new XAttribute("UserName", this.UserName ?? string.Empty), new XAttribute("Pwd", this.Pwd ?? string.Empty));
                 xRoot.Add(xDbElement);
 
                 xRoot.Save(ConfigPath);

@@ -46,6 +46,18 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void YKTServiceConfig_SavedWithoutNameAndVersion_AsDataBaseSettingLeavesThem_LoadsBack()
+        {
+            var cfg = YKTServiceConfig.Single;
+            cfg.ServiceName = cfg.Version = null; // a first start has no file, and 008's DataBaseSetting sets neither
+            cfg.DBName = "ykt"; cfg.CurrentDBType = DataBaseType.MySql;
+            Assert.True(cfg.SaveConfig());
+            cfg.Init();
+
+            Assert.Equal(DataBaseType.MySql, cfg.CurrentDBType);
+        }
+
+        [Fact]
         public void YKTServiceConfig_UnparsableDBType_FallsBackToUnknown_RestStillLoads()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(YktFile));
