@@ -188,21 +188,21 @@ namespace Selnetix.Config
                 // Info element, with no leftovers from an earlier layout.
                 xRoot.RemoveAll();
 
-                // A null string property makes its XAttribute constructor throw, so saving fails
-                // and is only logged unless every string has been set.
+                // A null string property is written as an empty string, so the XAttribute
+                // constructor does not throw after the root has been cleared.
                 XElement xCloudConnect = new XElement("Connect",
-                    new XAttribute("CloudIP", this.CloudIP),
+                    new XAttribute("CloudIP", this.CloudIP ?? string.Empty),
                     new XAttribute("CloudPort", this.CloudPort),
                     new XAttribute("ListenPort", this.ListenPort),
                     new XAttribute("ParentID", this.ParentID));
 
                 XElement xInfo = new XElement("Info",
-                    new XAttribute("ServiceGuid", this.ServiceGuid),
-                    new XAttribute("ServiceName", this.ServiceName),
-                    new XAttribute("PersonName", this.PersonName),
-                    new XAttribute("Phone", this.Phone),
-                    new XAttribute("Address", this.Address),
-                    new XAttribute("AddressCode", this.AddressCode));
+                    new XAttribute("ServiceGuid", this.ServiceGuid ?? string.Empty),
+                    new XAttribute("ServiceName", this.ServiceName ?? string.Empty),
+                    new XAttribute("PersonName", this.PersonName ?? string.Empty),
+                    new XAttribute("Phone", this.Phone ?? string.Empty),
+                    new XAttribute("Address", this.Address ?? string.Empty),
+                    new XAttribute("AddressCode", this.AddressCode ?? string.Empty));
 
 
                 xRoot.Add(xCloudConnect);
