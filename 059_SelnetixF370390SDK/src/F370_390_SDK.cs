@@ -365,7 +365,7 @@ namespace Selnetix.F370_390.SDK
         /// <param name="anHandleIndex">机具连接索引号</param>
         /// <param name="apnValue">默认需传入值0</param>
         [DllImport("FingerLib\\F370_390\\FKAttend.dll", CharSet = CharSet.Ansi)]
-        public extern static int FK_USBReadAllEnrollDataCount(int anHandleIndex, int apnValue);
+        public extern static int FK_USBReadAllEnrollDataCount(int anHandleIndex, ref int apnValue);
         
         /// <summary>
         /// 调用FK_USBReadAllEnrollDataFromFile打开后调用此函数获得文件的模板数据(黑白机专业函数)
