@@ -224,10 +224,10 @@ namespace Selnetix.LK.DeviceManager
 					{
 						var dev = LKDeviceTreeHelper.Single.TreeView.FocusNode;
 
-						// If nothing is focused, the upload is dropped without any message, and
-						// the callback passed in is never invoked.
+						// If nothing is focused, the upload is dropped without any message.
 						if (dev == null)
 						{
+							callback();
 							return;
 						}
 
@@ -251,6 +251,7 @@ namespace Selnetix.LK.DeviceManager
 											YKTCmdHelper.Cmd0x402000E(sysInfo,
 																(resultCode2, resultSysInfo2) =>
 																{
+																	callback();
 																	if (YKTResultCodeHelper.IsOK(resultCode2))
 																	{
 																		MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key439));
@@ -267,15 +268,21 @@ namespace Selnetix.LK.DeviceManager
 										}
 										else
 										{
+											callback();
 											MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key439));
 										}
 									}
 									else
 									{
+										callback();
 										MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key442),
 												LanguageManager.GetString(resultCode)));
 									}
 								});
+					}
+					else
+					{
+						callback();
 					}
 				});
 		}
