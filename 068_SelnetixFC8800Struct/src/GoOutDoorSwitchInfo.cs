@@ -46,16 +46,15 @@ namespace Selnetix.FC8800.Struct
         {
             var ms = new MemoryStream();
 
-            // An empty or null slot list writes nothing, not even Port, IsUse or Switch.
-            if (IntervalTimeInfoList != null && IntervalTimeInfoList.Count > 0)
+            // Port, IsUse and Switch are always written, followed by exactly 56 slots; missing slots
+            // are written as empty entries.
+            ms.WriteByte(Port);
+            ms.WriteByte(IsUse ? (byte)1 : (byte)0);
+            ms.WriteByte(Switch ? (byte)1 : (byte)0);
+            for (int index = 0; index < 56; index++)
             {
-                ms.WriteByte(Port);
-                ms.WriteByte(IsUse ? (byte)1 : (byte)0);
-                ms.WriteByte(Switch ? (byte)1 : (byte)0);
-                foreach (var item in IntervalTimeInfoList)
-                {
-                    ms.WriteClass(item, false);
-                }
+                var item = (IntervalTimeInfoList != null && index < IntervalTimeInfoList.Count) ? IntervalTimeInfoList[index] : new TimeIntervalInfoV2();
+                ms.WriteClass(item, false);
             }
 
             return ms.ToArray();
@@ -74,8 +73,7 @@ namespace Selnetix.FC8800.Struct
             IsUse = (BaseParseUtility.ReadByte(buffer, ref offSet) != 0);
             // Only a value of 1 means on here, whereas IsUse accepts any non-zero value.
             this.Switch = BaseParseUtility.ReadByte(buffer, ref offSet)==1;
-            // Exactly 56 slots are always read, so Write must be given 56 for the data to
-            // round-trip.
+            // Exactly 56 slots are always read, as Write writes them.
             for (int index = 0; index < 56; index++)
             {
                 TimeIntervalInfoV2 userInfo = BaseParseUtility.ReadClass<TimeIntervalInfoV2>(buffer, ref offSet, false);
