@@ -1075,9 +1075,9 @@ namespace Selnetix.MJDeviceManager
 
                             Card curCard = null;
                             var existCard = CardHelper.Single.GetCardInfo(newCardNo.ToString());
-                            // An existing card record only matters when it is already tied to a
-                            // person (PersonnelID > 0). Unbound or unknown numbers fall through
-                            // with curCard left null.
+                            // An existing card record is checked against its owner when it is
+                            // already tied to a person (PersonnelID > 0). Only unknown numbers
+                            // fall through with curCard left null.
                             if (existCard != null && ((Card)existCard.ObjectInfo).PersonnelID > 0)
                             {
                                 var existPersonnel = PersonnelTreeHelper.Single.GetNode(((Card)existCard.ObjectInfo).PersonnelID);
@@ -1090,10 +1090,10 @@ namespace Selnetix.MJDeviceManager
                                     isbusy = false;
                                     return;
                                 }
-                                else
-                                {
-                                    curCard = (Card)existCard.ObjectInfo;
-                                }
+                            }
+                            if (existCard != null)
+                            {
+                                curCard = (Card)existCard.ObjectInfo;
                             }
 
                             // Bind types other than these three leave isbusy set, because no
@@ -1472,7 +1472,7 @@ namespace Selnetix.MJDeviceManager
                             if (YKTResultCodeHelper.IsOK(resultCode))
                             {
                                 UserCardDescript = string.Format(LanguageManager.GetString(CommKey.Comm_Key2742));
-                                // A null tmpCard means no person-bound card record existed for
+                                // A null tmpCard means no card record existed for
                                 // this number, so a new CPU-card record is created. Otherwise the
                                 // existing record is rebound to the new person and set back to
                                 // Normal.
@@ -1515,6 +1515,7 @@ namespace Selnetix.MJDeviceManager
                             }
                             else
                             {
+                                isbusy = false;
                                 UserCardDescript = LanguageManager.GetString(CommKey.Comm_Key2743) + LanguageManager.GetString(resultCode);
                             }
                         }, SelectedDepartment, false);
@@ -1561,11 +1562,10 @@ namespace Selnetix.MJDeviceManager
                         userCardGrid.ScrollIntoView(userCardRecord);
 
                         Dictionary<string, List<CardAuthorize>> copyDic = null;
-                        List<Card> getCardList = CardHelper.Single.GetBindingCardInfo(getNode.ObjectInfo.ID);
-                        // The new number is appended last. The list therefore holds at least one
-                        // entry, and index 0 is a card the person already had whenever they had
-                        // any. If the person had no card, index 0 is this placeholder, and its
-                        // authorizations become the ones copied.
+                        List<Card> getCardList = CardHelper.Single.GetBindingCardInfo(getNode.ObjectInfo.ID) ?? new List<Card>();
+                        // The person's first card is taken before the new number is appended
+                        // last; it is null if the person had no card.
+                        Card firstCard = getCardList.FirstOrDefault();
                         getCardList.Add(new Card() { CardNo = tmpCardNo.ToString() });
 
                         // Copies the fetched authorizations onto a newly created card. If none
@@ -1639,11 +1639,11 @@ namespace Selnetix.MJDeviceManager
                             });
                         };
 
-                        // Authorizations are fetched before the loop starts, so copyDic is set by
-                        // the time copyAction reads it.
-                        if (getCardList != null && getCardList.Count > 0)
+                        // Authorizations are fetched from the person's first card before the loop
+                        // starts, so copyDic is set by the time copyAction reads it.
+                        if (firstCard != null)
                         {
-                            PersonnelTreeHelper.Single.GetCardAuthorize(getCardList[0], (resultDic) =>
+                            PersonnelTreeHelper.Single.GetCardAuthorize(firstCard, (resultDic) =>
                             {
                                 copyDic = resultDic;
                                 modifyAction();
