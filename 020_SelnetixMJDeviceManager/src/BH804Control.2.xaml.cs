@@ -535,11 +535,9 @@ namespace Selnetix.MJDeviceManager
                                 {
                                     if (SoundRecordList.Count > i)
                                     {
-                                        // Values are read from the cloned device's SoundSwitch,
-                                        // not from resultInfo; resultInfo only sets how many
-                                        // entries are copied, and the SoundRecordList.Count check
-                                        // stops at the shorter list.
-                                        SoundRecordList[i].IsOpen = device.SoundSwitch[i];
+                                        // Values are read from resultInfo; the SoundRecordList.Count
+                                        // check stops at the shorter list.
+                                        SoundRecordList[i].IsOpen = resultInfo.SoundsSwitchList[i];
                                     }
                                 }
                                 FillParams(device, null);
