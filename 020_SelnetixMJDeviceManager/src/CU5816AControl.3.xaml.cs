@@ -93,16 +93,14 @@ namespace Selnetix.MJDeviceManager
                         callback();
                         if (YKTResultCodeHelper.IsOK(resultCode))
                         {
-                            // The loop runs over the reply's switch count but copies from
-                            // tmpDevice.SoundSwitch. This relies on the command filling the
-                            // clone's SoundSwitch with at least as many entries as the reply list.
+                            // The loop copies the reply's switches into the panel.
                             for (int i = 0; i < resultInfo.SoundsSwitchList.Count; i++)
                             {
                                 // Rows beyond the shown SoundRecordList are skipped, so a reply
                                 // longer than the list cannot index past it.
                                 if (this.SoundRecordList.Count > i)
                                 {
-                                    this.SoundRecordList[i].IsOpen = tmpDevice.SoundSwitch[i];
+                                    this.SoundRecordList[i].IsOpen = resultInfo.SoundsSwitchList[i];
                                 }
                             }
                             //更新语音参数
