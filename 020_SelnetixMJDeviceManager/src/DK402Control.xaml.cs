@@ -265,10 +265,14 @@ namespace Selnetix.MJDeviceManager
                 if (dialogResult == DialogResultEx.OK)
                 {
                     // Uses the focused tree node at confirm time, not at click time. If there is
-                    // no BaseViewNode, it returns early, and in that case callback is not called.
+                    // no BaseViewNode, it calls callback and returns early.
                     BaseViewNode node = DeviceTreeHelper.Single.TreeView.FocusNode as BaseViewNode;
 
-                    if (node == null) return;
+                    if (node == null)
+                    {
+                        callback();
+                        return;
+                    }
 
                     DK402SysInfo runInfo = new DK402SysInfo();
                     runInfo.Device = node.ObjectInfo as Device;
