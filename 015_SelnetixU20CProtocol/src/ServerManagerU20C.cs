@@ -121,9 +121,8 @@ namespace Selnetix.U20C.Protocol
                         ConnectTo(ipAddress, port, (tcpServerComHandler) =>
                         {
                             var item = tcpServerComHandler as ServerComHandlerU20C;
-                            // If the connect fails, the pending callback is never called by this
-                            // path; it stays in CurrentConnectDic until the next request for that
-                            // IP replaces it.
+                            // A failed connect never reaches this path; the low-level action
+                            // below tells the pending caller null.
                             if (item != null && item.IsTcpOpen)
                             {
                                 item.IP = ipAddress;
@@ -146,13 +145,20 @@ namespace Selnetix.U20C.Protocol
                                 System.Action<ServerComHandlerU20C> getResultActionOld = null;
                                 if (CurrentConnectDic.TryGetValue(ipAddress, out getResultActionOld))
                                 {
-                                    // A client that connects after its request was superseded, or
-                                    // after its entry was removed, is closed so it does not linger
-                                    // unused.
+                                    // This runs when the client closes before it ever opened (the
+                                    // connect failed). A client whose request was superseded, or
+                                    // whose entry was removed, is closed so it does not linger
+                                    // unused; if the entry is still this request's, the caller is
+                                    // told null.
                                     if (getResultActionOld != getResultAction)
                                     {
                                         //重新链接导致是手动关闭的
                                         suTcpClient.Close();
+                                    }
+                                    else
+                                    {
+                                        CurrentConnectDic.Remove(ipAddress);
+                                        getResultActionOld.Invoke(null);
                                     }
                                 }
                                 else
