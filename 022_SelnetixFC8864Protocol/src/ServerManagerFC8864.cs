@@ -53,7 +53,7 @@ namespace Selnetix.FC8864.Protocol
 
         /// <summary>
         /// 取得到IP的已打开通讯助手, 没有时连接到ipAddress:port. 同一IP只保留最新的请求,
-        /// 被顶替的旧请求收到null; 连接失败时不回调.
+        /// 被顶替的旧请求和连接失败的请求收到null.
         /// </summary>
         public void GetServerComHandler(string ipAddress, int port, Action<ServerComHandlerFC8864> getResultAction)
         {
@@ -106,13 +106,19 @@ namespace Selnetix.FC8864.Protocol
                             }
                         }, false, tcpClient =>
                         {
-                            // 此IP的请求已被顶替或已取消时关闭这条连接, 不留下孤立连接
+                            // 连接未打开就关闭(连接失败)时执行. 此IP的请求已被顶替或已取消时关闭这条连接,
+                            // 不留下孤立连接; 仍是本次请求时回调null
                             lock (ConnectLock)
                             {
                                 if (!CurrentConnectDic.TryGetValue(ipAddress, out getResultActionOld)
                                     || getResultActionOld != getResultAction)
                                 {
                                     tcpClient.Close();
+                                }
+                                else
+                                {
+                                    CurrentConnectDic.Remove(ipAddress);
+                                    getResultActionOld(null);
                                 }
                             }
                         });
