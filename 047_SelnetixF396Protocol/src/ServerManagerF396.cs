@@ -144,8 +144,10 @@ namespace Selnetix.F396.Protocol
                             }
                         }, false, suTcpClient =>
                         {
-                            // Runs with the new socket. If the request was abandoned, or a newer
-                            // caller now owns this IP, the socket is closed so it does not linger.
+                            // Runs when the new socket closes before it ever opened (the connect
+                            // failed). If the request was abandoned, or a newer caller now owns
+                            // this IP, the socket is closed so it does not linger; if it is still
+                            // this request's, the caller is told null.
                             lock (ConnectLock)
                             {
                                 Action<ServerComHandlerF396> getResultActionOld;
@@ -154,6 +156,11 @@ namespace Selnetix.F396.Protocol
                                     if (getResultActionOld != getResultAction)
                                     {
                                         suTcpClient.Close();
+                                    }
+                                    else
+                                    {
+                                        CurrentConnectDic.Remove(ipAddress);
+                                        getResultActionOld(null);
                                     }
                                 }
                                 else
