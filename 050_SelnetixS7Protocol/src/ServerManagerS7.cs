@@ -162,9 +162,10 @@ namespace Selnetix.S7.Protocol
                         }
                     }, false, (TcpClient_S7 suTcpClient) =>
                     {
-                        // Runs as the connection is made; the socket is closed when no request is
-                        // pending or the pending one is not this call's, so a stale connect does
-                        // not linger.
+                        // Runs when the socket closes before it ever opened (the connect failed);
+                        // the socket is closed when no request is pending or the pending one is
+                        // not this call's, so a stale connect does not linger; if it is this
+                        // call's, the caller is told null.
                         lock (ConnectLock) //关闭链接
                         {
                             Action<ServerComHandlerS7> getResultActionOld;
@@ -174,6 +175,11 @@ namespace Selnetix.S7.Protocol
                                 {
                                     suTcpClient.Close();
                                    
+                                }
+                                else
+                                {
+                                    CurrentConnectDic.Remove(ipAddress);
+                                    getResultActionOld.Invoke(null);
                                 }
                             }
                             else

@@ -79,19 +79,20 @@ namespace Selnetix.Tests
         }
 
         [Fact]
-        public void BMAndDK401_Managers_AnswerNullWhenTheDeviceRefusesTheConnect()
+        public void ConnectionManagers_AnswerNullWhenTheDeviceRefusesTheConnect()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            var bm = new System.Threading.Tasks.TaskCompletionSource<object>();
-            var dk = new System.Threading.Tasks.TaskCompletionSource<object>();
-            Selnetix.BM.Protocol.ServerManagerBM.Single.GetServerComHandler("127.0.0.3", port, h => bm.TrySetResult(h));
-            ServerManagerDK401.Single.GetServerComHandler("127.0.0.3", port, h => dk.TrySetResult(h));
-            Assert.True(bm.Task.Wait(5000) && dk.Task.Wait(5000), "a caller never heard back");
-            Assert.Null(bm.Task.Result);
-            Assert.Null(dk.Task.Result);
+            var got = Enumerable.Range(0, 6).Select(i => new System.Threading.Tasks.TaskCompletionSource<object>()).ToArray();
+            Selnetix.BM.Protocol.ServerManagerBM.Single.GetServerComHandler("127.0.0.3", port, h => got[0].TrySetResult(h));
+            ServerManagerDK401.Single.GetServerComHandler("127.0.0.3", port, h => got[1].TrySetResult(h));
+            ServerManagerU20C.Single.GetServerComHandler("127.0.0.3", port, h => got[2].TrySetResult(h));
+            Selnetix.FC8864.Protocol.ServerManagerFC8864.Single.GetServerComHandler("127.0.0.3", port, h => got[3].TrySetResult(h));
+            Selnetix.F396.Protocol.ServerManagerF396.Single.GetServerComHandler("127.0.0.3", port, h => got[4].TrySetResult(h));
+            Selnetix.S7.Protocol.ServerManagerS7.Single.GetServerComHandler("127.0.0.3", port, h => got[5].TrySetResult(h));
+            Assert.All(got, t => { Assert.True(t.Task.Wait(5000), "a caller never heard back"); Assert.Null(t.Task.Result); });
         }
 
         [Fact]
