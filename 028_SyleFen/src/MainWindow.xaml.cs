@@ -647,10 +647,13 @@ delete from attendancedayrecord;";
             {
                 if (serviceObj != null)
                 {
-                    // Relies on CorporationInfo.Info and its text fields being present. If the
-                    // company query returned nothing, this line throws.
-                    serviceObj.Name = this.CorporationInfo.Info.CorName.Trim();
-                    serviceObj.Remark = this.CorporationInfo.Info.CorDesc.Trim();
+                    // The company's name and description are copied only when the company query
+                    // returned them.
+                    if (this.CorporationInfo.Info != null)
+                    {
+                        serviceObj.Name = this.CorporationInfo.Info.CorName.Trim();
+                        serviceObj.Remark = this.CorporationInfo.Info.CorDesc.Trim();
+                    }
 
                     ObjectHanlder.Single.ModifyObject(serviceObj, (resultCode2, newObject, oldObject) =>
                     {
@@ -863,8 +866,11 @@ delete from attendancedayrecord;";
             {
                 if (serviceObj != null)
                 {
-                    serviceObj.Name = this.CorporationInfo.Info.CorName.Trim();
-                    serviceObj.Remark = this.CorporationInfo.Info.CorDesc.Trim();
+                    if (this.CorporationInfo.Info != null)
+                    {
+                        serviceObj.Name = this.CorporationInfo.Info.CorName.Trim();
+                        serviceObj.Remark = this.CorporationInfo.Info.CorDesc.Trim();
+                    }
 
                     ObjectHanlder.Single.ModifyObject(serviceObj, (resultCode2, newObject, oldObject) =>
                     {
