@@ -284,8 +284,9 @@ namespace Selnetix.YKT.Protocol
             else
             {
                 Log.WriteLog(string.Format("开始监听失败, IP地址: {0}, 端口: {1}, 原因: {2}", ServerInfo.ServerAddress, ServerInfo.ServerPort, errMsg), LogLevel.Error);
-                // 032的监听器只给出错误文本, 没有套接字错误码
-                OnErrored(new CommunicationErrorEventArgs(0, (int)SocketError.SocketError));
+                // 032的监听器只给出错误文本, 没有套接字错误码: 端口上已有监听时按端口被占用(10048)报告
+                bool portInUse = Array.Exists(System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners(), endPoint => endPoint.Port == ServerInfo.ServerPort);
+                OnErrored(new CommunicationErrorEventArgs(0, (int)(portInUse ? SocketError.AddressAlreadyInUse : SocketError.SocketError)));
             }
         }
 
