@@ -25,6 +25,11 @@ namespace Selnetix.YKT.Handler
         protected YKTCommunication m_serverComm = null;
 
         /// <summary>
+        /// 监听因端口被占用而停止, 下次StartListen时需要重新监听
+        /// </summary>
+        private volatile bool m_listenFailed = false;
+
+        /// <summary>
         /// 客户端连接列表
         /// </summary>
         private HashSet<YKTCommunication> m_clientList = new HashSet<YKTCommunication>();
@@ -108,8 +113,8 @@ namespace Selnetix.YKT.Handler
         /// </summary>
         public void StartListen()
         {
-            // 已监听且监听端口未发生变化则不重新处理, 否则就重新监听端口
-            if ((m_serverComm == null) || (HasListenPortChanged()))
+            // 已监听且监听端口未发生变化(且未因端口被占用而监听失败)则不重新处理, 否则就重新监听端口
+            if ((m_serverComm == null) || (HasListenPortChanged()) || (m_listenFailed))
             {
                 // Stops the current listener before restarting; the same server object is reused
                 // and only its port is updated below.
@@ -154,6 +159,7 @@ namespace Selnetix.YKT.Handler
                             m_serverComm.ServerPort = ListenPort;
 
                             Selnetix.Comm.Log.WriteLog(string.Format("开始监听端口: {0}", ListenPort));
+                            m_listenFailed = false;
                             m_serverComm.BeginListen();
                         }
                     }
@@ -202,6 +208,7 @@ namespace Selnetix.YKT.Handler
             if (e.ErrorCode == 10048) // 端口己占被绑定
             {
                 StopListen();
+                m_listenFailed = true;
                 Selnetix.Comm.Log.WriteLog(string.Format("监听端口({0})失败!", this.ListenPort));
             }
         }
