@@ -193,15 +193,17 @@ namespace Selnetix.LK.DeviceManager
 							YKTCmdHelper.Cmd0x402000C(commInfo,
 								(resultCode, resultInfo) =>
 								{
-									// resultCode is not checked before resultInfo is used, unlike
-									// in Init.
-									clock.Start(resultInfo.StartTime);
+									// resultInfo is used only when resultCode is OK, as in Init.
+									if (YKTResultCodeHelper.IsOK(resultCode) && resultInfo != null)
+									{
+										clock.Start(resultInfo.StartTime);
 
-									DevDateTime = resultInfo.StartTime;
+										DevDateTime = resultInfo.StartTime;
 
-									// After a sync, device time and system time are both set to
-									// the same value.
-									SysDateTime = resultInfo.StartTime;
+										// After a sync, device time and system time are both set to
+										// the same value.
+										SysDateTime = resultInfo.StartTime;
+									}
 								});
 						}
 					});
@@ -222,10 +224,10 @@ namespace Selnetix.LK.DeviceManager
 					{
 						var dev = LKDeviceTreeHelper.Single.TreeView.FocusNode;
 
-						// If nothing is focused, the upload is dropped without any message, and
-						// the callback passed in is never invoked.
+						// If nothing is focused, the upload is dropped without any message.
 						if (dev == null)
 						{
+							callback();
 							return;
 						}
 
@@ -249,6 +251,7 @@ namespace Selnetix.LK.DeviceManager
 											YKTCmdHelper.Cmd0x402000E(sysInfo,
 																(resultCode2, resultSysInfo2) =>
 																{
+																	callback();
 																	if (YKTResultCodeHelper.IsOK(resultCode2))
 																	{
 																		MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key439));
@@ -265,15 +268,21 @@ namespace Selnetix.LK.DeviceManager
 										}
 										else
 										{
+											callback();
 											MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key439));
 										}
 									}
 									else
 									{
+										callback();
 										MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key442),
 												LanguageManager.GetString(resultCode)));
 									}
 								});
+					}
+					else
+					{
+						callback();
 					}
 				});
 		}

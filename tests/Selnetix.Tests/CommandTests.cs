@@ -75,5 +75,25 @@ namespace Selnetix.Tests
             var info = new SpeechSoundSwitchInfo { SoundsSwitchList = Enumerable.Range(0, 80).Select(i => i % 3 == 0 || i == 79).ToList() };
             Assert.Equivalent(info, Read(asm, 0x100F, Write(asm, 0x0E, info)), strict: true);
         }
+
+        /// <summary>A BM struct as it is sent (its request writes it whole), then what its reply reads back when that is not the same.</summary>
+        public static IEnumerable<object[]> BMStructs()
+        {
+            // 0x1091: the port in the byte order 0x91 sends it.
+            yield return new object[] { 0x1091, new AreaFQHFunctionInfo { Identity = 1, IsUse = true, SN = "1234567890123456", IP = "192.168.1.2", Port = 8101 }, null };
+            // 0x1058: a door with no alarm times still sends its port and 56 empty times.
+            yield return new object[] { 0x1058, new DoorSensorAlarmInfo { Port = 2 }, new DoorSensorAlarmInfo { Port = 2, IntervalTimeInfoList = Enumerable.Range(0, 56).Select(i => new TimeIntervalInfoV2()).ToList() } };
+            // 0x1003: network settings with no domain name.
+            Func<string, IPInfo> ip = domain => new IPInfo { MAC = "00:1A:2B:3C:4D:5E", IP = "192.168.1.2", SubMask = "255.255.255.0", Gateway = "192.168.1.1", DNS = "192.168.1.1", DNS_Reserve = "0.0.0.0", TargetDomainName = domain };
+            yield return new object[] { 0x1003, ip(null), ip("") };
+            // 0x1032: each door's lock byte, apart from its run byte.
+            var doors = Enumerable.Range(0, 4).Select(i => new DoorStatusInfo { RunStatus = i == 0, IsLocked = i == 1 }).ToList();
+            yield return new object[] { 0x1032, new PortStatusInfo { DoorStatusList = doors, RelayStatus = new ElectricRelayStatus() }, null };
+        }
+
+        [Theory]
+        [MemberData(nameof(BMStructs))]
+        public void BM_StructReadsBackThroughItsReply(int replyId, IStructSerializable sent, IStructSerializable expected) =>
+            Assert.Equivalent(expected ?? sent, Read("Selnetix.BM.Command", replyId, sent.Write()), strict: true);
     }
 }

@@ -46,6 +46,18 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void YKTServiceConfig_SavedWithoutNameAndVersion_AsDataBaseSettingLeavesThem_LoadsBack()
+        {
+            var cfg = YKTServiceConfig.Single;
+            cfg.ServiceName = cfg.Version = null; // a first start has no file, and 008's DataBaseSetting sets neither
+            cfg.DBName = "ykt"; cfg.CurrentDBType = DataBaseType.MySql;
+            Assert.True(cfg.SaveConfig());
+            cfg.Init();
+
+            Assert.Equal(DataBaseType.MySql, cfg.CurrentDBType);
+        }
+
+        [Fact]
         public void YKTServiceConfig_UnparsableDBType_FallsBackToUnknown_RestStillLoads()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(YktFile));
@@ -56,6 +68,18 @@ namespace Selnetix.Tests
 
             Assert.Equal(DataBaseType.Unknown, cfg.CurrentDBType);
             Assert.Equal("old", cfg.ServiceName);
+        }
+
+        [Fact]
+        public void SkinManagerConfig_SavedWithNoImageSkin_KeepsItsColours()
+        {
+            string skinFile = Path.Combine(Dir, "Skin.xml");
+            Directory.CreateDirectory(Dir);
+            File.WriteAllText(skinFile, "<Config SolidKey=\"blue\" ImageKey=\"\" MaskValue=\"5\" UseWallpaper=\"false\"><ImageBrushList />"
+                + "<SolidColorBrushList><SolodColor key=\"blue\" value=\"#FF0000FF\" /></SolidColorBrushList></Config>");
+            Assert.True(SkinManagerConfig.Single.SaveConfig());
+
+            Assert.Contains("<SolodColor key=\"blue\" value=\"#FF0000FF\" />", File.ReadAllText(skinFile));
         }
 
         static SystemSettingConfig Sample() => new SystemSettingConfig
