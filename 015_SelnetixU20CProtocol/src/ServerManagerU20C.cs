@@ -149,7 +149,8 @@ namespace Selnetix.U20C.Protocol
                                     // connect failed). A client whose request was superseded, or
                                     // whose entry was removed, is closed so it does not linger
                                     // unused; if the entry is still this request's, the caller is
-                                    // told null.
+                                    // told null and the client is closed too, so it does not
+                                    // reconnect on its own.
                                     if (getResultActionOld != getResultAction)
                                     {
                                         //重新链接导致是手动关闭的
@@ -158,6 +159,7 @@ namespace Selnetix.U20C.Protocol
                                     else
                                     {
                                         CurrentConnectDic.Remove(ipAddress);
+                                        suTcpClient.Close();
                                         getResultActionOld.Invoke(null);
                                     }
                                 }

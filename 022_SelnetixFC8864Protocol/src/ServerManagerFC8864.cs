@@ -107,7 +107,7 @@ namespace Selnetix.FC8864.Protocol
                         }, false, tcpClient =>
                         {
                             // 连接未打开就关闭(连接失败)时执行. 此IP的请求已被顶替或已取消时关闭这条连接,
-                            // 不留下孤立连接; 仍是本次请求时回调null
+                            // 不留下孤立连接; 仍是本次请求时回调null, 并关闭这条连接以免它自行重连
                             lock (ConnectLock)
                             {
                                 if (!CurrentConnectDic.TryGetValue(ipAddress, out getResultActionOld)
@@ -118,6 +118,7 @@ namespace Selnetix.FC8864.Protocol
                                 else
                                 {
                                     CurrentConnectDic.Remove(ipAddress);
+                                    tcpClient.Close();
                                     getResultActionOld(null);
                                 }
                             }

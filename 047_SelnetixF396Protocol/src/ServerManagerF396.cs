@@ -147,7 +147,8 @@ namespace Selnetix.F396.Protocol
                             // Runs when the new socket closes before it ever opened (the connect
                             // failed). If the request was abandoned, or a newer caller now owns
                             // this IP, the socket is closed so it does not linger; if it is still
-                            // this request's, the caller is told null.
+                            // this request's, the caller is told null and the socket is closed too,
+                            // so it does not reconnect on its own.
                             lock (ConnectLock)
                             {
                                 Action<ServerComHandlerF396> getResultActionOld;
@@ -160,6 +161,7 @@ namespace Selnetix.F396.Protocol
                                     else
                                     {
                                         CurrentConnectDic.Remove(ipAddress);
+                                        suTcpClient.Close();
                                         getResultActionOld(null);
                                     }
                                 }

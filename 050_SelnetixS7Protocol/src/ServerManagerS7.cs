@@ -165,7 +165,8 @@ namespace Selnetix.S7.Protocol
                         // Runs when the socket closes before it ever opened (the connect failed);
                         // the socket is closed when no request is pending or the pending one is
                         // not this call's, so a stale connect does not linger; if it is this
-                        // call's, the caller is told null.
+                        // call's, the caller is told null and the socket is closed too, so it does
+                        // not reconnect on its own.
                         lock (ConnectLock) //关闭链接
                         {
                             Action<ServerComHandlerS7> getResultActionOld;
@@ -179,6 +180,7 @@ namespace Selnetix.S7.Protocol
                                 else
                                 {
                                     CurrentConnectDic.Remove(ipAddress);
+                                    suTcpClient.Close();
                                     getResultActionOld.Invoke(null);
                                 }
                             }

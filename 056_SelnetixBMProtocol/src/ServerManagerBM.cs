@@ -173,7 +173,8 @@ namespace Selnetix.BM.Protocol
                             // i.e. the connect failed. If the pending entry is gone or now belongs
                             // to a newer request, this connection is closed so it does not linger
                             // as an orphan for the IP; if it is still this request's, the caller
-                            // is told null.
+                            // is told null and the connection is closed too, so it does not
+                            // reconnect on its own.
                             lock (ConnectLock)
                             {
                                 //尝试通过IP地址获取连接函数
@@ -188,6 +189,7 @@ namespace Selnetix.BM.Protocol
                                     {
                                         //连接失败时通知仍在等待的本次连接函数
                                         CurrentConnectDic.Remove(ipAddress);
+                                        tmpSuTcpClient.Close();
                                         getResultActionOld(null);
                                     }
                                 }

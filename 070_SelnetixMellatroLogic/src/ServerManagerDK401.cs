@@ -159,7 +159,8 @@ namespace Selnetix.Mellatro.Logic
                             // This runs when the client closes before it ever opened (the connect
                             // failed). If this call's callback is no longer the pending one, the
                             // fresh client belongs to nobody and is closed; if it still is, the
-                            // caller is told null. This runs under ConnectLock, so a newer request
+                            // caller is told null and the client is closed too, so it does not
+                            // reconnect on its own. This runs under ConnectLock, so a newer request
                             // cannot slip in between the check and the close.
                             lock (ConnectLock)
                             {
@@ -173,6 +174,7 @@ namespace Selnetix.Mellatro.Logic
                                     else
                                     {
                                         CurrentConnectDic.Remove(ipAddress);
+                                        suTcpClient.Close();
                                         getResultActionOld(null);
                                     }
                                 }
@@ -247,6 +249,7 @@ namespace Selnetix.Mellatro.Logic
                                     else
                                     {
                                         CurrentConnectDic.Remove(ipAddress);
+                                        suTcpClient.Close();
                                         getResultActionOld(null);
                                     }
                                 }
