@@ -33,7 +33,7 @@ namespace Selnetix.FC8864.Command
             foreach (var week in weekByte)
             {
                 // Convert.ToString with base 2 drops leading zeros. For example, 5 gives "101",
-                // three characters, not eight.
+                // three characters, not eight, so it is padded to eight.
                 string binaryStr = Convert.ToString(week, 2).PadLeft(8, '0');
                 for (int i = 0; i < binaryStr.Length; i++)
                 {
