@@ -272,10 +272,7 @@ namespace Selnetix.YKT.Service
 
         private void save_Click(object sender, RoutedEventArgs e)
         {
-            string loginIP, loginPort;
-            NetHelper.ParseHostName(IPAddress, out loginIP, out loginPort);
-            SaveConfig();
-            if (string.IsNullOrWhiteSpace(loginIP) && string.IsNullOrWhiteSpace(loginPort))
+            if (!SaveConfig())
             {
                 return;
             }
@@ -299,7 +296,8 @@ namespace Selnetix.YKT.Service
         /// <summary>
         /// 保存配置
         /// </summary>
-        private void SaveConfig()
+        /// <returns>false when the address is refused and nothing is saved</returns>
+        private bool SaveConfig()
         {
             string loginIP, loginPort;
             NetHelper.ParseHostName(IPAddress, out loginIP, out loginPort);
@@ -308,7 +306,7 @@ namespace Selnetix.YKT.Service
             if (string.IsNullOrWhiteSpace(loginIP) && string.IsNullOrWhiteSpace(loginPort))
             {
                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1452));
-                return;
+                return false;
             }
             // The service name always has ",1433" added to the whole entered address, whatever
             // database type is chosen.
@@ -324,6 +322,7 @@ namespace Selnetix.YKT.Service
             YKTServiceConfig.Single.IP = IPAddress;
             YKTServiceConfig.Single.SaveConfig();
             DBHandler.Single.CurrentDBType = YKTServiceConfig.Single.CurrentDBType;
+            return true;
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace Selnetix.MJDeviceManager
             // Comm_Key286. A null or whitespace-only value is turned away here as well. TryParse
             // accepts a leading sign, so "-123" passes both
             // checks and is sent as is.
-            if (!string.IsNullOrWhiteSpace(Password2) && int.TryParse(Password2, out value))
+            if (int.TryParse(Password2, out value))
             {
                 // The minimum is four characters, not four digits. "123" shows Comm_Key285, and
                 // "1234" or "00000" is sent. No maximum length is enforced here.

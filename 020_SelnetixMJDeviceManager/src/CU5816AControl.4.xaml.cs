@@ -187,7 +187,7 @@ namespace Selnetix.MJDeviceManager
             // The password must parse as an int, and then be at least 4 characters long. A null
             // or blank password, or a digit string too large for int, such as "12345678901",
             // fails the first test and is rejected with Comm_Key286.
-            if (!string.IsNullOrWhiteSpace(Password2) && int.TryParse(Password2, out _result))
+            if (int.TryParse(Password2, out _result))
             {
                 if (Password2.Length >= 4)
                 {

@@ -1268,6 +1268,24 @@ namespace Selnetix.MJDeviceManager
 
         #region Function
         /// <summary>
+        /// The numbers of the known cards. Card numbers that do not parse as uint, such as blank
+        /// or non-numeric entries, are left out and never block a number.
+        /// </summary>
+        private List<uint> LoadKnownCardNos()
+        {
+            List<uint> cardNos = new List<uint>();
+            CardHelper.Single.CardNodeDic.Select(c => ((Card)c.Value.ObjectInfo).CardNo).ToList().ForEach(c =>
+            {
+                uint tmpResult;
+                if (uint.TryParse(c, out tmpResult))
+                {
+                    cardNos.Add(tmpResult);
+                }
+            });
+            return cardNos;
+        }
+
+        /// <summary>
         /// Auto mode picks the lowest number from CARD_MIN upward that no known card uses, and
         /// refills cardHash as a side effect. Any other mode turns off the begin-number box and
         /// returns the typed number.
@@ -1283,17 +1301,7 @@ namespace Selnetix.MJDeviceManager
                         BeginEnabled = true;
                         if (CardHelper.Single.CardNodeDic.Count > 0)
                         {
-                            cardHash = new List<uint>();
-                            // Card numbers that do not parse as uint, such as blank or non-numeric
-                            // entries, are left out of cardHash and never block a number.
-                            CardHelper.Single.CardNodeDic.Select(c => ((Card)c.Value.ObjectInfo).CardNo).ToList().ForEach(c =>
-                            {
-                                uint tmpResult;
-                                if (uint.TryParse(c, out tmpResult))
-                                {
-                                    cardHash.Add(tmpResult);
-                                }
-                            });
+                            cardHash = LoadKnownCardNos();
 
                             cardHash.Sort((item1, item2) =>
                             {
@@ -1684,15 +1692,7 @@ namespace Selnetix.MJDeviceManager
                     tmpCardNo = beginNo;
                     if (cardHash == null)
                     {
-                        cardHash = new List<uint>();
-                        CardHelper.Single.CardNodeDic.Select(c => ((Card)c.Value.ObjectInfo).CardNo).ToList().ForEach(c =>
-                        {
-                            uint tmpResult;
-                            if (uint.TryParse(c, out tmpResult))
-                            {
-                                cardHash.Add(tmpResult);
-                            }
-                        });
+                        cardHash = LoadKnownCardNos();
                     }
                     // Example: BeginCardNo 1000000005, with cardHash holding 1000000005 and
                     // 1000000006, gives 1000000007. cardHash is filled from the known cards on
@@ -1700,7 +1700,7 @@ namespace Selnetix.MJDeviceManager
                     // CARD_MAX, so a begin of CARD_MAX or higher is used unchanged.
                     for (; tmpCardNo < CARD_MAX; tmpCardNo++)
                     {
-                        if (cardHash == null || !cardHash.Contains(tmpCardNo))
+                        if (!cardHash.Contains(tmpCardNo))
                         {
                             break;
                         }

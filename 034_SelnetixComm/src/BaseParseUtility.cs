@@ -2462,15 +2462,7 @@ namespace Selnetix.Comm
         /// <returns>返回字符串</returns>
         public static string ToString(byte[] buffer, ref int position)
         {
-            var length = buffer.Length - position;
-            for (int i = position; i + 1 < buffer.Length; i += 2)
-            {
-                if (buffer[i] == 0 && buffer[i + 1] == 0)
-                {
-                    length = i - position;
-                    break;
-                }
-            }
+            var length = GetLengthForStringEnd(buffer, position);
             try
             {
                 return s_encoding.GetString(buffer, position, length);
@@ -2490,9 +2482,9 @@ namespace Selnetix.Comm
         public static int GetLengthForStringEnd(byte[] buffer, int position)
         {
             int length = buffer.Length - position;
-            for (int i = position; i < buffer.Length; i++)
+            for (int i = position; i + 1 < buffer.Length; i += 2)
             {
-                if (buffer[i] == 0)
+                if (buffer[i] == 0 && buffer[i + 1] == 0)
                 {
                     length = i - position;
                     break;

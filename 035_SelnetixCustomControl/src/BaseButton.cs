@@ -67,17 +67,21 @@ namespace Selnetix.CustomControl
                     // Template or Text can still be null and OnApplyTemplate makes the tooltip; the check of
                     // IsApplyToolTip repeats the new value, and an existing ToolTip is never
                     // replaced.
-                    BaseButton ctr = o as BaseButton;
-                    if ((bool)e.NewValue && !DesignerProperties.GetIsInDesignMode(ctr) 
-                        && ctr.Template != null && ctr.ToolTip == null && ctr.Text != null && ctr.Text.Content is string && ctr.IsApplyToolTip)
-                    {
-                        // The tooltip text is the string content of the presenter, so non-string
-                        // content (an image, a panel) gets no tooltip.
-                        ToolTipEx toolTip = new ToolTipEx(ctr.Text.Content.ToString());
-                        toolTip.Placement = ctr.PlacementToTip;
-                        ctr.ToolTip = toolTip;
-                    }
+                    (o as BaseButton).ApplyToolTip();
                 }));
+
+        private void ApplyToolTip()
+        {
+            if (IsApplyToolTip && !DesignerProperties.GetIsInDesignMode(this)
+                && Template != null && ToolTip == null && Text != null && Text.Content is string)
+            {
+                // The tooltip text is the string content of the presenter, so non-string
+                // content (an image, a panel) gets no tooltip.
+                ToolTipEx toolTip = new ToolTipEx(Text.Content.ToString());
+                toolTip.Placement = PlacementToTip;
+                ToolTip = toolTip;
+            }
+        }
 
         // 获取或设置提示文字显示的位置
         public static readonly DependencyProperty PlacementToTipProperty =
@@ -418,13 +422,7 @@ namespace Selnetix.CustomControl
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
-            if (IsApplyToolTip && !DesignerProperties.GetIsInDesignMode(this)
-                && ToolTip == null && Text != null && Text.Content is string)
-            {
-                ToolTipEx toolTip = new ToolTipEx(Text.Content.ToString());
-                toolTip.Placement = PlacementToTip;
-                ToolTip = toolTip;
-            }
+            ApplyToolTip();
             // Without the panel part no reordering happens, and IconCtr and Text are then not
             // touched here.
             if (Panel != null)

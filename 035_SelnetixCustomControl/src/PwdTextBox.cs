@@ -125,15 +125,11 @@ namespace Selnetix.CustomControl
 
             if (Text.Length > 0)
             {
-                // The removed range is cut from Password at the offset of the change.
-                if (Password != null && Password.Length > Text.Length)
+                // The removed range is cut from Password at the offset of the change, and inserted
+                // characters are taken from the same offset in Text, e.g. Password "ab" with Text
+                // "●c●" becomes "acb".
+                if (Password != null && Password.Length != Text.Length)
                 {
-                    Password = ApplyTextChanges(e);
-                }
-                else if (Password != null && Password.Length < Text.Length)
-                {
-                    // Inserted characters are taken from the same offset in Text, e.g. Password
-                    // "ab" with Text "●c●" becomes "acb".
                     Password = ApplyTextChanges(e);
                 }
             }

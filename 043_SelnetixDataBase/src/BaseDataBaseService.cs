@@ -167,7 +167,7 @@ namespace Selnetix.DataBase
             {
                 dbTransaction = BeginTransaction();
             }
-            ExcuteSqlNonQueryInTransaction(commandTextList, dbTransaction, 
+            ExcuteSqlNonQuery(commandTextList, dbTransaction, 
                 (commandText, effectRecordCount, exception) =>
                 {
                     if (executeResult != null)
@@ -197,46 +197,17 @@ namespace Selnetix.DataBase
                     }
                 }, executeFirst);
         }
-        private void ExcuteSqlNonQueryInTransaction(List<String> commandTextList, DbTransaction dbTransaction, Action<string, int, Exception> executeResult, Action finalResult, bool executeFirst)
-        {
-            if (dbTransaction == null)
-            {
-                ExcuteSqlNonQuery(commandTextList, executeResult, finalResult, executeFirst);
-                return;
-            }
-            if (commandTextList != null && commandTextList.Count > 0)
-            {
-                var commandText = commandTextList[0];
-                commandTextList.RemoveAt(0);
-                ExcuteSqlNonQuery(commandText, dbTransaction, (effectRecordCount, exception) =>
-                {
-                    if (executeResult != null)
-                    {
-                        executeResult(commandText, effectRecordCount, exception);
-                    }
-                    if (exception == null)
-                    {
-                        ExcuteSqlNonQueryInTransaction(commandTextList, dbTransaction, executeResult, finalResult, executeFirst);
-                    }
-                }, executeFirst);
-            }
-            else if (finalResult != null)
-            {
-                finalResult();
-            }
-        }
-
         /// <summary>
         /// The list is consumed in place, so the caller's list is empty after a full successful
         /// run. A null or empty list calls finalResult at once, which commits an empty transaction.
         /// </summary>
-        private void ExcuteSqlNonQuery(List<String> commandTextList, Action<string, int, Exception> executeResult, Action finalResult, bool executeFirst = false)
+        private void ExcuteSqlNonQuery(List<String> commandTextList, DbTransaction dbTransaction, Action<string, int, Exception> executeResult, Action finalResult, bool executeFirst = false)
         {
             if (commandTextList != null && commandTextList.Count > 0)
             {
                 var commandText = commandTextList[0];
                 commandTextList.RemoveAt(0);
-                ExcuteSqlNonQuery(commandText, (effectRecordCount, exception) =>
+                Action<int, Exception> statementResult = (effectRecordCount, exception) =>
                 {
                     if (executeResult != null)
                     {
@@ -249,7 +220,7 @@ namespace Selnetix.DataBase
                         // callback on the worker thread, so other queued work can run in between.
                         if (commandTextList.Count > 0)
                         {
-                            ExcuteSqlNonQuery(commandTextList, executeResult, finalResult, executeFirst);
+                            ExcuteSqlNonQuery(commandTextList, dbTransaction, executeResult, finalResult, executeFirst);
                         }
                         else
                         {
@@ -259,7 +230,16 @@ namespace Selnetix.DataBase
                             }
                         }
                     }
-                }, executeFirst);
+                };
+                // Inside a transaction each statement runs on the transaction's connection.
+                if (dbTransaction != null)
+                {
+                    ExcuteSqlNonQuery(commandText, dbTransaction, statementResult, executeFirst);
+                }
+                else
+                {
+                    ExcuteSqlNonQuery(commandText, statementResult, executeFirst);
+                }
             }
             else
             {

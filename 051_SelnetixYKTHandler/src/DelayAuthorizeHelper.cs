@@ -256,8 +256,8 @@ namespace Selnetix.YKT.Handler
                                     {
                                         foreach (MessageBagProcessor.MBP0000_0001.QueryDoorTag tag in tagList.FindAll(e => getHandler.Device.Identity == new DataStructure.IdentityGUID(e.Type, e.ID, 0)))
                                         {
-                                            // Maps each stored SDID to its door flag the same way
-                                            // as the switch below.
+                                            // Maps each stored SDID to its door flag, as a grant
+                                            // sent to the device does.
                                             c.Authorize |= ToDoorFlag(tag.SDID);
                                         }
                                     }
@@ -357,7 +357,7 @@ namespace Selnetix.YKT.Handler
         {
             switch (sdid)
             {
-                case 0xFF:
+                case 0xFF:      //设置所有门禁
                     return OpenDoorAuthorize.Door1 | OpenDoorAuthorize.Door2 | OpenDoorAuthorize.Door3 | OpenDoorAuthorize.Door4;
                 case 1:
                     return OpenDoorAuthorize.Door1;
@@ -380,27 +380,9 @@ namespace Selnetix.YKT.Handler
         private AuthorizeCardInfo ConvertToBHAuthorizeCardInfo(CardAuthorize cardAuthorize)
         {
             BLAuthorizeParamsInfo param = cardAuthorize.AuthorizeParams as BLAuthorizeParamsInfo;
-            OpenDoorAuthorize authorize = OpenDoorAuthorize.None;
             // SDID 0xFF means every door. Any value other than 1–4 or 0xFF leaves Authorize as
             // Unknown.
-            switch (cardAuthorize.SDID)
-            {
-                case 0xFF:      //设置所有门禁
-                    authorize = OpenDoorAuthorize.Door1 | OpenDoorAuthorize.Door2 | OpenDoorAuthorize.Door3 | OpenDoorAuthorize.Door4;
-                    break;
-                case 1:
-                    authorize = OpenDoorAuthorize.Door1;
-                    break;
-                case 2:
-                    authorize = OpenDoorAuthorize.Door2;
-                    break;
-                case 3:
-                    authorize = OpenDoorAuthorize.Door3;
-                    break;
-                case 4:
-                    authorize = OpenDoorAuthorize.Door4;
-                    break;
-            }
+            OpenDoorAuthorize authorize = ToDoorFlag(cardAuthorize.SDID);
             AuthorizeCardInfo info = new AuthorizeCardInfo()
             {
                 CardNo = cardAuthorize.CardNo,

@@ -288,9 +288,7 @@ namespace Selnetix.YKT.Windows
             if (uiDataGridView != null)
             {
                 // The point is given in grid coordinates, and GetRow is given that same point.
-                var hoverPoint = draggingPoint;
-
-                var hoverNode = CurrentDataGrid.GetRow(CurrentDataGrid, hoverPoint);
+                var hoverNode = CurrentDataGrid.GetRow(CurrentDataGrid, draggingPoint);
                 hoverDataGridRow = CurrentDataGrid.ItemContainerGenerator.ContainerFromItem(hoverNode) as DataGridRow;
             }
 

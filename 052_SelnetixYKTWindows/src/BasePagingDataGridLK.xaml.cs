@@ -229,8 +229,7 @@ namespace Selnetix.YKT.Windows
             {
                 // GetRow is given a point relative to the grid, as the mouse-move handler passes a
                 // point relative to the sender.
-                Point p1 = draggingPoint;
-                var recordSource = this.CurrentDataGrid.GetRow(this.CurrentDataGrid, p1);
+                var recordSource = this.CurrentDataGrid.GetRow(this.CurrentDataGrid, draggingPoint);
                 if (recordSource != null)
                 {
                     var container = this.CurrentDataGrid.ItemContainerGenerator.ContainerFromItem(recordSource);

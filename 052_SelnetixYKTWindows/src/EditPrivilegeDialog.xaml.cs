@@ -532,6 +532,9 @@ namespace Selnetix.YKT.Windows
 
                 };
                 SelectedDevTreeNodeList.Add(node);
+                // OK reads the selection from this full list of recorded nodes, not from the tree.
+                // A node counts only if its record is still ticked in the grid.
+                AllTreeNodeListDev.Add(node);
             }
             else
             {
@@ -541,16 +544,6 @@ namespace Selnetix.YKT.Windows
                 {
                     SelectedDevTreeNodeList.RemoveAt(index);
                 }
-            }
-
-            // OK reads the selection from this full list of recorded nodes, not from the tree.
-            // A node counts only if its record is still ticked in the grid.
-            if (thisNode.IsChecked)
-            {
-                AllTreeNodeListDev.Add(SelectedDevTreeNodeList[SelectedDevTreeNodeList.Count - 1]);
-            }
-            else
-            {
                 var allIndex = AllTreeNodeListDev.FindIndex(c => c.Node.Identity == thisNode.Identity);
                 if (allIndex != -1)
                 {
@@ -576,6 +569,8 @@ namespace Selnetix.YKT.Windows
 
                 };
                 SelectedPerTreeNodeList.Add(node);
+                // OK reads department selections from this full list.
+                AllTreeNodeListPer.Add(node);
             }
             else
             {
@@ -585,15 +580,6 @@ namespace Selnetix.YKT.Windows
                 {
                     SelectedPerTreeNodeList.RemoveAt(index);
                 }
-            }
-
-            // OK reads department selections from this full list.
-            if (thisNode.IsChecked)
-            {
-                AllTreeNodeListPer.Add(SelectedPerTreeNodeList[SelectedPerTreeNodeList.Count - 1]);
-            }
-            else
-            {
                 var allIndex = AllTreeNodeListPer.FindIndex(c => c.Node.Identity == thisNode.Identity);
                 if (allIndex != -1)
                 {

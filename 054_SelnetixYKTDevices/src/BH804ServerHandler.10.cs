@@ -62,7 +62,7 @@ namespace Selnetix.YKT.Devices
                                     }
                                     else
                                     {
-                                        resultAction(msgRnd3 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode));
+                                        resultAction(msgRnd3 == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode));
                                     }
                                 }, 12000);
                             }
@@ -92,13 +92,13 @@ namespace Selnetix.YKT.Devices
                                             }
                                             else
                                             {
-                                                resultAction(msgRnd3 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode));
+                                                resultAction(msgRnd3 == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode));
                                             }
                                         }, 12000);
                                     }
                                     else
                                     {
-                                        resultAction(msgRnd2 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
+                                        resultAction(msgRnd2 == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                                     }
                                 }, 12000);
                             }
@@ -121,12 +121,12 @@ namespace Selnetix.YKT.Devices
                                     {
                                         CmdHandler.SendMessageBag(m_MsgBag0x0068, (comm3, msgRnd3, msgRst3, timeout3, data3) =>
                                         {
-                                            resultAction(msgRnd3 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode));
+                                            resultAction(msgRnd3 == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd3.Head.ResultCode));
                                         }, 12000);
                                     }
                                     else
                                     {
-                                        resultAction(msgRnd2 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
+                                        resultAction(msgRnd2 == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                                     }
                                 }, 12000);
                             }

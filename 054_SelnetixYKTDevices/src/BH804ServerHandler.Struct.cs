@@ -129,7 +129,7 @@ namespace Selnetix.YKT.Devices
                 {
                     // The device result code in the reply header is passed through unchanged in
                     // meaning. A timeout leaves no reply and is reported as 65537 (Timeout).
-                    resultAction(msgRnd == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+                    resultAction(msgRnd == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                 },
                 1000 * 12, null);
             }

@@ -57,7 +57,7 @@ namespace Selnetix.YKT.Devices
                                         }
                                         else
                                         {
-                                            resultAction(msgRnd2 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
+                                            resultAction(msgRnd2 == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                                         }
                                     });
                             }
@@ -93,13 +93,13 @@ namespace Selnetix.YKT.Devices
                                                     }
                                                     else
                                                     {
-                                                        resultAction(msgRnd2 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
+                                                        resultAction(msgRnd2 == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                                                     }
                                                 });
                                         }
                                         else
                                         {
-                                            resultAction(msgRnd == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+                                            resultAction(msgRnd == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                                         }
                                     });
                             }
@@ -132,13 +132,13 @@ namespace Selnetix.YKT.Devices
                                                     }
                                                     else
                                                     {
-                                                        resultAction(msgRnd2 == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
+                                                        resultAction(msgRnd2 == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode));
                                                     }
                                                 });
                                         }
                                         else
                                         {
-                                            resultAction(msgRnd == null ? (YKTResultCode)65537 : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+                                            resultAction(msgRnd == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
                                         }
                                     });
                             }

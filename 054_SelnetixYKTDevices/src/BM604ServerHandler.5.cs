@@ -252,7 +252,7 @@ namespace Selnetix.YKT.Devices
                 CmdHandler.SendMessageBag(msgGetDoorWorkModeInfo, (comm, msgRnd, msgRst, timeout, data) =>
                 {
                     // The device result code is passed on from msgRnd in this callback.
-                    resultAction(msgRnd == null ? (YKTResultCode)65537 : msgRnd.Head.ResultCode.ToYKTResultCode());
+                    resultAction(msgRnd == null ? YKTResultCode.Timeout : msgRnd.Head.ResultCode.ToYKTResultCode());
                 }, 12000);
             }
             else

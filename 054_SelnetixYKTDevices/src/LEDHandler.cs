@@ -50,11 +50,7 @@ namespace Selnetix.YKT.Devices
 
         internal virtual void Dispose()
         {
-            lock (m_keepAliveLock)
-            {
-                m_keepAliveStopped = true;
-                StopKeepAliveTime();
-            }
+            DisConnect();
         }
 
         /// <summary>
@@ -139,13 +135,6 @@ namespace Selnetix.YKT.Devices
             catch (Exception ex)
             {
                 Selnetix.Comm.Log.WriteLog("LED设备保活异常 原因：" + ex.Message, Selnetix.Comm.LogLevel.Error);
-                // The finally block restarts the timer again after this, but StartKeepAliveTime
-                // stops any existing timer first, so only one timer is left running.
-                lock (m_keepAliveLock)
-                {
-                    if (!m_keepAliveStopped)
-                        StartKeepAliveTime();
-                }
             }
             finally
             {

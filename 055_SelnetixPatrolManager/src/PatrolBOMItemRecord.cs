@@ -57,7 +57,7 @@ namespace Selnetix.PatrolManager
                 // Checkpoint i's window opens at startTime plus the running sum of the IntervalTime
                 // of all previous checkpoints; e.g. start 08:00 with door 1 IntervalTime 20
                 // puts door 2 at 08:20.
-                DateTime pointTime = (i == 0) ? startTime : startTime.AddMinutes(routeLine.DoorList.Take(i).Sum(d => d.IntervalTime));
+                DateTime pointTime = startTime.AddMinutes(routeLine.DoorList.Take(i).Sum(d => d.IntervalTime));
                 // The on-time window is [pointTime, pointTime + ErrorTime], both ends inclusive;
                 // e.g. 08:20 with ErrorTime 5 accepts swipes up to 08:25.
                 DateTime pointEndTime = pointTime.AddMinutes(routeLine.DoorList[i].ErrorTime);

@@ -162,15 +162,10 @@ namespace Selnetix.Communication.Sockets
                             RemoteIPEndPointSentingMsg = remoteEndPoint as IPEndPoint;
                             ReceiveDataFromRemote(dataBytes);
                         }
-                        clientSocket.BeginReceiveFrom(client.Buffer, client.BufferOffSet, client.BufferLength,
-                            SocketFlags.None, ref remoteEndPoint, ReceiveCallback, client);
                     }
-                    else
-                    {
-                        // A zero-length datagram carries no data; the next receive is posted.
-                        clientSocket.BeginReceiveFrom(client.Buffer, client.BufferOffSet, client.BufferLength,
-                            SocketFlags.None, ref remoteEndPoint, ReceiveCallback, client);
-                    }
+                    // The next receive is posted after every datagram, a zero-length one included.
+                    clientSocket.BeginReceiveFrom(client.Buffer, client.BufferOffSet, client.BufferLength,
+                        SocketFlags.None, ref remoteEndPoint, ReceiveCallback, client);
                 }
             }
             catch (Exception ex)

@@ -917,13 +917,12 @@ namespace Selnetix.Comm.Helper
                 System.Drawing.Image sourceImage = GetFromImage(imagePath);
                 if (sourceImage != null)
                 {
-                    // The file is opened a second time here; each image is disposed once it is no
-                    // longer needed, which releases the file.
-                    sourceImage.Dispose();
-                    sourceImage = System.Drawing.Image.FromFile(imagePath);
-                    sourceWidth = sourceImage.Width;
-                    sourceHeight = sourceImage.Height;
-                    sourceImage.Dispose();
+                    // The image is disposed once its size is read, which releases the file.
+                    using (sourceImage)
+                    {
+                        sourceWidth = sourceImage.Width;
+                        sourceHeight = sourceImage.Height;
+                    }
                 }
             }
             catch (Exception ex)

@@ -175,40 +175,20 @@ namespace Selnetix.F370_390.SDK.Gather
         [DllImport("Ast2600.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi, EntryPoint = "pisLedControl")]
         public static extern int pisLedControl(int contextID, int PISFP_BKLED, int swithType);
         #region FP格式转换SDK
-        public static long FPCONV_GetFpDataSize(int anFpDataVersion, ref int apnFpDataSize)
-        {
-            return FPCONV_GetFpDataSizeNative(anFpDataVersion, ref apnFpDataSize);
-        }
-
-        [DllImport("FpDataConv.dll", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl, EntryPoint = "FPCONV_GetFpDataSize")]
-        private static extern int FPCONV_GetFpDataSizeNative(int anFpDataVersion, ref int apnFpDataSize);
+        [DllImport("FpDataConv.dll", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
+        public static extern int FPCONV_GetFpDataSize(int anFpDataVersion, ref int apnFpDataSize);
 
         [DllImport("FpDataConv.dll", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
         public static extern void FPCONV_Init();
 
-        public static long FPCONV_GetConvDLLModel(Byte[] Model)
-        {
-            return FPCONV_GetConvDLLModelNative(Model);
-        }
+        [DllImport("FpDataConv.dll", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
+        public static extern int FPCONV_GetConvDLLModel(Byte[] Model);
 
-        [DllImport("FpDataConv.dll", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl, EntryPoint = "FPCONV_GetConvDLLModel")]
-        private static extern int FPCONV_GetConvDLLModelNative(Byte[] Model);
+        [DllImport("FpDataConv.dll", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
+        public static extern int FPCONV_Convert(int anSrcVer, Byte[] apSrcFpData, int anDestVer, Byte[] apDestFpData);
 
-        public static long FPCONV_Convert(int anSrcVer, Byte[] apSrcFpData, int anDestVer, Byte[] apDestFpData)
-        {
-            return FPCONV_ConvertNative(anSrcVer, apSrcFpData, anDestVer, apDestFpData);
-        }
-
-        [DllImport("FpDataConv.dll", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl, EntryPoint = "FPCONV_Convert")]
-        private static extern int FPCONV_ConvertNative(int anSrcVer, Byte[] apSrcFpData, int anDestVer, Byte[] apDestFpData);
-
-        public static long FPCONV_GetFpDataVersionAndSize(Byte[] apFpDataBuffer, ref long apnVersion, ref long apnSize)
-        {
-            return FPCONV_GetFpDataVersionAndSizeNative(apFpDataBuffer, ref apnVersion, ref apnSize);
-        }
-
-        [DllImport("FpDataConv.dll", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl, EntryPoint = "FPCONV_GetFpDataVersionAndSize")]
-        private static extern int FPCONV_GetFpDataVersionAndSizeNative(Byte[] apFpDataBuffer, ref long apnVersion, ref long apnSize);
+        [DllImport("FpDataConv.dll", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
+        public static extern int FPCONV_GetFpDataVersionAndSize(Byte[] apFpDataBuffer, ref long apnVersion, ref long apnSize);
         #endregion
     }
 }
