@@ -37,10 +37,10 @@ namespace Selnetix.Tests
         static byte[] TenGroups(BH804ServerHandler h, byte[] raw) =>
             Frames(Enumerable.Range(1, 10).Select(g => BMFrame(h, 0x105D, OrderOf(raw), new[] { raw[32] }.Concat(Body(new MutilCardOpenDoorInfoBM { GroupNum = (byte)g, Mode = (MutilCardMode)raw[32], CardNoList = new List<ulong>(new ulong[8]) })).ToArray())).ToArray());
 
-        static T Take<T>(BlockingCollection<T> got)
+        static T Take<T>(BlockingCollection<T> got, int ms = 5000)
         {
             T r;
-            Assert.True(got.TryTake(out r, 5000), "no result");
+            Assert.True(got.TryTake(out r, ms), "no result");
             return r;
         }
 
@@ -278,9 +278,7 @@ namespace Selnetix.Tests
             {
                 var got = new BlockingCollection<YKTResultCode>();
                 h.Msg0xBL804073Handler(new BHCommDoor { Tag = 1, OpenDoorValidMode = (int)OpenDoorValidMode.Enabled }, got.Add);
-                YKTResultCode r;
-                Assert.True(got.TryTake(out r, 20000), "no result");
-                Assert.Equal(YKTResultCode.Timeout, r);
+                Assert.Equal(YKTResultCode.Timeout, Take(got, 20000));
             });
         });
 

@@ -73,7 +73,7 @@ namespace Selnetix.Tests
     {
         private const int Wait = 5000;
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();

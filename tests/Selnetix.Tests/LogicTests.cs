@@ -81,10 +81,7 @@ namespace Selnetix.Tests
         [Fact]
         public void ConnectionManagers_AnswerNullWhenTheDeviceRefusesTheConnect()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = CommunicationTests.FreePort();
             var got = Enumerable.Range(0, 6).Select(i => new System.Threading.Tasks.TaskCompletionSource<object>()).ToArray();
             Selnetix.BM.Protocol.ServerManagerBM.Single.GetServerComHandler("127.0.0.3", port, h => got[0].TrySetResult(h));
             ServerManagerDK401.Single.GetServerComHandler("127.0.0.3", port, h => got[1].TrySetResult(h));

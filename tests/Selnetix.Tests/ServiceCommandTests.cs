@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using MySql.Data.MySqlClient;
 using Selnetix.Comm;
 using Selnetix.Communication;
 using Selnetix.DataStructure;
@@ -146,11 +145,7 @@ namespace Selnetix.Tests
             string db = DataStructureTests.ServiceDatabase("sc");
             try
             {
-                Func<string, long> count = sql =>
-                {
-                    using (var conn = new MySqlConnection(MariaDb.ConnectionString(db)))
-                    using (var cmd = new MySqlCommand(sql, conn)) { conn.Open(); return Convert.ToInt64(cmd.ExecuteScalar()); }
-                };
+                Func<string, long> count = sql => Convert.ToInt64(DataStructureTests.Query(db, sql).Rows[0][0]);
                 count("INSERT INTO AttendanceDayRecord (PersonnelID, `Date`, WorkLong) VALUES (7, '2026-12-01', 1), (7, '2026-12-02', 1); SELECT 0");
                 // AttendanceStatisticsDialog's statistics (Cmd0x0020): the day records of the period, its begin and end (23:59:59) and "Date";
                 // a count the row leaves empty is DBNull.
