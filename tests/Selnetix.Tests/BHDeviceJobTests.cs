@@ -13,7 +13,7 @@ using static Selnetix.Tests.DeviceReplyTests;
 
 namespace Selnetix.Tests
 {
-    /// <summary>054's BH804 and BM604 jobs of issue 27 (record gathering, multi-card opening, passwords, the sorted-area download) against a fake BM device on 127.0.0.1, as DeviceServerManager joins it; replies as 027 decodes them.</summary>
+    /// <summary>054's BH804 and BM604 jobs (record gathering, multi-card opening, passwords, the sorted-area download) against a fake BM device on 127.0.0.1, as DeviceServerManager joins it; replies as 027 decodes them.</summary>
     [Collection("YKTServiceConfig")]
     public class BHDeviceJobTests
     {

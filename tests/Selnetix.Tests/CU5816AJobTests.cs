@@ -11,7 +11,7 @@ using static Selnetix.Tests.DeviceReplyTests;
 
 namespace Selnetix.Tests
 {
-    /// <summary>054's CU5816A jobs whose FC8864 bodies 071 now writes and reads (issue 28), against a fake CU5816A on 127.0.0.1 as DeviceServerManager joins it.</summary>
+    /// <summary>054's CU5816A jobs whose FC8864 bodies 071 writes and reads, against a fake CU5816A on 127.0.0.1 as DeviceServerManager joins it.</summary>
     [Collection("YKTServiceConfig")]
     public class CU5816AJobTests
     {
