@@ -180,9 +180,9 @@ namespace Selnetix.Tests
                 var classes = new AttendanceClasses { ID = 2, Name = "夜班", BindRuleID = 1 };
                 Assert.True(DataStructureTests.Wait<bool>(done => classes.Insert((ok, msg) => done(ok))));
 
-                // ClassesDialog's parent before the mend: Service is no container, so CreateObject deletes the row again.
+                // A Service parent, as ClassesDialog once gave: Service is no container, so CreateObject deletes the row again.
                 Assert.False(DataStructureTests.Wait<bool>(done => handler.AddChildIdentity(new IdentityGUID(ObjectType.Service, 1, 0), classes, (ok, parent) => done(ok))));
-                // ClassesDialog's parent now, as AttendanceRuleDialog's.
+                // An Organize parent, as ClassesDialog and AttendanceRuleDialog give.
                 var organize = DataStructureTests.Wait<BaseObject>(done => handler.AddChildIdentity(new IdentityGUID(ObjectType.Organize, 1, 0), classes, (ok, parent) => done(ok ? parent : null)));
                 Assert.Contains(classes.Identity, ((Container)organize).Childs);
                 Assert.Equal(organize.Identity, classes.Parent);
