@@ -30,7 +30,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			{
 				return;
 			}
-			int num = 109142059;
+			int rndMsgID = 109142059;
 			// MessageData must be a List<object> holding the CU5816A first; its IP selects the
 			// controller.
 			CU5816A cU5816A = ((List<object>)messageBag.MessageData)[0] as CU5816A;
@@ -48,7 +48,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
 			}
 			else
 			{
@@ -59,11 +59,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					{
 						// Success carries an empty list; failure passes the controller's code with
 						// no data.
-						yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog);
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
 					}
 				});
 			}

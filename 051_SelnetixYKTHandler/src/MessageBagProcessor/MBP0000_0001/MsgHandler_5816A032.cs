@@ -28,7 +28,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			{
 				return;
 			}
-			int num = 109142066;
+			int rndMsgID = 109142066;
 			// MessageData must be a List<object> of three items: the CU5816A, a List<byte> of
 			// doors, and a DoorAction. The third item is unboxed, so anything else there throws.
 			CU5816A cU5816A = ((List<object>)messageBag.MessageData)[0] as CU5816A;
@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			// not checked.
 			if (serverHander == null)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
 			}
 			else
 			{
@@ -59,11 +59,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					{
 						// Success carries an empty list; failure passes the controller's code with
 						// no data.
-						yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog);
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
 					}
 				});
 			}

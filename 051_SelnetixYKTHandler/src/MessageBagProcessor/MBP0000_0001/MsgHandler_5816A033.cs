@@ -30,7 +30,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			{
 				return;
 			}
-			int num = 109142067;
+			int rndMsgID = 109142067;
 			// Only the CU5816A's IP is used; the capacity request itself takes no arguments.
 			CU5816A cU5816A = ((List<object>)messageBag.MessageData)[0] as CU5816A;
 			// Returns silently without a reply when the client is not logged in.
@@ -47,7 +47,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
 			}
 			else
 			{
@@ -56,14 +56,14 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					if (YKTResultCodeHelper.IsOK(resultCode))
 					{
 						// The reply carries one item, the capacity info; failure sends no data.
-						yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>
 						{
 							resultAuthorize
 						});
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog);
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
 					}
 				});
 			}

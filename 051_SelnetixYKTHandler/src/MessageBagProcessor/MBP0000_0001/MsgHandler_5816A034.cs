@@ -30,7 +30,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			{
 				return;
 			}
-			int num = 109142068;
+			int rndMsgID = 109142068;
 			// MessageData must hold an MJNetDevice first and an AreaType second. The AreaType is
 			// unboxed, so a wrong type there throws.
 			MJNetDevice devObj = ((List<object>)messageBag.MessageData)[0] as MJNetDevice;
@@ -47,7 +47,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
 			}
 			else
 			{
@@ -65,12 +65,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 								// is still told Success.
 								Log.WriteLog($"移除设备：{devObj.Name} 标识：{devObj.Identity} 的授权时删除该设备的所有权限失败 原因：{result}", LogLevel.Warn);
 							}
-							yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
+							yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>());
 						});
 					}
 					else
 					{
-						yktClientHandler.SendRespondMessageBag(communicator, num, resultCode, messageBag.Head.OrderID, operatorLog);
+						yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
 					}
 				});
 			}

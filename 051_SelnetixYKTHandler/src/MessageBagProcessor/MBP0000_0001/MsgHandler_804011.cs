@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				return;
 			}
 			// The reply ID is 0x904011 = 9453585, the request ID with 0x80 changed to 0x90.
-			int num = 9453585;
+			int rndMsgID = 9453585;
 			MJNetDevice mJNetDevice = messageBag.MessageData[0] as MJNetDevice;
 			MainEngineInfo mainEngineInfo = messageBag.MessageData[1] as MainEngineInfo;
 			// The login check comes after the payload is read, and an unauthenticated client gets
@@ -60,7 +60,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			// DeviceOffline reply.
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			serverHander.Msg0xBL804020Handler(mainEngineInfo, delegate(YKTResultCode resultCode)

@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				return;
 			}
 			// The reply ID is 0x904012 = 9453586, the request ID with 0x80 changed to 0x90.
-			int num = 9453586;
+			int rndMsgID = 9453586;
 			MJNetDevice mJNetDevice = messageBag.MessageData[0] as MJNetDevice;
 			// Because the item is read with "as", a wrong type becomes null here and is passed on
 			// to the controller handler as null.
@@ -58,7 +58,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			// The reply is sent only from the callback, so the client waits until the controller

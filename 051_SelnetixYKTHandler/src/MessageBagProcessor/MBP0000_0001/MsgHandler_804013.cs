@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				return;
 			}
 			// The reply ID is 0x904013 = 9453587, the request ID with 0x80 changed to 0x90.
-			int num = 9453587;
+			int rndMsgID = 9453587;
 			MJNetDevice mJNetDevice = messageBag.MessageData[0] as MJNetDevice;
 			// The second data item must be a boxed FireFightingAlarmType, because it is unboxed
 			// directly.
@@ -60,7 +60,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			// sent to the device.
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			serverHander.Msg0xBL804022Handler(fireFightingAlarmType, delegate(YKTResultCode resultCode)

@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				return;
 			}
 			// The reply ID is 0x904014 = 9453588, the request ID with 0x80 changed to 0x90.
-			int num = 9453588;
+			int rndMsgID = 9453588;
 			MJNetDevice mJNetDevice = messageBag.MessageData[0] as MJNetDevice;
 			// The second data item must be a boxed SmogAlarmType, because it is unboxed directly.
 			SmogAlarmType smogAlarmType = (SmogAlarmType)messageBag.MessageData[1];
@@ -59,7 +59,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			serverHander.Msg0xBL804023Handler(smogAlarmType, delegate(YKTResultCode resultCode)

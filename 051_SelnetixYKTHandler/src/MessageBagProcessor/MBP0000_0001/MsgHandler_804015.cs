@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				return;
 			}
 			// The reply ID is 0x904015 = 9453589, the request ID with 0x80 changed to 0x90.
-			int num = 9453589;
+			int rndMsgID = 9453589;
 			MJNetDevice mJNetDevice = messageBag.MessageData[0] as MJNetDevice;
 			// The second data item must be a boxed BanditAlarmType, because it is unboxed directly
 			// rather than read with "as".
@@ -58,7 +58,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			serverHander.Msg0xBL804024Handler(banditAlarmType, delegate(YKTResultCode resultCode)

@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				return;
 			}
 			// The reply ID is 0x904016 = 9453590, the request ID with 0x80 changed to 0x90.
-			int num = 9453590;
+			int rndMsgID = 9453590;
 			MJNetDevice mJNetDevice = messageBag.MessageData[0] as MJNetDevice;
 			BHCommDoor bHCommDoor = messageBag.MessageData[1] as BHCommDoor;
 			if (!yktClientHandler.HasLogin)
@@ -56,7 +56,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			// The overall code only says whether the exchange worked. The client reads the

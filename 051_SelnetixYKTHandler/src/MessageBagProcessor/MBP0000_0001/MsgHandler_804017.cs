@@ -42,7 +42,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				return;
 			}
 			// The reply ID is 0x904017 = 9453591, the request ID with 0x80 changed to 0x90.
-			int num = 9453591;
+			int rndMsgID = 9453591;
 			MJNetDevice mJNetDevice = messageBag.MessageData[0] as MJNetDevice;
 			BHCommDoor bHCommDoor = messageBag.MessageData[1] as BHCommDoor;
 			// A client that is not logged in gets no reply at all, not an error code.
@@ -58,7 +58,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			// This branch covers both an unknown IP and a known but disconnected controller.
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			serverHander.Msg0xBL804026Handler(bHCommDoor, delegate(YKTResultCode resultCode, BHCommDoor resultDoorObj)

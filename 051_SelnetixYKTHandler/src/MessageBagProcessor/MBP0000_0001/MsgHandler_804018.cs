@@ -44,7 +44,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				return;
 			}
 			// The reply ID is the request ID with 0x80 raised to 0x90: 0x904018 = 9453592.
-			int num = 9453592;
+			int rndMsgID = 9453592;
 			MJNetDevice mJNetDevice = messageBag.MessageData[0] as MJNetDevice;
 			BHCommDoor bHCommDoor = messageBag.MessageData[1] as BHCommDoor;
 			if (!yktClientHandler.HasLogin)
@@ -60,7 +60,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			if (serverHander == null || !serverHander.IsConnect)
 			{
-				yktClientHandler.SendRespondMessageBag(communicator, num, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
+				yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog, null, 0);
 				return;
 			}
 			// The callback may run later. It echoes the request's OrderID so the client can match
