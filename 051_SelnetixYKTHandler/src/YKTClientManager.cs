@@ -1410,7 +1410,7 @@ namespace Selnetix.YKT.Handler
                                 if (getDoorNode != null && getDoorNode.Parent != null)
                                 {
                                     Object getDevice = getDoorNode.Parent.ObjectInfo;
-                                    if ((object)getDevice is MJNetDevice mJNetDevice)
+                                    if (getDevice is MJNetDevice mJNetDevice)
                                     {
                                         if (DevServerManager.DeviceServerManagerDic.TryGetValue(mJNetDevice.IP, out var serverHandler))
                                         {
@@ -1470,7 +1470,7 @@ namespace Selnetix.YKT.Handler
                                             callback();
                                         }
                                     }
-                                    else if ((object)getDevice is MJSerialPortDevice mJSerialPortDevice)
+                                    else if (getDevice is MJSerialPortDevice mJSerialPortDevice)
                                     {
                                         if (DevServerManager.SerialDeviceServerManagerDic.ContainsKey(mJSerialPortDevice.COM) && DevServerManager.SerialDeviceServerManagerDic[mJSerialPortDevice.COM].ContainsKey(mJSerialPortDevice.Address))
                                         {

@@ -108,7 +108,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                             yktClientHandler.SendRespondMessageBag(
                                 communicator,
                                 rndMsgID,
-                                (YKTResultCode)YKTResultCode.OK, messageBag.Head.OrderID,
+                                YKTResultCode.OK, messageBag.Head.OrderID,
                                 operatorLog, new List<object>());
                         });
                     }
@@ -119,7 +119,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                         yktClientHandler.SendRespondMessageBag(
                             communicator, 
                             rndMsgID,
-                            (YKTResultCode)YKTResultCode.DeviceOffline, messageBag.Head.OrderID,
+                            YKTResultCode.DeviceOffline, messageBag.Head.OrderID,
                             operatorLog);
                     }
                 }

@@ -88,7 +88,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                         yktClientHandler.SendRespondMessageBag(
                             communicator, 
                             rndMsgID,
-                           (YKTResultCode)YKTResultCode.DeviceOffline, messageBag.Head.OrderID,
+                           YKTResultCode.DeviceOffline, messageBag.Head.OrderID,
                             operatorLog);
                     }
                 }
