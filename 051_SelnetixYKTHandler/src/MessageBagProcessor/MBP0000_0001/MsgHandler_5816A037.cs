@@ -201,7 +201,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         yktClientHandler.SendRespondMessageBag(
                                                             communicator,
                                                             rndMsgID,
-                                                            (YKTResultCode)0,
+                                                            YKTResultCode.OK,
                                                             messageBag.Head.OrderID,
                                                             operatorLog,
                                                             new List<object>() { false, handler.Device.Identity, resultList, tmpErrorList },
@@ -222,7 +222,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         yktClientHandler.SendRespondMessageBag(
                                                             communicator,
                                                             rndMsgID,
-                                                            (YKTResultCode)0,
+                                                            YKTResultCode.OK,
                                                             messageBag.Head.OrderID,
                                                             operatorLog,
                                                             new List<object>() { false, handler.Device.Identity, resultList, allErrorList },
@@ -275,7 +275,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                 yktClientHandler.SendRespondMessageBag(
                                                                     communicator,
                                                                     rndMsgID,
-                                                                    (YKTResultCode)0,
+                                                                    YKTResultCode.OK,
                                                                     messageBag.Head.OrderID,
                                                                     operatorLog,
                                                                     new List<object>() { true, handler.Device.Identity, resultList,
@@ -455,7 +455,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                             yktClientHandler.SendRespondMessageBag(
                                                                                                 communicator,
                                                                                                 rndMsgID,
-                                                                                                (YKTResultCode)0,
+                                                                                                YKTResultCode.OK,
                                                                                                 messageBag.Head.OrderID,
                                                                                                 operatorLog,
                                                                                                 new List<object>() { false, handler.Device.Identity, resultList, tmpErrorList },
@@ -498,7 +498,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                             yktClientHandler.SendRespondMessageBag(
                                                                                            communicator,
                                                                                            rndMsgID,
-                                                                                           (YKTResultCode)0,
+                                                                                           YKTResultCode.OK,
                                                                                            messageBag.Head.OrderID,
                                                                                            operatorLog,
                                                                                            new List<object>() { true, handler.Device.Identity, null,
@@ -517,7 +517,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                         yktClientHandler.SendRespondMessageBag(
                                                                                            communicator,
                                                                                            rndMsgID,
-                                                                                           (YKTResultCode)0,
+                                                                                           YKTResultCode.OK,
                                                                                            messageBag.Head.OrderID,
                                                                                            operatorLog,
                                                                                            new List<object>() { true, handler.Device.Identity, null,
@@ -541,7 +541,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                             yktClientHandler.SendRespondMessageBag(
                                                                 communicator,
                                                                 rndMsgID,
-                                                                (YKTResultCode)0,
+                                                                YKTResultCode.OK,
                                                                 messageBag.Head.OrderID,
                                                                 operatorLog,
                                                                 new List<object>() { true, handler.Device.Identity, resultList,
@@ -554,7 +554,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         yktClientHandler.SendRespondMessageBag(
                                                            communicator,
                                                            rndMsgID,
-                                                           (YKTResultCode)0,
+                                                           YKTResultCode.OK,
                                                            messageBag.Head.OrderID,
                                                            operatorLog,
                                                            new List<object>() { true, handler.Device.Identity, resultList,
@@ -571,7 +571,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 yktClientHandler.SendRespondMessageBag(
                                                                 communicator,
                                                                 rndMsgID,
-                                                                (YKTResultCode)65638,
+                                                                YKTResultCode.SpaceFull,
                                                                 messageBag.Head.OrderID,
                                                                 operatorLog,
                                                                 new List<object>() { true, handler.Device.Identity, null,
@@ -591,7 +591,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     yktClientHandler.SendRespondMessageBag(
                                                                 communicator,
                                                                 rndMsgID,
-                                                                (YKTResultCode)65638,
+                                                                YKTResultCode.SpaceFull,
                                                                 messageBag.Head.OrderID,
                                                                 operatorLog,
                                                                 new List<object>() { true, handler.Device.Identity, null,
@@ -607,7 +607,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 yktClientHandler.SendRespondMessageBag(
                                                 communicator,
                                                 rndMsgID,
-                                                (YKTResultCode)65551,
+                                                YKTResultCode.Unkown,
                                                 messageBag.Head.OrderID,
                                                 operatorLog,
                                                 new List<object>() { true, handler.Device.Identity, null,
@@ -624,7 +624,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         yktClientHandler.SendRespondMessageBag(
                                         communicator,
                                         rndMsgID,
-                                        (YKTResultCode)65550,
+                                        YKTResultCode.DeviceOffline,
                                         messageBag.Head.OrderID,
                                         operatorLog,
                                         new List<object>() { true, handler != null ? handler.Device.Identity : IdentityGUID.Empty, null,
@@ -639,7 +639,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         yktClientHandler.SendRespondMessageBag(
                                         communicator,
                                         rndMsgID,
-                                        (YKTResultCode)0,
+                                        YKTResultCode.OK,
                                         messageBag.Head.OrderID,
                                         operatorLog,
                                         new List<object>() { true, IdentityGUID.Empty,
