@@ -75,20 +75,20 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 // Authorizations are split by door type, and empty groups are left
                                 // out. The groups are handled one after another, never in
                                 // parallel.
-                                List<CardAuthorize_SDK> bh = newList.FindAll(c => (int)c.DoorGuid.TypeID == 501);
-                                List<CardAuthorize_SDK> s7 = newList.FindAll(c => (int)c.DoorGuid.TypeID == 502);
-                                List<CardAuthorize_SDK> sc = newList.FindAll(c => (int)c.DoorGuid.TypeID == 504);
-                                if (bh.Count > 0)
+                                List<CardAuthorize_SDK> dk402Doors = newList.FindAll(c => c.DoorGuid.TypeID == ObjectType.DK402Door);
+                                List<CardAuthorize_SDK> s7Doors = newList.FindAll(c => c.DoorGuid.TypeID == ObjectType.S7Door);
+                                List<CardAuthorize_SDK> bhDoors = newList.FindAll(c => c.DoorGuid.TypeID == ObjectType.BHCommDoor);
+                                if (dk402Doors.Count > 0)
                                 {
-                                    constructList.Add(bh);
+                                    constructList.Add(dk402Doors);
                                 }
-                                if (s7.Count > 0)
+                                if (s7Doors.Count > 0)
                                 {
-                                    constructList.Add(s7);
+                                    constructList.Add(s7Doors);
                                 }
-                                if (sc.Count > 0)
+                                if (bhDoors.Count > 0)
                                 {
-                                    constructList.Add(sc);
+                                    constructList.Add(bhDoors);
                                 }
                                 operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key2243),
                                                                           ObjectType.Personnel, personnelID);
@@ -682,9 +682,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             CommFunction.AsynForeachList<CardAuthorize_SDK>(authorizeList, delegate(CardAuthorize_SDK authorize, Action nextAction)
             {
                 
-                var result1 =  CardHelper.Single.GetCardInfo(authorize.CardNo); 
+                var existingCard =  CardHelper.Single.GetCardInfo(authorize.CardNo); 
                 //卡不存在，自动创建门卡信息
-                if (result1 == null)
+                if (existingCard == null)
                 {
                     // A missing card is created as type 1, state 2, and bound to the person. Its
                     // name is the card number.
@@ -696,7 +696,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     card.Remark = string.Empty;
                     card.PersonnelID = personnel;
                     //卡对象创建
-                    yktClientHandler.CreateObject(new IdentityGUID((ObjectType) 14, 1, 0), card,
+                    yktClientHandler.CreateObject(new IdentityGUID(ObjectType.CardManager, 1, 0), card,
                         delegate(YKTResultCode createResultCode, BaseObject createEntity)
                         {
                             if (YKTResultCodeHelper.IsError(createResultCode))
@@ -711,7 +711,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    var oldCard = result1.ObjectInfo as Card;
+                    var oldCard = existingCard.ObjectInfo as Card;
                     // An existing card is kept only if its PersonnelID matches. It is never
                     // reassigned to this person.
                     if (oldCard.PersonnelID == personnel)
