@@ -435,8 +435,7 @@ namespace Selnetix.DataBase
         public override DataTable GetDataSources()
         {
             SqlDataSourceEnumerator enumerator = SqlDataSourceEnumerator.Instance;
-            DataTable data = enumerator.GetDataSources();
-            return data;
+            return enumerator.GetDataSources();
         }
         #endregion
 
