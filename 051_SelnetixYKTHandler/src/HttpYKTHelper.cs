@@ -310,82 +310,82 @@ namespace Selnetix.YKT.Handler
                     //and 指定 门
                     //and 起始时间
                     //and 截至时间
-                    string str2 = "and ";
+                    string whereConditions = "and ";
                     if (!string.IsNullOrWhiteSpace(request.Name))
                     {
-                        str2 += string.Format(" Name='{0}' ", EscapeSqlValue(request.Name));
+                        whereConditions += string.Format(" Name='{0}' ", EscapeSqlValue(request.Name));
                     }
                     if (!string.IsNullOrWhiteSpace(request.CardNo))
                     {
-                        if (str2 == "and ")
+                        if (whereConditions == "and ")
                         {
-                            str2 += string.Format(" CardNo='{0}' ", EscapeSqlValue(request.CardNo));
+                            whereConditions += string.Format(" CardNo='{0}' ", EscapeSqlValue(request.CardNo));
                         }
                         else
                         {
-                            str2 += string.Format(" and CardNo='{0}' ", EscapeSqlValue(request.CardNo));
+                            whereConditions += string.Format(" and CardNo='{0}' ", EscapeSqlValue(request.CardNo));
                         }
                     }
                     if (request.DevTag != IdentityGUID.Empty)
                     {
-                        if (str2 == "and ")
+                        if (whereConditions == "and ")
                         {
-                            str2 += string.Format(" DeviceID={0} and DeviceTypeID = {1} ", request.DevTag.ID, (int)request.DevTag.TypeID);
+                            whereConditions += string.Format(" DeviceID={0} and DeviceTypeID = {1} ", request.DevTag.ID, (int)request.DevTag.TypeID);
                         }
                         else
                         {
-                            str2 += string.Format(" and DeviceID={0} and DeviceTypeID = {1} ", request.DevTag.ID, (int)request.DevTag.TypeID);
+                            whereConditions += string.Format(" and DeviceID={0} and DeviceTypeID = {1} ", request.DevTag.ID, (int)request.DevTag.TypeID);
                         }
                     }
                     if (request.DoorTag != IdentityGUID.Empty)
                     {
-                        if (str2 == "and ")
+                        if (whereConditions == "and ")
                         {
-                            str2 += string.Format(" DoorID={0} and DoorTypeID = {1} ", request.DoorTag.ID, (int)request.DoorTag.TypeID);
+                            whereConditions += string.Format(" DoorID={0} and DoorTypeID = {1} ", request.DoorTag.ID, (int)request.DoorTag.TypeID);
                         }
                         else
                         {
-                            str2 += string.Format(" and DoorID={0} and DoorTypeID = {1} ", request.DoorTag.ID, (int)request.DoorTag.TypeID);
+                            whereConditions += string.Format(" and DoorID={0} and DoorTypeID = {1} ", request.DoorTag.ID, (int)request.DoorTag.TypeID);
                         }
                     }
                     if (!string.IsNullOrWhiteSpace(request.StartTime))
                     {
-                        if (str2 == "and ")
+                        if (whereConditions == "and ")
                         {
-                            str2 += string.Format(" CreateDateTime >='{0}' ", EscapeSqlValue(request.StartTime));
+                            whereConditions += string.Format(" CreateDateTime >='{0}' ", EscapeSqlValue(request.StartTime));
                         }
                         else
                         {
-                            str2 += string.Format(" and CreateDateTime>='{0}' ", EscapeSqlValue(request.StartTime));
+                            whereConditions += string.Format(" and CreateDateTime>='{0}' ", EscapeSqlValue(request.StartTime));
                         }
                     }
                     if (!string.IsNullOrWhiteSpace(request.EndTime))
                     {
-                        if (str2 == "and ")
+                        if (whereConditions == "and ")
                         {
-                            str2 += string.Format(" CreateDateTime <='{0}' ", EscapeSqlValue(request.EndTime));
+                            whereConditions += string.Format(" CreateDateTime <='{0}' ", EscapeSqlValue(request.EndTime));
                         }
                         else
                         {
-                            str2 += string.Format(" and CreateDateTime<='{0}' ", EscapeSqlValue(request.EndTime));
+                            whereConditions += string.Format(" and CreateDateTime<='{0}' ", EscapeSqlValue(request.EndTime));
                         }
                     }
 
                     if (string.IsNullOrWhiteSpace(request.StartTime) && string.IsNullOrWhiteSpace(request.EndTime))
                     {
-                        if (str2 == "and ")
+                        if (whereConditions == "and ")
                         {
-                            str2 += string.Format(" CreateDateTime >='{0}' ", DateTime.Now.Date.ToString("yyyy-MM-dd HH:mm:ss"));
+                            whereConditions += string.Format(" CreateDateTime >='{0}' ", DateTime.Now.Date.ToString("yyyy-MM-dd HH:mm:ss"));
                         }
                         else
                         {
-                            str2 += string.Format(" and CreateDateTime >='{0}' ", DateTime.Now.Date.ToString("yyyy-MM-dd HH:mm:ss"));
+                            whereConditions += string.Format(" and CreateDateTime >='{0}' ", DateTime.Now.Date.ToString("yyyy-MM-dd HH:mm:ss"));
                         }
 
-                        str2 += string.Format(" and CreateDateTime <='{0}' ", DateTime.Now.Date.AddDays(1).AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"));
+                        whereConditions += string.Format(" and CreateDateTime <='{0}' ", DateTime.Now.Date.AddDays(1).AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"));
                     }
 
-                    sql = string.Format(sql + " {0}", str2);
+                    sql = string.Format(sql + " {0}", whereConditions);
 
                     DBHandler.Single.DBService.ExcuteSqlQuery(sql, (dataTable, exception) =>
                     {
@@ -818,22 +818,22 @@ namespace Selnetix.YKT.Handler
                             if (devList.Count > 0 && perList.Count > 0)
                             {
                                 //分门禁类型
-                                List<MJNetDevice> filterDevList1 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.BHCommDevice));
-                                List<MJNetDevice> filterDevList2 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.S7));
-                                List<MJNetDevice> filterDevList3 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F398CommDevice));
+                                List<MJNetDevice> bhDevList = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.BHCommDevice));
+                                List<MJNetDevice> s7DevList = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.S7));
+                                List<MJNetDevice> f398DevList = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F398CommDevice));
 
                                 List<List<MJNetDevice>> filterTotalDevList = new List<List<MJNetDevice>>();
-                                if (filterDevList1 != null && filterDevList1.Count > 0)
+                                if (bhDevList != null && bhDevList.Count > 0)
                                 {
-                                    filterTotalDevList.Add(filterDevList1);
+                                    filterTotalDevList.Add(bhDevList);
                                 }
-                                if (filterDevList2 != null && filterDevList2.Count > 0)
+                                if (s7DevList != null && s7DevList.Count > 0)
                                 {
-                                    filterTotalDevList.Add(filterDevList2);
+                                    filterTotalDevList.Add(s7DevList);
                                 }
-                                if (filterDevList3 != null && filterDevList3.Count > 0)
+                                if (f398DevList != null && f398DevList.Count > 0)
                                 {
-                                    filterTotalDevList.Add(filterDevList3);
+                                    filterTotalDevList.Add(f398DevList);
                                 }
 
                                 YKTResultCode tmpResultCode = YKTResultCode.OK;
@@ -842,7 +842,7 @@ namespace Selnetix.YKT.Handler
                                     switch ((ObjectType)item[0].TypeID)
                                     {
                                         case ObjectType.BHCommDevice:
-                                            AuthorizeForBH(filterDevList1, perList, dateTime, (resultCode) =>
+                                            AuthorizeForBH(bhDevList, perList, dateTime, (resultCode) =>
                                           {
                                               if (YKTResultCodeHelper.IsError(resultCode))
                                               {
@@ -855,7 +855,7 @@ namespace Selnetix.YKT.Handler
 
                                         //G7
                                         case ObjectType.S7:
-                                            AuthorizeForG7(filterDevList2, perList, dateTime, (resultCode) =>
+                                            AuthorizeForG7(s7DevList, perList, dateTime, (resultCode) =>
                                             {
                                                 if (YKTResultCodeHelper.IsError(resultCode))
                                                 {
@@ -868,7 +868,7 @@ namespace Selnetix.YKT.Handler
 
                                         case ObjectType.F370:
                                         case ObjectType.F390CommDevice:
-                                            AuthorizeForF395(filterDevList3, perList, dateTime, (resultCode) =>
+                                            AuthorizeForF395(f398DevList, perList, dateTime, (resultCode) =>
                                             {
                                                 if (YKTResultCodeHelper.IsError(resultCode))
                                                 {
@@ -956,22 +956,22 @@ namespace Selnetix.YKT.Handler
                                 if (devList.Count > 0 && perList.Count > 0)
                                 {
                                     //分门禁类型
-                                    List<MJNetDevice> filterDevList1 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.BHCommDevice));
-                                    List<MJNetDevice> filterDevList2 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.S7));
-                                    List<MJNetDevice> filterDevList3 = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F398CommDevice));
+                                    List<MJNetDevice> bhDevList = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.BHCommDevice));
+                                    List<MJNetDevice> s7DevList = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.S7));
+                                    List<MJNetDevice> f398DevList = devList.FindAll(c => BaseObject.IsSubclassOf((ObjectType)c.TypeID, ObjectType.F398CommDevice));
 
                                     List<List<MJNetDevice>> filterTotalDevList = new List<List<MJNetDevice>>();
-                                    if (filterDevList1 != null && filterDevList1.Count > 0)
+                                    if (bhDevList != null && bhDevList.Count > 0)
                                     {
-                                        filterTotalDevList.Add(filterDevList1);
+                                        filterTotalDevList.Add(bhDevList);
                                     }
-                                    if (filterDevList2 != null && filterDevList2.Count > 0)
+                                    if (s7DevList != null && s7DevList.Count > 0)
                                     {
-                                        filterTotalDevList.Add(filterDevList2);
+                                        filterTotalDevList.Add(s7DevList);
                                     }
-                                    if (filterDevList3 != null && filterDevList3.Count > 0)
+                                    if (f398DevList != null && f398DevList.Count > 0)
                                     {
-                                        filterTotalDevList.Add(filterDevList3);
+                                        filterTotalDevList.Add(f398DevList);
                                     }
 
                                     YKTResultCode tmpResultCode = YKTResultCode.OK;
@@ -980,7 +980,7 @@ namespace Selnetix.YKT.Handler
                                         switch ((ObjectType)item[0].TypeID)
                                         {
                                             case ObjectType.BHCommDevice:
-                                                UnAuthorizeForBH(filterDevList1, perList, dateTime, (resultCode) =>
+                                                UnAuthorizeForBH(bhDevList, perList, dateTime, (resultCode) =>
                                                 {
                                                     if (YKTResultCodeHelper.IsError(resultCode))
                                                     {
@@ -992,7 +992,7 @@ namespace Selnetix.YKT.Handler
 
                                             //G7
                                             case ObjectType.S7:
-                                                UnAuthorizeForG7(filterDevList2, perList, dateTime, (resultCode) =>
+                                                UnAuthorizeForG7(s7DevList, perList, dateTime, (resultCode) =>
                                                 {
                                                     if (YKTResultCodeHelper.IsError(resultCode))
                                                     {
@@ -1004,7 +1004,7 @@ namespace Selnetix.YKT.Handler
 
                                             case ObjectType.F370:
                                             case ObjectType.F390CommDevice:
-                                                UnAuthorizeForF395(filterDevList3, perList, dateTime, (resultCode) =>
+                                                UnAuthorizeForF395(f398DevList, perList, dateTime, (resultCode) =>
                                                 {
                                                     if (YKTResultCodeHelper.IsError(resultCode))
                                                     {
@@ -1351,9 +1351,9 @@ namespace Selnetix.YKT.Handler
 
                         if (getHandler != null && getHandler.IsConnect)
                         {
-                            getHandler.Msg0xBL804056Handler((resultCode9, capacityInfo) =>
+                            getHandler.Msg0xBL804056Handler((capacityResultCode, capacityInfo) =>
                              {
-                                 if ((YKTResultCodeHelper.IsOK(resultCode9)))
+                                 if ((YKTResultCodeHelper.IsOK(capacityResultCode)))
                                  {
                                      if ((long)(capacityInfo.NoSortAreaCapacity - capacityInfo.NoSortAreaCurrentCount) -
                                      m_authorizeCardInfo.Count >= 1000 && m_authorizeCardInfo.Count < 1000)
@@ -1361,7 +1361,7 @@ namespace Selnetix.YKT.Handler
                                          string sql = string.Format(@"  select * from CardAuthorize where DeviceID = {1} and DeviceTypeID = {2} and CardNo IN ({0})",
                                              cardStr, getHandler.Device.Identity.ID, (int)getHandler.Device.Identity.TypeID);
 
-                                         Dictionary<string, List<CardAuthorize>> tmpDic2 = new Dictionary<string, List<CardAuthorize>>();
+                                         Dictionary<string, List<CardAuthorize>> mergedDic = new Dictionary<string, List<CardAuthorize>>();
                                          DBHandler.Single.DBService.ExcuteSqlQuery(sql, (dataTable, exception) =>
                                         {
                                             if (exception == null)
@@ -1381,13 +1381,13 @@ namespace Selnetix.YKT.Handler
 
                                                         if (!string.IsNullOrWhiteSpace(tmpCardAuthorizeInfo.CardNo))
                                                         {
-                                                            if (!tmpDic2.ContainsKey(tmpCardAuthorizeInfo.CardNo))
+                                                            if (!mergedDic.ContainsKey(tmpCardAuthorizeInfo.CardNo))
                                                             {
-                                                                tmpDic2.Add(tmpCardAuthorizeInfo.CardNo, new List<CardAuthorize>() { tmpCardAuthorizeInfo });
+                                                                mergedDic.Add(tmpCardAuthorizeInfo.CardNo, new List<CardAuthorize>() { tmpCardAuthorizeInfo });
                                                             }
                                                             else
                                                             {
-                                                                tmpDic2[tmpCardAuthorizeInfo.CardNo].Add(tmpCardAuthorizeInfo);
+                                                                mergedDic[tmpCardAuthorizeInfo.CardNo].Add(tmpCardAuthorizeInfo);
                                                             }
                                                         }
                                                     }
@@ -1397,25 +1397,25 @@ namespace Selnetix.YKT.Handler
                                                 {
                                                     if (!string.IsNullOrWhiteSpace(c.CardNo))
                                                     {
-                                                        if (!tmpDic2.ContainsKey(c.CardNo))
+                                                        if (!mergedDic.ContainsKey(c.CardNo))
                                                         {
-                                                            tmpDic2.Add(c.CardNo, new List<CardAuthorize>() { c });
+                                                            mergedDic.Add(c.CardNo, new List<CardAuthorize>() { c });
                                                         }
                                                         else
                                                         {
-                                                            var List = tmpDic2[c.CardNo];
-                                                            if (List.Find(d => d.SDID == c.SDID) == null)
+                                                            var sameCardList = mergedDic[c.CardNo];
+                                                            if (sameCardList.Find(d => d.SDID == c.SDID) == null)
                                                             {
-                                                                tmpDic2[c.CardNo].Add(c);
+                                                                mergedDic[c.CardNo].Add(c);
                                                             }
                                                         }
                                                     }
                                                 });
 
                                                 m_authorizeCardInfo.Clear();
-                                                var tmpAuthorizeList = tmpDic2.SelectMany(c => c.Value).ToList();
+                                                var tmpAuthorizeList = mergedDic.SelectMany(c => c.Value).ToList();
 
-                                                foreach (var item in tmpDic2)
+                                                foreach (var item in mergedDic)
                                                 {
                                                     //数据库中门不会存在重复 重新授权添加
                                                     var tmpAuthorizeInfo = ConvertToAuthorizeCardInfo(item.Value[0]);
@@ -1500,7 +1500,7 @@ namespace Selnetix.YKT.Handler
                                              {
                                                  List<CardAuthorize> tmpInsertList = new List<CardAuthorize>();
                                                  List<AuthorizeCardInfo> allErrorList = new List<AuthorizeCardInfo>();
-                                                 Dictionary<string, List<CardAuthorize>> tmpDic2 = new Dictionary<string, List<CardAuthorize>>();
+                                                 Dictionary<string, List<CardAuthorize>> mergedDic = new Dictionary<string, List<CardAuthorize>>();
                                                  CardAuthorize tmpCardAuthorizeInfo;
                                                  if (dataTable != null && dataTable.Rows.Count > 0)
                                                  {
@@ -1516,13 +1516,13 @@ namespace Selnetix.YKT.Handler
 
                                                          if (!string.IsNullOrWhiteSpace(tmpCardAuthorizeInfo.CardNo))
                                                          {
-                                                             if (!tmpDic2.ContainsKey(tmpCardAuthorizeInfo.CardNo))
+                                                             if (!mergedDic.ContainsKey(tmpCardAuthorizeInfo.CardNo))
                                                              {
-                                                                 tmpDic2.Add(tmpCardAuthorizeInfo.CardNo, new List<CardAuthorize>() { tmpCardAuthorizeInfo });
+                                                                 mergedDic.Add(tmpCardAuthorizeInfo.CardNo, new List<CardAuthorize>() { tmpCardAuthorizeInfo });
                                                              }
                                                              else
                                                              {
-                                                                 tmpDic2[tmpCardAuthorizeInfo.CardNo].Add(tmpCardAuthorizeInfo);
+                                                                 mergedDic[tmpCardAuthorizeInfo.CardNo].Add(tmpCardAuthorizeInfo);
                                                              }
                                                          }
                                                      }
@@ -1532,23 +1532,23 @@ namespace Selnetix.YKT.Handler
                                                  {
                                                      if (!string.IsNullOrWhiteSpace(c.CardNo))
                                                      {
-                                                         if (!tmpDic2.ContainsKey(c.CardNo))
+                                                         if (!mergedDic.ContainsKey(c.CardNo))
                                                          {
-                                                             tmpDic2.Add(c.CardNo, new List<CardAuthorize>() { c });
+                                                             mergedDic.Add(c.CardNo, new List<CardAuthorize>() { c });
                                                          }
                                                          else
                                                          {
-                                                             var List = tmpDic2[c.CardNo];
-                                                             if (List.Find(d => d.SDID == c.SDID) == null)
+                                                             var sameCardList = mergedDic[c.CardNo];
+                                                             if (sameCardList.Find(d => d.SDID == c.SDID) == null)
                                                              {
-                                                                 tmpDic2[c.CardNo].Add(c);
+                                                                 mergedDic[c.CardNo].Add(c);
                                                              }
                                                          }
                                                      }
                                                  });
 
                                                  m_authorizeCardInfo.Clear();
-                                                 foreach (var item in tmpDic2)
+                                                 foreach (var item in mergedDic)
                                                  {
                                                      var tmpAuthorizeInfo = ConvertToAuthorizeCardInfo(item.Value[0]);
                                                      for (int i = 1; i < item.Value.Count; i++)
@@ -1561,14 +1561,14 @@ namespace Selnetix.YKT.Handler
 
                                                      m_authorizeCardInfo.Add(tmpAuthorizeInfo);
                                                  }
-                                                 var tmpAuthorizeList = tmpDic2.SelectMany(c => c.Value).ToList();
+                                                 var tmpAuthorizeList = mergedDic.SelectMany(c => c.Value).ToList();
 
                                                  if (m_authorizeCardInfo.Count <= capacityInfo.SortAreaCapacity)
                                                  {
                                                      //清空后写入排序区
-                                                     getHandler.Msg0xBL804057Handler(AreaType.All, resultCode8 =>
+                                                     getHandler.Msg0xBL804057Handler(AreaType.All, areaResultCode =>
                                                      {
-                                                         if (YKTResultCodeHelper.IsOK(resultCode8))
+                                                         if (YKTResultCodeHelper.IsOK(areaResultCode))
                                                          {
                                                              getHandler.Msg0xBL804062HandlerV3(m_authorizeCardInfo, resultCode2 =>
                                                              {
@@ -1622,7 +1622,7 @@ namespace Selnetix.YKT.Handler
                                                          }
                                                          else
                                                          {
-                                                             tmpResultCode = resultCode8;
+                                                             tmpResultCode = areaResultCode;
                                                              nextAction.Invoke();
                                                          }
                                                      });
@@ -1646,7 +1646,7 @@ namespace Selnetix.YKT.Handler
                                  }
                                  else
                                  {
-                                     tmpResultCode = resultCode9;
+                                     tmpResultCode = capacityResultCode;
                                      nextAction.Invoke();
                                  }
                              });
