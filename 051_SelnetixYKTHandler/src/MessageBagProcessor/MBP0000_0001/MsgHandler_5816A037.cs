@@ -329,7 +329,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                             m_authorizeCardInfo.Clear();
                                             List<CardAuthorize> tmpInsertList = new List<CardAuthorize>();
                                             List<AuthorizeCardInfo64> allErrorList = new List<AuthorizeCardInfo64>();
-                                            Dictionary<string, List<CardAuthorize>> tmpDic2 = new Dictionary<string, List<CardAuthorize>>();
+                                            Dictionary<string, List<CardAuthorize>> mergedDic = new Dictionary<string, List<CardAuthorize>>();
 
                                             if (dataTable != null && dataTable.Rows.Count > 0)
                                             {
@@ -352,13 +352,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         continue;
                                                     }
 
-                                                    if (!tmpDic2.ContainsKey(tmp.CardNo))
+                                                    if (!mergedDic.ContainsKey(tmp.CardNo))
                                                     {
-                                                        tmpDic2.Add(tmp.CardNo, new List<CardAuthorize>() { tmp });
+                                                        mergedDic.Add(tmp.CardNo, new List<CardAuthorize>() { tmp });
                                                     }
                                                     else
                                                     {
-                                                        tmpDic2[tmp.CardNo].Add(tmp);
+                                                        mergedDic[tmp.CardNo].Add(tmp);
                                                     }
                                                 }
                                             }
@@ -370,9 +370,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     return;
                                                 }
 
-                                                if (!tmpDic2.ContainsKey(c.CardNo))
+                                                if (!mergedDic.ContainsKey(c.CardNo))
                                                 {
-                                                    tmpDic2.Add(c.CardNo, new List<CardAuthorize>() { c });
+                                                    mergedDic.Add(c.CardNo, new List<CardAuthorize>() { c });
                                                 }
                                                 else
                                                 {
@@ -382,12 +382,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     // its values lead the device record. Rows with a different
                                                     // SDID are kept side by side and merged into one device
                                                     // record below.
-                                                    tmpDic2[c.CardNo].RemoveAll(d => d.SDID == c.SDID);
-                                                    tmpDic2[c.CardNo].Insert(0, c);
+                                                    mergedDic[c.CardNo].RemoveAll(d => d.SDID == c.SDID);
+                                                    mergedDic[c.CardNo].Insert(0, c);
                                                 }
                                             });
 
-                                            foreach (KeyValuePair<string, List<CardAuthorize>> card in tmpDic2)
+                                            foreach (KeyValuePair<string, List<CardAuthorize>> card in mergedDic)
                                             {
                                                 // Several rows for one card collapse into a single
                                                 // device record. The first row supplies the
@@ -403,7 +403,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 m_authorizeCardInfo.Add(tmpCardInfo);
                                             }
 
-                                            List<CardAuthorize> tmpAuthorizeList = tmpDic2.SelectMany(c => c.Value).ToList();
+                                            List<CardAuthorize> tmpAuthorizeList = mergedDic.SelectMany(c => c.Value).ToList();
 
                                             // The merged set can exceed the sorted-area capacity
                                             // even when the new batch alone fits. In that case
@@ -413,9 +413,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                             {
                                                 /*操作写入硬件*/
                                                 handler.Msg0xCU5816033Handler(AreaType.SortCard,
-                                                resultCode8 =>
+                                                areaResultCode =>
                                                 {
-                                                    if (YKTResultCodeHelper.IsOK(resultCode8))
+                                                    if (YKTResultCodeHelper.IsOK(areaResultCode))
                                                     {
                                                         
                                                         handler.Msg0xCU5816038Handler(m_authorizeCardInfo,

@@ -127,9 +127,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         {
                             #region V2
 
-                            getHandler.Msg0xBL804056Handler((resultCode9, capacityInfo) =>
+                            getHandler.Msg0xBL804056Handler((capacityResultCode, capacityInfo) =>
                             {
-                                if (YKTResultCodeHelper.IsOK(resultCode9))
+                                if (YKTResultCodeHelper.IsOK(capacityResultCode))
                                 {
                                     //原可保存授权数
                                     if ((long)(capacityInfo.NoSortAreaCapacity - capacityInfo.NoSortAreaCurrentCount) - m_authorizeCardInfo.Count >= 1000 && m_authorizeCardInfo.Count < 1000)
@@ -138,7 +138,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         // loaded, so that their doors can be merged with the new
                                         // ones.
                                         string tmpSql = string.Format("  select * from CardAuthorize where DeviceID = {1} and DeviceTypeID = {2} and CardNo IN ({0})", cardStr, getHandler.Device.Identity.ID, (int)getHandler.Device.Identity.TypeID);
-                                        Dictionary<string, List<CardAuthorize>> tmpDic2= new Dictionary<string, List<CardAuthorize>>();
+                                        Dictionary<string, List<CardAuthorize>> mergedDic= new Dictionary<string, List<CardAuthorize>>();
 
                                         DBHandler.Single.DBService.ExcuteSqlQuery(tmpSql, (dataTable, exception) =>
                                             {
@@ -159,13 +159,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                             cardAuthorize.FillObject(dr, null);
                                                             if (!string.IsNullOrWhiteSpace(cardAuthorize.CardNo))
                                                             {
-                                                                if (!tmpDic2.ContainsKey(cardAuthorize.CardNo))
+                                                                if (!mergedDic.ContainsKey(cardAuthorize.CardNo))
                                                                 {
-                                                                    tmpDic2.Add(cardAuthorize.CardNo, new List<CardAuthorize> { cardAuthorize });
+                                                                    mergedDic.Add(cardAuthorize.CardNo, new List<CardAuthorize> { cardAuthorize });
                                                                 }
                                                                 else
                                                                 {
-                                                                    tmpDic2[cardAuthorize.CardNo].Add(cardAuthorize);
+                                                                    mergedDic[cardAuthorize.CardNo].Add(cardAuthorize);
                                                                 }
                                                             }
                                                         }
@@ -175,9 +175,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     {
                                                         if (!string.IsNullOrWhiteSpace(c.CardNo))
                                                         {
-                                                            if (!tmpDic2.ContainsKey(c.CardNo))
+                                                            if (!mergedDic.ContainsKey(c.CardNo))
                                                             {
-                                                                tmpDic2.Add(c.CardNo, new List<CardAuthorize> { c });
+                                                                mergedDic.Add(c.CardNo, new List<CardAuthorize> { c });
                                                             }
                                                             else
                                                             {
@@ -187,10 +187,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                 // the same across all of its doors. A stored row
                                                                 // with the same door is kept in place of the request
                                                                 // row, so the request's row is not added twice.
-                                                                tmpDic2[c.CardNo].ForEach(d => { d.AuthorizeParams = c.AuthorizeParams; });
-                                                                if (tmpDic2[c.CardNo].Find(d => d.SDID == c.SDID) == null)
+                                                                mergedDic[c.CardNo].ForEach(d => { d.AuthorizeParams = c.AuthorizeParams; });
+                                                                if (mergedDic[c.CardNo].Find(d => d.SDID == c.SDID) == null)
                                                                 {
-                                                                    tmpDic2[c.CardNo].Add(c);
+                                                                    mergedDic[c.CardNo].Add(c);
                                                                 }
                                                             }
                                                         }
@@ -201,7 +201,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     // request-only merge made earlier.
                                                     m_authorizeCardInfo.Clear();
 
-                                                    foreach (var item in tmpDic2)
+                                                    foreach (var item in mergedDic)
                                                     {
                                                         var resultAuthorize = ConvertToAuthorizeCardInfo(item.Value[0]);
 
@@ -218,7 +218,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     // The flat list holds every stored row and request
                                                     // row that will be written back for this controller
                                                     // once the device confirms.
-                                                    var tmpAuthorizeList = tmpDic2.SelectMany(c => c.Value).ToList();
+                                                    var tmpAuthorizeList = mergedDic.SelectMany(c => c.Value).ToList();
 
                                                     List<CardAuthorize> allErrorList = new List<CardAuthorize>();
                                                     getHandler.Msg0xBL804060HandlerV2(authorizeDic[ip], m_authorizeCardInfo, (resultCode, currentList, errorList) =>
@@ -368,7 +368,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                             {
                                                 List<CardAuthorize> tmpInsertList = new List<CardAuthorize>();
                                                 List<AuthorizeCardInfo> allErrorList = new List<AuthorizeCardInfo>();
-                                                Dictionary<string, List<CardAuthorize>> tmpDic2 = new Dictionary<string, List<CardAuthorize>>();
+                                                Dictionary<string, List<CardAuthorize>> mergedDic = new Dictionary<string, List<CardAuthorize>>();
 
                                                 if (dataTable != null && dataTable.Rows.Count > 0)
                                                 {
@@ -386,13 +386,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         cardAuthorize.FillObject(dr, null);
                                                         if (!string.IsNullOrWhiteSpace(cardAuthorize.CardNo))
                                                         {
-                                                            if (!tmpDic2.ContainsKey(cardAuthorize.CardNo))
+                                                            if (!mergedDic.ContainsKey(cardAuthorize.CardNo))
                                                             {
-                                                                tmpDic2.Add(cardAuthorize.CardNo, new List<CardAuthorize> { cardAuthorize });
+                                                                mergedDic.Add(cardAuthorize.CardNo, new List<CardAuthorize> { cardAuthorize });
                                                             }
                                                             else
                                                             {
-                                                                tmpDic2[cardAuthorize.CardNo].Add(cardAuthorize);
+                                                                mergedDic[cardAuthorize.CardNo].Add(cardAuthorize);
                                                             }
                                                         }
                                                     }
@@ -402,9 +402,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 {
                                                     if (!string.IsNullOrWhiteSpace(c.CardNo))
                                                     {
-                                                        if (!tmpDic2.ContainsKey(c.CardNo))
+                                                        if (!mergedDic.ContainsKey(c.CardNo))
                                                         {
-                                                            tmpDic2.Add(c.CardNo, new List<CardAuthorize> { c });
+                                                            mergedDic.Add(c.CardNo, new List<CardAuthorize> { c });
                                                         }
                                                         else
                                                         {
@@ -412,10 +412,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                             // new parameters apply to all stored doors of the
                                                             // card, and a door that already exists is not
                                                             // duplicated.
-                                                            tmpDic2[c.CardNo].ForEach(d => { d.AuthorizeParams = c.AuthorizeParams; });
-                                                            if (tmpDic2[c.CardNo].Find(d => d.SDID == c.SDID) == null)
+                                                            mergedDic[c.CardNo].ForEach(d => { d.AuthorizeParams = c.AuthorizeParams; });
+                                                            if (mergedDic[c.CardNo].Find(d => d.SDID == c.SDID) == null)
                                                             {
-                                                                tmpDic2[c.CardNo].Add(c);
+                                                                mergedDic[c.CardNo].Add(c);
                                                             }
                                                         }
                                                     }
@@ -423,7 +423,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                                                 m_authorizeCardInfo.Clear();
 
-                                                foreach (var item in tmpDic2)
+                                                foreach (var item in mergedDic)
                                                 {
                                                     var resultAuthorize = ConvertToAuthorizeCardInfo(item.Value[0]);
 
@@ -437,7 +437,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     m_authorizeCardInfo.Add(resultAuthorize);
                                                 }
 
-                                                var tmpAuthorizeList = tmpDic2.SelectMany(c => c.Value).ToList();
+                                                var tmpAuthorizeList = mergedDic.SelectMany(c => c.Value).ToList();
 
                                                 // The count is checked again here because merging
                                                 // the stored rows can raise the number of distinct
@@ -448,9 +448,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     // list is written, which is why the list must
                                                     // include the stored cards and not only the new
                                                     // ones.
-                                                    getHandler.Msg0xBL804057Handler(AreaType.SortCard, (resultCode8) =>
+                                                    getHandler.Msg0xBL804057Handler(AreaType.SortCard, (areaResultCode) =>
                                                     {
-                                                        if (YKTResultCodeHelper.IsOK(resultCode8))
+                                                        if (YKTResultCodeHelper.IsOK(areaResultCode))
                                                         {
                                                             getHandler.Msg0xBL804062Handler(m_authorizeCardInfo, (resultCode7, currentList, errorList) =>
                                                             {
