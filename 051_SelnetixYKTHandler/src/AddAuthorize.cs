@@ -241,15 +241,15 @@ namespace Selnetix.YKT.Handler
                             }
                             else
                             {
-                                var personnel2 = BaseObject.Create(ObjectType.Personnel) as Personnel;
-                                personnel2.Name = CurrentParams.Name;
+                                var personnelToCreate = BaseObject.Create(ObjectType.Personnel) as Personnel;
+                                personnelToCreate.Name = CurrentParams.Name;
                                 // New persons and cards are always placed under the parent node
                                 // with ID 1 of their data type.
-                                personnel2.Parent = new IdentityGUID(ObjectType.Organize, 1);
+                                personnelToCreate.Parent = new IdentityGUID(ObjectType.Organize, 1);
                                 // A one-byte placeholder is used for the portrait, since the
                                 // request carries no image.
-                                personnel2.HeadPortraitBuff = new byte[1];
-                                CreateObject(new IdentityGUID(ObjectType.Organize, 1), personnel2, (resultCode, newPersonnel) =>
+                                personnelToCreate.HeadPortraitBuff = new byte[1];
+                                CreateObject(new IdentityGUID(ObjectType.Organize, 1), personnelToCreate, (resultCode, newPersonnel) =>
                                 {
                                     if (YKTResultCodeHelper.IsOK(resultCode))
                                     {
@@ -312,9 +312,9 @@ namespace Selnetix.YKT.Handler
                                         {
                                             //删除授权
                                             //先解除授权
-                                            unAuthorizeAction(getNode.ObjectInfo as Personnel, getCardList[0], cardInfo2 =>
+                                            unAuthorizeAction(getNode.ObjectInfo as Personnel, getCardList[0], unAuthorizeResult =>
                                             {
-                                                if (YKTResultCodeHelper.IsOK(cardInfo2))
+                                                if (YKTResultCodeHelper.IsOK(unAuthorizeResult))
                                                 {
                                                     //删除卡号
                                                     DeleteObject(getCardList[0].Identity, (resultCode4, delObj) =>
@@ -359,7 +359,7 @@ namespace Selnetix.YKT.Handler
                                                 }
                                                 else
                                                 {
-                                                    resultAction(cardInfo2);
+                                                    resultAction(unAuthorizeResult);
                                                 }
                                             });
                                         }
@@ -446,12 +446,12 @@ namespace Selnetix.YKT.Handler
         /// device handler is found, or if TypeID is not Door, the callback is never invoked, and
         /// the card-replacement chain then stops without a result.
         /// </summary>
-        void DelAuthorize(Personnel personnel2, Card cardInfo2, Action<YKTResultCode> callback)
+        void DelAuthorize(Personnel personnel, Card cardInfo, Action<YKTResultCode> callback)
         {
             // This overwrites BindPersonnel and BindCard with the old card's values. The later
             // grant resets both through authorizeAction.
-            BindPersonnel = personnel2;
-            BindCard = cardInfo2;
+            BindPersonnel = personnel;
+            BindCard = cardInfo;
             switch ((ObjectType)CurrentParams.TypeID)
             {
                 case ObjectType.Door: //直接授权门
