@@ -1886,19 +1886,19 @@ namespace Selnetix.YKT.Handler
         {
             Dictionary<ObjectType, List<BaseObject>> childObjDic = new Dictionary<ObjectType, List<BaseObject>>();
 
-            string ids2 = string.Empty;
+            string typeIds = string.Empty;
             // The type list becomes a comma-separated ID list. For example, {3, 7} gives "3,7"
             // once the trailing comma is cut off.
-            includeTypeList.ToList().ForEach(c => { ids2 += string.Format("{0},", (int)c); });
-            if (!string.IsNullOrWhiteSpace(ids2))
+            includeTypeList.ToList().ForEach(c => { typeIds += string.Format("{0},", (int)c); });
+            if (!string.IsNullOrWhiteSpace(typeIds))
             {
-                ids2 = ids2.Substring(0, ids2.Length - 1);
+                typeIds = typeIds.Substring(0, typeIds.Length - 1);
             }
 
             string sql = string.Empty;
             // The Relation table is queried, with the type filter when one is given. Both queries
             // select the ChildServiceID column, which the row loop below reads.
-            if (string.IsNullOrWhiteSpace(ids2))
+            if (string.IsNullOrWhiteSpace(typeIds))
             {
 
                 sql = string.Format(@"select 
@@ -1920,7 +1920,7 @@ namespace Selnetix.YKT.Handler
                                                         , (int)containerIdentity.TypeID
                                                         , containerIdentity.ID
                                                         , containerIdentity.ServiceID
-                                                        , ids2);
+                                                        , typeIds);
             }
 
             DBHandler.Single.DBService.ExcuteSqlQuery(sql, (dataTable, exception) =>
@@ -2041,12 +2041,12 @@ FROM personnel where ID in ({0}) and serviceID = {1}", ids, item.Value.First().S
                                     // is still Succeed.
                                     if (dataTable2 != null && dataTable2.Rows != null && dataTable2.Rows.Count > 0)
                                     {
-                                        foreach (DataRow item2 in dataTable2.Rows)
+                                        foreach (DataRow childRow in dataTable2.Rows)
                                         {
                                             BaseObject newObj = BaseObject.Create(currentType);
                                             // Only rows that fill without error are kept. Rows
                                             // that fail are dropped without a log entry.
-                                            newObj.FillObject(item2, (isOK, errStr) =>
+                                            newObj.FillObject(childRow, (isOK, errStr) =>
                                             {
                                                 if (isOK)
                                                 {
