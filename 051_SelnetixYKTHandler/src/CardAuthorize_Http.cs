@@ -146,9 +146,9 @@ namespace Selnetix.YKT.Handler
                         // ushort.MaxValue is passed as the open-door count, the largest value the
                         // field can hold.
                         bl.OpenDoorCount = ushort.MaxValue;
-                        bl.Privilege = 0;
+                        bl.Privilege = (int)AuthorizePrivilege.Normal;
                         bl.HolidayLimit = false;
-                        bl.Status = 0;
+                        bl.Status = (int)AuthorizeStatus.Normal;
                         bl.Password = 0;
                         cardAuthorize.AuthorizeParams = bl;
                         break;

@@ -154,9 +154,9 @@ namespace Selnetix.YKT.Handler
                     param.ValidityTime = record.BeginTime.AddHours(record.Hours);
                     // 0xFFFF fits the ushort Frequency field it is cast to during conversion.
                     param.OpenDoorCount = 0xFFFF;
-                    param.Privilege = 0;
+                    param.Privilege = (int)AuthorizePrivilege.Normal;
                     param.HolidayLimit = false;
-                    param.Status = 0;
+                    param.Status = (int)AuthorizeStatus.Normal;
                     param.Password = 0;
 
 
