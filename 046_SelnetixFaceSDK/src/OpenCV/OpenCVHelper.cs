@@ -174,10 +174,10 @@ namespace Selnetix.Face.SDK.OpenCV
 
                         // The 100×100 equalised crop is made for every face, but nothing in this
                         // method reads the result.
-                        Image<Gray, byte> gray_image2 = gray_image.Copy(face).Resize(100, 100, Inter.Cubic);
+                        Image<Gray, byte> faceCrop = gray_image.Copy(face).Resize(100, 100, Inter.Cubic);
 
                         //灰度处理
-                        gray_image2._EqualizeHist();
+                        faceCrop._EqualizeHist();
                         
                         // Collect runs once per detected face, which makes frames with many faces
                         // slower.
