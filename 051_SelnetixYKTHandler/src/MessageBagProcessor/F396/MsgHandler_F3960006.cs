@@ -71,12 +71,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
                             //回复消息
                             yktClientHandler.SendRespondMessageBag(
                                 communicator, responseMsgID, resultCode,
-                                (int)messageBag.Head.OrderID, operatorLog,
+                                messageBag.Head.OrderID, operatorLog,
                                 new List<Object> { recordList, isFinished }, (orderID > 0 ? Int32.MinValue | orderID : orderID));
                         });
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.DeviceOffline, (int)messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

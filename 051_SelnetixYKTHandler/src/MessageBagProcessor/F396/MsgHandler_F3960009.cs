@@ -63,11 +63,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
                         serverhandler.MsgF396009Handler((resultCode) =>
                         {
                             //回复消息
-                            yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, resultCode, (int)messageBag.Head.OrderID, operatorLog, new List<Object>());
+                            yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<Object>());
                         });
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.DeviceOffline, (int)messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }

@@ -63,11 +63,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
                         serverhandler.MsgF39600DHandler((resultCode, devParamsInfoRecordF396) =>
                         {
                             //回复消息
-                            yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, resultCode, (int)messageBag.Head.OrderID, operatorLog, new List<Object>() { devParamsInfoRecordF396 });
+                            yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<Object>() { devParamsInfoRecordF396 });
                         });
                     }
                     else
-                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.DeviceOffline, (int)messageBag.Head.OrderID, operatorLog);
+                        yktClientHandler.SendRespondMessageBag(communicator, responseMsgID, YKTResultCode.DeviceOffline, messageBag.Head.OrderID, operatorLog);
                 }
             }
         }
