@@ -54,11 +54,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             if (communicator == null || messageBag == null) return;
             //发送消息编号
             int rndMsgID = 0x6003;
-            Selnetix.DataStructure.U20C u20c = (Selnetix.DataStructure.U20C)((List<Object>)messageBag.MessageData)[0];
-            ulong pwd = (ulong)((List<Object>)messageBag.MessageData)[1];
+            Selnetix.DataStructure.U20C u20c = (Selnetix.DataStructure.U20C)messageBag.MessageData[0];
+            ulong pwd = (ulong)messageBag.MessageData[1];
             // MessageData must hold three items: [U20C, ulong password, U20CParamInfo]. A
             // different type at any index throws on the cast.
-            U20CParamInfo info = (U20CParamInfo)((List<Object>)messageBag.MessageData)[2];
+            U20CParamInfo info = (U20CParamInfo)messageBag.MessageData[2];
             //判断登录
             if (!yktClientHandler.HasLogin) return;
             

@@ -56,9 +56,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             //发送消息编号
             int rndMsgID = 0x6004;
             //消费窗
-            Selnetix.DataStructure.U20C u20c = (Selnetix.DataStructure.U20C)((List<Object>)messageBag.MessageData)[0];
+            Selnetix.DataStructure.U20C u20c = (Selnetix.DataStructure.U20C)messageBag.MessageData[0];
             //密码
-            ulong pwd = (ulong)((List<Object>)messageBag.MessageData)[1];
+            ulong pwd = (ulong)messageBag.MessageData[1];
             //判断登录
             if (!yktClientHandler.HasLogin) return;
             //获取工作状态控制器

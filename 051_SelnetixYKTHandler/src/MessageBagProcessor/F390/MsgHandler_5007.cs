@@ -31,7 +31,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             if (communicator != null && messageBag != null)
             {
                 int rndMsgID = 0x6007;
-                U20C tmpU20C = (U20C)((List<object>)messageBag.MessageData)[0];
+                U20C tmpU20C = (U20C)messageBag.MessageData[0];
                 if (yktClientHandler.HasLogin)
                 {
                     SP_U20CServerHandler tmpDev = DeviceServerManager.Single.GetServerHander<SP_U20CServerHandler>(tmpU20C);

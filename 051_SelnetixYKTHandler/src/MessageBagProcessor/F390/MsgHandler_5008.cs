@@ -29,8 +29,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             if (communicator != null && messageBag != null)
             {
                 int rndMsgID = 0x6008;
-                U20C tmpU20C = (U20C)((List<object>)messageBag.MessageData)[0];
-                byte tmpSection = (byte)((List<object>)messageBag.MessageData)[1];
+                U20C tmpU20C = (U20C)messageBag.MessageData[0];
+                byte tmpSection = (byte)messageBag.MessageData[1];
                 if (yktClientHandler.HasLogin)
                 {
                     SP_U20CServerHandler tmpDev = DeviceServerManager.Single.GetServerHander<SP_U20CServerHandler>(tmpU20C);

@@ -57,11 +57,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             // The reply ID is the request ID 0x398001 with its leading 3 raised to 4.
             int rndMsgID = 0x498001;//设备返回的消息ID
             //获取数据
-            String deviceID = (String)((List<Object>)messageBag.MessageData)[0];
+            String deviceID = (String)messageBag.MessageData[0];
             // Items 1 and 2 are the standard and test time strings. They are passed on as text,
             // unparsed, and a non-string item makes the cast throw.
-            String stdTimeStr=(String)((List<Object>)messageBag.MessageData)[1];
-            String testTimeStr=(String)((List<Object>)messageBag.MessageData)[2];
+            String stdTimeStr=(String)messageBag.MessageData[1];
+            String testTimeStr=(String)messageBag.MessageData[2];
 
             // Login is checked only after the three items are read, so a short list throws even
             // for clients that are not logged in.

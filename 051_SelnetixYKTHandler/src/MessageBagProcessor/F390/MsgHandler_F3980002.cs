@@ -57,10 +57,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             // The reply ID is the request ID 0x398002 with its leading 3 raised to 4.
             int rndMsgID = 0x498002;//设备返回的消息ID
             //获取数据
-            String deviceID = (String)((List<Object>)messageBag.MessageData)[0];
+            String deviceID = (String)messageBag.MessageData[0];
             // The "as" cast yields null instead of throwing when item 1 is not a DeviceInfo. That
             // null is still passed on to the device handler below.
-            DeviceInfo devInfo=((List<Object>)messageBag.MessageData)[1] as DeviceInfo;
+            DeviceInfo devInfo=messageBag.MessageData[1] as DeviceInfo;
 
             // Unauthenticated clients are dropped silently, with no reply.
             if (false == yktClientHandler.HasLogin)

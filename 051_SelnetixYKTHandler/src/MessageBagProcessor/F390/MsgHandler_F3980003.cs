@@ -57,7 +57,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             // The reply ID is the request ID 0x398003 with its leading 3 raised to 4.
             int rndMsgID = 0x498003;//设备返回的消息ID
             //获取数据
-            String deviceID = (String)((List<Object>)messageBag.MessageData)[0];
+            String deviceID = (String)messageBag.MessageData[0];
 
             // The login check runs after the device ID is read, so a badly formed message throws
             // before an unauthenticated client is ignored.

@@ -57,10 +57,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             // the client can pair it with its 0x398004 request.
             int rndMsgID = 0x498004;//设备返回的消息ID
             //获取数据
-            String deviceID = (String)((List<Object>)messageBag.MessageData)[0];
+            String deviceID = (String)messageBag.MessageData[0];
             // Item 1 of the message data must be a boxed DateTime. The cast throws if the client
             // sends another type or a list shorter than two items.
-            DateTime dt = (DateTime)((List<Object>)messageBag.MessageData)[1];
+            DateTime dt = (DateTime)messageBag.MessageData[1];
 
 
             // Clients that are not logged in get no reply at all, not even an error code.

@@ -40,8 +40,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 
                 // MessageData must be a List<object> with the device id at index 0 and a DateTime
                 // at index 1; any other shape throws an invalid cast or out-of-range exception.
-                string externalDeviceId = (string)(((List<object>)messageBag.MessageData)[0]);
-                DateTime dtime = (DateTime)((List<object>)messageBag.MessageData)[1];
+                string externalDeviceId = (string)(messageBag.MessageData[0]);
+                DateTime dtime = (DateTime)messageBag.MessageData[1];
 
                 // A client that has not logged in gets no reply at all, not even a failure.
                 if (yktClientHandler.HasLogin)

@@ -38,13 +38,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 //回复消息ID
                 int rndMsgID = 0x49800C;
 
-                string externalDeviceId = (string)(((List<object>)messageBag.MessageData)[0]);
+                string externalDeviceId = (string)(messageBag.MessageData[0]);
                 // The client's upload address is read but not sent; both branches pass the
                 // server's own HTTP address instead.
-                string uploadUrl = (string)(((List<object>)messageBag.MessageData)[1]);
+                string uploadUrl = (string)(messageBag.MessageData[1]);
                 // The two flags are used only for terminals that are not of the Mdu type.
-                bool uploadPhoto = (bool)(((List<object>)messageBag.MessageData)[2]);
-                bool retainUploaded = (bool)(((List<object>)messageBag.MessageData)[3]);
+                bool uploadPhoto = (bool)(messageBag.MessageData[2]);
+                bool retainUploaded = (bool)(messageBag.MessageData[3]);
 
                 if (yktClientHandler.HasLogin)
                 {                 

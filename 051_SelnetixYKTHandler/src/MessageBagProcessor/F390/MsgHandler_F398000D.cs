@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
 
                 // Only the device id at index 0 is needed; a missing or non-string first entry
                 // throws.
-                string externalDeviceId = (string)(((List<object>)messageBag.MessageData)[0]);
+                string externalDeviceId = (string)(messageBag.MessageData[0]);
 
                 if (yktClientHandler.HasLogin)
                 {                  

@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 int rndMsgID = 0x49800F;
 
                 // Only the device id is read from the message; any extra entries are ignored.
-                string externalDeviceId = (string)(((List<object>)messageBag.MessageData)[0]);
+                string externalDeviceId = (string)(messageBag.MessageData[0]);
 
                 // No reply is sent when the client has not logged in.
                 if (yktClientHandler.HasLogin)

@@ -38,10 +38,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 //回复消息ID
                 int rndMsgID = 0x498010;
 
-                string externalDeviceId = (string)(((List<object>)messageBag.MessageData)[0]);
+                string externalDeviceId = (string)(messageBag.MessageData[0]);
                 // The heartbeat settings are read with "as", so a wrong type at index 1 becomes
                 // null instead of throwing; the null is passed on to the terminal call.
-                Keepalive keepalive = ((List<object>)messageBag.MessageData)[1] as Keepalive;
+                Keepalive keepalive = messageBag.MessageData[1] as Keepalive;
                 // No reply is sent when the client has not logged in.
                 if (yktClientHandler.HasLogin)
                 {

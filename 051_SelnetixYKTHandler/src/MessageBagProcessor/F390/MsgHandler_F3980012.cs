@@ -37,10 +37,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 //回复消息ID
                 int rndMsgID = 0x498012;
 
-                string externalDeviceId = (string)(((List<object>)messageBag.MessageData)[0]);
+                string externalDeviceId = (string)(messageBag.MessageData[0]);
                 // Index 1 must hold the user id as a string, or null; any other type throws an
                 // invalid cast.
-                string userId = (string)(((List<object>)messageBag.MessageData)[1]);
+                string userId = (string)(messageBag.MessageData[1]);
 
                 // No reply is sent when the client has not logged in.
                 if (yktClientHandler.HasLogin)

@@ -60,7 +60,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			
 			
 			// The first element of MessageData is expected to be the list of schedules to save.
-			var dataList = ((List<object>)messageBag.MessageData)[0] as List<AttendanceArrange>;
+			var dataList = messageBag.MessageData[0] as List<AttendanceArrange>;
 			
 				
 			// 遍历更新对象列表

@@ -54,7 +54,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			
 			var ids = string.Empty;
 			// The first element of MessageData is expected to be a list of personnel ids.
-			var personnelIDList = (List<int>)((List<object>)messageBag.MessageData)[0];
+			var personnelIDList = (List<int>)messageBag.MessageData[0];
 			
 			personnelIDList.ForEach(delegate (int c)
 			                        {

@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			
 			var ids = string.Empty;
 			// The first element of MessageData is expected to be a list of personnel ids.
-			var personnelIDList = ((List<object>)messageBag.MessageData)[0] as List<int>;
+			var personnelIDList = messageBag.MessageData[0] as List<int>;
 			personnelIDList.ForEach(delegate (int c)
 			                        {
 			                        	// Each id is followed by a comma, for example [3, 7] gives

@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			
 			
-			var messageData = (List<object>)messageBag.MessageData;
+			var messageData = messageBag.MessageData;
 			var cmd = (CmdType)messageData[0];
 			// The records are read as the second element. Any command other than Create, Modify or
 			// Delete gets no response.

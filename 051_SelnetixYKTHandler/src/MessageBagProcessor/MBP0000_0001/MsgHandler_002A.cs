@@ -44,7 +44,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (yktClientHandler.HasLogin == false)
                 return;
 
-            var type = ((List<object>)messageBag.MessageData)[0] as TypeEx;
+            var type = messageBag.MessageData[0] as TypeEx;
 
             type.Update((isOK, errStr) =>
             {

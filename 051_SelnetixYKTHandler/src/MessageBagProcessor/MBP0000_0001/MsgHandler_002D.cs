@@ -54,10 +54,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
             var parentGUID = IdentityGUID.Empty;
 
-            var baseObj = (BaseObject)((List<object>)messageBag.MessageData)[0];
+            var baseObj = (BaseObject)messageBag.MessageData[0];
 
-            parentGUID = ((IdentityGUID)((List<object>)messageBag.MessageData)[1]);
-            var initDeviceInfo = ((BLInitDeviceInfo)((List<object>)messageBag.MessageData)[2]);
+            parentGUID = ((IdentityGUID)messageBag.MessageData[1]);
+            var initDeviceInfo = ((BLInitDeviceInfo)messageBag.MessageData[2]);
 
             // The parent from the message overrides whatever parent the object arrived with.
             baseObj.Parent = parentGUID;

@@ -44,7 +44,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (yktClientHandler.HasLogin == false)
                 return;
 
-            var authorizeGroupManager = ((List<object>)messageBag.MessageData)[0] as AuthorizeGroupManagerObject;
+            var authorizeGroupManager = messageBag.MessageData[0] as AuthorizeGroupManagerObject;
 
             authorizeGroupManager.Update((isOK, errStr) =>
             {

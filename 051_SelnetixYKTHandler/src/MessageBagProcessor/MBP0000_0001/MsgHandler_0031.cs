@@ -48,7 +48,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
             string ids = string.Empty;
 
-            var idList = ((List<object>)messageBag.MessageData)[0] as List<int>;
+            var idList = messageBag.MessageData[0] as List<int>;
 
             // Builds a comma-joined ID list, e.g. [3, 7, 9] gives "3,7,9," before the trailing
             // comma is cut off.

@@ -49,8 +49,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
             // MessageData is expected to be a list whose item 0 is the command type and item 1 the
             // route lines it applies to.
-            CmdType cmdType = (CmdType)(((List<object>)messageBag.MessageData)[0]);
-            List<PatrolRouteLine> patrolRouteLineList = ((List<object>)messageBag.MessageData)[1] as List<PatrolRouteLine>;
+            CmdType cmdType = (CmdType)(messageBag.MessageData[0]);
+            List<PatrolRouteLine> patrolRouteLineList = messageBag.MessageData[1] as List<PatrolRouteLine>;
 
             switch (cmdType)
             {

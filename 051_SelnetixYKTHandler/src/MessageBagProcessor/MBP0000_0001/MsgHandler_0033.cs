@@ -23,9 +23,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 // Reply ID is the request ID plus 0x10000, e.g. 0x0033 gives 0x10033.
                 int rndMsgID = YKTMessageID.YKT_0x00010033;
                 if (!yktClientHandler.HasLogin) return;
-                CmdType cmdType = (CmdType)((List<object>)messageBag.MessageData)[0];
+                CmdType cmdType = (CmdType)messageBag.MessageData[0];
                 // When element 1 is not a List<PatrolUserGroup>, items is null.
-                List<PatrolUserGroup> items = ((List<object>)messageBag.MessageData)[1] as List<PatrolUserGroup>;
+                List<PatrolUserGroup> items = messageBag.MessageData[1] as List<PatrolUserGroup>;
                 switch (cmdType)
                 {
                     case CmdType.Add:

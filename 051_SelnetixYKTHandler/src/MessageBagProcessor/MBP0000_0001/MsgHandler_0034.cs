@@ -23,9 +23,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 // Reply ID is the request ID plus 0x10000, e.g. 0x0034 gives 0x10034.
                 int rndMsgID = YKTMessageID.YKT_0x00010034;
                 if (!yktClientHandler.HasLogin) return;
-                var cmdType = (CmdType)((List<object>)messageBag.MessageData)[0];
+                var cmdType = (CmdType)messageBag.MessageData[0];
                 // When element 1 is not a List<PatrolPlan>, items is null.
-                var items = ((List<object>)messageBag.MessageData)[1] as List<PatrolPlan>;
+                var items = messageBag.MessageData[1] as List<PatrolPlan>;
                 switch (cmdType)
                 {
                     case CmdType.Add:

@@ -26,8 +26,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 if (!yktClientHandler.HasLogin) return;
                 // Element 0 is the command type and element 1 is the list of records. The as-cast
                 // leaves items null when element 1 is of another type.
-                var cmdType = (CmdType)((List<object>)messageBag.MessageData)[0];
-                var items = ((List<object>)messageBag.MessageData)[1] as List<PatrolSignCard>;
+                var cmdType = (CmdType)messageBag.MessageData[0];
+                var items = messageBag.MessageData[1] as List<PatrolSignCard>;
                 switch (cmdType)
                 {
                     case CmdType.Add:

@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 if (!yktClientHandler.HasLogin) return;
                 // The first element of the message data must be a List<int> of personnel IDs, or
                 // the cast throws.
-                var personnelIDList = (List<int>)((List<object>)messageBag.MessageData)[0];
+                var personnelIDList = (List<int>)messageBag.MessageData[0];
 
                 Personnel.GetPersonnelHeadByID(personnelIDList, (resultDic) =>
                 {

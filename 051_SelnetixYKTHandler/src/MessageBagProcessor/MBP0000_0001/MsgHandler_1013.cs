@@ -34,13 +34,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
             int rndMsgID = (int)0x2013;
-            if (((List<object>)messageBag.MessageData).Count <= 0)
+            if (messageBag.MessageData.Count <= 0)
             {
                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, new List<object>());
                 return;
             }
-            string phone = (string)((List<object>)messageBag.MessageData)[0];
-            List<string> devIDS = ((List<object>)messageBag.MessageData)[1] as List<string>;
+            string phone = (string)messageBag.MessageData[0];
+            List<string> devIDS = messageBag.MessageData[1] as List<string>;
             if (string.IsNullOrWhiteSpace(phone) || devIDS == null || devIDS.Count <= 0)
             {
                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.ParamsError, messageBag.Head.OrderID, operatorLog, new List<object>());

@@ -67,7 +67,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
             // Item 0 must be an LED that carries the text or voice content to send. Any other type
             // becomes null.
-            LED led = ((List<Object>)messageBag.MessageData)[0] as LED;
+            LED led = messageBag.MessageData[0] as LED;
             // SendText gives no result back to this method, so NoError means only that the call
             // returned.
             if (null != led)

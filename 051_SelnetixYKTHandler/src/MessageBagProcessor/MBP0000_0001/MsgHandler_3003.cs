@@ -67,7 +67,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
             // Item 0 must be an LED carrying the power setting. Any other type becomes null and
             // leads to DevNotExist.
-            LED led = ((List<Object>)messageBag.MessageData)[0] as LED;
+            LED led = messageBag.MessageData[0] as LED;
             // SetPower gives no result back to this method, so NoError is sent as soon as the call
             // returns.
             if (null != led)

@@ -78,13 +78,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             SwingCardInfo swingCard = null;
             // Expected layout: [0] visitor counts as List<int>, [1] warning text, [2] target
             // List<LED>, [3] optional SwingCardInfo. The "as" casts give null for a wrong type.
-            List<int> countList = ((List<Object>)messageBag.MessageData)[0] as List<int>;
-            String warningStr = (String)((List<Object>)messageBag.MessageData)[1];
-            List<LED> ledList = ((List<Object>)messageBag.MessageData)[2] as List<LED>;
+            List<int> countList = messageBag.MessageData[0] as List<int>;
+            String warningStr = (String)messageBag.MessageData[1];
+            List<LED> ledList = messageBag.MessageData[2] as List<LED>;
             // Item 3 may be null, and swingCard then stays null for the display call.
-            if (((List<Object>)messageBag.MessageData)[3] != null)
+            if (messageBag.MessageData[3] != null)
             {
-                swingCard = ((List<Object>)messageBag.MessageData)[3] as SwingCardInfo;
+                swingCard = messageBag.MessageData[3] as SwingCardInfo;
             }
 
             //设置操作日志中的设备信息

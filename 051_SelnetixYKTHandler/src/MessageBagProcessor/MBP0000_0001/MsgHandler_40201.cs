@@ -41,8 +41,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 int rndMsgID = 0x50201;
                 // MessageData must be a list holding the target device at index 0 and the card
                 // grant at index 1; any other layout throws here.
-                Device md = ((List<object>)messageBag.MessageData)[0] as Device;
-                CardAuthorize m_CardAuthorize = ((List<object>)messageBag.MessageData)[1] as CardAuthorize;
+                Device md = messageBag.MessageData[0] as Device;
+                CardAuthorize m_CardAuthorize = messageBag.MessageData[1] as CardAuthorize;
                 // A client that has not logged in gets no reply at all, not even an error code.
                 if (yktClientHandler.HasLogin)
                 {

@@ -30,7 +30,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 int rndMsgID = 0x6001;
                 if (!yktClientHandler.HasLogin) return;
-                IdentityGUID identity = (IdentityGUID)((List<object>)messageBag.MessageData)[0];
+                IdentityGUID identity = (IdentityGUID)messageBag.MessageData[0];
                 string result = string.Empty;
                 int orderID = 0;
                 string[] tmpPorts = SerialPort.GetPortNames();

@@ -33,7 +33,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			int rndMsgID = 109142056;
 			// MessageData must be a List<object> whose first item is the CU5816A; its IP selects
 			// the controller.
-			CU5816A cU5816A = ((List<object>)messageBag.MessageData)[0] as CU5816A;
+			CU5816A cU5816A = messageBag.MessageData[0] as CU5816A;
 			// Returns silently without a reply when the client is not logged in.
 			if (!yktClientHandler.HasLogin)
 			{

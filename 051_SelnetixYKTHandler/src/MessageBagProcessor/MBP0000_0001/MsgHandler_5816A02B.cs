@@ -33,7 +33,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			int rndMsgID = 109142059;
 			// MessageData must be a List<object> holding the CU5816A first; its IP selects the
 			// controller.
-			CU5816A cU5816A = ((List<object>)messageBag.MessageData)[0] as CU5816A;
+			CU5816A cU5816A = messageBag.MessageData[0] as CU5816A;
 			// Returns silently without a reply when the client is not logged in.
 			if (!yktClientHandler.HasLogin)
 			{

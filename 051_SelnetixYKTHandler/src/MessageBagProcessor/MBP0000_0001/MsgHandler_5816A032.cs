@@ -31,9 +31,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			int rndMsgID = 109142066;
 			// MessageData must be a List<object> of three items: the CU5816A, a List<byte> of
 			// doors, and a DoorAction. The third item is unboxed, so anything else there throws.
-			CU5816A cU5816A = ((List<object>)messageBag.MessageData)[0] as CU5816A;
-			List<byte> list = ((List<object>)messageBag.MessageData)[1] as List<byte>;
-			DoorAction doorAction = (DoorAction)((List<object>)messageBag.MessageData)[2];
+			CU5816A cU5816A = messageBag.MessageData[0] as CU5816A;
+			List<byte> list = messageBag.MessageData[1] as List<byte>;
+			DoorAction doorAction = (DoorAction)messageBag.MessageData[2];
 			// Returns silently without a reply when the client is not logged in.
 			if (!yktClientHandler.HasLogin)
 			{

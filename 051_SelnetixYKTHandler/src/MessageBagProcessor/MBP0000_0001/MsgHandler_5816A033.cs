@@ -32,7 +32,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			}
 			int rndMsgID = 109142067;
 			// Only the CU5816A's IP is used; the capacity request itself takes no arguments.
-			CU5816A cU5816A = ((List<object>)messageBag.MessageData)[0] as CU5816A;
+			CU5816A cU5816A = messageBag.MessageData[0] as CU5816A;
 			// Returns silently without a reply when the client is not logged in.
 			if (!yktClientHandler.HasLogin)
 			{

@@ -33,8 +33,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			int rndMsgID = 109142069;
 			// MessageData must hold an MJNetDevice first and an AreaType second. The AreaType is
 			// unboxed, so a wrong type there throws.
-			MJNetDevice devObj = ((List<object>)messageBag.MessageData)[0] as MJNetDevice;
-			AreaType areaType = (AreaType)((List<object>)messageBag.MessageData)[1];
+			MJNetDevice devObj = messageBag.MessageData[0] as MJNetDevice;
+			AreaType areaType = (AreaType)messageBag.MessageData[1];
 			// Returns silently without a reply when the client is not logged in.
 			if (!yktClientHandler.HasLogin)
 			{

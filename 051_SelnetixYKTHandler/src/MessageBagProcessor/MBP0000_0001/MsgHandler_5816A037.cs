@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator == null || messageBag == null) return;
 
             int rndMsgID = 0x06816037;
-            Dictionary<string, List<CardAuthorize>> authorizeDic = ((List<object>)messageBag.MessageData)[0] as Dictionary<string, List<CardAuthorize>>;
+            Dictionary<string, List<CardAuthorize>> authorizeDic = messageBag.MessageData[0] as Dictionary<string, List<CardAuthorize>>;
             int orderID = 0;
             if (!yktClientHandler.HasLogin)
             {

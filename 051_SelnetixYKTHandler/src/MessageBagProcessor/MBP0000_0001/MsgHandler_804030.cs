@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				int rndMsgID = 9453616;
 				// Element 0 of MessageData must be the target controller; its IP selects the
 				// server-side handler.
-				MJNetDevice deviceObj = ((List<object>)messageBag.MessageData)[0] as MJNetDevice;
+				MJNetDevice deviceObj = messageBag.MessageData[0] as MJNetDevice;
 				// A client that has not logged in gets no reply at all, not even an error code.
 				if (yktClientHandler.HasLogin)
 				{

@@ -28,7 +28,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				int rndMsgID = 9453617;
 				// Element 0 of MessageData is the target controller, and its IP selects the
 				// server-side handler.
-				MJNetDevice deviceObj = ((List<object>)messageBag.MessageData)[0] as MJNetDevice;
+				MJNetDevice deviceObj = messageBag.MessageData[0] as MJNetDevice;
 				// Requests from clients that have not logged in are dropped without a reply.
 				if (yktClientHandler.HasLogin)
 				{

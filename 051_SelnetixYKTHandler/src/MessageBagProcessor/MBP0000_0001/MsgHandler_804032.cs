@@ -28,13 +28,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				int rndMsgID = 9453618;
 				// MessageData layout: [0] is the controller, [1] is a List<byte>, [2] is a
 				// DoorAction.
-				MJNetDevice deviceObj = ((List<object>)messageBag.MessageData)[0] as MJNetDevice;
+				MJNetDevice deviceObj = messageBag.MessageData[0] as MJNetDevice;
                 // The 'as' cast gives null rather than an exception when element 1 is not a
                 // List<byte>, and that null is passed straight to the device.
-                List<byte> pwList = ((List<object>)messageBag.MessageData)[1] as List<byte>;
+                List<byte> pwList = messageBag.MessageData[1] as List<byte>;
                 // This is an unboxing cast, so element 2 must be a boxed DoorAction, or an
                 // InvalidCastException is thrown.
-                DoorAction action = (DoorAction)((List<object>)messageBag.MessageData)[2];
+                DoorAction action = (DoorAction)messageBag.MessageData[2];
 
 				if (yktClientHandler.HasLogin)
 				{

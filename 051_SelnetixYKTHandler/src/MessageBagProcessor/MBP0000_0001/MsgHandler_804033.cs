@@ -29,7 +29,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				int rndMsgID = 9453619;
 				// Only element 0 is read, and its IP selects the handler; the device call itself
 				// is not given deviceObj.
-				MJNetDevice deviceObj = ((List<object>)messageBag.MessageData)[0] as MJNetDevice;
+				MJNetDevice deviceObj = messageBag.MessageData[0] as MJNetDevice;
 				// Clients that have not logged in receive no reply.
 				if (yktClientHandler.HasLogin)
 				{

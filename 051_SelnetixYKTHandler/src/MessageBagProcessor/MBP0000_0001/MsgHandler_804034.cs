@@ -28,8 +28,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 				int rndMsgID = 9453620;
 				// MessageData layout: [0] is the controller, [1] is a boxed AreaType, which is
 				// unboxed and must match the type exactly.
-				MJNetDevice devObj = ((List<object>)messageBag.MessageData)[0] as MJNetDevice;
-				AreaType areaType = (AreaType)((List<object>)messageBag.MessageData)[1];
+				MJNetDevice devObj = messageBag.MessageData[0] as MJNetDevice;
+				AreaType areaType = (AreaType)messageBag.MessageData[1];
 				if (yktClientHandler.HasLogin)
 				{
 					// The IP selects the handler, and devObj.Identity is used later to remove the

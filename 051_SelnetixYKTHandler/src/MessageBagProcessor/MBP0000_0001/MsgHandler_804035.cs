@@ -26,10 +26,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			{
 				// This response ID is paired with request ID 8405045.
 				int rndMsgID = 9453621;
-				MJNetDevice deviceObj = ((List<object>)messageBag.MessageData)[0] as MJNetDevice;
+				MJNetDevice deviceObj = messageBag.MessageData[0] as MJNetDevice;
 				// Element 1 must be a boxed AreaType; any other boxed type makes the unboxing cast
 				// throw.
-				AreaType areaType = (AreaType)((List<object>)messageBag.MessageData)[1];
+				AreaType areaType = (AreaType)messageBag.MessageData[1];
 				// Requests from clients that have not logged in are ignored without a reply.
 				if (yktClientHandler.HasLogin)
 				{

@@ -70,9 +70,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 			{
 				// This response ID is paired with request ID 8405046.
 				int rndMsgID = 9453622;
-				MJNetDevice deviceObj = ((List<object>)messageBag.MessageData)[0] as MJNetDevice;
+				MJNetDevice deviceObj = messageBag.MessageData[0] as MJNetDevice;
 				// Element 1 must be a string or null; a direct cast from any other type throws.
-				string ruleContent = (string)((List<object>)messageBag.MessageData)[1];
+				string ruleContent = (string)messageBag.MessageData[1];
 				// Clients that have not logged in get no reply.
 				if (yktClientHandler.HasLogin)
 				{
