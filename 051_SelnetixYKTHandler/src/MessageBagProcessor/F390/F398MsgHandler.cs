@@ -293,7 +293,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             int rndMsgID = 0x00498007;
 
             string retKey = (string)messageBag.MessageData[0];
-            string ststID = (string)messageBag.MessageData[1];
+            string personnelID = (string)messageBag.MessageData[1];
 
             #region 客户端已经登陆时发送消息
 
@@ -311,7 +311,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 {
                     // This is the person ID on the terminal, not a database ID. It is passed
                     // through unchanged.
-                    faceServerHandler.Msg0x00000007Handler(ststID, delegate(YKTResultCode resultCode, 
+                    faceServerHandler.Msg0x00000007Handler(personnelID, delegate(YKTResultCode resultCode, 
                         PersonnelInfo resultPersonnel)
                     {
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode,

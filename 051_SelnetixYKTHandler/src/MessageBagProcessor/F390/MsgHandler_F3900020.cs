@@ -46,7 +46,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 // Slot 0 is the device ID used to find the server handler; slot 1 says which info
                 // item to read. A payload of the wrong type throws here, before any check.
                 string id = (string)messageBag.MessageData[0];
-                Selnetix.F370_390.SDK.DeviceInfoIndex devInfoInex = (Selnetix.F370_390.SDK.DeviceInfoIndex)messageBag.MessageData[1];
+                Selnetix.F370_390.SDK.DeviceInfoIndex devInfoIndex = (Selnetix.F370_390.SDK.DeviceInfoIndex)messageBag.MessageData[1];
                 // A client that has not logged in gets no reply at all, not even the disconnected
                 // code.
                 if (yktClientHandler.HasLogin)
@@ -66,7 +66,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     {
                         // The reply is sent from the callback, so it may arrive after this method
                         // has returned; the original OrderID ties it to the request.
-                        mHander.Msg0x00000020Handler(devInfoInex, 
+                        mHander.Msg0x00000020Handler(devInfoIndex, 
                             (resultCode, result) =>
                             {
                                 List<object> respondContent = new List<object>() { result };

@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             rndMsgID = YKTMessageID.YKT_0x04900028;
             string str_while = (string)messageBag.MessageData[0];
             // [1] holds the records to push, [2] the device mode passed through to the terminal.
-            List<DevToPersonnelRecord> t = (List<DevToPersonnelRecord>)messageBag.MessageData[1];
+            List<DevToPersonnelRecord> records = (List<DevToPersonnelRecord>)messageBag.MessageData[1];
             int devMode = (int)messageBag.MessageData[2];
             if (yktClientHandler.HasLogin)
             {
@@ -54,7 +54,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     // Captured by the callback, so the count runs across every call for this one
                     // request.
                     int orderID = 0;
-                    handler.Msg0x00000028Handler(t, devMode, resultHandler ?? (resultHandler = delegate(int machinePerID, YKTResultCode resultCode, bool isFinished)
+                    handler.Msg0x00000028Handler(records, devMode, resultHandler ?? (resultHandler = delegate(int machinePerID, YKTResultCode resultCode, bool isFinished)
                     {
                         // Each callback adds one to the count; the last one resets it to 0, so the
                         // final reply carries sequence 0.

@@ -104,13 +104,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         });
                     };
 
-                    Action asyncInsertComplateAcock = () =>
+                    Action insertCompleteAction = () =>
                     {
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.OK,
                         messageBag.Head.OrderID, operatorLog, new List<object> { 0 }, 0);
                     };
 
-                    CommFunction.AsynForeachList<List<SwingCardInfo>>(sqlTotal, insertAction, asyncInsertComplateAcock);
+                    CommFunction.AsynForeachList<List<SwingCardInfo>>(sqlTotal, insertAction, insertCompleteAction);
 
                     return;
                 }

@@ -94,25 +94,25 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             for (int i = 0; i < devItem.Childs.Count; i++)
                             {
                                 BaseViewNode doorNode = DeviceTree.Single.GetNode(devItem.Childs.ToList()[i]);
-                                DoorState_SDK dorrByteDoor = new DoorState_SDK();
+                                DoorState_SDK doorState = new DoorState_SDK();
                                 if (doorNode != null)
                                 {
 
-                                    dorrByteDoor.DoorGUID = doorNode.Identity;
+                                    doorState.DoorGUID = doorNode.Identity;
                                     // Unlike 0x1006, a sensor list shorter than the child list is
                                     // tolerated, and doors past its end are reported as 0, the
                                     // same value as closed. For example, 3 children and 2 sensors
                                     // give the third door state 0.
                                     if (cctServerHander.StateInfo.DoorSensorList.Count > i)
                                     {
-                                        dorrByteDoor.DoorState = cctServerHander.StateInfo.DoorSensorList[i] == DoorSensorState.Close ? (byte)0 : (byte)1;
+                                        doorState.DoorState = cctServerHander.StateInfo.DoorSensorList[i] == DoorSensorState.Close ? (byte)0 : (byte)1;
                                     }
                                     else
                                     {
-                                        dorrByteDoor.DoorState = 0;
+                                        doorState.DoorState = 0;
                                     }
                                 }
-                                doorList.Add(dorrByteDoor);
+                                doorList.Add(doorState);
                             }
                         }
 

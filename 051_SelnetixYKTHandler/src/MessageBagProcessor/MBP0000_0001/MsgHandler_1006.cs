@@ -82,18 +82,18 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     // indexed; the child order must match the order of the
                                     // device's door sensor list.
                                     BaseViewNode doorNode = DeviceTree.Single.GetNode(device.Childs.ToList()[i]);
-                                    DoorState_SDK dorrByteDoor = new DoorState_SDK();
+                                    DoorState_SDK doorState = new DoorState_SDK();
                                     if (doorNode != null)
                                     {
 
-                                        dorrByteDoor.DoorGUID = doorNode.Identity;                                      
+                                        doorState.DoorGUID = doorNode.Identity;                                      
                                         // Closed maps to 0 and every other sensor state maps to 1.
-                                        dorrByteDoor.DoorState = cctServerHander.StateInfo.DoorSensorList[i] == DoorSensorState.Close ? (byte)0 : (byte)1;
+                                        doorState.DoorState = cctServerHander.StateInfo.DoorSensorList[i] == DoorSensorState.Close ? (byte)0 : (byte)1;
                                     }
                                     // An entry is added even when the child node is missing,
                                     // leaving that entry with default GUID and state, so positions
                                     // stay aligned with the children.
-                                    doorStateList.Add(dorrByteDoor);
+                                    doorStateList.Add(doorState);
                                 }
                             }
                             // This reply is sent only when the node exists and is an MJNetDevice; an

@@ -77,17 +77,17 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             CommFunction.AsynForeachList(devNodes, (dev, nextAction) =>
             {
                 MJNetDevice devItem = dev.ObjectInfo as MJNetDevice;
-                BaseDeviceServerHandler baseDevHadler = null;
+                BaseDeviceServerHandler baseDevHandler = null;
                 if (devItem.DoorType == ObjectType.BHCommDoor)
                 {
-                    baseDevHadler = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(devItem.IP) as BaseDeviceServerHandler;
+                    baseDevHandler = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(devItem.IP) as BaseDeviceServerHandler;
                 }
-                if (baseDevHadler == null || baseDevHadler.Device == null)
+                if (baseDevHandler == null || baseDevHandler.Device == null)
                 {
                     nextAction();
                     return;
                 }
-                BH804ServerHandler tmpBH = baseDevHadler as BH804ServerHandler;
+                BH804ServerHandler bhHandler = baseDevHandler as BH804ServerHandler;
                 CommFunction.AsynForeachList(getCardList, (cardItem, nextAction2) =>
                 {
                     if (alreadyAction)
@@ -95,13 +95,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         nextAction2();
                         return;
                     }
-                    tmpBH.Msg0xBL804059Handler(cardItem.CardNo, (isOK, authorize) =>
+                    bhHandler.Msg0xBL804059Handler(cardItem.CardNo, (isOK, authorize) =>
                     {
                         if (YKTResultCodeHelper.IsOK(isOK))
                         {
                             if (authorize != null && authorize.IsRead)
                             {
-                                tmpBH.Msg0xBL804055Handler(DoorAction.OpenDoor, new List<byte> { 1, 1, 1, 1 }, devItem as BHCommDevice, (resultCode) =>
+                                bhHandler.Msg0xBL804055Handler(DoorAction.OpenDoor, new List<byte> { 1, 1, 1, 1 }, devItem as BHCommDevice, (resultCode) =>
                                 {
                                     if (YKTResultCodeHelper.IsError(resultCode))
                                     {

@@ -114,7 +114,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 // The push is wrapped in an action so it can run through the asynchronous list
                 // walk. The final callback runs only after every LED has been sent to.
-                Action pushSwingAciton = () =>
+                Action pushSwingAction = () =>
                 {
                     CommFunction.AsynForeachList<LED>(
                     ledList,
@@ -148,11 +148,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                 if (lastCount != null)
                 {
-                    pushSwingAciton();
+                    pushSwingAction();
                 }
                 else
                 {
-                    pushSwingAciton();
+                    pushSwingAction();
                 }
             }
         }

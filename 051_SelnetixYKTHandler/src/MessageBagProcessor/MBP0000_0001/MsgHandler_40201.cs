@@ -41,16 +41,16 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 int rndMsgID = 0x50201;
                 // MessageData must be a list holding the target device at index 0 and the card
                 // grant at index 1; any other layout throws here.
-                Device md = messageBag.MessageData[0] as Device;
+                Device device = messageBag.MessageData[0] as Device;
                 CardAuthorize m_CardAuthorize = messageBag.MessageData[1] as CardAuthorize;
                 // A client that has not logged in gets no reply at all, not even an error code.
                 if (yktClientHandler.HasLogin)
                 {
                     // Networked controllers are looked up by IP address, and everything else is
                     // treated as a serial-port controller.
-                    if (BaseObject.IsSubclassOf(md.ObjectType, ObjectType.DK402))
+                    if (BaseObject.IsSubclassOf(device.ObjectType, ObjectType.DK402))
                     {
-                        DK402ServerHandler serverHander = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((md as MJNetDevice).IP);
+                        DK402ServerHandler serverHander = DeviceServerManager.Single.GetServerHander<DK402ServerHandler>((device as MJNetDevice).IP);
                         if ((serverHander != null) && (serverHander.Device != null))
                         {
                             // The log detail is filled only when a handler and its device exist,
@@ -97,7 +97,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     {
                         // This branch repeats the networked steps for a serial-port controller, so
                         // changes to one branch need the same change in the other.
-                        SP_DK402ServerHandler serverHandler = DeviceServerManager.Single.GetServerHander<SP_DK402ServerHandler>(md as MJSerialPortDevice);
+                        SP_DK402ServerHandler serverHandler = DeviceServerManager.Single.GetServerHander<SP_DK402ServerHandler>(device as MJSerialPortDevice);
                         if ((serverHandler != null) && (serverHandler.Device != null))
                         {
                             operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key1989), serverHandler.Device.Name, serverHandler.Device.ObjectType, serverHandler.Device.ID);

@@ -212,12 +212,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     });
                                 });
 
-                                var removeSigleList = devAuthorizeDic.Values.ToList().FindAll(c => c.Authorize != OpenDoorAuthorize.None).ToList();
+                                var removeSingleList = devAuthorizeDic.Values.ToList().FindAll(c => c.Authorize != OpenDoorAuthorize.None).ToList();
                                 var removeSingleAction = (Action<string, List<AuthorizeCardInfo>, Action>)((storeIP1, list1, callback1) =>
                                 {
                                     // Cards with a blank number are dropped from the single-door
                                     // batch, because the device call is keyed by card number.
-                                    getHandler.Msg0xBL804060Handler(removeSigleList.FindAll(c => !string.IsNullOrWhiteSpace(c.CardNo)),
+                                    getHandler.Msg0xBL804060Handler(removeSingleList.FindAll(c => !string.IsNullOrWhiteSpace(c.CardNo)),
                                         (resultCode, errorList) =>
                                         {
                                             if (YKTResultCodeHelper.IsOK(resultCode))
@@ -255,21 +255,21 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 // When both kinds exist they run one after the other, full removal
                                 // first, and the controller loop advances only after both
                                 // callbacks.
-                                if (removeSigleList != null && removeSigleList.Count > 0 && removeAllList != null && removeAllList.Count > 0)
+                                if (removeSingleList != null && removeSingleList.Count > 0 && removeAllList != null && removeAllList.Count > 0)
                                 {
                                     //存在两种对象
                                     removeAllAction(ip, removeAllList, () =>
                                     {
-                                        removeSingleAction(ip, removeSigleList, () =>
+                                        removeSingleAction(ip, removeSingleList, () =>
                                         {
                                             nextAction.Invoke();
                                         });
                                     });
                                 }
-                                else if (removeSigleList != null && removeSigleList.Count > 0)
+                                else if (removeSingleList != null && removeSingleList.Count > 0)
                                 {
                                     //只有一种类型的移除授权对象
-                                    removeSingleAction(ip, removeSigleList, () =>
+                                    removeSingleAction(ip, removeSingleList, () =>
                                     {
                                         nextAction.Invoke();
                                     });

@@ -53,7 +53,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
             // Captured by the innermost callback so that a repeated 804038 callback after success
             // sends no second reply.
-            bool isFininshed = false;
+            bool isFinished = false;
             MJNetDevice netDevice = messageBag.MessageData[0] as MJNetDevice;
             BHCommDoor doorObj = messageBag.MessageData[1] as BHCommDoor;
 
@@ -90,13 +90,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     devHandler.Msg0xBL804038Handler(doorObj, (resultCode3, newDoor3) => { 
                                         // Once success has moved on to 804072, any later call of
                                         // this callback is ignored.
-                                        if (isFininshed)
+                                        if (isFinished)
                                         {
                                             return;
                                         }
                                         if (YKTResultCodeHelper.IsOK(resultCode3))
                                         {
-                                            isFininshed = true;
+                                            isFinished = true;
                                             devHandler.Msg0xBL804072Handler(doorObj, (resultCode4, newDoor4) => { 
                                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode4, messageBag.Head.OrderID, operatorLog, new List<object>(){newDoor4});
                                         }); return;
