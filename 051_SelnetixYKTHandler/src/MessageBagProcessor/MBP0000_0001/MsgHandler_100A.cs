@@ -101,7 +101,6 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         takeCount = takeCount + MAX_COUNT;
                         Per_SDKList.Add(tmpPerSDKList);
                     }
-                    List<List<Personnel_SDK>> mydivide = Per_SDKList;
                     Action<List<Personnel_SDK>, Action> asyndoAction = (perList, nextAction) =>
                     {
                         orderNum++;
@@ -113,7 +112,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     Action endAction = () => {
                         yktClientHandler.SendRespondMessageBag(communicator, rndMsgId, YKTResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object> { new List<Personnel_SDK>() });
                     };
-                    CommFunction.AsynForeachList<List<Personnel_SDK>>(mydivide, asyndoAction, endAction);
+                    CommFunction.AsynForeachList<List<Personnel_SDK>>(Per_SDKList, asyndoAction, endAction);
                 }
                 else
                 {
