@@ -619,7 +619,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         AuthorizeCardInfo ConvertToAuthorizeCardInfo(CardAuthorize cardAuthorize)
         {
             var tmpParam = cardAuthorize.AuthorizeParams as BLAuthorizeParamsInfo;
-            OpenDoorAuthorize od = 0;
+            OpenDoorAuthorize od = OpenDoorAuthorize.None;
             // Other SDID values still index the interval array at SDID minus one, so the value
             // must be within the array's bounds.
             if (cardAuthorize.SDID != 255)
@@ -679,7 +679,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         /// </summary>
         OpenDoorAuthorize ConverToOpenDoorAuthorize(int sdid)
         {
-            OpenDoorAuthorize od = 0;
+            OpenDoorAuthorize od = OpenDoorAuthorize.None;
             if (sdid != 255)
             {
                 switch (sdid)
