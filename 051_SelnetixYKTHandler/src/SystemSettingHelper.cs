@@ -388,7 +388,7 @@ namespace Selnetix.YKT.Handler
                         string[] dirs = Directory.GetDirectories(capturePath);
                         foreach (string item in dirs)
                         {
-                            bool deleteFive = false;
+                            bool deleteDir = false;
                             DateTime childTime;
                             DirectoryInfo info = new DirectoryInfo(item);
 
@@ -399,22 +399,22 @@ namespace Selnetix.YKT.Handler
                                 switch ((DeleteTimeType)this.Config.SelectedCaptureRecordTime)
                                 {
                                     case DeleteTimeType.OneMonthAgo:
-                                        deleteFive = childTime < DateTime.Now.AddMonths(-1);
+                                        deleteDir = childTime < DateTime.Now.AddMonths(-1);
                                         break;
                                     case DeleteTimeType.ThreeMonthAgo:
-                                        deleteFive = childTime < DateTime.Now.AddMonths(-3);
+                                        deleteDir = childTime < DateTime.Now.AddMonths(-3);
                                         break;
                                     case DeleteTimeType.HalfAYearAgo:
-                                        deleteFive = childTime < DateTime.Now.AddMonths(-6);
+                                        deleteDir = childTime < DateTime.Now.AddMonths(-6);
                                         break;
                                     case DeleteTimeType.OneYearAgo:
-                                        deleteFive = childTime < DateTime.Now.AddYears(-1);
+                                        deleteDir = childTime < DateTime.Now.AddYears(-1);
                                         break;
                                     default:
                                         break;
                                 }
 
-                                if (deleteFive)
+                                if (deleteDir)
                                 {
                                     // item is already a full path, so Path.Combine returns item
                                     // unchanged. The folder is deleted recursively.
@@ -768,7 +768,7 @@ namespace Selnetix.YKT.Handler
         private void GatherBHRecord(BH804ServerHandler m_BH804ServerHandler, Action callback)
         {
             // 插入数据库的实体类
-            List<SwingCardInfo> recordleList = new List<SwingCardInfo>();
+            List<SwingCardInfo> recordList = new List<SwingCardInfo>();
             m_BH804ServerHandler.Msg0xBL804066Handler((resultCode, handleList) =>
             {
                 if (YKTResultCodeHelper.IsOK(resultCode))
@@ -834,7 +834,7 @@ namespace Selnetix.YKT.Handler
                                             SwingCardInfo cardInfo = this.CreateSwingCardInfoToBH(m_BH804ServerHandler.Device.Identity, c);
                                             if (cardInfo != null)
                                             {
-                                                recordleList.Add(cardInfo);
+                                                recordList.Add(cardInfo);
                                             }
                                         });
 
@@ -869,7 +869,7 @@ namespace Selnetix.YKT.Handler
                     // All modules add to one shared list. That list is written to the database
                     // once, after the last module has been processed.
                     Action lastAction = () =>
-                    {BatchInsertCardRecord(recordleList, callback);};
+                    {BatchInsertCardRecord(recordList, callback);};
 
                     CommFunction.AsynForeachList(moduleList, action, lastAction);
                 }
@@ -1393,13 +1393,13 @@ namespace Selnetix.YKT.Handler
                 // straight to the callback.
                 for (int i = 0; i < swingCardList.Count; i = i + MAX_COUNT)
                 {
-                    List<SwingCardInfo> cm = new List<SwingCardInfo>();
+                    List<SwingCardInfo> batch = new List<SwingCardInfo>();
                     // Each pass takes the first takeCount items and skips the first i, so it
                     // always yields items i through i+MAX_COUNT-1. With 1,200 records the batches
                     // are 0-499, 500-999 and 1000-1199, and only the last batch is shorter.
-                    cm = swingCardList.Take(takeCount).Skip(i).ToList();
+                    batch = swingCardList.Take(takeCount).Skip(i).ToList();
                     takeCount += MAX_COUNT;
-                    result.Add(cm);
+                    result.Add(batch);
                 }
 
                 Action<List<SwingCardInfo>, Action> action = (sqlGroup, nextAction) =>
