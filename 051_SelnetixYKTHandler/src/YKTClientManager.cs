@@ -890,14 +890,14 @@ namespace Selnetix.YKT.Handler
         /// </summary>
         private void F396_NotifyMnanager_F396FaceRecordNotify(F396FaceRecordArgs e)
         {
-            Object findSetting = Selnetix.Comm.JsonHelper.ToObject(e.Data, typeof(LogDataInfo));
+            Object parsedLog = Selnetix.Comm.JsonHelper.ToObject(e.Data, typeof(LogDataInfo));
 
-            if (findSetting == null)
+            if (parsedLog == null)
             {
                 return;
             }
 
-            LogDataInfo logDataInfo = findSetting as LogDataInfo;
+            LogDataInfo logDataInfo = parsedLog as LogDataInfo;
 
 
             if (logDataInfo.time == null)
@@ -917,15 +917,15 @@ namespace Selnetix.YKT.Handler
                     findSettingList.AddRange(all2.Values.Select(c => c.ObjectInfo as F394Device).ToList());
                 }
 
-                F396Device finddSetting = findSettingList.Find(c => c.IP == e.IP);
+                F396Device findSetting = findSettingList.Find(c => c.IP == e.IP);
 
                 int userid;
 
                 // Only records whose userId is a whole number are handled, because it is used as
                 // the machine-side personnel number.
-                if (finddSetting != null && DeviceServerManager.Single.DeviceServerManagerDic.TryGetValue(finddSetting.IP, out var serverHandler) && int.TryParse(logDataInfo.userId, out userid))
+                if (findSetting != null && DeviceServerManager.Single.DeviceServerManagerDic.TryGetValue(findSetting.IP, out var serverHandler) && int.TryParse(logDataInfo.userId, out userid))
                 {
-                    BaseViewNode doorNode = DeviceTree.Single.GetNode(finddSetting.Childs.ToList()[0]);//门节点
+                    BaseViewNode doorNode = DeviceTree.Single.GetNode(findSetting.Childs.ToList()[0]);//门节点
                     BaseViewNode personnelNode = PersonnelTree.Single.GetNodeMachine(userid);
 
                     if (doorNode != null)
@@ -945,13 +945,13 @@ namespace Selnetix.YKT.Handler
                             // The device time is 14 digits, from year to second, with no
                             // separators. ParseExact throws if the value has any other shape.
                             swingCardInfo.CreateDateTime = DateTime.ParseExact(logDataInfo.time, "yyyyMMddHHmmss", System.Globalization.CultureInfo.CurrentCulture);
-                            swingCardInfo.DeviceGuid = finddSetting.Identity;
+                            swingCardInfo.DeviceGuid = findSetting.Identity;
 
                             // Only the exact string "IN" means entering. Anything else, including
                             // an empty value, is recorded as direction 2.
                             swingCardInfo.AccessSign = logDataInfo.inOut == "IN" ? 1 : 2;
 
-                            swingCardInfo.DeviceGuid = finddSetting.Identity;
+                            swingCardInfo.DeviceGuid = findSetting.Identity;
                             swingCardInfo.DoorGuid = doorNode.Identity;
                             // A remote open is reported as open-door state 99. Every other
                             // verification is reported as authentication state 2, whatever the
@@ -1003,16 +1003,16 @@ namespace Selnetix.YKT.Handler
                             }
 
 
-                            this.DevServerManager_ActualTimeState(new SwingCardEventArgs(serverHandler, finddSetting.Identity, swingCardInfo));
+                            this.DevServerManager_ActualTimeState(new SwingCardEventArgs(serverHandler, findSetting.Identity, swingCardInfo));
                         }
                         else
                         {
                             swingCardInfo.CreateDateTime = DateTime.ParseExact(logDataInfo.time, "yyyyMMddHHmmss", System.Globalization.CultureInfo.CurrentCulture);
-                            swingCardInfo.DeviceGuid = finddSetting.Identity;
+                            swingCardInfo.DeviceGuid = findSetting.Identity;
 
                             swingCardInfo.AccessSign = logDataInfo.inOut == "IN" ? 1 : 2;
 
-                            swingCardInfo.DeviceGuid = finddSetting.Identity;
+                            swingCardInfo.DeviceGuid = findSetting.Identity;
                             swingCardInfo.DoorGuid = doorNode.Identity;
                             swingCardInfo.Temperature = logDataInfo.temperature;
                             swingCardInfo.SDID = 1;
@@ -1046,11 +1046,11 @@ namespace Selnetix.YKT.Handler
                                 return;
                             }
 
-                            this.DevServerManager_ActualTimeState(new SwingCardEventArgs(serverHandler, finddSetting.Identity, swingCardInfo));
+                            this.DevServerManager_ActualTimeState(new SwingCardEventArgs(serverHandler, findSetting.Identity, swingCardInfo));
 
                         }
                         // The capture is queued even when the record was dropped as a duplicate.
-                        CaptureManager.Single.AddCaptureTask(finddSetting, swingCardInfo);
+                        CaptureManager.Single.AddCaptureTask(findSetting, swingCardInfo);
                     }
                 }
             }
@@ -1115,8 +1115,8 @@ namespace Selnetix.YKT.Handler
                                 {
                                     // The organisation shown is the nearest PersonnelOrganize
                                     // ancestor found by FindParent.
-                                    BaseViewNode type3Node = perNode.FindParent(ObjectType.Organize, true);
-                                    processStr = type3Node != null ? type3Node.NodeName : String.Empty;
+                                    BaseViewNode organizeNode = perNode.FindParent(ObjectType.Organize, true);
+                                    processStr = organizeNode != null ? organizeNode.NodeName : String.Empty;
                                 }
                                 break;
                             case MaskType.DevLocation:
