@@ -149,7 +149,7 @@ namespace Selnetix.YKT.Handler
         public static Device_Http FillObject(MJNetDevice mjnetDevice)
         {
             // Location is not filled from the device, so it stays null unless the caller sets it.
-            Device_Http mjNetB = new Device_Http()
+            Device_Http deviceHttp = new Device_Http()
             {
                 DeviceGuid = mjnetDevice.Identity,
                 Parent = mjnetDevice.Parent,
@@ -162,7 +162,7 @@ namespace Selnetix.YKT.Handler
                 DNS = mjnetDevice.DNS,
                 Name = mjnetDevice.Name
             };
-            return mjNetB;
+            return deviceHttp;
         }
         
     }

@@ -95,8 +95,8 @@ namespace Selnetix.YKT.Handler
                         // State is read as the device's verify mode. Any mode involving a finger
                         // counts as fingerprint, card-only counts as card, and everything else
                         // counts as guard system.
-                        F370_390.SDK.VerifyMode reocrdState = (F370_390.SDK.VerifyMode)record.State;
-                        switch (reocrdState)
+                        F370_390.SDK.VerifyMode recordState = (F370_390.SDK.VerifyMode)record.State;
+                        switch (recordState)
                         {
                             case F370_390.SDK.VerifyMode.LOG_FPVERIFY:
                             case F370_390.SDK.VerifyMode.LOG_FPPASS_VERIFY:

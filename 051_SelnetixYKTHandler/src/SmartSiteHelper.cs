@@ -140,11 +140,11 @@ namespace Selnetix.YKT.Handler
             if (swingCardInfo != null && !string.IsNullOrWhiteSpace(swingCardInfo.Name) && !string.IsNullOrWhiteSpace(swingCardInfo.CredentialsNum)
                     && swingCardInfo.MonitorType == MonitorType.Device)
             {
-                BaseViewNode deive = DeviceTree.Single.GetNode(swingCardInfo.DeviceGuid);
+                BaseViewNode deviceNode = DeviceTree.Single.GetNode(swingCardInfo.DeviceGuid);
                 BaseViewNode personnel = PersonnelTree.Single.GetNode(swingCardInfo.PersonnelID);
-                if (deive != null && personnel != null)
+                if (deviceNode != null && personnel != null)
                 {
-                    MJNetDevice dev = deive.ObjectInfo as MJNetDevice;
+                    MJNetDevice dev = deviceNode.ObjectInfo as MJNetDevice;
                     Personnel obj = personnel.ObjectInfo as Personnel;
                     if (dev != null && !string.IsNullOrWhiteSpace(dev.SerialNumber))
                     {

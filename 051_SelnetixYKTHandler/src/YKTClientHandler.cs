@@ -1934,14 +1934,14 @@ namespace Selnetix.YKT.Handler
                         {
                             ObjectType childTypeID = item["ChildTypeID"].GetData<ObjectType>();
                             int childID = item["ChildID"].GetData<int>();
-                            int childSeriverID = item["ChildServiceID"].GetData<int>();
+                            int childServiceID = item["ChildServiceID"].GetData<int>();
                             if (!childIdentityGuid.ContainsKey(childTypeID))
                             {
-                                childIdentityGuid.Add(childTypeID, new HashSet<IdentityGUID>() { new IdentityGUID(childTypeID, childID, childSeriverID) });
+                                childIdentityGuid.Add(childTypeID, new HashSet<IdentityGUID>() { new IdentityGUID(childTypeID, childID, childServiceID) });
                             }
                             else
                             {
-                                childIdentityGuid[childTypeID].Add(new IdentityGUID(childTypeID, childID, childSeriverID));
+                                childIdentityGuid[childTypeID].Add(new IdentityGUID(childTypeID, childID, childServiceID));
                             }
                         }
 
