@@ -220,7 +220,7 @@ namespace Selnetix.DataBase
                             // A single Read call is assumed to fill the buffer. The file is
                             // decoded with the machine's ANSI code page, so scripts saved in
                             // another encoding can come out garbled.
-                            fs.Read(bytes, (Int32)0, bytes.Length);
+                            fs.Read(bytes, 0, bytes.Length);
                             sCommandSql = Encoding.Default.GetString(bytes);
                             //增补对 GO 的判断支持 忽略大小写
                             foreach (string sBatch in Regex.Split(sCommandSql, @"^\s*go\s*$", RegexOptions.IgnoreCase | RegexOptions.Multiline))
