@@ -77,12 +77,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     // The lookup by door and card only decides whether the cached
                                     // copy is evicted. The delete below runs whether or not the
                                     // record was found.
-                                    CardAuthorize.GetCardAuthorize(m_CardAuthorize.DoorGuid, m_CardAuthorize.CardID, (isGet1, getObject) =>
+                                    CardAuthorize.GetCardAuthorize(m_CardAuthorize.DoorGuid, m_CardAuthorize.CardID, (isGet, getObject) =>
                                     {
                                         BaseObjectManager instanceManager;
                                         if (BaseObjectManager.TryGetInstanceManager(m_CardAuthorize.ObjectType, out instanceManager))
                                         {
-                                            if (isGet1)
+                                            if (isGet)
                                             {
                                                 // The cache entry is dropped before the stored
                                                 // record is deleted.
@@ -146,12 +146,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     #region 存储数据
                                     // As on the network path, the delete runs whether or not the
                                     // lookup found the record.
-                                    CardAuthorize.GetCardAuthorize(m_CardAuthorize.DoorGuid, m_CardAuthorize.CardID, (isGet1, getObject) =>
+                                    CardAuthorize.GetCardAuthorize(m_CardAuthorize.DoorGuid, m_CardAuthorize.CardID, (isGet, getObject) =>
                                     {
                                         BaseObjectManager instanceManager;
                                         if (BaseObjectManager.TryGetInstanceManager(m_CardAuthorize.ObjectType, out instanceManager))
                                         {
-                                            if (isGet1)
+                                            if (isGet)
                                             {
                                                 instanceManager.DeleteCacheItem(m_CardAuthorize.ObjectType, m_CardAuthorize.ID, m_CardAuthorize);
                                             }

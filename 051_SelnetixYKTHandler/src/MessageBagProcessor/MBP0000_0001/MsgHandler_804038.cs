@@ -213,7 +213,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 });
 
                                 var removeSingleList = devAuthorizeDic.Values.ToList().FindAll(c => c.Authorize != OpenDoorAuthorize.None).ToList();
-                                var removeSingleAction = (Action<string, List<AuthorizeCardInfo>, Action>)((storeIP1, list1, callback1) =>
+                                var removeSingleAction = (Action<string, List<AuthorizeCardInfo>, Action>)((storeIP, list, callback) =>
                                 {
                                     // Cards with a blank number are dropped from the single-door
                                     // batch, because the device call is keyed by card number.
@@ -222,7 +222,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         {
                                             if (YKTResultCodeHelper.IsOK(resultCode))
                                             {
-                                                var cardAuthorizeList = cardAuthorizeDic[storeIP1];
+                                                var cardAuthorizeList = cardAuthorizeDic[storeIP];
                                                 CommFunction.AsynForeachList(cardAuthorizeList,
                                                 (cardAuthorize, nextAction2) =>
                                                 {
@@ -238,17 +238,17 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 },
                                                 () =>
                                                 {
-                                                    if (!resultCodeDic.ContainsKey(storeIP1))
+                                                    if (!resultCodeDic.ContainsKey(storeIP))
                                                     {
-                                                        resultCodeDic.Add(storeIP1, resultCode);
+                                                        resultCodeDic.Add(storeIP, resultCode);
                                                     }
-                                                    callback1.Invoke();
+                                                    callback.Invoke();
                                                 });
                                             }
                                             else
                                             {
-                                                resultCodeDic[storeIP1] = resultCode;
-                                                callback1.Invoke();
+                                                resultCodeDic[storeIP] = resultCode;
+                                                callback.Invoke();
                                             }
                                         });
                                 });
