@@ -2195,10 +2195,10 @@ namespace Selnetix.YKT.Handler
                             authorizeParams.Name = personnel.Name;
                             if (cardList2 != null && cardList2.Count > 0)
                             {
-                                var card60 = cardList2.Find(c => c.CardType == (int)CardType.IC);
-                                if (card60 != null)
+                                var icCard = cardList2.Find(c => c.CardType == (int)CardType.IC);
+                                if (icCard != null)
                                 {
-                                    authorizeParams.IC_NO = card60.CardNo;
+                                    authorizeParams.IC_NO = icCard.CardNo;
                                 }
                                 else
                                 {
@@ -2445,10 +2445,10 @@ namespace Selnetix.YKT.Handler
 
                 if (cardList != null && cardList.Count > 0)
                 {
-                    var card60 = cardList.Find(c => c.CardType == (int)CardType.IC);
-                    if (card60 != null)
+                    var icCard = cardList.Find(c => c.CardType == (int)CardType.IC);
+                    if (icCard != null)
                     {
-                        tmpPerson.IC_NO = card60.CardNo;
+                        tmpPerson.IC_NO = icCard.CardNo;
                     }
                     else
                     {
