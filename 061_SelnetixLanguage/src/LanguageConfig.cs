@@ -71,8 +71,8 @@ namespace Selnetix.Language
                 // A missing CurrentLanguage attribute or a non-numeric value throws here, and the
                 // catch below leaves the list empty and CurrentRecord null. Any integer is
                 // accepted, even one outside the LanguageType members.
-                LanguageType languageStr = (LanguageType)int.Parse(xLanguageList.Attribute("CurrentLanguage").Value.Trim());
-                this.CurrentLanguage = languageStr;
+                LanguageType currentLanguage = (LanguageType)int.Parse(xLanguageList.Attribute("CurrentLanguage").Value.Trim());
+                this.CurrentLanguage = currentLanguage;
 
                 //读取子节点
                 var xLanguages = xLanguageList.Elements("Language").Where(language => language.Attribute("key") != null &&
@@ -104,7 +104,7 @@ namespace Selnetix.Language
                 {
                     // Find returns the first record with the selected key. If none matches,
                     // CurrentRecord stays null.
-                    var tmpCurrentRecord = this.LanguageList.Find(c => c.Key == languageStr);
+                    var tmpCurrentRecord = this.LanguageList.Find(c => c.Key == currentLanguage);
                     if (tmpCurrentRecord != null)
                     {
                         this.CurrentRecord = tmpCurrentRecord;

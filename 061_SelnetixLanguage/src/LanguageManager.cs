@@ -249,8 +249,7 @@ namespace Selnetix.Language
             // translations show the raw id instead of blank text.
             if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.Contains(resKey) && (Application.Current.Resources[resKey] is string))
             {
-                string tmpValue = Application.Current.Resources[resKey].ToString();
-                return tmpValue;
+                return Application.Current.Resources[resKey].ToString();
             }
 
             if (resKey.ResourceId != null)
@@ -270,8 +269,7 @@ namespace Selnetix.Language
             // Keys absent from CommKey.LanguageDic, and null or blank input, come back unchanged.
             if (!string.IsNullOrWhiteSpace(resStr) && CommKey.LanguageDic.ContainsKey(resStr))
             {
-                string tempStr = CommKey.LanguageDic[resStr].GetString();
-                return tempStr;
+                return CommKey.LanguageDic[resStr].GetString();
             }
             
             return resStr ;
@@ -292,8 +290,7 @@ namespace Selnetix.Language
             // "Foo.Bar.Color.Red".
             var strFileName = strFilePath.Substring(strFilePath.LastIndexOf('\\') + 1, strFilePath.LastIndexOf('.')-strFilePath.LastIndexOf('\\'));
             var tmpKey = strFileName + enumItem.GetType().Name + "." + enumItem.ToString();
-            var str1 = tmpKey.GetString();
-            return str1;
+            return tmpKey.GetString();
         }
     }
 }
