@@ -71,7 +71,7 @@ namespace Selnetix.S7.Struct
                 Second = (ushort)value.Second;
                 // DayOfWeek counts Sunday as 0, but the device counts Monday 1 to Sunday 7, so
                 // Sunday is mapped to 7 to match DayType.
-                Week = ((int)value.DayOfWeek == 0 ? (byte)7 : (byte)value.DayOfWeek);
+                Week = (value.DayOfWeek == DayOfWeek.Sunday ? (byte)DayType.Sunday : (byte)value.DayOfWeek);
             }
         }
 
