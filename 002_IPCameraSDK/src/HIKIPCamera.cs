@@ -77,8 +77,7 @@ namespace IPCameraSDK
             //抓图分辨率
             lpJpegPara.wPicSize = 0xff;
             // Uses the login session directly, so a snapshot does not need a running preview.
-            bool ret = CHCNetSDK.NET_DVR_CaptureJPEGPicture(LoginID, 1, ref lpJpegPara, fileName);
-            return ret;
+            return CHCNetSDK.NET_DVR_CaptureJPEGPicture(LoginID, 1, ref lpJpegPara, fileName);
         }
 
         public override void Dispose()
