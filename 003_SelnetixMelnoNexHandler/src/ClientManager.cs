@@ -184,7 +184,7 @@ namespace Selnetix.MelnoNex.Handler
         {
             // Only this error code stops the listener; other errors leave it running and are not
             // logged here.
-            if (e.ErrorCode == 10048)
+            if (e.ErrorCode == (int)System.Net.Sockets.SocketError.AddressAlreadyInUse)
             {
                 StopListen();
                 Log.WriteLog(string.Format("监听端口({0})失败!", ListenPort), LogLevel.Info);
