@@ -46,7 +46,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                 dhClientHandler.SendRespondMessageBag(communicator, rndMsgID,
                     DHResultCode.OK,
                     messageBag.OrderID,
-                    new List<object>() { (int)0 });
+                    new List<object>() { 0 });
                 Log.WriteLog(string.Format("登录成功"));
             }
 
@@ -57,7 +57,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                 dhClientHandler.SendRespondMessageBag(communicator, rndMsgID,
                     DHResultCode.OK,
                     messageBag.OrderID,
-                    new List<object>() { (int)1 });
+                    new List<object>() { 1 });
                 Log.WriteLog(string.Format("登录失败"));
             }
 

@@ -19,7 +19,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)DHMessageID.DH_0x00000002;
+                return DHMessageID.DH_0x00000002;
             }
         }
 
@@ -29,7 +29,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)DHMessageID.DH_0x00010002;
+                int rndMsgID = DHMessageID.DH_0x00010002;
 
                 // Heartbeats from a client that has not logged in get no reply, so that client's
                 // link is left unacknowledged.

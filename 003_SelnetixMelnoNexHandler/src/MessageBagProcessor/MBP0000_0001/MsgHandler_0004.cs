@@ -23,7 +23,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)DHMessageID.DH_0x00000004;
+                return DHMessageID.DH_0x00000004;
             }
         }
 
@@ -34,7 +34,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
 
-                int rndMsgID = (int)DHMessageID.DH_0x00010004;
+                int rndMsgID = DHMessageID.DH_0x00010004;
 
                 string doorTag = (string)messageBag.MessageData[0];
                 string doorIP = (string)messageBag.MessageData[1];

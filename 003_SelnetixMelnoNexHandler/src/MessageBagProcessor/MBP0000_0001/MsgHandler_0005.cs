@@ -24,7 +24,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)DHMessageID.DH_0x00000005;
+                return DHMessageID.DH_0x00000005;
             }
         }
 
@@ -64,7 +64,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                 Communicator = communicator;
                 DHMSgBag = messageBag;
 
-                int rndMsgID = (int)DHMessageID.DH_0x00010005;
+                int rndMsgID = DHMessageID.DH_0x00010005;
                 string doorTag = (string)messageBag.MessageData[0];
                 string doorIP = (string)messageBag.MessageData[1];
                 // The channel is sent starting at 1, and a door matches when its Tag minus 1
@@ -223,7 +223,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
             int cmdNo = (int)messageBag.MessageData[3];
             double delayTime = (double)messageBag.MessageData[4];
 
-            int rndMsgID = (int)DHMessageID.DH_0x00010005;
+            int rndMsgID = DHMessageID.DH_0x00010005;
 
             // Only types derived from Door are accepted; any other type answers with
             // a trailing 1.
