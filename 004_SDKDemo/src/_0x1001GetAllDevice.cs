@@ -30,7 +30,7 @@ namespace SDKDemo
 
 		public override void Invoke(Action<YKTMessageBag> sendCallbak, Action<bool, YKTMessageBag, YKTMessageBag> resultAction, params object[] objects)
 		{
-			YKTMessageBag bag = new YKTMessageBag((ushort)4097);
+			YKTMessageBag bag = new YKTMessageBag(this.CmdNum);
 			sendCallbak(bag);//收到回调
 
 			YKTCmdHelper.Communication.SendMessageBag(bag, delegate (Selnetix.Communication.Communicator<YKTMessageHead, YKTMessageBag> comm, YKTMessageBag msgRnd, YKTMessageBag msgRst, bool timeout, object data)

@@ -31,7 +31,7 @@ namespace SDKDemo
 		{
 			MainWindow mainWindow = objects[0] as MainWindow;
 
-			YKTMessageBag bag = new YKTMessageBag((ushort)4098);
+			YKTMessageBag bag = new YKTMessageBag(this.CmdNum);
 			// The device list should be loaded first, or else whatever SelectedDevice currently
 			// holds is sent.
 			bag.MessageData.Add(mainWindow.SelectedDevice);

@@ -30,7 +30,7 @@ namespace SDKDemo
 		public override void Invoke(Action<YKTMessageBag> sendCallbak, Action<bool, YKTMessageBag, YKTMessageBag> resultAction, params object[] objects)
 		{
 			MainWindow tmpWindow = objects[0] as MainWindow;
-			YKTMessageBag Msg = new YKTMessageBag((ushort)4099);
+			YKTMessageBag Msg = new YKTMessageBag(this.CmdNum);
 			Msg.MessageData.Add(tmpWindow.SelectedDevice);
 			sendCallbak(Msg);//收到回调
 

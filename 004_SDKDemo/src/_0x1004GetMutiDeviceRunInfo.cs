@@ -30,7 +30,7 @@ namespace SDKDemo
 		public override void Invoke(Action<YKTMessageBag> sendCallbak, Action<bool, YKTMessageBag, YKTMessageBag> resultAction, params object[] objects)
 		{
 			MainWindow mainWindow = objects[0] as MainWindow;
-			YKTMessageBag bag = new YKTMessageBag((ushort)4100);
+			YKTMessageBag bag = new YKTMessageBag(this.CmdNum);
 			// The device is wrapped in a one-item list because this request takes a list of
 			// devices.
 			bag.MessageData.Add(new List<IdentityGUID> { mainWindow.SelectedDevice });

@@ -30,7 +30,7 @@ namespace SDKDemo
 		public override void Invoke(Action<YKTMessageBag> sendCallbak, Action<bool, YKTMessageBag, YKTMessageBag> resultAction, params object[] objects)
 		{
 			MainWindow mainWindow = objects[0] as MainWindow;
-			YKTMessageBag bag = new YKTMessageBag((ushort)4101);
+			YKTMessageBag bag = new YKTMessageBag(this.CmdNum);
 			// The server expects a list, so the single device is wrapped in one.
 			bag.MessageData.Add(new List<IdentityGUID> { mainWindow.SelectedDevice });
 			sendCallbak(bag);//收到回调

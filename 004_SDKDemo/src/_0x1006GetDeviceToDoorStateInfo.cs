@@ -28,7 +28,7 @@ namespace SDKDemo
 		public override void Invoke(Action<YKTMessageBag> sendCallbak, Action<bool, YKTMessageBag, YKTMessageBag> resultAction, params object[] objects)
 		{
 			MainWindow mainWindow = objects[0] as MainWindow;
-			YKTMessageBag bag = new YKTMessageBag((ushort)4102);
+			YKTMessageBag bag = new YKTMessageBag(this.CmdNum);
 			// A single device is sent here rather than a list, unlike the multi-device state
 			// commands.
 			bag.MessageData.Add(mainWindow.SelectedDevice);

@@ -29,7 +29,7 @@ namespace SDKDemo
 		public override void Invoke(Action<YKTMessageBag> sendCallbak, Action<bool, YKTMessageBag, YKTMessageBag> resultAction, params object[] objects)
 		{
 			MainWindow mainWindow = objects[0] as MainWindow;
-			YKTMessageBag bag = new YKTMessageBag((ushort)4103);
+			YKTMessageBag bag = new YKTMessageBag(this.CmdNum);
 			bag.MessageData.Add(mainWindow.SelectedDevice);
 			// The two byte flags, the reserved text and both time strings are positional, so their
 			// order must stay as it is. The service reads the reserved text as 10 characters.

@@ -29,7 +29,7 @@ namespace SDKDemo
 		public override void Invoke(Action<YKTMessageBag> sendCallbak, Action<bool, YKTMessageBag, YKTMessageBag> resultAction, params object[] objects)
 		{
 			MainWindow mainWindow = objects[0] as MainWindow;
-			YKTMessageBag bag = new YKTMessageBag((ushort)4104);
+			YKTMessageBag bag = new YKTMessageBag(this.CmdNum);
 			// The leading 1, the four 0x01 bytes and then the device are sent in this fixed order.
 			// Their meaning is defined by the server and is not shown here.
 			bag.MessageData.Add(1);

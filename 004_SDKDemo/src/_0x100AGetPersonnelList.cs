@@ -30,7 +30,7 @@ namespace SDKDemo
 		public override void Invoke(Action<YKTMessageBag> sendCallbak, Action<bool, YKTMessageBag, YKTMessageBag> resultAction, params object[] objects)
 		{
 			MainWindow tmpWindow = objects[0] as MainWindow;
-			YKTMessageBag bag = new YKTMessageBag((ushort)4106);
+			YKTMessageBag bag = new YKTMessageBag(this.CmdNum);
 			sendCallbak(bag);//收到回调
 			// Both collections are cleared before the reply arrives, so on a timeout or an empty
 			// reply the window is left with no staff.

@@ -54,7 +54,7 @@ namespace SDKDemo
             // string.
             string personCode = tmpWindow.GetPCode(tmpWindow.SelectedPersonnel);
 
-            YKTMessageBag msgBag = new YKTMessageBag((int)this.CmdNum);
+            YKTMessageBag msgBag = new YKTMessageBag(this.CmdNum);
             msgBag.MessageData.Add(personCode);
             sendCallbak(msgBag);
 

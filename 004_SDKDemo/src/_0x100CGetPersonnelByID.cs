@@ -31,7 +31,7 @@ namespace SDKDemo
 		public override void Invoke(Action<YKTMessageBag> sendCallbak, Action<bool, YKTMessageBag, YKTMessageBag> resultAction, params object[] objects)
 		{
 			MainWindow mainWindow = objects[0] as MainWindow;
-			YKTMessageBag bag = new YKTMessageBag((ushort)4108);
+			YKTMessageBag bag = new YKTMessageBag(this.CmdNum);
 			// Whatever SelectedPersonnel holds at call time is sent, so the staff list should be
 			// loaded first.
 			bag.MessageData.Add(mainWindow.SelectedPersonnel);

@@ -56,7 +56,7 @@ namespace SDKDemo
 
             if (person != null)
             {
-                YKTMessageBag msgBag = new YKTMessageBag((int)this.CmdNum);
+                YKTMessageBag msgBag = new YKTMessageBag(this.CmdNum);
                 // The whole person object is sent, with any edits made to it in the window.
                 msgBag.MessageData.Add(person);
                 sendCallbak(msgBag);

@@ -51,7 +51,7 @@ namespace SDKDemo
         {
             MainWindow tmpWindow = objects[0] as MainWindow;
 
-            YKTMessageBag msgBag = new YKTMessageBag((int)this.CmdNum);
+            YKTMessageBag msgBag = new YKTMessageBag(this.CmdNum);
             // Only the selected person ID is sent; zero is sent unchanged when no one is selected.
             msgBag.MessageData.Add(tmpWindow.SelectedPersonnel);
             sendCallbak(msgBag);

@@ -88,7 +88,7 @@ namespace SDKDemo
             cardAuthorize.PersonnelID = person.ID;
             cardAuthorize.PersonnelName = person.Name;
 
-            YKTMessageBag msgBag = new YKTMessageBag((int)this.CmdNum);
+            YKTMessageBag msgBag = new YKTMessageBag(this.CmdNum);
             // The person ID is sent ahead of a one-item grant list; the receiver reads them by
             // position.
             msgBag.MessageData.Add(tmpWindow.SelectedPersonnel);

@@ -69,7 +69,7 @@ namespace SDKDemo
                 return;
             }
 
-            YKTMessageBag msgBag = new YKTMessageBag((int)this.CmdNum);
+            YKTMessageBag msgBag = new YKTMessageBag(this.CmdNum);
             // The field order is name, device serial number, current time, then the integer 2; the
             // receiver reads them by position.
             msgBag.MessageData.Add(person.Name);

@@ -59,7 +59,7 @@ namespace SDKDemo
             // The request carries the keys of all listed devices, not only the selected one.
             List<IdentityGUID> deviceGuids = tmpWindow.DeviceList.Select(c => c.Key).ToList();
 
-            YKTMessageBag msgBag = new YKTMessageBag((int)this.CmdNum);
+            YKTMessageBag msgBag = new YKTMessageBag(this.CmdNum);
             msgBag.MessageData.Add(deviceGuids);
             // sendCallbak runs before the send, so the outgoing bag is logged ahead of any reply.
             sendCallbak(msgBag);

@@ -35,7 +35,7 @@ namespace SDKDemo
 
             var devGuids = mw.DeviceList.Select(kvp => kvp.Key).ToList();
 
-            var msg = new YKTMessageBag(0x1013);
+            var msg = new YKTMessageBag(this.CmdNum);
             // Phone number of the person the door is opened for.
             msg.MessageData.Add("123456789");
             // The second item is a list, so several device identifiers can be sent in one request.

@@ -34,7 +34,7 @@ namespace SDKDemo
             bool isBtnAction=false;
             List<IdentityGUID> Deviceids = mainWindow.DeviceList.Select(c => c.Key).ToList();
             YKTMessageBag yktMessageBag;
-            yktMessageBag = new YKTMessageBag(0x1015);
+            yktMessageBag = new YKTMessageBag(this.CmdNum);
             // The person GUID and card number are fixed values, added in this order as the message
             // payload.
             yktMessageBag.MessageData.Add("5A279544-D23A-4043-A25C-D447AEDB35C4");
