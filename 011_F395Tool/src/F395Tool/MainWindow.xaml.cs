@@ -776,7 +776,7 @@ namespace F395Tool
             // Dispatcher.BeginInvoke, while the log helpers marshal on their own.
             HttpHandler.Get(url, new { key = KEY }, resultJson =>
             {
-                ResultJson jObject = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson)) as ResultJson;
+                ResultJson jObject = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
                 if (jObject != null)
                 {
                     string result = JsonHelper.ToJson(jObject);
@@ -826,7 +826,7 @@ namespace F395Tool
 
             HttpHandler.Post(url, new { key = KEY, url = WSUrl, auth = WSPwd }, resultJson =>
             {
-                ResultJson jObject = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson)) as ResultJson;
+                ResultJson jObject = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
                 string result = string.Empty;
                 if(jObject!=null)
                 {
@@ -916,7 +916,7 @@ namespace F395Tool
                                 // Order is 1-based and follows the list count, so after a
                                 // double-click clears a list the numbering starts again at 1.
                                 logEntity.Order = SendRecordList.Count + 1;
-                                SendRecordList.Add(logEntity as CmdLogRecord);
+                                SendRecordList.Add(logEntity);
                                 listSend.ScrollIntoView(logEntity);
                             }
                             break;
@@ -925,7 +925,7 @@ namespace F395Tool
                             {
                                 CmdLogRecord logEntity = new CmdLogRecord(m_LogDefine, content, cmd);
                                 logEntity.Order = ReceiveRecordList.Count + 1;
-                                ReceiveRecordList.Add(logEntity as CmdLogRecord);
+                                ReceiveRecordList.Add(logEntity);
                                 listReceive.ScrollIntoView(logEntity);
                             }
                             break;
