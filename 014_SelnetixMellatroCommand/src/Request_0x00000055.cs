@@ -35,7 +35,7 @@ namespace Selnetix.Mellatro.Command
             byte time = (byte)paramDatas[1];
             
             BaseParseUtility.WriteObject(stream, (byte)tcm);
-            BaseParseUtility.WriteObject(stream, (byte)time);
+            BaseParseUtility.WriteObject(stream, time);
         }
     }
 }
