@@ -57,8 +57,7 @@ namespace Selnetix.U20C.Protocol
         /// <returns></returns>
         public bool CheckIsUnvalidRequestMsg(MessageBagU20C messageBag, int rndMsgID = 0)
         {
-            bool res = true;
-            return res;
+            return true;
         }
 
         /// <summary>
