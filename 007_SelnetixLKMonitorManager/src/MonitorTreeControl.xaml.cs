@@ -382,7 +382,7 @@ namespace Selnetix.LK.MonitorManager
                     //如果是录像机模块 没有这个设备返回
                     if (LKDeviceTreeHelper.Single.Communication != null &&
                         LKDeviceTreeHelper.Single.Communication.CurrentOperator != null &&
-                        LKDeviceTreeHelper.Single.Communication.CurrentOperator.TypeID != 23)
+                        LKDeviceTreeHelper.Single.Communication.CurrentOperator.TypeID != (int)ObjectType.SuperAdministrator)
                     {
                         Dictionary<int, BaseViewNode> deviceDic;
                         if (!LKDeviceTreeHelper.Single.DoorDic.TryGetValue(item.ServiceID, out deviceDic))
