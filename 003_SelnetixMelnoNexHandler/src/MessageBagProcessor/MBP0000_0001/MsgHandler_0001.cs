@@ -13,7 +13,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return 1; }
+            get { return DHMessageID.DH_0x00000001; }
         }
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
 
-            int rndMsgID = 65537;
+            int rndMsgID = DHMessageID.DH_0x00010001;
 
 
             // This assumes at least one data item of type string. An empty list or another type

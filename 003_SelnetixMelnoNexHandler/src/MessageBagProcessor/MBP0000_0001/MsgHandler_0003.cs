@@ -19,7 +19,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return 3; }
+            get { return DHMessageID.DH_0x00000003; }
         }
 
         /// <summary>
@@ -34,9 +34,9 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
             
-            // 65539 is 0x10003, which is 0x10000 plus this request's ID of 3. The login handler
+            // DH_0x00010003 is 0x10000 plus this request's ID of 3. The login handler
             // uses the same pattern with 0x10001.
-            int rndMsgID = 65539;
+            int rndMsgID = DHMessageID.DH_0x00010003;
 
             //1.取出门信息
 
