@@ -24,15 +24,15 @@ namespace Selnetix.Cloud.Cmd
             // Layout is group count, then per group the type, an object count and the objects; a
             // null group list is written as count 0.
             BaseParseUtility.WriteObject(stream, objectTypeDict.Count);
-            foreach (var item1 in objectTypeDict)
+            foreach (var typeGroup in objectTypeDict)
             {
-                BaseParseUtility.WriteObject<ObjectType>(stream, item1.Key);
-                if (item1.Value != null)
+                BaseParseUtility.WriteObject<ObjectType>(stream, typeGroup.Key);
+                if (typeGroup.Value != null)
                 {
-                    BaseParseUtility.WriteObject(stream, item1.Value.Count);
-                    foreach (var item2 in item1.Value)
+                    BaseParseUtility.WriteObject(stream, typeGroup.Value.Count);
+                    foreach (var baseObject in typeGroup.Value)
                     {
-                        BaseParseUtility.WriteClassEx<BaseObject>(stream, item2);
+                        BaseParseUtility.WriteClassEx<BaseObject>(stream, baseObject);
                     }
                 }
                 else
