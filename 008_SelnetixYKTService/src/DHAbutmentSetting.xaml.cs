@@ -142,9 +142,9 @@ namespace Selnetix.YKT.Service
         protected override void OnOKClick(object sender, RoutedEventArgs e)
         {
             // Example: three rows with two distinct names gives 2 ≠ 3, so nothing is saved.
-            var list1 = PasswordList.Select(c => { return c.Name; }).Distinct().ToList();
-            var list2 = PasswordList.Select(c => { return c.Password; }).Distinct().ToList();
-            if (list1.Count != PasswordList.Count||list2.Count!=PasswordList.Count)
+            var distinctNames = PasswordList.Select(c => { return c.Name; }).Distinct().ToList();
+            var distinctPasswords = PasswordList.Select(c => { return c.Password; }).Distinct().ToList();
+            if (distinctNames.Count != PasswordList.Count||distinctPasswords.Count!=PasswordList.Count)
             {
                 Selnetix.CustomControl.MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1483));
                 return;
