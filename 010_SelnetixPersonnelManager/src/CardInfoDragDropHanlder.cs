@@ -30,7 +30,7 @@ namespace Selnetix.PersonnelManager
         private BaseNotifyPropertyChanged GetDragRecordProcess(Point downPoint)
         {
             BaseDataGrid sourceElement = SourceElement as BaseDataGrid;
-            BaseNotifyPropertyChanged item2 = null;
+            BaseNotifyPropertyChanged dragRecord = null;
             // GetRow is passed a screen coordinate here, whereas the context menu passes a point
             // relative to the grid.
             Point p = this.SourceElement.PointToScreen(downPoint);
@@ -40,9 +40,9 @@ namespace Selnetix.PersonnelManager
                 // Selecting the hit row first makes the dragged item match what the grid
                 // highlights; returns null when no row is under the point, which cancels the drag.
                 sourceElement.SelectedItem = record;
-                item2 = sourceElement.SelectedItem as BaseNotifyPropertyChanged;
+                dragRecord = sourceElement.SelectedItem as BaseNotifyPropertyChanged;
             }
-            return item2;
+            return dragRecord;
         }
     }
 }

@@ -261,9 +261,9 @@ namespace Selnetix.PersonnelManager
                 }
                 else
                 {
-                    foreach (CardInfoRecord item2 in this.DataGrid.SelectedItems)
+                    foreach (CardInfoRecord selectedCard in this.DataGrid.SelectedItems)
                     {
-                        this.SelectedRecords.Add(item2);
+                        this.SelectedRecords.Add(selectedCard);
                     }
                 }
 
