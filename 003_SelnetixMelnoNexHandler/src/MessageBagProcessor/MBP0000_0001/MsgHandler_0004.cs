@@ -46,14 +46,14 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     // The shared final step for both lookup paths. A trailing 0 in the payload
                     // means the call was made, and 1 means the door was not found.
-                    Action<int, int> excuteAction = (tmpInt1, tmpInt2) =>
+                    Action<int, int> excuteAction = (doorTypeID, doorID) =>
                     {
                         #region 判断是否已经存在对应的门
 
                         // Only types derived from Door count as doors here.
-                        if (BaseObject.IsSubclassOf((ObjectType)tmpInt1, ObjectType.Door))
+                        if (BaseObject.IsSubclassOf((ObjectType)doorTypeID, ObjectType.Door))
                         {
-                            GetObject(new IdentityGUID((ObjectType)tmpInt1, tmpInt2), resultDoor =>
+                            GetObject(new IdentityGUID((ObjectType)doorTypeID, doorID), resultDoor =>
                                 {
                                     if (resultDoor != null && resultDoor.Parent != IdentityGUID.Empty)
                                     {
@@ -91,10 +91,10 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                         string tmpDoorType = doorTag.Substring(0, 3);
                         string tmpDoorID = doorTag.Substring(3);
 
-                        int tmpInt1, tmpInt2;
-                        if (int.TryParse(tmpDoorType, out tmpInt1) && int.TryParse(tmpDoorID, out tmpInt2))
+                        int doorTypeID, doorID;
+                        if (int.TryParse(tmpDoorType, out doorTypeID) && int.TryParse(tmpDoorID, out doorID))
                         {
-                            excuteAction(tmpInt1, tmpInt2);
+                            excuteAction(doorTypeID, doorID);
                         }
                         else
                         {
