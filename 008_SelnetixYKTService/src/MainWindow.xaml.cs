@@ -755,8 +755,8 @@ namespace Selnetix.YKT.Service
                         if (!string.IsNullOrWhiteSpace(outNewVersion) && !string.IsNullOrWhiteSpace(outOldVersion))
                         {
                             string zipName = string.Format("{0}.zip", outNewVersion);
-                            bool isExist2 = FtpObject.FileExist(zipName);
-                            if (isExist2)
+                            bool zipExists = FtpObject.FileExist(zipName);
+                            if (zipExists)
                             {
                                 bool isSame = outNewVersion == outOldVersion;
                                 if (!isSame)
