@@ -113,33 +113,33 @@ namespace Selnetix.YKT.Devices
       this.GetDeviceParam(ref tSenderParam.devParam);
       tSenderParam.notifyMode = this.LEDSender.NOTIFY_EVENT;
       tSenderParam.wmMessage = 1025U;
-      ushort num1 = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
-      int num2 = (int) this.LEDSender.Do_AddChapter(num1, 30000U, this.LEDSender.WAIT_CHILD);
-      int num3 = (int) this.LEDSender.Do_AddRegion(num1, 0, 0, led.Width, led.Height, 0);
+      ushort root = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
+      int num2 = (int) this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
+      int num3 = (int) this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
       Size size;
       foreach (LEDPage page in led.PageList)
       {
         // Page duration in seconds is converted to milliseconds; for example, 5 becomes 5000.
-        int num4 = (int) this.LEDSender.Do_AddLeaf(num1, (uint) (page.Second * 1000), this.LEDSender.WAIT_CHILD);
-        int num5 = 0;
+        int num4 = (int) this.LEDSender.Do_AddLeaf(root, (uint) (page.Second * 1000), this.LEDSender.WAIT_CHILD);
+        int topNum = 0;
         foreach (RowContent row in page.Rows)
         {
           size = CommHelper.Measure(row.Content, (double) row.FontSize, row.FontFamilyName);
           // A row measured wider than the board gets exit method 7 in place of its configured one.
-          int num6 = size.Width > led.Width ? 7 : row.OutMethod;
+          int outMethod = size.Width > led.Width ? 7 : row.OutMethod;
           // Rows stack downward. Each row is drawn at its own Top plus the running offset. For
           // example, two rows with FontSize 12 and Top 2 land at y = 2 and y = 2 + (12 + 5 + 2) =
           // 21.
-          int num7 = (int) this.LEDSender.Do_AddTextEx(num1, row.Left, row.Top + num5, led.Width, (int) row.FontSize + 5, this.LEDSender.V_TRUE, 0, row.Content, row.FontFamilyName, (int) row.FontSize, ColorHelper.ToRgbV2(row.FontColor), (LEDFontWeight) row.FontWeight, this.LEDSender.V_FALSE, (LEDVertical) row.Vertical, (LEDAlignment) row.Alignment, 0, (InMethod) row.InMethod, (SpeedMode) row.InSpeed, (OutMethod) num6, (SpeedMode) row.OutSpeed, (StopMethod) row.StopMethod, (SpeedMode) row.StopSpeed, led.BrushCardEventSecond * 1000);
+          int num7 = (int) this.LEDSender.Do_AddTextEx(root, row.Left, row.Top + topNum, led.Width, (int) row.FontSize + 5, this.LEDSender.V_TRUE, 0, row.Content, row.FontFamilyName, (int) row.FontSize, ColorHelper.ToRgbV2(row.FontColor), (LEDFontWeight) row.FontWeight, this.LEDSender.V_FALSE, (LEDVertical) row.Vertical, (LEDAlignment) row.Alignment, 0, (InMethod) row.InMethod, (SpeedMode) row.InSpeed, (OutMethod) outMethod, (SpeedMode) row.OutSpeed, (StopMethod) row.StopMethod, (SpeedMode) row.StopSpeed, led.BrushCardEventSecond * 1000);
           // A row containing "#HMS#" also gets a live h:n:s clock drawn over the same spot.
           if (row.Content.Contains("#HMS#"))
-            this.LEDSender.Do_AddDateTimeEx(num1, row.Left, row.Top + num5, led.Width, 19, this.LEDSender.V_TRUE, 0, (LEDVertical) 0, "宋体", 10, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, 0, 0, 0, 0, "#h:#n:#s");
+            this.LEDSender.Do_AddDateTimeEx(root, row.Left, row.Top + topNum, led.Width, 19, this.LEDSender.V_TRUE, 0, (LEDVertical) 0, "宋体", 10, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, 0, 0, 0, 0, "#h:#n:#s");
           // The running offset grows by the row height (FontSize + 5) plus the row's own Top
           // margin.
-          num5 += (int) row.FontSize + 5 + row.Top;
+          topNum += (int) row.FontSize + 5 + row.Top;
         }
       }
-      int num8 = (int) this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) num1);
+      int num8 = (int) this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) root);
     }
 
     /// <summary>
@@ -154,30 +154,30 @@ namespace Selnetix.YKT.Devices
       this.GetDeviceParam(ref tSenderParam.devParam);
       tSenderParam.notifyMode = this.LEDSender.NOTIFY_EVENT;
       tSenderParam.wmMessage = 1025U;
-      ushort num1 = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
-      int num2 = (int) this.LEDSender.Do_AddChapter(num1, 30000U, this.LEDSender.WAIT_CHILD);
-      int num3 = (int) this.LEDSender.Do_AddRegion(num1, 0, 0, led.Width, led.Height, 0);
+      ushort root = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
+      int num2 = (int) this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
+      int num3 = (int) this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
       foreach (LEDPage page in led.PageList)
       {
-        int num4 = (int) this.LEDSender.Do_AddLeaf(num1, (uint) (page.Second * 1000), this.LEDSender.WAIT_CHILD);
+        int num4 = (int) this.LEDSender.Do_AddLeaf(root, (uint) (page.Second * 1000), this.LEDSender.WAIT_CHILD);
         int topNum = 0;
         foreach (RowContent row in page.Rows)
         {
           RowContent reloadItem = row;
           Size size = CommHelper.Measure(reloadItem.Content, (double) reloadItem.FontSize, reloadItem.FontFamilyName);
           int outMethod = size.Width > led.Width ? 7 : reloadItem.OutMethod;
-          int num5 = 0;
+          int charsFromHash = 0;
           string tmpStr = string.Empty;
           // The lambda reads tmpStr when it is invoked, so it draws whatever was collected at that
           // moment.
-          Action<int> action = (Action<int>) (left => this.LEDSender.Do_AddTextEx(num1, left, reloadItem.Top + topNum, led.Width, (int) reloadItem.FontSize + 5, this.LEDSender.V_TRUE, 0, tmpStr, reloadItem.FontFamilyName, (int) reloadItem.FontSize, ColorHelper.ToRgbV2(reloadItem.FontColor), (LEDFontWeight) reloadItem.FontWeight, this.LEDSender.V_FALSE, (LEDVertical) reloadItem.Vertical, (LEDAlignment) reloadItem.Alignment, 0, (InMethod) reloadItem.InMethod, (SpeedMode) reloadItem.InSpeed, (OutMethod) outMethod, (SpeedMode) reloadItem.OutSpeed, (StopMethod) reloadItem.StopMethod, (SpeedMode) reloadItem.StopSpeed, led.BrushCardEventSecond * 1000));
+          Action<int> action = (Action<int>) (left => this.LEDSender.Do_AddTextEx(root, left, reloadItem.Top + topNum, led.Width, (int) reloadItem.FontSize + 5, this.LEDSender.V_TRUE, 0, tmpStr, reloadItem.FontFamilyName, (int) reloadItem.FontSize, ColorHelper.ToRgbV2(reloadItem.FontColor), (LEDFontWeight) reloadItem.FontWeight, this.LEDSender.V_FALSE, (LEDVertical) reloadItem.Vertical, (LEDAlignment) reloadItem.Alignment, 0, (InMethod) reloadItem.InMethod, (SpeedMode) reloadItem.InSpeed, (OutMethod) outMethod, (SpeedMode) reloadItem.OutSpeed, (StopMethod) reloadItem.StopMethod, (SpeedMode) reloadItem.StopSpeed, led.BrushCardEventSecond * 1000));
           for (int index = 0; index < reloadItem.Content.Length; ++index)
           {
-            // Once num5 is non-zero, every remaining character takes this branch, so nothing after
-            // the first '#' is collected.
-            if (reloadItem.Content[index] == '#' || num5 > 0)
+            // Once charsFromHash is non-zero, every remaining character takes this branch, so
+            // nothing after the first '#' is collected.
+            if (reloadItem.Content[index] == '#' || charsFromHash > 0)
             {
-              ++num5;
+              ++charsFromHash;
               // The collected text is sent once; after tmpStr is cleared, later characters skip to
               // the next one.
               if (string.IsNullOrWhiteSpace(tmpStr))
@@ -191,7 +191,7 @@ namespace Selnetix.YKT.Devices
           topNum += (int) reloadItem.FontSize + 5 + reloadItem.Top;
         }
       }
-      int num6 = (int) this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) num1);
+      int num6 = (int) this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) root);
     }
 
     /// <summary>
@@ -211,13 +211,13 @@ namespace Selnetix.YKT.Devices
       this.GetDeviceParam(ref tSenderParam.devParam);
       tSenderParam.notifyMode = this.LEDSender.NOTIFY_EVENT;
       tSenderParam.wmMessage = 1025U;
-      ushort num1 = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
-      int num2 = (int) this.LEDSender.Do_AddChapter(num1, 30000U, this.LEDSender.WAIT_CHILD);
-      int num3 = (int) this.LEDSender.Do_AddRegion(num1, 0, 0, led.Width, led.Height, 0);
+      ushort root = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
+      int num2 = (int) this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
+      int num3 = (int) this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
       foreach (LEDPage page in led.PageList)
       {
-        int num4 = (int) this.LEDSender.Do_AddLeaf(num1, (uint) (page.Second * 1000), this.LEDSender.WAIT_CHILD);
-        int num5 = 0;
+        int num4 = (int) this.LEDSender.Do_AddLeaf(root, (uint) (page.Second * 1000), this.LEDSender.WAIT_CHILD);
+        int topNum = 0;
         foreach (RowContent row in page.Rows)
         {
           string str = string.Empty;
@@ -267,12 +267,12 @@ namespace Selnetix.YKT.Devices
           // Measures the substituted message, so the wide-text exit rule follows what is actually
           // shown.
           Size size = CommHelper.Measure(str, (double) row.FontSize, row.FontFamilyName);
-          int num6 = size.Width > led.Width ? 7 : row.OutMethod;
-          int num7 = (int) this.LEDSender.Do_AddTextEx(num1, row.Left, row.Top + num5, led.Width, (int) row.FontSize + 5, this.LEDSender.V_TRUE, 0, str, row.FontFamilyName, (int) row.FontSize, ColorHelper.ToRgbV2(row.FontColor), (LEDFontWeight) row.FontWeight, this.LEDSender.V_FALSE, (LEDVertical) row.Vertical, (LEDAlignment) row.Alignment, 0, (InMethod) row.InMethod, (SpeedMode) row.InSpeed, (OutMethod) num6, (SpeedMode) row.OutSpeed, (StopMethod) row.StopMethod, (SpeedMode) row.StopSpeed, led.BrushCardEventSecond * 1000);
-          num5 += (int) row.FontSize + 5 + row.Top;
+          int outMethod = size.Width > led.Width ? 7 : row.OutMethod;
+          int num7 = (int) this.LEDSender.Do_AddTextEx(root, row.Left, row.Top + topNum, led.Width, (int) row.FontSize + 5, this.LEDSender.V_TRUE, 0, str, row.FontFamilyName, (int) row.FontSize, ColorHelper.ToRgbV2(row.FontColor), (LEDFontWeight) row.FontWeight, this.LEDSender.V_FALSE, (LEDVertical) row.Vertical, (LEDAlignment) row.Alignment, 0, (InMethod) row.InMethod, (SpeedMode) row.InSpeed, (OutMethod) outMethod, (SpeedMode) row.OutSpeed, (StopMethod) row.StopMethod, (SpeedMode) row.StopSpeed, led.BrushCardEventSecond * 1000);
+          topNum += (int) row.FontSize + 5 + row.Top;
         }
       }
-      int num8 = (int) this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) num1);
+      int num8 = (int) this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) root);
     }
 
     /// <summary>
@@ -297,28 +297,28 @@ namespace Selnetix.YKT.Devices
       this.GetDeviceParam(ref tSenderParam.devParam);
       tSenderParam.notifyMode = this.LEDSender.NOTIFY_EVENT;
       tSenderParam.wmMessage = 1025U;
-      ushort num1 = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
-      int num2 = (int) this.LEDSender.Do_AddChapter(num1, 30000U, this.LEDSender.WAIT_CHILD);
-      int num3 = (int) this.LEDSender.Do_AddRegion(num1, 0, 0, led.Width, led.Height, 0);
+      ushort root = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
+      int num2 = (int) this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
+      int num3 = (int) this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
       // Single 10000 ms leaf. Three table backgrounds from ini files under the app path sit at y =
       // 0, 19 and 38.
-      int num4 = (int) this.LEDSender.Do_AddLeaf(num1, 10000U, this.LEDSender.WAIT_CHILD);
-      int num5 = (int) this.LEDSender.Do_AddTable(num1, 0, 0, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo1.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
-      int num6 = (int) this.LEDSender.Do_AddTable(num1, 0, 19, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo2.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
-      int num7 = (int) this.LEDSender.Do_AddTable(num1, 0, 38, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo3.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
-      int num8 = (int) this.LEDSender.Do_AddTextEx(num1, 2, 4, led.Width, 19, this.LEDSender.V_TRUE, 0, compyName, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      int num4 = (int) this.LEDSender.Do_AddLeaf(root, 10000U, this.LEDSender.WAIT_CHILD);
+      int num5 = (int) this.LEDSender.Do_AddTable(root, 0, 0, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo1.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
+      int num6 = (int) this.LEDSender.Do_AddTable(root, 0, 19, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo2.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
+      int num7 = (int) this.LEDSender.Do_AddTable(root, 0, 38, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo3.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
+      int num8 = (int) this.LEDSender.Do_AddTextEx(root, 2, 4, led.Width, 19, this.LEDSender.V_TRUE, 0, compyName, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
       // Clock sits on the header line at x = 67, beside the name at x = 2.
-      int num9 = (int) this.LEDSender.Do_AddDateTimeEx(num1, 67, 3, led.Width, 19, this.LEDSender.V_TRUE, 0, (LEDVertical) 0, "宋体", 10, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, 0, 0, 0, 0, "#h:#n:#s");
+      int num9 = (int) this.LEDSender.Do_AddDateTimeEx(root, 67, 3, led.Width, 19, this.LEDSender.V_TRUE, 0, (LEDVertical) 0, "宋体", 10, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, 0, 0, 0, 0, "#h:#n:#s");
       // The warning line uses entry method 6, while the other lines use 1.
-      int num10 = (int) this.LEDSender.Do_AddTextEx(num1, 0, 23, led.Width, 19, this.LEDSender.V_TRUE, 0, warningStr, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 6, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
-      int num11 = (int) this.LEDSender.Do_AddTextEx(num1, 2, 42, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("场内:{0}", (object) countList[0]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
-      int num12 = (int) this.LEDSender.Do_AddTextEx(num1, 66, 42, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("进场:{0}", (object) countList[1]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
-      int num13 = (int) this.LEDSender.Do_AddTextEx(num1, 2, 61, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("出场:{0}", (object) countList[2]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      int num10 = (int) this.LEDSender.Do_AddTextEx(root, 0, 23, led.Width, 19, this.LEDSender.V_TRUE, 0, warningStr, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 6, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      int num11 = (int) this.LEDSender.Do_AddTextEx(root, 2, 42, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("场内:{0}", (object) countList[0]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      int num12 = (int) this.LEDSender.Do_AddTextEx(root, 66, 42, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("进场:{0}", (object) countList[1]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      int num13 = (int) this.LEDSender.Do_AddTextEx(root, 2, 61, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("出场:{0}", (object) countList[2]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
       // Only swipe-type monitor events add the bottom line at y = 80; other events draw the counts
       // alone.
       if (swingCardInfo != null && swingCardInfo.MonitorType == MonitorType.Device)
       {
-        string str1 = string.Empty;
+        string stateText = string.Empty;
         // The listed state codes show entered or exited, chosen by AccessSign == 1. Code 12 shows
         // illegal card. Every other code adds nothing.
         switch ((int) swingCardInfo.State)
@@ -336,22 +336,22 @@ namespace Selnetix.YKT.Devices
           case 40:
           case 41:
           case 255:
-            str1 = swingCardInfo.AccessSign == 1 ? "已入场" : "已出场";
+            stateText = swingCardInfo.AccessSign == 1 ? "已入场" : "已出场";
             break;
           case 12:
-            str1 = "非法卡";
+            stateText = "非法卡";
             break;
         }
-        if (!string.IsNullOrWhiteSpace(str1))
+        if (!string.IsNullOrWhiteSpace(stateText))
         {
           // Falls back to the card number when the name is blank or "-".
           string text = string.IsNullOrWhiteSpace(swingCardInfo.Name) || swingCardInfo.Name == "-" ? swingCardInfo.CardNo : swingCardInfo.Name;
           // Swipe lines are shown for a fixed 5000 ms, independent of BrushCardEventSecond.
-          int num14 = (int) this.LEDSender.Do_AddTextEx(num1, 2, 80, led.Width, 19, this.LEDSender.V_TRUE, 0, text, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 2, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 5000);
-          int num15 = (int) this.LEDSender.Do_AddTextEx(num1, 66, 80, led.Width, 19, this.LEDSender.V_TRUE, 0, str1, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 2, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 5000);
+          int num14 = (int) this.LEDSender.Do_AddTextEx(root, 2, 80, led.Width, 19, this.LEDSender.V_TRUE, 0, text, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 2, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 5000);
+          int num15 = (int) this.LEDSender.Do_AddTextEx(root, 66, 80, led.Width, 19, this.LEDSender.V_TRUE, 0, stateText, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 2, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 5000);
         }
       }
-      int num16 = (int) this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) num1);
+      int num16 = (int) this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) root);
     }
 
     /// <summary>
