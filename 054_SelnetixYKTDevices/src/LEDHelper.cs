@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Devices
           LEDHelper.m_Single.LEDSender = new CLEDSender();
           LEDHelper.m_Single.BrushCardEventDic = new Dictionary<IdentityGUID, Tuple<DateTime, LED>>();
           LEDHelper.m_Single.StartKeepAliveTime();
-          int num = (int) LEDHelper.m_Single.LEDSender.Do_LED_Startup();
+          LEDHelper.m_Single.LEDSender.Do_LED_Startup();
         }
         return LEDHelper.m_Single;
       }
@@ -114,13 +114,13 @@ namespace Selnetix.YKT.Devices
       tSenderParam.notifyMode = this.LEDSender.NOTIFY_EVENT;
       tSenderParam.wmMessage = 1025U;
       ushort root = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
-      int num2 = (int) this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
-      int num3 = (int) this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
+      this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
+      this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
       Size size;
       foreach (LEDPage page in led.PageList)
       {
         // Page duration in seconds is converted to milliseconds; for example, 5 becomes 5000.
-        int num4 = (int) this.LEDSender.Do_AddLeaf(root, (uint) (page.Second * 1000), this.LEDSender.WAIT_CHILD);
+        this.LEDSender.Do_AddLeaf(root, (uint) (page.Second * 1000), this.LEDSender.WAIT_CHILD);
         int topNum = 0;
         foreach (RowContent row in page.Rows)
         {
@@ -130,7 +130,7 @@ namespace Selnetix.YKT.Devices
           // Rows stack downward. Each row is drawn at its own Top plus the running offset. For
           // example, two rows with FontSize 12 and Top 2 land at y = 2 and y = 2 + (12 + 5 + 2) =
           // 21.
-          int num7 = (int) this.LEDSender.Do_AddTextEx(root, row.Left, row.Top + topNum, led.Width, (int) row.FontSize + 5, this.LEDSender.V_TRUE, 0, row.Content, row.FontFamilyName, (int) row.FontSize, ColorHelper.ToRgbV2(row.FontColor), (LEDFontWeight) row.FontWeight, this.LEDSender.V_FALSE, (LEDVertical) row.Vertical, (LEDAlignment) row.Alignment, 0, (InMethod) row.InMethod, (SpeedMode) row.InSpeed, (OutMethod) outMethod, (SpeedMode) row.OutSpeed, (StopMethod) row.StopMethod, (SpeedMode) row.StopSpeed, led.BrushCardEventSecond * 1000);
+          this.LEDSender.Do_AddTextEx(root, row.Left, row.Top + topNum, led.Width, (int) row.FontSize + 5, this.LEDSender.V_TRUE, 0, row.Content, row.FontFamilyName, (int) row.FontSize, ColorHelper.ToRgbV2(row.FontColor), (LEDFontWeight) row.FontWeight, this.LEDSender.V_FALSE, (LEDVertical) row.Vertical, (LEDAlignment) row.Alignment, 0, (InMethod) row.InMethod, (SpeedMode) row.InSpeed, (OutMethod) outMethod, (SpeedMode) row.OutSpeed, (StopMethod) row.StopMethod, (SpeedMode) row.StopSpeed, led.BrushCardEventSecond * 1000);
           // A row containing "#HMS#" also gets a live h:n:s clock drawn over the same spot.
           if (row.Content.Contains("#HMS#"))
             this.LEDSender.Do_AddDateTimeEx(root, row.Left, row.Top + topNum, led.Width, 19, this.LEDSender.V_TRUE, 0, (LEDVertical) 0, "宋体", 10, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, 0, 0, 0, 0, "#h:#n:#s");
@@ -139,7 +139,7 @@ namespace Selnetix.YKT.Devices
           topNum += (int) row.FontSize + 5 + row.Top;
         }
       }
-      int num8 = (int) this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) root);
+      this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) root);
     }
 
     /// <summary>
@@ -155,11 +155,11 @@ namespace Selnetix.YKT.Devices
       tSenderParam.notifyMode = this.LEDSender.NOTIFY_EVENT;
       tSenderParam.wmMessage = 1025U;
       ushort root = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
-      int num2 = (int) this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
-      int num3 = (int) this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
+      this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
+      this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
       foreach (LEDPage page in led.PageList)
       {
-        int num4 = (int) this.LEDSender.Do_AddLeaf(root, (uint) (page.Second * 1000), this.LEDSender.WAIT_CHILD);
+        this.LEDSender.Do_AddLeaf(root, (uint) (page.Second * 1000), this.LEDSender.WAIT_CHILD);
         int topNum = 0;
         foreach (RowContent row in page.Rows)
         {
@@ -191,7 +191,7 @@ namespace Selnetix.YKT.Devices
           topNum += (int) reloadItem.FontSize + 5 + reloadItem.Top;
         }
       }
-      int num6 = (int) this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) root);
+      this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) root);
     }
 
     /// <summary>
@@ -212,11 +212,11 @@ namespace Selnetix.YKT.Devices
       tSenderParam.notifyMode = this.LEDSender.NOTIFY_EVENT;
       tSenderParam.wmMessage = 1025U;
       ushort root = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
-      int num2 = (int) this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
-      int num3 = (int) this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
+      this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
+      this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
       foreach (LEDPage page in led.PageList)
       {
-        int num4 = (int) this.LEDSender.Do_AddLeaf(root, (uint) (page.Second * 1000), this.LEDSender.WAIT_CHILD);
+        this.LEDSender.Do_AddLeaf(root, (uint) (page.Second * 1000), this.LEDSender.WAIT_CHILD);
         int topNum = 0;
         foreach (RowContent row in page.Rows)
         {
@@ -268,11 +268,11 @@ namespace Selnetix.YKT.Devices
           // shown.
           Size size = CommHelper.Measure(str, (double) row.FontSize, row.FontFamilyName);
           int outMethod = size.Width > led.Width ? 7 : row.OutMethod;
-          int num7 = (int) this.LEDSender.Do_AddTextEx(root, row.Left, row.Top + topNum, led.Width, (int) row.FontSize + 5, this.LEDSender.V_TRUE, 0, str, row.FontFamilyName, (int) row.FontSize, ColorHelper.ToRgbV2(row.FontColor), (LEDFontWeight) row.FontWeight, this.LEDSender.V_FALSE, (LEDVertical) row.Vertical, (LEDAlignment) row.Alignment, 0, (InMethod) row.InMethod, (SpeedMode) row.InSpeed, (OutMethod) outMethod, (SpeedMode) row.OutSpeed, (StopMethod) row.StopMethod, (SpeedMode) row.StopSpeed, led.BrushCardEventSecond * 1000);
+          this.LEDSender.Do_AddTextEx(root, row.Left, row.Top + topNum, led.Width, (int) row.FontSize + 5, this.LEDSender.V_TRUE, 0, str, row.FontFamilyName, (int) row.FontSize, ColorHelper.ToRgbV2(row.FontColor), (LEDFontWeight) row.FontWeight, this.LEDSender.V_FALSE, (LEDVertical) row.Vertical, (LEDAlignment) row.Alignment, 0, (InMethod) row.InMethod, (SpeedMode) row.InSpeed, (OutMethod) outMethod, (SpeedMode) row.OutSpeed, (StopMethod) row.StopMethod, (SpeedMode) row.StopSpeed, led.BrushCardEventSecond * 1000);
           topNum += (int) row.FontSize + 5 + row.Top;
         }
       }
-      int num8 = (int) this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) root);
+      this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) root);
     }
 
     /// <summary>
@@ -298,22 +298,22 @@ namespace Selnetix.YKT.Devices
       tSenderParam.notifyMode = this.LEDSender.NOTIFY_EVENT;
       tSenderParam.wmMessage = 1025U;
       ushort root = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
-      int num2 = (int) this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
-      int num3 = (int) this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
+      this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
+      this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
       // Single 10000 ms leaf. Three table backgrounds from ini files under the app path sit at y =
       // 0, 19 and 38.
-      int num4 = (int) this.LEDSender.Do_AddLeaf(root, 10000U, this.LEDSender.WAIT_CHILD);
-      int num5 = (int) this.LEDSender.Do_AddTable(root, 0, 0, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo1.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
-      int num6 = (int) this.LEDSender.Do_AddTable(root, 0, 19, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo2.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
-      int num7 = (int) this.LEDSender.Do_AddTable(root, 0, 38, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo3.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
-      int num8 = (int) this.LEDSender.Do_AddTextEx(root, 2, 4, led.Width, 19, this.LEDSender.V_TRUE, 0, compyName, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      this.LEDSender.Do_AddLeaf(root, 10000U, this.LEDSender.WAIT_CHILD);
+      this.LEDSender.Do_AddTable(root, 0, 0, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo1.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
+      this.LEDSender.Do_AddTable(root, 0, 19, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo2.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
+      this.LEDSender.Do_AddTable(root, 0, 38, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo3.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
+      this.LEDSender.Do_AddTextEx(root, 2, 4, led.Width, 19, this.LEDSender.V_TRUE, 0, compyName, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
       // Clock sits on the header line at x = 67, beside the name at x = 2.
-      int num9 = (int) this.LEDSender.Do_AddDateTimeEx(root, 67, 3, led.Width, 19, this.LEDSender.V_TRUE, 0, (LEDVertical) 0, "宋体", 10, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, 0, 0, 0, 0, "#h:#n:#s");
+      this.LEDSender.Do_AddDateTimeEx(root, 67, 3, led.Width, 19, this.LEDSender.V_TRUE, 0, (LEDVertical) 0, "宋体", 10, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, 0, 0, 0, 0, "#h:#n:#s");
       // The warning line uses entry method 6, while the other lines use 1.
-      int num10 = (int) this.LEDSender.Do_AddTextEx(root, 0, 23, led.Width, 19, this.LEDSender.V_TRUE, 0, warningStr, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 6, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
-      int num11 = (int) this.LEDSender.Do_AddTextEx(root, 2, 42, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("场内:{0}", (object) countList[0]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
-      int num12 = (int) this.LEDSender.Do_AddTextEx(root, 66, 42, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("进场:{0}", (object) countList[1]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
-      int num13 = (int) this.LEDSender.Do_AddTextEx(root, 2, 61, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("出场:{0}", (object) countList[2]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      this.LEDSender.Do_AddTextEx(root, 0, 23, led.Width, 19, this.LEDSender.V_TRUE, 0, warningStr, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 6, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      this.LEDSender.Do_AddTextEx(root, 2, 42, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("场内:{0}", (object) countList[0]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      this.LEDSender.Do_AddTextEx(root, 66, 42, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("进场:{0}", (object) countList[1]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      this.LEDSender.Do_AddTextEx(root, 2, 61, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("出场:{0}", (object) countList[2]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
       // Only swipe-type monitor events add the bottom line at y = 80; other events draw the counts
       // alone.
       if (swingCardInfo != null && swingCardInfo.MonitorType == MonitorType.Device)
@@ -347,11 +347,11 @@ namespace Selnetix.YKT.Devices
           // Falls back to the card number when the name is blank or "-".
           string text = string.IsNullOrWhiteSpace(swingCardInfo.Name) || swingCardInfo.Name == "-" ? swingCardInfo.CardNo : swingCardInfo.Name;
           // Swipe lines are shown for a fixed 5000 ms, independent of BrushCardEventSecond.
-          int num14 = (int) this.LEDSender.Do_AddTextEx(root, 2, 80, led.Width, 19, this.LEDSender.V_TRUE, 0, text, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 2, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 5000);
-          int num15 = (int) this.LEDSender.Do_AddTextEx(root, 66, 80, led.Width, 19, this.LEDSender.V_TRUE, 0, stateText, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 2, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 5000);
+          this.LEDSender.Do_AddTextEx(root, 2, 80, led.Width, 19, this.LEDSender.V_TRUE, 0, text, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 2, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 5000);
+          this.LEDSender.Do_AddTextEx(root, 66, 80, led.Width, 19, this.LEDSender.V_TRUE, 0, stateText, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 2, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 5000);
         }
       }
-      int num16 = (int) this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) root);
+      this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) root);
     }
 
     /// <summary>
@@ -364,7 +364,7 @@ namespace Selnetix.YKT.Devices
       this.GetDeviceParam(ref param.devParam);
       param.notifyMode = this.LEDSender.NOTIFY_EVENT;
       param.wmMessage = 1025U;
-      int num = (int) this.LEDSender.Do_LED_AdjustTime(ref param);
+      this.LEDSender.Do_LED_AdjustTime(ref param);
     }
 
     /// <summary>
@@ -388,7 +388,7 @@ namespace Selnetix.YKT.Devices
       param.notifyMode = this.LEDSender.NOTIFY_EVENT;
       param.wmMessage = 1025U;
       // PowerSwitch maps to 1 for on and 0 for off.
-      int num = (int) this.LEDSender.Do_LED_SetPower(ref param, led.PowerSwitch ? 1 : 0);
+      this.LEDSender.Do_LED_SetPower(ref param, led.PowerSwitch ? 1 : 0);
     }
 
     public void SetLighteness(LED led)
@@ -399,7 +399,7 @@ namespace Selnetix.YKT.Devices
       param.notifyMode = this.LEDSender.NOTIFY_EVENT;
       param.wmMessage = 1025U;
       // Lighteness is cast to int as passed.
-      int num = (int) this.LEDSender.Do_LED_SetBright(ref param, (int) led.Lighteness);
+      this.LEDSender.Do_LED_SetBright(ref param, (int) led.Lighteness);
     }
 
     /// <summary>
