@@ -112,7 +112,7 @@ namespace Selnetix.YKT.Devices
       TSenderParam tSenderParam = new TSenderParam();
       this.GetDeviceParam(ref tSenderParam.devParam);
       tSenderParam.notifyMode = this.LEDSender.NOTIFY_EVENT;
-      tSenderParam.wmMessage = 1025U;
+      tSenderParam.wmMessage = WM_LED_NOTIFY;
       ushort root = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
       this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
       this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
@@ -153,7 +153,7 @@ namespace Selnetix.YKT.Devices
       TSenderParam tSenderParam = new TSenderParam();
       this.GetDeviceParam(ref tSenderParam.devParam);
       tSenderParam.notifyMode = this.LEDSender.NOTIFY_EVENT;
-      tSenderParam.wmMessage = 1025U;
+      tSenderParam.wmMessage = WM_LED_NOTIFY;
       ushort root = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
       this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
       this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
@@ -210,7 +210,7 @@ namespace Selnetix.YKT.Devices
       TSenderParam tSenderParam = new TSenderParam();
       this.GetDeviceParam(ref tSenderParam.devParam);
       tSenderParam.notifyMode = this.LEDSender.NOTIFY_EVENT;
-      tSenderParam.wmMessage = 1025U;
+      tSenderParam.wmMessage = WM_LED_NOTIFY;
       ushort root = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
       this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
       this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
@@ -296,24 +296,24 @@ namespace Selnetix.YKT.Devices
       TSenderParam tSenderParam = new TSenderParam();
       this.GetDeviceParam(ref tSenderParam.devParam);
       tSenderParam.notifyMode = this.LEDSender.NOTIFY_EVENT;
-      tSenderParam.wmMessage = 1025U;
+      tSenderParam.wmMessage = WM_LED_NOTIFY;
       ushort root = (ushort) this.LEDSender.Do_MakeRoot(this.LEDSender.ROOT_PLAY, this.LEDSender.COLOR_MODE_DOUBLE, this.LEDSender.SURVIVE_ALWAYS);
       this.LEDSender.Do_AddChapter(root, 30000U, this.LEDSender.WAIT_CHILD);
       this.LEDSender.Do_AddRegion(root, 0, 0, led.Width, led.Height, 0);
       // Single 10000 ms leaf. Three table backgrounds from ini files under the app path sit at y =
       // 0, 19 and 38.
       this.LEDSender.Do_AddLeaf(root, 10000U, this.LEDSender.WAIT_CHILD);
-      this.LEDSender.Do_AddTable(root, 0, 0, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo1.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
-      this.LEDSender.Do_AddTable(root, 0, 19, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo2.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
-      this.LEDSender.Do_AddTable(root, 0, 38, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo3.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 3000);
-      this.LEDSender.Do_AddTextEx(root, 2, 4, led.Width, 19, this.LEDSender.V_TRUE, 0, compyName, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      this.LEDSender.Do_AddTable(root, 0, 0, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo1.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, StopMethod.NoStop, (SpeedMode) 3, 3000);
+      this.LEDSender.Do_AddTable(root, 0, 19, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo2.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, StopMethod.NoStop, (SpeedMode) 3, 3000);
+      this.LEDSender.Do_AddTable(root, 0, 38, led.Width, led.Height, this.LEDSender.V_TRUE, Path.Combine(PathHelper.AppPath, "TableParamDemo3.ini"), string.Empty, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, StopMethod.NoStop, (SpeedMode) 3, 3000);
+      this.LEDSender.Do_AddTextEx(root, 2, 4, led.Width, 19, this.LEDSender.V_TRUE, 0, compyName, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, LEDAlignment.Left, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, StopMethod.NoStop, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
       // Clock sits on the header line at x = 67, beside the name at x = 2.
       this.LEDSender.Do_AddDateTimeEx(root, 67, 3, led.Width, 19, this.LEDSender.V_TRUE, 0, (LEDVertical) 0, "宋体", 10, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, 0, 0, 0, 0, "#h:#n:#s");
       // The warning line uses entry method 6, while the other lines use 1.
-      this.LEDSender.Do_AddTextEx(root, 0, 23, led.Width, 19, this.LEDSender.V_TRUE, 0, warningStr, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 6, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
-      this.LEDSender.Do_AddTextEx(root, 2, 42, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("场内:{0}", (object) countList[0]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
-      this.LEDSender.Do_AddTextEx(root, 66, 42, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("进场:{0}", (object) countList[1]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
-      this.LEDSender.Do_AddTextEx(root, 2, 61, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("出场:{0}", (object) countList[2]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      this.LEDSender.Do_AddTextEx(root, 0, 23, led.Width, 19, this.LEDSender.V_TRUE, 0, warningStr, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, LEDAlignment.Left, 0, (InMethod) 6, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, StopMethod.NoStop, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      this.LEDSender.Do_AddTextEx(root, 2, 42, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("场内:{0}", (object) countList[0]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, LEDAlignment.Left, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, StopMethod.NoStop, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      this.LEDSender.Do_AddTextEx(root, 66, 42, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("进场:{0}", (object) countList[1]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, LEDAlignment.Left, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, StopMethod.NoStop, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
+      this.LEDSender.Do_AddTextEx(root, 2, 61, led.Width, 19, this.LEDSender.V_TRUE, 0, string.Format("出场:{0}", (object) countList[2]), "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, LEDAlignment.Left, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 1, (SpeedMode) 3, StopMethod.NoStop, (SpeedMode) 3, led.BrushCardEventSecond * 1000);
       // Only swipe-type monitor events add the bottom line at y = 80; other events draw the counts
       // alone.
       if (swingCardInfo != null && swingCardInfo.MonitorType == MonitorType.Device)
@@ -347,8 +347,8 @@ namespace Selnetix.YKT.Devices
           // Falls back to the card number when the name is blank or "-".
           string text = string.IsNullOrWhiteSpace(swingCardInfo.Name) || swingCardInfo.Name == "-" ? swingCardInfo.CardNo : swingCardInfo.Name;
           // Swipe lines are shown for a fixed 5000 ms, independent of BrushCardEventSecond.
-          this.LEDSender.Do_AddTextEx(root, 2, 80, led.Width, 19, this.LEDSender.V_TRUE, 0, text, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 2, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 5000);
-          this.LEDSender.Do_AddTextEx(root, 66, 80, led.Width, 19, this.LEDSender.V_TRUE, 0, stateText, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, (LEDAlignment) 0, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 2, (SpeedMode) 3, (StopMethod) 0, (SpeedMode) 3, 5000);
+          this.LEDSender.Do_AddTextEx(root, 2, 80, led.Width, 19, this.LEDSender.V_TRUE, 0, text, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, LEDAlignment.Left, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 2, (SpeedMode) 3, StopMethod.NoStop, (SpeedMode) 3, 5000);
+          this.LEDSender.Do_AddTextEx(root, 66, 80, led.Width, 19, this.LEDSender.V_TRUE, 0, stateText, "宋体", 9, ColorHelper.ToRgbV2(16711680U), (LEDFontWeight) 0, this.LEDSender.V_FALSE, (LEDVertical) 0, LEDAlignment.Left, 0, (InMethod) 1, (SpeedMode) 3, (OutMethod) 2, (SpeedMode) 3, StopMethod.NoStop, (SpeedMode) 3, 5000);
         }
       }
       this.LEDSender.Do_LED_SendToScreen(ref tSenderParam, (int) root);
@@ -363,7 +363,7 @@ namespace Selnetix.YKT.Devices
       TSenderParam param = new TSenderParam();
       this.GetDeviceParam(ref param.devParam);
       param.notifyMode = this.LEDSender.NOTIFY_EVENT;
-      param.wmMessage = 1025U;
+      param.wmMessage = WM_LED_NOTIFY;
       this.LEDSender.Do_LED_AdjustTime(ref param);
     }
 
@@ -376,7 +376,7 @@ namespace Selnetix.YKT.Devices
       TSenderParam param = new TSenderParam();
       this.GetDeviceParam(ref param.devParam);
       param.notifyMode = this.LEDSender.NOTIFY_EVENT;
-      param.wmMessage = 1025U;
+      param.wmMessage = WM_LED_NOTIFY;
       return this.LEDSender.Do_LED_GetPower(ref param);
     }
 
@@ -386,7 +386,7 @@ namespace Selnetix.YKT.Devices
       TSenderParam param = new TSenderParam();
       this.GetDeviceParam(ref param.devParam);
       param.notifyMode = this.LEDSender.NOTIFY_EVENT;
-      param.wmMessage = 1025U;
+      param.wmMessage = WM_LED_NOTIFY;
       // PowerSwitch maps to 1 for on and 0 for off.
       this.LEDSender.Do_LED_SetPower(ref param, led.PowerSwitch ? 1 : 0);
     }
@@ -397,7 +397,7 @@ namespace Selnetix.YKT.Devices
       TSenderParam param = new TSenderParam();
       this.GetDeviceParam(ref param.devParam);
       param.notifyMode = this.LEDSender.NOTIFY_EVENT;
-      param.wmMessage = 1025U;
+      param.wmMessage = WM_LED_NOTIFY;
       // Lighteness is cast to int as passed.
       this.LEDSender.Do_LED_SetBright(ref param, (int) led.Lighteness);
     }
