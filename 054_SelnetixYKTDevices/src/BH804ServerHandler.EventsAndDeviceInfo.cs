@@ -77,12 +77,12 @@ namespace Selnetix.YKT.Devices
 				case 61442:
 					if (e.MessageBag.MessageData.Count > 0)
 					{
-						RecordOutSwitchFormatInfo flag = e.MessageBag.MessageData[0] as RecordOutSwitchFormatInfo;
+						RecordOutSwitchFormatInfo outSwitchInfo = e.MessageBag.MessageData[0] as RecordOutSwitchFormatInfo;
 						scInfo = new Selnetix.DataStructure.SwingCardInfo();
-						scInfo.SDID = flag.DoorNum;
-						scInfo.CreateDateTime = flag.DTime;
+						scInfo.SDID = outSwitchInfo.DoorNum;
+						scInfo.CreateDateTime = outSwitchInfo.DTime;
 						scInfo.DeviceGuid = base.Device.Identity;
-						scInfo.State = (int)flag.State;
+						scInfo.State = (int)outSwitchInfo.State;
 						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.OutDoorSwitch;
 						// Exit-button opens always carry access sign 2, while card swipes pass on
 						// the sign from the record.
@@ -93,29 +93,29 @@ namespace Selnetix.YKT.Devices
 				case 61443:
 					if (e.MessageBag.MessageData.Count > 0)
 					{
-						RecordDoorSensorFormatInfo flag2 = e.MessageBag.MessageData[0] as RecordDoorSensorFormatInfo;
+						RecordDoorSensorFormatInfo doorSensorInfo = e.MessageBag.MessageData[0] as RecordDoorSensorFormatInfo;
 						scInfo = new Selnetix.DataStructure.SwingCardInfo();
-						scInfo.SDID = flag2.DoorNum;
-						scInfo.CreateDateTime = flag2.DTime;
+						scInfo.SDID = doorSensorInfo.DoorNum;
+						scInfo.CreateDateTime = doorSensorInfo.DTime;
 						scInfo.DeviceGuid = base.Device.Identity;
-						scInfo.State = (int)flag2.State;
+						scInfo.State = (int)doorSensorInfo.State;
 						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.DoorSensor;
 						this.OnDeviceActualTimeState(new SwingCardEventArgs(this, scInfo.DoorGuid, scInfo));
 						// DoorNum is 1-based, so door 1 is stored at index 0. A door number above
 						// the list count leaves the cached sensor state unchanged, but the event
 						// above has already been raised.
-						if (flag2.DoorNum <= this.StateInfo.DoorSensorList.Count)
+						if (doorSensorInfo.DoorNum <= this.StateInfo.DoorSensorList.Count)
 						{
 							// Both closed states map to Close. Any other sensor state is reported
 							// in the event but not written into the cached list.
-							switch (flag2.State)
+							switch (doorSensorInfo.State)
 							{
 							case RecordDoorSensorType.CloseDoor:
 							case RecordDoorSensorType.DoorIsNotProperlyClosed:
-								this.StateInfo.DoorSensorList[flag2.DoorNum - 1] = Selnetix.DataStructure.DoorSensorState.Close;
+								this.StateInfo.DoorSensorList[doorSensorInfo.DoorNum - 1] = Selnetix.DataStructure.DoorSensorState.Close;
 								break;
 							case RecordDoorSensorType.OpenDoor:
-								this.StateInfo.DoorSensorList[flag2.DoorNum - 1] = Selnetix.DataStructure.DoorSensorState.Open;
+								this.StateInfo.DoorSensorList[doorSensorInfo.DoorNum - 1] = Selnetix.DataStructure.DoorSensorState.Open;
 								break;
 							}
 						}
@@ -129,12 +129,12 @@ namespace Selnetix.YKT.Devices
 				case 61444:
 					if (e.MessageBag.MessageData.Count > 0)
 					{
-						RecordRemoteOpenDoorFormatInfo flag3 = e.MessageBag.MessageData[0] as RecordRemoteOpenDoorFormatInfo;
+						RecordRemoteOpenDoorFormatInfo remoteOpenInfo = e.MessageBag.MessageData[0] as RecordRemoteOpenDoorFormatInfo;
 						scInfo = new Selnetix.DataStructure.SwingCardInfo();
-						scInfo.SDID = flag3.DoorNum;
-						scInfo.CreateDateTime = flag3.DTime;
+						scInfo.SDID = remoteOpenInfo.DoorNum;
+						scInfo.CreateDateTime = remoteOpenInfo.DTime;
 						scInfo.DeviceGuid = base.Device.Identity;
-						scInfo.State = (int)flag3.State;
+						scInfo.State = (int)remoteOpenInfo.State;
 						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.Software;
 						this.OnDeviceActualTimeState(new SwingCardEventArgs(this, scInfo.DoorGuid, scInfo));
 					}
@@ -142,12 +142,12 @@ namespace Selnetix.YKT.Devices
 				case 61445:
 					if (e.MessageBag.MessageData.Count > 0)
 					{
-						RecordAlarmFormatInfo flag4 = e.MessageBag.MessageData[0] as RecordAlarmFormatInfo;
+						RecordAlarmFormatInfo alarmInfo = e.MessageBag.MessageData[0] as RecordAlarmFormatInfo;
 						scInfo = new Selnetix.DataStructure.SwingCardInfo();
-						scInfo.SDID = flag4.DoorNum;
-						scInfo.CreateDateTime = flag4.DTime;
+						scInfo.SDID = alarmInfo.DoorNum;
+						scInfo.CreateDateTime = alarmInfo.DTime;
 						scInfo.DeviceGuid = base.Device.Identity;
-						scInfo.State = (int)flag4.State;
+						scInfo.State = (int)alarmInfo.State;
 						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.Alarm;
 						this.OnDeviceActualTimeState(new SwingCardEventArgs(this, scInfo.DoorGuid, scInfo));
 					}
@@ -155,12 +155,12 @@ namespace Selnetix.YKT.Devices
 				case 61446:
 					if (e.MessageBag.MessageData.Count > 0)
 					{
-						RecordSystemFormatInfo flag5 = e.MessageBag.MessageData[0] as RecordSystemFormatInfo;
+						RecordSystemFormatInfo sysInfo = e.MessageBag.MessageData[0] as RecordSystemFormatInfo;
 						scInfo = new Selnetix.DataStructure.SwingCardInfo();
 						// System notices are not tied to a door, so SDID is left unset.
-						scInfo.CreateDateTime = flag5.DTime;
+						scInfo.CreateDateTime = sysInfo.DTime;
 						scInfo.DeviceGuid = base.Device.Identity;
-						scInfo.State = (int)flag5.State;
+						scInfo.State = (int)sysInfo.State;
 						scInfo.MonitorType = Selnetix.DataStructure.MonitorType.System;
 						this.OnDeviceActualTimeState(new SwingCardEventArgs(this, scInfo.DoorGuid, scInfo));
 					}
