@@ -475,31 +475,31 @@ namespace Selnetix.YKT.Devices
                     case 61443://门磁
                         if (e.MessageBag.MessageData.Count > 0)
                         {
-                            FC8800.Struct.RecordDoorSensorFormatInfo info2 = e.MessageBag.MessageData[0] as FC8800.Struct.RecordDoorSensorFormatInfo;
+                            FC8800.Struct.RecordDoorSensorFormatInfo doorSensorInfo = e.MessageBag.MessageData[0] as FC8800.Struct.RecordDoorSensorFormatInfo;
                             info = new SwingCardInfo();
-                            info.SDID = info2.DoorNum;
-                            info.CreateDateTime = info2.DTime;
+                            info.SDID = doorSensorInfo.DoorNum;
+                            info.CreateDateTime = doorSensorInfo.DTime;
                             info.DeviceGuid = Device.Identity;
-                            info.State = (int)info2.State;
+                            info.State = (int)doorSensorInfo.State;
                             info.MonitorType = Selnetix.DataStructure.MonitorType.DoorSensor;
                             this.OnDeviceActualTimeState(new SwingCardEventArgs(this, info.DoorGuid, info));
 
                             // DoorNum is 1-based, so door 1 maps to index 0. The upper bound check
                             // keeps a door number beyond the sensor list from throwing, but a
                             // DoorNum of 0 would still index -1.
-                            if (info2.DoorNum <= this.StateInfo.DoorSensorList.Count)
+                            if (doorSensorInfo.DoorNum <= this.StateInfo.DoorSensorList.Count)
                             {
 
                                 // OpenDoor and DoorIsNotProperlyClosed both mark the sensor as on; only CloseDoor
                                 // marks it off, and any other state leaves the cached sensor value
                                 // unchanged while still raising the event.
-                                if (info2.State == RecordDoorSensorType.OpenDoor || info2.State == RecordDoorSensorType.DoorIsNotProperlyClosed)
+                                if (doorSensorInfo.State == RecordDoorSensorType.OpenDoor || doorSensorInfo.State == RecordDoorSensorType.DoorIsNotProperlyClosed)
                                 {
-                                    this.StateInfo.DoorSensorList[info2.DoorNum - 1] = DoorSensorState.Open;
+                                    this.StateInfo.DoorSensorList[doorSensorInfo.DoorNum - 1] = DoorSensorState.Open;
                                 }
-                                else if (info2.State == RecordDoorSensorType.CloseDoor)
+                                else if (doorSensorInfo.State == RecordDoorSensorType.CloseDoor)
                                 {
-                                    this.StateInfo.DoorSensorList[info2.DoorNum - 1] = DoorSensorState.Close;
+                                    this.StateInfo.DoorSensorList[doorSensorInfo.DoorNum - 1] = DoorSensorState.Close;
                                 }
                             }
                             // Any door-sensor push proves the link is alive, so the device is
