@@ -2034,10 +2034,10 @@ namespace Selnetix.YKT.Devices
                 uint dwEnrolldateValue = 0;//指纹或密码或（卡）登记时间
                 // A 256-space string is passed by ref so that the SDK has room to write the user
                 // name back into it.
-                string temp256 = new string(' ', 256);
+                string userName = new string(' ', 256);
                 result = F392SDK.FK_USBGetOneEnrollData(AnHandleIndex, ref iEnrollNumber,
                                           ref iBackupNumber, ref iPrivilege, memBufferValue,
-                                          ref dwEnrolldateValue, ref iTmpValue, ref temp256);
+                                          ref dwEnrolldateValue, ref iTmpValue, ref userName);
                 if (result == 1)
                 {
                     if (!resultDic.ContainsKey(iEnrollNumber))
@@ -2046,7 +2046,7 @@ namespace Selnetix.YKT.Devices
                         record.MachinePrivilege = (MachinePrivilege)iPrivilege;
                         record.PersonnelID = iEnrollNumber;
                         record.IsUse = iTmpValue == 1;
-                        record.Name = temp256;
+                        record.Name = userName;
                         var backupType = (BackupNumber)iBackupNumber;
                         switch (backupType)
                         {
