@@ -323,17 +323,17 @@ namespace Selnetix.YKT.Devices
                     msgAsk8.MessageData.Add(m_CU5816InitDeviceInfo.SaveRecordMode);
                     CmdHandler.SendMessageBagWait(msgAsk8, 5000, true);
 
-                    List<RelayOutputType> list52 = new List<RelayOutputType>();
+                    List<RelayOutputType> relayOutputTypeList = new List<RelayOutputType>();
 
                         // The list holds 65 entries, one per relay plus the fire alarm output, all
                         // set to the same output type.
                         for (int i = 0; i < 65; i++)
                         {
-                        list52.Add(m_CU5816InitDeviceInfo.RelayOutputType);
+                        relayOutputTypeList.Add(m_CU5816InitDeviceInfo.RelayOutputType);
                     }
                     //64个继电器，一个火警
                     MessageBagFC8864 msgAsk52 = new MessageBagFC8864(52, SN, Password);
-                    msgAsk52.MessageData.Add(list52);
+                    msgAsk52.MessageData.Add(relayOutputTypeList);
                     CmdHandler.SendMessageBagWait(msgAsk52, 5000, true);
 
                     MessageBagFC8864 msgAsk12 = new MessageBagFC8864(12, SN, Password);
