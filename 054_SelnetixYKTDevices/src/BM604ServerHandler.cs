@@ -576,16 +576,16 @@ namespace Selnetix.YKT.Devices
                             // result code with a null value.
                             if (msgRnd.MessageData.Count > 0)
                             {
-                                resultAction((YKTResultCode)ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), (string)msgRnd.MessageData[0]);
+                                resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), (string)msgRnd.MessageData[0]);
                             }
                             else
                             {
-                                resultAction((YKTResultCode)ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), null);
+                                resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), null);
                             }
                         }
                         else
                         {
-                            resultAction((YKTResultCode)ResultCodeConverter.ToYKTResultCode(FC8800.Protocol.ResultCodeFC8800.无应答), null);
+                            resultAction(ResultCodeConverter.ToYKTResultCode(FC8800.Protocol.ResultCodeFC8800.无应答), null);
                         }
                     },
                     timeOutMillSec);

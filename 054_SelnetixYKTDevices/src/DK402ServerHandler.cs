@@ -1467,7 +1467,7 @@ namespace Selnetix.YKT.Devices
             if (this.IsConnect == true)
             {
                 MessageBag401 msgSnd = new MessageBag401(0x54, 0x20);
-                msgSnd.MessageData.Add((int) info.OutputSignal);
+                msgSnd.MessageData.Add(info.OutputSignal);
                 YKTResultCode resultCode = YKTResultCode.OK;
                 DK402SysInfo resultInfo = new DK402SysInfo();
                 this.CmdHandler.SendMessageBag(msgSnd, delegate (Communicator<MessageHead401, MessageBag401> comm, MessageBag401 msgRnd, MessageBag401 msgRst, bool timeout, object data) {

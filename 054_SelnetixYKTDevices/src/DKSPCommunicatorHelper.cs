@@ -179,7 +179,7 @@ namespace Selnetix.YKT.Devices
                             msgSend12.MessageData.Add(ReadInfoType.Version);
                             MessageBag401 rst12 = this.Comm.SendMessageBagWait(msgSend12, 300, true);
                             m_SerialPortDeviceInfo = new SerialPortDeviceInfo();
-                            m_SerialPortDeviceInfo.Address = (int)address;
+                            m_SerialPortDeviceInfo.Address = address;
                             m_SerialPortDeviceInfo.TypeID = ObjectType.DK402_SP;
                             m_SerialPortDeviceInfo.Model = "CU-DK402";
                             if (rst11 != null)

@@ -416,7 +416,7 @@ namespace Selnetix.YKT.Devices
                     {
                         // This test repeats the filter applied when the list was built. Every
                         // listed item passes it.
-                        if ((m_GetAmountType & (GetAmountType)tmpGetAmountType) == (GetAmountType)tmpGetAmountType)
+                        if ((m_GetAmountType & tmpGetAmountType) == tmpGetAmountType)
                         {
                             int result = 0;
                             //整形类指标
@@ -1668,7 +1668,7 @@ namespace Selnetix.YKT.Devices
                         ErrorCode indexResult = (ErrorCode)result;
                         if (indexResult != ErrorCode.OK)
                         {
-                            Log.WriteLog($"下载时间组失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
+                            Log.WriteLog($"下载时间组失败 原因：{LanguageManager.GetString(indexResult)}");
                         }
                         else
                         {
@@ -1716,7 +1716,7 @@ namespace Selnetix.YKT.Devices
                         ErrorCode indexResult = (ErrorCode)result;
                         if (indexResult != ErrorCode.OK)
                         {
-                            Log.WriteLog($"上传时间组失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
+                            Log.WriteLog($"上传时间组失败 原因：{LanguageManager.GetString(indexResult)}");
                         }
                         // The overall code is OK whenever the list was non-empty. Per-group
                         // failures show only in indexDic.
@@ -1759,7 +1759,7 @@ namespace Selnetix.YKT.Devices
                         ErrorCode indexResult = (ErrorCode)result;
                         if (indexResult != ErrorCode.OK)
                         {
-                            Log.WriteLog($"下载用户时间段失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
+                            Log.WriteLog($"下载用户时间段失败 原因：{LanguageManager.GetString(indexResult)}");
                         }
                         else
                         {
@@ -1811,7 +1811,7 @@ namespace Selnetix.YKT.Devices
                         ErrorCode indexResult = (ErrorCode)result;
                         if (indexResult != ErrorCode.OK)
                         {
-                            Log.WriteLog($"上传用户时间段失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
+                            Log.WriteLog($"上传用户时间段失败 原因：{LanguageManager.GetString(indexResult)}");
                         }
                         indexResultCode.Add(item.Key, indexResult.ToYKTResultCode());
                     }
@@ -1846,7 +1846,7 @@ namespace Selnetix.YKT.Devices
                 ErrorCode indexResult = (ErrorCode)result;
                 if (indexResult != ErrorCode.OK)
                 {
-                    Log.WriteLog($"下载组合开门失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
+                    Log.WriteLog($"下载组合开门失败 原因：{LanguageManager.GetString(indexResult)}");
                 }
                 else
                 {
@@ -1903,7 +1903,7 @@ namespace Selnetix.YKT.Devices
                 ErrorCode indexResult = (ErrorCode)result;
                 if (indexResult != ErrorCode.OK)
                 {
-                    Log.WriteLog($"上传组合开门失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
+                    Log.WriteLog($"上传组合开门失败 原因：{LanguageManager.GetString(indexResult)}");
                 }
                 else
                 {
@@ -1958,7 +1958,7 @@ namespace Selnetix.YKT.Devices
                 ErrorCode indexResultCode = (ErrorCode)result;
                 if (indexResultCode != ErrorCode.OK)
                 {
-                    Log.WriteLog($"获取系统参数失败 原因：{LanguageManager.GetString((ErrorCode)indexResultCode)}");
+                    Log.WriteLog($"获取系统参数失败 原因：{LanguageManager.GetString(indexResultCode)}");
                 }
                 Msg0x00000002Handler();
 
@@ -1984,7 +1984,7 @@ namespace Selnetix.YKT.Devices
                 ErrorCode indexResult = (ErrorCode)result;
                 if (indexResult != ErrorCode.OK)
                 {
-                    Log.WriteLog($"设置系统参数失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
+                    Log.WriteLog($"设置系统参数失败 原因：{LanguageManager.GetString(indexResult)}");
                 }
                 Msg0x00000002Handler();
 
@@ -2014,7 +2014,7 @@ namespace Selnetix.YKT.Devices
                 ErrorCode indexResult = (ErrorCode)result;
                 if (indexResult != ErrorCode.OK)
                 {
-                    Log.WriteLog($"获取服务器信息失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
+                    Log.WriteLog($"获取服务器信息失败 原因：{LanguageManager.GetString(indexResult)}");
                 }
                 Msg0x00000002Handler();
 
@@ -2039,7 +2039,7 @@ namespace Selnetix.YKT.Devices
                 ErrorCode indexResult = (ErrorCode)result;
                 if (indexResult != ErrorCode.OK)
                 {
-                    Log.WriteLog($"设置服务器信息失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
+                    Log.WriteLog($"设置服务器信息失败 原因：{LanguageManager.GetString(indexResult)}");
                 }
                 Msg0x00000002Handler();
 
@@ -2065,7 +2065,7 @@ namespace Selnetix.YKT.Devices
             ErrorCode indexResult = (ErrorCode)result;
             if (indexResult != ErrorCode.OK)
             {
-                Log.WriteLog($"导入文件失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
+                Log.WriteLog($"导入文件失败 原因：{LanguageManager.GetString(indexResult)}");
             }
 
             // Continues only while the load succeeded. After that each FK_USBGetOneEnrollData
@@ -2450,7 +2450,7 @@ namespace Selnetix.YKT.Devices
                 ErrorCode indexResult = (ErrorCode)result;
                 if (indexResult != ErrorCode.OK)
                 {
-                    Log.WriteLog($"清除所有用户与出入记录失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
+                    Log.WriteLog($"清除所有用户与出入记录失败 原因：{LanguageManager.GetString(indexResult)}");
                 }
 
                 resultAction(indexResult.ToYKTResultCode());
@@ -2799,7 +2799,7 @@ namespace Selnetix.YKT.Devices
                 ErrorCode indexResult = (ErrorCode)nResult;
                 if (indexResult != ErrorCode.OK)
                 {
-                    Log.WriteLog($"导入通行记录文件失败 原因：{LanguageManager.GetString((ErrorCode)indexResult)}");
+                    Log.WriteLog($"导入通行记录文件失败 原因：{LanguageManager.GetString(indexResult)}");
                 }
                 else//成功
                 {

@@ -2375,7 +2375,7 @@ namespace Selnetix.YKT.Devices
 							}
 							// Deleting everything always reports OK, whatever the individual
 							// deletes returned.
-							callback( ( ( ErrorCode ) ErrorCode.OK ).ToYKTResultCode() );
+							callback( ErrorCode.OK.ToYKTResultCode() );
 						} );
 					};
 
@@ -2391,7 +2391,7 @@ namespace Selnetix.YKT.Devices
 							nextAction();
 						}, ( ) =>
 						{
-							callback( ( ( ErrorCode ) ErrorCode.OK ).ToYKTResultCode() );
+							callback( ErrorCode.OK.ToYKTResultCode() );
 						} );
 					};
 
@@ -2530,7 +2530,7 @@ namespace Selnetix.YKT.Devices
 						{
 							result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, machinePersonnelID, ( int ) BackupNumber.BACKUP_Face );
 						}
-						callback( ( ( ErrorCode ) ErrorCode.OK ).ToYKTResultCode() );
+						callback( ErrorCode.OK.ToYKTResultCode() );
 					} );
 				};
 
@@ -2547,7 +2547,7 @@ namespace Selnetix.YKT.Devices
 						nextAction();
 					}, ( ) =>
 					{
-						callback( ( ( ErrorCode ) ErrorCode.OK ).ToYKTResultCode() );
+						callback( ErrorCode.OK.ToYKTResultCode() );
 					} );
 				};
 
@@ -2687,7 +2687,7 @@ namespace Selnetix.YKT.Devices
 						// Sets the machine privilege field of each listed user to the same
 						// m_PersonnelNumber.
 						result = F370_390_SDK.FK_ModifyPrivilege( AnHandleIndex, record.PersonnelID, 0, m_PersonnelNumber );
-						ErrorCode code = ( ErrorCode ) ( int ) result;
+						ErrorCode code = ( ErrorCode ) result;
 						callback( code.ToYKTResultCode() );
 					};
 

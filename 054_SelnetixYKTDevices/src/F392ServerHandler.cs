@@ -740,7 +740,7 @@ namespace Selnetix.YKT.Devices
                             // A 40-byte buffer holds the password or card data. The raw bytes are
                             // kept even when the text does not parse as a uint.
                             var buffer = new byte[40];
-                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (int)BackupNumber.BACKUP_PSW, ref apnMachinePrivilege, (byte[])buffer, ref tmpValue);
+                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (int)BackupNumber.BACKUP_PSW, ref apnMachinePrivilege, buffer, ref tmpValue);
                             if (result == 1)
                             {
                                 var str = showCardorPasswd(buffer);
@@ -764,7 +764,7 @@ namespace Selnetix.YKT.Devices
                         if ((item.Value.Feature & FeatureType.IDCard) == FeatureType.IDCard)
                         {
                             var buffer = new byte[40];
-                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (int)BackupNumber.BACKUP_CARD, ref apnMachinePrivilege, (byte[])buffer, ref tmpValue);
+                            result = F392SDK.FK_GetEnrollData(AnHandleIndex, item.Value.PersonnelID, (int)BackupNumber.BACKUP_CARD, ref apnMachinePrivilege, buffer, ref tmpValue);
                             if (result == 1)
                             {
                                 var str = showCardorPasswd(buffer);
@@ -2717,7 +2717,7 @@ namespace Selnetix.YKT.Devices
                             // both palms, ignoring each result.
                             CommFunction.AsynForeachList<Int32>(indexList, (index, nextAction) =>
                             {
-                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)index);
+                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, index);
                                 nextAction();
                             }, () =>
                             {
@@ -2738,7 +2738,7 @@ namespace Selnetix.YKT.Devices
 
                             CommFunction.AsynForeachList<Int32>(indexList, (index, nextAction) =>
                             {
-                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)index);
+                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, index);
                                 nextAction();
                             }, () =>
                             {
@@ -2767,7 +2767,7 @@ namespace Selnetix.YKT.Devices
 
                             CommFunction.AsynForeachList<Int32>(indexList, (index, nextAction) =>
                             {
-                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (int)index);
+                                result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, index);
                                 nextAction();
                             }, () =>
                             {

@@ -321,7 +321,7 @@ namespace Selnetix.YKT.Devices
         string stateText = string.Empty;
         // The listed state codes show entered or exited, chosen by AccessSign == 1. Code 12 shows
         // illegal card. Every other code adds nothing.
-        switch ((int) swingCardInfo.State)
+        switch (swingCardInfo.State)
         {
           case 1:
           case 2:
@@ -398,8 +398,7 @@ namespace Selnetix.YKT.Devices
       this.GetDeviceParam(ref param.devParam);
       param.notifyMode = this.LEDSender.NOTIFY_EVENT;
       param.wmMessage = WM_LED_NOTIFY;
-      // Lighteness is cast to int as passed.
-      this.LEDSender.Do_LED_SetBright(ref param, (int) led.Lighteness);
+      this.LEDSender.Do_LED_SetBright(ref param, led.Lighteness);
     }
 
     /// <summary>

@@ -933,7 +933,7 @@ namespace Selnetix.YKT.Devices
                         {
                             // The cast needs the parameter value boxed as int.
                             int _paramtag = (int)msgRnd2.MessageData[0];
-                            resultAction.Invoke(resultCode, (int)_paramtag);
+                            resultAction.Invoke(resultCode, _paramtag);
                         }
                         else
                         {
@@ -1103,7 +1103,7 @@ namespace Selnetix.YKT.Devices
                             // An OK reply must carry the group boxed as int in field 0, or the
                             // unboxing throws.
                             int _group = (int)msgRnd2.MessageData[0];
-                            resultAction.Invoke(resultCode, (int)_group);
+                            resultAction.Invoke(resultCode, _group);
                         }
                         else
                         {
@@ -1145,7 +1145,7 @@ namespace Selnetix.YKT.Devices
                         if (resultCode.IsOK())
                         {
                             int _group = (int)msgRnd2.MessageData[0];
-                            resultAction.Invoke(resultCode, (int)_group);
+                            resultAction.Invoke(resultCode, _group);
                         }
                         else
                         {
@@ -1765,7 +1765,7 @@ namespace Selnetix.YKT.Devices
                             // The first reply field must be boxed as the UseType enum itself or
                             // its underlying type, or the unboxing throws.
                             UseType _addr = (UseType)msgRnd2.MessageData[0];
-                            resultAction.Invoke(resultCode, (UseType)_addr);
+                            resultAction.Invoke(resultCode, _addr);
                         }
                         else
                         {
