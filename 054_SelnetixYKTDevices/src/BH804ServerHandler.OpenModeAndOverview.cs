@@ -139,7 +139,7 @@ namespace Selnetix.YKT.Devices
                     default:
                         // Any open mode outside the three handled values is reported as 65551, and
                         // no message is sent.
-                        resultAction((YKTResultCode)65551);
+                        resultAction(YKTResultCode.Unkown);
                         break;
                 }
             }
@@ -147,7 +147,7 @@ namespace Selnetix.YKT.Devices
             {
                 // When not connected nothing is sent, and 65550 is reported at once. Every public
                 // handler here uses the same rule.
-                resultAction((YKTResultCode)65550);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
 
@@ -171,13 +171,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction((YKTResultCode)65537);
+                        resultAction(YKTResultCode.Timeout);
                     }
                 }, 12000);
             }
             else
             {
-                resultAction((YKTResultCode)65550);
+                resultAction(YKTResultCode.DeviceOffline);
             }
         }
         #endregion
@@ -314,7 +314,7 @@ namespace Selnetix.YKT.Devices
                                 {
                                     if (m_AllFunctionInfo == null)
                                     {
-                                        resultAction((YKTResultCode)65551, comDevice, doorList);
+                                        resultAction(YKTResultCode.Unkown, comDevice, doorList);
                                         break;
                                     }
                                     comDevice.UseCardBecomeDueRemind = isCardExpire;
@@ -455,13 +455,13 @@ namespace Selnetix.YKT.Devices
                     }
                     else
                     {
-                        resultAction((YKTResultCode)65551, comDevice, doorList);
+                        resultAction(YKTResultCode.Unkown, comDevice, doorList);
                     }
                 }, 15000);
             }
             else
             {
-                resultAction((YKTResultCode)65550, comDevice, doorList);
+                resultAction(YKTResultCode.DeviceOffline, comDevice, doorList);
             }
         }
 

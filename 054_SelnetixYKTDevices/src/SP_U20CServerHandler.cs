@@ -219,9 +219,9 @@ namespace Selnetix.YKT.Devices
                     ResultCode_U20C errorCode = (ResultCode_U20C)msgBag.MessageData[0];
                     return errorCode;
                 }
-                else { return (ResultCode_U20C)0; }
+                else { return ResultCode_U20C.OK; }
             }
-            else { return (ResultCode_U20C)0X37; }
+            else { return ResultCode_U20C.Timeout; }
         }
 
         /// <summary>

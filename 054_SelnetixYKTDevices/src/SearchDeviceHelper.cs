@@ -217,7 +217,7 @@ namespace Selnetix.YKT.Devices
                 IsBusy = false;
                 if (FinishedAction != null)
                 {
-                    FinishedAction((YKTResultCode)(0));
+                    FinishedAction(YKTResultCode.OK);
                 }
             }
         }
