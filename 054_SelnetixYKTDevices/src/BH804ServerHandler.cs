@@ -166,8 +166,8 @@ namespace Selnetix.YKT.Devices
                 CmdHandler = BHClientManager.Single.GetCommHandler((Device as MJNetDevice).SerialNumber);
 
 
-                bool bl = CmdHandler != null && CmdHandler.IsTcpOpen;
-                if (bl)
+                bool isOpen = CmdHandler != null && CmdHandler.IsTcpOpen;
+                if (isOpen)
                 {
                     // Removing before adding keeps exactly one subscription, so a repeated Connect
                     // on the same handler does not deliver each message twice.
@@ -191,7 +191,7 @@ namespace Selnetix.YKT.Devices
                 }
 
                 if (resultAction != null)
-                    resultAction(bl);
+                    resultAction(isOpen);
 
                 // This path returns early, so StateInfo.State must be set here; the IP path sets
                 // it inside its callback.

@@ -173,8 +173,8 @@ namespace Selnetix.YKT.Devices
                 CmdHandler = G7ClientManager.Single.GetCommHandler((Device as MJNetDevice).IP);
                 // If the lookup returns null or a closed link, the device is reported as
                 // disconnected, and CmdHandler is still overwritten with that value.
-                bool b = CmdHandler != null && CmdHandler.IsTcpOpen;
-                if (b)
+                bool isOpen = CmdHandler != null && CmdHandler.IsTcpOpen;
+                if (isOpen)
                 {
                     // Each subscription is removed before it is added. Connect can run many times
                     // on the same client, and a duplicate subscription would deliver every swipe
@@ -194,7 +194,7 @@ namespace Selnetix.YKT.Devices
 
                 if (resultAction != null)
                 {
-                    resultAction.Invoke(b);
+                    resultAction.Invoke(isOpen);
                 }
                 // In client mode the keep-alive timer is not started here, so link state only
                 // changes through the Opened and Closed events or later calls.
@@ -208,8 +208,8 @@ namespace Selnetix.YKT.Devices
                 ServerManagerS7.Single.GetServerComHandler((Device as MJNetDevice).IP, ServerPort, (serverComHandler) =>
                 {
                     CmdHandler = serverComHandler;
-                    bool b = serverComHandler != null && serverComHandler.IsTcpOpen;
-                    if (b)
+                    bool isOpen = serverComHandler != null && serverComHandler.IsTcpOpen;
+                    if (isOpen)
                     {
                         CmdHandler.TcpClient.MessageBagReceived -= TcpClient_MessageBagReceived;
                         CmdHandler.TcpClient.MessageBagReceived += TcpClient_MessageBagReceived;
@@ -228,7 +228,7 @@ namespace Selnetix.YKT.Devices
                     StartKeepAliveTime();
                     if (resultAction != null)
                     {
-                        resultAction.Invoke(b);
+                        resultAction.Invoke(isOpen);
                     }
                 });
             }
