@@ -169,76 +169,76 @@ namespace Selnetix.YKT.Devices
             };
             if (IsConnect)
             {
-                MessageBagBM messageBagFC8800_1 = new MessageBagBM(58, SN, Password);
-                MessageBagBM messageBagFC8800_2 = new MessageBagBM(60, SN, Password);
+                MessageBagBM getReadCardType = new MessageBagBM(58, SN, Password);
+                MessageBagBM getRelayOutputType = new MessageBagBM(60, SN, Password);
                 // The read-card and relay settings are kept as lists for all doors and written
                 // back whole. Both lists are read first so that only this door's entry changes and
                 // the other doors keep their current values.
-                MessageBagBM messageBagFC8800_3 = CmdHandler.SendMessageBagWait(messageBagFC8800_1, 5000, true);
-                MessageBagBM messageBagFC8800_4 = CmdHandler.SendMessageBagWait(messageBagFC8800_2, 5000, true);
+                MessageBagBM rstGetReadCardType = CmdHandler.SendMessageBagWait(getReadCardType, 5000, true);
+                MessageBagBM rstGetRelayOutputType = CmdHandler.SendMessageBagWait(getRelayOutputType, 5000, true);
                 // The lists are changed and sent back only if both reads returned data. If either
                 // read failed, no write is sent at all.
-                if (messageBagFC8800_3 != null && messageBagFC8800_4 != null && (messageBagFC8800_3.MessageData.Count > 0 && messageBagFC8800_4.MessageData.Count > 0))
+                if (rstGetReadCardType != null && rstGetRelayOutputType != null && (rstGetReadCardType.MessageData.Count > 0 && rstGetRelayOutputType.MessageData.Count > 0))
                 {
-                    List<ReadCardType> rcst = messageBagFC8800_3.MessageData[0] as List<ReadCardType>;
-                    List<RelayOutputType> rlt = messageBagFC8800_4.MessageData[0] as List<RelayOutputType>;
+                    List<ReadCardType> rcst = rstGetReadCardType.MessageData[0] as List<ReadCardType>;
+                    List<RelayOutputType> rlt = rstGetRelayOutputType.MessageData[0] as List<RelayOutputType>;
                     // Tag is a 1-based door number, so door 1 is list index 0. Unlike the read
                     // method, this path does not check Tag against the list length.
                     rcst[doorObj.Tag - 1] = (ReadCardType)doorObj.ReadCardType;
                     rlt[doorObj.Tag - 1] = (RelayOutputType)doorObj.RelayOutputType;
-                    MessageBagBM messageBagFC8800_5 = new MessageBagBM(59, SN, Password);
-                    messageBagFC8800_5.MessageData.Add(rcst);
-                    MessageBagBM messageBagFC8800_6 = new MessageBagBM(61, SN, Password);
-                    messageBagFC8800_6.MessageData.Add(rlt);
-                    MessageBagBM messageBagFC8800_7 = new MessageBagBM(75, SN, Password);
+                    MessageBagBM setReadCardType = new MessageBagBM(59, SN, Password);
+                    setReadCardType.MessageData.Add(rcst);
+                    MessageBagBM setRelayOutputType = new MessageBagBM(61, SN, Password);
+                    setRelayOutputType.MessageData.Add(rlt);
+                    MessageBagBM setOpenDoorSecond = new MessageBagBM(75, SN, Password);
                     // Per-door commands carry the door number as a single byte ahead of the value,
                     // so Tag must fit in 0..255.
-                    messageBagFC8800_7.MessageData.Add((byte)doorObj.Tag);
+                    setOpenDoorSecond.MessageData.Add((byte)doorObj.Tag);
                     // The wire value is 16 bits, so OpenDoorSecond must stay within 0..65535 to be
                     // sent unchanged.
-                    messageBagFC8800_7.MessageData.Add((ushort)doorObj.OpenDoorSecond);
-                    MessageBagBM messageBagFC8800_8 = new MessageBagBM(78, SN, Password);
-                    messageBagFC8800_8.MessageData.Add((byte)doorObj.Tag);
-                    messageBagFC8800_8.MessageData.Add(doorObj.UseIllegalCardReadAlarm);
-                    MessageBagBM messageBagFC8800_9 = new MessageBagBM(83, SN, Password);
-                    messageBagFC8800_9.MessageData.Add((byte)doorObj.Tag);
-                    messageBagFC8800_9.MessageData.Add(doorObj.UseFQH);
-                    MessageBagBM messageBagFC8800_10 = new MessageBagBM(94, SN, Password);
-                    messageBagFC8800_10.MessageData.Add((byte)doorObj.Tag);
-                    messageBagFC8800_10.MessageData.Add(doorObj.UseSoundMsg);
-                    MessageBagBM messageBagFC8800_11 = new MessageBagBM(96, SN, Password);
-                    messageBagFC8800_11.MessageData.Add((byte)doorObj.Tag);
-                    messageBagFC8800_11.MessageData.Add(doorObj.UseTogetherReadCardOpenDoor);
-                    MessageBagBM messageBagFC8800_12 = new MessageBagBM(98, SN, Password);
-                    messageBagFC8800_12.MessageData.Add((byte)doorObj.Tag);
-                    messageBagFC8800_12.MessageData.Add(doorObj.UseKeyboardManager);
+                    setOpenDoorSecond.MessageData.Add((ushort)doorObj.OpenDoorSecond);
+                    MessageBagBM setIllegalCardReadAlarm = new MessageBagBM(78, SN, Password);
+                    setIllegalCardReadAlarm.MessageData.Add((byte)doorObj.Tag);
+                    setIllegalCardReadAlarm.MessageData.Add(doorObj.UseIllegalCardReadAlarm);
+                    MessageBagBM setFQH = new MessageBagBM(83, SN, Password);
+                    setFQH.MessageData.Add((byte)doorObj.Tag);
+                    setFQH.MessageData.Add(doorObj.UseFQH);
+                    MessageBagBM setSoundMsg = new MessageBagBM(94, SN, Password);
+                    setSoundMsg.MessageData.Add((byte)doorObj.Tag);
+                    setSoundMsg.MessageData.Add(doorObj.UseSoundMsg);
+                    MessageBagBM setTogetherReadCard = new MessageBagBM(96, SN, Password);
+                    setTogetherReadCard.MessageData.Add((byte)doorObj.Tag);
+                    setTogetherReadCard.MessageData.Add(doorObj.UseTogetherReadCardOpenDoor);
+                    MessageBagBM setKeyboardManager = new MessageBagBM(98, SN, Password);
+                    setKeyboardManager.MessageData.Add((byte)doorObj.Tag);
+                    setKeyboardManager.MessageData.Add(doorObj.UseKeyboardManager);
                     // The writes go one after another, and each blocks for up to 5000 ms. If the
                     // controller stops answering, all eight can take up to 40 s on the calling
                     // thread.
-                    MessageBagBM messageBagFC8800_13 = CmdHandler.SendMessageBagWait(messageBagFC8800_5, 5000, true);
-                    MessageBagBM messageBagFC8800_14 = CmdHandler.SendMessageBagWait(messageBagFC8800_6, 5000, true);
-                    MessageBagBM messageBagFC8800_15 = CmdHandler.SendMessageBagWait(messageBagFC8800_7, 5000, true);
-                    MessageBagBM messageBagFC8800_16 = CmdHandler.SendMessageBagWait(messageBagFC8800_8, 5000, true);
-                    MessageBagBM messageBagFC8800_17 = CmdHandler.SendMessageBagWait(messageBagFC8800_9, 5000, true);
-                    MessageBagBM messageBagFC8800_18 = CmdHandler.SendMessageBagWait(messageBagFC8800_10, 5000, true);
-                    MessageBagBM messageBagFC8800_19 = CmdHandler.SendMessageBagWait(messageBagFC8800_11, 5000, true);
-                    MessageBagBM messageBagFC8800_20 = CmdHandler.SendMessageBagWait(messageBagFC8800_12, 5000, true);
-                    if (messageBagFC8800_13 != null)
-                        dictionary[59] = ResultCodeConverter.ToYKTResultCode(messageBagFC8800_13.Head.ResultCode);
-                    if (messageBagFC8800_14 != null)
-                        dictionary[61] = ResultCodeConverter.ToYKTResultCode(messageBagFC8800_14.Head.ResultCode);
-                    if (messageBagFC8800_15 != null)
-                        dictionary[75] = ResultCodeConverter.ToYKTResultCode(messageBagFC8800_15.Head.ResultCode);
-                    if (messageBagFC8800_16 != null)
-                        dictionary[78] = ResultCodeConverter.ToYKTResultCode(messageBagFC8800_16.Head.ResultCode);
-                    if (messageBagFC8800_17 != null)
-                        dictionary[83] = ResultCodeConverter.ToYKTResultCode(messageBagFC8800_17.Head.ResultCode);
-                    if (messageBagFC8800_18 != null)
-                        dictionary[94] = ResultCodeConverter.ToYKTResultCode(messageBagFC8800_18.Head.ResultCode);
-                    if (messageBagFC8800_19 != null)
-                        dictionary[96] = ResultCodeConverter.ToYKTResultCode(messageBagFC8800_19.Head.ResultCode);
-                    if (messageBagFC8800_20 != null)
-                        dictionary[98] = ResultCodeConverter.ToYKTResultCode(messageBagFC8800_20.Head.ResultCode);
+                    MessageBagBM rstSetReadCardType = CmdHandler.SendMessageBagWait(setReadCardType, 5000, true);
+                    MessageBagBM rstSetRelayOutputType = CmdHandler.SendMessageBagWait(setRelayOutputType, 5000, true);
+                    MessageBagBM rstSetOpenDoorSecond = CmdHandler.SendMessageBagWait(setOpenDoorSecond, 5000, true);
+                    MessageBagBM rstSetIllegalCardReadAlarm = CmdHandler.SendMessageBagWait(setIllegalCardReadAlarm, 5000, true);
+                    MessageBagBM rstSetFQH = CmdHandler.SendMessageBagWait(setFQH, 5000, true);
+                    MessageBagBM rstSetSoundMsg = CmdHandler.SendMessageBagWait(setSoundMsg, 5000, true);
+                    MessageBagBM rstSetTogetherReadCard = CmdHandler.SendMessageBagWait(setTogetherReadCard, 5000, true);
+                    MessageBagBM rstSetKeyboardManager = CmdHandler.SendMessageBagWait(setKeyboardManager, 5000, true);
+                    if (rstSetReadCardType != null)
+                        dictionary[59] = ResultCodeConverter.ToYKTResultCode(rstSetReadCardType.Head.ResultCode);
+                    if (rstSetRelayOutputType != null)
+                        dictionary[61] = ResultCodeConverter.ToYKTResultCode(rstSetRelayOutputType.Head.ResultCode);
+                    if (rstSetOpenDoorSecond != null)
+                        dictionary[75] = ResultCodeConverter.ToYKTResultCode(rstSetOpenDoorSecond.Head.ResultCode);
+                    if (rstSetIllegalCardReadAlarm != null)
+                        dictionary[78] = ResultCodeConverter.ToYKTResultCode(rstSetIllegalCardReadAlarm.Head.ResultCode);
+                    if (rstSetFQH != null)
+                        dictionary[83] = ResultCodeConverter.ToYKTResultCode(rstSetFQH.Head.ResultCode);
+                    if (rstSetSoundMsg != null)
+                        dictionary[94] = ResultCodeConverter.ToYKTResultCode(rstSetSoundMsg.Head.ResultCode);
+                    if (rstSetTogetherReadCard != null)
+                        dictionary[96] = ResultCodeConverter.ToYKTResultCode(rstSetTogetherReadCard.Head.ResultCode);
+                    if (rstSetKeyboardManager != null)
+                        dictionary[98] = ResultCodeConverter.ToYKTResultCode(rstSetKeyboardManager.Head.ResultCode);
                     // Success here only means the two reads worked. The caller has to check each
                     // dictionary entry, because individual writes may have failed or timed out.
                     resultAction.Invoke(YKTResultCode.OK, dictionary);
@@ -264,35 +264,35 @@ namespace Selnetix.YKT.Devices
         {
             if (IsConnect)
             {
-                MessageBagBM messageBagFC8800_1 = new MessageBagBM(58, SN, Password);
-                MessageBagBM messageBagFC8800_2 = new MessageBagBM(60, SN, Password);
-                MessageBagBM messageBagFC8800_3 = new MessageBagBM(74, SN, Password);
-                messageBagFC8800_3.MessageData.Add((byte)doorObj.Tag);
-                MessageBagBM messageBagFC8800_4 = new MessageBagBM(79, SN, Password);
-                messageBagFC8800_4.MessageData.Add((byte)doorObj.Tag);
-                MessageBagBM messageBagFC8800_5 = new MessageBagBM(82, SN, Password);
-                messageBagFC8800_5.MessageData.Add((byte)doorObj.Tag);
-                MessageBagBM messageBagFC8800_6 = new MessageBagBM(95, SN, Password);
-                messageBagFC8800_6.MessageData.Add((byte)doorObj.Tag);
-                MessageBagBM messageBagFC8800_7 = new MessageBagBM(97, SN, Password);
-                messageBagFC8800_7.MessageData.Add((byte)doorObj.Tag);
-                MessageBagBM messageBagFC8800_8 = new MessageBagBM(99, SN, Password);
-                messageBagFC8800_8.MessageData.Add((byte)doorObj.Tag);
+                MessageBagBM getReadCardType = new MessageBagBM(58, SN, Password);
+                MessageBagBM getRelayOutputType = new MessageBagBM(60, SN, Password);
+                MessageBagBM getOpenDoorSecond = new MessageBagBM(74, SN, Password);
+                getOpenDoorSecond.MessageData.Add((byte)doorObj.Tag);
+                MessageBagBM getIllegalCardReadAlarm = new MessageBagBM(79, SN, Password);
+                getIllegalCardReadAlarm.MessageData.Add((byte)doorObj.Tag);
+                MessageBagBM getFQH = new MessageBagBM(82, SN, Password);
+                getFQH.MessageData.Add((byte)doorObj.Tag);
+                MessageBagBM getSoundMsg = new MessageBagBM(95, SN, Password);
+                getSoundMsg.MessageData.Add((byte)doorObj.Tag);
+                MessageBagBM getTogetherReadCard = new MessageBagBM(97, SN, Password);
+                getTogetherReadCard.MessageData.Add((byte)doorObj.Tag);
+                MessageBagBM getKeyboardManager = new MessageBagBM(99, SN, Password);
+                getKeyboardManager.MessageData.Add((byte)doorObj.Tag);
                 // The eight reads block one after another, each for up to 5000 ms, which is 40 s
                 // at worst.
-                MessageBagBM messageBagFC8800_9 = CmdHandler.SendMessageBagWait(messageBagFC8800_1, 5000, true);
-                MessageBagBM messageBagFC8800_10 = CmdHandler.SendMessageBagWait(messageBagFC8800_2, 5000, true);
-                MessageBagBM messageBagFC8800_11 = CmdHandler.SendMessageBagWait(messageBagFC8800_3, 5000, true);
-                MessageBagBM messageBagFC8800_12 = CmdHandler.SendMessageBagWait(messageBagFC8800_4, 5000, true);
-                MessageBagBM messageBagFC8800_13 = CmdHandler.SendMessageBagWait(messageBagFC8800_5, 5000, true);
-                MessageBagBM messageBagFC8800_14 = CmdHandler.SendMessageBagWait(messageBagFC8800_6, 5000, true);
-                MessageBagBM messageBagFC8800_15 = CmdHandler.SendMessageBagWait(messageBagFC8800_7, 5000, true);
-                MessageBagBM messageBagFC8800_16 = CmdHandler.SendMessageBagWait(messageBagFC8800_8, 5000, true);
+                MessageBagBM rstGetReadCardType = CmdHandler.SendMessageBagWait(getReadCardType, 5000, true);
+                MessageBagBM rstGetRelayOutputType = CmdHandler.SendMessageBagWait(getRelayOutputType, 5000, true);
+                MessageBagBM rstGetOpenDoorSecond = CmdHandler.SendMessageBagWait(getOpenDoorSecond, 5000, true);
+                MessageBagBM rstGetIllegalCardReadAlarm = CmdHandler.SendMessageBagWait(getIllegalCardReadAlarm, 5000, true);
+                MessageBagBM rstGetFQH = CmdHandler.SendMessageBagWait(getFQH, 5000, true);
+                MessageBagBM rstGetSoundMsg = CmdHandler.SendMessageBagWait(getSoundMsg, 5000, true);
+                MessageBagBM rstGetTogetherReadCard = CmdHandler.SendMessageBagWait(getTogetherReadCard, 5000, true);
+                MessageBagBM rstGetKeyboardManager = CmdHandler.SendMessageBagWait(getKeyboardManager, 5000, true);
                 // The type check protects the cast below if the reply holds some other kind of
                 // payload.
-                if (messageBagFC8800_9 != null && messageBagFC8800_9.MessageData.Count > 0 && messageBagFC8800_9.MessageData[0] is List<ReadCardType>)
+                if (rstGetReadCardType != null && rstGetReadCardType.MessageData.Count > 0 && rstGetReadCardType.MessageData[0] is List<ReadCardType>)
                 {
-                    var arr = messageBagFC8800_9.MessageData[0] as List<ReadCardType>;
+                    var arr = rstGetReadCardType.MessageData[0] as List<ReadCardType>;
                     // The list must have at least Tag entries. For example, Tag 4 needs Count >= 4
                     // to read index 3.
                     if (arr != null && arr.Count >= doorObj.Tag)
@@ -300,9 +300,9 @@ namespace Selnetix.YKT.Devices
                         doorObj.ReadCardType = (int)arr[doorObj.Tag - 1];
                     }
                 }
-                if (messageBagFC8800_10 != null && messageBagFC8800_10.MessageData.Count > 0 && messageBagFC8800_10.MessageData[0] is List<RelayOutputType>)
+                if (rstGetRelayOutputType != null && rstGetRelayOutputType.MessageData.Count > 0 && rstGetRelayOutputType.MessageData[0] is List<RelayOutputType>)
                 {
-                    var arr = messageBagFC8800_10.MessageData[0] as List<RelayOutputType>;
+                    var arr = rstGetRelayOutputType.MessageData[0] as List<RelayOutputType>;
                     if (arr != null && arr.Count >= doorObj.Tag)
                     {
                         doorObj.RelayOutputType = (int)arr[doorObj.Tag - 1];
@@ -310,32 +310,32 @@ namespace Selnetix.YKT.Devices
                 }
                 // Only the reply's second item is read; a reply with one item or fewer leaves the
                 // field as it was.
-                if (messageBagFC8800_11 != null && messageBagFC8800_11.MessageData.Count > 1)
+                if (rstGetOpenDoorSecond != null && rstGetOpenDoorSecond.MessageData.Count > 1)
                 {
                     // The boxed value must be unboxed as ushort first. Unboxing a boxed ushort
                     // straight to uint would throw InvalidCastException.
-                    doorObj.OpenDoorSecond = (uint)(ushort)messageBagFC8800_11.MessageData[1];
+                    doorObj.OpenDoorSecond = (uint)(ushort)rstGetOpenDoorSecond.MessageData[1];
                 }
-                if (messageBagFC8800_12 != null && messageBagFC8800_12.MessageData.Count > 1)
+                if (rstGetIllegalCardReadAlarm != null && rstGetIllegalCardReadAlarm.MessageData.Count > 1)
                 {
                     // A direct unbox, so this throws if the second item is not a boxed bool.
-                    doorObj.UseIllegalCardReadAlarm = (bool)messageBagFC8800_12.MessageData[1];
+                    doorObj.UseIllegalCardReadAlarm = (bool)rstGetIllegalCardReadAlarm.MessageData[1];
                 }
-                if (messageBagFC8800_13 != null && messageBagFC8800_13.MessageData.Count > 1)
+                if (rstGetFQH != null && rstGetFQH.MessageData.Count > 1)
                 {
-                    doorObj.UseFQH = (bool)messageBagFC8800_13.MessageData[1];
+                    doorObj.UseFQH = (bool)rstGetFQH.MessageData[1];
                 }
-                if (messageBagFC8800_14 != null && messageBagFC8800_14.MessageData.Count > 1)
+                if (rstGetSoundMsg != null && rstGetSoundMsg.MessageData.Count > 1)
                 {
-                    doorObj.UseSoundMsg = (bool)messageBagFC8800_14.MessageData[1];
+                    doorObj.UseSoundMsg = (bool)rstGetSoundMsg.MessageData[1];
                 }
-                if (messageBagFC8800_15 != null && messageBagFC8800_15.MessageData.Count > 1)
+                if (rstGetTogetherReadCard != null && rstGetTogetherReadCard.MessageData.Count > 1)
                 {
-                    doorObj.UseTogetherReadCardOpenDoor = (bool)messageBagFC8800_15.MessageData[1];
+                    doorObj.UseTogetherReadCardOpenDoor = (bool)rstGetTogetherReadCard.MessageData[1];
                 }
-                if (messageBagFC8800_16 != null && messageBagFC8800_16.MessageData.Count > 1)
+                if (rstGetKeyboardManager != null && rstGetKeyboardManager.MessageData.Count > 1)
                 {
-                    doorObj.UseKeyboardManager = (bool)messageBagFC8800_16.MessageData[1];
+                    doorObj.UseKeyboardManager = (bool)rstGetKeyboardManager.MessageData[1];
                 }
                 // Success is reported even when some or all reads failed, in which case doorObj
                 // still has its incoming values.
