@@ -13,7 +13,7 @@ namespace Selnetix.YKT.Devices
 {
     public partial class BH804ServerHandler : BaseDeviceServerHandler
     {
-        private const ushort MsgIdGetSyncTime = 38;
+        private const ushort MsgIdOpenMonitor = 38;
         private const ushort MsgIdGetRecordHandleInfoList = 131;
         private const ushort MsgIdClearAllRecordHandleInfo = 132;
         private const ushort MsgIdClearRecordHandleInfo = 133;
@@ -36,14 +36,14 @@ namespace Selnetix.YKT.Devices
                 return;
             }
 
-            MessageBagBM msgRnd = new MessageBagBM(MsgIdGetSyncTime,
+            MessageBagBM msgSnd = new MessageBagBM(MsgIdOpenMonitor,
                 SN, Password);
             // A timeout is reported as Timeout. Any answer is passed through as
             // the device's own result code.
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
+            CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, timeout, data) => {
                 if (!timeout)
                 {
-                    resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode());
+                    resultAction(msgRnd.Head.ResultCode.ToYKTResultCode());
                 }
                 else
                 {
@@ -64,18 +64,18 @@ namespace Selnetix.YKT.Devices
             // The list starts empty, not null, so a reply or timeout with no data still returns an
             // empty list.
             List<RecordHandleInfo> handleInfoList = new List<RecordHandleInfo>();
-            MessageBagBM msgRnd = new MessageBagBM(MsgIdGetRecordHandleInfoList,
+            MessageBagBM msgSnd = new MessageBagBM(MsgIdGetRecordHandleInfoList,
                 SN, Password);
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
+            CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, timeout, data) => {
                 if (!timeout)
                 {
                     // An empty reply leaves the empty list in place. A first item of another type
                     // makes the cast give null.
-                    if (msgRnd2.MessageData.Count > 0)
+                    if (msgRnd.MessageData.Count > 0)
                     {
-                        handleInfoList = msgRnd2.MessageData[0] as List<RecordHandleInfo>;
+                        handleInfoList = msgRnd.MessageData[0] as List<RecordHandleInfo>;
                     }
-                    resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode(), handleInfoList);
+                    resultAction(msgRnd.Head.ResultCode.ToYKTResultCode(), handleInfoList);
                 }
                 else
                 {
@@ -92,12 +92,12 @@ namespace Selnetix.YKT.Devices
                 return;
             }
 
-            MessageBagBM msgRnd = new MessageBagBM(MsgIdClearAllRecordHandleInfo,
+            MessageBagBM msgSnd = new MessageBagBM(MsgIdClearAllRecordHandleInfo,
                 SN, Password);
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
+            CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, timeout, data) => {
                 if (!timeout)
                 {
-                    resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode());
+                    resultAction(msgRnd.Head.ResultCode.ToYKTResultCode());
                 }
                 else
                 {
@@ -118,15 +118,15 @@ namespace Selnetix.YKT.Devices
                 return;
             }
 
-            MessageBagBM msgRnd = new MessageBagBM(MsgIdClearRecordHandleInfo,
+            MessageBagBM msgSnd = new MessageBagBM(MsgIdClearRecordHandleInfo,
                 SN, Password);
 
-            msgRnd.MessageData.Add(moduleType);
+            msgSnd.MessageData.Add(moduleType);
 
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
+            CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, timeout, data) => {
                 if (!timeout)
                 {
-                    resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode());
+                    resultAction(msgRnd.Head.ResultCode.ToYKTResultCode());
                 }
                 else
                 {
@@ -147,16 +147,16 @@ namespace Selnetix.YKT.Devices
                 return;
             }
 
-            MessageBagBM msgRnd = new MessageBagBM(MsgIdClearRecordHandleInfoV2,
+            MessageBagBM msgSnd = new MessageBagBM(MsgIdClearRecordHandleInfoV2,
                 SN, Password);
 
-            msgRnd.MessageData.Add(moduleType);
-            msgRnd.MessageData.Add(handleInfo);
+            msgSnd.MessageData.Add(moduleType);
+            msgSnd.MessageData.Add(handleInfo);
 
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
+            CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, timeout, data) => {
                 if (!timeout)
                 {
-                    resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode());
+                    resultAction(msgRnd.Head.ResultCode.ToYKTResultCode());
                 }
                 else
                 {
@@ -176,13 +176,13 @@ namespace Selnetix.YKT.Devices
                 return;
             }
 
-            MessageBagBM msgRnd = new MessageBagBM(MsgIdClearAllRecordHandleInfoV2,
+            MessageBagBM msgSnd = new MessageBagBM(MsgIdClearAllRecordHandleInfoV2,
                 SN, Password);
-            msgRnd.MessageData.Add(handleInfo);
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
+            msgSnd.MessageData.Add(handleInfo);
+            CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, timeout, data) => {
                 if (!timeout)
                 {
-                    resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode());
+                    resultAction(msgRnd.Head.ResultCode.ToYKTResultCode());
                 }
                 else
                 {
@@ -209,35 +209,35 @@ namespace Selnetix.YKT.Devices
             // transfer as finished.
             bool isReceiveFinish = true;
             List<BaseRecordHandle> resultList = new List<BaseRecordHandle>();
-            MessageBagBM msgRnd = new MessageBagBM(MsgIdGetRecordHandleInfo,
+            MessageBagBM msgSnd = new MessageBagBM(MsgIdGetRecordHandleInfo,
                 SN, Password);
             // moduleType, order and count are added in this order. The list passed to the message
             // keeps this order.
-            msgRnd.MessageData.Add(moduleType);
-            msgRnd.MessageData.Add(order);
-            msgRnd.MessageData.Add(count);
+            msgSnd.MessageData.Add(moduleType);
+            msgSnd.MessageData.Add(order);
+            msgSnd.MessageData.Add(count);
 
             if (count < 0)
             {
                 count = order;
             }
-            CmdHandler.SendMessageBag(msgRnd, (comm, msgRnd2, msgRst, timeout, data) => {
+            CmdHandler.SendMessageBag(msgSnd, (comm, msgRnd, msgRst, timeout, data) => {
                 if (!timeout)
                 {
-                    if (msgRnd2.Head.IsSucceeded)
+                    if (msgRnd.Head.IsSucceeded)
                     {
                         // The device answers this request with several reply messages, so this
                         // callback can run more than once: each data reply adds a batch to
                         // resultList, and only the finish reply reports the result, with the
                         // complete list.
-                        switch (msgRnd2.Head.MsgID)
+                        switch (msgRnd.Head.MsgID)
                         {
                             // Data replies never call resultAction, so the caller hears nothing
                             // until the finish reply, a failure or a timeout arrives.
                             case MsgIdGetRecordHandleInfoAck:
-                                if (msgRnd2.MessageData.Count > 0)
+                                if (msgRnd.MessageData.Count > 0)
                                 {
-                                    List<BaseRecordHandle> list = msgRnd2.MessageData[0] as List<BaseRecordHandle>;
+                                    List<BaseRecordHandle> list = msgRnd.MessageData[0] as List<BaseRecordHandle>;
                                     resultList.AddRange(list);
                                 }
                                 break;
@@ -245,14 +245,14 @@ namespace Selnetix.YKT.Devices
                                 // IsBusy is cleared on every path that ends the transfer, so the
                                 // handler stays busy for exactly as long as a transfer is running.
                                 this.IsBusy = false;
-                                resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode(), resultList, true);
+                                resultAction(msgRnd.Head.ResultCode.ToYKTResultCode(), resultList, true);
                                 break;
                         }
                     }
                     else
                     {
                         this.IsBusy = false;
-                        resultAction(msgRnd2.Head.ResultCode.ToYKTResultCode(), null, isReceiveFinish);
+                        resultAction(msgRnd.Head.ResultCode.ToYKTResultCode(), null, isReceiveFinish);
                     }
                 }
                 else
