@@ -49,29 +49,29 @@ namespace Selnetix.YKT.Windows
         {
             add
             {
-                EventHandler handler2;
+                EventHandler seen;
                 EventHandler handler = lscEvent;
                 do
                 {
-                    handler2 = handler;
-                    EventHandler value2 = (EventHandler)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref lscEvent, value2, handler2);
+                    seen = handler;
+                    EventHandler combined = (EventHandler)Delegate.Combine(seen, value);
+                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref lscEvent, combined, seen);
                 }
-                while ((object)handler != (object)handler2);
+                while ((object)handler != (object)seen);
             }
             // Removal follows the same compare-and-swap pattern as add. Removing a handler that
             // was never added leaves the list unchanged and still ends the loop.
             remove
             {
-                EventHandler handler2;
+                EventHandler seen;
                 EventHandler handler = lscEvent;
                 do
                 {
-                    handler2 = handler;
-                    EventHandler value2 = (EventHandler)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref lscEvent, value2, handler2);
+                    seen = handler;
+                    EventHandler remaining = (EventHandler)Delegate.Remove(seen, value);
+                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref lscEvent, remaining, seen);
                 }
-                while ((object)handler != (object)handler2);
+                while ((object)handler != (object)seen);
             }
         }
 
