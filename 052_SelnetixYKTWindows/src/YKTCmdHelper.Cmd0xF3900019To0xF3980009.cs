@@ -21,14 +21,14 @@ namespace Selnetix.YKT.Windows
         {
             // Sends the upload through Excute with an explicit 5000 ms timeout; the callback may
             // run once per result message, and its third value tells the caller whether the batch
-            // continues.
+            // has finished.
             Excute("F370 ~ F390 上传人员", 3735577, (resultMsg) =>
             {
-                // Defaults are reported when the reply is missing or empty: result 0, CmdTimeout
-                // and continueTask true, so a caller cannot treat "no data" as a stop signal.
-                int N_Result = 0;
-                YKTResultCode m_YKTResultCode = YKTResultCode.Timeout;
-                bool continueTask = true;
+                // Defaults are reported when the reply is missing or empty: result 0, Timeout
+                // and isFinished true, so "no data" ends the caller's batch.
+                int machinePerID = 0;
+                YKTResultCode resultCode = YKTResultCode.Timeout;
+                bool isFinished = true;
                 if (resultMsg != null)
                 {
                     // Only Count > 0 is checked, yet indexes 1 and 2 are read below, so a reply
@@ -36,20 +36,20 @@ namespace Selnetix.YKT.Windows
                     // callback.
                     if (resultMsg.MessageData.Count > 0)
                     {
-                        N_Result = (int)resultMsg.MessageData[0];
-                        m_YKTResultCode = (YKTResultCode)resultMsg.MessageData[1];
+                        machinePerID = (int)resultMsg.MessageData[0];
+                        resultCode = (YKTResultCode)resultMsg.MessageData[1];
                         // The three items are unboxed with direct casts, so each must hold exactly
                         // int, YKTResultCode and bool in that order or an InvalidCastException is
                         // thrown.
-                        continueTask = (bool)resultMsg.MessageData[2];
+                        isFinished = (bool)resultMsg.MessageData[2];
                     }
-                    resultAction(N_Result, m_YKTResultCode, continueTask);
+                    resultAction(machinePerID, resultCode, isFinished);
                 }
                 else
                 {
                     // A null message means no reply arrived, and the caller gets the same defaults
-                    // as for an empty reply: 0, CmdTimeout, true.
-                    resultAction(N_Result, m_YKTResultCode, continueTask);
+                    // as for an empty reply: 0, Timeout, true.
+                    resultAction(machinePerID, resultCode, isFinished);
                 }
             }, 5000, ip, recordList, m_FeatureType);
         }
@@ -61,25 +61,25 @@ namespace Selnetix.YKT.Windows
         public static void Cmd0xF3900019V2(string ip, DevToPersonnelRecord record, FeatureType m_FeatureType, CardAuthorize cardAuthorize, Action<int, YKTResultCode> resultAction)
         {
             // Same log label as the list upload, but protocol 3735596 takes one record plus a
-            // CardAuthorize and reports no continue flag.
+            // CardAuthorize and reports no finished flag.
             Excute("F370 ~ F390 上传人员", 3735596, (resultMsg) =>
             {
-                int N_Result = 0;
-                YKTResultCode m_YKTResultCode = YKTResultCode.Timeout;
+                int machinePerID = 0;
+                YKTResultCode resultCode = YKTResultCode.Timeout;
                 if (resultMsg != null)
                 {
                     // Index 1 is read after a Count > 0 check only, so a reply with a single item
                     // throws instead of falling back to the defaults.
                     if (resultMsg.MessageData.Count > 0)
                     {
-                        N_Result = (int)resultMsg.MessageData[0];
-                        m_YKTResultCode = (YKTResultCode)resultMsg.MessageData[1];
+                        machinePerID = (int)resultMsg.MessageData[0];
+                        resultCode = (YKTResultCode)resultMsg.MessageData[1];
                     }
-                    resultAction(N_Result, m_YKTResultCode);
+                    resultAction(machinePerID, resultCode);
                 }
                 else
                 {
-                    resultAction(N_Result, m_YKTResultCode);
+                    resultAction(machinePerID, resultCode);
                 }
             }, 5000, ip, record, m_FeatureType,cardAuthorize);
         }
@@ -244,21 +244,21 @@ namespace Selnetix.YKT.Windows
         {
             Excute("F370 ~ F390 获取系统参数", 3735584, (resultMsg) =>
             {
-                int N_Result = 0;
+                int paramValue = 0;
                 if (resultMsg != null)
                 {
                     if (resultMsg.MessageData.Count > 0)
                     {
                         // A direct int cast throws if the device returns another type for the
                         // requested DeviceInfoIndex; 0 is reported when the payload is empty.
-                        N_Result = (int)resultMsg.MessageData[0];
+                        paramValue = (int)resultMsg.MessageData[0];
                     }
 
-                    resultAction(resultMsg.Head.ResultCode, N_Result);
+                    resultAction(resultMsg.Head.ResultCode, paramValue);
                 }
                 else
                 {
-                    resultAction(YKTResultCode.Timeout, N_Result);
+                    resultAction(YKTResultCode.Timeout, paramValue);
                 }
 
             }, ip, m_DeviceInfoIndex);
@@ -415,24 +415,24 @@ namespace Selnetix.YKT.Windows
             // command receives.
             Excute("F370 ~ F390 删除人员标记", 3735591, (resultMsg) =>
             {
-                int N_Result = 0;
-                YKTResultCode m_YKTResultCode = YKTResultCode.Timeout;
-                bool continueTask = true;
+                int machinePerID = 0;
+                YKTResultCode resultCode = YKTResultCode.Timeout;
+                bool isFinished = true;
                 if (resultMsg != null)
                 {
                     if (resultMsg.MessageData.Count > 0)
                     {
-                        // Same three-part reply as the upload: index, code and continue flag, with
+                        // Same three-part reply as the upload: personnel ID, code and finished flag, with
                         // the same short-reply exception risk.
-                        N_Result = (int)resultMsg.MessageData[0];
-                        m_YKTResultCode = (YKTResultCode)resultMsg.MessageData[1];
-                        continueTask = (bool)resultMsg.MessageData[2];
+                        machinePerID = (int)resultMsg.MessageData[0];
+                        resultCode = (YKTResultCode)resultMsg.MessageData[1];
+                        isFinished = (bool)resultMsg.MessageData[2];
                     }
-                    resultAction(N_Result, m_YKTResultCode, continueTask);
+                    resultAction(machinePerID, resultCode, isFinished);
                 }
                 else
                 {
-                    resultAction(N_Result, m_YKTResultCode, continueTask);
+                    resultAction(machinePerID, resultCode, isFinished);
                 }
             }, ip, recordList, (int)m_RemoveBackupNumber);
         }
@@ -441,26 +441,26 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public static void Cmd0xF3900028(string ip, List<DevToPersonnelRecord> recordList, MachinePrivilege m_MachinePrivilege, Action<int, YKTResultCode, bool> resultAction)
         {
-            // MachinePrivilege travels as an int; the callback may fire per record with a continue
+            // MachinePrivilege travels as an int; the callback may fire per record with a finished
             // flag.
             Excute("F370 ~ F390 修改人员权限", 3735592, (resultMsg) =>
             {
-                int N_Result = 0;
-                YKTResultCode m_YKTResultCode = YKTResultCode.Timeout;
-                bool continueTask = true;
+                int machinePerID = 0;
+                YKTResultCode resultCode = YKTResultCode.Timeout;
+                bool isFinished = true;
                 if (resultMsg != null)
                 {
                     if (resultMsg.MessageData.Count > 0)
                     {
-                        N_Result = (int)resultMsg.MessageData[0];
-                        m_YKTResultCode = (YKTResultCode)resultMsg.MessageData[1];
-                        continueTask = (bool)resultMsg.MessageData[2];
+                        machinePerID = (int)resultMsg.MessageData[0];
+                        resultCode = (YKTResultCode)resultMsg.MessageData[1];
+                        isFinished = (bool)resultMsg.MessageData[2];
                     }
-                    resultAction(N_Result, m_YKTResultCode, continueTask);
+                    resultAction(machinePerID, resultCode, isFinished);
                 }
                 else
                 {
-                    resultAction(N_Result, m_YKTResultCode, continueTask);
+                    resultAction(machinePerID, resultCode, isFinished);
                 }
             }, ip, recordList, (int)m_MachinePrivilege);
         }
