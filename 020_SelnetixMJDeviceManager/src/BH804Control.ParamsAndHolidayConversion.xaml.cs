@@ -227,7 +227,7 @@ namespace Selnetix.MJDeviceManager
             if (InputList != null)
             {
                 KeyboardHeadType m_KeyboardHeadType = KeyboardHeadType.None;
-                InputList.ToList().ForEach(c => { m_KeyboardHeadType |= (KeyboardHeadType)c.Tag; });
+                InputList.ToList().ForEach(c => { m_KeyboardHeadType |= c.Tag; });
                 device.KeyboardHead = (int)m_KeyboardHeadType;
             }
 

@@ -427,7 +427,7 @@ namespace Selnetix.MJDeviceManager
                         var cloneDevice = GetCloneDevice();
                         // The clone is passed on, so FillParams inside processAction works on that
                         // clone.
-                        processAction(cloneDevice as CU5816A, (resultCode) =>
+                        processAction(cloneDevice, (resultCode) =>
                         {
                             callback();
                             if (YKTResultCodeHelper.IsOK(resultCode))
