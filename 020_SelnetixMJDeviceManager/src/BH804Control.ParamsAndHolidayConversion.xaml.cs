@@ -223,12 +223,12 @@ namespace Selnetix.MJDeviceManager
             // Starts from zero and ORs in the Tag flag of each checked keypad. With no keypad
             // checked, the value stays zero.
             device.KeyboardHead = 0;
-            var InputList = KeyboardList.Where(c => c.IsChecked);
-            if (InputList != null)
+            var checkedKeyboards = KeyboardList.Where(c => c.IsChecked);
+            if (checkedKeyboards != null)
             {
-                KeyboardHeadType m_KeyboardHeadType = KeyboardHeadType.None;
-                InputList.ToList().ForEach(c => { m_KeyboardHeadType |= c.Tag; });
-                device.KeyboardHead = (int)m_KeyboardHeadType;
+                KeyboardHeadType keyboardHeads = KeyboardHeadType.None;
+                checkedKeyboards.ToList().ForEach(c => { keyboardHeads |= c.Tag; });
+                device.KeyboardHead = (int)keyboardHeads;
             }
 
             // One flag per interlock entry, in list order. ParseParams reads them back by the same

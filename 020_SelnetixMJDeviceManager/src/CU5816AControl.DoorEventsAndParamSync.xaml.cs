@@ -121,8 +121,8 @@ namespace Selnetix.MJDeviceManager
 
                 // At least one door must be ticked; otherwise a prompt is shown and nothing is
                 // sent to the device.
-                var IsChecedList = DoorItems.Count(c => c.IsChecked == true);
-                if (IsChecedList <= 0)
+                var checkedCount = DoorItems.Count(c => c.IsChecked == true);
+                if (checkedCount <= 0)
                 {
                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2967));
                     return;

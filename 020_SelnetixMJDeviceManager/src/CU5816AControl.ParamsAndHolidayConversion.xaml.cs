@@ -230,14 +230,14 @@ namespace Selnetix.MJDeviceManager
             var keyboardSelectList = KeyboardList.Where(c => c.IsChecked);
             if (keyboardSelectList != null)
             {
-                KeyboardHeadType m_KeyboardHeadType = 0;
+                KeyboardHeadType keyboardHeads = 0;
                 keyboardSelectList.ToList().ForEach(c =>
                 {
                     // Checked keyboards are combined as bit flags; for example tags 1 and 4 give a
                     // KeyboardHead of 5.
-                    m_KeyboardHeadType |= c.Tag;
+                    keyboardHeads |= c.Tag;
                 });
-                device.KeyboardHead = (int)m_KeyboardHeadType;
+                device.KeyboardHead = (int)keyboardHeads;
             }
 
             device.UseSoundMsg = UseSoundMsg;
