@@ -230,7 +230,7 @@ namespace Selnetix.MJDeviceManager
             var keyboardSelectList = KeyboardList.Where(c => c.IsChecked);
             if (keyboardSelectList != null)
             {
-                KeyboardHeadType keyboardHeads = 0;
+                KeyboardHeadType keyboardHeads = KeyboardHeadType.None;
                 keyboardSelectList.ToList().ForEach(c =>
                 {
                     // Checked keyboards are combined as bit flags; for example tags 1 and 4 give a
