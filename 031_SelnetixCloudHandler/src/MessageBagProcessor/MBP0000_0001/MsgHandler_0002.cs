@@ -32,8 +32,8 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMessageID.Cloud_0x00010002;
-                YKTService service = ((List<Object>)messageBag.MessageData)[0] as YKTService;
+                int rndMsgID = CloudMessageID.Cloud_0x00010002;
+                YKTService service = messageBag.MessageData[0] as YKTService;
                 if (yktServiceHandler.HasLogin)
                 {
                     yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.ServiceExist, messageBag.Head.OrderID, operatorLog);
