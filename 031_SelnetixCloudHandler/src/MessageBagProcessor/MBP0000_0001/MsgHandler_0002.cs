@@ -51,20 +51,20 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                                     {
                                         if (CloudResultCodeHelper.IsOK(createResultCode))
                                         {
-                                            YKTService tmpService = createEntity as YKTService;
+                                            YKTService createdService = createEntity as YKTService;
 
-                                            BaseObjectManagerCloud.InitServiceObject(tmpService,
-                                                (isOK3, errorMsg3) =>
+                                            BaseObjectManagerCloud.InitServiceObject(createdService,
+                                                (serviceInited, serviceError) =>
                                                 {
-                                                    if (isOK3)
+                                                    if (serviceInited)
                                                     {
-                                                        BaseObjectManagerCloud.InitOrganizeObject(tmpService, (isOK4, errorMsg4) =>
+                                                        BaseObjectManagerCloud.InitOrganizeObject(createdService, (organizeInited, organizeError) =>
                                                         {
-                                                            if (isOK4)
+                                                            if (organizeInited)
                                                             {
-                                                                BaseObjectManagerCloud.InitAdministratorToCloud(tmpService, (isOK5, errorMsg5) =>
+                                                                BaseObjectManagerCloud.InitAdministratorToCloud(createdService, (administratorInited, administratorError) =>
                                                                 {
-                                                                    if (isOK5)
+                                                                    if (administratorInited)
                                                                     {
                                                                         yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
                                                                             CloudResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<Object> { createEntity });
@@ -73,7 +73,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                                                                     {
                                                                         yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
                                                                         CloudResultCode.InitAdministratorError, messageBag.Head.OrderID, operatorLog);
-                                                                        Log.WriteLog(string.Format("初始化一卡通管理员对象失败 原因：{0}", errorMsg5), LogLevel.Error);
+                                                                        Log.WriteLog(string.Format("初始化一卡通管理员对象失败 原因：{0}", administratorError), LogLevel.Error);
                                                                     }
                                                                 });
                                                             }
@@ -81,7 +81,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                                                             {
                                                                 yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
                                                                     CloudResultCode.InitOrganize, messageBag.Head.OrderID, operatorLog);
-                                                                Log.WriteLog(string.Format("初始化一卡通组织对象失败 原因：{0}", errorMsg4), LogLevel.Error);
+                                                                Log.WriteLog(string.Format("初始化一卡通组织对象失败 原因：{0}", organizeError), LogLevel.Error);
                                                             }
                                                         });
                                                     }
@@ -89,7 +89,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                                                     {
                                                         yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
                                                         CloudResultCode.InitService, messageBag.Head.OrderID, operatorLog);
-                                                        Log.WriteLog(string.Format("初始化一卡通服务对象失败 原因：{0}", errorMsg3), LogLevel.Error);
+                                                        Log.WriteLog(string.Format("初始化一卡通服务对象失败 原因：{0}", serviceError), LogLevel.Error);
                                                     }
                                                 });
                                         }
