@@ -27,7 +27,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             //用户客户端发过来的消息
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = 0x10007;
+                int rndMsgID = CloudMessageID.Cloud_0x00010007;
                 var identity = (IdentityGUID)messageBag.MessageData[0];
                 operatorLog.DetailContent = string.Format("类型：{0}，ID：{1}", identity.TypeID, identity.ID);
                 yktClientHandler.GetObjectCloud(identity, (CloudResultCode getResult, BaseObject entity) =>
@@ -64,7 +64,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             //用户客户端发过来的消息
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = 0x10010;
+                int rndMsgID = CloudMessageID.Cloud_0x00010010;
                 if (!yktClientHandler.HasLogin)
                     return;
                 var serviceList = new List<Tuple<IdentityGUID, YKTService>>();
