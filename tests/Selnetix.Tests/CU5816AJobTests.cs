@@ -141,7 +141,7 @@ namespace Selnetix.Tests
             (h, fake) =>
             {
                 // Msg0xCU5816047Handler names LanguageManager, whose class Mono cannot load (061 references PresentationFramework), so its
-                // requests 2, 8 and 10 are built and sent here as it builds and sends them (CU5816AServerHandler.6.cs:294-296, 322-324, 343-345).
+                // requests 2, 8 and 10 are built and sent here as it builds and sends them (CU5816AServerHandler.RecordGatheringAndDeviceSetup.cs:294-296, 322-324, 343-345).
                 foreach (var bag in new[] { new MessageBagFC8864(2, h.SN, h.Password) { MessageData = { "FFFFFFFF" } },
                     new MessageBagFC8864(8, h.SN, h.Password) { MessageData = { SaveRecordMode.NoLoop } }, new MessageBagFC8864(10, h.SN, h.Password) { MessageData = { true } } })
                     Assert.NotNull(h.CmdHandler.SendMessageBagWait(bag, 5000, true));

@@ -194,7 +194,7 @@ namespace Selnetix.Tests
                     fake.Send(BMFrame(h, 0xF001, 0, Body(card)));
                     object data;
                     Assert.True(swipes.TryTake(out data, 5000), "no swipe bag");
-                    var r = Assert.IsType<RecordReadCardFormatInfoBM>(data); // the type BH804ServerHandler.2.cs now reads the swipe as
+                    var r = Assert.IsType<RecordReadCardFormatInfoBM>(data); // the type BH804ServerHandler.EventsAndDeviceInfo.cs reads the swipe as
                     Assert.Equal(new object[] { "12345678", (byte)2, new DateTime(2024, 5, 6, 7, 8, 9), AccessSignType.IN }, new object[] { r.CardNo, r.DoorNum, r.DTime, r.AccessSign });
                 }
                 finally { DeviceServerManager.Single.DeleteDevice(device); }

@@ -79,7 +79,7 @@ namespace Selnetix.Tests
         [Fact]
         public void CU5816ARunInfoAndOpenDoorPeriods_SentByTheClient_ReachTheirProcessors()
         {
-            // CU5816AControl.6's run info (Cmd0x58160002) and CU5816AControl.2's upload (Cmd0x58160006); any net device carries them here, a CU5816A's constructor needs WPF.
+            // CU5816AControl's run info (Cmd0x58160002) and its upload (Cmd0x58160006); any net device carries them here, a CU5816A's constructor needs WPF.
             BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.BH804, typeof(BH804));
             var runInfo = ClientTests.RequestAtService(() => YKTCmdHelper.Cmd0x58160002(DeviceReplyTests.NewBH804(), (c, i) => { }));
             var upload = ClientTests.RequestAtService(() => YKTCmdHelper.Cmd0x58160006(DeviceReplyTests.NewBH804(), new Dictionary<TimeIntervalGroup, List<TimeIntervalInfoV2>>(), d => { }));
