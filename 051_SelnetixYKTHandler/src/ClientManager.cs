@@ -203,9 +203,9 @@ namespace Selnetix.YKT.Handler
         /// <param name="e"></param>
         void m_serverComm_Errored(object sender, CommunicationErrorEventArgs e)
         {
-            // 10048 is the Winsock address-in-use error; the listener is stopped so it does not
+            // On the address-in-use error the listener is stopped so it does not
             // keep trying the occupied port.
-            if (e.ErrorCode == 10048) // 端口己占被绑定
+            if (e.ErrorCode == (int)System.Net.Sockets.SocketError.AddressAlreadyInUse) // 端口己占被绑定
             {
                 StopListen();
                 m_listenFailed = true;
