@@ -7,7 +7,7 @@ namespace Selnetix.U20C.Command
     {
         public int MsgID
         {
-            get { return (int)0x21; }
+            get { return 0x21; }
         }
 
         public MsgType MsgType

@@ -9,7 +9,7 @@ namespace Selnetix.U20C.Command
     {
         public int MsgID
         {
-            get { return (int)0x60; }
+            get { return 0x60; }
         }
 
         public MsgType MsgType

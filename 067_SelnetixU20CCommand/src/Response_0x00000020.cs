@@ -10,7 +10,7 @@ namespace Selnetix.U20C.Command
     {
         public int MsgID
         {
-            get { return (int)0x20; }
+            get { return 0x20; }
         }
 
         public MsgType MsgType

@@ -10,7 +10,7 @@ namespace Selnetix.U20C.Command
     {
         public int MsgID
         {
-            get { return (int)0x22; }
+            get { return 0x22; }
         }
 
         public MsgType MsgType

@@ -10,7 +10,7 @@ namespace Selnetix.U20C.Command
     {
         public int MsgID
         {
-            get { return (int)0x37; }
+            get { return 0x37; }
         }
 
         public MsgType MsgType

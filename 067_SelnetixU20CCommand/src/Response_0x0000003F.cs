@@ -9,7 +9,7 @@ namespace Selnetix.U20C.Command
     {
         public int MsgID
         {
-            get { return (int)0x3F; }
+            get { return 0x3F; }
         }
 
         public MsgType MsgType
