@@ -187,7 +187,7 @@ namespace Selnetix.LK.DeviceManager
         #endregion
         #region 开门持续时间
         public static readonly DependencyProperty OpenDoorSecondProperty =
-            DependencyProperty.Register("OpenDoorSecond", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(((uint)0U)));
+            DependencyProperty.Register("OpenDoorSecond", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(0U));
         public uint OpenDoorSecond
         {
             get { return (uint)GetValue(OpenDoorSecondProperty); }
@@ -422,7 +422,7 @@ namespace Selnetix.LK.DeviceManager
             set { SetValue(UseDuressAlarmPasswordProperty, value); }
         }
         public static readonly DependencyProperty DuressPasswrodProperty =
-            DependencyProperty.Register("DuressPasswrod", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(((uint)0U)));
+            DependencyProperty.Register("DuressPasswrod", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(0U));
         public uint DuressPasswrod
         {
             get { return (uint)GetValue(DuressPasswrodProperty); }
@@ -452,7 +452,7 @@ namespace Selnetix.LK.DeviceManager
             set { SetValue(UseOpenDoorTimeoutProperty, value); }
         }
         public static readonly DependencyProperty TimeoutSecondProperty =
-            DependencyProperty.Register("TimeoutSecond", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(((uint)0U)));
+            DependencyProperty.Register("TimeoutSecond", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(0U));
         public uint TimeoutSecond
         {
             get { return (uint)GetValue(TimeoutSecondProperty); }
@@ -507,7 +507,7 @@ namespace Selnetix.LK.DeviceManager
         }
 
         public static readonly DependencyProperty ManagerPasswordProperty =
-            DependencyProperty.Register("ManagerPassword", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(((uint)0U)));
+            DependencyProperty.Register("ManagerPassword", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(0U));
         public uint ManagerPassword
         {
             get { return (uint)GetValue(ManagerPasswordProperty); }
@@ -591,7 +591,7 @@ namespace Selnetix.LK.DeviceManager
         }
         //BrushCardCountToA BrushCardCountToB BrushCardCountToAssemble
         public static readonly DependencyProperty BrushCardCountToAProperty =
-            DependencyProperty.Register("BrushCardCountToA", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(((uint)0U)));
+            DependencyProperty.Register("BrushCardCountToA", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(0U));
         public uint BrushCardCountToA
         {
             get { return (uint)GetValue(BrushCardCountToAProperty); }
@@ -599,7 +599,7 @@ namespace Selnetix.LK.DeviceManager
         }
 
         public static readonly DependencyProperty BrushCardCountToBProperty =
-            DependencyProperty.Register("BrushCardCountToB", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(((uint)0U)));
+            DependencyProperty.Register("BrushCardCountToB", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(0U));
         public uint BrushCardCountToB
         {
             get { return (uint)GetValue(BrushCardCountToBProperty); }
@@ -607,7 +607,7 @@ namespace Selnetix.LK.DeviceManager
         }
 
         public static readonly DependencyProperty BrushCardCountToAssembleProperty =
-            DependencyProperty.Register("BrushCardCountToAssemble", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(((uint)1U)));
+            DependencyProperty.Register("BrushCardCountToAssemble", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(1U));
         public uint BrushCardCountToAssemble
         {
             get { return (uint)GetValue(BrushCardCountToAssembleProperty); }
@@ -680,7 +680,7 @@ namespace Selnetix.LK.DeviceManager
         }
         //MainPort
         public static readonly DependencyProperty MainPortProperty =
-            DependencyProperty.Register("MainPort", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(((uint)0U)));
+            DependencyProperty.Register("MainPort", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(0U));
         public uint MainPort
         {
             get { return (uint)GetValue(MainPortProperty); }
@@ -722,7 +722,7 @@ namespace Selnetix.LK.DeviceManager
         }
         //MainPort
         public static readonly DependencyProperty MainPort2Property =
-            DependencyProperty.Register("MainPort2", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(((uint)0U)));
+            DependencyProperty.Register("MainPort2", typeof(uint), typeof(BH804DoorControl), new PropertyMetadata(0U));
         public uint MainPort2
         {
             get { return (uint)GetValue(MainPort2Property); }

@@ -698,7 +698,7 @@ namespace Selnetix.LK.DeviceManager
 			set { base.SetValue(AlarmSecondProperty, value); }
 		}
 		public static readonly DependencyProperty AlarmSecondProperty =
-			DependencyProperty.Register("AlarmSecond", typeof(int), typeof(BH804Control), new PropertyMetadata((int)0, null));
+			DependencyProperty.Register("AlarmSecond", typeof(int), typeof(BH804Control), new PropertyMetadata(0, null));
 
 		public bool UseSoundMsg
 		{

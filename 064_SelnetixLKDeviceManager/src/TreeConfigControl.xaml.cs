@@ -118,7 +118,7 @@ namespace Selnetix.LK.DeviceManager
                 var selectedMode = FunctionModeList.FirstOrDefault(c => c.IsChecked);
                 if (selectedMode != null)
                 {
-                    DeviceFunctionConfig.Single.Mode = (int)selectedMode.Tag;
+                    DeviceFunctionConfig.Single.Mode = selectedMode.Tag;
                 }
                 DeviceFunctionConfig.Single.OnConfigChanged();
             }
