@@ -679,7 +679,7 @@ delete from attendancedayrecord;";
                     personnel.Nationality = 8;
                     personnel.NativePlace = nativePlace == 0 ? 215 : nativePlace;
                     personnel.Birthday = item.Birthday;
-                    personnel.CredentialsType = (CredentialsType)0;
+                    personnel.CredentialsType = CredentialsType.IDCard;
                     personnel.Sex = item.Sex == "女" ? SexType.Woman : SexType.Man;
                     personnel.Password = item.Password;
                     personnel.HeadPortraitBuff = new byte[0];
