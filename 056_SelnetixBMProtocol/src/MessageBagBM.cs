@@ -162,9 +162,7 @@ namespace Selnetix.BM.Protocol
                 byte[] buffer1 = memoryStream.ToArray();
 
                 //转译
-                byte[] buffer2 = EncryptTranslate(buffer1);
-
-                return buffer2;
+                return EncryptTranslate(buffer1);
             }
             else
             {

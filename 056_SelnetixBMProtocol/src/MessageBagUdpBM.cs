@@ -120,10 +120,10 @@ namespace Selnetix.BM.Protocol
             int len = 1;
             byte[] array = new byte[buf.Length * 2 + 1];
             array[0] = buf[0];
-            int num2 = buf.Length - 2;
+            int indexMax = buf.Length - 2;
             int index = 1;
             //从第二个字节开始，到倒数第二个字节，根据情况转义
-            for (; index <= num2; index++)
+            for (; index <= indexMax; index++)
             {
                 switch (buf[index])
                 {
@@ -146,9 +146,9 @@ namespace Selnetix.BM.Protocol
             }
             //最后一个字节不转义，直接添加到末尾
             array[len] = buf[index];
-            byte[] buffer2 = new byte[len + 1];
-            Array.Copy(array, buffer2, len + 1);
-            return buffer2;
+            byte[] result = new byte[len + 1];
+            Array.Copy(array, result, len + 1);
+            return result;
         }
 
         public static byte[] DecipheringTranslate(byte[] buf)
@@ -197,9 +197,9 @@ namespace Selnetix.BM.Protocol
         temp[index] = buf[i];
         ++index;
 
-        byte[] temp1 = new byte[index];
-        Array.Copy(temp, temp1, index);
-        return temp1;
+        byte[] result = new byte[index];
+        Array.Copy(temp, result, index);
+        return result;
     }
     }
 }
