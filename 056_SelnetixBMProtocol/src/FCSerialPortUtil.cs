@@ -338,7 +338,7 @@ namespace Selnetix.BM.Protocol
             msg = msg.Replace(" ", "");
             Byte[] comBuffer = new Byte[msg.Length / 2];
             for (int i = 0; i < msg.Length; i += 2)
-                comBuffer[i / 2] = (Byte)Convert.ToByte(msg.Substring(i, 2), 16);
+                comBuffer[i / 2] = Convert.ToByte(msg.Substring(i, 2), 16);
             return comBuffer;
         }
 
