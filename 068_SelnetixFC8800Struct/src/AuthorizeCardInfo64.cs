@@ -190,13 +190,13 @@ namespace Selnetix.FC8800.Struct
             byte tempBy = BaseParseUtility.ReadByte(buffer, ref offSet);
             // Only the low nibble of this byte is used; bit 0x08 is the holiday flag and the
             // remaining three bits are the privilege.
-            int temp2 = Convert.ToInt32(tempBy & 0x0F);
+            int lowNibble = Convert.ToInt32(tempBy & 0x0F);
 
-            this.HolidayLimit = ((byte)temp2 & 0x08) == 0x08;
+            this.HolidayLimit = ((byte)lowNibble & 0x08) == 0x08;
             // The holiday bit is cleared before the cast, so for example 0x0C reads as
             // HolidayLimit true with privilege 4.
-            temp2 &= ~0x08;
-            Privilege = (AuthorizePrivilege)(temp2);
+            lowNibble &= ~0x08;
+            Privilege = (AuthorizePrivilege)(lowNibble);
             Status = (AuthorizeStatus)BaseParseUtility.ReadByte(buffer, ref offSet);
             this.Holday = BaseParseUtility.ReadUInt32Rev(buffer, ref offSet);
 
