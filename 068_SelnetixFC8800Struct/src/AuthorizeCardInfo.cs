@@ -192,13 +192,13 @@ namespace Selnetix.FC8800.Struct
 
             byte tempValue = BaseParseUtility.ReadByte(buffer, ref offSet);
             // Unpacks the same layout Write uses; bit 3 is cleared before the privilege cast.
-            int tempValue1 = Convert.ToInt32(((tempValue) & 0xf0) >> 4);
-            int tempValue2 = Convert.ToInt32(tempValue & 0x0f);
-            this.Authorize = ((OpenDoorAuthorize)tempValue1);
-            this.HolidayLimit = ((((byte)tempValue2) & 0x8) == 0x8) ? true : false;
+            int highNibble = Convert.ToInt32(((tempValue) & 0xf0) >> 4);
+            int lowNibble = Convert.ToInt32(tempValue & 0x0f);
+            this.Authorize = ((OpenDoorAuthorize)highNibble);
+            this.HolidayLimit = ((((byte)lowNibble) & 0x8) == 0x8) ? true : false;
 
-            tempValue2 = tempValue2 & (~0x8);
-            this.Privilege = (AuthorizePrivilege)tempValue2;
+            lowNibble = lowNibble & (~0x8);
+            this.Privilege = (AuthorizePrivilege)lowNibble;
             this.Status = (AuthorizeStatus)BaseParseUtility.ReadByte(buffer, ref offSet);
             this.Holday = BaseParseUtility.ReadUInt32Rev(buffer, ref offSet);
             byte vlaue = BaseParseUtility.ReadByte(buffer, ref offSet);

@@ -696,13 +696,13 @@ namespace Selnetix.FC8800.Struct
             // The decimal text is parsed as hex, which stores each value as BCD. For example, 2023
             // gives 23, stored as 0x23, and December is stored as 0x12. A year of 2100 or later
             // gives three digits, which do not fit in a byte.
-            byte year1 = Convert.ToByte(year.ToString(), 16);
-            byte month1 = Convert.ToByte(HolidayTime.Month.ToString(), 16);
-            byte day1 = Convert.ToByte(HolidayTime.Day.ToString(), 16);
+            byte yearBcd = Convert.ToByte(year.ToString(), 16);
+            byte monthBcd = Convert.ToByte(HolidayTime.Month.ToString(), 16);
+            byte dayBcd = Convert.ToByte(HolidayTime.Day.ToString(), 16);
 
-            ms.WriteByte(year1);
-            ms.WriteByte(month1);
-            ms.WriteByte(day1);
+            ms.WriteByte(yearBcd);
+            ms.WriteByte(monthBcd);
+            ms.WriteByte(dayBcd);
             ms.WriteByte(Mode);
 
             return ms.ToArray();
