@@ -149,7 +149,7 @@ namespace Selnetix.FC8800.Struct
 
             // Holday is overwritten from HolidayLimit on every write, so a value set directly on
             // Holday is never sent.
-            Holday = (uint)(HolidayLimit? 0xFFFFFFFF : 0);
+            Holday = HolidayLimit? 0xFFFFFFFF : 0;
             BaseParseUtility.WriteObjectRev(stream, Holday);
 
             // Six 0xFF bytes take the place of the last-read-card time that Read parses as a

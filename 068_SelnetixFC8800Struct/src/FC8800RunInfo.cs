@@ -106,7 +106,7 @@ namespace Selnetix.FC8800.Struct
         {
             byte[] buffer = new byte[2];
             buffer[0] = (byte)(this.IsPositiveNum == false ? 0 : 1);
-            buffer[1] = (byte)this.Temperature;
+            buffer[1] = this.Temperature;
             return buffer;
         }
 
