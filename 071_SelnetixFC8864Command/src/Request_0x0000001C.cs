@@ -51,7 +51,7 @@ namespace Selnetix.FC8864.Command
                 for (int i = 0; i < str.Length; i = i + 2)
                 {
                     string d = str.Substring(i, 2);
-                    lstBuffer.Add((byte)(Convert.ToByte(d, 16)));
+                    lstBuffer.Add(Convert.ToByte(d, 16));
                 }
             }
             return lstBuffer.ToArray();

@@ -40,7 +40,7 @@ namespace Selnetix.FC8864.Command
                 }
             }
             // The count goes first and the list second. Callers rely on this position order.
-            paramDatas.Add((uint)holidayNum);
+            paramDatas.Add(holidayNum);
             paramDatas.Add(holidayList);
         }
 
