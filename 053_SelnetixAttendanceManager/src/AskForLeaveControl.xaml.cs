@@ -259,15 +259,15 @@ namespace Selnetix.AttendanceManager
                                         // finds the record in the shown list and in the cache
                                         // independently, since the filtered list may not contain
                                         // every cached record.
-                                        int tmpIndex = AskForLeaveInfoList.ToList().FindIndex(d => d.ID == c.ID && d.PersonnelID == c.PersonnelID);
-                                        int tmpIndex2 = CacheList.ToList().FindIndex(d => d.ID == c.ID && d.PersonnelID == c.PersonnelID);
-                                        if (tmpIndex != -1)
+                                        int shownIndex = AskForLeaveInfoList.ToList().FindIndex(d => d.ID == c.ID && d.PersonnelID == c.PersonnelID);
+                                        int cacheIndex = CacheList.ToList().FindIndex(d => d.ID == c.ID && d.PersonnelID == c.PersonnelID);
+                                        if (shownIndex != -1)
                                         {
-                                            AskForLeaveInfoList.RemoveAt(tmpIndex);
+                                            AskForLeaveInfoList.RemoveAt(shownIndex);
                                         }
-                                        if (tmpIndex2 != -1)
+                                        if (cacheIndex != -1)
                                         {
-                                            CacheList.RemoveAt(tmpIndex2);
+                                            CacheList.RemoveAt(cacheIndex);
                                         }
                                     });
                                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key779));

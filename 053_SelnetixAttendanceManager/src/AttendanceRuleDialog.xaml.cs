@@ -195,8 +195,8 @@ namespace Selnetix.AttendanceManager
                 var errorWeekInfo = this.Rule.RecessDayToWeek.ToList().Find(c => c.Use == false && c.BeginTime > c.EndTime);
                 if (errorWeekInfo == null)
                 {
-                    var errorWeekInfo2 = this.Rule.RecessDayToWeek.ToList().Find(c => c.Use == false && c.EndTime - c.BeginTime < new TimeSpan(1, 0, 0));
-                    if (errorWeekInfo2 == null)
+                    var shortWeekInfo = this.Rule.RecessDayToWeek.ToList().Find(c => c.Use == false && c.EndTime - c.BeginTime < new TimeSpan(1, 0, 0));
+                    if (shortWeekInfo == null)
                     {
                         return true;
                     }
@@ -218,19 +218,19 @@ namespace Selnetix.AttendanceManager
                 // All three checks run before any result is looked at, but the messages are shown
                 // in order: reversed span, then a span under one hour, then a Tag of zero or less.
                 var errorRecessDay = this.Rule.RecessDayToDate.ToList().Find(c => c.BeginTime > c.EndTime);
-                var errorRecessDay2 = this.Rule.RecessDayToDate.ToList().Find(c => c.EndTime - c.BeginTime < new TimeSpan(1, 0, 0));
-                var errorRecessDay3 = this.Rule.RecessDayToDate.ToList().Find(c => c.Tag <= 0);
+                var shortRecessDay = this.Rule.RecessDayToDate.ToList().Find(c => c.EndTime - c.BeginTime < new TimeSpan(1, 0, 0));
+                var badTagRecessDay = this.Rule.RecessDayToDate.ToList().Find(c => c.Tag <= 0);
                 if (errorRecessDay != null)
                 {
                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key932));
                     return false;
                 }
-                if (errorRecessDay2 != null)
+                if (shortRecessDay != null)
                 {
                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key933));
                     return false;
                 }
-                if (errorRecessDay3 != null)
+                if (badTagRecessDay != null)
                 {
                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key934));
                     return false;
