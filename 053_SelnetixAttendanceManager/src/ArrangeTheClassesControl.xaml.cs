@@ -104,7 +104,7 @@ namespace Selnetix.AttendanceManager
         #region SelectedAttendanceClassesType
 
         public static readonly DependencyProperty SelectedAttendanceClassesTypeProperty =
-            DependencyProperty.Register("SelectedAttendanceClassesType", typeof(int), typeof(ArrangeTheClassesControl), new PropertyMetadata((int)0));
+            DependencyProperty.Register("SelectedAttendanceClassesType", typeof(int), typeof(ArrangeTheClassesControl), new PropertyMetadata(0));
 
         public int SelectedAttendanceClassesType
         {

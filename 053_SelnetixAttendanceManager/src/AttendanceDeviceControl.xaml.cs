@@ -235,7 +235,7 @@ namespace Selnetix.AttendanceManager
                                     {
                                         // Matched by staff id; the first match for each removed
                                         // record is dropped.
-                                        int index = tmpList.FindIndex(d => (d as AttendanceBindingRecord).PersonnelID == (c as AttendanceBindingRecord).PersonnelID);
+                                        int index = tmpList.FindIndex(d => d.PersonnelID == c.PersonnelID);
                                         if (index != -1)
                                         {
                                             tmpList.RemoveAt(index);
