@@ -59,8 +59,7 @@ namespace Selnetix.BM.Protocol
         /// </summary>
         public bool CheckIsUnvalidRequestMsg(MessageBagBM messageBag, int rndMsgID = 0)
         {
-            bool isTrue = true;
-            return isTrue;
+            return true;
         }
 
         /// <summary>
