@@ -71,8 +71,7 @@ namespace Selnetix.Mellatro.Logic
         public bool CheckIsUnvalidRequestMsg(MessageBag401 messageBag, int rndMsgID = 0)
         {
             // Every message is accepted: the result is true for any input, including a null bag.
-            bool flag = true;
-            return flag;
+            return true;
         }
 
         /// <summary>
