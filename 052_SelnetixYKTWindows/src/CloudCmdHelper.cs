@@ -33,7 +33,7 @@ namespace Selnetix.YKT.Windows
                 {
                     m_FilterMsgID = new HashSet<int>();
                 }
-                m_FilterMsgID.Add((int)CloudMessageID.Cloud_0x00000006);
+                m_FilterMsgID.Add(CloudMessageID.Cloud_0x00000006);
                 return m_FilterMsgID;
             }
         }
@@ -82,7 +82,7 @@ namespace Selnetix.YKT.Windows
             {
                 msgDecript += string.Format("   名称：{0}，类型：{1}", (paramList[0] as BaseObject).Name, (paramList[0] as BaseObject).ObjectType);
             }
-            Excute(msgDecript, (int)CloudMessageID.Cloud_0x00000003, resultMsg => resultAction(resultMsg), paramList);
+            Excute(msgDecript, CloudMessageID.Cloud_0x00000003, resultMsg => resultAction(resultMsg), paramList);
         }
 
         public static void Cmd0x0004(Action<CloudResultCode> resultAction, params object[] paramList)
@@ -94,7 +94,7 @@ namespace Selnetix.YKT.Windows
             {
                 msgDecript += string.Format("   类型：{0}", ((IdentityGUID)paramList[0]).TypeID);
             }
-            Excute(msgDecript, (int)CloudMessageID.Cloud_0x00000004, resultMsg => resultAction(resultMsg.Head.ResultCode), paramList);
+            Excute(msgDecript, CloudMessageID.Cloud_0x00000004, resultMsg => resultAction(resultMsg.Head.ResultCode), paramList);
         }
 
         public static void Cmd0x0005(Action<BaseObject, CloudResultCode> resultAction, params object[] paramList)
@@ -106,7 +106,7 @@ namespace Selnetix.YKT.Windows
             {
                 msgDecript += string.Format("   类型：{0}，名称：{1}", (paramList[0] as BaseObject).TypeID, (paramList[0] as BaseObject).Name);
             }
-            Excute(msgDecript, (int)CloudMessageID.Cloud_0x00000005, resultMsg =>
+            Excute(msgDecript, CloudMessageID.Cloud_0x00000005, resultMsg =>
             {
                 BaseObject baseObj = null;
                 // The returned object is only taken on success; on failure the caller gets null
@@ -128,7 +128,7 @@ namespace Selnetix.YKT.Windows
 
         public static void Cmd0x0006(Action<BaseObject> resultAction, params object[] paramList)
         {
-            Excute("获取对象", (int)CloudMessageID.Cloud_0x00000006, resultMsg =>
+            Excute("获取对象", CloudMessageID.Cloud_0x00000006, resultMsg =>
             {
                 BaseObject baseObject = null;
                 // An empty or missing reply gives the caller null rather than an error.
@@ -142,7 +142,7 @@ namespace Selnetix.YKT.Windows
 
         public static void Cmd0x0007(Action<BaseObject> resultAction, params object[] paramList)
         {
-            Excute("获取对象（云对象）", (int)CloudMessageID.Cloud_0x00000007, resultMsg =>
+            Excute("获取对象（云对象）", CloudMessageID.Cloud_0x00000007, resultMsg =>
             {
                 BaseObject baseObject = null;
                 if (resultMsg.MessageData != null && resultMsg.MessageData.Count > 0)
@@ -156,7 +156,7 @@ namespace Selnetix.YKT.Windows
         public static void Cmd0x0008(Action<DataTable> resultAction, params object[] paramList)
         {
             DataTable tableAll = new DataTable();
-            Excute("查询数据库", (int)CloudMessageID.Cloud_0x00000008, resultMsg => 
+            Excute("查询数据库", CloudMessageID.Cloud_0x00000008, resultMsg => 
             {
                 if (resultMsg.MessageData.Count > 0)
                 {
@@ -184,7 +184,7 @@ namespace Selnetix.YKT.Windows
         public static void Cmd0x0008V2(Action<bool, DataTable> resultAction, params object[] paramList)
         {
             DataTable resultTable = new DataTable();
-            Excute("查询数据库", (int)CloudMessageID.Cloud_0x00000008, resultMsg =>
+            Excute("查询数据库", CloudMessageID.Cloud_0x00000008, resultMsg =>
             {
                 if (resultMsg.MessageData.Count > 0)
                 {
@@ -204,7 +204,7 @@ namespace Selnetix.YKT.Windows
 
         public static void Cmd0x0009(Action<CloudResultCode, List<Tuple<IdentityGUID, YKTService>>> resultAction, params object[] paramList)
         {
-            Excute("获取所有一卡通服务", (int)CloudMessageID.Cloud_0x00000009, resultMsg =>
+            Excute("获取所有一卡通服务", CloudMessageID.Cloud_0x00000009, resultMsg =>
             {
                 // An empty reply is reported as UndefinedError with an empty list, so the caller
                 // never has to check for a null collection in that case.
@@ -223,7 +223,7 @@ namespace Selnetix.YKT.Windows
 
         public static void Cmd0x000A(Action<CloudResultCode, List<BaseObject>> resultAction, params object[] paramList)
         {
-            Excute("根据服务ID批量获取某种类型全部对象", (int)CloudMessageID.Cloud_0x0000000A, resultMsg =>
+            Excute("根据服务ID批量获取某种类型全部对象", CloudMessageID.Cloud_0x0000000A, resultMsg =>
             {
                 // Same handling as Cmd0x0009: empty replies become UndefinedError with an empty
                 // list.
@@ -240,7 +240,7 @@ namespace Selnetix.YKT.Windows
 
         public static void Cmd0x000C(Action<CloudResultCode, Dictionary<ObjectType, List<BaseObject>>> resultAction, params object[] paramList)
         {
-            Excute("获取某容器下全部子对象", (int)CloudMessageID.Cloud_0x0000000C, resultMsg =>
+            Excute("获取某容器下全部子对象", CloudMessageID.Cloud_0x0000000C, resultMsg =>
             {
                 // Empty replies become UndefinedError with an empty dictionary.
                 if (resultMsg != null && resultMsg.MessageData.Count > 0)
@@ -256,7 +256,7 @@ namespace Selnetix.YKT.Windows
 
         public static void Cmd0x000D(Action<CloudResultCode, Dictionary<ObjectType, List<BaseObject>>> resultAction, params object[] paramList)
         {
-            Excute("获取某容器的所有子对象（云服务对象）", (int)CloudMessageID.Cloud_0x0000000D, resultMsg =>
+            Excute("获取某容器的所有子对象（云服务对象）", CloudMessageID.Cloud_0x0000000D, resultMsg =>
             {
                 // Same empty-reply handling as Cmd0x000C, but for cloud service objects.
                 if (resultMsg != null && resultMsg.MessageData.Count > 0)
@@ -272,7 +272,7 @@ namespace Selnetix.YKT.Windows
 
         public static void Cmd0x000E(Action<Dictionary<int, LocationInfo>> resultAction)
         {
-            Excute("获取全部地理位置信息", (int)CloudMessageID.Cloud_0x0000000E, resultMsg =>
+            Excute("获取全部地理位置信息", CloudMessageID.Cloud_0x0000000E, resultMsg =>
             {
                 // Takes no parameters; the first data item is read directly and must be present in
                 // the reply.
@@ -283,7 +283,7 @@ namespace Selnetix.YKT.Windows
 
         public static void Cmd0x0010(Action<CloudResultCode, List<Tuple<IdentityGUID, YKTService>>> resultAction, params object[] paramList)
         {
-            Excute("获取所有一卡通服务及绑定的派出所", (int)CloudMessageID.Cloud_0x00000010, resultMsg =>
+            Excute("获取所有一卡通服务及绑定的派出所", CloudMessageID.Cloud_0x00000010, resultMsg =>
             {
                 // Same empty-reply handling as Cmd0x0009; the services here also carry their bound
                 // police station IDs.
@@ -303,12 +303,12 @@ namespace Selnetix.YKT.Windows
         public static void Cmd0x0001(Action<CloudResultCode> resultAction, params object[] paramList) //登录应用服务器
         {
             // Only the result code of the login reply is passed on.
-            Excute("登录云服务器", (int)CloudMessageID.Cloud_0x00050001, resultMsg => resultAction(resultMsg.Head.ResultCode), paramList);
+            Excute("登录云服务器", CloudMessageID.Cloud_0x00050001, resultMsg => resultAction(resultMsg.Head.ResultCode), paramList);
         }
 
         public static void Cmd0x0002(Action<CloudMessageBag> resultAction, params object[] paramList) //获取一卡通服务在线状态
         {
-            Excute("获取一卡通服务在线状态", (int)CloudMessageID.Cloud_0x00050002, resultMsg => resultAction(resultMsg), paramList);
+            Excute("获取一卡通服务在线状态", CloudMessageID.Cloud_0x00050002, resultMsg => resultAction(resultMsg), paramList);
         }
 
         public static void Cmd0x5003(Action<CloudMessageBag> resultAction, params object[] paramList) //添加云对象
@@ -320,13 +320,13 @@ namespace Selnetix.YKT.Windows
             {
                 msgDecript += string.Format("   名称：{0}，类型：{1}", (paramList[0] as BaseObject).Name, (paramList[0] as BaseObject).ObjectType);
             }
-            Excute(msgDecript, (int)CloudMessageID.Cloud_0x00050003, resultMsg => resultAction(resultMsg), paramList);
+            Excute(msgDecript, CloudMessageID.Cloud_0x00050003, resultMsg => resultAction(resultMsg), paramList);
         }
 
         public static void Cmd0x5004(Action<CloudResultCode> resultAction, params object[] paramList) //删除云对象
         {
             string msgDecript = "删除云对象";
-            Excute(msgDecript, (int)CloudMessageID.Cloud_0x00050004, resultMsg => resultAction(resultMsg.Head.ResultCode), paramList);
+            Excute(msgDecript, CloudMessageID.Cloud_0x00050004, resultMsg => resultAction(resultMsg.Head.ResultCode), paramList);
         }
 
         public static void Cmd0x5005(Action<BaseObject, CloudResultCode> resultAction, params object[] paramList) //修改云对象
@@ -336,7 +336,7 @@ namespace Selnetix.YKT.Windows
             {
                 msgDecript += string.Format("   类型：{0}，名称：{1}", (paramList[0] as BaseObject).TypeID, (paramList[0] as BaseObject).Name);
             }
-            Excute(msgDecript, (int)CloudMessageID.Cloud_0x00050005, resultMsg =>
+            Excute(msgDecript, CloudMessageID.Cloud_0x00050005, resultMsg =>
             {
                 BaseObject baseObj = null;
                 // The modified object is only read on success; on failure the caller gets null
@@ -359,7 +359,7 @@ namespace Selnetix.YKT.Windows
         public static void Cmd0x5006(Action<CloudResultCode, List<BaseObject>> resultAction, params object[] paramList) //获取某类型的全部对象
         {
             string msgDecript = "获取某类型的全部对象";
-            Excute(msgDecript, (int)CloudMessageID.Cloud_0x00050006, resultMsg => 
+            Excute(msgDecript, CloudMessageID.Cloud_0x00050006, resultMsg => 
             {
                 // A null reply is reported as UndefinedError with a null list; callers must handle
                 // null here, unlike the commands above that return empty collections.
@@ -380,7 +380,7 @@ namespace Selnetix.YKT.Windows
         public static void Cmd0x5007(Action<CloudResultCode, Dictionary<ObjectType, List<BaseObject>>> resultAction, params object[] paramList) //获取某容器的全部对象
         {
             string msgDecript = "获取某容器的全部对象";
-            Excute(msgDecript, (int)CloudMessageID.Cloud_0x00050007, resultMsg =>
+            Excute(msgDecript, CloudMessageID.Cloud_0x00050007, resultMsg =>
             {
                 // A null reply gives UndefinedError with a null dictionary.
                 if (resultMsg != null)
@@ -400,7 +400,7 @@ namespace Selnetix.YKT.Windows
         public static void Cmd0x5008(Action<CloudResultCode, Dictionary<ObjectType, List<BaseObject>>> resultAction, params object[] paramList) //获取某容器下的某些类型的全部对象
         {
             string msgDecript = "获取某容器下的某些类型的全部对象";
-            Excute(msgDecript, (int)CloudMessageID.Cloud_0x00050008, resultMsg =>
+            Excute(msgDecript, CloudMessageID.Cloud_0x00050008, resultMsg =>
             {
                 // Same handling as Cmd0x5007, limited to the object types passed in paramList.
                 if (resultMsg != null)
@@ -421,18 +421,18 @@ namespace Selnetix.YKT.Windows
         {
             string msgDecript = "绑定服务点到派出所";
             // Only the result code of the binding reply is passed on.
-            Excute(msgDecript, (int)CloudMessageID.Cloud_0x00050009, resultMsg => resultAction(resultMsg.Head.ResultCode), paramList);
+            Excute(msgDecript, CloudMessageID.Cloud_0x00050009, resultMsg => resultAction(resultMsg.Head.ResultCode), paramList);
         }
 
         public static void Cmd0x500A(Action<CloudMessageBag> resultAction, params object[] paramList) //添加用户
         {
             // paramList is read without a length check, so at least one Operator must be passed.
-            Excute(string.Format("添加用户 用户名：{0}", (paramList[0] as Operator).Name), (int)CloudMessageID.Cloud_0x0005000A, resultMsg => resultAction(resultMsg), paramList);
+            Excute(string.Format("添加用户 用户名：{0}", (paramList[0] as Operator).Name), CloudMessageID.Cloud_0x0005000A, resultMsg => resultAction(resultMsg), paramList);
         }
 
         public static void Cmd0x500B(Action<CloudResultCode> resultAction, params object[] paramList) //删除用户
         {
-            Excute("删除用户", (int)CloudMessageID.Cloud_0x0005000B, resultMsg => resultAction(resultMsg.Head.ResultCode), paramList);
+            Excute("删除用户", CloudMessageID.Cloud_0x0005000B, resultMsg => resultAction(resultMsg.Head.ResultCode), paramList);
         }
 
         public static void Cmd0x500C(Action<BaseObject, CloudResultCode> resultAction, params object[] paramList) //修改用户
@@ -444,7 +444,7 @@ namespace Selnetix.YKT.Windows
             {
                 msgDecript += string.Format("   用户名：{0}", (paramList[0] as Operator).Name);
             }
-            Excute(msgDecript, (int)CloudMessageID.Cloud_0x0005000C, resultMsg =>
+            Excute(msgDecript, CloudMessageID.Cloud_0x0005000C, resultMsg =>
             {
                 BaseObject baseObj = null;
                 // On success the modified user comes back as a BaseObject; on failure the caller
@@ -467,7 +467,7 @@ namespace Selnetix.YKT.Windows
         public static void Cmd0x500D(Action<CloudResultCode, Dictionary<ObjectType, List<BaseObject>>> resultAction, params object[] paramList) //通过绑定的服务点获取所有父对象
         {
             string msgDecript = "通过绑定的服务点获取所有父对象";
-            Excute(msgDecript, (int)CloudMessageID.Cloud_0x0005000D, resultMsg =>
+            Excute(msgDecript, CloudMessageID.Cloud_0x0005000D, resultMsg =>
              {
                  // A null reply gives UndefinedError with a null dictionary, matching Cmd0x5007.
                  if (resultMsg != null)
