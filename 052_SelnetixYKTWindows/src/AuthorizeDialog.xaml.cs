@@ -1201,13 +1201,13 @@ namespace Selnetix.YKT.Windows
                 this.AuthorizeResultList.Clear();
                 var tmpCardInfoList = m_Personnelist.ToList().FindAll(c => c.IsChecked);
                 var checkedDoorList = m_doorInfoList.ToList().FindAll(c => c.IsChecked);
-                var filterDoorList1 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.DK402Door);
-                var filterDoorList2 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.BHCommDoor);
-                var filterDoorList3 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.S7Door);
-                var filterDoorList4 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F398CommDoor);
-                var filterDoorList5 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F390CommDoor);
-                var filterDevList6 = checkedDoorList.FindAll(c => (ObjectType)c.DeviceGuid.TypeID == ObjectType.CU5816A);
-                var filterDoorList7 = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F396Door);
+                var dkDoorList = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.DK402Door);
+                var blDoorList = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.BHCommDoor);
+                var s7DoorList = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.S7Door);
+                var f398DoorList = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F398CommDoor);
+                var f390DoorList = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F390CommDoor);
+                var cu5816DoorList = checkedDoorList.FindAll(c => (ObjectType)c.DeviceGuid.TypeID == ObjectType.CU5816A);
+                var f396DoorList = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F396Door);
 
                 SuccessCount = 0;
                 ErrorCount = 0;
@@ -1216,38 +1216,38 @@ namespace Selnetix.YKT.Windows
 
                     IsInProcessOfLoading = true;
                     authorizeHelperList = new List<BaseAuthorize>();
-                    if (filterDoorList1.Count > 0)
+                    if (dkDoorList.Count > 0)
                     {
                         authorizeHelperList.Add(new DKAuthorize());
                     }
-                    if (filterDoorList2.Count > 0)
+                    if (blDoorList.Count > 0)
                     {
                         authorizeHelperList.Add(new BLAuthorize());
                     }
-                    if (filterDoorList3.Count > 0)
+                    if (s7DoorList.Count > 0)
                     {
                         authorizeHelperList.Add(new S7Authorize());
                     }
-                    if (filterDoorList4.Count > 0)
+                    if (f398DoorList.Count > 0)
                     {
                         authorizeHelperList.Add(new F398Authorize());
                     }
-                    if (filterDoorList5.Count > 0)
+                    if (f390DoorList.Count > 0)
                     {
                         authorizeHelperList.Add(new F390Authorize());
                     }
-                    if (filterDevList6.Count > 0)
+                    if (cu5816DoorList.Count > 0)
                     {
                         authorizeHelperList.Add(new CU5816Authorize());
                     }
-                    if (filterDoorList7.Count > 0)
+                    if (f396DoorList.Count > 0)
                     {
                         authorizeHelperList.Add(new F396Authorize());
                     }
                     // A CU5816 run with no floor ticked is refused before any helper starts; the
                     // helper list is already built, but closing the dialog only sets IsStop on
                     // those idle helpers.
-                    if (this.CU5816ExpanderVisibility == Visibility.Visible && filterDevList6.Count > 0)
+                    if (this.CU5816ExpanderVisibility == Visibility.Visible && cu5816DoorList.Count > 0)
                     {
 
                         if (this.CU5816FloorList.Count(c => c.IsChecked) == 0)
@@ -1358,38 +1358,38 @@ namespace Selnetix.YKT.Windows
                         // values to stick.
                         if ((ObjectType)authorizeItem.DeviceType == ObjectType.CU5816A)
                         {
-                            filterList = filterDevList6;
+                            filterList = cu5816DoorList;
                             paramsinfo = cu5816ParamsInfo;
                         }
                         switch (authorizeItem.DoorType)
                         {
                             case ObjectType.DK402Door:
-                                filterList = filterDoorList1;
+                                filterList = dkDoorList;
 
                                 paramsinfo = dkParamsInfo;
                                 break;
                             case ObjectType.S7Door:
-                                filterList = filterDoorList3;
+                                filterList = s7DoorList;
 
                                 paramsinfo = s7ParamsInfo;
                                 break;
                             case ObjectType.BHCommDoor:
-                                filterList = filterDoorList2;
+                                filterList = blDoorList;
 
                                 paramsinfo = bLParamsInfo;
                                 break;
                             case ObjectType.F398CommDoor:
-                                filterList = filterDoorList4;
+                                filterList = f398DoorList;
 
                                 paramsinfo = f398ParamsInfo;
                                 break;
                             case ObjectType.F390CommDoor:
-                                filterList = filterDoorList5;
+                                filterList = f390DoorList;
 
                                 paramsinfo = f390ParamsInfo;
                                 break;
                             case ObjectType.F396Door:
-                                filterList = filterDoorList7;
+                                filterList = f396DoorList;
 
                                 paramsinfo = f396ParamsInfo;
                                 break;
@@ -1462,7 +1462,7 @@ namespace Selnetix.YKT.Windows
                                             // are rebuilt from the tree node with Create.
                                             if (c.Door.IsEmpty)
                                             {
-                                                doorList.AddRange(filterDevList6);
+                                                doorList.AddRange(cu5816DoorList);
                                             }
                                             else
                                             {
@@ -1564,40 +1564,40 @@ namespace Selnetix.YKT.Windows
             {
                 if (this.F395PassageTimeList.Count == 7)
                 {
-                    List<string> list1 = this.F395PassageTimeList[0].GetValueF396();
-                    List<string> list2 = this.F395PassageTimeList[1].GetValueF396();
-                    List<string> list3 = this.F395PassageTimeList[2].GetValueF396();
-                    List<string> list4 = this.F395PassageTimeList[3].GetValueF396();
-                    List<string> list5 = this.F395PassageTimeList[4].GetValueF396();
-                    List<string> list6 = this.F395PassageTimeList[5].GetValueF396();
-                    List<string> list7 = this.F395PassageTimeList[6].GetValueF396();
-                    if (list1 != null && list1.Count > 0)
+                    List<string> monList = this.F395PassageTimeList[0].GetValueF396();
+                    List<string> tueList = this.F395PassageTimeList[1].GetValueF396();
+                    List<string> wedList = this.F395PassageTimeList[2].GetValueF396();
+                    List<string> thuList = this.F395PassageTimeList[3].GetValueF396();
+                    List<string> friList = this.F395PassageTimeList[4].GetValueF396();
+                    List<string> satList = this.F395PassageTimeList[5].GetValueF396();
+                    List<string> sunList = this.F395PassageTimeList[6].GetValueF396();
+                    if (monList != null && monList.Count > 0)
                     {
-                        tmp.Mon = list1;
+                        tmp.Mon = monList;
                     }
-                    if (list2 != null && list2.Count > 0)
+                    if (tueList != null && tueList.Count > 0)
                     {
-                        tmp.Tue = list2;
+                        tmp.Tue = tueList;
                     }
-                    if (list3 != null && list3.Count > 0)
+                    if (wedList != null && wedList.Count > 0)
                     {
-                        tmp.Wed = list3;
+                        tmp.Wed = wedList;
                     }
-                    if (list4 != null && list4.Count > 0)
+                    if (thuList != null && thuList.Count > 0)
                     {
-                        tmp.Thu = list4;
+                        tmp.Thu = thuList;
                     }
-                    if (list5 != null && list5.Count > 0)
+                    if (friList != null && friList.Count > 0)
                     {
-                        tmp.Fri = list5;
+                        tmp.Fri = friList;
                     }
-                    if (list6 != null && list6.Count > 0)
+                    if (satList != null && satList.Count > 0)
                     {
-                        tmp.Sat = list6;
+                        tmp.Sat = satList;
                     }
-                    if (list7 != null && list7.Count > 0)
+                    if (sunList != null && sunList.Count > 0)
                     {
-                        tmp.Sun = list7;
+                        tmp.Sun = sunList;
                     }
                 }
 
