@@ -964,7 +964,7 @@ namespace Selnetix.YKT.Windows
                     {
                         // These loops read item.Parent without a null check, unlike the loop
                         // above, so every cached door must have a parent by this point.
-                        if ((ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F390 || (ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F380 || (ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F360)
+                        if (item.Parent.ObjectInfo.ObjectType == ObjectType.F390 || item.Parent.ObjectInfo.ObjectType == ObjectType.F380 || item.Parent.ObjectInfo.ObjectType == ObjectType.F360)
                         {
                             this.F390ExpanderVisibility = Visibility.Visible;
                             break;
@@ -972,7 +972,7 @@ namespace Selnetix.YKT.Windows
                     }
                     foreach (var item in this.CacheDoorNodeList)
                     {
-                        if ((ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F398)
+                        if (item.Parent.ObjectInfo.ObjectType == ObjectType.F398)
                         {
                             this.F398VisitorVisibility = Visibility.Visible;
                             break;
@@ -980,7 +980,7 @@ namespace Selnetix.YKT.Windows
                     }
                     foreach (var item in this.CacheDoorNodeList)
                     {
-                        if ((ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F371 || (ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F372 || (ObjectType)item.Parent.ObjectInfo.ObjectType == ObjectType.F370)
+                        if (item.Parent.ObjectInfo.ObjectType == ObjectType.F371 || item.Parent.ObjectInfo.ObjectType == ObjectType.F372 || item.Parent.ObjectInfo.ObjectType == ObjectType.F370)
                         {
                             this.F371ExpanderVisibility = Visibility.Visible;
                             break;
@@ -1201,13 +1201,13 @@ namespace Selnetix.YKT.Windows
                 this.AuthorizeResultList.Clear();
                 var tmpCardInfoList = m_Personnelist.ToList().FindAll(c => c.IsChecked);
                 var checkedDoorList = m_doorInfoList.ToList().FindAll(c => c.IsChecked);
-                var dkDoorList = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.DK402Door);
-                var blDoorList = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.BHCommDoor);
-                var s7DoorList = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.S7Door);
-                var f398DoorList = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F398CommDoor);
-                var f390DoorList = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F390CommDoor);
-                var cu5816DoorList = checkedDoorList.FindAll(c => (ObjectType)c.DeviceGuid.TypeID == ObjectType.CU5816A);
-                var f396DoorList = checkedDoorList.FindAll(c => (ObjectType)c.DoorGuid.TypeID == ObjectType.F396Door);
+                var dkDoorList = checkedDoorList.FindAll(c => c.DoorGuid.TypeID == ObjectType.DK402Door);
+                var blDoorList = checkedDoorList.FindAll(c => c.DoorGuid.TypeID == ObjectType.BHCommDoor);
+                var s7DoorList = checkedDoorList.FindAll(c => c.DoorGuid.TypeID == ObjectType.S7Door);
+                var f398DoorList = checkedDoorList.FindAll(c => c.DoorGuid.TypeID == ObjectType.F398CommDoor);
+                var f390DoorList = checkedDoorList.FindAll(c => c.DoorGuid.TypeID == ObjectType.F390CommDoor);
+                var cu5816DoorList = checkedDoorList.FindAll(c => c.DeviceGuid.TypeID == ObjectType.CU5816A);
+                var f396DoorList = checkedDoorList.FindAll(c => c.DoorGuid.TypeID == ObjectType.F396Door);
 
                 SuccessCount = 0;
                 ErrorCount = 0;
@@ -1356,7 +1356,7 @@ namespace Selnetix.YKT.Windows
                         // runs, so a CU5816 helper whose DoorType matches a case would be
                         // overwritten, and its DoorType must fall to the default branch for these
                         // values to stick.
-                        if ((ObjectType)authorizeItem.DeviceType == ObjectType.CU5816A)
+                        if (authorizeItem.DeviceType == ObjectType.CU5816A)
                         {
                             filterList = cu5816DoorList;
                             paramsinfo = cu5816ParamsInfo;
