@@ -900,7 +900,7 @@ namespace Selnetix.YKT.Windows
             {
                 // Door nodes come from the tree's door list, but CU5816 lift controllers (type ID
                 // 226) are devices with no doors, so either source can enable the dialog.
-                if ((this.CacheDoorNodeList != null && this.CacheDoorNodeList.Count > 0) || this.DeviceNodeList.Count(c => c.ObjectInfo.TypeID == 226) > 0)
+                if ((this.CacheDoorNodeList != null && this.CacheDoorNodeList.Count > 0) || this.DeviceNodeList.Count(c => c.ObjectInfo.TypeID == (int)ObjectType.CU5816A) > 0)
                 {
                     // Each door's parent device is grouped by object type and identity; duplicate
                     // parents are added once.
@@ -929,7 +929,7 @@ namespace Selnetix.YKT.Windows
                     });
                     this.DeviceNodeList.ForEach(c =>
                     {
-                        if (c.ObjectInfo.TypeID == 226)
+                        if (c.ObjectInfo.TypeID == (int)ObjectType.CU5816A)
                         {
                             DoorInfoRecord doorInfo = DoorInfoRecord.CreateToCU5816(c);
                             this.DoorInfoList.Add(doorInfo);
