@@ -171,7 +171,7 @@ namespace Selnetix.YKT.Windows
                                                 // Only when the operator's TypeID is 23 are orphan
                                                 // devices shown under the placeholder group. For any
                                                 // other operator such devices are skipped.
-                                                if (Communication.CurrentOperator.TypeID == 23)
+                                                if (Communication.CurrentOperator.TypeID == (int)ObjectType.SuperAdministrator)
                                                     serviceNode = noDistributionGroupNode;
                                             }
 
