@@ -95,7 +95,7 @@ namespace Selnetix.YKT.Windows
                     // Service type 2 needs an extra check: the node is refused if any personnel
                     // nodes are found under it.
                     if (base.FocusNode is NormalViewNode && (base.FocusNode as NormalViewNode).ServiceNode != null
-                        && (int)(base.FocusNode as NormalViewNode).ServiceNode.TypeID == 2)
+                        && (base.FocusNode as NormalViewNode).ServiceNode.TypeID == (int)DataStructure.ObjectType.Organize)
                     {
                         List<BaseViewNode> personNodeList = PersonnelTreeHelper.Single.GetSpecifyTypeNodes(base.FocusNode, DataStructure.ObjectType.Personnel);
                         if (personNodeList != null && personNodeList.Count > 0)
