@@ -1557,12 +1557,12 @@ namespace Selnetix.YKT.Windows
                     }
                     break;
                 case RecordModuleType.GoOutSwitch:
-                    var tempInfo4 = recordHandle as RecordOutSwitchFormatInfo;
+                    var outSwitchInfo = recordHandle as RecordOutSwitchFormatInfo;
                     swingCardInfo = new SwingCardInfo();
-                    swingCardInfo.SDID = (int)tempInfo4.DoorNum;
-                    swingCardInfo.CreateDateTime = tempInfo4.DTime;
+                    swingCardInfo.SDID = (int)outSwitchInfo.DoorNum;
+                    swingCardInfo.CreateDateTime = outSwitchInfo.DTime;
                     swingCardInfo.DeviceGuid = devIdentity;
-                    swingCardInfo.State = (int)tempInfo4.State;
+                    swingCardInfo.State = (int)outSwitchInfo.State;
                     swingCardInfo.MonitorType = MonitorType.OutDoorSwitch;
                     // An exit-switch event has no card, so its direction is always recorded as
                     // exit.
@@ -1570,43 +1570,43 @@ namespace Selnetix.YKT.Windows
                     this.FillObject(swingCardInfo);
                     break;
                 case RecordModuleType.DoorSensor:
-                    var tempInfo2 = recordHandle as RecordDoorSensorFormatInfo;
+                    var doorSensorInfo = recordHandle as RecordDoorSensorFormatInfo;
                     swingCardInfo = new SwingCardInfo();
-                    swingCardInfo.SDID = (int)tempInfo2.DoorNum;
-                    swingCardInfo.CreateDateTime = tempInfo2.DTime;
+                    swingCardInfo.SDID = (int)doorSensorInfo.DoorNum;
+                    swingCardInfo.CreateDateTime = doorSensorInfo.DTime;
                     swingCardInfo.DeviceGuid = devIdentity;
-                    swingCardInfo.State = (int)tempInfo2.State;
+                    swingCardInfo.State = (int)doorSensorInfo.State;
                     swingCardInfo.MonitorType = MonitorType.DoorSensor;
                     this.FillObject(swingCardInfo);
                     break;
                 case RecordModuleType.SoftwareOperator:
-                    var tempInfo3 = recordHandle as RecordRemoteOpenDoorFormatInfo;
+                    var remoteOpenInfo = recordHandle as RecordRemoteOpenDoorFormatInfo;
                     swingCardInfo = new SwingCardInfo();
-                    swingCardInfo.SDID = (int)tempInfo3.DoorNum;
-                    swingCardInfo.CreateDateTime = tempInfo3.DTime;
+                    swingCardInfo.SDID = (int)remoteOpenInfo.DoorNum;
+                    swingCardInfo.CreateDateTime = remoteOpenInfo.DTime;
                     swingCardInfo.DeviceGuid = devIdentity;
-                    swingCardInfo.State = (int)tempInfo3.State;
+                    swingCardInfo.State = (int)remoteOpenInfo.State;
                     swingCardInfo.MonitorType = MonitorType.Software;
                     this.FillObject(swingCardInfo);
                     break;
                 case RecordModuleType.Alarm:
-                    var tempInfo5 = recordHandle as RecordAlarmFormatInfo;
+                    var alarmInfo = recordHandle as RecordAlarmFormatInfo;
                     swingCardInfo = new SwingCardInfo();
-                    swingCardInfo.SDID = (int)tempInfo5.DoorNum;
-                    swingCardInfo.CreateDateTime = tempInfo5.DTime;
+                    swingCardInfo.SDID = (int)alarmInfo.DoorNum;
+                    swingCardInfo.CreateDateTime = alarmInfo.DTime;
                     swingCardInfo.DeviceGuid = devIdentity;
-                    swingCardInfo.State = (int)tempInfo5.State;
+                    swingCardInfo.State = (int)alarmInfo.State;
                     swingCardInfo.MonitorType = MonitorType.Alarm;
                     this.FillObject(swingCardInfo);
                     break;
                 case RecordModuleType.System:
-                    var tempInfo6 = recordHandle as RecordSystemFormatInfo;
+                    var systemInfo = recordHandle as RecordSystemFormatInfo;
                     swingCardInfo = new SwingCardInfo();
                     // System records have no door number, so SDID keeps its default, and
                     // FillObject matches the door by that value.
-                    swingCardInfo.CreateDateTime = tempInfo6.DTime;
+                    swingCardInfo.CreateDateTime = systemInfo.DTime;
                     swingCardInfo.DeviceGuid = devIdentity;
-                    swingCardInfo.State = (int)tempInfo6.State;
+                    swingCardInfo.State = (int)systemInfo.State;
                     swingCardInfo.MonitorType = MonitorType.System;
                     this.FillObject(swingCardInfo);
                     break;
