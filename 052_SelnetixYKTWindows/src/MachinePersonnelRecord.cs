@@ -651,14 +651,14 @@ namespace Selnetix.YKT.Windows
             tmpRecord.PalmveinCount = personnel.PalmveinData != null ? personnel.PalmveinData.Count : 0;
 
 
-            uint tmp1 = 0;
+            uint parsedNumber = 0;
             if (!string.IsNullOrWhiteSpace(personnel.Password))
             {
                 // Non-numeric or out-of-range passwords are skipped, leaving Password at 0 and
                 // PasswordData as copied from the personnel.
-                if (UInt32.TryParse(personnel.Password, out tmp1))
+                if (UInt32.TryParse(personnel.Password, out parsedNumber))
                 {
-                    tmpRecord.Password = tmp1;
+                    tmpRecord.Password = parsedNumber;
 
                     if (tmpRecord.Password > 0)
                     {
@@ -671,11 +671,11 @@ namespace Selnetix.YKT.Windows
 
             if (cardlist!=null && cardlist.Count>0 && !string.IsNullOrWhiteSpace(cardlist[0].CardNo))
             {
-                tmp1 = 0;
+                parsedNumber = 0;
 
-                if (UInt32.TryParse(cardlist[0].CardNo, out tmp1))
+                if (UInt32.TryParse(cardlist[0].CardNo, out parsedNumber))
                 {
-                    tmpRecord.CardNo = tmp1;
+                    tmpRecord.CardNo = parsedNumber;
                     if (tmpRecord.CardNo > 0)
                     {
                         // encrypt selects between the two card payload formats; the default is
