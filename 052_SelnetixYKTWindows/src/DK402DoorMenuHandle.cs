@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Windows
                 // success means the command was delivered, not that the door opened.
                 YKTCmdHelper.Excute("DK402 远程开门", (int)TXCode.TX1003_InitiativeOpenDoor, rndMsgbag =>
                 {
-                    if (YKTResultCodeHelper.IsOK((YKTResultCode)rndMsgbag.Head.ResultCode))
+                    if (YKTResultCodeHelper.IsOK(rndMsgbag.Head.ResultCode))
                     {
                         MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1341));
                     } //开门指令下发成功
