@@ -54,7 +54,7 @@ namespace Selnetix.YKT.Windows
             // only the device set, send, and report by result code.
             YKTCmdHelper.Excute("DK402 紧急开门", (int)TXCode.TX1610_MJUrgentOpenDoor, rndMsgbag =>
             {
-                if (YKTResultCodeHelper.IsOK((YKTResultCode)rndMsgbag.Head.ResultCode))
+                if (YKTResultCodeHelper.IsOK(rndMsgbag.Head.ResultCode))
                 {
                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1356));
                 } //开门指令下发成功
@@ -75,7 +75,7 @@ namespace Selnetix.YKT.Windows
 
             YKTCmdHelper.Excute("DK402 紧急关门", (int)TXCode.TX1613_MJUrgentCloseDoor, rndMsgbag =>
             {
-                if (YKTResultCodeHelper.IsOK((YKTResultCode)rndMsgbag.Head.ResultCode))
+                if (YKTResultCodeHelper.IsOK(rndMsgbag.Head.ResultCode))
                 {
                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1358));
                 }
@@ -98,7 +98,7 @@ namespace Selnetix.YKT.Windows
             // the device to normal themselves.
             YKTCmdHelper.Excute("DK402 结束紧急状态", (int)TXCode.TX1616_MJFinishSatus, rndMsgbag =>
             {
-                if (YKTResultCodeHelper.IsOK((YKTResultCode)rndMsgbag.Head.ResultCode))
+                if (YKTResultCodeHelper.IsOK(rndMsgbag.Head.ResultCode))
                 {
                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1360));
                 }
