@@ -155,9 +155,9 @@ namespace Selnetix.Service
         /// <param name="e"></param>
         private void m_serverComm_Errored(object sender, CommunicationErrorEventArgs e)
         {
-            // 10048 is the Windows socket error for an address already in use; every other error
-            // code is ignored here.
-            if (e.ErrorCode == 10048)
+            // Only the address-in-use error is handled here; every other error
+            // code is ignored.
+            if (e.ErrorCode == (int)System.Net.Sockets.SocketError.AddressAlreadyInUse)
             {
                 //监听失败停止监听服务，则端口不可用，重点提示用户
                 StopListen();
