@@ -565,7 +565,7 @@ namespace Selnetix.BM.Command
         public void ToBytes(Stream stream, List<object> paramDatas)
         {
             byte value = (byte)paramDatas[0];
-            stream.WriteByte((byte)value);
+            stream.WriteByte(value);
         }
 
         #endregion
@@ -629,7 +629,7 @@ namespace Selnetix.BM.Command
         public void ToBytes(Stream stream, List<object> paramDatas)
         {
             byte value = (byte)paramDatas[0];
-            stream.WriteByte((byte)value);
+            stream.WriteByte(value);
         }
 
         #endregion

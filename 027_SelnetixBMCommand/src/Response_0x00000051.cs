@@ -29,10 +29,10 @@ namespace Selnetix.BM.Command
         
 
             // Callers read these values by position, so this order must match the read order.
-            paramDatas.Add((object)doorNumber);
-            paramDatas.Add((object)alarmSwitch);
-            paramDatas.Add((object)defeatencePassWord);
-            paramDatas.Add((object)alarmMode);
+            paramDatas.Add(doorNumber);
+            paramDatas.Add(alarmSwitch);
+            paramDatas.Add(defeatencePassWord);
+            paramDatas.Add(alarmMode);
         }
 
         public void ToBytes(System.IO.Stream stream , List<object> paramDatas)

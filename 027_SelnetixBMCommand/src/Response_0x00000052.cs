@@ -22,8 +22,8 @@ namespace Selnetix.BM.Command
             // Any non-zero byte is read as true.
             bool status = BaseParseUtility.ReadByte(bodyByteArray, ref offSet) ==0?false:true;
         
-            paramDatas.Add((object)doorNumber);
-            paramDatas.Add((object)status);
+            paramDatas.Add(doorNumber);
+            paramDatas.Add(status);
         }
 
         public void ToBytes(System.IO.Stream stream , List<object> paramDatas)

@@ -17,7 +17,7 @@ namespace Selnetix.BM.Command
         {
             // ReadClassV2 advances offSet past the struct.
             OpenDoorTimeoutInfo openDoorTimeoutInfo = BaseParseUtility.ReadClassV2<OpenDoorTimeoutInfo>(bodyByteArray, ref offSet);
-            paramDatas.Add((object)openDoorTimeoutInfo);
+            paramDatas.Add(openDoorTimeoutInfo);
         }
 
         public void ToBytes(System.IO.Stream stream , List<object> paramDatas)

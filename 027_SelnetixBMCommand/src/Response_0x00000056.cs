@@ -24,7 +24,7 @@ namespace Selnetix.BM.Command
             // ReadClassV2 moves offSet past the struct, so any bytes after it stay readable.
             GoOutDoorSwitchInfo openSwitchInfo = BaseParseUtility.ReadClassV2<GoOutDoorSwitchInfo>(bodyByteArray, ref offSet);
 
-            paramDatas.Add((object)openSwitchInfo);
+            paramDatas.Add(openSwitchInfo);
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Selnetix.BM.Command
         {
             // offSet ends just past the struct.
             DoorSensorAlarmInfo doorSensorAlarmInfo = BaseParseUtility.ReadClassV2<DoorSensorAlarmInfo>(bodyByteArray, ref offSet);
-            paramDatas.Add((object)doorSensorAlarmInfo);
+            paramDatas.Add(doorSensorAlarmInfo);
         }
 
         public void ToBytes(System.IO.Stream stream , List<object> paramDatas)

@@ -25,7 +25,7 @@ namespace Selnetix.BM.Command
             // after it.
             AllCardOpenDoorInfo allCardOpenDoorInfo = BaseParseUtility.ReadClassV2<AllCardOpenDoorInfo>(bodyByteArray, ref offSet);
 
-            paramDatas.Add((object)allCardOpenDoorInfo);
+            paramDatas.Add(allCardOpenDoorInfo);
 
         }
 

@@ -25,8 +25,8 @@ namespace Selnetix.BM.Command
             // Only one struct is read, so the dictionary holds exactly one entry.
             multiCardOpenDoorInfos.Add((int)mutilCardOpenDoorInfo.GroupNum, mutilCardOpenDoorInfo);
 
-            paramDatas.Add((object)number);
-            paramDatas.Add((object)multiCardOpenDoorInfos);
+            paramDatas.Add(number);
+            paramDatas.Add(multiCardOpenDoorInfos);
         }
 
         public void ToBytes(System.IO.Stream stream , List<object> paramDatas)

@@ -20,9 +20,9 @@ namespace Selnetix.BM.Command
              // This byte is read only to advance offSet past it; its value is discarded.
              BaseParseUtility.ReadByte(bodyByteArray, ref offSet);
 
-            paramDatas.Add((object)doorNumber);
-            paramDatas.Add((object)firstCardMode);
-            paramDatas.Add((object)firstCardMode);
+            paramDatas.Add(doorNumber);
+            paramDatas.Add(firstCardMode);
+            paramDatas.Add(firstCardMode);
         }
 
         public void ToBytes(System.IO.Stream stream , List<object> paramDatas)

@@ -27,8 +27,8 @@ namespace Selnetix.BM.Command
             // Both values are returned unchanged in read order: the bit value first, then the
             // count.
             ushort tatalCount = BaseParseUtility.ReadUInt16Rev(bodyByteArray, ref offSet);
-            paramDatas.Add((object)timeIntervalBit);
-            paramDatas.Add((object)tatalCount);
+            paramDatas.Add(timeIntervalBit);
+            paramDatas.Add(tatalCount);
         }
 
         /// <summary>

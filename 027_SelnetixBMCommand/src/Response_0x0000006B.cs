@@ -34,8 +34,8 @@ namespace Selnetix.BM.Command
                 holidayInfos.Add(holidayInfo);
             }
             // The count is returned ahead of the list, in the same order it was read.
-            paramDatas.Add((object)tatalCount);
-            paramDatas.Add((object)holidayInfos);
+            paramDatas.Add(tatalCount);
+            paramDatas.Add(holidayInfos);
         }
 
         /// <summary>

@@ -26,8 +26,8 @@ namespace Selnetix.BM.Command
             ushort holidayCount = BaseParseUtility.ReadUInt16Rev(bodyByteArray, ref offSet);
            
 
-            paramDatas.Add((object)holidayintervalBit);
-            paramDatas.Add((object)holidayCount);
+            paramDatas.Add(holidayintervalBit);
+            paramDatas.Add(holidayCount);
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Selnetix.BM.Command
             // Callers unbox this value as int.
             int pwdNumber = BaseParseUtility.ReadInt32Rev(bodyByteArray, ref offSet);
 
-            paramDatas.Add((object)pwdNumber);
+            paramDatas.Add(pwdNumber);
         }
 
         public void ToBytes(System.IO.Stream stream , List<object> paramDatas)

@@ -38,8 +38,8 @@ namespace Selnetix.BM.Command
                     timeIntervalInfos.Add(timeIntervalInfo);
                 }
             }
-            paramDatas.Add((object)totalCount);
-            paramDatas.Add((object)timeIntervalInfos);
+            paramDatas.Add(totalCount);
+            paramDatas.Add(timeIntervalInfos);
             
         }
 

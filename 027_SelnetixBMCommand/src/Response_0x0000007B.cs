@@ -25,7 +25,7 @@ namespace Selnetix.BM.Command
             // The value is boxed as UInt32, so callers must unbox it with that type.
             UInt32 cardNumber = BaseParseUtility.ReadUInt32Rev(bodyByteArray, ref offSet);
 
-            paramDatas.Add((object)cardNumber);
+            paramDatas.Add(cardNumber);
         }
 
         /// <summary>

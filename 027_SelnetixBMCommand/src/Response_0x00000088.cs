@@ -35,7 +35,7 @@ namespace Selnetix.BM.Command
                 BaseParseUtility.ReadInt32Rev(bodyByteArray, ref offSet);     
                 // The type comes from the static Request_0x00000088.ModuleType, so that request
                 // must set it before this reply is parsed.
-                switch ((RecordModuleType)Request_0x00000088.ModuleType)
+                switch (Request_0x00000088.ModuleType)
                 {
                     case RecordModuleType.ReadCard:
                         baseRecordHandle = BaseParseUtility.ReadClassV2<RecordReadCardFormatInfoBM>(bodyByteArray, ref offSet);
@@ -65,7 +65,7 @@ namespace Selnetix.BM.Command
                 }
             }
 
-            paramDatas.Add((object)baseRecordHandles);
+            paramDatas.Add(baseRecordHandles);
         }
 
         /// <summary>

@@ -31,10 +31,10 @@ namespace Selnetix.BM.Command
 
 
             // Callers read these four values by position in this order.
-            paramDatas.Add((object)NewEntryTimeout);
-            paramDatas.Add((object)openDoorValidMode);
-            paramDatas.Add((object)PassWordLength);
-            paramDatas.Add((object)TimegroupLength);
+            paramDatas.Add(NewEntryTimeout);
+            paramDatas.Add(openDoorValidMode);
+            paramDatas.Add(PassWordLength);
+            paramDatas.Add(TimegroupLength);
         }
 
         /// <summary>

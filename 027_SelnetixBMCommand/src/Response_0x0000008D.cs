@@ -24,7 +24,7 @@ namespace Selnetix.BM.Command
             // The struct definition sets the layout, and offSet ends past it.
             MutilCardOpenDoorInfoByABBM mutilCardOpenDoorInfoByABBM = BaseParseUtility.ReadClassV2<MutilCardOpenDoorInfoByABBM>(bodyByteArray, ref offSet);
 
-            paramDatas.Add((object)mutilCardOpenDoorInfoByABBM);
+            paramDatas.Add(mutilCardOpenDoorInfoByABBM);
         }
 
         /// <summary>
