@@ -229,7 +229,7 @@ namespace Selnetix.Cloud.Handler
                 // Remove before Add lets a later registration replace an earlier one for the same
                 // ID instead of throwing on a duplicate key.
                 m_messageBagHandlerList.Remove(cmdID);
-                m_messageBagHandlerList.Add((int)cmdID, messageBagHandler);
+                m_messageBagHandlerList.Add(cmdID, messageBagHandler);
             }
         }
 

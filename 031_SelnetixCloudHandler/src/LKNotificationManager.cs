@@ -32,7 +32,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (newObj != null)
             {
-                var notifyMsg = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F001);
+                var notifyMsg = new CloudMessageBag(CloudMessageID.Cloud_0x0000F001);
                 notifyMsg.IsNotifyMsg = true;
                 notifyMsg.MessageData.Add(newObj);
                 notifyMsg.MessageData.Add(parentIdentity);
@@ -48,7 +48,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (!identityGuid.IsEmpty)
             {
-                var notifyMsg = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F002);
+                var notifyMsg = new CloudMessageBag(CloudMessageID.Cloud_0x0000F002);
                 notifyMsg.IsNotifyMsg = true;
 
                 notifyMsg.MessageData.Add(identityGuid);
@@ -64,7 +64,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (newObj != null)
             {
-                var notifyMsg = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F003);
+                var notifyMsg = new CloudMessageBag(CloudMessageID.Cloud_0x0000F003);
                 notifyMsg.IsNotifyMsg = true;
 
                 notifyMsg.MessageData.Add(oldObj);
@@ -81,7 +81,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (mjNetDevice != null)
             {
-                var notifyMsg = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F004);
+                var notifyMsg = new CloudMessageBag(CloudMessageID.Cloud_0x0000F004);
                 notifyMsg.IsNotifyMsg = true;
 
                 notifyMsg.MessageData.Add(mjNetDevice);
@@ -98,7 +98,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (mjNetDevice != null)
             {
-                var notifyMsg = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F005);
+                var notifyMsg = new CloudMessageBag(CloudMessageID.Cloud_0x0000F005);
                 notifyMsg.IsNotifyMsg = true;
 
                 notifyMsg.MessageData.Add(mjNetDevice);
@@ -115,7 +115,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (swingCardInfoList != null && swingCardInfoList.Count > 0)
             {
-                var notifyMsg = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F006);
+                var notifyMsg = new CloudMessageBag(CloudMessageID.Cloud_0x0000F006);
                 notifyMsg.IsNotifyMsg = true;
 
                 notifyMsg.MessageData.Add(swingCardInfoList);
@@ -130,7 +130,7 @@ namespace Selnetix.Cloud.Handler
         /// </summary>
         public void NotifyBindService(BaseObject sourceObject, BaseObject targetObject)
         {
-            CloudMessageBag notifyMessageBag = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F005);
+            CloudMessageBag notifyMessageBag = new CloudMessageBag(CloudMessageID.Cloud_0x0000F005);
 
             notifyMessageBag.MessageData.Add(sourceObject);
             notifyMessageBag.MessageData.Add(targetObject);

@@ -33,7 +33,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (newObj != null)
             {
-                CloudMessageBag messageBag = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F001);
+                CloudMessageBag messageBag = new CloudMessageBag(CloudMessageID.Cloud_0x0000F001);
                 messageBag.IsNotifyMsg = true;
                 messageBag.MessageData.Add(newObj);
                 messageBag.MessageData.Add(parentObj);
@@ -50,7 +50,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (!identityGuid.IsEmpty)
             {
-                CloudMessageBag messageBag = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F002);
+                CloudMessageBag messageBag = new CloudMessageBag(CloudMessageID.Cloud_0x0000F002);
                 messageBag.IsNotifyMsg = true;
                 messageBag.MessageData.Add(identityGuid);
 
@@ -67,7 +67,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (newObj != null)
             {
-                CloudMessageBag messageBag = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F003);
+                CloudMessageBag messageBag = new CloudMessageBag(CloudMessageID.Cloud_0x0000F003);
                 messageBag.IsNotifyMsg = true;
                 messageBag.MessageData.Add(oldObj);
                 messageBag.MessageData.Add(newObj);
@@ -85,7 +85,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (mjNetDevice != null)
             {
-                CloudMessageBag messageBag = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F004);
+                CloudMessageBag messageBag = new CloudMessageBag(CloudMessageID.Cloud_0x0000F004);
                 messageBag.IsNotifyMsg = true;
                 messageBag.MessageData.Add(mjNetDevice);
                 messageBag.MessageData.Add(state);
@@ -103,7 +103,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (mjNetDevice != null)
             {
-                CloudMessageBag messageBag = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F005);
+                CloudMessageBag messageBag = new CloudMessageBag(CloudMessageID.Cloud_0x0000F005);
                 messageBag.IsNotifyMsg = true;
                 messageBag.MessageData.Add(mjNetDevice);
                 messageBag.MessageData.Add(stateInfo);
@@ -120,7 +120,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (swingCardInfoList != null && swingCardInfoList.Count > 0)
             {
-                CloudMessageBag messageBag = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F006);
+                CloudMessageBag messageBag = new CloudMessageBag(CloudMessageID.Cloud_0x0000F006);
                 messageBag.IsNotifyMsg = true;
                 messageBag.MessageData.Add(swingCardInfoList);
                 YKTServiceManager.Single.SendMessageToClients(messageBag, new HashSet<CloudLoginType> { CloudLoginType.LK });
@@ -136,7 +136,7 @@ namespace Selnetix.Cloud.Handler
         {
             if (videoDevice != null)
             {
-                CloudMessageBag messageBag = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F007);
+                CloudMessageBag messageBag = new CloudMessageBag(CloudMessageID.Cloud_0x0000F007);
                 messageBag.IsNotifyMsg = true;
                 messageBag.MessageData.Add(videoDevice);
                 messageBag.MessageData.Add(stateInfo);
@@ -152,7 +152,7 @@ namespace Selnetix.Cloud.Handler
         /// <param name="dirname"></param>
         public void NotifyCapture(string fileName, string dirname)
         {
-            CloudMessageBag messageBag = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F008);
+            CloudMessageBag messageBag = new CloudMessageBag(CloudMessageID.Cloud_0x0000F008);
             messageBag.MessageData.Add(fileName);
             messageBag.MessageData.Add(dirname);
             messageBag.IsNotifyMsg = true;
@@ -168,7 +168,7 @@ namespace Selnetix.Cloud.Handler
         /// <param name="sourceType"></param>
         public void NotifyMoveObject(BaseObject sourceObject, BaseObject targetObject, ObjectType sourceType)
         {
-            CloudMessageBag messageBag = new CloudMessageBag((int)CloudMessageID.Cloud_0x0000F009);
+            CloudMessageBag messageBag = new CloudMessageBag(CloudMessageID.Cloud_0x0000F009);
             messageBag.MessageData.Add(sourceObject);
             messageBag.MessageData.Add(targetObject);
             messageBag.MessageData.Add(sourceType);

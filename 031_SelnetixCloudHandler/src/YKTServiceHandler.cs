@@ -95,7 +95,7 @@ namespace Selnetix.Cloud.Handler
         public void KeepAlive()
         {
             // The heartbeat carries no data; only its message ID matters.
-            var keepAliveBag = new CloudMessageBag((int)CloudMessageID.Cloud_0x00000018);
+            var keepAliveBag = new CloudMessageBag(CloudMessageID.Cloud_0x00000018);
             var communicator = this.Communicator;
             if (communicator != null)
             {
@@ -277,9 +277,9 @@ namespace Selnetix.Cloud.Handler
         {
             if (communicator != null && dataTable != null && orderID != 0)
             {
-                int rspMsgID = (int)CloudMessageID.Cloud_0x00010008;
+                int rspMsgID = CloudMessageID.Cloud_0x00010008;
                 // Result code 0 is sent for every packet of a query reply.
-                var resultCode = (CloudResultCode)0;
+                var resultCode = CloudResultCode.OK;
 
 
                 var maxRowsCount = 50;

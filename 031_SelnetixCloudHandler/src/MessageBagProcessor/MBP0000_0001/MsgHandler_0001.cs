@@ -12,7 +12,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             get
             {
-                return (int)CloudMessageID.Cloud_0x00000001;
+                return CloudMessageID.Cloud_0x00000001;
             }
         }
 
@@ -27,7 +27,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                var rndMsgID = (int)CloudMessageID.Cloud_0x00010001;
+                var rndMsgID = CloudMessageID.Cloud_0x00010001;
                 var serviceGuid = messageBag.MessageData[0] as string;
                 if(yktServiceHandler.HasLogin)
                 {

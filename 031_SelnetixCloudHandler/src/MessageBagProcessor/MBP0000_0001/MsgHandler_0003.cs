@@ -31,13 +31,13 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null)
             {
-                int rndMsgID = (int)CloudMessageID.Cloud_0x00010003;
+                int rndMsgID = CloudMessageID.Cloud_0x00010003;
                 operatorLog.Content = string.Format("创建对象");
                 if (yktClientHandler.HasLogin)
                 {
-                    BaseObject createObject = (BaseObject)((List<object>)messageBag.MessageData)[0];
+                    BaseObject createObject = (BaseObject)messageBag.MessageData[0];
                     IdentityGUID parentIdentity = IdentityGUID.Empty;
-                    parentIdentity = (IdentityGUID)((List<object>)messageBag.MessageData)[1];
+                    parentIdentity = (IdentityGUID)messageBag.MessageData[1];
                     createObject.Parent = parentIdentity;
 
                     operatorLog.DetailContent = string.Format("子类型：{0}，子名称：{1}，父类型：{2}，父ID：{3}",

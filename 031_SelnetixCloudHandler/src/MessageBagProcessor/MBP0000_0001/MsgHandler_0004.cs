@@ -29,12 +29,12 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMessageID.Cloud_0x00010004;
+                int rndMsgID = CloudMessageID.Cloud_0x00010004;
                 if (!yktClientHandler.HasLogin)
                 {
                     return;
                 }
-                object obj = ((List<Object>)messageBag.MessageData)[0];
+                object obj = messageBag.MessageData[0];
                 var deletObject = (BaseObject)obj ;
 
                 deletObject.ServiceID = communicator.ServiceID;

@@ -31,12 +31,12 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMessageID.Cloud_0x00010005;
+                int rndMsgID = CloudMessageID.Cloud_0x00010005;
                 if (!yktClientHandler.HasLogin)
                 {
                     return;
                 }
-                BaseObject updateObject = (BaseObject)((List<Object>)messageBag.MessageData)[0];
+                BaseObject updateObject = (BaseObject)messageBag.MessageData[0];
 
                 updateObject.ServiceID = communicator.ServiceID;
                 

@@ -31,13 +31,13 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMessageID.Cloud_0x00010006;
+                int rndMsgID = CloudMessageID.Cloud_0x00010006;
                 if (!yktClientHandler.HasLogin)
                 {
                     return;
                 }
                 
-                IdentityGUID identity = (IdentityGUID)((List<Object>)messageBag.MessageData)[0];
+                IdentityGUID identity = (IdentityGUID)messageBag.MessageData[0];
 
                 operatorLog.DetailContent = string.Format("类型：{0}，ID：{1}",
                         identity.TypeID, identity.ID);

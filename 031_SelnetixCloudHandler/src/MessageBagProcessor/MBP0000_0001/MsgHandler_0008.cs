@@ -30,13 +30,13 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMessageID.Cloud_0x00010008;
+                int rndMsgID = CloudMessageID.Cloud_0x00010008;
                 if (!yktClientHandler.HasLogin)
                 {
                     return;
                 }
 
-                string sql = (string)((List<Object>)messageBag.MessageData)[0];
+                string sql = (string)messageBag.MessageData[0];
 
                 DBHandler.Single.DBService.ExcuteSqlQuery(sql, (dataTable, exception) => {
                     CloudResultCode errorCode;

@@ -34,7 +34,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMessageID.Cloud_0x00010009;
+                int rndMsgID = CloudMessageID.Cloud_0x00010009;
                 if (!yktClientHandler.HasLogin)
                 {
                     return;

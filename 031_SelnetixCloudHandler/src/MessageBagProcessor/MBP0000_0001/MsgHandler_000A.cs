@@ -40,7 +40,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMessageID.Cloud_0x0001000A;
+                int rndMsgID = CloudMessageID.Cloud_0x0001000A;
 
                 List<BaseObject> serviceList = new List<BaseObject>();
 

@@ -39,7 +39,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = (int)CloudMessageID.Cloud_0x0001000B;
+                int rndMsgID = CloudMessageID.Cloud_0x0001000B;
 
                 if (yktClientHandler.HasLogin)
                 {

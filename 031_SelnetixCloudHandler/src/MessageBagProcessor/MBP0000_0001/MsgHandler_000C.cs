@@ -41,7 +41,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
         {
             if (communicator != null)
             {
-                int rndMsgID = (int)CloudMessageID.Cloud_0x0001000C;
+                int rndMsgID = CloudMessageID.Cloud_0x0001000C;
 
                 operatorLog.Content = string.Format("获取某容器的所有子对象");
 

@@ -19,7 +19,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.Cloud_0x0000000D; }
+            get { return CloudMessageID.Cloud_0x0000000D; }
         }
 
         public override string Descript
@@ -41,7 +41,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                 #region 处理逻辑
 
                 //构造响应消息包
-                int rndMsgID = (int)CloudMessageID.Cloud_0x0001000D;
+                int rndMsgID = CloudMessageID.Cloud_0x0001000D;
                 operatorLog.Content = string.Format("获取某容器的所有子对象（云对象）");
 
                 if (yktClientHandler.HasLogin)

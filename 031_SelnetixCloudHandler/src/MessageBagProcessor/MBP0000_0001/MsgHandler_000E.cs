@@ -16,7 +16,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.Cloud_0x0000000E; }
+            get { return CloudMessageID.Cloud_0x0000000E; }
         }
 
         public override string Descript
@@ -33,7 +33,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             {
                 #region 处理逻辑
                 //构造响应消息包
-                int rndMsgID = (int)CloudMessageID.Cloud_0x0001000E;
+                int rndMsgID = CloudMessageID.Cloud_0x0001000E;
 
                 if (!yktClientHandler.HasLogin)
                 {

@@ -14,7 +14,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.Cloud_0x0000000F; }
+            get { return CloudMessageID.Cloud_0x0000000F; }
         }
 
         public override string Descript

@@ -15,7 +15,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.Cloud_0x00000011; }
+            get { return CloudMessageID.Cloud_0x00000011; }
         }
 
         public override string Descript
@@ -32,7 +32,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             {
                 #region 处理逻辑
                 //构造响应消息包
-                int rndMsgID = (int)CloudMessageID.Cloud_0x00010011;
+                int rndMsgID = CloudMessageID.Cloud_0x00010011;
 
                 if (!yktClientHandler.HasLogin)
                 {

@@ -16,7 +16,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.Cloud_0x00000013; }
+            get { return CloudMessageID.Cloud_0x00000013; }
         }
 
         public override string Descript
@@ -33,7 +33,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             {
                 #region 处理逻辑
                 //构造响应消息包
-                int rndMsgID = (int)CloudMessageID.Cloud_0x00010013;
+                int rndMsgID = CloudMessageID.Cloud_0x00010013;
 
                 if (!yktClientHandler.HasLogin)
                 {

@@ -16,7 +16,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.Cloud_0x00000015; }
+            get { return CloudMessageID.Cloud_0x00000015; }
         }
 
         public override string Descript
@@ -32,7 +32,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 //构造响应消息包
-                int rndMsgID = (int)CloudMessageID.Cloud_0x00010015;
+                int rndMsgID = CloudMessageID.Cloud_0x00010015;
 
                 if (!yktClientHandler.HasLogin)
                 {

@@ -19,7 +19,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.Cloud_0x00000016; }
+            get { return CloudMessageID.Cloud_0x00000016; }
         }
 
         public override string Descript
@@ -35,7 +35,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 #region 处理逻辑
-                int rndMsgID = (int)CloudMessageID.Cloud_0x00010016;
+                int rndMsgID = CloudMessageID.Cloud_0x00010016;
 
                 if (!yktClientHandler.HasLogin)
                 {

@@ -14,7 +14,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)CloudMessageID.Cloud_0x00000018; }
+            get { return CloudMessageID.Cloud_0x00000018; }
         }
 
         public override string Descript
