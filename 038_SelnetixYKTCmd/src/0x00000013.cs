@@ -427,8 +427,8 @@ namespace Selnetix.YKT.Cmd
 		
 		public void ToBody(List<object> pwMessageBagData, byte[] bodyByteArray, ref int offSet)
 		{
-			string pwAppID = (string)BaseParseUtility.ReadString(bodyByteArray, ref offSet);
-			string pwToken = (string)BaseParseUtility.ReadString(bodyByteArray, ref offSet);
+			string pwAppID = BaseParseUtility.ReadString(bodyByteArray, ref offSet);
+			string pwToken = BaseParseUtility.ReadString(bodyByteArray, ref offSet);
 			
 			
 			

@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Cmd
 
         public int MsgID
         {
-            get { return (int)0x005816006; }
+            get { return 0x005816006; }
         }
 
         public MsgType MsgType

@@ -18,7 +18,7 @@ namespace Selnetix.YKT.Cmd
 
         public int MsgID
         {
-            get { return (int)0x005816009; }
+            get { return 0x005816009; }
         }
 
         public MsgType MsgType

@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Cmd
 
         public int MsgID
         {
-            get { return (int)0x00581600A; }
+            get { return 0x00581600A; }
         }
 
         public MsgType MsgType

@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Cmd
 
         public int MsgID
         {
-            get { return (int)0x00581600B; }
+            get { return 0x00581600B; }
         }
 
         public MsgType MsgType

@@ -16,7 +16,7 @@ namespace Selnetix.YKT.Cmd
 
         public int MsgID
         {
-            get { return (int)0x00581600C; }
+            get { return 0x00581600C; }
         }
 
         public MsgType MsgType

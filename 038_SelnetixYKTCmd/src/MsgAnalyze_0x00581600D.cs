@@ -16,7 +16,7 @@ namespace Selnetix.YKT.Cmd
 
         public int MsgID
         {
-            get { return (int)0x00581600D; }
+            get { return 0x00581600D; }
         }
 
         public MsgType MsgType

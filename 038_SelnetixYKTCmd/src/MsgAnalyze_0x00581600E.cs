@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Cmd
 
         public int MsgID
         {
-            get { return (int)0x00581600E; }
+            get { return 0x00581600E; }
         }
 
         public MsgType MsgType

@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Cmd
 
         public int MsgID
         {
-            get { return (int)0x005816012; }
+            get { return 0x005816012; }
         }
 
         public MsgType MsgType

@@ -16,7 +16,7 @@ namespace Selnetix.YKT.Cmd
 
         public int MsgID
         {
-            get { return (int)0x005816014; }
+            get { return 0x005816014; }
         }
 
         public MsgType MsgType

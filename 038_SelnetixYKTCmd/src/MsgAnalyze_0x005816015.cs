@@ -16,7 +16,7 @@ namespace Selnetix.YKT.Cmd
 
         public int MsgID
         {
-            get { return (int)0x005816015; }
+            get { return 0x005816015; }
         }
 
         public MsgType MsgType

@@ -17,7 +17,7 @@ namespace Selnetix.YKT.Cmd
 
         public int MsgID
         {
-            get { return (int)0x005816018; }
+            get { return 0x005816018; }
         }
 
         public MsgType MsgType

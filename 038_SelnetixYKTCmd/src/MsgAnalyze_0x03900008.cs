@@ -35,7 +35,7 @@ namespace Selnetix.YKT.Cmd
             string transactionID = string.Empty;
             transactionID = (string)msgDataList[0]; 
 
-            int maxLength = (int)0;
+            int maxLength = 0;
             maxLength = (int)msgDataList[1]; 
 
             BaseParseUtility.WriteObject(stream, transactionID);
@@ -48,7 +48,7 @@ namespace Selnetix.YKT.Cmd
             string transactionID = string.Empty;
             transactionID = BaseParseUtility.ReadString(bytes, ref offSet); 
 
-            int maxLength = (int)0;
+            int maxLength = 0;
             // Read straight from the buffer; neither method checks the range of maxLength.
             maxLength = BaseParseUtility.ReadInt32(bytes, ref offSet); 
             msgDataList.Add(transactionID);

@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Cmd
             string transactionID = string.Empty;
             transactionID = (string)msgDataList[0]; 
 
-            int voiceLength = (int)0;
+            int voiceLength = 0;
             voiceLength = (int)msgDataList[1]; 
 
             ulong crcCheck = (ulong)0;
@@ -55,7 +55,7 @@ namespace Selnetix.YKT.Cmd
             string transactionID = string.Empty;
             transactionID = BaseParseUtility.ReadString(bytes, ref offSet); 
 
-            int voiceLength = (int)0;
+            int voiceLength = 0;
             voiceLength = BaseParseUtility.ReadInt32(bytes, ref offSet); 
 
             ulong crcCheck = (ulong)0;

@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Cmd
             string transactionID = string.Empty;
             transactionID = (string)msgDataList[0]; 
 
-            int voiceKey = (int)0;
+            int voiceKey = 0;
             // Unboxing needs a boxed int here; a boxed long or short throws InvalidCastException.
             voiceKey = (int)msgDataList[1]; 
 
@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Cmd
             string transactionID = string.Empty;
             transactionID = BaseParseUtility.ReadString(bytes, ref offSet); 
 
-            int voiceKey = (int)0;
+            int voiceKey = 0;
             // Read as a 32-bit integer, matching the int written by ToBytes.
             voiceKey = BaseParseUtility.ReadInt32(bytes, ref offSet); 
             msgDataList.Add(transactionID);

@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Cmd
             string fileName = string.Empty;
             fileName = (string)msgDataList[0]; 
 
-            int fileLength = (int)0;
+            int fileLength = 0;
             // The declared length is sent as its own Int32 field next to the content array, and
             // neither method checks one against the other.
             fileLength = (int)msgDataList[1]; 
@@ -55,7 +55,7 @@ namespace Selnetix.YKT.Cmd
             string fileName = string.Empty;
             fileName = BaseParseUtility.ReadString(bytes, ref offSet); 
 
-            int fileLength = (int)0;
+            int fileLength = 0;
             // This must be read before the array, because it sits between the name and the content
             // on the wire.
             fileLength = BaseParseUtility.ReadInt32(bytes, ref offSet); 

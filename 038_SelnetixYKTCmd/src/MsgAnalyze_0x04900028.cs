@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Cmd
             Int32 sequenceNumber = 0;
             sequenceNumber = (Int32)msgDataList[0];
 
-            YKTResultCode resultCode = (YKTResultCode)0;
+            YKTResultCode resultCode = YKTResultCode.OK;
             resultCode = (YKTResultCode)msgDataList[1];
 
             bool isLastFrame = false;

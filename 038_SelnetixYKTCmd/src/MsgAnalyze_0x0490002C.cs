@@ -36,7 +36,7 @@ namespace Selnetix.YKT.Cmd
             Int32 count = 0;
             count = (Int32)msgDataList[0];
 
-            YKTResultCode resultCode = (YKTResultCode)0;
+            YKTResultCode resultCode = YKTResultCode.OK;
             resultCode = (YKTResultCode)msgDataList[1];
 
             BaseParseUtility.WriteObject(stream, count);
