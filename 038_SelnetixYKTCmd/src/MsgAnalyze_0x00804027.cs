@@ -28,19 +28,19 @@ namespace Selnetix.YKT.Cmd
 		/// </summary>
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
-			Selnetix.DataStructure.BaseObject o = msgDataList[0] as Selnetix.DataStructure.BaseObject;
-			Selnetix.DataStructure.BHCommDoor o2 = msgDataList[1] as Selnetix.DataStructure.BHCommDoor;
-			BaseParseUtility.WriteClassEx<Selnetix.DataStructure.BaseObject>(stream, o);
-			BaseParseUtility.WriteClassEx<Selnetix.DataStructure.BHCommDoor>(stream, o2);
+			Selnetix.DataStructure.BaseObject baseObject = msgDataList[0] as Selnetix.DataStructure.BaseObject;
+			Selnetix.DataStructure.BHCommDoor door = msgDataList[1] as Selnetix.DataStructure.BHCommDoor;
+			BaseParseUtility.WriteClassEx<Selnetix.DataStructure.BaseObject>(stream, baseObject);
+			BaseParseUtility.WriteClassEx<Selnetix.DataStructure.BHCommDoor>(stream, door);
 		}
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
 			// Fields must be read in the order ToBytes wrote them, since each read advances offSet
 			// past its part.
-			Selnetix.DataStructure.BaseObject item = BaseParseUtility.ReadClassEx<Selnetix.DataStructure.BaseObject>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BaseObject>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BaseObject>));
-			Selnetix.DataStructure.BHCommDoor item2 = BaseParseUtility.ReadClassEx<Selnetix.DataStructure.BHCommDoor>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BHCommDoor>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BHCommDoor>));
-			msgDataList.Add(item);
-			msgDataList.Add(item2);
+			Selnetix.DataStructure.BaseObject baseObject = BaseParseUtility.ReadClassEx<Selnetix.DataStructure.BaseObject>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BaseObject>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BaseObject>));
+			Selnetix.DataStructure.BHCommDoor door = BaseParseUtility.ReadClassEx<Selnetix.DataStructure.BHCommDoor>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BHCommDoor>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BHCommDoor>));
+			msgDataList.Add(baseObject);
+			msgDataList.Add(door);
 		}
 	}
 }

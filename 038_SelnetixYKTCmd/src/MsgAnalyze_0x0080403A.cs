@@ -23,18 +23,18 @@ namespace Selnetix.YKT.Cmd
 		}
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
-			string value = msgDataList[0].ToString();
-			IPInfo o = msgDataList[1] as IPInfo;
-			BaseParseUtility.WriteObject(stream, value);
+			string devIP = msgDataList[0].ToString();
+			IPInfo ipInfo = msgDataList[1] as IPInfo;
+			BaseParseUtility.WriteObject(stream, devIP);
 			// The true flag passed to WriteClass must match the one given to ReadClass in ToBody.
-			BaseParseUtility.WriteClass<IPInfo>(stream, o, true);
+			BaseParseUtility.WriteClass<IPInfo>(stream, ipInfo, true);
 		}
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
-			string item = BaseParseUtility.ReadString(bytes, ref offSet);
-			IPInfo item2 = BaseParseUtility.ReadClass<IPInfo>(bytes, ref offSet, true);
-			msgDataList.Add(item);
-			msgDataList.Add(item2);
+			string devIP = BaseParseUtility.ReadString(bytes, ref offSet);
+			IPInfo ipInfo = BaseParseUtility.ReadClass<IPInfo>(bytes, ref offSet, true);
+			msgDataList.Add(devIP);
+			msgDataList.Add(ipInfo);
 		}
 	}
 }

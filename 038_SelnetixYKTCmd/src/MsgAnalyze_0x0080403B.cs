@@ -23,17 +23,17 @@ namespace Selnetix.YKT.Cmd
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
 			// Both items are sent as ToString text and read back as two strings in the same order.
-			string value = msgDataList[0].ToString();
-			string value2 = msgDataList[1].ToString();
-			BaseParseUtility.WriteObject(stream, value);
-			BaseParseUtility.WriteObject(stream, value2);
+			string devIP = msgDataList[0].ToString();
+			string newPwd = msgDataList[1].ToString();
+			BaseParseUtility.WriteObject(stream, devIP);
+			BaseParseUtility.WriteObject(stream, newPwd);
 		}
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
-			string item = BaseParseUtility.ReadString(bytes, ref offSet);
-			string item2 = BaseParseUtility.ReadString(bytes, ref offSet);
-			msgDataList.Add(item);
-			msgDataList.Add(item2);
+			string devIP = BaseParseUtility.ReadString(bytes, ref offSet);
+			string newPwd = BaseParseUtility.ReadString(bytes, ref offSet);
+			msgDataList.Add(devIP);
+			msgDataList.Add(newPwd);
 		}
 	}
 }

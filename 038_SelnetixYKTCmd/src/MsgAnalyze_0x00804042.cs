@@ -27,18 +27,18 @@ namespace Selnetix.YKT.Cmd
 		/// </summary>
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
-			string str = (string)msgDataList[0];
-			RecordModuleType rhv = (RecordModuleType)msgDataList[1];
-			BaseParseUtility.WriteObject(stream, str);
-			BaseParseUtility.WriteObject<RecordModuleType>(stream, rhv);
+			string devIP = (string)msgDataList[0];
+			RecordModuleType moduleType = (RecordModuleType)msgDataList[1];
+			BaseParseUtility.WriteObject(stream, devIP);
+			BaseParseUtility.WriteObject<RecordModuleType>(stream, moduleType);
 		}
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
-			string item = BaseParseUtility.ReadString(bytes, ref offSet);
+			string devIP = BaseParseUtility.ReadString(bytes, ref offSet);
 			// The enum is read back as an Int32, so its written width must stay four bytes.
-			RecordModuleType item2 = (RecordModuleType)BaseParseUtility.ReadInt32(bytes, ref offSet);
-			msgDataList.Add(item);
-			msgDataList.Add(item2);
+			RecordModuleType moduleType = (RecordModuleType)BaseParseUtility.ReadInt32(bytes, ref offSet);
+			msgDataList.Add(devIP);
+			msgDataList.Add(moduleType);
 		}
 	}
 }

@@ -26,22 +26,22 @@ namespace Selnetix.YKT.Cmd
 		/// </summary>
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
-			string str = (string)msgDataList[0];
-			RecordModuleType rhv = (RecordModuleType)msgDataList[1];
-			RecordHandleInfoV2 o = msgDataList[2] as RecordHandleInfoV2;
-			BaseParseUtility.WriteObject(stream, str);
-			BaseParseUtility.WriteObject<RecordModuleType>(stream, rhv);
-			BaseParseUtility.WriteClass<RecordHandleInfoV2>(stream, o, true);
+			string devIP = (string)msgDataList[0];
+			RecordModuleType moduleType = (RecordModuleType)msgDataList[1];
+			RecordHandleInfoV2 handleInfo = msgDataList[2] as RecordHandleInfoV2;
+			BaseParseUtility.WriteObject(stream, devIP);
+			BaseParseUtility.WriteObject<RecordModuleType>(stream, moduleType);
+			BaseParseUtility.WriteClass<RecordHandleInfoV2>(stream, handleInfo, true);
 		}
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
-			string item = BaseParseUtility.ReadString(bytes, ref offSet);
-			RecordModuleType item2 = (RecordModuleType)BaseParseUtility.ReadInt32(bytes, ref offSet);
+			string devIP = BaseParseUtility.ReadString(bytes, ref offSet);
+			RecordModuleType moduleType = (RecordModuleType)BaseParseUtility.ReadInt32(bytes, ref offSet);
 			// Uses the same true flag as the WriteClass call in ToBytes.
-			RecordHandleInfoV2 item3 = BaseParseUtility.ReadClass<RecordHandleInfoV2>(bytes, ref offSet, true);
-			msgDataList.Add(item);
-			msgDataList.Add(item2);
-			msgDataList.Add(item3);
+			RecordHandleInfoV2 handleInfo = BaseParseUtility.ReadClass<RecordHandleInfoV2>(bytes, ref offSet, true);
+			msgDataList.Add(devIP);
+			msgDataList.Add(moduleType);
+			msgDataList.Add(handleInfo);
 		}
 	}
 }

@@ -23,18 +23,18 @@ namespace Selnetix.YKT.Cmd
 		}
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
-			string value = (string)msgDataList[0];
-			RecordHandleInfoV2 o = msgDataList[1] as RecordHandleInfoV2;
-			BaseParseUtility.WriteObject(stream, value);
+			string devIP = (string)msgDataList[0];
+			RecordHandleInfoV2 handleInfo = msgDataList[1] as RecordHandleInfoV2;
+			BaseParseUtility.WriteObject(stream, devIP);
 			// The true flag passed to WriteClass must match the one given to ReadClass in ToBody.
-			BaseParseUtility.WriteClass<RecordHandleInfoV2>(stream, o, true);
+			BaseParseUtility.WriteClass<RecordHandleInfoV2>(stream, handleInfo, true);
 		}
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
-			string item = BaseParseUtility.ReadString(bytes, ref offSet);
-			RecordHandleInfoV2 item2 = BaseParseUtility.ReadClass<RecordHandleInfoV2>(bytes, ref offSet, true);
-			msgDataList.Add(item);
-			msgDataList.Add(item2);
+			string devIP = BaseParseUtility.ReadString(bytes, ref offSet);
+			RecordHandleInfoV2 handleInfo = BaseParseUtility.ReadClass<RecordHandleInfoV2>(bytes, ref offSet, true);
+			msgDataList.Add(devIP);
+			msgDataList.Add(handleInfo);
 		}
 	}
 }

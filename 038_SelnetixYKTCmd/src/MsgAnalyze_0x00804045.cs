@@ -27,26 +27,26 @@ namespace Selnetix.YKT.Cmd
 		/// </summary>
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
-			string str = (string)msgDataList[0];
-			RecordModuleType rhv = (RecordModuleType)msgDataList[1];
-			int rhv2 = (int)msgDataList[2];
-			int rhv3 = (int)msgDataList[3];
-			BaseParseUtility.WriteObject(stream, str);
-			BaseParseUtility.WriteObject<RecordModuleType>(stream, rhv);
-			BaseParseUtility.WriteObject(stream, rhv2);
-			BaseParseUtility.WriteObject(stream, rhv3);
+			string devIP = (string)msgDataList[0];
+			RecordModuleType moduleType = (RecordModuleType)msgDataList[1];
+			int order = (int)msgDataList[2];
+			int count = (int)msgDataList[3];
+			BaseParseUtility.WriteObject(stream, devIP);
+			BaseParseUtility.WriteObject<RecordModuleType>(stream, moduleType);
+			BaseParseUtility.WriteObject(stream, order);
+			BaseParseUtility.WriteObject(stream, count);
 		}
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
-			string item = BaseParseUtility.ReadString(bytes, ref offSet);
+			string devIP = BaseParseUtility.ReadString(bytes, ref offSet);
 			// The three Int32 reads must keep this order, the enum first and then the two ints.
-			RecordModuleType item2 = (RecordModuleType)BaseParseUtility.ReadInt32(bytes, ref offSet);
-			int item3 = BaseParseUtility.ReadInt32(bytes, ref offSet);
-			int item4 = BaseParseUtility.ReadInt32(bytes, ref offSet);
-			msgDataList.Add(item);
-			msgDataList.Add(item2);
-			msgDataList.Add(item3);
-			msgDataList.Add(item4);
+			RecordModuleType moduleType = (RecordModuleType)BaseParseUtility.ReadInt32(bytes, ref offSet);
+			int order = BaseParseUtility.ReadInt32(bytes, ref offSet);
+			int count = BaseParseUtility.ReadInt32(bytes, ref offSet);
+			msgDataList.Add(devIP);
+			msgDataList.Add(moduleType);
+			msgDataList.Add(order);
+			msgDataList.Add(count);
 		}
 	}
 }

@@ -27,21 +27,21 @@ namespace Selnetix.YKT.Cmd
 		/// </summary>
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
-			Selnetix.DataStructure.BHCommDevice o = msgDataList[0] as Selnetix.DataStructure.BHCommDevice;
-			List<Selnetix.DataStructure.BHCommDoor> o2 = msgDataList[1] as List<Selnetix.DataStructure.BHCommDoor>;
-			BaseParseUtility.WriteClassEx<Selnetix.DataStructure.BHCommDevice>(stream, o);
+			Selnetix.DataStructure.BHCommDevice device = msgDataList[0] as Selnetix.DataStructure.BHCommDevice;
+			List<Selnetix.DataStructure.BHCommDoor> doors = msgDataList[1] as List<Selnetix.DataStructure.BHCommDoor>;
+			BaseParseUtility.WriteClassEx<Selnetix.DataStructure.BHCommDevice>(stream, device);
 			// The door list is written after the device, so the reader must take the device before
 			// the list.
-			BaseParseUtility.WriteClassListEx<List<Selnetix.DataStructure.BHCommDoor>, Selnetix.DataStructure.BHCommDoor>(stream, o2);
+			BaseParseUtility.WriteClassListEx<List<Selnetix.DataStructure.BHCommDoor>, Selnetix.DataStructure.BHCommDoor>(stream, doors);
 		}
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
-			Selnetix.DataStructure.BHCommDevice item = BaseParseUtility.ReadClassEx<Selnetix.DataStructure.BHCommDevice>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BHCommDevice>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BHCommDevice>));
+			Selnetix.DataStructure.BHCommDevice device = BaseParseUtility.ReadClassEx<Selnetix.DataStructure.BHCommDevice>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BHCommDevice>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BHCommDevice>));
 			// The door list is rebuilt through the same InstanceCreator factory that the single
 			// objects use.
-			List<Selnetix.DataStructure.BHCommDoor> item2 = BaseParseUtility.ReadClassListEx<List<Selnetix.DataStructure.BHCommDoor>, Selnetix.DataStructure.BHCommDoor>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BHCommDoor>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BHCommDoor>));
-			msgDataList.Add(item);
-			msgDataList.Add(item2);
+			List<Selnetix.DataStructure.BHCommDoor> doors = BaseParseUtility.ReadClassListEx<List<Selnetix.DataStructure.BHCommDoor>, Selnetix.DataStructure.BHCommDoor>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BHCommDoor>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BHCommDoor>));
+			msgDataList.Add(device);
+			msgDataList.Add(doors);
 		}
 	}
 }

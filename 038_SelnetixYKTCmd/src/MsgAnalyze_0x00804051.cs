@@ -28,17 +28,17 @@ namespace Selnetix.YKT.Cmd
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
 			string value = (string)msgDataList[0];
-			Selnetix.DataStructure.BHCommDoor o = msgDataList[1] as Selnetix.DataStructure.BHCommDoor;
+			Selnetix.DataStructure.BHCommDoor door = msgDataList[1] as Selnetix.DataStructure.BHCommDoor;
 			BaseParseUtility.WriteObject(stream, value);
-			BaseParseUtility.WriteClassEx<Selnetix.DataStructure.BHCommDoor>(stream, o);
+			BaseParseUtility.WriteClassEx<Selnetix.DataStructure.BHCommDoor>(stream, door);
 		}
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
 			// The string comes first here, so it must also be written first in ToBytes.
 			string item = BaseParseUtility.ReadString(bytes, ref offSet);
-			Selnetix.DataStructure.BHCommDoor item2 = BaseParseUtility.ReadClassEx<Selnetix.DataStructure.BHCommDoor>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BHCommDoor>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BHCommDoor>));
+			Selnetix.DataStructure.BHCommDoor door = BaseParseUtility.ReadClassEx<Selnetix.DataStructure.BHCommDoor>(bytes, ref offSet, new Func<int, Selnetix.DataStructure.BHCommDoor>(Selnetix.DataStructure.BaseObject.InstanceCreator.CreateInstance<Selnetix.DataStructure.BHCommDoor>));
 			msgDataList.Add(item);
-			msgDataList.Add(item2);
+			msgDataList.Add(door);
 		}
 	}
 }
