@@ -217,7 +217,7 @@ namespace Selnetix.DataStructure
 			this.DK402GroupInterval = fullData.ReadClassList<List<DK402GroupInterval>, DK402GroupInterval>(ref offSet);
 
             // A count of zero leaves Holidays empty; the dates follow directly after the count.
-            int holidayCount = (int)fullData.ReadInt32(ref offSet);
+            int holidayCount = fullData.ReadInt32(ref offSet);
             for (int i = 0; i < holidayCount; i++)
             {
                 Holidays.Add(fullData.ReadDateTime(ref offSet));

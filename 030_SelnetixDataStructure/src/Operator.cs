@@ -185,9 +185,9 @@ namespace Selnetix.DataStructure
                     {
                         if (dataTable.Rows.Count > 0)
                         {
-                            ObjectType typeID = (ObjectType)(Int32)DBHelper.GetData<Int32>(dataTable.Rows[0][0]);
-                            Int32 id = (Int32)DBHelper.GetData<Int32>(dataTable.Rows[0][1]);
-                            int serviceID = (int)DBHelper.GetData<Int32>(dataTable.Rows[0][2]);
+                            ObjectType typeID = (ObjectType)DBHelper.GetData<Int32>(dataTable.Rows[0][0]);
+                            Int32 id = DBHelper.GetData<Int32>(dataTable.Rows[0][1]);
+                            int serviceID = DBHelper.GetData<Int32>(dataTable.Rows[0][2]);
                             BaseObjectManager manager;
                             // No manager is registered for the row's type, for example an unknown
                             // TypeID, so this is reported as a failure instead of a missing
@@ -242,8 +242,8 @@ namespace Selnetix.DataStructure
                     {
                         if (dataTable.Rows.Count > 0)
                         {
-                            ObjectType typeID = (ObjectType)(Int32)DBHelper.GetData<Int32>(dataTable.Rows[0][0]);
-                            Int32 id = (Int32)DBHelper.GetData<Int32>(dataTable.Rows[0][1]);
+                            ObjectType typeID = (ObjectType)DBHelper.GetData<Int32>(dataTable.Rows[0][0]);
+                            Int32 id = DBHelper.GetData<Int32>(dataTable.Rows[0][1]);
                             BaseObjectManager manager;
                             if (BaseObjectManager.TryGetInstanceManager(typeID, out manager))
                             {

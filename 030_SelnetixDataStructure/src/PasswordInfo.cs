@@ -139,7 +139,7 @@ namespace Selnetix.DataStructure
         public byte[] Write()
         {
             MemoryStream memory = new MemoryStream();
-            OpenDoorAuthorize tmpAuthorize = (OpenDoorAuthorize)0;
+            OpenDoorAuthorize tmpAuthorize = OpenDoorAuthorize.None;
             foreach (ListBoxItemRecordV2 each in DoorAuthorizeList)
             {
                 if (each.IsChecked)
