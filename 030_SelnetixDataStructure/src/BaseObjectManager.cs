@@ -644,16 +644,16 @@ namespace Selnetix.DataStructure
                             
          
                             //插入组织结构关系
-                            string relationSql = string.Empty;
-                            string relationSql1 = string.Empty;
-                            string relationSql2 = string.Empty;
-                            string relationSql3 = string.Empty;
-                            string relationSql4 = string.Empty;
+                            string cardManagerRelationSql = string.Empty;
+                            string noDistributionGroupRelationSql = string.Empty;
+                            string attendanceRuleRelationSql = string.Empty;
+                            string defaultClassesRelationSql = string.Empty;
+                            string privilegeRelationSql = string.Empty;
                             switch (DBServiceHelper.CurrentDBType)
                             {
                                 case DataBaseType.SqlServer:
                                 default:
-                                    relationSql = string.Format(@"INSERT INTO [Relation]
+                                    cardManagerRelationSql = string.Format(@"INSERT INTO [Relation]
                                                                                ([ParentTypeID]
                                                                                ,[ParentID]
                                                                                ,[ParentServiceID]
@@ -668,7 +668,7 @@ namespace Selnetix.DataStructure
                                                                                ,{4}
                                                                                ,{5});", organize.TypeID, organize.ID, organize.ServiceID, cardManager.TypeID, cardManager.ID, cardManager.ServiceID);
 
-                                    relationSql1 = string.Format(@"INSERT INTO [Relation]
+                                    noDistributionGroupRelationSql = string.Format(@"INSERT INTO [Relation]
                                                                                ([ParentTypeID]
                                                                                ,[ParentID]
                                                                                ,[ParentServiceID]
@@ -683,7 +683,7 @@ namespace Selnetix.DataStructure
                                                                                ,{4}
                                                                                ,{5});", organize.TypeID, organize.ID, organize.ServiceID, noDistributionGroup.TypeID, noDistributionGroup.ID, noDistributionGroup.ServiceID);
 
-                                    relationSql2 = string.Format(@"INSERT INTO [Relation]
+                                    attendanceRuleRelationSql = string.Format(@"INSERT INTO [Relation]
                                                                                ([ParentTypeID]
                                                                                ,[ParentID]
                                                                                ,[ParentServiceID]
@@ -698,7 +698,7 @@ namespace Selnetix.DataStructure
                                                                                ,{4}
                                                                                ,{5});", organize.TypeID, organize.ID, organize.ServiceID, attendanceRule.TypeID, attendanceRule.ID, attendanceRule.ServiceID);
 
-                                    relationSql3 = string.Format(@"INSERT INTO [Relation]
+                                    defaultClassesRelationSql = string.Format(@"INSERT INTO [Relation]
                                                                                ([ParentTypeID]
                                                                                ,[ParentID]
                                                                                ,[ParentServiceID]
@@ -713,7 +713,7 @@ namespace Selnetix.DataStructure
                                                                                ,{4}
                                                                                ,{5});", organize.TypeID, organize.ID, organize.ServiceID, defaultClasses.TypeID, defaultClasses.ID, attendanceRule.ServiceID);
 
-                                    relationSql4 = string.Format(@"INSERT INTO [Relation]
+                                    privilegeRelationSql = string.Format(@"INSERT INTO [Relation]
                                                                                ([ParentTypeID]
                                                                                ,[ParentID]
                                                                                ,[ParentServiceID]
@@ -729,7 +729,7 @@ namespace Selnetix.DataStructure
                                                                                ,{5});", organize.TypeID, organize.ID, organize.ServiceID, privilege.TypeID, privilege.ID, privilege.ServiceID);
                                     break;
                                 case DataBaseType.MySql:
-                                    relationSql = string.Format(@"INSERT INTO `Relation`
+                                    cardManagerRelationSql = string.Format(@"INSERT INTO `Relation`
                                                                                (`ParentTypeID`
                                                                                ,`ParentID`
                                                                                ,`ParentServiceID`
@@ -744,7 +744,7 @@ namespace Selnetix.DataStructure
                                                                                ,{4}
                                                                                ,{5});", organize.TypeID, organize.ID, organize.ServiceID, cardManager.TypeID, cardManager.ID, cardManager.ServiceID);
 
-                                    relationSql1 = string.Format(@"INSERT INTO `Relation`
+                                    noDistributionGroupRelationSql = string.Format(@"INSERT INTO `Relation`
                                                                                (`ParentTypeID`
                                                                                ,`ParentID`
                                                                                ,`ParentServiceID`
@@ -759,7 +759,7 @@ namespace Selnetix.DataStructure
                                                                                ,{4}
                                                                                ,{5});", organize.TypeID, organize.ID, organize.ServiceID, noDistributionGroup.TypeID, noDistributionGroup.ID, noDistributionGroup.ServiceID);
 
-                                    relationSql2 = string.Format(@"INSERT INTO `Relation`
+                                    attendanceRuleRelationSql = string.Format(@"INSERT INTO `Relation`
                                                                                (`ParentTypeID`
                                                                                ,`ParentID`
                                                                                ,`ParentServiceID`
@@ -774,7 +774,7 @@ namespace Selnetix.DataStructure
                                                                                ,{4}
                                                                                ,{5});", organize.TypeID, organize.ID, organize.ServiceID, attendanceRule.TypeID, attendanceRule.ID, attendanceRule.ServiceID);
 
-                                    relationSql3 = string.Format(@"INSERT INTO `Relation`
+                                    defaultClassesRelationSql = string.Format(@"INSERT INTO `Relation`
                                                                                (`ParentTypeID`
                                                                                ,`ParentID`
                                                                                ,`ParentServiceID`
@@ -789,7 +789,7 @@ namespace Selnetix.DataStructure
                                                                                ,{4}
                                                                                ,{5});", organize.TypeID, organize.ID, organize.ServiceID, defaultClasses.TypeID, defaultClasses.ID, attendanceRule.ServiceID);
 
-                                    relationSql4 = string.Format(@"INSERT INTO `Relation`
+                                    privilegeRelationSql = string.Format(@"INSERT INTO `Relation`
                                                                                (`ParentTypeID`
                                                                                ,`ParentID`
                                                                                ,`ParentServiceID`
@@ -808,7 +808,7 @@ namespace Selnetix.DataStructure
    
                             // All five relation rows and the TypeEx rows go in one batch; a
                             // failure in any one statement is reported through exception2.
-                            DBServiceHelper.DBService.ExcuteSqlNonQuery(relationSql + relationSql1 + relationSql2 + relationSql3 + relationSql4 + typeExSql, (count, exception2) =>
+                            DBServiceHelper.DBService.ExcuteSqlNonQuery(cardManagerRelationSql + noDistributionGroupRelationSql + attendanceRuleRelationSql + defaultClassesRelationSql + privilegeRelationSql + typeExSql, (count, exception2) =>
                             {
                                 if (resultAction != null)
                                 {

@@ -357,15 +357,15 @@ namespace Selnetix.DataStructure
             model.ModifyTime = DBHelper.GetData<DateTime>(row["ModifyTime"]);
             model.Remark = DBHelper.GetData<string>(row["Remark"]);
 
-            var buffer1 = DBHelper.GetData<byte[]>(row["Date"]);
-            var buffer2 = DBHelper.GetData<byte[]>(row["PersonnelIDList"]);
+            var dateBuffer = DBHelper.GetData<byte[]>(row["Date"]);
+            var personnelIDBuffer = DBHelper.GetData<byte[]>(row["PersonnelIDList"]);
 
             var offset = 0;
-            var dateList = BaseParseUtility.ReadClassList<List<HolidayTime>, HolidayTime>(buffer1, ref offset);
+            var dateList = BaseParseUtility.ReadClassList<List<HolidayTime>, HolidayTime>(dateBuffer, ref offset);
             // Reset because the personnel list is a separate buffer that starts at its own
             // beginning.
             offset = 0;
-            var pList = BaseParseUtility.ReadObject<List<int>, int>(buffer2, ref offset);
+            var pList = BaseParseUtility.ReadObject<List<int>, int>(personnelIDBuffer, ref offset);
 
             model.DateList = new System.Collections.ObjectModel.ObservableCollection<HolidayTime>(dateList);
             model.PersonnelIDList = new HashSet<int>(pList);
