@@ -30,7 +30,7 @@ namespace Selnetix.S7.Command
 
             CardInfo cardInfo = new CardInfo();
             // The card type is fixed here, not read from the body.
-            cardInfo.CardType =(UserCardTypeS7) 0x32;
+            cardInfo.CardType = UserCardTypeS7.NumOfTime;
             cardInfo.CardNo = BaseParseUtility.ReadASCII(bodyByteArray, ref offSet, 10);
             // The name uses ReadASCIIV2 while the card number uses ReadASCII, so the two fields
             // are decoded by different helpers.
