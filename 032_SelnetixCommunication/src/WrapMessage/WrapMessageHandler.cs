@@ -152,7 +152,7 @@ namespace Selnetix.Communication.WrapMessage
             tMessageBagData = null;
             if (wrapMessageBag != null)
             {
-                int msgType = (int)wrapMessageBag.Head.MsgID;
+                int msgType = wrapMessageBag.Head.MsgID;
                 switch (msgType)
                 {
                     case 1//Request
