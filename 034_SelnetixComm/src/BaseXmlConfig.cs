@@ -167,7 +167,7 @@ namespace Selnetix.Comm
                     return;
                 }
                 
-                string content = (string) encoding.GetString(buff);
+                string content = encoding.GetString(buff);
                 if (string.IsNullOrWhiteSpace(content)) {
                     return;
                 }

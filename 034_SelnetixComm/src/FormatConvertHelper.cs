@@ -833,8 +833,7 @@ namespace Selnetix.Comm
             if (dateBuffer != null && dateBuffer.Length > 0)
             {
                 byte[] cardbuffer = new byte[8];
-                var tmpDataBuffer = dateBuffer.ReadByteArray(ref offset, length);
-                var buffer = tmpDataBuffer;
+                var buffer = dateBuffer.ReadByteArray(ref offset, length);
                 // ReadByteArray's result is reversed in place to undo the big-endian order. More
                 // than 8 bytes overflows cardbuffer and throws.
                 Array.Reverse(buffer);
@@ -859,8 +858,7 @@ namespace Selnetix.Comm
             if (dateBuffer != null && dateBuffer.Length > 0)
             {
                 byte[] cardbuffer = new byte[4];
-                var tmpDataBuffer = dateBuffer.ReadByteArray(ref offset, length);
-                var buffer = tmpDataBuffer;
+                var buffer = dateBuffer.ReadByteArray(ref offset, length);
                 Array.Reverse(buffer);
                 // Only the first 4 bytes of the reversed buffer are used, i.e. the last 4 bytes
                 // read. Fewer than 4 bytes throws.
@@ -931,8 +929,8 @@ namespace Selnetix.Comm
         {
             long unixTicks = new DateTime(1970, 1, 1).Ticks;
             //计算到1970-1-1（UTC）之间的秒数
-            double totalMilliseconds = (dtime.ToUniversalTime().Ticks - unixTicks) / TimeSpan.TicksPerSecond;
-            return totalMilliseconds;
+            double totalSeconds = (dtime.ToUniversalTime().Ticks - unixTicks) / TimeSpan.TicksPerSecond;
+            return totalSeconds;
         }
         #endregion
     }
