@@ -30,16 +30,16 @@ namespace Selnetix.BM.Command
 
         public void ToBody(System.Collections.Generic.List<object> paramDatas, byte[] bodyByteArray, ref int offSet)
         {
-            int v1, v2;
+            int major, minor;
             string keyboardVersion = string.Empty;
             // The whole array length is checked, not the offset, and the offset is never advanced.
             if (bodyByteArray.Length == 4)
             {
                 // Only each byte's last decimal digit is kept. Bytes 1,2,0,5 give 12 and 5, so the
                 // result is "12.5" with the leading zero dropped.
-                v1 = int.Parse(string.Format("{0}{1}", bodyByteArray[0]%10, bodyByteArray[1]%10));
-                v2 = int.Parse(string.Format("{0}{1}", bodyByteArray[2] % 10, bodyByteArray[3] % 10));
-                keyboardVersion = string.Format("{0}.{1}",v1,v2);
+                major = int.Parse(string.Format("{0}{1}", bodyByteArray[0]%10, bodyByteArray[1]%10));
+                minor = int.Parse(string.Format("{0}{1}", bodyByteArray[2] % 10, bodyByteArray[3] % 10));
+                keyboardVersion = string.Format("{0}.{1}",major,minor);
             }
             paramDatas.Add(keyboardVersion);
         }
