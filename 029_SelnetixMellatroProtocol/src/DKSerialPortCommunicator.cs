@@ -56,7 +56,7 @@ namespace Selnetix.Mellatro.Protocol
 
             // This is a static property, so each new communicator replaces the dispatcher hook for
             // every instance of this class.
-            AsyncProcessCommMethod = (a1, a2) =>
+            AsyncProcessCommMethod = (method, args) =>
             {
                 var app = global::System.Windows.Application.Current;
                 // With no WPF Application, for example in a console host or after shutdown,
@@ -65,7 +65,7 @@ namespace Selnetix.Mellatro.Protocol
                 {
                     // BeginInvoke returns at once; the callback runs later on the UI thread at
                     // Background priority, after input and rendering work.
-                    app.Dispatcher.BeginInvoke(a1, global::System.Windows.Threading.DispatcherPriority.Background, a2);
+                    app.Dispatcher.BeginInvoke(method, global::System.Windows.Threading.DispatcherPriority.Background, args);
                 }
 
             };

@@ -55,13 +55,13 @@ namespace Selnetix.Mellatro.Protocol
             // Assigns this class's own static hook, separate from
             // DKSerialPortCommunicator.AsyncProcessCommMethod; each assignment replaces the hook
             // for all TCP clients.
-            AsyncProcessCommMethod = (a1, a2) =>
+            AsyncProcessCommMethod = (method, args) =>
             {
                 var app = global::System.Windows.Application.Current;
                 // With no WPF Application, callbacks are dropped.
                 if (app != null)
                 {
-                    app.Dispatcher.BeginInvoke(a1, global::System.Windows.Threading.DispatcherPriority.Background, a2);
+                    app.Dispatcher.BeginInvoke(method, global::System.Windows.Threading.DispatcherPriority.Background, args);
                 }
 
             };
