@@ -71,13 +71,13 @@ namespace Selnetix.DataStructure
             var mapDeviceListCount = BaseParseUtility.ReadInt32(fullData, ref offSet);
             for (int index = 0; index < mapDeviceListCount; index++)
             {
-                var keyValue1 = BaseParseUtility.ReadClassV2<IdentityGUID>(fullData, ref offSet);
-                var keyValue2 = BaseParseUtility.ReadClassV2<MapDevice>(fullData, ref offSet);
+                var identity = BaseParseUtility.ReadClassV2<IdentityGUID>(fullData, ref offSet);
+                var mapDevice = BaseParseUtility.ReadClassV2<MapDevice>(fullData, ref offSet);
                 // A repeated key in the data keeps the first value. Both items are still read, so
                 // the offset stays aligned.
-                if (!MapDeviceList.ContainsKey(keyValue1))
+                if (!MapDeviceList.ContainsKey(identity))
                 {
-                    MapDeviceList.Add(keyValue1, keyValue2);
+                    MapDeviceList.Add(identity, mapDevice);
                 }
             }
         }
