@@ -118,16 +118,16 @@ namespace Selnetix.Communication.Sockets
             string hostName;
             // The resolved address is kept separate from hostName. For a literal IP, ParseHostName
             // leaves hostName empty so Reconnect does not re-resolve it.
-            string ipAddress2;
+            string resolvedIPAddress;
             // Resolution is synchronous, so a DNS lookup blocks the constructor. On failure both
             // outputs are empty strings and Connect will not start.
-            ParseHostName(ipAddress, out hostName, out ipAddress2);
+            ParseHostName(ipAddress, out hostName, out resolvedIPAddress);
 
             // 保存域名
             HostName = hostName;
 
             //保存IP地址
-            IPAddress = ipAddress2;
+            IPAddress = resolvedIPAddress;
 
             // 保存端口
             Port = port;
