@@ -950,14 +950,14 @@ namespace Selnetix.CustomControl
                 if (dragObj.DragType == DragType.TreeView && target is BaseViewNode &&
                     dragObj.DragRecord is BaseViewNode)
                 {
-                    var dragObj2 = dragObj.DragRecord as BaseViewNode;
+                    var draggedNode = dragObj.DragRecord as BaseViewNode;
                     var targetNode = target as BaseViewNode;
-                    if (dragObj2.Identity == targetNode.Identity)
+                    if (draggedNode.Identity == targetNode.Identity)
                         return null;
-                    if (dragObj2.Parent != null && dragObj2.Parent.Identity == targetNode.Identity)
+                    if (draggedNode.Parent != null && draggedNode.Parent.Identity == targetNode.Identity)
                         return null;
-                    var isExit = dragObj2.FindChildrenAll(node1 => node1.Identity == targetNode.Identity);
-                    if (isExit)
+                    var targetIsDescendant = draggedNode.FindChildrenAll(descendant => descendant.Identity == targetNode.Identity);
+                    if (targetIsDescendant)
                         return null;
                 }
 
