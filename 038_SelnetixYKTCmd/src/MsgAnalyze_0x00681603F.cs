@@ -54,13 +54,13 @@ namespace Selnetix.YKT.Cmd
             {
                 // Each pair is read in full before the duplicate check, so a repeated key does not
                 // shift the offset.
-                string setResult1 = BaseParseUtility.ReadString(bytes, ref offSet);
-                YKTResultCode gatherDate1 = (YKTResultCode)BaseParseUtility.ReadInt32(bytes, ref offSet);
+                string key = BaseParseUtility.ReadString(bytes, ref offSet);
+                YKTResultCode resultCode = (YKTResultCode)BaseParseUtility.ReadInt32(bytes, ref offSet);
                 // Keeps the first value for a repeated key instead of letting Dictionary.Add
                 // throw.
-                if (!dic.ContainsKey(setResult1))
+                if (!dic.ContainsKey(key))
                 {
-                    dic.Add(setResult1, gatherDate1);
+                    dic.Add(key, resultCode);
                 }
             }
 

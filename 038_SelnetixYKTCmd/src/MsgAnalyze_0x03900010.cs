@@ -29,27 +29,27 @@ namespace Selnetix.YKT.Cmd
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
 			string key = string.Empty;
-			int int1 = 0;
+			int count = 0;
 			
 			key = (string)msgDataList[0];
 			// Slot 1 must hold a boxed int, or the unboxing cast throws.
-			int1 = (int)msgDataList[1];
+			count = (int)msgDataList[1];
 			
 			BaseParseUtility.WriteObject(stream, key);
-			BaseParseUtility.WriteObject(stream, int1);
+			BaseParseUtility.WriteObject(stream, count);
 		}
 
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
 			string key = string.Empty;
-			int int1 = 0;
+			int count = 0;
 			
             key = BaseParseUtility.ReadString(bytes, ref offSet);
             // The Int32 is read after the string, matching the order of the writes.
-            int1 = BaseParseUtility.ReadInt32(bytes, ref offSet);
+            count = BaseParseUtility.ReadInt32(bytes, ref offSet);
 			
 			msgDataList.Add(key);
-			msgDataList.Add(int1);
+			msgDataList.Add(count);
 		}
 	}
 }

@@ -29,28 +29,28 @@ namespace Selnetix.YKT.Cmd
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
 			string key = string.Empty;
-			DoorState int1;
+			DoorState doorState;
 			
 			key = (string)msgDataList[0];
 			// Slot 1 must hold a boxed DoorState or its underlying type, or the unboxing cast
 			// throws.
-			int1 = (DoorState)msgDataList[1];
+			doorState = (DoorState)msgDataList[1];
 			
 			BaseParseUtility.WriteObject(stream, key);
-			BaseParseUtility.WriteObject(stream, int1);
+			BaseParseUtility.WriteObject(stream, doorState);
 		}
 
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
 			string key = string.Empty;
-			DoorState int1;
+			DoorState doorState;
 			
             key = BaseParseUtility.ReadString(bytes, ref offSet);
             // The DoorState is decoded from an Int32 without any range check.
-            int1 = (DoorState)BaseParseUtility.ReadInt32(bytes, ref offSet);
+            doorState = (DoorState)BaseParseUtility.ReadInt32(bytes, ref offSet);
 			
 			msgDataList.Add(key);
-			msgDataList.Add(int1);
+			msgDataList.Add(doorState);
 		}
 	}
 }

@@ -29,27 +29,27 @@ namespace Selnetix.YKT.Cmd
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
 			string key = string.Empty;
-			DeviceInfoIndex int1;
+			DeviceInfoIndex devInfoIndex;
 			
 			key = (string)msgDataList[0];
-			int1 = (DeviceInfoIndex)msgDataList[1];
+			devInfoIndex = (DeviceInfoIndex)msgDataList[1];
 			
 			BaseParseUtility.WriteObject(stream, key);
-			BaseParseUtility.WriteObject(stream, int1);
+			BaseParseUtility.WriteObject(stream, devInfoIndex);
 		}
 
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
 			string key = string.Empty;
-			DeviceInfoIndex int1;
+			DeviceInfoIndex devInfoIndex;
 			
             key = BaseParseUtility.ReadString(bytes, ref offSet);
             // The enum comes off the wire as an Int32, so the read side depends on WriteObject
             // encoding it the same way.
-            int1 = (DeviceInfoIndex)BaseParseUtility.ReadInt32(bytes, ref offSet);
+            devInfoIndex = (DeviceInfoIndex)BaseParseUtility.ReadInt32(bytes, ref offSet);
 			
 			msgDataList.Add(key);
-			msgDataList.Add(int1);
+			msgDataList.Add(devInfoIndex);
 		}
 	}
 }

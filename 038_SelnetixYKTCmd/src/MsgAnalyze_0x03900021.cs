@@ -29,35 +29,35 @@ namespace Selnetix.YKT.Cmd
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
 			string key = string.Empty;
-			DeviceInfoIndex int1;
-			int int2 = 0;
+			DeviceInfoIndex devInfoIndex;
+			int setBySH = 0;
 			
 			key = (string)msgDataList[0];
 			// Slot 1 must hold a boxed DeviceInfoIndex or a value of its underlying type. Unboxing
 			// anything else throws.
-			int1 = (DeviceInfoIndex)msgDataList[1];
-			int2 = (int)msgDataList[2];
+			devInfoIndex = (DeviceInfoIndex)msgDataList[1];
+			setBySH = (int)msgDataList[2];
 			
 			BaseParseUtility.WriteObject(stream, key);
-			BaseParseUtility.WriteObject(stream, int1);
-			BaseParseUtility.WriteObject(stream, int2);
+			BaseParseUtility.WriteObject(stream, devInfoIndex);
+			BaseParseUtility.WriteObject(stream, setBySH);
 		}
 
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
 			string key = string.Empty;
-			DeviceInfoIndex int1;
-			int int2 = 0;
+			DeviceInfoIndex devInfoIndex;
+			int setBySH = 0;
 			
             key = BaseParseUtility.ReadString(bytes, ref offSet);
             // The enum is read back as an Int32 and cast. A value with no matching named member
             // still passes through unchecked.
-            int1 = (DeviceInfoIndex)BaseParseUtility.ReadInt32(bytes, ref offSet);
-            int2 = BaseParseUtility.ReadInt32(bytes, ref offSet);
+            devInfoIndex = (DeviceInfoIndex)BaseParseUtility.ReadInt32(bytes, ref offSet);
+            setBySH = BaseParseUtility.ReadInt32(bytes, ref offSet);
 			
 			msgDataList.Add(key);
-			msgDataList.Add(int1);
-			msgDataList.Add(int2);
+			msgDataList.Add(devInfoIndex);
+			msgDataList.Add(setBySH);
 		}
 	}
 }

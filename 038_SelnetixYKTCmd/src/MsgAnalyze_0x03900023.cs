@@ -29,41 +29,41 @@ namespace Selnetix.YKT.Cmd
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
 			string key = string.Empty;
-			string strings = string.Empty;
-			int int1 = 0;
-			int int2 = 0;
+			string eventUserID = string.Empty;
+			int procTime = 0;
+			int selector = 0;
 			
 			key = (string)msgDataList[0];
-			strings = (string)msgDataList[1];
+			eventUserID = (string)msgDataList[1];
 			// The unboxing casts need the list to hold boxed int in slots 2 and 3. A long or a
 			// short in either slot throws InvalidCastException.
-			int1 = (int)msgDataList[2];
-			int2 = (int)msgDataList[3];
+			procTime = (int)msgDataList[2];
+			selector = (int)msgDataList[3];
 			
 			BaseParseUtility.WriteObject(stream, key);
-			BaseParseUtility.WriteObject(stream, strings);
-			BaseParseUtility.WriteObject(stream, int1);
-			BaseParseUtility.WriteObject(stream, int2);
+			BaseParseUtility.WriteObject(stream, eventUserID);
+			BaseParseUtility.WriteObject(stream, procTime);
+			BaseParseUtility.WriteObject(stream, selector);
 		}
 
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
 			string key = string.Empty;
-			string strings = string.Empty;
-			int int1 = 0;
-			int int2 = 0;
+			string eventUserID = string.Empty;
+			int procTime = 0;
+			int selector = 0;
 			
             key = BaseParseUtility.ReadString(bytes, ref offSet);
-            strings = BaseParseUtility.ReadString(bytes, ref offSet);
+            eventUserID = BaseParseUtility.ReadString(bytes, ref offSet);
             // The Int32 fields are read after both strings, matching the order in which ToBytes
             // writes them.
-            int1 = BaseParseUtility.ReadInt32(bytes, ref offSet);
-            int2 = BaseParseUtility.ReadInt32(bytes, ref offSet);
+            procTime = BaseParseUtility.ReadInt32(bytes, ref offSet);
+            selector = BaseParseUtility.ReadInt32(bytes, ref offSet);
 			
 			msgDataList.Add(key);
-			msgDataList.Add(strings);
-			msgDataList.Add(int1);
-			msgDataList.Add(int2);
+			msgDataList.Add(eventUserID);
+			msgDataList.Add(procTime);
+			msgDataList.Add(selector);
 		}
 	}
 }

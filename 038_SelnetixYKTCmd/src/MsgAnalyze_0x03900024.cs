@@ -29,26 +29,26 @@ namespace Selnetix.YKT.Cmd
 		public void ToBytes(Stream stream, List<object> msgDataList)
 		{
 			string key = string.Empty;
-			string strings = string.Empty;
+			string identity = string.Empty;
 			
 			key = (string)msgDataList[0];
-			strings = (string)msgDataList[1];
+			identity = (string)msgDataList[1];
 			
 			BaseParseUtility.WriteObject(stream, key);
-			BaseParseUtility.WriteObject(stream, strings);
+			BaseParseUtility.WriteObject(stream, identity);
 		}
 
 		public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
 		{
 			string key = string.Empty;
-			string strings = string.Empty;
+			string identity = string.Empty;
 			
             // The reads must follow the write order, since offSet moves forward after every field.
             key = BaseParseUtility.ReadString(bytes, ref offSet);
-            strings = BaseParseUtility.ReadString(bytes, ref offSet);
+            identity = BaseParseUtility.ReadString(bytes, ref offSet);
 			
 			msgDataList.Add(key);
-			msgDataList.Add(strings);
+			msgDataList.Add(identity);
 		}
 	}
 }

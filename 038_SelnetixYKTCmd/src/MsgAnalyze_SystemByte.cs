@@ -284,18 +284,18 @@ namespace Selnetix.YKT.Cmd
         {
             // Two strings are written back to back with no separator, so reader and writer must
             // agree on count and order.
-            String msg1 = (string)msgDataList[0];
-            String msg2 = (string)msgDataList[1];
-            BaseParseUtility.WriteObject(stream, msg1);
-            BaseParseUtility.WriteObject(stream, msg2);
+            String loginName = (string)msgDataList[0];
+            String loginPassword = (string)msgDataList[1];
+            BaseParseUtility.WriteObject(stream, loginName);
+            BaseParseUtility.WriteObject(stream, loginPassword);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
         {
-            string msg1 = BaseParseUtility.ReadString(bytes, ref offSet);
-            string msg2 = BaseParseUtility.ReadString(bytes, ref offSet);
-            msgDataList.Add(msg1);
-            msgDataList.Add(msg2);
+            string loginName = BaseParseUtility.ReadString(bytes, ref offSet);
+            string loginPassword = BaseParseUtility.ReadString(bytes, ref offSet);
+            msgDataList.Add(loginName);
+            msgDataList.Add(loginPassword);
         }
     }
 
@@ -308,27 +308,27 @@ namespace Selnetix.YKT.Cmd
         public void ToBytes(Stream stream, List<object> msgDataList)
         {
             // Only three values are written: two strings and a YKTLoginType.
-            String msg1 = (string)msgDataList[0];
-            String msg2 = (string)msgDataList[1];
-            YKTLoginType msg3 = (YKTLoginType)msgDataList[2];
-            BaseParseUtility.WriteObject(stream, msg1);
-            BaseParseUtility.WriteObject(stream, msg2);
-            BaseParseUtility.WriteObject(stream, msg3);
+            String userName = (string)msgDataList[0];
+            String password = (string)msgDataList[1];
+            YKTLoginType loginType = (YKTLoginType)msgDataList[2];
+            BaseParseUtility.WriteObject(stream, userName);
+            BaseParseUtility.WriteObject(stream, password);
+            BaseParseUtility.WriteObject(stream, loginType);
         }
 
         public void ToBody(List<object> msgDataList, byte[] bytes, ref int offSet)
         {
-            string msg1 = BaseParseUtility.ReadString(bytes, ref offSet);
-            string msg2 = BaseParseUtility.ReadString(bytes, ref offSet);
-            YKTLoginType msg3 = BaseParseUtility.ReadObject<YKTLoginType>(bytes, ref offSet);
+            string userName = BaseParseUtility.ReadString(bytes, ref offSet);
+            string password = BaseParseUtility.ReadString(bytes, ref offSet);
+            YKTLoginType loginType = BaseParseUtility.ReadObject<YKTLoginType>(bytes, ref offSet);
             // ToBody also reads a DateTime after the login type, which ToBytes never writes. So a
             // body from this ToBytes and one parsed by this ToBody differ, and the decoded list
             // has four entries against the three that were encoded.
-            DateTime msg4 = BaseParseUtility.ReadDateTime(bytes, ref offSet);
-            msgDataList.Add(msg1);
-            msgDataList.Add(msg2);
-            msgDataList.Add(msg3);
-            msgDataList.Add(msg4);
+            DateTime dateTime = BaseParseUtility.ReadDateTime(bytes, ref offSet);
+            msgDataList.Add(userName);
+            msgDataList.Add(password);
+            msgDataList.Add(loginType);
+            msgDataList.Add(dateTime);
         }
     }
 }
