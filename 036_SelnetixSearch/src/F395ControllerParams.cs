@@ -52,35 +52,35 @@ namespace Selnetix.Search
         /// </summary>
         public static F395ControllerParams Create(F395SearchInfo searchInfo)
         {
-            F395ControllerParams params397 = new F395ControllerParams();
-            params397.Version = searchInfo.version;
-            params397.IP = searchInfo.ip;
-            params397.MAC = searchInfo.mac;
-            params397.UUID = searchInfo.uuid;
+            F395ControllerParams params395 = new F395ControllerParams();
+            params395.Version = searchInfo.version;
+            params395.IP = searchInfo.ip;
+            params395.MAC = searchInfo.mac;
+            params395.UUID = searchInfo.uuid;
             // The serial number is the uuid from index 15 on, upper-cased; a uuid of 15 characters
             // or fewer, or blank, leaves SerialNumber unset. E.g. a 24-character uuid gives its
             // last 9 characters.
             if (!string.IsNullOrWhiteSpace(searchInfo.uuid) && searchInfo.uuid.Length > 15)
             {
-                params397.SerialNumber = searchInfo.uuid.Substring(15).ToUpper();
+                params395.SerialNumber = searchInfo.uuid.Substring(15).ToUpper();
             }
             // The TCP port comes from local config, not from the reply; it stays 0 if no config
             // entry exists.
             DeviceStruct deviceStruct = DeviceConfig.Single.GetDeviceStruct((int)ObjectType.F395);
             if (deviceStruct != null)
             {
-                params397.LocalTcpPort = deviceStruct.ListenPort;
+                params395.LocalTcpPort = deviceStruct.ListenPort;
             }
 
             // Model is set only for type "AI100"; any other type leaves Model unset.
             switch (searchInfo.type)
             {
                 case F395SearchHanlder.TYPE:
-                    params397.Model = "F395";
+                    params395.Model = "F395";
                     break;
             }
 
-            return params397;
+            return params395;
         }
 
         /// <summary>
