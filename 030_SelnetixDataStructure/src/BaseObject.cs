@@ -350,8 +350,7 @@ namespace Selnetix.DataStructure
         /// <returns></returns>
         public static BaseObject Create(ObjectType typeID)
         {
-            BaseObject entity = InstanceCreator.CreateInstance<BaseObject>((int)typeID);
-            return entity;
+            return InstanceCreator.CreateInstance<BaseObject>((int)typeID);
         }
 
         /// <summary>
@@ -362,8 +361,7 @@ namespace Selnetix.DataStructure
         public static BaseObject Create(Byte[] data)
         {
             // Always returns null; the data argument is not used.
-            BaseObject entity = null;
-            return entity;
+            return null;
         }
 
         /// <summary>

@@ -17,16 +17,14 @@ namespace Selnetix.DataStructure
 
         protected override String GetInitSql()
         {
-            var sql = String.Format(@"select * from Operator where 1 = 1");
-            return sql;
+            return String.Format(@"select * from Operator where 1 = 1");
         }
 
         protected override string GetSingleSql(IdentityGUID identityGuid)
         {
             // The ID and TypeID are numbers formatted straight into the text, so both must match
             // to find the row.
-            var sql = String.Format(@"select * from Operator where ID = {0} and TypeID = {1}", identityGuid.ID, (Int32)identityGuid.TypeID);
-            return sql;
+            return String.Format(@"select * from Operator where ID = {0} and TypeID = {1}", identityGuid.ID, (Int32)identityGuid.TypeID);
         }
 
         protected override void GetAllRecordSql(ObjectType objType, Action<List<String>> resultAction)
