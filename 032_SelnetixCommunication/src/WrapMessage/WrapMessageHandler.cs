@@ -81,8 +81,7 @@ namespace Selnetix.Communication.WrapMessage
         /// <returns>Message Head object</returns>
         private WrapMessageHead HeadChecker(byte[] messageHeadInBytes)
         {
-            WrapMessageHead msgHead = WrapMessageHead.ParseHead(messageHeadInBytes); 
-            return msgHead;
+            return WrapMessageHead.ParseHead(messageHeadInBytes);
         }
 
         /// <summary>
