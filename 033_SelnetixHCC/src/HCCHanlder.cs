@@ -68,8 +68,7 @@ namespace Selnetix.HCC
         {
             try
             {
-                DataSet ds = IFS.GetIServiceStruct(UserName, Password, ServiceID);
-                return ds;
+                return IFS.GetIServiceStruct(UserName, Password, ServiceID);
             }catch (Exception ex)
             {
                 Log.WriteLog("住建委对接：获取接口服务的数据结构异常 原因：" + ex.Message, LogLevel.Error);
@@ -93,8 +92,7 @@ namespace Selnetix.HCC
                     string condi = string.Format("SYS_PROJECTCODE = '{0}' {1}",
                         projectCode == null ? null : projectCode.Replace("'", "''"),
                         data.condition);
-                    DataSet ds = IFS.PageQueryData(UserName, Password, ServiceID, TABLE_NAME, data.pageIndex, data.pageSize, condi, data.sortText, out totlePage);
-                    return ds;
+                    return IFS.PageQueryData(UserName, Password, ServiceID, TABLE_NAME, data.pageIndex, data.pageSize, condi, data.sortText, out totlePage);
                 }else
                 {
                     return null;
