@@ -1053,8 +1053,7 @@ namespace Selnetix.Comm
         /// <returns>返回byte数据</returns>
         public static byte ReadByte(this byte[] buffer, ref int position)
         {
-            byte aByte = buffer[position++];
-            return aByte;
+            return buffer[position++];
         }
         /// <summary>
         /// 解析Dictionary<T, T1>数据

@@ -841,8 +841,7 @@ namespace Selnetix.Comm
                 string strReul= BitConverter.ToUInt64(cardbuffer, 0).ToString();
                 // More than 10 decimal digits, e.g. all 0xFF bytes, is treated as no card and
                 // returns "". replaceStr is not used.
-                string nullReul = strReul.Length > 10 ? "" : strReul;
-                return nullReul;
+                return strReul.Length > 10 ? "" : strReul;
             }
             return string.Empty;
         }
@@ -864,8 +863,7 @@ namespace Selnetix.Comm
                 // read. Fewer than 4 bytes throws.
                 Array.Copy(buffer, cardbuffer, cardbuffer.Length);
                 string strReul = BitConverter.ToUInt32(cardbuffer, 0).ToString();
-                string nullReul = strReul.Length > 10 ? "" : strReul;
-                return nullReul;
+                return strReul.Length > 10 ? "" : strReul;
             }
             return string.Empty;
         }
@@ -883,8 +881,7 @@ namespace Selnetix.Comm
                     // Seconds since the epoch, added to the epoch shifted to local time. For
                     // example, "0" in UTC+8 gives 1970-01-01 08:00 local.
                     DateTime timeTemp = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-                    DateTime newTime = timeTemp.AddSeconds(result);
-                    return newTime;
+                    return timeTemp.AddSeconds(result);
                 }
                 return DateTime.MinValue;
             }
@@ -910,8 +907,7 @@ namespace Selnetix.Comm
                     // Takes 8 hours off after the local shift. On a UTC+8 host this yields the UTC
                     // time, and elsewhere it is off by the difference.
                     timeTemp = timeTemp.AddHours(-8);
-                    DateTime newTime = timeTemp.AddSeconds(result);
-                    return newTime;
+                    return timeTemp.AddSeconds(result);
                 }
                 return DateTime.MinValue;
             }
