@@ -27,7 +27,7 @@ namespace Selnetix.DataStructure
             // zero has no bit to test. All items start checked.
             foreach (OpenDoorAuthorize each in Enum.GetValues(typeof(OpenDoorAuthorize)))
             {
-                if ((int)each == 0)
+                if (each == OpenDoorAuthorize.None)
                 {
                     continue;
                 }
