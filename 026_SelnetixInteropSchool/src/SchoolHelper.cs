@@ -482,12 +482,12 @@ namespace Selnetix.Interop.School
                                     // A missing department is created only under a matching parent
                                     // node. If the parent is also missing, its children are still
                                     // visited, but nothing is created for them.
-                                    BaseViewNode findNode2 = oudDic.Values.ToList().Find(c => tmpItem.Parent != null && c.NodeName == tmpItem.Parent.Name && tmpItem.Parent != null && c.Location.Contains(tmpItem.Parent.Location) && (c.Level - 1) == tmpItem.Parent.Index);
-                                    if (findNode2 != null)
+                                    BaseViewNode parentNode = oudDic.Values.ToList().Find(c => tmpItem.Parent != null && c.NodeName == tmpItem.Parent.Name && tmpItem.Parent != null && c.Location.Contains(tmpItem.Parent.Location) && (c.Level - 1) == tmpItem.Parent.Index);
+                                    if (parentNode != null)
                                     {
                                         Group group = BaseObject.Create(ObjectType.Group) as Group;
                                         group.Name = tmpItem.Name;
-                                        ObjectHanlder.Single.CreateObject(findNode2.Identity,
+                                        ObjectHanlder.Single.CreateObject(parentNode.Identity,
                                             group,
                                             new Action<YKTResultCode, BaseObject>((resultCode, newObj) =>
                                             {
@@ -501,7 +501,7 @@ namespace Selnetix.Interop.School
                                                     // The owning record is pointed at the new group, so
                                                     // MoveNode can move that person into it.
                                                     tmpItem.Record.Parent = group;
-                                                    YKTNotificationManager.SingleInstance.NotifyAdded(findNode2.ObjectInfo, newObj);
+                                                    YKTNotificationManager.SingleInstance.NotifyAdded(parentNode.ObjectInfo, newObj);
                                                     if (tmpItem.Child.Count > 0)
                                                         createGroupAction(tmpItem, new Action(() =>
                                                         {
@@ -729,14 +729,14 @@ namespace Selnetix.Interop.School
                         // The department is the first one whose Location contains the record's
                         // Organize text. If none matches, the person is not added, and the next
                         // pass tries again.
-                        BaseViewNode findNode2 = oudDic.Values.ToList().Find(c => (c.Location + "/").Contains(record.Organize + "/"));
-                        if (findNode2 != null)
+                        BaseViewNode departmentNode = oudDic.Values.ToList().Find(c => (c.Location + "/").Contains(record.Organize + "/"));
+                        if (departmentNode != null)
                         {
-                            ObjectHanlder.Single.CreateObject(findNode2.Identity, personnel, new Action<YKTResultCode, BaseObject>((resultCode, newObject) =>
+                            ObjectHanlder.Single.CreateObject(departmentNode.Identity, personnel, new Action<YKTResultCode, BaseObject>((resultCode, newObject) =>
                             {
                                 if (YKTResultCodeHelper.IsOK(resultCode))
                                 {
-                                    YKTNotificationManager.SingleInstance.NotifyAdded(findNode2.ObjectInfo, newObject);
+                                    YKTNotificationManager.SingleInstance.NotifyAdded(departmentNode.ObjectInfo, newObject);
                                     ulong tmplong = 0;
                                     // A card is created only when CardNo is present and parses as
                                     // ulong. Its name and number are set to the parsed form, so
