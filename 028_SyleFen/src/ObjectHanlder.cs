@@ -729,13 +729,13 @@ namespace SyleFen
                                                             HashSet<IdentityGUID> identityList = new HashSet<IdentityGUID>();
                                                             List<BaseObject> doorObjList = new List<BaseObject>();
                                                             var tmpMj = baseObject as MJSerialPortDevice; 
-                                                            var doorList2 = DeviceServerManager.Single.CreateDoorList(tmpMj);
+                                                            var doorList = DeviceServerManager.Single.CreateDoorList(tmpMj);
                                                             // Serial devices are registered with
                                                             // DeviceServerManager before their doors are
                                                             // created. The network branch does not register the
                                                             // device here.
                                                             DeviceServerManager.Single.AddDevice(tmpMj);
-                                                            CommFunction.AsynForeachList(doorList2, (doorItem, nextAction) =>
+                                                            CommFunction.AsynForeachList(doorList, (doorItem, nextAction) =>
                                                             {
                                                                 this.CreateObject(tmpMj.Identity, doorItem,
                                                                     (resultCode, newObject) =>
@@ -944,9 +944,9 @@ namespace SyleFen
                                                         HashSet<IdentityGUID> identityList = new HashSet<IdentityGUID>();
                                                         List<BaseObject> doorObjList = new List<BaseObject>();
                                                         var tmpMj = baseObject as MJSerialPortDevice;
-                                                        var doorList2 = DeviceServerManager.Single.CreateDoorList(tmpMj);
+                                                        var doorList = DeviceServerManager.Single.CreateDoorList(tmpMj);
                                                         DeviceServerManager.Single.AddDevice(tmpMj);
-                                                        CommFunction.AsynForeachList(doorList2, (doorItem, nextAction) =>
+                                                        CommFunction.AsynForeachList(doorList, (doorItem, nextAction) =>
                                                         {
                                                             this.CreateObject(tmpMj.Identity, doorItem,
                                                                 (resultCode, newObject) =>
@@ -1067,20 +1067,20 @@ namespace SyleFen
         /// 通过设备创建门列表 (V2版本使用)
         /// </summary>
         /// <param name="device"></param>
-        /// <param name="doorList2"></param>
+        /// <param name="doorInfos"></param>
         /// <returns></returns>
-        public List<BaseObject> CreateDoorList(MJNetDevice device, List<DoorInfo> doorList2)
+        public List<BaseObject> CreateDoorList(MJNetDevice device, List<DoorInfo> doorInfos)
         {
-            // Builds one Door for each port 1..N, where N is doorList2.Count. Only entries whose
+            // Builds one Door for each port 1..N, where N is doorInfos.Count. Only entries whose
             // PortNum falls in that range are used. For example, with two entries on ports 1 and
             // 4, only port 1 gives a door. Duplicate port numbers give one door, from the first
             // match.
             List<BaseObject> doorList = new List<BaseObject>();
             // struct1 is fetched but not read in this method.
             var struct1 = DeviceConfig.Single.GetDeviceStruct(device.TypeID);
-            for (int i = 0; i < doorList2.Count; i++)
+            for (int i = 0; i < doorInfos.Count; i++)
             {
-                DoorInfo door = doorList2.Find(c => c.PortNum == i + 1);
+                DoorInfo door = doorInfos.Find(c => c.PortNum == i + 1);
                 if (door != null)
                 {
                     // The door type comes from the device. Tag holds the port number so each door
