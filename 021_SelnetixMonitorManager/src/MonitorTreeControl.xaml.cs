@@ -771,12 +771,12 @@ namespace Selnetix.MonitorManager
             showStoryboard.Children.Clear();
 
             DoubleAnimationUsingKeyFrames animation = new DoubleAnimationUsingKeyFrames();
-            EasingDoubleKeyFrame linearDoubleKeyFrame3 = new EasingDoubleKeyFrame();
-            linearDoubleKeyFrame3.Value = 1;
+            EasingDoubleKeyFrame fadeInKeyFrame = new EasingDoubleKeyFrame();
+            fadeInKeyFrame.Value = 1;
             // One key frame that fades Opacity to 1 over 1000 ms from its current value. The Grid
             // starts at 0 in XAML.
-            linearDoubleKeyFrame3.KeyTime = KeyTime.FromTimeSpan(TimeSpan.FromMilliseconds(1000));
-            animation.KeyFrames.Add(linearDoubleKeyFrame3);
+            fadeInKeyFrame.KeyTime = KeyTime.FromTimeSpan(TimeSpan.FromMilliseconds(1000));
+            animation.KeyFrames.Add(fadeInKeyFrame);
 
             Storyboard.SetTarget(animation, grid);
             Storyboard.SetTargetProperty(animation, new PropertyPath("(UIElement.Opacity)"));
