@@ -63,12 +63,12 @@ namespace Selnetix.FC8864.Protocol
             MessagePackager.FixedHead = new byte[] { MessageHeadFC8864.FIXED_HEAD };
 
             //异步通讯处理方法: 在WPF界面线程上排队执行, 没有WPF Application时丢弃
-            AsyncProcessCommMethod = ((method2, args2) =>
+            AsyncProcessCommMethod = ((method, args) =>
             {
                 System.Windows.Application app = System.Windows.Application.Current;
                 if (app != null)
                 {
-                    app.Dispatcher.BeginInvoke(method2, DispatcherPriority.Background, args2);
+                    app.Dispatcher.BeginInvoke(method, DispatcherPriority.Background, args);
                 }
             });
         }
