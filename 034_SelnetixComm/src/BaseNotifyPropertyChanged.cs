@@ -45,11 +45,11 @@ namespace Selnetix.Comm
                 do
                 {
                     comparand = handler;
-                    PropertyChangedEventHandler handler2 =
+                    PropertyChangedEventHandler newHandler =
                         (PropertyChangedEventHandler)Delegate.Combine(comparand, value);
 
                     handler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(
-                        ref _propertyChanged, handler2, comparand);
+                        ref _propertyChanged, newHandler, comparand);
                 }
                 while (handler != comparand);
             }
@@ -62,11 +62,11 @@ namespace Selnetix.Comm
                 do
                 {
                     comparand = handler;
-                    PropertyChangedEventHandler handler2 =
+                    PropertyChangedEventHandler newHandler =
                         (PropertyChangedEventHandler)Delegate.Remove(comparand, value);
 
                     handler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(
-                        ref _propertyChanged, handler2, comparand);
+                        ref _propertyChanged, newHandler, comparand);
                 }
                 while (handler != comparand);
             }

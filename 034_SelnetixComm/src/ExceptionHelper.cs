@@ -275,8 +275,8 @@ namespace Selnetix.Comm {
                         string txtInfo = "";
                         txtInfo = GetVersionInfo();
                         txtInfo = txtInfo + GetExceptionInfo(e);
-                        byte[] info1 = Encoding.Default.GetBytes(txtInfo);
-                        fileStream.Write(info1, 0, info1.Length);
+                        byte[] infoBytes = Encoding.Default.GetBytes(txtInfo);
+                        fileStream.Write(infoBytes, 0, infoBytes.Length);
                         fileStream.Flush();
                         fileStream.Close();
                     }

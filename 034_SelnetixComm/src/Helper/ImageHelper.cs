@@ -1423,9 +1423,9 @@ namespace Selnetix.Comm.Helper
         public static bool ImageCompareString(byte[] firstImage, byte[] secondImage)
         {
             // This is the same as comparing the bytes; null input throws ArgumentNullException.
-            string string1 = Convert.ToBase64String(firstImage);
-            string string2 = Convert.ToBase64String(secondImage);
-            if (string1.Equals(string2))
+            string firstBase64 = Convert.ToBase64String(firstImage);
+            string secondBase64 = Convert.ToBase64String(secondImage);
+            if (firstBase64.Equals(secondBase64))
             {
                 return true;
             }
