@@ -17,7 +17,7 @@ namespace Selnetix.CustomControl
     static string[] dz = new string[] { "子", "丑", "寅", "卯", "辰", "巳", "午", "未", "申", "酉", "戌", "亥" }; 
     static string[] sx = new string[] { "鼠", "牛", "虎", "兔", "龙", "蛇", "马", "羊", "猴", "鸡", "狗", "猪" };
     static string[] months = new string[] { "正", LanguageManager.GetString(CommKey.Comm_Key1404), LanguageManager.GetString(CommKey.Comm_Key1405), LanguageManager.GetString(CommKey.Comm_Key1406), LanguageManager.GetString(CommKey.Comm_Key1407), LanguageManager.GetString(CommKey.Comm_Key1408), "七", "八", "九", "十", "十一", "十二(腊)" };
-    static string[] days1 = new string[] { "初", "十", "廿", LanguageManager.GetString(CommKey.Comm_Key1405) };
+    static string[] dayPrefixes = new string[] { "初", "十", "廿", LanguageManager.GetString(CommKey.Comm_Key1405) };
     static string[] days = new string[] { "一", "二", "三", "四", "五", "六", "七", "八", "九", "十" };
 
     public static DateTime MinValue { get { return ChineseCalendar.MinSupportedDateTime; } }
@@ -70,9 +70,9 @@ namespace Selnetix.CustomControl
         // 20 and 30 are written as the tens digit followed by "十"; other days take a tens prefix
         // and a units digit, e.g. 15 gives "十五".
         if (day != 20 && day != 30)
-          return days1[(day - 1) / 10] + days[(day - 1) % 10]; 
+          return dayPrefixes[(day - 1) / 10] + days[(day - 1) % 10]; 
         else 
-          return days[((day - 1) / 10)] + days1[1];
+          return days[((day - 1) / 10)] + dayPrefixes[1];
       }
       else
       {
