@@ -48,19 +48,19 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                 {
                     identityGuid = (IdentityGUID)messageBag.MessageData[0];
                     childTypesSet = (HashSet<ObjectType>)messageBag.MessageData[1];
-                    string ids2 = string.Empty;
+                    string childTypeIDs = string.Empty;
 
                     childTypesSet.ToList().ForEach((c) =>
                     {
-                        ids2 += string.Format("{0},", (int)c);
+                        childTypeIDs += string.Format("{0},", (int)c);
                     });
 
-                    if (!string.IsNullOrWhiteSpace(ids2))
+                    if (!string.IsNullOrWhiteSpace(childTypeIDs))
                     {
-                        ids2 = ids2.Substring(0, ids2.Length - 1);
+                        childTypeIDs = childTypeIDs.Substring(0, childTypeIDs.Length - 1);
                     }
 
-                    if (string.IsNullOrWhiteSpace(ids2))
+                    if (string.IsNullOrWhiteSpace(childTypeIDs))
                     {
                         sqlStr = string.Format(@"select 
                         ChildTypeID
@@ -72,7 +72,7 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
                         sqlStr = string.Format(@"select 
                         ChildTypeID
                         ,ChildID  from RelationCloud 
-                        where ParentTypeID = {0} and ParentID = {1} and ChildTypeID in ({2})", (int)identityGuid.TypeID, identityGuid.ID, ids2);
+                        where ParentTypeID = {0} and ParentID = {1} and ChildTypeID in ({2})", (int)identityGuid.TypeID, identityGuid.ID, childTypeIDs);
                     }
 
                     Dictionary<ObjectType, List<BaseObject>> childObjDic = new Dictionary<ObjectType, List<BaseObject>>();

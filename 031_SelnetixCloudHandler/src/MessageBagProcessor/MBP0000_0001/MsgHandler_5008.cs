@@ -48,21 +48,21 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
 
                 string queryStr = string.Empty;
 
-                string ids2 = string.Empty;
+                string childTypeIDs = string.Empty;
                 set.ToList().ForEach(c => 
                 {
-                    ids2 += string.Format("{0},", (int)c);
+                    childTypeIDs += string.Format("{0},", (int)c);
                 });
 
-                if (!string.IsNullOrWhiteSpace(ids2))
+                if (!string.IsNullOrWhiteSpace(childTypeIDs))
                 {
-                    ids2 = ids2.Substring(0, ids2.Length - 1);
+                    childTypeIDs = childTypeIDs.Substring(0, childTypeIDs.Length - 1);
                     queryStr = string.Format(@"select 
                         ChildTypeID
                         ,ChildID
                         from RelationCloud 
                         where ParentTypeID = {0} and ParentID = {1} and ChildTypeID in ({2})",
-                                    (int)identity.TypeID, identity.ID, ids2);
+                                    (int)identity.TypeID, identity.ID, childTypeIDs);
                 }
                 else
                 {
