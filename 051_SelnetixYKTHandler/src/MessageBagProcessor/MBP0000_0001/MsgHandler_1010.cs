@@ -75,20 +75,20 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 // Authorizations are split by door type, and empty groups are left
                                 // out. The groups are handled one after another, never in
                                 // parallel.
-                                List<CardAuthorize_SDK> dk402Doors = newList.FindAll(c => c.DoorGuid.TypeID == ObjectType.DK402Door);
-                                List<CardAuthorize_SDK> s7Doors = newList.FindAll(c => c.DoorGuid.TypeID == ObjectType.S7Door);
-                                List<CardAuthorize_SDK> bhDoors = newList.FindAll(c => c.DoorGuid.TypeID == ObjectType.BHCommDoor);
-                                if (dk402Doors.Count > 0)
+                                List<CardAuthorize_SDK> dk402DoorAuthorizes = newList.FindAll(c => c.DoorGuid.TypeID == ObjectType.DK402Door);
+                                List<CardAuthorize_SDK> s7DoorAuthorizes = newList.FindAll(c => c.DoorGuid.TypeID == ObjectType.S7Door);
+                                List<CardAuthorize_SDK> bhDoorAuthorizes = newList.FindAll(c => c.DoorGuid.TypeID == ObjectType.BHCommDoor);
+                                if (dk402DoorAuthorizes.Count > 0)
                                 {
-                                    constructList.Add(dk402Doors);
+                                    constructList.Add(dk402DoorAuthorizes);
                                 }
-                                if (s7Doors.Count > 0)
+                                if (s7DoorAuthorizes.Count > 0)
                                 {
-                                    constructList.Add(s7Doors);
+                                    constructList.Add(s7DoorAuthorizes);
                                 }
-                                if (bhDoors.Count > 0)
+                                if (bhDoorAuthorizes.Count > 0)
                                 {
-                                    constructList.Add(bhDoors);
+                                    constructList.Add(bhDoorAuthorizes);
                                 }
                                 operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key2243),
                                                                           ObjectType.Personnel, personnelID);
@@ -682,9 +682,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             CommFunction.AsynForeachList<CardAuthorize_SDK>(authorizeList, delegate(CardAuthorize_SDK authorize, Action nextAction)
             {
                 
-                var existingCard =  CardHelper.Single.GetCardInfo(authorize.CardNo); 
+                var existingCardNode =  CardHelper.Single.GetCardInfo(authorize.CardNo); 
                 //卡不存在，自动创建门卡信息
-                if (existingCard == null)
+                if (existingCardNode == null)
                 {
                     // A missing card is created as type 1, state 2, and bound to the person. Its
                     // name is the card number.
@@ -711,7 +711,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 }
                 else
                 {
-                    var oldCard = existingCard.ObjectInfo as Card;
+                    var oldCard = existingCardNode.ObjectInfo as Card;
                     // An existing card is kept only if its PersonnelID matches. It is never
                     // reassigned to this person.
                     if (oldCard.PersonnelID == personnel)
