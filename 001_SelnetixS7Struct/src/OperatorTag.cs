@@ -1,36 +1,29 @@
-using System;
 using System.ComponentModel;
+using Selnetix.Comm;
 
 namespace Selnetix.S7.Struct
 {
     /// <summary>
-    /// 组
+    /// Command codes are sparse single bytes, so values must match the device exactly.
     /// </summary>
-    public enum GroupIndex
+    public enum OperatorTag
     {
-        [Description("组1")] Group1 = 48,
-        [Description("组2")] Group2 = 49,
-        [Description("组3")] Group3 = 50,
-        [Description("组4")] Group4 = 51,
-        [Description("组5")] Group5 = 52,
-        [Description("组6")] Group6 = 53,
-        [Description("组7")] Group7 = 54,
-        [Description("组8")] Group8 = 55,
-    }
-
-    /// <summary>
-    /// 授权时段
-    /// </summary>
-    [Flags]
-    public enum AuthorizeGroup
-    {
-        [Description("时段1")] Group1 = 0x01,
-        [Description("时段2")] Group2 = 0x02,
-        [Description("时段3")] Group3 = 0x04,
-        [Description("时段4")] Group4 = 0x08,
-        [Description("时段5")] Group5 = 0x10,
-        [Description("时段6")] Group6 = 0x20,
-        [Description("时段7")] Group7 = 0x40,
-        [Description("时段8")] Group8 = 0x80,
+        /// <summary>
+        /// 删除用户信息
+        /// </summary>
+        [Description("删除全部用户卡")] AllUserCard = 0x2A,
+        /// <summary>
+        /// 删除记录
+        /// </summary>
+        [Description("全部通行记录")] AllCardRecord = 0x38,
+        /// <summary>
+        /// This deletes the records up to a given day.
+        /// </summary>
+        [Description("某日前通行记录")] DayBeforeCardRecord = 0x39,
+        /// <summary>
+        /// 设置出厂设置
+        /// </summary>
+        [Description("重置系统默认参数")] ResetSysParam = 0x5E,
+        [Description("恢复出厂设置")] ResetFactory = 0x5F
     }
 }

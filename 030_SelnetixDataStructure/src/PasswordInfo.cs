@@ -27,7 +27,7 @@ namespace Selnetix.DataStructure
             // zero has no bit to test. All items start checked.
             foreach (OpenDoorAuthorize each in Enum.GetValues(typeof(OpenDoorAuthorize)))
             {
-                if ((int)each == 0)
+                if (each == OpenDoorAuthorize.None)
                 {
                     continue;
                 }
@@ -139,7 +139,7 @@ namespace Selnetix.DataStructure
         public byte[] Write()
         {
             MemoryStream memory = new MemoryStream();
-            OpenDoorAuthorize tmpAuthorize = (OpenDoorAuthorize)0;
+            OpenDoorAuthorize tmpAuthorize = OpenDoorAuthorize.None;
             foreach (ListBoxItemRecordV2 each in DoorAuthorizeList)
             {
                 if (each.IsChecked)

@@ -833,8 +833,7 @@ namespace Selnetix.Comm
             if (dateBuffer != null && dateBuffer.Length > 0)
             {
                 byte[] cardbuffer = new byte[8];
-                var tmpDataBuffer = dateBuffer.ReadByteArray(ref offset, length);
-                var buffer = tmpDataBuffer;
+                var buffer = dateBuffer.ReadByteArray(ref offset, length);
                 // ReadByteArray's result is reversed in place to undo the big-endian order. More
                 // than 8 bytes overflows cardbuffer and throws.
                 Array.Reverse(buffer);
@@ -842,8 +841,7 @@ namespace Selnetix.Comm
                 string strReul= BitConverter.ToUInt64(cardbuffer, 0).ToString();
                 // More than 10 decimal digits, e.g. all 0xFF bytes, is treated as no card and
                 // returns "". replaceStr is not used.
-                string nullReul = strReul.Length > 10 ? "" : strReul;
-                return nullReul;
+                return strReul.Length > 10 ? "" : strReul;
             }
             return string.Empty;
         }
@@ -859,15 +857,13 @@ namespace Selnetix.Comm
             if (dateBuffer != null && dateBuffer.Length > 0)
             {
                 byte[] cardbuffer = new byte[4];
-                var tmpDataBuffer = dateBuffer.ReadByteArray(ref offset, length);
-                var buffer = tmpDataBuffer;
+                var buffer = dateBuffer.ReadByteArray(ref offset, length);
                 Array.Reverse(buffer);
                 // Only the first 4 bytes of the reversed buffer are used, i.e. the last 4 bytes
                 // read. Fewer than 4 bytes throws.
                 Array.Copy(buffer, cardbuffer, cardbuffer.Length);
                 string strReul = BitConverter.ToUInt32(cardbuffer, 0).ToString();
-                string nullReul = strReul.Length > 10 ? "" : strReul;
-                return nullReul;
+                return strReul.Length > 10 ? "" : strReul;
             }
             return string.Empty;
         }
@@ -885,8 +881,7 @@ namespace Selnetix.Comm
                     // Seconds since the epoch, added to the epoch shifted to local time. For
                     // example, "0" in UTC+8 gives 1970-01-01 08:00 local.
                     DateTime timeTemp = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-                    DateTime newTime = timeTemp.AddSeconds(result);
-                    return newTime;
+                    return timeTemp.AddSeconds(result);
                 }
                 return DateTime.MinValue;
             }
@@ -912,8 +907,7 @@ namespace Selnetix.Comm
                     // Takes 8 hours off after the local shift. On a UTC+8 host this yields the UTC
                     // time, and elsewhere it is off by the difference.
                     timeTemp = timeTemp.AddHours(-8);
-                    DateTime newTime = timeTemp.AddSeconds(result);
-                    return newTime;
+                    return timeTemp.AddSeconds(result);
                 }
                 return DateTime.MinValue;
             }
@@ -931,8 +925,8 @@ namespace Selnetix.Comm
         {
             long unixTicks = new DateTime(1970, 1, 1).Ticks;
             //计算到1970-1-1（UTC）之间的秒数
-            double totalMilliseconds = (dtime.ToUniversalTime().Ticks - unixTicks) / TimeSpan.TicksPerSecond;
-            return totalMilliseconds;
+            double totalSeconds = (dtime.ToUniversalTime().Ticks - unixTicks) / TimeSpan.TicksPerSecond;
+            return totalSeconds;
         }
         #endregion
     }

@@ -173,8 +173,8 @@ namespace Selnetix.YKT.Devices
                 CmdHandler = G7ClientManager.Single.GetCommHandler((Device as MJNetDevice).IP);
                 // If the lookup returns null or a closed link, the device is reported as
                 // disconnected, and CmdHandler is still overwritten with that value.
-                bool b = CmdHandler != null && CmdHandler.IsTcpOpen;
-                if (b)
+                bool isOpen = CmdHandler != null && CmdHandler.IsTcpOpen;
+                if (isOpen)
                 {
                     // Each subscription is removed before it is added. Connect can run many times
                     // on the same client, and a duplicate subscription would deliver every swipe
@@ -194,7 +194,7 @@ namespace Selnetix.YKT.Devices
 
                 if (resultAction != null)
                 {
-                    resultAction.Invoke(b);
+                    resultAction.Invoke(isOpen);
                 }
                 // In client mode the keep-alive timer is not started here, so link state only
                 // changes through the Opened and Closed events or later calls.
@@ -208,8 +208,8 @@ namespace Selnetix.YKT.Devices
                 ServerManagerS7.Single.GetServerComHandler((Device as MJNetDevice).IP, ServerPort, (serverComHandler) =>
                 {
                     CmdHandler = serverComHandler;
-                    bool b = serverComHandler != null && serverComHandler.IsTcpOpen;
-                    if (b)
+                    bool isOpen = serverComHandler != null && serverComHandler.IsTcpOpen;
+                    if (isOpen)
                     {
                         CmdHandler.TcpClient.MessageBagReceived -= TcpClient_MessageBagReceived;
                         CmdHandler.TcpClient.MessageBagReceived += TcpClient_MessageBagReceived;
@@ -228,7 +228,7 @@ namespace Selnetix.YKT.Devices
                     StartKeepAliveTime();
                     if (resultAction != null)
                     {
-                        resultAction.Invoke(b);
+                        resultAction.Invoke(isOpen);
                     }
                 });
             }
@@ -933,7 +933,7 @@ namespace Selnetix.YKT.Devices
                         {
                             // The cast needs the parameter value boxed as int.
                             int _paramtag = (int)msgRnd2.MessageData[0];
-                            resultAction.Invoke(resultCode, (int)_paramtag);
+                            resultAction.Invoke(resultCode, _paramtag);
                         }
                         else
                         {
@@ -1103,7 +1103,7 @@ namespace Selnetix.YKT.Devices
                             // An OK reply must carry the group boxed as int in field 0, or the
                             // unboxing throws.
                             int _group = (int)msgRnd2.MessageData[0];
-                            resultAction.Invoke(resultCode, (int)_group);
+                            resultAction.Invoke(resultCode, _group);
                         }
                         else
                         {
@@ -1145,7 +1145,7 @@ namespace Selnetix.YKT.Devices
                         if (resultCode.IsOK())
                         {
                             int _group = (int)msgRnd2.MessageData[0];
-                            resultAction.Invoke(resultCode, (int)_group);
+                            resultAction.Invoke(resultCode, _group);
                         }
                         else
                         {
@@ -1765,7 +1765,7 @@ namespace Selnetix.YKT.Devices
                             // The first reply field must be boxed as the UseType enum itself or
                             // its underlying type, or the unboxing throws.
                             UseType _addr = (UseType)msgRnd2.MessageData[0];
-                            resultAction.Invoke(resultCode, (UseType)_addr);
+                            resultAction.Invoke(resultCode, _addr);
                         }
                         else
                         {

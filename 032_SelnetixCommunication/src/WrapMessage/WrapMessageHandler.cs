@@ -81,8 +81,7 @@ namespace Selnetix.Communication.WrapMessage
         /// <returns>Message Head object</returns>
         private WrapMessageHead HeadChecker(byte[] messageHeadInBytes)
         {
-            WrapMessageHead msgHead = WrapMessageHead.ParseHead(messageHeadInBytes); 
-            return msgHead;
+            return WrapMessageHead.ParseHead(messageHeadInBytes);
         }
 
         /// <summary>
@@ -152,7 +151,7 @@ namespace Selnetix.Communication.WrapMessage
             tMessageBagData = null;
             if (wrapMessageBag != null)
             {
-                int msgType = (int)wrapMessageBag.Head.MsgID;
+                int msgType = wrapMessageBag.Head.MsgID;
                 switch (msgType)
                 {
                     case 1//Request

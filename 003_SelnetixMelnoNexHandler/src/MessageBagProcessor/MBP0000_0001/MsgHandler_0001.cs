@@ -13,7 +13,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return 1; }
+            get { return DHMessageID.DH_0x00000001; }
         }
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                 return;
             }
 
-            int rndMsgID = 65537;
+            int rndMsgID = DHMessageID.DH_0x00010001;
 
 
             // This assumes at least one data item of type string. An empty list or another type
@@ -46,7 +46,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                 dhClientHandler.SendRespondMessageBag(communicator, rndMsgID,
                     DHResultCode.OK,
                     messageBag.OrderID,
-                    new List<object>() { (int)0 });
+                    new List<object>() { 0 });
                 Log.WriteLog(string.Format("登录成功"));
             }
 
@@ -57,7 +57,7 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                 dhClientHandler.SendRespondMessageBag(communicator, rndMsgID,
                     DHResultCode.OK,
                     messageBag.OrderID,
-                    new List<object>() { (int)1 });
+                    new List<object>() { 1 });
                 Log.WriteLog(string.Format("登录失败"));
             }
 

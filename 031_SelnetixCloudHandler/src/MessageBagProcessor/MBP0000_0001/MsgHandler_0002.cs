@@ -1,103 +1,121 @@
-using Selnetix.Cloud.Comm;
-using Selnetix.Cloud.DBManager;
-using Selnetix.Cloud.Protocol;
-using Selnetix.Comm;
-using Selnetix.Comm.Helper;
-using Selnetix.DataStructure;
 using System;
 using System.Collections.Generic;
-using System.Linq;
+using Selnetix.Cloud.Protocol;
+using Selnetix.Cloud.Comm;
+using Selnetix.Comm;
+using Selnetix.DataStructure;
+using Selnetix.Comm.Helper;
+using Selnetix.Cloud.DBManager;
+using Selnetix.Communication;
 
 namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
 {
-    public class MsgHandler_0007 : BaseMessageBagProcessor
+    public class MsgHandler_0002 : BaseMessageBagProcessor
     {
         public override int MsgID
         {
-            get { return 7; }
-        }
-
-        public override string Descript
-        {
-            get { return "获取对象（云对象）"; }
-        }
-
-        public override void ProcessMessageBag(YKTServiceHandler yktClientHandler, CloudCommunication communicator, CloudMessageBag messageBag, Selnetix.Comm.OperatorLog operatorLog)
-        {
-            //用户客户端发过来的消息
-            if (communicator != null && messageBag != null)
+            get 
             {
-                int rndMsgID = 0x10007;
-                var identity = (IdentityGUID)messageBag.MessageData[0];
-                operatorLog.DetailContent = string.Format("类型：{0}，ID：{1}", identity.TypeID, identity.ID);
-                yktClientHandler.GetObjectCloud(identity, (CloudResultCode getResult, BaseObject entity) =>
-                    {
-                        List<object> msgData = null;
-                        if (getResult.IsOK())
-                        {
-                            msgData = new List<object>();
-                            msgData.Add(entity);
-                        }
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, getResult, messageBag.Head.OrderID, operatorLog, msgData);
-                    });
+                return 2;
             }
         }
-    }
-
-    /// <summary>
-    /// 获取所有一卡通服务
-    /// </summary>
-    public class MsgHandler_0010 : BaseMessageBagProcessor
-    {
-        public override int MsgID
-        {
-            get { return 0x0010; }
-        }
 
         public override string Descript
         {
-            get { return "获取所有一卡通服务及绑定的派出所"; }
+            get
+            {
+                return "注册云服务";
+            }
         }
 
-        public override void ProcessMessageBag(YKTServiceHandler yktClientHandler, CloudCommunication communicator, CloudMessageBag messageBag, OperatorLog operatorLog)
+        public override void ProcessMessageBag(YKTServiceHandler yktServiceHandler, CloudCommunication communicator, CloudMessageBag messageBag, OperatorLog operatorLog)
         {
-            //用户客户端发过来的消息
             if (communicator != null && messageBag != null)
             {
-                int rndMsgID = 0x10010;
-                if (!yktClientHandler.HasLogin)
-                    return;
-                var serviceList = new List<Tuple<IdentityGUID, YKTService>>();
-
-                string sql = string.Format(@"select s.*,obj.TypeID,obj.ID as exID from YKTService as s left join ObjectCloud as obj on obj.ID = s.ParentID and obj.TypeID = {0}", (int)ObjectType.Police);
-
-                DBHandler.Single.DBService.ExcuteSqlQuery(sql, (System.Data.DataTable dataTable, Exception exception) =>
+                int rndMsgID = CloudMessageID.Cloud_0x00010002;
+                YKTService service = messageBag.MessageData[0] as YKTService;
+                if (yktServiceHandler.HasLogin)
                 {
-                    if (exception == null)
-                    {
-                        if (dataTable != null && dataTable.Rows != null && dataTable.Rows.Count > 0)
+                    yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.ServiceExist, messageBag.Head.OrderID, operatorLog);
+                }
+                else
+                {
+                    YKTService.GetServiceByServiceGuid(service.ServiceGuid,
+                        (result, getService) =>
                         {
-                            foreach (System.Data.DataRow row in dataTable.Rows)
+                            if (result)
                             {
-                                var yktService = BaseObject.Create(ObjectType.YKTService) as YKTService;
-                                var typeID = DBHelper.GetData<ObjectType>(row["TypeID"]);
-                                var id = DBHelper.GetData<int>(row["exID"]);
-                                yktService.FillObject(row, (bool isOK, string errorStr) =>
+                                if (getService == null)
+                                {
+                                    yktServiceHandler.CreateServiceObject(service, delegate (CloudResultCode createResultCode, BaseObject createEntity)
                                     {
-                                        if (isOK)
-                                            serviceList.Add(new Tuple<IdentityGUID, YKTService>(new IdentityGUID(typeID, id, yktService.ID), yktService));
+                                        if (CloudResultCodeHelper.IsOK(createResultCode))
+                                        {
+                                            YKTService createdService = createEntity as YKTService;
+
+                                            BaseObjectManagerCloud.InitServiceObject(createdService,
+                                                (serviceInited, serviceError) =>
+                                                {
+                                                    if (serviceInited)
+                                                    {
+                                                        BaseObjectManagerCloud.InitOrganizeObject(createdService, (organizeInited, organizeError) =>
+                                                        {
+                                                            if (organizeInited)
+                                                            {
+                                                                BaseObjectManagerCloud.InitAdministratorToCloud(createdService, (administratorInited, administratorError) =>
+                                                                {
+                                                                    if (administratorInited)
+                                                                    {
+                                                                        yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                                                            CloudResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<Object> { createEntity });
+                                                                    }
+                                                                    else
+                                                                    {
+                                                                        yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                                                        CloudResultCode.InitAdministratorError, messageBag.Head.OrderID, operatorLog);
+                                                                        Log.WriteLog(string.Format("初始化一卡通管理员对象失败 原因：{0}", administratorError), LogLevel.Error);
+                                                                    }
+                                                                });
+                                                            }
+                                                            else
+                                                            {
+                                                                yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                                                    CloudResultCode.InitOrganize, messageBag.Head.OrderID, operatorLog);
+                                                                Log.WriteLog(string.Format("初始化一卡通组织对象失败 原因：{0}", organizeError), LogLevel.Error);
+                                                            }
+                                                        });
+                                                    }
+                                                    else
+                                                    {
+                                                        yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                                        CloudResultCode.InitService, messageBag.Head.OrderID, operatorLog);
+                                                        Log.WriteLog(string.Format("初始化一卡通服务对象失败 原因：{0}", serviceError), LogLevel.Error);
+                                                    }
+                                                });
+                                        }
+                                        else
+                                        {
+                                            yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                            CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog);
+                                        }
                                     });
+                                }
+                                else
+                                {
+                                    yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                    CloudResultCode.ServiceExist, messageBag.Head.OrderID, operatorLog);
+                                }
                             }
-                        }
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.OK, messageBag.Head.OrderID, operatorLog, new List<object>() { serviceList });
-                    }
-                    else
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog, new List<object>() { serviceList });
-
-                }, false);
-
+                            else
+                            {
+                                yktServiceHandler.SendRespondMessageBag(communicator, rndMsgID,
+                                CloudResultCode.DBError, messageBag.Head.OrderID, operatorLog);
+                            }
+                    });
+                }
+                
+                
             }
-
         }
     }
 }

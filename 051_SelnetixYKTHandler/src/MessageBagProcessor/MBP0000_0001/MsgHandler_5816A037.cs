@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator == null || messageBag == null) return;
 
             int rndMsgID = 0x06816037;
-            Dictionary<string, List<CardAuthorize>> authorizeDic = ((List<object>)messageBag.MessageData)[0] as Dictionary<string, List<CardAuthorize>>;
+            Dictionary<string, List<CardAuthorize>> authorizeDic = messageBag.MessageData[0] as Dictionary<string, List<CardAuthorize>>;
             int orderID = 0;
             if (!yktClientHandler.HasLogin)
             {
@@ -201,7 +201,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         yktClientHandler.SendRespondMessageBag(
                                                             communicator,
                                                             rndMsgID,
-                                                            (YKTResultCode)0,
+                                                            YKTResultCode.OK,
                                                             messageBag.Head.OrderID,
                                                             operatorLog,
                                                             new List<object>() { false, handler.Device.Identity, resultList, tmpErrorList },
@@ -222,7 +222,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         yktClientHandler.SendRespondMessageBag(
                                                             communicator,
                                                             rndMsgID,
-                                                            (YKTResultCode)0,
+                                                            YKTResultCode.OK,
                                                             messageBag.Head.OrderID,
                                                             operatorLog,
                                                             new List<object>() { false, handler.Device.Identity, resultList, allErrorList },
@@ -275,7 +275,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                 yktClientHandler.SendRespondMessageBag(
                                                                     communicator,
                                                                     rndMsgID,
-                                                                    (YKTResultCode)0,
+                                                                    YKTResultCode.OK,
                                                                     messageBag.Head.OrderID,
                                                                     operatorLog,
                                                                     new List<object>() { true, handler.Device.Identity, resultList,
@@ -329,7 +329,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                             m_authorizeCardInfo.Clear();
                                             List<CardAuthorize> tmpInsertList = new List<CardAuthorize>();
                                             List<AuthorizeCardInfo64> allErrorList = new List<AuthorizeCardInfo64>();
-                                            Dictionary<string, List<CardAuthorize>> tmpDic2 = new Dictionary<string, List<CardAuthorize>>();
+                                            Dictionary<string, List<CardAuthorize>> mergedDic = new Dictionary<string, List<CardAuthorize>>();
 
                                             if (dataTable != null && dataTable.Rows.Count > 0)
                                             {
@@ -352,13 +352,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         continue;
                                                     }
 
-                                                    if (!tmpDic2.ContainsKey(tmp.CardNo))
+                                                    if (!mergedDic.ContainsKey(tmp.CardNo))
                                                     {
-                                                        tmpDic2.Add(tmp.CardNo, new List<CardAuthorize>() { tmp });
+                                                        mergedDic.Add(tmp.CardNo, new List<CardAuthorize>() { tmp });
                                                     }
                                                     else
                                                     {
-                                                        tmpDic2[tmp.CardNo].Add(tmp);
+                                                        mergedDic[tmp.CardNo].Add(tmp);
                                                     }
                                                 }
                                             }
@@ -370,9 +370,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     return;
                                                 }
 
-                                                if (!tmpDic2.ContainsKey(c.CardNo))
+                                                if (!mergedDic.ContainsKey(c.CardNo))
                                                 {
-                                                    tmpDic2.Add(c.CardNo, new List<CardAuthorize>() { c });
+                                                    mergedDic.Add(c.CardNo, new List<CardAuthorize>() { c });
                                                 }
                                                 else
                                                 {
@@ -382,12 +382,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     // its values lead the device record. Rows with a different
                                                     // SDID are kept side by side and merged into one device
                                                     // record below.
-                                                    tmpDic2[c.CardNo].RemoveAll(d => d.SDID == c.SDID);
-                                                    tmpDic2[c.CardNo].Insert(0, c);
+                                                    mergedDic[c.CardNo].RemoveAll(d => d.SDID == c.SDID);
+                                                    mergedDic[c.CardNo].Insert(0, c);
                                                 }
                                             });
 
-                                            foreach (KeyValuePair<string, List<CardAuthorize>> card in tmpDic2)
+                                            foreach (KeyValuePair<string, List<CardAuthorize>> card in mergedDic)
                                             {
                                                 // Several rows for one card collapse into a single
                                                 // device record. The first row supplies the
@@ -403,7 +403,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 m_authorizeCardInfo.Add(tmpCardInfo);
                                             }
 
-                                            List<CardAuthorize> tmpAuthorizeList = tmpDic2.SelectMany(c => c.Value).ToList();
+                                            List<CardAuthorize> tmpAuthorizeList = mergedDic.SelectMany(c => c.Value).ToList();
 
                                             // The merged set can exceed the sorted-area capacity
                                             // even when the new batch alone fits. In that case
@@ -413,9 +413,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                             {
                                                 /*操作写入硬件*/
                                                 handler.Msg0xCU5816033Handler(AreaType.SortCard,
-                                                resultCode8 =>
+                                                areaResultCode =>
                                                 {
-                                                    if (YKTResultCodeHelper.IsOK(resultCode8))
+                                                    if (YKTResultCodeHelper.IsOK(areaResultCode))
                                                     {
                                                         
                                                         handler.Msg0xCU5816038Handler(m_authorizeCardInfo,
@@ -455,7 +455,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                             yktClientHandler.SendRespondMessageBag(
                                                                                                 communicator,
                                                                                                 rndMsgID,
-                                                                                                (YKTResultCode)0,
+                                                                                                YKTResultCode.OK,
                                                                                                 messageBag.Head.OrderID,
                                                                                                 operatorLog,
                                                                                                 new List<object>() { false, handler.Device.Identity, resultList, tmpErrorList },
@@ -498,7 +498,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                             yktClientHandler.SendRespondMessageBag(
                                                                                            communicator,
                                                                                            rndMsgID,
-                                                                                           (YKTResultCode)0,
+                                                                                           YKTResultCode.OK,
                                                                                            messageBag.Head.OrderID,
                                                                                            operatorLog,
                                                                                            new List<object>() { true, handler.Device.Identity, null,
@@ -517,7 +517,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                         yktClientHandler.SendRespondMessageBag(
                                                                                            communicator,
                                                                                            rndMsgID,
-                                                                                           (YKTResultCode)0,
+                                                                                           YKTResultCode.OK,
                                                                                            messageBag.Head.OrderID,
                                                                                            operatorLog,
                                                                                            new List<object>() { true, handler.Device.Identity, null,
@@ -541,7 +541,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                             yktClientHandler.SendRespondMessageBag(
                                                                 communicator,
                                                                 rndMsgID,
-                                                                (YKTResultCode)0,
+                                                                YKTResultCode.OK,
                                                                 messageBag.Head.OrderID,
                                                                 operatorLog,
                                                                 new List<object>() { true, handler.Device.Identity, resultList,
@@ -554,7 +554,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         yktClientHandler.SendRespondMessageBag(
                                                            communicator,
                                                            rndMsgID,
-                                                           (YKTResultCode)0,
+                                                           YKTResultCode.OK,
                                                            messageBag.Head.OrderID,
                                                            operatorLog,
                                                            new List<object>() { true, handler.Device.Identity, resultList,
@@ -571,7 +571,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                 yktClientHandler.SendRespondMessageBag(
                                                                 communicator,
                                                                 rndMsgID,
-                                                                (YKTResultCode)65638,
+                                                                YKTResultCode.SpaceFull,
                                                                 messageBag.Head.OrderID,
                                                                 operatorLog,
                                                                 new List<object>() { true, handler.Device.Identity, null,
@@ -591,7 +591,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                     yktClientHandler.SendRespondMessageBag(
                                                                 communicator,
                                                                 rndMsgID,
-                                                                (YKTResultCode)65638,
+                                                                YKTResultCode.SpaceFull,
                                                                 messageBag.Head.OrderID,
                                                                 operatorLog,
                                                                 new List<object>() { true, handler.Device.Identity, null,
@@ -607,7 +607,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                 yktClientHandler.SendRespondMessageBag(
                                                 communicator,
                                                 rndMsgID,
-                                                (YKTResultCode)65551,
+                                                YKTResultCode.Unkown,
                                                 messageBag.Head.OrderID,
                                                 operatorLog,
                                                 new List<object>() { true, handler.Device.Identity, null,
@@ -624,7 +624,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         yktClientHandler.SendRespondMessageBag(
                                         communicator,
                                         rndMsgID,
-                                        (YKTResultCode)65550,
+                                        YKTResultCode.DeviceOffline,
                                         messageBag.Head.OrderID,
                                         operatorLog,
                                         new List<object>() { true, handler != null ? handler.Device.Identity : IdentityGUID.Empty, null,
@@ -639,7 +639,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         yktClientHandler.SendRespondMessageBag(
                                         communicator,
                                         rndMsgID,
-                                        (YKTResultCode)0,
+                                        YKTResultCode.OK,
                                         messageBag.Head.OrderID,
                                         operatorLog,
                                         new List<object>() { true, IdentityGUID.Empty,

@@ -121,8 +121,8 @@ namespace Selnetix.MJDeviceManager
 
                 // At least one door must be ticked; otherwise a prompt is shown and nothing is
                 // sent to the device.
-                var IsChecedList = DoorItems.Count(c => c.IsChecked == true);
-                if (IsChecedList <= 0)
+                var checkedCount = DoorItems.Count(c => c.IsChecked == true);
+                if (checkedCount <= 0)
                 {
                     MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key2967));
                     return;
@@ -427,7 +427,7 @@ namespace Selnetix.MJDeviceManager
                         var cloneDevice = GetCloneDevice();
                         // The clone is passed on, so FillParams inside processAction works on that
                         // clone.
-                        processAction(cloneDevice as CU5816A, (resultCode) =>
+                        processAction(cloneDevice, (resultCode) =>
                         {
                             callback();
                             if (YKTResultCodeHelper.IsOK(resultCode))
