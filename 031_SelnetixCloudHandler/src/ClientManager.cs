@@ -157,9 +157,8 @@ namespace Selnetix.Cloud.Handler
         /// </summary>
         private void m_serverComm_Errored(object sender, CommunicationErrorEventArgs e)
         {
-            // Error code 10048 is the Windows socket error for an address already in use;
-            // listening is stopped so the port is not held half-open.
-            if (e.ErrorCode == 10048)
+            // On the address-in-use error listening is stopped so the port is not held half-open.
+            if (e.ErrorCode == (int)System.Net.Sockets.SocketError.AddressAlreadyInUse)
             {
                 StopListen();
                 if (m_serverComm != null) m_serverComm.ServerPort = 0;
