@@ -58,12 +58,12 @@ namespace Selnetix.U20C.Protocol
             MessagePackager.MessageChecker = MessageChecker;
             MessagePackager.ProtocolPackaging = "CU-K58";
             //异步调用其他线程处理，不影响发送方SendMessageBag调用返回
-            AsyncProcessCommMethod = new AsyncProcessCommCallBack(delegate(Delegate method2, object[] args2)
+            AsyncProcessCommMethod = new AsyncProcessCommCallBack(delegate(Delegate method, object[] args)
             {
                 System.Windows.Application c = System.Windows.Application.Current;
                 if (c != null) //is not Console Application
                 {
-                    c.Dispatcher.BeginInvoke(method2, System.Windows.Threading.DispatcherPriority.Background, args2);
+                    c.Dispatcher.BeginInvoke(method, System.Windows.Threading.DispatcherPriority.Background, args);
 
                  }
 

@@ -80,7 +80,7 @@ namespace Selnetix.U20C.Protocol
 
             // The handler is stored in a static property, so every instance of this class replaces
             // the one set by the last instance.
-            AsyncProcessCommMethod = new AsyncProcessCommCallBack(delegate(Delegate method2, object[] args2)
+            AsyncProcessCommMethod = new AsyncProcessCommCallBack(delegate(Delegate method, object[] args)
             {
                 System.Windows.Application c = System.Windows.Application.Current;
                 // With no WPF Application, such as a console host, the callback is dropped and
@@ -88,7 +88,7 @@ namespace Selnetix.U20C.Protocol
                 if (c != null) // is not Console Application
                 {
                     //异步调用其他线程处理，不影响发送方SendMessageBag调用返回
-                    c.Dispatcher.BeginInvoke(method2, System.Windows.Threading.DispatcherPriority.Background, args2);
+                    c.Dispatcher.BeginInvoke(method, System.Windows.Threading.DispatcherPriority.Background, args);
                 }
             });
         }

@@ -51,7 +51,7 @@ namespace Selnetix.F396.Protocol
             this.MessagePackager.MessageChecker = MessageChecker;
             this.MessagePackager.ProtocolPackaging = "F396";          
             //将异步回调函数注册到AsyncProcessCommMethod，用来处理响应或者数据到来时，异步回调函数
-            AsyncProcessCommMethod = new AsyncProcessCommCallBack((method2, args2) =>
+            AsyncProcessCommMethod = new AsyncProcessCommCallBack((method, args) =>
             {
                 // Callbacks go to the WPF dispatcher at Background priority. Without a running
                 // Application they are dropped, not run inline.
@@ -59,7 +59,7 @@ namespace Selnetix.F396.Protocol
                 if (app != null)
                 {
                     //UI线程异步发送
-                    app.Dispatcher.BeginInvoke(method2, DispatcherPriority.Background, args2);
+                    app.Dispatcher.BeginInvoke(method, DispatcherPriority.Background, args);
                 }
             });
         }

@@ -59,14 +59,14 @@ namespace Selnetix.S7.Protocol
             base.MessagePackager.ProtocolPackaging = "OS-S7";
 
             // 异步调用接口
-            AsyncProcessCommMethod = (method2, args2) =>
+            AsyncProcessCommMethod = (method, args) =>
             {
                 var app = System.Windows.Application.Current;
                 if (app != null)
                 {
                     // Callbacks are queued on the WPF dispatcher at background priority; with no
                     // Application, e.g. in a service or test, they are dropped.
-                    app.Dispatcher.BeginInvoke(method2, System.Windows.Threading.DispatcherPriority.Background, args2);
+                    app.Dispatcher.BeginInvoke(method, System.Windows.Threading.DispatcherPriority.Background, args);
                 }
 
             };
