@@ -90,11 +90,11 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                         string tmpDoorType = doorTag.Substring(0, 3);
                         string tmpDoorID = doorTag.Substring(3);
 
-                        int tmpInt1, tmpInt2;
-                        if (int.TryParse(tmpDoorType, out tmpInt1) && int.TryParse(tmpDoorID, out tmpInt2))
+                        int doorTypeID, doorID;
+                        if (int.TryParse(tmpDoorType, out doorTypeID) && int.TryParse(tmpDoorID, out doorID))
                         {
-                            TypeID = tmpInt1;
-                            ID = tmpInt2;
+                            TypeID = doorTypeID;
+                            ID = doorID;
                             StartExcuteTimeTime();
                         }
                         else
@@ -210,9 +210,9 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
         /// <summary>
         /// 执行命令。
         /// </summary>
-        /// <param name="tmpInt1">门对象类型。</param>
-        /// <param name="tmpInt2">门对象ID.</param>
-        internal void ExcuteCmd(DHClientHandler dhClientHandler, DHCommunication communicator, DHMessageBag messageBag, int tmpInt1, int tmpInt2)
+        /// <param name="doorTypeID">门对象类型。</param>
+        /// <param name="doorID">门对象ID.</param>
+        internal void ExcuteCmd(DHClientHandler dhClientHandler, DHCommunication communicator, DHMessageBag messageBag, int doorTypeID, int doorID)
         {
             // Re-reads the stored request when the timer fires. The door passed in is used only to
             // reach its parent, and the door actually used is chosen again by channel among the
@@ -227,9 +227,9 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
 
             // Only types derived from Door are accepted; any other type answers with
             // a trailing 1.
-            if (BaseObject.IsSubclassOf((ObjectType)tmpInt1, ObjectType.Door))
+            if (BaseObject.IsSubclassOf((ObjectType)doorTypeID, ObjectType.Door))
             {
-                GetObject(new IdentityGUID((ObjectType)tmpInt1, tmpInt2), resultDoor =>
+                GetObject(new IdentityGUID((ObjectType)doorTypeID, doorID), resultDoor =>
                 {
                     if (resultDoor != null && resultDoor.Parent != IdentityGUID.Empty)
                     {
