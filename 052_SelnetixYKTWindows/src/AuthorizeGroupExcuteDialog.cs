@@ -87,42 +87,42 @@ namespace Selnetix.YKT.Windows
                 if (doorList.Count > 0 && this.CurrentPersonnel != null)
                 {
                     List<BaseAuthorize> baseAuthorizeList = new List<BaseAuthorize>();
-                    List<DoorInfoRecord> filterDoorList1 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.DK402Door; });
-                    List<DoorInfoRecord> filterDoorList2 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.BHCommDoor; });
-                    List<DoorInfoRecord> filterDoorList3 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.S7Door; });
-                    List<DoorInfoRecord> filterDoorList4 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.F398CommDoor; });
-                    List<DoorInfoRecord> filterDoorList5 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.F390CommDoor; });
+                    List<DoorInfoRecord> dkDoorList = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.DK402Door; });
+                    List<DoorInfoRecord> blDoorList = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.BHCommDoor; });
+                    List<DoorInfoRecord> s7DoorList = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.S7Door; });
+                    List<DoorInfoRecord> f398DoorList = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.F398CommDoor; });
+                    List<DoorInfoRecord> f390DoorList = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.F390CommDoor; });
                     // This group is selected by the controller's device type, not by door type,
                     // unlike the other six groups.
-                    List<DoorInfoRecord> filterDoorList6 = doorList.FindAll((c) => { return c.DeviceGuid.TypeID == ObjectType.CU5816A; });
-                    List<DoorInfoRecord> filterDoorList7 = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.F396Door; });
+                    List<DoorInfoRecord> cu5816DoorList = doorList.FindAll((c) => { return c.DeviceGuid.TypeID == ObjectType.CU5816A; });
+                    List<DoorInfoRecord> f396DoorList = doorList.FindAll((c) => { return c.DoorGuid.TypeID == ObjectType.F396Door; });
                     // One authorizer is created per family that has at least one door. The order
                     // of these checks is the order in which families are processed.
-                    if (filterDoorList1.Count > 0)
+                    if (dkDoorList.Count > 0)
                     {
                         baseAuthorizeList.Add(new DKAuthorize());
                     }
-                    if (filterDoorList2.Count > 0)
+                    if (blDoorList.Count > 0)
                     {
                         baseAuthorizeList.Add(new BLAuthorize());
                     }
-                    if (filterDoorList3.Count > 0)
+                    if (s7DoorList.Count > 0)
                     {
                         baseAuthorizeList.Add(new S7Authorize());
                     }
-                    if (filterDoorList4.Count > 0)
+                    if (f398DoorList.Count > 0)
                     {
                         baseAuthorizeList.Add(new F398Authorize());
                     }
-                    if (filterDoorList5.Count > 0)
+                    if (f390DoorList.Count > 0)
                     {
                         baseAuthorizeList.Add(new F390Authorize());
                     }
-                    if (filterDoorList6.Count > 0)
+                    if (cu5816DoorList.Count > 0)
                     {
                         baseAuthorizeList.Add(new CU5816Authorize());
                     }
-                    if (filterDoorList7.Count > 0)
+                    if (f396DoorList.Count > 0)
                     {
                         baseAuthorizeList.Add(new F396Authorize());
                     }
@@ -203,27 +203,27 @@ namespace Selnetix.YKT.Windows
                            switch (authorizeItem.DoorType)
                            {
                                case ObjectType.DK402Door:
-                                   filterDoorList = filterDoorList1;
+                                   filterDoorList = dkDoorList;
                                    paramsInfo = dkParamsInfo;
                                    break;
                                case ObjectType.S7Door:
-                                   filterDoorList = filterDoorList3;
+                                   filterDoorList = s7DoorList;
                                    paramsInfo = s7ParamsInfo;
                                    break;
                                case ObjectType.BHCommDoor:
-                                   filterDoorList = filterDoorList2;
+                                   filterDoorList = blDoorList;
                                    paramsInfo = bLParamsInfo;
                                    break;
                                case ObjectType.F398CommDoor:
-                                   filterDoorList = filterDoorList4;
+                                   filterDoorList = f398DoorList;
                                    paramsInfo = f398ParamsInfo;
                                    break;
                                case ObjectType.F390CommDoor:
-                                   filterDoorList = filterDoorList5;
+                                   filterDoorList = f390DoorList;
                                    paramsInfo = f390ParamsInfo;
                                    break;
                                case ObjectType.F396Door:
-                                   filterDoorList = filterDoorList7;
+                                   filterDoorList = f396DoorList;
                                    paramsInfo = f396ParamsInfo;
                                    break;
                                default: break;
