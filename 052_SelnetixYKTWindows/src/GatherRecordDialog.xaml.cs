@@ -642,7 +642,7 @@ namespace Selnetix.YKT.Windows
             record.AlreadySaveCount = 0;
             record.State = OperatorType.InProcessOf;
             var mjDevice = record.Node.ObjectInfo as MJNetDevice;
-            var recordleList = new List<SwingCardInfo>();
+            var recordList = new List<SwingCardInfo>();
             YKTCmdHelper.Cmd0x8040021(mjDevice,
                 (resultCode, handleList) =>
                 {
@@ -758,7 +758,7 @@ namespace Selnetix.YKT.Windows
                                                     var cardInfo = this.CreateSwingCardInfoToBH(mjDevice.Identity, c);
                                                     if (cardInfo != null)
                                                     {
-                                                        recordleList.Add(cardInfo);
+                                                        recordList.Add(cardInfo);
                                                     }
                                                 
                                                 });
@@ -865,20 +865,20 @@ namespace Selnetix.YKT.Windows
                             // if a module was skipped.
                             tempList.AsynForeachList(excuteItemAction, () =>
                             {
-                                callBack(YKTResultCode.OK, recordleList);
+                                callBack(YKTResultCode.OK, recordList);
                             });
 
                         }
                         else
                         {
-                            callBack(YKTResultCode.OK, recordleList);
+                            callBack(YKTResultCode.OK, recordList);
                         }
                     }
                     else
                     {
                         // Failing to read the module pointers ends this device with ErrCheck and
                         // an empty list.
-                        callBack(YKTResultCode.READ_FAIL, recordleList);
+                        callBack(YKTResultCode.READ_FAIL, recordList);
                     }
                 });
         }
@@ -889,7 +889,7 @@ namespace Selnetix.YKT.Windows
             record.AlreadySaveCount = 0;
             record.State = OperatorType.InProcessOf;
             var mjDevice = record.Node.ObjectInfo as MJNetDevice;
-            var recordleList = new List<SwingCardInfo>();
+            var recordList = new List<SwingCardInfo>();
             YKTCmdHelper.Cmd0x8040021(mjDevice,
                 (resultCode, handleList) =>
                 {
@@ -1003,7 +1003,7 @@ namespace Selnetix.YKT.Windows
                                             var cardInfo = this.CreateSwingCardInfoToBH(mjDevice.Identity, c);
                                             if (cardInfo != null)
                                             {
-                                                recordleList.Add(cardInfo);
+                                                recordList.Add(cardInfo);
                                             }
                                         });
                                     }
@@ -1085,18 +1085,18 @@ namespace Selnetix.YKT.Windows
 
                             tempList.AsynForeachList(excuteItemAction, () =>
                             {
-                                callBack(YKTResultCode.OK, recordleList);
+                                callBack(YKTResultCode.OK, recordList);
                             });
 
                         }
                         else
                         {
-                            callBack(YKTResultCode.OK, recordleList);
+                            callBack(YKTResultCode.OK, recordList);
                         }
                     }
                     else
                     {
-                        callBack(YKTResultCode.READ_FAIL, recordleList);
+                        callBack(YKTResultCode.READ_FAIL, recordList);
                     }
                 });
         }
@@ -1330,7 +1330,7 @@ namespace Selnetix.YKT.Windows
             record.AlreadySaveCount = 0;
             record.State = OperatorType.InProcessOf;
             var mjDevice = record.Node.ObjectInfo as MJNetDevice;
-            var recordleList = new List<SwingCardInfo>();
+            var recordList = new List<SwingCardInfo>();
 
             // Door-controller-group devices follow the same pointer and paging scheme as
             // QueryBHRecord, but through their own command set.
@@ -1419,7 +1419,7 @@ namespace Selnetix.YKT.Windows
                                             var cardInfo = this.CreateSwingCardInfoToBH(mjDevice.Identity, c);
                                             if (cardInfo != null)
                                             {
-                                                recordleList.Add(cardInfo);
+                                                recordList.Add(cardInfo);
                                             }
 
                                         });
@@ -1498,18 +1498,18 @@ namespace Selnetix.YKT.Windows
 
                             tempList.AsynForeachList(excuteItemAction, () =>
                             {
-                                callBack(YKTResultCode.OK, recordleList);
+                                callBack(YKTResultCode.OK, recordList);
                             });
 
                         }
                         else
                         {
-                            callBack(YKTResultCode.OK, recordleList);
+                            callBack(YKTResultCode.OK, recordList);
                         }
                     }
                     else
                     {
-                        callBack(YKTResultCode.READ_FAIL, recordleList);
+                        callBack(YKTResultCode.READ_FAIL, recordList);
                     }
                 });
         }
