@@ -581,7 +581,7 @@ namespace Selnetix.YKT.Devices
                                 // prefix (30125 - 125) / 10000 = 3, leaving 125. The modulo uses
                                 // 1000, not 10000, but integer division by 10000 makes the prefix
                                 // come out the same.
-                                int nDvrNo = (int)(((int)authorizeList[i].Authorize - (int)authorizeList[i].Authorize % 1000) / 10000);
+                                int nDvrNo = ((int)authorizeList[i].Authorize - (int)authorizeList[i].Authorize % 1000) / 10000;
                                 authorizeList[i].Authorize = (OpenDoorAuthorize)((int)authorizeList[i].Authorize - nDvrNo * 10000);
                             }
                             // Passed on once, at the closing 0x107B (no follow message), with every batch's cards.
