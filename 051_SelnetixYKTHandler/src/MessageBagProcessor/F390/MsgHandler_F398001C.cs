@@ -40,9 +40,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             // The reply ID does not follow the request ID, so clients must match on 0x498009.
             int rndMsgID = 0x498009;
 
-            string deviceGUID = (string)(messageBag.MessageData as List<object>)[0];
+            string deviceGUID = (string)messageBag.MessageData[0];
             // Index 1 is expected to be a string list; another type becomes null.
-            List<string> personnelIDList = (messageBag.MessageData as List<object>)[1] as List<string>;
+            List<string> personnelIDList = messageBag.MessageData[1] as List<string>;
 
             if (yktClientHandler.HasLogin == false)
             {

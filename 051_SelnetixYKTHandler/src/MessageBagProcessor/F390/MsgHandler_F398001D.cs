@@ -41,9 +41,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             }
             int rndMsgID = 0x49801B;
 
-            string deviceGUID = (string)(messageBag.MessageData as List<object>)[0];
+            string deviceGUID = (string)messageBag.MessageData[0];
             // A wrong type at index 1 yields a null list passed on to the device handler.
-            List<string> personnelIDList = (messageBag.MessageData as List<object>)[1] as List<string>;
+            List<string> personnelIDList = messageBag.MessageData[1] as List<string>;
 
             if (yktClientHandler.HasLogin == false)
             {

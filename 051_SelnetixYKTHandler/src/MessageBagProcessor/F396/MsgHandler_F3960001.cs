@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
             int rndMsgID = 0x496001;
 
             // Index 0 must be the device GUID string.
-            string deviceGUID = (string)(messageBag.MessageData as List<object>)[0];
+            string deviceGUID = (string)messageBag.MessageData[0];
 
             // No reply at all is sent to a client that has not logged in.
             if (yktClientHandler.HasLogin == false)

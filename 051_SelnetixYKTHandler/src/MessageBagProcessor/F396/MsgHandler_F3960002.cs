@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
             int rndMsgID = 0x496002;
 
             // Index 0 must be the device GUID string.
-            string guid = (string)(messageBag.MessageData as List<object>)[0];
+            string guid = (string)messageBag.MessageData[0];
 
             if (yktClientHandler.HasLogin == false)
             {

@@ -42,9 +42,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
             }
             int rndMsgID = 0x496003;
 
-            string deviceGUID = (string)(messageBag.MessageData as List<object>)[0];
+            string deviceGUID = (string)messageBag.MessageData[0];
             // 这是设备记录的条件
-            List<PersonnelRecordF396> recordList = (messageBag.MessageData as List<object>)[1] as List<PersonnelRecordF396>;
+            List<PersonnelRecordF396> recordList = messageBag.MessageData[1] as List<PersonnelRecordF396>;
             if (yktClientHandler.HasLogin == false)
             {
                 return;

@@ -42,9 +42,9 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
             }
             int rndMsgID = 0x496004;
 
-            string deviceGUID = (string)(messageBag.MessageData as List<object>)[0];
+            string deviceGUID = (string)messageBag.MessageData[0];
             // A non-string-list item at index 1 yields null here rather than an exception.
-            List<string> personnelIDList = (messageBag.MessageData as List<object>)[1] as List<string>;
+            List<string> personnelIDList = messageBag.MessageData[1] as List<string>;
 
             if (yktClientHandler.HasLogin == false)
             {

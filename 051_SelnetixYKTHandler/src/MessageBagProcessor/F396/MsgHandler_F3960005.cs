@@ -42,10 +42,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
             int rndMsgID = 0x496005;
             // MessageData is expected to hold the device GUID, machine ID and personnel ID at
             // indexes 0, 1 and 2; a shorter or differently typed list throws here.
-            string deviceGUID = (string)(messageBag.MessageData as List<object>)[0];
-            string machineID = (string)(messageBag.MessageData as List<object>)[1];
+            string deviceGUID = (string)messageBag.MessageData[0];
+            string machineID = (string)messageBag.MessageData[1];
             // 人员ID，在设备中唯一
-            int personnelID = (int)(messageBag.MessageData as List<object>)[2];
+            int personnelID = (int)messageBag.MessageData[2];
             // Unauthenticated clients get no reply at all, not even a failure code.
             if (yktClientHandler.HasLogin == false)
             {

@@ -40,7 +40,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                 // The message data is expected to be a list of the comm info at index 0 and the
                 // card permission at index 1.
-                List<object> messageDataList = messageBag.MessageData as List<object>;
+                List<object> messageDataList = messageBag.MessageData;
                 DK402CommInfo info = messageDataList[0] as DK402CommInfo;
                 CardAuthorize m_CardAuthorize = messageDataList[1] as CardAuthorize;
 

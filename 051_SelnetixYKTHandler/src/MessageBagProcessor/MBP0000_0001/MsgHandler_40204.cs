@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                 // Index 0 of the message data must be the comm info. Its Device decides whether
                 // the network or the serial path is used.
-                var info = messageBag.MessageData as List<object>;
+                var info = messageBag.MessageData;
                 DK402CommInfo m_CardAuthorize = info[0] as DK402CommInfo;
                 // A client that has not logged in gets no reply at all.
                 if (yktClientHandler.HasLogin)

@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             int respondMsgID = 0x00050210;
             // The first element of MessageData must be a DevBaseInfo; an empty list or a different
             // type makes this handler throw.
-            DevBaseInfo serverPairs = (messageBag.MessageData as List<object>)[0] as DevBaseInfo;
+            DevBaseInfo serverPairs = messageBag.MessageData[0] as DevBaseInfo;
             // A client that is not logged in gets no reply at all.
             if (yktClientHandler.HasLogin)
             {

@@ -38,7 +38,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             int respondMsgID = 0x00050212;
             // The first element of MessageData must be a DK402CommInfo; an empty list or a
             // different type makes this handler throw.
-            DK402CommInfo saveObj = (messageBag.MessageData as List<object>)[0] as DK402CommInfo;
+            DK402CommInfo saveObj = messageBag.MessageData[0] as DK402CommInfo;
             // A client that is not logged in gets no reply at all.
             if (yktClientHandler.HasLogin)
             {

@@ -40,7 +40,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // MessageData must be a list whose first element is the request object; an empty or
             // null list throws here, and a first element of another type becomes null and throws
             // at the next dereference.
-            DevBaseInfo serverPairs = (messageBag.MessageData as List<object>)[0] as DevBaseInfo;
+            DevBaseInfo serverPairs = messageBag.MessageData[0] as DevBaseInfo;
             // A client that is not logged in gets no reply at all, not even a failure code.
             if (yktClientHandler.HasLogin)
             {

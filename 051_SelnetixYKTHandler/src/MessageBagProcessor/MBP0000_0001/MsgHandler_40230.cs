@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
                 // The message data must hold the device at index 0 and a boxed int start position
                 // at index 1. A different boxed type makes the unboxing cast throw.
-                List<object> messageDataList = messageBag.MessageData as List<object>;
+                List<object> messageDataList = messageBag.MessageData;
                 Device device = messageDataList[0] as Device;
                 int startPosition = (int)messageDataList[1];
 

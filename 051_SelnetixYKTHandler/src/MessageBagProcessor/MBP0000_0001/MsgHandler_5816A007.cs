@@ -49,8 +49,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             int rndMsgID = 0x06816007;
             // The payload must be a list holding the controller IP string at index 0 and the
             // holiday list at index 1.
-            string ip = (string)(messageBag.MessageData as List<object>)[0];
-            List<HolidayInfo> holidayInfos = (messageBag.MessageData as List<object>)[1] as List<HolidayInfo>;
+            string ip = (string)messageBag.MessageData[0];
+            List<HolidayInfo> holidayInfos = messageBag.MessageData[1] as List<HolidayInfo>;
             // Clients that are not logged in get no reply at all, not even an error code.
             if (yktClientHandler.HasLogin)
             {

@@ -50,8 +50,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
             // Here index 0 holds a device object rather than an IP string, and its IP property is
             // used for the lookup.
-            MJNetDevice ip = (messageBag.MessageData as List<object>)[0] as MJNetDevice;
-            List<HolidayInfo> holidayInfos = (messageBag.MessageData as List<object>)[1] as List<HolidayInfo>;
+            MJNetDevice ip = messageBag.MessageData[0] as MJNetDevice;
+            List<HolidayInfo> holidayInfos = messageBag.MessageData[1] as List<HolidayInfo>;
             // Clients that are not logged in get no reply at all, not even an error code.
             if (yktClientHandler.HasLogin)
             {

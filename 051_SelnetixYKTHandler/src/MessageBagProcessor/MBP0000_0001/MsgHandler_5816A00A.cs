@@ -50,8 +50,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 
             // The payload must be a list holding the IP string at index 0 and the voice prompt
             // settings at index 1.
-            string ip = (string)(messageBag.MessageData as List<object>)[0];
-            SpeechSoundSwitchInfo speechSound = (messageBag.MessageData as List<object>)[1] as SpeechSoundSwitchInfo;
+            string ip = (string)messageBag.MessageData[0];
+            SpeechSoundSwitchInfo speechSound = messageBag.MessageData[1] as SpeechSoundSwitchInfo;
             // Clients that are not logged in get no reply at all, not even an error code.
             if (yktClientHandler.HasLogin)
             {

@@ -48,10 +48,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // The reply ID is the request ID plus 0x01000000: 0x0581600C becomes 0x0681600C.
             int rndMsgID = 0x0681600C;
 
-            string ip = (string)(messageBag.MessageData as List<object>)[0];
+            string ip = (string)messageBag.MessageData[0];
             // Index 1 is unboxed straight to the enum, so it must arrive as that enum type or its
             // exact underlying integer type.
-            AlarmType alarmType = (AlarmType)(messageBag.MessageData as List<object>)[1];
+            AlarmType alarmType = (AlarmType)messageBag.MessageData[1];
             // Clients that are not logged in get no reply at all, not even an error code.
             if (yktClientHandler.HasLogin)
             {

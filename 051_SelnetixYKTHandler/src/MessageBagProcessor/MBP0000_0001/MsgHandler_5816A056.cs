@@ -48,10 +48,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // The reply ID is the request ID plus 0x01000000: 0x05816056 becomes 0x06816056.
             int rndMsgID = 0x06816056;
 
-            MJNetDevice ip = (messageBag.MessageData as List<object>)[0] as MJNetDevice;
+            MJNetDevice ip = messageBag.MessageData[0] as MJNetDevice;
             // Index 1 is unboxed straight to the enum, so it must arrive as that enum type or its
             // exact underlying integer type.
-            DeviceAlarmType alarmType = (DeviceAlarmType)(messageBag.MessageData as List<object>)[1];
+            DeviceAlarmType alarmType = (DeviceAlarmType)messageBag.MessageData[1];
             // Clients that are not logged in get no reply at all, not even an error code.
             if (yktClientHandler.HasLogin)
             {

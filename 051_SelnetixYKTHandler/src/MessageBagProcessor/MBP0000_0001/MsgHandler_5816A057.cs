@@ -48,10 +48,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             // The reply ID is the request ID plus 0x01000000: 0x05816057 becomes 0x06816057.
             int rndMsgID = 0x06816057;
 
-            string ip = (string)(messageBag.MessageData as List<object>)[0];
+            string ip = (string)messageBag.MessageData[0];
             // Index 1 must be a map from port number to a 16-bit timing value; any other type
             // arrives here as null.
-            Dictionary<int, UInt16> timeRelay = (messageBag.MessageData as List<object>)[1] as Dictionary<int, UInt16>;
+            Dictionary<int, UInt16> timeRelay = messageBag.MessageData[1] as Dictionary<int, UInt16>;
 
             // Clients that are not logged in get no reply at all, not even an error code.
             if (yktClientHandler.HasLogin)

@@ -49,7 +49,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             int rndMsgID = 0x06816059;
 
             // A read needs only the IP string at index 0; no other payload item is used.
-            string ip = (string)(messageBag.MessageData as List<object>)[0];
+            string ip = (string)messageBag.MessageData[0];
 
             // Clients that are not logged in get no reply at all, not even an error code.
             if (yktClientHandler.HasLogin)

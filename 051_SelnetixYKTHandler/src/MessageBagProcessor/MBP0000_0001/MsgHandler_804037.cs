@@ -37,7 +37,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
             {
                 int rndMsgID = 9453623;
 
-                Dictionary<string, List<CardAuthorize>> authorizeDic = (messageBag.MessageData as List<object>)[0] as Dictionary<string, List<CardAuthorize>>;
+                Dictionary<string, List<CardAuthorize>> authorizeDic = messageBag.MessageData[0] as Dictionary<string, List<CardAuthorize>>;
 
                 int orderID = 0;
 
