@@ -12,7 +12,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)0x00000002; }
+            get { return 0x00000002; }
         }
 
         public override string Descript
@@ -23,7 +23,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
         {
             if (communicator == null || messageBag == null) return;
-            int rndMsgID = (int)0x00010002;
+            int rndMsgID = 0x00010002;
             operatorLog.Content = string.Format(LanguageManager.GetString(CommKey.Comm_Key2248));
             if (!yktClientHandler.HasLogin) { yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.HasNotLogin, messageBag.Head.OrderID, operatorLog); return; }
             string loginName = messageBag.MessageData[0] as string;

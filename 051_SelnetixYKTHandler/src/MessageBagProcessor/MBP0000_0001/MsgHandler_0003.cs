@@ -15,7 +15,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)0x00000003; }
+            get { return 0x00000003; }
         }
 
         public override string Descript
@@ -26,7 +26,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
         {
             if (communicator == null) return;
-            int rndMsgID = (int)0x00010003;
+            int rndMsgID = 0x00010003;
 
             operatorLog.Content = string.Format(LanguageManager.GetString(CommKey.Comm_Key62));
 

@@ -11,7 +11,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)0x0004; }
+            get { return 0x0004; }
         }
 
         public override string Descript
@@ -22,7 +22,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
         {
             if (communicator == null || messageBag == null) return;
-            int rndMsgID = (int)0x00010004;
+            int rndMsgID = 0x00010004;
             if (!yktClientHandler.HasLogin) return;
             IdentityGUID deleteIdentity = (IdentityGUID)messageBag.MessageData[0];
             operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key2243), deleteIdentity.TypeID, deleteIdentity.ID);

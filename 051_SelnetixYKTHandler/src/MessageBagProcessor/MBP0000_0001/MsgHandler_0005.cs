@@ -14,7 +14,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
     {
         public override int MsgID
         {
-            get { return (int)0x0005; }
+            get { return 0x0005; }
         }
 
         public override string Descript
@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
         {
             if (communicator == null || messageBag == null) return;
-            int rndMsgID = (int)0x00010005;
+            int rndMsgID = 0x00010005;
             if (!yktClientHandler.HasLogin) return;
             BaseObject modifyObj = messageBag.MessageData[0] as BaseObject;
             operatorLog.DetailContent = string.Format(LanguageManager.GetString(CommKey.Comm_Key2244), modifyObj.ObjectType, modifyObj.ID, modifyObj.Name);

@@ -33,7 +33,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 Log.WriteLog("未开启SDK功能", LogLevel.Error);
                 return;
             }
-            int rndMsgID = (int)0x2013;
+            int rndMsgID = 0x2013;
             if (messageBag.MessageData.Count <= 0)
             {
                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.DevNotExist, messageBag.Head.OrderID, operatorLog, new List<object>());

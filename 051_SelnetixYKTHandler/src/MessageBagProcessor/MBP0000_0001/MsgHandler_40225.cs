@@ -25,7 +25,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
         public override void ProcessMessageBag(YKTClientHandler yktClientHandler, YKTCommunication communicator, YKTMessageBag messageBag, OperatorLog operatorLog)
         {
             if (communicator == null || messageBag == null) return;
-            int rndMsgID = (int)0x00050225;
+            int rndMsgID = 0x00050225;
             DK402SysInfo dkSysInfo = messageBag.MessageData[0] as DK402SysInfo;
             if (!yktClientHandler.HasLogin) return;
             if (BaseObject.IsSubclassOf(dkSysInfo.Device.ObjectType, ObjectType.MJNetDevice))
