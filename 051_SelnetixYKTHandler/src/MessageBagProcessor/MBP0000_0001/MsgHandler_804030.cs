@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					// missing one, with DeviceOffline.
 					if (null != deviceServerHandler && deviceServerHandler.IsConnect)
 					{
-                        BH804ServerHandler device = deviceServerHandler as BH804ServerHandler;
+                        BH804ServerHandler device = deviceServerHandler;
                         // The reply is sent from the callback, so it goes out only after the
                         // controller answers.
                         device.Msg0xBL804052Handler(deviceObj as BHCommDevice, (resultCode) =>

@@ -50,7 +50,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                     // connection state is not tested at this point.
                     if (null != deviceServerHandler)
 					{
-                        BH804ServerHandler device = deviceServerHandler as BH804ServerHandler;
+                        BH804ServerHandler device = deviceServerHandler;
                         device.Msg0xBL804055Handler(action, pwList, deviceObj as BHCommDevice, (resultCode) =>
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode))

@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					// A missing handler or a disconnected handler yields DeviceOffline.
 					if (null != deviceServerHandler && deviceServerHandler.IsConnect)
 					{
-                        BH804ServerHandler device = deviceServerHandler as BH804ServerHandler;
+                        BH804ServerHandler device = deviceServerHandler;
                         // The result is passed back through the callback, so the reply is sent
                         // asynchronously.
                         device.Msg0xBL804056Handler((resultCode, resultAuthorize) =>

@@ -43,7 +43,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					// server side.
 					if (null != deviceServerHandler && deviceServerHandler.IsConnect)
 					{
-                        BH804ServerHandler device = deviceServerHandler as BH804ServerHandler;
+                        BH804ServerHandler device = deviceServerHandler;
                         device.Msg0xBL804057Handler(areaType, (resultCode) =>
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode))

@@ -44,7 +44,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					// DeviceOffline.
 					if (null != deviceServerHandler && deviceServerHandler.IsConnect)
 					{
-                        BH804ServerHandler device = deviceServerHandler as BH804ServerHandler;
+                        BH804ServerHandler device = deviceServerHandler;
                         device.Msg0xBL804058Handler(areaType, (resultCode, authorizeList) =>
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode))

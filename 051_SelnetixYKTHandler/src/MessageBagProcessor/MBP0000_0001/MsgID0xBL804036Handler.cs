@@ -87,7 +87,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
 					// the rule is never sent.
 					if (null != deviceServerHandler && deviceServerHandler.IsConnect)
 					{
-                        BH804ServerHandler device = deviceServerHandler as BH804ServerHandler;
+                        BH804ServerHandler device = deviceServerHandler;
                         // The rule string is passed through to the device handler as it arrived.
                         device.Msg0xBL804059Handler(ruleContent, (resultCode, authorize) =>
                         {
