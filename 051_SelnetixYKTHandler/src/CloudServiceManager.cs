@@ -161,7 +161,7 @@ namespace Selnetix.YKT.Handler
         /// </summary>
         protected void LoginCore(string serviceGuid, CloudLoginType loginType)
         {         
-            var msgSend = new CloudMessageBag((int)CloudMessageID.Cloud_0x00000001);
+            var msgSend = new CloudMessageBag(CloudMessageID.Cloud_0x00000001);
 
             msgSend.MessageData.Add(serviceGuid);
 
@@ -324,7 +324,7 @@ namespace Selnetix.YKT.Handler
                             }
 
                             CommFunction.AsynForeachList(tables, (tableName, nextAction) => {
-                                GetTableByTableName((TableType)tableName, resultCode => {
+                                GetTableByTableName(tableName, resultCode => {
                                     // On failure, the next table is not requested and an error
                                     // response is sent in place of the completion response, so at
                                     // most one response goes out.
