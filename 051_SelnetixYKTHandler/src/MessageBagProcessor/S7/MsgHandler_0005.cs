@@ -82,7 +82,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                                 // next to the records, so the client gets the end flag both there
                                 // and in the sub-type.
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, 
-                                    new List<object> { resultList ,isFinish}, orderID > 0 ? (int)(orderID | int.MinValue) : orderID);
+                                    new List<object> { resultList ,isFinish}, orderID > 0 ? (orderID | int.MinValue) : orderID);
                             }
                             else
                             {

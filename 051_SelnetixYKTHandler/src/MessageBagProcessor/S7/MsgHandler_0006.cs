@@ -85,7 +85,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.S7
                                     orderID = 0;
                                 }
                                 yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, 
-                                    new List<object> { resultList }, orderID > 0 ? (int)(orderID | int.MinValue) : orderID);
+                                    new List<object> { resultList }, orderID > 0 ? (orderID | int.MinValue) : orderID);
                             }
                             else
                             {
