@@ -112,7 +112,7 @@ namespace Selnetix.YKT.Handler
                         // 卡不是树对象，需要单独记录。卡绑定了人员，则该卡包含的权限信息暂时全部作为该人员的权限信息。
                         else if (getObject.ObjectType == ObjectType.Card)
                         {
-                            CardHelper.Single.AddCardInfo(node as NormalViewNode);
+                            CardHelper.Single.AddCardInfo(node);
                             nextAction.Invoke();
                         }
                         else
@@ -502,7 +502,7 @@ namespace Selnetix.YKT.Handler
                     {
                         // Cards are kept only in CardHelper for lookup by card number, never as
                         // tree nodes.
-                        CardHelper.Single.AddCardInfo(node as NormalViewNode);//这个树是管理员树，卡绑定了管理员，这里就不用加载只做方便查找用
+                        CardHelper.Single.AddCardInfo(node);//这个树是管理员树，卡绑定了管理员，这里就不用加载只做方便查找用
                     }
                 }
             }
