@@ -139,7 +139,7 @@ namespace Selnetix.MJDeviceManager
             // empty.
             if (SelectedRecords != null && SelectedRecords.Count > 0)
             {
-                var treeNode = DeviceTreeHelper.Single.GetNode(new IdentityGUID((ObjectType)SelectedRecords[0].ObjectType, SelectedRecords[0].ID, 0));
+                var treeNode = DeviceTreeHelper.Single.GetNode(new IdentityGUID(SelectedRecords[0].ObjectType, SelectedRecords[0].ID, 0));
                 if (treeNode != null)
                 {
                     EditMJNetDeviceDialog dialog = new EditMJNetDeviceDialog(BusinessType.Modify, treeNode, treeNode.Identity.TypeID);
@@ -174,7 +174,7 @@ namespace Selnetix.MJDeviceManager
                 {
                     // Records with no matching tree node are skipped silently, so devList can hold
                     // fewer devices than were checked.
-                    var treeNode = DeviceTreeHelper.Single.GetNode(new IdentityGUID((ObjectType)c.ObjectType, c.ID, 0));
+                    var treeNode = DeviceTreeHelper.Single.GetNode(new IdentityGUID(c.ObjectType, c.ID, 0));
                     if (treeNode != null)
                     {
                         devList.Add(treeNode.ObjectInfo);

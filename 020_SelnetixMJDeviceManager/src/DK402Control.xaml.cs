@@ -266,7 +266,7 @@ namespace Selnetix.MJDeviceManager
                 {
                     // Uses the focused tree node at confirm time, not at click time. If there is
                     // no BaseViewNode, it calls callback and returns early.
-                    BaseViewNode node = DeviceTreeHelper.Single.TreeView.FocusNode as BaseViewNode;
+                    BaseViewNode node = DeviceTreeHelper.Single.TreeView.FocusNode;
 
                     if (node == null)
                     {

@@ -296,7 +296,7 @@ namespace Selnetix.MJDeviceManager
         /// <param name="control"></param>
         void SetMapDeviceControlLayout(MapDeviceControl control)
         {
-            var ctr = control as MapDeviceControl;
+            var ctr = control;
             // Unhook so this layout runs once per control. Later Loaded events, for example after
             // the control is re-parented, would otherwise place it again.
             ctr.Loaded -= ctr_Loaded;

@@ -368,7 +368,7 @@ namespace Selnetix.MJDeviceManager
 
         // Using a DependencyProperty as the backing store for BeginRecoDistance.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty BeginRecoDistanceProperty =
-            DependencyProperty.Register("BeginRecoDistance", typeof(int), typeof(F398Control), new PropertyMetadata((int)(0)));
+            DependencyProperty.Register("BeginRecoDistance", typeof(int), typeof(F398Control), new PropertyMetadata(0));
 
 
 

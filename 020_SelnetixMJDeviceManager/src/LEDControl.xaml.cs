@@ -572,7 +572,7 @@ namespace Selnetix.MJDeviceManager
             {
                 if (YKTResultCodeHelper.IsError(resultCode2))
                 {
-                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key698) + LanguageManager.GetString((YKTResultCode)resultCode2));
+                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key698) + LanguageManager.GetString(resultCode2));
                 }
                 else
                 {

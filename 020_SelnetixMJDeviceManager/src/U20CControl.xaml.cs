@@ -456,7 +456,7 @@ namespace Selnetix.MJDeviceManager
         }
 
         public static readonly DependencyProperty SelectedSectionProperty =
-         DependencyProperty.Register("SelectedSection", typeof(int), typeof(U20CControl), new PropertyMetadata((int)0));
+         DependencyProperty.Register("SelectedSection", typeof(int), typeof(U20CControl), new PropertyMetadata(0));
         public int SelectedSection
         {
             get { return (int)GetValue(SelectedSectionProperty); }
