@@ -182,7 +182,7 @@ namespace Selnetix.Cloud.Handler
         }
         void maxCommunicator_MessageBagReceived(object sender, MessageBagEventArgs<CloudMessageHead, CloudMessageBag> e)
         {
-            ProcessMessageBag(sender as CloudCommunication, e.MessageBag as CloudMessageBag);
+            ProcessMessageBag(sender as CloudCommunication, e.MessageBag);
         }
 
         /// <summary>
