@@ -233,7 +233,7 @@ namespace Selnetix.Communication
         /// <returns></returns>
         private void ConnectToCore(string ipAddress, int port, Action<TcpServerComHandler<TMessageBagHead, TMessageBag>> connectedAction = null, bool isMainConnection = true, Action<TTcpClient> lowLevelConnectedAction = null)
         {
-            var tcpClient = NewTcpClient(ipAddress, port) as TTcpClient;
+            var tcpClient = NewTcpClient(ipAddress, port);
             if (tcpClient != null)
             {
                 if (connectedAction != null)
