@@ -55,7 +55,7 @@ namespace Selnetix.CustomControl
             CommandBindings.Add(new CommandBinding(LockCommand, LockHandler));
             //增添帮助命令
             CommandBindings.Add(new CommandBinding(HelpCommand, HelpHandler));
-            if (null != (this as BaseFrameworkWindow))
+            if (null != this)
             {
                 Style = ResourceDictionaryManager.GetResource<Style>("BaseFrameworkWindowStyle");
                 //读取皮肤配置

@@ -45,7 +45,7 @@ namespace Selnetix.CustomControl
         /// </summary>
         protected override void LoadStyle()
         {
-            if (null != (this as BaseLoginWindow))
+            if (null != this)
                 Style = ResourceDictionaryManager.GetResource<Style>("BaseLoginWindowStyle");
         }
     }
