@@ -51,7 +51,7 @@ namespace Selnetix.Search
             MemoryStream m = new MemoryStream();
             BaseParseUtility.WriteObject(m, (byte)0x7E);
             BaseParseUtility.WriteObjectASCII(m, "0000000000000000");
-            BaseParseUtility.WriteObject(m, (uint)0xFFFFFFFF);
+            BaseParseUtility.WriteObject(m, 0xFFFFFFFF);
             BaseParseUtility.WriteObjectRev(m, new Random(Guid.NewGuid().GetHashCode()).Next(int.MinValue, int.MaxValue));
             BaseParseUtility.WriteObject(m, (byte)0x01);
             BaseParseUtility.WriteObject(m, (byte)0xFE);
