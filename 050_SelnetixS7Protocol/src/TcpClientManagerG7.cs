@@ -28,8 +28,8 @@ namespace Selnetix.S7.Protocol
             // events are raised only for clients connected while someone listened.
             if (m_TcpClientConnected != null)
             {
-                m_TcpClientConnected(this, new TcpClientConnectedEventArgs(e.TcpClient as TcpClient_S7));
-                (e.TcpClient as TcpClient_S7).Closed += TcpClient_Closed;
+                m_TcpClientConnected(this, new TcpClientConnectedEventArgs(e.TcpClient));
+                e.TcpClient.Closed += TcpClient_Closed;
             }
         }
 
