@@ -134,7 +134,7 @@ namespace Selnetix.YKT.Windows
         {
             if (e.MessageBag != null)
             {
-                switch ((int)e.MessageBag.Head.MsgID)
+                switch (e.MessageBag.Head.MsgID)
                 {
                     // Payload is the new object at index 0 and its parent at index 1, so this
                     // branch expects at least two items even though it only checks for one.

@@ -629,7 +629,7 @@ namespace Selnetix.YKT.Windows
                             {
                                 if (YKTResultCodeHelper.IsOK(resultCode2))
                                 {
-                                    PersonnelTreeHelper.Single.BindingCardInfo(newCardInfo,(newPersonnel as Personnel).ID, resultCode3 =>
+                                    PersonnelTreeHelper.Single.BindingCardInfo(newCardInfo,newPersonnel.ID, resultCode3 =>
                                         {
                                             if (YKTResultCodeHelper.IsOK(resultCode3))
                                             {                                                    
@@ -714,7 +714,7 @@ namespace Selnetix.YKT.Windows
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode2))
                             {
-                                PersonnelTreeHelper.Single.BindingCardInfo(newCardInfo, (newPersonnel as Personnel).ID, resultCode3 =>
+                                PersonnelTreeHelper.Single.BindingCardInfo(newCardInfo, newPersonnel.ID, resultCode3 =>
                                 {
                                     if (YKTResultCodeHelper.IsOK(resultCode3))
                                     {
@@ -819,7 +819,7 @@ namespace Selnetix.YKT.Windows
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode2))
                             {
-                                PersonnelTreeHelper.Single.BindingCardInfo(newCardInfo, (newPersonnel as Personnel).ID, resultCode3 =>
+                                PersonnelTreeHelper.Single.BindingCardInfo(newCardInfo, newPersonnel.ID, resultCode3 =>
                                 {
                                     if (YKTResultCodeHelper.IsOK(resultCode3))
                                     {
@@ -878,7 +878,7 @@ namespace Selnetix.YKT.Windows
                         {
                             if (YKTResultCodeHelper.IsOK(resultCode2))
                             {
-                                PersonnelTreeHelper.Single.BindingCardInfo(newCardInfo, (newPersonnel as Personnel).ID, resultCode3 =>
+                                PersonnelTreeHelper.Single.BindingCardInfo(newCardInfo, newPersonnel.ID, resultCode3 =>
                                 {
                                     if (YKTResultCodeHelper.IsOK(resultCode3))
                                     {

@@ -44,7 +44,7 @@ namespace Selnetix.YKT.Windows
                     {
                         resultList.ForEach(c =>
                         {
-                            var newRecord = CreateSwingCardRecord(c as DK402CommInfo);
+                            var newRecord = CreateSwingCardRecord(c);
                             CacheList.Add(newRecord);
                             // Only the first ShowCount records are added to RecordList directly so
                             // the first page shows while loading continues.

@@ -1329,7 +1329,7 @@ namespace Selnetix.YKT.Windows
                       }
                       else if (BaseObject.IsSubclassOf((ObjectType)tmpTypeID, ObjectType.S7))
                       {
-                          BaseControllerParams controllerRecord = record as BaseControllerParams;
+                          BaseControllerParams controllerRecord = record;
                           CU_S7 newDevice = device as CU_S7;
                           if (controllerRecord != null)
                           {

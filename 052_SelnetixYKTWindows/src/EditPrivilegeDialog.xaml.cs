@@ -382,7 +382,7 @@ namespace Selnetix.YKT.Windows
                         {
                             selectedResultListDev.ForEach(c =>
                             {
-                                newPrivilege.DevDic.Add((c as SelectedNodeRecord).Node.Identity);
+                                newPrivilege.DevDic.Add(c.Node.Identity);
                             });
                         }
                         var selectedResultListPer = AllTreeNodeListPer.ToList().FindAll(c => c.IsChecked);
@@ -390,7 +390,7 @@ namespace Selnetix.YKT.Windows
                         {
                             selectedResultListPer.ForEach(c =>
                             {
-                                newPrivilege.DepartmentDic.Add((c as SelectedNodeRecord).Node.Identity);
+                                newPrivilege.DepartmentDic.Add(c.Node.Identity);
                             });
                         }
                         #endregion
@@ -445,13 +445,13 @@ namespace Selnetix.YKT.Windows
                     var devList = AllTreeNodeListDev.ToList().FindAll(c => c.IsChecked);
                     if (devList != null)
                     {
-                        devList.ForEach(c => CurrentObj.DevDic.Add((c as SelectedNodeRecord).Node.Identity));
+                        devList.ForEach(c => CurrentObj.DevDic.Add(c.Node.Identity));
                     }
 
                     var perList = AllTreeNodeListPer.ToList().FindAll(c => c.IsChecked);
                     if (perList != null)
                     {
-                        perList.ForEach(c => CurrentObj.DepartmentDic.Add((c as SelectedNodeRecord).Node.Identity));
+                        perList.ForEach(c => CurrentObj.DepartmentDic.Add(c.Node.Identity));
                     }
 
                     var tempPrivilegeObject = PrivilegeObjectList.ToList().Find(c => c.Name.Trim() == CurrentObj.Name.Trim());

@@ -198,7 +198,7 @@ namespace Selnetix.YKT.Windows
         /// 端口
         /// </summary>
         public static readonly DependencyProperty PortProperty =
-            DependencyProperty.Register("Port", typeof(int), typeof(EditVideoDialog), new PropertyMetadata((int)37777));
+            DependencyProperty.Register("Port", typeof(int), typeof(EditVideoDialog), new PropertyMetadata(37777));
 
         public string UserName
         {

@@ -540,7 +540,7 @@ namespace Selnetix.YKT.Windows
                             Log.WriteLog(string.Format("移除F370~391授权时返回的参数为0 ,设备IP：{0}", keyPair.Key), LogLevel.Error);
                             nextAction2();
                         }
-                    }, this.DeviceType, keyPair.Key, personnel.MachineID, (int)0, personnel.ID);
+                    }, this.DeviceType, keyPair.Key, personnel.MachineID, 0, personnel.ID);
                 },
                 () =>
                 {

@@ -462,9 +462,9 @@ namespace Selnetix.YKT.Windows
                     {
                         // The reply carries a list whose first item is the machine ID the device
                         // acted on. An empty list is logged and skipped.
-                        if (((List<Object>)resultBag.MessageData).Count > 0)
+                        if (resultBag.MessageData.Count > 0)
                             {
-                                String machineID = (String)((List<Object>)resultBag.MessageData)[0];
+                                String machineID = (String)resultBag.MessageData[0];
                                 // A blank machine ID moves on without reporting anything for this
                                 // record.
                                 if (!String.IsNullOrWhiteSpace(machineID))

@@ -545,7 +545,7 @@ namespace Selnetix.YKT.Windows
             if (this.Communication != null && this.Communication.CurrentOperator.TypeID != (int)ObjectType.Administrator)
             {
                 string cmdMsg = string.Format("select BindTypeID,BindID from BindingService where TypeID = {0} and ID = {1}"
-                    , (int)this.Communication.CurrentOperator.TypeID, this.Communication.CurrentOperator.ID);
+                    , this.Communication.CurrentOperator.TypeID, this.Communication.CurrentOperator.ID);
 
                 // callBack runs exactly once on every path, including when the query returns no
                 // rows or null. Without that, LoadTreeNode would never continue.

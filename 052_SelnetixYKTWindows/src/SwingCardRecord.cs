@@ -1121,7 +1121,7 @@ namespace Selnetix.YKT.Windows
             }
             SwingCardInfo info = new SwingCardInfo();
 
-            BaseObject door = doorNode.ObjectInfo as BaseObject;
+            BaseObject door = doorNode.ObjectInfo;
 
             BaseViewNode node = PersonnelTreeHelper.Single.GetNodeMachine(userId);
             if (!string.IsNullOrWhiteSpace(m_LogDataInfoRecord.LogPhoto))

@@ -31,7 +31,7 @@ namespace Selnetix.YKT.Windows
         }
 
         public static readonly DependencyProperty SelectedUsbCameraProperty =
-            DependencyProperty.Register("SelectedUsbCamera", typeof(int), typeof(UsbCameraDialog), new PropertyMetadata((int)-1));
+            DependencyProperty.Register("SelectedUsbCamera", typeof(int), typeof(UsbCameraDialog), new PropertyMetadata(-1));
         public int SelectedUsbCamera
         {
             get { return (int)GetValue(SelectedUsbCameraProperty); }
