@@ -82,7 +82,7 @@ namespace Selnetix.PatrolManager
 
         private void patrolPoint_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
-            var getVin = routeGrid.GetRow(sender, e.GetPosition(sender as ItemsControl)) as BaseNotifyPropertyChanged;
+            var getVin = routeGrid.GetRow(sender, e.GetPosition(sender as ItemsControl));
             
             ContextMenu menu = null;
             menu = new ContextMenu();
