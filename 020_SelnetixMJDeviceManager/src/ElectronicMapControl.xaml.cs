@@ -296,23 +296,22 @@ namespace Selnetix.MJDeviceManager
         /// <param name="control"></param>
         void SetMapDeviceControlLayout(MapDeviceControl control)
         {
-            var ctr = control;
             // Unhook so this layout runs once per control. Later Loaded events, for example after
             // the control is re-parented, would otherwise place it again.
-            ctr.Loaded -= ctr_Loaded;
+            control.Loaded -= ctr_Loaded;
 
             // The control is placed at the current cursor first and the cursor is advanced
             // afterwards, so the current values of tmpX and setTop are always the next free slot.
-            Canvas.SetLeft(ctr, this.tmpX);
-            Canvas.SetTop(ctr, setTop);
+            Canvas.SetLeft(control, this.tmpX);
+            Canvas.SetTop(control, setTop);
 
             // Row wrap test. The next slot has to leave room for one more control width before the
             // right edge. For example, with a canvas 800 wide, controls 100 wide and the cursor at
             // 500: 500 + 100 + 15 = 615 < 700, so the cursor advances to 615. At 615, 730 is not
             // below 700, so the layout wraps.
-            if (this.tmpX + ctr.ActualWidth + 15 < this.canvas.ActualWidth - ctr.ActualWidth)
+            if (this.tmpX + control.ActualWidth + 15 < this.canvas.ActualWidth - control.ActualWidth)
             {
-                this.tmpX += ctr.ActualWidth + 15;
+                this.tmpX += control.ActualWidth + 15;
             }
             else
             {
@@ -320,7 +319,7 @@ namespace Selnetix.MJDeviceManager
                 // from the previous row. With controls 60 high the rows sit at 0, 75, 135, 195, so
                 // the 15 gap only ever appears once. The control that triggers the wrap still
                 // keeps the slot it was given on the current row.
-                setTop = ctr.ActualHeight * index2 + 15;
+                setTop = control.ActualHeight * index2 + 15;
                 tmpX = 0;
                 index2++;
             }
