@@ -57,9 +57,7 @@ namespace Selnetix.F396.Protocol
 
         public bool CheckIsUnvalidRequestMsg(MessageBagF396 messageBag, int rndMsgID = 0)
         {
-            bool suIsInvalid = true;
-
-            return suIsInvalid;
+            return true;
         }
 
         /// <summary>

@@ -69,9 +69,7 @@ namespace Selnetix.S7.Protocol
         public bool CheckIsUnvalidRequestMsg(MessageBag_S7 messageBag, int rndMsgID = 0)
         {
             // Every bag is accepted; the message ID argument is not consulted.
-            bool isUsedBag = true;
-
-            return isUsedBag;
+            return true;
         }
         #endregion
 
