@@ -115,9 +115,7 @@ namespace Selnetix.MelnoNex.Cmd
             xDoc.Add(xConfig);
             // XDocument.ToString omits the declaration, so it is prepended by hand, and the
             // message ends with CRLF.
-            string s = xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
-
-            return s;
+            return xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
         }
 
         /// <summary>
@@ -140,9 +138,7 @@ namespace Selnetix.MelnoNex.Cmd
             xConfig.Add(xResult);
 
             xDoc.Add(xConfig);
-            string s = xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
-
-            return s;
+            return xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
         }
     }
 }

@@ -277,9 +277,7 @@ namespace Selnetix.MelnoNex.Cmd
             xConfig.Add(xDeptName);
 
             xDoc.Add(xConfig);
-            string s = xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
-
-            return s;
+            return xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
         }
     }
 }

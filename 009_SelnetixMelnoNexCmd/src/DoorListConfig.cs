@@ -140,9 +140,7 @@ namespace Selnetix.MelnoNex.Cmd
             xConfig.Value = "NULL";
 
             xDoc.Add(xConfig);
-            string s = xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
-
-            return s;
+            return xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
         }
 
         /// <summary>
@@ -169,9 +167,7 @@ namespace Selnetix.MelnoNex.Cmd
                 }
             }
             xDoc.Add(xConfig);
-            string s = xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
-
-            return s;
+            return xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
         }
     }
 }

@@ -93,9 +93,7 @@ namespace Selnetix.MelnoNex.Cmd
             xConfig.Value = "";
 
             xDoc.Add(xConfig);
-            string s = xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
-
-            return s;
+            return xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
         }
 
         /// <summary>
@@ -115,9 +113,7 @@ namespace Selnetix.MelnoNex.Cmd
             xConfig.Value = "";
 
             xDoc.Add(xConfig);
-            string s = xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
-
-            return s;
+            return xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
         }
     }
 }

@@ -127,9 +127,7 @@ namespace Selnetix.MelnoNex.Cmd
             xConfig.Add(xChannelNo);
 
             xDoc.Add(xConfig);
-            string s = xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
-
-            return s;
+            return xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
         }
 
         /// <summary>
@@ -157,9 +155,7 @@ namespace Selnetix.MelnoNex.Cmd
             xConfig.Add(xResult);
 
             xDoc.Add(xConfig);
-            string s = xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
-
-            return s;
+            return xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
         }
     }
 }

@@ -155,9 +155,7 @@ namespace Selnetix.MelnoNex.Cmd
             xConfig.Add(xCmdParam);
 
             xDoc.Add(xConfig);
-            string s = xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
-
-            return s;
+            return xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
         }
 
         /// <summary>
@@ -186,9 +184,7 @@ namespace Selnetix.MelnoNex.Cmd
             xConfig.Add(xResult);
 
             xDoc.Add(xConfig);
-            string s = xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
-
-            return s;
+            return xDoc.Declaration.ToString() + "\r\n" + xDoc.ToString() + "\r\n";
         }
 
 
