@@ -1027,9 +1027,7 @@ namespace Selnetix.Comm
         public static byte[] ReadByteArray(this byte[] buffer, ref int position)
         {
             int nLength = ReadInt32(buffer, ref position);
-            byte[] tempbuffer = ReadByteArray(buffer, ref position, nLength);
-
-            return tempbuffer;
+            return ReadByteArray(buffer, ref position, nLength);
         }
 
         /// <summary>

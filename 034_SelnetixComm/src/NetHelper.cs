@@ -122,9 +122,7 @@ namespace Selnetix.Comm
         /// <returns>北京时间</returns>
         public static DateTime GetBeijingTime()
         {
-            DateTime dtBeijin = DateTime.Now;
-
-            return dtBeijin;
+            return DateTime.Now;
         }
 
         /// <summary>
