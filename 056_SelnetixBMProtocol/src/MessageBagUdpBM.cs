@@ -95,8 +95,7 @@ namespace Selnetix.BM.Protocol
                 wMessageBytes = new MemoryStream();
                 BaseParseUtility.WriteObject(wMessageBytes, sourceMessageByteArray);
                 byte[] sourceBytes = wMessageBytes.ToArray();
-                byte[] targetBytes = MessageBagUdpBM.EncryptTranslate(sourceBytes);
-                return targetBytes;
+                return MessageBagUdpBM.EncryptTranslate(sourceBytes);
             }
             else
             {
