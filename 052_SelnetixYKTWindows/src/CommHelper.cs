@@ -40,8 +40,7 @@ namespace Selnetix.YKT.Windows
         {
             // Passing null makes params receive a null array, which the null check in the main
             // overload treats as excluding nothing.
-            ObservableCollection<KeyValuePair<Key1, string>> list = CommHelper.Fill<Key1>(null);
-            return list;
+            return CommHelper.Fill<Key1>(null);
         }
 
         /// <summary>

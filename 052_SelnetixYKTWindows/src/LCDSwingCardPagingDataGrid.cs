@@ -87,8 +87,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public SwingCardRecord CreateSwingCardRecord(SwingCardInfoEventArgs e)
         {
-            SwingCardRecord tmpNewRecord = SwingCardRecord.CreateRecord(e.ActualTimeState);
-            return tmpNewRecord;
+            return SwingCardRecord.CreateRecord(e.ActualTimeState);
         }
         protected override string GetTotalCountSql()
         {
@@ -179,8 +178,7 @@ namespace Selnetix.YKT.Windows
         {
             // Export uses the all-pages query, so the current page number still has to be at least
             // 1.
-            string tmpReSql = GetAllPageSql();
-            return tmpReSql;
+            return GetAllPageSql();
         }
         /// <summary>
         /// 根据记录的行对象创建相应的实体对象，在HCP中绑定该对象在界面时显示

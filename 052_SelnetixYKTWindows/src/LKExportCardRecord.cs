@@ -705,8 +705,7 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         public SwingCardRecord CreateSwingCardRecord(SwingCardInfo e)
         {
-            SwingCardRecord record = SwingCardRecord.CreateRecord(e);
-            return record;
+            return SwingCardRecord.CreateRecord(e);
         }
 
         /// <summary>
@@ -723,8 +722,7 @@ namespace Selnetix.YKT.Windows
                     {
                         // The "1=2 or (...)" wrapper has the same purpose as in GetCurrentPageSql:
                         // it absorbs a condition that starts with " or ".
-                        var res = string.Format("SELECT count(*) FROM SwingCard  WHERE 1=2 or ({0})", this.ConditionString);
-                        return res;
+                        return string.Format("SELECT count(*) FROM SwingCard  WHERE 1=2 or ({0})", this.ConditionString);
                     }
                     else
                     {

@@ -328,9 +328,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                string str = LocationHelper.Single.GetString(Nationality);
-
-                return str;
+                return LocationHelper.Single.GetString(Nationality);
             }
         }
 
@@ -354,9 +352,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                string str = LocationHelper.Single.GetString(m_NativePlace);
-
-                return str;
+                return LocationHelper.Single.GetString(m_NativePlace);
             }
         }
 

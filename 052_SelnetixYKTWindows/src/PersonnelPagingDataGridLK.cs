@@ -284,8 +284,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                var result = LocationHelper.Single.GetString(this.Nationality);
-                return result;
+                return LocationHelper.Single.GetString(this.Nationality);
             }
         }
 
@@ -312,8 +311,7 @@ namespace Selnetix.YKT.Windows
         {
             get
             {
-                var result = LocationHelper.Single.GetString(this.m_NativePlace);
-                return result;
+                return LocationHelper.Single.GetString(this.m_NativePlace);
             }
         }
 

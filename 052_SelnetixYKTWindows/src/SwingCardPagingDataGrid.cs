@@ -217,8 +217,7 @@ namespace Selnetix.YKT.Windows
         //刷卡实例化事件实时状态
         public SwingCardRecord CreateSwingCardRecord(SwingCardInfoEventArgs e)
         {
-            SwingCardRecord record = SwingCardRecord.CreateRecord(e.ActualTimeState);
-            return record;
+            return SwingCardRecord.CreateRecord(e.ActualTimeState);
         }
         #region Override Paging Function
 
