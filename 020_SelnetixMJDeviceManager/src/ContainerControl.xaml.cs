@@ -88,9 +88,9 @@ namespace Selnetix.MJDeviceManager
                 }
                 else
                 {
-                    foreach (DeviceInfoRecord item2 in DataGrid.SelectedItems)
+                    foreach (DeviceInfoRecord selectedRecord in DataGrid.SelectedItems)
                     {
-                        SelectedRecords.Add(item2);
+                        SelectedRecords.Add(selectedRecord);
                     }
                 }
 

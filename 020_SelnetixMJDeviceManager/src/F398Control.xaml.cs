@@ -1631,14 +1631,14 @@ namespace Selnetix.MJDeviceManager
         {
             ContextMenu m = null;
             m = new ContextMenu();
-            MenuItem item2 = null;
-            item2 = new MenuItem();
-            item2.Header = LanguageManager.GetString(CommKey.Comm_Key2266);//"删除"
-            item2.Click += (o, ex) =>
+            MenuItem deleteMenuItem = null;
+            deleteMenuItem = new MenuItem();
+            deleteMenuItem.Header = LanguageManager.GetString(CommKey.Comm_Key2266);//"删除"
+            deleteMenuItem.Click += (o, ex) =>
             {
                 this.FillLightTimesList.Clear();
             };
-            m.Items.Add(item2);
+            m.Items.Add(deleteMenuItem);
 
             this.devTimeGrid.ContextMenu = m;
         }
