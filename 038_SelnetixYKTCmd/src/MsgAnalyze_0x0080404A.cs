@@ -36,10 +36,10 @@ namespace Selnetix.YKT.Cmd
 			string item = BaseParseUtility.ReadString(bytes, ref offSet);
 			byte item2 = BaseParseUtility.ReadByte(bytes, ref offSet);
 			// AlarmType is read back as a UInt16, so it must be written as two bytes.
-			AlarmType item3 = (AlarmType)BaseParseUtility.ReadUInt16(bytes, ref offSet);
+			AlarmType alarmType = (AlarmType)BaseParseUtility.ReadUInt16(bytes, ref offSet);
 			msgDataList.Add(item);
 			msgDataList.Add(item2);
-			msgDataList.Add(item3);
+			msgDataList.Add(alarmType);
 		}
 	}
 }
