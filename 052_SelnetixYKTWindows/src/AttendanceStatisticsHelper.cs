@@ -1781,45 +1781,45 @@ namespace Selnetix.YKT.Windows
 
             if (filterAskList != null)
             {
-                foreach (var item1 in filterAskList)
+                foreach (var askForLeave in filterAskList)
                 {
 
                     // On-duty is marked as leave only when the leave starts at or before the
                     // scheduled on-duty time. Off-duty is marked only when the leave ends at or
                     // after the scheduled off-duty time. Partial leave inside the segment adds
                     // hours but keeps the swipe-based result.
-                    if (item1.BeginTime <= onDutyTime)
+                    if (askForLeave.BeginTime <= onDutyTime)
                     {
                         onDutyException = AttendanceExceptionType.AskForLeave;
                     }
 
-                    if (item1.EndTime >= offDutyTime)
+                    if (askForLeave.EndTime >= offDutyTime)
                     { 
                         offDutyException = AttendanceExceptionType.AskForLeave;
                     } 
                     
-                    if (item1 != null && item != null)
+                    if (askForLeave != null && item != null)
                     {
                         //计算请假时长
                         double todayAskForLeaveTimeSpan = 0;
                         // The branches use the same four cases as the filter, so every kept record
                         // adds hours here. Example: segment 09:00–18:00 and leave 14:00–20:00 hit
                         // the third branch, giving 4 hours.
-                        if (item1.BeginTime <= onDutyTime && offDutyTime <= item1.EndTime)
+                        if (askForLeave.BeginTime <= onDutyTime && offDutyTime <= askForLeave.EndTime)
                         {
                             todayAskForLeaveTimeSpan += (offDutyTime - onDutyTime).TotalHours;
                         }
-                        else if (item1.BeginTime >= onDutyTime && offDutyTime >= item1.EndTime)
+                        else if (askForLeave.BeginTime >= onDutyTime && offDutyTime >= askForLeave.EndTime)
                         {
-                            todayAskForLeaveTimeSpan += (item1.EndTime - item1.BeginTime).TotalHours;
+                            todayAskForLeaveTimeSpan += (askForLeave.EndTime - askForLeave.BeginTime).TotalHours;
                         }
-                        else if (item1.BeginTime >= onDutyTime && offDutyTime <= item1.EndTime)
+                        else if (askForLeave.BeginTime >= onDutyTime && offDutyTime <= askForLeave.EndTime)
                         {
-                            todayAskForLeaveTimeSpan += (offDutyTime - item1.BeginTime).TotalHours;
+                            todayAskForLeaveTimeSpan += (offDutyTime - askForLeave.BeginTime).TotalHours;
                         }
-                        else if (item1.BeginTime <= onDutyTime && offDutyTime >= item1.EndTime)
+                        else if (askForLeave.BeginTime <= onDutyTime && offDutyTime >= askForLeave.EndTime)
                         {
-                            todayAskForLeaveTimeSpan += (item1.EndTime - onDutyTime).TotalHours;
+                            todayAskForLeaveTimeSpan += (askForLeave.EndTime - onDutyTime).TotalHours;
                         }
 
                         // The count goes up once per overlapping leave record per segment, so one
@@ -1833,7 +1833,7 @@ namespace Selnetix.YKT.Windows
                         // The detail records which segment the leave fell in, by position in the
                         // shift's time list.
                         detailed.Index = record.ClassesObj.TimeList.IndexOf(item);
-                        detailed.Type = item1.Type;
+                        detailed.Type = askForLeave.Type;
                         detailed.Time = todayAskForLeaveTimeSpan;
                         record.AskForLeaveDetailedList.Add(detailed);
                     }
@@ -1882,39 +1882,39 @@ namespace Selnetix.YKT.Windows
 
             if (filterTripList != null)
             {
-                foreach (var item1 in filterTripList)
+                foreach (var trip in filterTripList)
                 {
-                    if (item1.BeginTime <= onDutyTime)
+                    if (trip.BeginTime <= onDutyTime)
                     {
                         onDutyException = AttendanceExceptionType.Trip;
                     }
 
-                    if (item1.EndTime >= offDutyTime)
+                    if (trip.EndTime >= offDutyTime)
                     {
                         offDutyException = AttendanceExceptionType.Trip;
                     }
 
-                    if (item1 != null && item != null)
+                    if (trip != null && item != null)
                     {
                         //计算出差时长
                         double todayTripTimeSpan = 0;
                         // Same four overlap cases as the leave hours. Example: segment 09:00–18:00
                         // and a trip 07:00–12:00 hit the last branch, giving 3 hours.
-                        if (item1.BeginTime <= onDutyTime && offDutyTime <= item1.EndTime)
+                        if (trip.BeginTime <= onDutyTime && offDutyTime <= trip.EndTime)
                         {
                             todayTripTimeSpan += (offDutyTime - onDutyTime).TotalHours;
                         }
-                        else if (item1.BeginTime >= onDutyTime && offDutyTime >= item1.EndTime)
+                        else if (trip.BeginTime >= onDutyTime && offDutyTime >= trip.EndTime)
                         {
-                            todayTripTimeSpan += (item1.EndTime - item1.BeginTime).TotalHours;
+                            todayTripTimeSpan += (trip.EndTime - trip.BeginTime).TotalHours;
                         }
-                        else if (item1.BeginTime >= onDutyTime && offDutyTime <= item1.EndTime)
+                        else if (trip.BeginTime >= onDutyTime && offDutyTime <= trip.EndTime)
                         {
-                            todayTripTimeSpan += (offDutyTime - item1.BeginTime).TotalHours;
+                            todayTripTimeSpan += (offDutyTime - trip.BeginTime).TotalHours;
                         }
-                        else if (item1.BeginTime <= onDutyTime && offDutyTime >= item1.EndTime)
+                        else if (trip.BeginTime <= onDutyTime && offDutyTime >= trip.EndTime)
                         {
-                            todayTripTimeSpan += (item1.EndTime - onDutyTime).TotalHours;
+                            todayTripTimeSpan += (trip.EndTime - onDutyTime).TotalHours;
                         }
 
                         // The count goes up once per trip record overlapping this segment, so one
@@ -1946,10 +1946,10 @@ namespace Selnetix.YKT.Windows
 
                 // When several make-up records match one segment, they are applied in list order
                 // and later ones overwrite earlier times for the same side.
-                foreach (SignCardRecord item1 in mySignCardList)
+                foreach (SignCardRecord signCard in mySignCardList)
                 {
-                    var indexOnDuty = item1.SignCardTime.TimeOfDay >= item.BeginOnDutyTime.TimeOfDay && item1.SignCardTime.TimeOfDay <= item.EndOnDutyTime.TimeOfDay;
-                    var indexOffDuty = item1.SignCardTime.TimeOfDay >= item.BeginOffDutyTime.TimeOfDay && item1.SignCardTime.TimeOfDay <= item.EndOffDutyTime.TimeOfDay;
+                    var indexOnDuty = signCard.SignCardTime.TimeOfDay >= item.BeginOnDutyTime.TimeOfDay && signCard.SignCardTime.TimeOfDay <= item.EndOnDutyTime.TimeOfDay;
+                    var indexOffDuty = signCard.SignCardTime.TimeOfDay >= item.BeginOffDutyTime.TimeOfDay && signCard.SignCardTime.TimeOfDay <= item.EndOffDutyTime.TimeOfDay;
 
                     switch (index)
                     {
@@ -1957,7 +1957,7 @@ namespace Selnetix.YKT.Windows
                             // A make-up record of type All fills both times of the segment with
                             // the scheduled times and marks both as SignCard, whatever time it
                             // carries.
-                            if (item1.Type == SignCardType.AllDay)
+                            if (signCard.Type == SignCardType.AllDay)
                             {
                                 // Make-up records also rewrite the swipe times stored on the
                                 // record, not just the exception codes, so the displayed times
@@ -1974,18 +1974,18 @@ namespace Selnetix.YKT.Windows
                                 // on-duty side.
                                 if (indexOnDuty)
                                 {
-                                    record.OnDuty1 = item1.SignCardTime;
+                                    record.OnDuty1 = signCard.SignCardTime;
                                     onDutyException = AttendanceExceptionType.SignCard;
                                 }
                                 else if (indexOffDuty)
                                 {
-                                    record.OffDuty1 = item1.SignCardTime;
+                                    record.OffDuty1 = signCard.SignCardTime;
                                     offDutyException = AttendanceExceptionType.SignCard;
                                 }
                             }
                             break;
                         case 1:
-                            if (item1.Type == SignCardType.AllDay)
+                            if (signCard.Type == SignCardType.AllDay)
                             {
                                 record.OnDuty2 = item.OnDutyTime;
                                 onDutyException = AttendanceExceptionType.SignCard;
@@ -1996,18 +1996,18 @@ namespace Selnetix.YKT.Windows
                             {
                                 if (indexOnDuty)
                                 {
-                                    record.OnDuty2 = item1.SignCardTime;
+                                    record.OnDuty2 = signCard.SignCardTime;
                                     onDutyException = AttendanceExceptionType.SignCard;
                                 }
                                 else if (indexOffDuty)
                                 {
-                                    record.OffDuty2 = item1.SignCardTime;
+                                    record.OffDuty2 = signCard.SignCardTime;
                                     offDutyException = AttendanceExceptionType.SignCard;
                                 }
                             }
                             break;
                         case 2:
-                            if (item1.Type == SignCardType.AllDay)
+                            if (signCard.Type == SignCardType.AllDay)
                             {
                                 record.OnDuty3 = item.OnDutyTime;
                                 onDutyException = AttendanceExceptionType.SignCard;
@@ -2018,18 +2018,18 @@ namespace Selnetix.YKT.Windows
                             {
                                 if (indexOnDuty)
                                 {
-                                    record.OnDuty3 = item1.SignCardTime;
+                                    record.OnDuty3 = signCard.SignCardTime;
                                     onDutyException = AttendanceExceptionType.SignCard;
                                 }
                                 else if (indexOffDuty)
                                 {
-                                    record.OffDuty3 = item1.SignCardTime;
+                                    record.OffDuty3 = signCard.SignCardTime;
                                     offDutyException = AttendanceExceptionType.SignCard;
                                 }
                             }
                             break;
                         case 3:
-                            if (item1.Type == SignCardType.AllDay)
+                            if (signCard.Type == SignCardType.AllDay)
                             {
                                 record.OnDuty4 = item.OnDutyTime;
                                 onDutyException = AttendanceExceptionType.SignCard;
@@ -2040,12 +2040,12 @@ namespace Selnetix.YKT.Windows
                             {
                                 if (indexOnDuty)
                                 {
-                                    record.OnDuty4 = item1.SignCardTime;
+                                    record.OnDuty4 = signCard.SignCardTime;
                                     onDutyException = AttendanceExceptionType.SignCard;
                                 }
                                 else if (indexOffDuty)
                                 {
-                                    record.OffDuty4 = item1.SignCardTime;
+                                    record.OffDuty4 = signCard.SignCardTime;
                                     offDutyException = AttendanceExceptionType.SignCard;
                                 }
                             }
@@ -2089,9 +2089,9 @@ namespace Selnetix.YKT.Windows
                     if (dataTable != null && dataTable.Rows.Count > 0)
                     {
 
-                        foreach (DataRow item1 in dataTable.Rows)
+                        foreach (DataRow row in dataTable.Rows)
                         {
-                            var askForLeave = AskForLeaveRecord.FillObject(item1);
+                            var askForLeave = AskForLeaveRecord.FillObject(row);
 
                             //找到这个人员申报记录，赋值人员名称和部门名称
                             var personnelNode = PersonnelTreeHelper.Single.GetNode(askForLeave.PersonnelID);
@@ -2121,9 +2121,9 @@ namespace Selnetix.YKT.Windows
                         if (dataTable1 != null && dataTable1.Rows.Count > 0)
                         {
 
-                            foreach (DataRow item1 in dataTable1.Rows)
+                            foreach (DataRow row in dataTable1.Rows)
                             {
-                                var trip = TripRecord.FillObject(item1);
+                                var trip = TripRecord.FillObject(row);
 
                                 //找到这个人员申报记录，赋值人员名称和部门名称
                                 var personnelNode = PersonnelTreeHelper.Single.GetNode(trip.PersonnelID);
@@ -2150,9 +2150,9 @@ namespace Selnetix.YKT.Windows
                        if (dataTable2 != null && dataTable2.Rows.Count > 0)
                        {
 
-                           foreach (DataRow item1 in dataTable2.Rows)
+                           foreach (DataRow row in dataTable2.Rows)
                            {
-                               var signCard = SignCardRecord.FillObject(item1);
+                               var signCard = SignCardRecord.FillObject(row);
 
                                //找到这个人员申报记录，赋值人员名称和部门名称
                                var personnelNode = PersonnelTreeHelper.Single.GetNode(signCard.PersonnelID);
@@ -2189,15 +2189,15 @@ namespace Selnetix.YKT.Windows
                                   }
                               }
 
-                              foreach (CommHoliday item1 in commHolidayList)
+                              foreach (CommHoliday holiday in commHolidayList)
                               {
-                                  foreach (HolidayTime item2 in item1.DateList)
+                                  foreach (HolidayTime date in holiday.DateList)
                                   {
                                       // When two public holidays share a date, the first one
                                       // loaded keeps that date.
-                                      if (!holidayDic.ContainsKey(item2))
+                                      if (!holidayDic.ContainsKey(date))
                                       {
-                                          holidayDic.Add(item2, item1);
+                                          holidayDic.Add(date, holiday);
                                       }
                                   }
                               }

@@ -837,11 +837,11 @@ namespace Selnetix.YKT.Windows
                     re.IsChecked = true;
                     re.Feature = item;
                     FeatureTypeListForUpload.Add(re);
-                    var item1 = new FeatureTypeRecord();
-                    item1.Name = LanguageManager.GetString(item);
-                    item1.IsChecked = true;
-                    item1.Feature = item;
-                    FeatureTypeListForUploadF371.Add(item1);
+                    var f371Record = new FeatureTypeRecord();
+                    f371Record.Name = LanguageManager.GetString(item);
+                    f371Record.IsChecked = true;
+                    f371Record.Feature = item;
+                    FeatureTypeListForUploadF371.Add(f371Record);
                 }
             }
 

@@ -93,13 +93,13 @@ namespace Selnetix.YKT.Windows
             // command at a time. resultAction(null, true) marks the end of the whole batch.
             CommFunction.AsynForeachList<Personnel>(personnelList, (item, nextAction) =>
             {
-                CommFunction.AsynForeachList<DoorInfoRecord>(doorInfoList, (item2, nextAction2) =>
+                CommFunction.AsynForeachList<DoorInfoRecord>(doorInfoList, (door, nextAction2) =>
                 {
                     // When IsStop is set, returning here without calling nextAction2 stops the
                     // whole walk. In that case the finishing callback resultAction(null, true) is
                     // not invoked.
                     if (IsStop) { return; }
-                    BaseViewNode deviceInfo = DeviceTreeHelper.Single.GetNode(item2.DeviceGuid);
+                    BaseViewNode deviceInfo = DeviceTreeHelper.Single.GetNode(door.DeviceGuid);
                     // A door whose device node is missing, or is not an MJNetDevice, is skipped
                     // and the inner loop moves on to the next door.
                     if (deviceInfo != null
@@ -110,7 +110,7 @@ namespace Selnetix.YKT.Windows
 
                         List<CardAuthorize> m_AuthorizeInfoList;
                         devPerdParam = MachinePersonnelRecord.Create(item, true).Create(false);
-                        m_AuthorizeInfoList = CreateCardAuthorize(item2, item, paramsInfo);
+                        m_AuthorizeInfoList = CreateCardAuthorize(door, item, paramsInfo);
                         devPerdParam.Feature = (FeatureType)tmpInfo.FeatureType;
                         if (tmpInfo.UseValidity)
                         {

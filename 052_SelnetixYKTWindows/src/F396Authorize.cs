@@ -114,13 +114,13 @@ namespace Selnetix.YKT.Windows
             // true is reported once both walks end.
             CommFunction.AsynForeachList<Personnel>(personnelList, delegate(Personnel item, Action nextAction)
             {
-                CommFunction.AsynForeachList<DoorInfoRecord>(doorInfoList, delegate(DoorInfoRecord item2, Action nextAction2)
+                CommFunction.AsynForeachList<DoorInfoRecord>(doorInfoList, delegate(DoorInfoRecord door, Action nextAction2)
                 {
                     // Returning here without calling nextAction2 ends the door walk, so no further
                     // pairs are sent once IsStop is set.
                     if (IsStop)
                         return;
-                    var doorNode = DeviceTreeHelper.Single.GetNode(item2.DeviceGuid);
+                    var doorNode = DeviceTreeHelper.Single.GetNode(door.DeviceGuid);
                     // Only doors whose device node holds an MJNetDevice are sent, because the
                     // command needs the device IP.
                     if (doorNode != null && doorNode.ObjectInfo != null && doorNode.ObjectInfo is MJNetDevice)
@@ -131,7 +131,7 @@ namespace Selnetix.YKT.Windows
                         personnelRecord = MachinePersonnelRecordF396.Create(item, tmpInfo);
                         // CreateCardAuthorize always returns exactly one entry, so index 0 is the
                         // only record for this pair.
-                        List<CardAuthorize> m_AuthorizeInfoList = CreateCardAuthorize(item2, item, paramsInfo);
+                        List<CardAuthorize> m_AuthorizeInfoList = CreateCardAuthorize(door, item, paramsInfo);
 
                         YKTCmdHelper.Cmd0xF3960014(((MJNetDevice)doorNode.ObjectInfo).IP, personnelRecord, m_AuthorizeInfoList[0], delegate(YKTResultCode resultCode)
                         {

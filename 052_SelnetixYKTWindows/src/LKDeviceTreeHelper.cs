@@ -88,13 +88,13 @@ namespace Selnetix.YKT.Windows
                     foreach (var item in this.AllNodeDic)
                     {
                         doorDic = new Dictionary<int, BaseViewNode>();
-                        foreach (var item2 in item.Value)
+                        foreach (var typeNodes in item.Value)
                         {
                             // IsSubclassOf lets any door subtype count as a door, not just the
                             // exact Door type.
-                            if (BaseObject.IsSubclassOf(item2.Key, ObjectType.Door))
+                            if (BaseObject.IsSubclassOf(typeNodes.Key, ObjectType.Door))
                             {
-                                item2.Value.Values.ToList().ForEach(c =>
+                                typeNodes.Value.Values.ToList().ForEach(c =>
                                 {
                                     if (!doorDic.ContainsKey(c.Identity.ID))
                                     {
@@ -1247,10 +1247,10 @@ namespace Selnetix.YKT.Windows
                                      person[0].NodeState = TreeNodeState.Offline;
                                  }
                              }
-                             foreach (int item2 in serviceIDList)
+                             foreach (int serviceID in serviceIDList)
                              {
-                                 service = this.GetNode(ObjectType.DeviceServer, item2, true);
-                                 person = LKPersonnelTreeHelper.Single.GetNode(ObjectType.Personnel, item2, true);
+                                 service = this.GetNode(ObjectType.DeviceServer, serviceID, true);
+                                 person = LKPersonnelTreeHelper.Single.GetNode(ObjectType.Personnel, serviceID, true);
 
                                  if (service != null && service.Count > 0)
                                  {

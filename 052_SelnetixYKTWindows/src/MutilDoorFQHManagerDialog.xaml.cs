@@ -97,9 +97,9 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    foreach (AreaDeviceRecord item1 in this.fqhGrid.SelectedItems)
+                    foreach (AreaDeviceRecord selectedRecord in this.fqhGrid.SelectedItems)
                     {
-                        recordList.Add(item1);
+                        recordList.Add(selectedRecord);
                     }
                 }
 

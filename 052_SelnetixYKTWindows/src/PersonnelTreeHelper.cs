@@ -472,9 +472,9 @@ namespace Selnetix.YKT.Windows
                 YKTCmdHelper.Cmd0x000F(id, (getAuthorizeList) =>
                 {
                     CommFunction.AsynForeachList<CardAuthorize>(getAuthorizeList,
-                    (item2, nextAction2) =>
+                    (cardAuthorize, nextAction2) =>
                     {
-                        BaseViewNode deviceNodeTD = DeviceTreeHelper.Single.GetNode(item2.DeviceGuid);
+                        BaseViewNode deviceNodeTD = DeviceTreeHelper.Single.GetNode(cardAuthorize.DeviceGuid);
                         if (deviceNodeTD != null)
                         {
                             Action<YKTMessageBag> deleteCallback = (deleteResult) =>
@@ -484,7 +484,7 @@ namespace Selnetix.YKT.Windows
                                 {
                                     // 权限授权不成功则不继续授权
                                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1319),
-                                    deviceNodeTD.NodeName, item2.CardNo, LanguageManager.GetString(deleteResult.Head.ResultCode)), MessageBoxButtons.OK, MessageBoxType.Error);
+                                    deviceNodeTD.NodeName, cardAuthorize.CardNo, LanguageManager.GetString(deleteResult.Head.ResultCode)), MessageBoxButtons.OK, MessageBoxType.Error);
                                 }
                                 else
                                 {
@@ -494,24 +494,24 @@ namespace Selnetix.YKT.Windows
                             // The protocol is chosen by the door's type. Unsupported door types
                             // and unknown devices are skipped, so only their server-side records
                             // remain.
-                            switch (item2.DoorGuid.TypeID)
+                            switch (cardAuthorize.DoorGuid.TypeID)
                             {
                                 case ObjectType.DK402Door:
                                     {
-                                        YKTCmdHelper.Cmd0x000B(deleteCallback, (ObjectType)deviceNodeTD.TypeID, deviceNodeTD.ObjectInfo, item2);
+                                        YKTCmdHelper.Cmd0x000B(deleteCallback, (ObjectType)deviceNodeTD.TypeID, deviceNodeTD.ObjectInfo, cardAuthorize);
                                     }
                                     break;
                                 case ObjectType.S7Door:
                                     {
                                         Dictionary<string, List<CardAuthorize>> authorizeDic = new Dictionary<string, List<CardAuthorize>>();
-                                        authorizeDic.Add((deviceNodeTD.ObjectInfo as MJNetDevice).IP, new List<CardAuthorize>() { item2 });
+                                        authorizeDic.Add((deviceNodeTD.ObjectInfo as MJNetDevice).IP, new List<CardAuthorize>() { cardAuthorize });
                                         YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.S7, authorizeDic);
                                     }
                                     break;
                                 case ObjectType.BHCommDoor:
                                     {
                                         YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.BHCommDevice, new List<BHCommDevice>()
-                                        { deviceNodeTD.ObjectInfo as BHCommDevice}, item2.CardNo, id);
+                                        { deviceNodeTD.ObjectInfo as BHCommDevice}, cardAuthorize.CardNo, id);
                                     }
                                     break;
                                 case ObjectType.F398CommDoor:
@@ -539,7 +539,7 @@ namespace Selnetix.YKT.Windows
                                         if (deviceNodeTD.Identity.TypeID == ObjectType.CU5816A)
                                         {
                                             YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.CU5816A, new List<CU5816A>()
-                                           { deviceNodeTD.ObjectInfo as CU5816A}, item2.CardNo, 0);
+                                           { deviceNodeTD.ObjectInfo as CU5816A}, cardAuthorize.CardNo, 0);
                                         }
                                         else
                                         {
@@ -653,9 +653,9 @@ namespace Selnetix.YKT.Windows
                 YKTCmdHelper.Cmd0x000FV2(cardID, (getAuthorizeList) =>
                 {
                     CommFunction.AsynForeachList<CardAuthorize>(getAuthorizeList,
-                    (item2, nextAction2) =>
+                    (cardAuthorize, nextAction2) =>
                     {
-                        BaseViewNode deviceNodeTD = DeviceTreeHelper.Single.GetNode(item2.DeviceGuid);
+                        BaseViewNode deviceNodeTD = DeviceTreeHelper.Single.GetNode(cardAuthorize.DeviceGuid);
                         if (deviceNodeTD != null)
                         {
                             Action<YKTMessageBag> deleteCallback = (deleteResult) =>
@@ -665,39 +665,39 @@ namespace Selnetix.YKT.Windows
                                 {
                                     // 权限授权不成功则不继续授权
                                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1319),
-                                    deviceNodeTD.NodeName, item2.CardNo, LanguageManager.GetString(deleteResult.Head.ResultCode)), MessageBoxButtons.OK, MessageBoxType.Error);
+                                    deviceNodeTD.NodeName, cardAuthorize.CardNo, LanguageManager.GetString(deleteResult.Head.ResultCode)), MessageBoxButtons.OK, MessageBoxType.Error);
                                     // On a device error, the card is flagged and its authorisation
                                     // loop stops here. The card's completion and any later cards
                                     // do not run, so the flag only affects a later pass over the
                                     // same ID.
-                                    errorCardIDList.Add(item2.CardID);
+                                    errorCardIDList.Add(cardAuthorize.CardID);
                                 }
                                 else
                                 {
                                     nextAction2();
                                 }
                             };
-                            switch (item2.DoorGuid.TypeID)
+                            switch (cardAuthorize.DoorGuid.TypeID)
                             {
                                 case ObjectType.DK402Door:
                                     {
                                         DK402CommInfo commInfo = new DK402CommInfo();
                                         commInfo.Device = deviceNodeTD.ObjectInfo as Device;
-                                        commInfo.CardNo1 = item2.CardNo;
-                                        YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.DK402, commInfo, item2);
+                                        commInfo.CardNo1 = cardAuthorize.CardNo;
+                                        YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.DK402, commInfo, cardAuthorize);
                                     }
                                     break;
                                 case ObjectType.S7Door:
                                     {
                                         Dictionary<string, List<CardAuthorize>> authorizeDic = new Dictionary<string, List<CardAuthorize>>();
-                                        authorizeDic.Add((deviceNodeTD.ObjectInfo as MJNetDevice).IP, new List<CardAuthorize>() { item2 });
+                                        authorizeDic.Add((deviceNodeTD.ObjectInfo as MJNetDevice).IP, new List<CardAuthorize>() { cardAuthorize });
                                         YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.S7, authorizeDic);
                                     }
                                     break;
                                 case ObjectType.BHCommDoor:
                                     {
                                         YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.BHCommDevice, new List<BHCommDevice>()
-                                   { deviceNodeTD.ObjectInfo as BHCommDevice}, item2.CardNo, 0);
+                                   { deviceNodeTD.ObjectInfo as BHCommDevice}, cardAuthorize.CardNo, 0);
                                     }
                                     break;
                                 case ObjectType.Unknown:
@@ -705,7 +705,7 @@ namespace Selnetix.YKT.Windows
                                         if (deviceNodeTD.Identity.TypeID == ObjectType.CU5816A)
                                         {
                                             YKTCmdHelper.Cmd0x000BV2(deleteCallback, ObjectType.CU5816A, new List<CU5816A>()
-                                           { deviceNodeTD.ObjectInfo as CU5816A}, item2.CardNo, 0);
+                                           { deviceNodeTD.ObjectInfo as CU5816A}, cardAuthorize.CardNo, 0);
                                         }
                                         else
                                         {
@@ -1053,9 +1053,9 @@ namespace Selnetix.YKT.Windows
                     if (objDic != null && objDic.Count > 0)
                     {
                         List<BaseObject> reslutList2 = new List<BaseObject>();
-                        foreach (var item1 in objDic)
+                        foreach (var typeObjects in objDic)
                         {
-                            reslutList2.AddRange(item1.Value);
+                            reslutList2.AddRange(typeObjects.Value);
                         }
                         // Names are ordered with a natural string comparison, so "Dept 2" sorts
                         // before "Dept 10".

@@ -108,9 +108,9 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    foreach (AreaDeviceChildRecord item1 in this.fqhGrid.SelectedItems)
+                    foreach (AreaDeviceChildRecord selectedRecord in this.fqhGrid.SelectedItems)
                     {
-                        recordList.Add(item1);
+                        recordList.Add(selectedRecord);
                     }
                 }
 
