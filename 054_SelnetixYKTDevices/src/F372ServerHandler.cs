@@ -1790,12 +1790,12 @@ namespace Selnetix.YKT.Devices
                         short nIndex = BitConverter.ToInt16(btByteArray, 0);
 
                         TimeIntervalF390AssembleRecord AssembleRecordItem = new TimeIntervalF390AssembleRecord();
-                        foreach (AssembleRecord item1 in AssembleRecordItem.AssembleList)
+                        foreach (AssembleRecord assembleRecord in AssembleRecordItem.AssembleList)
                         {
                             // An assemble item counts as checked when its tag's decimal digits
                             // appear anywhere in the entry's decimal text. For example, an entry
                             // value of 123 checks the tags 1, 2, 3, 12, 23 and 123.
-                            item1.IsChecked = (nIndex.ToString().Contains(item1.Tag.ToString()));
+                            assembleRecord.IsChecked = (nIndex.ToString().Contains(assembleRecord.Tag.ToString()));
                         }
                         resultDic.Add(i, AssembleRecordItem);
                         offSet = offSet + 2;
@@ -1848,11 +1848,11 @@ namespace Selnetix.YKT.Devices
                         short nIndex = BitConverter.ToInt16(btByteArray, 0);
 
                         TimeIntervalF390AssembleRecord AssembleRecordItem = new TimeIntervalF390AssembleRecord();
-                        foreach (AssembleRecord item1 in AssembleRecordItem.AssembleList)
+                        foreach (AssembleRecord assembleRecord in AssembleRecordItem.AssembleList)
                         {
                             // The tag is cast to a char and searched for as a single character,
                             // not as its decimal text as in the read handler.
-                            item1.IsChecked = nIndex.ToString().Contains((char)item1.Tag);
+                            assembleRecord.IsChecked = nIndex.ToString().Contains((char)assembleRecord.Tag);
                         }
                         resultDic.Add(i, AssembleRecordItem);
                         offSet = offSet + 2;
