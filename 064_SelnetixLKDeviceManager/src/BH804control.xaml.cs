@@ -2340,9 +2340,9 @@ namespace Selnetix.LK.DeviceManager
 			// segments. Item 0 of record 0 is reset once more afterwards.
 			foreach (var item in this.OpenDoorTimeIntervalList)
 			{
-				foreach (var item2 in item.Items)
+				foreach (var itemTimeRecord in item.Items)
 				{
-					item2.Reset();
+					itemTimeRecord.Reset();
 				}
 			}
 			this.OpenDoorTimeIntervalList[0].Items[0].Reset();
@@ -2553,16 +2553,16 @@ namespace Selnetix.LK.DeviceManager
 				if (OpenDoorTimeIntervalDic.ContainsKey((TimeIntervalGroup)tmpDic.Key))
 				{
 					var tmpList = OpenDoorTimeIntervalDic[(TimeIntervalGroup)tmpDic.Key];
-					foreach (var item2 in tmpDic.Value)
+					foreach (var interval in tmpDic.Value)
 					{
 						// Stored segments are matched to display cells by Order, then by Week. A
 						// segment with no matching week cell is skipped.
-						var tmpItem = tmpList.Find(c => c.Order == item2.Order);
-						var tmpItem2 = tmpItem.Items.ToList().Find(c => c.Week == item2.Week);
+						var tmpItem = tmpList.Find(c => c.Order == interval.Order);
+						var tmpItem2 = tmpItem.Items.ToList().Find(c => c.Week == interval.Week);
 						if (tmpItem2 != null)
 						{
-							tmpItem2.StartTime = item2.StartTime;
-							tmpItem2.EndTime = item2.EndTime;
+							tmpItem2.StartTime = interval.StartTime;
+							tmpItem2.EndTime = interval.EndTime;
 						}
 					}
 				}

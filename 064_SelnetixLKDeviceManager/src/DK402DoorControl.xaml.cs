@@ -882,18 +882,18 @@ namespace Selnetix.LK.DeviceManager
                                 if (resultList != null && resultList.Count > 0)
                                 {
                                     TimeIntervalModeRecordList.Clear();
-                                    foreach (var item2 in resultList)
+                                    foreach (var deviceInterval in resultList)
                                     {
                                         // Rows whose start and end are both zero are taken as
                                         // unused device slots and dropped. A real period from
                                         // 00:00:00 to 00:00:00 is dropped too.
-                                        if (item2.StartTimeSpan.TotalSeconds > 0 || item2.EndTimeSpan.TotalSeconds > 0)
+                                        if (deviceInterval.StartTimeSpan.TotalSeconds > 0 || deviceInterval.EndTimeSpan.TotalSeconds > 0)
                                         {
                                             TimeIntervalModeRecord record = new TimeIntervalModeRecord();
-                                            record.Order = item2.Group;
-                                            record.SelectedOpenDoorMode = (OpenDoorMode)item2.OpenDoorMode;
-                                            record.BeginTime = item2.StartTimeSpan;
-                                            record.EndTime = item2.EndTimeSpan;
+                                            record.Order = deviceInterval.Group;
+                                            record.SelectedOpenDoorMode = (OpenDoorMode)deviceInterval.OpenDoorMode;
+                                            record.BeginTime = deviceInterval.StartTimeSpan;
+                                            record.EndTime = deviceInterval.EndTimeSpan;
                                             TimeIntervalModeRecordList.Add(record);
                                         }
                                     }
@@ -1502,7 +1502,7 @@ namespace Selnetix.LK.DeviceManager
             var current = mode_DataGrid.GetRow(sender, e.GetPosition((ItemsControl)sender));
             ContextMenu cm = null;
             cm = new ContextMenu();
-            MenuItem item1 = null;
+            MenuItem deleteMenuItem = null;
             List<TimeIntervalModeRecord> selectedList = new List<TimeIntervalModeRecord>();
 
             if (current != null)
@@ -1523,9 +1523,9 @@ namespace Selnetix.LK.DeviceManager
 
                 if (selectedList.Count >= 1)
                 {
-                    item1 = new MenuItem();
-                    item1.Header = LanguageManager.GetString(CommKey.Comm_Key455);
-                    item1.Click += new RoutedEventHandler(delegate(object o, RoutedEventArgs ex)
+                    deleteMenuItem = new MenuItem();
+                    deleteMenuItem.Header = LanguageManager.GetString(CommKey.Comm_Key455);
+                    deleteMenuItem.Click += new RoutedEventHandler(delegate(object o, RoutedEventArgs ex)
                     {
                         MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key467), MessageBoxButtons.OKCancel, (dialogResult) =>
                         {
@@ -1548,7 +1548,7 @@ namespace Selnetix.LK.DeviceManager
                             }
                         });
                     });
-                    cm.Items.Add(item1);
+                    cm.Items.Add(deleteMenuItem);
                     // The menu is built fresh on each right-click and only when the click hits a
                     // row. A click on empty space keeps the previous menu.
                     mode_DataGrid.ContextMenu = cm;
@@ -1562,8 +1562,8 @@ namespace Selnetix.LK.DeviceManager
             var current = through_DataGrid.GetRow(sender, e.GetPosition((ItemsControl)sender));
             ContextMenu cm = null;
             cm = new ContextMenu();
-            MenuItem item1 = null;
-            MenuItem item2 = null;
+            MenuItem menuItem = null;
+            MenuItem subMenuItem = null;
             List<TimeIntervalThroughRecord> selectedList = new List<TimeIntervalThroughRecord>();
             if (current != null)
             {
@@ -1580,33 +1580,33 @@ namespace Selnetix.LK.DeviceManager
                 }
                 if (selectedList.Count >= 1)
                 {
-                    item1 = new MenuItem();
-                    item1.Header = LanguageManager.GetString(CommKey.Comm_Key62);
-                    cm.Items.Add(item1);
+                    menuItem = new MenuItem();
+                    menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key62);
+                    cm.Items.Add(menuItem);
 
-                    item2 = new MenuItem();
-                    item2.Header = "常开时段";
-                    item2.Tag = ThroughType.NormallyOpen;
-                    item2.Click += new RoutedEventHandler(addTimePermit_Click);
-                    item1.Items.Add(item2);
+                    subMenuItem = new MenuItem();
+                    subMenuItem.Header = "常开时段";
+                    subMenuItem.Tag = ThroughType.NormallyOpen;
+                    subMenuItem.Click += new RoutedEventHandler(addTimePermit_Click);
+                    menuItem.Items.Add(subMenuItem);
 
-                    item2 = new MenuItem();
-                    item2.Header = LanguageManager.GetString(CommKey.Comm_Key634);
-                    item2.Tag = ThroughType.NormallyClose;
-                    item2.Click += new RoutedEventHandler(addTimePermit_Click);
-                    item1.Items.Add(item2);
+                    subMenuItem = new MenuItem();
+                    subMenuItem.Header = LanguageManager.GetString(CommKey.Comm_Key634);
+                    subMenuItem.Tag = ThroughType.NormallyClose;
+                    subMenuItem.Click += new RoutedEventHandler(addTimePermit_Click);
+                    menuItem.Items.Add(subMenuItem);
 
-                    item2 = new MenuItem();
-                    item2.Header = "管理卡时段";
-                    item2.Tag = ThroughType.ManagerCard;
-                    item2.Click += new RoutedEventHandler(addTimePermit_Click);
-                    item1.Items.Add(item2);
+                    subMenuItem = new MenuItem();
+                    subMenuItem.Header = "管理卡时段";
+                    subMenuItem.Tag = ThroughType.ManagerCard;
+                    subMenuItem.Click += new RoutedEventHandler(addTimePermit_Click);
+                    menuItem.Items.Add(subMenuItem);
 
                     cm.Items.Add(new Separator());
 
-                    item1 = new MenuItem();
-                    item1.Header = LanguageManager.GetString(CommKey.Comm_Key455);
-                    item1.Click += new RoutedEventHandler(delegate(object o, RoutedEventArgs ex)
+                    menuItem = new MenuItem();
+                    menuItem.Header = LanguageManager.GetString(CommKey.Comm_Key455);
+                    menuItem.Click += new RoutedEventHandler(delegate(object o, RoutedEventArgs ex)
                     {
                         MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key468), MessageBoxButtons.OKCancel, (dialogResult) =>
                         {
@@ -1627,7 +1627,7 @@ namespace Selnetix.LK.DeviceManager
                             }
                         });
                     });
-                    cm.Items.Add(item1);
+                    cm.Items.Add(menuItem);
                     through_DataGrid.ContextMenu = cm;
                 }
             }
