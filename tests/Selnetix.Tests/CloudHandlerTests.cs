@@ -111,6 +111,40 @@ namespace Selnetix.Tests
             });
         }
 
+        /// <summary>
+        /// A stored object that counts the rows it is filled from; its type ID is one no other object has,
+        /// so a query for that type reads only the rows a test stores for it.
+        /// </summary>
+        class CountedObject : BaseObject
+        {
+            internal const int TypeNumber = 47001;
+            internal static int Filled;
+            public override ObjectType ObjectType { get { return (ObjectType)TypeNumber; } }
+            public override void FillObject(System.Data.DataRow dataRow, Action<bool, string> resultAction)
+            {
+                Interlocked.Increment(ref Filled);
+                resultAction(true, string.Empty);
+            }
+        }
+
+        [Fact]
+        public void AllObjectsOfAType_AreNotReadForAConnectionThatHasNotLoggedIn()
+        {
+            WithConnection((login, handler) =>
+            {
+                var cloud = CloudDB.DBHandler.Single;
+                cloud.DBService = YktDB.DBHandler.Single.DBService;
+                cloud.CurrentDBType = DataBaseType.MySql;
+                BaseObject.InstanceCreator.RegisterObjectType(CountedObject.TypeNumber, typeof(CountedObject));
+                DataStructureTests.Query(YKTServiceConfig.Single.DBName, "INSERT INTO ObjectCloud (TypeID, ID, Name) VALUES (47001, 1, 'one'); SELECT 0");
+                int before = CountedObject.Filled;
+                var bag = new CloudMessageBag(CloudMessageID.Cloud_0x00050006);
+                bag.MessageData.Add((ObjectType)CountedObject.TypeNumber);
+                new Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_5006().ProcessMessageBag(handler, handler.Communicator, bag, new Selnetix.Comm.OperatorLog());
+                Assert.False(SpinWait.SpinUntil(() => CountedObject.Filled != before, 2000), "objects read before login");
+            });
+        }
+
         [Fact]
         public void AddRelation_OnMySql_StoresTheLink()
         {

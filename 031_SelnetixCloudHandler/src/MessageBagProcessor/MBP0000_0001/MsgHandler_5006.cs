@@ -23,6 +23,10 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 int rndMsgID = 0x060006;
+                if (!yktClientHandler.HasLogin)
+                {
+                    return;
+                }
                 List<BaseObject> resultBaseObjectList = new List<BaseObject>();
                 var objType = (ObjectType)messageBag.MessageData[0];
 
