@@ -146,6 +146,25 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void ObjectsOfServices_AreNotReadForAConnectionThatHasNotLoggedIn()
+        {
+            WithConnection((login, handler) =>
+            {
+                var cloud = CloudDB.DBHandler.Single;
+                cloud.DBService = YktDB.DBHandler.Single.DBService;
+                cloud.CurrentDBType = DataBaseType.MySql;
+                BaseObject.InstanceCreator.RegisterObjectType(CountedObject.TypeNumber, typeof(CountedObject));
+                DataStructureTests.Query(YKTServiceConfig.Single.DBName, "INSERT INTO ObjectInfo (TypeID, ID, ServiceID, Name) VALUES (47001, 1, 3, 'one'); SELECT 0");
+                int before = CountedObject.Filled;
+                var bag = new CloudMessageBag(CloudMessageID.Cloud_0x0000000A);
+                bag.MessageData.Add((ObjectType)CountedObject.TypeNumber);
+                bag.MessageData.Add("3");
+                new Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_000A().ProcessMessageBag(handler, handler.Communicator, bag, new Selnetix.Comm.OperatorLog());
+                Assert.False(SpinWait.SpinUntil(() => CountedObject.Filled != before, 2000), "objects read before login");
+            });
+        }
+
+        [Fact]
         public void AddRelation_OnMySql_StoresTheLink()
         {
             WithConnection((login, handler) =>

@@ -41,6 +41,10 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
             if (communicator != null && messageBag != null)
             {
                 int rndMsgID = CloudMessageID.Cloud_0x0001000A;
+                if (!yktClientHandler.HasLogin)
+                {
+                    return;
+                }
 
                 List<BaseObject> serviceList = new List<BaseObject>();
 
