@@ -165,6 +165,32 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void ModifyUser_LeavesTheModifiedUserInTheCloudCache()
+        {
+            WithConnection((login, handler) =>
+            {
+                BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.Operator, typeof(Operator));
+                string db = YKTServiceConfig.Single.DBName;
+                DataStructureTests.Query(db, "INSERT INTO Operator (ID, TypeID, ServiceID, Name) VALUES (47, 20, 0, 'old name'); INSERT INTO BindingService VALUES (20, 47, 6, 1); SELECT 0");
+                login("guid-3");
+                Assert.True(SpinWait.SpinUntil(() => handler.LoginService != null, 5000), "service not logged in");
+                // LKEditOperatorDialog's modify (Cmd0x500C): the edited operator and its binding points (none here).
+                var edited = new Operator { ID = 47, Name = "new name", Password = "pw", HeadPortraitBuff = new byte[1] };
+                Assert.Equal(ObjectType.Operator, edited.ObjectType);
+                var bag = new CloudMessageBag(CloudMessageID.Cloud_0x0005000C);
+                bag.MessageData.Add(edited);
+                bag.MessageData.Add(null);
+                new Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_500C().ProcessMessageBag(handler, handler.Communicator, bag, new Selnetix.Comm.OperatorLog());
+                // The bindings are replaced after the row and the cache were written.
+                Assert.True(SpinWait.SpinUntil(() => DataStructureTests.Query(db, "SELECT * FROM BindingService WHERE ID = 47").Rows.Count == 0, 5000), "user not modified");
+                Assert.Equal("new name", DataStructureTests.Query(db, "SELECT Name FROM Operator WHERE ID = 47").Rows[0][0]);
+                Assert.True(BaseObjectManagerCloud.TryGetInstanceManager(ObjectType.Operator, out var manager));
+                var cached = DataStructureTests.Wait<BaseObject>(done => manager.TryGetCacheItem(ObjectType.Operator, 47, (bool found, BaseObject obj) => done(found ? obj : null)));
+                Assert.Equal("new name", cached.Name);
+            });
+        }
+
+        [Fact]
         public void AddRelation_OnMySql_StoresTheLink()
         {
             WithConnection((login, handler) =>

@@ -57,7 +57,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             {
                                 if (isUpdate)
                                 {
-                                    instanceManager.UpdateCacheItem(updateEntity.Identity.TypeID, updateEntity.Identity.ID, operatorObj, true);
+                                    instanceManager.UpdateCacheItem(updateEntity.Identity.TypeID, updateEntity.Identity.ID, updateEntity, true);
 
                                     //删除该用户对应的绑定关系
                                     sql = string.Format("delete from BindingService where TypeID = {0} and ID = {1} ;",
@@ -96,7 +96,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                                         CloudResultCode.OK,
                                                                         messageBag.Head.OrderID,
                                                                         operatorLog,
-                                                                        new List<object>() { operatorObj });
+                                                                        new List<object>() { updateEntity });
                                         }
                                         else
                                         {
