@@ -170,22 +170,19 @@ namespace Selnetix.YKT.Handler
                                         // since there is nothing to revoke.
                                         if (dataTable != null && dataTable.Rows.Count > 0)
                                         {
-                                            Dictionary<string, IdentityGUID> devCardKeyPair = new Dictionary<string, IdentityGUID>();
+                                            HashSet<KeyValuePair<string, IdentityGUID>> devCardKeyPair = new HashSet<KeyValuePair<string, IdentityGUID>>();
                                             foreach (DataRow row in dataTable.Rows)
                                             {
                                                 int devId = DBHelper.GetData<int>(row["DeviceID"]);
                                                 ObjectType devTypeId = DBHelper.GetData<ObjectType>(row["DeviceTypeID"]);
                                                 string cardNo = DBHelper.GetData<string>(row["CardNo"]);
-                                                // Only the first row for each card number is kept,
-                                                // so one revoke message goes to one controller per
-                                                // card. Later rows with the same card number on
-                                                // other controllers are dropped. For example, rows
-                                                // (A,1,"123"), (B,2,"123") and (A,1,"456") give two
-                                                // entries: "123" on device 2 and "456" on device 1.
-                                                if (!devCardKeyPair.ContainsKey(cardNo))
-                                                {
-                                                    devCardKeyPair.Add(cardNo, new IdentityGUID(devTypeId, devId, 0));
-                                                }
+                                                // Each card and controller pair is kept once, so a
+                                                // card held by several controllers gets a revoke
+                                                // message on each of them. For example, rows
+                                                // (A,1,"123"), (B,2,"123") and (A,1,"456") give
+                                                // three entries: "123" on devices 1 and 2, "456" on
+                                                // device 1.
+                                                devCardKeyPair.Add(new KeyValuePair<string, IdentityGUID>(cardNo, new IdentityGUID(devTypeId, devId, 0)));
                                             }
 
                                             // The entries are copied to a list so that the

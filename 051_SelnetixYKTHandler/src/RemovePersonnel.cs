@@ -156,7 +156,7 @@ namespace Selnetix.YKT.Handler
                                     if (dataTable != null && dataTable.Rows.Count > 0)
                                     {
                                         //删除中间表
-                                        var queryDict = new Dictionary<string, IdentityGUID>();
+                                        var querySet = new HashSet<KeyValuePair<string, IdentityGUID>>();
                                         ///DeviceID
                                         ///DeviceTypeID
                                         ///CardNo
@@ -165,16 +165,12 @@ namespace Selnetix.YKT.Handler
                                             int devID = itemRow["DeviceID"].GetData<int>();
                                             ObjectType devTypeID = itemRow["DeviceTypeID"].GetData<ObjectType>();
                                             string cardNo = itemRow["CardNo"].GetData<string>();
-                                            // Rows are keyed by card number, so only the first
-                                            // device row for each card is kept. A card held by
-                                            // several devices gets one revoke request, sent to
-                                            // whichever device came first in the result.
-                                            if (!queryDict.ContainsKey(cardNo))
-                                            {
-                                                queryDict.Add(cardNo, new IdentityGUID(devTypeID, devID));
-                                            }
+                                            // Rows are kept once per card and device, so a card
+                                            // held by several devices gets a revoke request on
+                                            // each of them; several doors of one device give one.
+                                            querySet.Add(new KeyValuePair<string, IdentityGUID>(cardNo, new IdentityGUID(devTypeID, devID)));
                                         }
-                                        var queryList = queryDict.ToList();
+                                        var queryList = querySet.ToList();
                                         Action<KeyValuePair<string, IdentityGUID>, Action> itemAction = (itemKeyPair, nextAction) =>
                                          {
                                              //判断授权的设备是数据库设备还是旧设备
