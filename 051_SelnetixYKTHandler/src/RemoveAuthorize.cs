@@ -217,6 +217,10 @@ namespace Selnetix.YKT.Handler
                                                             nextAction();
                                                         });
                                                     }
+                                                    else
+                                                    {
+                                                        nextAction();
+                                                    }
                                                 }
                                                 else
                                                 {
@@ -234,6 +238,10 @@ namespace Selnetix.YKT.Handler
                                                             }
                                                             nextAction();
                                                         });
+                                                    }
+                                                    else
+                                                    {
+                                                        nextAction();
                                                     }
                                                 }
 

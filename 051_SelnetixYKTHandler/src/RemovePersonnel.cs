@@ -191,6 +191,10 @@ namespace Selnetix.YKT.Handler
                                                          nextAction();
                                                      });
                                                  }
+                                                 else
+                                                 {
+                                                     nextAction();
+                                                 }
 
                                              }
                                              else
@@ -209,6 +213,10 @@ namespace Selnetix.YKT.Handler
                                                          }
                                                          nextAction();
                                                      });
+                                                 }
+                                                 else
+                                                 {
+                                                     nextAction();
                                                  }
                                              }
                                          };
