@@ -891,7 +891,7 @@ namespace Selnetix.PersonnelManager
                         var password = DBHelper.GetData<string>(dataRow["Password"]);
                         var data = DBHelper.GetData<byte[]>(dataRow["Data"]);
 
-                        EncryptDecryptHelper.Decrypt(password);
+                        password = EncryptDecryptHelper.Decrypt(password);
                         itemInfo.ID = DBHelper.GetData<int>(dataRow["ID"]);
                         itemInfo.DeviceGuid = new IdentityGUID(deviceType, deviceID, 0);
                         itemInfo.DoorGuid = new IdentityGUID(doorType, doorID, 0);
