@@ -27,9 +27,9 @@ namespace Selnetix.YKT.Devices
 		/// </summary>
 		private const int DEV_TCP_PORT = 13202;
 		/// <summary>
-		/// 协议秘钥
+		/// 协议秘钥。出厂默认为abc，Msg0x00000001Handler设置成功后为新秘钥
 		/// </summary>
-		private const string KEY = "abc";
+		private string KEY = "abc";
 		/// <summary>
 		/// Page size for GatherRecord. Each request asks for this many records, and the offset
 		/// advances by the same amount.
@@ -329,6 +329,7 @@ namespace Selnetix.YKT.Devices
 						(resultJson) =>
 						{
 							ResultJson result = JsonHelper.ToObject<ResultJson>(resultJson, typeof(ResultJson));
+							if (result != null && result.Status == ResultCodeF398.OK) KEY = newKey;
 							if (result != null) resultAction(ResultCodeConverter.ToYKTResultCode(result.Status));
 							else
 								resultAction(YKTResultCode.MsgError);
