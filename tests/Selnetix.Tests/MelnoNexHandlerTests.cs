@@ -144,5 +144,45 @@ namespace Selnetix.Tests
                 MariaDb.DropDatabase(db);
             }
         }
+
+        [Fact]
+        public void DoorCommand_ByDeviceIP_CallsTheDoorOnThatChannel_AndIsAnswered()
+        {
+            string db = DataStructureTests.ServiceDatabase("dhcmd");
+            var dbHandler = YktDB.DBHandler.Single;
+            var callObject = MJNetDevice.CallObjectAction;
+            var called = new BlockingCollection<IdentityGUID>();
+            try
+            {
+                BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.BH804, typeof(BH804));
+                BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.BHCommDoor, typeof(BHCommDoor));
+                var device = new BH804 { ID = 51, Name = "BH804", IP = "192.168.5.51" };
+                var door = new BHCommDoor { ID = 52, Name = "door 2", Parent = device.Identity, Tag = 2 };
+                device.Childs.Add(door.Identity);
+                Assert.True(DataStructureTests.Wait<bool>(done => device.Insert((ok, msg) => done(ok))));
+                Assert.True(DataStructureTests.Wait<bool>(done => door.Insert((ok, msg) => done(ok))));
+                Assert.True(DataStructureTests.Wait<bool>(done => BaseObjectManager.InitInstanceManagers((ok, err) => done(ok))));
+                // the device's open-door path, as 054's DeviceServerManager sets it
+                MJNetDevice.CallObjectAction = (d, doorIdentity, done) => { called.Add(doorIdentity); done(true); };
+
+                WithPlatform(send =>
+                {
+                    Assert.Equal(0, Assert.Single(send(Bag(1, Password), 0x10001).MessageData));
+                    // channel 1 is the door with tag 2; command 1 with no delay runs at the timer's first tick, and the last item 0 says the call was made
+                    var reply = send(Bag(5, "", "192.168.5.51", "1", "1", "0"), 0x10005);
+                    Assert.NotNull(reply);
+                    Assert.Equal(0, reply.MessageData[3]);
+                    IdentityGUID doorCalled;
+                    Assert.True(called.TryTake(out doorCalled, 1000));
+                    Assert.Equal(door.Identity, doorCalled);
+                });
+            }
+            finally
+            {
+                MJNetDevice.CallObjectAction = callObject;
+                dbHandler.DBService.Close();
+                MariaDb.DropDatabase(db);
+            }
+        }
     }
 }

@@ -247,17 +247,23 @@ namespace Selnetix.MelnoNex.Handler.MessageBagProcessor.MBP0000_0001
                                         {
                                             TypeID = resultDoorObj.TypeID;
                                             ID = resultDoorObj.ID;
-                                            // Starting the timer here instead of running the
-                                            // command schedules another delayed run, so each
-                                            // elapsed tick finds the door again and restarts.
-                                            StartExcuteTimeTime();
+                                            // The door's subsystem runs the call, and the
+                                            // platform is answered once it finishes, as in
+                                            // the door-call handler.
+                                            (resultObj as YKTSubSystem).CallObject(resultDoorObj.Identity, (resultCode) =>
+                                            {
+                                                dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 0 });
+                                            });
                                         }
                                         else
                                         {
                                             nextAction();
                                         }
                                     });
-                                }, () => { });
+                                }, () =>
+                                {
+                                    dhClientHandler.SendRespondMessageBag(communicator, rndMsgID, DHResultCode.OK, messageBag.Head.OrderID, new List<object>() { doorTag, doorIP, channelNo, 1 });
+                                });
                             }
                             else
                             {
