@@ -184,5 +184,18 @@ namespace Selnetix.Tests
                 MariaDb.DropDatabase(db);
             }
         }
+
+        [Fact]
+        public void DoorCommand_WithATagThatIsNoDoorID_IsAnsweredDoorNotFound()
+        {
+            WithPlatform(send =>
+            {
+                Assert.Equal(0, Assert.Single(send(Bag(1, Password), 0x10001).MessageData));
+                // "door" is no type and ID; the last item 1 says no door was found
+                var reply = send(Bag(5, "door", "", "1", "1", "0"), 0x10005);
+                Assert.NotNull(reply);
+                Assert.Equal(1, reply.MessageData[3]);
+            });
+        }
     }
 }
