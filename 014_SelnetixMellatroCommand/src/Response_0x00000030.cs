@@ -66,9 +66,9 @@ namespace Selnetix.Mellatro.Command
 
             if (cardNoByte != null)
             {
-                // Each byte is written out as decimal with no padding, so {1, 2, 3} gives "123".
-                // Byte boundaries are lost, and {12, 3} gives the same result.
-                cardNoByte.ToList().ForEach(c => cardNo = cardNo + c.ToString());
+                // The card number is packed BCD, two digits a byte, like the date below, so
+                // {0x01, 0x23, 0x45} gives "012345", the six digits the card was written with.
+                cardNoByte.ToList().ForEach(c => cardNo = cardNo + c.ToString("X2"));
             }
 
             if (dateByte != null && dateByte.Length == 5)

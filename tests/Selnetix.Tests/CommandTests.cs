@@ -76,6 +76,19 @@ namespace Selnetix.Tests
             Assert.Equivalent(info, Read(asm, 0x100F, Write(asm, 0x0E, info)), strict: true);
         }
 
+        [Fact]
+        public void Mellatro_RecordReply0x30_ReadsTheCardNumberAsItsSixDigits()
+        {
+            // SDID, state, the card's three BCD bytes, then year, month, day, hour and minute in BCD.
+            byte[] body = { 0x40, 0x30, 0x01, 0x23, 0x45, 0x24, 0x05, 0x06, 0x07, 0x08 };
+            var read = new List<object>();
+            int pos = 0;
+            Parser("Selnetix.Mellatro.Command", MsgType.Response, 0x30).ToBody(read, body, ref pos);
+            Assert.Equal(body.Length, pos);
+            Assert.Equal("012345", read[2]);
+            Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 0), read[3]);
+        }
+
         /// <summary>A BM struct as it is sent (its request writes it whole), then what its reply reads back when that is not the same.</summary>
         public static IEnumerable<object[]> BMStructs()
         {
