@@ -296,8 +296,7 @@ namespace Selnetix.Cloud.Protocol
             set
             {
                 // The factory is rebuilt only when none is set yet or the mode actually changes.
-                // Since GetSocketFactory returns the shared instance, SetSocketFactory can dispose
-                // that shared factory and then store the same object again.
+                // GetSocketFactory returns the shared instance, which SetSocketFactory keeps.
                 if (m_uiOverlappedSocketFactory == null || m_mode != value)
                 {
                     //创建某个模式的comm通信工厂
@@ -525,7 +524,10 @@ namespace Selnetix.Cloud.Protocol
         /// <param name="uiOverlappedSocketFactory">Comm对象工厂</param>
         private void SetSocketFactory(UiOverlappedSocketFactory uiOverlappedSocketFactory)
         {
-            if (m_uiOverlappedSocketFactory != null)
+            // The shared factory, which other instances still hold, and the same factory handed
+            // in again are kept; any other previous factory is disposed.
+            if (m_uiOverlappedSocketFactory != null && m_uiOverlappedSocketFactory != s_uiOverlappedSocketFactory
+                && m_uiOverlappedSocketFactory != uiOverlappedSocketFactory)
             {
                 m_uiOverlappedSocketFactory.Dispose();
             }
