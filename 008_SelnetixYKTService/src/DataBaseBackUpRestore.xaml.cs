@@ -259,6 +259,11 @@ namespace Selnetix.YKT.Service
                                                         }
                                                     }, false);                                                
                                             }
+                                            else
+                                            {
+                                                // Cancel runs nothing, so OK is usable again.
+                                                this.OKButton.IsEnabled = true;
+                                            }
                                         });                                    
                                 }
                             }
@@ -304,6 +309,10 @@ namespace Selnetix.YKT.Service
                                             {
                                                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1465), dialogResult2 => this.DialogResult = DialogResultEx.NO);
                                             }
+                                            this.OKButton.IsEnabled = true;
+                                        }
+                                        else
+                                        {
                                             this.OKButton.IsEnabled = true;
                                         }
                                     });
