@@ -361,12 +361,11 @@ namespace Selnetix.MJDeviceManager
                 else if (BaseObject.IsSubclassOf(m_TypeID, ObjectType.Device)
                     || BaseObject.IsSubclassOf(m_TypeID, ObjectType.Door))
                 {
-                    // Only the key is tested against AuxiliaryDeviceType here; the door test
-                    // repeats on the incoming type, so for a door type any key it derives from can
-                    // match, including DefOrgType or ContainerType. The first such key in
-                    // dictionary order wins.
+                    // Only device or door keys are candidates, so a device or door type never
+                    // falls back to DeviceServer or Container. The first such key it derives from
+                    // in dictionary order wins.
                     type = this.SelectorTemplateDic.Keys.ToList().Find(c => (BaseObject.IsSubclassOf(c, ObjectType.Device)
-                        || BaseObject.IsSubclassOf(m_TypeID, ObjectType.Door))
+                        || BaseObject.IsSubclassOf(c, ObjectType.Door))
                         && BaseObject.IsSubclassOf(m_TypeID, c));
                 }
                 else
