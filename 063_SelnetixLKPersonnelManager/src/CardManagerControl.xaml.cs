@@ -504,7 +504,7 @@ namespace Selnetix.LK.PersonnelManager
                          var doorIDValue = DBHelper.GetData<int>(row["DoorID"]);
                          var passwordValue = DBHelper.GetData<string>(row["Password"]);
                          var dataValue = DBHelper.GetData<byte[]>(row["Data"]);
-                         EncryptDecryptHelper.Decrypt(passwordValue);
+                         passwordValue = EncryptDecryptHelper.Decrypt(passwordValue);
                          cardAuthorize.ID = DBHelper.GetData<int>(row["ID"]);
                          cardAuthorize.DeviceGuid = new IdentityGUID(deviceTypeValue, deviceIDValue);
                          cardAuthorize.DoorGuid = new IdentityGUID(doorTypeValue, doorIDValue);
