@@ -617,8 +617,8 @@ namespace Selnetix.MJDeviceManager
                         break;
                 }
                 // The command is sent only after the relevant values are on dev. On success,
-                // FillParams reloads the panel so it shows what the device now holds, and the
-                // success message appears only after that reload has finished.
+                // FillParams stores the panel's values on the device object and saves it through
+                // the service, and the success message appears only after that save succeeds.
                 YKTCmdHelper.Cmd0x58160004(Device, Tag, (resultCode) =>
                 {
                     if (YKTResultCodeHelper.IsError(resultCode))
