@@ -111,6 +111,85 @@ namespace Selnetix.Tests
             });
         }
 
+        /// <summary>
+        /// A stored object that counts the rows it is filled from; its type ID is one no other object has,
+        /// so a query for that type reads only the rows a test stores for it.
+        /// </summary>
+        class CountedObject : BaseObject
+        {
+            internal const int TypeNumber = 47001;
+            internal static int Filled;
+            public override ObjectType ObjectType { get { return (ObjectType)TypeNumber; } }
+            public override void FillObject(System.Data.DataRow dataRow, Action<bool, string> resultAction)
+            {
+                Interlocked.Increment(ref Filled);
+                resultAction(true, string.Empty);
+            }
+        }
+
+        [Fact]
+        public void AllObjectsOfAType_AreNotReadForAConnectionThatHasNotLoggedIn()
+        {
+            WithConnection((login, handler) =>
+            {
+                var cloud = CloudDB.DBHandler.Single;
+                cloud.DBService = YktDB.DBHandler.Single.DBService;
+                cloud.CurrentDBType = DataBaseType.MySql;
+                BaseObject.InstanceCreator.RegisterObjectType(CountedObject.TypeNumber, typeof(CountedObject));
+                DataStructureTests.Query(YKTServiceConfig.Single.DBName, "INSERT INTO ObjectCloud (TypeID, ID, Name) VALUES (47001, 1, 'one'); SELECT 0");
+                int before = CountedObject.Filled;
+                var bag = new CloudMessageBag(CloudMessageID.Cloud_0x00050006);
+                bag.MessageData.Add((ObjectType)CountedObject.TypeNumber);
+                new Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_5006().ProcessMessageBag(handler, handler.Communicator, bag, new Selnetix.Comm.OperatorLog());
+                Assert.False(SpinWait.SpinUntil(() => CountedObject.Filled != before, 2000), "objects read before login");
+            });
+        }
+
+        [Fact]
+        public void ObjectsOfServices_AreNotReadForAConnectionThatHasNotLoggedIn()
+        {
+            WithConnection((login, handler) =>
+            {
+                var cloud = CloudDB.DBHandler.Single;
+                cloud.DBService = YktDB.DBHandler.Single.DBService;
+                cloud.CurrentDBType = DataBaseType.MySql;
+                BaseObject.InstanceCreator.RegisterObjectType(CountedObject.TypeNumber, typeof(CountedObject));
+                DataStructureTests.Query(YKTServiceConfig.Single.DBName, "INSERT INTO ObjectInfo (TypeID, ID, ServiceID, Name) VALUES (47001, 1, 3, 'one'); SELECT 0");
+                int before = CountedObject.Filled;
+                var bag = new CloudMessageBag(CloudMessageID.Cloud_0x0000000A);
+                bag.MessageData.Add((ObjectType)CountedObject.TypeNumber);
+                bag.MessageData.Add("3");
+                new Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_000A().ProcessMessageBag(handler, handler.Communicator, bag, new Selnetix.Comm.OperatorLog());
+                Assert.False(SpinWait.SpinUntil(() => CountedObject.Filled != before, 2000), "objects read before login");
+            });
+        }
+
+        [Fact]
+        public void ModifyUser_LeavesTheModifiedUserInTheCloudCache()
+        {
+            WithConnection((login, handler) =>
+            {
+                BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.Operator, typeof(Operator));
+                string db = YKTServiceConfig.Single.DBName;
+                DataStructureTests.Query(db, "INSERT INTO Operator (ID, TypeID, ServiceID, Name) VALUES (47, 20, 0, 'old name'); INSERT INTO BindingService VALUES (20, 47, 6, 1); SELECT 0");
+                login("guid-3");
+                Assert.True(SpinWait.SpinUntil(() => handler.LoginService != null, 5000), "service not logged in");
+                // LKEditOperatorDialog's modify (Cmd0x500C): the edited operator and its binding points (none here).
+                var edited = new Operator { ID = 47, Name = "new name", Password = "pw", HeadPortraitBuff = new byte[1] };
+                Assert.Equal(ObjectType.Operator, edited.ObjectType);
+                var bag = new CloudMessageBag(CloudMessageID.Cloud_0x0005000C);
+                bag.MessageData.Add(edited);
+                bag.MessageData.Add(null);
+                new Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_500C().ProcessMessageBag(handler, handler.Communicator, bag, new Selnetix.Comm.OperatorLog());
+                // The bindings are replaced after the row and the cache were written.
+                Assert.True(SpinWait.SpinUntil(() => DataStructureTests.Query(db, "SELECT * FROM BindingService WHERE ID = 47").Rows.Count == 0, 5000), "user not modified");
+                Assert.Equal("new name", DataStructureTests.Query(db, "SELECT Name FROM Operator WHERE ID = 47").Rows[0][0]);
+                Assert.True(BaseObjectManagerCloud.TryGetInstanceManager(ObjectType.Operator, out var manager));
+                var cached = DataStructureTests.Wait<BaseObject>(done => manager.TryGetCacheItem(ObjectType.Operator, 47, (bool found, BaseObject obj) => done(found ? obj : null)));
+                Assert.Equal("new name", cached.Name);
+            });
+        }
+
         [Fact]
         public void AddRelation_OnMySql_StoresTheLink()
         {
