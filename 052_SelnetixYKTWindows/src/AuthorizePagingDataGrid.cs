@@ -261,7 +261,7 @@ namespace Selnetix.YKT.Windows
         /// the result, but both steps are needed. LIKE wildcards % and _ in the search text are not
         /// escaped and still match as wildcards.
         /// </summary>
-        private static string EscapeSqlLiteral(string text)
+        internal static string EscapeSqlLiteral(string text)
         {
             if (YKTCmdHelper.DBType == DataBaseType.MySql)
             {

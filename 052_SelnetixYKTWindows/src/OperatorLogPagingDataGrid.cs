@@ -33,10 +33,9 @@ namespace Selnetix.YKT.Windows
             string tmpCondition = string.Empty;
             if (!string.IsNullOrWhiteSpace(searchText))
             {
-                // Single quotes are doubled so the search text stays inside the SQL string
-                // literal. MySQL also reads a backslash there as an escape, so on MySQL
-                // backslashes are doubled first.
-                tmpCondition = string.Format("or (CreateDateTime between '{0}' and '{1}' and Content like '%{2}%' )", startTime, endTime, (YKTCmdHelper.DBType == DataBaseType.MySql ? searchText.Replace("\\", "\\\\") : searchText).Replace("'", "''"));
+                // Single quotes (and on MySQL backslashes) are doubled so the search text stays
+                // inside the SQL string literal.
+                tmpCondition = string.Format("or (CreateDateTime between '{0}' and '{1}' and Content like '%{2}%' )", startTime, endTime, AuthorizePagingDataGrid.EscapeSqlLiteral(searchText));
             }
             else
             {

@@ -150,9 +150,9 @@ namespace Selnetix.YKT.Windows
                     }
                 }
 
-                // Single quotes are doubled so the text stays inside the SQL string literal. MySQL
-                // also reads a backslash there as an escape, so on MySQL backslashes are doubled first.
-                string searchValue = (YKTCmdHelper.DBType == DataBaseType.MySql ? SearchText.Replace("\\", "\\\\") : SearchText).Replace("'", "''");
+                // Single quotes (and on MySQL backslashes) are doubled so the text stays inside the
+                // SQL string literal.
+                string searchValue = AuthorizePagingDataGrid.EscapeSqlLiteral(SearchText);
 
                 if (!string.IsNullOrWhiteSpace(ConditionString))
                 {
