@@ -309,12 +309,9 @@ namespace Selnetix.YKT.Service
                                             {
                                                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1465), dialogResult2 => this.DialogResult = DialogResultEx.NO);
                                             }
-                                            this.OKButton.IsEnabled = true;
                                         }
-                                        else
-                                        {
-                                            this.OKButton.IsEnabled = true;
-                                        }
+                                        // OK is usable again after the copy and after Cancel.
+                                        this.OKButton.IsEnabled = true;
                                     });
                                 }                                
                             }
