@@ -160,10 +160,11 @@ namespace Selnetix.Communication
             int result = 0;
             lock (m_orderLock)
             {
-                // In this mode, every call resets the counter to 0 and returns -1.
+                // In this mode, IDs run -1 down to -65535, then wrap, so they never meet the
+                // other side's positive IDs.
                 if (UseLittleOrderID)
                 {
-                    if (m_orderID <= 0 || m_orderID > 0)
+                    if (m_orderID <= -65535 || m_orderID > 0)
                     {
                         m_orderID = 0;
                     }

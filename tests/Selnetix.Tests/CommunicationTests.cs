@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.IO.Pipes;
 using System.Net;
 using System.Net.Sockets;
@@ -126,6 +127,36 @@ namespace Selnetix.Tests
                 Assert.False(timedOut);
                 Assert.Equal("echo:hi", reply);
                 Assert.Equal(1, orderID);
+            }
+            finally
+            {
+                client.Close();
+                manager.ClearTcpClient();
+                manager.StopListen(out _);
+            }
+        }
+
+        [Fact]
+        public void TcpClient_UseLittleOrderID_TwoRequestsGetOwnIDsAndBothResponses()
+        {
+            int port = FreePort();
+            var manager = StartEchoServer(port, t => { });
+            var client = new EchoTcpClient("127.0.0.1", port) { UseLittleOrderID = true };
+            try
+            {
+                var opened = new ManualResetEventSlim();
+                client.Opened += (s, e) => opened.Set();
+                client.Connect();
+                Assert.True(opened.Wait(Wait), "client did not connect");
+
+                var replies = new System.Collections.Concurrent.BlockingCollection<string>();
+                int first = client.SendMessageBag(new EchoBag("a"), (c, rsp, req, isTimeout, u) => replies.Add(isTimeout ? "timeout" : rsp.Text), 3000);
+                int second = client.SendMessageBag(new EchoBag("b"), (c, rsp, req, isTimeout, u) => replies.Add(isTimeout ? "timeout" : rsp.Text), 3000);
+
+                Assert.Equal(new[] { -1, -2 }, new[] { first, second });
+                Assert.True(replies.TryTake(out string r1, Wait), "no response callback");
+                Assert.True(replies.TryTake(out string r2, Wait), "second response callback missing");
+                Assert.Equal(new[] { "echo:a", "echo:b" }, new[] { r1, r2 }.OrderBy(r => r).ToArray());
             }
             finally
             {
