@@ -321,14 +321,9 @@ namespace Selnetix.YKT.Cmd
             string userName = BaseParseUtility.ReadString(bytes, ref offSet);
             string password = BaseParseUtility.ReadString(bytes, ref offSet);
             YKTLoginType loginType = BaseParseUtility.ReadObject<YKTLoginType>(bytes, ref offSet);
-            // ToBody also reads a DateTime after the login type, which ToBytes never writes. So a
-            // body from this ToBytes and one parsed by this ToBody differ, and the decoded list
-            // has four entries against the three that were encoded.
-            DateTime dateTime = BaseParseUtility.ReadDateTime(bytes, ref offSet);
             msgDataList.Add(userName);
             msgDataList.Add(password);
             msgDataList.Add(loginType);
-            msgDataList.Add(dateTime);
         }
     }
 }

@@ -67,6 +67,13 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void Login_DecodesTheThreeValuesItsToBytesWrites()
+        {
+            // YKTService.LoginCore sends user name, password and login type; MsgHandler_0001 reads them at 0..2.
+            Assert.Equal(new List<object> { "admin", "pw", YKTLoginType.YKT }, RoundTrip(YKTMessageID.YKT_0x00000001, "admin", "pw", YKTLoginType.YKT).MessageData);
+        }
+
+        [Fact]
         public void EveryAnalyzerOfTheLibrary_IsRegisteredUnderItsOwnMsgID_AndUnknownIDsAreNot()
         {
             // A duplicate MsgID makes the manager's Add throw and drops every analyzer after it.
