@@ -348,11 +348,11 @@ namespace Selnetix.Comm {
             m_saveInfo = GetExceptionSaveInfo();
             SaveException(e);
             try {
-                if (ProcessCallBack != null) {
-                    ProcessCallBack();
-                }
                 if (action != null) {
                     action();
+                }
+                if (ProcessCallBack != null) {
+                    ProcessCallBack();
                 }
             }
             catch (Exception ex) {
