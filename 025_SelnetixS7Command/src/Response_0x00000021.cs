@@ -49,7 +49,7 @@ namespace Selnetix.S7.Command
             userInfo.UseHolidayLimit = (UseType)BaseParseUtility.ReadByte(bodyByteArray, ref offSet);
             userInfo.PassAuthority = BaseParseUtility.ReadByte(bodyByteArray, ref offSet);                          //通门权限
             // Expiry is read last, so offSet ends after it and the caller continues from there.
-            userInfo.ValidityTime = FormatConvertHelper.ConvertToDateV2(bodyByteArray, DateTimeType.HM, ref offSet);   //有效期至
+            userInfo.ValidityTime = FormatConvertHelper.ConvertToDateV2(bodyByteArray, DateTimeType.YMDHMS, ref offSet);   //有效期至
             paramDatas.Add(userInfo);
         }
         /// <summary>
