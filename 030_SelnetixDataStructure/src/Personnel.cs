@@ -868,6 +868,9 @@ UPDATE [Personnel]
                     UseFaceRecognition ? 1 : 0, EscapeSql(FaceID, false), MachineID, MachinePrivilege, BitConverter.ToString(PasswordData).Replace("-", ""), BitConverter.ToString(CardNoData).Replace("-", ""), FeatureType, BitConverter.ToString(FingerDataTmp).Replace("-", ""), BitConverter.ToString(FaceData).Replace("-", ""), EscapeSql(PCode, false), BitConverter.ToString(ExData).Replace("-", ""), ID, ServiceID);
                     break;
                 case DataBaseType.MySql:
+                    if (PasswordData != null && PasswordData.Length == 0) PasswordData = new byte[] { 0 };
+                    if (CardNoData != null && CardNoData.Length == 0) CardNoData = new byte[] { 0 };
+                    if (FaceData != null && FaceData.Length == 0) FaceData = new byte[] { 0 };
                     sql = @"
 UPDATE `Personnel`
    SET 

@@ -185,6 +185,27 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void Personnel_UpdateWithEmptyPasswordCardAndFaceData_IsSavedOnMySql()
+        {
+            string db = ServiceDatabase();
+            try
+            {
+                var person = new Personnel { ID = 4, Name = "p", Parent = new IdentityGUID(ObjectType.Organize, 1, 0) };
+                Assert.True(Run(person.Insert).Item1);
+
+                person.Name = "q";
+                person.PasswordData = new byte[0]; person.CardNoData = new byte[0]; person.FaceData = new byte[0];
+                var updated = Run(person.Update);
+                Assert.True(updated.Item1, updated.Item2);
+                Assert.Equal("q", Query(db, "SELECT Name FROM Personnel").Rows[0][0]);
+            }
+            finally
+            {
+                MariaDb.DropDatabase(db);
+            }
+        }
+
+        [Fact]
         public void TripRecord_OfOneAndAHalfHours_IsStoredUnderACommaDecimalCulture()
         {
             string db = ServiceDatabase();
