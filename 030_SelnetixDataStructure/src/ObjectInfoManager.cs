@@ -153,9 +153,8 @@ namespace Selnetix.DataStructure
         /// </summary>
         public override void GetReletion(IdentityGUID containerGuid, Action<HashSet<IdentityGUID>> resultAction)
         {
-            // The query returns only TypeID and ID. GetIdentityGUID also reads ServiceID, so each
-            // row must have that column for the lookup to succeed.
-            string sqlStr = string.Format("select ChildTypeID as TypeID,ChildID as ID from Relation where ParentTypeID ={0} and ParentID = {1}", (int)containerGuid.TypeID, containerGuid.ID);
+            // The child columns are named as GetIdentityGUID reads them: TypeID, ID and ServiceID.
+            string sqlStr = string.Format("select ChildTypeID as TypeID,ChildID as ID,ChildServiceID as ServiceID from Relation where ParentTypeID ={0} and ParentID = {1}", (int)containerGuid.TypeID, containerGuid.ID);
             DBServiceHelper.DBService.ExcuteSqlQuery(sqlStr, (dataTable, exception) =>
             {
                 HashSet<IdentityGUID> identityGuidSet = null;

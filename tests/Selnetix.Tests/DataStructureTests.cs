@@ -206,6 +206,22 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void ObjectInfoManager_GetReletion_ReturnsTheContainersChildren()
+        {
+            string db = ServiceDatabase();
+            try
+            {
+                Query(db, "INSERT INTO Relation VALUES (2, 1, 0, 6, 5, 0); SELECT 1");
+                var children = Wait<HashSet<IdentityGUID>>(done => new ObjectInfoManager().GetReletion(new IdentityGUID(ObjectType.Organize, 1, 0), done));
+                Assert.Equal(new[] { new IdentityGUID(ObjectType.Group, 5, 0) }, children);
+            }
+            finally
+            {
+                MariaDb.DropDatabase(db);
+            }
+        }
+
+        [Fact]
         public void TripRecord_OfOneAndAHalfHours_IsStoredUnderACommaDecimalCulture()
         {
             string db = ServiceDatabase();
