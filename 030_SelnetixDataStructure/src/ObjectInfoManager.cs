@@ -95,16 +95,16 @@ namespace Selnetix.DataStructure
                                     // Finds the smallest ID after the first 200*times IDs of this
                                     // type, then takes 200 rows from that point. There is no ORDER
                                     // BY on the outer TOP.
-                                    sql = string.Format(@"select top {0} u1.[TypeID],u1.[ID] from ObjectInfo u1 where u1.[ID] >= 
+                                    sql = string.Format(@"select top {0} u1.[TypeID],u1.[ID],u1.[ServiceID] from ObjectInfo u1 where u1.[ID] >= 
                                 ( select min(u2.[ID]) from ObjectInfo u2 where u2.[ID] not in (
                                   select top {1} u3.[ID] from ObjectInfo u3 where u3.TypeID = {2} order by u3.[ID])
                                   and u2.TypeID = {2}) and u1.TypeID = {2}", 200, 200 * times, (int)objType);
                                     break;
 
                                 case DataBaseType.MySql:
-                                    // The MySQL form filters by TypeID and selects TypeID and ID,
+                                    // The MySQL form filters by TypeID and selects TypeID, ID and ServiceID,
                                     // matching the batches and columns of the SQL Server form.
-                                    sql = string.Format(@"select u1.TypeID,u1.ID from ObjectInfo u1 where u1.ID >= 
+                                    sql = string.Format(@"select u1.TypeID,u1.ID,u1.ServiceID from ObjectInfo u1 where u1.ID >= 
                                         ( select min(u2.ID) from ObjectInfo u2 where u2.ID not in (
                                           select * from (select ID from ObjectInfo where TypeID = {2} order by ID limit {1}) as u3)
                                           and u2.TypeID = {2}) and u1.TypeID = {2} order by u1.ID limit {0}", 200, 200 * times, (int)objType);
@@ -117,7 +117,7 @@ namespace Selnetix.DataStructure
                     }
                     else
                     {
-                        tempList.Add(string.Format("select TypeID,ID from ObjectInfo where TypeID = {0}", (int)objType));
+                        tempList.Add(string.Format("select TypeID,ID,ServiceID from ObjectInfo where TypeID = {0}", (int)objType));
                     }
                     resultAction.Invoke(tempList);
                 }

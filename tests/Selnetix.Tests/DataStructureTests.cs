@@ -222,6 +222,25 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void ObjectInfoManager_GetAllEntity_ListsTheGroups()
+        {
+            string db = FactoryDatabase("ds", typeof(Group));
+            try
+            {
+                var group = BaseObject.Create(ObjectType.Group);
+                group.ID = 3; group.Name = "g";
+                Assert.True(Run(group.Insert).Item1);
+                Assert.True(BaseObjectManager.TryGetInstanceManager(ObjectType.Group, out var manager));
+                var groups = Wait<List<BaseObject>>(done => manager.GetAllEntity(ObjectType.Group, (ok, list) => done(list), false));
+                Assert.Equal(new[] { 3 }, groups.Select(g => g.ID));
+            }
+            finally
+            {
+                MariaDb.DropDatabase(db);
+            }
+        }
+
+        [Fact]
         public void TripRecord_OfOneAndAHalfHours_IsStoredUnderACommaDecimalCulture()
         {
             string db = ServiceDatabase();
