@@ -191,6 +191,23 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void UpdateOperator_SavesTheClientsValues()
+        {
+            WithConnection((login, handler) =>
+            {
+                BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.Operator, typeof(Operator));
+                string db = YKTServiceConfig.Single.DBName;
+                DataStructureTests.Query(db, "INSERT INTO Operator (ID, TypeID, ServiceID, Name) VALUES (48, 20, 0, 'old name'); SELECT 0");
+                login("guid-3");
+                Assert.True(SpinWait.SpinUntil(() => handler.LoginService != null, 5000), "service not logged in");
+                var bag = new CloudMessageBag(CloudMessageID.Cloud_0x00000012);
+                bag.MessageData.Add(new Operator { ID = 48, Name = "new name", Password = "pw", HeadPortraitBuff = new byte[1] });
+                new Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001.MsgHandler_0012().ProcessMessageBag(handler, handler.Communicator, bag, new Selnetix.Comm.OperatorLog());
+                Assert.True(SpinWait.SpinUntil(() => "new name".Equals(DataStructureTests.Query(db, "SELECT Name FROM Operator WHERE ID = 48").Rows[0][0]), 5000), "operator not updated");
+            });
+        }
+
+        [Fact]
         public void AddRelation_OnMySql_StoresTheLink()
         {
             WithConnection((login, handler) =>

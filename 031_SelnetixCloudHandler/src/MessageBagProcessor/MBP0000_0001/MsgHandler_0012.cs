@@ -51,14 +51,14 @@ namespace Selnetix.Cloud.Handler.MessageBagProcessor.MBP0000_0001
 
                         if (BaseObjectManagerCloud.TryGetInstanceManager(obj.Identity.TypeID, out instanceManager))
                         {
-                            operatorObj.Update((isUpdate, errorStr) =>
+                            obj.Update((isUpdate, errorStr) =>
                             {
                                 if (isUpdate)
                                 {
-                                    instanceManager.UpdateCacheItem(obj.Identity.TypeID, obj.Identity.ID, operatorObj, true);
+                                    instanceManager.UpdateCacheItem(obj.Identity.TypeID, obj.Identity.ID, obj, true);
 
                                     yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, CloudResultCode.OK, messageBag.Head.OrderID,
-                                        operatorLog, new List<object>() { operatorObj }, 0);
+                                        operatorLog, new List<object>() { obj }, 0);
                                 }
                                 else
                                 {
