@@ -64,11 +64,12 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                             {
                                 //首先取出要修改的人员对象
                                 Personnel getPersonnel = personnelNode.ObjectInfo as Personnel;
+                                Personnel_SDK oldPersonnel = Personnel_SDK.Create(getPersonnel);
 
                                 // Copies the incoming fields onto the cached Personnel object
                                 // itself, before the duplicate-number check. If a later check
-                                // rejects the request, the cached object still holds the new
-                                // values.
+                                // rejects the request or the save fails, the values kept in
+                                // oldPersonnel are copied back.
                                 sdkPersonnel.Update(getPersonnel);
 
                                 //转换完后再次修改
@@ -103,6 +104,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                             }
                                             else
                                             {
+                                                oldPersonnel.Update(getPersonnel);
                                                 yktClientHandler.SendRespondMessageBag(communicator, commMsgID, resultCode, messageBag.Head.OrderID, operatorLog);
                                             }
                                         }, null);
@@ -159,6 +161,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                     {
                                                         // The cache check fails when the person is in the
                                                         // tree but not in the object cache.
+                                                        oldPersonnel.Update(getPersonnel);
                                                         yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.PersonnelNoExist, messageBag.Head.OrderID, operatorLog);//不存在人员ID
                                                     }
                                                 });
@@ -169,6 +172,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                             // The request is rejected when another person already
                                             // holds this number; the same person keeping their own
                                             // number is allowed.
+                                            oldPersonnel.Update(getPersonnel);
                                             yktClientHandler.SendRespondMessageBag(communicator, commMsgID, YKTResultCode.PersonnelCodeIsExist, messageBag.Head.OrderID, operatorLog);//工号已存在
                                         }
                                     }
