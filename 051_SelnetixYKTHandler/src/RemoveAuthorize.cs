@@ -269,9 +269,10 @@ namespace Selnetix.YKT.Handler
 
                     //通过卡号、姓名（读卡、人员树双击），TypeID=501
                     BaseViewNode cardNode = CardHelper.Single.GetCardInfo(CurrentParams.CardNo);
-                    BaseViewNode pNode = PersonnelTree.Single.GetNode(CurrentParams.PersonnelID);
+                    // A person ID missing from the tree falls back to the person bound to the card.
+                    BaseViewNode pNode = PersonnelTree.Single.GetNode(CurrentParams.PersonnelID) ?? (cardNode != null ? PersonnelTree.Single.GetNode((cardNode.ObjectInfo as Card).PersonnelID) : null);
 
-                    if (cardNode != null || pNode != null)
+                    if (pNode != null)
                     {
                         BindPersonnel = pNode.ObjectInfo as Personnel;
                         // With no card given, the person's first bound card is used.
