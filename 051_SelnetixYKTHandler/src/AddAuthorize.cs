@@ -102,9 +102,8 @@ namespace Selnetix.YKT.Handler
                     {
                         BindPersonnel = personnel2;
                         BindCard = cardInfo2;
-                        // Only the Door target type is handled. For any other TypeID the switch
-                        // falls through to default, and resultAction is never called from this
-                        // path.
+                        // Only the Door target type is handled. Any other TypeID falls through
+                        // to default, which answers ParamsError.
                         switch ((ObjectType)CurrentParams.TypeID)
                         {
                             case ObjectType.Door: //直接授权门
@@ -213,6 +212,7 @@ namespace Selnetix.YKT.Handler
                                 }
                                 break;
                             default:
+                                resultAction(YKTResultCode.ParamsError);
                                 break;
                         }
                     };
