@@ -443,8 +443,8 @@ namespace Selnetix.YKT.Handler
 
         /// <summary>
         /// Sends the revoke message for the same door and controller rules used by the grant. If no
-        /// device handler is found, or if TypeID is not Door, the callback is never invoked, and
-        /// the card-replacement chain then stops without a result.
+        /// device handler is found, or if TypeID is not Door, the callback gets ParamsError, as the
+        /// grant answers.
         /// </summary>
         void DelAuthorize(Personnel personnel, Card cardInfo, Action<YKTResultCode> callback)
         {
@@ -474,6 +474,10 @@ namespace Selnetix.YKT.Handler
                                             callback(resultCode2);
                                         });
                                     }
+                                    else
+                                    {
+                                        callback(YKTResultCode.ParamsError);
+                                    }
                                 }
                                 else
                                 {
@@ -486,6 +490,10 @@ namespace Selnetix.YKT.Handler
                                             callback(resultCode2);
                                         });
                                     }
+                                    else
+                                    {
+                                        callback(YKTResultCode.ParamsError);
+                                    }
                                 }
                             }
                             else
@@ -496,6 +504,7 @@ namespace Selnetix.YKT.Handler
                     }
                     break;
                 default:
+                    callback(YKTResultCode.ParamsError);
                     break;
             }
         }
