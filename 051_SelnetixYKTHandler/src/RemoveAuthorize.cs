@@ -278,8 +278,7 @@ namespace Selnetix.YKT.Handler
                         // With no card given, the person's first bound card is used.
                         BindCard = (cardNode != null) ? cardNode.ObjectInfo as Card : CardHelper.Single.GetBindingCardInfo((pNode.ObjectInfo as Personnel).ID)[0];
 
-                        // Only the Door type is handled. Any other TypeID reaches no case, so
-                        // resultAction is never called.
+                        // Only the Door type is handled. Any other TypeID answers ParamsError.
                         ObjectType typeId = (ObjectType)CurrentParams.TypeID;
                         switch (typeId)
                         {
@@ -333,6 +332,10 @@ namespace Selnetix.YKT.Handler
 
                                                 });
                                             }
+                                            else
+                                            {
+                                                resultAction(YKTResultCode.ParamsError);
+                                            }
                                         }
                                         else
                                         {
@@ -369,6 +372,10 @@ namespace Selnetix.YKT.Handler
 
                                                 });
                                             }
+                                            else
+                                            {
+                                                resultAction(YKTResultCode.ParamsError);
+                                            }
                                         }
                                     }
                                     else
@@ -377,6 +384,9 @@ namespace Selnetix.YKT.Handler
                                     }
                                 });
 
+                                break;
+                            default:
+                                resultAction(YKTResultCode.ParamsError);
                                 break;
                         }
                     }
