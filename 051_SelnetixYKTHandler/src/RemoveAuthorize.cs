@@ -77,8 +77,8 @@ namespace Selnetix.YKT.Handler
         }
 
         /// <summary>
-        /// Exactly one result code should be reported through resultAction. The outer catch only
-        /// logs, so an exception thrown here reports no code.
+        /// Exactly one result code should be reported through resultAction. The outer catch logs
+        /// an exception thrown here and reports OperatorFaild.
         /// </summary>
         public override void ExcuteCmd(Action<YKTResultCode> resultAction)
         {
@@ -405,6 +405,7 @@ namespace Selnetix.YKT.Handler
             catch (Exception ex)
             {
                 Log.WriteLog(string.Format("执行命令 类型：{0} 异常，原因：{1}", Key, ex.Message));
+                resultAction(YKTResultCode.OperatorFaild);
             }
 
         }
