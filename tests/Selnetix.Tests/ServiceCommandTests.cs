@@ -67,6 +67,20 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void F398DeleteByIDV2_SentByTheClient_IsAnsweredUnderItsOwnReplyID()
+        {
+            // F398Control's delete of several people: Cmd0xF3980009V2 sends 0x39801D with the device IP and the IDs.
+            var sent = ClientTests.RequestAtService(() => YKTCmdHelper.Cmd0xF3980009V2("127.0.0.1", new List<string> { "7" }, (rc, end, id) => { }));
+            var processor = Processor(sent.Head.MsgID);
+            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.F390.MsgHandler_F398001D>(processor);
+            // Its reply ID, read from its code as above, is the request + 0x100000, whose analyzer gives the client the finish flag and the ID.
+            byte[] il = processor.GetType().GetMethod("ProcessMessageBag").GetMethodBody().GetILAsByteArray();
+            int reply = sent.Head.MsgID + 0x100000;
+            Assert.Contains(Enumerable.Range(0, il.Length - 4), i => il[i] == 0x20 && BitConverter.ToInt32(il, i + 1) == reply);
+            Assert.Equal(new object[] { false, "7" }, RoundTrip(reply, YKTResultCode.OK, false, "7").MessageData);
+        }
+
+        [Fact]
         public void CU5816ARevoke_SentByTheClient_ReachesItsProcessorAndItsReplyStaysOK()
         {
             // PersonnelTreeHelper's revoke on a CU5816A device: Cmd0x000B sends 0x5816038.

@@ -13,8 +13,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
     public class MsgHandler_F398001D: BaseMessageBagProcessor
     {
         /// <summary>
-        /// Request message ID 0x39801D; the reply goes out under 0x49801B, which does not follow
-        /// the request-plus-0x100000 pattern of the F396 handlers.
+        /// Request message ID 0x39801D; the reply goes out under 0x49801D, the request ID plus
+        /// 0x100000.
         /// </summary>
         public override int MsgID
         {
@@ -39,7 +39,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
             {
                 return;
             }
-            int rndMsgID = 0x49801B;
+            int rndMsgID = 0x49801D;
 
             string deviceGUID = (string)messageBag.MessageData[0];
             // A wrong type at index 1 yields a null list passed on to the device handler.
