@@ -55,11 +55,11 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                     handler.Msg0x00000029Handler(filePath, resultHandler ?? (resultHandler = delegate (YKTResultCode resultCode, List<SwingRecord> resultList)
                     {
                         // isFinish is computed but not sent; the client gets the raw code and
-                        // list.
+                        // the records.
                         bool isFinish = YKTResultCodeHelper.IsOK(resultCode);
-                        // The raw SwingRecord list is sent, possibly null, not converted to
-                        // SwingCardInfo.
-                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>() { resultList} );
+                        // The SwingRecord list goes out converted to SwingCardInfo, the items the
+                        // reply carries; no records give null.
+                        yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>() { ConverToSwingCardInfo(resultList) } );
                     }));
                     return;
                 }
@@ -78,13 +78,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F390
                 return null;
             }
             List<SwingCardInfo> swingList = new List<SwingCardInfo>();
-            // GetNode is looked up by the first record's machine ID as text; a missing node throws
-            // once records remain.
+            // GetNode is looked up by the first record's machine ID as text; with no such device
+            // node every record is left out.
             BaseViewNode deviceNode = DeviceTree.Single.GetNode(swingRecordList[0].MachineID.ToString());
             foreach (SwingRecord sr in swingRecordList)
             {
                 BaseViewNode person = PersonnelTree.Single.GetNodeMachine(sr.PersonnelID);
-                if (person == null)
+                if (person == null || deviceNode == null)
                 {
                     continue;
                 }
