@@ -41,7 +41,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                 // Requests from a client that has not logged in are dropped without any response.
                 if (yktClientHandler.HasLogin)
                 {
-                    // Devices derived from SMARTNETDEVICE are reached over the network by IP; all
+                    // Devices derived from MJNetDevice are reached over the network by IP; all
                     // others go through the serial-port handler.
                     if (BaseObject.IsSubclassOf(item.Device.ObjectType, ObjectType.MJNetDevice))
                     {
