@@ -111,10 +111,6 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                         return;
                                     }
                                 }, false);
-                                // This runs as soon as the database call is issued, without
-                                // waiting for its callback, so nextAction can also run a second
-                                // time from inside the callback above.
-                                nextAction();
                             });
                         }
                         else
