@@ -55,9 +55,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         orderID = 0;
                         cardStr = string.Empty;
 
-                        // The handler is read for its device name when the log line is built,
-                        // before its null check below, so an IP address with no registered handler
-                        // fails at that point.
+                        // The handler gives the device name for the log line. An IP address with
+                        // no registered handler is logged under the IP address itself.
                         var getHandler = DeviceServerManager.Single.GetServerHander<BH804ServerHandler>(ip);
 
                         List<AuthorizeCardInfo> m_authorizeCardInfo = new List<AuthorizeCardInfo>();
@@ -121,7 +120,7 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         // The validity time of the first merged card is used for the whole log
                         // line.
                         operatorLog.DetailContent += string.Format(
-                            LanguageManager.GetString(CommKey.Comm_Key2239), getHandler.Device.Name, m_authorizeCardInfo[0].TermOfValidity.ToString("yyyy-MM-dd HH:mm:ss"), cardStr.Replace("\'", ""));
+                            LanguageManager.GetString(CommKey.Comm_Key2239), getHandler != null ? getHandler.Device.Name : ip, m_authorizeCardInfo[0].TermOfValidity.ToString("yyyy-MM-dd HH:mm:ss"), cardStr.Replace("\'", ""));
 
                         if (getHandler != null && getHandler.IsConnect)
                         {
@@ -596,9 +595,10 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                         else
                         {
                             // A controller that is not connected is reported as a platform
-                            // failure, and its rows are returned unchanged.
+                            // failure, and its rows are returned unchanged. An unknown controller
+                            // is reported with an empty identity.
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, YKTResultCode.Unkown, messageBag.Head.OrderID, operatorLog,
-                                                        new List<object>() { true, getHandler.Device.Identity, null, authorizeDic[ip] });
+                                                        new List<object>() { true, getHandler != null ? getHandler.Device.Identity : IdentityGUID.Empty, null, authorizeDic[ip] });
                             nextAction();
                         }
                     }, () =>
