@@ -169,8 +169,8 @@ namespace Selnetix.DataStructure
             WHERE [ID]={0}", this.ID, BitConverter.ToString(buffer).Replace("-", ""), EscapeSqlText(this.Name, false));
                     break;
 
-                // Unlike Insert, an empty buffer is not padded here, so an empty door set would
-                // produce a bare "0x".
+                // Unlike Insert, the buffer is not padded here; WriteClassList always writes the
+                // count, so even an empty door set gives four bytes, never a bare "0x".
                 case DataBaseType.MySql:
                     sql = string.Format(@"
             UPDATE `AuthorizeGroupManager`
