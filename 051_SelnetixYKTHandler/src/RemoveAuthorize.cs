@@ -77,8 +77,8 @@ namespace Selnetix.YKT.Handler
         }
 
         /// <summary>
-        /// Exactly one result code should be reported through resultAction. The outer catch only
-        /// logs, so an exception thrown here reports no code.
+        /// Exactly one result code should be reported through resultAction. The outer catch logs
+        /// an exception thrown here and reports OperatorFaild.
         /// </summary>
         public override void ExcuteCmd(Action<YKTResultCode> resultAction)
         {
@@ -269,16 +269,16 @@ namespace Selnetix.YKT.Handler
 
                     //通过卡号、姓名（读卡、人员树双击），TypeID=501
                     BaseViewNode cardNode = CardHelper.Single.GetCardInfo(CurrentParams.CardNo);
-                    BaseViewNode pNode = PersonnelTree.Single.GetNode(CurrentParams.PersonnelID);
+                    // A person ID missing from the tree falls back to the person bound to the card.
+                    BaseViewNode pNode = PersonnelTree.Single.GetNode(CurrentParams.PersonnelID) ?? (cardNode != null ? PersonnelTree.Single.GetNode((cardNode.ObjectInfo as Card).PersonnelID) : null);
 
-                    if (cardNode != null || pNode != null)
+                    if (pNode != null)
                     {
                         BindPersonnel = pNode.ObjectInfo as Personnel;
                         // With no card given, the person's first bound card is used.
                         BindCard = (cardNode != null) ? cardNode.ObjectInfo as Card : CardHelper.Single.GetBindingCardInfo((pNode.ObjectInfo as Personnel).ID)[0];
 
-                        // Only the Door type is handled. Any other TypeID reaches no case, so
-                        // resultAction is never called.
+                        // Only the Door type is handled. Any other TypeID answers ParamsError.
                         ObjectType typeId = (ObjectType)CurrentParams.TypeID;
                         switch (typeId)
                         {
@@ -332,6 +332,10 @@ namespace Selnetix.YKT.Handler
 
                                                 });
                                             }
+                                            else
+                                            {
+                                                resultAction(YKTResultCode.ParamsError);
+                                            }
                                         }
                                         else
                                         {
@@ -368,6 +372,10 @@ namespace Selnetix.YKT.Handler
 
                                                 });
                                             }
+                                            else
+                                            {
+                                                resultAction(YKTResultCode.ParamsError);
+                                            }
                                         }
                                     }
                                     else
@@ -376,6 +384,9 @@ namespace Selnetix.YKT.Handler
                                     }
                                 });
 
+                                break;
+                            default:
+                                resultAction(YKTResultCode.ParamsError);
                                 break;
                         }
                     }
@@ -394,6 +405,7 @@ namespace Selnetix.YKT.Handler
             catch (Exception ex)
             {
                 Log.WriteLog(string.Format("执行命令 类型：{0} 异常，原因：{1}", Key, ex.Message));
+                resultAction(YKTResultCode.OperatorFaild);
             }
 
         }

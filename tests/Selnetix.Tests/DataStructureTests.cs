@@ -185,6 +185,62 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void Personnel_UpdateWithEmptyPasswordCardAndFaceData_IsSavedOnMySql()
+        {
+            string db = ServiceDatabase();
+            try
+            {
+                var person = new Personnel { ID = 4, Name = "p", Parent = new IdentityGUID(ObjectType.Organize, 1, 0) };
+                Assert.True(Run(person.Insert).Item1);
+
+                person.Name = "q";
+                person.PasswordData = new byte[0]; person.CardNoData = new byte[0]; person.FaceData = new byte[0];
+                var updated = Run(person.Update);
+                Assert.True(updated.Item1, updated.Item2);
+                Assert.Equal("q", Query(db, "SELECT Name FROM Personnel").Rows[0][0]);
+            }
+            finally
+            {
+                MariaDb.DropDatabase(db);
+            }
+        }
+
+        [Fact]
+        public void ObjectInfoManager_GetReletion_ReturnsTheContainersChildren()
+        {
+            string db = ServiceDatabase();
+            try
+            {
+                Query(db, "INSERT INTO Relation VALUES (2, 1, 0, 6, 5, 0); SELECT 1");
+                var children = Wait<HashSet<IdentityGUID>>(done => new ObjectInfoManager().GetReletion(new IdentityGUID(ObjectType.Organize, 1, 0), done));
+                Assert.Equal(new[] { new IdentityGUID(ObjectType.Group, 5, 0) }, children);
+            }
+            finally
+            {
+                MariaDb.DropDatabase(db);
+            }
+        }
+
+        [Fact]
+        public void ObjectInfoManager_GetAllEntity_ListsTheGroups()
+        {
+            string db = FactoryDatabase("ds", typeof(Group));
+            try
+            {
+                var group = BaseObject.Create(ObjectType.Group);
+                group.ID = 3; group.Name = "g";
+                Assert.True(Run(group.Insert).Item1);
+                Assert.True(BaseObjectManager.TryGetInstanceManager(ObjectType.Group, out var manager));
+                var groups = Wait<List<BaseObject>>(done => manager.GetAllEntity(ObjectType.Group, (ok, list) => done(list), false));
+                Assert.Equal(new[] { 3 }, groups.Select(g => g.ID));
+            }
+            finally
+            {
+                MariaDb.DropDatabase(db);
+            }
+        }
+
+        [Fact]
         public void TripRecord_OfOneAndAHalfHours_IsStoredUnderACommaDecimalCulture()
         {
             string db = ServiceDatabase();
