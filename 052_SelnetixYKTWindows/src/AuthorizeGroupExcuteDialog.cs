@@ -193,6 +193,10 @@ namespace Selnetix.YKT.Windows
                     f396ParamsInfo.Group.Fri = new List<string>() { "00002359" };
                     f396ParamsInfo.Group.Sat = new List<string>() { "00002359" };
 
+                    CU5816AuthorizeParamsInfo cu5816ParamsInfo = null;
+                    cu5816ParamsInfo = new CU5816AuthorizeParamsInfo();
+                    cu5816ParamsInfo.InitDefaultValue();
+
                     CommFunction.AsynForeachList<BaseAuthorize>(baseAuthorizeList, (authorizeItem, nextAction) =>
                        {
                            List<DoorInfoRecord> filterDoorList = null;
@@ -225,6 +229,10 @@ namespace Selnetix.YKT.Windows
                                case ObjectType.F396Door:
                                    filterDoorList = f396DoorList;
                                    paramsInfo = f396ParamsInfo;
+                                   break;
+                               case ObjectType.Door:
+                                   filterDoorList = cu5816DoorList;
+                                   paramsInfo = cu5816ParamsInfo;
                                    break;
                                default: break;
                            }
