@@ -738,7 +738,7 @@ namespace Selnetix.YKT.Windows
                 {
                     MessageBoxEx.ShowDialog(Language.LanguageManager.GetString(CommKey.Comm_Key1351), MessageBoxButtons.YesNO, delegate(DialogResultEx dialogResult2)
                     {
-                        if (dialogResult2 == DialogResultEx.NO)
+                        if (dialogResult2 == DialogResultEx.Yes)
                         {
                             YKTCmdHelper.Cmd0x8040033((resultCode) =>
                             {
