@@ -427,7 +427,14 @@ namespace Selnetix.YKT.Windows
                                                 {
                                                     resultAction(tmpList, false);
                                                     tmpList.Clear();
+                                                    // The next controller starts only after the
+                                                    // saves, so tmpList still holds this one's results.
+                                                    if (isFinished)
+                                                    {
+                                                        nextAction2();
+                                                    }
                                                 });
+                                        return;
                                     }
                                     else
                                     {
