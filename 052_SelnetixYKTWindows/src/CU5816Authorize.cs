@@ -394,7 +394,14 @@ namespace Selnetix.YKT.Windows
                                     {
                                         resultAction.Invoke(tmpList, false);
                                         tmpList.Clear();
+                                        // The next controller starts only after the saves, so
+                                        // tmpList still holds this one's results.
+                                        if (isFinished)
+                                        {
+                                            nextAction2.Invoke();
+                                        }
                                     });
+                                return;
                             }
                             else
                             {
