@@ -361,14 +361,11 @@ namespace Selnetix.YKT.Windows
             string msgDecript = "获取某类型的全部对象";
             Excute(msgDecript, CloudMessageID.Cloud_0x00050006, resultMsg => 
             {
-                // A null reply is reported as UndefinedError with a null list; callers must handle
-                // null here, unlike the commands above that return empty collections.
-                if (resultMsg != null)
+                // A null or empty reply is reported as UndefinedError with a null list; callers must
+                // handle null here, unlike the commands above that return empty collections.
+                if (resultMsg != null && resultMsg.MessageData.Count > 0)
                 {
-                    if (resultMsg.MessageData.Count > 0)
-                    {
-                        resultAction(resultMsg.Head.ResultCode, resultMsg.MessageData[0] as List<BaseObject>);
-                    }
+                    resultAction(resultMsg.Head.ResultCode, resultMsg.MessageData[0] as List<BaseObject>);
                 }
                 else
                 {
@@ -382,13 +379,10 @@ namespace Selnetix.YKT.Windows
             string msgDecript = "获取某容器的全部对象";
             Excute(msgDecript, CloudMessageID.Cloud_0x00050007, resultMsg =>
             {
-                // A null reply gives UndefinedError with a null dictionary.
-                if (resultMsg != null)
+                // A null or empty reply gives UndefinedError with a null dictionary.
+                if (resultMsg != null && resultMsg.MessageData.Count > 0)
                 {
-                    if (resultMsg.MessageData.Count > 0)
-                    {
-                        resultAction(resultMsg.Head.ResultCode, resultMsg.MessageData[0] as Dictionary<ObjectType, List<BaseObject>>);
-                    }
+                    resultAction(resultMsg.Head.ResultCode, resultMsg.MessageData[0] as Dictionary<ObjectType, List<BaseObject>>);
                 }
                 else
                 {
@@ -403,12 +397,9 @@ namespace Selnetix.YKT.Windows
             Excute(msgDecript, CloudMessageID.Cloud_0x00050008, resultMsg =>
             {
                 // Same handling as Cmd0x5007, limited to the object types passed in paramList.
-                if (resultMsg != null)
+                if (resultMsg != null && resultMsg.MessageData.Count > 0)
                 {
-                    if (resultMsg.MessageData.Count > 0)
-                    {
-                        resultAction(resultMsg.Head.ResultCode, resultMsg.MessageData[0] as Dictionary<ObjectType, List<BaseObject>>);
-                    }
+                    resultAction(resultMsg.Head.ResultCode, resultMsg.MessageData[0] as Dictionary<ObjectType, List<BaseObject>>);
                 }
                 else
                 {
@@ -469,13 +460,10 @@ namespace Selnetix.YKT.Windows
             string msgDecript = "通过绑定的服务点获取所有父对象";
             Excute(msgDecript, CloudMessageID.Cloud_0x0005000D, resultMsg =>
              {
-                 // A null reply gives UndefinedError with a null dictionary, matching Cmd0x5007.
-                 if (resultMsg != null)
+                 // A null or empty reply gives UndefinedError with a null dictionary, matching Cmd0x5007.
+                 if (resultMsg != null && resultMsg.MessageData.Count > 0)
                  {
-                     if (resultMsg.MessageData.Count > 0)
-                     {
-                         resultAction(resultMsg.Head.ResultCode, resultMsg.MessageData[0] as Dictionary<ObjectType, List<BaseObject>>);
-                     }
+                     resultAction(resultMsg.Head.ResultCode, resultMsg.MessageData[0] as Dictionary<ObjectType, List<BaseObject>>);
                  }
                  else
                  {
