@@ -25,9 +25,9 @@ namespace Selnetix.YKT.Windows
             CacheList = new List<BaseNotifyPropertyChanged>();
             RecordList = new ObservableCollection<BaseNotifyPropertyChanged>();
             BaseViewNode node = DeviceTreeHelper.Single.TreeView.FocusNode;
-            // Nodes of the NORMAL_PEOPLEGROUP type are collected, and only those that turn out to
-            // be network or serial controllers become rows.
-            List<BaseViewNode> personnelNodeList = DeviceTreeHelper.Single.GetSpecifyTypeNodes(node, ObjectType.Group);
+            // Device nodes are collected, and only those that turn out to be network or serial
+            // controllers become rows.
+            List<BaseViewNode> personnelNodeList = DeviceTreeHelper.Single.GetSpecifyTypeNodes(node, ObjectType.Device);
 
             // The records are built on a worker thread. CacheList is touched only on the
             // dispatcher, so the grid is updated on the UI thread.

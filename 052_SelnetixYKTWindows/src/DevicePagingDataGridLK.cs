@@ -132,7 +132,7 @@ namespace Selnetix.YKT.Windows
             //点击的是某台设备
             if (viewNode.ObjectInfo.ServiceID > 0)
             {
-                List<BaseViewNode> rePersonnelNodes = LKDeviceTreeHelper.Single.GetSpecifyTypeNodes(viewNode, ObjectType.Personnel);
+                List<BaseViewNode> rePersonnelNodes = LKDeviceTreeHelper.Single.GetSpecifyTypeNodes(viewNode, ObjectType.MJNetDevice);
 
                 rePersonnelNodes.ForEach((c) =>
                     {
@@ -161,7 +161,7 @@ namespace Selnetix.YKT.Windows
                 // to an empty grid.
                 if (serviceIDList.Count > 0)
                 {
-                    List<BaseViewNode> rePersonnelNodes = LKDeviceTreeHelper.Single.GetSpecifyTypeNodes(serviceIDList, ObjectType.Personnel);
+                    List<BaseViewNode> rePersonnelNodes = LKDeviceTreeHelper.Single.GetSpecifyTypeNodes(serviceIDList, ObjectType.MJNetDevice);
 
                     rePersonnelNodes.ForEach((c) =>
                         {
