@@ -447,6 +447,8 @@ namespace Selnetix.YKT.Windows
         {
             if (filterPoint != null)
             {
+                // 绑定的节点，以及其下有绑定节点的上级节点都要保留（递归时filterPoint只有一个节点）
+                Func<BaseViewNode, bool> isBound = n => BindServicePoint.Contains(n.Identity) || n.FindChildrenAll(d => BindServicePoint.Contains(d.Identity));
                 filterPoint.ToList().ForEach(c =>
                 {
                     // Bound points are looked up only in the service-0 dictionary, the one filled
@@ -456,10 +458,10 @@ namespace Selnetix.YKT.Windows
                     if (currrentNode != null)
                     {
                         // Each pass removes the current Next sibling, so Next then points at the
-                        // following one. The loop stops at the first sibling that is bound, is not
-                        // a tree object, or is a service group. Service groups are never removed
-                        // here, so the group structure stays visible.
-                        while (currrentNode.Next != null && !filterPoint.Contains(currrentNode.Next.Identity) && BaseObject.IsTreeObjectOf(currrentNode.Next.Identity.TypeID) && currrentNode.Next.Identity.TypeID != ObjectType.NoDistributionGroup)
+                        // following one. The loop stops at the first sibling that is bound or holds
+                        // a bound node, is not a tree object, or is a service group. Service groups
+                        // are never removed here, so the group structure stays visible.
+                        while (currrentNode.Next != null && !isBound(currrentNode.Next) && BaseObject.IsTreeObjectOf(currrentNode.Next.Identity.TypeID) && currrentNode.Next.Identity.TypeID != ObjectType.NoDistributionGroup)
                         {//要删除当前节点的所有子节点
                             if (currrentNode.Next.Items != null)
                                 for (int i = 0; i < currrentNode.Next.Items.Count; i++)
@@ -475,7 +477,7 @@ namespace Selnetix.YKT.Windows
                         }
                         // Same sweep in the other direction, removing unbound siblings before the
                         // bound node.
-                        while (currrentNode.Preview != null && !filterPoint.Contains(currrentNode.Preview.Identity) && BaseObject.IsTreeObjectOf(currrentNode.Preview.Identity.TypeID) && currrentNode.Preview.Identity.TypeID != ObjectType.NoDistributionGroup)
+                        while (currrentNode.Preview != null && !isBound(currrentNode.Preview) && BaseObject.IsTreeObjectOf(currrentNode.Preview.Identity.TypeID) && currrentNode.Preview.Identity.TypeID != ObjectType.NoDistributionGroup)
                         {//要删除当前节点的所有子节点
                             if (currrentNode.Preview.Items != null)
                                 for (int i = 0; i < currrentNode.Preview.Items.Count; i++)
@@ -487,18 +489,22 @@ namespace Selnetix.YKT.Windows
                         }
                     }
 
-                    // The function calls itself for each unbound sibling and then for the parent.
-                    // The parent pass removes the parent's own unbound neighbours, so the filter
-                    // climbs toward the root. It stops when a node is not found under service 0 or
-                    // has no parent.
+                    // Unbound siblings the sweeps above did not reach are removed with their
+                    // children, and then the function calls itself for the parent. The parent pass
+                    // removes the parent's own unbound neighbours, so the filter climbs toward the
+                    // root. It stops when a node is not found under service 0 or has no parent.
                     if (currrentNode != null && currrentNode.Parent != null)
                     {
                         if (currrentNode.Parent.Items != null)
                         {
-                            foreach (BaseViewNode node in currrentNode.Parent.Items)
+                            foreach (BaseViewNode node in currrentNode.Parent.Items.ToList())
                             {
-                                if (node.Identity.TypeID != ObjectType.NoDistributionGroup && !filterPoint.Contains(node.Identity))
-                                    FilterNodeByBindPoint(new HashSet<IdentityGUID>() { node.Identity });//递归查找 防止漏删
+                                if (node.Identity.TypeID != ObjectType.NoDistributionGroup && !isBound(node))
+                                {//删除未绑定的兄弟节点及其子节点 防止漏删
+                                    if (node.Items != null)
+                                        node.Items.ToList().ForEach(child => RemoveNode(child.Identity));
+                                    RemoveNode(node.Identity);
+                                }
                             }
                         }
                         FilterNodeByBindPoint(new HashSet<IdentityGUID>() { currrentNode.Parent.Identity });//递归查找 防止漏删
