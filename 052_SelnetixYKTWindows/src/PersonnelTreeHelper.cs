@@ -663,14 +663,14 @@ namespace Selnetix.YKT.Windows
                                 //1319	门禁控制器 %1 删除授权记录 卡号 %2 ，结果：%3
                                 if (YKTResultCodeHelper.IsError(deleteResult.Head.ResultCode))
                                 {
-                                    // 权限授权不成功则不继续授权
+                                    // 删除授权不成功则记下此卡，不删除此卡
                                     MessageBoxEx.ShowDialog(string.Format(LanguageManager.GetString(CommKey.Comm_Key1319),
                                     deviceNodeTD.NodeName, cardAuthorize.CardNo, LanguageManager.GetString(deleteResult.Head.ResultCode)), MessageBoxButtons.OK, MessageBoxType.Error);
-                                    // On a device error, the card is flagged and its authorisation
-                                    // loop stops here. The card's completion and any later cards
-                                    // do not run, so the flag only affects a later pass over the
-                                    // same ID.
+                                    // On a device error, the card is flagged and the loop goes
+                                    // on, so the card's completion keeps its server record and the
+                                    // later cards still run.
                                     errorCardIDList.Add(cardAuthorize.CardID);
+                                    nextAction2();
                                 }
                                 else
                                 {
