@@ -579,12 +579,14 @@ namespace Selnetix.YKT.Windows
         /// </summary>
         private void FilterNodeByBindPoint(HashSet<IdentityGUID> filterPoint)
         {
-            // For each bound point, its siblings that are not bound, are tree objects and are not
-            // service groups are removed, after it and then before it. The same rule is then
-            // applied at each level up through its parents, so only the branches leading to bound
-            // points stay.
+            // For each bound point, its siblings that are not bound and hold no bound node, are
+            // tree objects and are not service groups are removed, after it and then before it.
+            // The same rule is then applied at each level up through its parents, so only the
+            // branches leading to bound points stay.
             if (filterPoint != null)
             {
+                // 绑定的节点，以及其下有绑定节点的上级节点都要保留（递归时filterPoint只有一个节点）
+                Func<BaseViewNode, bool> isBound = n => this.BindServicePoint.Contains(n.Identity) || n.FindChildrenAll(d => this.BindServicePoint.Contains(d.Identity));
                 List<IdentityGUID> ids = filterPoint.ToList();
                 ids.ForEach(c =>
                 {
@@ -595,7 +597,7 @@ namespace Selnetix.YKT.Windows
                     {
                         // Sibling service groups are always kept, so the unassigned group and
                         // other groups stay visible even when they are not bound.
-                        while (index.Next != null && !filterPoint.Contains(index.Next.Identity) && BaseObject.IsTreeObjectOf(index.Next.Identity.TypeID)
+                        while (index.Next != null && !isBound(index.Next) && BaseObject.IsTreeObjectOf(index.Next.Identity.TypeID)
                         && index.Next.Identity.TypeID != ObjectType.NoDistributionGroup)
                         {
                             if (index.Next.Items != null)
@@ -608,7 +610,7 @@ namespace Selnetix.YKT.Windows
                             this.RemoveNode(index.Next.Identity);
                         }
 
-                        while (index.Preview != null && !filterPoint.Contains(index.Preview.Identity)
+                        while (index.Preview != null && !isBound(index.Preview)
                         && BaseObject.IsTreeObjectOf(index.Preview.Identity.TypeID) && index.Preview.Identity.TypeID != ObjectType.NoDistributionGroup)
                         {
                             if (index.Preview.Items != null)
@@ -621,18 +623,20 @@ namespace Selnetix.YKT.Windows
                             this.RemoveNode(index.Preview.Identity);
                         }
                     }
-                    // Unbound siblings of the bound node are filtered as though they were bind
-                    // points themselves, then the parent is filtered so that the pruning continues
-                    // one level up.
+                    // Unbound siblings the sweeps above did not reach are removed with their
+                    // children, then the parent is filtered so that the pruning continues one
+                    // level up.
                     if (index != null && index.Parent != null)
                     {
                         if (index.Parent.Items != null)
                         {
-                            foreach (var item in index.Parent.Items)
+                            foreach (var item in index.Parent.Items.ToList())
                             {
-                                if (item.Identity.TypeID != ObjectType.NoDistributionGroup && !filterPoint.Contains(item.Identity))
+                                if (item.Identity.TypeID != ObjectType.NoDistributionGroup && !isBound(item) && BaseObject.IsTreeObjectOf(item.Identity.TypeID))
                                 {
-                                    this.FilterNodeByBindPoint(new HashSet<IdentityGUID>() { item.Identity });
+                                    if (item.Items != null)
+                                        item.Items.ToList().ForEach(child => this.RemoveNode(child.Identity));
+                                    this.RemoveNode(item.Identity);
                                 }
                             }
                         }

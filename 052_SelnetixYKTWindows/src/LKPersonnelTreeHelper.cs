@@ -499,7 +499,7 @@ namespace Selnetix.YKT.Windows
                         {
                             foreach (BaseViewNode node in currrentNode.Parent.Items.ToList())
                             {
-                                if (node.Identity.TypeID != ObjectType.NoDistributionGroup && !isBound(node))
+                                if (node.Identity.TypeID != ObjectType.NoDistributionGroup && !isBound(node) && BaseObject.IsTreeObjectOf(node.Identity.TypeID))
                                 {//删除未绑定的兄弟节点及其子节点 防止漏删
                                     if (node.Items != null)
                                         node.Items.ToList().ForEach(child => RemoveNode(child.Identity));
