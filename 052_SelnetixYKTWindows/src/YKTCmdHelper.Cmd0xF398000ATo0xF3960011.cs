@@ -89,7 +89,7 @@ namespace Selnetix.YKT.Windows
                     resultAction(YKTResultCode.MsgError);
                 }
             }
-            , new object[] { ip });
+            , new object[] { ip, queryTime });
         }
 
         /// <summary>

@@ -81,6 +81,16 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void F398DeleteGateLog_SentByTheClient_CarriesTheQueryTime()
+        {
+            // Cmd0xF398000B sends 0x39800B; 038's analyzer and MsgHandler_F398000B take the device IP at 0 and the time at 1.
+            var queryTime = new DateTime(2026, 12, 1, 8, 0, 0);
+            var sent = ClientTests.RequestAtService(() => YKTCmdHelper.Cmd0xF398000B("127.0.0.1", queryTime, rc => { }));
+            Assert.IsType<Selnetix.YKT.Handler.MessageBagProcessor.F390.MsgHandler_F398000B>(Processor(sent.Head.MsgID));
+            Assert.Equal(new object[] { "127.0.0.1", queryTime }, sent.MessageData);
+        }
+
+        [Fact]
         public void CU5816ARevoke_SentByTheClient_ReachesItsProcessorAndItsReplyStaysOK()
         {
             // PersonnelTreeHelper's revoke on a CU5816A device: Cmd0x000B sends 0x5816038.
