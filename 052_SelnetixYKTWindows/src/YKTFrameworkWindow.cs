@@ -225,10 +225,13 @@ namespace Selnetix.YKT.Windows
                     CustomControl.MessageBoxButtons.YesNO,
                     (dialgoResult) =>
                     {
-                        // Restarts whichever button is pressed, because the result is not checked;
-                        // the saved language already takes effect on the next start either way.
-                        IsIgnoreClose = true;
-                        RestartApplication();
+                        // Only Yes restarts now; with No the saved language takes effect on the
+                        // next start.
+                        if (dialgoResult == DialogResultEx.Yes)
+                        {
+                            IsIgnoreClose = true;
+                            RestartApplication();
+                        }
                     });
             }
         }
