@@ -44,9 +44,10 @@ namespace Selnetix.YKT.Windows
                     }, identityGuid);
                 };
 
-                // FocusNode.TypeID is dereferenced here before the null check inside this branch,
-                // so a null FocusNode throws at this line.
-                if (DataStructure.BaseObject.IsSubclassOf((DataStructure.ObjectType)base.FocusNode.TypeID, DataStructure.ObjectType.Service)
+                // A null FocusNode enters this branch so its null check reports the missing node
+                // before TypeID is read.
+                if (base.FocusNode == null
+                    || DataStructure.BaseObject.IsSubclassOf((DataStructure.ObjectType)base.FocusNode.TypeID, DataStructure.ObjectType.Service)
                     || DataStructure.BaseObject.IsSubclassOf((DataStructure.ObjectType)base.FocusNode.TypeID, DataStructure.ObjectType.DeviceServer))
                 {
                     if (base.FocusNode != null)
