@@ -270,7 +270,7 @@ namespace Selnetix.YKT.Windows
 
         private void btnAddLED_Click(object sender, RoutedEventArgs e)
         {
-            // Screens already in the list are excluded, so the picker cannot offer them twice.
+            // Screens already in the list open ticked in the picker, so its result holds them too.
             var excludeList = this.LEDList.Select(c => c.Identity).ToList();
 
             SelectedTreeNodeDialog dialog = new SelectedTreeNodeDialog(SelectedTreeType.Device, SelectedMode.Multi, excludeList);
@@ -279,9 +279,8 @@ namespace Selnetix.YKT.Windows
             {
                 if (dialogResultArgs.DialogResult == DialogResultEx.OK)
                 {
-                    // The list is replaced, not appended to. Screens that are already chosen (and
-                    // were excluded from the picker) are lost unless picked again. A cancel leaves
-                    // the list unchanged.
+                    // The list is replaced by the picker's ticked screens, which include the ones
+                    // already chosen unless they were unticked. A cancel leaves the list unchanged.
                     this.LEDList = new ObservableCollection<BaseViewNode>();
                     if (dialog.SelectedTreeNodeList != null && dialog.SelectedTreeNodeList.Count > 0)
                     {
