@@ -249,10 +249,10 @@ namespace Selnetix.YKT.Windows
                         {
                             recordList.AsynForeachList<BaseViewNode>((deleteObj, nextAction) =>
                             {
-                                // nextAction is never called here. Whether the iteration goes past
-                                // the first item, or reaches the completion message, depends on
-                                // AsynForeachList.
+                                // nextAction moves on to the next screen; after the last one the
+                                // completion message is shown.
                                 LEDList.Remove(deleteObj);
+                                nextAction();
                             }, () =>
                             {
                                 MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key779));
