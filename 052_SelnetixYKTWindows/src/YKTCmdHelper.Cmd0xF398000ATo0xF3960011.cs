@@ -84,7 +84,7 @@ namespace Selnetix.YKT.Windows
                 }
                 else
                 {
-                    // A null reply is reported as DataAnalysisFailed so the callback always
+                    // A null reply is reported as MsgError so the callback always
                     // receives a code, even when no message came back.
                     resultAction(YKTResultCode.MsgError);
                 }
