@@ -101,7 +101,7 @@ namespace Selnetix.YKT.Devices
 
                         if (null != resultAction)
                         {
-                            resultAction(1 == AnHandleIndex);
+                            resultAction(0 < AnHandleIndex);
                         }
 
                         // Cleared only after the result callback runs, so a Connect issued from
@@ -119,7 +119,7 @@ namespace Selnetix.YKT.Devices
 
                     if (null != resultAction)
                     {
-                        resultAction(1 == AnHandleIndex);
+                        resultAction(0 < AnHandleIndex);
                     }
                 }
             }

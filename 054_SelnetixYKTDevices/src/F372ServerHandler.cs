@@ -144,7 +144,7 @@ namespace Selnetix.YKT.Devices
                         {
                             OnDeviceDisConnect(new DeviceEventArgs(this));
                         }
-                        resultAction?.Invoke(AnHandleIndex == 1);
+                        resultAction?.Invoke(AnHandleIndex > 0);
                         isConnectBusy = false;
                     });
                 }
@@ -155,7 +155,7 @@ namespace Selnetix.YKT.Devices
                     // This only catches failures to start the task. Exceptions inside the task are
                     // not caught here, and isConnectBusy would stay set.
                     Log.WriteLog($"连接F372设备异常 IP:{device.IP} 端口：{ServerPort} 原因：{ex.Message}");
-                    resultAction?.Invoke(AnHandleIndex == 1);
+                    resultAction?.Invoke(AnHandleIndex > 0);
                 }
             }
             else

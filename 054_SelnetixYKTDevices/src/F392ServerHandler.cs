@@ -89,7 +89,7 @@ namespace Selnetix.YKT.Devices
 
                         if (resultAction != null)
                         {
-                            resultAction(AnHandleIndex == 1);
+                            resultAction(AnHandleIndex > 0);
                         }
                         isConnectBusy = false;
                     }));
@@ -100,7 +100,7 @@ namespace Selnetix.YKT.Devices
                     Log.WriteLog(string.Format("连接F392设备异常 IP:{0} 端口：{1} 原因：{2}", tmpObj.IP, ServerPort, ex.Message));
                     if (resultAction != null)
                     {
-                        resultAction(AnHandleIndex == 1);
+                        resultAction(AnHandleIndex > 0);
                     }
                 }
             }
