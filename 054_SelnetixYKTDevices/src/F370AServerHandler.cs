@@ -2133,8 +2133,6 @@ namespace Selnetix.YKT.Devices
                             case BackupNumber.BACKUP_CARD:
                                 byte[] cardNum = new byte[40];
                                 Array.Copy(p_Template, cardNum, 40);
-                                // UInt32.Parse throws on non-numeric card text. The exception is
-                                // not caught in this method.
                                 record.CardNo = p_Passworld;
                                 record.CardNoData = cardNum;
                                 if (record.CardNo == 0)
@@ -2142,7 +2140,11 @@ namespace Selnetix.YKT.Devices
                                     string cardStr = showCardorPasswd(cardNum);
                                     if (!string.IsNullOrWhiteSpace(cardStr))
                                     {
-                                        record.CardNo = UInt32.Parse(cardStr);
+                                        uint cardNo;
+                                        if (UInt32.TryParse(cardStr.Split('\0')[0], out cardNo))
+                                        {
+                                            record.CardNo = cardNo;
+                                        }
                                     }
                                 }
                                 record.Feature |= FeatureType.IDCard;
@@ -2216,7 +2218,11 @@ namespace Selnetix.YKT.Devices
                                 string cardStr = showCardorPasswd(cardNum);
                                 if (!string.IsNullOrWhiteSpace(cardStr))
                                 {
-                                    devObj.CardNo = UInt32.Parse(cardStr);
+                                    uint cardNo;
+                                    if (UInt32.TryParse(cardStr.Split('\0')[0], out cardNo))
+                                    {
+                                        devObj.CardNo = cardNo;
+                                    }
                                 }
                             }
                             devObj.Feature |= FeatureType.IDCard;

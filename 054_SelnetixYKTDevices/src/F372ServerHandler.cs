@@ -2096,10 +2096,13 @@ namespace Selnetix.YKT.Devices
                                     var cardStr = this.showCardorPasswd(cardBuff);
                                     if (!string.IsNullOrWhiteSpace(cardStr))
                                     {
-                                        // Unlike the password path, this uses Parse rather than
-                                        // TryParse. Non-numeric card text throws out of the whole
-                                        // import.
-                                        record.CardNo = uint.Parse(cardStr);
+                                        // As on the password path, the text is cut at the first
+                                        // NUL, and text that does not parse leaves the card at 0.
+                                        uint cardNo;
+                                        if (uint.TryParse(cardStr.Split('\0')[0], out cardNo))
+                                        {
+                                            record.CardNo = cardNo;
+                                        }
                                     }
                                 }
                                 record.Feature |= FeatureType.IDCard;
@@ -2173,7 +2176,11 @@ namespace Selnetix.YKT.Devices
                                     var cardStr = this.showCardorPasswd(cardBuff);
                                     if (!string.IsNullOrWhiteSpace(cardStr))
                                     {
-                                        record.CardNo = uint.Parse(cardStr);
+                                        uint cardNo;
+                                        if (uint.TryParse(cardStr.Split('\0')[0], out cardNo))
+                                        {
+                                            record.CardNo = cardNo;
+                                        }
                                     }
                                 }
                                 record.Feature |= FeatureType.IDCard;

@@ -2006,7 +2006,11 @@ namespace Selnetix.YKT.Devices
 									string result12 = showCardorPasswd( cardBuff );
 									if ( !string.IsNullOrWhiteSpace( result12 ) )
 									{
-										personnel.CardNo = uint.Parse( result12 );
+										uint cardNo;
+										if ( uint.TryParse( result12.Split( '\0' )[0], out cardNo ) )
+										{
+											personnel.CardNo = cardNo;
+										}
 									}
 								}
 								personnel.Feature |= FeatureType.IDCard;
@@ -2081,7 +2085,11 @@ namespace Selnetix.YKT.Devices
 									string result12 = showCardorPasswd( cardBuff );
 									if ( !string.IsNullOrWhiteSpace( result12 ) )
 									{
-										personnel.CardNo = uint.Parse( result12 );
+										uint cardNo;
+										if ( uint.TryParse( result12.Split( '\0' )[0], out cardNo ) )
+										{
+											personnel.CardNo = cardNo;
+										}
 									}
 								}
 								personnel.Feature |= FeatureType.IDCard;
@@ -2786,8 +2794,8 @@ namespace Selnetix.YKT.Devices
 		/// <summary>
 		/// Parses raw password or card enrolment data into text. Bytes 0..7 hold a tag, and the
 		/// payload runs from byte 8 up to the first zero byte. An "IDC" tag yields a card number
-		/// and a "PWD" tag yields a decrypted password. Any other tag, or an empty payload, returns
-		/// an empty string. The input must be at least 8 bytes long, because the payload array is
+		/// and a "PWD" tag yields a decrypted password. Any other tag, an empty payload, or card text
+		/// that is no number returns an empty string. The input must be at least 8 bytes long, because the payload array is
 		/// sized as length minus 8.
 		/// </summary>
 		public string showCardorPasswd( byte[] byteCurrEnrollDate )
@@ -2838,7 +2846,11 @@ namespace Selnetix.YKT.Devices
 
 			if ( strAlgVer.StartsWith( "IDC" ) )//卡号
 			{
-				long ll = Convert.ToInt64( System.Text.Encoding.ASCII.GetString( realCurrentEnrollDate ) );
+				long ll;
+				if ( !long.TryParse( System.Text.Encoding.ASCII.GetString( realCurrentEnrollDate ), out ll ) )
+				{
+					return string.Empty;
+				}
 				if ( ll < 0 )
 				{
 					// A negative parsed value is mapped into the unsigned 32-bit range. For

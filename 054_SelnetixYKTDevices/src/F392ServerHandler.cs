@@ -2357,9 +2357,11 @@ namespace Selnetix.YKT.Devices
                                     var str = showCardorPasswd(data);
                                     if (!string.IsNullOrWhiteSpace(str))
                                     {
-                                        // Card text is parsed with uint.Parse, so non-numeric text
-                                        // throws here instead of being skipped.
-                                        item.CardNo = uint.Parse(str);
+                                        UInt32 cardNo;
+                                        if (uint.TryParse(str.Split('\0')[0], out cardNo))
+                                        {
+                                            item.CardNo = cardNo;
+                                        }
                                     }
                                 }
                                 item.Feature |= FeatureType.IDCard;
@@ -2435,7 +2437,11 @@ namespace Selnetix.YKT.Devices
                                     var str = showCardorPasswd(data);
                                     if (!string.IsNullOrWhiteSpace(str))
                                     {
-                                        item.CardNo = uint.Parse(str);
+                                        UInt32 cardNo;
+                                        if (uint.TryParse(str.Split('\0')[0], out cardNo))
+                                        {
+                                            item.CardNo = cardNo;
+                                        }
                                     }
                                 }
                                 item.Feature |= FeatureType.IDCard;

@@ -26,6 +26,13 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void F390CardEnrollData_WithNonNumericText_DecodesToEmpty()
+        {
+            byte[] data = F370_390_Util.getCard("12AB"); // a card entry of an imported file whose text is no number
+            Assert.Equal("", new F390ServerHandler(new F390CommDevice()).showCardorPasswd(data));
+        }
+
+        [Fact]
         public void F398RequestAfterTheKeyIsSet_SendsTheNewKey()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
