@@ -2167,7 +2167,6 @@ namespace Selnetix.YKT.Devices
 					 {
 						 record.Name = new string( ' ', 256 );
 					 }
-					 result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_Face );
 					 if ( record.FaceBuffer.Length > 1 )
 					 {
 						 result = F370_390_SDK.FK_USBSetOneEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_Face, ( int ) record.MachinePrivilege,
