@@ -2526,7 +2526,6 @@ namespace Selnetix.YKT.Devices
                         {
                             record.Name = new string(' ', 256);
                         }
-                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face);
                         if (record.FaceBuffer.Length > 1)
                         {
                             result = F392SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face, (Int32)record.MachinePrivilege, record.FaceBuffer, (Int32)record.Password, record.IsUse ? 1 : 0, record.Name);
