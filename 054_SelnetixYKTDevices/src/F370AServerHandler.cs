@@ -658,7 +658,7 @@ namespace Selnetix.YKT.Devices
                                     userInfoDic[tmpPersonnelID].FaceCount += 1;
                                     break;
                                 default:
-                                    userInfoDic[tmpPersonnelID].Feature = userInfoDic[tmpPersonnelID].Feature + (int)FeatureType.Fingerprint;
+                                    userInfoDic[tmpPersonnelID].Feature |= FeatureType.Fingerprint;
                                     userInfoDic[tmpPersonnelID].FingerCount += 1;
                                     break;
                             }
@@ -2241,7 +2241,7 @@ namespace Selnetix.YKT.Devices
                             }
                             devObj.FingerCount += 1;
                             devObj.FingerBuffer.Add(index, FpNum);
-                            devObj.Feature = devObj.Feature + (int)FeatureType.Fingerprint;
+                            devObj.Feature |= FeatureType.Fingerprint;
                             break;
                     }
                 }

@@ -2122,8 +2122,6 @@ namespace Selnetix.YKT.Devices
                                 // found in the file.
                                 while (record.FingerBuffer.ContainsKey(fingerIndex)) { fingerIndex++; }
                                 record.FingerBuffer.Add(fingerIndex, fingerBuffer);
-                                // Feature is added to here rather than OR-ed, so a second
-                                // fingerprint for the same user adds the Finger bit again.
                                 record.Feature += (int)FeatureType.Fingerprint;
                                 record.FingerCount += 1;
                                 break;
@@ -2196,7 +2194,7 @@ namespace Selnetix.YKT.Devices
                                 var fingerIndex = 0;
                                 while (record.FingerBuffer.ContainsKey(fingerIndex)) { fingerIndex++; }
                                 record.FingerBuffer.Add(fingerIndex, fingerBuffer);
-                                record.Feature += (int)FeatureType.Fingerprint;
+                                record.Feature |= FeatureType.Fingerprint;
                                 record.FingerCount += 1;
                                 break;
                         }

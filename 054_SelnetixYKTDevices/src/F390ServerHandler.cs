@@ -716,7 +716,7 @@ namespace Selnetix.YKT.Devices
 								personnelDic[personnelId].FaceCount += 1;
 								break;
 							default:
-								personnelDic[personnelId].Feature += ( int ) FeatureType.Fingerprint;
+								personnelDic[personnelId].Feature |= FeatureType.Fingerprint;
 								personnelDic[personnelId].FingerCount += 1;
 								break;
 						}
@@ -2111,7 +2111,7 @@ namespace Selnetix.YKT.Devices
 								}
 								personnel.FingerCount += 1;
 								personnel.FingerBuffer.Add( i, fingerBuff );
-								personnel.Feature += ( int ) FeatureType.Fingerprint;
+								personnel.Feature |= FeatureType.Fingerprint;
 								break;
 						}
 					}

@@ -2385,7 +2385,6 @@ namespace Selnetix.YKT.Devices
                                 // stored at indices 0 and 1.
                                 for (; item.FingerBuffer.ContainsKey(index); index++) ;
                                 item.FingerBuffer.Add(index, data);
-                                // The flag is added, not OR-ed, once for each finger.
                                 item.Feature += (int)FeatureType.Fingerprint;
                                 item.FingerCount += 1;
                                 break;
@@ -2462,7 +2461,7 @@ namespace Selnetix.YKT.Devices
                                 var index = 0;
                                 for (; item.FingerBuffer.ContainsKey(index); index++) ;
                                 item.FingerBuffer.Add(index, data);
-                                item.Feature += (int)FeatureType.Fingerprint;
+                                item.Feature |= FeatureType.Fingerprint;
                                 item.FingerCount += 1;
                                 break;
 
