@@ -285,9 +285,9 @@ namespace Selnetix.YKT.Devices
                                         errorAuthorizeList.AddRange(item10AuthorizeList);
                                     }
 
-                                    // The result code comes from the start reply (msgRnd), not
-                                    // this batch's reply, so it is the same for every batch.
-                                    resultAction(ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadBM>)msgRnd).Head.ResultCode), item10AuthorizeList, errorAuthorizeList);
+                                    // The result code comes from this batch's reply (msgRnd2);
+                                    // a batch with no reply in time is reported as Timeout.
+                                    resultAction(timeout2 ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(((MessageBag<MessageHeadBM>)msgRnd2).Head.ResultCode), item10AuthorizeList, errorAuthorizeList);
 
                                     nextAction();
                                 }, TimeOutMillSec);

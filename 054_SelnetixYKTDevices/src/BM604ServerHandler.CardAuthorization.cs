@@ -401,10 +401,9 @@ namespace Selnetix.YKT.Devices
                                 {
                                     errorAuthorizeList.AddRange(item10AuthorizeList);
                                 }
-                                // The result code passed here comes from the reply to command 127,
-                                // which opened the replace; it is not the code from this batch's
-                                // reply.
-                                resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode),
+                                // The result code passed here comes from this batch's reply; a
+                                // batch with no reply in time is reported as Timeout.
+                                resultAction(timeout2 ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(msgRnd2.Head.ResultCode),
                                     AuthorizeCardInfoBM.ConvertBHAuthorize(item10AuthorizeList), AuthorizeCardInfoBM.ConvertBHAuthorize(errorAuthorizeList));
                                 nextAction();
                             }, TimeOutMillSec);

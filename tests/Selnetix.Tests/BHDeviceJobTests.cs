@@ -141,6 +141,21 @@ namespace Selnetix.Tests
             Assert.Contains(fake.Frames.ToArray(), raw => Is(raw, 7, 7, 2)); // the store step
         });
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void SortedAreaDownload_GivesTheBatchsOwnCode_WhenTheDeviceRefusesIt(bool bm604) => OnDevice(bm604, (fake, h, device) =>
+        {
+            // The start 0x7F (07 07 00) and the store 0x82 (07 07 02) are taken with 0x10FF; the 0x80 batch (07 07 01) is refused.
+            fake.Answer = raw => Is(raw, 7, 7, 0) || Is(raw, 7, 7, 2) ? BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]) : Is(raw, 7, 7, 1) ? Refused(h, raw) : null;
+            var cards = new List<AuthorizeCardInfo> { new AuthorizeCardInfo { CardNo = "12345678", TermOfValidity = new DateTime(2030, 1, 1), Authorize = (OpenDoorAuthorize)1 } };
+            var codes = new BlockingCollection<YKTResultCode>();
+            var finished = new BlockingCollection<YKTResultCode>();
+            h.Msg0xBL804062Handler(cards, (code, batch, errors) => codes.Add(code), finished.Add);
+            Assert.Equal(RefusedCode, Take(codes));
+            Take(finished);
+        });
+
         /// <summary>A fake's A/B groups: 0x8C (03 18 02) keeps a group's header (type, number, card count), 0x88C (03 18 52) its cards, each answered by 0x10FF;
         /// 0x8D (03 18 03) is answered by the group's 0x108D header, then its 0x188D cards (an unwritten group: none), as 027 reads them.</summary>
         static Func<byte[], byte[]> ABGroups(BH804ServerHandler h)
