@@ -121,6 +121,11 @@ namespace Selnetix.YKT.Devices
                                 }
                                 break;
                             case MessageIDBM.RND_BM_0x00001076://读取功能信息返回
+                                if (m_AllFunctionInfo == null)
+                                {
+                                    resultAction(YKTResultCode.READ_FAIL, comDevice, doorList);
+                                    break;
+                                }
                                 comDevice.UseCardBecomeDueRemind = isCardExpire;
                                 comDevice.UseMonitor = isMonitor;
                                 comDevice.UseBlackListAlarm = blacklistAlarm;

@@ -267,6 +267,16 @@ namespace Selnetix.Tests
             Assert.Null(r.Item2);
         });
 
+        [Fact]
+        public void BM604SettingsRead_AnswersReadFail_WhenTheFunctionInfoCameBackEmpty() => OnDevice(true, (fake, h, device) =>
+        {
+            // The reads before the holidays, 0x07 (01 0a ff) among them, are answered by 0x10FF with no data item; the holiday read 0x76 (06 02 00) by its closing 0x1076 (a count).
+            fake.Answer = raw => Is(raw, 6, 2, 0) ? BMFrame(h, 0x1076, OrderOf(raw), new byte[4]) : BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]);
+            var read = new BlockingCollection<YKTResultCode>();
+            h.Msg0xBL804075Handler(device, new List<BHCommDoor>(), (code, d, doors) => read.Add(code));
+            Assert.Equal(YKTResultCode.READ_FAIL, Take(read));
+        });
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
