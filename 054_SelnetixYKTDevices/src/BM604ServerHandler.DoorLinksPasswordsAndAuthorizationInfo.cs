@@ -474,7 +474,7 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), null);
+                            resultAction(YKTResultCode.OperatorFaild, null);
                         }
                     }
                     else
@@ -590,7 +590,7 @@ namespace Selnetix.YKT.Devices
                         }
                         else
                         {
-                            resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), null);
+                            resultAction(YKTResultCode.OperatorFaild, null);
                         }
                     }
                     else
