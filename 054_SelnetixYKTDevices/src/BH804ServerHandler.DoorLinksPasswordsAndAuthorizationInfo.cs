@@ -316,9 +316,9 @@ namespace Selnetix.YKT.Devices
 						if (msgRnd != null)
 						{
 							// The capacity record is the first data item of the reply; if the
-							// reply holds another type the callback receives null with the
-							// device's result code.
-							AuthorizeCapacityInfo item = msgRnd.MessageData[0] as AuthorizeCapacityInfo;
+							// reply holds no data or another type the callback receives null with
+							// the device's result code.
+							AuthorizeCapacityInfo item = msgRnd.MessageData.Count > 0 ? msgRnd.MessageData[0] as AuthorizeCapacityInfo : null;
 							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), item);
 						}
 						else

@@ -466,10 +466,10 @@ namespace Selnetix.YKT.Devices
                     {
                         if (msgRnd != null)
                         {
-                            // Only the first reply item is used. If it is not
-                            // AuthorizeCapacityInfo, `as` turns it into null and the result code
+                            // Only the first reply item is used. If there is none or it is not
+                            // AuthorizeCapacityInfo, the result is null and the result code
                             // is still passed on.
-                            AuthorizeCapacityInfo resultData = msgRnd.MessageData[0] as AuthorizeCapacityInfo;
+                            AuthorizeCapacityInfo resultData = msgRnd.MessageData.Count > 0 ? msgRnd.MessageData[0] as AuthorizeCapacityInfo : null;
                             resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), resultData);
                         }
                         else

@@ -294,6 +294,20 @@ namespace Selnetix.Tests
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
+        public void CapacityRead_AnswersWithTheDevicesCode_WhenTheDeviceRefusesIt(bool bm604) => OnDevice(bm604, (fake, h, device) =>
+        {
+            // 120 (07 01 00), as 051 MsgHandler_804037 reads it before a sorted-area download; a refusal carries no capacity record.
+            fake.Answer = raw => Is(raw, 7, 1, 0) ? Refused(h, raw) : null;
+            var read = new BlockingCollection<Tuple<YKTResultCode, AuthorizeCapacityInfo>>();
+            h.Msg0xBL804056Handler((code, info) => read.Add(Tuple.Create(code, info)));
+            var r = Take(read);
+            Assert.Equal(RefusedCode, r.Item1);
+            Assert.Null(r.Item2);
+        });
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
         public void DoorModeSetting_ReportsATimeout_WhenAStepGetsNoReply(bool bm604) => OnDevice(bm604, (fake, h, device) =>
         {
             // BH804: 0x47 (03 06 01), the work mode, is taken with 0x10FF and 0x68 (03 17 00), the swipe mode, is never answered;
