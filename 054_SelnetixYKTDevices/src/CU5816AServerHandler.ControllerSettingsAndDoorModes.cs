@@ -246,8 +246,8 @@ namespace Selnetix.YKT.Devices
                 {
                     if (!timeout)
                     {
-                        // If the reply has no data, resultAction is never called, so the caller
-                        // gets no result for this query.
+                        // A reply with no data gets the device's result code with devObj
+                        // unchanged.
                         if (msgRnd.MessageData.Count > 0)
                         {
                             List<ReadCardValidataTimeIntervalInfo> timeList = new List<ReadCardValidataTimeIntervalInfo>();
@@ -280,6 +280,10 @@ namespace Selnetix.YKT.Devices
                             }
                             devObj.ReadCardValidataTimeList = timeList;
                             resultAction(YKTResultCode.OK, devObj);
+                        }
+                        else
+                        {
+                            resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode), devObj);
                         }
                     }
                     else

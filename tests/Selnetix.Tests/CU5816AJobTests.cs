@@ -87,6 +87,20 @@ namespace Selnetix.Tests
             });
 
         [Fact]
+        public void ValidTimeRead_AnsweredWithoutData_StillCallsBack() => WithCU5816A(
+            // The device answers the valid-time read (0x19) with its general reply, which carries no data item.
+            Ok,
+            (h, fake) =>
+            {
+                var device = NewCU5816A();
+                var got = new BlockingCollection<object>();
+                h.Msg0xCU5816015Handler(device, (code, d) => got.Add(d));
+                object r;
+                Assert.True(got.TryTake(out r, 5000), "no callback");
+                Assert.Same(device, r);
+            });
+
+        [Fact]
         public void HolidayClear_TheDeviceDoesNotAnswer_CallsBackWithAnError() => WithCU5816A(
             (h, raw) => null,
             (h, fake) =>
