@@ -453,6 +453,8 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.MBP0000_0001
                                                         {
                                                             getHandler.Msg0xBL804062Handler(m_authorizeCardInfo, (resultCode7, currentList, errorList) =>
                                                             {
+                                                                // A batch the controller refused failed as a whole, as one with no reply does.
+                                                                if (YKTResultCodeHelper.IsError(resultCode7)) errorList = currentList;
                                                                 tmpErrorList.Clear();
                                                                 resultList = new List<CardAuthorize>();
 
