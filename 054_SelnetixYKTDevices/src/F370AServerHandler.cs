@@ -101,7 +101,7 @@ namespace Selnetix.YKT.Devices
 
                         if (null != resultAction)
                         {
-                            resultAction(1 == AnHandleIndex);
+                            resultAction(0 < AnHandleIndex);
                         }
 
                         // Cleared only after the result callback runs, so a Connect issued from
@@ -119,7 +119,7 @@ namespace Selnetix.YKT.Devices
 
                     if (null != resultAction)
                     {
-                        resultAction(1 == AnHandleIndex);
+                        resultAction(0 < AnHandleIndex);
                     }
                 }
             }
@@ -658,7 +658,7 @@ namespace Selnetix.YKT.Devices
                                     userInfoDic[tmpPersonnelID].FaceCount += 1;
                                     break;
                                 default:
-                                    userInfoDic[tmpPersonnelID].Feature = userInfoDic[tmpPersonnelID].Feature + (int)FeatureType.Fingerprint;
+                                    userInfoDic[tmpPersonnelID].Feature |= FeatureType.Fingerprint;
                                     userInfoDic[tmpPersonnelID].FingerCount += 1;
                                     break;
                             }
@@ -2133,8 +2133,6 @@ namespace Selnetix.YKT.Devices
                             case BackupNumber.BACKUP_CARD:
                                 byte[] cardNum = new byte[40];
                                 Array.Copy(p_Template, cardNum, 40);
-                                // UInt32.Parse throws on non-numeric card text. The exception is
-                                // not caught in this method.
                                 record.CardNo = p_Passworld;
                                 record.CardNoData = cardNum;
                                 if (record.CardNo == 0)
@@ -2142,7 +2140,11 @@ namespace Selnetix.YKT.Devices
                                     string cardStr = showCardorPasswd(cardNum);
                                     if (!string.IsNullOrWhiteSpace(cardStr))
                                     {
-                                        record.CardNo = UInt32.Parse(cardStr);
+                                        uint cardNo;
+                                        if (UInt32.TryParse(cardStr.Split('\0')[0], out cardNo))
+                                        {
+                                            record.CardNo = cardNo;
+                                        }
                                     }
                                 }
                                 record.Feature |= FeatureType.IDCard;
@@ -2216,7 +2218,11 @@ namespace Selnetix.YKT.Devices
                                 string cardStr = showCardorPasswd(cardNum);
                                 if (!string.IsNullOrWhiteSpace(cardStr))
                                 {
-                                    devObj.CardNo = UInt32.Parse(cardStr);
+                                    uint cardNo;
+                                    if (UInt32.TryParse(cardStr.Split('\0')[0], out cardNo))
+                                    {
+                                        devObj.CardNo = cardNo;
+                                    }
                                 }
                             }
                             devObj.Feature |= FeatureType.IDCard;
@@ -2235,7 +2241,7 @@ namespace Selnetix.YKT.Devices
                             }
                             devObj.FingerCount += 1;
                             devObj.FingerBuffer.Add(index, FpNum);
-                            devObj.Feature = devObj.Feature + (int)FeatureType.Fingerprint;
+                            devObj.Feature |= FeatureType.Fingerprint;
                             break;
                     }
                 }
@@ -2296,8 +2302,6 @@ namespace Selnetix.YKT.Devices
                     {
                         record.Name = new string(' ', 256);
                     }
-                    //删除主索引号为:BackupNumber.BACKUP_Face的登记数据
-                    result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face);
                     if (record.FaceBuffer.Length > 1)
                     {
                         result = F392SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face, (Int32)record.MachinePrivilege, record.FaceBuffer, (Int32)record.Password, record.IsUse ? 1 : 0, record.Name);

@@ -144,7 +144,7 @@ namespace Selnetix.YKT.Devices
                         {
                             OnDeviceDisConnect(new DeviceEventArgs(this));
                         }
-                        resultAction?.Invoke(AnHandleIndex == 1);
+                        resultAction?.Invoke(AnHandleIndex > 0);
                         isConnectBusy = false;
                     });
                 }
@@ -155,7 +155,7 @@ namespace Selnetix.YKT.Devices
                     // This only catches failures to start the task. Exceptions inside the task are
                     // not caught here, and isConnectBusy would stay set.
                     Log.WriteLog($"连接F372设备异常 IP:{device.IP} 端口：{ServerPort} 原因：{ex.Message}");
-                    resultAction?.Invoke(AnHandleIndex == 1);
+                    resultAction?.Invoke(AnHandleIndex > 0);
                 }
             }
             else
@@ -2096,10 +2096,13 @@ namespace Selnetix.YKT.Devices
                                     var cardStr = this.showCardorPasswd(cardBuff);
                                     if (!string.IsNullOrWhiteSpace(cardStr))
                                     {
-                                        // Unlike the password path, this uses Parse rather than
-                                        // TryParse. Non-numeric card text throws out of the whole
-                                        // import.
-                                        record.CardNo = uint.Parse(cardStr);
+                                        // As on the password path, the text is cut at the first
+                                        // NUL, and text that does not parse leaves the card at 0.
+                                        uint cardNo;
+                                        if (uint.TryParse(cardStr.Split('\0')[0], out cardNo))
+                                        {
+                                            record.CardNo = cardNo;
+                                        }
                                     }
                                 }
                                 record.Feature |= FeatureType.IDCard;
@@ -2119,8 +2122,6 @@ namespace Selnetix.YKT.Devices
                                 // found in the file.
                                 while (record.FingerBuffer.ContainsKey(fingerIndex)) { fingerIndex++; }
                                 record.FingerBuffer.Add(fingerIndex, fingerBuffer);
-                                // Feature is added to here rather than OR-ed, so a second
-                                // fingerprint for the same user adds the Finger bit again.
                                 record.Feature += (int)FeatureType.Fingerprint;
                                 record.FingerCount += 1;
                                 break;
@@ -2173,7 +2174,11 @@ namespace Selnetix.YKT.Devices
                                     var cardStr = this.showCardorPasswd(cardBuff);
                                     if (!string.IsNullOrWhiteSpace(cardStr))
                                     {
-                                        record.CardNo = uint.Parse(cardStr);
+                                        uint cardNo;
+                                        if (uint.TryParse(cardStr.Split('\0')[0], out cardNo))
+                                        {
+                                            record.CardNo = cardNo;
+                                        }
                                     }
                                 }
                                 record.Feature |= FeatureType.IDCard;
@@ -2189,7 +2194,7 @@ namespace Selnetix.YKT.Devices
                                 var fingerIndex = 0;
                                 while (record.FingerBuffer.ContainsKey(fingerIndex)) { fingerIndex++; }
                                 record.FingerBuffer.Add(fingerIndex, fingerBuffer);
-                                record.Feature += (int)FeatureType.Fingerprint;
+                                record.Feature |= FeatureType.Fingerprint;
                                 record.FingerCount += 1;
                                 break;
                         }

@@ -716,7 +716,7 @@ namespace Selnetix.YKT.Devices
 								personnelDic[personnelId].FaceCount += 1;
 								break;
 							default:
-								personnelDic[personnelId].Feature += ( int ) FeatureType.Fingerprint;
+								personnelDic[personnelId].Feature |= FeatureType.Fingerprint;
 								personnelDic[personnelId].FingerCount += 1;
 								break;
 						}
@@ -2006,7 +2006,11 @@ namespace Selnetix.YKT.Devices
 									string result12 = showCardorPasswd( cardBuff );
 									if ( !string.IsNullOrWhiteSpace( result12 ) )
 									{
-										personnel.CardNo = uint.Parse( result12 );
+										uint cardNo;
+										if ( uint.TryParse( result12.Split( '\0' )[0], out cardNo ) )
+										{
+											personnel.CardNo = cardNo;
+										}
 									}
 								}
 								personnel.Feature |= FeatureType.IDCard;
@@ -2081,7 +2085,11 @@ namespace Selnetix.YKT.Devices
 									string result12 = showCardorPasswd( cardBuff );
 									if ( !string.IsNullOrWhiteSpace( result12 ) )
 									{
-										personnel.CardNo = uint.Parse( result12 );
+										uint cardNo;
+										if ( uint.TryParse( result12.Split( '\0' )[0], out cardNo ) )
+										{
+											personnel.CardNo = cardNo;
+										}
 									}
 								}
 								personnel.Feature |= FeatureType.IDCard;
@@ -2103,7 +2111,7 @@ namespace Selnetix.YKT.Devices
 								}
 								personnel.FingerCount += 1;
 								personnel.FingerBuffer.Add( i, fingerBuff );
-								personnel.Feature += ( int ) FeatureType.Fingerprint;
+								personnel.Feature |= FeatureType.Fingerprint;
 								break;
 						}
 					}
@@ -2159,7 +2167,6 @@ namespace Selnetix.YKT.Devices
 					 {
 						 record.Name = new string( ' ', 256 );
 					 }
-					 result = F370_390_SDK.FK_DeleteEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_Face );
 					 if ( record.FaceBuffer.Length > 1 )
 					 {
 						 result = F370_390_SDK.FK_USBSetOneEnrollData( AnHandleIndex, record.PersonnelID, ( int ) BackupNumber.BACKUP_Face, ( int ) record.MachinePrivilege,
@@ -2786,8 +2793,8 @@ namespace Selnetix.YKT.Devices
 		/// <summary>
 		/// Parses raw password or card enrolment data into text. Bytes 0..7 hold a tag, and the
 		/// payload runs from byte 8 up to the first zero byte. An "IDC" tag yields a card number
-		/// and a "PWD" tag yields a decrypted password. Any other tag, or an empty payload, returns
-		/// an empty string. The input must be at least 8 bytes long, because the payload array is
+		/// and a "PWD" tag yields a decrypted password. Any other tag, an empty payload, or card text
+		/// that is no number returns an empty string. The input must be at least 8 bytes long, because the payload array is
 		/// sized as length minus 8.
 		/// </summary>
 		public string showCardorPasswd( byte[] byteCurrEnrollDate )
@@ -2838,7 +2845,11 @@ namespace Selnetix.YKT.Devices
 
 			if ( strAlgVer.StartsWith( "IDC" ) )//卡号
 			{
-				long ll = Convert.ToInt64( System.Text.Encoding.ASCII.GetString( realCurrentEnrollDate ) );
+				long ll;
+				if ( !long.TryParse( System.Text.Encoding.ASCII.GetString( realCurrentEnrollDate ), out ll ) )
+				{
+					return string.Empty;
+				}
 				if ( ll < 0 )
 				{
 					// A negative parsed value is mapped into the unsigned 32-bit range. For

@@ -89,7 +89,7 @@ namespace Selnetix.YKT.Devices
 
                         if (resultAction != null)
                         {
-                            resultAction(AnHandleIndex == 1);
+                            resultAction(AnHandleIndex > 0);
                         }
                         isConnectBusy = false;
                     }));
@@ -100,7 +100,7 @@ namespace Selnetix.YKT.Devices
                     Log.WriteLog(string.Format("连接F392设备异常 IP:{0} 端口：{1} 原因：{2}", tmpObj.IP, ServerPort, ex.Message));
                     if (resultAction != null)
                     {
-                        resultAction(AnHandleIndex == 1);
+                        resultAction(AnHandleIndex > 0);
                     }
                 }
             }
@@ -2357,9 +2357,11 @@ namespace Selnetix.YKT.Devices
                                     var str = showCardorPasswd(data);
                                     if (!string.IsNullOrWhiteSpace(str))
                                     {
-                                        // Card text is parsed with uint.Parse, so non-numeric text
-                                        // throws here instead of being skipped.
-                                        item.CardNo = uint.Parse(str);
+                                        UInt32 cardNo;
+                                        if (uint.TryParse(str.Split('\0')[0], out cardNo))
+                                        {
+                                            item.CardNo = cardNo;
+                                        }
                                     }
                                 }
                                 item.Feature |= FeatureType.IDCard;
@@ -2383,7 +2385,6 @@ namespace Selnetix.YKT.Devices
                                 // stored at indices 0 and 1.
                                 for (; item.FingerBuffer.ContainsKey(index); index++) ;
                                 item.FingerBuffer.Add(index, data);
-                                // The flag is added, not OR-ed, once for each finger.
                                 item.Feature += (int)FeatureType.Fingerprint;
                                 item.FingerCount += 1;
                                 break;
@@ -2435,7 +2436,11 @@ namespace Selnetix.YKT.Devices
                                     var str = showCardorPasswd(data);
                                     if (!string.IsNullOrWhiteSpace(str))
                                     {
-                                        item.CardNo = uint.Parse(str);
+                                        UInt32 cardNo;
+                                        if (uint.TryParse(str.Split('\0')[0], out cardNo))
+                                        {
+                                            item.CardNo = cardNo;
+                                        }
                                     }
                                 }
                                 item.Feature |= FeatureType.IDCard;
@@ -2456,7 +2461,7 @@ namespace Selnetix.YKT.Devices
                                 var index = 0;
                                 for (; item.FingerBuffer.ContainsKey(index); index++) ;
                                 item.FingerBuffer.Add(index, data);
-                                item.Feature += (int)FeatureType.Fingerprint;
+                                item.Feature |= FeatureType.Fingerprint;
                                 item.FingerCount += 1;
                                 break;
 
@@ -2520,7 +2525,6 @@ namespace Selnetix.YKT.Devices
                         {
                             record.Name = new string(' ', 256);
                         }
-                        result = F392SDK.FK_DeleteEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face);
                         if (record.FaceBuffer.Length > 1)
                         {
                             result = F392SDK.FK_USBSetOneEnrollData(AnHandleIndex, record.PersonnelID, (Int32)BackupNumber.BACKUP_Face, (Int32)record.MachinePrivilege, record.FaceBuffer, (Int32)record.Password, record.IsUse ? 1 : 0, record.Name);

@@ -141,6 +141,21 @@ namespace Selnetix.Tests
             Assert.Contains(fake.Frames.ToArray(), raw => Is(raw, 7, 7, 2)); // the store step
         });
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void SortedAreaDownload_GivesTheBatchsOwnCode_WhenTheDeviceRefusesIt(bool bm604) => OnDevice(bm604, (fake, h, device) =>
+        {
+            // The start 0x7F (07 07 00) and the store 0x82 (07 07 02) are taken with 0x10FF; the 0x80 batch (07 07 01) is refused.
+            fake.Answer = raw => Is(raw, 7, 7, 0) || Is(raw, 7, 7, 2) ? BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]) : Is(raw, 7, 7, 1) ? Refused(h, raw) : null;
+            var cards = new List<AuthorizeCardInfo> { new AuthorizeCardInfo { CardNo = "12345678", TermOfValidity = new DateTime(2030, 1, 1), Authorize = (OpenDoorAuthorize)1 } };
+            var codes = new BlockingCollection<YKTResultCode>();
+            var finished = new BlockingCollection<YKTResultCode>();
+            h.Msg0xBL804062Handler(cards, (code, batch, errors) => codes.Add(code), finished.Add);
+            Assert.Equal(RefusedCode, Take(codes));
+            Take(finished);
+        });
+
         /// <summary>A fake's A/B groups: 0x8C (03 18 02) keeps a group's header (type, number, card count), 0x88C (03 18 52) its cards, each answered by 0x10FF;
         /// 0x8D (03 18 03) is answered by the group's 0x108D header, then its 0x188D cards (an unwritten group: none), as 027 reads them.</summary>
         static Func<byte[], byte[]> ABGroups(BH804ServerHandler h)
@@ -252,6 +267,16 @@ namespace Selnetix.Tests
             Assert.Null(r.Item2);
         });
 
+        [Fact]
+        public void BM604SettingsRead_AnswersReadFail_WhenTheFunctionInfoCameBackEmpty() => OnDevice(true, (fake, h, device) =>
+        {
+            // The reads before the holidays, 0x07 (01 0a ff) among them, are answered by 0x10FF with no data item; the holiday read 0x76 (06 02 00) by its closing 0x1076 (a count).
+            fake.Answer = raw => Is(raw, 6, 2, 0) ? BMFrame(h, 0x1076, OrderOf(raw), new byte[4]) : BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]);
+            var read = new BlockingCollection<YKTResultCode>();
+            h.Msg0xBL804075Handler(device, new List<BHCommDoor>(), (code, d, doors) => read.Add(code));
+            Assert.Equal(YKTResultCode.READ_FAIL, Take(read));
+        });
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
@@ -261,6 +286,20 @@ namespace Selnetix.Tests
             fake.Answer = raw => Is(raw, 7, 3, 1) ? Refused(h, raw) : null;
             var read = new BlockingCollection<Tuple<YKTResultCode, AuthorizeCardInfo>>();
             h.Msg0xBL804059Handler("12345678", (code, card) => read.Add(Tuple.Create(code, card)));
+            var r = Take(read);
+            Assert.Equal(RefusedCode, r.Item1);
+            Assert.Null(r.Item2);
+        });
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void CapacityRead_AnswersWithTheDevicesCode_WhenTheDeviceRefusesIt(bool bm604) => OnDevice(bm604, (fake, h, device) =>
+        {
+            // 120 (07 01 00), as 051 MsgHandler_804037 reads it before a sorted-area download; a refusal carries no capacity record.
+            fake.Answer = raw => Is(raw, 7, 1, 0) ? Refused(h, raw) : null;
+            var read = new BlockingCollection<Tuple<YKTResultCode, AuthorizeCapacityInfo>>();
+            h.Msg0xBL804056Handler((code, info) => read.Add(Tuple.Create(code, info)));
             var r = Take(read);
             Assert.Equal(RefusedCode, r.Item1);
             Assert.Null(r.Item2);
