@@ -771,10 +771,10 @@ namespace Selnetix.YKT.Devices
                             }
                             else
                             {
-                                // After the retries run out, the caller gets Success with a null
-                                // list and done set to true. Callers must not treat Success here
-                                // as proof that logs were returned.
-                                resultAction(YKTResultCode.OK, null, true);
+                                // After the retries run out, the paging ends: the caller gets
+                                // Timeout with a null list and done set to true.
+                                IsBusy = false;
+                                resultAction(YKTResultCode.Timeout, null, true);
                             }
                         }
                     }, 1000);

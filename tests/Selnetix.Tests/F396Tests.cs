@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using Selnetix.DataStructure;
+using Selnetix.F396.Protocol;
 using Selnetix.F396.Struct;
 using Selnetix.YKT.Comm;
 using Selnetix.YKT.Devices;
@@ -119,6 +120,29 @@ namespace Selnetix.Tests
                     Assert.Equal(YKTResultCode.OK, code);
                 }
                 finally { DeviceServerManager.Single.DeleteDevice(device); }
+            }
+        }
+
+        [Fact]
+        public void GetLogData_UnansweredFourTimes_EndsWithTimeout_AndClearsBusy()
+        {
+            var device = new F396Device { Name = "F396" };
+            using (var fake = new FakeF396())
+            {
+                var h = Join(device, fake);
+                var dispatcher = TcpClientF396.AsyncProcessCommMethod; // 047 hands a timeout to the WPF dispatcher, which Mono lacks: a task stands in
+                TcpClientF396.AsyncProcessCommMethod = (method, args) => System.Threading.Tasks.Task.Run(() => method.DynamicInvoke(args));
+                try
+                {
+                    // The fake never answers GetLogData: the page and its 3 retries time out.
+                    var got = new BlockingCollection<YKTResultCode>();
+                    h.MsgF396006Handler(1, new GetLogDataRecord { BeginTime = DateTime.Today, EndTime = DateTime.Now }, (code, logs, done) => got.Add(code));
+                    YKTResultCode c;
+                    Assert.True(got.TryTake(out c, 40000), "no callback"); // the timeout check runs every 6 s
+                    Assert.Equal(YKTResultCode.Timeout, c);
+                    Assert.False(h.IsBusy);
+                }
+                finally { TcpClientF396.AsyncProcessCommMethod = dispatcher; DeviceServerManager.Single.DeleteDevice(device); }
             }
         }
     }
