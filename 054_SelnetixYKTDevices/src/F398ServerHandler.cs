@@ -527,8 +527,8 @@ namespace Selnetix.YKT.Devices
 			{
 				if (NetHelper.Ping((Device as F398CommDevice).IP))
 				{
-					// The busy flag is raised before the request and cleared only in the success
-					// callback. On the other paths it stays set.
+					// The busy flag is raised before the request and cleared in the success and
+					// failure callbacks. On the other paths it stays set.
 					IsBusy = true;
 					string targetUrl = JoinUrl("getTime");
 					if (!string.IsNullOrWhiteSpace(targetUrl))
@@ -568,6 +568,7 @@ namespace Selnetix.YKT.Devices
 						},
 						(webException) =>
 						{
+							IsBusy = false;
 							resultAction(YKTResultCode.RequestError, DateTime.MinValue);
 						});
 					}

@@ -77,5 +77,18 @@ namespace Selnetix.Tests
             }
             finally { listener.Close(); }
         }
+
+        [Fact]
+        public void F398TimeQueryThatFailsOnTheNetwork_ClearsBusy()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start(); int port = ((IPEndPoint)probe.LocalEndpoint).Port; probe.Stop(); // nothing listens: the request fails
+            var handler = new F398ServerHandler(new F398CommDevice { IP = "127.0.0.1", TcpListenPort = (ushort)port });
+            var time = new TaskCompletionSource<YKTResultCode>();
+            handler.Msg0x00000005Handler((code, dTime) => time.TrySetResult(code));
+            Assert.True(time.Task.Wait(20000));
+            Assert.Equal(YKTResultCode.RequestError, time.Task.Result);
+            Assert.False(handler.IsBusy); // else the heartbeat never pings again
+        }
     }
 }
