@@ -70,12 +70,13 @@ namespace Selnetix.YKT.Handler.MessageBagProcessor.F396
                         List<int> personnelIDList = new List<int>() { personnelID };
                         DataStructure.CardAuthorize.RemoveCardAuthorize(identity, personnelIDList, (isOK, errorStr) => {
 
-                            // A failed removal is only logged; the client still receives the
-                            // device's success code below.
+                            // A failed removal is logged and answered with DBError, so the
+                            // client is not told the deletion succeeded.
                             if (!string.IsNullOrWhiteSpace(errorStr))
                             {
                                 Log.WriteLog($"删除人员权限失败 设备标识：{serverHandler.Device.Identity.ToString()}，原因：{errorStr}", LogLevel.Error);
                             }
+                            if (!isOK) resultCode = YKTResultCode.DBError;
 
                             yktClientHandler.SendRespondMessageBag(communicator, rndMsgID, resultCode, messageBag.Head.OrderID, operatorLog, new List<object>() { machineID, resultCode } );
                         });
