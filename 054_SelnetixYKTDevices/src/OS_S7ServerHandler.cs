@@ -2035,9 +2035,9 @@ namespace Selnetix.YKT.Devices
                                         }
                                         else if (msgRnd.Head.MsgID == 0x70)
                                         {
-                                            // Unlike CheckConnect, this unboxes directly, so the
-                                            // error code must be boxed as int.
-                                            int errorCode = (int)msgRnd.MessageData[0];
+                                            // The error code is boxed as byte by the 0x70 reply,
+                                            // as CheckProcessErrorCode reads it.
+                                            int errorCode = (byte)msgRnd.MessageData[0];
                                             Log.WriteLog(string.Format("与型号：{0} 心跳包返回失败 错误码：{1}", this.Device.ObjectType, (Selnetix.S7.Struct.ErrorCode)errorCode), LogLevel.Info);
                                         }
                                     }

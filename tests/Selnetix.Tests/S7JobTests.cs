@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using Selnetix.Comm;
@@ -78,7 +79,8 @@ namespace Selnetix.Tests
                         if (time == null) break;
                         Time = time;
                         return Reply(0x1D, Time.Write());
-                    case 0x1D:
+                    case 0x1D: // refused with no time held
+                        if (Time == null) break;
                         return Reply(0x1D, Time.Write());
                     case 0x20: case 0x21: case 0x22: // a card kept as sent, echoed
                         if (!Read(id, body).OfType<CardInfo>().Any(c => c.CardNo.Length == 10)) break;
@@ -150,6 +152,17 @@ namespace Selnetix.Tests
             // S7MenuHandle.OnUrgentOpenDoor sends State 50 (0x60222, MsgHandler_0022).
             Assert.Equal(YKTResultCode.OK, Wait<YKTResultCode>(done => h.Msg0x00000075Handler(new S7CommInfo { State = 50 }, done)));
             Assert.Equal(UrgentType.Open, fake.Urgent);
+        });
+
+        [Fact]
+        public void HeartbeatRefusedWith0x70_StartsTheKeepAliveTimerAgain() => WithS7((h, fake) =>
+        {
+            // OnKeepAlive stops the timer, sends 0x1D and starts the timer again in its callback; 025 boxes the 0x70 code as a byte.
+            fake.Time = null;
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            var timer = (System.Timers.Timer)typeof(BaseDeviceServerHandler).GetField("m_keepAliveTime", flags).GetValue(h);
+            typeof(OS_S7ServerHandler).GetMethod("OnKeepAlive", flags).Invoke(h, null);
+            Assert.True(SpinWait.SpinUntil(() => timer.Enabled, 3000));
         });
     }
 }
