@@ -207,6 +207,8 @@ namespace Selnetix.YKT.Devices
 						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
 					}, TimeOutMillSec);
 				}
+				else
+					resultAction(rstMsg == null ? YKTResultCode.Timeout : ResultCodeConverter.ToYKTResultCode(rstMsg.Head.ResultCode));
 			}
 			else
 			{

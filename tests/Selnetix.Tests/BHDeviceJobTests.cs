@@ -124,6 +124,18 @@ namespace Selnetix.Tests
             Assert.All(got, c => Assert.Equal(YKTResultCode.OK, c)); // no failure answered for a part
         });
 
+        [Fact]
+        public void BH804PasswordUpdate_ReportsATimeout_WhenItsFirstStepGetsNoReply() => OnDevice(false, (fake, h, device) =>
+        {
+            // 112, awaited 5 s before 115 sends the list (as 051 MsgHandler_804030 runs it), is never answered.
+            TimeoutsOnATask(() =>
+            {
+                var got = new BlockingCollection<YKTResultCode>();
+                h.Msg0xBL804052Handler(device, got.Add);
+                Assert.Equal(YKTResultCode.Timeout, Take(got));
+            });
+        });
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
