@@ -16,16 +16,16 @@ namespace Selnetix.BM.Protocol
         }
 
         /// <summary>
-        /// Closed is hooked only when a connect subscriber exists at that moment. Clients that
-        /// connect before anyone subscribes never raise BHTcpClientDisConnected.
+        /// Closed is hooked for every client, whether or not a connect subscriber exists at that
+        /// moment, so BHTcpClientDisConnected is raised for each client that drops.
         /// </summary>
         private void TcpClientManagerFC8800_TcpClientConnected(object sender, TcpClientEventArgs e)
         {
                 if (mTcpClientConnected != null)
                 {
                     mTcpClientConnected(this, new TcpClientConnectedEventArgsBM(e.TcpClient));
-                    e.TcpClient.Closed += TcpClient_Closed;
                 }
+                e.TcpClient.Closed += TcpClient_Closed;
         }
 
         /// <summary>

@@ -77,6 +77,23 @@ namespace Selnetix.Tests
             Assert.Equal(0x1B, MessageHeadBM.ParseHead(head).MsgID);
         }
 
+        [Fact]
+        public void BM_ClientManager_ClientDropsWithNoConnectSubscriber_RaisesDisConnected()
+        {
+            int port = CommunicationTests.FreePort();
+            var manager = new TcpClientManagerBM();
+            var dropped = new System.Threading.ManualResetEventSlim();
+            manager.TcpClientConnected += (s, e) => e.TcpClient.Set(); // the base event starts the reads; BHTcpClientConnected has no subscriber
+            manager.BHTcpClientDisConnected += (s, e) => dropped.Set();
+            Assert.True(manager.StartListen("127.0.0.1", port, out string err), err);
+            try
+            {
+                new System.Net.Sockets.TcpClient("127.0.0.1", port).Close();
+                Assert.True(dropped.Wait(5000), "BHTcpClientDisConnected not raised");
+            }
+            finally { manager.ClearTcpClient(); manager.StopListen(out _); }
+        }
+
         // F396: a 32-byte head (body length, token, password, 20 reserved) and a JSON body; no check code.
         static byte[] F396Reply(string json) => BitConverter.GetBytes(Encoding.UTF8.GetByteCount(json)).Concat(new byte[28]).Concat(Encoding.UTF8.GetBytes(json)).ToArray();
 
