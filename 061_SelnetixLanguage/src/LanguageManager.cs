@@ -229,12 +229,10 @@ namespace Selnetix.Language
 
             //语言版本
             CurrentLanguageType = m_LanguageType;
-            // This updates the in-memory record only, when there is one. CurrentLanguage and the
-            // file are not written here.
-            if (LanguageManager.Config.CurrentRecord != null)
-            {
-                LanguageManager.Config.CurrentRecord.Key = m_LanguageType;
-            }
+            // The config's current language and record follow it in memory (no record when the
+            // list has none of that key); the file is not written here.
+            LanguageManager.Config.CurrentLanguage = m_LanguageType;
+            LanguageManager.Config.CurrentRecord = LanguageManager.Config.LanguageList.Find(c => c.Key == m_LanguageType);
             
         }
 

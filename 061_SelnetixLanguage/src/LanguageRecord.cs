@@ -9,8 +9,7 @@ namespace Selnetix.Language
         }
 
         /// <summary>
-        /// The setter is internal so that LanguageManager.InitLanguage can repoint the current
-        /// record at another language.
+        /// The setter is internal: only this assembly may change a record's key.
         /// </summary>
         public LanguageType Key { get; internal set; }
 

@@ -21,5 +21,18 @@ namespace Selnetix.Tests
             Assert.Equal(new[] { "ZH_CN=简体中文", "EN_US=English" },
                 LanguageManager.Config.LanguageList.Select(r => r.Key + "=" + r.Value));
         }
+
+        [Fact]
+        public void InitLanguage_SwitchToEnglish_PointsConfigAtTheEnglishRecord_KeysUntouched()
+        {
+            try
+            {
+                LanguageManager.InitLanguage(LanguageType.EN_US);
+                Assert.Equal(LanguageType.EN_US, LanguageManager.Config.CurrentLanguage);
+                Assert.Equal("English", LanguageManager.Config.CurrentRecord.Value);
+                Assert.Equal(new[] { "ZH_CN=简体中文", "EN_US=English" }, LanguageManager.Config.LanguageList.Select(r => r.Key + "=" + r.Value));
+            }
+            finally { LanguageManager.InitLanguage(LanguageType.ZH_CN); }
+        }
     }
 }
