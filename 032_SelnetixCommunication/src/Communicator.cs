@@ -471,7 +471,7 @@ namespace Selnetix.Communication
             m_wrapMessageHandler.MessageBagParsedFailed += new EventHandler<EventArgs>(m_wrapMessageHandler_MessageBagParsedFailed);
 
             // The packager exists only when MsgHeadLength is positive. With no packager,
-            // ReceiveTDataFromRemote discards all data, and Close would fail on the event removal.
+            // ReceiveTDataFromRemote discards all data, and Close has no events to remove.
             InitMessagePacker();
         }
         /// <summary>
@@ -634,8 +634,11 @@ namespace Selnetix.Communication
             // After this, frames already buffered by the packager no longer raise receive events.
             // The link cannot be opened again with parsing intact, because InitMessagePacker only
             // runs in the constructor.
-            m_messagePackager.PackageFailed -= new EventHandler<MessagePackageEventArgs>(m_messagePackager_PackageFailed);
-            m_messagePackager.PackageSucceeded -= new EventHandler<MessagePackagSuceededEventArgs<TMessageBagHead>>(m_messagePackager_PackageSucceeded);
+            if (m_messagePackager != null)
+            {
+                m_messagePackager.PackageFailed -= new EventHandler<MessagePackageEventArgs>(m_messagePackager_PackageFailed);
+                m_messagePackager.PackageSucceeded -= new EventHandler<MessagePackagSuceededEventArgs<TMessageBagHead>>(m_messagePackager_PackageSucceeded);
+            }
             CloseCore();
             // All pending callbacks are failed as timeouts on a background task, so Close does not
             // block on callback code.

@@ -241,6 +241,30 @@ namespace Selnetix.Tests
             }
         }
 
+        private class HeadlessTcpClient : EchoTcpClient
+        {
+            public HeadlessTcpClient(string ip, int port) : base(ip, port) { }
+            public override int MsgHeadLength => 0; // the default: no packager is made
+        }
+
+        [Fact]
+        public void TcpClient_WithNoHeadLength_CloseClosesTheLink()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var client = new HeadlessTcpClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            try
+            {
+                var opened = new ManualResetEventSlim();
+                client.Opened += (s, e) => opened.Set();
+                client.Connect();
+                Assert.True(opened.Wait(Wait), "client did not connect");
+                client.Close();
+                Assert.False(client.IsOpen);
+            }
+            finally { listener.Stop(); }
+        }
+
         [Fact]
         public void NamePipeClient_RequestToNamePipeServer_GetsResponse()
         {
