@@ -139,10 +139,6 @@ namespace WelneTro.MAXInfoManageService.Config
                 subChild = xmlDocument.CreateElement("MCServiceIP");
                 subChild.InnerText = this.MCServiceIP;
                 child.AppendChild(subChild);
-                // child is reassigned to the MCServiceIP element, so MCServicePort is written
-                // nested inside MCServiceIP instead of beside it; any reader must expect that
-                // nesting.
-                child = subChild;
                 subChild = xmlDocument.CreateElement("MCServicePort");
                 subChild.InnerText = this.MCServicePort.ToString();
                 child.AppendChild(subChild);

@@ -71,6 +71,21 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void ServiceConfig_Saved_SchedulerPortSitsBesideItsAddress()
+        {
+            var cfg = WelneTro.MAXInfoManageService.Config.ServiceConfig.GetServiceConfig();
+            cfg.MCServiceIP = "10.0.0.5"; cfg.MCServicePort = 21581;
+            cfg.SaveServiceConfig();
+            string file = Path.Combine(PathHelper.GetPath(PathType.Config), "ServiceConfig.xml");
+            try
+            {
+                var mc = System.Xml.Linq.XDocument.Load(file).Root.Element("MCService");
+                Assert.Equal(new[] { "10.0.0.5", "21581" }, new[] { (string)mc.Element("MCServiceIP"), (string)mc.Element("MCServicePort") });
+            }
+            finally { File.Delete(file); }
+        }
+
+        [Fact]
         public void SkinManagerConfig_SavedWithNoImageSkin_KeepsItsColours()
         {
             string skinFile = Path.Combine(Dir, "Skin.xml");
