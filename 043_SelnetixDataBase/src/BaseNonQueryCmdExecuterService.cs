@@ -13,13 +13,13 @@ namespace Selnetix.DataBase
         /// <summary>
         /// Reader命令集合
         /// </summary>
-        /// <remarks>[SQL命令语句,次数]</remarks>
-        private Dictionary<string, int> m_readerCommandDic;
+        /// <remarks>[命令的结果回调,次数]</remarks>
+        private Dictionary<Action<object, Exception>, int> m_readerCommandDic;
         /// <summary>
         /// Scalar命令集合
         /// </summary>
-        /// <remarks>[SQL命令语句,次数]</remarks>
-        private Dictionary<string, int> m_scalarCommandDic;
+        /// <remarks>[命令的结果回调,次数]</remarks>
+        private Dictionary<Action<object, Exception>, int> m_scalarCommandDic;
 
         /// <summary>
         /// 构造函数
@@ -28,10 +28,11 @@ namespace Selnetix.DataBase
         public BaseNonQueryCmdExecuterService(BaseDataBaseService databaseManager)
             :base(databaseManager)
         {
-            // Both maps are keyed by SQL text and count how many queued commands with that text
-            // should run as reader or scalar instead of as a non-query.
-            m_readerCommandDic = new Dictionary<string, int>();
-            m_scalarCommandDic = new Dictionary<string, int>();
+            // Both maps are keyed by the result callback queued with a command and count how many
+            // queued commands with that callback should run as reader or scalar instead of as a
+            // non-query, whatever their SQL text.
+            m_readerCommandDic = new Dictionary<Action<object, Exception>, int>();
+            m_scalarCommandDic = new Dictionary<Action<object, Exception>, int>();
         }
 
         /// <summary>
@@ -96,25 +97,7 @@ namespace Selnetix.DataBase
                                      Action<DbDataReader, Exception> executeResult,
                                      bool executeFirst = false)
         {
-            // Queuing a reader bumps the pending count for this text, for example two queued
-            // readers with the same SQL give 2; each execution below takes one off.
-            int n = 0;
-            lock (m_readerCommandDic)
-            {
-                // A null commandText makes the dictionary throw here, before anything is queued.
-                if (m_readerCommandDic.TryGetValue(commandText, out n))
-                {
-                    ++n;
-                    m_readerCommandDic[commandText] = n;
-                }
-                else
-                {
-                    n = 1;
-                    m_readerCommandDic.Add(commandText, n);
-                }
-            }
-
-            return AddDBCommand(commandText,dbParameterArray,(obj,ex) =>
+            Action<object, Exception> readerResult = (obj,ex) =>
                 {
                     DbDataReader rd = obj as DbDataReader;
                     Exception exception = ex;
@@ -123,7 +106,25 @@ namespace Selnetix.DataBase
                     {
                         executeResult.Invoke(rd,exception);
                     }
-                },executeFirst);
+                };
+            // Queuing a reader bumps the pending count for its own callback, made for this
+            // request alone; its execution below takes it off.
+            int n = 0;
+            lock (m_readerCommandDic)
+            {
+                if (m_readerCommandDic.TryGetValue(readerResult, out n))
+                {
+                    ++n;
+                    m_readerCommandDic[readerResult] = n;
+                }
+                else
+                {
+                    n = 1;
+                    m_readerCommandDic.Add(readerResult, n);
+                }
+            }
+
+            return AddDBCommand(commandText,dbParameterArray,readerResult,executeFirst);
         }
 
         /// <summary>
@@ -138,20 +139,21 @@ namespace Selnetix.DataBase
                                      Action<object,Exception> executeResult,
                                      bool executeFirst = false)
         {
-            // Same counting as for readers, kept in a separate map so a text may be pending as
-            // both.
+            // Same counting as for readers, by the caller's callback (a do-nothing one stands in
+            // for none), kept in a separate map.
+            executeResult = executeResult ?? ((obj, ex) => { });
             int n = 0;
             lock (m_scalarCommandDic)
             {
-                if (m_scalarCommandDic.TryGetValue(commandText, out n))
+                if (m_scalarCommandDic.TryGetValue(executeResult, out n))
                 {
                     ++n;
-                    m_scalarCommandDic[commandText] = n;
+                    m_scalarCommandDic[executeResult] = n;
                 }
                 else
                 {
                     n = 1;
-                    m_scalarCommandDic.Add(commandText, n);
+                    m_scalarCommandDic.Add(executeResult, n);
                 }
             }
 
@@ -167,8 +169,8 @@ namespace Selnetix.DataBase
                                                 Action<object,Exception> executeResult)
             where TSqlCommand : DbCommand, new()
         {
-            // Command text alone decides the execution kind below, so the text must match the
-            // queued text exactly, including case and whitespace.
+            // The execution kind below is decided by the callback queued with the command, not by
+            // its text.
             TSqlCommand dbCommand = new TSqlCommand();
             dbCommand.CommandText = commandText;
 
@@ -245,23 +247,22 @@ namespace Selnetix.DataBase
                             dbCommand.Parameters.AddRange(dbParameterArray);
                         }
 
-                        // The reader count is checked first and the scalar count second; if the
-                        // same text is pending in both, both counts drop by one and the command
-                        // runs as a scalar.
+                        // The reader count is checked first and the scalar count second; a
+                        // callback is pending in at most one of them.
                         lock (m_readerCommandDic)
                         {
-                            if (m_readerCommandDic.TryGetValue(dbCommand.CommandText, out nCmdCnt))
+                            if (m_readerCommandDic.TryGetValue(executeResult, out nCmdCnt))
                             {
                                 --nCmdCnt;
-                                // At zero the entry is removed, so the next command with this text
-                                // runs as a non-query unless it is queued again.
+                                // At zero the entry is removed, so the next command with this
+                                // callback runs as a non-query unless it is queued again.
                                 if (nCmdCnt > 0)
                                 {
-                                    m_readerCommandDic[dbCommand.CommandText] = nCmdCnt;
+                                    m_readerCommandDic[executeResult] = nCmdCnt;
                                 }
                                 else
                                 {
-                                    m_readerCommandDic.Remove(dbCommand.CommandText);
+                                    m_readerCommandDic.Remove(executeResult);
                                 }
                                 executeType = 1;
                             }
@@ -269,16 +270,16 @@ namespace Selnetix.DataBase
 
                         lock (m_scalarCommandDic)
                         {
-                            if (m_scalarCommandDic.TryGetValue(dbCommand.CommandText, out nCmdCnt))
+                            if (m_scalarCommandDic.TryGetValue(executeResult, out nCmdCnt))
                             {
                                 --nCmdCnt;
                                 if (nCmdCnt > 0)
                                 {
-                                    m_scalarCommandDic[dbCommand.CommandText] = nCmdCnt;
+                                    m_scalarCommandDic[executeResult] = nCmdCnt;
                                 }
                                 else
                                 {
-                                    m_scalarCommandDic.Remove(dbCommand.CommandText);
+                                    m_scalarCommandDic.Remove(executeResult);
                                 }
                                 executeType = 2;
                             }

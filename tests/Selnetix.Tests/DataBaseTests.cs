@@ -72,6 +72,22 @@ namespace Selnetix.Tests
         }
 
         [Fact]
+        public void NonQueryWithTheTextOfAPendingReader_RunsAsNonQuery_AndTheReaderStillReads()
+        {
+            WithService("dbt_kind", s =>
+            {
+                var busy = new System.Threading.ManualResetEventSlim();
+                var go = new System.Threading.ManualResetEventSlim();
+                s.ExcuteSqlNonQuery("DO 0", (n, e) => { busy.Set(); go.Wait(30000); }); // holds the executor while both are queued
+                Assert.True(busy.Wait(30000), "executor not started");
+                var read = new TaskCompletionSource<bool>();
+                s.ExcuteReader("SELECT 1", (rd, e) => { read.TrySetResult(rd != null && rd.Read()); rd?.Close(); });
+                Assert.Null(Wait<int>(cb => { s.ExcuteSqlNonQuery("SELECT 1", cb, true); go.Set(); }).Item2);
+                Assert.True(read.Task.Wait(30000) && read.Task.Result, "the reader got no row");
+            });
+        }
+
+        [Fact]
         public void FailedStatementInTransactionListRollsBackTheEarlierOnes()
         {
             WithService("dbt_tran", s =>
