@@ -1027,10 +1027,9 @@ namespace Selnetix.PersonnelManager
             if (!string.IsNullOrWhiteSpace(e.DataReceived))
             {
                 ulong result = 0;
-                // The lookup below uses the parsed value's ToString, but the new card's Name and
-                // CardNo are set from the raw text. A reading with leading zeros, such as "00123",
-                // is looked up as "123" and stored as "00123", so the same physical card may not
-                // be found on the next read.
+                // The lookup below and the new card's Name and CardNo all use the parsed value's
+                // ToString, as the manual entry does. A reading with leading zeros, such as
+                // "00123", is looked up and stored as "123".
                 if (ulong.TryParse(e.DataReceived, out result))
                 {
                     //搜索卡
@@ -1039,8 +1038,8 @@ namespace Selnetix.PersonnelManager
                     {
                         //创建卡
                         var newCardInfo = BaseObject.Create(ObjectType.Card) as Card;
-                        newCardInfo.Name = e.DataReceived;
-                        newCardInfo.CardNo = e.DataReceived;
+                        newCardInfo.Name = result.ToString();
+                        newCardInfo.CardNo = result.ToString();
                         newCardInfo.CardType = (int)CardType.IC;
                         newCardInfo.CardState = (int)CardState.NoUse;
                         newCardInfo.Remark = string.Empty;
@@ -1192,7 +1191,7 @@ namespace Selnetix.PersonnelManager
             if (findCard == null)
             {
                 var newCardInfo = BaseObject.Create(ObjectType.Card) as Card;
-                // Unlike the serial path, both Name and CardNo come from the parsed value. For
+                // As in the serial path, both Name and CardNo come from the parsed value. For
                 // example, "007" is stored as "7", which matches the key used in the lookup above.
                 newCardInfo.Name = result.ToString();
                 newCardInfo.CardNo = result.ToString();
