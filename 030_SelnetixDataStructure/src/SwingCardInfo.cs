@@ -530,9 +530,9 @@ namespace Selnetix.DataStructure
             }
 
             var blobStr = BitConverter.ToString(CapturePhotoBuffer).Replace("-", "");
-            if (blobStr == "0x")
+            if (blobStr == "")
             {
-                blobStr = "0x0";
+                blobStr = "00";
             }
 
             switch (DBServiceHelper.CurrentDBType)
