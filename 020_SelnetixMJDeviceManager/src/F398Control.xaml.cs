@@ -1201,7 +1201,9 @@ namespace Selnetix.MJDeviceManager
         {
             if (this.DownloadPersonnelList != null && this.DownloadPersonnelList.Count > 0)
             {
-                var chkList = this.DownloadPersonnelList.ToList().FindAll(c => c.IsChecked);
+                // Rows with a blank ID are left out here: an F398 given an empty ID list deletes
+                // every person, so checked rows that all lack an ID count as nothing checked.
+                var chkList = this.DownloadPersonnelList.ToList().FindAll(c => c.IsChecked && !string.IsNullOrWhiteSpace(c.ID));
                 if (chkList.Count > 0)
                 {
 
