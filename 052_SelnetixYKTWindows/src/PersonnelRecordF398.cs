@@ -239,9 +239,9 @@ namespace Selnetix.YKT.Windows
         public Personnel CreatePersonnel()
         {
             Personnel personnel = DataStructure.BaseObject.Create(ObjectType.Personnel) as Personnel;
-            // Photo must be valid base64; a null or malformed photo makes this throw before any
-            // field is set.
-            byte[] photoBuff = System.Convert.FromBase64String(Photo);
+            // A blank photo keeps the new personnel's default buffer, as UpdateToPersonnel does;
+            // a malformed one makes this throw before any field is set.
+            byte[] photoBuff = string.IsNullOrWhiteSpace(Photo) ? personnel.HeadPortraitBuff : System.Convert.FromBase64String(Photo);
             personnel.Name = Name;
             personnel.FaceID = ID;
             personnel.CredentialsType = default(CredentialsType);

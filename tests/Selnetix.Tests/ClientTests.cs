@@ -79,6 +79,16 @@ namespace Selnetix.Tests
             Assert.False(USBDogTool.USBDog.CheckUsbDog());
         }
 
+        /// <summary>F398 face terminal: a person read without a photo (savePhoto false) still becomes a personnel, with the default photo.</summary>
+        [Fact]
+        public void PersonnelRecordF398_CreatePersonnel_WithNoPhoto_KeepsDefaultPhotoBuffer()
+        {
+            BaseObject.InstanceCreator.RegisterObjectType((int)ObjectType.Personnel, typeof(Personnel));
+            var personnel = new PersonnelRecordF398 { ID = "7", Name = "张三" }.CreatePersonnel();
+            Assert.Equal("7", personnel.FaceID);
+            Assert.Equal(new byte[1], personnel.HeadPortraitBuff);
+        }
+
         [Fact]
         public void ExportDTtoExcel_AsTheExportDialogsCallIt_WritesTitleHeaderAndRowsThatNPOIReadsBack()
         {
