@@ -54,13 +54,17 @@ namespace Selnetix.YKT.Windows
                             }
                         });
                         Refresh();
-                        // callback runs once, on the batch without isFollowUp. It is not called
-                        // when the result is not OK or empty.
+                        // callback runs once, on the batch without isFollowUp; an empty last
+                        // batch or a failed reply (which never has follow-ups) calls it below.
                         if (!isFollowUp)
                         {
                             callback();
                         }
                     }
+                }
+                else if (!isFollowUp)
+                {
+                    callback();
                 }
             });
         }
