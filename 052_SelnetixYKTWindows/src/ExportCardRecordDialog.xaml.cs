@@ -219,7 +219,8 @@ namespace Selnetix.YKT.Windows
                     {
                         if (dataTable != null)
                         {
-                            if (dataTable.Rows != null && dataTable.Rows.Count > 0)
+                            // An empty batch adds no rows but, when it is the last, still writes the file.
+                            if (dataTable.Rows != null)
                             {
                                 foreach (DataRow item in dataTable.Rows)
                                 {
