@@ -132,8 +132,9 @@ namespace Selnetix.YKT.Windows
             else
             {
                 // Only one of the two parts is present here, or neither, which leaves the string
-                // empty.
-                ConditionString = tmpCondition + tmpCondition2;
+                // empty. The door terms are bracketed as above, so later "and" terms narrow every
+                // door: "or ((DoorTypeID = 2 and DoorID = 5) or (...))".
+                ConditionString = string.IsNullOrWhiteSpace(tmpCondition) ? tmpCondition2 : string.Format("or ({0})  ", tmpCondition.Substring(3));
             }
 
             //匹配过滤字段
