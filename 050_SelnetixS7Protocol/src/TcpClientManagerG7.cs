@@ -24,13 +24,13 @@ namespace Selnetix.S7.Protocol
         /// <param name="e"></param>
         void TcpClientManagerG7_TcpClientConnected(object sender, TcpClientManager<MessageHead_S7, MessageBag_S7, TcpClient_S7, TcpServerG7>.TcpClientEventArgs e)
         {
-            // The Closed hook is attached only while a Connected subscriber exists, so disconnect
-            // events are raised only for clients connected while someone listened.
+            // The Closed hook is attached for every client, whether or not a Connected subscriber
+            // exists, so a disconnect event is raised for each client that drops.
             if (m_TcpClientConnected != null)
             {
                 m_TcpClientConnected(this, new TcpClientConnectedEventArgs(e.TcpClient));
-                e.TcpClient.Closed += TcpClient_Closed;
             }
+            e.TcpClient.Closed += TcpClient_Closed;
         }
 
         /// <summary>
