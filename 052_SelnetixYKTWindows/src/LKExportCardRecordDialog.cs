@@ -240,7 +240,7 @@ namespace Selnetix.YKT.Windows
 
                             CloudCmdHelper.Cmd0x0008V2((hasFollowMsg, dataTable) =>
                             {
-                                if (dataTable != null && dataTable.Rows != null && dataTable.Rows.Count > 0)
+                                if (dataTable != null && dataTable.Rows != null)
                                 {
                                     foreach (DataRow row in dataTable.Rows)
                                     {
