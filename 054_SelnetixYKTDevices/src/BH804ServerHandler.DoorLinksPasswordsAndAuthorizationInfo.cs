@@ -189,10 +189,11 @@ namespace Selnetix.YKT.Devices
 		{
 			if (this.IsConnect)
 			{
-				List<PwdInfo> pwdInfo = new List<PwdInfo>();
+				// Command 115 (027 Request_0x00000073) writes PwdInfoBM entries, as BM604 sends them.
+				List<PwdInfoBM> pwdInfo = new List<PwdInfoBM>();
 				// Each stored password must be a decimal string that fits in a uint, or uint.Parse
 				// throws before anything is sent.
-				devObj.PasswordList.ForEach(c => pwdInfo.Add(new PwdInfo() { Authority = (byte)c.Authorize, Password = uint.Parse(c.Password) }));
+				devObj.PasswordList.ForEach(c => pwdInfo.Add(new PwdInfoBM() { Authority = (byte)c.Authorize, Password = uint.Parse(c.Password) }));
 				var cmd = new MessageBagBM(112, SN, Password);
 				var setCmd = new MessageBagBM(115, SN, Password);
 				setCmd.MessageData.Add(pwdInfo);
@@ -204,7 +205,10 @@ namespace Selnetix.YKT.Devices
 				{
 					CmdHandler.SendMessageBag(setCmd, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
 					{
-						resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+						if (!timeout)
+							resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+						else
+							resultAction(YKTResultCode.Timeout);
 					}, TimeOutMillSec);
 				}
 				else

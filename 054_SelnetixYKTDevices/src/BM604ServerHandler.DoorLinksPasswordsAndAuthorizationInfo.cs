@@ -334,7 +334,10 @@ namespace Selnetix.YKT.Devices
                 {
                     CmdHandler.SendMessageBag(msgBag, delegate(Communicator<MessageHeadBM, MessageBagBM> comm, MessageBagBM msgRnd, MessageBagBM msgRst, bool timeout, object data)
                     {
-                        resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+                        if (!timeout)
+                            resultAction(ResultCodeConverter.ToYKTResultCode(msgRnd.Head.ResultCode));
+                        else
+                            resultAction(YKTResultCode.Timeout);
                     }
                         , TimeOutMillSec, null);
                 }

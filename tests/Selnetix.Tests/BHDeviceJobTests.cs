@@ -124,15 +124,18 @@ namespace Selnetix.Tests
             Assert.All(got, c => Assert.Equal(YKTResultCode.OK, c)); // no failure answered for a part
         });
 
-        [Fact]
-        public void BH804PasswordUpdate_ReportsATimeout_WhenItsFirstStepGetsNoReply() => OnDevice(false, (fake, h, device) =>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void BH804PasswordUpdate_ReportsATimeout_WhenAStepGetsNoReply(bool answer112) => OnDevice(false, (fake, h, device) =>
         {
-            // 112, awaited 5 s before 115 sends the list (as 051 MsgHandler_804030 runs it), is never answered.
+            // 112, awaited 5 s before 115 (05 04 00) sends the list (as 051 MsgHandler_804030 runs it), is answered or not; 115 never is (10 s).
+            if (answer112) fake.Answer = raw => Is(raw, 5, 2, 0) ? BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]) : null;
             TimeoutsOnATask(() =>
             {
                 var got = new BlockingCollection<YKTResultCode>();
                 h.Msg0xBL804052Handler(device, got.Add);
-                Assert.Equal(YKTResultCode.Timeout, Take(got));
+                Assert.Equal(YKTResultCode.Timeout, Take(got, 20000));
             });
         });
 
