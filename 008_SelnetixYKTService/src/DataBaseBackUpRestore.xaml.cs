@@ -255,7 +255,12 @@ namespace Selnetix.YKT.Service
                                                         }
                                                         else
                                                         {
-                                                            MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1872) + ex.Message);                                                            
+                                                            // Marshalled to the UI thread as the restore callback is; OK is usable again.
+                                                            this.Dispatcher.BeginInvoke(new Action(() =>
+                                                                {
+                                                                    MessageBoxEx.ShowDialog(LanguageManager.GetString(CommKey.Comm_Key1872) + ex.Message);
+                                                                    this.OKButton.IsEnabled = true;
+                                                                }));
                                                         }
                                                     }, false);                                                
                                             }
