@@ -127,6 +127,21 @@ namespace Selnetix.Tests
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
+        public void BH804PasswordUpdate_ReportsATimeout_WhenAStepGetsNoReply(bool answer112) => OnDevice(false, (fake, h, device) =>
+        {
+            // 112, awaited 5 s before 115 (05 04 00) sends the list (as 051 MsgHandler_804030 runs it), is answered or not; 115 never is (10 s).
+            if (answer112) fake.Answer = raw => Is(raw, 5, 2, 0) ? BMFrame(h, 0x10FF, OrderOf(raw), new byte[0]) : null;
+            TimeoutsOnATask(() =>
+            {
+                var got = new BlockingCollection<YKTResultCode>();
+                h.Msg0xBL804052Handler(device, got.Add);
+                Assert.Equal(YKTResultCode.Timeout, Take(got, 20000));
+            });
+        });
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
         public void SortedAreaDownload_GivesTheRejectedCards_AndFinishes(bool bm604) => OnDevice(bm604, (fake, h, device) =>
         {
             // 0x7F (07 07 00) and 0x82 (07 07 02) are answered by 0x10FF, each 0x80 batch (07 07 01) by 0x1081: a count and the rejected card numbers, nine bytes each.
