@@ -54,15 +54,11 @@ namespace Selnetix.YKT.Windows
                             }
                         });
                         Refresh();
-                        // callback runs once, on the batch without isFollowUp; an empty last
-                        // batch or a failed reply (which never has follow-ups) calls it below.
-                        if (!isFollowUp)
-                        {
-                            callback();
-                        }
                     }
                 }
-                else if (!isFollowUp)
+                // callback runs once, on the batch without isFollowUp, whether it held records,
+                // was empty or failed (a failed reply never has follow-ups).
+                if (!isFollowUp)
                 {
                     callback();
                 }
